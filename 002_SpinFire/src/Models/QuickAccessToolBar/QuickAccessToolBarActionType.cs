@@ -1,0 +1,14 @@
+namespace SpinFire.Models.QuickAccessToolBar
+{
+    /// <summary>
+    /// Undo and Redo have their own kinds, separate from plain Button.
+    /// </summary>
+    public enum QuickAccessToolBarActionType
+    {
+        Button,
+        SplitButton,
+        DropDownButton,
+        RedoButton,
+        UndoButton
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using SpinFire.Common.WPF.Extensions;
+using SpinFire.Common.WPF.Interop.Windows;
+using SpinFire.License;
+
+namespace SpinFire.Views
+{
+    public partial class AboutView : MahApps.Metro.Controls.MetroWindow
+    {
+        public AboutView()
+        {
+            // Caliburn.Micro matches names like TryClose and SourceComponents to view model
+            // members, so rename both together.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+namespace SpinFire.Common.Attributes
+{
+    using System.ComponentModel.DataAnnotations;
+    using System.Windows;
+
+    /// <summary>
+    /// <see cref="ValidationAttribute"/> that checks if the current value is not empty
+    /// </summary>
+    public class LocalizedRequiredAttribute : RequiredAttribute
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="LocalizedRequiredAttribute"/> class
+        /// </summary>
+        /// <param name="resourceTag">The localization tag</param>
+        public LocalizedRequiredAttribute(string resourceTag)
+        {
+            // The required-field message is localized once, at construction, from the current
+            // application's resources.
+            ErrorMessage = ((Application)Application.Current).TryFindResource(resourceTag).ToString();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+namespace SpinFire.Common.Messages
+{
+    /// <summary>
+    /// Reports a part's version number. PartKey and VersionNumber stay settable afterwards; the
+    /// resource key and path are fixed.
+    /// </summary>
+    public class CentroVersionNumberUpdatedMessage
+    {
+        private readonly string resourceKey;
+        private readonly string filePath;
+
+        public string PartKey { get; set; }
+        public string VersionNumber { get; set; }
+
+        public string ResourceVersionKey => resourceKey;
+        public string FilePath => filePath;
+
+        public CentroVersionNumberUpdatedMessage(string partKey, string versionNumber, string resourceVersionKey,
+            string filePath)
+        {
+            VersionNumber = versionNumber;
+            PartKey = partKey;
+            resourceKey = resourceVersionKey;
+            this.filePath = filePath;
+        }
+    }
+}

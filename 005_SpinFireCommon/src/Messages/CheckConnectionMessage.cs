@@ -1,0 +1,9 @@
+namespace SpinFire.Common.Messages
+{
+    /// <summary>
+    /// Carries no data; the message type is the whole signal.
+    /// </summary>
+    public class CheckConnectionMessage
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace SpinFire.Common.Messages
+{
+	/// <summary>
+	/// Message to communicate that Workspace is changed.
+	/// </summary>
+	public class WorkspaceMessage
+	{
+	}
+}

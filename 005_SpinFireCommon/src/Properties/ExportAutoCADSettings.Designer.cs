@@ -1,0 +1,72 @@
+namespace SpinFire.Common.Properties {
+    
+    
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "16.7.0.0")]
+    public sealed class ExportAutoCADSettings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static ExportAutoCADSettings defaultInstance = ((ExportAutoCADSettings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new ExportAutoCADSettings())));
+        
+        public static ExportAutoCADSettings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to export only visible parts.")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("True")]
+        public bool OnlyVisible {
+            get {
+                return ((bool)(this["OnlyVisible"]));
+            }
+            set {
+                this["OnlyVisible"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether conversion is enabled.")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool IsConversionEnabled {
+            get {
+                return ((bool)(this["IsConversionEnabled"]));
+            }
+            set {
+                this["IsConversionEnabled"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the unlocked option names.")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string UnlockedOptionNames {
+            get {
+                return ((string)(this["UnlockedOptionNames"]));
+            }
+            set {
+                this["UnlockedOptionNames"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the locked option names.")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string LockedOptionNames {
+            get {
+                return ((string)(this["LockedOptionNames"]));
+            }
+            set {
+                this["LockedOptionNames"] = value;
+            }
+        }
+    }
+}

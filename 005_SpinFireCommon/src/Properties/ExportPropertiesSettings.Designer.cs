@@ -1,0 +1,100 @@
+namespace SpinFire.Common.Properties {
+    
+    
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "16.7.0.0")]
+    public sealed class ExportPropertiesSettings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static ExportPropertiesSettings defaultInstance = ((ExportPropertiesSettings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new ExportPropertiesSettings())));
+        
+        public static ExportPropertiesSettings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the print template path.")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string PrintTemplatePath {
+            get {
+                return ((string)(this["PrintTemplatePath"]));
+            }
+            set {
+                this["PrintTemplatePath"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to use default print template.")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("True")]
+        public bool UseDefaultPrintTemplate {
+            get {
+                return ((bool)(this["UseDefaultPrintTemplate"]));
+            }
+            set {
+                this["UseDefaultPrintTemplate"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the print page orientation.")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Portrait")]
+        public string PrintPageOrientation {
+            get {
+                return ((string)(this["PrintPageOrientation"]));
+            }
+            set {
+                this["PrintPageOrientation"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets print margins.")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Normal")]
+        public string PrintMargins {
+            get {
+                return ((string)(this["PrintMargins"]));
+            }
+            set {
+                this["PrintMargins"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the unlocked option names.")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string UnlockedOptionNames {
+            get {
+                return ((string)(this["UnlockedOptionNames"]));
+            }
+            set {
+                this["UnlockedOptionNames"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the locked option names.")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string LockedOptionNames {
+            get {
+                return ((string)(this["LockedOptionNames"]));
+            }
+            set {
+                this["LockedOptionNames"] = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Drawing.Text;
+using System.Drawing.Imaging;
+
+internal class PlaceholderRecord
+{
+	public PlaceholderRecord()
+	{
+		
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Linq;
+using System.Runtime.InteropServices;
+
+static class WmfWindowOriginHandler {
+    public static void SetWindowOrigin(ReadOnlySpan<byte> data, RenderContext context) {
+        var span = MemoryMarshal.Cast<byte, short>(data);
+        short yWindowOrg = span[0];
+        short xWindowOrg = span[1];
+        context.ar = new System.Drawing.Point(xWindowOrg, yWindowOrg);
+    }
+
+}

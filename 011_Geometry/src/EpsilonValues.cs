@@ -1,0 +1,3 @@
+internal static class EpsilonValues {
+    private const double Epsilon = 1e-12;
+}

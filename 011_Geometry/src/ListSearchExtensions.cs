@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+internal static partial class ListSearchExtensions
+{
+	private static int SearchFrom<T>(this List<T> @this, int item, Func<T, T, int> comparer)
+	{
+		// The search window starts as the whole list, from index 0 to Count - 1.
+		return SearchRange(@this, item, 0, @this.Count - 1, comparer);
+	}
+
+	private static int SearchRange<T>(this List<T> @this, int item, int left, int right, Func<T, T, int> comparer)
+	{
+		while (true)
+		{
+			int num = BinarySearchElement(@this, left, right, comparer);
+			if (num == item)
+			{
+				return num;
+			}
+			// The window shrinks to the side of the returned index that holds the target index.
+			if (item < num)
+			{
+				right = num - 1;
+			}
+			else
+			{
+				left = num + 1;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Performs binary search over the sequence with the supplied element comparer.
+	/// </summary>
+	/// <param name="this">
+	/// A sequence consisting of elements to compare against.
+	/// </param>
+	/// <param name="comparer">
+	/// The comparer that performs the element comparison to check for match, greater-than, or less than against an item.
+	/// </param>
+	/// <returns>
+	/// The index found by the search.
+	/// </returns>
+	public static int BinarySearch<T>(this List<T> @this, Func<T, T, int> comparer)
+	{
+		// The search starts at the middle index, for example 3 for both 7 and 8 elements.
+		return SearchFrom(@this, (@this.Count - 1) / 2, comparer);
+	}
+}

@@ -1,0 +1,4 @@
+internal enum Side {
+    Left = 0,
+    Right = 1,
+}

@@ -1,0 +1,3 @@
+internal static class ToleranceValues {
+    private const double Tolerance = 1e-12;
+}

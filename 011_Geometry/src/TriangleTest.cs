@@ -1,0 +1,71 @@
+using SpinFire.LinearAlgebra.Primitives;
+using System;
+using System.Globalization;
+using System.Runtime.CompilerServices;
+using System.Text;
+
+/// <summary>
+/// Represents a triangle in two-dimensional space. 
+/// </summary>
+internal class TriangleTest : Triangle<Point2D>, IPointProvider<Point2D>, IFormattable, IArea
+{
+    /// <summary>
+    /// The vertices are copied into locals because Centroid takes ref arguments, and properties
+    /// cannot be passed by ref.
+    /// </summary>
+    public Point2D ComputeCenter()
+    {
+        Point2D first = base.First;
+        Point2D second = base.Second;
+        Point2D third = Third;
+        return Point2D.Centroid(ref first, ref second, ref third);
+    }
+
+    /// <summary>
+    /// Returns a string that represents the current element.
+    /// </summary>
+    /// <returns>A string that represents the current element.</returns>
+    public override string ToString()
+	{
+		return ToString("G", CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>
+	/// Returns a string that represents the current element.
+	/// </summary>
+	/// <param name="format">Formatting parameters.</param>
+	/// <returns>A string that represents the current element.</returns>
+	public string ToFormattedString(string format)
+	{
+		return ToString(format, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>
+	/// Returns a string that represents the current element.
+	/// </summary>
+	/// <param name="format">Formatting parameters.</param>
+	/// <param name="formatProvider">Formatting provider.</param>
+	/// <returns>A string that represents the current element.</returns>
+	public string ToString(string format, IFormatProvider? formatProvider)
+	{
+		var builder = new StringBuilder();
+		// The group separator of the provider divides the points, so the invariant culture gives
+		// "[p1, p2, p3]". Each Point2D must implement IFormattable or the cast throws.
+		var numberSeparator = NumberFormatInfo.GetInstance(formatProvider).NumberGroupSeparator;
+        builder.Append('[')
+            .Append(((IFormattable)base.First).ToString(format, formatProvider)).Append(numberSeparator).Append(' ')
+            .Append(((IFormattable)base.Second).ToString(format, formatProvider)).Append(numberSeparator).Append(' ')
+            .Append(((IFormattable)this.Third).ToString(format, formatProvider)).Append(']');
+
+        return builder.ToString();
+	}
+
+    /// <summary>
+    /// The three points are copied into the base array, so later changes to the caller's variables
+    /// do not reach the triangle.
+    /// </summary>
+    public TriangleTest(in Point2D first, in Point2D second, in Point2D third) : base(first, second, third)
+    {
+
+    }
+}

@@ -1,0 +1,430 @@
+using Caliburn.Micro;
+using SpinFire.Common.Managers;
+using SpinFire.Common.Messages;
+using SpinFire.Common.Models;
+using SpinFire.Common.Properties;
+using SpinFire.Common.Utilities;
+using SpinFire.Common.Utilities.Threading;
+using SpinFire.Controls.MessageBox;
+using SpinFire.Graphics.Models.Assembly;
+using SpinFire.Graphics.Models.Features;
+using SpinFire.Graphics.Models.Import;
+using SpinFire.Graphics.Models.Modelers;
+using SpinFire.Graphics.Models.Views;
+using SpinFire.Graphics.Models.Views.AssemblyItemStates;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Threading;
+
+namespace SpinFire.Graphics
+{
+	/// <summary>
+	/// This object should be renamed - is really a Model3DObject - has all 3d camera/model related functionality
+	/// </summary>
+	public partial class Graphics3DModel : GraphicsModel, IHandle<UpdateLanguageMessage>
+	{
+		#region Private members
+		#region Assembly
+		/// <summary>
+		/// Get the uppermost in hierarchy parent for specified <see cref="AssemblyBranchItemModel"/>
+		/// </summary>
+		/// <param name="assemblyBranchItemModel"></param>
+		/// <returns></returns>
+		public AssemblyBranchItemModel GetRootAssemblyBranchItemModel(AssemblyBranchItemModel assemblyBranchItemModel)
+		{
+			if (assemblyBranchItemModel == null)
+				throw new ArgumentNullException(nameof(assemblyBranchItemModel));
+
+			// The main branch is its own root, so it is returned without searching.
+			if (ReferenceEquals(assemblyBranchItemModel, MainAssemblyBranchItemModel))
+				return assemblyBranchItemModel;
+
+			// Expects an item in MainAssemblyItemModel with the same UniqueAssemblyName; when none
+			// matches, FirstOrDefault yields null and reading AssemblyBranchItemModel throws
+			// NullReferenceException.
+			return MainAssemblyItemModel.AssemblyItemModels.FirstOrDefault(a => a.UniqueAssemblyName.Equals(assemblyBranchItemModel.UniqueAssemblyName)).AssemblyBranchItemModel;
+		}
+
+		/// <summary>
+		/// Get <see cref="AssemblyItemModel"/> based on its persistent key.
+		/// </summary>
+		/// <typeparam name="T"></typeparam>
+		/// <param name="persistentKey">Persistent key that identifies specific assembly item</param>
+		/// <returns>Assembly item with specified persistent key</returns>
+		public AssemblyItemModel GetAssemblyItemByPersistentKey<T>(AssemblyItemModel.AssemblyPersistentKey persistentKey) where T : AssemblyItemModel
+		{
+			return MainAssemblyBranchItemModel.AssemblyItemModels.Find(a => a.PersistentKey.Equals(persistentKey));
+		}
+
+		public AssemblyItemModel GetAssemblyItemByAssemblyPersistentKey<T>(AssemblyItemModel.AssemblyPersistentKey persistentKey) where T : AssemblyItemModel
+		{
+			return MainAssemblyBranchItemModel.AssemblyItemModels.Find(a => a.PersistentKey.Equals(persistentKey));
+		}
+		#endregion
+
+		#region Startup Geometry
+		/// <summary>
+		/// This is a hack for creating the startup geometry.  The CADModel 
+		/// itself is never used for rendering, only the segments of it.
+		/// Normally the CADModels are disposed after segments are inserted.
+		/// The startup geometry is then reused in many assembly branches,
+		/// which the system must be modified to preserve a non-rendering 
+		/// CAD model of this part.  This dispatcher then cleans all that up.
+		/// </summary>
+		private void UpdateStartupGeometryData(CADSubAssemblyRootItemModel cadSubAssemblyRootItemModel)
+		{
+			WaitForDispatcherQueue waitForDispatcher = new WaitForDispatcherQueue(Dispatcher.CurrentDispatcher);
+			waitForDispatcher.Execute(() =>
+			{
+				CADViewModelGroupModel viewGroup = Views3DModel.CADViewGroupModel.CADViewModelGroupModels.Find(
+					a => a.CADAssemblyItemModel == cadSubAssemblyRootItemModel);
+				foreach (Graphics3DView view in Graphics3DViews)
+				{
+					UpdateAssemblyTreeState(view.Index);
+					// The keys are copied before AddGeometryData, so the states reapplied below
+					// cover only the items the view held before the startup geometry was added.
+					List<AssemblyItemModel> assemblyItemModels = view.AssemblyItemStatesByAssemblyItemModel.Keys.ToList();
+					view.AddGeometryData(cadSubAssemblyRootItemModel.StartupGeometryData.AssemblyItemStatesByAssemblyItemModel,
+						remapIndices: false);
+
+					if (viewGroup != null)
+					{
+						// Filters are applied only when a view group exists for this subassembly
+						// root.
+						viewGroup.DefaultCADViewItemModel.FiltersModel.Apply(view);
+					}
+
+					ApplyAssemblyStatesToView(view, assemblyItemModels, applyCuttingPlaneIndices: true);
+				}
+
+				// After every view is filled, the tree state is refreshed for view 0 again, so the
+				// tree ends up showing the first view.
+				UpdateAssemblyTreeState(0);
+			});
+		}
+
+		#endregion
+		#endregion
+
+		#region IHandler members
+		void IHandle<UpdateLanguageMessage>.Handle(UpdateLanguageMessage message)
+		{
+			foreach (ModifierModel modifierModel in CuttingPlaneModel.ModifierModelList)
+			{
+				modifierModel.UpdateClippingPlaneProperties();
+			}
+
+			foreach (Graphics3DView view in Graphics3DViews)
+			{
+				// Views without a ViewRectangle are skipped and keep their old label.
+				if (view.ViewRectangle != null)
+				{
+					view.UpdateViewTypeLabel();
+				}
+			}
+		}
+		#endregion
+
+		#region OnAssemblyItemSegmentsInvisibleChanged
+		/// <summary>
+		/// This method updates models that have invisible segments when something
+		/// triggers a change in the invisibility of any segment on them.  This is
+		/// used to update the CADViewItemModel, shaded transparent view, and
+		/// measurements.
+		/// </summary>
+		protected async void OnAssemblyItemSegmentsInvisibleChanged(
+			List<AssemblyItemModel> assemblyItemModels,
+			Graphics3DView graphics3DView,
+			bool updateAssemblyTreeState)
+		{
+			WaitForDispatcherQueue waitForDispatcher = new WaitForDispatcherQueue(Dispatcher.CurrentDispatcher);
+			await waitForDispatcher.ExecuteAsync(() =>
+			{
+				if (graphics3DView == SelectedGraphics3DView)
+				{
+					OnSelectedViewGeometryDataChanged();
+				}
+
+				HashSet<SegmentStateModel> segmentStateModels = new HashSet<SegmentStateModel>();
+
+				if (assemblyItemModels != null)
+				{
+					foreach (AssemblyItemModel assemblyItemModel in assemblyItemModels)
+					{
+						// SegmentStateModelExists is checked first so that
+						// GetOrCreateSegmentStateModel does not create models for changed items
+						// that had none.
+						if (this.SegmentStateModelExists(assemblyItemModel) &&
+							this.GetOrCreateSegmentStateModel(assemblyItemModel, out SegmentStateModel segmentStateModel))
+						{
+							segmentStateModels.Add(segmentStateModel);
+						}
+					}
+				}
+
+				HashSet<SegmentStateModel> segmentStateModelsOfResultingAssemblyItemsModels =
+					new HashSet<SegmentStateModel>();
+				int index = graphics3DView.Index;
+
+				// Every item still in the view gets the Default layer style for this view index,
+				// and its segment model is recorded as in use.
+				foreach (KeyValuePair<AssemblyItemModel, AssemblyItemState> pair in graphics3DView.AssemblyItemStatesByAssemblyItemModel)
+				{
+					if (GetOrCreateSegmentStateModel(pair.Key, out SegmentStateModel segmentStateModel))
+					{
+						segmentStateModel.GetOrCreateSegmentStateStyle(index).ApplyAssemblyItemState(pair.Value,
+							SegmentStateStyle.Layer.Default);
+						segmentStateModelsOfResultingAssemblyItemsModels.Add(segmentStateModel);
+					}
+				}
+
+				// Changed items whose segment model is no longer used by any item in the view lose
+				// their style for this view index only. Other views keep theirs.
+				foreach (SegmentStateModel segmentStateModel in segmentStateModels.Where(
+					a => segmentStateModelsOfResultingAssemblyItemsModels.Contains(
+						a) == false))
+				{
+					segmentStateModel.RemoveSegmentStateStyle(index);
+
+				}
+
+				if (updateAssemblyTreeState)
+				{
+					// assemblyItemModels is passed on as given, including null.
+					UpdateAssemblyTreeState(assemblyItemModels, true, graphics3DView);
+				}
+			});
+		}
+		#endregion
+
+		#region Subassembly load method
+		/// <summary>
+		/// Loads subassembly CAD model from the selected <seealso cref="AssemblyBranchItemModel"/>.
+		/// </summary>
+		/// <param name="eventAggregator">The event aggregator passed on to the import.</param>
+		/// <param name="selectedAssemblyBranchItemModel">The selected <seealso cref="AssemblyBranchItemModel"/>.</param>
+		/// <param name="filePath">The subassembly file to import.</param>
+		/// <param name="progressNotifierModel">The progress notifier model required to update the appropriate system
+		/// loader.</param>
+		/// <param name="transaction">The transaction associated with the loading task.</param>
+		/// <param name="configuredFilesAssociations">If refreshing a subassembly, the zero configured file must be provided,
+		/// if one exists.</param>
+		/// <param name="mainHSFDestinationFolderPath">The destination folder to save the imported file</param>
+		/// <param name="associateWithSelectedDocument">If true, the subassembly CAD model of <paramref name="selectedAssemblyBranchItemModel"/>
+		/// will become associated with its parent.</param>
+		/// <returns><c>true</c> on success, <c>false</c> on failure and <c>null</c> if the loading was cancelled.</returns>
+		public bool? LoadSubassemblyCADModelTask(
+			IEventAggregator eventAggregator,
+			AssemblyBranchItemModel selectedAssemblyBranchItemModel,
+			string filePath,
+			ProgressNotifierModel progressNotifierModel,
+			StrongBox<bool?> transaction,
+			Dictionary<string, FileStream> configuredFilesAssociations,
+			string mainHSFDestinationFolderPath,
+			bool associateWithSelectedDocument)
+		{
+			return VisibilityChanged.Transaction(() =>
+			{
+				// Start TRANSACTION
+				bool? result;
+				string errorMessage;
+				result = BuildAssembly(selectedAssemblyBranchItemModel, filePath, progressNotifierModel, transaction,
+					out errorMessage);
+
+				// null means cancelled and false means failed. Either is returned as-is, with no
+				// import and no message box.
+				if (result != true)
+				{
+					return result;
+				}
+
+				ImportModel modelImportModel;
+				ImportConfigurationsModel importConfigurationsModel;
+
+				result = CreateImportModel(
+					selectedAssemblyBranchItemModel, filePath, mainHSFDestinationFolderPath, configuredFilesAssociations,
+					out modelImportModel, out importConfigurationsModel, out errorMessage);
+
+				if (result != true)
+				{
+					return result;
+				}
+
+				importConfigurationsModel.Graphics3DModelForImport = this;
+				// The stopwatch runs on into RecordLoadingForTelemetry, so the recorded time also
+				// includes the memory optimization.
+				Stopwatch stopwatch = new Stopwatch();
+				stopwatch.Start();
+				TelemetryManager.LockTelemetry = true;
+
+				bool processingIsSuccessful = modelImportModel.ImportGraphicsModels(eventAggregator,
+					filePath, false, progressNotifierModel, null, _visualization3DOptions, out Dictionary<string, GraphicsModel> graphicsModelsByFilePath,
+					out errorMessage, importConfigurationsModel, associateWithSelectedDocument);
+
+				//Optimize memory if enabled
+				if (ApplicationSettings.Default.OptimizeMemoryEnabled)
+					SpinFire.Common.Utilities.MemoryOptimizer.Optimize();
+
+				// Telemetry is unlocked before this load is recorded, and it is recorded even when
+				// the import failed.
+				TelemetryManager.LockTelemetry = false;
+
+				modelImportModel.RecordLoadingForTelemetry(graphicsModelsByFilePath, importConfigurationsModel,
+					filePath, stopwatch);
+
+				if (processingIsSuccessful == false)
+				{
+					MessageBox.Show(
+							string.Format(Application.Current.TryFindResource(
+								"FailedToImportSubassembly").ToString(),
+								filePath) + System.Environment.NewLine + errorMessage,
+
+						Application.Current.TryFindResource("Error").ToString(),
+						System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
+					return false;
+				}
+
+				// Markups and canvas are redrawn only when auto-update is on and the first view
+				// exists.
+				if (AutoUpdateViewEnabled == true && Graphics3DViews != null && Graphics3DViews[0] != null)
+				{
+					// Update the markups
+					DrawMarkups();
+					UpdateCanvas();
+				}
+
+				return true;
+				// End TRANSACTION
+			});
+		}
+
+		/// <summary>
+		///
+		/// </summary>
+		/// <param name="eventAggregator"></param>
+		/// <param name="selectedAssemblyBranchItemModels"></param>
+		/// <param name="progressNotifierModel"></param>
+		/// <param name="transaction"></param>
+		/// <param name="configuredFilesAssociations"></param>
+		/// <returns></returns>
+		public bool? LoadSubassemblyCADModelsTask(
+			IEventAggregator eventAggregator,
+			List<AssemblyBranchItemModel> selectedAssemblyBranchItemModels,
+			ProgressNotifierModel progressNotifierModel,
+			StrongBox<bool?> transaction,
+			Dictionary<string, FileStream> configuredFilesAssociations)
+		{
+			return VisibilityChanged.Transaction(() =>
+			{
+				// Start TRANSACTION
+				List<string> errorMessages = new List<string>();
+				List<AssemblyBranchItemModel> successfulSelectedAssemblyBranchItemModels =
+					new List<AssemblyBranchItemModel>();
+
+				foreach (AssemblyBranchItemModel selectedAssemblyBranchItemModel in selectedAssemblyBranchItemModels)
+				{
+					string subassemblyFile = selectedAssemblyBranchItemModel.GetFileName();
+
+					bool? result = BuildAssembly(selectedAssemblyBranchItemModel, subassemblyFile,
+						progressNotifierModel, transaction, out string errorMessage);
+
+					// Cancelled items (null) are dropped without a message, and failed items only
+					// add to the message list. Only the items that built successfully go on to the
+					// import.
+					if (result != true)
+					{
+						if (result == false)
+						{
+							errorMessages.Add(subassemblyFile + ". " + errorMessage);
+						}
+					}
+					else
+					{
+						successfulSelectedAssemblyBranchItemModels.Add(selectedAssemblyBranchItemModel);
+					}
+				}
+
+				ImportModel modelImportModel;
+				ImportConfigurationsModel importConfigurationsModel;
+				string errorMessage2;
+
+				// A single import model is built from the Scene and this model's FilePath, and
+				// that one import covers all successful branches.
+				bool? result2 = CreateImportModel(
+				   Scene, FilePath, null, configuredFilesAssociations, out modelImportModel, out importConfigurationsModel, out errorMessage2);
+
+				if (result2 != true)
+				{
+					return result2;
+				}
+
+				// Only an ExchangeImportModel takes a list of branches. Any other import model
+				// returns false without a message.
+				if (modelImportModel is ExchangeImportModel exchangeImportModel)
+				{
+					importConfigurationsModel.Graphics3DModelForImport = this;
+					Stopwatch stopwatch = new Stopwatch();
+					stopwatch.Start();
+					TelemetryManager.LockTelemetry = true;
+
+					// TrueColorMode falls back to false when there are no visualization options.
+					exchangeImportModel.TrueColorMode = _visualization3DOptions?.TrueColorMode ?? false;
+					exchangeImportModel.ImportGraphicsModels(eventAggregator, FilePath,
+						successfulSelectedAssemblyBranchItemModels,
+						progressNotifierModel, out Dictionary<string, GraphicsModel> graphicsModelsByFilePath,
+						out errorMessage2, importConfigurationsModel);
+
+					progressNotifierModel.StepCompleted();
+
+					//Optimize memory if enabled
+					if (ApplicationSettings.Default.OptimizeMemoryEnabled)
+						SpinFire.Common.Utilities.MemoryOptimizer.Optimize();
+
+					TelemetryManager.LockTelemetry = false;
+
+					modelImportModel.RecordLoadingForTelemetry(graphicsModelsByFilePath,
+						importConfigurationsModel, FilePath, stopwatch);
+
+					// The successful items are already imported at this point. A single failed
+					// build still returns false and skips the zoom and redraw.
+					if (errorMessages.Count != 0)
+					{
+						// The message shows the per-file build errors in place of errorMessage2
+						// from the import.
+						errorMessage2 = string.Join(System.Environment.NewLine, errorMessages);
+
+						MessageBox.Show(
+							string.Format(Application.Current.TryFindResource(
+								"FailedToImportSubassemblies").ToString()) + System.Environment.NewLine + errorMessage2,
+
+						Application.Current.TryFindResource("Error").ToString(),
+						System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
+						return false;
+					}
+
+					// Unlike the single-subassembly load, this redraw ignores
+					// AutoUpdateViewEnabled and also zooms to fit.
+					if (Graphics3DViews != null && Graphics3DViews[0] != null)
+					{
+						this.ZoomFit();
+						// Update the markups
+						DrawMarkups();
+
+						UpdateCanvas();
+					}
+
+					return true;
+				}
+
+				return false;
+				// End TRANSACTION
+			});
+		}
+		#endregion
+	}
+}

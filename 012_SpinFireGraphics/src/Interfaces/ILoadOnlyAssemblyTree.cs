@@ -1,0 +1,11 @@
+namespace SpinFire.Graphics.Interfaces
+{
+	public interface ILoadOnlyAssemblyTree
+	{
+		/// <summary>
+		/// Extensions that load only the assembly tree.
+		/// </summary>
+		string AssemblyExtensions { get; }
+		string DisplayName { get; }
+	}
+}

@@ -1,0 +1,12 @@
+using HPS;
+
+namespace SpinFire.Graphics.Interfaces
+{
+	public interface IPickCoordinateSystemTarget
+	{
+		/// <summary>
+		/// Receives the picked origin point.
+		/// </summary>
+		void OnPickCoordinateSystem(Point point);
+	}
+}

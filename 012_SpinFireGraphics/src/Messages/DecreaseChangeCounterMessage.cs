@@ -1,0 +1,9 @@
+namespace SpinFire.Graphics.Messages
+{
+    /// <summary>
+    /// Carries no data; each message stands for one decrement of the edit count.
+    /// </summary>
+    public class DecreaseChangeCounterMessage
+    {
+    }
+}

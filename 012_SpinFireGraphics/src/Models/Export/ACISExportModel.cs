@@ -1,0 +1,81 @@
+using System.Threading;
+
+using SpinFire.IO.Options.Export;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.Common.Interfaces;
+using HPS;
+using HPS.Exchange;
+
+namespace SpinFire.Graphics.Models.Export
+{
+    /// <summary>
+    /// Exports the model to ACIS through HOOPS Exchange. The ".sab" extension selects binary
+    /// output, and any other extension gives text.
+    /// </summary>
+    public class ACISExportModel : ExchangeExportModel
+    {
+        private string _saveFileName;
+
+        public ACISOptions Options { get; protected set; }
+
+        public override bool OnlyVisible
+        {
+            // Throws if the options passed to the constructor were null, because only the base
+            // settings fall back to defaults.
+            get { return Options.OnlyVisible; }
+            set { Options.OnlyVisible = value; }
+        }
+
+        public override string SaveFilePath
+        {
+            get => _saveFileName;
+            set => _saveFileName = value;
+        }
+
+        public override void UpdateOptionModel(OptionModel changedOptionModel)
+        {
+            base.UpdateOptionModel(changedOptionModel);
+
+            UpdateOptions(Options);
+        }
+
+        public override bool ExportFile(Graphics3DModel graphics3DModel, out string errorMessage, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            errorMessage = string.Empty;
+
+            ExportACISOptionsKit options = ExportACISOptionsKit.GetDefault();
+            // The extension check ignores case, so ".SAB" also gives binary.
+            options.SetBinary(SaveFilePath.ToLowerInvariant().EndsWith(".sab"))
+                .SetMillimeterUnits(Options.MillimeterUnits);
+
+            if (cancellationToken.IsCancellationRequested)
+            {
+                return false;
+            }
+
+            try
+            {
+                File.ExportACIS(graphics3DModel.GetExchangeCADModel(Options.OnlyVisible), SaveFilePath, options);
+            }
+            catch (HPS.IOException ex)
+            {
+                errorMessage = ex.Message;
+                return false;
+            }
+
+            return true;
+        }
+
+        public ACISExportModel(string filePath, ACISOptions acisOptions)
+            : base("ACIS", new ImportExportOptionsModel("ACIS", GetSettings<ACISOptions>(acisOptions ?? new ACISOptions())))
+        {
+            // The raw argument is stored here, not the default created for the base when null is
+            // passed.
+            Options = acisOptions;
+            _saveFileName = filePath;
+
+            DisplayName = ACISName;
+            ExportModelType = ExportModelType.ACIS;
+        }
+    }
+}

@@ -1,0 +1,144 @@
+using Caliburn.Micro;
+using HPS;
+using SpinFire.Common.Messages;
+using SpinFire.Common.Models;
+using SpinFire.Core.Extensions;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Managers;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.Graphics.Structs;
+using SpinFire.IO.Options.Import;
+using SpinFire.IO.Options.Visualization;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
+using static SpinFire.IO.Graphics.GraphicsSettingsMap;
+
+namespace SpinFire.Graphics.Models.Import;
+
+/// <summary>
+/// Import description for HPGL files. Configurations are turned into 2D models keyed by their
+/// display names.
+/// </summary>
+public class HPGLImportModel : ImportModel, IDrawingOptions
+{
+    private readonly HPGLOptions _hpglOptions;
+
+    public HPGLOptions Options => _hpglOptions;
+
+    public bool BlackAndWhite
+    {
+        get => Options.BlackAndWhite;
+        set => Options.BlackAndWhite = value;
+    }
+
+    public bool LineThickness
+    {
+        get => Options.LineThickness;
+        set => Options.LineThickness = value;
+    }
+
+    public override bool ImportGraphicsModels(
+        IEventAggregator events,
+        string filePath,
+        bool loadOnlyAssemblyTree,
+        ProgressNotifierModel progressNotifierModel,
+        Visualization2DOptions visualization2DOptions,
+        Visualization3DOptions visualization3DOptions,
+        out Dictionary<string, GraphicsModel> graphicsModelsByName,
+        out string errorMessage,
+        ImportConfigurationsModel importConfigurationsModel = null,
+        bool isIncrementalLoad = false,
+        CancellationToken cancellationToken = default)
+    {
+        Stopwatch stopwatch = new();
+        stopwatch.Start();
+
+        graphicsModelsByName = new();
+
+        // Configurations are read here only when the caller did not supply them. On failure,
+        // GetConfigurations' message is returned unchanged.
+        if (importConfigurationsModel == null)
+        {
+            if (!GetConfigurations(filePath, visualization2DOptions, visualization3DOptions, out importConfigurationsModel, out errorMessage))
+            {
+                return false;
+            }
+        }
+
+        // Cancellation returns false with an empty message.
+        if (cancellationToken.IsCancellationRequested)
+        {
+            errorMessage = string.Empty;
+            return false;
+        }
+
+        // From here on the cancel button is disabled, although the token is still checked for each
+        // configuration.
+        events?.PublishOnUIThreadAsync(new CancelButtonEnabledMessage(false));
+
+        // Guards the division below against zero. Example: a step of 30 over 3 configurations
+        // advances 10 per configuration.
+        if (importConfigurationsModel.Configurations.Count > 0)
+        {
+            ProgressNotifierModel configProgressNotifierModel = new(events, progressNotifierModel.CurrentProgress, progressNotifierModel.ProgressStep / importConfigurationsModel.Configurations.Count);
+            foreach (ImportConfigurationModel configurationModel in importConfigurationsModel.Configurations)
+            {
+                if (cancellationToken.IsCancellationRequested)
+                {
+                    errorMessage = string.Empty;
+                    return false;
+                }
+
+                // Keys are derived from the display name and the keys already present, so repeated
+                // display names map to separate entries.
+                string uniqueSubmodelKey = graphicsModelsByName.GenerateKeyFromExisting(configurationModel.ConfigurationDisplayName);
+
+                // Only configurations whose action is not Import are added. Each one reuses its
+                // existing HPS model and that model's first owning view, which must exist.
+                if (configurationModel.ImportAction != ImportAction.Import)
+                {
+                    graphicsModelsByName.Add(uniqueSubmodelKey, new Graphics2DModel(configurationModel.HPSModel,
+                                                                                    configurationModel.HPSModel.GetOwningViews()[0],
+                                                                                    Settings.CreateViewRepresentation,
+                                                                                    filePath,
+                                                                                    uniqueSubmodelKey,
+                                                                                    visualization2DOptions,
+                                                                                    createGraphicsLoadedEvent: false));
+                }
+
+                configProgressNotifierModel.StepCompleted();
+            }
+        }
+
+        // Telemetry is recorded even when no model was added.
+        RecordLoadingForTelemetry(graphicsModelsByName, importConfigurationsModel, filePath, stopwatch, loadOnlyAssemblyTree);
+
+        errorMessage = string.Empty;
+        return true;
+    }
+
+    public override void UpdateOptionModel(OptionModel changedOptionModel)
+    {
+        base.UpdateOptionModel(changedOptionModel);
+        UpdateOptions(Options);
+    }
+
+    public override ImportModel Copy() => Copy(new HPGLImportModel());
+
+    public HPGLImportModel(HPGLOptions hpglOptions) : base(
+        nameof(ImportFormats.HPGL),
+        new("HPGL", GetSettings(hpglOptions)))
+    {
+        DisplayName = HPGLName;
+        Colors = new() { DocumentColors.HPGL };
+        Extensions = ".hpgl, .hpg, .hgl, .plt, .hg2, .hp2, .gl2";
+        ExtensionRegexPattern = "\\.(hpgl|hpg|hgl|plt|hg2|hp2|gl2)$";
+        _hpglOptions = hpglOptions;
+    }
+
+    public HPGLImportModel() : this(new()) { }
+}

@@ -1,0 +1,15 @@
+namespace SpinFire.Graphics.Models.Markups
+{
+    /// <summary>
+    /// Each markup group is its own bit, so a mask can hold several.
+    /// </summary>
+    public enum GroupType
+    {
+        Notes = 1,
+        Dimensions = 1 << 1,
+        CoordinateSystems = 1 << 2,
+        Placeholder = 1 << 3,
+        Stamps = 1 << 4,
+        Shapes = 1 << 5
+    }
+}

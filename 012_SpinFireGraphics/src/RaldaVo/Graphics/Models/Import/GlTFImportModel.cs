@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using RaldaVo.Common.Annotations;
+using RaldaVo.IO;
+using RaldaVo.IO.Options.Import;
+
+namespace RaldaVo.Graphics.Models.Import
+{
+    /// <summary>
+    /// glTF importer: accepts both the text .gltf and binary .glb forms, and pushes option edits
+    /// into its GlTFOptions.
+    /// </summary>
+    public class GlTFImportModel : ExchangeImportModel
+    {
+        private readonly GlTFOptions options;
+
+        public GlTFOptions Options
+        {
+            get { return options; }
+        }
+
+        public override void UpdateOptionModel(Options.OptionModel changedOptionModel)
+        {
+            base.UpdateOptionModel(changedOptionModel);
+
+            UpdateOptions(Options);
+        }
+
+        public override ImportModel Copy()
+        {
+            // The copy starts from default options; the base Copy is expected to carry over the
+            // state.
+            return Copy(new GlTFImportModel());
+        }
+
+        public GlTFImportModel(GlTFOptions glTFOptions)
+            : base("GlTF", glTFOptions, new ImportExportOptionsModel("GlTF", GetSettings(glTFOptions)))
+        {
+            DisplayName = "glTF";
+            FileAnnotations = new List<Annotation> { Annotation.GlTFPattern };
+            Extensions = ".gltf, .glb";
+            // The regex must list the same extensions as the display string above it.
+            ExtensionRegexPattern = "\\.(gltf|glb)$";
+
+            options = glTFOptions;
+        }
+
+        public GlTFImportModel()
+            : this(new GlTFOptions())
+        {
+        }
+    }
+}

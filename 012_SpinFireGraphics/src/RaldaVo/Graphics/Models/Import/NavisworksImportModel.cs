@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using RaldaVo.Common.Annotations;
+using RaldaVo.IO;
+using RaldaVo.IO.Options.Import;
+
+namespace RaldaVo.Graphics.Models.Import
+{
+    /// <summary>
+    /// Navisworks importer: matches only .nwd files, and pushes option edits back into its
+    /// NavisworksOptions.
+    /// </summary>
+    public class NavisworksImportModel : ExchangeImportModel
+    {
+        private readonly NavisworksOptions options;
+
+        public NavisworksOptions Options
+        {
+            get { return options; }
+        }
+
+        public override void UpdateOptionModel(Options.OptionModel changedOptionModel)
+        {
+            base.UpdateOptionModel(changedOptionModel);
+
+            // After the base applies the change, the edited values are written into the held
+            // options.
+            UpdateOptions(Options);
+        }
+
+        public override ImportModel Copy()
+        {
+            // The copy starts from default NavisworksOptions; the base Copy is expected to carry
+            // over the state.
+            return Copy(new NavisworksImportModel());
+        }
+
+        public NavisworksImportModel(NavisworksOptions navisworksOptions)
+            : base("Navisworks", navisworksOptions, new ImportExportOptionsModel("Navisworks", GetSettings(navisworksOptions)))
+        {
+            DisplayName = "Autodesk Navisworks";
+            FileAnnotations = new List<Annotation> { Annotation.NavisworksPattern };
+            Extensions = ".nwd";
+            ExtensionRegexPattern = "\\.(nwd)$";
+
+            options = navisworksOptions;
+        }
+
+        public NavisworksImportModel()
+            : this(new NavisworksOptions())
+        {
+        }
+    }
+}

@@ -1,0 +1,396 @@
+using JetBrains.Annotations;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Threading;
+using System.Windows;
+using RaldaVo.Exchange.Artifacts;
+using RaldaVo.Drawing;
+using RaldaVo.Drawing.Primitives;
+using RaldaVo.Graphics.Caches;
+using RaldaVo.Graphics.Collections.Generic;
+using RaldaVo.Graphics.Interfaces;
+using RaldaVo.Graphics.Models.Assembly;
+using RaldaVo.Graphics.Models.Markups.Graphics;
+using RaldaVo.Graphics.Utilities;
+using RaldaVo.IO.Data.Assembly;
+using RaldaVo.IO.Data.Markups.Linear;
+using RaldaVo.LinearAlgebra.Primitives;
+using RaldaVo.Visualize.Utilities;
+using Caliburn.Micro;
+
+namespace RaldaVo.Graphics.Models.Markups;
+
+public class BoundingBoxModel : LengthDimensionModel
+{
+    private const double BaseTimeout = 300;
+
+    private static readonly SemaphoreSlim semaphore;
+
+    private readonly MutableCache<CoordinateSystemModel> coordinateSystemCache;
+    private readonly List<AssemblyPathData> descendantAssemblyPaths;
+    private readonly ObservableCollection<AssemblyItemModel> descendants;
+    private readonly BoundingBoxData markupData;
+    private readonly List<AxisLengthModel> childMarkups;
+    private readonly Graphics3DModel graphicsModel;
+    private readonly IDisposable observableSubscription;
+
+    private bool disposed;
+
+    private bool m_isCalculating;
+    public bool IsCalculating
+    {
+        get { return m_isCalculating; }
+        private set { m_isCalculating = value; }
+    }
+
+    private readonly IObservable<bool> isCalculatingObservable;
+    public IObservable<bool> IsCalculatingObservable => isCalculatingObservable;
+
+    #region SemaphoreTimeout
+
+    static BoundingBoxModel()
+    {
+        // Leaves two processors free but always keeps at least one slot. For example, 8 processors
+        // give 6 slots and 2 processors give 1.
+        int semaphoreSlots = Math.Max(1, Environment.ProcessorCount - 2);
+        semaphore = new SemaphoreSlim(semaphoreSlots, semaphoreSlots);
+    }
+
+    #endregion
+
+    public override bool IsValid => descendants.Count != 0;
+
+    public Point3D[] BoundingBox => markupData.BoundingBox;
+
+    public IEnumerable<AxisLengthModel> Children => childMarkups;
+
+    private static IObservable<IList<AssemblyItemModel>> CreateHandler(int viewId, Graphics3DModel graphicsModel, ObservableCache<IList<AssemblyItemModel>> assemblyItemsValue)
+    {
+        // The result depends on the item list and on each item's global geometry in view viewId,
+        // so a geometry change also produces a new value. The value emitted is still the list
+        // itself.
+        var descendantsCache = assemblyItemsValue.Select(
+            assemblyItemsValue.SelectCaches(list => list.Select(item => item.Cache.ByView(viewId).GlobalGeometry)),
+            list => list);
+
+        return descendantsCache.ToObservable()
+            // We don't want to compute the bounding box until we have applied the initial viewport settings,
+            // as that is a requirement for isolation extents to be calculated correctly.
+            .Where(graphicsModel.ApplyInitialViewportsSettingsTransaction.Select(isApplying => !isApplying), true);
+    }
+
+    private static List<AssemblyItemModel> GetDescendantsCachesFromRoot(Graphics3DModel graphicsModel,
+        BoundingBoxData boundingBoxData)
+    {
+        // Paths that no longer resolve to an item model are dropped, so the result can be shorter
+        // than the stored path list.
+        return boundingBoxData.AssemblyItems
+            .Select(assemblyPath => graphicsModel.GetAssemblyItemModel((string[]) assemblyPath))
+            .Where(item => item != null)
+            .ToList();
+    }
+
+    private void UpdateAssemblyPaths(Graphics3DModel graphicsModel)
+    {
+        // The paths are rebuilt in the same order as descendants.
+        // RemoveAssociatedAssemblyItemModel relies on index i meaning the same item in both
+        // collections.
+        markupData.AssemblyItems = new AssemblyPathData[descendants.Count];
+
+        for (int i = 0; i < descendants.Count; ++i)
+        {
+            markupData.AssemblyItems[i] = (AssemblyPathData) graphicsModel.GetAssemblyPath(descendants[i]);
+        }
+    }
+
+    private void DrawBoundingBoxesForAllMarkupModels()
+    {
+        foreach (var markupModel in MarkupGraphicsModels)
+        {
+            foreach (var boxModel in markupModel.Items.OfType<BoxModel>())
+            {
+                boxModel.DrawBox(BoundingBox.AsHPSPoints());
+            }
+        }
+    }
+
+    /// <summary>
+    /// When an item model has moved we remap the existing descendants to the moved item models.
+    /// </summary>
+    private void GraphicsModel_OnAssemblyItemMoved(Graphics3DModel.AssemblyItemMoved itemMoveEvent)
+    {
+        // Some paths for descendants may be affected by moved assembly items.
+        // The following iteration also recomputes the bounding box and cache observable if necessary.
+        ObservableCache.Transaction(() =>
+        {
+            // Holds one entry per stored path: the moved replacement where there is one, otherwise
+            // the item as it resolves now.
+            var previousList = new List<AssemblyItemModel>();
+
+            for (int i = 0; i < descendantAssemblyPaths.Count; i++)
+            {
+                var item = graphicsModel.GetAssemblyItemModel((string[]) descendantAssemblyPaths[i]);
+                if (!itemMoveEvent.TryFindNewItem(item, out var newItem))
+                {
+                    previousList.Add(item);
+                    continue;
+                }
+
+                descendantAssemblyPaths[i] = (AssemblyPathData) graphicsModel.GetAssemblyPath(newItem);
+                previousList.Add(newItem);
+            }
+
+            // The stored paths have already been remapped at this point, even when the descendants
+            // themselves are left unchanged.
+            if (!itemMoveEvent.AffectsDecendantsOfItemModels(previousList))
+            {
+                return;
+            }
+
+            //The moved item may be UI target for selecting all descendants in the assembly tree, 
+            //which caused the model item to be associated with the bounding box, currently being updated.
+            descendants.Apply(item => item.DissociateFromMarkupModel(this));
+            // Items are dissociated before the list is cleared. Once the list is cleared, the old
+            // items could no longer be reached to remove their link to this markup.
+            descendants.Clear();
+
+            //It is unclear what the impact would be to update the assembly modes to the new instances, that have more associated items.
+            //Worse yet, these new instances may have their own association to bounding box models.
+            foreach (var item in GetAllBoundingBoxItems(previousList))
+            {
+                descendants.Add(item);
+            }
+
+            // Paths are refreshed before association so that the markup data matches the new
+            // descendants when items are linked back.
+            UpdateAssemblyPaths(graphicsModel);
+            descendants.Apply(item => item.AssociateWithMarkupModel(this));
+        });
+    }
+
+    protected override MarkupGraphicsModel CreateMarkupGraphicsModel(GraphicsView graphicsView)
+    {
+        MarkupGraphicsModel markupGraphicsModel = new (MarkupIndex, graphicsView, null);
+        var boundingBoxModel = new BoxModel(markupGraphicsModel.MarkupSegment);
+
+        boundingBoxModel.DrawBox(BoundingBox?.AsHPSPoints());
+        boundingBoxModel.SetLineWeight(0.5f);
+
+        markupGraphicsModel.Items.Add(boundingBoxModel);
+
+        return markupGraphicsModel;
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposed)
+        {
+            return;
+        }
+
+        if (disposing)
+        {
+            observableSubscription.Dispose();
+        }
+
+        disposed = true;
+
+        base.Dispose(disposing);
+    }
+
+    protected override void UpdateName()
+    {
+        if (IsCalculating)
+        {
+            // The size is not computed while a calculation runs. The label shows only a
+            // placeholder.
+            Name = $"{Application.Current.TryFindResource("Calculating")}...";
+            return;
+        }
+
+        double width, depth, height, volume;
+        // With no box yet, all dimensions and the volume are reported as zero.
+        if (BoundingBox != null)
+        {
+            BoundingBoxUtilities.GetDimensions(BoundingBox, out width, out depth, out height, out volume);
+        }
+        else
+        {
+            width = 0;
+            depth = 0;
+            height = 0;
+            volume = 0;
+        }
+
+        var typeString = markupData.BoundingBoxType == BoundingBoxType.Minimum
+            ? Application.Current.TryFindResource("MinimumBoundingBox").ToString()
+            : Application.Current.TryFindResource("AxisAlignedBoundingBox").ToString();
+        Name = MarkupUtilities.FormatBoundingBox((Graphics3DModel) MarkupGroupModel.GraphicsModel, typeString, LengthUnit, DisplayUnits,
+            DecimalPlaces, width, depth, height, volume);
+    }
+
+    protected override void ApplyVisibility(bool isVisible)
+    {
+        base.ApplyVisibility(isVisible);
+        childMarkups.ForEach(axisLength => axisLength.Visible = isVisible);
+    }
+
+    protected override void OnRelativeCoordinateSystemChanged()
+    {
+        coordinateSystemCache.SetValue(RelativeCoordinateSystem);
+    }
+
+    public static IEnumerable<AssemblyItemModel> GetAllBoundingBoxItems(IEnumerable<AssemblyItemModel> userSelectedItems)
+    {
+        return userSelectedItems
+            .SelectMany(item => item.GetAllGeometryItems())
+            .SelectMany(GetTopVisibleItems);
+    }
+
+    public static IEnumerable<AssemblyItemModel> GetTopVisibleItems(AssemblyItemModel item)
+    {
+        // IsVisible false skips the whole subtree, true takes the item without its children, and
+        // null descends into the children. A null item with no branch contributes nothing.
+        if (!(item.IsVisible ?? true))
+        {
+            yield break;
+        }
+
+        if (item.IsVisible ?? false)
+        {
+            yield return item;
+            yield break;
+        }
+
+        if (item.AssemblyBranchItemModel == null)
+        {
+            yield break;
+        }
+
+        foreach (var childItem in item.AssemblyBranchItemModel.Children)
+        {
+            foreach (var visibleItem in GetTopVisibleItems(childItem))
+            {
+                yield return visibleItem;
+            }
+        }
+    }
+
+    public void AddChild(AxisLengthModel axisLengthModel, bool addToBoundingBoxData = true)
+    {
+        childMarkups.Add(axisLengthModel);
+        // Pass false when the child's data is already in markupData.Children, otherwise it would
+        // be listed twice.
+        if (addToBoundingBoxData)
+        {
+            markupData.Children.Add((AxisLengthData) axisLengthModel.MarkupData);
+        }
+    }
+
+    public override void Highlight()
+    {
+        base.Highlight();
+
+        childMarkups.ForEach(axisLength => axisLength.Highlight());
+    }
+
+    public override void Unhighlight()
+    {
+        base.Unhighlight();
+
+        childMarkups.ForEach(axisLength => axisLength.Unhighlight());
+    }
+
+    public override void UpdateLength([NotNull] LengthUnit lengthUnit)
+    {
+        childMarkups.ForEach(axisLength => axisLength.SetLengthUnit(lengthUnit));
+    }
+
+    public override void UpdateDecimalPlaces(int decimalPlaces)
+    {
+        childMarkups.ForEach(axisLength => axisLength.SetDecimalPlaces(decimalPlaces));
+    }
+
+    public override void UpdateDisplayUnits(bool displayUnits)
+    {
+        childMarkups.ForEach(axisLength => axisLength.SetDisplayUnits(displayUnits));
+    }
+
+    public void RecalculateAxesCoordinates()
+    {
+        //We can only update the axis length items.
+        if (childMarkups == null || childMarkups.Count < 3)
+        {
+            return;
+        }
+
+        // Child 0 spans corners 0 to 4, child 1 spans corners 4 to 6, and child 2 spans corners 0
+        // to 1. BoundingBox must be non-null with at least 7 points.
+        childMarkups[0].ChangeAxisCoordinates(BoundingBox[0], BoundingBox[4]);
+        childMarkups[1].ChangeAxisCoordinates(BoundingBox[4], BoundingBox[6]);
+        childMarkups[2].ChangeAxisCoordinates(BoundingBox[0], BoundingBox[1]);
+    }
+
+    public override void HyperlinkUpdated()
+    {
+        childMarkups.ForEach(axisLength => axisLength.HyperlinkUpdated());
+    }
+
+    public override void CommentsUpdated()
+    {
+        childMarkups.ForEach(axisLength => axisLength.CommentsUpdated());
+    }
+
+    public override List<MarkupModel> GetChildren()
+    {
+        // Returns a new list, so callers can change it without touching childMarkups.
+        return new List<MarkupModel>(Children);
+    }
+
+    public override void RemoveAssociatedAssemblyItemModel(AssemblyItemModel assemblyItemModel)
+    {
+        int itemIndex = descendants.IndexOf(assemblyItemModel);
+        if (itemIndex == -1)
+        {
+            return;
+        }
+
+        // Removes the same index from the path array, which is kept parallel to descendants.
+        descendants.RemoveAt(itemIndex);
+
+        // For example, with 5 paths and itemIndex 2, newSize is 4. Entries 0 and 1 are copied
+        // first, then entries 3 and 4 move to 2 and 3. The guards skip an empty copy when the
+        // first or the last entry is removed.
+        int newSize = markupData.AssemblyItems.Length - 1;
+        var newArray = new AssemblyPathData[newSize];
+        if (itemIndex != 0)
+        {
+            Array.Copy(markupData.AssemblyItems, 0, newArray, 0, itemIndex);
+        }
+
+        if (itemIndex != newSize)
+        {
+            Array.Copy(markupData.AssemblyItems, itemIndex + 1, newArray, itemIndex, newSize - itemIndex);
+        }
+
+        markupData.AssemblyItems = newArray;
+    }
+
+    public override void RedrawTextBox()
+    {
+        base.RedrawTextBox();
+        childMarkups.ForEach(childMarkup => childMarkup.RedrawTextBox());
+    }
+
+    public override void UpdateDataRelatedToAssociatedAssemblyItemModels()
+    {
+        // A box with no remaining items is invalid, so every view model deletes the markup.
+        if (descendants.Count == 0)
+        {
+            ViewModels.ForEach(vm => vm.DeleteMarkup());
+        }
+    }
+}

@@ -1,0 +1,983 @@
+using System;
+using System.Collections.Generic;
+
+using Caliburn.Micro;
+using SpinFire.Common.Messages;
+using SpinFire.Common.Utilities;
+using SpinFire.Controls.TreeListView;
+using iio = SpinFire.IO.Data;
+using iop = SpinFire.IO.Options;
+using lin = SpinFire.LinearAlgebra;
+using sfgc = SpinFire.Graphics.Collections.Generic;
+
+namespace SpinFire.Graphics
+{
+    using SelectionMode = Models.Options.SelectionModeOptionModel.SelectionMode;
+
+    public partial class Graphics3DModel : GraphicsModel, IHandle<UpdateLanguageMessage>
+    {
+        #region Highlights
+
+        public HPS.SegmentKey RotationCursorSegmentKey
+        {
+            // The root segment is created on first access and then reused, so every caller shares
+            // one segment.
+            get { return en ?? (en = HPS.Database.CreateRootSegment()); }
+        }
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// Setting the layout type selects the layout, applies it and prompts for view
+        /// improvements. This runs only when the value changes, so assigning the current type again
+        /// does nothing.
+        /// </summary>
+        public iio.Layouts.LayoutType SelectedLayoutType
+        {
+            get { return dp; }
+            set
+            {
+                if (dp != value)
+                {
+                    dp = value;
+                    dn.SelectLayout(dp);
+                    ApplyLayout(true);
+
+                    PromptForViewImprovements();
+                }
+            }
+        }
+
+        #region Materials
+
+        /// <summary>
+        /// Gets or sets the materials.
+        /// </summary>
+        public List<Common.ViewModels.MaterialViewModel> Materials
+        {
+            get { return fs; }
+            private set { fs = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the selected material.
+        /// </summary>
+        public Common.ViewModels.MaterialViewModel SelectedMaterial
+        {
+            get { return ft; }
+            set { ft = value; }
+        }
+
+        /// <summary>
+        /// Gets the material view models by <see cref="Models.Assembly.AssemblyItemModel" />.
+        /// </summary>
+        public Dictionary<Models.Assembly.AssemblyItemModel, Common.ViewModels.MaterialViewModel>
+            MaterialViewModelsByAssemblyItemModel { get { return fu; } }
+
+        #endregion
+
+
+        public iop.Visualization.AngleProjection SelectedAngleProjection
+        {
+            get { return fv; }
+            private set { fv = value; }
+        }
+
+        public iop.Visualization.CameraProjection SelectedCameraProjection
+        {
+            get { return fw; }
+            set { fw = value; }
+        }
+
+        /// <summary>
+        /// Gets the profile edge color of the entire scene.
+        /// </summary>
+        public System.Windows.Media.Color ProfileEdgeColor
+        {
+            get { return fx; }
+            private set { fx = value; }
+        }
+
+        /// <summary>
+        /// Gets the profile face color of the entire scene.
+        /// </summary>
+        public System.Windows.Media.Color ProfileFaceColor
+        {
+            get { return fy; }
+            private set { fy = value; }
+        }
+
+        /// <summary>
+        /// This is the inverse of Scene.HideCutMaterial. The published message carries the hide
+        /// flag, which is the negated value, not the show flag.
+        /// </summary>
+        public bool ShowCutMaterial
+        {
+            get { return !Scene.HideCutMaterial; }
+            set
+            {
+                // Returning early on an unchanged value avoids a redundant canvas update and a
+                // duplicate message.
+                if (value == ShowCutMaterial) { return; }
+
+                Scene.HideCutMaterial = !value;
+                UpdateCanvas();
+
+                Events.PublishOnUIThread(new Messages.SectionCutMaterialMessage(!value));
+            }
+        }
+
+        public bool CoordinateSystemsDisplayed
+        {
+            get { return fz; }
+            private set { fz = value; }
+        }
+
+        public SelectionMode CurrentSelectionMode
+        {
+            get { return ga; }
+            private set { ga = value; }
+        }
+
+        public iop.Import.ConstructionAndReferences ConstructionAndReferences
+        {
+            get { return gb; }
+            private set { gb = value; }
+        }
+
+        public bool PMIHiddenOnLoad
+        {
+            get { return gc; }
+            private set { gc = value; }
+        }
+
+        /// <summary>
+        /// True for STEP imports with orientation healing turned off, and for any IGES import. The
+        /// &amp;&amp; binds tighter than ||, so the IGES case applies whatever the STEP options
+        /// are.
+        /// </summary>
+        public bool ForceHealing
+        {
+            get
+            {
+                var stepImportModel = ImportModel as Models.Import.STEPImportModel;
+
+                return (stepImportModel != null && !stepImportModel.Options.OrientationHealing || ImportModel is Models.Import.IGESImportModel);
+            }
+        }
+
+        #region Views
+
+        /// <summary>
+        /// Built fresh on each read from the selected layout's views. Callers get a new list each
+        /// time, and changes to it do not affect the layout.
+        /// </summary>
+        public List<Graphics3DView> VisibleViews
+        {
+            get
+            {
+                List<Graphics3DView> visibleViews = new List<Graphics3DView>();
+
+                foreach (Layouts.LayoutView layoutView in dn.SelectedLayout.GraphicsLayoutViews)
+                {
+                    visibleViews.Add(layoutView.ViewRectangle.Graphics3DView);
+                }
+
+                return visibleViews;
+            }
+        }
+
+        /// <summary>
+        /// Computes without the cache on each read.
+        /// </summary>
+        public HPS.Point[] ModelAxisAlignedBoundingBox
+        {
+            get { return GetModelAxisAlignedBoundingBox(); }
+        }
+
+        /// <summary>
+        /// Unions the boxes of every top-level scene child, visible or not, as seen from the
+        /// selected view. Children whose box is null or fails IsValid are skipped, so with no valid
+        /// child the result stays the value InitializeAxisAlignedBoundingBox returns.
+        /// </summary>
+        public HPS.Point[] GetModelAxisAlignedBoundingBox(bool useCache = false)
+        {
+            var currentView = SelectedGraphics3DView;
+
+            var axisAlignedBoundingBox =
+                Utilities.BoundingBoxUtilities.InitializeAxisAlignedBoundingBox();
+
+            // Iterate through the components within our scene
+            foreach (var item in Scene.Children)
+            {
+                // Get the AABB for this item
+                var itemAABB = item.GetAxisAlignedBoundingBox(out _, currentView, cachedAxisAlignedBoundingBox:useCache);
+
+                if (itemAABB != null && Utilities.BoundingBoxUtilities.IsValid(itemAABB))
+                {
+                    Utilities.BoundingBoxUtilities.AccumulateAxisAlignedBoundingBox(itemAABB, 
+                        ref axisAlignedBoundingBox);
+                }
+            }
+
+            return axisAlignedBoundingBox;
+        }
+
+        /// <summary>
+        /// Chooses the box source from the scene's own visibility: the full model box when the
+        /// scene is hidden, the box of top visible items otherwise. If the first attempt gives a
+        /// null or invalid box, it retries once with the cache flag flipped. A stale or empty cache
+        /// can then be recovered by a fresh computation, and a fresh failure can fall back to the
+        /// cache.
+        /// </summary>
+        public HPS.Point[] GetModelOrVisibleAxisAlignedBoundingBox(bool useCache = false)
+        {
+            HPS.Point[] axisAlignedBoundingBox = Utilities.BoundingBoxUtilities.InitializeAxisAlignedBoundingBox();
+
+            if (Scene.IsVisible == false)
+            {
+                axisAlignedBoundingBox = GetModelAxisAlignedBoundingBox(useCache);
+                if (axisAlignedBoundingBox == null || !Utilities.BoundingBoxUtilities.IsValid(axisAlignedBoundingBox))
+                    axisAlignedBoundingBox = GetModelAxisAlignedBoundingBox(!useCache);
+            }
+            else
+            {
+                axisAlignedBoundingBox = GetAxisAlignedBoundingBoxVisible(useCache);
+                if (axisAlignedBoundingBox == null || !Utilities.BoundingBoxUtilities.IsValid(axisAlignedBoundingBox))
+                    axisAlignedBoundingBox = GetAxisAlignedBoundingBoxVisible(!useCache);
+            }
+
+            return axisAlignedBoundingBox;
+        }
+
+        /// <summary>
+        /// Computes without the cache on each read.
+        /// </summary>
+        public HPS.Point[] AxisAlignedBoundingBoxVisible 
+        {
+            get { return GetAxisAlignedBoundingBoxVisible(); }
+        }
+
+        /// <summary>
+        /// Like GetModelAxisAlignedBoundingBox, but it descends into each child through
+        /// BoundingBoxModel.GetTopVisibleItems and unions only those items. Hidden parts therefore
+        /// do not widen the box.
+        /// </summary>
+        public HPS.Point[] GetAxisAlignedBoundingBoxVisible(bool useCache = false)
+        {
+            var currentView = SelectedGraphics3DView;
+
+            var axisAlignedBoundingBox =
+                Utilities.BoundingBoxUtilities.InitializeAxisAlignedBoundingBox();
+
+            // Iterate through the components within our scene
+            foreach (var item in Scene.Children)
+            {
+                var topLevelItems = Models.Markups.BoundingBoxModel.GetTopVisibleItems(item);
+
+                foreach (var axisItem in topLevelItems)
+                {
+                    // Get the AABB for this item
+                    var itemAABB = axisItem.GetAxisAlignedBoundingBox(out _, currentView, cachedAxisAlignedBoundingBox: useCache);
+
+                    if (itemAABB != null && Utilities.BoundingBoxUtilities.IsValid(itemAABB))
+                    {
+                        Utilities.BoundingBoxUtilities.AccumulateAxisAlignedBoundingBox(itemAABB,
+                            ref axisAlignedBoundingBox);
+                    }
+                }
+            }
+
+            return axisAlignedBoundingBox;
+        }
+
+        /// <summary>
+        /// Always reads cached boxes. Unlike the other box getters it does not check each child's
+        /// box for null or validity before accumulating it.
+        /// </summary>
+        public HPS.Point[] AnnotationsAxisAlignedBoundingBox
+        {
+            get
+            {
+                var axisAlignedBoundingBox =
+                    Utilities.BoundingBoxUtilities.InitializeAxisAlignedBoundingBox();
+
+                // Iterate through the components within our scene
+                foreach (var item in Scene.Children)
+                {
+                    // Get the AABB for this item
+                    var itemAABB = item.GetAxisAlignedBoundingBox(out _,
+                        SelectedGraphics3DView, cachedAxisAlignedBoundingBox: true);
+
+                    Utilities.BoundingBoxUtilities.AccumulateAxisAlignedBoundingBox(itemAABB,
+                        ref axisAlignedBoundingBox);
+                }
+
+                return axisAlignedBoundingBox;
+            }
+        }
+
+        #endregion
+
+        #region Measurement Preferences
+
+        /// <summary>
+        /// The message is published on every assignment, even when the unit is unchanged.
+        /// </summary>
+        public Models.Options.WeightUnitOptionModel.WeightUnit WeightUnit
+        {
+            get { return dk; }
+            set
+            {
+                dk = value;
+
+                Events.PublishOnUIThread(new Messages.WeightUnitMessage());
+            }
+        }
+
+        public string WeightUnitAbbreviation
+        {
+            get { return Utilities.MarkupUtilities.GetAbbreviation(WeightUnit); }
+        }
+
+        #endregion
+
+        #region Axis Triad / Navigation Cube
+
+        /// <summary>
+        /// Gets whether this exchange data's associated cad format is from Pellenix (3D)
+        /// </summary>
+        public bool IsPellenix3DModel
+        {
+            get { return gd; }
+            private set { gd = value; }
+        }
+
+        /// <summary>
+        /// Stores a set of conditional include keys provided by the client
+        /// </summary>
+        public HPS.IncludeKey[] IncludeKeys
+        {
+            get { return ge; }
+            private set { ge = value; }
+        }
+
+        /// <summary>
+        /// Stores the initial conditional expressions provided by the client
+        /// to set the initial view (which 3d rep should be displayed as default)
+        /// </summary>
+        public HPS.ConditionalExpression[] ViewConditionalExpressions
+        {
+            get { return gf; }
+            private set { gf = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the axis triad should be displayed.
+        /// </summary>
+        public bool DisplayAxisTriad
+        {
+            // Applied to every view's axis triad, followed by a single canvas refresh. Only a
+            // changed value triggers this work.
+            get { return dq; }
+            set
+            {
+                if (dq != value)
+                {
+                    dq = value;
+
+                    foreach (var view in Graphics3DViews)
+                    {
+                        view.AxisTriadModel.Enabled = dq;
+                        view.AxisTriadModel.UpdateProperties();
+                    }
+
+                    RefreshUpdateCanvas();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the navigation cube is displayed.
+        /// </summary>
+        public bool DisplayNavigationCube
+        {
+            // Unlike the axis triad setter, each view is updated one by one here rather than with
+            // one canvas refresh.
+            get { return dr; }
+            set
+            {
+                if (dr != value)
+                {
+                    dr = value;
+
+                    foreach (var view in Graphics3DViews)
+                    {
+                        view.NavigationCubeModel.Enabled = dr;
+                        view.NavigationCubeModel.UpdateProperties();
+                        view.Update();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the location of the axis triad.
+        /// </summary>
+        public iop.Visualization.WidgetLocation AxisTriadLocation
+        {
+            // Only the widget properties are updated; no view update or canvas refresh follows
+            // here.
+            get { return dt; }
+            set
+            {
+                if (dt != value)
+                {
+                    dt = value;
+
+                    foreach (var view in Graphics3DViews)
+                    {
+                        view.AxisTriadModel.Location = dt;
+                        view.AxisTriadModel.UpdateProperties();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the location of the navigation cube.
+        /// </summary>
+        public iop.Visualization.WidgetLocation NavigationCubeLocation
+        {
+            // Each view is updated right after its cube's properties change.
+            get { return du; }
+            set
+            {
+                if (du != value)
+                {
+                    du = value;
+
+                    foreach (var view in Graphics3DViews)
+                    {
+                        view.NavigationCubeModel.Location = du;
+                        view.NavigationCubeModel.UpdateProperties();
+                        view.Update();
+                    }
+                }
+            }
+        }
+
+        #endregion
+
+        #region BRep Tuning
+
+        public bool GradientEnabled
+        {
+            get { return gg; }
+            set { gg = value; }
+        }
+
+        /// <summary>
+        /// Gets a thread safe hash set of <see cref="HPS.Key"/>s without components.
+        /// </summary>
+        public ConcurrentHashSet<HPS.Key> KeysWithoutComponents
+        {
+            get { return gh; }
+            private set { gh = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the collection of SolidItemModels by Guid
+        /// </summary>
+        public Dictionary<Guid, Models.Assembly.SolidItemModel> SolidItemModelsByGuid
+        {
+            get { return gi; }
+            private set { gi = value; }
+        }
+
+        public Dictionary<Guid, Models.Assembly.OpenShellItemModel> OpenShellItemModelsByGuid
+        {
+            get { return gj; }
+            private set { gj = value; }
+        }
+
+        public Dictionary<Guid, Models.Assembly.SetItemModel> SetItemModelsByGuid
+        {
+            get { return gk; }
+            private set { gk = value; }
+        }
+
+        #endregion
+
+        public iop.Export.PRCBRepCompression BRepCompression
+        {
+            get { return gl; }
+            set { gl = value; }
+        }
+
+        public bool IncludeBRep
+        {
+            get { return gm; }
+            set { gm = value; }
+        }
+
+        public bool AutoZoomFitEnabled
+        {
+            get { return gn; }
+            set { gn = value; }
+        }
+
+        public bool AutoUpdateViewEnabled
+        {
+            get { return go; }
+            set { go = value; }
+        }
+
+        public bool TessellationCompression
+        {
+            get { return gp; }
+            set { gp = value; }
+        }
+
+        public bool SavePreview3D
+        {
+            get { return gq; }
+            set { gq = value; }
+        }
+
+        public bool CullingEnabled
+        {
+            get { return gr; }
+            set { gr = value; }
+        }
+
+        public bool ProfileEdgesAndFacesOnSectionCutEnabled
+        {
+            get { return gs; }
+            set { gs = value; }
+        }
+
+        public uint CullingLevel
+        {
+            get { return gt; }
+            set { gt = value; }
+        }
+
+        public bool DepthPeelingLayersEnabled
+        {
+            get { return gu; }
+            set { gu = value; }
+        }
+
+        public uint DepthPeelingLayers
+        {
+            get { return gv; }
+            set { gv = value; }
+        }
+
+        public bool AntiAliasing
+        {
+            get { return gw; }
+            set { gw = value; }
+        }
+
+        public bool FrontRenderedPMI
+        {
+            get { return cv; }
+            set { cv = value; }
+        }
+
+        public int AnimationSpeed
+        {
+            get { return gx; }
+            private set { gx = value; }
+        }
+
+        public List<Models.Assembly.SubassemblyItemModel> SubassemblyItemModels
+        {
+            get { return gy; }
+            private set { gy = value; }
+        }
+
+        public bool GenerateMissingEdgesForPRCandSTL
+        {
+            get { return this.gz; }
+            set { this.gz = value; }
+        }
+
+        public bool BackfaceCulling
+        {
+            get { return this.ha; }
+            set { ha = value; }
+        }
+
+        public bool IsLoadedPartially
+        {
+            get { return hb; }
+            private set { hb = value; }
+        }
+
+        public iio.Layouts.LayoutsData InitialGraphicsLayoutsData
+        {
+            get { return hc; }
+            set { hc = value; }
+        }
+
+        public Models.Views.Serialization.Graphics3DViewsData InitialGraphics3DViewsData
+        {
+            get { return hd; }
+            set { hd = value; }
+        }
+
+        public int AssociatedViewIndex
+        {
+            get { return he; }
+            private set { he = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the loaded subassemblies by file path.
+        /// </summary>
+        public Dictionary<string, List<Models.Assembly.SubassemblyItemModel>> LoadedSubassembliesByFilePath
+        {
+            get { return hf; }
+            private set { hf = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the assemblies containing subassemblies by file path.
+        /// </summary>
+        public Dictionary<string, HashSet<Models.Assembly.AssemblyItemModel>> AssembliesContainingSubassembliesByFilePath
+        {
+            get { return hg; }
+            set { hg = value; }
+        }
+
+        public bool? SavedAsShattered
+        {
+            get { return hh; }
+            set { hh = value; }
+        }
+
+        /// <summary>
+        /// An explicit saved-as-shattered value takes priority. When it is null, the partial-load
+        /// state decides.
+        /// </summary>
+        public bool IsShattered { get { return SavedAsShattered ?? IsLoadedPartially; } }
+
+        public bool AutoSpin3DEnabled
+        {
+            get { return hi; }
+            private set { hi = value; }
+        }
+
+        /// <summary>
+        /// Gets all view splitters
+        /// </summary>
+        public List<Layouts.ViewSplitter> ViewSplitters
+        {
+            // Combines splitters from all graphics layouts, not only the selected one, into a new
+            // list.
+            get
+            {
+                List<Layouts.ViewSplitter> viewSplitters = 
+                    new List<Layouts.ViewSplitter>();
+
+                foreach (var layout in dn.GraphicsLayouts)
+                {
+                    viewSplitters.AddRange(layout.ViewSplitters);
+                }
+
+                return viewSplitters;
+            }
+        }
+
+        /// <summary>
+        /// Gets all view splitter nodes
+        /// </summary>
+        public List<Layouts.ViewSplitterNode> ViewSplitterNodes
+        {
+            // Combines nodes from all graphics layouts into a new list.
+            get
+            {
+                List<Layouts.ViewSplitterNode> viewSplitterNodes =
+                    new List<Layouts.ViewSplitterNode>();
+
+                foreach (var layout in dn.GraphicsLayouts)
+                {
+                    viewSplitterNodes.AddRange(layout.ViewSplitterNodes);
+                }
+
+                return viewSplitterNodes;
+            }
+        }
+
+        #region Model Analysis
+
+        /// <summary>
+        /// Gets the <see cref="Models.Analysis.DraftAngleAnalysisModel" />.
+        /// </summary>
+        public Models.Analysis.DraftAngleAnalysisModel DraftAngleAnalysisModel
+        {
+            // Created lazily with this model as owner, then reused for later reads.
+            get { return ea ?? (ea = new Models.Analysis.DraftAngleAnalysisModel(this)); }
+        }
+
+        /// <summary>
+        /// Gets the <see cref="Models.Analysis.WallThicknessAnalysisModel" />.
+        /// </summary>
+        public Models.Analysis.WallThicknessAnalysisModel WallThicknessAnalysisModel
+        {
+            // Created lazily with this model as owner, then reused for later reads.
+            get { return eb ?? (eb = new Models.Analysis.WallThicknessAnalysisModel(this)); }
+        }
+
+        /// <summary>
+        /// Gets the <see cref="Models.Analysis.CurvatureAnalysisModel" />.
+        /// </summary>
+        public Models.Analysis.CurvatureAnalysisModel CurvatureAnalysisModel
+        {
+            // Created lazily with this model as owner, then reused for later reads.
+            get { return ec ?? (ec = new Models.Analysis.CurvatureAnalysisModel(this)); }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Gets whether the current view is a user view
+        /// </summary>
+        public bool IsCurrentViewAUserView
+        {
+            get
+            {
+                // Assumes SelectedGraphics3DView is not null.
+                return SelectedGraphics3DView.UserViewItemModel != null;
+            }
+        }
+
+        /// <summary>
+        /// Gets whether a viewport should override cad provided viewport
+        /// </summary>
+        public bool IsInitialViewportSetup
+        {
+            get { return hj; }
+            private set { hj = value; }
+        }
+
+        /// <summary>
+        /// Stores all loaded ModelCompareModels by Guid
+        /// </summary>
+        public Dictionary<string, Models.Analysis.ModelCompareModel> ModelCompareModelsByGuid
+        {
+            get { return hk; }
+            private set { hk = value; }
+        }
+
+        public Interfaces.IModelCompareViewModel ModelCompareViewModel
+        {
+            get { return hl; }
+            set { hl = value; }
+        }
+
+        public Interfaces.IModelCompareResultsViewModel ModelCompareResultsViewModel
+        {
+            get { return hm; }
+            set { hm = value; }
+        }
+
+        #region Analysis View
+
+        public Interfaces.IColorBarAnalysisViewModel AnalysisViewModel
+        {
+            get { return hn; }
+            set { hn = value; }
+        }
+
+        public Interfaces.IAnalysisResultsViewModel AnalysisResultsViewModel
+        {
+            get { return ho; }
+            set { ho = value; }
+        }
+
+        #endregion
+
+
+        #region Packing View
+        public Interfaces.IPacking3DViewModel Packing3DViewModel
+        {
+            get { return hp; }
+            set { hp = value; }
+        }
+
+        public Interfaces.IPackingResultsViewModel PackingResultsViewModel
+        {
+            get { return hq; }
+            set { hq = value; }
+        }
+
+        internal Dictionary<string, Models.Packing3D.PackingPartSelectionBoxModel.PackingAreaList[]> Packing3DByPackingResultHashId
+        {
+            get { return hr; }
+            set { hr = value; }
+        }
+
+        #endregion
+
+        public Dictionary<string, Models.Analysis.DraftAngleAnalysisGraphicsModel> DraftAngleAnalysisGraphicsModelsByID
+        {
+            get { return hs; }
+            set { hs = value; }
+        }
+
+        public Dictionary<string, Models.Analysis.WallThicknessAnalysisGraphicsModel> WallThicknessAnalysisGraphicsModelsByID
+        {
+            get { return ht; }
+            set { ht = value; }
+        }
+
+        public Dictionary<string, Models.Analysis.CurvatureAnalysisGraphicsModel> CurvatureAnalysisGraphicsModelsByID
+        {
+            get { return hu; }
+            set { hu = value; }
+        }
+
+        /// <summary>
+        /// Gets the cad metadata by Guid
+        /// </summary>
+        public Dictionary<string, Models.Assembly.Serialization.ExternalMetadataAssemblyData> ExternalMetadataAssemblyDataByID
+        {
+            get { return hv; }
+            private set { hv = value; }
+        }
+
+        public bool IsSurfacesOnDemandEnabled
+        {
+            get { return hw; }
+            private set { hw = value; }
+        }
+
+        public bool IsFeatureTreesEnabled { get { return hx; } }
+
+        public float CADModelUnitsRatio
+        {
+            get { return hy; }
+            private set { hy = value; }
+        }
+
+        public sfgc.EventBuffer<ChildEventArgs<Models.Assembly.AssemblyItemModel>> VisibilityChanged
+        {
+            get { return hz; }
+            private set { hz = value; }
+        }
+
+        /// <summary>
+        /// Created once with the common highlight style and the default overlay. Later reads return
+        /// the same kit, so changes made to it persist.
+        /// </summary>
+        public HPS.HighlightOptionsKit HighlightOptionsKit 
+        {
+            get
+            {
+                if (ej == null)
+                {
+                    ej = new HPS.HighlightOptionsKit();
+                    ej.SetStyleName(Managers.HashStyleManager.Get(Managers.HashStyleManager.Style.CommonHighlight));
+                    ej.SetOverlay(HPS.Drawing.Overlay.Default);
+                }
+
+                return ej;
+            }
+        }
+
+        /// <summary>
+        /// Created once with the PMI highlight style and the default overlay, then shared.
+        /// </summary>
+        public HPS.HighlightOptionsKit HighlightPMIOptionsKit
+        {
+            get 
+            {
+                if (ek == null)
+                {
+                    ek = new HPS.HighlightOptionsKit();
+                    ek.SetStyleName(Managers.HashStyleManager.Get(Managers.HashStyleManager.Style.CommonPMIHighlight));
+                    ek.SetOverlay(HPS.Drawing.Overlay.Default);
+                }
+
+                return ek;
+            }
+        }
+
+        /// <summary>
+        /// Created once with the cursor-cross highlight style and the default overlay, then shared.
+        /// </summary>
+        public HPS.HighlightOptionsKit HighlightCursorCrossOptionsKit
+        {
+            get
+            {
+                if (el == null)
+                {
+                    el = new HPS.HighlightOptionsKit();
+                    el.SetStyleName(Managers.HashStyleManager.Get(Managers.HashStyleManager.Style.CursorCrossHighlight));
+                    el.SetOverlay(HPS.Drawing.Overlay.Default);
+                }
+
+                return el;
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Returns through bubblingEntity the Exchange entity that should carry the color, and
+        /// reports whether that entity is non-zero.
+        /// </summary>
+        private static bool SetEntityColorAndSpecular(Models.Assembly.AssemblyItemModel item, bool parentHasOptions, out IntPtr bubblingEntity)
+        {
+            bool parentIsSelected = GetParentIsSelected(item, parentHasOptions);
+
+            IntPtr specularColorEntity = default;
+            string       specularColorMonitor = null;
+
+            // IsVisible is compared with true, so a false or null value takes the full
+            // color-and-matrix path.
+            if (item.IsVisible == true)
+            {
+                var branchItem = item.AssemblyBranchItemModel;
+
+                if (branchItem != null && branchItem.IsCurrentLevelOrBelowTransformed == false)
+                {
+                    // The branch item is read again here, so the null check on the next line
+                    // repeats the one above.
+                    branchItem = item.AssemblyBranchItemModel;
+
+                    if (branchItem != null && branchItem.IsCurrentItemOrBelowFrontFaceColorChanged == false && !parentIsSelected)
+                    {
+                        bubblingEntity = item.GetExchangeEntity();
+                        return bubblingEntity != IntPtr.Zero;
+                    }
+                }
+            }
+
+            // specularColorEntity and specularColorMonitor start as default and null and are
+            // filled in by reference here. The same monitor string is then passed on to
+            // SetEntityMatrix.
+            Hoops.GetSpecularColorAspectEntity(item.GetExchangeEntity(), ref specularColorEntity, ref specularColorMonitor);
+
+            // The returned flag from SetEntityColor is not used; the result depends only on
+            // whether the aspect entity is non-zero.
+            bool bubblingUpFlag = item.SetEntityColor(specularColorEntity, parentHasOptions);
+
+            lin.Primitives.Matrix4x4D flipMatrix = Graphics3DModel.GetFlipMatrix(item);
+
+            // The matrix is applied after the color, on the same aspect entity, so both end up on
+            // the entity returned below.
+            Hoops.SetEntityMatrix(specularColorEntity, flipMatrix, ref specularColorMonitor);
+
+            bubblingEntity = specularColorEntity;
+
+            return bubblingEntity != IntPtr.Zero;
+        }
+    }
+}

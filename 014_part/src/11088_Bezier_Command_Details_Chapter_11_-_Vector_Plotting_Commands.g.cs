@@ -1,0 +1,4 @@
+internal static class BarcodeTags
+{
+    public const string BarcodeTag = "BR";
+}

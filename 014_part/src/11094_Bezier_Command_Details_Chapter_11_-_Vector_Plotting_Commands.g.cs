@@ -1,0 +1,4 @@
+internal static class BlockTags
+{
+    public const string BlockTag = "BZ";
+}

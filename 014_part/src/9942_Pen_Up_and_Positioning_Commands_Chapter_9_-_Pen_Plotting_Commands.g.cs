@@ -1,0 +1,4 @@
+internal static class NoPrintTags
+{
+    public const string NoPrintTag = "NP";
+}

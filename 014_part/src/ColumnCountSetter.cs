@@ -1,0 +1,7 @@
+internal static class ColumnCountSetter
+{
+    public static void SetColumnCount(int value, FrameState state)
+    {
+        state.gv = value;
+    }
+}

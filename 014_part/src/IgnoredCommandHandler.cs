@@ -1,0 +1,6 @@
+internal static class IgnoredCommandHandler
+{
+    public static void HandleIgnoredCommand(int value, FrameState state)
+    {
+    }
+}

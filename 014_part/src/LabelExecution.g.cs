@@ -1,0 +1,4 @@
+internal static class LabelTags
+{
+    public const string LabelTag = "LB";
+}

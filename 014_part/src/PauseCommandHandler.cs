@@ -1,0 +1,6 @@
+internal static class PauseCommandHandler
+{
+    public static void HandlePause(int value, FrameState state)
+    {
+    }
+}

@@ -1,0 +1,4 @@
+internal static class PageTags
+{
+    public const string PageTag = "PG";
+}

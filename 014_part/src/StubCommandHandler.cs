@@ -1,0 +1,6 @@
+internal static class StubCommandHandler
+{
+    public static void HandleStubCommand(int value, FrameState state)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+internal static class XAxisHandler
+{
+    public static void HandleXAxis(int value, FrameState state)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+internal static class YAxisHandler
+{
+    public static void HandleYAxis(int value, FrameState state)
+    {
+    }
+}

@@ -1,0 +1,7 @@
+internal static class YOffsetSetter
+{
+    public static void SetYOffset(int value, FrameState state)
+    {
+        state.hk = value;
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Globalization;
+using Newtonsoft.Json;
+
+namespace SpinFire.IO.Centro.Converters
+{
+    public sealed class UnixDateTimeConverter : JsonConverter
+    {
+        /// <summary>
+        /// Every timestamp is counted from 1970-01-01 UTC.
+        /// </summary>
+        private static readonly DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        public override bool CanConvert(Type objectType)
+        {
+            return objectType == typeof(DateTime);
+        }
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            // Needs an integer JSON token, since a boxed double cannot be unboxed to long.
+            var timestamp = (long)reader.Value;
+            return UnixEpoch.AddMilliseconds(timestamp);
+        }
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        {
+            // The DateTime Kind is not converted before subtracting. Fractional milliseconds can
+            // appear, for example 1500.5. InvariantCulture keeps the decimal point as '.'.
+            writer.WriteRawValue(((DateTime)value - UnixEpoch).TotalMilliseconds.ToString(CultureInfo.InvariantCulture));
+        }
+    }
+}

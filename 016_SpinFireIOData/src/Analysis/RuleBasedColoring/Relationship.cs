@@ -1,0 +1,7 @@
+namespace SpinFire.IO.Data.Analysis.RuleBasedColoring
+{
+    /// <summary>
+    /// Names are stored in saved rules, so renaming a member breaks older files.
+    /// </summary>
+    public enum Relationship { And, Or }
+}

@@ -1,0 +1,10 @@
+namespace SpinFire.IO.Data.Markups.Linear
+{
+    /// <summary>
+    /// All is a member of its own, so callers cannot treat it as a bit combination.
+    /// </summary>
+    public enum PhysicalProperty
+    {
+        Volume, SurfaceArea, CenterOfMass, Weight, All
+    }
+}

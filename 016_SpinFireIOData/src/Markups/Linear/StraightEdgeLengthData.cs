@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+using SpinFire.IO.Data.Markups.Primitives;
+
+namespace SpinFire.IO.Data.Markups.Linear
+{
+    /// <summary>
+    /// Adds nothing to DistanceData; only the root element name differs.
+    /// </summary>
+    [XmlRoot("StraightEdgeLength")]
+    public class StraightEdgeLengthData : DistanceData
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+using SpinFire.IO.Data.Markups.Primitives;
+
+namespace SpinFire.IO.Data.Markups.Linear
+{
+    /// <summary>
+    /// No extra fields; the root name alone tells it apart.
+    /// </summary>
+    [XmlRoot("SurfacePointToSurfacePoint")]
+    public sealed class SurfacePointToSurfacePointData : DistanceData
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+using SpinFire.IO.Data.Markups.Primitives;
+
+namespace SpinFire.IO.Data.Markups.Linear
+{
+    /// <summary>
+    /// Stored exactly like other distances; only the root name differs.
+    /// </summary>
+    [XmlRoot("Thickness")]
+    public sealed class ThicknessData : DistanceData
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+using SpinFire.IO.Data.Markups.Primitives;
+
+namespace SpinFire.IO.Data.Markups.Linear
+{
+    /// <summary>
+    /// Identical to DistanceData apart from the root name.
+    /// </summary>
+    [XmlRoot("VertexToVertex")]
+    public sealed class VertexToVertexData : DistanceData
+    {
+    }
+}

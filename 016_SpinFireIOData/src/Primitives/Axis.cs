@@ -1,0 +1,7 @@
+namespace SpinFire.IO.Data.Primitives
+{
+    /// <summary>
+    /// Names are written to XML, so renaming a member breaks older files.
+    /// </summary>
+    public enum Axis { XAxis, YAxis, ZAxis }
+}

@@ -1,0 +1,22 @@
+using System.IO;
+
+namespace SpinFire.Library.Utilities
+{
+    public static class DirectoryUtilities
+    {
+        public static bool IsDrive (string path)
+        {
+            //Fetch all drives (C: D: etc.)
+            string[] drives = Directory.GetLogicalDrives();
+            bool isDrive = false;
+            foreach (string driveLetter in drives)
+            {
+                // A substring test, so "C:" and "C:\" both count as drives, and an empty path
+                // matches every drive.
+                if (driveLetter.Contains(path))
+                    isDrive = true;
+            }
+            return isDrive;
+        } 
+    }
+}

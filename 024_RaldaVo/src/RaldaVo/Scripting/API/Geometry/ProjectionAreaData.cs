@@ -1,0 +1,34 @@
+using RaldaVo.LinearAlgebra.Primitives;
+using RaldaVo.UI.Graphics.Models.Geometry;
+using RaldaVo.UI.Graphics.Models.Sectioning;
+using System.Runtime.ExceptionServices;
+
+namespace RaldaVo.Scripting.API.Geometry;
+
+/// <summary>
+/// The projection area data.
+/// </summary>
+public sealed class ProjectionAreaData
+{
+    /// <summary>
+    /// The projection area.
+    /// </summary>
+    public ProjectionAreaModel? AreaModel { get; }
+
+    /// <summary>
+    /// The operation message.
+    /// </summary>
+    public string? Message { get; }
+
+    /// <inheritdoc />
+    public override string ToString() => Message ?? AreaModel?.ToString() ?? string.Empty;
+
+    /// <summary>
+    /// Here the message takes priority over the model in ToString, unlike CoordinateSystemData.
+    /// </summary>
+    internal ProjectionAreaData(ProjectionAreaModel? value, string message)
+    {
+        this.AreaModel = value;
+        this.Message = message;
+    }
+}

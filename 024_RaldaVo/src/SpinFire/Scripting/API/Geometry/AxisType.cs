@@ -1,0 +1,13 @@
+namespace SpinFire.Scripting.API.Geometry
+{
+    public enum AxisType
+    {
+        /// <summary>
+        /// None is the default value, so an unset AxisType means no axis chosen.
+        /// </summary>
+        None,
+        X,
+        Y,
+        Z
+    }
+}

@@ -1,0 +1,25 @@
+using Point3D = SpinFire.LinearAlgebra.Primitives.Point3D;
+
+namespace SpinFire.Scripting.API.Geometry
+{
+    public sealed class Edge
+    {
+        public Point3D[] Points { get; }
+
+        public override string ToString()
+        {
+            return _pointsText;
+        }
+
+        /// <summary>
+        /// Points and text are stored as given; ToString returns the supplied text unchanged.
+        /// </summary>
+        internal Edge(Point3D[] p, string pointsText)
+        {
+            _pointsText = pointsText;
+            Points = p;
+        }
+
+        private readonly string _pointsText;
+    }
+}

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using SpinFire.Core.Diagnostics;
+
+using BitMiracle.LibTiff.Classic;
+
+/// <summary>
+/// Handles importing TIFF images as drawing layers, one layer per TIFF directory.
+/// </summary>
+internal static class TiffImporter
+{ 
+	public static bool TryOpen(string fileName, 
+		ImportOptions importData, 
+		out TiffFileState returnData, 
+		out ErrorData errors)
+	{
+		returnData = new TiffFileState();
+		errors = default(ErrorData);
+
+		try
+		{
+			returnData.Tiff = Tiff.Open(fileName, "r");
+
+			if (returnData.Tiff == null)
+			{
+				errors = new ErrorData("Unable to open TIFF file.", string.Empty);
+				return false;
+			}
+
+			int totalDirs = returnData.Tiff.NumberOfDirectories();
+
+			if (totalDirs == 0)
+			{
+				errors = new ErrorData("No images present in TIFF file.", string.Empty);
+				returnData.Tiff.Close();
+				return false;
+			}
+
+			returnData.DirectoryCount = totalDirs;
+		}
+		catch (Exception ex)
+		{
+			errors = (ErrorData)ex;
+
+			if (returnData.Tiff != null)
+			{
+				returnData.Tiff.Close();
+			}
+
+			return false;
+		}
+
+		return true;
+	}
+
+	public static bool ImportLayers(TiffFileState importData, 
+		ImportOptions fileData, 
+		out List<ShapeStyle> nodeList, 
+		out ErrorData errors)
+	{
+		errors = default(ErrorData);
+		nodeList = new List<ShapeStyle>();
+		int failedCount = 0;
+
+		for (int i = 0; i < importData.DirectoryCount; i++)
+		{
+			nodeList.Add(new ShapeStyle(string.Empty, "Solid", false));
+
+			var drawing = new DrawingLayer(nodeList[i], string.Empty, 1, 1d);
+			drawing.SetOverrideDPI(1f, 1f);
+
+			if (!ImportDirectory(importData, fileData, i, drawing, out errors))
+			{
+				failedCount++;
+			}
+		}
+
+		if (failedCount == importData.DirectoryCount)
+		{
+			errors = new ErrorData("TIFF import failed.", string.Empty);
+			return false;
+		}
+
+		return true;
+	}
+
+	public static bool ImportDirectory(TiffFileState importData, 
+		ImportOptions fileData, 
+		int dirID, 
+		DrawingLayer drawing, 
+		out ErrorData errors)
+	{
+		errors = default(ErrorData);
+
+		if (importData == null)
+		{
+			errors = new ErrorData("No file data available for TIFF import.", string.Empty);
+			return false;
+		}
+
+		if ((dirID < 0) || (dirID >= importData.DirectoryCount))
+		{
+			errors = new ErrorData("Invalid TIFF drawing index.", string.Empty);
+			return false;
+		}
+
+		var converter = new TiffDrawingConverter(drawing, fileData);
+
+		importData.Tiff.SetDirectory((short)dirID);
+
+		// Convert the current directory
+		if (!converter.ImportDrawing(importData.Tiff, drawing))
+		{
+			errors = new ErrorData("Unable to convert TIFF drawing.", string.Empty);
+			return false;
+		}
+
+		return true;
+	}
+
+	public static void Close2(ref TiffFileState returnData)
+	{
+		if (returnData.Tiff != null)
+		{
+			returnData.Tiff.Close();
+		}
+
+		returnData.Tiff = null;
+		returnData.DirectoryCount = 0;
+	}
+}

@@ -1,0 +1,88 @@
+using SpinFire.Common.Models;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.Graphics.Utilities;
+using System.Windows.Media;
+
+namespace SpinFire.UI.Graphics.Models.Options
+{
+    public class TextFontAndColorOptionModel : OptionModel
+    {
+        private readonly FontOptionModel _font;
+        private readonly ColorOptionModel _color;
+        private readonly ColorOptionModel _backgroundColor;
+
+        /// <summary>
+        /// The composite counts as admin-shared if any one of its three parts is.
+        /// </summary>
+        public override bool IsAdminSharedSetting
+        {
+            get
+            {
+                return ImportExportModel.Settings.IsAdminSharedSetting(_font.OptionName)
+                    || ImportExportModel.Settings.IsAdminSharedSetting(_color.OptionName)
+                    || ImportExportModel.Settings.IsAdminSharedSetting(_backgroundColor.OptionName);
+            }
+        }
+
+        public override object Value
+        {
+            get
+            {
+                // Built fresh on every read from the three child options. There is no setter, so
+                // changes go through the children.
+                return new TextFontAndColor((FontModel)_font.Value, _color.Value, _backgroundColor.Value);
+            }
+        }
+
+        public bool IsFontEnabled
+        {
+            get
+            {
+                // Font and text colour are disabled together when either one comes from shared
+                // settings. The background colour is handled separately.
+                return !ImportExportModel.Settings.ComesFromSharedSettings(_font.OptionName)
+                    && !ImportExportModel.Settings.ComesFromSharedSettings(_color.OptionName);
+            }
+        }
+
+        public bool IsColorEnabled
+        {
+            get { return !ImportExportModel.Settings.ComesFromSharedSettings(_backgroundColor.OptionName); }
+        }
+
+        protected override void SetInitialValue()
+        {
+            // If any child initial value is missing, the composite initial value stays unset
+            // instead of holding a partial one.
+            if (this._font.InitialValue == null || this._color.InitialValue == null || this._backgroundColor.InitialValue == null)
+            {
+                return;
+            }
+
+            this.InitialValue = new TextFontAndColor((FontModel)this._font.InitialValue, (Color)this._color.InitialValue, (Color)this._backgroundColor.InitialValue);
+        }
+
+        public TextFontAndColorOptionModel(
+            IImportExportModel importExportModel,
+            string commonOptionName,
+            string fontOptionName,
+            string colorOptionName,
+            string backgroundColorOptionName,
+            bool isStored = true,
+            TextFontAndColor? defaultNotStoredOptionValue = null) : base(importExportModel, commonOptionName, isStored, defaultNotStoredOptionValue, typeof(TextFontAndColor))
+        {
+            if (!defaultNotStoredOptionValue.HasValue)
+            {
+                // Without a supplied default, each child starts from a default TextFontAndColor.
+                defaultNotStoredOptionValue = new TextFontAndColor();
+            }
+
+            // The children are created after the base constructor has run, so base code that runs
+            // during construction sees them as null.
+            _font = new FontOptionModel(importExportModel, fontOptionName, isStored, defaultNotStoredOptionValue.Value.Font);
+            _color = new ColorOptionModel(importExportModel, colorOptionName, isStored, defaultNotStoredOptionValue.Value.Color);
+            _backgroundColor = new ColorOptionModel(importExportModel, backgroundColorOptionName, isStored, defaultNotStoredOptionValue.Value.BackgroundColor);
+        }
+    }
+}

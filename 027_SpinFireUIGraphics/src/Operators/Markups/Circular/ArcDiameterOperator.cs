@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using Caliburn.Micro;
+using HPS;
+using SpinFire.Graphics.Models.Markups;
+using SpinFire.Graphics.Utilities;
+using SpinFire.Graphics.Utilities.Circular;
+using SpinFire.IO.Data.Markups;
+using SpinFire.LinearAlgebra.Primitives;
+using SpinFire.UI.Graphics.Canvases;
+using SpinFire.UI.Graphics.Interfaces;
+using SpinFire.UI.Graphics.Messages;
+using SpinFire.UI.Graphics.Models.Markups.Selection;
+using SpinFire.UI.Graphics.Operators.Markups.Circular.Options;
+using SpinFire.UI.Graphics.Properties;
+using SpinFire.UI.Graphics.Utilities;
+using SpinFire.UI.Graphics.Views;
+using SpinFire.Visualize.Utilities;
+
+namespace SpinFire.UI.Graphics.Operators.Markups.Circular
+{
+    /// <summary>
+    /// Measures the diameter of a circular or elliptical arc and shows a live preview popup while
+    /// the arc is hovered.
+    /// </summary>
+    public class ArcDiameterOperator<TInteractiveCanvas, TInteractiveView> : MarkupOperator<TInteractiveCanvas, TInteractiveView>, IMarkupPreview
+        where TInteractiveCanvas : InteractiveCanvas
+        where TInteractiveView : InteractiveView
+    {
+        private readonly SelectedArcModel<TInteractiveCanvas, TInteractiveView> _selectedArcModel;
+
+        protected override SelectedItemModel<TInteractiveCanvas, TInteractiveView>[] GetSelectedItems()
+        {
+            return new SelectedItemModel<TInteractiveCanvas, TInteractiveView>[] { _selectedArcModel };
+        }
+
+        protected override MarkupModel CreateMarkup(in Point3D initialPoint)
+        {
+            OperatorUtilities.SelectedGeometryViewData selectedGeometryViewData;
+
+            // Returns no markup when view data for the selected key cannot be resolved.
+            if (!OperatorUtilities.GetSelectionGeometryViewData(_selectedArcModel.SelectedKey, InteractiveCanvas.GraphicsModel.Type,
+                                                                out selectedGeometryViewData))
+            {
+                return null;
+            }
+
+            // The view scale is passed so the dimension matches the scaled geometry.
+            return CreateArcDimensionDiameterModel(InteractiveCanvas, initialPoint, _selectedArcModel,
+                                                   ((ArcOperatorOptions)Options).ShowCenterPointCoordinates, selectedGeometryViewData.Scale);
+        }
+
+        internal static ArcDimensionModel CreateArcDimensionDiameterModel(TInteractiveCanvas interactiveCanvas, in Point3D initialPoint, SelectedArcModel<TInteractiveCanvas, TInteractiveView> selectedArcModel, bool showCenterPointCoordinates = true, double scale = 1)
+        {
+            // Edge points are fetched before the arc properties are read; the properties are then
+            // checked for null.
+            selectedArcModel.GetEdgePoints(out var edgePoints);
+
+            // Circular properties take priority. A calculation type is also required, otherwise
+            // nothing is created.
+            if (selectedArcModel.CircularArcProperties is { } circularArcProperties && selectedArcModel.CalculationType is { } calculationType)
+            {
+                return ArcDimensionModel.CreateCircularArcDiameter(interactiveCanvas.GraphicsModel,
+                                                                     circularArcProperties.Radius, selectedArcModel.DeltaAngle,
+                                                                     circularArcProperties.Center, edgePoints.ToPoint3DArray(), initialPoint,
+                                                                     selectedArcModel.SelectionPoint.ToPoint3D(), calculationType, showCenterPointCoordinates, scale);
+            }
+
+            if (selectedArcModel.EllipticalArcProperties is { } ellipticalArcProperties && selectedArcModel.CalculationType is { } ellipticalCalculationType)
+            {
+                return ArcDimensionModel.CreateEllipticalArcDiameter(interactiveCanvas.GraphicsModel,
+                                                                     ellipticalArcProperties.MajorRadius, ellipticalArcProperties.MinorRadius,
+                                                                     selectedArcModel.DeltaAngle, ellipticalArcProperties.Center, edgePoints.ToPoint3DArray(),
+                                                                     initialPoint, selectedArcModel.SelectionPoint.ToPoint3D(), ellipticalCalculationType, showCenterPointCoordinates, scale);
+            }
+
+            // Returns null when the selection is neither a circular nor an elliptical arc with a
+            // calculation type.
+            return null;
+        }
+
+        protected void ShowPreview(bool update)
+        {
+            OperatorUtilities.SelectedGeometryViewData selectedGeometryViewData;
+
+            // The preview uses the highlighted key, not the selected key, so it follows the hover
+            // before any pick.
+            if (!OperatorUtilities.GetSelectionGeometryViewData(_selectedArcModel.HighlightedKey2D, InteractiveCanvas.GraphicsModel.Type,
+                                                                out selectedGeometryViewData))
+            {
+                return;
+            }
+
+            // Called only for its effect; the edge points it returns are discarded.
+            _selectedArcModel.GetEdgePoints(out _);
+
+            if (_selectedArcModel.CircularArcProperties is { } arc2DProperties)
+            {
+                // Both the centre and the size are multiplied by the view scale. For example,
+                // radius 5 at scale 2 shows a diameter of 20.
+                InteractiveCanvas.GraphicsModel.ShowCircularArcDiameterPopup(arc2DProperties.Center.ToPoint() * (float)selectedGeometryViewData.Scale,
+                                                                     arc2DProperties.Radius * 2 * selectedGeometryViewData.Scale, ((ArcOperatorOptions)Options).ShowCenterPointCoordinates);
+            }
+
+            if (_selectedArcModel.EllipticalArcProperties is { } arc3DProperties)
+            {
+                // Each elliptical axis is doubled and scaled. For example, radii 3 and 2 at scale
+                // 1 show 6 and 4.
+                InteractiveCanvas.GraphicsModel.ShowEllipticalArcDiameterPopup(arc3DProperties.Center.ToPoint() * (float)selectedGeometryViewData.Scale,
+                                                                  arc3DProperties.MajorRadius * 2 * selectedGeometryViewData.Scale, arc3DProperties.MinorRadius * 2 * selectedGeometryViewData.Scale, ((ArcOperatorOptions)Options).ShowCenterPointCoordinates);
+            }
+        }
+
+        protected void HidePreview()
+        {
+            InteractiveCanvas.GraphicsModel.HideMeasurementPopup();
+        }
+
+        void IMarkupPreview.ShowPreview(bool update)
+        {
+            ShowPreview(update);
+        }
+
+        void IMarkupPreview.HidePreview()
+        {
+            HidePreview();
+        }
+
+        protected override Dictionary<SelectedItemModel<TInteractiveCanvas, TInteractiveView>, string> GetInformationMessageKeysBySelectedItemModel()
+        {
+            return new Dictionary<SelectedItemModel<TInteractiveCanvas, TInteractiveView>, string>
+            {
+                { _selectedArcModel, nameof(Resources.PickCircleOrArcToMeasure) },
+            };
+        }
+
+        public ArcDiameterOperator(IEventAggregator events, TInteractiveCanvas interactiveCanvas)
+            : base(events, interactiveCanvas, Coordinate.Space.World)
+        {
+            MeasurementDisplayNameResourceKey = nameof(Resources.ArcDiameter);
+            // The operator is its own preview target, so hovering the arc drives ShowPreview and
+            // HidePreview.
+            _selectedArcModel = new SelectedArcModel<TInteractiveCanvas, TInteractiveView>(interactiveCanvas, HighlightingSegmentKey)
+            {
+                MarkupPreview = this,
+            };
+            Options = new ArcOperatorOptions();
+        }
+    }
+}

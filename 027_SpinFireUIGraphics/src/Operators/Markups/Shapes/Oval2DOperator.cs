@@ -1,0 +1,35 @@
+using Caliburn.Micro;
+using SpinFire.Graphics.Models.Markups;
+using SpinFire.UI.Graphics.Canvases;
+using SpinFire.UI.Graphics.Models.Markups.Selection;
+using SpinFire.UI.Graphics.Views;
+using SpinFire.LinearAlgebra.Primitives;
+
+namespace SpinFire.UI.Graphics.Operators.Markups.Shapes
+{
+    /// <summary>
+    /// A markup operator for drawing ovals
+    /// </summary>
+    public class Oval2DOperator : Shape2DOperator
+    {
+        /// <summary>
+        /// Creates a new instance of Oval2DOperator
+        /// </summary>
+        /// <param name="events">An IEventAggregator that is used to subscribe or publish for events.</param>
+        /// <param name="interactive2DCanvas">The Interactive2DCanvas that has the graphics model and draws 2D markups in 2D space</param>
+        public Oval2DOperator(IEventAggregator events, Interactive2DCanvas interactive2DCanvas)
+            : base(events, interactive2DCanvas, ShapeType.Oval)
+        {
+            // The oval is fitted to the box spanned by two points, so only two clicks are kept.
+            _sequenceOfScreenPointModel.Max = 2; //Only 2 points will be recorded
+        }
+
+        protected override MarkupModel CreateMarkup(in Point3D initialPoint)
+        {
+            // The bounding-box data from the two points is passed to the oval model as position,
+            // width and height.
+            GetShapeData(initialPoint, out var position, out var width, out var height);
+            return Oval2DModel.Create(InteractiveCanvas.Graphics2DModel, position, width, height);
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using Caliburn.Micro;
+using RaldaVo.Controls.ColorPicker;
+using RaldaVo.Graphics.Interfaces;
+using RaldaVo.UI.Graphics.Interfaces;
+using RaldaVo.UI.Graphics.Models.Options;
+
+namespace RaldaVo.UI.Graphics.ViewModels
+{
+	public class BackgroundColorNoGradientOptionViewModel : ColorOptionViewModel
+	{
+		public override void SetColor()
+		{
+			if (_colorPickerDataContext == null)
+			{
+				_colorPickerDataContext = new ColorPickerDataContext(Color, true);
+			}
+			// Runs whether or not the context already existed, so the picker never offers alpha
+			// for this option.
+			_colorPickerDataContext.UsingAlphaChannel = false;
+
+			base.SetColor();
+		}
+
+		public BackgroundColorNoGradientOptionViewModel(BackgroundColorNoGradientOptionModel backgroundColorNoGradientOptionModel, IEventAggregator events, IOptionPanelViewModel optionPanelViewModel, IImportExportModel importExportModel = null) : base(backgroundColorNoGradientOptionModel, events, optionPanelViewModel, importExportModel)
+		{
+		}
+	}
+}

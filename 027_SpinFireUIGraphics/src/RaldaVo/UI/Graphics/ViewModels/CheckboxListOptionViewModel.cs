@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Linq;
+using Caliburn.Micro;
+using RaldaVo.Common.Messages;
+using RaldaVo.Controls.MultiComboBox;
+using RaldaVo.Graphics.Models.Options;
+using RaldaVo.UI.Graphics.Interfaces;
+
+namespace RaldaVo.UI.Graphics.ViewModels
+{
+	public class CheckboxListOptionViewModel : OptionViewModel
+	{
+		public override OptionType OptionViewModelType
+		{
+			get { return OptionType.CheckboxList; }
+		}
+
+		private readonly List<IMultiComboBoxItem> _itemsSource;
+		public List<IMultiComboBoxItem> ItemsSource => _itemsSource;
+
+		private List<IMultiComboBoxItem> CreateOptionItems(List<IMultiComboBoxItem> items, IMultiComboBoxItem root = null)
+		{
+			var rootChildren = new List<IMultiComboBoxItem>();
+
+			// At the top level picks items with no parent key; below it picks items whose parent
+			// key equals the root's key.
+			var thisItems = items.Where(m => (root == null && string.IsNullOrEmpty(m.ParentKey)) || (root != null && m.ParentKey == root.Key));
+			// Items of other types are skipped and left out of the tree.
+			foreach (var subItem in thisItems.OfType<CheckboxItemOptionViewModel>())
+			{
+				if (root != null)
+				{
+					subItem.Parent = root;
+				}
+
+				// Recursion ends at items with no matching children; a key cycle would recurse
+				// without end.
+				subItem.Children.AddRange(CreateOptionItems(items, subItem));
+
+				rootChildren.Add(subItem);
+			}
+
+			return rootChildren;
+		}
+
+		public override void Handle(UpdateLanguageMessage message)
+		{
+			base.Handle(message);
+
+			// Refreshes translated titles after the base class has handled the language change.
+			ItemsSource.Apply(item => { item.UpdateTitles(); });
+		}
+	}
+}

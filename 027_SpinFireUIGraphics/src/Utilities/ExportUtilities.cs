@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using Caliburn.Micro;
+using SpinFire.Common;
+using SpinFire.Common.Properties;
+using SpinFire.Graphics;
+using SpinFire.Graphics.Managers;
+using SpinFire.Graphics.Models.Export;
+using SpinFire.Graphics.Monitors.Logging;
+using SpinFire.UI.Graphics.Models.Export;
+
+namespace SpinFire.UI.Graphics.Utilities
+{
+    public static class ExportUtilities
+    {
+        /// <summary>
+        /// Builds new model instances on each call; the list is sorted by display name,
+        /// case-insensitively, so menu order follows localised names rather than declaration order.
+        /// </summary>
+        public static List<ExchangeExportModel> GetExportModels()
+        {
+            var exchangeExportModels = new List<ExchangeExportModel>
+            {
+                new ThreeMFExportModel(),
+                new ACISExportModel(),
+                new FBXExportModel(),
+                new GlTFExportModel(),
+                new HTMLExportModel(),
+                new IGESExportModel(),
+                new JTExportModel(),
+                new OBJExportModel(),
+                new ParasolidExportModel(),
+                new PRCExportModel(),
+                new STEPExportModel(),
+                new STLExportModel(),
+                new U3DExportModel(),
+                new VRMLExportModel()
+            };
+
+            // List.Sort is not stable, so names that compare equal may come back in any order.
+            exchangeExportModels.Sort(delegate (ExchangeExportModel a, ExchangeExportModel b)
+            {
+                return string.Compare(a.DisplayName, b.DisplayName, StringComparison.OrdinalIgnoreCase);
+            });
+
+            return exchangeExportModels;
+        }
+
+        /// <summary>
+        /// Forwards to the shared exporter with a fresh, sorted model list; the name picks the
+        /// format from that list.
+        /// </summary>
+        public static bool ExportFile(IEventAggregator events, Graphics3DModel graphics3DModel, string exchangeExportModelName, string saveFilePath,
+                                      out string errorMessage, out bool isCancelled)
+        {
+            return SharedFileExporter.ExportFile(events, graphics3DModel, exchangeExportModelName, saveFilePath, out errorMessage, out isCancelled,
+                                                                            ExportUtilities.GetExportModels());
+        }
+    }
+}

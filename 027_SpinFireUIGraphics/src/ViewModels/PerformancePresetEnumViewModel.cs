@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Windows;
+using SpinFire.Graphics.Models.Options;
+
+namespace SpinFire.UI.Graphics.ViewModels
+{
+    public class PerformancePresetEnumViewModel : EnumViewModel
+    {
+        public string ToolTip
+        {
+            get
+            {
+                // Key is assumed to hold a PerformanceMode value; any other type makes this cast
+                // throw.
+                var mode = (ImporterPerformancePresetOptionModel.PerformanceMode)Key;
+                switch (mode)
+                {
+                    case ImporterPerformancePresetOptionModel.PerformanceMode.High_Performance:
+                    case ImporterPerformancePresetOptionModel.PerformanceMode.Recommended:
+                    case ImporterPerformancePresetOptionModel.PerformanceMode.High_Fidelity:
+                    case ImporterPerformancePresetOptionModel.PerformanceMode.Custom:
+                        // The resource key is built from the enum name, so renaming a member means
+                        // renaming its tooltip resource too.
+                        return Application.Current.TryFindResource($"{mode}ImporterPerformanceModeToolTip").ToString();
+                }
+
+                // Modes not listed above have no tooltip.
+                return string.Empty;
+            }
+        }
+
+        public PerformancePresetEnumViewModel(KeyValuePair<object, string> keyValuePair) : base(keyValuePair)
+        {
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System.Windows;
+using Caliburn.Micro;
+using SpinFire.Common.Interfaces;
+using SpinFire.Controls.TreeListView;
+using SpinFire.Graphics;
+using SpinFire.Graphics.Models.Assembly;
+
+namespace SpinFire.Viewer.ViewModels.Assembly
+{
+    /// <summary>
+    /// Polyline leaf node, grouped under type id 4 with point sets and polywires. Only color and
+    /// alpha resets are offered, and dragging, dropping and transforming are disabled.
+    /// </summary>
+    public class PolylineItemViewModel : AssemblyItemViewModel, IDragDroppable, IGroupType
+    {
+        protected override string TypeText { get { return Application.Current.TryFindResource("Polyline").ToString(); } }
+        public bool CanBeDropped { get { return false; } }
+        public bool CanBeDragged { get { return false; } }
+        public override bool CanBeSelected { get { return _browser3DAssemblyViewModel.RepresentationItemsCanBeSelected; } }
+        public int TypeId { get { return 4; } }
+
+        public override bool CanBeTransformed { get { return false; } }
+        public override bool CanBeResetToDefault { get { return CanAlphaBeReset || CanColorBeReset; } }
+        public override bool IsTransformResetAllowed { get { return false; } }
+        public override bool IsRenderModeResetAllowed { get { return false; } }
+
+        public static bool HasUnloadedSubassembly { get { return false; } }
+        public static string CollapseExpandText { get { return Application.Current.TryFindResource("Collapse").ToString(); } }
+
+        public PolylineItemViewModel(ICustomMainWindowManager windowManager, IEventAggregator events, Graphics3DModel graphics3DModel, AssemblyItemModel assemblyItemModel,
+            AssemblyBranchItemViewModel parent, Browser3DAssemblyViewModel browser3DAssemblyViewModel)
+            : base(windowManager, events, graphics3DModel, assemblyItemModel, parent, browser3DAssemblyViewModel)
+        {
+        }
+    }
+}

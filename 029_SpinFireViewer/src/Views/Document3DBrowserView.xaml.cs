@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+using SpinFire.Graphics;
+using SpinFire.UI.Graphics;
+using SpinFire.Viewer.ViewModels;
+using SpinFire.Controls.ExtendedAvalonDock;
+using SpinFire.Extended.Structures.Transactions;
+using SpinFire.Viewer.ViewModels.Components;
+
+namespace SpinFire.Viewer.Views
+{
+    public partial class Document3DBrowserView : UserControl
+    {
+        /// <summary>
+        /// ActiveItem shows whichever tree the view model activates; the toggle names must match
+        /// its members.
+        /// </summary>
+        public Document3DBrowserView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}
