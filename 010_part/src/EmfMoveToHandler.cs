@@ -7,7 +7,7 @@ static class EmfMoveToHandler {
         if (context.bi) {
             var last = context.bj.Count;
             if (last > 0 && context.bj[last - 1].Count > 0) {
-                context.bj.Add(new List<RaldaVo.LinearAlgebra.Primitives.Point2F>());
+                context.bj.Add(new List<SpinFire.LinearAlgebra.Primitives.Point2F>());
             }
         }
     }

@@ -83,7 +83,7 @@ internal class EmfRecordProcessor {
                 break;
             case EmfPlusRecordType.EmfBeginPath:
                 this.context.bj.Clear();
-                this.context.bj.Add(new List<RaldaVo.LinearAlgebra.Primitives.Point2F>());
+                this.context.bj.Add(new List<SpinFire.LinearAlgebra.Primitives.Point2F>());
                 this.context.bi = true;
                 break;
             case EmfPlusRecordType.EmfEndPath:
@@ -101,7 +101,7 @@ internal class EmfRecordProcessor {
             case EmfPlusRecordType.EmfCloseFigure: {
                     int last = this.context.bj.Count;
                     this.context.bj[last - 1].Add(this.context.bj[last - 1][0]);
-                    this.context.bj.Add(new List<RaldaVo.LinearAlgebra.Primitives.Point2F>());
+                    this.context.bj.Add(new List<SpinFire.LinearAlgebra.Primitives.Point2F>());
                     break;
                 }
             case EmfPlusRecordType.EmfMoveToEx:

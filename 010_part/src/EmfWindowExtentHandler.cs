@@ -1,4 +1,4 @@
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;

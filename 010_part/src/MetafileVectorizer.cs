@@ -1,4 +1,4 @@
-using RaldaVo.Core.Diagnostics;
+using SpinFire.Core.Diagnostics;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;

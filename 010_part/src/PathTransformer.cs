@@ -1,5 +1,5 @@
-using RaldaVo.Core.Diagnostics;
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.Core.Diagnostics;
+using SpinFire.LinearAlgebra.Primitives;
 using System.Collections.Generic;
 using System.Drawing;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RaldaVo.Core.Linq;
+using SpinFire.Core.Linq;
 
 internal class Graph
 {

@@ -1,4 +1,4 @@
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
 
 class IndexedItem<T> {
     public readonly T Value;

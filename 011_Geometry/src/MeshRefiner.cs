@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using RaldaVo.Core.Linq;
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.Core.Linq;
+using SpinFire.LinearAlgebra.Primitives;
 
 /// <summary>
 /// Provides methods for refining triangle meshes.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
 
 internal class MeshTopology
 {

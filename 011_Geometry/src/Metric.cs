@@ -1,4 +1,4 @@
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
 
 internal readonly partial struct Metric : System.IEquatable<Metric>
 {

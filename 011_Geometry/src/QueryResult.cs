@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
 
 /// <summary>
 /// Holds buffers for a query's results. Dispose clears the lists and drops every reference, so a

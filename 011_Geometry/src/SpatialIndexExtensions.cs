@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
 
 static class SpatialIndexExtensions {
     public static SpatialIndex<Facet> TrianglesToOctree(this IEnumerable<Facet> that, int maximumDepth = -1, int itemsPerNodeLimit = 15) {

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using RaldaVo.Core.Linq;
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.Core.Linq;
+using SpinFire.LinearAlgebra.Primitives;
 
 /// <summary>
 /// Builds surface patches of a mesh and traces paths across neighbouring patches.

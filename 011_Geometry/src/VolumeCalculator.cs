@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
 
 internal static class VolumeCalculator
 {

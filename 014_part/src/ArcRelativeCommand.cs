@@ -1,4 +1,4 @@
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
 using System.Collections.Generic;
 
 internal static class ArcRelativeCommand

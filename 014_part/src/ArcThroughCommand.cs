@@ -1,4 +1,4 @@
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
 
 internal static class ArcThroughCommand
 {

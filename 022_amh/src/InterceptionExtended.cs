@@ -1,6 +1,6 @@
 using System;
 
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
 
 /// <summary>
 /// Holds the largest body extents and per-body inertia values, plus the fixed solver constants

@@ -1,4 +1,4 @@
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
 
 /// <summary>
 /// Stores the given arrays by reference; extents feed ComputeExtents and ComputeVelocities.

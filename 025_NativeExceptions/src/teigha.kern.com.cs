@@ -83,7 +83,7 @@ internal partial class FireTracker : SpinBase
         }
         for (int index = 0; index < ifr.Count; index++)
         {
-            RaldaVo.LinearAlgebra.Primitives.Point3F point = ifr[index];
+            SpinFire.LinearAlgebra.Primitives.Point3F point = ifr[index];
             // Add returns false for a height already present, so duplicates neither grow the set
             // nor end the loop.
             if (heights.Add(point.Z) && heights.Count == limit)
@@ -181,7 +181,7 @@ internal partial class FireTracker : SpinBase
         return largest >= 0.15f;
     }
 
-    public void LoadPoints(RaldaVo.LinearAlgebra.Primitives.Point3F[] points, System.Collections.Generic.List<int> indices)
+    public void LoadPoints(SpinFire.LinearAlgebra.Primitives.Point3F[] points, System.Collections.Generic.List<int> indices)
     {
         // Replaces the previous points rather than appending, and every entry in indices must be a
         // valid index into points or the array access throws.
@@ -328,14 +328,14 @@ internal class Models : ModelBase
     public class Annotation
     {
         public string Text;
-        public RaldaVo.LinearAlgebra.Primitives.Point2D Origin;
+        public SpinFire.LinearAlgebra.Primitives.Point2D Origin;
         public int FontSize;
         public float OffsetX;
         public float OffsetY;
         public float ScaleX;
         public float ScaleY;
 
-        public Annotation(string text, RaldaVo.LinearAlgebra.Primitives.Point2D origin, int fontSize, float offsetX, float offsetY, float scaleX, float scaleY)
+        public Annotation(string text, SpinFire.LinearAlgebra.Primitives.Point2D origin, int fontSize, float offsetX, float offsetY, float scaleX, float scaleY)
         {
             this.Text = text;
             this.Origin = origin;
@@ -349,12 +349,12 @@ internal class Models : ModelBase
 
     public class Marker
     {
-        public RaldaVo.LinearAlgebra.Primitives.Point2D Center;
+        public SpinFire.LinearAlgebra.Primitives.Point2D Center;
         public double Radius;
         public double Angle;
         public int Index;
 
-        public Marker(RaldaVo.LinearAlgebra.Primitives.Point2D center, double radius, double angle, int index)
+        public Marker(SpinFire.LinearAlgebra.Primitives.Point2D center, double radius, double angle, int index)
         {
             this.Center = center;
             this.Radius = radius;
@@ -371,9 +371,9 @@ internal class Models : ModelBase
         public Models.SamplingGrid Range;
         public Models.Annotation Caption;
         public Models.Marker Marker;
-        public System.Collections.Generic.List<RaldaVo.LinearAlgebra.Primitives.Point2D> Points;
+        public System.Collections.Generic.List<SpinFire.LinearAlgebra.Primitives.Point2D> Points;
 
-        public ChartSeries(Models.ShapeKind kind, System.Drawing.Color color, float thickness, Models.SamplingGrid range, Models.Annotation caption, Models.Marker marker, System.Collections.Generic.List<RaldaVo.LinearAlgebra.Primitives.Point2D> points)
+        public ChartSeries(Models.ShapeKind kind, System.Drawing.Color color, float thickness, Models.SamplingGrid range, Models.Annotation caption, Models.Marker marker, System.Collections.Generic.List<SpinFire.LinearAlgebra.Primitives.Point2D> points)
         {
             this.Kind = kind;
             this.Color = color;

@@ -1,4 +1,4 @@
-namespace RALTERIX {
+namespace HPS {
 using System;
 using System.Runtime.InteropServices;
 public class ZoomOperator : Operator
@@ -8,31 +8,31 @@ public class ZoomOperator : Operator
 		/// while native code holds the function pointer made from it. A delegate that is only a
 		/// local would be collected, and the next native callback would jump into freed memory.
 		/// </summary>
-		private ZoomOperator.ZoomOperatorDelegate_0 ralterixDelegate0;
-		private ZoomOperator.ZoomOperatorDelegate_1 ralterixDelegate1;
-		private ZoomOperator.ZoomOperatorDelegate_2 ralterixDelegate2;
-		private ZoomOperator.ZoomOperatorDelegate_3 ralterixDelegate3;
-		private ZoomOperator.ZoomOperatorDelegate_4 ralterixDelegate4;
-		private ZoomOperator.ZoomOperatorDelegate_5 ralterixDelegate5;
-		private ZoomOperator.ZoomOperatorDelegate_6 ralterixDelegate6;
-		private ZoomOperator.ZoomOperatorDelegate_7 ralterixDelegate7;
-		private ZoomOperator.ZoomOperatorDelegate_8 ralterixDelegate8;
-		private ZoomOperator.ZoomOperatorDelegate_9 ralterixDelegate9;
-		private ZoomOperator.ZoomOperatorDelegate_10 ralterixDelegate10;
-		private ZoomOperator.ZoomOperatorDelegate_11 ralterixDelegate11;
-		private ZoomOperator.ZoomOperatorDelegate_12 ralterixDelegate12;
-		private ZoomOperator.ZoomOperatorDelegate_13 ralterixDelegate13;
-		private ZoomOperator.ZoomOperatorDelegate_14 ralterixDelegate14;
-		private ZoomOperator.ZoomOperatorDelegate_15 ralterixDelegate15;
-		private ZoomOperator.ZoomOperatorDelegate_16 ralterixDelegate16;
-		private ZoomOperator.ZoomOperatorDelegate_17 ralterixDelegate17;
-		private ZoomOperator.ZoomOperatorDelegate_18 ralterixDelegate18;
-		private ZoomOperator.ZoomOperatorDelegate_19 ralterixDelegate19;
-		private ZoomOperator.ZoomOperatorDelegate_20 ralterixDelegate20;
-		private ZoomOperator.ZoomOperatorDelegate_21 ralterixDelegate21;
-		private ZoomOperator.ZoomOperatorDelegate_22 ralterixDelegate22;
-		private ZoomOperator.ZoomOperatorDelegate_23 ralterixDelegate23;
-		private ZoomOperator.ZoomOperatorDelegate_24 ralterixDelegate24;
+		private ZoomOperator.ZoomOperatorDelegate_0 hpsDelegate0;
+		private ZoomOperator.ZoomOperatorDelegate_1 hpsDelegate1;
+		private ZoomOperator.ZoomOperatorDelegate_2 hpsDelegate2;
+		private ZoomOperator.ZoomOperatorDelegate_3 hpsDelegate3;
+		private ZoomOperator.ZoomOperatorDelegate_4 hpsDelegate4;
+		private ZoomOperator.ZoomOperatorDelegate_5 hpsDelegate5;
+		private ZoomOperator.ZoomOperatorDelegate_6 hpsDelegate6;
+		private ZoomOperator.ZoomOperatorDelegate_7 hpsDelegate7;
+		private ZoomOperator.ZoomOperatorDelegate_8 hpsDelegate8;
+		private ZoomOperator.ZoomOperatorDelegate_9 hpsDelegate9;
+		private ZoomOperator.ZoomOperatorDelegate_10 hpsDelegate10;
+		private ZoomOperator.ZoomOperatorDelegate_11 hpsDelegate11;
+		private ZoomOperator.ZoomOperatorDelegate_12 hpsDelegate12;
+		private ZoomOperator.ZoomOperatorDelegate_13 hpsDelegate13;
+		private ZoomOperator.ZoomOperatorDelegate_14 hpsDelegate14;
+		private ZoomOperator.ZoomOperatorDelegate_15 hpsDelegate15;
+		private ZoomOperator.ZoomOperatorDelegate_16 hpsDelegate16;
+		private ZoomOperator.ZoomOperatorDelegate_17 hpsDelegate17;
+		private ZoomOperator.ZoomOperatorDelegate_18 hpsDelegate18;
+		private ZoomOperator.ZoomOperatorDelegate_19 hpsDelegate19;
+		private ZoomOperator.ZoomOperatorDelegate_20 hpsDelegate20;
+		private ZoomOperator.ZoomOperatorDelegate_21 hpsDelegate21;
+		private ZoomOperator.ZoomOperatorDelegate_22 hpsDelegate22;
+		private ZoomOperator.ZoomOperatorDelegate_23 hpsDelegate23;
+		private ZoomOperator.ZoomOperatorDelegate_24 hpsDelegate24;
 		/// <summary>
 		/// This constructor stores the handle as given and registers no callbacks. The public
 		/// constructors chain to it with a zero handle, then fill in cptr and sptr themselves.
@@ -49,7 +49,7 @@ public class ZoomOperator : Operator
 		{
 			if (sptr.Handle != IntPtr.Zero)
 			{
-				RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_delete(sptr);
+				HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_delete(sptr);
 				sptr = new HandleRef(null, IntPtr.Zero);
 			}
 		}
@@ -90,41 +90,41 @@ public class ZoomOperator : Operator
 		public ZoomOperator(MouseButtons in_mouse_trigger, ModifierKeys in_modifier_trigger) : this(IntPtr.Zero, false)
 		{
 			
-			IntPtr ptr = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_ZoomOperator_0_0(ref in_mouse_trigger, ref in_modifier_trigger, true);
+			IntPtr ptr = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_ZoomOperator_0_0(ref in_mouse_trigger, ref in_modifier_trigger, true);
 			// A native failure is stored as a pending exception, not thrown across the native
 			// boundary. It is checked right after the call, and again after registration, so that
 			// DirectorConnect failures also come out as managed exceptions.
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
-			IntPtr c = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_rentalPtrGet(ptr);
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
+			IntPtr c = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_rentalPtrGet(ptr);
 			cptr = new HandleRef(this, c);
 			sptr = new HandleRef(this, ptr);
 						cMemOwn = true;
 						this.DirectorConnect();
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
 		}
 		public ZoomOperator(MouseButtons in_mouse_trigger) : this(IntPtr.Zero, false)
 		{
 			
-			IntPtr ptr = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_ZoomOperator_0_1(ref in_mouse_trigger, true);
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
-			IntPtr c = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_rentalPtrGet(ptr);
+			IntPtr ptr = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_ZoomOperator_0_1(ref in_mouse_trigger, true);
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
+			IntPtr c = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_rentalPtrGet(ptr);
 			cptr = new HandleRef(this, c);
 			sptr = new HandleRef(this, ptr);
 						cMemOwn = true;
 						this.DirectorConnect();
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
 		}
 		public ZoomOperator() : this(IntPtr.Zero, false)
 		{
 			
-			IntPtr ptr = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_ZoomOperator_0_2(true);
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
-			IntPtr c = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_rentalPtrGet(ptr);
+			IntPtr ptr = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_ZoomOperator_0_2(true);
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
+			IntPtr c = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_rentalPtrGet(ptr);
 			cptr = new HandleRef(this, c);
 			sptr = new HandleRef(this, ptr);
 						cMemOwn = true;
 						this.DirectorConnect();
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
 		}
 		/// <summary>
 		/// A null source returns early and leaves this object with zero handles, no ownership and
@@ -137,14 +137,14 @@ public class ZoomOperator : Operator
 			
 			// The source handle is borrowed for the call only. in_that keeps ownership of its own
 			// native object.
-			IntPtr ptr = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_ZoomOperator_1(RALTERIX.Object.getCPtr(in_that, false), true);
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
-			IntPtr c = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_rentalPtrGet(ptr);
+			IntPtr ptr = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_ZoomOperator_1(HPS.Object.getCPtr(in_that, false), true);
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
+			IntPtr c = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_rentalPtrGet(ptr);
 			cptr = new HandleRef(this, c);
 			sptr = new HandleRef(this, ptr);
 						cMemOwn = true;
 						this.DirectorConnect();
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
 		}
 		public override String GetName()
 		{
@@ -155,15 +155,15 @@ public class ZoomOperator : Operator
 			// body. Otherwise a subclass calling base.GetName() would go back through the director
 			// into its own override and recurse without end.
 			if (this.GetType() == typeof(ZoomOperator))
-				RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_GetName(cptr, out _smarter_ret_val_tmp);
+				HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_GetName(cptr, out _smarter_ret_val_tmp);
 			else
-				RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_ExplicitGetName(cptr, out _smarter_ret_val_tmp);
+				HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_ExplicitGetName(cptr, out _smarter_ret_val_tmp);
 			
 			// The returned native string is wrapped with ownership true and disposed once it has
 			// been copied into a managed string, so the native buffer is freed on every call. The
 			// pending-exception check comes after the conversion.
-			RALTERIX.InternalString _smarter_ret_val_conv = new RALTERIX.InternalString(_smarter_ret_val_tmp, true); _smarter_ret_val = _smarter_ret_val_conv.ToString(); _smarter_ret_val_conv.Dispose();
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
+			HPS.InternalString _smarter_ret_val_conv = new HPS.InternalString(_smarter_ret_val_tmp, true); _smarter_ret_val = _smarter_ret_val_conv.ToString(); _smarter_ret_val_conv.Dispose();
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
 			return _smarter_ret_val;
 		}
 		public override bool OnMouseDown(MouseState in_state)
@@ -172,11 +172,11 @@ public class ZoomOperator : Operator
 			// Same dispatch split as GetName: a subclass's base call goes through the Explicit
 			// entry point so it does not re-enter its own override through the director.
 			if (this.GetType() == typeof(ZoomOperator))
-				_smarter_ret_val = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_OnMouseDown(cptr, RALTERIX.Object.getCPtr(in_state, false));
+				_smarter_ret_val = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_OnMouseDown(cptr, HPS.Object.getCPtr(in_state, false));
 			else
-				_smarter_ret_val = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_ExplicitOnMouseDown(cptr, RALTERIX.Object.getCPtr(in_state, false));
+				_smarter_ret_val = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_ExplicitOnMouseDown(cptr, HPS.Object.getCPtr(in_state, false));
 			
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
 			return _smarter_ret_val;
 		}
 		public override bool OnMouseUp(MouseState in_state)
@@ -185,11 +185,11 @@ public class ZoomOperator : Operator
 			// Same dispatch split as GetName, so base.OnMouseUp from a subclass does not loop back
 			// through the director.
 			if (this.GetType() == typeof(ZoomOperator))
-				_smarter_ret_val = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_OnMouseUp(cptr, RALTERIX.Object.getCPtr(in_state, false));
+				_smarter_ret_val = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_OnMouseUp(cptr, HPS.Object.getCPtr(in_state, false));
 			else
-				_smarter_ret_val = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_ExplicitOnMouseUp(cptr, RALTERIX.Object.getCPtr(in_state, false));
+				_smarter_ret_val = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_ExplicitOnMouseUp(cptr, HPS.Object.getCPtr(in_state, false));
 			
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
 			return _smarter_ret_val;
 		}
 		public override bool OnMouseMove(MouseState in_state)
@@ -198,11 +198,11 @@ public class ZoomOperator : Operator
 			// Same dispatch split as GetName, so base.OnMouseMove from a subclass does not loop
 			// back through the director.
 			if (this.GetType() == typeof(ZoomOperator))
-				_smarter_ret_val = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_OnMouseMove(cptr, RALTERIX.Object.getCPtr(in_state, false));
+				_smarter_ret_val = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_OnMouseMove(cptr, HPS.Object.getCPtr(in_state, false));
 			else
-				_smarter_ret_val = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_ExplicitOnMouseMove(cptr, RALTERIX.Object.getCPtr(in_state, false));
+				_smarter_ret_val = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_ExplicitOnMouseMove(cptr, HPS.Object.getCPtr(in_state, false));
 			
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
 			return _smarter_ret_val;
 		}
 		public override bool OnTouchDown(TouchState in_state)
@@ -211,11 +211,11 @@ public class ZoomOperator : Operator
 			// Same dispatch split as GetName, so base.OnTouchDown from a subclass does not loop
 			// back through the director.
 			if (this.GetType() == typeof(ZoomOperator))
-				_smarter_ret_val = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_OnTouchDown(cptr, RALTERIX.Object.getCPtr(in_state, false));
+				_smarter_ret_val = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_OnTouchDown(cptr, HPS.Object.getCPtr(in_state, false));
 			else
-				_smarter_ret_val = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_ExplicitOnTouchDown(cptr, RALTERIX.Object.getCPtr(in_state, false));
+				_smarter_ret_val = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_ExplicitOnTouchDown(cptr, HPS.Object.getCPtr(in_state, false));
 			
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
 			return _smarter_ret_val;
 		}
 		public override bool OnTouchMove(TouchState in_state)
@@ -224,11 +224,11 @@ public class ZoomOperator : Operator
 			// Same dispatch split as GetName, so base.OnTouchMove from a subclass does not loop
 			// back through the director.
 			if (this.GetType() == typeof(ZoomOperator))
-				_smarter_ret_val = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_OnTouchMove(cptr, RALTERIX.Object.getCPtr(in_state, false));
+				_smarter_ret_val = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_OnTouchMove(cptr, HPS.Object.getCPtr(in_state, false));
 			else
-				_smarter_ret_val = RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_ExplicitOnTouchMove(cptr, RALTERIX.Object.getCPtr(in_state, false));
+				_smarter_ret_val = HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_ExplicitOnTouchMove(cptr, HPS.Object.getCPtr(in_state, false));
 			
-			if (RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Pending) throw RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIXPendingException.Get();
+			if (HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending) throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
 			return _smarter_ret_val;
 		}
 		
@@ -240,64 +240,64 @@ public class ZoomOperator : Operator
 		  if (IsUserDerived())
 		  {
 		    if (DerivedClassHasMethod("GetName", methodTypes0))
-		      ralterixDelegate0 = new ZoomOperatorDelegate_0(Director0);
+		      hpsDelegate0 = new ZoomOperatorDelegate_0(Director0);
 		    if (DerivedClassHasMethod("OnMouseDown", methodTypes1))
-		      ralterixDelegate1 = new ZoomOperatorDelegate_1(Director1);
+		      hpsDelegate1 = new ZoomOperatorDelegate_1(Director1);
 		    if (DerivedClassHasMethod("OnMouseUp", methodTypes2))
-		      ralterixDelegate2 = new ZoomOperatorDelegate_2(Director2);
+		      hpsDelegate2 = new ZoomOperatorDelegate_2(Director2);
 		    if (DerivedClassHasMethod("OnMouseMove", methodTypes3))
-		      ralterixDelegate3 = new ZoomOperatorDelegate_3(Director3);
+		      hpsDelegate3 = new ZoomOperatorDelegate_3(Director3);
 		    if (DerivedClassHasMethod("OnTouchDown", methodTypes4))
-		      ralterixDelegate4 = new ZoomOperatorDelegate_4(Director4);
+		      hpsDelegate4 = new ZoomOperatorDelegate_4(Director4);
 		    if (DerivedClassHasMethod("OnTouchMove", methodTypes5))
-		      ralterixDelegate5 = new ZoomOperatorDelegate_5(Director5);
+		      hpsDelegate5 = new ZoomOperatorDelegate_5(Director5);
 		    if (DerivedClassHasMethod("ObjectType", methodTypes6))
-		      ralterixDelegate6 = new ZoomOperatorDelegate_6(Director6);
+		      hpsDelegate6 = new ZoomOperatorDelegate_6(Director6);
 		    if (DerivedClassHasMethod("Assign", methodTypes7))
-		      ralterixDelegate7 = new ZoomOperatorDelegate_7(Director7);
+		      hpsDelegate7 = new ZoomOperatorDelegate_7(Director7);
 		    if (DerivedClassHasMethod("Equals", methodTypes8))
-		      ralterixDelegate8 = new ZoomOperatorDelegate_8(Director8);
+		      hpsDelegate8 = new ZoomOperatorDelegate_8(Director8);
 		    if (DerivedClassHasMethod("OnMouseWheel", methodTypes9))
-		      ralterixDelegate9 = new ZoomOperatorDelegate_9(Director9);
+		      hpsDelegate9 = new ZoomOperatorDelegate_9(Director9);
 		    if (DerivedClassHasMethod("OnMouseEnter", methodTypes10))
-		      ralterixDelegate10 = new ZoomOperatorDelegate_10(Director10);
+		      hpsDelegate10 = new ZoomOperatorDelegate_10(Director10);
 		    if (DerivedClassHasMethod("OnMouseLeave", methodTypes11))
-		      ralterixDelegate11 = new ZoomOperatorDelegate_11(Director11);
+		      hpsDelegate11 = new ZoomOperatorDelegate_11(Director11);
 		    if (DerivedClassHasMethod("OnTouchUp", methodTypes12))
-		      ralterixDelegate12 = new ZoomOperatorDelegate_12(Director12);
+		      hpsDelegate12 = new ZoomOperatorDelegate_12(Director12);
 		    if (DerivedClassHasMethod("OnKeyDown", methodTypes13))
-		      ralterixDelegate13 = new ZoomOperatorDelegate_13(Director13);
+		      hpsDelegate13 = new ZoomOperatorDelegate_13(Director13);
 		    if (DerivedClassHasMethod("OnKeyUp", methodTypes14))
-		      ralterixDelegate14 = new ZoomOperatorDelegate_14(Director14);
+		      hpsDelegate14 = new ZoomOperatorDelegate_14(Director14);
 		    if (DerivedClassHasMethod("OnTextInput", methodTypes15))
-		      ralterixDelegate15 = new ZoomOperatorDelegate_15(Director15);
+		      hpsDelegate15 = new ZoomOperatorDelegate_15(Director15);
 		    if (DerivedClassHasMethod("OnTimerTick", methodTypes16))
-		      ralterixDelegate16 = new ZoomOperatorDelegate_16(Director16);
+		      hpsDelegate16 = new ZoomOperatorDelegate_16(Director16);
 		    if (DerivedClassHasMethod("OnViewAttached", methodTypes17))
-		      ralterixDelegate17 = new ZoomOperatorDelegate_17(Director17);
+		      hpsDelegate17 = new ZoomOperatorDelegate_17(Director17);
 		    if (DerivedClassHasMethod("OnViewDetached", methodTypes18))
-		      ralterixDelegate18 = new ZoomOperatorDelegate_18(Director18);
+		      hpsDelegate18 = new ZoomOperatorDelegate_18(Director18);
 		    if (DerivedClassHasMethod("OnModelAttached", methodTypes19))
-		      ralterixDelegate19 = new ZoomOperatorDelegate_19(Director19);
+		      hpsDelegate19 = new ZoomOperatorDelegate_19(Director19);
 		    if (DerivedClassHasMethod("OnModelDetached", methodTypes20))
-		      ralterixDelegate20 = new ZoomOperatorDelegate_20(Director20);
+		      hpsDelegate20 = new ZoomOperatorDelegate_20(Director20);
 		    if (DerivedClassHasMethod("IsMouseTriggered", methodTypes21))
-		      ralterixDelegate21 = new ZoomOperatorDelegate_21(Director21);
+		      hpsDelegate21 = new ZoomOperatorDelegate_21(Director21);
 		    if (DerivedClassHasMethod("Type", methodTypes22))
-		      ralterixDelegate22 = new ZoomOperatorDelegate_22(Director22);
+		      hpsDelegate22 = new ZoomOperatorDelegate_22(Director22);
 		    if (DerivedClassHasMethod("Empty", methodTypes23))
-		      ralterixDelegate23 = new ZoomOperatorDelegate_23(Director23);
+		      hpsDelegate23 = new ZoomOperatorDelegate_23(Director23);
 		    if (DerivedClassHasMethod("Reset", methodTypes24))
-		      ralterixDelegate24 = new ZoomOperatorDelegate_24(Director24);
+		      hpsDelegate24 = new ZoomOperatorDelegate_24(Director24);
 		    // The cache callback lets native code drop the cached managed object when the native
 		    // operator is destroyed. It is registered only for subclasses, the only case in which
 		    // callbacks look objects up.
-		    RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_RegisterCacheCallback(removeCacheItemDelegate);
+		    HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_RegisterCacheCallback(removeCacheItemDelegate);
 		  }
 		  // All 25 delegates are always passed, in this fixed order. Slots left null tell the
 		  // native side to use its own implementation for that member. The order must match both
 		  // the native registration signature and the numbering of Director0..Director24.
-		  RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_RegisterCallbacks(cptr, ralterixDelegate0,ralterixDelegate1,ralterixDelegate2,ralterixDelegate3,ralterixDelegate4,ralterixDelegate5,ralterixDelegate6,ralterixDelegate7,ralterixDelegate8,ralterixDelegate9,ralterixDelegate10,ralterixDelegate11,ralterixDelegate12,ralterixDelegate13,ralterixDelegate14,ralterixDelegate15,ralterixDelegate16,ralterixDelegate17,ralterixDelegate18,ralterixDelegate19,ralterixDelegate20,ralterixDelegate21,ralterixDelegate22,ralterixDelegate23,ralterixDelegate24);
+		  HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_RegisterCallbacks(cptr, hpsDelegate0,hpsDelegate1,hpsDelegate2,hpsDelegate3,hpsDelegate4,hpsDelegate5,hpsDelegate6,hpsDelegate7,hpsDelegate8,hpsDelegate9,hpsDelegate10,hpsDelegate11,hpsDelegate12,hpsDelegate13,hpsDelegate14,hpsDelegate15,hpsDelegate16,hpsDelegate17,hpsDelegate18,hpsDelegate19,hpsDelegate20,hpsDelegate21,hpsDelegate22,hpsDelegate23,hpsDelegate24);
 		}
 		
 		/// <summary>
@@ -549,7 +549,7 @@ public class ZoomOperator : Operator
 		/// </summary>
 		protected internal override IntPtr GetNonDirectorClassID()
 		{
-		  return RALTERIX_pinvoke_ralterix_sprk_ops.RALTERIX_ZoomOperator_nondirector_classid();
+		  return HPS_pinvoke_hps_sprk_ops.HPS_ZoomOperator_nondirector_classid();
 		}
 		
 		/// <summary>
@@ -564,47 +564,47 @@ public class ZoomOperator : Operator
 		private static System.Type[] methodTypes0 = new System.Type[] { 
 		};
 		private static System.Type[] methodTypes1 = new System.Type[] { 
-		typeof(RALTERIX.MouseState)};
+		typeof(HPS.MouseState)};
 		private static System.Type[] methodTypes2 = new System.Type[] { 
-		typeof(RALTERIX.MouseState)};
+		typeof(HPS.MouseState)};
 		private static System.Type[] methodTypes3 = new System.Type[] { 
-		typeof(RALTERIX.MouseState)};
+		typeof(HPS.MouseState)};
 		private static System.Type[] methodTypes4 = new System.Type[] { 
-		typeof(RALTERIX.TouchState)};
+		typeof(HPS.TouchState)};
 		private static System.Type[] methodTypes5 = new System.Type[] { 
-		typeof(RALTERIX.TouchState)};
+		typeof(HPS.TouchState)};
 		private static System.Type[] methodTypes6 = new System.Type[] { 
 		};
 		private static System.Type[] methodTypes7 = new System.Type[] { 
-		typeof(RALTERIX.Operator)};
+		typeof(HPS.Operator)};
 		private static System.Type[] methodTypes8 = new System.Type[] { 
-		typeof(RALTERIX.Operator)};
+		typeof(HPS.Operator)};
 		private static System.Type[] methodTypes9 = new System.Type[] { 
-		typeof(RALTERIX.MouseState)};
+		typeof(HPS.MouseState)};
 		private static System.Type[] methodTypes10 = new System.Type[] { 
-		typeof(RALTERIX.MouseState)};
+		typeof(HPS.MouseState)};
 		private static System.Type[] methodTypes11 = new System.Type[] { 
-		typeof(RALTERIX.MouseState)};
+		typeof(HPS.MouseState)};
 		private static System.Type[] methodTypes12 = new System.Type[] { 
-		typeof(RALTERIX.TouchState)};
+		typeof(HPS.TouchState)};
 		private static System.Type[] methodTypes13 = new System.Type[] { 
-		typeof(RALTERIX.KeyboardState)};
+		typeof(HPS.KeyboardState)};
 		private static System.Type[] methodTypes14 = new System.Type[] { 
-		typeof(RALTERIX.KeyboardState)};
+		typeof(HPS.KeyboardState)};
 		private static System.Type[] methodTypes15 = new System.Type[] { 
 		typeof(String)};
 		private static System.Type[] methodTypes16 = new System.Type[] { 
-		typeof(RALTERIX.TimerTickEvent)};
+		typeof(HPS.TimerTickEvent)};
 		private static System.Type[] methodTypes17 = new System.Type[] { 
-		typeof(RALTERIX.View)};
+		typeof(HPS.View)};
 		private static System.Type[] methodTypes18 = new System.Type[] { 
-		typeof(RALTERIX.View)};
+		typeof(HPS.View)};
 		private static System.Type[] methodTypes19 = new System.Type[] { 
 		};
 		private static System.Type[] methodTypes20 = new System.Type[] { 
 		};
 		private static System.Type[] methodTypes21 = new System.Type[] { 
-		typeof(RALTERIX.MouseState)};
+		typeof(HPS.MouseState)};
 		private static System.Type[] methodTypes22 = new System.Type[] { 
 		};
 		private static System.Type[] methodTypes23 = new System.Type[] { 

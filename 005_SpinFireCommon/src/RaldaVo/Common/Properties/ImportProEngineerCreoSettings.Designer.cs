@@ -1,4 +1,4 @@
-namespace RaldaVo.Common.Properties {
+namespace SpinFire.Common.Properties {
     [System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.13.0.0")]
     public sealed partial class ImportProEngineerCreoSettings : global::System.Configuration.ApplicationSettingsBase {
@@ -12,7 +12,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the import mode for B-rep data in the CAD file.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("BRepAndTessellation")]
@@ -26,7 +26,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import hidden objects from the CAD file.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
@@ -40,7 +40,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import attributes (or metadata) from the CAD" +
             " file.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -55,7 +55,7 @@ namespace RaldaVo.Common.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to read PMI markups and notes.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("True")]
@@ -69,7 +69,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import solids from the CAD file.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("True")]
@@ -83,7 +83,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import surfaces from the CAD file.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("True")]
@@ -97,7 +97,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to read all wireframe entities in the CAD fi" +
             "le.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -112,7 +112,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether the accurate tessellation should have faces" +
             " inner points on a grid.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -127,7 +127,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the predefined quality of the tessellation that will be generated for" +
             " B-rep data.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -142,7 +142,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the maximum length of stitches in the tessellation generated for B-re" +
             "p data.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -157,7 +157,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the maximum angle in degrees between two consecutive wire elements in" +
             " the generated tessellation which should be in the range [10, 40].")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -172,7 +172,7 @@ namespace RaldaVo.Common.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to use accurate tessellation.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
@@ -186,7 +186,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the maximum distance between the surface definition and the tessellati" +
             "on approximation.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -201,7 +201,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the type of chord limit that will be used to generate tessellation.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("Ratio")]
@@ -215,7 +215,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the ratio of the tessellation chord height to the bounding box height " +
             "which should be in the range [50, 10000].")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -230,7 +230,7 @@ namespace RaldaVo.Common.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Sets the directories to search to find files referenced by a CAD assembly." +
             " If no search directories are set, the directory containing the CAD asse" +
             "mbly will be searched recursively.")]
@@ -246,7 +246,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to recursively search provided directories " +
             "to find files referenced by a CAD assembly.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -261,7 +261,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the precision to use for PMI which has no precision information in" +
             " the CAD file.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -276,7 +276,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the color to use for the PMI in the CAD file if none is specified.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("#FF000000")]
@@ -290,7 +290,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the font to use to replace those referenced by the CAD file but which" +
             " are not present on the system.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -305,7 +305,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the units to use for the PMI in the CAD file if it is not well defin" +
             "ed.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -320,7 +320,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to search for missing parts.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
@@ -334,7 +334,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to force all PMI to appear in the specifie" +
             "d PMI color.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -349,7 +349,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets whether and how to import construction entities.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("Off")]
@@ -363,7 +363,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether datums are visible.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
@@ -377,7 +377,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import dimension tolerances.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
@@ -391,7 +391,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to create additional views, with each view" +
             " representing an explode state.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -406,7 +406,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the source for Family Tables.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("BRepOrTessellation")]
@@ -420,7 +420,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to create an additional Home View.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
@@ -434,7 +434,7 @@ namespace RaldaVo.Common.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import the entities making up a boolean" +
             " operation, in the case where the tessellation for the result of this boolean op" +
             "eration cannot be found.")]
@@ -450,7 +450,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to try to import a flexible component, eve" +
             "n in the case where the tessellation for the component cannot be found.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -465,7 +465,7 @@ namespace RaldaVo.Common.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the session color type to use.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("LastCreoVersion")]
@@ -479,7 +479,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import skeleton entities.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("True")]
@@ -493,7 +493,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import subpart PMI.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
@@ -507,7 +507,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to sew the model after import.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
@@ -521,7 +521,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the sewing tolerance.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("0.01")]
@@ -535,7 +535,7 @@ namespace RaldaVo.Common.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to force all PMI to use the specified PMI " +
             "font.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -550,7 +550,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to ignore all color information and use bla" +
             "ck on white background for drawings.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -565,7 +565,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to use line thickness values for drawings." +
             "")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -580,7 +580,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to use curvature tessellation algorithm.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("True")]
@@ -594,7 +594,7 @@ namespace RaldaVo.Common.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to assign a random color to a part when it" +
             "s color information is missing.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -609,7 +609,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the unlocked option names.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("")]
@@ -623,7 +623,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the locked option names.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("")]
@@ -637,7 +637,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import hidden entities from drawings.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("True")]
@@ -651,7 +651,7 @@ namespace RaldaVo.Common.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import construction entities from drawi" +
             "ngs.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -666,7 +666,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import Feature Trees.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
@@ -680,7 +680,7 @@ namespace RaldaVo.Common.Properties {
         }        
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to prevent the thumbnail creation.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
@@ -694,7 +694,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to load surfaces in the assembly tree when" +
             " needed and not during file loading.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -709,7 +709,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether the static model is enabled.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
@@ -723,7 +723,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to flip PMI when rotating, so that text/sy" +
             "mbols remain readable.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -738,7 +738,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to render PMI in front of the other items.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
@@ -752,7 +752,7 @@ namespace RaldaVo.Common.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::RaldaVo.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to hide PMI on load.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]

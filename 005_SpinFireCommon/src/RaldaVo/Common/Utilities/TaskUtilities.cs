@@ -1,13 +1,13 @@
 using Caliburn.Micro;
-using RaldaVo.Common.Messages;
-using RaldaVo.Controls.DialogManager;
+using SpinFire.Common.Messages;
+using SpinFire.Controls.DialogManager;
 using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Linq;
 using System.Threading.Tasks;
 
-namespace RaldaVo.Common.Utilities
+namespace SpinFire.Common.Utilities
 {
     public static class TaskUtilities
     {

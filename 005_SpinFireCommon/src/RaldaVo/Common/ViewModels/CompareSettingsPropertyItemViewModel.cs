@@ -1,12 +1,12 @@
 using System;
 using System.ComponentModel.Composition;
 using Caliburn.Micro;
-using RaldaVo.Common.EventArguments;
-using RaldaVo.Common.Messages;
-using RaldaVo.Common.Utilities.SettingsExtensions;
+using SpinFire.Common.EventArguments;
+using SpinFire.Common.Messages;
+using SpinFire.Common.Utilities.SettingsExtensions;
 using System.Windows;
 
-namespace RaldaVo.Common.ViewModels
+namespace SpinFire.Common.ViewModels
 {
     [Export(typeof(CompareSettingsSectionItemViewModel))]
     public class CompareSettingsPropertyItemViewModel : CompareSettingsItemViewModel, IHandle<CompareSettingsUpdatePropertyVisibilityMessage>

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 
-namespace RaldaVo.Controls.TreeListView
+namespace SpinFire.Controls.TreeListView
 {
     public class LevelToIndentConverter : IValueConverter
     {

@@ -9,9 +9,9 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Threading;
-using RaldaVo.Controls.Comparers;
+using SpinFire.Controls.Comparers;
 
-namespace RaldaVo.Controls.TreeListView
+namespace SpinFire.Controls.TreeListView
 {
     /// <summary>
     /// Attached properties that make a TreeListView sort on column header clicks, recursing through

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace RaldaVo.Controls.TreeListView
+namespace SpinFire.Controls.TreeListView
 {
     /// <summary>
     /// Attached properties that stretch columns without a set width to fill the list view's free

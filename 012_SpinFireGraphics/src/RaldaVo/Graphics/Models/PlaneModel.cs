@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using RaldaVo.Graphics.Utilities;
+using SpinFire.Graphics.Utilities;
 
-namespace RaldaVo.Graphics.Models
+namespace SpinFire.Graphics.Models
 {
 	/// <summary>
 	/// Represents a plane, such as a model bounding plane, that can be used to clip models and labels.

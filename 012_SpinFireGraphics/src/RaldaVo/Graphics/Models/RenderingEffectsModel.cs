@@ -1,9 +1,9 @@
 using System;
 using Caliburn.Micro;
-using RaldaVo.Common.Properties;
-using RaldaVo.Graphics.Messages;
+using SpinFire.Common.Properties;
+using SpinFire.Graphics.Messages;
 
-namespace RaldaVo.Graphics.Models
+namespace SpinFire.Graphics.Models
 {
 	/// <summary>
 	/// This class holds the shadow, reflection, bloom and ambient occlusion settings. Each setter

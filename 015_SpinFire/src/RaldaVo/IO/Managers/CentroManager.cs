@@ -10,21 +10,21 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using RaldaVo.Core.Diagnostics;
-using RaldaVo.IO.Centro;
-using RaldaVo.IO.Centro.Converters;
-using RaldaVo.IO.Centro.Models;
-using RaldaVo.IO.Centro.Models.Catalog;
-using RaldaVo.IO.Centro.Net.Http;
-using RaldaVo.IO.Centro.Results;
+using SpinFire.Core.Diagnostics;
+using SpinFire.IO.Centro;
+using SpinFire.IO.Centro.Converters;
+using SpinFire.IO.Centro.Models;
+using SpinFire.IO.Centro.Models.Catalog;
+using SpinFire.IO.Centro.Net.Http;
+using SpinFire.IO.Centro.Results;
 using System.IO;
-using RaldaVo.IO.Results;
-using RaldaVo.IO.Utilities;
-using static RaldaVo.IO.Centro.Net.Http.CentroHttpClient;
+using SpinFire.IO.Results;
+using SpinFire.IO.Utilities;
+using static SpinFire.IO.Centro.Net.Http.CentroHttpClient;
 using ZetaLongPaths;
 
 
-namespace RaldaVo.IO.Managers
+namespace SpinFire.IO.Managers
 {
     public class CentroManager : IDisposable
     {
@@ -453,7 +453,7 @@ namespace RaldaVo.IO.Managers
             // A JSON body is treated as the server's error model. Anything else, such as an HTML
             // error page, is wrapped with the status code and reason phrase, and the raw text goes
             // in StackTrace.
-            if (RaldaVo.IO.Utilities.JSONUtilities.IsValidJSON(jsonResult))
+            if (SpinFire.IO.Utilities.JSONUtilities.IsValidJSON(jsonResult))
             { 
                 error = JsonConvert.DeserializeObject<ErrorModel>(jsonResult);
             }
@@ -543,7 +543,7 @@ namespace RaldaVo.IO.Managers
             // InitializationErrorData, which stays default in that case.
             if (baseAddress != "/")
             {
-                CentroHttpClient = RaldaVo.IO.Centro.Net.Http.CentroHttpClient.CreateHttpClient(baseAddress, out error);
+                CentroHttpClient = SpinFire.IO.Centro.Net.Http.CentroHttpClient.CreateHttpClient(baseAddress, out error);
             }
             InitializationErrorData = error;
         }

@@ -9,12 +9,12 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using Caliburn.Micro;
-using RaldaVo.Graphics.Interfaces;
-using RaldaVo.Graphics.Models.Assembly;
-using RaldaVo.IO.Data.Analysis.RuleBasedColoring;
-using RaldaVo.Viewer.Interfaces;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Models.Assembly;
+using SpinFire.IO.Data.Analysis.RuleBasedColoring;
+using SpinFire.Viewer.Interfaces;
 
-namespace RaldaVo.Viewer.Providers
+namespace SpinFire.Viewer.Providers
 {
     public partial class ChartDataProvider<T> : IChartDataProvider where T : IChartDisplayPart, new()
     {

@@ -1,30 +1,30 @@
 using Caliburn.Micro;
 
-using RaldaVo.Common.Models;
-using RaldaVo.Common.Utilities;
+using SpinFire.Common.Models;
+using SpinFire.Common.Utilities;
 
-using RaldaVo.Controls.MessageBox;
-using RaldaVo.Controls.TreeListView;
+using SpinFire.Controls.MessageBox;
+using SpinFire.Controls.TreeListView;
 
-using RaldaVo.Graphics;
-using RaldaVo.Graphics.Messages;
-using RaldaVo.Graphics.Models.Views;
+using SpinFire.Graphics;
+using SpinFire.Graphics.Messages;
+using SpinFire.Graphics.Models.Views;
 
-using RaldaVo.Viewer.Messages;
-using RaldaVo.Viewer.Models;
-using RaldaVo.Viewer.ViewModels.CADViews;
-using RaldaVo.Viewer.ViewModels.Markups;
-using RaldaVo.Viewer.ViewModels.UserViews;
-using RaldaVo.Viewer.ViewModels.ViewFilters;
+using SpinFire.Viewer.Messages;
+using SpinFire.Viewer.Models;
+using SpinFire.Viewer.ViewModels.CADViews;
+using SpinFire.Viewer.ViewModels.Markups;
+using SpinFire.Viewer.ViewModels.UserViews;
+using SpinFire.Viewer.ViewModels.ViewFilters;
 
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 
-using MessageBox = RaldaVo.Controls.MessageBox.MessageBox;
+using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
 
-namespace RaldaVo.Viewer.ViewModels
+namespace SpinFire.Viewer.ViewModels
 {
     /// <summary>
     /// Views browser tree holding the standard, user and CAD view groups, in that order. Before
@@ -104,7 +104,7 @@ namespace RaldaVo.Viewer.ViewModels
             Document3DBrowserViewModel document3DBrowserViewModel, Graphics3DModel graphics3DModel) : base(events, graphics3DModel)
         {
             // Column layout is restored from user settings, and SaveColumnsData writes it back.
-            _columnsModel = new ColumnsModel(RaldaVo.Common.Properties.Settings.Default.Browser3DViewsColumnsData);
+            _columnsModel = new ColumnsModel(SpinFire.Common.Properties.Settings.Default.Browser3DViewsColumnsData);
             _searchResults = new List<Browser3DViewsTreeViewItemViewModel>();
             
             _document3DBrowserViewModel = document3DBrowserViewModel;
@@ -482,10 +482,10 @@ namespace RaldaVo.Viewer.ViewModels
         {
             string updatedColumnsData = _columnsModel.SerializeColumnsDataByName();
             // Ordinal compare skips writing settings to disk when the layout did not change.
-            if (!RaldaVo.Common.Properties.Settings.Default.Browser3DViewsColumnsData.Equals(updatedColumnsData, StringComparison.Ordinal))
+            if (!SpinFire.Common.Properties.Settings.Default.Browser3DViewsColumnsData.Equals(updatedColumnsData, StringComparison.Ordinal))
             {
-                RaldaVo.Common.Properties.Settings.Default.Browser3DViewsColumnsData = updatedColumnsData;
-                RaldaVo.Common.Properties.Settings.Default.Save();
+                SpinFire.Common.Properties.Settings.Default.Browser3DViewsColumnsData = updatedColumnsData;
+                SpinFire.Common.Properties.Settings.Default.Save();
             }
         }
 

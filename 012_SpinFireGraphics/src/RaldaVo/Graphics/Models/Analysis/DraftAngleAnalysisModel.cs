@@ -8,26 +8,26 @@ using System.Windows.Media;
 
 using Caliburn.Micro;
 
-using RaldaVo.Common.Properties;
-using RaldaVo.Common.Services;
-using RaldaVo.Common.Utilities;
-using RaldaVo.Controls.GradientControl;
-using RaldaVo.Controls.MessageBox;
-using RaldaVo.Graphics.Models.Assembly;
-using RaldaVo.Graphics.Models.Markups;
-using RaldaVo.Graphics.Models.Trim;
-using RaldaVo.Graphics.Models.Views;
-using RaldaVo.Graphics.Models.Views.Serialization;
-using RaldaVo.Graphics.Utilities;
-using RaldaVo.Visualize.Components;
-using RaldaVo.Visualize.Utilities;
+using SpinFire.Common.Properties;
+using SpinFire.Common.Services;
+using SpinFire.Common.Utilities;
+using SpinFire.Controls.GradientControl;
+using SpinFire.Controls.MessageBox;
+using SpinFire.Graphics.Models.Assembly;
+using SpinFire.Graphics.Models.Markups;
+using SpinFire.Graphics.Models.Trim;
+using SpinFire.Graphics.Models.Views;
+using SpinFire.Graphics.Models.Views.Serialization;
+using SpinFire.Graphics.Utilities;
+using SpinFire.Visualize.Components;
+using SpinFire.Visualize.Utilities;
 
 using HPS;
 
 using Vector = HPS.Vector;
-using MessageBox = RaldaVo.Controls.MessageBox.MessageBox;
+using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
 
-namespace RaldaVo.Graphics.Models.Analysis
+namespace SpinFire.Graphics.Models.Analysis
 {
     public class DraftAngleAnalysisModel : ColorBarAnalysisModel
     {

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using HPS;
-using RaldaVo.Graphics.Models.Assembly;
-using RaldaVo.Graphics.Models.Views.Serialization;
-using RaldaVo.Graphics.Interfaces;
+using SpinFire.Graphics.Models.Assembly;
+using SpinFire.Graphics.Models.Views.Serialization;
+using SpinFire.Graphics.Interfaces;
 
-namespace RaldaVo.Graphics.Models.Analysis
+namespace SpinFire.Graphics.Models.Analysis
 {
     /// <summary>
     /// Class WallThicknessAnalysisGraphicsModel is a graphics model that is used for wall thickness analysis of surfaces.

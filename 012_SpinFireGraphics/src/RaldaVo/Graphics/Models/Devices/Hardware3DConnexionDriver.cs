@@ -1,13 +1,13 @@
 using HPS;
-using RaldaVo.Controls.PInvoke;
-using static RaldaVo.Controls.PInvoke.NativeMethodsClient;
-using RaldaVo.Graphics.Models.Views;
+using SpinFire.Controls.PInvoke;
+using static SpinFire.Controls.PInvoke.NativeMethodsClient;
+using SpinFire.Graphics.Models.Views;
 using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ZetaLongPaths;
 
-namespace RaldaVo.Graphics.Models.Devices
+namespace SpinFire.Graphics.Models.Devices
 {
   /// <summary>
   /// Links one client window and its GraphicsModel to the 3D mouse driver. It is active only while

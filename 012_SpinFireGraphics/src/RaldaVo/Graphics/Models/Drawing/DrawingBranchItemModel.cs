@@ -1,15 +1,15 @@
 using HPS;
 
-using RaldaVo.Controls.TreeListView;
-using RaldaVo.Graphics.Collections.Generic;
-using RaldaVo.Graphics.EventArguments;
+using SpinFire.Controls.TreeListView;
+using SpinFire.Graphics.Collections.Generic;
+using SpinFire.Graphics.EventArguments;
 
 using System;
 using System.Collections.Generic;
 
-using static RaldaVo.Graphics.Models.Drawing.DrawingItemModel;
+using static SpinFire.Graphics.Models.Drawing.DrawingItemModel;
 
-namespace RaldaVo.Graphics.Models.Drawing
+namespace SpinFire.Graphics.Models.Drawing
 {
     /// <summary>
     /// A tree node that owns its child drawing items and raises ChildrenChanged whenever its child

@@ -1,7 +1,7 @@
 using HPS;
 
 
-namespace RaldaVo.Graphics.Models.Drawing
+namespace SpinFire.Graphics.Models.Drawing
 {
     /// <summary>
     /// Top node of a drawing tree; it has no parent and passes visibility and highlighting down to

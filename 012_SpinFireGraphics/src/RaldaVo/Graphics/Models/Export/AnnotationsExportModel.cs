@@ -1,10 +1,10 @@
-using RaldaVo.Common.Attributes;
-using RaldaVo.Common.Interfaces;
-using RaldaVo.Common.Models.TemplatesEditor.TableModel;
+using SpinFire.Common.Attributes;
+using SpinFire.Common.Interfaces;
+using SpinFire.Common.Models.TemplatesEditor.TableModel;
 using System.ComponentModel;
 using System.Windows;
 
-namespace RaldaVo.Graphics.Models.Export
+namespace SpinFire.Graphics.Models.Export
 {
     /// <summary>
     /// Annotation table export; the three flags below are shown in the property grid under the

@@ -1,18 +1,18 @@
 using HPS;
 using HPS.Exchange;
-using RaldaVo.Common.Interfaces;
-using RaldaVo.Common.Models.TemplatesEditor.TableModel;
-using RaldaVo.Exchange;
-using RaldaVo.Graphics.Managers;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.IO;
-using RaldaVo.IO.Exceptions;
-using RaldaVo.IO.Options.Export;
+using SpinFire.Common.Interfaces;
+using SpinFire.Common.Models.TemplatesEditor.TableModel;
+using SpinFire.Exchange;
+using SpinFire.Graphics.Managers;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.IO;
+using SpinFire.IO.Exceptions;
+using SpinFire.IO.Options.Export;
 using System.ComponentModel;
 using System.Threading;
 using System.Windows;
 
-namespace RaldaVo.Graphics.Models.Export
+namespace SpinFire.Graphics.Models.Export
 {
     /// <summary>
     /// Writes the loaded model to Wavefront OBJ through HOOPS Exchange with the library's default

@@ -1,13 +1,13 @@
-using RaldaVo.Common.Environment;
-using RaldaVo.Common.Files;
-using RaldaVo.Common.Interfaces;
-using RaldaVo.Common.Utilities;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.IO.Options.Export;
-using RaldaVo.IO.Utilities;
-using RaldaVo.Physics.Information;
-using RaldaVo.Visualize.ExtendedHPS;
-using RaldaVo.Visualize.Utilities;
+using SpinFire.Common.Environment;
+using SpinFire.Common.Files;
+using SpinFire.Common.Interfaces;
+using SpinFire.Common.Utilities;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.IO.Options.Export;
+using SpinFire.IO.Utilities;
+using SpinFire.Physics.Information;
+using SpinFire.Visualize.ExtendedHPS;
+using SpinFire.Visualize.Utilities;
 using HPS;
 using HPS.Exchange;
 using HPS.Publish;
@@ -17,7 +17,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 
-namespace RaldaVo.Graphics.Models.Export
+namespace SpinFire.Graphics.Models.Export
 {
     /// <summary>
     /// Export model for creating 3D PDF export.

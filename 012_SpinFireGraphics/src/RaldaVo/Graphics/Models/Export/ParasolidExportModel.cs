@@ -1,13 +1,13 @@
 using HPS;
 using HPS.Exchange;
-using RaldaVo.Common.Interfaces;
-using RaldaVo.Common.Utilities;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.IO.Options.Export;
-using RaldaVo.Physics.Information;
+using SpinFire.Common.Interfaces;
+using SpinFire.Common.Utilities;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.IO.Options.Export;
+using SpinFire.Physics.Information;
 using System.Threading;
 
-namespace RaldaVo.Graphics.Models.Export
+namespace SpinFire.Graphics.Models.Export
 {
     /// <summary>
     /// Export model for creating Parasolid export.

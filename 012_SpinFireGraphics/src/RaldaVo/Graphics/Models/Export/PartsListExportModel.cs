@@ -1,13 +1,13 @@
-using RaldaVo.Common.Interfaces;
-using RaldaVo.Common.Properties;
-using RaldaVo.Graphics.Models.Options;
+using SpinFire.Common.Interfaces;
+using SpinFire.Common.Properties;
+using SpinFire.Graphics.Models.Options;
 using System.Collections.Generic;
 using System.Drawing.Printing;
-using RaldaVo.IO.Utilities;
+using SpinFire.IO.Utilities;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace RaldaVo.Graphics.Models.Export
+namespace SpinFire.Graphics.Models.Export
 {
     /// <summary>
     /// Keeps the saved parts-list settings; each property reads and writes the Value of its

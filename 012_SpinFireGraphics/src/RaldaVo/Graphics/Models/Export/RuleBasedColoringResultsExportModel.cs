@@ -1,8 +1,8 @@
-using RaldaVo.Common.Interfaces;
-using RaldaVo.Common.Models.TemplatesEditor.TableModel;
+using SpinFire.Common.Interfaces;
+using SpinFire.Common.Models.TemplatesEditor.TableModel;
 using System.Windows;
 
-namespace RaldaVo.Graphics.Models.Export
+namespace SpinFire.Graphics.Models.Export
 {
     /// <summary>
     /// Table export of rule-based colouring results; the folder name and XML element set where and

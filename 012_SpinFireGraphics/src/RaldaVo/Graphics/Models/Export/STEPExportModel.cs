@@ -1,13 +1,13 @@
 using HPS.Exchange;
-using RaldaVo.Common.Interfaces;
-using RaldaVo.Common.Utilities;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.IO.Options.Export;
+using SpinFire.Common.Interfaces;
+using SpinFire.Common.Utilities;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.IO.Options.Export;
 
 using System.ComponentModel;
 using System.Threading;
 
-namespace RaldaVo.Graphics.Models.Export
+namespace SpinFire.Graphics.Models.Export
 {
     /// <summary>
     /// Exports a loaded 3D model to a STEP file, copying the user's STEP options into an Exchange

@@ -1,12 +1,12 @@
 using HPS.Exchange;
-using RaldaVo.Common.Interfaces;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.IO.Options.Export;
+using SpinFire.Common.Interfaces;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.IO.Options.Export;
 
 using System.ComponentModel;
 using System.Threading;
 
-namespace RaldaVo.Graphics.Models.Export
+namespace SpinFire.Graphics.Models.Export
 {
     /// <summary>
     /// Exports a loaded 3D model to an STL file, translating either a preset or a custom
@@ -75,7 +75,7 @@ namespace RaldaVo.Graphics.Models.Export
             exportStlOptions.SetBinary(Options.Binary);
             exportStlOptions.SetCurrentTessellationRetention(Options.CurrentTessellationRetention);
             // A preset level is passed as is; only Custom uses the chord and angle values below.
-            if (Options.TessellationLevel != RaldaVo.IO.Options.TessellationLevel.Custom)
+            if (Options.TessellationLevel != SpinFire.IO.Options.TessellationLevel.Custom)
             {
                 exportStlOptions.SetTessellationLevel(Options.TessellationLevel);
             }
@@ -83,7 +83,7 @@ namespace RaldaVo.Graphics.Models.Export
             {
                 // The chord value sent depends on the limit type: Limit sends the absolute height
                 // limit, any other type sends the height ratio. The value not selected is ignored.
-                exportStlOptions.SetTessellationLevel(Options.TessellationChordLimitType, Options.TessellationChordLimitType == RaldaVo.IO.Options.TessellationChordLimit.Limit ? Options.TessellationChordHeightLimit : Options.TessellationChordHeightRatio, Options.TessellationAngleTolerance);
+                exportStlOptions.SetTessellationLevel(Options.TessellationChordLimitType, Options.TessellationChordLimitType == SpinFire.IO.Options.TessellationChordLimit.Limit ? Options.TessellationChordHeightLimit : Options.TessellationChordHeightRatio, Options.TessellationAngleTolerance);
             }
             // Accuracy is set after the level, whichever branch ran, so it applies to both preset
             // and custom tessellation.

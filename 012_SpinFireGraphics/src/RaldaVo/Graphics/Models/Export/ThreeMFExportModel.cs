@@ -1,17 +1,17 @@
 using HPS;
 using HPS.Exchange;
-using RaldaVo.Common.Interfaces;
-using RaldaVo.Exchange;
-using RaldaVo.Graphics.Managers;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.IO;
-using RaldaVo.IO.Exceptions;
-using RaldaVo.IO.Options;
-using RaldaVo.IO.Options.Export;
+using SpinFire.Common.Interfaces;
+using SpinFire.Exchange;
+using SpinFire.Graphics.Managers;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.IO;
+using SpinFire.IO.Exceptions;
+using SpinFire.IO.Options;
+using SpinFire.IO.Options.Export;
 using System.ComponentModel;
 using System.Threading;
 
-namespace RaldaVo.Graphics.Models.Export
+namespace SpinFire.Graphics.Models.Export
 {
     public class ThreeMFExportModel : ExchangeExportModel
     {

@@ -1,11 +1,11 @@
 using HPS.Exchange;
-using RaldaVo.Common.Interfaces;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.IO.Options.Export;
+using SpinFire.Common.Interfaces;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.IO.Options.Export;
 
 using System.Threading;
 
-namespace RaldaVo.Graphics.Models.Export
+namespace SpinFire.Graphics.Models.Export
 {
     /// <summary>
     /// Exports a loaded 3D model to a U3D file, passing only the compression and version settings

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using RaldaVo.Common.Annotations;
-using RaldaVo.IO;
-using RaldaVo.IO.Options.Import;
+using SpinFire.Common.Annotations;
+using SpinFire.IO;
+using SpinFire.IO.Options.Import;
 
-namespace RaldaVo.Graphics.Models.Import
+namespace SpinFire.Graphics.Models.Import
 {
     /// <summary>
     /// glTF importer: accepts both the text .gltf and binary .glb forms, and pushes option edits

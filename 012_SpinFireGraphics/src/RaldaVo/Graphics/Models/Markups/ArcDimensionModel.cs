@@ -4,19 +4,19 @@ using System.Linq;
 
 using HPS;
 
-using RaldaVo.IO.Data.Markups;
-using RaldaVo.IO.Data.Markups.Circular;
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.IO.Data.Markups;
+using SpinFire.IO.Data.Markups.Circular;
+using SpinFire.LinearAlgebra.Primitives;
 
-using RaldaVo.Graphics.Models.Markups.Graphics;
-using RaldaVo.Graphics.Utilities;
-using RaldaVo.Visualize.Utilities;
+using SpinFire.Graphics.Models.Markups.Graphics;
+using SpinFire.Graphics.Utilities;
+using SpinFire.Visualize.Utilities;
 
 using Point = HPS.Point;
 using Plane = HPS.Plane;
 using Vector = HPS.Vector;
 
-namespace RaldaVo.Graphics.Models.Markups
+namespace SpinFire.Graphics.Models.Markups
 {
     /// <summary>
     /// Marks a circle, arc or ellipse with its radius, diameter, arc length or all three, and keeps

@@ -3,15 +3,15 @@ using System.Linq;
 
 using HPS;
 
-using RaldaVo.Graphics.Models.Markups.Graphics;
-using RaldaVo.IO.Data.Markups.Linear;
-using RaldaVo.LinearAlgebra.Primitives;
-using RaldaVo.Visualize.Utilities;
-using RaldaVo.Graphics.Utilities;
+using SpinFire.Graphics.Models.Markups.Graphics;
+using SpinFire.IO.Data.Markups.Linear;
+using SpinFire.LinearAlgebra.Primitives;
+using SpinFire.Visualize.Utilities;
+using SpinFire.Graphics.Utilities;
 
 using Point = HPS.Point;
 
-namespace RaldaVo.Graphics.Models.Markups
+namespace SpinFire.Graphics.Models.Markups
 {
     public partial class BoundaryCenterByEdgesModel : LengthDimensionModel
     {

@@ -6,22 +6,22 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Windows;
-using RaldaVo.Exchange.Artifacts;
-using RaldaVo.Drawing;
-using RaldaVo.Drawing.Primitives;
-using RaldaVo.Graphics.Caches;
-using RaldaVo.Graphics.Collections.Generic;
-using RaldaVo.Graphics.Interfaces;
-using RaldaVo.Graphics.Models.Assembly;
-using RaldaVo.Graphics.Models.Markups.Graphics;
-using RaldaVo.Graphics.Utilities;
-using RaldaVo.IO.Data.Assembly;
-using RaldaVo.IO.Data.Markups.Linear;
-using RaldaVo.LinearAlgebra.Primitives;
-using RaldaVo.Visualize.Utilities;
+using SpinFire.Exchange.Artifacts;
+using SpinFire.Drawing;
+using SpinFire.Drawing.Primitives;
+using SpinFire.Graphics.Caches;
+using SpinFire.Graphics.Collections.Generic;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Models.Assembly;
+using SpinFire.Graphics.Models.Markups.Graphics;
+using SpinFire.Graphics.Utilities;
+using SpinFire.IO.Data.Assembly;
+using SpinFire.IO.Data.Markups.Linear;
+using SpinFire.LinearAlgebra.Primitives;
+using SpinFire.Visualize.Utilities;
 using Caliburn.Micro;
 
-namespace RaldaVo.Graphics.Models.Markups;
+namespace SpinFire.Graphics.Models.Markups;
 
 public class BoundingBoxModel : LengthDimensionModel
 {

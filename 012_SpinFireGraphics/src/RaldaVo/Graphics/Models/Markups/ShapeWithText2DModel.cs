@@ -1,4 +1,4 @@
-namespace RaldaVo.Graphics.Models.Markups;
+namespace SpinFire.Graphics.Models.Markups;
 
 using System.Windows.Media;
 
@@ -6,8 +6,8 @@ using HPS;
 
 using Common.Utilities;
 
-using RaldaVo.Graphics.Models.Markups.Graphics;
-using RaldaVo.Graphics.Utilities;
+using SpinFire.Graphics.Models.Markups.Graphics;
+using SpinFire.Graphics.Utilities;
 
 using IO.Data.Markups.Shapes;
 

@@ -1,11 +1,11 @@
-namespace RaldaVo.Graphics.Models.Markups;
+namespace SpinFire.Graphics.Models.Markups;
 
 
 using Common.Models;
 using Common.Utilities;
 using Common.ViewModels;
 
-using RaldaVo.Graphics.Models.Markups.Graphics;
+using SpinFire.Graphics.Models.Markups.Graphics;
 
 using IO.Data.Markups;
 using IO.Data.Markups.Shapes;

@@ -1,10 +1,10 @@
-namespace RaldaVo.Graphics.Models.Markups;
+namespace SpinFire.Graphics.Models.Markups;
 
 using HPS;
 
-using RaldaVo.Graphics.Interfaces;
-using RaldaVo.Graphics.Models.Markups.Graphics;
-using RaldaVo.Graphics.Utilities;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Models.Markups.Graphics;
+using SpinFire.Graphics.Utilities;
 
 using IO.Data.Markups.Shapes;
 

@@ -1,4 +1,4 @@
-namespace RaldaVo.Graphics.Models.Markups;
+namespace SpinFire.Graphics.Models.Markups;
 
 using System.Windows;
 

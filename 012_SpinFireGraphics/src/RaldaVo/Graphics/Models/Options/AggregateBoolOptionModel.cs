@@ -1,10 +1,10 @@
-using RaldaVo.Graphics.EventArguments;
-using RaldaVo.Graphics.Models.Options;
+using SpinFire.Graphics.EventArguments;
+using SpinFire.Graphics.Models.Options;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace RaldaVo.Graphics.Models.Options
+namespace SpinFire.Graphics.Models.Options
 {
     /// <summary>
     /// Provides an aggregate boolean option model for managing multiple boolean options at once.

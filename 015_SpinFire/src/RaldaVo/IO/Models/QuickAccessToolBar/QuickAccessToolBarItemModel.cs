@@ -1,4 +1,4 @@
-namespace RaldaVo.IO.Models.QuickAccessToolBar
+namespace SpinFire.IO.Models.QuickAccessToolBar
 {
     /// <summary>
     /// Represents the model for a quick access toolbar item.

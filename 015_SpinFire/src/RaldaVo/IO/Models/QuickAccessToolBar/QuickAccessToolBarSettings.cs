@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-namespace RaldaVo.IO.Models.QuickAccessToolBar
+namespace SpinFire.IO.Models.QuickAccessToolBar
 {
     /// <summary>
     /// Represents the individual items in the quick access toolbar and their settings.

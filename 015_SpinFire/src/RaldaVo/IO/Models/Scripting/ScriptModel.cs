@@ -1,6 +1,6 @@
-using RaldaVo.IO.Data.Scripting;
+using SpinFire.IO.Data.Scripting;
 
-namespace RaldaVo.IO.Models.Scripting
+namespace SpinFire.IO.Models.Scripting
 {
     /// <summary>
     /// Wrapper class around the <see cref="ScriptData"/>, to hold additional runtime information.

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.IO;
 using ZetaLongPaths;
-using RaldaVo.Core.Diagnostics;
-using RaldaVo.IO.Data.Scripting;
-using RaldaVo.IO.Data.Utilities;
+using SpinFire.Core.Diagnostics;
+using SpinFire.IO.Data.Scripting;
+using SpinFire.IO.Data.Utilities;
 
-namespace RaldaVo.IO.Models.Scripting
+namespace SpinFire.IO.Models.Scripting
 {
     /// <summary>
     /// Contains all saved analysis scripts.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace RaldaVo.IO.Models.ShortcutToolBar
+namespace SpinFire.IO.Models.ShortcutToolBar
 {
     /// <summary>
     /// Represents the model for shortcut toolbar, including its type, visibility on load, and buttons.

@@ -6,18 +6,18 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
-using RaldaVo.Common.EventArguments;
-using RaldaVo.Common.Utilities;
-using RaldaVo.Common.ViewModels;
-using RaldaVo.Core.Diagnostics;
-using RaldaVo.IO.Centro.Models.Catalog;
-using RaldaVo.IO.Managers;
-using RaldaVo.Library.Messages;
-using RaldaVo.Library.Models;
-using RaldaVo.Library.Views.Centro;
+using SpinFire.Common.EventArguments;
+using SpinFire.Common.Utilities;
+using SpinFire.Common.ViewModels;
+using SpinFire.Core.Diagnostics;
+using SpinFire.IO.Centro.Models.Catalog;
+using SpinFire.IO.Managers;
+using SpinFire.Library.Messages;
+using SpinFire.Library.Models;
+using SpinFire.Library.Views.Centro;
 using Screen = Caliburn.Micro.Screen;
 
-namespace RaldaVo.Library.ViewModels.Centro
+namespace SpinFire.Library.ViewModels.Centro
 {
     public class DropResourcesViewModel : ValidatingScreen<DropResourcesViewModel>
     {

@@ -1,11 +1,11 @@
-using RaldaVo.LinearAlgebra.Primitives;
-using RaldaVo.UI.Graphics.Models.Assembly;
-using RaldaVo.UI.Graphics.Models.Geometry;
+using SpinFire.LinearAlgebra.Primitives;
+using SpinFire.UI.Graphics.Models.Assembly;
+using SpinFire.UI.Graphics.Models.Geometry;
 using System;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 
-namespace RaldaVo.Scripting.API.Geometry;
+namespace SpinFire.Scripting.API.Geometry;
 
 /// <summary>
 /// The assembly properties data.

@@ -1,7 +1,7 @@
-using RaldaVo.UI.Graphics.Models.Geometry;
+using SpinFire.UI.Graphics.Models.Geometry;
 using System.Runtime.ExceptionServices;
 
-namespace RaldaVo.Scripting.API.Geometry;
+namespace SpinFire.Scripting.API.Geometry;
 
 /// <summary>
 /// The coordinate system position parameters.

@@ -1,9 +1,9 @@
-using RaldaVo.LinearAlgebra.Primitives;
-using RaldaVo.UI.Graphics.Models.Geometry;
-using RaldaVo.UI.Graphics.Models.Graphics;
+using SpinFire.LinearAlgebra.Primitives;
+using SpinFire.UI.Graphics.Models.Geometry;
+using SpinFire.UI.Graphics.Models.Graphics;
 using System.Runtime.ExceptionServices;
 
-namespace RaldaVo.Scripting.API.Geometry;
+namespace SpinFire.Scripting.API.Geometry;
 
 /// <summary>
 /// The coordinate system data.

@@ -1,7 +1,7 @@
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
 using System.Runtime.ExceptionServices;
 
-namespace RaldaVo.Scripting.API.Geometry;
+namespace SpinFire.Scripting.API.Geometry;
 
 /// <summary>
 /// Represents the cut line.

@@ -1,8 +1,8 @@
-using RaldaVo.LinearAlgebra.Primitives;
-using RaldaVo.UI.Graphics.Models.Sectioning;
+using SpinFire.LinearAlgebra.Primitives;
+using SpinFire.UI.Graphics.Models.Sectioning;
 using System.Runtime.ExceptionServices;
 
-namespace RaldaVo.Scripting.API.Geometry;
+namespace SpinFire.Scripting.API.Geometry;
 
 /// <summary>
 /// The result data.

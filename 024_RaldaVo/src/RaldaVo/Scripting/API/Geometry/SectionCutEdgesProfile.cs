@@ -1,9 +1,9 @@
-using RaldaVo.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
 using System;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 
-namespace RaldaVo.Scripting.API.Geometry;
+namespace SpinFire.Scripting.API.Geometry;
 
 /// <summary>
 /// Represents the section cut edges profile.

@@ -1,9 +1,9 @@
-using RaldaVo.LinearAlgebra.Primitives;
-using RaldaVo.Scripting.API.Utilities;
-using RaldaVo.Scripting.Interfaces;
+using SpinFire.LinearAlgebra.Primitives;
+using SpinFire.Scripting.API.Utilities;
+using SpinFire.Scripting.Interfaces;
 using System.Runtime.ExceptionServices;
 
-namespace RaldaVo.Scripting.API.Geometry;
+namespace SpinFire.Scripting.API.Geometry;
 
 /// <summary>
 /// The surface data.

@@ -1,9 +1,9 @@
-using RaldaVo.Scripting.API.Geometry;
-using RaldaVo.Scripting.Interfaces;
+using SpinFire.Scripting.API.Geometry;
+using SpinFire.Scripting.Interfaces;
 using System.Runtime.ExceptionServices;
 using System.Windows;
 
-namespace RaldaVo.Scripting.API.Utilities;
+namespace SpinFire.Scripting.API.Utilities;
 
 /// <summary>
 /// The graphics utilities that provide functionalities for the scripts implementation.

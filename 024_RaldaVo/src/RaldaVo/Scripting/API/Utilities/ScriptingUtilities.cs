@@ -1,7 +1,7 @@
 using System.Runtime.ExceptionServices;
 using System.Windows;
 
-namespace RaldaVo.Scripting.API.Utilities;
+namespace SpinFire.Scripting.API.Utilities;
 
 internal static class ScriptingUtilities
 {

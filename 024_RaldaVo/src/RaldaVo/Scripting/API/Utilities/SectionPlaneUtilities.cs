@@ -1,11 +1,11 @@
-using RaldaVo.Graphics.Models;
-using RaldaVo.Scripting.API.Geometry;
-using RaldaVo.Scripting.Interfaces;
-using RaldaVo.UI.Graphics.Models.Sectioning;
+using SpinFire.Graphics.Models;
+using SpinFire.Scripting.API.Geometry;
+using SpinFire.Scripting.Interfaces;
+using SpinFire.UI.Graphics.Models.Sectioning;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 
-namespace RaldaVo.Scripting.API.Utilities;
+namespace SpinFire.Scripting.API.Utilities;
 
 /// <summary>
 /// The section plane utilities that provide functionalities for the scripts implementation.

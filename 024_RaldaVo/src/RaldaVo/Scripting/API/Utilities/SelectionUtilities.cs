@@ -1,8 +1,8 @@
-using RaldaVo.Scripting.API.Geometry;
-using RaldaVo.Scripting.Interfaces;
+using SpinFire.Scripting.API.Geometry;
+using SpinFire.Scripting.Interfaces;
 using System.Runtime.ExceptionServices;
 
-namespace RaldaVo.Scripting.API.Utilities;
+namespace SpinFire.Scripting.API.Utilities;
 
 /// <summary>
 /// The selection utilities that provide functionalities for the scripts implementation.
@@ -14,7 +14,7 @@ public static class SelectionUtilities
     /// </summary>
     /// <param name="scriptManager">The script manager instance.</param>
     /// <param name="message">The message that shows during the selection mode.</param>
-    /// <returns>The <seealso cref="RaldaVo.Scripting.API.Geometry.Point3D" /> data that is selected.</returns>
+    /// <returns>The <seealso cref="SpinFire.Scripting.API.Geometry.Point3D" /> data that is selected.</returns>
     public static Point3D? SelectPoint(this IScriptContextManager? scriptManager, string message)
     {
         if (scriptManager == null)
@@ -38,7 +38,7 @@ public static class SelectionUtilities
     /// </summary>
     /// <param name="scriptManager">The script manager instance.</param>
     /// <param name="message">The message that shows during the selection mode.</param>
-    /// <returns>The <seealso cref="RaldaVo.Scripting.API.Geometry.Edge" /> data that is selected.</returns>
+    /// <returns>The <seealso cref="SpinFire.Scripting.API.Geometry.Edge" /> data that is selected.</returns>
     public static Edge? SelectEdge(this IScriptContextManager? scriptManager, string message)
     {
         if (scriptManager == null)
@@ -61,7 +61,7 @@ public static class SelectionUtilities
     /// </summary>
     /// <param name="scriptManager">The script manager instance.</param>
     /// <param name="message">The message that shows during the selection mode.</param>
-    /// <returns>The <seealso cref="RaldaVo.Scripting.API.Geometry.Surface" /> data that is selected.</returns>
+    /// <returns>The <seealso cref="SpinFire.Scripting.API.Geometry.Surface" /> data that is selected.</returns>
     public static Surface? SelectSurface(this IScriptContextManager? scriptManager, string message)
     {
         // Unlike the point and edge methods, this relies only on the null-conditional. A null

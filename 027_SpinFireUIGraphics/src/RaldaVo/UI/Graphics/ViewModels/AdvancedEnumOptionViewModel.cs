@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.UI.Graphics.Interfaces;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.UI.Graphics.Interfaces;
 
-namespace RaldaVo.UI.Graphics.ViewModels
+namespace SpinFire.UI.Graphics.ViewModels
 {
 	/// <summary>
 	/// Enum option that owns a list of nested options; refresh, apply and pending-change checks

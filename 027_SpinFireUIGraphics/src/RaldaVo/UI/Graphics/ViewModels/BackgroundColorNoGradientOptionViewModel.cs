@@ -1,10 +1,10 @@
 using Caliburn.Micro;
-using RaldaVo.Controls.ColorPicker;
-using RaldaVo.Graphics.Interfaces;
-using RaldaVo.UI.Graphics.Interfaces;
-using RaldaVo.UI.Graphics.Models.Options;
+using SpinFire.Controls.ColorPicker;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.UI.Graphics.Interfaces;
+using SpinFire.UI.Graphics.Models.Options;
 
-namespace RaldaVo.UI.Graphics.ViewModels
+namespace SpinFire.UI.Graphics.ViewModels
 {
 	public class BackgroundColorNoGradientOptionViewModel : ColorOptionViewModel
 	{

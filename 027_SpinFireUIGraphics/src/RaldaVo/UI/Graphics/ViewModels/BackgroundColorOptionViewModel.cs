@@ -1,11 +1,11 @@
 using Caliburn.Micro;
-using RaldaVo.Controls.ColorPicker;
-using RaldaVo.Controls.Interfaces;
-using RaldaVo.Graphics.Interfaces;
-using RaldaVo.UI.Graphics.Interfaces;
-using RaldaVo.UI.Graphics.Models.Options;
+using SpinFire.Controls.ColorPicker;
+using SpinFire.Controls.Interfaces;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.UI.Graphics.Interfaces;
+using SpinFire.UI.Graphics.Models.Options;
 
-namespace RaldaVo.UI.Graphics.ViewModels
+namespace SpinFire.UI.Graphics.ViewModels
 {
 	public class BackgroundColorOptionViewModel : ColorOptionViewModel
 	{

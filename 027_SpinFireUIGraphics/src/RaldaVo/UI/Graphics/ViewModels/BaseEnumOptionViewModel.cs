@@ -1,8 +1,8 @@
 using Caliburn.Micro;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.UI.Graphics.Interfaces;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.UI.Graphics.Interfaces;
 
-namespace RaldaVo.UI.Graphics.ViewModels
+namespace SpinFire.UI.Graphics.ViewModels
 {
 	public class BaseEnumOptionViewModel : OptionViewModel
 	{

@@ -1,11 +1,11 @@
 using System.Collections;
 using System.Linq;
 using Caliburn.Micro;
-using RaldaVo.Controls.MultiComboBox;
-using RaldaVo.Controls.TreeListView;
-using RaldaVo.UI.Graphics.Interfaces;
+using SpinFire.Controls.MultiComboBox;
+using SpinFire.Controls.TreeListView;
+using SpinFire.UI.Graphics.Interfaces;
 
-namespace RaldaVo.UI.Graphics.ViewModels
+namespace SpinFire.UI.Graphics.ViewModels
 {
 	/// <summary>
 	/// the checkbox option model can have a hierarchy for checkbox item hierarchies, so all items specifically need to implement parent and children methods

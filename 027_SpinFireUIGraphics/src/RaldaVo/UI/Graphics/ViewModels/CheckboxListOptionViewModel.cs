@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
-using RaldaVo.Common.Messages;
-using RaldaVo.Controls.MultiComboBox;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.UI.Graphics.Interfaces;
+using SpinFire.Common.Messages;
+using SpinFire.Controls.MultiComboBox;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.UI.Graphics.Interfaces;
 
-namespace RaldaVo.UI.Graphics.ViewModels
+namespace SpinFire.UI.Graphics.ViewModels
 {
 	public class CheckboxListOptionViewModel : OptionViewModel
 	{

@@ -3,11 +3,11 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Media;
 using Caliburn.Micro;
-using RaldaVo.Controls.ColorPicker;
-using RaldaVo.Graphics.Interfaces;
-using RaldaVo.UI.Graphics.Models.Options;
+using SpinFire.Controls.ColorPicker;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.UI.Graphics.Models.Options;
 
-namespace RaldaVo.UI.Graphics.ViewModels
+namespace SpinFire.UI.Graphics.ViewModels
 {
 	public class ColorOptionViewModel : OptionViewModel
 	{
@@ -116,7 +116,7 @@ namespace RaldaVo.UI.Graphics.ViewModels
 			_colorPickerDataContext.ResetForbiddenColors();
 			InitializeCustomColors();
 
-			var result = RaldaVo.Controls.ColorPicker.ColorPicker.ShowDialog(_colorPickerDataContext);
+			var result = SpinFire.Controls.ColorPicker.ColorPicker.ShowDialog(_colorPickerDataContext);
 
 			// The colour only changes on an explicit true result; cancel or null leaves it
 			// unchanged.

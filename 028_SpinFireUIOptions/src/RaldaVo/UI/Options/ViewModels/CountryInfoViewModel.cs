@@ -1,6 +1,6 @@
 using System.Windows;
 
-namespace RaldaVo.UI.Options.ViewModels
+namespace SpinFire.UI.Options.ViewModels
 {
     /// <summary>
     /// ViewModel for country info, with its localized display name and its English name.

@@ -1,12 +1,12 @@
 using Caliburn.Micro;
 using System.Collections.Generic;
-using RaldaVo.Graphics.Models.Import;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.Common.Utilities;
+using SpinFire.Graphics.Models.Import;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.Common.Utilities;
 using System.Configuration;
-using RaldaVo.UI.Options.Properties;
+using SpinFire.UI.Options.Properties;
 
-namespace RaldaVo.UI.Options.ViewModels
+namespace SpinFire.UI.Options.ViewModels
 {
     public class ImporterBaseViewModel : ValidatingScreen<ImporterBaseViewModel>
     {

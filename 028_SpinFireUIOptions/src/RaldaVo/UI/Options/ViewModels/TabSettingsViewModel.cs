@@ -3,14 +3,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using RaldaVo.Common.Interfaces;
-using RaldaVo.Common.Messages;
-using RaldaVo.Common.Utilities;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.UI.Graphics.Interfaces;
-using RaldaVo.UI.Graphics.ViewModels;
+using SpinFire.Common.Interfaces;
+using SpinFire.Common.Messages;
+using SpinFire.Common.Utilities;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.UI.Graphics.Interfaces;
+using SpinFire.UI.Graphics.ViewModels;
 
-namespace RaldaVo.UI.Options.ViewModels
+namespace SpinFire.UI.Options.ViewModels
 {
     /// <summary>
     /// Tab settings page ViewModel

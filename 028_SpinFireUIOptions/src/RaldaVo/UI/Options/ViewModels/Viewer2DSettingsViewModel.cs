@@ -2,17 +2,17 @@ using Caliburn.Micro;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using RaldaVo.Common.ViewModels;
-using RaldaVo.Common.Utilities;
-using RaldaVo.Common.Controls;
-using RaldaVo.Common.Messages;
-using RaldaVo.Common.Managers;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.IO.Options;
-using RaldaVo.Common.Properties;
-using RaldaVo.UI.Options.Models;
+using SpinFire.Common.ViewModels;
+using SpinFire.Common.Utilities;
+using SpinFire.Common.Controls;
+using SpinFire.Common.Messages;
+using SpinFire.Common.Managers;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.IO.Options;
+using SpinFire.Common.Properties;
+using SpinFire.UI.Options.Models;
 
-namespace RaldaVo.UI.Options.ViewModels
+namespace SpinFire.UI.Options.ViewModels
 {
     public sealed class Viewer2DSettingsViewModel : ViewerSettingsViewModel<Viewer2DSettingsModel>, IHandle<RefreshSettingsMessage>
     {

@@ -1,18 +1,18 @@
 using Caliburn.Micro;
-using RaldaVo.Controls.DialogManager;
-using RaldaVo.Graphics;
-using RaldaVo.Graphics.Interfaces;
-using RaldaVo.Graphics.Models;
-using RaldaVo.Graphics.Models.Views.Serialization;
-using RaldaVo.UI.Graphics.Canvases;
-using RaldaVo.Viewer.Messages;
+using SpinFire.Controls.DialogManager;
+using SpinFire.Graphics;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Models;
+using SpinFire.Graphics.Models.Views.Serialization;
+using SpinFire.UI.Graphics.Canvases;
+using SpinFire.Viewer.Messages;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 
-namespace RaldaVo.Viewer.ViewModels.Analysis
+namespace SpinFire.Viewer.ViewModels.Analysis
 {
     /// <summary>
     /// Dialog view model that shows the colour-bar markers of an analysis and edits their colours

@@ -1,13 +1,13 @@
 using Caliburn.Micro;
-using RaldaVo.Common.Messages;
-using RaldaVo.Graphics;
-using RaldaVo.UI.Graphics.Controls;
-using RaldaVo.Viewer.Messages;
+using SpinFire.Common.Messages;
+using SpinFire.Graphics;
+using SpinFire.UI.Graphics.Controls;
+using SpinFire.Viewer.Messages;
 using System;
 using System.Windows;
 using System.Windows.Media;
 
-namespace RaldaVo.Viewer.ViewModels.Packing
+namespace SpinFire.Viewer.ViewModels.Packing
 {
 	/// <summary>
 	/// A view model that manages a single dimension space textbox.

@@ -3,7 +3,7 @@ using Caliburn.Micro;
 using System.ComponentModel.DataAnnotations;
 using System.Windows;
 
-namespace RaldaVo.Viewer.ViewModels.Packing
+namespace SpinFire.Viewer.ViewModels.Packing
 {
     /// <summary>
     /// Represents a packing orientation

@@ -7,9 +7,9 @@ using Caliburn.Micro;
 
 using Microsoft.Scripting.Utils;
 
-using RaldaVo.Viewer.Messages;
+using SpinFire.Viewer.Messages;
 
-namespace RaldaVo.Viewer.ViewModels.Packing
+namespace SpinFire.Viewer.ViewModels.Packing
 {
     /// <summary>
     /// Holds one PackingOrientation per enum value and keeps SelectedOrientations, the owning

@@ -1,18 +1,18 @@
 using Caliburn.Micro;
-using RaldaVo.Common.Utils;
-using RaldaVo.Common.ViewModels;
-using RaldaVo.Common.Messages;
-using RaldaVo.Controls.DialogManager;
-using RaldaVo.Graphics;
-using RaldaVo.Graphics.Base;
-using RaldaVo.Graphics.Interfaces;
-using RaldaVo.Graphics.Models.Packing3D;
-using RaldaVo.Graphics.Models.Views.AssemblyItemStates;
-using RaldaVo.Graphics.Models.Views;
-using RaldaVo.LinearAlgebra;
-using RaldaVo.UI.Graphics.Canvases;
-using RaldaVo.UI.Utils;
-using RaldaVo.Viewer.Messages;
+using SpinFire.Common.Utils;
+using SpinFire.Common.ViewModels;
+using SpinFire.Common.Messages;
+using SpinFire.Controls.DialogManager;
+using SpinFire.Graphics;
+using SpinFire.Graphics.Base;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Models.Packing3D;
+using SpinFire.Graphics.Models.Views.AssemblyItemStates;
+using SpinFire.Graphics.Models.Views;
+using SpinFire.LinearAlgebra;
+using SpinFire.UI.Graphics.Canvases;
+using SpinFire.UI.Utils;
+using SpinFire.Viewer.Messages;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +20,7 @@ using System.Runtime.CompilerServices;
 using System.Timers;
 using System.Windows;
 
-namespace RaldaVo.Viewer.ViewModels.Packing
+namespace SpinFire.Viewer.ViewModels.Packing
 {
     /// <summary>
     /// Represents a PackingResults dialog view model

@@ -16,12 +16,12 @@ using LiveChartsCore.Measure;
 using LiveChartsCore.SkiaSharpView;
 using LiveChartsCore.SkiaSharpView.Painting;
 using Microsoft.Scripting.Utils;
-using RaldaVo.Common.Utilities;
-using RaldaVo.Common.ViewModels;
-using RaldaVo.Controls.Commands;
-using RaldaVo.Viewer.Interfaces;
+using SpinFire.Common.Utilities;
+using SpinFire.Common.ViewModels;
+using SpinFire.Controls.Commands;
+using SpinFire.Viewer.Interfaces;
 
-namespace RaldaVo.Viewer.ViewModels.PartPropertiesCharts
+namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
 {
 	/// <summary>
 	/// This is a copy of the version used in the Analysis Center converted into a base class to prevent duplication of code.

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
-using RaldaVo.IO.Data.Analysis.RuleBasedColoring;
+using SpinFire.IO.Data.Analysis.RuleBasedColoring;
 
-namespace RaldaVo.Graphics.Models.Analysis.RuleBasedColoring
+namespace SpinFire.Graphics.Models.Analysis.RuleBasedColoring
 {
     /// <summary>
     /// One node of a rule tree for rule-based colouring. It only holds data and does no validation,

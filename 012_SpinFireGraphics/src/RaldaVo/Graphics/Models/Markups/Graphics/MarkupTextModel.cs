@@ -2,13 +2,13 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using HPS;
-using RaldaVo.Common.Models;
-using RaldaVo.Graphics.Utilities;
-using RaldaVo.IO.Data.Markups;
-using RaldaVo.LinearAlgebra.Primitives;
-using RaldaVo.Visualize.Utilities;
+using SpinFire.Common.Models;
+using SpinFire.Graphics.Utilities;
+using SpinFire.IO.Data.Markups;
+using SpinFire.LinearAlgebra.Primitives;
+using SpinFire.Visualize.Utilities;
 
-namespace RaldaVo.Graphics.Models.Markups.Graphics
+namespace SpinFire.Graphics.Models.Markups.Graphics
 {
     /// <summary>
     /// Text markup drawn as a box: text, background polygon, optional icon, an optional comment

@@ -1,10 +1,10 @@
 using System;
 using HPS;
-using RaldaVo.Graphics.Utilities;
-using RaldaVo.IO.Data.Primitives;
-using RaldaVo.Visualize.Utilities;
+using SpinFire.Graphics.Utilities;
+using SpinFire.IO.Data.Primitives;
+using SpinFire.Visualize.Utilities;
 
-namespace RaldaVo.Graphics.Models.Markups.Graphics
+namespace SpinFire.Graphics.Models.Markups.Graphics
 {
     /// <summary>
     /// A coordinate triad: coloured axis lines with cone tips, X/Y/Z labels, and a two-tone origin

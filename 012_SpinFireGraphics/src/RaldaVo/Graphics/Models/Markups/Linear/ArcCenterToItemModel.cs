@@ -1,8 +1,8 @@
-namespace RaldaVo.Graphics.Models.Markups.Linear;
+namespace SpinFire.Graphics.Models.Markups.Linear;
 
 using HPS;
 
-using RaldaVo.Graphics.Models.Markups.Graphics;
+using SpinFire.Graphics.Models.Markups.Graphics;
 
 using IO.Data.Markups.Linear;
 

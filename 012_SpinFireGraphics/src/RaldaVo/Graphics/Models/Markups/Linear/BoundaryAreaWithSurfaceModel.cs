@@ -1,11 +1,11 @@
-namespace RaldaVo.Graphics.Models.Markups.Linear;
+namespace SpinFire.Graphics.Models.Markups.Linear;
 
 using System.Linq;
 
 using HPS;
 
-using RaldaVo.Graphics.Models.Markups.Graphics;
-using RaldaVo.Graphics.Utilities;
+using SpinFire.Graphics.Models.Markups.Graphics;
+using SpinFire.Graphics.Utilities;
 
 using IO.Data.Markups.Linear;
 

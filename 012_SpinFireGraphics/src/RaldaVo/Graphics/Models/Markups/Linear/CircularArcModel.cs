@@ -1,4 +1,4 @@
-namespace RaldaVo.Graphics.Models.Markups.Linear;
+namespace SpinFire.Graphics.Models.Markups.Linear;
 
 using IO.Data.Markups.Circular;
 

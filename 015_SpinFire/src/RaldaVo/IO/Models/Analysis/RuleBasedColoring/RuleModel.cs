@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using ZetaLongPaths;
-using RaldaVo.Core.Diagnostics;
-using RaldaVo.IO.Data.Analysis.RuleBasedColoring;
+using SpinFire.Core.Diagnostics;
+using SpinFire.IO.Data.Analysis.RuleBasedColoring;
 
-namespace RaldaVo.IO.Models.Analysis.RuleBasedColoring
+namespace SpinFire.IO.Models.Analysis.RuleBasedColoring
 {
     /// <summary>
     /// Wrapper class around the <see cref="RuleData"/>, to hold additional runtime information.
@@ -94,7 +94,7 @@ namespace RaldaVo.IO.Models.Analysis.RuleBasedColoring
                 // Any exception from deserializing is turned into errorData and false, with
                 // rulesData left null.
                 rulesData =
-                    RaldaVo.IO.Data.Utilities.SerializationUtilities.Deserialize<RulesData>(fileName);
+                    SpinFire.IO.Data.Utilities.SerializationUtilities.Deserialize<RulesData>(fileName);
                 return true;
             }
             catch (System.Exception ex)
@@ -178,7 +178,7 @@ namespace RaldaVo.IO.Models.Analysis.RuleBasedColoring
             {
                 // Serialization failures are captured into errorData and reported as false rather
                 // than thrown.
-                RaldaVo.IO.Data.Utilities.SerializationUtilities.Serialize(rulesData, fileName);
+                SpinFire.IO.Data.Utilities.SerializationUtilities.Serialize(rulesData, fileName);
                 return true;
             }
             catch (System.Exception ex)

@@ -1,17 +1,17 @@
 using System;
 using Caliburn.Micro;
 using HPS;
-using RaldaVo.UI.Graphics.Canvases;
-using RaldaVo.UI.Graphics.Views;
-using RaldaVo.Graphics.Interfaces;
-using RaldaVo.Graphics.Messages;
-using RaldaVo.Graphics.Models.Assembly;
-using RaldaVo.Graphics.Models.Markups;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.Graphics.Models.Sectioning;
-using RaldaVo.Graphics.Utilities;
+using SpinFire.UI.Graphics.Canvases;
+using SpinFire.UI.Graphics.Views;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Messages;
+using SpinFire.Graphics.Models.Assembly;
+using SpinFire.Graphics.Models.Markups;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.Graphics.Models.Sectioning;
+using SpinFire.Graphics.Utilities;
 
-namespace RaldaVo.UI.Graphics.Operators.Selection
+namespace SpinFire.UI.Graphics.Operators.Selection
 {
 	/// <summary>
 	/// Operator which handles selection (highlighting) of items in the 3D model.

@@ -3,20 +3,20 @@ using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
 using HPS;
-using RaldaVo.UI.Graphics.Canvases;
-using RaldaVo.UI.Graphics.Views;
-using RaldaVo.UI.Graphics.Messages;
-using RaldaVo.Graphics;
-using RaldaVo.Graphics.Messages;
-using RaldaVo.Graphics.Models.Annotations;
-using RaldaVo.Graphics.Models.Assembly;
-using RaldaVo.Graphics.Models.Drawing;
-using RaldaVo.Graphics.Models.Markups;
-using RaldaVo.Graphics.Models.Options;
-using RaldaVo.Graphics.Models.Sectioning;
-using RaldaVo.Graphics.Utilities;
+using SpinFire.UI.Graphics.Canvases;
+using SpinFire.UI.Graphics.Views;
+using SpinFire.UI.Graphics.Messages;
+using SpinFire.Graphics;
+using SpinFire.Graphics.Messages;
+using SpinFire.Graphics.Models.Annotations;
+using SpinFire.Graphics.Models.Assembly;
+using SpinFire.Graphics.Models.Drawing;
+using SpinFire.Graphics.Models.Markups;
+using SpinFire.Graphics.Models.Options;
+using SpinFire.Graphics.Models.Sectioning;
+using SpinFire.Graphics.Utilities;
 
-namespace RaldaVo.UI.Graphics.Operators.Selection
+namespace SpinFire.UI.Graphics.Operators.Selection
 {
 	/// <summary>
 	/// Operator to handle window selection (include/ exclude) regions
