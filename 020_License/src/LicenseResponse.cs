@@ -5,20 +5,20 @@ using System.Xml;
 using System.Xml.Serialization;
 using SpinFire.IO.Data.License;
 
-internal class LicenseResponse
+public class LicenseResponse
 {
-    public LicenseMessageData LicenseMessage { get; set; }
+    public LicenseMessageData Message { get; set; }
 
-    public bool ProxyRequired { get; set; }
+    public bool ProxyAccessPending { get; set; }
 
     public LicenseResponse()
     {
-        LicenseMessage = new LicenseMessageData();
-        ProxyRequired = false;
+        Message = new LicenseMessageData();
+        ProxyAccessPending = false;
     }
 
     /// <summary>
-    /// Never throws. Every failure is reported through LicenseMessage.Success and UserMessage.
+    /// Never throws. Every failure is reported through Message.Success and UserMessage.
     /// </summary>
     public LicenseResponse(HttpResponseMessage response) : this()
     {
@@ -37,25 +37,25 @@ internal class LicenseResponse
                     XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
                     using (XmlReader reader = XmlReader.Create(stream, settings))
                     {
-                        LicenseMessage = (LicenseMessageData)serializer.Deserialize(reader);
+                        Message = (LicenseMessageData)serializer.Deserialize(reader);
                     }
                 }
             }
             else if (response.StatusCode == System.Net.HttpStatusCode.ProxyAuthenticationRequired)
             {
-                LicenseMessage.Success = false;
-                ProxyRequired = true;
+                Message.Success = false;
+                ProxyAccessPending = true;
             }
             else
             {
-                LicenseMessage.Success = false;
-                LicenseMessage.UserMessage = response.ReasonPhrase;
+                Message.Success = false;
+                Message.UserMessage = response.ReasonPhrase;
             }
         }
         catch (Exception ex)
         {
-            LicenseMessage.Success = false;
-            LicenseMessage.UserMessage = ex.Message;
+            Message.Success = false;
+            Message.UserMessage = ex.Message;
         }
     }
 }

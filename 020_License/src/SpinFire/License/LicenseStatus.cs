@@ -129,5 +129,64 @@ namespace SpinFire.License
         /// Proxy authentication is required.
         /// </summary>
         ProxyAuthenticationRequired,
+
+        // Names the callers across the program use for the statuses above. One meaning keeps one
+        // value, so callers written against either name agree.
+
+        /// <summary>
+        /// No error (callers' names for NoError: an operation succeeded, a licence is valid or full).
+        /// </summary>
+        None = NoError,
+        Success = NoError,
+        Successful = NoError,
+        Ok = NoError,
+        Valid = NoError,
+        ValidGood = NoError,
+        Full = NoError,
+
+        /// <summary>
+        /// The licence file is invalid.
+        /// </summary>
+        Invalid = InvalidLicenseFile,
+
+        /// <summary>
+        /// The license server could not be reached.
+        /// </summary>
+        ConnectionError = CouldNotConnectToServer,
+
+        /// <summary>
+        /// No floating licence is free on the server.
+        /// </summary>
+        NoLicenseAvailable = AllFloatingLicensesInUse,
+        Locked = AllFloatingLicensesInUse,
+
+        /// <summary>
+        /// A floating licence could not be checked out at startup.
+        /// </summary>
+        FloatingLicenseStartupFailure = CouldNotCheckoutLicense,
+
+        BorrowError = BorrowFailed,
+        ReturnError = BorrowReturnFailed,
+        BorrowedTooLong = LicenseBorrowTooLong,
+        BorrowingExcluded = LicenseBorrowingExcluded,
+
+        /// <summary>
+        /// The seat is active on another machine and must be transferred first.
+        /// </summary>
+        TransferRequired = SeatTransferRequired,
+        SeatAlreadyInUse = SeatTransferRequired,
+
+        ProxyAuthenticationFailed = ProxyAuthenticationRequired,
+
+        /// <summary>
+        /// The license server answered with an error; its status window tells more.
+        /// </summary>
+        LicenseServerError,
+        LicenseServerStatus = LicenseServerError,
+
+        /// <summary>
+        /// The license server is reachable but not ready to serve licences.
+        /// </summary>
+        ServerNotReady,
     }
 }

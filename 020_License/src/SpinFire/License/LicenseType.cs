@@ -31,5 +31,26 @@ namespace SpinFire.License
         /// Site license.
         /// </summary>
         Site = 4,
+
+        /// <summary>
+        /// Guest use without a licence of one's own.
+        /// </summary>
+        Guest = 5,
+
+        /// <summary>
+        /// Time-limited demo licence.
+        /// </summary>
+        Demo = 6,
+
+        /// <summary>
+        /// Subscription licence.
+        /// </summary>
+        Subscription = 7,
+
+        // Names the callers across the program use for the types above.
+        None = NoLicense,
+        Nodelocked = NodeLocked,
+        SiteLicense = Site,
+        NationalLab = Site,
     }
 }
