@@ -1,0 +1,114 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using SpinFire.License;
+using Xunit;
+
+namespace SpinFire.Tests.License
+{
+    [Collection("LicenseServerSetting")]
+    public class LicenseManagerTests
+    {
+        [Fact]
+        public void AnInvalidLicenceFileLeavesTheProgramUnlicensed()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, "not a licence");
+                Assert.Equal(LicenseStatus.InvalidLicenseFile, LicenseManager.ReadLicense(path, out int errorCode));
+                Assert.NotEqual(0, errorCode);
+                Assert.False(LicenseManager.LicenseWasExtracted());
+                Assert.False(LicenseManager.IsLicensedOrReaderModeWarningsDisabled);
+                Assert.Equal(LicenseStatus.FileNotFound, LicenseManager.ReadLicense(path + ".missing", out errorCode));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void InvocationIdentityIsFourCharactersAndSixDigits()
+        {
+            string identity = new InvocationIdentity().ToString();
+            Assert.Equal(10, identity.Length);
+            Assert.Matches("^.{4}[0-9]{6}$", identity);
+            Assert.Equal(identity, new InvocationIdentity().ToString());
+        }
+
+        [Fact]
+        public void TruncatedIdIsCaseBlindAndKeyedOnTheIdentity()
+        {
+            string id = new SeatIdentity.TruncatedId("ABCDE-FGHIJ-KLMNO", "key", "ACTY123456").ToString();
+            Assert.Matches("^[0-9A-F]{10}$", id);
+            Assert.Equal(id, new SeatIdentity.TruncatedId("abcde-fghij-klmno", "KEY", "acty123456").ToString());
+            Assert.NotEqual(id, new SeatIdentity.TruncatedId("ABCDE-FGHIJ-KLMNO", "key", "ACTY654321").ToString());
+        }
+
+        private static LicenseResponse Reply(HttpStatusCode code, string body = "")
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+
+            var listener = new HttpListener();
+            listener.Prefixes.Add(address);
+            listener.Start();
+            Task.Run(() =>
+            {
+                var context = listener.GetContext();
+                context.Response.StatusCode = (int)code;
+                context.Response.StatusDescription = "reason";
+                byte[] bytes = Encoding.UTF8.GetBytes(body);
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            });
+            string previous = Environment.GetEnvironmentVariable(LicenseManager.ServerAddressSetting);
+            Environment.SetEnvironmentVariable(LicenseManager.ServerAddressSetting, address);
+            try
+            {
+                return LicenseManager.ReadCredentials("ABCDE-FGHIJ-KLMNO", "ACTY123456", "0001E240", null);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(LicenseManager.ServerAddressSetting, previous);
+                listener.Close();
+            }
+        }
+
+        [Fact]
+        public void ServerReplyIsReadFromItsXml()
+        {
+            var reply = Reply(HttpStatusCode.OK,
+                "<lm:Message xmlns:lm=\"http://www.pellenix.com/namespaces/LM\"><Result>OK</Result><SeatID>S1</SeatID>" +
+                "<LicenseFile>data</LicenseFile><NumFloatingSeats>3</NumFloatingSeats><Success>true</Success></lm:Message>");
+            Assert.Equal("OK", reply.Message.Result);
+            Assert.Equal("S1", reply.Message.SeatId);
+            Assert.Equal("data", reply.Message.LicenseFile);
+            Assert.Equal(3, reply.Message.NumFloatingSeats);
+            Assert.True(reply.Message.Success);
+            Assert.False(reply.ProxyAccessPending);
+        }
+
+        [Fact]
+        public void FailedRepliesAreReportedNotThrown()
+        {
+            var proxy = Reply(HttpStatusCode.ProxyAuthenticationRequired);
+            Assert.True(proxy.ProxyAccessPending);
+            Assert.False(proxy.Message.Success);
+
+            var error = Reply(HttpStatusCode.InternalServerError);
+            Assert.False(error.ProxyAccessPending);
+            Assert.Equal("reason", error.Message.UserMessage);
+
+            var garbage = Reply(HttpStatusCode.OK, "<Message>");
+            Assert.False(garbage.Message.Success);
+            Assert.False(string.IsNullOrEmpty(garbage.Message.UserMessage));
+        }
+    }
+}
