@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Net.Http;
 using System.Threading;
 
@@ -21,6 +22,32 @@ namespace SpinFire.License
 
         private static LicenseStatus licenseStatus = LicenseStatus.FileNotFound;
         private static bool licenseExtracted;
+
+        /// <summary>
+        /// The seat last activated on this machine.
+        /// </summary>
+        internal static string SeatId { get; private set; } = string.Empty;
+
+        /// <summary>
+        /// Status of the last licence file read.
+        /// </summary>
+        internal static LicenseStatus Status => licenseStatus;
+
+        /// <summary>
+        /// Address of the proxy that requests to the licence server go through, or empty.
+        /// </summary>
+        internal static string ProxyServerAddress
+        {
+            get
+            {
+                string address = Environment.GetEnvironmentVariable(ServerAddressSetting);
+                if (string.IsNullOrWhiteSpace(address) || WebRequest.DefaultWebProxy == null)
+                    return string.Empty;
+                Uri server = new Uri(address);
+                Uri proxy = WebRequest.DefaultWebProxy.GetProxy(server);
+                return proxy == null || proxy == server ? string.Empty : proxy.ToString();
+            }
+        }
 
         /// <summary>
         /// True only when the last licence file read was a full licence and was extracted.
@@ -56,45 +83,131 @@ namespace SpinFire.License
         /// </summary>
         public static LicenseResponse ReadCredentials(string seatId, string identity, string truncatedSeatId, CancellationTokenSource cancellationTokenSource)
         {
-            var content = new FormUrlEncodedContent(new Dictionary<string, string>
+            return ReadCredentials(seatId, identity, truncatedSeatId, false, cancellationTokenSource);
+        }
+
+        /// <summary>
+        /// A transfer asks the server to move the seat, active on another machine, to this one.
+        /// </summary>
+        private static LicenseResponse ReadCredentials(string seatId, string identity, string truncatedSeatId, bool transfer, CancellationTokenSource cancellationTokenSource)
+        {
+            var fields = new Dictionary<string, string>
             {
                 { "SeatID", seatId },
                 { "Identity", identity },
                 { "TruncatedID", truncatedSeatId },
-            });
-            return new LicenseResponse(Post(content, cancellationTokenSource));
+            };
+            if (transfer)
+                fields.Add("Transfer", "true");
+
+            string address = Environment.GetEnvironmentVariable(ServerAddressSetting);
+            if (string.IsNullOrWhiteSpace(address))
+                throw new InvalidOperationException("no licence server is set (" + ServerAddressSetting + ")");
+            return new LicenseResponse(Post(address, new FormUrlEncodedContent(fields), cancellationTokenSource));
         }
 
         /// <summary>
-        /// Asks a floating-licence server for its licences. Every failure comes back as a status.
+        /// Asks the floating-licence server at serverName:serverPort for its licences. Every
+        /// failure comes back as a status.
         /// </summary>
         public static LicenseStatus GetServerStatus(string serverName, string serverId, string serverPort, out int availableLicenses, out int totalLicenses, out List<LicenseInformation> licenses, out int status)
         {
             availableLicenses = totalLicenses = status = 0;
             licenses = new List<LicenseInformation>();
+            LicenseStatus result = AskFloatingServer("Status", serverName, serverId, serverPort, null, out LicenseResponse response, out string message);
+            if (result != LicenseStatus.None)
+                return result;
+            totalLicenses = availableLicenses = response.Message.NumFloatingSeats;
+            return availableLicenses > 0 ? LicenseStatus.None : LicenseStatus.NoLicenseAvailable;
+        }
+
+        /// <summary>
+        /// Activates a seat against the licence server, as the activation tool does. A licence
+        /// file in the reply is read like any other (ReadLicense).
+        /// </summary>
+        internal static LicenseStatus ActivateSeat(string seatId, bool transfer, CancellationTokenSource cancellationTokenSource, out string message)
+        {
+            message = string.Empty;
+            SeatId = seatId;
+            if (string.IsNullOrEmpty(seatId) || seatId.Length < 15)
+                return LicenseStatus.InvalidSeatId;
+
+            // Keyed as in the activation tool (003): 23-character seats on the invocation
+            // identity, others on the product identity. The seat key is not part of this
+            // repository; the tool's placeholder stands in its place.
+            string identity = seatId.Length == 23 ? new InvocationIdentity().ToString() : new ProductIdentity("ACTY").ToString();
+            string truncatedSeatId = new SeatIdentity.TruncatedId(seatId, "<SEAT_KEY_PLACEHOLDER>", identity).ToString();
             LicenseResponse response;
+            try
+            {
+                response = ReadCredentials(seatId, identity, truncatedSeatId, transfer, cancellationTokenSource);
+            }
+            catch (Exception ex)
+            {
+                message = ex.Message;
+                return cancellationTokenSource != null && cancellationTokenSource.IsCancellationRequested ? LicenseStatus.ActivationCancelled : LicenseStatus.ConnectionError;
+            }
+            return ReadReply(response, out message);
+        }
+
+        /// <summary>
+        /// Checks out a licence from the floating-licence server at serverName:serverPort.
+        /// </summary>
+        internal static LicenseStatus CheckoutFloating(string serverName, string serverId, string serverPort, CancellationTokenSource cancellationTokenSource, out string message)
+        {
+            LicenseStatus result = AskFloatingServer("Checkout", serverName, serverId, serverPort, cancellationTokenSource, out LicenseResponse response, out message);
+            return result != LicenseStatus.None ? LicenseStatus.CouldNotCheckoutLicense : ReadReply(response, out message);
+        }
+
+        /// <summary>
+        /// Sends an action (Status, Checkout, Return) to the floating-licence server at
+        /// serverName:serverPort; None when it answers OK.
+        /// </summary>
+        internal static LicenseStatus AskFloatingServer(string action, string serverName, string serverId, string serverPort, CancellationTokenSource cancellationTokenSource, out LicenseResponse response, out string message)
+        {
+            response = null;
+            message = string.Empty;
             try
             {
                 var content = new FormUrlEncodedContent(new Dictionary<string, string>
                 {
+                    { "Action", action },
                     { "ServerName", serverName },
                     { "ServerID", serverId },
                     { "ServerPort", serverPort },
                 });
-                response = new LicenseResponse(Post(content, null));
+                response = new LicenseResponse(Post(new UriBuilder("http", serverName, int.Parse(serverPort)).Uri.ToString(), content, cancellationTokenSource));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                message = ex.Message;
                 return LicenseStatus.ConnectionError;
             }
 
+            message = response.Message.UserMessage;
             if (response.ProxyAccessPending)
                 return LicenseStatus.ProxyAuthenticationRequired;
-            if (!response.Message.Success || response.Message.Result != "OK")
-                return LicenseStatus.LicenseServerError;
-            totalLicenses = response.Message.NumFloatingSeats;
-            availableLicenses = totalLicenses;
-            return availableLicenses > 0 ? LicenseStatus.None : LicenseStatus.NoLicenseAvailable;
+            return response.Message.Success && response.Message.Result == "OK" ? LicenseStatus.None : LicenseStatus.LicenseServerError;
+        }
+
+        private static LicenseStatus ReadReply(LicenseResponse response, out string message)
+        {
+            message = response.Message.UserMessage;
+            if (response.ProxyAccessPending)
+                return LicenseStatus.ProxyAuthenticationRequired;
+            if (string.IsNullOrWhiteSpace(response.Message.LicenseFile) || response.Message.Result != "OK")
+                return LicenseStatus.ActivationFailed;
+
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, response.Message.LicenseFile);
+                return ReadLicense(path, out int errorCode);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
 
         /// <summary>
@@ -113,13 +226,19 @@ namespace SpinFire.License
             return licenseStatus;
         }
 
-        private static HttpResponseMessage Post(HttpContent content, CancellationTokenSource cancellationTokenSource)
+        /// <summary>
+        /// Drops the licence read and the seat, leaving the program unlicensed.
+        /// </summary>
+        internal static void Deactivate()
         {
-            string address = Environment.GetEnvironmentVariable(ServerAddressSetting);
-            if (string.IsNullOrWhiteSpace(address))
-                throw new InvalidOperationException("no licence server is set (" + ServerAddressSetting + ")");
+            licenseStatus = LicenseStatus.FileNotFound;
+            licenseExtracted = false;
+            SeatId = string.Empty;
+        }
 
-            using (var client = new HttpClient())
+        private static HttpResponseMessage Post(string address, HttpContent content, CancellationTokenSource cancellationTokenSource)
+        {
+            using (var client = new HttpClient(new HttpClientHandler { DefaultProxyCredentials = ProxySettings.Credential }))
             {
                 CancellationToken token = cancellationTokenSource?.Token ?? CancellationToken.None;
                 return client.PostAsync(address, content, token).GetAwaiter().GetResult();
