@@ -55,29 +55,27 @@ namespace Caliburn.Micro
             return view;
         }
 
-        /// <summary>The model's cached view when it is free to be shown again, else a new one.</summary>
+        /// <summary>
+        /// The model's cached view (taken out of the content control that showed it) unless it is
+        /// a window, else a new one.
+        /// </summary>
         public static UIElement LocateForModel(object model, DependencyObject displayLocation, object context)
         {
-            if (model is IViewAware viewAware && viewAware.GetView(context) is FrameworkElement cached && !(cached is Window) && cached.Parent == null)
+            if (model is IViewAware viewAware && viewAware.GetView(context) is FrameworkElement cached && !(cached is Window))
             {
-                return cached;
+                if (cached.Parent is ContentControl previousHost && previousHost.Content == cached)
+                {
+                    previousHost.Content = null;
+                }
+
+                if (cached.Parent == null)
+                {
+                    return cached;
+                }
             }
 
             return LocateForModelType(model.GetType(), displayLocation, context);
         }
     }
 
-    public static class ViewModelBinder
-    {
-        /// <summary>Makes the model the view's data context and attaches the view to the model.</summary>
-        public static void Bind(object viewModel, DependencyObject view, object context)
-        {
-            if (view is FrameworkElement element)
-            {
-                element.DataContext = viewModel;
-            }
-
-            (viewModel as IViewAware)?.AttachView(view, context);
-        }
-    }
 }
