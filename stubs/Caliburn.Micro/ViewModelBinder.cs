@@ -24,9 +24,19 @@ namespace Caliburn.Micro
         private static readonly DependencyProperty ConventionsAppliedProperty =
             DependencyProperty.RegisterAttached("ConventionsApplied", typeof(bool), typeof(ViewModelBinder), new PropertyMetadata(false));
 
-        /// <summary>Makes the model the view's data context, applies the conventions once per view and attaches the view to the model.</summary>
+        /// <summary>
+        /// Makes the model the view's data context, applies the conventions once per view and
+        /// attaches the view to the model. For a window the window manager made around a view,
+        /// that view is the one bound and attached.
+        /// </summary>
         public static void Bind(object viewModel, DependencyObject view, object context)
         {
+            if (view is Window window && WindowManager.IsGenerated(window) && window.Content is DependencyObject content)
+            {
+                window.DataContext = viewModel;
+                view = content;
+            }
+
             if (view is FrameworkElement element)
             {
                 element.DataContext = viewModel;

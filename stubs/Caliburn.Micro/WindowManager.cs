@@ -21,10 +21,17 @@ namespace Caliburn.Micro
     public class WindowManager : IWindowManager
     {
         private static readonly ConditionalWeakTable<Window, object> Dialogs = new ConditionalWeakTable<Window, object>();
+        private static readonly ConditionalWeakTable<Window, object> Generated = new ConditionalWeakTable<Window, object>();
 
         internal static bool IsDialog(Window window)
         {
             return Dialogs.TryGetValue(window, out _);
+        }
+
+        /// <summary>Whether the window was made here around a view that is not a window.</summary>
+        internal static bool IsGenerated(Window window)
+        {
+            return Generated.TryGetValue(window, out _);
         }
 
         /// <summary>Shows the model modally; returns the window's dialog result.</summary>
@@ -46,9 +53,9 @@ namespace Caliburn.Micro
             Window view = EnsureWindow(rootModel, ViewLocator.LocateForModel(rootModel, null, context), isDialog);
             ViewModelBinder.Bind(rootModel, view, context);
 
-            if (rootModel is IHaveDisplayName && BindingOperations.GetBindingBase(view, Window.TitleProperty) == null)
+            if (rootModel is IHaveDisplayName && string.IsNullOrEmpty(view.Title) && BindingOperations.GetBindingBase(view, Window.TitleProperty) == null)
             {
-                view.SetBinding(Window.TitleProperty, new Binding("DisplayName") { Mode = BindingMode.TwoWay });
+                view.SetBinding(Window.TitleProperty, new Binding(nameof(IHaveDisplayName.DisplayName)) { Mode = BindingMode.OneWay });
             }
 
             ApplySettings(view, settings);
@@ -77,6 +84,7 @@ namespace Caliburn.Micro
                 Content = view,
                 SizeToContent = SizeToContent.WidthAndHeight
             };
+            Generated.Add(window, null);
 
             Window inferred = InferOwnerOf(window);
             if (inferred != null)
