@@ -8,29 +8,11 @@ using System.Linq;
 
 namespace Caliburn.Micro
 {
-    public class ActivationProcessedEventArgs : EventArgs
-    {
-        public object Item { get; set; }
-
-        public bool Success { get; set; }
-    }
-
     public interface IConductor : INotifyPropertyChangedEx
     {
         void ActivateItem(object item);
 
         void DeactivateItem(object item, bool close);
-
-        event EventHandler<ActivationProcessedEventArgs> ActivationProcessed;
-    }
-
-    public interface IHaveActiveItem
-    {
-        object ActiveItem { get; set; }
-    }
-
-    public interface IConductActiveItem : IConductor, IHaveActiveItem
-    {
     }
 
     public static class ConductorExtensions
@@ -96,8 +78,6 @@ namespace Caliburn.Micro
             set { closeStrategy = value; }
         }
 
-        public event EventHandler<ActivationProcessedEventArgs> ActivationProcessed = delegate { };
-
         void IConductor.ActivateItem(object item)
         {
             ActivateItem((T)item);
@@ -108,21 +88,9 @@ namespace Caliburn.Micro
             DeactivateItem((T)item, close);
         }
 
-        public abstract IEnumerable<T> GetChildren();
-
         public abstract void ActivateItem(T item);
 
         public abstract void DeactivateItem(T item, bool close);
-
-        protected virtual void OnActivationProcessed(T item, bool success)
-        {
-            if (item == null)
-            {
-                return;
-            }
-
-            ActivationProcessed(this, new ActivationProcessedEventArgs { Item = item, Success = success });
-        }
 
         /// <summary>Makes this conductor the item's parent.</summary>
         protected virtual T EnsureItem(T newItem)
@@ -136,7 +104,7 @@ namespace Caliburn.Micro
         }
     }
 
-    public abstract class ConductorBaseWithActiveItem<T> : ConductorBase<T>, IConductActiveItem where T : class
+    public abstract class ConductorBaseWithActiveItem<T> : ConductorBase<T> where T : class
     {
         private T activeItem;
 
@@ -144,12 +112,6 @@ namespace Caliburn.Micro
         {
             get { return activeItem; }
             set { ActivateItem(value); }
-        }
-
-        object IHaveActiveItem.ActiveItem
-        {
-            get { return ActiveItem; }
-            set { ActiveItem = (T)value; }
         }
 
         /// <summary>Deactivates (or closes) the old item, then activates the new one if this conductor is active.</summary>
@@ -166,7 +128,6 @@ namespace Caliburn.Micro
 
             activeItem = newItem;
             NotifyOfPropertyChange(nameof(ActiveItem));
-            OnActivationProcessed(activeItem, true);
         }
     }
 
@@ -180,7 +141,6 @@ namespace Caliburn.Micro
                 if (IsActive)
                 {
                     ScreenExtensions.TryActivate(item);
-                    OnActivationProcessed(item, true);
                 }
 
                 return;
@@ -191,10 +151,6 @@ namespace Caliburn.Micro
                 if (canClose)
                 {
                     ChangeActiveItem(item, true);
-                }
-                else
-                {
-                    OnActivationProcessed(item, false);
                 }
             });
         }
@@ -230,11 +186,6 @@ namespace Caliburn.Micro
             ScreenExtensions.TryDeactivate(ActiveItem, close);
         }
 
-        public override IEnumerable<T> GetChildren()
-        {
-            return ActiveItem == null ? new T[0] : new[] { ActiveItem };
-        }
-
         public class Collection
         {
             /// <summary>
@@ -264,11 +215,6 @@ namespace Caliburn.Micro
 
                 public IObservableCollection<T> Items => items;
 
-                public override IEnumerable<T> GetChildren()
-                {
-                    return items;
-                }
-
                 public override void ActivateItem(T item)
                 {
                     if (item != null && item.Equals(ActiveItem))
@@ -276,7 +222,6 @@ namespace Caliburn.Micro
                         if (IsActive)
                         {
                             ScreenExtensions.TryActivate(item);
-                            OnActivationProcessed(item, true);
                         }
 
                         return;

@@ -43,9 +43,6 @@ namespace Caliburn.Micro
     {
         private readonly List<Handler> handlers = new List<Handler>();
 
-        /// <summary>Called with each handler's result (the task of an IHandleWithTask handler).</summary>
-        public static Action<object, object> HandlerResultProcessing = (target, result) => { };
-
         public virtual bool HandlerExists(Type messageType)
         {
             lock (handlers)
@@ -164,20 +161,14 @@ namespace Caliburn.Micro
                         continue;
                     }
 
-                    object result;
                     try
                     {
-                        result = pair.Value.Invoke(target, new[] { message });
+                        pair.Value.Invoke(target, new[] { message });
                     }
                     catch (TargetInvocationException ex) when (ex.InnerException != null)
                     {
                         ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
                         throw;
-                    }
-
-                    if (result != null)
-                    {
-                        HandlerResultProcessing(target, result);
                     }
                 }
 
@@ -208,11 +199,6 @@ namespace Caliburn.Micro
         public static void PublishOnUIThread(this IEventAggregator eventAggregator, object message)
         {
             eventAggregator.Publish(message, Execute.OnUIThread);
-        }
-
-        public static void BeginPublishOnUIThread(this IEventAggregator eventAggregator, object message)
-        {
-            eventAggregator.Publish(message, Execute.BeginOnUIThread);
         }
 
         /// <summary>Delivers on the UI thread; the task ends when the handlers have run.</summary>

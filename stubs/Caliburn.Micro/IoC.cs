@@ -20,10 +20,6 @@ namespace Caliburn.Micro
             return (T)GetInstance(typeof(T), key);
         }
 
-        public static IEnumerable<T> GetAll<T>()
-        {
-            return GetAllInstances(typeof(T)).Cast<T>();
-        }
     }
 
     /// <summary>The assemblies searched for views and composed into the container.</summary>

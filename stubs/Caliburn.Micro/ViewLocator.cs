@@ -12,7 +12,7 @@ namespace Caliburn.Micro
     public static class ViewLocator
     {
         /// <summary>The view type name for a view model type name.</summary>
-        public static string TransformName(string modelTypeName)
+        internal static string TransformName(string modelTypeName)
         {
             int lastDot = modelTypeName.LastIndexOf('.');
             string nameSpace = lastDot < 0 ? string.Empty : modelTypeName.Substring(0, lastDot);
@@ -25,7 +25,7 @@ namespace Caliburn.Micro
         }
 
         /// <summary>The view type of a view model type, looked up in AssemblySource and the model's own assembly.</summary>
-        public static Type LocateTypeForModelType(Type modelType)
+        internal static Type LocateTypeForModelType(Type modelType)
         {
             string modelName = modelType.FullName;
             int tick = modelName.IndexOf('`');
