@@ -29,8 +29,6 @@ namespace Caliburn.Micro
 
     public interface IEventAggregator
     {
-        bool HandlerExists(Type messageType);
-
         void Subscribe(object subscriber);
 
         void Unsubscribe(object subscriber);
@@ -42,14 +40,6 @@ namespace Caliburn.Micro
     public class EventAggregator : IEventAggregator
     {
         private readonly List<Handler> handlers = new List<Handler>();
-
-        public virtual bool HandlerExists(Type messageType)
-        {
-            lock (handlers)
-            {
-                return handlers.Any(handler => handler.Handles(messageType) && !handler.IsDead);
-            }
-        }
 
         /// <summary>Subscribes every IHandle interface of the instance; subscribing twice has no further effect.</summary>
         public virtual void Subscribe(object subscriber)
@@ -138,8 +128,6 @@ namespace Caliburn.Micro
                 }
             }
 
-            public bool IsDead => reference.Target == null;
-
             public bool Matches(object instance)
             {
                 return reference.Target == instance;
@@ -173,11 +161,6 @@ namespace Caliburn.Micro
                 }
 
                 return true;
-            }
-
-            public bool Handles(Type messageType)
-            {
-                return supportedHandlers.Any(pair => pair.Key.IsAssignableFrom(messageType));
             }
         }
     }

@@ -9,20 +9,11 @@ using System.Windows;
 
 namespace Caliburn.Micro
 {
-    public class ViewAttachedEventArgs : EventArgs
-    {
-        public object View { get; set; }
-
-        public object Context { get; set; }
-    }
-
     public interface IViewAware
     {
         void AttachView(object view, object context = null);
 
         object GetView(object context = null);
-
-        event EventHandler<ViewAttachedEventArgs> ViewAttached;
     }
 
     public class ViewAware : PropertyChangedBase, IViewAware
@@ -32,15 +23,12 @@ namespace Caliburn.Micro
 
         private readonly Dictionary<object, object> views = new Dictionary<object, object>();
 
-        public event EventHandler<ViewAttachedEventArgs> ViewAttached = delegate { };
-
         /// <summary>Remembers the view under the context; OnViewLoaded follows once a WPF view has loaded.</summary>
         void IViewAware.AttachView(object view, object context)
         {
             views[context ?? DefaultContext] = view;
 
             OnViewAttached(view, context);
-            ViewAttached(this, new ViewAttachedEventArgs { View = view, Context = context });
 
             HookLoaded(view);
         }
