@@ -13,8 +13,20 @@ namespace Caliburn.Micro
         // Set once WPF turns out to be missing, so later calls don't retry loading it.
         private static bool noWpf;
 
+        /// <summary>True when a UI dispatcher exists (a WPF Application runs).</summary>
+        private static bool HasDispatcher()
+        {
+            return CallWpf(() => Application.Current?.Dispatcher != null);
+        }
+
         /// <summary>True when a UI dispatcher exists and the calling thread is not its thread.</summary>
         private static bool MustMarshal()
+        {
+            return CallWpf(() => Application.Current?.Dispatcher != null && !Application.Current.Dispatcher.CheckAccess());
+        }
+
+        /// <summary>Runs a WPF query; false (for good) once WPF turns out to be missing.</summary>
+        private static bool CallWpf(Func<bool> query)
         {
             if (noWpf)
             {
@@ -23,20 +35,13 @@ namespace Caliburn.Micro
 
             try
             {
-                return !DispatcherCheckAccess();
+                return query();
             }
             catch (Exception ex) when (ex is System.IO.FileNotFoundException || ex is TypeLoadException || ex is MissingMethodException || ex is NotImplementedException)
             {
                 noWpf = true;
                 return false;
             }
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static bool DispatcherCheckAccess()
-        {
-            var application = Application.Current;
-            return application == null || application.Dispatcher == null || application.Dispatcher.CheckAccess();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -70,10 +75,10 @@ namespace Caliburn.Micro
             }
         }
 
-        /// <summary>Queues the action on the UI thread without waiting.</summary>
+        /// <summary>Queues the action on the UI thread without waiting (runs it inline without a UI).</summary>
         public static void BeginOnUIThread(this System.Action action)
         {
-            if (MustMarshal())
+            if (HasDispatcher())
             {
                 DispatcherBeginInvoke(action);
             }
@@ -83,10 +88,13 @@ namespace Caliburn.Micro
             }
         }
 
-        /// <summary>Runs the action on the UI thread; the task ends when it has run (or faulted).</summary>
+        /// <summary>
+        /// Queues the action on the UI thread, even from the UI thread; the task ends when it has
+        /// run (or faulted). Without a UI it runs inline.
+        /// </summary>
         public static Task OnUIThreadAsync(this System.Action action)
         {
-            if (MustMarshal())
+            if (HasDispatcher())
             {
                 return DispatcherInvokeAsync(action);
             }
