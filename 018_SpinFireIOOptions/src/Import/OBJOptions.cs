@@ -4,7 +4,7 @@ namespace SpinFire.IO.Options.Import
     /// OBJ settings derive straight from Options, so they carry no PMI or B-rep and tessellation
     /// defaults.
     /// </summary>
-    public sealed class OBJOptions : Interfaces.Options
+    public sealed class OBJOptions : Interfaces.IExchangeOptions
     {
         public bool PreventThumbnailCreation { get; set; }
 

@@ -3,7 +3,7 @@ namespace SpinFire.IO.Options.Import
     /// <summary>
     /// Revit settings carry the same five flags and defaults as OBJOptions.
     /// </summary>
-    public sealed class RevitOptions : Interfaces.Options
+    public sealed class RevitOptions : Interfaces.IExchangeOptions
     {
         public bool PreventThumbnailCreation { get; set; }
 

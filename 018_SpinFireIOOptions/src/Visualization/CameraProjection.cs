@@ -9,5 +9,10 @@ namespace SpinFire.IO.Options.Visualization
 	{
 		Parallel = 3U,
 		Perspective = 2U,
+		Orthographic = Parallel,
+		Orthogonal = Parallel,
+		Othogonal = Parallel,
+		WeakPerspective = 4U,
+		Othographic2 = 5U,
 	}
 }
