@@ -543,7 +543,7 @@ namespace SpinFire.IO.Managers
             // InitializationErrorData, which stays default in that case.
             if (baseAddress != "/")
             {
-                CentroHttpClient = SpinFire.IO.Centro.Net.Http.CentroHttpClient.CreateHttpClient(baseAddress, out error);
+                CentroHttpClient = SpinFire.IO.Centro.Net.Http.CentroHttpClient.Open(baseAddress, out error);
             }
             InitializationErrorData = error;
         }

@@ -20,7 +20,13 @@ namespace SpinFire.IO.Models.ShortcutToolBar
             /// <summary>
             /// The shortcut toolBar is for 2D view.
             /// </summary>
-            ShortcutToolBar2D
+            ShortcutToolBar2D,
+
+            Viewer3D = ShortcutToolBar3D,
+            Viewer2D = ShortcutToolBar2D,
+            Graphics,
+            StandardUserWorkspace,
+            NestingWorkspace
         }
 
         private bool _ShowOnLoad;

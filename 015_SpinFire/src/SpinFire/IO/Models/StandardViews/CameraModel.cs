@@ -2,8 +2,6 @@ using System;
 using SpinFire.IO.Data.Utilities;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.LinearAlgebra.Primitives;
-using SpinFire.Core.Events;
-using SpinFire.Core.Math;
 
 namespace SpinFire.IO.Models.StandardViews
 {
@@ -39,6 +37,7 @@ namespace SpinFire.IO.Models.StandardViews
         public Vector3D UpDirection
         {
             get { return _upDirection; }
+            set { _upDirection = value; }
         }
 
         public CameraProjection Projection
@@ -61,8 +60,7 @@ namespace SpinFire.IO.Models.StandardViews
         {
             // Set the defaults
             _lookDirection = (new Vector3D(1, 1, 1)).Normalize();
-            // There is no setter for the up direction, so this (0,1,0) is the only value a camera
-            // ever holds.
+            // Y is up unless a view sets another up direction.
             _upDirection = new Vector3D(0, 1, 0);
             OnCameraOrientationChanged();
 
@@ -71,5 +69,10 @@ namespace SpinFire.IO.Models.StandardViews
         }
 
         #endregion Constructors
+
+        /// <summary>
+        /// Hook run after each change of the look direction.
+        /// </summary>
+        partial void OnCameraOrientationChanged();
     }
 }

@@ -10,7 +10,7 @@ namespace SpinFire.IO.Centro.Models.Catalog
     /// Serialization goes through CustomDictionaryConverter instead of the JsonObject handling on
     /// the base class.
     /// </summary>
-    [JsonConverter(typeof(CustomDictionaryConverter))]
+    [JsonConverter(typeof(CustomPropertiesConverter))]
     [System.Serializable]
     public class CustomPropertiesModel : DictionaryDataDocModel
     {

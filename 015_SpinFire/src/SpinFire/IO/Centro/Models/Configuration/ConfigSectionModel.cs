@@ -13,7 +13,7 @@ namespace SpinFire.IO.Centro.Models.Configuration
         /// This assembly-qualified type name is what gets written into the configuration file for
         /// this section.
         /// </summary>
-        private const String QUALIFIED_NAME = "SpinFire.Common.Models.CentroConfigSectionModel, SpinFire.Common";
+        private const String QUALIFIED_NAME = "SpinFire.IO.Centro.Models.Configuration.ConfigSectionModel, SpinFire.IO";
 
         [ConfigurationProperty("Settings")]
         public ConfigSettingsModel Settings => this["Settings"] as ConfigSettingsModel;

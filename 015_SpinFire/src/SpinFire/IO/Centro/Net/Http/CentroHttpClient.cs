@@ -43,7 +43,11 @@ namespace SpinFire.IO.Centro.Net.Http
             Success,
             CouldNotConnect,
             CouldNotAuthenticate,
-            Canceled
+            Canceled,
+            Cancelled = Canceled,
+            AuthenticationError = CouldNotAuthenticate,
+            ConnectionError = CouldNotConnect,
+            Error = CouldNotConnect
         }
 
         /// <summary>

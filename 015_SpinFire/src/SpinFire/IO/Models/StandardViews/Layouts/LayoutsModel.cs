@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using SpinFire.Core.Diagnostics;
-using SpinFire.IO.Data.Layouts;
 using SpinFire.IO.Data.StandardViews.Layouts;
 using SpinFire.IO.Data.Utilities;
 using SpinFire.IO.Utilities;
