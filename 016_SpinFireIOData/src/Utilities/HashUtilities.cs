@@ -1,4 +1,4 @@
-namespace SpinFire.IO.Data.Utilities
+namespace SpinFire.IO.Data
 {
     /// <summary>
     /// Hash codes built the way the data classes build theirs: seed * 23 + the value's hash.

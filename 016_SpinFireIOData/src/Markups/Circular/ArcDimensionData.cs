@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using SpinFire.IO.Data.Markups.Linear;
-using SpinFire.IO.Data.Markups.Primitives;
 using SpinFire.IO.Data.Primitives;
 using SpinFire.LinearAlgebra.Primitives;
 

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using SpinFire.IO.Data.Markups.Primitives;
 
 namespace SpinFire.IO.Data.Markups.Linear
 {

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using SpinFire.IO.Data.Markups.Primitives;
 using SpinFire.IO.Data.Primitives;
 using SpinFire.LinearAlgebra.Primitives;
 
