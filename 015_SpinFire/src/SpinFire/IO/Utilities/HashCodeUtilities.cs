@@ -1,4 +1,4 @@
-namespace SpinFire.IO.Utilities
+namespace SpinFire
 {
     /// <summary>
     /// Builds hash codes step by step: each step multiplies the running hash by 23 and adds the
