@@ -20,7 +20,7 @@ namespace SpinFire.Centro.Managers {
     /// Catalogue client whose calls never throw to the caller: each returns an OperationResult
     /// holding either the value or the ErrorData or exception that stopped it.
     /// </summary>
-    internal sealed class CentroManager : IO.Managers.CentroManager {
+    public sealed class CentroManager : IO.Managers.CentroManager {
         /// <summary>
         /// Multipart uploads always use this fixed boundary string rather than a generated one.
         /// </summary>
@@ -546,6 +546,42 @@ namespace SpinFire.Centro.Managers {
         }
 
         #endregion
+
+        #region Resources
+
+        private static CentroManager _instance;
+
+        /// <summary>
+        /// The manager of the stored connection settings, made on first use.
+        /// </summary>
+        public static CentroManager Instance => _instance ?? (_instance = new CentroManager());
+
+        public Task<IO.Centro.Results.OperationResult<bool>> CheckoutResource(string partKey, string resourceKey,
+            CancellationTokenSource cts) {
+            return CheckOutPartAsync(partKey, resourceKey, cts);
+        }
+
+        public Task<IO.Centro.Results.OperationResult<bool>> CheckinResource(string partKey, string resourceKey,
+            CancellationToken cancellationToken) {
+            return CheckInPartAsync(partKey, resourceKey, CancellationTokenSource.CreateLinkedTokenSource(cancellationToken));
+        }
+
+        /// <summary>
+        /// Downloads a part's resource file to filePath; progress hears 0 at the start and 1 once
+        /// the file is written.
+        /// </summary>
+        async public Task<IO.Centro.Results.OperationResult<bool>> DownloadResource(string filePath, string partKey,
+            string resourceKey, IProgress<double> progress, CancellationToken cancellationToken) {
+            progress?.Report(0);
+            var result = await DownloadResourceByKey(partKey, resourceKey, filePath,
+                CancellationTokenSource.CreateLinkedTokenSource(cancellationToken)).ConfigureAwait(false);
+            if (result.IsSuccess) {
+                progress?.Report(1);
+            }
+            return result;
+        }
+
+        #endregion Resources
         #endregion Methods
     }
 }

@@ -18,7 +18,8 @@ namespace SpinFire.IO.Centro.Interfaces
         /// <summary>
         /// Search Favorite
         /// </summary>
-        Search
+        Search,
+        SearchFilter = Search
     }
     /// <summary>
     /// A common interface for favorites
