@@ -372,14 +372,14 @@ namespace SpinFire.Centro.Managers {
                   UriKind.Relative), null, cts);
         }
 
-        async public Task<IO.Centro.Results.OperationResult<List<IO.Centro.Models.Catalog.DataDocContainerModel<IO.Centro.Models.Catalog.CustomPropertiesModel>>>> GetMasterDataDocumentsAsync(
+        async public Task<IO.Centro.Results.OperationResult<List<IO.Centro.Models.Catalog.DataDocContainerModel<IO.Centro.Models.Catalog.CustomPropertiesModel>>>> GetCentroPartDataDocs(
             string partKey, CancellationTokenSource cts) {
             return await GetListFromStreamAsync<IO.Centro.Models.Catalog.DataDocContainerModel<IO.Centro.Models.Catalog.CustomPropertiesModel>>(
                   new Uri($"api/catalog/part/{partKey}/document",
                   UriKind.Relative), null, cts);
         }
 
-        async public Task<IO.Centro.Results.OperationResult<CADFileInfoContainerModel>> GetResourceCADInformationAsync(
+        async public Task<IO.Centro.Results.OperationResult<CADFileInfoContainerModel>> GetCadResourceFileInfoModel(
             string assetKey, CancellationTokenSource cts) {
             return await GetResultFromControllerAsync<CADFileInfoContainerModel>(
                new Uri($"api/catalog/resource/{assetKey}/cadinfo",
