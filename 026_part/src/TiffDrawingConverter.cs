@@ -10,12 +10,16 @@ using BitMiracle.LibTiff.Classic;
 /// This class provides the functionality for converting a TIFF image to a set of
 /// drawing tiles.
 /// </summary>
-internal partial class TiffDrawingConverter : ImageConverterBase
+internal partial class TiffDrawingConverter : HpsSceneBuilder
 {
 	private const int MaxTileSize = 2048;
-	private const PixelMode DefaultLOD = PixelMode.Level1;
+	private const PointOrder DefaultLOD = PointOrder.Level1;
 
-	private readonly ColorSetting colorSetting;
+	private readonly CapStyle colorSetting;
+
+	public TiffDrawingConverter(LayerNode drawing, StyleOptions options) : base(drawing, options)
+	{
+	}
 
 	/// <summary>
 	/// Allocates a System.Drawing.Bitmap, returns null if unsuccessful.
@@ -519,7 +523,7 @@ internal partial class TiffDrawingConverter : ImageConverterBase
 	/// <summary>
 	/// Pull image data out of a bilevel tiff and store it as luminance tiles.
 	/// </summary>
-	private bool SaveImageTile(Tiff tiff, DrawingLayer drawing, int u, int v)
+	private bool SaveImageTile(Tiff tiff, LayerNode drawing, int u, int v)
 	{
 		Bitmap outputImage = tiff.IsTiled() ? ReadPalettizedTiledImage(tiff, ref u, v) : ReadPalettizedScanlineImage(tiff, ref u, 
 			v);
@@ -591,7 +595,7 @@ internal partial class TiffDrawingConverter : ImageConverterBase
 
 				var tilePoints = CalculatePoints(col, row, tileWidth, tileHeight, atLastCol, v);
 
-				CreateTile(drawing, tileWidth, tileHeight, destBytes, tilePoints, DefaultLOD, colorSetting, 
+				DrawImage(drawing, tileWidth, tileHeight, destBytes, tilePoints, DefaultLOD, colorSetting, 
 					255);
 			}
 		}
@@ -603,7 +607,7 @@ internal partial class TiffDrawingConverter : ImageConverterBase
 	/// <summary>
 	/// Pull RGB image data out of a tiff and store it as compressed color tiles.
 	/// </summary>
-	private bool SaveImageScanline(Tiff tiff, DrawingLayer drawing, int u, int v)
+	private bool SaveImageScanline(Tiff tiff, LayerNode drawing, int u, int v)
 	{
 		Bitmap outputImage = Read24BitImage(tiff, u, v);
 
@@ -645,11 +649,11 @@ internal partial class TiffDrawingConverter : ImageConverterBase
 
 					var tilePoints = CalculatePoints(col, row, tileWidth, tileHeight, atLastCol, v);
 
-					CreateTile(
+					DrawImage(
 						drawing, 
 						tileImage, 
 						tilePoints, 
-						ImageKind.DXT1, 
+						ImageKind.Bgr, 
 						DefaultLOD, 
 						false, 
 						colorSetting, 
@@ -670,7 +674,7 @@ internal partial class TiffDrawingConverter : ImageConverterBase
 	/// <param name="hTiff">The input TIFF image.</param>
 	/// <param name="drawing">The drawing layer receiving the tiles.</param>
 	/// <returns>true if the conversion was successful; otherwise false.</returns>
-	public bool ImportDrawing(Tiff hTiff, DrawingLayer drawing)
+	public bool ImportDrawing(Tiff hTiff, LayerNode drawing)
 	{
 		int u;
 		int v;

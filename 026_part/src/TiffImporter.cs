@@ -10,7 +10,7 @@ using BitMiracle.LibTiff.Classic;
 internal static class TiffImporter
 { 
 	public static bool TryOpen(string fileName, 
-		ImportOptions importData, 
+		StyleOptions importData, 
 		out TiffFileState returnData, 
 		out ErrorData errors)
 	{
@@ -54,20 +54,20 @@ internal static class TiffImporter
 	}
 
 	public static bool ImportLayers(TiffFileState importData, 
-		ImportOptions fileData, 
-		out List<ShapeStyle> nodeList, 
+		StyleOptions fileData, 
+		out List<ModelView> nodeList, 
 		out ErrorData errors)
 	{
 		errors = default(ErrorData);
-		nodeList = new List<ShapeStyle>();
+		nodeList = new List<ModelView>();
 		int failedCount = 0;
 
 		for (int i = 0; i < importData.DirectoryCount; i++)
 		{
-			nodeList.Add(new ShapeStyle(string.Empty, "Solid", false));
+			nodeList.Add(new ModelView(string.Empty, "Solid", false));
 
-			var drawing = new DrawingLayer(nodeList[i], string.Empty, 1, 1d);
-			drawing.SetOverrideDPI(1f, 1f);
+			var drawing = new LayerNode(nodeList[i], string.Empty, 1, 1d);
+			drawing.LineTo(1f, 1f);
 
 			if (!ImportDirectory(importData, fileData, i, drawing, out errors))
 			{
@@ -85,9 +85,9 @@ internal static class TiffImporter
 	}
 
 	public static bool ImportDirectory(TiffFileState importData, 
-		ImportOptions fileData, 
+		StyleOptions fileData, 
 		int dirID, 
-		DrawingLayer drawing, 
+		LayerNode drawing, 
 		out ErrorData errors)
 	{
 		errors = default(ErrorData);
