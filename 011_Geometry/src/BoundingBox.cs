@@ -67,8 +67,8 @@ internal struct BoundingBox
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
 	public static void LoadFromPart(BoundingBox2 rect, ref BoundingBox res)
 	{
-		res.MinCorner.Set(rect.MinPoint.X, rect.MinPoint.Y, rect.MinPoint.Z);
-		res.MaxCorner.Set(rect.MaxPoint.X, rect.MaxPoint.Y, rect.MaxPoint.Z);
+		res.MinCorner.Set(rect.MinCorner.X, rect.MinCorner.Y, rect.MinCorner.Z);
+		res.MaxCorner.Set(rect.MaxCorner.X, rect.MaxCorner.Y, rect.MaxCorner.Z);
 	}
 
 	/// <summary>

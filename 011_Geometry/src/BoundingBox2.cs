@@ -67,6 +67,15 @@ internal partial class BoundingBox2 : IPointProvider<Point3D>, IFormattable, IMe
 		return bounds;
 	}
 
+	/// <summary>The extents: max corner minus min corner per axis.</summary>
+	public Vector3D Evaluate() => maxCorner - minCorner;
+
+	/// <summary>Squared distance from the point to the nearest point of the box; 0 inside.</summary>
+	public double DistanceToPointSquared(in Point3D point) {
+		Point3D nearest = Clamp(in point);
+		return (point - nearest).LengthSquared();
+	}
+
 	public double WidthX() {
 		return this.maxCorner.X - this.minCorner.X;
 	}

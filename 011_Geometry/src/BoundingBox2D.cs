@@ -35,6 +35,9 @@ internal class BoundingBox2D : IPointProvider<Point2D>, IArea, IValueSource<Vect
 		return new BoundingBox2D(in minimum, in maximum);
 	}
 
+	/// <summary>The extents: Max minus Min per axis.</summary>
+	public Vector2D Evaluate() => Max - Min;
+
 	public bool Contains(in Point2D other)
 	{
 		// All bounds are inclusive, so points on an edge or corner count as inside.

@@ -20,7 +20,7 @@ internal static class BoundsExtensions {
         first = enumerable.Current;
 
         while (enumerable.MoveNext()) {
-            first = first!.i(enumerable.Current!);
+            first = first!.Union(enumerable.Current!);
         }
 
         return true;
@@ -29,7 +29,7 @@ internal static class BoundsExtensions {
     /// <summary>
     /// An empty sequence gives false and a null box. One point gives a zero-size box.
     /// </summary>
-    public static bool TryGetBounds2D(this IEnumerable<Point2D> points, out g box)
+    public static bool TryGetBounds2D(this IEnumerable<Point2D> points, out BoundingBox2D box)
     {
         using var enumerable = points.GetEnumerator();
         if (enumerable.MoveNext() is not true) {
@@ -45,7 +45,7 @@ internal static class BoundsExtensions {
             max = new(Math.Max(max.X, current.X), Math.Max(max.Y, current.Y));
         }
 
-        box = new g(in min, in max);
+        box = new BoundingBox2D(in min, in max);
         return true;
     }
 

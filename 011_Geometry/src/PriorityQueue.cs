@@ -149,7 +149,7 @@ internal partial class PriorityQueue : IFormattable, INormalProvider<Vector3D>
             while (enumerator.MoveNext())
             {
                 Point2D point = enumerator.Current;
-                yield return m(in point) + point.X * first + point.Y * second;
+                yield return (Point3D)(-Offset * ComputeNormal()) + point.X * first + point.Y * second;
             }
         }
     }

@@ -77,6 +77,10 @@ public struct Matrix4x4D : IEquatable<Matrix4x4D>, IFormattable
                      v.X * M12 + v.Y * M22 + v.Z * M32,
                      v.X * M13 + v.Y * M23 + v.Z * M33);
 
+    /// <summary>This transform followed by a move by (x, y, z).</summary>
+    public Matrix4x4D Translate(double x, double y, double z) =>
+        this * new Matrix4x4D(1.0, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, x, y, z, 1.0);
+
     /// <summary>Reads 16 doubles row by row, as <see cref="WriteBinary"/> writes them.</summary>
     public static Matrix4x4D ReadBinary(BinaryReader reader)
     {

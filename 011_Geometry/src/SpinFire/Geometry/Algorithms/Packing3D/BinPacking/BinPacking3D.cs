@@ -37,9 +37,9 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
             var zGap = currentContainerMax.Z - d.MinCorner.Z;
             var b = BoundingBox.EmptyBounds;
             // Three planes are reused by ref across the loop to avoid allocations per neighbor.
-            var nr = PriorityQueue.Empty;
-            var nr2 = PriorityQueue.Empty;
-            var nr3 = PriorityQueue.Empty;
+            var nr = PriorityQueue.ZeroPlane;
+            var nr2 = PriorityQueue.ZeroPlane;
+            var nr3 = PriorityQueue.ZeroPlane;
 
             foreach (var pc in packedConfigurations)
             {
@@ -50,9 +50,9 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
                 if (b.MaxCorner.X <= d.MinCorner.X || b.MaxCorner.Y <= d.MinCorner.Y || b.MaxCorner.Z <= d.MinCorner.Z)
                     continue;
 
-                PriorityQueue.FromPointAndDirection(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitX, b.MinCorner, ref nr);
-                PriorityQueue.FromPointAndDirection(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitY, b.MinCorner, ref nr2);
-                PriorityQueue.FromPointAndDirection(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitZ, b.MinCorner, ref nr3);
+                PriorityQueue.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitX, b.MinCorner, ref nr);
+                PriorityQueue.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitY, b.MinCorner, ref nr2);
+                PriorityQueue.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitZ, b.MinCorner, ref nr3);
 
                 xGap = Math.Min(xGap, DistanceToPlane(ref nr, ref d.MinCorner));
                 yGap = Math.Min(yGap, DistanceToPlane(ref nr2, ref d.MinCorner));
@@ -223,7 +223,7 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
         /// </summary>
         internal static double DistanceToPlane(ref PriorityQueue r, ref Point3D p)
         {
-            return Math.Abs(r.A * p.X + r.B * p.Y + r.C * p.Z + r.D);
+            return Math.Abs(r.NormalX * p.X + r.NormalY * p.Y + r.NormalZ * p.Z + r.Offset);
         }
     }
 }
