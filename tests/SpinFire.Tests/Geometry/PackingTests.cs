@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using SpinFire.Geometry.Algorithms.Packing3D;
+using SpinFire.Geometry.Algorithms.Packing3D.BinPacking;
+using SpinFire.LinearAlgebra.Primitives;
+using Xunit;
+
+namespace SpinFire.Tests.Geometry
+{
+    public class PackingTests
+    {
+        private static MathematicalReferencePart Part(double width, double height, double depth) =>
+            new MathematicalReferencePart(new Box3D(Point3D.Origin, new Point3D(width, height, depth)), 0, 0, 0);
+
+        private static Container Box(double width, double height, double depth) =>
+            new Container(new[] { Point3D.Origin, new Point3D(width, height, depth) }, 0, 0);
+
+        private static void AssertInsideAndApart(Configuration[] packed, IList<MathematicalReferencePart> parts, Point3D max)
+        {
+            var boxes = packed.Select(c => c.GetTransformedBounds(parts)).ToArray();
+            Assert.All(boxes, b => Assert.True(b.Min.X >= -1e-9 && b.Min.Y >= -1e-9 && b.Min.Z >= -1e-9 &&
+                                               b.Max.X <= max.X + 1e-9 && b.Max.Y <= max.Y + 1e-9 && b.Max.Z <= max.Z + 1e-9));
+            for (var i = 0; i < packed.Length; i++)
+                Assert.False(packed[i].DoesIntersect(packed.Where((_, j) => j != i).ToList(), parts));
+        }
+
+        [Fact]
+        public void BinPack3DPacksRoundRobinLargestFirstUntilOnePartFitsNowhere()
+        {
+            var parts = new List<MathematicalReferencePart> { Part(1, 1, 1), Part(2, 1, 1) };
+
+            var code = BinPacking3D.BinPack3D(parts, Box(4, 2, 2), null, CancellationToken.None, out var packed);
+
+            Assert.Equal(PackingResult.Code.Successful, code);
+            AssertInsideAndApart(packed, parts, new Point3D(4, 2, 2));
+            // Pairs of (2-long, 1-long) fill x 0..3 four times; the next 2-long part fits nowhere,
+            // so packing stops and the slab x 3..4 stays empty.
+            Assert.Equal(4, packed.Count(c => c.IndexOfReferencePart == 1));
+            Assert.Equal(4, packed.Count(c => c.IndexOfReferencePart == 0));
+            Assert.Equal(3.0, packed.Max(c => c.GetTransformedBounds(parts).Max.X), 9);
+        }
+
+        [Fact]
+        public void BinPack3DRefusesAContainerTooLargeToSimulate()
+        {
+            var code = BinPacking3D.BinPack3D(new[] { Part(1, 1, 1) }, Box(100, 100, 100), null, CancellationToken.None, out var packed);
+
+            Assert.Equal(PackingResult.Code.SimulationTooLarge, code);
+            Assert.Null(packed);
+        }
+
+        [Fact]
+        public void BinPack2DLaysOneLayerOnTheFloor()
+        {
+            var parts = new List<MathematicalReferencePart> { Part(1, 3, 1) };
+            var floor = new AxisAlignedRectangle(Point3D.Origin, new Point3D(3, 0, 2));
+
+            var code = parts.BinPack2D(floor, null, 1.0, CancellationToken.None, out var packed);
+
+            Assert.Equal(PackingResult.Code.Successful, code);
+            Assert.Equal(6, packed.Length);
+            Assert.All(packed, c => Assert.Equal(0.0, c.GetTransformedBounds(parts).Min.Y, 9));
+            AssertInsideAndApart(packed, parts, new Point3D(3, 3, 2));
+        }
+
+        [Fact]
+        public void ReferencePartsAreSortedByMarginVolumeWithTiesInInputOrder()
+        {
+            var parts = new[]
+            {
+                Part(1, 1, 1),
+                new MathematicalReferencePart(new Box3D(Point3D.Origin, new Point3D(1, 1, 1)), 0.5, 0, 0),
+                Part(3, 1, 1),
+                Part(1, 2, 1)
+            };
+
+            var sorted = BinPacking.SortMathematicalReferencePartsByVolume(parts, out var map);
+
+            Assert.Equal(new[] { 2, 1, 3, 0 }, map);
+            Assert.Same(parts[2], sorted[0]);
+        }
+
+        [Fact]
+        public void GapSizesRunFromTheFurthestPartToTheContainerFaces()
+        {
+            var parts = new[] { Part(1, 2, 3) };
+            var container = Box(10, 10, 10);
+
+            BinPacking.ComputeGapSizes(new[] { new Configuration(Matrix4x4D.Identity.Translate(4, 0, 0), 0) }, container, parts,
+                out var xGap, out var yGap, out var zGap);
+            Assert.Equal((5.0, 8.0, 7.0), (xGap, yGap, zGap));
+
+            BinPacking.ComputeGapSizes(new Configuration[0], container, parts, out xGap, out yGap, out zGap);
+            Assert.Equal((10.0, 10.0, 10.0), (xGap, yGap, zGap));
+        }
+    }
+}
