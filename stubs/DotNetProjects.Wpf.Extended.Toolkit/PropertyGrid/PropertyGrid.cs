@@ -1,0 +1,58 @@
+// Stand-in for Xceed.Wpf.Toolkit.PropertyGrid.PropertyGrid, written from the callers in this
+// repository (SelectedObject, Properties, Update): it lists the browsable properties of the
+// selected object as PropertyItems, ordered by CategoryOrder and PropertyOrder attributes.
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
+
+namespace Xceed.Wpf.Toolkit.PropertyGrid
+{
+    public class PropertyGrid : Control
+    {
+        public static readonly DependencyProperty SelectedObjectProperty =
+            DependencyProperty.Register(nameof(SelectedObject), typeof(object), typeof(PropertyGrid),
+                new PropertyMetadata(null, (d, e) => ((PropertyGrid)d).Update()));
+
+        static PropertyGrid()
+        {
+            var list = new FrameworkElementFactory(typeof(ItemsControl), "PART_PropertyItemsControl");
+            list.SetBinding(ItemsControl.ItemsSourceProperty, new System.Windows.Data.Binding(nameof(Properties))
+                { RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent });
+            TemplateProperty.OverrideMetadata(typeof(PropertyGrid),
+                new FrameworkPropertyMetadata(new ControlTemplate(typeof(PropertyGrid)) { VisualTree = list }));
+        }
+
+        public object SelectedObject
+        {
+            get => GetValue(SelectedObjectProperty);
+            set => SetValue(SelectedObjectProperty, value);
+        }
+
+        /// <summary>The rows for the selected object.</summary>
+        public ObservableCollection<PropertyItem> Properties { get; } = new ObservableCollection<PropertyItem>();
+
+        /// <summary>Rebuilds the rows from the selected object's current properties.</summary>
+        public void Update()
+        {
+            Properties.Clear();
+            var instance = SelectedObject;
+            if (instance == null)
+                return;
+            var categoryOrder = TypeDescriptor.GetAttributes(instance).OfType<CategoryOrderAttribute>()
+                .GroupBy(a => a.CategoryValue).ToDictionary(g => g.Key ?? string.Empty, g => g.First().Order);
+            IEnumerable<PropertyDescriptor> descriptors = TypeDescriptor.GetProperties(instance)
+                .Cast<PropertyDescriptor>().Where(p => p.IsBrowsable);
+            descriptors = descriptors
+                .OrderBy(p => categoryOrder.TryGetValue(p.Category ?? string.Empty, out var order) ? order : int.MaxValue)
+                .ThenBy(p => p.Category)
+                .ThenBy(p => (p.Attributes[typeof(PropertyOrderAttribute)] as PropertyOrderAttribute)?.Order ?? int.MaxValue)
+                .ThenBy(p => p.DisplayName);
+            foreach (var descriptor in descriptors)
+                Properties.Add(new PropertyItem(instance, descriptor));
+        }
+    }
+}
