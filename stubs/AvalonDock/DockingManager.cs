@@ -1,0 +1,127 @@
+// Stand-in for AvalonDock.DockingManager, written from the callers in this repository (Layout as
+// the XAML content, FloatingWindows, Theme). It does no docking: it shows the contents of the
+// layout's visible panes side by side along each panel's orientation.
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using AvalonDock.Controls;
+using AvalonDock.Layout;
+using AvalonDock.Themes;
+
+namespace AvalonDock
+{
+    [ContentProperty(nameof(Layout))]
+    public class DockingManager : Control
+    {
+        public static readonly DependencyProperty LayoutProperty =
+            DependencyProperty.Register(nameof(Layout), typeof(LayoutRoot), typeof(DockingManager),
+                new FrameworkPropertyMetadata(null, (d, e) => ((DockingManager)d).OnLayoutChanged()));
+
+        public static readonly DependencyProperty ThemeProperty =
+            DependencyProperty.Register(nameof(Theme), typeof(Theme), typeof(DockingManager),
+                new FrameworkPropertyMetadata(null, (d, e) => ((DockingManager)d).OnThemeChanged((Theme)e.OldValue, (Theme)e.NewValue)));
+
+        private static readonly DependencyPropertyKey LayoutRootPanelPropertyKey =
+            DependencyProperty.RegisterReadOnly(nameof(LayoutRootPanel), typeof(UIElement), typeof(DockingManager), new PropertyMetadata(null));
+
+        private readonly List<LayoutFloatingWindowControl> _floatingWindows = new List<LayoutFloatingWindowControl>();
+        private ResourceDictionary _themeResources;
+
+        static DockingManager()
+        {
+            var presenter = new FrameworkElementFactory(typeof(ContentPresenter));
+            presenter.SetBinding(ContentPresenter.ContentProperty, new System.Windows.Data.Binding(nameof(LayoutRootPanel))
+                { RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent });
+            TemplateProperty.OverrideMetadata(typeof(DockingManager),
+                new FrameworkPropertyMetadata(new ControlTemplate(typeof(DockingManager)) { VisualTree = presenter }));
+        }
+
+        public DockingManager()
+        {
+            Layout = new LayoutRoot();
+        }
+
+        public LayoutRoot Layout
+        {
+            get => (LayoutRoot)GetValue(LayoutProperty);
+            set => SetValue(LayoutProperty, value);
+        }
+
+        public Theme Theme
+        {
+            get => (Theme)GetValue(ThemeProperty);
+            set => SetValue(ThemeProperty, value);
+        }
+
+        /// <summary>The windows that show the layout's floating windows.</summary>
+        public IEnumerable<LayoutFloatingWindowControl> FloatingWindows => _floatingWindows;
+
+        /// <summary>The element built from the layout's root panel.</summary>
+        public UIElement LayoutRootPanel => (UIElement)GetValue(LayoutRootPanelPropertyKey.DependencyProperty);
+
+        /// <summary>Rebuilds the shown elements from the current layout.</summary>
+        public void UpdateLayoutView()
+        {
+            OnLayoutChanged();
+        }
+
+        private void OnLayoutChanged()
+        {
+            if (LayoutRootPanel is Panel oldPanel)
+                oldPanel.Children.Clear();
+            SetValue(LayoutRootPanelPropertyKey, Layout?.RootPanel == null ? null : Build(Layout.RootPanel));
+            foreach (var window in _floatingWindows)
+                window.Close();
+            _floatingWindows.Clear();
+            if (Layout != null)
+                foreach (var floating in Layout.FloatingWindows.OfType<LayoutAnchorableFloatingWindow>())
+                    _floatingWindows.Add(new LayoutAnchorableFloatingWindowControl(floating));
+        }
+
+        private static UIElement Build(ILayoutElement element)
+        {
+            switch (element)
+            {
+                case LayoutContent content:
+                    return DetachContent(content);
+                case ILayoutOrientableGroup group:
+                {
+                    var panel = new StackPanel { Orientation = group.Orientation };
+                    foreach (var child in group.Children)
+                    {
+                        var built = Build(child);
+                        if (built != null)
+                            panel.Children.Add(built);
+                    }
+                    return panel;
+                }
+                case ILayoutContainer pane:
+                {
+                    var selected = (pane as LayoutAnchorablePane)?.SelectedContent ?? (pane as LayoutDocumentPane)?.SelectedContent;
+                    return selected == null ? null : Build(selected);
+                }
+            }
+            return null;
+        }
+
+        private static UIElement DetachContent(LayoutContent content)
+        {
+            if (!(content.Content is UIElement element))
+                return content.Content == null ? null : new ContentPresenter { Content = content.Content };
+            if (element is FrameworkElement fe && fe.Parent is Panel oldParent)
+                oldParent.Children.Remove(element);
+            return element;
+        }
+
+        private void OnThemeChanged(Theme oldTheme, Theme newTheme)
+        {
+            if (_themeResources != null)
+                Resources.MergedDictionaries.Remove(_themeResources);
+            _themeResources = newTheme == null ? null : new ResourceDictionary { Source = newTheme.GetResourceUri() };
+            if (_themeResources != null)
+                Resources.MergedDictionaries.Add(_themeResources);
+        }
+    }
+}
