@@ -117,7 +117,7 @@ namespace SpinFire.Controls.Utilities
         /// Depth-first: a match is yielded before its descendants, and the search continues inside
         /// matches. Null input yields nothing, and the tree is read lazily during enumeration.
         /// </summary>
-        public static IEnumerable<T> FindVisualChildren<T>(DependencyObject dependencyObject) where T : DependencyObject
+        public static IEnumerable<T> FindVisualChildren<T>(this DependencyObject dependencyObject) where T : DependencyObject
         {
             if (dependencyObject != null)
             {
