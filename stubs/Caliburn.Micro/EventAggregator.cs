@@ -29,8 +29,6 @@ namespace Caliburn.Micro
 
     public interface IEventAggregator
     {
-        bool HandlerExists(Type messageType);
-
         void Subscribe(object subscriber);
 
         void Unsubscribe(object subscriber);
@@ -42,17 +40,6 @@ namespace Caliburn.Micro
     public class EventAggregator : IEventAggregator
     {
         private readonly List<Handler> handlers = new List<Handler>();
-
-        /// <summary>Called with each handler's result (the task of an IHandleWithTask handler).</summary>
-        public static Action<object, object> HandlerResultProcessing = (target, result) => { };
-
-        public virtual bool HandlerExists(Type messageType)
-        {
-            lock (handlers)
-            {
-                return handlers.Any(handler => handler.Handles(messageType) && !handler.IsDead);
-            }
-        }
 
         /// <summary>Subscribes every IHandle interface of the instance; subscribing twice has no further effect.</summary>
         public virtual void Subscribe(object subscriber)
@@ -141,8 +128,6 @@ namespace Caliburn.Micro
                 }
             }
 
-            public bool IsDead => reference.Target == null;
-
             public bool Matches(object instance)
             {
                 return reference.Target == instance;
@@ -164,29 +149,18 @@ namespace Caliburn.Micro
                         continue;
                     }
 
-                    object result;
                     try
                     {
-                        result = pair.Value.Invoke(target, new[] { message });
+                        pair.Value.Invoke(target, new[] { message });
                     }
                     catch (TargetInvocationException ex) when (ex.InnerException != null)
                     {
                         ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
                         throw;
                     }
-
-                    if (result != null)
-                    {
-                        HandlerResultProcessing(target, result);
-                    }
                 }
 
                 return true;
-            }
-
-            public bool Handles(Type messageType)
-            {
-                return supportedHandlers.Any(pair => pair.Key.IsAssignableFrom(messageType));
             }
         }
     }
@@ -208,11 +182,6 @@ namespace Caliburn.Micro
         public static void PublishOnUIThread(this IEventAggregator eventAggregator, object message)
         {
             eventAggregator.Publish(message, Execute.OnUIThread);
-        }
-
-        public static void BeginPublishOnUIThread(this IEventAggregator eventAggregator, object message)
-        {
-            eventAggregator.Publish(message, Execute.BeginOnUIThread);
         }
 
         /// <summary>Delivers on the UI thread; the task ends when the handlers have run.</summary>
