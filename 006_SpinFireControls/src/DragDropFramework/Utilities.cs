@@ -23,5 +23,16 @@ namespace SpinFire.Controls.DragDropFramework
 
             return null;
         }
+
+        /// <summary>The nearest ancestor of the element that is a T (the element itself not counted), or null.</summary>
+        public static T FindParentControlExcludingMe<T>(this DependencyObject element) where T : DependencyObject
+        {
+            if (element == null)
+                return null;
+            var parent = element is Visual || element is Visual3D
+                ? VisualTreeHelper.GetParent(element)
+                : LogicalTreeHelper.GetParent(element);
+            return parent.FindParentControlIncludingMe<T>();
+        }
     }
 }

@@ -55,10 +55,10 @@ public class LogSlider : Slider
 			{
 				// Reads the base class's private tooltip by reflection; the null-forgiving
 				// operator assumes that field name stays present in Slider.
-				FieldInfo field = typeof(Slider).GetField("_autoToolTip", BindingFlags.NonPublic | BindingFlags.Instance)!;
+				FieldInfo @field = typeof(Slider).GetField("_autoToolTip", BindingFlags.NonPublic | BindingFlags.Instance)!;
 				// Stays null until the base slider creates its tooltip, so the lookup repeats on
 				// later drags until it does.
-				_autoToolTip = field.GetValue(this) as ToolTip;
+				_autoToolTip = @field.GetValue(this) as ToolTip;
 			}
 			return _autoToolTip;
 		}

@@ -59,7 +59,7 @@ namespace SpinFire.Controls.Utilities
         }
 
         [AttachedPropertyBrowsableForType(typeof(GridViewColumn))]
-        public static void SetGridViewColumnCollection(DependencyObject dependencyObject, GridViewColumnCollection value)
+        public static void SetGridViewColumnCollection(this DependencyObject dependencyObject, GridViewColumnCollection value)
         {
             dependencyObject.SetValue(GridViewColumnCollectionProperty, value);
         }

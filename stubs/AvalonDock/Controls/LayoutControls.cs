@@ -63,3 +63,30 @@ namespace AvalonDock.Controls
         }
     }
 }
+
+namespace AvalonDock.Controls
+{
+    using System.Collections.Generic;
+    using System.Windows;
+    using System.Windows.Media;
+
+    /// <summary>Visual tree helpers that callers use as extension methods.</summary>
+    public static class Extensions
+    {
+        /// <summary>Every visual descendant of the given type, depth first.</summary>
+        public static IEnumerable<T> FindVisualChildren<T>(this DependencyObject dependencyObject) where T : DependencyObject
+        {
+            if (dependencyObject == null)
+                yield break;
+            int count = VisualTreeHelper.GetChildrenCount(dependencyObject);
+            for (int i = 0; i < count; i++)
+            {
+                var child = VisualTreeHelper.GetChild(dependencyObject, i);
+                if (child is T match)
+                    yield return match;
+                foreach (var descendant in FindVisualChildren<T>(child))
+                    yield return descendant;
+            }
+        }
+    }
+}
