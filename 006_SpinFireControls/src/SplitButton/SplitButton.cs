@@ -1,0 +1,141 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Markup;
+
+namespace SpinFire.Controls.SplitButton
+{
+    /// <summary>
+    /// A button with a drop-down part. The menu items it holds open from the arrow; the last
+    /// chosen <see cref="SplitButtonMenuItem.SplitButtonMenuItem"/> becomes the action of the main
+    /// part (the first one at the start). Without such items the main part acts as a plain button.
+    /// </summary>
+    [ContentProperty(nameof(Items))]
+    public class SplitButton : Button
+    {
+        public static readonly DependencyProperty DropDownContextMenuProperty =
+            DependencyProperty.Register(nameof(DropDownContextMenu), typeof(ContextMenu), typeof(SplitButton),
+                new PropertyMetadata(null, (d, e) => ((SplitButton)d).DropDownContextMenuChanged?.Invoke(d, EventArgs.Empty)));
+
+        public static readonly DependencyProperty SelectedItemProperty =
+            DependencyProperty.Register(nameof(SelectedItem), typeof(MenuItem), typeof(SplitButton),
+                new PropertyMetadata(null, (d, e) => ((SplitButton)d).OnSelectedItemChanged((MenuItem)e.NewValue)));
+
+        static SplitButton()
+        {
+            var panel = new FrameworkElementFactory(typeof(DockPanel));
+            var arrow = new FrameworkElementFactory(typeof(ToggleButton), "PART_DropDown");
+            arrow.SetValue(DockPanel.DockProperty, Dock.Right);
+            arrow.SetValue(ContentControl.ContentProperty, "\u25BE");
+            panel.AppendChild(arrow);
+            var main = new FrameworkElementFactory(typeof(ContentPresenter));
+            main.SetValue(FrameworkElement.MarginProperty, new Thickness(4, 2, 4, 2));
+            main.SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Center);
+            panel.AppendChild(main);
+            var border = new FrameworkElementFactory(typeof(Border));
+            border.SetValue(Border.BackgroundProperty, new TemplateBindingExtension(BackgroundProperty));
+            border.SetValue(Border.BorderBrushProperty, new TemplateBindingExtension(BorderBrushProperty));
+            border.SetValue(Border.BorderThicknessProperty, new TemplateBindingExtension(BorderThicknessProperty));
+            border.AppendChild(panel);
+            TemplateProperty.OverrideMetadata(typeof(SplitButton),
+                new FrameworkPropertyMetadata(new ControlTemplate(typeof(SplitButton)) { VisualTree = border }));
+        }
+
+        ToggleButton dropDownToggle;
+
+        public SplitButton()
+        {
+            Items = new ObservableCollection<object>();
+            Items.CollectionChanged += Items_CollectionChanged;
+            DropDownContextMenu = new ContextMenu { ItemsSource = Items, Placement = PlacementMode.Bottom, PlacementTarget = this };
+        }
+
+        /// <summary>Raised when another context menu is set as the drop-down.</summary>
+        public event EventHandler DropDownContextMenuChanged;
+
+        /// <summary>The menu items of the drop-down.</summary>
+        public ObservableCollection<object> Items { get; }
+
+        public ContextMenu DropDownContextMenu
+        {
+            get => (ContextMenu)GetValue(DropDownContextMenuProperty);
+            set => SetValue(DropDownContextMenuProperty, value);
+        }
+
+        /// <summary>The item that the main part clicks.</summary>
+        public MenuItem SelectedItem
+        {
+            get => (MenuItem)GetValue(SelectedItemProperty);
+            set => SetValue(SelectedItemProperty, value);
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            if (dropDownToggle != null)
+                dropDownToggle.Checked -= DropDownToggle_Checked;
+            dropDownToggle = GetTemplateChild("PART_DropDown") as ToggleButton;
+            if (dropDownToggle != null)
+            {
+                dropDownToggle.Checked += DropDownToggle_Checked;
+                dropDownToggle.Visibility = Items.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+
+        /// <summary>Opens the drop-down below the button.</summary>
+        public void OpenDropDown()
+        {
+            var menu = DropDownContextMenu;
+            if (menu == null || !menu.HasItems)
+                return;
+            menu.PlacementTarget = this;
+            menu.Placement = PlacementMode.Bottom;
+            menu.Closed -= Menu_Closed;
+            menu.Closed += Menu_Closed;
+            menu.IsOpen = true;
+        }
+
+        protected override void OnClick()
+        {
+            if (SelectedItem != null)
+                SelectedItem.RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent, SelectedItem));
+            else
+                base.OnClick();
+        }
+
+        void DropDownToggle_Checked(object sender, RoutedEventArgs e)
+        {
+            OpenDropDown();
+            if (DropDownContextMenu?.IsOpen != true)
+                dropDownToggle.IsChecked = false;
+        }
+
+        void Menu_Closed(object sender, RoutedEventArgs e)
+        {
+            if (dropDownToggle != null)
+                dropDownToggle.IsChecked = false;
+        }
+
+        void Items_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            foreach (var item in Items.OfType<SplitButtonMenuItem.SplitButtonMenuItem>())
+                item.OwnerSplitButton = this;
+            if (SelectedItem == null || !Items.Contains(SelectedItem))
+                SelectedItem = Items.OfType<SplitButtonMenuItem.SplitButtonMenuItem>().FirstOrDefault();
+            if (dropDownToggle != null)
+                dropDownToggle.Visibility = Items.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        void OnSelectedItemChanged(MenuItem item)
+        {
+            if (item?.Header != null)
+                Content = item.Header;
+            if (item?.Icon != null && !(Content is UIElement))
+                ToolTip = item.Header;
+        }
+    }
+}
