@@ -11,7 +11,7 @@ namespace SpinFire.Controls.Utilities
     /// Extension helpers that dock anchorables at the outer edges of the layout and read layout
     /// details that AvalonDock does not expose publicly.
     /// </summary>
-    public static class DockingManagerUtilities
+    public static partial class DockingManagerUtilities
     {
         /// <summary>
         /// Exact runtime types only, so subclasses of these layout types are not treated as
