@@ -17,7 +17,7 @@ namespace AvalonDock
     {
         public static readonly DependencyProperty LayoutProperty =
             DependencyProperty.Register(nameof(Layout), typeof(LayoutRoot), typeof(DockingManager),
-                new FrameworkPropertyMetadata(null, (d, e) => ((DockingManager)d).OnLayoutChanged()));
+                new FrameworkPropertyMetadata(null, (d, e) => ((DockingManager)d).OnLayoutReplaced((LayoutRoot)e.OldValue, (LayoutRoot)e.NewValue)));
 
         public static readonly DependencyProperty ThemeProperty =
             DependencyProperty.Register(nameof(Theme), typeof(Theme), typeof(DockingManager),
@@ -65,6 +65,30 @@ namespace AvalonDock
         public void UpdateLayoutView()
         {
             OnLayoutChanged();
+        }
+
+        private bool _rebuildPending;
+
+        private void OnLayoutReplaced(LayoutRoot oldLayout, LayoutRoot newLayout)
+        {
+            if (oldLayout != null)
+                oldLayout.Updated -= Layout_Updated;
+            if (newLayout != null)
+                newLayout.Updated += Layout_Updated;
+            OnLayoutChanged();
+        }
+
+        // Changes inside the tree come in bursts (a pane and its contents); one rebuild follows them.
+        private void Layout_Updated(object sender, System.EventArgs e)
+        {
+            if (_rebuildPending)
+                return;
+            _rebuildPending = true;
+            Dispatcher.BeginInvoke(new System.Action(() =>
+            {
+                _rebuildPending = false;
+                OnLayoutChanged();
+            }));
         }
 
         private void OnLayoutChanged()

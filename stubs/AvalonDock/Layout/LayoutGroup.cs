@@ -44,6 +44,7 @@ namespace AvalonDock.Layout
                     added.Parent = this;
                 }
             RaisePropertyChanged(nameof(ChildrenCount));
+            Root?.RaiseUpdated();
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for AvalonDock.Layout.LayoutRoot and the floating windows, written from the callers in
 // this repository (RootPanel, the four sides, Hidden, FloatingWindows, IsSinglePane/SinglePane).
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -24,6 +25,11 @@ namespace AvalonDock.Layout
             FloatingWindows.CollectionChanged += OnOwnedCollectionChanged;
             Hidden.CollectionChanged += OnOwnedCollectionChanged;
         }
+
+        /// <summary>Raised when an element is added to or removed from the tree.</summary>
+        public event EventHandler Updated;
+
+        internal void RaiseUpdated() => Updated?.Invoke(this, EventArgs.Empty);
 
         public LayoutPanel RootPanel
         {
@@ -76,6 +82,7 @@ namespace AvalonDock.Layout
                 (value.Parent as ILayoutContainer)?.RemoveChild(value);
                 value.Parent = this;
             }
+            RaiseUpdated();
             return value;
         }
 
@@ -92,6 +99,7 @@ namespace AvalonDock.Layout
                         (added.Parent as ILayoutContainer)?.RemoveChild(added);
                     added.Parent = this;
                 }
+            RaiseUpdated();
         }
     }
 
