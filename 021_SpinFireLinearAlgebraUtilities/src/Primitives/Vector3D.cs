@@ -47,6 +47,8 @@ public struct Vector3D : IEquatable<Vector3D>, IFormattable
     /// <summary>The squared Euclidean norm.</summary>
     public double Norm2() => LengthSquared();
 
+    public double SquareMagnitude => LengthSquared();
+
     public double Length() => Math.Sqrt(LengthSquared());
 
     /// <summary>Unit vector of the same direction; a zero vector gives NaN components.</summary>
