@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using SparseMatrixD = MathNet.Numerics.LinearAlgebra.Double.SparseMatrix;
 
 /// <summary>
 /// Represents a triangle mesh using shared vertices accross triangles to minimize storage.
@@ -187,7 +188,7 @@ internal class ContactPoint : IFormattable, IArea
         {
             // n starts at 1 to skip each count, so n, n+1 and n+2 are the vertex indices of one
             // triangle.
-            double thisDistance = PointQuadDistance.DistanceToTriangle(in point,
+            double thisDistance = PointQuadDistance.Distance(in point,
                 in my_Vertices[my_Indices[n]], in my_Vertices[my_Indices[n + 1]], in my_Vertices[my_Indices[n + 2]], out _);
             if (thisDistance < distance)
                 distance = thisDistance;

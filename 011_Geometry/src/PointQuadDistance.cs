@@ -5,6 +5,6 @@ internal static partial class PointQuadDistance
 {
     public static double Distance(this in Point3D point, in Point3D first, in Point3D second, in Point3D third, out Point3D nearest)
     {
-        return Math.Sqrt(PointQuadDistance.b(in point, in first, in second, in third, out nearest));
+        return Math.Sqrt(PointQuadDistance.SquaredDistance(in point, in first, in second, in third, out nearest));
     }
 }

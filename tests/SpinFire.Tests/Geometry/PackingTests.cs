@@ -94,5 +94,25 @@ namespace SpinFire.Tests.Geometry
             BinPacking.ComputeGapSizes(new Configuration[0], container, parts, out xGap, out yGap, out zGap);
             Assert.Equal((10.0, 10.0, 10.0), (xGap, yGap, zGap));
         }
+
+        [Fact]
+        public void StackPackPutsCopiesOnTopOfEachOtherUntilTheContainerIsFull()
+        {
+            var corners = new List<Point3D>();
+            for (var i = 0; i < 8; i++)
+                corners.Add(new Point3D(i & 1, (i >> 1) & 1, (i >> 2) & 1));
+            // The twelve triangles of the unit cube, two per face, each prefixed with its size.
+            var faces = new[] { 0, 1, 3, 0, 3, 2, 4, 6, 7, 4, 7, 5, 0, 4, 5, 0, 5, 1, 2, 3, 7, 2, 7, 6, 0, 2, 6, 0, 6, 4, 1, 5, 7, 1, 7, 3 };
+            var faceList = Enumerable.Range(0, 12).SelectMany(t => new[] { 3, faces[3 * t], faces[3 * t + 1], faces[3 * t + 2] });
+            var parts = new List<MathematicalReferencePart> { new MathematicalReferencePart(corners, faceList, 0, 0, 0) };
+
+            var code = StackPacking.StackPack(parts, null, Box(2, 3.5, 2), StackPacking.StackingDirection.Y, CancellationToken.None, out var packed);
+
+            Assert.Equal(PackingResult.Code.Successful, code);
+            // Four footprints on the floor, three cubes high each; the copies touch.
+            Assert.Equal(12, packed.Length);
+            var levels = packed.Select(c => c.GetTransformedBounds(parts).Min.Y).Distinct().OrderBy(y => y).ToArray();
+            Assert.Equal(new[] { 0.0, 1.0, 2.0 }, levels.Select(y => System.Math.Round(y, 3)).Distinct());
+        }
     }
 }

@@ -92,7 +92,7 @@ namespace SpinFire.Geometry.Algorithms.Packing3D
 					shift = new Vector3D(0, mid - rp.LocalBounds.MinPoint.Y, 0);
 					break;
 			}
-			var prTransformational = rp.Shape.Transform(shift);
+			var prTransformational = rp.Shape.Translate(shift);
 			var rpTransformational = rp.LocalBounds.Translate(shift);
 			// rt is the overlap measure reported between the shape and its shifted copy; p1 and p2
 			// are the witness points whose spread along the axis is subtracted from the shift.
