@@ -21,6 +21,9 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
             result = null;
             var best = double.MaxValue;
             var start = candidate.GetTransformedBounds(referenceParts).Min;
+            // A location inside a packed part stays covered for good, so it is dropped from the set.
+            var packedBounds = packedConfigurations.Select(c => c.GetTransformedBounds(referenceParts)).ToList();
+            locations.RemoveWhere(p => packedBounds.Any(b => IsCovered(p, b)));
 
             foreach (var location in locations.OrderBy(p => p.Y).ThenBy(p => p.Z).ThenBy(p => p.X))
             {
@@ -84,6 +87,11 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
 
             return result.ToArray();
         }
+
+        private static bool IsCovered(in Point3D point, Box3D box) =>
+            point.X >= box.Min.X - FitTolerance && point.X < box.Max.X - FitTolerance &&
+            point.Y >= box.Min.Y - FitTolerance && point.Y < box.Max.Y - FitTolerance &&
+            point.Z >= box.Min.Z - FitTolerance && point.Z < box.Max.Z - FitTolerance;
 
         private static int TileCount(double length, double step) =>
             step > FitTolerance ? Math.Max(1, (int)Math.Floor((length + FitTolerance) / step)) : 1;
