@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-internal class PriorityQueue<TKey, TValue> where TKey : IComparable<TKey> {
+public class PriorityQueue<TKey, TValue> where TKey : IComparable<TKey> {
     private readonly List<KeyValuePair<TKey, TValue>> list;
 
     public int Count => list.Count;

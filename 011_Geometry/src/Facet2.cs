@@ -1,6 +1,10 @@
 using SpinFire.LinearAlgebra.Primitives;
 
 internal sealed class Facet2 : Facet, INormalHolder<Vector3D>, IPointHolder<Point3D> {
+    private readonly Point3D c;
+    private readonly Vector3D d;
+    private readonly double g;
+
     public Point3D Center => this.c;
     public Vector3D Normal => this.d;
     public double Extent => this.g;
@@ -14,7 +18,7 @@ internal sealed class Facet2 : Facet, INormalHolder<Vector3D>, IPointHolder<Poin
     {
         this.d = ComputeNormal();
         this.c = ComputeCenter();
-        this.g = a();
+        this.g = ComputeExtent();
     }
 
     #endregion Constructor

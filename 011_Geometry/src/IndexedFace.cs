@@ -3,6 +3,11 @@ using System.Runtime.CompilerServices;
 using SpinFire.LinearAlgebra.Primitives;
 
 internal sealed class IndexedFace : Facet, INormalHolder<Vector3D>, IPointHolder<Point3D> {
+    private readonly int[] b;
+    private readonly Point3D c;
+    private readonly Vector3D d;
+    private double e;
+
     public int[] Indices {
         get {
             return this.b;
@@ -39,14 +44,14 @@ internal sealed class IndexedFace : Facet, INormalHolder<Vector3D>, IPointHolder
     {
         Triangle<Point3D> triangle = this;
         var min = new Point3D(
-            Math.Min(Math.Min(triangle.b.X, triangle.c.X), triangle.d.X),
-            Math.Min(Math.Min(triangle.b.Y, triangle.c.Y), triangle.d.Y),
-            Math.Min(Math.Min(triangle.b.Z, triangle.c.Z), triangle.d.Z)
+            Math.Min(Math.Min(triangle.First.X, triangle.Second.X), triangle.Third.X),
+            Math.Min(Math.Min(triangle.First.Y, triangle.Second.Y), triangle.Third.Y),
+            Math.Min(Math.Min(triangle.First.Z, triangle.Second.Z), triangle.Third.Z)
         );
         var max = new Point3D(
-            Math.Max(Math.Max(triangle.b.X, triangle.c.X), triangle.d.X),
-            Math.Max(Math.Max(triangle.b.Y, triangle.c.Y), triangle.d.Y),
-            Math.Max(Math.Max(triangle.b.Z, triangle.c.Z), triangle.d.Z)
+            Math.Max(Math.Max(triangle.First.X, triangle.Second.X), triangle.Third.X),
+            Math.Max(Math.Max(triangle.First.Y, triangle.Second.Y), triangle.Third.Y),
+            Math.Max(Math.Max(triangle.First.Z, triangle.Second.Z), triangle.Third.Z)
         );
         return new BoundingBox2(in min, in max);
     }

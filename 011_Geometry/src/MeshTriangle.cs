@@ -3,9 +3,9 @@ using SpinFire.LinearAlgebra.Primitives;
 internal class MeshTriangle : Triangle<Vertex> {
     public Facet ToSpatialTriangle()
     {
-        Point3D first = b.Position;
-        Point3D second = c.Position;
-        Point3D third = d.Position;
+        Point3D first = First.Position;
+        Point3D second = Second.Position;
+        Point3D third = Third.Position;
         return new Facet(in first, in second, in third);
     }
 

@@ -1,6 +1,9 @@
 using SpinFire.LinearAlgebra.Primitives;
 
 internal sealed class PlanarFace : Facet {
+    private readonly Vector3D d;
+    private readonly BoundingBox2 f;
+
     public Vector3D Normal => this.d;
     public BoundingBox2 Bounds => this.f;
 
@@ -13,7 +16,7 @@ internal sealed class PlanarFace : Facet {
     {
         this.d = ComputeNormal();
 
-        BoundsExtensions.TryGetBounds3D(lq, out var bb);
+        BoundsExtensions.TryGetBounds3D(Enumerate(), out var bb);
         this.f = bb;
     }
 

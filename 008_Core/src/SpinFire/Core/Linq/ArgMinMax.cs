@@ -6,7 +6,7 @@ namespace SpinFire.Core.Linq
     /// <summary>
     /// Provides operations to retrieve the item with the maximum or minimum key.
     /// </summary>
-    internal static class ArgMinMax
+    public static class ArgMinMax
     {
         /// <summary>
         /// Given an enumerable, returns the item with the minimum key value processed by a function.
