@@ -11,6 +11,13 @@ internal readonly partial struct Metric : System.IEquatable<Metric>
         return obj is Metric key && Equals(key);
     }
 
+    public bool Equals(Metric other) => Origin == other.Origin && Direction == other.Direction;
+
+    public override int GetHashCode() => Origin.GetHashCode() * 397 ^ Direction.GetHashCode();
+
+    /// <summary>Squared distance from the point to the axis line through Origin along Direction.</summary>
+    public double DistanceSquared(in Point3D point) => (point - Origin).Cross(Direction).LengthSquared() / Direction.LengthSquared();
+
     public Metric(in Point3D origin, in Vector3D axisDirection)
     {
         Origin = origin;

@@ -55,6 +55,12 @@ internal readonly partial struct Sphere : IFormattable, IMeasurable, IArea
 	/// </summary>
 	/// <param name="center">Center.</param>
 	/// <param name="radius">Radius.</param>
+	/// <summary>Centre and radius, for example "1, 2, 3; 4".</summary>
+	public string ToString(string format, IFormatProvider formatProvider)
+	{
+		return Center.ToString(format, formatProvider) + "; " + Radius.ToString(format, formatProvider);
+	}
+
 	public Sphere(in Point3D center, double radius)
 	{
 		// The radius is stored as given. Radius -2 gives a Measure() of about -33.51 while Area()
