@@ -7,6 +7,6 @@ internal static partial class ChainPairDistance
     /// </summary>
     public static double Distance(this SpinFire.LinearAlgebra.Primitives.Point3D[] first, SpinFire.LinearAlgebra.Primitives.Point3D[] second, out SpinFire.LinearAlgebra.Primitives.Point3D firstPoint, out SpinFire.LinearAlgebra.Primitives.Point3D secondPoint, out double parameter)
     {
-        return Math.Sqrt(ChainPairDistance.b(first, second, out firstPoint, out secondPoint, out parameter));
+        return Math.Sqrt(ChainPairDistance.SquaredDistance(first, second, out firstPoint, out secondPoint, out parameter));
     }
 }

@@ -7,6 +7,6 @@ internal static partial class LinePairDistance
     /// </summary>
     public static double Distance(this SpinFire.LinearAlgebra.Primitives.Point3D[] first, SpinFire.LinearAlgebra.Primitives.Point3D[] second, out SpinFire.LinearAlgebra.Primitives.Point3D firstPoint, out SpinFire.LinearAlgebra.Primitives.Point3D secondPoint)
     {
-        return Math.Sqrt(LinePairDistance.b(first, second, out firstPoint, out secondPoint));
+        return Math.Sqrt(LinePairDistance.SquaredDistance(first, second, out firstPoint, out secondPoint));
     }
 }

@@ -30,7 +30,7 @@ internal static class PointChainDistance
         {
             double distance;
             Point3D candidate;
-            distance = PointSegmentDistance.b(in point, new Point3D[] { chain[index - 1], chain[index] }, out candidate);
+            distance = PointSegmentDistance.SquaredDistance(in point, new Point3D[] { chain[index - 1], chain[index] }, out candidate);
             if (distance < best)
             {
                 best = distance;

@@ -29,7 +29,7 @@ internal static class PointPolygonSetDistance
             Point3D third = vertices[faces[index + 3]];
             double distance;
             Point3D candidate;
-            distance = PointQuadDistance.b(in point, in first, in second, in third, out candidate);
+            distance = PointQuadDistance.SquaredDistance(in point, in first, in second, in third, out candidate);
             if (distance < best)
             {
                 best = distance;

@@ -7,6 +7,6 @@ internal static partial class PointPolylineDistance
     /// </summary>
     public static double Distance(this in SpinFire.LinearAlgebra.Primitives.Point3D point, SpinFire.LinearAlgebra.Primitives.Point3D[] polyline, out SpinFire.LinearAlgebra.Primitives.Point3D nearest, out double parameter)
     {
-        return Math.Sqrt(PointPolylineDistance.b(in point, polyline, out nearest, out parameter));
+        return Math.Sqrt(PointPolylineDistance.SquaredDistance(in point, polyline, out nearest, out parameter));
     }
 }

@@ -7,6 +7,6 @@ internal static partial class PointSegmentDistance
     /// </summary>
     public static double Distance(this in SpinFire.LinearAlgebra.Primitives.Point3D point, SpinFire.LinearAlgebra.Primitives.Point3D[] segment, out SpinFire.LinearAlgebra.Primitives.Point3D nearest)
     {
-        return Math.Sqrt(PointSegmentDistance.b(in point, segment, out nearest));
+        return Math.Sqrt(PointSegmentDistance.SquaredDistance(in point, segment, out nearest));
     }
 }

@@ -31,7 +31,7 @@ internal static class PolylineCrossDistance
                 if (segmentA[0].Equals(segmentA[1]))
                 {
                     pointOnFirst = segmentA[0];
-                    distance = PointSegmentDistance.b(in pointOnFirst, segmentB, out pointOnSecond);
+                    distance = PointSegmentDistance.SquaredDistance(in pointOnFirst, segmentB, out pointOnSecond);
                     // Zero parameters keep the endpoint fallback below from running for the point
                     // case.
                     firstParameter = 0d;
@@ -40,25 +40,25 @@ internal static class PolylineCrossDistance
                 else if (segmentB[0].Equals(segmentB[1]))
                 {
                     pointOnSecond = segmentB[0];
-                    distance = PointSegmentDistance.b(in pointOnSecond, segmentA, out pointOnFirst);
+                    distance = PointSegmentDistance.SquaredDistance(in pointOnSecond, segmentA, out pointOnFirst);
                     firstParameter = 0d;
                     secondParameter = 0d;
                 }
                 else
                 {
                     SegmentIntersection.SegmentRegion region;
-                    distance = SegmentIntersection.c(segmentA, segmentB, out pointOnFirst, out pointOnSecond, out firstParameter, out secondParameter, out region);
+                    distance = SegmentIntersection.SquaredDistance(segmentA, segmentB, out pointOnFirst, out pointOnSecond, out firstParameter, out secondParameter, out region);
                 }
                 // When the closest points fall outside either segment, the answer comes from the
                 // four endpoint-to-segment distances instead.
                 if (firstParameter < 0d || firstParameter > 1d || secondParameter < 0d || secondParameter > 1d)
                 {
                     pointOnFirst = segmentA[0];
-                    distance = PointSegmentDistance.b(in pointOnFirst, segmentB, out pointOnSecond);
+                    distance = PointSegmentDistance.SquaredDistance(in pointOnFirst, segmentB, out pointOnSecond);
                     Point3D candidateFirst = segmentA[1];
                     double candidateDistance;
                     Point3D candidateSecond;
-                    candidateDistance = PointSegmentDistance.b(in candidateFirst, segmentB, out candidateSecond);
+                    candidateDistance = PointSegmentDistance.SquaredDistance(in candidateFirst, segmentB, out candidateSecond);
                     if (candidateDistance < distance)
                     {
                         pointOnFirst = candidateFirst;
@@ -66,7 +66,7 @@ internal static class PolylineCrossDistance
                         distance = candidateDistance;
                     }
                     candidateSecond = segmentB[0];
-                    candidateDistance = PointSegmentDistance.b(in candidateSecond, segmentA, out candidateFirst);
+                    candidateDistance = PointSegmentDistance.SquaredDistance(in candidateSecond, segmentA, out candidateFirst);
                     if (candidateDistance < distance)
                     {
                         pointOnFirst = candidateFirst;
@@ -74,7 +74,7 @@ internal static class PolylineCrossDistance
                         distance = candidateDistance;
                     }
                     candidateSecond = segmentB[1];
-                    candidateDistance = PointSegmentDistance.b(in candidateSecond, segmentA, out candidateFirst);
+                    candidateDistance = PointSegmentDistance.SquaredDistance(in candidateSecond, segmentA, out candidateFirst);
                     if (candidateDistance < distance)
                     {
                         pointOnFirst = candidateFirst;

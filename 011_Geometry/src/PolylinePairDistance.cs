@@ -20,7 +20,7 @@ internal static class PolylinePairDistance
         if (second.Length == 1)
         {
             secondPoint = second[0];
-            return PointPolylineDistance.b(in secondPoint, first, out firstPoint, out parameter);
+            return PointPolylineDistance.SquaredDistance(in secondPoint, first, out firstPoint, out parameter);
         }
         // With an empty second array the loop never runs, and the result is double.MaxValue.
         for (int index = 0; index < second.Length - 1; index++)
@@ -28,7 +28,7 @@ internal static class PolylinePairDistance
             double distance;
             SpinFire.LinearAlgebra.Primitives.Point3D pointOnFirst, pointOnSecond;
             double segmentParameter;
-            distance = SegmentPairDistance.b(first, new SpinFire.LinearAlgebra.Primitives.Point3D[] { second[index], second[index + 1] }, out pointOnFirst, out pointOnSecond, out segmentParameter);
+            distance = SegmentPairDistance.SquaredDistance(first, new SpinFire.LinearAlgebra.Primitives.Point3D[] { second[index], second[index + 1] }, out pointOnFirst, out pointOnSecond, out segmentParameter);
             if (distance < best)
             {
                 firstPoint = pointOnFirst;

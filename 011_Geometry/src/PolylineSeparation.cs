@@ -23,7 +23,7 @@ internal static class PolylineSeparation
         Point3D edgePoint, otherPoint;
         while (current < 3)
         {
-            distance = LinePairDistance.b(new Point3D[] { first[previous], first[current] }, second, out edgePoint, out otherPoint);
+            distance = LinePairDistance.SquaredDistance(new Point3D[] { first[previous], first[current] }, second, out edgePoint, out otherPoint);
             if (distance < best)
             {
                 firstPoint = edgePoint;
@@ -44,7 +44,7 @@ internal static class PolylineSeparation
         {
             double otherDistance;
             Point3D pointOnEdge, pointOnFirst;
-            otherDistance = LinePairDistance.b(new Point3D[] { second[otherPrevious], second[otherCurrent] }, first, out pointOnEdge, out pointOnFirst);
+            otherDistance = LinePairDistance.SquaredDistance(new Point3D[] { second[otherPrevious], second[otherCurrent] }, first, out pointOnEdge, out pointOnFirst);
             if (otherDistance < best)
             {
                 firstPoint = pointOnFirst;

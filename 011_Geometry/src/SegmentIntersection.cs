@@ -17,7 +17,7 @@ internal static partial class SegmentIntersection
     {
         double firstParameter;
         double secondParameter;
-        return SegmentIntersection.c(first, second, out firstPoint, out secondPoint, out firstParameter, out secondParameter, out region);
+        return SegmentIntersection.SquaredDistance(first, second, out firstPoint, out secondPoint, out firstParameter, out secondParameter, out region);
     }
     /// <summary>
     /// Describes where the closest points between two segments lie.
