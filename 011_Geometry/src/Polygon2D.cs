@@ -98,12 +98,40 @@ internal partial class Polygon2D : ReadOnlyArray<Point2D>, IPointProvider<Point2
 
     public Point2D ComputeCenter()
     {
-        return d(this.items);
+        return ComputeCentroid(this.items);
     }
 
     public double Area()
     {
         return ComputeArea(this.items);
+    }
+
+    /// <summary>
+    /// Area centroid of a simple polygon; a polygon without area (fewer than three points or all
+    /// on a line) gives the mean of its points.
+    /// </summary>
+    public static Point2D ComputeCentroid(IList<Point2D> points)
+    {
+        double doubledArea = 0.0, x = 0.0, y = 0.0;
+        for (int i = 0; i < points.Count; i++)
+        {
+            Point2D p = points[i], q = points[(i + 1) % points.Count];
+            double cross = p.X * q.Y - q.X * p.Y;
+            doubledArea += cross;
+            x += (p.X + q.X) * cross;
+            y += (p.Y + q.Y) * cross;
+        }
+
+        if (Math.Abs(doubledArea) > 1e-300)
+            return new Point2D(x / (3.0 * doubledArea), y / (3.0 * doubledArea));
+        double sumX = 0.0, sumY = 0.0;
+        foreach (var p in points)
+        {
+            sumX += p.X;
+            sumY += p.Y;
+        }
+
+        return new Point2D(sumX / points.Count, sumY / points.Count);
     }
 
     /// <summary>
@@ -196,12 +224,12 @@ internal partial class Polygon2D : ReadOnlyArray<Point2D>, IPointProvider<Point2
 
         internal bool IsClockwise(Point2D first, Point2D second, Point2D third)
         {
-            return TriangleTest.a(first, second, third);
+            return TriangleTest.IsClockwise(first, second, third);
         }
 
         internal bool IsCounterClockwise(Point2D first, Point2D second, Point2D third)
         {
-            return TriangleTest.b(first, second, third);
+            return TriangleTest.IsCounterClockwise(first, second, third);
         }
     }
 
@@ -233,7 +261,7 @@ internal partial class Polygon2D : ReadOnlyArray<Point2D>, IPointProvider<Point2
 
         internal bool HasNoPointInTriangle(int vertex)
         {
-            return !TriangleTest.b(in this.state.polygon.items[vertex], in this.prevPoint, in this.currPoint, in this.nextPoint);
+            return !TriangleTest.Contains(in this.state.polygon.items[vertex], in this.prevPoint, in this.currPoint, in this.nextPoint);
         }
     }
 }

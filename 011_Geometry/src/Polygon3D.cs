@@ -18,7 +18,7 @@ internal class Polygon3D : ReadOnlyArray<Point3D>, IPointProvider<Point3D>, IFor
     public static bool TryCreate(IEnumerable<Point3D> points, out Polygon3D polygon)
     {
         var array = System.Linq.Enumerable.ToArray<Point3D>(points);
-        if (array.Length != 0 && Convexity.b(array, 1e-05))
+        if (array.Length != 0 && Convexity.IsConvex(array, 1e-05))
         {
             polygon = new Polygon3D(array);
             return true;
@@ -31,7 +31,7 @@ internal class Polygon3D : ReadOnlyArray<Point3D>, IPointProvider<Point3D>, IFor
     public static bool TryCreateWithTolerance(IEnumerable<Point3D> points, double tolerance, out Polygon3D polygon)
     {
         var array = System.Linq.Enumerable.ToArray<Point3D>(points);
-        if (array.Length != 0 && Convexity.b(array, tolerance))
+        if (array.Length != 0 && Convexity.IsConvex(array, tolerance))
         {
             polygon = new Polygon3D(array);
             return true;
@@ -69,7 +69,7 @@ internal class Polygon3D : ReadOnlyArray<Point3D>, IPointProvider<Point3D>, IFor
         // from the plane returned by Convexity.c.
         if (x == 0.0 && y == 0.0 && z == 0.0)
         {
-            Convexity.c(points, out var plane, 1e-05);
+            Convexity.FitHalfspace(points, out var plane, 1e-05);
             return plane.ComputeNormal();
         }
 
@@ -105,8 +105,8 @@ internal class Polygon3D : ReadOnlyArray<Point3D>, IPointProvider<Point3D>, IFor
             // and the result is lifted back with m.
             default:
                 PriorityQueue plane = ComputePlane(points);
-                Point2D point2D = Polygon2D.d(System.Linq.Enumerable.ToArray<Point2D>(plane.ProjectPoints(points)));
-                return plane.m(in point2D);
+                Point2D point2D = Polygon2D.ComputeCentroid(System.Linq.Enumerable.ToArray<Point2D>(plane.ProjectPoints(points)));
+                return plane.LiftPoint(in point2D);
         }
     }
 
@@ -118,6 +118,15 @@ internal class Polygon3D : ReadOnlyArray<Point3D>, IPointProvider<Point3D>, IFor
     {
         plane = ComputePlane(items);
         return Polygon2D.FromEnumerable(plane.ProjectPoints(items));
+    }
+
+    /// <summary>Area from Newell's sum: half the length of the summed edge cross products.</summary>
+    public double Area()
+    {
+        Vector3D sum = Vector3D.Zero;
+        for (int i = 0; i < items.Length; i++)
+            sum += ((Vector3D)items[i]).Cross((Vector3D)items[(i + 1) % items.Length]);
+        return 0.5 * sum.Length();
     }
 
     public Point3D ComputeCenter()

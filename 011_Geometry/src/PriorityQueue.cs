@@ -139,6 +139,13 @@ internal partial class PriorityQueue : IFormattable, INormalProvider<Vector3D>
     /// This uses the same GetBasis as ProjectPoints. The plane must not change between projecting
     /// and lifting, or the points will not map back. Enumeration is deferred.
     /// </summary>
+    /// <summary>The plane point with the given in-plane coordinates (the inverse of ProjectPoints for a unit normal).</summary>
+    public Point3D LiftPoint(in Point2D point)
+    {
+        GetBasis(out Vector3D first, out Vector3D second);
+        return (Point3D)(-Offset * ComputeNormal()) + point.X * first + point.Y * second;
+    }
+
     public IEnumerable<Point3D> LiftPoints(IEnumerable<Point2D> points)
     {
         Vector3D first;

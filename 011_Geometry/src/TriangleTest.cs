@@ -64,6 +64,27 @@ internal class TriangleTest : Triangle<Point2D>, IPointProvider<Point2D>, IForma
     /// The three points are copied into the base array, so later changes to the caller's variables
     /// do not reach the triangle.
     /// </summary>
+    public double Area() => Math.Abs(SignedDoubleArea(First, Second, Third)) * 0.5;
+
+    /// <summary>True when the corners turn clockwise (negative signed area); collinear corners are neither.</summary>
+    public static bool IsClockwise(in Point2D first, in Point2D second, in Point2D third) => SignedDoubleArea(first, second, third) < 0.0;
+
+    public static bool IsCounterClockwise(in Point2D first, in Point2D second, in Point2D third) => SignedDoubleArea(first, second, third) > 0.0;
+
+    /// <summary>True when the point lies inside the triangle or on its border, for either winding.</summary>
+    public static bool Contains(in Point2D point, in Point2D first, in Point2D second, in Point2D third)
+    {
+        double d1 = SignedDoubleArea(point, first, second);
+        double d2 = SignedDoubleArea(point, second, third);
+        double d3 = SignedDoubleArea(point, third, first);
+        bool hasNegative = d1 < 0.0 || d2 < 0.0 || d3 < 0.0;
+        bool hasPositive = d1 > 0.0 || d2 > 0.0 || d3 > 0.0;
+        return !(hasNegative && hasPositive);
+    }
+
+    private static double SignedDoubleArea(in Point2D first, in Point2D second, in Point2D third) =>
+        (second.X - first.X) * (third.Y - first.Y) - (third.X - first.X) * (second.Y - first.Y);
+
     public TriangleTest(in Point2D first, in Point2D second, in Point2D third) : base(first, second, third)
     {
 
