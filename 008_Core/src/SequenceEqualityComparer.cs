@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal class SequenceEqualityComparer<T, TList> : IEqualityComparer<TList> where T : System.IEquatable<T> where TList : IList<T> {
+public class SequenceEqualityComparer<T, TList> : IEqualityComparer<TList> where T : System.IEquatable<T> where TList : IList<T> {
     public bool Equals(TList x, TList y) {
         if (x == null || y == null) {
             return false;

@@ -232,7 +232,7 @@ internal class CircularArcSet {
     /// </summary>
     public IEnumerable<int[]> GetDistinctSequences(int maxCount = MaxIterations)
     {
-        return GetPolygons().Take(maxCount).Distinct(new Fit<int, int[]>());
+        return GetPolygons().Take(maxCount).Distinct(new SequenceEqualityComparer<int, int[]>());
     }
 
     /// <summary>

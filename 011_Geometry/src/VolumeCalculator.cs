@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using SpinFire.LinearAlgebra.Primitives;
@@ -42,5 +43,32 @@ internal static class VolumeCalculator
         }
 
         return Math.Abs(volume);
+    }
+
+    /// <summary>
+    /// Centre of mass of the solid a closed mesh encloses (face records as in ComputeMeshVolume),
+    /// and the largest distance from it to a vertex. False, with the vertex mean as centre, when
+    /// the mesh encloses no volume.
+    /// </summary>
+    public static bool TryComputeCentroid(IList<Point3D> store, IList<int> fpIndices, out Point3D center, out double radius)
+    {
+        double volume = 0.0, x = 0.0, y = 0.0, z = 0.0;
+        for (int k = 0; k < fpIndices.Count; k += fpIndices[k] + 1)
+        {
+            Point3D p0 = store[fpIndices[k + 1]], p1 = store[fpIndices[k + 2]], p2 = store[fpIndices[k + 3]];
+            double v = SignedVolume(in p0, in p1, in p2);
+            volume += v;
+            x += v * (p0.X + p1.X + p2.X) / 4.0;
+            y += v * (p0.Y + p1.Y + p2.Y) / 4.0;
+            z += v * (p0.Z + p1.Z + p2.Z) / 4.0;
+        }
+
+        bool hasVolume = Math.Abs(volume) > 1e-300;
+        center = hasVolume
+            ? new Point3D(x / volume, y / volume, z / volume)
+            : new Point3D(store.Average(p => p.X), store.Average(p => p.Y), store.Average(p => p.Z));
+        var c = center;
+        radius = store.Count == 0 ? 0.0 : store.Max(p => c.DistanceTo(p));
+        return hasVolume;
     }
 }
