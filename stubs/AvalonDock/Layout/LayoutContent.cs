@@ -8,7 +8,9 @@ using System.Windows.Markup;
 
 namespace AvalonDock.Layout
 {
+    // x:Name in a layout names the content: the callers look panes up by ContentId equal to that name.
     [ContentProperty(nameof(Content))]
+    [RuntimeNameProperty(nameof(ContentId))]
     public abstract class LayoutContent : LayoutElement, ILayoutPreviousContainer
     {
         public static readonly DependencyProperty TitleProperty =
