@@ -44,27 +44,27 @@ namespace SpinFire.Controls.Utilities
             if (string.IsNullOrEmpty(code) || code[code.Length - 1] != '.')
                 return string.Empty;
 
-            int depth = 0;
+            // Closing brackets met while reading backwards wait for their own opening bracket.
+            var closers = new Stack<char>();
             int start = code.Length - 1;
             for (int i = code.Length - 2; i >= 0; i--)
             {
                 char c = code[i];
                 if (c == ')' || c == ']')
-                    depth++;
+                    closers.Push(c);
                 else if (c == '(' || c == '[')
                 {
-                    if (depth == 0)
+                    if (closers.Count == 0)
                         break;
-                    depth--;
+                    if (closers.Pop() != (c == '(' ? ')' : ']'))
+                        return string.Empty;
                 }
-                else if (depth == 0 && !IsNameChar(c) && c != '.')
-                    break;
-                else if (c == '\n')
+                else if (c == '\n' || (closers.Count == 0 && !IsNameChar(c) && c != '.'))
                     break;
                 start = i;
             }
 
-            return depth == 0 ? code.Substring(start, code.Length - 1 - start).Trim() : string.Empty;
+            return closers.Count == 0 ? code.Substring(start, code.Length - 1 - start).Trim() : string.Empty;
         }
 
         /// <summary>The code before the line being typed, to be run so that its names are defined.</summary>
