@@ -1,6 +1,5 @@
 namespace SpinFire.Common.Properties {
-    
-    
+        
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.13.0.0")]
     public sealed partial class ApplicationSettings : global::System.Configuration.ApplicationSettingsBase {

@@ -1,6 +1,5 @@
 namespace SpinFire.Common.Properties {
-    
-    
+        
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.13.0.0")]
     public sealed partial class ImportPDFSettings : global::System.Configuration.ApplicationSettingsBase {
@@ -12,7 +11,6 @@ namespace SpinFire.Common.Properties {
                 return defaultInstance;
             }
         }
-
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
@@ -27,7 +25,6 @@ namespace SpinFire.Common.Properties {
                 this["BRepMode"] = value;
             }
         }
-
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -348,7 +345,6 @@ namespace SpinFire.Common.Properties {
                 this["PMIOverrideFont"] = value;
             }
         }
-
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
@@ -364,7 +360,6 @@ namespace SpinFire.Common.Properties {
                 this["BlackAndWhite"] = value;
             }
         }
-
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]

@@ -1,6 +1,5 @@
 namespace SpinFire.Common.Properties {
-    
-    
+        
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.13.0.0")]
     public sealed partial class ImportSolidWorksSettings : global::System.Configuration.ApplicationSettingsBase {
@@ -12,7 +11,6 @@ namespace SpinFire.Common.Properties {
                 return defaultInstance;
             }
         }
-
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
@@ -42,7 +40,6 @@ namespace SpinFire.Common.Properties {
                 this["ConstructionAndReferences"] = value;
             }
         }
-
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -408,7 +405,6 @@ namespace SpinFire.Common.Properties {
                 this["PMIOverrideFont"] = value;
             }
         }
-
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
@@ -424,7 +420,6 @@ namespace SpinFire.Common.Properties {
                 this["BlackAndWhite"] = value;
             }
         }
-
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
@@ -613,20 +608,6 @@ namespace SpinFire.Common.Properties {
             }
         }        
         
-        [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
-        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to prevent the thumbnail creation.")]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("False")]
-        public bool PreventThumbnailCreation {
-            get {
-                return ((bool)(this["PreventThumbnailCreation"]));
-            }
-            set {
-                this["PreventThumbnailCreation"] = value;
-            }
-        }
-
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -3,7 +3,7 @@ using System.ComponentModel.Composition;
 using Caliburn.Micro;
 using SpinFire.Common.EventArguments;
 using SpinFire.Common.Messages;
-using SpinFire.Common.Utilities.SettingsExtensions;
+using static SpinFire.Common.Utilities.SettingsExtensions;
 using System.Windows;
 
 namespace SpinFire.Common.ViewModels
