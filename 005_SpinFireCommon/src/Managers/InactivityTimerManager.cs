@@ -1,11 +1,9 @@
 using Caliburn.Micro;
-using Logging;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
-using SpinFire.Centro.Store;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Properties;
 using SpinFire.Common.Utilities;

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Resources;
 using System.Windows;
 using System.Globalization;
-using SpinFire.Common.EventBus.PubSubEvents;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Utilities;
 

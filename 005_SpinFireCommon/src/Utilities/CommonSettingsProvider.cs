@@ -146,7 +146,7 @@ namespace SpinFire.Common.Utilities
       {
          get
          {
-            if (!ApplicationProperties.IsSharedSettingDirectoryAvaliable || !IsSharedSettingsEnabled)
+            if (!ApplicationProperties.IsSharedSettingsAvailable_PrivateSet || !IsSharedSettingsEnabled)
             {
                return null;
             }
@@ -164,7 +164,7 @@ namespace SpinFire.Common.Utilities
             {
                MessageBox.Show($"{String.Format(GetResourceString("UnableToReadContentOfSharedDirectory"), CustomSettingsLocationPath)}{Environment.NewLine}{GetResourceString("SharedSettingsWillNotBeApplied")}", GetResourceString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand, exceptionMessage, false);
                // Clearing the flag here means a failed read is reported once, not on every access.
-               ApplicationProperties.IsSharedSettingDirectoryAvaliable = false;
+               ApplicationProperties.IsSharedSettingsAvailable_PrivateSet = false;
             }
 
             return configuration;
@@ -210,7 +210,7 @@ namespace SpinFire.Common.Utilities
       /// </summary>
       private static void WriteSettings(Configuration configuration, String settingsGroupName, String settingsGroupSectionName, IDictionary dictionary)
       {
-         var section = configuration.GetConfigurationSection(settingsGroupName, settingsGroupSectionName, true);
+         var section = configuration.GetClientSettingsSection(settingsGroupName, settingsGroupSectionName, true);
          if (section == null)
          {
             throw new ConfigurationErrorsException("Settings save failed. No section.");
@@ -283,7 +283,7 @@ namespace SpinFire.Common.Utilities
       private static void ResetSettings(Configuration configuration, String settingsGroupName, SettingsContext context, Boolean save = true)
       {
          var sectionName = context.GetSectionName();
-         var section = configuration.GetConfigurationSection(settingsGroupName, sectionName, false);
+         var section = configuration.GetClientSettingsSection(settingsGroupName, sectionName, false);
 
          // first check if there is any element in the section.
          if (section == null || section.Settings.Count <= 0)
@@ -371,7 +371,7 @@ namespace SpinFire.Common.Utilities
                {
                   errorText = $"{String.Format(GetResourceString("NoConfigFileInSharedDirectory"), path)}{Environment.NewLine}{GetResourceString("SharedSettingsWillNotBeApplied")}";
                   errorDetails = $"{GetResourceString("FileNotFound")} ({path})";
-                  ApplicationProperties.IsSharedSettingDirectoryAvaliable = false;
+                  ApplicationProperties.IsSharedSettingsAvailable_PrivateSet = false;
                   return false;
                }
             }
@@ -379,7 +379,7 @@ namespace SpinFire.Common.Utilities
             {
                errorText = $"{String.Format(GetResourceString("SharedSettingsDirectoryIsNotAvailable"), path)}{Environment.NewLine}{GetResourceString("SharedSettingsWillNotBeApplied")}";
                errorDetails = ex.Message;
-               ApplicationProperties.IsSharedSettingDirectoryAvaliable = false;
+               ApplicationProperties.IsSharedSettingsAvailable_PrivateSet = false;
                return false;
             }
          }
@@ -387,7 +387,7 @@ namespace SpinFire.Common.Utilities
          {
             errorText = $"{String.Format(GetResourceString("SharedSettingsDirectoryDoesNotExist"), path)}{Environment.NewLine}{GetResourceString("SharedSettingsWillNotBeApplied")}";
             errorDetails = $"{GetResourceString("DirectoryNotExists")} ({path})";
-            ApplicationProperties.IsSharedSettingDirectoryAvaliable = false;
+            ApplicationProperties.IsSharedSettingsAvailable_PrivateSet = false;
             return false;
          }
 
@@ -754,7 +754,7 @@ namespace SpinFire.Common.Utilities
          errorDetails += Environment.NewLine;
 
          // check if it is still available for this computer and mark it as so
-         if (ApplicationProperties.IsSharedSettingDirectoryAvaliable)
+         if (ApplicationProperties.IsSharedSettingsAvailable_PrivateSet)
          {
             CustomSettingsLocationPath.FindTryOpenConfiguration(out String errorMessage);
             if (!String.IsNullOrEmpty(errorMessage))
@@ -762,7 +762,7 @@ namespace SpinFire.Common.Utilities
                errorText += String.Format(GetResourceString("UnableToReadContentOfSharedDirectory"), CustomSettingsLocationPath);
                errorText += $"{Environment.NewLine}{GetResourceString("SharedSettingsWillNotBeApplied")}";
                errorDetails += errorMessage;
-               ApplicationProperties.IsSharedSettingDirectoryAvaliable = false;
+               ApplicationProperties.IsSharedSettingsAvailable_PrivateSet = false;
             }
          }
       }
@@ -779,7 +779,7 @@ namespace SpinFire.Common.Utilities
          // A passing check restores availability that an earlier failure had cleared.
          if (CheckCustomSettingsAvailable(out _, out _))
          {
-            ApplicationProperties.IsSharedSettingDirectoryAvaliable = true;
+            ApplicationProperties.IsSharedSettingsAvailable_PrivateSet = true;
          }
 
          var sharedConfig = SharedSettingsConfiguration;
@@ -961,7 +961,7 @@ namespace SpinFire.Common.Utilities
 
                if (settingValue == null)
                {
-                  settingValue = context.GetExeDefaultValue(settingsProperty.Name);
+                  settingValue = context.GetDefaultSettingValue(settingsProperty.Name);
                }
             }
             //if not a user setting, it is a application setting
@@ -972,7 +972,7 @@ namespace SpinFire.Common.Utilities
                if (!TryGetDefaultValue(connectionStringSettingName, out settingValue))
                {
                   elementValue = executablesConfiguration.GetValue("applicationSettings/", sectionName, settingsProperty.Name);
-                  settingValue = context.GetExeDefaultValue(settingsProperty.Name);
+                  settingValue = context.GetDefaultSettingValue(settingsProperty.Name);
                }
             }
 

@@ -11,7 +11,7 @@ namespace SpinFire.Common.Utilities
     /// Opens, caches and edits settings files through System.Configuration; opened configurations
     /// are cached per file name and reloaded when the file's last write time changes.
     /// </summary>
-    internal class ConfigurationUtilities
+    internal static class ConfigurationExtensions
     {
         #region Public Methods
 
@@ -126,7 +126,7 @@ namespace SpinFire.Common.Utilities
         /// vanished while the cached configuration had a file. Each path string is a separate key,
         /// so two spellings of one path are cached twice.
         /// </summary>
-        internal static Configuration OpenConfiguration(string fileName)
+        internal static Configuration OpenConfiguration(this string fileName)
         {
             if (_configurationInfoDictionary != null)
             {
@@ -156,7 +156,7 @@ namespace SpinFire.Common.Utilities
         /// Returns null with an empty message for a null or empty name. Any failure is reported
         /// through errorMessage instead of being thrown.
         /// </summary>
-        internal static Configuration TryOpenConfiguration(string fileName, out string errorMessage, bool removeIfInvalid = false)
+        internal static Configuration TryOpenConfiguration(this string fileName, out string errorMessage, bool removeIfInvalid = false)
         {
             errorMessage = String.Empty;
             Configuration configuration = null;
@@ -196,7 +196,7 @@ namespace SpinFire.Common.Utilities
         /// one that opens. errorMessage holds the result of the last attempt, so it is empty when a
         /// file opened and holds that file's error when none did.
         /// </summary>
-        internal static Configuration FindTryOpenConfiguration(string directoryPath, out string errorMessage)
+        internal static Configuration FindTryOpenConfiguration(this string directoryPath, out string errorMessage)
         {
             errorMessage = String.Empty;
             if (ZlpIOHelper.DirectoryExists(directoryPath))
@@ -262,7 +262,7 @@ namespace SpinFire.Common.Utilities
         /// Builds the path as "group/section". With create set, a missing section is added first,
         /// but the configuration is not saved.
         /// </summary>
-        internal static ClientSettingsSection GetClientSettingsSection(Configuration configuration, string sectionGroupName, string sectionName, bool create)
+        internal static ClientSettingsSection GetClientSettingsSection(this Configuration configuration, string sectionGroupName, string sectionName, bool create)
         {
             var sectionPath = sectionGroupName + "/" + sectionName;
             ClientSettingsSection result = null;
@@ -278,7 +278,7 @@ namespace SpinFire.Common.Utilities
             return result;
         }
 
-        internal static string GetValue(Configuration configuration, string sectionGroupName, string sectionName, string settingName)
+        internal static string GetValue(this Configuration configuration, string sectionGroupName, string sectionName, string settingName)
         {
             // Unlike GetClientSettingsSection, no "/" is inserted here, so sectionGroupName must
             // already end with one, as UserSettingsPath does: "userSettings/" + "Main" gives
@@ -305,7 +305,7 @@ namespace SpinFire.Common.Utilities
         /// Saves the whole configuration at once. A missing section makes the call do nothing and
         /// never creates one.
         /// </summary>
-        internal static void SetValue(Configuration configuration, string sectionGroupName, string sectionName, string settingName, string settingValue)
+        internal static void SetValue(this Configuration configuration, string sectionGroupName, string sectionName, string settingName, string settingValue)
         {
             var clientSettingsSection = configuration?.GetSection(sectionGroupName + sectionName) as ClientSettingsSection;
             if (clientSettingsSection != null)
@@ -351,11 +351,39 @@ namespace SpinFire.Common.Utilities
         /// Reads the DefaultSettingValueAttribute of a property on the settings class kept under
         /// "SettingsClassType". Null means the property has no such attribute.
         /// </summary>
-        internal static string GetDefaultSettingValue(SettingsContext settingsContext, string propertyName)
+        internal static string GetDefaultSettingValue(this SettingsContext settingsContext, string propertyName)
         {
             var property = ((System.Type)settingsContext["SettingsClassType"]).GetProperty(propertyName);
             var attribute = System.Attribute.GetCustomAttribute(property, typeof(DefaultSettingValueAttribute)) as DefaultSettingValueAttribute;
             return attribute == null ? (string)null : attribute.Value;
+        }
+
+        /// <summary>
+        /// Drops the cached copy of this configuration, so the next open reads its file again
+        /// instead of reusing values held in memory.
+        /// </summary>
+        internal static void ResetSettings(Configuration configuration)
+        {
+            foreach (var fileName in _configurationInfoDictionary.Where(a => a.Value.Configuration == configuration).Select(a => a.Key).ToList())
+            {
+                _configurationInfoDictionary.Remove(fileName);
+            }
+        }
+
+        /// <summary>
+        /// Builds the "value" node that a settings file stores for the property's current value,
+        /// in the property's serialization form.
+        /// </summary>
+        internal static System.Xml.XmlNode SerializePropertyValue(this SettingsProperty settingsProperty, SettingsPropertyValue settingsPropertyValue)
+        {
+            var serializedValue = settingsPropertyValue.SerializedValue;
+            if (settingsProperty.SerializeAs == SettingsSerializeAs.Binary && serializedValue is byte[] bytes)
+            {
+                serializedValue = Convert.ToBase64String(bytes);
+            }
+
+            var text = serializedValue as string ?? string.Empty;
+            return XmlUtilities.EncodeString(text, settingsProperty.SerializeAs != SettingsSerializeAs.Xml);
         }
         #endregion
 

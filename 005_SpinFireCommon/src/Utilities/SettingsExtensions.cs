@@ -21,7 +21,7 @@ using ZetaLongPaths;
 
 using Application = System.Windows.Application;
 using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
-using Path = SpinFire.IO.Utilities.PathUtilities;
+using Path = SpinFire.Common.Utilities.AppInfo;
 
 namespace SpinFire.Common.Utilities;
 
@@ -448,7 +448,7 @@ public static class SettingsExtensions
             // in the finally block.
             if (ZlpIOHelper.IsPathLong(fileName))
             {
-                settingsDirectory = Path.GetTempFolder(SettingsFolderName, true);
+                settingsDirectory = Path.GetUserTempDataDirectory(SettingsFolderName, true);
                 if (!ZlpIOHelper.DirectoryExists(settingsDirectory))
                 {
                     ZlpIOHelper.CreateDirectory(settingsDirectory);
@@ -540,7 +540,7 @@ public static class SettingsExtensions
             // temporary folder and copied to the real name after saving.
             if (ZlpIOHelper.IsPathLong(filename))
             {
-                settingsDirectory = Path.GetTempFolder(SettingsFolderName, true);
+                settingsDirectory = Path.GetUserTempDataDirectory(SettingsFolderName, true);
                 if (!ZlpIOHelper.DirectoryExists(settingsDirectory))
                 {
                     ZlpIOHelper.CreateDirectory(settingsDirectory);
@@ -760,7 +760,7 @@ public static class SettingsExtensions
     /// </summary>
     /// <param name="context">The settings context passed in from the framework.</param>
     /// <returns>Section.SettingsKey</returns>
-    public static string GetSectionName(SettingsContext context)
+    public static string GetSectionName(this SettingsContext context)
     {
         string groupName = (string)context["GroupName"];
         string settingsKey = (string)context["SettingsKey"];
