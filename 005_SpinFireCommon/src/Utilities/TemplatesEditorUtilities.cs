@@ -33,7 +33,7 @@ using VerticalAlignment = System.Windows.VerticalAlignment;
 using TextAlignment = System.Windows.TextAlignment;
 using PrintOrientation = System.Printing.PageOrientation;
 using Window = System.Windows.Window;
-using PageOrientation = SpinFire.Common.Models.PageOrientation;
+using PageOrientation = SpinFire.Common.Utilities.PageOrientation;
 
 namespace SpinFire.Common.Utilities
 {

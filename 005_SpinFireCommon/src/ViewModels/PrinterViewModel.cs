@@ -7,6 +7,7 @@ using System.Drawing.Printing;
 using System;
 using System.Windows;
 using Caliburn.Micro;
+using PageOrientation = System.Printing.PageOrientation;
 
 namespace SpinFire.Common.ViewModels
 {

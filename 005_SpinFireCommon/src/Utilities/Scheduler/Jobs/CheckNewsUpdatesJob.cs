@@ -16,7 +16,7 @@ namespace SpinFire.Common.Utilities.Scheduler.Jobs
     {
         private IEventAggregator events;
 
-        public async void Execute(IJobExecutionContext context)
+        public async Task Execute(IJobExecutionContext context)
         {
             DateTime updatedDate = await GetNewsUpdatedDateAsync(ApplicationProperties.SpinFireNewsPageUri);
             DateTime savedNewsUpdatedDate = Settings.Default.PreviousNewsUpdatedDate;
