@@ -35,4 +35,12 @@ namespace SpinFire.Common.Utilities
             return withRandomSuffix ? Path.Combine(path, Guid.NewGuid().ToString()) : path;
         }
     }
+
+    /// <summary>
+    /// The program's own folder, where the data files shipped with it lie.
+    /// </summary>
+    public static class ApplicationInfo
+    {
+        public static string ApplicationDirectory => AppDomain.CurrentDomain.BaseDirectory;
+    }
 }

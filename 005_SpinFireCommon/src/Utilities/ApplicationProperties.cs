@@ -149,6 +149,7 @@ namespace SpinFire.Common.Utilities
 
         private static readonly string oldAppDataFolder = "Software\\Pellenix\\SpinFire Ultimate\\";
         private static readonly string appDataFolder = "Software\\SpinFire\\Insight\\";
+        internal static string RegKeySoftware => appDataFolder;
         internal static readonly string mainDocumentChangedCount = appDataFolder+ "TelemetryIsForcedOff";
         private static readonly string assemblyTreeDragAndDropAndTransformWithCopyEnabledCount = appDataFolder + "AssemblyTreeDragAndDropAndTransformWithCopyEnabled";
         private static readonly string packingEnabledCount = appDataFolder + "PackingEnabled";

@@ -45,7 +45,7 @@ namespace SpinFire.Common.Utilities
         /// Returns false with totalMemory set to 0 when the query fails or throws; telemetry is
         /// sent only when the caller asks for it.
         /// </summary>
-        public static bool GetTotalMemory(out ulong totalMemory, bool registerTelemetryException)
+        public static bool GetTotalMemory(out ulong totalMemory, bool registerTelemetryException = false)
         {
             try
             {
@@ -73,7 +73,7 @@ namespace SpinFire.Common.Utilities
         /// Same contract as GetTotalMemory, but reports available physical memory instead of the
         /// total.
         /// </summary>
-        public static bool GetFreeMemory(out ulong freeMemory, bool registerTelemetryException)
+        public static bool GetFreeMemory(out ulong freeMemory, bool registerTelemetryException = false)
         {
             try
             {

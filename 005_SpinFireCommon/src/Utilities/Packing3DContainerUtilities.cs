@@ -13,7 +13,6 @@ using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using SpinFire.Controls.Comparers;
 using SpinFire.Core.Diagnostics;
-using SpinFire.Common.Controls;
 using SpinFire.Common.ViewModels;
 using ZetaLongPaths;
 

@@ -42,4 +42,28 @@ namespace SpinFire.Common.Utilities
             }
         }
     }
+
+    /// <summary>
+    /// Takes the write lock in its constructor and releases it once. Calling Dispose again does
+    /// nothing because the field is cleared.
+    /// </summary>
+    internal sealed class WriterDisposable : IDisposable
+    {
+        private ReaderWriterLockSlim readerWriterLockSlim;
+
+        public WriterDisposable(ReaderWriterLockSlim readerWriterLockSlim)
+        {
+            this.readerWriterLockSlim = readerWriterLockSlim;
+            this.readerWriterLockSlim.EnterWriteLock();
+        }
+
+        public void Dispose()
+        {
+            if (readerWriterLockSlim != null)
+            {
+                readerWriterLockSlim.ExitWriteLock();
+                readerWriterLockSlim = null;
+            }
+        }
+    }
 }

@@ -49,7 +49,7 @@ namespace SpinFire.Common.Utilities
 					{
 						XamlWriter.Save(resourceDictionary, xmlWriter);
 					}
-				}, FileAccessInfoFactory.CreateFileAccessInfo(functionality, true), pathToSave, true);
+				}, IOUtilities.GetTemporaryFilePath(functionality), pathToSave, true);
 			}
 		}
 
@@ -90,7 +90,7 @@ namespace SpinFire.Common.Utilities
 					// Also covers a handle that was opened but never handed to a stream.
 					handle?.Dispose();
 				}
-			}, FileAccessInfoFactory.CreateFileAccessInfo(functionality, true), filePath, false);
+			}, filePath);
 
 			return resourceDictionary;
 		}

@@ -191,13 +191,13 @@ namespace SpinFire.Common.ViewModels
         public override int GetHashCode()
         {
             var hash = 31;
-            hash = HashHelper.Hash(hash, PaletteName);
+            hash = HashCodeUtilities.CombineObject(hash, PaletteName);
             if (Brushes != null)
             {
-                hash = HashHelper.HashCount(hash, Brushes.Count);
+                hash = HashCodeUtilities.Combine(hash, Brushes.Count);
                 foreach (var brush in Brushes)
                 {
-                    hash = HashHelper.Hash(hash, brush.Color.ToString());
+                    hash = HashCodeUtilities.CombineObject(hash, brush.Color.ToString());
                 }
             }
 
