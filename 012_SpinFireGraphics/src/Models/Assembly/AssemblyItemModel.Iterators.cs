@@ -15,60 +15,6 @@ namespace SpinFire.Graphics.Models.Assembly
     public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemModel>, IComponentItem
     {
         /// <summary>
-        /// Iterates all the items within the geometry tree recursively
-        /// </summary>
-        public IEnumerable<AssemblyItemModel> GetAllAssemblyItems(System.Func<AssemblyItemModel, bool> skipChildren = null)
-        {
-            // A true skipChildren result leaves out the item itself as well as its whole subtree.
-            // A null delegate visits everything.
-            if (skipChildren != null && skipChildren(this))
-                yield break;
-
-            // Pre-order, depth-first and lazy. Each level of nesting adds one iterator, so cost
-            // per item grows with depth.
-            yield return this;
-
-            // Covers both a non-branch item and a branch whose children are null.
-            if (this.AssemblyBranchItemModel?.Children == null)
-                yield break;
-
-            foreach (AssemblyItemModel child in this.AssemblyBranchItemModel.Children)
-            {
-                foreach (AssemblyItemModel assemblyItem in child.GetAllAssemblyItems(skipChildren))
-                {
-                    yield return assemblyItem;
-                }
-            }
-        }
-        /// <summary>
-        /// Iterates all the item within the geometry tree recursively that match type geometry,
-        /// without descending below a matching item
-        /// </summary>
-        public IEnumerable<AssemblyItemModel> GetAllGeometryItems(bool findItemsWhichRenderAsManifoldGeometry)
-        {
-            // A matching item is returned and its subtree is not searched, so geometry items
-            // nested under another one are never returned.
-            if (IsGeometryItem(findItemsWhichRenderAsManifoldGeometry))
-            {
-                yield return this;
-                yield break;
-            }
-
-            // Only a missing branch model ends the walk here; Children itself is used without a
-            // null check.
-            if (this.AssemblyBranchItemModel is null)
-                yield break;
-
-            foreach (AssemblyItemModel child in this.AssemblyBranchItemModel.Children)
-            {
-                foreach (AssemblyItemModel assemblyItem in
-                         child.GetAllGeometryItems(findItemsWhichRenderAsManifoldGeometry))
-                {
-                    yield return assemblyItem;
-                }
-            }
-        }
-        /// <summary>
         /// Iterates all the item within the hierarchy for the pmi items recursively
         /// </summary>
         internal IEnumerable<AssemblyItemModel> GetAllNestedPmiAssemblyItems()

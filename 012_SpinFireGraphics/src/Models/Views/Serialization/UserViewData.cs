@@ -1,11 +1,83 @@
 using System;
 using System.Xml.Serialization;
 
+using SpinFire.Graphics.Factories;
 using SpinFire.IO.Options.Visualization;
 
 
 namespace SpinFire.Graphics.Models.Views.Serialization
 {
+    /// <summary>
+    /// XML record of one user view: the view data plus who made it and when, whether it opens at
+    /// startup, and the id under which its geometry state is saved beside the XML.
+    /// </summary>
+    [XmlType("UserView")]
+    public class UserViewData : ViewData
+    {
+        /// <summary>The item model made from this data by the last CreateUserViewItemModel call.</summary>
+        protected UserViewItemModel _userViewItemModel;
+
+        /// <summary>The id that names this view's geometry file and the startup view.</summary>
+        [XmlAttribute("ID")]
+        public Guid ViewId { get; set; } = Guid.NewGuid();
+
+        [XmlAttribute("Created")]
+        public DateTime Created { get; set; }
+
+        [XmlAttribute("UserName")]
+        public string UserName { get; set; }
+
+        [XmlAttribute("IsStartup")]
+        public bool IsStartup { get; set; }
+
+        /// <summary>The geometry state is saved in its own file under <see cref="ViewId"/>, not in this XML.</summary>
+        [XmlIgnore]
+        public GeometryData Geometry { get; set; }
+
+        /// <summary>The kind of geometry the view holds; the derived view kinds name theirs.</summary>
+        [XmlIgnore]
+        public virtual GeometryData.GeometryDataType GeometryDataType => GeometryData.GeometryDataType.Default;
+
+        public UserViewData() { }
+
+        public UserViewData(string viewName, Graphics3DView.CameraDirection cameraDirection, GeometryData geometryData,
+            HPS.CameraKit cameraKit, DateTime created, string userName, bool isStartup)
+            : base(viewName, cameraDirection, cameraKit)
+        {
+            Geometry = geometryData;
+            Created = created;
+            UserName = userName;
+            IsStartup = isStartup;
+        }
+
+        /// <summary>
+        /// Makes the item model of this view through the factory, which hands this data to it.
+        /// </summary>
+        public UserViewItemModel CreateUserViewItemModel(UserViewGroupModel userViewGroupModel, Graphics3DModel graphics3DModel)
+        {
+            return UserViewFactory.CreateUserViewItemModel(userViewGroupModel, graphics3DModel, this);
+        }
+
+        public virtual UserViewItemModel CreateUserViewItemModel(UserViewFactory userViewFactory)
+        {
+            _userViewItemModel = new UserViewItemModel(userViewFactory);
+            ValidateName(ref _name);
+            return _userViewItemModel;
+        }
+
+        /// <summary>
+        /// A blank name takes the default of the view kind, the item model's type name without its
+        /// "ItemModel" ending (e.g. "UserView", "SectionProfilesView").
+        /// </summary>
+        protected void ValidateName(ref string name)
+        {
+            if (string.IsNullOrWhiteSpace(name) && _userViewItemModel != null)
+            {
+                name = _userViewItemModel.GetType().Name.Replace("ItemModel", string.Empty);
+            }
+        }
+    }
+
     /// <summary>
     /// XML record for one saved 3D view. Geometry is marked XmlIgnore, so the geometry data is not
     /// part of this XML.

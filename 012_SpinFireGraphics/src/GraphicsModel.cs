@@ -1,0 +1,453 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Media;
+using Caliburn.Micro;
+using HPS;
+using SpinFire.Common.Transactions;
+using SpinFire.Common.Utilities;
+using SpinFire.Controls.ExtendedWindowsFormsHost;
+using SpinFire.Graphics.Controls;
+using SpinFire.Graphics.Managers;
+using SpinFire.Graphics.Models;
+using SpinFire.Graphics.Models.Export;
+using SpinFire.Graphics.Models.Import;
+using SpinFire.Graphics.Models.Markups;
+using SpinFire.Graphics.Utilities;
+using SpinFire.IO.Data.Markups.Angular;
+using SpinFire.IO.Data.Markups.Linear;
+using SpinFire.IO.Options.Visualization;
+using SpinFire.Visualize.ExtendedHPS;
+using Color = System.Windows.Media.Color;
+
+namespace SpinFire.Graphics
+{
+    /// <summary>
+    /// What a 3D and a 2D document share: the view control and its canvas, the markups, the
+    /// undo stack, the units in which lengths are shown, the display settings and the screen
+    /// updates. Lengths are held in the model's own (default) unit; <see cref="OriginalUnit"/>
+    /// says how many millimetres that unit is.
+    /// </summary>
+    public abstract partial class GraphicsModel : IDisposable
+    {
+        #region Fields
+
+        protected LengthUnit _lengthUnit = LengthUnit.Millimeters;
+        protected AngularUnit _angularUnit = AngularUnit.Degrees;
+        protected int _decimalPlaces = 2;
+        protected StyleManager _styleManager;
+        protected VisualizationOptions _defaultVisualizationOptions;
+        protected bool _displayAxisTriad;
+        protected bool _displayNavigationCube;
+        protected bool _displayRulers;
+        protected bool _displayScaleBar;
+        protected WidgetLocation _scaleBarLocation;
+        protected bool _isGraphicsModelLoaded;
+        protected bool _isStaticModel;
+        /// <summary>While false, the canvas update calls do nothing (a batch of changes is under way).</summary>
+        protected bool updateGraphicsViewEnabled = true;
+
+        private MarkupsModel _markupsModel;
+        private bool _disposed;
+
+        #endregion
+
+        #region Constructors
+
+        protected GraphicsModel()
+        {
+            TransactionManager = new TransactionManager();
+        }
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>A 2D document is a drawing; every other model is a 3D document.</summary>
+        public DocumentType Type => this is Graphics2DModel ? DocumentType.Document2D : DocumentType.Document3D;
+
+        public IEventAggregator Events { get; protected set; }
+
+        /// <summary>The control that hosts the renderer's window and canvas.</summary>
+        public SprocketsControl ViewControl { get; set; }
+
+        /// <summary>The WPF host of <see cref="ViewControl"/>.</summary>
+        public ExtendedWindowsFormsHost GraphicsRegion { get; set; }
+
+        public TransactionManager TransactionManager { get; }
+
+        public MarkupsModel MarkupsModel => _markupsModel ??= new MarkupsModel(this);
+
+        public StyleManager StyleManager => _styleManager;
+
+        public SegmentKey ModelSegmentKey { get; protected set; }
+
+        public abstract GraphicsView SelectedGraphicsView { get; }
+
+        public abstract GraphicsView[] GraphicsViews { get; }
+
+        /// <summary>The segment the layout (the views' arrangement) draws into.</summary>
+        protected abstract SegmentKey LayoutSegmentKey { get; }
+
+        public virtual RegisterChangesUtilities.State State { get; protected set; }
+
+        public ImportConfigurationModel ImportConfigurationModel { get; set; }
+
+        public string FilePath { get; set; }
+
+        public string DocumentName { get; set; }
+
+        public Guid DocumentGuid { get; set; } = Guid.NewGuid();
+
+        /// <summary>The id under which telemetry events of this document are recorded.</summary>
+        public string TelemetryId { get; set; } = Guid.NewGuid().ToString();
+
+        public bool IsPellenixLegacyFile { get; set; }
+
+        /// <summary>The version of the product file this model was read from; 0 when not read from one.</summary>
+        public int LoadedFileVersion { get; set; }
+
+        public int MaxNumberOfGraphicsViews { get; protected set; } = 4;
+
+        /// <summary>How many millimetres one unit of the model is (1 for millimetres, 25.4 for inches).</summary>
+        public double OriginalUnit { get; protected set; } = 1.0;
+
+        /// <summary>The unit in which lengths are shown.</summary>
+        public LengthUnit LengthUnit
+        {
+            get => _lengthUnit;
+            set => _lengthUnit = value;
+        }
+
+        public string LengthUnitAbbreviation => _lengthUnit.GetAbbreviation();
+
+        public AngularUnit AngularUnit
+        {
+            get => _angularUnit;
+            set => _angularUnit = value;
+        }
+
+        public string AngularUnitAbbreviation => _angularUnit.GetAbbreviation();
+
+        public int DecimalPlaces
+        {
+            get => _decimalPlaces;
+            set => _decimalPlaces = value;
+        }
+
+        /// <summary>The format string of a shown number: fixed point with <see cref="DecimalPlaces"/>.</summary>
+        public string PrecisionString => "F" + _decimalPlaces;
+
+        /// <summary>The scale by which measured lengths are multiplied before they are shown (1 = uncalibrated).</summary>
+        public double CalibrationFactor { get; set; } = 1.0;
+
+        public LengthUnit GridRulerUnit { get; set; } = LengthUnit.Millimeters;
+
+        public bool DisplayGrid { get; set; }
+
+        public bool DisplayRulers
+        {
+            get => _displayRulers;
+            set => _displayRulers = value;
+        }
+
+        public bool DisplayScaleBar
+        {
+            get => _displayScaleBar;
+            set => _displayScaleBar = value;
+        }
+
+        public WidgetLocation ScaleBarLocation
+        {
+            get => _scaleBarLocation;
+            set => _scaleBarLocation = value;
+        }
+
+        public virtual Color SelectablePointColor { get; set; }
+        public Color HighlightColor { get; set; }
+        public Color GridLineColor { get; set; }
+        public Color MarkupLineColor { get; set; }
+        public Color MarkupArrowColor { get; set; }
+        public Color LabelsTextColor { get; set; }
+        public Color LabelsBackgroundColor { get; set; }
+        public Common.Models.FontModel LabelsTextFont { get; set; }
+        public Color RulerBackgroundColor { get; set; }
+        public Color RulerTextColor { get; set; }
+        public Color WindowBackgroundColor { get; protected set; }
+
+        public bool IsExplorerVisible { get; set; }
+        public double ExplorerWidth { get; set; }
+        public bool IsLockToolEnabled { get; set; }
+        public bool ShowMeasurementInformationPanel { get; set; }
+        public bool ShowNoteInformationPanel { get; set; }
+        public bool DoubleClickZoomFitEnabled { get; set; }
+        public bool IsLayoutUpdating { get; set; }
+
+        /// <summary>True while a screenshot is drawn, so overlays meant for the screen stay out of it.</summary>
+        public bool CreatingScreenshot { get; set; }
+        public int ScreenshotWidth { get; set; }
+        public int ScreenshotHeight { get; set; }
+        /// <summary>The size of the view on screen when a screenshot of another size is drawn.</summary>
+        public System.Drawing.Size DisplayViewSize { get; set; }
+        public bool HasCanvasBeenResized { get; set; }
+        public bool UsePrintRegion { get; set; }
+        public int PrintRegionWidth { get; set; }
+        public int PrintRegionHeight { get; set; }
+
+        #endregion
+
+        #region Events
+
+        /// <summary>Raised when the transparency of assembly items changes (items, new transparency).</summary>
+        public event Action<List<object>, float> AlphaForAssemblyItemUpdated;
+
+        #endregion
+
+        #region Units
+
+        /// <summary>How many millimetres one <paramref name="lengthUnit"/> is.</summary>
+        public static double GetMillimetersPerUnit(LengthUnit lengthUnit)
+        {
+            switch (lengthUnit)
+            {
+                case LengthUnit.Nanometers: return 1e-6;
+                case LengthUnit.Micrometers: return 1e-3;
+                case LengthUnit.Millimeters: return 1.0;
+                case LengthUnit.Centimeters: return 10.0;
+                case LengthUnit.Meters: return 1000.0;
+                case LengthUnit.Kilometers: return 1e6;
+                case LengthUnit.MicroInches: return 25.4e-6;
+                case LengthUnit.Mils: return 0.0254;
+                case LengthUnit.Inches: return 25.4;
+                case LengthUnit.Feet: return 304.8;
+                case LengthUnit.Miles: return 1609344.0;
+                default: throw new NotImplementedException($"lengthUnit: {lengthUnit}");
+            }
+        }
+
+        /// <summary>
+        /// Takes the model's unit from the size of its unit in millimetres, as the importer reports it.
+        /// A size that is not positive leaves millimetres.
+        /// </summary>
+        public void InitializeLengthUnits(double originalUnit)
+        {
+            OriginalUnit = originalUnit > 0 && !double.IsNaN(originalUnit) ? originalUnit : 1.0;
+        }
+
+        /// <summary>Converts a length in the model's unit to <paramref name="lengthUnit"/>; NaN and infinity stay as they are.</summary>
+        public double ConvertLengthFromDefaultToSpecifiedUnit(double value, LengthUnit lengthUnit)
+        {
+            if (double.IsNaN(value) || double.IsInfinity(value))
+                return value;
+            return value * OriginalUnit / GetMillimetersPerUnit(lengthUnit);
+        }
+
+        /// <summary>Converts a length in <paramref name="lengthUnit"/> to the model's unit.</summary>
+        public double ConvertLengthFromSpecifiedToDefaultUnit(double value, LengthUnit lengthUnit)
+        {
+            if (double.IsNaN(value) || double.IsInfinity(value))
+                return value;
+            return value * GetMillimetersPerUnit(lengthUnit) / OriginalUnit;
+        }
+
+        /// <summary>Converts a length in the shown unit (<see cref="LengthUnit"/>) to the model's unit.</summary>
+        public double ConvertLengthFromActiveToDefaultUnit(double value)
+        {
+            return ConvertLengthFromSpecifiedToDefaultUnit(value, _lengthUnit);
+        }
+
+        /// <summary>Converts an area in the model's square unit to the square of <paramref name="lengthUnit"/>.</summary>
+        public double ConvertAreaFromDefaultToSpecifiedUnit(double value, LengthUnit lengthUnit)
+        {
+            if (double.IsNaN(value) || double.IsInfinity(value))
+                return value;
+            double factor = OriginalUnit / GetMillimetersPerUnit(lengthUnit);
+            return value * factor * factor;
+        }
+
+        /// <summary>
+        /// The ratio of the model's unit to millimetres; false when the model is in millimetres
+        /// already, so that callers only rescale when there is something to rescale.
+        /// </summary>
+        public bool GetImportedUnitsRatio(out double ratio)
+        {
+            ratio = OriginalUnit;
+            return Math.Abs(OriginalUnit - 1.0) > 1e-9;
+        }
+
+        /// <summary>Shows a point in the shown unit, with or without its abbreviation.</summary>
+        public virtual string GetDisplayPoint(Point point, bool displayUnits = true)
+        {
+            string text = MarkupUtilities.FormatPoint(this, _lengthUnit, point.x, point.y, point.z, _decimalPlaces);
+            return displayUnits ? $"{text} {LengthUnitAbbreviation}" : text;
+        }
+
+        #endregion
+
+        #region Undo
+
+        public void Push(Transaction transaction)
+        {
+            TransactionManager.Push(transaction);
+        }
+
+        #endregion
+
+        #region Canvas updates
+
+        private void UpdateCanvas(Window.UpdateType updateType, bool synchronous)
+        {
+            HpsCanvasModel canvas = ViewControl?.Canvas;
+            if (!updateGraphicsViewEnabled || canvas == null)
+                return;
+
+            if (synchronous)
+                canvas.UpdateWithNotifier(updateType).Wait();
+            else
+                canvas.Update(updateType);
+        }
+
+        public void UpdateCanvas() => UpdateCanvas(Window.UpdateType.Default, false);
+
+        public void RefreshUpdateCanvas() => UpdateCanvas(Window.UpdateType.Refresh, false);
+
+        public void ExhaustiveUpdateCanvas() => UpdateCanvas(Window.UpdateType.Exhaustive, false);
+
+        public void SynchronousUpdateCanvas() => UpdateCanvas(Window.UpdateType.Default, true);
+
+        public void SynchronousRefreshUpdateCanvas() => UpdateCanvas(Window.UpdateType.Refresh, true);
+
+        #endregion
+
+        #region Virtual members
+
+        /// <summary>Sets up what the views need once they exist: the styles and the layout size.</summary>
+        public virtual void Initialize()
+        {
+            _styleManager ??= new StyleManager(this);
+            UpdateHighlightColorSegmentStyle();
+            UpdateLayoutSize();
+            _isGraphicsModelLoaded = true;
+        }
+
+        public virtual void ZoomFit(bool updateView = true)
+        {
+            SelectedGraphicsView?.ZoomFit(updateView);
+        }
+
+        public virtual void UpdateGrid()
+        {
+            foreach (GraphicsView graphicsView in GraphicsViews)
+                graphicsView?.UpdateGrid();
+        }
+
+        public virtual void ToggleGrid()
+        {
+            DisplayGrid = !DisplayGrid;
+            UpdateGrid();
+            UpdateCanvas();
+        }
+
+        public virtual void SetBackgroundColor(Color color)
+        {
+            SetWindowBackgroundColor(color);
+            UpdateCanvas();
+        }
+
+        /// <summary>Paints the window behind every view in one colour.</summary>
+        public void SetWindowBackgroundColor(Color color)
+        {
+            WindowBackgroundColor = color;
+            LayoutSegmentKey?.GetMaterialMappingControl().SetWindowColor(new RGBAColor(color.ScR, color.ScG, color.ScB, color.ScA));
+        }
+
+        public virtual void UpdateLanguage()
+        {
+        }
+
+        /// <summary>Marks the current state as the saved one.</summary>
+        public virtual void CommitChanges()
+        {
+            State = RegisterChangesUtilities.State.Unchanged;
+        }
+
+        public virtual void ApplyExportSettings(PellenixExportModel pellenixExportModel)
+        {
+        }
+
+        public abstract void DrawMarkup(MarkupModel markupModel);
+
+        protected abstract void DrawMarkups();
+
+        public virtual HPS.Component GetComponentFromKey(Key key)
+        {
+            return null;
+        }
+
+        protected virtual void UpdateLayoutSize()
+        {
+            if (ViewControl != null)
+                UpdateLayoutSize(ViewControl.Width, ViewControl.Height);
+        }
+
+        protected virtual void UpdateLayoutSize(int width, int height)
+        {
+        }
+
+        protected virtual void UpdateHighlightColorSegmentStyle()
+        {
+        }
+
+        /// <summary>Makes the view a screenshot is drawn from, with the model attached to it.</summary>
+        protected abstract HpsViewModel PrepareHPSViewForScreenshot(out LightsModel lightsModel, Model model);
+
+        /// <summary>Tells listeners that the transparency of the given items changed.</summary>
+        public void NotifyAlphaForAssemblyItemUpdated(List<object> assemblyItems, float alpha)
+        {
+            AlphaForAssemblyItemUpdated?.Invoke(assemblyItems, alpha);
+        }
+
+        /// <summary>
+        /// Finds the link by which <paramref name="parentSegmentKey"/> includes
+        /// <paramref name="segmentKey"/>; null when it includes it nowhere.
+        /// </summary>
+        public static IncludeKey? GetIncludeKey(SegmentKey segmentKey, SegmentKey parentSegmentKey)
+        {
+            if (segmentKey == null || parentSegmentKey == null)
+                return null;
+
+            parentSegmentKey.ShowIncludes(out IncludeKey[] includes);
+            foreach (IncludeKey include in includes ?? Array.Empty<IncludeKey>())
+            {
+                if (include.GetTarget().Equals(segmentKey))
+                    return include;
+            }
+            return null;
+        }
+
+        #endregion
+
+        #region Dispose
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (_disposed)
+                return;
+
+            if (disposing)
+            {
+                TransactionManager.Dispose();
+                ViewControl = null;
+                GraphicsRegion = null;
+            }
+            _disposed = true;
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        #endregion
+    }
+}

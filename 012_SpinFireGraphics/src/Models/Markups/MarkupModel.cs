@@ -1,0 +1,548 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reactive.Subjects;
+using System.Windows.Media;
+using HPS;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Models.Markups.Graphics;
+using SpinFire.Graphics.Models.Views;
+using SpinFire.IO.Data.Markups;
+using SpinFire.IO.Data.Primitives;
+using SpinFire.LinearAlgebra.Primitives;
+
+namespace SpinFire.Graphics.Models.Markups
+{
+    /// <summary>
+    /// A markup (note, dimension, shape, coordinate system) of a graphics model: its saved data,
+    /// the group it belongs to, one graphics model per view it is drawn in, the user views it is
+    /// shown in and the view models that show it in the browser.
+    /// </summary>
+    public abstract partial class MarkupModel : IDisposable
+    {
+        public enum MarkupType
+        {
+            Anchor3DNote, AngleTwoArcs, ArcCenterCoordinates, ArcCenterDraftAngle, ArcCenterMinimumDistanceDimension, 
+            ArcCenterToArcCenter, ArcCenterToArcCenterDimension, ArcCenterToEdge, ArcCenterToEdgeDimension, 
+            ArcCenterToSurfacePoint, ArcCenterToSurfacePointDimension, ArcCenterToVertexDistanceDimension, ArcDimension, 
+            ArcRadius, Arrow, AxisAlignedBoundingBox, AxisLength, BoundaryAreaByEdges, BoundaryAreaByVertices, 
+            BoundaryCenterByEdges, BoundaryVolumeBySurfaces, BoundingBoxAxisAligned, BoundingBoxByVertices, Circle, 
+            CircleByThreeVertices, CircleByThreeVerticesDimension, CircularDimensionType, ClosedPolyline, 
+            ClosedPolyline2D, CloudCallout2D, CoalescenceNote, CoordinateSystem, CoordinateSystem3D, 
+            CoordinateSystemViewModel, CurveLine2D, CylinderAxisToSphereCenterDistance, 
+            DistanceBetweenSurfacesMinimumDistanceDimension, DistanceBetweenTwoSurfaces, 
+            DistanceBetweenTwoSurfacesDimension, DrawingStamp, Edge, Edge3DNote, 
+            EdgeConnectedBoundaryEdgeLengthDimension, EdgeConnectedDistanceDimension, EdgeLength, EdgeLengthDimension, 
+            EdgeNote, EdgeSelectionPhysicalProperties, EditingNote2d, Ellipse, FaceConnectedBoundaryEdgeLengthDimension, 
+            FaceConnectedBoundaryVertexDistanceDimension, FaceConnectedFaceAreaDimension, FourVerticesAngle, 
+            FourVerticesAngleDimension, FreeSpaceNote3d, GlobalCoordinateSystem, GlobalCoordinates, Label, LeftCallout2D, 
+            Length, LengthStack, Line, MassPropertiesDimension, Measurement, MinimumBoundingBox, MinimumDistance, 
+            MinimumDistanceArcCenterToSurface, MinimumDistanceBetweenEdges, MinimumDistanceBetweenEdgesDimension, 
+            MinimumDistanceBetweenTwoSurfaces, MinimumThickness, Note, Note2D, Note3D, NoteOnFaceDown, NoteOnFaceUp, 
+            Oval2D, PhysicalProperties, Placeholder, PlaneToPlaneDistance, PointCoordinates, PointHeightToPlaneDistance, 
+            PointToPointDistance, Polygon, Polyline, Polyline2D, ProjectedSurfaceArea3d, ProjectionArea, Rectangle, 
+            Rectangle2D, RightCallout2D, RoundedRectangle2D, Ruler2D, 
+            SampledPointCloudToSampledPointCloudClosestDistance, SampledPointCloudToSampledPointCloudFarthestDistance, 
+            SectionCutAngle, SectionCutDimension, SectorAngle, SegmentAngleTwoArcsAndOneVertex, Sketch, 
+            SphereCenterDistance, SphereToPlaneDistance, Square, Stamp, StraightEdgeLength, SumOfConnectedEdges, 
+            SumOfConnectedEdgesDimension, Surface3DNote, SurfaceDraftAngle, SurfaceDraftAngleDimension, 
+            SurfaceNormalAtPointDimension, SurfaceNote, SurfacePointCoordinates, SurfacePointToCircleTangentAngle, 
+            SurfacePointToCircleTangentAngleDimension, SurfacePointToEdge, SurfacePointToEdgeAngle, 
+            SurfacePointToEdgeAngleDimension, SurfacePointToEdgeDimension, SurfacePointToSurfacePoint, 
+            SurfacePointToSurfacePointAngle, SurfacePointToSurfacePointAngleDimension, 
+            SurfacePointToSurfacePointDimension, SurfacePointToVertexAngle, SurfacePointToVertexAngleDimension, 
+            SymmetricPlaneDistance, Thickness, ThicknessDimension, ThreeVerticesAngle, ThreeVerticesAngleDimension, 
+            ThreeVerticesClockwiseSectorAngle, ThreeVerticesCounterClockwiseSectorAngle, Triangle, Tube, TubeLength, 
+            TubeLengthDimension, TubePointToPointDistance, TwoDClosedPolyline, TwoDCloudCallout, TwoDEllipse, TwoDLine, 
+            TwoDNaturalCubicSpline, TwoDPolyline, TwoDRectangle, TwoDRoundedRectangle, TwoDSquigglyCalloutLeft, 
+            TwoDSquigglyCalloutRight, TwoEdgeAngle, TwoEdgeIntersectionPoint, TwoEdgesAngleDimension, 
+            TwoEdgesAngleIntersectionDimension, TwoPointsLine2D, TwoSurfacesAngle, TwoSurfacesAngleDimension, 
+            TwoVerticesDraftAngle, TwoVerticesDraftAngleDimension, Vertex3DNote, VertexCoordinateDimension, 
+            VertexCoordinates, VertexMinimumDistanceDimension, VertexNote, VertexNote3d, VertexThicknessDimension, 
+            VertexToEdge, VertexToEdgeDistanceDimension, VertexToVertex, VertexToVertexDistanceDimension, 
+            VisibilityFacingNote, Weight, XPlaneToOppositeSphereSurfaceDistance, YPlaneToOppositeSphereSurfaceDistance, 
+            ZPlaneToOppositeSphereSurfaceDistance
+        }
+
+        #region Fields
+
+        private readonly Subject<string> _nameSubject = new Subject<string>();
+        private readonly List<UserViewItemModel> _userViews = new List<UserViewItemModel>();
+        private readonly List<IMarkupViewModel> _viewModels = new List<IMarkupViewModel>();
+        private bool _disposed;
+
+        #endregion
+
+        #region Constructors
+
+        protected MarkupModel(MarkupType markupType, MarkupGroupModel markupGroupModel, MarkupData markupData, Coordinate.Space markupSpace)
+        {
+            Type = markupType;
+            MarkupGroupModel = markupGroupModel;
+            MarkupData = markupData;
+            MarkupSpace = markupSpace;
+            // Each markup of a group gets the next index; later markups draw over earlier ones.
+            MarkupIndex = markupGroupModel != null ? markupGroupModel.MarkupIndex++ : 0;
+            MarkupGraphicsModels = new List<MarkupGraphicsModel>();
+        }
+
+        #endregion
+
+        #region Properties
+
+        public MarkupType Type { get; }
+
+        public MarkupGroupModel MarkupGroupModel { get; }
+
+        public MarkupData MarkupData { get; }
+
+        /// <summary>The space the markup's geometry is given in (world for 3D markups).</summary>
+        public Coordinate.Space MarkupSpace { get; }
+
+        public int MarkupIndex { get; }
+
+        /// <summary>One entry per view the markup is drawn in.</summary>
+        public List<MarkupGraphicsModel> MarkupGraphicsModels { get; }
+
+        public virtual string Name
+        {
+            get => MarkupData.Name;
+            set
+            {
+                if (MarkupData.Name == value)
+                    return;
+                MarkupData.Name = value;
+                OnNameChanged();
+            }
+        }
+
+        /// <summary>Tells the current name each time it changes.</summary>
+        public IObservable<string> NameObservable => _nameSubject;
+
+        public string Description
+        {
+            get => MarkupData.Description;
+            set => MarkupData.Description = value;
+        }
+
+        public virtual string Comments
+        {
+            get => MarkupData.Comments;
+            set
+            {
+                if (MarkupData.Comments == value)
+                    return;
+                MarkupData.Comments = value;
+                CommentsUpdated();
+            }
+        }
+
+        public virtual string Hyperlink
+        {
+            get => MarkupData.Hyperlink;
+            set
+            {
+                if (MarkupData.Hyperlink == value)
+                    return;
+                MarkupData.Hyperlink = value;
+                HyperlinkUpdated();
+            }
+        }
+
+        /// <summary>The point the markup is placed at.</summary>
+        public Point3D InsertPoint
+        {
+            get => MarkupData.InsertPoint;
+            set => MarkupData.InsertPoint = value;
+        }
+
+        /// <summary>How far the markup has been moved from its insert point.</summary>
+        public Vector3D Translation
+        {
+            get => MarkupData.Translation;
+            set => MarkupData.Translation = value;
+        }
+
+        public Color LineColor
+        {
+            get => MarkupData.LineColor;
+            set => MarkupData.LineColor = value;
+        }
+
+        public Color ArrowColor
+        {
+            get => MarkupData.ArrowColor;
+            set => MarkupData.ArrowColor = value;
+        }
+
+        public Color NoteColor
+        {
+            get => MarkupData.NoteColor;
+            set => MarkupData.NoteColor = value;
+        }
+
+        public Color NoteBackgroundColor
+        {
+            get => MarkupData.NoteBackgroundColor;
+            set => MarkupData.NoteBackgroundColor = value;
+        }
+
+        public FontData NoteFont
+        {
+            get => MarkupData.NoteFont;
+            set => MarkupData.NoteFont = value;
+        }
+
+        public bool Visible
+        {
+            get => MarkupData.IsVisible;
+            set
+            {
+                if (MarkupData.IsVisible == value)
+                    return;
+                MarkupData.IsVisible = value;
+                ApplyVisibility();
+            }
+        }
+
+        /// <summary>A markup on top is drawn over the model in every view.</summary>
+        public bool StayOnTop
+        {
+            get => MarkupData.StayOnTop;
+            set
+            {
+                MarkupData.StayOnTop = value;
+                foreach (MarkupGraphicsModel markupGraphicsModel in MarkupGraphicsModels)
+                {
+                    if (value)
+                        markupGraphicsModel.SetDepthRange();
+                    else
+                        markupGraphicsModel.UnsetDepthRange();
+                }
+            }
+        }
+
+        public bool LockPosition
+        {
+            get => MarkupData.LockPosition;
+            set => MarkupData.LockPosition = value;
+        }
+
+        public bool IsHighlighted { get; private set; }
+
+        public virtual int ImageIndex => 0;
+
+        public virtual bool IsTitleEditable => true;
+
+        /// <summary>Whether the markup is listed (and saved) on its own.</summary>
+        public virtual bool HasListEntry => true;
+
+        /// <summary>False once the markup has been disposed.</summary>
+        public bool IsValid => !_disposed;
+
+        /// <summary>The user views the markup is shown in.</summary>
+        public IEnumerable<UserViewItemModel> UserViews => _userViews;
+
+        #endregion
+
+        #region Names
+
+        /// <summary>True when another markup of the same group already has the name.</summary>
+        public static bool IsNameAlreadyUsed(MarkupModel markupModel, string name)
+        {
+            var markups = markupModel?.MarkupGroupModel?.MarkupModels;
+            return markups != null && markups.Any(m => !ReferenceEquals(m, markupModel) && m.Name == name);
+        }
+
+        /// <summary>
+        /// The name itself when no other markup of the group has it, else the first of
+        /// "name (1)", "name (2)", ... that is free.
+        /// </summary>
+        public static string GetUniqueName(MarkupModel markupModel, string name)
+        {
+            if (!IsNameAlreadyUsed(markupModel, name))
+                return name;
+            for (int index = 1; ; index++)
+            {
+                string candidate = $"{name} ({index})";
+                if (!IsNameAlreadyUsed(markupModel, candidate))
+                    return candidate;
+            }
+        }
+
+        /// <summary>Recomputes the name from the markup's values; markups whose name shows a value override it.</summary>
+        public virtual void UpdateName()
+        {
+        }
+
+        public virtual void OnNameChanged()
+        {
+            _nameSubject.OnNext(Name);
+            _viewModels.ForEach(viewModel => viewModel.OnNameChanged());
+            RedrawTextBox();
+        }
+
+        protected virtual void CommentsUpdated()
+        {
+            RedrawTextBox();
+        }
+
+        protected virtual void HyperlinkUpdated()
+        {
+        }
+
+        #endregion
+
+        #region View models and user views
+
+        public void AddViewModel(IMarkupViewModel markupViewModel)
+        {
+            if (!_viewModels.Contains(markupViewModel))
+                _viewModels.Add(markupViewModel);
+        }
+
+        public void RemoveViewModel(IMarkupViewModel markupViewModel)
+        {
+            _viewModels.Remove(markupViewModel);
+        }
+
+        public void NotifyOfImageIndexChanged()
+        {
+            _viewModels.ForEach(viewModel => viewModel.OnImageIndexChanged());
+        }
+
+        public void NotifyOfOtherUserViewsChanged()
+        {
+            _viewModels.ForEach(viewModel => viewModel.OnOtherUserViewsChanged());
+        }
+
+        public void NotifyOfRemoveFromView(UserViewItemModel userViewItemModel)
+        {
+            _viewModels.ForEach(viewModel => viewModel.OnRemovedFromView(userViewItemModel));
+        }
+
+        public virtual void NotifyOfMarkupDeleted()
+        {
+            _viewModels.ToList().ForEach(viewModel => viewModel.OnMarkupDeleted());
+        }
+
+        public void AddUserView(UserViewItemModel userViewItemModel)
+        {
+            if (!_userViews.Contains(userViewItemModel))
+                _userViews.Add(userViewItemModel);
+        }
+
+        public void RemoveUserView(UserViewItemModel userViewItemModel)
+        {
+            _userViews.Remove(userViewItemModel);
+        }
+
+        #endregion
+
+        #region Graphics
+
+        /// <summary>Makes the markup's graphics for one view.</summary>
+        protected abstract MarkupGraphicsModel CreateMarkupGraphicsModel(GraphicsView graphicsView);
+
+        /// <summary>Adds the markup to the group of its kind in the given model.</summary>
+        public abstract void AddToGraphicsModel(GraphicsModel graphicsModel);
+
+        /// <summary>Fills new markup data with the model's defaults (fonts, colours).</summary>
+        public virtual void InitializeDefaultMarkupData(MarkupData markupData, GraphicsModel graphicsModel)
+        {
+            MarkupTextModel.InitializeDefaultMarkupData(markupData, graphicsModel);
+        }
+
+        /// <summary>Called once the markup's data is complete.</summary>
+        public virtual void Initialize()
+        {
+            UpdateName();
+        }
+
+        /// <summary>Draws the markup in a view, moved to its insert point.</summary>
+        public virtual void AddMarkupToView(GraphicsView graphicsView)
+        {
+            MarkupGraphicsModel markupGraphicsModel = CreateMarkupGraphicsModel(graphicsView);
+            if (markupGraphicsModel == null)
+                return;
+            AddMarkupGraphicsModel(markupGraphicsModel);
+            Point3D insertPoint = InsertPoint;
+            markupGraphicsModel.AddToView(graphicsView, new Point((float)insertPoint.X, (float)insertPoint.Y, (float)insertPoint.Z));
+            ApplyVisibility();
+        }
+
+        /// <summary>Draws the markup in a view unless it is drawn there already.</summary>
+        public void AddMarkupToViewAtInsertPoint(GraphicsView graphicsView)
+        {
+            if (MarkupGraphicsModels.All(m => m.GraphicsView != graphicsView))
+                AddMarkupToView(graphicsView);
+        }
+
+        /// <summary>Includes the markup in a view.</summary>
+        public virtual void IncludeToView(GraphicsView graphicsView)
+        {
+            AddMarkupToViewAtInsertPoint(graphicsView);
+        }
+
+        protected void AddMarkupGraphicsModel(MarkupGraphicsModel markupGraphicsModel)
+        {
+            MarkupGraphicsModels.Add(markupGraphicsModel);
+            if (StayOnTop)
+                markupGraphicsModel.SetDepthRange();
+        }
+
+        public void RemoveFromView(GraphicsView graphicsView)
+        {
+            foreach (MarkupGraphicsModel markupGraphicsModel in MarkupGraphicsModels.Where(m => m.GraphicsView == graphicsView).ToList())
+            {
+                markupGraphicsModel.Dispose();
+                MarkupGraphicsModels.Remove(markupGraphicsModel);
+            }
+        }
+
+        /// <summary>Removes the markup's graphics from every view.</summary>
+        public virtual void DeleteGraphicsModels()
+        {
+            DisposeGraphicsModels();
+        }
+
+        protected void DisposeGraphicsModels()
+        {
+            MarkupGraphicsModels.ForEach(m => m.Dispose());
+            MarkupGraphicsModels.Clear();
+        }
+
+        /// <summary>Draws the markup anew in every view it was drawn in.</summary>
+        public void RecreateMarkupGraphicsModels()
+        {
+            var graphicsViews = MarkupGraphicsModels.Select(m => m.GraphicsView).Where(view => view != null).Distinct().ToList();
+            DisposeGraphicsModels();
+            graphicsViews.ForEach(AddMarkupToView);
+        }
+
+        /// <summary>Draws the markup anew in its views and updates the canvas.</summary>
+        public void UpdateViews()
+        {
+            RecreateMarkupGraphicsModels();
+            MarkupGroupModel?.GraphicsModel?.UpdateCanvas();
+        }
+
+        /// <summary>Makes the note box that shows the markup's name, comments and colours.</summary>
+        protected virtual MarkupTextModel CreateMarkupNoteText(MarkupGraphicsModel markupGraphicsModel, GraphicsView graphicsView,
+            IconModel iconModel = null, bool setDepthRange = true)
+        {
+            GraphicsModel graphicsModel = MarkupGroupModel.GraphicsModel;
+            var markupTextModel = new MarkupTextModel(markupGraphicsModel, Name, new Common.Models.FontModel(NoteFont), NoteColor, NoteBackgroundColor, graphicsModel)
+            {
+                HasComments = !string.IsNullOrEmpty(Comments),
+                IconModel = iconModel,
+            };
+            markupTextModel.DrawBoxedText(graphicsView);
+            if (setDepthRange)
+                markupTextModel.SetDepthRange();
+            markupGraphicsModel.NoteTextModel = markupTextModel;
+            markupGraphicsModel.Items.Add(markupTextModel);
+            return markupTextModel;
+        }
+
+        /// <summary>Writes the current name in every view's note box.</summary>
+        public virtual void RedrawTextBox()
+        {
+            foreach (MarkupGraphicsModel markupGraphicsModel in MarkupGraphicsModels)
+            {
+                MarkupTextModel noteTextModel = markupGraphicsModel.NoteTextModel;
+                if (noteTextModel == null)
+                    continue;
+                noteTextModel.HasComments = !string.IsNullOrEmpty(Comments);
+                noteTextModel.SetMarkupText(Name);
+                noteTextModel.RedrawBox(markupGraphicsModel.GraphicsView);
+            }
+        }
+
+        /// <summary>Runs the action on every graphic item of the given kind in every view.</summary>
+        public void DoActionOnMarkupGraphicItemModel<T>(Action<T> action) where T : MarkupGraphicItemModel
+        {
+            foreach (T item in MarkupGraphicsModels.SelectMany(m => m.Items).OfType<T>().ToList())
+                action(item);
+        }
+
+        protected virtual void ApplyVisibility()
+        {
+            foreach (MarkupGraphicsModel markupGraphicsModel in MarkupGraphicsModels)
+                markupGraphicsModel.SetVisible(Visible);
+        }
+
+        public virtual void Highlight()
+        {
+            MarkupGraphicsModels.ForEach(m => m.Highlight());
+            IsHighlighted = true;
+        }
+
+        public virtual void Unhighlight()
+        {
+            MarkupGraphicsModels.ForEach(m => m.Unhighlight());
+            IsHighlighted = false;
+        }
+
+        public void HighlightForDragging()
+        {
+            MarkupGraphicsModels.ForEach(m => m.HighlightForDragging());
+        }
+
+        public void UnhighlightForDragging()
+        {
+            MarkupGraphicsModels.ForEach(m => m.UnhighlightForDragging());
+        }
+
+        /// <summary>Moves the markup in every view and keeps the move in its data.</summary>
+        public virtual void Translate(float deltaX, float deltaY, float deltaZ)
+        {
+            MarkupGraphicsModels.ForEach(m => m.Translate(deltaX, deltaY, deltaZ));
+            Vector3D translation = Translation;
+            Translation = new Vector3D(translation.X + deltaX, translation.Y + deltaY, translation.Z + deltaZ);
+        }
+
+        public void ViewSizeChanged(GraphicsView graphicsView)
+        {
+            foreach (MarkupGraphicsModel markupGraphicsModel in MarkupGraphicsModels.Where(m => m.GraphicsView == graphicsView))
+                markupGraphicsModel.ViewSizeChanged(graphicsView);
+        }
+
+        /// <summary>True when one of the markup's views draws it in the segment.</summary>
+        public bool HasMarkupSegment(SegmentKey segmentKey)
+        {
+            return MarkupGraphicsModels.Any(m => m.MarkupSegment != null && m.MarkupSegment.Equals(segmentKey));
+        }
+
+        /// <summary>The markups that belong to this one (a bounding box's measures); none by default.</summary>
+        public virtual List<MarkupModel> GetChildren()
+        {
+            return null;
+        }
+
+        #endregion
+
+        #region Dispose
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (_disposed)
+                return;
+            if (disposing)
+            {
+                DisposeGraphicsModels();
+                _nameSubject.OnCompleted();
+                _nameSubject.Dispose();
+            }
+            _disposed = true;
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        #endregion
+    }
+}
