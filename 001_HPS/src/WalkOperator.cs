@@ -293,31 +293,31 @@ public class WalkOperator : FlyOperator {
   /// The parameter lists used to find overrides by reflection. Each entry must match the signature
   /// of the method tested at the same index in DirectorConnect.
   /// </summary>
-  private static Type[] methodTypes0 = new Type[] {  };
-  private static Type[] methodTypes1 = new Type[] {  };
-  private static Type[] methodTypes2 = new Type[] { typeof(View) };
-  private static Type[] methodTypes3 = new Type[] { typeof(TimerTickEvent) };
-  private static Type[] methodTypes4 = new Type[] { typeof(KeyboardState) };
-  private static Type[] methodTypes5 = new Type[] { typeof(KeyboardState) };
-  private static Type[] methodTypes6 = new Type[] { typeof(MouseState) };
-  private static Type[] methodTypes7 = new Type[] { typeof(MouseState) };
-  private static Type[] methodTypes8 = new Type[] { typeof(MouseState) };
-  private static Type[] methodTypes9 = new Type[] { typeof(MouseState) };
-  private static Type[] methodTypes10 = new Type[] { typeof(TouchState) };
-  private static Type[] methodTypes11 = new Type[] { typeof(TouchState) };
-  private static Type[] methodTypes12 = new Type[] { typeof(TouchState) };
-  private static Type[] methodTypes13 = new Type[] { typeof(View) };
-  private static Type[] methodTypes14 = new Type[] {  };
-  private static Type[] methodTypes15 = new Type[] { typeof(Operator) };
-  private static Type[] methodTypes16 = new Type[] { typeof(Operator) };
-  private static Type[] methodTypes17 = new Type[] { typeof(MouseState) };
-  private static Type[] methodTypes18 = new Type[] { typeof(MouseState) };
-  private static Type[] methodTypes19 = new Type[] { typeof(string) };
-  private static Type[] methodTypes20 = new Type[] {  };
-  private static Type[] methodTypes21 = new Type[] { typeof(MouseState) };
-  private static Type[] methodTypes22 = new Type[] {  };
-  private static Type[] methodTypes23 = new Type[] {  };
-  private static Type[] methodTypes24 = new Type[] {  };
+  private static System.Type[] methodTypes0 = new System.Type[] {  };
+  private static System.Type[] methodTypes1 = new System.Type[] {  };
+  private static System.Type[] methodTypes2 = new System.Type[] { typeof(View) };
+  private static System.Type[] methodTypes3 = new System.Type[] { typeof(TimerTickEvent) };
+  private static System.Type[] methodTypes4 = new System.Type[] { typeof(KeyboardState) };
+  private static System.Type[] methodTypes5 = new System.Type[] { typeof(KeyboardState) };
+  private static System.Type[] methodTypes6 = new System.Type[] { typeof(MouseState) };
+  private static System.Type[] methodTypes7 = new System.Type[] { typeof(MouseState) };
+  private static System.Type[] methodTypes8 = new System.Type[] { typeof(MouseState) };
+  private static System.Type[] methodTypes9 = new System.Type[] { typeof(MouseState) };
+  private static System.Type[] methodTypes10 = new System.Type[] { typeof(TouchState) };
+  private static System.Type[] methodTypes11 = new System.Type[] { typeof(TouchState) };
+  private static System.Type[] methodTypes12 = new System.Type[] { typeof(TouchState) };
+  private static System.Type[] methodTypes13 = new System.Type[] { typeof(View) };
+  private static System.Type[] methodTypes14 = new System.Type[] {  };
+  private static System.Type[] methodTypes15 = new System.Type[] { typeof(Operator) };
+  private static System.Type[] methodTypes16 = new System.Type[] { typeof(Operator) };
+  private static System.Type[] methodTypes17 = new System.Type[] { typeof(MouseState) };
+  private static System.Type[] methodTypes18 = new System.Type[] { typeof(MouseState) };
+  private static System.Type[] methodTypes19 = new System.Type[] { typeof(string) };
+  private static System.Type[] methodTypes20 = new System.Type[] {  };
+  private static System.Type[] methodTypes21 = new System.Type[] { typeof(MouseState) };
+  private static System.Type[] methodTypes22 = new System.Type[] {  };
+  private static System.Type[] methodTypes23 = new System.Type[] {  };
+  private static System.Type[] methodTypes24 = new System.Type[] {  };
 
   /// <summary>
   /// Each slot stays null unless a subclass declares that method. A null slot makes the native side
@@ -411,21 +411,21 @@ public class WalkOperator : FlyOperator {
   }
 
   protected override bool IsUserDerived() {
-    Type type = this.GetType();
-    Type base_class_type = typeof(WalkOperator);
+    System.Type type = this.GetType();
+    System.Type base_class_type = typeof(WalkOperator);
     // This is true only for strict subclasses. WalkOperator itself is excluded, so a plain
     // instance registers no director methods.
     return (type.IsSubclassOf(base_class_type));
   }
 
-  protected override bool DerivedClassHasMethod(string methodName, Type[] methodTypes) {
-    Type derived_type = this.GetType();
+  protected override bool DerivedClassHasMethod(string methodName, System.Type[] methodTypes) {
+    System.Type derived_type = this.GetType();
     // Searches public and non-public instance methods with an exact parameter match. This returns
     // null if no method matches, and the DeclaringType access would then throw. Every name and
     // type list in DirectorConnect therefore has to exist on the type.
     System.Reflection.MethodInfo method_info = derived_type.GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, methodTypes, null);
-    Type base_class_type = typeof(WalkOperator);
-    Type method_type = method_info.DeclaringType;
+    System.Type base_class_type = typeof(WalkOperator);
+    System.Type method_type = method_info.DeclaringType;
     // This is true only when the method is declared below WalkOperator. Overrides that
     // WalkOperator itself declares do not count as user methods.
     return method_type.IsSubclassOf(base_class_type);
@@ -538,9 +538,9 @@ public class WalkOperator : FlyOperator {
   }
 
   [MonoPInvokeCallback (typeof (WalkOperatorDelegate_14))]
-  private static System.Type Director14(IntPtr cPtr) {
+  private static HPS.Type Director14(IntPtr cPtr) {
     var obj = (WalkOperator)Operator.FindCachedObject(cPtr);
-    System.Type ret = obj.ObjectType();
+    HPS.Type ret = obj.ObjectType();
     return ret;
   }
 
@@ -594,9 +594,9 @@ public class WalkOperator : FlyOperator {
   }
 
   [MonoPInvokeCallback (typeof (WalkOperatorDelegate_22))]
-  private static System.Type Director22(IntPtr cPtr) {
+  private static HPS.Type Director22(IntPtr cPtr) {
     var obj = (WalkOperator)Operator.FindCachedObject(cPtr);
-    System.Type ret = obj.Type();
+    HPS.Type ret = obj.Type();
     return ret;
   }
 
@@ -627,7 +627,7 @@ public class WalkOperator : FlyOperator {
   public delegate bool WalkOperatorDelegate_11(IntPtr cPtr, IntPtr in_state);
   public delegate bool WalkOperatorDelegate_12(IntPtr cPtr, IntPtr in_state);
   public delegate void WalkOperatorDelegate_13(IntPtr cPtr, IntPtr in_detached_view);
-  public delegate System.Type WalkOperatorDelegate_14(IntPtr cPtr);
+  public delegate HPS.Type WalkOperatorDelegate_14(IntPtr cPtr);
   public delegate void WalkOperatorDelegate_15(IntPtr cPtr, IntPtr in_that);
   public delegate bool WalkOperatorDelegate_16(IntPtr cPtr, IntPtr in_that);
   public delegate bool WalkOperatorDelegate_17(IntPtr cPtr, IntPtr in_state);
@@ -635,7 +635,7 @@ public class WalkOperator : FlyOperator {
   public delegate bool WalkOperatorDelegate_19(IntPtr cPtr, string in_text);
   public delegate void WalkOperatorDelegate_20(IntPtr cPtr);
   public delegate bool WalkOperatorDelegate_21(IntPtr cPtr, IntPtr in_state);
-  public delegate System.Type WalkOperatorDelegate_22(IntPtr cPtr);
+  public delegate HPS.Type WalkOperatorDelegate_22(IntPtr cPtr);
   public delegate bool WalkOperatorDelegate_23(IntPtr cPtr);
   public delegate void WalkOperatorDelegate_24(IntPtr cPtr);
 

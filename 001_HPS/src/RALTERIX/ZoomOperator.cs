@@ -315,7 +315,7 @@ public class ZoomOperator : Operator
 		/// across public and non-public instance members. It counts as overridden only when the
 		/// most-derived declaration lies below ZoomOperator, in a user class.
 		/// </summary>
-		protected override bool DerivedClassHasMethod(string methodName, Type[] methodTypes)
+		protected override bool DerivedClassHasMethod(string methodName, System.Type[] methodTypes)
 		{
 		  System.Type thisType  = this.GetType();
 		  System.Reflection.MethodInfo methodInfo = thisType.GetMethod(methodName,

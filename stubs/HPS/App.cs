@@ -1,0 +1,452 @@
+// Stand-in for the HOOPS Visualize renderer (HPS): world, database, windows, canvas/layout/view/model (the
+// Sprocket layer) and the operator stack. Windows are plain segments: nothing is shown and updates draw nothing.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace HPS
+{
+    /// <summary>The renderer's world. The key is the renderer's own; the stand-in keeps it and checks nothing.</summary>
+    public class World : Object
+    {
+        private readonly Dictionary<string, string> dirs = new Dictionary<string, string>();
+        public World(string in_license) : base(IntPtr.Zero, false) { License = in_license; }
+        internal string License { get; }
+        public World SetMaterialLibraryDirectory(string in_directory) { dirs["Material"] = in_directory; return this; }
+        public World SetFontDirectory(string in_directory) { dirs["Font"] = in_directory; return this; }
+        public World SetFontDirectories(string[] in_directories) { dirs["Font"] = string.Join(";", in_directories); return this; }
+        public World SetDriverConfigFile(string in_filename) { dirs["DriverConfig"] = in_filename; return this; }
+        public World SetExchangeLibraryDirectory(string in_directory) { dirs["Exchange"] = in_directory; return this; }
+        public World SetPublishResourceDirectory(string in_directory) { dirs["Publish"] = in_directory; return this; }
+        public World SetParasolidSchemaDirectory(string in_directory) { dirs["ParasolidSchema"] = in_directory; return this; }
+        public World SetWorkingDirectory(string in_directory) { dirs["Working"] = in_directory; return this; }
+        public bool ShowMaterialLibraryDirectory(out string out_directory) => dirs.TryGetValue("Material", out out_directory);
+        public bool ShowFontDirectories(out string[] out_directories) { bool ok = dirs.TryGetValue("Font", out var d); out_directories = ok ? d.Split(';') : new string[0]; return ok; }
+        public override void Dispose() { }
+    }
+
+    public static class Window
+    {
+        public enum UpdateType { Default, Complete, Refresh, Exhaustive, CompileOnly, Synchronous }
+        public enum FrameSize { Single, Double }
+        public enum FrameOptions { Inset, Overlay }
+        public enum Mobility { Locked, Floating, FixedRatio, Free }
+        public enum Driver { Default3D, OpenGL, OpenGL2, DirectX11, Vulkan }
+        public enum UpdateStatus { InProgress, Completed, TimedOut, Interrupted, Failed }
+        public enum ImageFormat { Default, Png, Jpeg, Bmp, Tiff, Rgb, Rgba }
+        public enum Antialias { Off, Multiple }
+    }
+
+    /// <summary>What an update hands back; the stand-in finishes every update at once.</summary>
+    public class UpdateNotifier : Object
+    {
+        public UpdateNotifier() : base(IntPtr.Zero, false) { }
+        public void Wait() { }
+        public Window.UpdateStatus Status() => Window.UpdateStatus.Completed;
+        public override Type ObjectType() => HPS.Type.UpdateNotifier;
+    }
+
+    public class EventDispatcher : Object
+    {
+        private readonly List<(EventHandler handler, System.Type type)> handlers = new List<(EventHandler, System.Type)>();
+        public EventDispatcher() : base(IntPtr.Zero, false) { }
+        public void Subscribe(EventHandler in_handler, IntPtr in_type) { handlers.Add((in_handler, null)); }
+        public void Subscribe(EventHandler in_handler, System.Type in_type) { handlers.Add((in_handler, in_type)); }
+        public void UnSubscribe(EventHandler in_handler, IntPtr in_type) { handlers.RemoveAll(h => h.handler == in_handler); }
+        public void UnSubscribe(EventHandler in_handler, System.Type in_type) { handlers.RemoveAll(h => h.handler == in_handler && h.type == in_type); }
+        public void UnSubscribe(EventHandler in_handler) { handlers.RemoveAll(h => h.handler == in_handler); }
+        public void InjectEvent(Event in_event) { foreach (var h in handlers.ToList()) if (h.type == null || h.type.IsInstanceOfType(in_event)) h.handler.Handle(in_event); }
+        public UpdateNotifier InjectEventWithNotifier(Event in_event) { InjectEvent(in_event); return new UpdateNotifier(); }
+        public void Shutdown() { handlers.Clear(); }
+    }
+
+    public class EventHandler : Object
+    {
+        public enum HandleResult { Handled, NotHandled }
+        public EventHandler() : base(IntPtr.Zero, false) { }
+        public virtual HandleResult Handle(Event in_event) => HandleResult.NotHandled;
+        public void Shutdown() { }
+    }
+
+    public static class Database
+    {
+        private static readonly List<Node> roots = new List<Node>();
+        private static readonly EventDispatcher dispatcher = new EventDispatcher();
+        internal static IEnumerable<Node> Roots { get { lock (roots) { roots.RemoveAll(r => r.Deleted); return roots.ToList(); } } }
+
+        public static SegmentKey CreateRootSegment()
+        {
+            var n = new Node(HPS.Type.SegmentKey, string.Empty, null);
+            lock (roots) roots.Add(n);
+            return new SegmentKey(n);
+        }
+
+        public static PortfolioKey CreatePortfolio() => new PortfolioKey(new Node(HPS.Type.PortfolioKey, string.Empty, null));
+        public static ApplicationWindowKey CreateApplicationWindow(IntPtr in_window_handle, ApplicationWindowOptionsKit in_options) => NewWindow<ApplicationWindowKey>(HPS.Type.ApplicationWindowKey, in_options);
+        public static ApplicationWindowKey CreateApplicationWindow(IntPtr in_window_handle) => CreateApplicationWindow(in_window_handle, new ApplicationWindowOptionsKit());
+        public static OffScreenWindowKey CreateOffScreenWindow(uint in_width, uint in_height, OffScreenWindowOptionsKit in_options) { var w = NewWindow<OffScreenWindowKey>(HPS.Type.OffScreenWindowKey, in_options); w.node.Attrs["Size"] = (in_width, in_height); return w; }
+        public static OffScreenWindowKey CreateOffScreenWindow(uint in_width, uint in_height) => CreateOffScreenWindow(in_width, in_height, new OffScreenWindowOptionsKit());
+        public static EventDispatcher GetEventDispatcher() => dispatcher;
+
+        private static T NewWindow<T>(Type kind, Kit options) where T : Key, new()
+        {
+            var n = new Node(kind, string.Empty, null);
+            n.Attrs["WindowOptions"] = options?.Copy();
+            lock (roots) roots.Add(n);
+            return Key.Wrap<T>(n);
+        }
+    }
+
+    public class WindowKey : SegmentKey
+    {
+        public WindowKey() { }
+        public WindowKey(Key in_that) : base(in_that) { }
+        public UpdateNotifier Update() => new UpdateNotifier();
+        public UpdateNotifier Update(Window.UpdateType in_type) => new UpdateNotifier();
+        public UpdateNotifier UpdateWithNotifier() => new UpdateNotifier();
+        public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type) => new UpdateNotifier();
+        public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type, double in_time_limit) => new UpdateNotifier();
+        public SelectionControl GetSelectionControl() => new SelectionControl(this);
+        public HighlightControl GetHighlightControl() => new HighlightControl(this);
+        public WindowInfoControl GetWindowInfoControl() => new WindowInfoControl(this);
+        public WindowOptionsControl GetWindowOptionsControl() => new WindowOptionsControl(this);
+        public UpdateOptionsControl GetUpdateOptionsControl() => new UpdateOptionsControl(this);
+        public EventDispatcher GetEventDispatcher() => Database.GetEventDispatcher();
+    }
+
+    public class ApplicationWindowKey : WindowKey
+    {
+        public ApplicationWindowKey() { }
+        public ApplicationWindowKey(Key in_that) : base(in_that) { }
+    }
+
+    public class OffScreenWindowKey : WindowKey
+    {
+        public OffScreenWindowKey() { }
+        public OffScreenWindowKey(Key in_that) : base(in_that) { }
+    }
+
+    public class ApplicationWindowOptionsKit : Kit
+    {
+        public ApplicationWindowOptionsKit SetDriver(Window.Driver in_driver) { Put("Driver", in_driver); return this; }
+        public ApplicationWindowOptionsKit SetAntiAliasCapable(bool in_state, uint in_samples) { Put("AntiAlias", in_state); Put("Samples", in_samples); return this; }
+        public ApplicationWindowOptionsKit SetAntiAliasCapable(bool in_state) { Put("AntiAlias", in_state); return this; }
+        public ApplicationWindowOptionsKit SetFramebufferRetention(bool in_retain) { Put("FramebufferRetention", in_retain); return this; }
+        public bool ShowDriver(out Window.Driver out_driver) => Show("Driver", out out_driver);
+    }
+
+    public class OffScreenWindowOptionsKit : Kit
+    {
+        public OffScreenWindowOptionsKit SetDriver(Window.Driver in_driver) { Put("Driver", in_driver); return this; }
+        public OffScreenWindowOptionsKit SetAntiAliasCapable(bool in_state, uint in_samples) { Put("AntiAlias", in_state); Put("Samples", in_samples); return this; }
+        public OffScreenWindowOptionsKit SetOpacity(float in_opacity) { Put("Opacity", in_opacity); return this; }
+    }
+
+    public class PortfolioKey : Key
+    {
+        public PortfolioKey() { }
+        public PortfolioKey(Key in_that) : base(in_that) { }
+        internal PortfolioKey(Node n) : base(n) { }
+    }
+
+    public class SelectionControl : Control
+    {
+        internal SelectionControl(WindowKey w) : base(w, "Selection") { }
+    }
+
+    public class HighlightControl : Control
+    {
+        internal HighlightControl(WindowKey w) : base(w, "Highlight") { }
+    }
+
+    public class WindowInfoControl : Control
+    {
+        internal WindowInfoControl(WindowKey w) : base(w, "WindowInfo") { }
+    }
+
+    public class WindowOptionsControl : Control
+    {
+        internal WindowOptionsControl(WindowKey w) : base(w, "WindowOptions") { }
+    }
+
+    public class UpdateOptionsControl : Control
+    {
+        internal UpdateOptionsControl(WindowKey w) : base(w, "UpdateOptions") { }
+    }
+
+    /// <summary>Sprocket base: a named item over one segment of the database.</summary>
+    public class Sprocket : Object
+    {
+        internal SprocketItem item;
+        public Sprocket() : base(IntPtr.Zero, false) { }
+        public Sprocket(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        internal override void CopyFrom(Object other) { item = (other as Sprocket)?.item; }
+        internal SprocketItem Live => item != null && !item.Deleted ? item : throw new InvalidOperationException("HPS: the object is empty or deleted.");
+        public override bool Empty() => item == null || item.Deleted;
+        public string GetName() => item?.Name ?? string.Empty;
+        public void Delete() { if (item != null) { item.Deleted = true; item.Segment?.Delete(); } }
+        public override void Dispose() { }
+        public bool Equals(Sprocket other) => other is object && other.item == item;
+        public override bool Equals(object o) => o is Sprocket s && s.item == item && o.GetType() == GetType();
+        public override int GetHashCode() => item?.GetHashCode() ?? 0;
+    }
+
+    internal class SprocketItem
+    {
+        public string Name;
+        public bool Deleted;
+        public SegmentKey Segment;
+        public Node IncludeLink;
+        public Sprocket Attached;
+        public readonly List<Sprocket> Layers = new List<Sprocket>();
+        public readonly OperatorStack Operators = new OperatorStack();
+        public WindowKey Window;
+        public PortfolioKey Portfolio;
+        public float FrameRate;
+    }
+
+    public class Canvas : Sprocket
+    {
+        public Canvas() { }
+        public Canvas(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        internal Canvas(SprocketItem i) { item = i; }
+        public override Type ObjectType() => HPS.Type.Canvas;
+        public WindowKey GetWindowKey() => Live.Window;
+        public void AttachLayout(Layout in_layout)
+        {
+            var it = Live;
+            DetachLayout();
+            it.Attached = in_layout;
+            it.IncludeLink = it.Window.IncludeSegment(in_layout.Live.Segment).node;
+        }
+        public void AttachViewAsLayout(View in_view)
+        {
+            var layout = Factory.CreateLayout(in_view.GetName());
+            layout.AttachViewFront(in_view);
+            AttachLayout(layout);
+        }
+        public void DetachLayout()
+        {
+            var it = Live;
+            it.IncludeLink?.Delete();
+            it.IncludeLink = null;
+            it.Attached = null;
+        }
+        public Layout GetAttachedLayout() => Live.Attached as Layout ?? new Layout();
+        public IncludeKey GetAttachedLayoutIncludeLink() => Live.IncludeLink == null ? new IncludeKey() : new IncludeKey(Live.IncludeLink);
+        public View GetFrontView() => GetAttachedLayout().Empty() ? new View() : GetAttachedLayout().GetFrontView();
+        public void SetFrameRate(float in_frame_rate) { Live.FrameRate = in_frame_rate; }
+        public float GetFrameRate() => Live.FrameRate;
+        public void Update() { }
+        public void Update(Window.UpdateType in_type) { }
+        public UpdateNotifier UpdateWithNotifier() => new UpdateNotifier();
+        public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type) => new UpdateNotifier();
+        public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type, double in_time_limit) => new UpdateNotifier();
+    }
+
+    public class Layout : Sprocket
+    {
+        public Layout() { }
+        public Layout(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        internal Layout(SprocketItem i) { item = i; }
+        public override Type ObjectType() => HPS.Type.Layout;
+        public SegmentKey GetSegmentKey() => Live.Segment;
+        public ulong GetLayerCount() => (ulong)Live.Layers.Count;
+        public void AttachViewFront(View in_view)
+        {
+            var it = Live;
+            it.Layers.Remove(in_view);
+            it.Layers.Insert(0, in_view);
+            it.Segment.IncludeSegment(in_view.GetSegmentKey());
+        }
+        public void AttachViewBack(View in_view)
+        {
+            Live.Layers.Remove(in_view);
+            Live.Layers.Add(in_view);
+            Live.Segment.IncludeSegment(in_view.GetSegmentKey());
+        }
+        public void DetachLayer(ulong in_layer) { Live.Layers.RemoveAt((int)in_layer); }
+        public View GetFrontView() => Live.Layers.FirstOrDefault() as View ?? new View();
+        public View GetAttachedView(ulong in_layer) => (int)in_layer < Live.Layers.Count ? (View)Live.Layers[(int)in_layer] : new View();
+    }
+
+    public class View : Sprocket
+    {
+        public View() { }
+        public View(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        internal View(SprocketItem i) { item = i; }
+        public override Type ObjectType() => HPS.Type.View;
+        public SegmentKey GetSegmentKey() => Live.Segment;
+        public SegmentKey GetModelOverrideSegmentKey() => Live.Segment.Subsegment("model override");
+        public void AttachModel(Model in_model)
+        {
+            var it = Live;
+            DetachModel();
+            it.Attached = in_model;
+            it.IncludeLink = it.Segment.Subsegment("model").IncludeSegment(in_model.GetSegmentKey()).node;
+        }
+        public void DetachModel()
+        {
+            var it = Live;
+            it.IncludeLink?.Delete();
+            it.IncludeLink = null;
+            it.Attached = null;
+        }
+        public Model GetAttachedModel() => Live.Attached as Model ?? new Model();
+        public IncludeKey GetAttachedModelIncludeLink() => Live.IncludeLink == null ? new IncludeKey() : new IncludeKey(Live.IncludeLink);
+        public OperatorControl GetOperatorControl() => new OperatorControl(this);
+        public AxisTriadControl GetAxisTriadControl() => new AxisTriadControl(this);
+        public NavigationCubeControl GetNavigationCubeControl() => new NavigationCubeControl(this);
+
+        /// <summary>Aims the camera at the bounding box of the segment (the whole view by default).</summary>
+        public View FitWorld() => FitWorld(Live.Segment);
+        public View FitWorld(SegmentKey in_segment)
+        {
+            var seg = Live.Segment;
+            in_segment.GetBoundingControl().ShowVolume(out SimpleSphere sphere, out SimpleCuboid box);
+            if (!box.IsValid()) return this;
+            seg.ShowCamera(out CameraKit cam);
+            var dir = cam.Has("Position") && cam.Has("Target") ? cam.Get<Point>("Position") - cam.Get<Point>("Target") : new Vector(0, 0, -1) * -1;
+            dir = dir.Normalize();
+            float r = Math.Max(sphere.radius, 1e-6f);
+            cam.SetTarget(sphere.center).SetPosition(sphere.center + dir * (r * 2.5f)).SetField(2 * r, 2 * r);
+            if (!cam.Has("UpVector")) cam.SetUpVector(Vector.YAxis());
+            seg.SetCamera(cam);
+            return this;
+        }
+        public View FitWorld(SegmentKey in_segment, SimpleCuboid in_bounding) => FitWorld(in_segment);
+        public void Update() { }
+        public void Update(Window.UpdateType in_type) { }
+        public UpdateNotifier UpdateWithNotifier() => new UpdateNotifier();
+        public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type) => new UpdateNotifier();
+        public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type, double in_time_limit) => new UpdateNotifier();
+    }
+
+    public class Model : Sprocket
+    {
+        public Model() { }
+        public Model(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        internal Model(SprocketItem i) { item = i; }
+        public override Type ObjectType() => HPS.Type.Model;
+        public SegmentKey GetSegmentKey() => Live.Segment;
+        public SegmentKey GetLibraryKey() => Live.Segment.Subsegment("library");
+        public PortfolioKey GetPortfolioKey() => Live.Portfolio;
+        public void Update() { }
+        public UpdateNotifier UpdateWithNotifier() => new UpdateNotifier();
+    }
+
+    public static class Factory
+    {
+        private static T Make<T>(string name, Func<SprocketItem, T> wrap, WindowKey window = null) where T : Sprocket
+        {
+            var it = new SprocketItem { Name = name ?? string.Empty, Window = window, Segment = window ?? Database.CreateRootSegment() };
+            it.Segment.SetName(it.Name);
+            return wrap(it);
+        }
+
+        public static Canvas CreateCanvas() => CreateCanvas(Database.CreateApplicationWindow(IntPtr.Zero), string.Empty);
+        public static Canvas CreateCanvas(string in_name) => CreateCanvas(Database.CreateApplicationWindow(IntPtr.Zero), in_name);
+        public static Canvas CreateCanvas(WindowKey in_window_key) => CreateCanvas(in_window_key, string.Empty);
+        public static Canvas CreateCanvas(WindowKey in_window_key, string in_name) => Make(in_name, i => new Canvas(i), in_window_key);
+        public static Canvas CreateCanvas(IntPtr in_window_handle, string in_name, ApplicationWindowOptionsKit in_options) => CreateCanvas(Database.CreateApplicationWindow(in_window_handle, in_options), in_name);
+        public static Canvas CreateCanvas(IntPtr in_window_handle, string in_name) => CreateCanvas(in_window_handle, in_name, new ApplicationWindowOptionsKit());
+        public static Layout CreateLayout() => CreateLayout(string.Empty);
+        public static Layout CreateLayout(string in_name) => Make(in_name, i => new Layout(i));
+        public static View CreateView() => CreateView(string.Empty);
+        public static View CreateView(string in_name) => Make(in_name, i => new View(i));
+        public static Model CreateModel() => CreateModel(string.Empty);
+        public static Model CreateModel(string in_name)
+        {
+            var m = Make(in_name, i => new Model(i));
+            m.item.Portfolio = Database.CreatePortfolio();
+            return m;
+        }
+    }
+
+    /// <summary>The operator stack of a view (top first). Pushing attaches the operator to the view.</summary>
+    internal class OperatorStack
+    {
+        public readonly Dictionary<Operator.Priority, List<Operator>> Stacks = new Dictionary<Operator.Priority, List<Operator>>();
+        public List<Operator> this[Operator.Priority p] => Stacks.TryGetValue(p, out var l) ? l : Stacks[p] = new List<Operator>();
+    }
+
+    public class OperatorControl : Object
+    {
+        private readonly View view;
+        internal OperatorControl(View in_view) : base(IntPtr.Zero, false) { view = in_view; }
+        private List<Operator> S(Operator.Priority p) => view.Live.Operators[p];
+        public OperatorControl Push(Operator in_operator) => Push(in_operator, Operator.Priority.Default);
+        public OperatorControl Push(Operator in_operator, Operator.Priority in_priority)
+        {
+            S(in_priority).Insert(0, in_operator);
+            in_operator.AttachedView = view;
+            in_operator.OnViewAttached(view);
+            return this;
+        }
+        public bool Pop() => Pop(Operator.Priority.Default, out Operator _);
+        public bool Pop(out Operator out_operator) => Pop(Operator.Priority.Default, out out_operator);
+        public bool Pop(Operator.Priority in_priority) => Pop(in_priority, out Operator _);
+        public bool Pop(Operator.Priority in_priority, out Operator out_operator)
+        {
+            var s = S(in_priority);
+            out_operator = s.FirstOrDefault();
+            if (out_operator == null) return false;
+            s.RemoveAt(0);
+            Detach(out_operator);
+            return true;
+        }
+        internal bool Pop(Operator op)
+        {
+            foreach (var s in view.Live.Operators.Stacks.Values) if (s.Remove(op)) { Detach(op); return true; }
+            return false;
+        }
+        private void Detach(Operator op)
+        {
+            var v = op.AttachedView;
+            op.AttachedView = null;
+            if (v != null) op.OnViewDetached(v);
+        }
+        public OperatorControl Set(Operator in_operator) => Set(in_operator, Operator.Priority.Default);
+        public OperatorControl Set(Operator in_operator, Operator.Priority in_priority) { UnsetEverything(in_priority); return Push(in_operator, in_priority); }
+        public OperatorControl UnsetTop() => UnsetTop(Operator.Priority.Default);
+        public OperatorControl UnsetTop(Operator.Priority in_priority) { Pop(in_priority); return this; }
+        public OperatorControl UnsetEverything() { foreach (var p in view.Live.Operators.Stacks.Keys.ToList()) UnsetEverything(p); return this; }
+        public OperatorControl UnsetEverything(Operator.Priority in_priority) { while (Pop(in_priority)) { } return this; }
+        public ulong GetCount() => (ulong)view.Live.Operators.Stacks.Values.Sum(s => s.Count);
+        public ulong GetCount(Operator.Priority in_priority) => (ulong)S(in_priority).Count;
+        public bool ShowTop(out Operator out_operator) => ShowTop(Operator.Priority.Default, out out_operator);
+        public bool ShowTop(Operator.Priority in_priority, out Operator out_operator) { out_operator = S(in_priority).FirstOrDefault(); return out_operator != null; }
+        public bool Show(out Operator[] out_operators) => Show(Operator.Priority.Default, out out_operators);
+        public bool Show(Operator.Priority in_priority, out Operator[] out_operators) { out_operators = S(in_priority).ToArray(); return out_operators.Length > 0; }
+        public OperatorControl Push(Operator[] in_operators) => Push(in_operators, Operator.Priority.Default);
+        public OperatorControl Push(Operator[] in_operators, Operator.Priority in_priority) { foreach (var o in in_operators.Reverse()) Push(o, in_priority); return this; }
+    }
+
+    public class AxisTriadControl : Object
+    {
+        private readonly View view;
+        internal AxisTriadControl(View in_view) : base(IntPtr.Zero, false) { view = in_view; }
+        private SegmentKey Seg => view.GetSegmentKey().Subsegment("axis triad");
+        public AxisTriadControl SetVisibility(bool in_visibility) { Seg.SetAttr("Visible", in_visibility); return this; }
+        public bool GetVisibility() => Seg.Attr<bool>("Visible");
+        public AxisTriadControl SetInteractivity(bool in_interactivity) { Seg.SetAttr("Interactive", in_interactivity); return this; }
+        public bool GetInteractivity() => Seg.Attr<bool>("Interactive");
+        public AxisTriadControl SetLocation(AxisTriadControl.Location in_location) { Seg.SetAttr("Location", in_location); return this; }
+        public SegmentKey GetSegmentKey() => Seg;
+        public enum Location { TopRight, TopLeft, BottomRight, BottomLeft, Custom }
+    }
+
+    public class NavigationCubeControl : Object
+    {
+        private readonly View view;
+        internal NavigationCubeControl(View in_view) : base(IntPtr.Zero, false) { view = in_view; }
+        private SegmentKey Seg => view.GetSegmentKey().Subsegment("navigation cube");
+        public NavigationCubeControl SetVisibility(bool in_visibility) { Seg.SetAttr("Visible", in_visibility); return this; }
+        public bool GetVisibility() => Seg.Attr<bool>("Visible");
+        public NavigationCubeControl SetInteractivity(bool in_interactivity) { Seg.SetAttr("Interactive", in_interactivity); return this; }
+        public bool GetInteractivity() => Seg.Attr<bool>("Interactive");
+        public NavigationCubeControl SetLocation(NavigationCubeControl.Location in_location) { Seg.SetAttr("Location", in_location); return this; }
+        public SegmentKey GetSegmentKey() => Seg;
+        public enum Location { TopRight, TopLeft, BottomRight, BottomLeft, Custom }
+    }
+}

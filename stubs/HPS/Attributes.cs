@@ -1,0 +1,450 @@
+// Stand-in for the HOOPS Visualize renderer (HPS): attribute kits and the segment controls over them. A control
+// writes into its segment's attribute kit, so what is set on a segment shows back through control or kit.
+using System;
+using System.Linq;
+
+namespace HPS
+{
+    public static class Drawing
+    {
+        public enum ClipSpace { Window, World, Object }
+        public enum ClipOperation { Keep, Remove }
+        public enum Handedness { None, Left, Right }
+        public enum Overlay { None, Default, WithZValues, InPlace }
+        public enum DeferralPolicy { Defer, Immediate }
+    }
+
+    public static class LinePattern
+    {
+        public enum SizeUnits { ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels, ScaleFactor }
+        public enum Cap { Butt, Square, Round, Mitre }
+        public enum Join { Mitre, Round, Bevel }
+        public enum Justification { Center, Stretch }
+        public enum InsetBehavior { Overlap, Trim, Inline }
+        public enum Modifier { GlyphName, Enumerated }
+        public enum Default { Solid, DashDot, Dashed, Dotted, Dash2Dot, Dash3Dot, LongDash, LongDashShortDash, LongDash2ShortDash, FineDot }
+    }
+
+    public static class Material
+    {
+        public enum Type { None, Texture, RGBColor, RGBAColor, MaterialIndex, MaterialKit, InterpolatedTexture, InterpolatedIndex }
+    }
+
+    /// <summary>Base of the controls: a view onto one attribute kit of one segment.</summary>
+    public class Control : Object
+    {
+        internal readonly SegmentKey seg;
+        internal readonly string attr;
+        internal Control(SegmentKey segment, string attribute) : base(IntPtr.Zero, false) { seg = segment; attr = attribute; }
+        public override Type ObjectType() => HPS.Type.Control;
+        internal Kit KitOf(Func<Kit> make)
+        {
+            var n = seg.Live;
+            if (!(n.Attrs.TryGetValue(attr, out var v) && v is Kit k)) n.Attrs[attr] = k = make();
+            return k;
+        }
+    }
+
+    public class Control<TSelf, TKit> : Control where TSelf : Control<TSelf, TKit> where TKit : Kit, new()
+    {
+        internal Control(SegmentKey segment, string attribute) : base(segment, attribute) { }
+        internal TKit K => (TKit)KitOf(() => new TKit());
+        internal TSelf Set(string key, object value) { K.Put(key, value); return (TSelf)this; }
+        internal TSelf Unset(string key) { K.Remove(key); return (TSelf)this; }
+        internal bool Get<T>(string key, out T value) { value = default(T); return seg.node != null && seg.Attr<TKit>(attr) is TKit k && k.Show(key, out value); }
+        public TSelf Set(TKit in_kit) { foreach (var kv in in_kit.bag) K.Put(kv.Key, kv.Value); return (TSelf)this; }
+        public bool Show(out TKit out_kit) => seg.ShowAttr(attr, out out_kit);
+        public TSelf UnsetEverything() { seg.UnsetAttr(attr); return (TSelf)this; }
+    }
+
+    public class VisibilityKit : Kit
+    {
+        public VisibilityKit SetFaces(bool in_state) { Put("Faces", in_state); return this; }
+        public VisibilityKit SetLines(bool in_state) { Put("Lines", in_state); return this; }
+        public VisibilityKit SetEdges(bool in_state) { Put("Edges", in_state); return this; }
+        public VisibilityKit SetMarkers(bool in_state) { Put("Markers", in_state); return this; }
+        public VisibilityKit SetText(bool in_state) { Put("Text", in_state); return this; }
+        public VisibilityKit SetLights(bool in_state) { Put("Lights", in_state); return this; }
+        public VisibilityKit SetVertices(bool in_state) { Put("Vertices", in_state); return this; }
+        public VisibilityKit SetEverything(bool in_state) { foreach (var n in All) Put(n, in_state); return this; }
+        public bool ShowFaces(out bool out_state) => Show("Faces", out out_state);
+        public bool ShowLines(out bool out_state) => Show("Lines", out out_state);
+        public bool ShowEdges(out bool out_state) => Show("Edges", out out_state);
+        public bool ShowMarkers(out bool out_state) => Show("Markers", out out_state);
+        public bool ShowText(out bool out_state) => Show("Text", out out_state);
+        public bool ShowLights(out bool out_state) => Show("Lights", out out_state);
+        internal static readonly string[] All = { "Faces", "Lines", "Edges", "Markers", "Text", "Lights", "Vertices", "CuttingSections", "Shadows", "Windows" };
+    }
+
+    public class VisibilityControl : Control<VisibilityControl, VisibilityKit>
+    {
+        internal VisibilityControl(SegmentKey s) : base(s, "Visibility") { }
+        public VisibilityControl SetFaces(bool in_state) => Set("Faces", in_state);
+        public VisibilityControl SetLines(bool in_state) => Set("Lines", in_state);
+        public VisibilityControl SetEdges(bool in_state) => Set("Edges", in_state);
+        public VisibilityControl SetMarkers(bool in_state) => Set("Markers", in_state);
+        public VisibilityControl SetText(bool in_state) => Set("Text", in_state);
+        public VisibilityControl SetLights(bool in_state) => Set("Lights", in_state);
+        public VisibilityControl SetVertices(bool in_state) => Set("Vertices", in_state);
+        public VisibilityControl SetCuttingSections(bool in_state) => Set("CuttingSections", in_state);
+        public VisibilityControl SetShadows(bool in_state) => Set("Shadows", in_state);
+        public VisibilityControl SetWindows(bool in_state) => Set("Windows", in_state);
+        public VisibilityControl SetEverything(bool in_state) { foreach (var n in VisibilityKit.All) Set(n, in_state); return this; }
+        public bool ShowFaces(out bool out_state) => Get("Faces", out out_state);
+        public bool ShowLines(out bool out_state) => Get("Lines", out out_state);
+        public bool ShowEdges(out bool out_state) => Get("Edges", out out_state);
+        public bool ShowMarkers(out bool out_state) => Get("Markers", out out_state);
+        public bool ShowText(out bool out_state) => Get("Text", out out_state);
+        public bool ShowLights(out bool out_state) => Get("Lights", out out_state);
+        public VisibilityControl UnsetFaces() => Unset("Faces");
+        public VisibilityControl UnsetLines() => Unset("Lines");
+        public VisibilityControl UnsetEdges() => Unset("Edges");
+    }
+
+    public class MaterialMappingKit : Kit
+    {
+        public MaterialMappingKit SetFaceColor(RGBAColor in_rgba_color) { Put("FaceColor", in_rgba_color); return this; }
+        public MaterialMappingKit SetLineColor(RGBAColor in_rgba_color) { Put("LineColor", in_rgba_color); return this; }
+        public MaterialMappingKit SetEdgeColor(RGBAColor in_rgba_color) { Put("EdgeColor", in_rgba_color); return this; }
+        public MaterialMappingKit SetTextColor(RGBAColor in_rgba_color) { Put("TextColor", in_rgba_color); return this; }
+        public MaterialMappingKit SetMarkerColor(RGBAColor in_rgba_color) { Put("MarkerColor", in_rgba_color); return this; }
+        public MaterialMappingKit SetFaceTexture(string in_texture_name) { Put("FaceTexture", in_texture_name); return this; }
+        public MaterialMappingKit SetAmbientLightColor(RGBAColor in_rgba_color) { Put("AmbientLightColor", in_rgba_color); return this; }
+        public MaterialMappingKit SetLightColor(RGBAColor in_rgba_color) { Put("LightColor", in_rgba_color); return this; }
+        public bool ShowFaceColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("FaceColor", out out_type, out out_rgba_color, out out_value);
+        public bool ShowLineColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("LineColor", out out_type, out out_rgba_color, out out_value);
+        public bool ShowEdgeColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("EdgeColor", out out_type, out out_rgba_color, out out_value);
+        public bool ShowTextColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("TextColor", out out_type, out out_rgba_color, out out_value);
+        internal bool ShowColor(string key, out Material.Type type, out RGBAColor color, out float value)
+        {
+            value = 0;
+            bool ok = Show(key, out color);
+            type = ok ? Material.Type.RGBAColor : Material.Type.None;
+            return ok;
+        }
+    }
+
+    public class MaterialMappingControl : Control<MaterialMappingControl, MaterialMappingKit>
+    {
+        internal MaterialMappingControl(SegmentKey s) : base(s, "MaterialMapping") { }
+        public MaterialMappingControl SetFaceColor(RGBAColor in_rgba_color) => Set("FaceColor", in_rgba_color);
+        public MaterialMappingControl SetFaceColor(RGBColor in_rgb_color) => Set("FaceColor", new RGBAColor(in_rgb_color));
+        public MaterialMappingControl SetLineColor(RGBAColor in_rgba_color) => Set("LineColor", in_rgba_color);
+        public MaterialMappingControl SetLineColor(RGBColor in_rgb_color) => Set("LineColor", new RGBAColor(in_rgb_color));
+        public MaterialMappingControl SetEdgeColor(RGBAColor in_rgba_color) => Set("EdgeColor", in_rgba_color);
+        public MaterialMappingControl SetTextColor(RGBAColor in_rgba_color) => Set("TextColor", in_rgba_color);
+        public MaterialMappingControl SetMarkerColor(RGBAColor in_rgba_color) => Set("MarkerColor", in_rgba_color);
+        public MaterialMappingControl SetFaceTexture(string in_texture_name) => Set("FaceTexture", in_texture_name);
+        public MaterialMappingControl SetAmbientLightColor(RGBAColor in_rgba_color) => Set("AmbientLightColor", in_rgba_color);
+        public MaterialMappingControl SetLightColor(RGBAColor in_rgba_color) => Set("LightColor", in_rgba_color);
+        public MaterialMappingControl SetWindowColor(RGBAColor in_rgba_color) => Set("WindowColor", in_rgba_color);
+        public MaterialMappingControl SetWindowContrastColor(RGBAColor in_rgba_color) => Set("WindowContrastColor", in_rgba_color);
+        public MaterialMappingControl UnsetFaceColor() => Unset("FaceColor");
+        public MaterialMappingControl UnsetLineColor() => Unset("LineColor");
+        public bool ShowFaceColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("FaceColor", out out_type, out out_rgba_color, out out_value);
+        public bool ShowLineColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("LineColor", out out_type, out out_rgba_color, out out_value);
+        public bool ShowEdgeColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("EdgeColor", out out_type, out out_rgba_color, out out_value);
+        public bool ShowTextColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("TextColor", out out_type, out out_rgba_color, out out_value);
+        public bool ShowFaceTexture(out string out_texture_name) => Get("FaceTexture", out out_texture_name);
+        private bool ShowColor(string key, out Material.Type type, out RGBAColor color, out float value)
+        {
+            value = 0;
+            bool ok = Get(key, out color);
+            type = ok ? Material.Type.RGBAColor : Material.Type.None;
+            return ok;
+        }
+    }
+
+    /// <summary>A 4x4 matrix in row-vector order (a point is transformed as p * M), elements row by row.</summary>
+    public class MatrixKit : Kit
+    {
+        internal float[] m = Identity();
+
+        public MatrixKit() { }
+        public MatrixKit(float[] in_matrix_source) { SetElements(in_matrix_source); }
+        public MatrixKit(MatrixKit in_that) { CopyFrom(in_that); }
+        public MatrixKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+
+        private static float[] Identity() => new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 };
+        internal override void CopyFrom(Object other) { if (other is MatrixKit k && !ReferenceEquals(k, this)) { base.CopyFrom(other); m = (float[])k.m.Clone(); } }
+
+        public static MatrixKit GetDefault() => new MatrixKit();
+        public override bool Empty() => m.SequenceEqual(Identity());
+        public override void Reset() { m = Identity(); }
+        public MatrixKit SetElements(float[] in_values) { if (in_values == null || in_values.Length != 16) throw new ArgumentException("HPS: a matrix has 16 elements."); m = (float[])in_values.Clone(); return this; }
+        public MatrixKit SetElement(ulong in_index, float in_value) { m[in_index] = in_value; return this; }
+        public MatrixKit SetElement(ulong in_row, ulong in_column, float in_value) { m[in_row * 4 + in_column] = in_value; return this; }
+        public void ShowElements(out float[] out_matrix) { out_matrix = (float[])m.Clone(); }
+        public bool ShowElement(ulong in_index, out float out_value) { out_value = m[in_index]; return true; }
+        public bool ShowElement(ulong in_row, ulong in_column, out float out_value) { out_value = m[in_row * 4 + in_column]; return true; }
+        public float Determinant() => Det4(m);
+        public MatrixKit Multiply(MatrixKit in_right) => new MatrixKit(Mul(m, in_right.m));
+        public MatrixKit Multiply(float in_scalar) => new MatrixKit(m.Select(v => v * in_scalar).ToArray());
+        public MatrixKit MultiplyAndAssign(MatrixKit in_right) { m = Mul(m, in_right.m); return this; }
+        public MatrixKit MultiplyAndAssign(float in_scalar) { m = m.Select(v => v * in_scalar).ToArray(); return this; }
+        public static MatrixKit operator *(MatrixKit a, MatrixKit b) => a.Multiply(b);
+        public static MatrixKit operator *(MatrixKit a, float s) => a.Multiply(s);
+        public static Point operator *(MatrixKit a, Point p) => a.Transform(p);
+        public static Vector operator *(MatrixKit a, Vector v) => a.Transform(v);
+        public static bool operator ==(MatrixKit a, MatrixKit b) => a is null ? b is null : b is object && a.m.SequenceEqual(b.m);
+        public static bool operator !=(MatrixKit a, MatrixKit b) => !(a == b);
+        public override bool Equals(object o) => o is MatrixKit k && k == this;
+        public bool Equals(MatrixKit k) => k == this;
+        public override int GetHashCode() => m.Aggregate(17, (h, v) => h * 31 + v.GetHashCode());
+
+        public MatrixKit Translate(float x, float y, float z) => MultiplyAndAssign(new MatrixKit(new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, x, y, z, 1 }));
+        public MatrixKit Translate(Vector v) => Translate(v.x, v.y, v.z);
+        public MatrixKit Scale(float x, float y, float z) => MultiplyAndAssign(new MatrixKit(new float[] { x, 0, 0, 0, 0, y, 0, 0, 0, 0, z, 0, 0, 0, 0, 1 }));
+        /// <summary>Rotation by degrees about x, then y, then z.</summary>
+        public MatrixKit Rotate(float x, float y, float z)
+        {
+            MatrixKit R(float deg, int axis)
+            {
+                double r = deg * Math.PI / 180; float c = (float)Math.Cos(r), s = (float)Math.Sin(r);
+                switch (axis)
+                {
+                    case 0: return new MatrixKit(new float[] { 1, 0, 0, 0, 0, c, s, 0, 0, -s, c, 0, 0, 0, 0, 1 });
+                    case 1: return new MatrixKit(new float[] { c, 0, -s, 0, 0, 1, 0, 0, s, 0, c, 0, 0, 0, 0, 1 });
+                    default: return new MatrixKit(new float[] { c, s, 0, 0, -s, c, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 });
+                }
+            }
+            return MultiplyAndAssign(R(x, 0)).MultiplyAndAssign(R(y, 1)).MultiplyAndAssign(R(z, 2));
+        }
+        public MatrixKit RotateOffAxis(Vector in_vector, float in_theta)
+        {
+            var a = new Vector(in_vector.x, in_vector.y, in_vector.z).Normalize();
+            double r = in_theta * Math.PI / 180; float c = (float)Math.Cos(r), s = (float)Math.Sin(r), t = 1 - c;
+            return MultiplyAndAssign(new MatrixKit(new float[]
+            {
+                t * a.x * a.x + c, t * a.x * a.y + s * a.z, t * a.x * a.z - s * a.y, 0,
+                t * a.x * a.y - s * a.z, t * a.y * a.y + c, t * a.y * a.z + s * a.x, 0,
+                t * a.x * a.z + s * a.y, t * a.y * a.z - s * a.x, t * a.z * a.z + c, 0,
+                0, 0, 0, 1
+            }));
+        }
+        public Point Transform(Point p)
+        {
+            float x = p.x * m[0] + p.y * m[4] + p.z * m[8] + m[12], y = p.x * m[1] + p.y * m[5] + p.z * m[9] + m[13];
+            float z = p.x * m[2] + p.y * m[6] + p.z * m[10] + m[14], w = p.x * m[3] + p.y * m[7] + p.z * m[11] + m[15];
+            return w != 0 && w != 1 ? new Point(x / w, y / w, z / w) : new Point(x, y, z);
+        }
+        public Point[] Transform(Point[] points) => points.Select(Transform).ToArray();
+        public Vector Transform(Vector v) => new Vector(v.x * m[0] + v.y * m[4] + v.z * m[8], v.x * m[1] + v.y * m[5] + v.z * m[9], v.x * m[2] + v.y * m[6] + v.z * m[10]);
+        public Plane Transform(Plane p)
+        {
+            // A plane transforms with the inverse transpose.
+            var inv = new float[16];
+            if (!Invert(m, inv)) return p;
+            return new Plane(inv[0] * p.a + inv[1] * p.b + inv[2] * p.c + inv[3] * p.d, inv[4] * p.a + inv[5] * p.b + inv[6] * p.c + inv[7] * p.d,
+                inv[8] * p.a + inv[9] * p.b + inv[10] * p.c + inv[11] * p.d, inv[12] * p.a + inv[13] * p.b + inv[14] * p.c + inv[15] * p.d);
+        }
+        public bool ShowInverse(out MatrixKit out_matrix)
+        {
+            var inv = new float[16];
+            bool ok = Invert(m, inv);
+            out_matrix = ok ? new MatrixKit(inv) : new MatrixKit();
+            return ok;
+        }
+        public bool ShowAdjoint(out MatrixKit out_matrix)
+        {
+            var inv = new float[16];
+            bool ok = Invert(m, inv);
+            float d = Det4(m);
+            out_matrix = new MatrixKit(inv.Select(v => v * d).ToArray());
+            return ok;
+        }
+        public MatrixKit Normalize() { float w = m[15]; if (w != 0 && w != 1) m = m.Select(v => v / w).ToArray(); return this; }
+
+        internal static float[] Mul(float[] a, float[] b)
+        {
+            var r = new float[16];
+            for (int i = 0; i < 4; i++)
+                for (int j = 0; j < 4; j++)
+                    r[i * 4 + j] = a[i * 4] * b[j] + a[i * 4 + 1] * b[4 + j] + a[i * 4 + 2] * b[8 + j] + a[i * 4 + 3] * b[12 + j];
+            return r;
+        }
+
+        private static float Det4(float[] a)
+        {
+            var inv = new float[16];
+            Cofactors(a, inv);
+            return a[0] * inv[0] + a[1] * inv[4] + a[2] * inv[8] + a[3] * inv[12];
+        }
+
+        internal static bool Invert(float[] a, float[] inv)
+        {
+            Cofactors(a, inv);
+            double det = a[0] * inv[0] + a[1] * inv[4] + a[2] * inv[8] + a[3] * inv[12];
+            if (Math.Abs(det) < 1e-30) return false;
+            for (int i = 0; i < 16; i++) inv[i] = (float)(inv[i] / det);
+            return true;
+        }
+
+        /// <summary>Adjugate of a 4x4 matrix (transposed cofactors), laid out like the input.</summary>
+        private static void Cofactors(float[] m, float[] inv)
+        {
+            inv[0] = m[5] * m[10] * m[15] - m[5] * m[11] * m[14] - m[9] * m[6] * m[15] + m[9] * m[7] * m[14] + m[13] * m[6] * m[11] - m[13] * m[7] * m[10];
+            inv[4] = -m[4] * m[10] * m[15] + m[4] * m[11] * m[14] + m[8] * m[6] * m[15] - m[8] * m[7] * m[14] - m[12] * m[6] * m[11] + m[12] * m[7] * m[10];
+            inv[8] = m[4] * m[9] * m[15] - m[4] * m[11] * m[13] - m[8] * m[5] * m[15] + m[8] * m[7] * m[13] + m[12] * m[5] * m[11] - m[12] * m[7] * m[9];
+            inv[12] = -m[4] * m[9] * m[14] + m[4] * m[10] * m[13] + m[8] * m[5] * m[14] - m[8] * m[6] * m[13] - m[12] * m[5] * m[10] + m[12] * m[6] * m[9];
+            inv[1] = -m[1] * m[10] * m[15] + m[1] * m[11] * m[14] + m[9] * m[2] * m[15] - m[9] * m[3] * m[14] - m[13] * m[2] * m[11] + m[13] * m[3] * m[10];
+            inv[5] = m[0] * m[10] * m[15] - m[0] * m[11] * m[14] - m[8] * m[2] * m[15] + m[8] * m[3] * m[14] + m[12] * m[2] * m[11] - m[12] * m[3] * m[10];
+            inv[9] = -m[0] * m[9] * m[15] + m[0] * m[11] * m[13] + m[8] * m[1] * m[15] - m[8] * m[3] * m[13] - m[12] * m[1] * m[11] + m[12] * m[3] * m[9];
+            inv[13] = m[0] * m[9] * m[14] - m[0] * m[10] * m[13] - m[8] * m[1] * m[14] + m[8] * m[2] * m[13] + m[12] * m[1] * m[10] - m[12] * m[2] * m[9];
+            inv[2] = m[1] * m[6] * m[15] - m[1] * m[7] * m[14] - m[5] * m[2] * m[15] + m[5] * m[3] * m[14] + m[13] * m[2] * m[7] - m[13] * m[3] * m[6];
+            inv[6] = -m[0] * m[6] * m[15] + m[0] * m[7] * m[14] + m[4] * m[2] * m[15] - m[4] * m[3] * m[14] - m[12] * m[2] * m[7] + m[12] * m[3] * m[6];
+            inv[10] = m[0] * m[5] * m[15] - m[0] * m[7] * m[13] - m[4] * m[1] * m[15] + m[4] * m[3] * m[13] + m[12] * m[1] * m[7] - m[12] * m[3] * m[5];
+            inv[14] = -m[0] * m[5] * m[14] + m[0] * m[6] * m[13] + m[4] * m[1] * m[14] - m[4] * m[2] * m[13] - m[12] * m[1] * m[6] + m[12] * m[2] * m[5];
+            inv[3] = -m[1] * m[6] * m[11] + m[1] * m[7] * m[10] + m[5] * m[2] * m[11] - m[5] * m[3] * m[10] - m[9] * m[2] * m[7] + m[9] * m[3] * m[6];
+            inv[7] = m[0] * m[6] * m[11] - m[0] * m[7] * m[10] - m[4] * m[2] * m[11] + m[4] * m[3] * m[10] + m[8] * m[2] * m[7] - m[8] * m[3] * m[6];
+            inv[11] = -m[0] * m[5] * m[11] + m[0] * m[7] * m[9] + m[4] * m[1] * m[11] - m[4] * m[3] * m[9] - m[8] * m[1] * m[7] + m[8] * m[3] * m[5];
+            inv[15] = m[0] * m[5] * m[10] - m[0] * m[6] * m[9] - m[4] * m[1] * m[10] + m[4] * m[2] * m[9] + m[8] * m[1] * m[6] - m[8] * m[2] * m[5];
+        }
+    }
+
+    public class ModellingMatrixControl : Control
+    {
+        internal ModellingMatrixControl(SegmentKey s) : base(s, "ModellingMatrix") { }
+        internal MatrixKit M => (MatrixKit)KitOf(() => new MatrixKit());
+        public ModellingMatrixControl SetElements(float[] in_values) { M.SetElements(in_values); return this; }
+        public ModellingMatrixControl SetElement(ulong in_index, float in_value) { M.SetElement(in_index, in_value); return this; }
+        public bool ShowElements(out float[] out_matrix) { bool ok = seg.Attr<MatrixKit>(attr) != null; M.ShowElements(out out_matrix); return ok; }
+        public bool ShowElement(ulong in_index, out float out_value) { out_value = 0; var k = seg.Attr<MatrixKit>(attr); return k != null && k.ShowElement(in_index, out out_value); }
+        public ModellingMatrixControl Translate(float x, float y, float z) { M.Translate(x, y, z); return this; }
+        public ModellingMatrixControl Scale(float x, float y, float z) { M.Scale(x, y, z); return this; }
+        public ModellingMatrixControl Rotate(float x, float y, float z) { M.Rotate(x, y, z); return this; }
+        public ModellingMatrixControl RotateOffAxis(Vector in_vector, float in_theta) { M.RotateOffAxis(in_vector, in_theta); return this; }
+        public ModellingMatrixControl Concatenate(MatrixKit in_kit) { M.MultiplyAndAssign(in_kit); return this; }
+        public ModellingMatrixControl UnsetEverything() { seg.UnsetAttr(attr); return this; }
+        public ModellingMatrixControl Set(MatrixKit in_kit) { seg.SetAttr(attr, in_kit); return this; }
+        public bool Show(out MatrixKit out_kit) => seg.ShowAttr(attr, out out_kit);
+    }
+
+    public class DrawingAttributeKit : Kit
+    {
+        public DrawingAttributeKit SetDepthRange(float in_near, float in_far) { Put("DepthNear", in_near); Put("DepthFar", in_far); return this; }
+        public bool ShowDepthRange(out float out_near, out float out_far) { Show("DepthNear", out out_near); return Show("DepthFar", out out_far); }
+        public DrawingAttributeKit SetOverlay(Drawing.Overlay in_overlay) { Put("Overlay", in_overlay); return this; }
+        public bool ShowOverlay(out Drawing.Overlay out_overlay) => Show("Overlay", out out_overlay);
+    }
+
+    public class DrawingAttributeControl : Control<DrawingAttributeControl, DrawingAttributeKit>
+    {
+        internal DrawingAttributeControl(SegmentKey s) : base(s, "DrawingAttribute") { }
+        public DrawingAttributeControl SetDepthRange(float in_near, float in_far) { Set("DepthNear", in_near); return Set("DepthFar", in_far); }
+        public bool ShowDepthRange(out float out_near, out float out_far) { Get("DepthNear", out out_near); return Get("DepthFar", out out_far); }
+        public DrawingAttributeControl SetClipRegion(Point[][] in_loops, Drawing.ClipSpace in_space, Drawing.ClipOperation in_operation)
+        { Set("ClipRegion", in_loops.Select(l => (Point[])l.Clone()).ToArray()); Set("ClipSpace", in_space); return Set("ClipOperation", in_operation); }
+        public DrawingAttributeControl SetClipRegion(Point[] in_points, Drawing.ClipSpace in_space, Drawing.ClipOperation in_operation) => SetClipRegion(new[] { in_points }, in_space, in_operation);
+        public bool ShowClipRegion(out Point[][] out_loops, out Drawing.ClipSpace out_space, out Drawing.ClipOperation out_operation)
+        { Get("ClipSpace", out out_space); Get("ClipOperation", out out_operation); return Get("ClipRegion", out out_loops); }
+        public DrawingAttributeControl UnsetClipRegion() => Unset("ClipRegion");
+        public DrawingAttributeControl SetOverlay(Drawing.Overlay in_overlay) => Set("Overlay", in_overlay);
+        public bool ShowOverlay(out Drawing.Overlay out_overlay) => Get("Overlay", out out_overlay);
+        public DrawingAttributeControl SetPolygonHandedness(Drawing.Handedness in_handedness) => Set("PolygonHandedness", in_handedness);
+        public DrawingAttributeControl SetWorldHandedness(Drawing.Handedness in_handedness) => Set("WorldHandedness", in_handedness);
+        public DrawingAttributeControl SetDeferral(int in_defer_batch) => Set("Deferral", in_defer_batch);
+        public DrawingAttributeControl UnsetDepthRange() { Unset("DepthNear"); return Unset("DepthFar"); }
+    }
+
+    public class LinePatternOptionsKit : Kit
+    {
+        public LinePatternOptionsKit SetStartCap(LinePattern.Cap in_type) { Put("StartCap", in_type); return this; }
+        public LinePatternOptionsKit SetEndCap(LinePattern.Cap in_type) { Put("EndCap", in_type); return this; }
+        public LinePatternOptionsKit SetJoin(LinePattern.Join in_type) { Put("Join", in_type); return this; }
+        public LinePatternOptionsKit SetInnerCap(LinePattern.Cap in_type) { Put("InnerCap", in_type); return this; }
+        public LinePatternOptionsKit SetParallel(string in_name) { Put("Parallel", in_name); return this; }
+        public bool ShowStartCap(out LinePattern.Modifier out_modifier, out string out_glyph, out LinePattern.Cap out_type) => ShowCap("StartCap", out out_modifier, out out_glyph, out out_type);
+        public bool ShowEndCap(out LinePattern.Modifier out_modifier, out string out_glyph, out LinePattern.Cap out_type) => ShowCap("EndCap", out out_modifier, out out_glyph, out out_type);
+        public bool ShowJoin(out LinePattern.Modifier out_modifier, out string out_glyph, out LinePattern.Join out_type)
+        { out_modifier = LinePattern.Modifier.Enumerated; out_glyph = string.Empty; bool ok = Show("Join", out out_type); if (!ok) out_type = LinePattern.Join.Round; return ok; }
+        private bool ShowCap(string key, out LinePattern.Modifier modifier, out string glyph, out LinePattern.Cap type)
+        { modifier = LinePattern.Modifier.Enumerated; glyph = string.Empty; bool ok = Show(key, out type); if (!ok) type = LinePattern.Cap.Round; return ok; }
+    }
+
+    public class LineAttributeKit : Kit
+    {
+        public LineAttributeKit() { }
+        public LineAttributeKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        public static LineAttributeKit GetDefault() => new LineAttributeKit().SetWeight(1).SetPattern(string.Empty);
+        public LineAttributeKit SetWeight(float in_weight) { Put("Weight", in_weight); Put("WeightUnits", Line.SizeUnits.ScaleFactor); return this; }
+        public LineAttributeKit SetWeight(float in_weight, Line.SizeUnits in_units) { Put("Weight", in_weight); Put("WeightUnits", in_units); return this; }
+        public LineAttributeKit SetPattern(string in_pattern) { Put("Pattern", in_pattern); return this; }
+        public LineAttributeKit SetPattern(string in_pattern, LinePatternOptionsKit in_options) { Put("Pattern", in_pattern); Put("PatternOptions", in_options.Copy()); return this; }
+        public bool ShowWeight(out float out_weight, out Line.SizeUnits out_units) { Show("WeightUnits", out out_units); return Show("Weight", out out_weight); }
+        public bool ShowPattern(out string out_pattern) => Show("Pattern", out out_pattern);
+    }
+
+    public class LineAttributeControl : Control<LineAttributeControl, LineAttributeKit>
+    {
+        internal LineAttributeControl(SegmentKey s) : base(s, "LineAttribute") { }
+        public LineAttributeControl SetWeight(float in_weight) { Set("Weight", in_weight); return Set("WeightUnits", Line.SizeUnits.ScaleFactor); }
+        public LineAttributeControl SetWeight(float in_weight, Line.SizeUnits in_units) { Set("Weight", in_weight); return Set("WeightUnits", in_units); }
+        public LineAttributeControl SetPattern(string in_pattern) => Set("Pattern", in_pattern);
+        public LineAttributeControl SetPattern(string in_pattern, LinePatternOptionsKit in_options) { Set("Pattern", in_pattern); return Set("PatternOptions", in_options.Copy()); }
+        public bool ShowWeight(out float out_weight, out Line.SizeUnits out_units) { Get("WeightUnits", out out_units); return Get("Weight", out out_weight); }
+        public bool ShowPattern(out string out_pattern) => Get("Pattern", out out_pattern);
+        public bool ShowPattern(out string out_pattern, out LinePatternOptionsKit out_options) { Get("PatternOptions", out out_options); out_options = out_options ?? new LinePatternOptionsKit(); return Get("Pattern", out out_pattern); }
+        public LineAttributeControl UnsetPattern() => Unset("Pattern");
+        public LineAttributeControl UnsetWeight() => Unset("Weight");
+    }
+
+    public class TextAttributeKit : Kit
+    {
+        public TextAttributeKit() { }
+        public TextAttributeKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        public static TextAttributeKit GetDefault() => new TextAttributeKit().SetFont("stroked").SetSize(0.03f, Text.SizeUnits.SubscreenRelative);
+        public TextAttributeKit SetFont(string in_name) { Put("Font", in_name); return this; }
+        public TextAttributeKit SetSize(float in_size, Text.SizeUnits in_units) { Put("Size", in_size); Put("SizeUnits", in_units); return this; }
+        public TextAttributeKit SetAlignment(Text.Alignment in_alignment) { Put("Alignment", in_alignment); return this; }
+        public TextAttributeKit SetBold(bool in_state) { Put("Bold", in_state); return this; }
+        public TextAttributeKit SetItalic(bool in_state) { Put("Italic", in_state); return this; }
+        public TextAttributeKit SetTransform(Text.Transform in_transform) { Put("Transform", in_transform); return this; }
+        public TextAttributeKit SetBackground(bool in_state, string in_name) { Put("Background", in_state); Put("BackgroundName", in_name); return this; }
+        public bool ShowFont(out string out_name) => Show("Font", out out_name);
+        public bool ShowSize(out float out_size, out Text.SizeUnits out_units) { Show("SizeUnits", out out_units); return Show("Size", out out_size); }
+        public bool ShowTransform(out Text.Transform out_transform) => Show("Transform", out out_transform);
+    }
+
+    public class TextAttributeControl : Control<TextAttributeControl, TextAttributeKit>
+    {
+        internal TextAttributeControl(SegmentKey s) : base(s, "TextAttribute") { }
+        public TextAttributeControl SetFont(string in_name) => Set("Font", in_name);
+        public TextAttributeControl SetSize(float in_size, Text.SizeUnits in_units) { Set("Size", in_size); return Set("SizeUnits", in_units); }
+        public TextAttributeControl SetAlignment(Text.Alignment in_alignment) => Set("Alignment", in_alignment);
+        public TextAttributeControl SetBold(bool in_state) => Set("Bold", in_state);
+        public TextAttributeControl SetItalic(bool in_state) => Set("Italic", in_state);
+        public TextAttributeControl SetTransform(Text.Transform in_transform) => Set("Transform", in_transform);
+        public TextAttributeControl SetBackground(bool in_state, string in_name) { Set("Background", in_state); return Set("BackgroundName", in_name); }
+        public bool ShowFont(out string out_name) => Get("Font", out out_name);
+        public bool ShowSize(out float out_size, out Text.SizeUnits out_units) { Get("SizeUnits", out out_units); return Get("Size", out out_size); }
+        public bool ShowTransform(out Text.Transform out_transform) => Get("Transform", out out_transform);
+    }
+
+    public class BoundingKit : Kit
+    {
+        public BoundingKit SetVolume(SimpleCuboid in_cuboid) { Put("Volume", in_cuboid); return this; }
+        public BoundingKit SetVolume(SimpleSphere in_sphere) { Put("Sphere", in_sphere); return this; }
+        public BoundingKit SetExclusion(bool in_exclude) { Put("Exclusion", in_exclude); return this; }
+        public bool ShowVolume(out SimpleSphere out_sphere, out SimpleCuboid out_cuboid) { Show("Sphere", out out_sphere); return Show("Volume", out out_cuboid); }
+        public bool ShowExclusion(out bool out_exclusion) => Show("Exclusion", out out_exclusion);
+    }
+
+    public class BoundingControl : Control<BoundingControl, BoundingKit>
+    {
+        internal BoundingControl(SegmentKey s) : base(s, "Bounding") { }
+        public BoundingControl SetExclusion(bool in_exclusion) => Set("Exclusion", in_exclusion);
+        public BoundingControl SetVolume(SimpleCuboid in_cuboid) => Set("Volume", in_cuboid);
+        public bool ShowExclusion(out bool out_exclusion) => Get("Exclusion", out out_exclusion);
+
+        /// <summary>The box around everything under the segment (explicit volume if one was set), in segment space.</summary>
+        public bool ShowVolume(out SimpleSphere out_sphere, out SimpleCuboid out_cuboid)
+        {
+            if (Get("Volume", out out_cuboid)) { out_sphere = new SimpleSphere(out_cuboid.Center(), out_cuboid.Diagonal().Length() / 2); return true; }
+            out_cuboid = SimpleCuboid.Invalid();
+            foreach (var p in SegmentKey.All(seg.Live).Where(n => n.Kind != HPS.Type.SegmentKey).SelectMany(Tessellation.Points)) out_cuboid = out_cuboid.Merge(p);
+            out_sphere = new SimpleSphere(out_cuboid.Center(), out_cuboid.Diagonal().Length() / 2);
+            return out_cuboid.IsValid();
+        }
+    }
+}

@@ -1,0 +1,371 @@
+// Stand-in for the HOOPS Visualize renderer (HPS): camera, selectability, style/portfolio/condition controls,
+// search and selection results, option kits the operators carry, and the rectangle operator base.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace HPS
+{
+    public static class Camera
+    {
+        public enum Projection { Default, Perspective, Orthographic, Stretched }
+        public enum OrbitFallback { Target, ModellingOrigin }
+    }
+
+    public class CameraKit : Kit
+    {
+        public CameraKit() { }
+        public CameraKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        public static CameraKit GetDefault() => new CameraKit().SetPosition(new Point(0, 0, -5)).SetTarget(new Point(0, 0, 0)).SetUpVector(Vector.YAxis()).SetField(2, 2).SetProjection(Camera.Projection.Perspective);
+        public CameraKit SetPosition(Point in_position) { Put("Position", in_position); return this; }
+        public CameraKit SetTarget(Point in_target) { Put("Target", in_target); return this; }
+        public CameraKit SetUpVector(Vector in_up) { Put("UpVector", in_up); return this; }
+        public CameraKit SetField(float in_width, float in_height) { Put("FieldWidth", in_width); Put("FieldHeight", in_height); return this; }
+        public CameraKit SetProjection(Camera.Projection in_type) { Put("Projection", in_type); return this; }
+        public CameraKit SetNearLimit(float in_limit) { Put("NearLimit", in_limit); return this; }
+        public bool ShowPosition(out Point out_position) => Show("Position", out out_position);
+        public bool ShowTarget(out Point out_target) => Show("Target", out out_target);
+        public bool ShowUpVector(out Vector out_up) => Show("UpVector", out out_up);
+        public bool ShowField(out float out_width, out float out_height) { Show("FieldWidth", out out_width); return Show("FieldHeight", out out_height); }
+        public bool ShowWidth(out float out_width) => Show("FieldWidth", out out_width);
+        public bool ShowHeight(out float out_height) => Show("FieldHeight", out out_height);
+        public bool ShowProjection(out Camera.Projection out_type) => Show("Projection", out out_type);
+        public bool ShowNearLimit(out float out_near_limit) => Show("NearLimit", out out_near_limit);
+        public CameraKit Dolly(float in_x_dir, float in_up, float in_forward)
+        {
+            var p = Get<Point>("Position"); var t = Get<Point>("Target");
+            Frame(out var fwd, out var right, out var up);
+            var d = right * in_x_dir + up * in_up + fwd * in_forward;
+            return SetPosition(p + d).SetTarget(t + d);
+        }
+        public CameraKit Zoom(float in_zoom)
+        {
+            if (in_zoom == 0) return this;
+            return SetField(Get<float>("FieldWidth") / in_zoom, Get<float>("FieldHeight") / in_zoom);
+        }
+        private void Frame(out Vector fwd, out Vector right, out Vector up)
+        {
+            fwd = (Get<Point>("Target") - Get<Point>("Position")).Normalize();
+            up = Has("UpVector") ? Get<Vector>("UpVector") : Vector.YAxis();
+            right = fwd.Cross(up).Normalize();
+            up = right.Cross(fwd).Normalize();
+        }
+    }
+
+    public class CameraControl : Control<CameraControl, CameraKit>
+    {
+        internal CameraControl(SegmentKey s) : base(s, "Camera") { }
+        public CameraControl SetPosition(Point in_position) => Set("Position", in_position);
+        public CameraControl SetTarget(Point in_target) => Set("Target", in_target);
+        public CameraControl SetUpVector(Vector in_up) => Set("UpVector", in_up);
+        public CameraControl SetField(float in_width, float in_height) { Set("FieldWidth", in_width); return Set("FieldHeight", in_height); }
+        public CameraControl SetProjection(Camera.Projection in_type) => Set("Projection", in_type);
+        public bool ShowPosition(out Point out_position) => Get("Position", out out_position);
+        public bool ShowTarget(out Point out_target) => Get("Target", out out_target);
+        public bool ShowUpVector(out Vector out_up) => Get("UpVector", out out_up);
+        public bool ShowField(out float out_width, out float out_height) { Get("FieldWidth", out out_width); return Get("FieldHeight", out out_height); }
+        public bool ShowProjection(out Camera.Projection out_type) => Get("Projection", out out_type);
+        public CameraControl Zoom(float in_zoom) { var k = (CameraKit)K.Copy(); k.Zoom(in_zoom); return Set(k); }
+        public CameraControl Dolly(float in_x_dir, float in_up, float in_forward) { var k = (CameraKit)K.Copy(); k.Dolly(in_x_dir, in_up, in_forward); return Set(k); }
+    }
+
+    public static class Selectability
+    {
+        public enum Value { Off, On, ForcedOn }
+    }
+
+    public class SelectabilityKit : Kit
+    {
+        public SelectabilityKit SetFaces(Selectability.Value in_val) { Put("Faces", in_val); return this; }
+        public SelectabilityKit SetLines(Selectability.Value in_val) { Put("Lines", in_val); return this; }
+        public SelectabilityKit SetEdges(Selectability.Value in_val) { Put("Edges", in_val); return this; }
+        public SelectabilityKit SetMarkers(Selectability.Value in_val) { Put("Markers", in_val); return this; }
+        public SelectabilityKit SetText(Selectability.Value in_val) { Put("Text", in_val); return this; }
+        public SelectabilityKit SetEverything(Selectability.Value in_val) { foreach (var n in All) Put(n, in_val); return this; }
+        public bool ShowFaces(out Selectability.Value out_val) => Show("Faces", out out_val);
+        internal static readonly string[] All = { "Faces", "Lines", "Edges", "Markers", "Text", "Vertices", "Windows" };
+    }
+
+    public class SelectabilityControl : Control<SelectabilityControl, SelectabilityKit>
+    {
+        internal SelectabilityControl(SegmentKey s) : base(s, "Selectability") { }
+        public SelectabilityControl SetFaces(Selectability.Value in_val) => Set("Faces", in_val);
+        public SelectabilityControl SetLines(Selectability.Value in_val) => Set("Lines", in_val);
+        public SelectabilityControl SetEdges(Selectability.Value in_val) => Set("Edges", in_val);
+        public SelectabilityControl SetMarkers(Selectability.Value in_val) => Set("Markers", in_val);
+        public SelectabilityControl SetText(Selectability.Value in_val) => Set("Text", in_val);
+        public SelectabilityControl SetVertices(Selectability.Value in_val) => Set("Vertices", in_val);
+        public SelectabilityControl SetWindows(Selectability.Value in_val) => Set("Windows", in_val);
+        public SelectabilityControl SetEverything(Selectability.Value in_val) { foreach (var n in SelectabilityKit.All) Set(n, in_val); return this; }
+        public bool ShowFaces(out Selectability.Value out_val) => Get("Faces", out out_val);
+        public bool ShowLines(out Selectability.Value out_val) => Get("Lines", out out_val);
+    }
+
+    /// <summary>Styles a segment by including other segments or named styles; kept as a list on the segment.</summary>
+    public class StyleControl : Control
+    {
+        internal StyleControl(SegmentKey s) : base(s, "Style") { }
+        private List<object> L => seg.Live.Attrs.TryGetValue(attr, out var v) ? (List<object>)v : (List<object>)(seg.Live.Attrs[attr] = new List<object>());
+        public StyleKey PushSegment(SegmentKey in_style_source) { L.Add(in_style_source); return new StyleKey(new Node(HPS.Type.StyleKey, string.Empty, seg.Live) { Target = in_style_source.Live }); }
+        public StyleControl PushNamed(string in_style_name) { L.Add(in_style_name); return this; }
+        public StyleKey SetSegment(SegmentKey in_style_source) { UnsetEverything(); return PushSegment(in_style_source); }
+        public StyleControl SetNamed(string in_style_name) { UnsetEverything(); return PushNamed(in_style_name); }
+        public bool Pop() { if (L.Count == 0) return false; L.RemoveAt(L.Count - 1); return true; }
+        public StyleControl UnsetAllSegment() { L.RemoveAll(o => o is SegmentKey); return this; }
+        public StyleControl UnsetAllNamed() { L.RemoveAll(o => o is string); return this; }
+        public StyleControl UnsetEverything() { L.Clear(); foreach (var c in seg.Live.Children.Where(c => c.Kind == HPS.Type.StyleKey).ToList()) c.Delete(); return this; }
+        public ulong GetCount() => (ulong)L.Count;
+        public bool ShowAllSegment(out SegmentKey[] out_segments) { out_segments = L.OfType<SegmentKey>().ToArray(); return out_segments.Length > 0; }
+        public bool ShowAllNamed(out string[] out_names) { out_names = L.OfType<string>().ToArray(); return out_names.Length > 0; }
+    }
+
+    public class PortfolioControl : Control
+    {
+        internal PortfolioControl(SegmentKey s) : base(s, "Portfolio") { }
+        private List<PortfolioKey> L => seg.Live.Attrs.TryGetValue(attr, out var v) ? (List<PortfolioKey>)v : (List<PortfolioKey>)(seg.Live.Attrs[attr] = new List<PortfolioKey>());
+        public PortfolioControl Push(PortfolioKey in_portfolio) { L.Add(in_portfolio); return this; }
+        public PortfolioControl Set(PortfolioKey in_portfolio) { L.Clear(); return Push(in_portfolio); }
+        public bool Pop() { if (L.Count == 0) return false; L.RemoveAt(L.Count - 1); return true; }
+        public PortfolioControl UnsetEverything() { L.Clear(); return this; }
+        public ulong GetCount() => (ulong)L.Count;
+        public bool Show(out PortfolioKey[] out_portfolios) { out_portfolios = L.ToArray(); return out_portfolios.Length > 0; }
+    }
+
+    public class ConditionControl : Control
+    {
+        internal ConditionControl(SegmentKey s) : base(s, "Condition") { }
+        private HashSet<string> L => seg.Live.Attrs.TryGetValue(attr, out var v) ? (HashSet<string>)v : (HashSet<string>)(seg.Live.Attrs[attr] = new HashSet<string>(StringComparer.OrdinalIgnoreCase));
+        public ConditionControl SetCondition(string in_condition) { L.Clear(); L.Add(in_condition); return this; }
+        public ConditionControl SetConditions(string[] in_conditions) { L.Clear(); foreach (var c in in_conditions) L.Add(c); return this; }
+        public ConditionControl AddCondition(string in_condition) { L.Add(in_condition); return this; }
+        public ConditionControl UnsetCondition(string in_condition) { L.Remove(in_condition); return this; }
+        public ConditionControl UnsetEverything() { L.Clear(); return this; }
+        public bool ShowCondition(string in_condition) => L.Contains(in_condition);
+        public bool ShowConditions(out string[] out_conditions) { out_conditions = L.ToArray(); return out_conditions.Length > 0; }
+        public ulong GetCount() => (ulong)L.Count;
+    }
+
+    /// <summary>Controls whose settings are kept as plain values on the segment.</summary>
+    public class MarkerAttributeControl : Control { internal MarkerAttributeControl(SegmentKey s) : base(s, "MarkerAttribute") { } }
+    public class EdgeAttributeControl : Control { internal EdgeAttributeControl(SegmentKey s) : base(s, "EdgeAttribute") { } }
+    public class CullingControl : Control { internal CullingControl(SegmentKey s) : base(s, "Culling") { } }
+    public class TransformMaskControl : Control { internal TransformMaskControl(SegmentKey s) : base(s, "TransformMask") { } }
+    public class AttributeLockControl : Control { internal AttributeLockControl(SegmentKey s) : base(s, "AttributeLock") { } }
+    public class CuttingSectionAttributeControl : Control { internal CuttingSectionAttributeControl(SegmentKey s) : base(s, "CuttingSectionAttribute") { } }
+    public class SubwindowControl : Control { internal SubwindowControl(SegmentKey s) : base(s, "Subwindow") { } }
+    public class HiddenLineAttributeControl : Control { internal HiddenLineAttributeControl(SegmentKey s) : base(s, "HiddenLineAttribute") { } }
+    public class PerformanceControl : Control { internal PerformanceControl(SegmentKey s) : base(s, "Performance") { } }
+    public class CurveAttributeControl : Control { internal CurveAttributeControl(SegmentKey s) : base(s, "CurveAttribute") { } }
+    public class VisualEffectsControl : Control { internal VisualEffectsControl(SegmentKey s) : base(s, "VisualEffects") { } }
+    public class ColorInterpolationControl : Control { internal ColorInterpolationControl(SegmentKey s) : base(s, "ColorInterpolation") { } }
+    public class LightingAttributeControl : Control { internal LightingAttributeControl(SegmentKey s) : base(s, "LightingAttribute") { } }
+
+    public static class Search
+    {
+        public enum Space { SegmentOnly, Subsegments, SubsegmentsAndIncludes }
+        public enum Type { None, Everything, Geometry, Attributes, Segment, Include, Reference, Shell, Mesh, Line, InfiniteLine, Polygon, Text, Marker, Circle, CircularArc, CircularWedge, Ellipse, EllipticalArc, NURBSCurve, NURBSSurface, Sphere, Cylinder, Grid, CuttingSection, DistantLight, Spotlight, Style }
+
+        private static readonly Dictionary<Type, HPS.Type> kinds = new Dictionary<Type, HPS.Type>
+        {
+            { Type.Segment, HPS.Type.SegmentKey }, { Type.Include, HPS.Type.IncludeKey }, { Type.Reference, HPS.Type.ReferenceKey },
+            { Type.Shell, HPS.Type.ShellKey }, { Type.Mesh, HPS.Type.MeshKey }, { Type.Line, HPS.Type.LineKey }, { Type.InfiniteLine, HPS.Type.InfiniteLineKey },
+            { Type.Polygon, HPS.Type.PolygonKey }, { Type.Text, HPS.Type.TextKey }, { Type.Marker, HPS.Type.MarkerKey }, { Type.Circle, HPS.Type.CircleKey },
+            { Type.CircularArc, HPS.Type.CircularArcKey }, { Type.CircularWedge, HPS.Type.CircularWedgeKey }, { Type.Ellipse, HPS.Type.EllipseKey },
+            { Type.EllipticalArc, HPS.Type.EllipticalArcKey }, { Type.NURBSCurve, HPS.Type.NURBSCurveKey }, { Type.NURBSSurface, HPS.Type.NURBSSurfaceKey },
+            { Type.Sphere, HPS.Type.SphereKey }, { Type.Cylinder, HPS.Type.CylinderKey }, { Type.Grid, HPS.Type.GridKey }, { Type.CuttingSection, HPS.Type.CuttingSectionKey },
+            { Type.DistantLight, HPS.Type.DistantLightKey }, { Type.Spotlight, HPS.Type.SpotlightKey }, { Type.Style, HPS.Type.StyleKey },
+        };
+
+        internal static bool Matches(Type t, Node n)
+        {
+            if (t == Type.Everything) return true;
+            if (t == Type.Geometry) return n.Data != null;
+            return kinds.TryGetValue(t, out var k) && k == n.Kind;
+        }
+
+        internal static Key KeyFor(Node n)
+        {
+            switch (n.Kind)
+            {
+                case HPS.Type.SegmentKey: return new SegmentKey(n);
+                case HPS.Type.IncludeKey: return new IncludeKey(n);
+                case HPS.Type.ShellKey: return Key.Wrap<ShellKey>(n);
+                case HPS.Type.LineKey: return Key.Wrap<LineKey>(n);
+                case HPS.Type.PolygonKey: return Key.Wrap<PolygonKey>(n);
+                case HPS.Type.TextKey: return Key.Wrap<TextKey>(n);
+                case HPS.Type.MarkerKey: return Key.Wrap<MarkerKey>(n);
+                default: return new Key(n);
+            }
+        }
+    }
+
+    public class SearchOptionsKit : Kit
+    {
+        public SearchOptionsKit SetCriteria(Search.Type in_request) { Put("Criteria", new[] { in_request }); return this; }
+        public SearchOptionsKit SetCriteria(Search.Type[] in_requests) { Put("Criteria", (Search.Type[])in_requests.Clone()); return this; }
+        public SearchOptionsKit SetSearchSpace(Search.Space in_search_space) { Put("SearchSpace", in_search_space); return this; }
+        public bool ShowCriteria(out Search.Type[] out_types) => Show("Criteria", out out_types);
+        public bool ShowSearchSpace(out Search.Space out_search_space) => Show("SearchSpace", out out_search_space);
+    }
+
+    public class SearchResults : Object
+    {
+        internal readonly List<Key> keys;
+        public SearchResults() : this(new List<Key>()) { }
+        internal SearchResults(List<Key> found) : base(IntPtr.Zero, false) { keys = found; }
+        public ulong GetCount() => (ulong)keys.Count;
+        public SearchResultsIterator GetIterator() => new SearchResultsIterator(keys);
+        public override Type ObjectType() => HPS.Type.SearchResults;
+    }
+
+    public class SearchResultsIterator : Object
+    {
+        private readonly List<Key> keys;
+        private int at;
+        internal SearchResultsIterator(List<Key> k) : base(IntPtr.Zero, false) { keys = k; }
+        public bool IsValid() => at < keys.Count;
+        public void Next() { at++; }
+        public Key GetItem() => keys[at];
+        public void Reset() { at = 0; }
+    }
+
+    public static class Selection
+    {
+        public enum Level { Segment, Entity, Subentity }
+        public enum Sorting { Off, Proximity, Default }
+        public enum Algorithm { Visual, Analytic }
+        public enum Granularity { General, Detailed }
+    }
+
+    public class SelectionOptionsKit : Kit
+    {
+        public SelectionOptionsKit() { }
+        public SelectionOptionsKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        public static SelectionOptionsKit GetDefault() => new SelectionOptionsKit().SetLevel(Selection.Level.Entity).SetProximity(0.02f).SetSorting(Selection.Sorting.Default);
+        public SelectionOptionsKit SetLevel(Selection.Level in_level) { Put("Level", in_level); return this; }
+        public SelectionOptionsKit SetProximity(float in_proximity) { Put("Proximity", in_proximity); return this; }
+        public SelectionOptionsKit SetSorting(Selection.Sorting in_sorting) { Put("Sorting", in_sorting); return this; }
+        public SelectionOptionsKit SetAlgorithm(Selection.Algorithm in_algorithm) { Put("Algorithm", in_algorithm); return this; }
+        public SelectionOptionsKit SetGranularity(Selection.Granularity in_granularity) { Put("Granularity", in_granularity); return this; }
+        public SelectionOptionsKit SetInternalLimit(ulong in_limit) { Put("InternalLimit", in_limit); return this; }
+        public SelectionOptionsKit SetRelatedLimit(ulong in_limit) { Put("RelatedLimit", in_limit); return this; }
+        public SelectionOptionsKit SetScope(SegmentKey in_start_segment) { Put("Scope", new SegmentKey(in_start_segment)); return this; }
+        public bool ShowLevel(out Selection.Level out_level) => Show("Level", out out_level);
+        public bool ShowProximity(out float out_proximity) => Show("Proximity", out out_proximity);
+        public bool ShowSorting(out Selection.Sorting out_sorting) => Show("Sorting", out out_sorting);
+    }
+
+    public class HighlightOptionsKit : Kit
+    {
+        public HighlightOptionsKit() { }
+        public HighlightOptionsKit(string in_style_name) { SetStyleName(in_style_name); }
+        public HighlightOptionsKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        public HighlightOptionsKit SetStyleName(string in_style_name) { Put("StyleName", in_style_name); return this; }
+        public HighlightOptionsKit SetSecondaryStyleName(string in_style_name) { Put("SecondaryStyleName", in_style_name); return this; }
+        public HighlightOptionsKit SetOverlay(Drawing.Overlay in_overlay) { Put("Overlay", in_overlay); return this; }
+        public HighlightOptionsKit SetNotification(bool in_state) { Put("Notification", in_state); return this; }
+        public bool ShowStyleName(out string out_style_name) => Show("StyleName", out out_style_name);
+        public bool ShowOverlay(out Drawing.Overlay out_overlay) => Show("Overlay", out out_overlay);
+    }
+
+    public class SelectionItem : Object
+    {
+        internal Key key;
+        public SelectionItem() : base(IntPtr.Zero, false) { }
+        internal SelectionItem(Key k) : this() { key = k; }
+        public bool ShowSelectedItem(out Key out_selection) { out_selection = key ?? new Key(); return key != null; }
+        public bool ShowPath(out KeyPath out_path) { out_path = new KeyPath(key == null ? new Key[0] : new[] { key }); return key != null; }
+        public override Type ObjectType() => HPS.Type.SelectionItem;
+    }
+
+    public class KeyPath : Object
+    {
+        internal readonly List<Key> keys;
+        public KeyPath() : this(new Key[0]) { }
+        public KeyPath(Key[] in_path) : base(IntPtr.Zero, false) { keys = in_path.ToList(); }
+        public ulong Size() => (ulong)keys.Count;
+        public KeyPath Append(Key in_key) { keys.Add(in_key); return this; }
+        public bool ShowKeys(out Key[] out_keys) { out_keys = keys.ToArray(); return out_keys.Length > 0; }
+        public Key At(ulong in_index) => keys[(int)in_index];
+        public Key Front() => keys.FirstOrDefault() ?? new Key();
+        public Key Back() => keys.LastOrDefault() ?? new Key();
+    }
+
+    /// <summary>What a selection found. Nothing is drawn here, so a selection by the stand-in finds nothing.</summary>
+    public class SelectionResults : Object
+    {
+        internal readonly List<SelectionItem> items = new List<SelectionItem>();
+        public SelectionResults() : base(IntPtr.Zero, false) { }
+        public SelectionResults(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        internal override void CopyFrom(Object other) { if (other is SelectionResults r) { items.Clear(); items.AddRange(r.items); } }
+        public ulong GetCount() => (ulong)items.Count;
+        public SelectionResultsIterator GetIterator() => new SelectionResultsIterator(items);
+        public override bool Empty() => items.Count == 0;
+        public override Type ObjectType() => HPS.Type.SelectionResults;
+    }
+
+    public class SelectionResultsIterator : Object
+    {
+        private readonly List<SelectionItem> items;
+        private int at;
+        internal SelectionResultsIterator(List<SelectionItem> i) : base(IntPtr.Zero, false) { items = i; }
+        public bool IsValid() => at < items.Count;
+        public void Next() { at++; }
+        public SelectionItem GetItem() => items[at];
+        public void Reset() { at = 0; }
+    }
+
+    public class MaterialKit : Kit
+    {
+        public MaterialKit() { }
+        public MaterialKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        public MaterialKit SetDiffuse(RGBAColor in_color) { Put("Diffuse", in_color); return this; }
+        public MaterialKit SetDiffuseColor(RGBAColor in_color) { Put("Diffuse", in_color); return this; }
+        public MaterialKit SetSpecular(RGBAColor in_color) { Put("Specular", in_color); return this; }
+        public MaterialKit SetEmission(RGBAColor in_color) { Put("Emission", in_color); return this; }
+        public MaterialKit SetGloss(float in_gloss) { Put("Gloss", in_gloss); return this; }
+        public MaterialKit SetDiffuseTexture(string in_texture_name) { Put("DiffuseTexture", in_texture_name); return this; }
+        public bool ShowDiffuseColor(out RGBAColor out_color) => Show("Diffuse", out out_color);
+        public bool ShowDiffuse(out RGBAColor out_color) => Show("Diffuse", out out_color);
+    }
+
+    /// <summary>Hands an array of material kits across the renderer boundary.</summary>
+    public class MaterialKitArray : IDisposable
+    {
+        private readonly MaterialKit[] kits;
+        public MaterialKitArray(IntPtr cPtr, bool cMemoryOwn)
+        {
+            kits = (Native.Get(cPtr) as Kit[] ?? new Kit[0]).Select(k => (MaterialKit)k.Copy()).ToArray();
+            if (cMemoryOwn) Native.Free(cPtr);
+        }
+        public static void ToCptrArray(MaterialKit[] in_kits, out IntPtr[] out_ptrs) { out_ptrs = in_kits.Select(k => Native.New(k)).ToArray(); }
+        public void ShowArray(out MaterialKit[] out_kits) { out_kits = kits.ToArray(); }
+        public void Dispose() { }
+    }
+
+    /// <summary>A CAD model loaded through Exchange/Parasolid. The stand-in loads none, so models stay empty.</summary>
+    public class CADModel : Sprocket
+    {
+        public CADModel() { }
+        public CADModel(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        public override Type ObjectType() => HPS.Type.CADModel;
+        public Model GetModel() => item == null ? new Model() : new Model(item);
+    }
+
+    /// <summary>Base of the rectangle operators: tracks the rectangle dragged with the mouse.</summary>
+    public class ConstructRectangleOperator : Operator
+    {
+        private WindowPoint start, end;
+        private bool active;
+        public ConstructRectangleOperator(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        public ConstructRectangleOperator() { }
+        public ConstructRectangleOperator(MouseButtons in_mouse_trigger) : base(in_mouse_trigger) { }
+        public ConstructRectangleOperator(MouseButtons in_mouse_trigger, ModifierKeys in_modifier_trigger) : base(in_mouse_trigger, in_modifier_trigger) { }
+        public override string GetName() => "HPS_ConstructRectangleOperator";
+        public override bool OnMouseDown(MouseState in_state) { if (!IsMouseTriggered(in_state)) return false; start = end = in_state.GetLocation(); active = true; return true; }
+        public override bool OnMouseMove(MouseState in_state) { if (!active) return false; end = in_state.GetLocation(); return true; }
+        public override bool OnMouseUp(MouseState in_state) { if (!active) return false; end = in_state.GetLocation(); active = false; return true; }
+        public bool IsRectangleValid() => !active && start != end;
+        public Rectangle GetWindowRectangle() => new Rectangle(Math.Min(start.x, end.x), Math.Max(start.x, end.x), Math.Min(start.y, end.y), Math.Max(start.y, end.y));
+    }
+}
