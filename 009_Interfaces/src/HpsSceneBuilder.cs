@@ -90,19 +90,19 @@ internal partial class HpsSceneBuilder : IDrawingSurface
     }
     #endregion
 
-    /// <summary>Cast to <see cref="Dx2DVisualizationService"/></summary>
+    /// <summary>Cast to <see cref="LayerNode"/></summary>
     /// <param name="viz">The <em>this</em></param>
     /// <exception cref="InvalidCastException"></exception>
-    private static Dx2DVisualizationService GetVisualizationService(IPathBuilder viz)
+    private static LayerNode GetVisualizationService(IPathBuilder viz)
     {
         // Only two service types are mapped. Any other value yields null, which callers either
         // guard with ?. or dereference.
-        switch (viz.serviceType)
+        switch (viz.Role)
         {
             case TextAlignment.Center:
-                return (Dx2DVisualizationService)viz;
+                return (LayerNode)viz;
             case TextAlignment.Right:
-                return ((TargetWrapper)viz).Dx2DVisualizationService;
+                return ((TargetWrapper)viz).Parent;
             default:
                 return null;
         }
@@ -118,7 +118,7 @@ internal partial class HpsSceneBuilder : IDrawingSurface
         var localKey = Guid.NewGuid().ToString();
         var ret = (localKey + TextureSuffix).ToLowerInvariant();
         var serviceProxy = GetVisualizationService(viz);
-        serviceProxy?.dxManager.AddBitmapResource(content, localKey, ret, signature, smoothing);
+        serviceProxy?.Owner.AddTexture(content, localKey, ret, signature, smoothing);
         return ret;
     }
 
@@ -225,9 +225,9 @@ internal partial class HpsSceneBuilder : IDrawingSurface
         m_Builder = host;
         m_Options = options;
 
-        m_DrawInBlack = options.DrawInBlack;
-        m_PdfAlike = options.PdfAlike;
-        m_ModelSegment = host.ModelSegment;
+        m_DrawInBlack = options.Visible;
+        m_PdfAlike = options.Enabled;
+        m_ModelSegment = host.Segment;
         m_UsedPrimitives = new Dictionary<string, SegmentEntry>();
         m_LoadedResources = new HashSet<string>();
         m_DefaultTextFont = fontName;
@@ -438,7 +438,7 @@ internal partial class HpsSceneBuilder : IDrawingSurface
                 }
                 else
                 {
-                    int gray = ImageHelpers.ToGray(color.R, color.G, color.B);
+                    int gray = ImageUtilities.ToGrayscaleByte(color.R, color.G, color.B);
                     color = Color.FromArgb(color.A, gray, gray, gray);
                 }
             }
@@ -459,7 +459,7 @@ internal partial class HpsSceneBuilder : IDrawingSurface
         {
             // This dereferences the service directly, so a builder whose serviceType gives null
             // fails here for every kind but Arc.
-            Dx2DVisualizationService service = GetVisualizationService(Builder);
+            LayerNode service = GetVisualizationService(Builder);
             m_SignatureBuilder.AppendFormat("-{0}{1}{2}{3}{4}", "View(", service.ViewIdentifier, ")(", service.ViewRevision, ")");
         }
 
@@ -595,8 +595,8 @@ internal partial class HpsSceneBuilder : IDrawingSurface
             }
             drawmarker = !drawmarker;
         }
-        GetVisualizationService(Builder)?.dxManager
-            .AddBlankablePatternResource(PatternName, lpes);
+        GetVisualizationService(Builder)?.Owner
+            .DefineLinePatternElements(PatternName, lpes);
         // The name is recorded even when no visualization service was found, so a later call will
         // not retry the registration.
         m_CreatedMarkedMarkers.Add(PatternName);
@@ -608,9 +608,9 @@ internal partial class HpsSceneBuilder : IDrawingSurface
     {
         PatternName = GetPatternName(convenientLinePattern);
         if (m_CreatedMarkedMarkers.Contains(PatternName)) return;
-        Dx2DVisualizationService selectedViz2 = GetVisualizationService(Builder);
+        LayerNode selectedViz2 = GetVisualizationService(Builder);
         if (selectedViz2 != null)
-            selectedViz2.dxManager.AddDefaultPatternResource(convenientLinePattern);
+            selectedViz2.Owner.DefineDefaultLinePattern(convenientLinePattern);
 
         m_CreatedMarkedMarkers.Add(PatternName);
     }
@@ -625,7 +625,7 @@ internal partial class HpsSceneBuilder : IDrawingSurface
 
         PatternDirty = true;
         if (m_CreatedMarkedMarkers.Contains(PatternName)) return;
-        GetVisualizationService(Builder)?.dxManager.AddMarkerPatternResource(type, size);
+        GetVisualizationService(Builder)?.Owner.CreateGlyphLine(type, size);
 
         m_CreatedMarkedMarkers.Add(PatternName);
     }
@@ -642,8 +642,8 @@ internal partial class HpsSceneBuilder : IDrawingSurface
         }
 
         //创建线型
-        Dx2DVisualizationService viz = GetVisualizationService(Builder);
-        viz?.dxManager.AddArcAndOWLineTypeResource(num, in pt, lineType, arcData, baseName, fScale);
+        LayerNode viz = GetVisualizationService(Builder);
+        viz?.Owner.CreatePolylineGlyph(num, in pt, lineType, arcData, baseName, fScale);
 
         m_CreatedMarkedMarkers.Add(PatternName);
     }
@@ -1124,7 +1124,7 @@ internal partial class HpsSceneBuilder : IDrawingSurface
 
         // This inverts the caller's bitmap in place; callers that already inverted pass
         // alreadyInvertedIfNeeded so it is not done twice.
-        if (m_DrawInBlack && !alreadyInvertedIfNeeded) ImageHelpers.Invert(bitmap);
+        if (m_DrawInBlack && !alreadyInvertedIfNeeded) ImageUtilities.ConvertBitmapToGrayscale(bitmap);
 
         byte[] imageContent;
         using (MemoryStream bmpAsRasterFileMemoryStream = new MemoryStream())
@@ -1133,10 +1133,10 @@ internal partial class HpsSceneBuilder : IDrawingSurface
             {
             case ImageKind.Bgr:
                 // BGR is stored as JPEG and BGRA as PNG so alpha is kept.
-                bitmap.Save(bmpAsRasterFileMemoryStream, ImageHelpers.GetEncoder(System.Drawing.Imaging.ImageFormat.Jpeg), ImageHelpers.GetQualityParameters(100L));
+                bitmap.Save(bmpAsRasterFileMemoryStream, ImageUtilities.FindCodecInfo(System.Drawing.Imaging.ImageFormat.Jpeg), ImageUtilities.CreateQualityParameters(100L));
                 break;
             case ImageKind.Bgra:
-                bitmap.Save(bmpAsRasterFileMemoryStream, ImageHelpers.GetEncoder(System.Drawing.Imaging.ImageFormat.Png), ImageHelpers.GetQualityParameters(100L));
+                bitmap.Save(bmpAsRasterFileMemoryStream, ImageUtilities.FindCodecInfo(System.Drawing.Imaging.ImageFormat.Png), ImageUtilities.CreateQualityParameters(100L));
                 break;
             }
 
@@ -1194,7 +1194,7 @@ internal partial class HpsSceneBuilder : IDrawingSurface
                     var x = y * stride;
                     for (uint kolumn = 0; kolumn < textureWidth; ++kolumn)
                     {
-                        global::System.Drawing.Color pixelColor = ImageHelpers.GetPixelColor(textureWidth, textureHeight, kolumn, y, arrayValues, encodeBitmapAs, m_DrawInBlack);
+                        global::System.Drawing.Color pixelColor = ImageUtilities.ReadPixelColor(textureWidth, textureHeight, kolumn, y, arrayValues, encodeBitmapAs, m_DrawInBlack);
                         var pixelOffset = x + kolumn * pixelSize;
                         scanBuffer[pixelOffset] = pixelColor.B;
                         scanBuffer[pixelOffset + 1] = pixelColor.G;

@@ -20,6 +20,12 @@ internal class LayerNode : RenderHost
     /// </summary>
     public new double Role { get; }
 
+    /// <summary>Names the view this layer draws for (the owner's label) in segment signatures.</summary>
+    public string ViewIdentifier => Owner.UserLabel;
+
+    /// <summary>Changes when a subview is added, so segments are not shared across revisions.</summary>
+    public int ViewRevision => Subviews.Count;
+
     #endregion Properties 
 
     #region Constructors (1) 

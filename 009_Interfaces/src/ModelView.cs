@@ -115,9 +115,9 @@ internal class ModelView : RenderHost
         Portfolio.DefineLinePattern(markerName, linePatternKit);
     }
 
-    public void DefineDefaultLinePattern(DashStyle defaultLineStyle)
+    public void DefineDefaultLinePattern(HPS.LinePattern.Default defaultLineStyle)
     {
-        DashStyle ln_default = defaultLineStyle;
+        HPS.LinePattern.Default ln_default = defaultLineStyle;
         String lineStyleName = HpsSceneBuilder.GetPatternName(ln_default);
         HPS.LinePatternKit linePatternKit = HPS.LinePatternKit.GetDefault(ln_default);
         Portfolio.DefineLinePattern(lineStyleName, linePatternKit);

@@ -142,12 +142,6 @@ namespace HPS
         public OffScreenWindowOptionsKit SetOpacity(float in_opacity) { Put("Opacity", in_opacity); return this; }
     }
 
-    public class PortfolioKey : Key
-    {
-        public PortfolioKey() { }
-        public PortfolioKey(Key in_that) : base(in_that) { }
-        internal PortfolioKey(Node n) : base(n) { }
-    }
 
     public class SelectionControl : Control
     {
@@ -359,6 +353,7 @@ namespace HPS
         {
             var m = Make(in_name, i => new Model(i));
             m.item.Portfolio = Database.CreatePortfolio();
+            m.GetSegmentKey().GetPortfolioControl().Push(m.item.Portfolio);
             return m;
         }
     }

@@ -16,18 +16,27 @@ namespace HPS
 
     public static class LinePattern
     {
-        public enum SizeUnits { ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels, ScaleFactor }
+        public enum SizeUnits { ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels, ScaleFactor, WorldDistance, LinePattern }
         public enum Cap { Butt, Square, Round, Mitre }
         public enum Join { Mitre, Round, Bevel }
         public enum Justification { Center, Stretch }
-        public enum InsetBehavior { Overlap, Trim, Inline }
+        public enum InsetBehavior { Overlap, Trim, ScaleBody }
         public enum Modifier { GlyphName, Enumerated }
-        public enum Default { Solid, DashDot, Dashed, Dotted, Dash2Dot, Dash3Dot, LongDash, LongDashShortDash, LongDash2ShortDash, FineDot }
+        public enum Default { Solid, DashDot, Dashed, Dotted, Dash2Dot, Dash3Dot, LongDash, LongDashShortDash, LongDash2ShortDash, FineDot, Solid1PixelWeight }
     }
 
     public static class Material
     {
         public enum Type { None, Texture, RGBColor, RGBAColor, MaterialIndex, MaterialKit, InterpolatedTexture, InterpolatedIndex }
+
+        public static class Texture
+        {
+            public enum Parameterization { UV, BottomLeftClamp, DrawingDimensions, PhysicalReflection }
+            public enum Tiling { Repeat, Clamp, Reflect, None }
+            public enum Interpolation { None, Bilinear }
+            public enum Decimation { None, Anisotropic }
+            public enum Channel { DiffuseColor, Environment }
+        }
     }
 
     /// <summary>Base of the controls: a view onto one attribute kit of one segment.</summary>

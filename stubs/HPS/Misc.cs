@@ -129,6 +129,7 @@ namespace HPS
         public PortfolioControl UnsetEverything() { L.Clear(); return this; }
         public ulong GetCount() => (ulong)L.Count;
         public bool Show(out PortfolioKey[] out_portfolios) { out_portfolios = L.ToArray(); return out_portfolios.Length > 0; }
+        public bool ShowTop(out PortfolioKey out_portfolio) { out_portfolio = L.LastOrDefault() ?? new PortfolioKey(); return L.Count > 0; }
     }
 
     public class ConditionControl : Control

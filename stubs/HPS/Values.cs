@@ -124,6 +124,8 @@ namespace HPS
         public override bool Equals(object o) => o is RGBAColor c && c == this;
         public override int GetHashCode() => red.GetHashCode() ^ (green.GetHashCode() << 1) ^ (blue.GetHashCode() << 2) ^ (alpha.GetHashCode() << 3);
         public static RGBAColor Nothing() => new RGBAColor(-1, -1, -1, -1);
+        public static RGBAColor Black() => new RGBAColor(0, 0, 0, 1);
+        public static RGBAColor White() => new RGBAColor(1, 1, 1, 1);
         public float Opacity() => alpha;
     }
 

@@ -1,5 +1,3 @@
-using org.hps.core.referencedata;
-
 namespace SpinFire.Drawing.Interfaces
 {
    /// <summary>
