@@ -25,9 +25,9 @@ namespace SpinFire.Visualize.Utilities
                                   m22: elements[5],
                                   m32: elements[13],
 
-                                  m13: elements[2],
-                                  m23: elements[6],
-                                  m33: elements[14]);
+                                  m13: elements[3],
+                                  m23: elements[7],
+                                  m33: elements[15]);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -38,10 +38,10 @@ namespace SpinFire.Visualize.Utilities
             // unchanged. Doubles are narrowed to float.
             return new HPS.MatrixKit(new float[16]
             {
-                (float)matrix.M11, (float)matrix.M21, 0, (float)matrix.M31,
-                (float)matrix.M12, (float)matrix.M22, 0, (float)matrix.M32,
+                (float)matrix.M11, (float)matrix.M12, 0, (float)matrix.M13,
+                (float)matrix.M21, (float)matrix.M22, 0, (float)matrix.M23,
                 0,                 0,                 1, 0,
-                (float)matrix.M13, (float)matrix.M23, 0, (float)matrix.M33,
+                (float)matrix.M31, (float)matrix.M32, 0, (float)matrix.M33,
             });
         }
 
@@ -58,9 +58,9 @@ namespace SpinFire.Visualize.Utilities
                                   m22: elements[5],
                                   m32: elements[13],
 
-                                  m13: elements[2],
-                                  m23: elements[6],
-                                  m33: elements[14]);
+                                  m13: elements[3],
+                                  m23: elements[7],
+                                  m33: elements[15]);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -68,10 +68,10 @@ namespace SpinFire.Visualize.Utilities
         {
             return new HPS.MatrixKit(new float[16]
             {
-                matrix.M11, matrix.M21, 0, matrix.M31,
-                matrix.M12, matrix.M22, 0, matrix.M32,
+                matrix.M11, matrix.M12, 0, matrix.M13,
+                matrix.M21, matrix.M22, 0, matrix.M23,
                 0,          0,          1, 0,
-                matrix.M13, matrix.M23, 0, matrix.M33,
+                matrix.M31, matrix.M32, 0, matrix.M33,
             });
         }
 
@@ -110,10 +110,10 @@ namespace SpinFire.Visualize.Utilities
             // app's M_1 entries. Each double is narrowed to float.
             return new HPS.MatrixKit(new float[16]
             {
-                (float)matrix.M11, (float)matrix.M21, (float)matrix.M31, (float)matrix.M41,
-                (float)matrix.M12, (float)matrix.M22, (float)matrix.M32, (float)matrix.M42,
-                (float)matrix.M13, (float)matrix.M23, (float)matrix.M33, (float)matrix.M43,
-                (float)matrix.M14, (float)matrix.M24, (float)matrix.M34, (float)matrix.M44,
+                (float)matrix.M11, (float)matrix.M12, (float)matrix.M13, (float)matrix.M14,
+                (float)matrix.M21, (float)matrix.M22, (float)matrix.M23, (float)matrix.M24,
+                (float)matrix.M31, (float)matrix.M32, (float)matrix.M33, (float)matrix.M34,
+                (float)matrix.M41, (float)matrix.M42, (float)matrix.M43, (float)matrix.M44,
             });
         }
 
@@ -150,10 +150,10 @@ namespace SpinFire.Visualize.Utilities
             // already float.
             return new HPS.MatrixKit(new float[16]
             {
-                matrix.M11, matrix.M21, matrix.M31, matrix.M41,
-                matrix.M12, matrix.M22, matrix.M32, matrix.M42,
-                matrix.M13, matrix.M23, matrix.M33, matrix.M43,
-                matrix.M14, matrix.M24, matrix.M34, matrix.M44,
+                matrix.M11, matrix.M12, matrix.M13, matrix.M14,
+                matrix.M21, matrix.M22, matrix.M23, matrix.M24,
+                matrix.M31, matrix.M32, matrix.M33, matrix.M34,
+                matrix.M41, matrix.M42, matrix.M43, matrix.M44,
             });
         }
 
