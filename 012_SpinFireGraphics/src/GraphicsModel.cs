@@ -190,6 +190,8 @@ namespace SpinFire.Graphics
         public System.Drawing.Size DisplayViewSize { get; set; }
         public bool HasCanvasBeenResized { get; set; }
         public bool UsePrintRegion { get; set; }
+        /// <summary>True while only a part of the view (a sub-region) is drawn.</summary>
+        public bool UsingSubregion { get; set; }
         public int PrintRegionWidth { get; set; }
         public int PrintRegionHeight { get; set; }
 
