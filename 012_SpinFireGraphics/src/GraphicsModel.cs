@@ -47,6 +47,7 @@ namespace SpinFire.Graphics
         protected bool updateGraphicsViewEnabled = true;
 
         private MarkupsModel _markupsModel;
+        private Model _hpsModel;
         private bool _disposed;
 
         #endregion
@@ -79,7 +80,15 @@ namespace SpinFire.Graphics
 
         public StyleManager StyleManager => _styleManager;
 
-        public SegmentKey ModelSegmentKey { get; protected set; }
+        /// <summary>The renderer's model the views show, made on first use; 2D documents hand theirs in.</summary>
+        public Model HPSModel
+        {
+            get => _hpsModel ??= Factory.CreateModel(DocumentName ?? string.Empty);
+            protected set => _hpsModel = value;
+        }
+
+        /// <summary>The segment of <see cref="HPSModel"/>, which holds the document's geometry.</summary>
+        public SegmentKey ModelSegmentKey => HPSModel.GetSegmentKey();
 
         public abstract GraphicsView SelectedGraphicsView { get; }
 

@@ -1,0 +1,493 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Caliburn.Micro;
+using HPS;
+using SpinFire.Common.EventArguments;
+using SpinFire.Common.Interfaces;
+using SpinFire.Common.Transactions;
+using SpinFire.Common.Utilities;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Models;
+using SpinFire.Graphics.Models.Assembly;
+using SpinFire.Graphics.Models.Markups;
+using SpinFire.Graphics.Models.Views;
+using SpinFire.Graphics.Models.Views.AssemblyItemStates;
+using SpinFire.Graphics.Models.Views.Serialization;
+using SpinFire.Graphics.Models.Widgets;
+using SpinFire.IO.Utilities;
+using CameraModel = SpinFire.IO.Models.StandardViews.CameraModel;
+using SpinFire.IO.Options.Visualization;
+using SpinFire.Visualize.ExtendedHPS;
+using Color = System.Windows.Media.Color;
+using Point = HPS.Point;
+using Vector = HPS.Vector;
+
+namespace SpinFire.Graphics
+{
+    /// <summary>
+    /// One of the views of a 3D document: a view of the document's model with its own camera,
+    /// its own states of the assembly items (its geometry data), its section and the markups and
+    /// user view it shows.
+    /// </summary>
+    public partial class Graphics3DView : GraphicsView, IRegisterChanges
+    {
+        /// <summary>
+        /// The direction a view looks from. The first members follow
+        /// <see cref="SpinFire.IO.Utilities.StandardViewsUtilities.CameraDirection"/>, so that a
+        /// standard view's direction converts by value.
+        /// </summary>
+        public enum CameraDirection
+        {
+            Default,
+            Front,
+            Back,
+            Left,
+            Right,
+            Top,
+            Bottom,
+            Custom,
+            CrossSection,
+            ZDirection,
+            Standard2D,
+            PivotView,
+            Isometric,
+            Free,
+            None,
+        }
+
+        private readonly Visualization3DOptions _visualization3DOptions;
+        private GeometryData _geometryData;
+        private Dictionary<AssemblyItemModel, bool> _savedVisibility;
+        private RegisterChangesUtilities.State _state;
+
+        public Graphics3DView(IEventAggregator events, Graphics3DModel graphics3DModel, int index, string viewName,
+            Visualization3DOptions visualization3DOptions)
+            : base(events, graphics3DModel)
+        {
+            Graphics3DModel = graphics3DModel;
+            Index = index;
+            Name = viewName;
+            _visualization3DOptions = visualization3DOptions;
+
+            HPSView = HpsViewFactory.Create(viewName);
+            HPSView.AttachModel(graphics3DModel.HPSModel);
+            SegmentKey = HPSView.GetSegmentKey();
+            // Segments of this view only show under the view's own condition.
+            SegmentKey.GetConditionControl().AddCondition(viewName);
+            MarkupsSegmentKey = SegmentKey.Subsegment("markups");
+            HighlightingMarkupKey = MarkupsSegmentKey.Subsegment("highlighting");
+            SectionSegmentKey = SegmentKey.Subsegment("section");
+            SectionCutGeometrySegmentKey = SegmentKey.Subsegment("section cut geometry");
+            Overlay = new OverlayModel(SegmentKey);
+            WindowSpaceOverlay = new WindowSpaceOverlayModel(SegmentKey);
+            UpdateKeyPath();
+
+            _geometryData = new GeometryData();
+            CameraDirectionMode = CameraDirection.Default;
+
+            if (visualization3DOptions != null)
+            {
+                AxisTriadModel = new AxisTriadModel(this, CameraDirectionMode, visualization3DOptions);
+                Models.Views.StandardViewItemModel[] standardViews = StandardViewsUtilities.GetDefaultStandardViews().StandardViewItemModels
+                    .Select(view => new Models.Views.StandardViewItemModel(view)).ToArray();
+                NavigationCubeModel = new NavigationCubeModel(this, CameraDirectionMode, visualization3DOptions, standardViews);
+            }
+            IsInitialized = true;
+        }
+
+        #region Properties
+
+        public Graphics3DModel Graphics3DModel { get; }
+
+        /// <summary>The place of the view among the document's views.</summary>
+        public int Index { get; }
+
+        public string Name { get; }
+
+        public AxisTriadModel AxisTriadModel { get; }
+
+        public NavigationCubeModel NavigationCubeModel { get; }
+
+        /// <summary>False while the view waits to be set up again (its layout changed).</summary>
+        public bool IsInitialized { get; set; }
+
+        /// <summary>True unless the view shows a flat (2D) or cross-section view of the model.</summary>
+        public bool Is3DView => CameraDirectionMode != CameraDirection.Standard2D && CameraDirectionMode != CameraDirection.CrossSection;
+
+        /// <summary>True when the view shows a cross section or a section profile, where the section cannot be moved.</summary>
+        public bool IsCrossSectionOrProfileView => CameraDirectionMode == CameraDirection.CrossSection || ViewItemModel is SectionProfilesViewItemModel;
+
+        /// <summary>The interactive side of the view (operators, magnifier), set by the canvas that shows it.</summary>
+        public IInteractive3DView Interactive3DView { get; set; }
+
+        /// <summary>The segment the section's cutting planes are inserted in.</summary>
+        public SegmentKey SectionSegmentKey { get; }
+
+        /// <summary>The segment the lines of a section cut are gathered in.</summary>
+        public SegmentKey SectionCutGeometrySegmentKey { get; }
+
+        /// <summary>The states of the assembly items in this view.</summary>
+        public GeometryData GeometryData => _geometryData;
+
+        public RegisterChangesDictionary<AssemblyItemModel, AssemblyItemState> AssemblyItemStatesByAssemblyItemModel =>
+            _geometryData.AssemblyItemStatesByAssemblyItemModel;
+
+        /// <summary>The user view shown in this view, or null.</summary>
+        public UserViewItemModel UserViewItemModel => ViewItemModel as UserViewItemModel;
+
+        /// <summary>The direction the view was last set to look from.</summary>
+        public CameraDirection CameraDirectionMode { get; set; }
+
+        /// <summary>The direction the camera looks in (from its position to its target), of length 1.</summary>
+        public Vector CameraDirectionVector
+        {
+            get
+            {
+                SegmentKey.ShowCamera(out CameraKit cameraKit);
+                cameraKit.ShowPosition(out Point position);
+                cameraKit.ShowTarget(out Point target);
+                return (target - position).Normalize();
+            }
+        }
+
+        public bool IsOrthographicView
+        {
+            get
+            {
+                SegmentKey.ShowCamera(out CameraKit cameraKit);
+                return cameraKit.ShowProjection(out Camera.Projection projection) && projection == Camera.Projection.Orthographic;
+            }
+        }
+
+        public override float Width
+        {
+            get
+            {
+                GetViewExtents(out float width, out _);
+                return width;
+            }
+        }
+
+        public override float Height
+        {
+            get
+            {
+                GetViewExtents(out _, out float height);
+                return height;
+            }
+        }
+
+        public override float PixelWidth => Graphics3DModel.ViewControl?.Width ?? 0;
+
+        public override float PixelHeight => Graphics3DModel.ViewControl?.Height ?? 0;
+
+        public RegisterChangesUtilities.State State
+        {
+            get => _state;
+            private set
+            {
+                if (_state == value)
+                    return;
+                RegisterChangesUtilities.State oldState = _state;
+                _state = value;
+                StateChanged?.Invoke(this, new StateChangedEventArgs(oldState, value));
+            }
+        }
+
+        public event EventHandler<StateChangedEventArgs> StateChanged;
+
+        #endregion
+
+        #region Cameras
+
+        /// <summary>The camera of a standard view: looking along its direction at the origin, with its up direction.</summary>
+        public static CameraKit CameraFromModel(CameraModel cameraModel)
+        {
+            var look = cameraModel.LookDirection;
+            var up = cameraModel.UpDirection;
+            CameraKit cameraKit = GetDefaultCamera();
+            cameraKit.SetPosition(new Point((float)-look.X, (float)-look.Y, (float)-look.Z))
+                .SetTarget(new Point(0, 0, 0))
+                .SetUpVector(new Vector((float)up.X, (float)up.Y, (float)up.Z))
+                .SetProjection(GetHPSCameraProjection(cameraModel.Projection));
+            return cameraKit;
+        }
+
+        /// <summary>The camera a new view starts with: from the (1, 1, 1) corner, Y up.</summary>
+        public static CameraKit GetDefaultCamera()
+        {
+            return CameraKit.GetDefault()
+                .SetPosition(new Point(1, 1, 1))
+                .SetTarget(new Point(0, 0, 0))
+                .SetUpVector(new Vector(0, 1, 0))
+                .SetField(1, 1)
+                .SetProjection(Camera.Projection.Perspective);
+        }
+
+        public override void SetCamera(CameraKit cameraKit, bool updateView = true)
+        {
+            SegmentKey.SetCamera(cameraKit);
+            UpdateCameraKit();
+            UpdateScaleBarAndRulers();
+            if (updateView)
+                Update();
+        }
+
+        /// <summary>Shows the whole model from the current direction.</summary>
+        public override void ZoomFit(bool updateView = true)
+        {
+            HPSView.FitWorld();
+            SegmentKey.ShowCamera(out CameraKit cameraKit);
+            SetCamera(cameraKit, updateView);
+        }
+
+        /// <summary>Looks at the box (two corners) from the current direction so that it just fills the view.</summary>
+        public override void FocusOn2DBox(Point[] box)
+        {
+            if (box == null || box.Length < 2)
+                return;
+            var center = new Point((box[0].x + box[1].x) / 2, (box[0].y + box[1].y) / 2, (box[0].z + box[1].z) / 2);
+            DoFocusAndZoom(center, Math.Abs(box[1].x - box[0].x), Math.Abs(box[1].y - box[0].y));
+        }
+
+        /// <summary>Looks at the box (two corners) so that it just fills the view.</summary>
+        public void FocusOn3DBox(Point[] box) => DoFocusOn3DBox(box);
+
+        public void DoFocusOn3DBox(Point[] box)
+        {
+            if (box == null || box.Length < 2)
+                return;
+            var center = new Point((box[0].x + box[1].x) / 2, (box[0].y + box[1].y) / 2, (box[0].z + box[1].z) / 2);
+            float size = (box[1] - box[0]).Length();
+            DoFocusAndZoom(center, size, size);
+        }
+
+        /// <summary>Moves the camera so that it looks at the point, keeping its direction and field.</summary>
+        public void DoFocus(Point target)
+        {
+            SegmentKey.ShowCamera(out CameraKit cameraKit);
+            cameraKit.ShowPosition(out Point position);
+            cameraKit.ShowTarget(out Point oldTarget);
+            cameraKit.SetPosition(target + (position - oldTarget)).SetTarget(target);
+            SetCamera(cameraKit);
+        }
+
+        /// <summary>Looks at the point along the normal (from the side the normal points to), keeping the distance.</summary>
+        public void DoFocus(Point target, Vector normal)
+        {
+            SegmentKey.ShowCamera(out CameraKit cameraKit);
+            cameraKit.ShowPosition(out Point position);
+            cameraKit.ShowTarget(out Point oldTarget);
+            float distance = (position - oldTarget).Length();
+            cameraKit.SetPosition(target + normal.Normalize() * distance).SetTarget(target);
+            CameraDirectionMode = CameraDirection.Free;
+            SetCamera(cameraKit);
+        }
+
+        public void SetCameraProjection(CameraProjection cameraProjection)
+        {
+            SegmentKey.ShowCamera(out CameraKit cameraKit);
+            cameraKit.SetProjection(GetHPSCameraProjection(cameraProjection));
+            SetCamera(cameraKit);
+        }
+
+        /// <summary>Turns the camera about its target: theta degrees about the up vector, phi about the right-hand axis.</summary>
+        public void OrbitBy(float theta, float phi, bool updateView = true, bool synchronousUpdate = false)
+        {
+            SegmentKey.ShowCamera(out CameraKit cameraKit);
+            cameraKit.Orbit(theta, phi);
+            SetCamera(cameraKit, false);
+            CameraDirectionMode = CameraDirection.Free;
+            FinishCameraChange(updateView, synchronousUpdate);
+        }
+
+        /// <summary>Turns the camera about its line of sight by theta degrees.</summary>
+        public void RollBy(float theta, bool updateView = true, bool synchronousUpdate = false)
+        {
+            SegmentKey.ShowCamera(out CameraKit cameraKit);
+            cameraKit.Roll(theta);
+            SetCamera(cameraKit, false);
+            CameraDirectionMode = CameraDirection.Free;
+            FinishCameraChange(updateView, synchronousUpdate);
+        }
+
+        private void FinishCameraChange(bool updateView, bool synchronousUpdate)
+        {
+            if (synchronousUpdate)
+                SynchronousUpdate();
+            else if (updateView)
+                Update();
+        }
+
+        /// <summary>Looks from the direction of a standard view, keeping the model in view.</summary>
+        public void SetPresetView(Models.Views.ViewItemModel viewItemModel)
+        {
+            CameraData camera = viewItemModel?.ViewData?.Camera;
+            if (camera == null)
+                return;
+            SegmentKey.SetCamera(camera.ToCameraKit());
+            CameraDirectionMode = viewItemModel.ViewData.CameraDirection;
+            ZoomFit();
+        }
+
+        public override void UpdateScaleBarAndRulers()
+        {
+            UpdateRulersAndScaleBar();
+        }
+
+        /// <summary>Draws the view into an image window of the view's size for export.</summary>
+        public override bool GetExportImageOffScreenWindowKeys(out OffScreenWindowKey offScreenWindowKey)
+        {
+            offScreenWindowKey = null;
+            if (PixelWidth <= 0 || PixelHeight <= 0)
+                return false;
+            offScreenWindowKey = Database.CreateOffScreenWindow((uint)PixelWidth, (uint)PixelHeight);
+            offScreenWindowKey.IncludeSegment(SegmentKey);
+            return true;
+        }
+
+        #endregion
+
+        #region Geometry data (item states)
+
+        /// <summary>The state of the item in this view, or null when the view keeps none for it.</summary>
+        public AssemblyItemState GetAssemblyItemState(AssemblyItemModel assemblyItemModel)
+        {
+            return AssemblyItemStatesByAssemblyItemModel.TryGetValue(assemblyItemModel, out AssemblyItemState state) ? state : null;
+        }
+
+        /// <summary>Replaces the view's item states with the given ones.</summary>
+        public void ChangeGeometryData(GeometryData geometryData)
+        {
+            GeometryData oldGeometryData = _geometryData;
+            oldGeometryData?.HideExtendedGeometryInView(this);
+            _geometryData = geometryData ?? new GeometryData();
+            _geometryData.ShowExtendedGeometryInView(this);
+            State = RegisterChangesUtilities.State.Changed;
+        }
+
+        /// <summary>Adds the given item states to the view's own.</summary>
+        public void AddGeometryData(RegisterChangesDictionary<AssemblyItemModel, AssemblyItemState> assemblyItemStatesByAssemblyItemModel,
+            bool ignoreVisibility = false)
+        {
+            _geometryData.AddGeometryData(assemblyItemStatesByAssemblyItemModel, ignoreVisibility);
+            State = RegisterChangesUtilities.State.Changed;
+        }
+
+        /// <summary>Drops the view's item states of the given kinds.</summary>
+        public void ResetGeometryDataToDefault(AssemblyItemState.AssemblyItemStateType assemblyItemStateTypes)
+        {
+            ChangeGeometryData(_geometryData.Clone(GeometryData.DefaultAssemblyItemStateTypes & ~assemblyItemStateTypes));
+        }
+
+        /// <summary>Remembers which items are visible in this view, for <see cref="RestoreAssemblyItemsVisibility"/>.</summary>
+        public void SaveAssemblyItemsVisibility()
+        {
+            _savedVisibility = AssemblyItemStatesByAssemblyItemModel.ToDictionary(pair => pair.Key, pair => pair.Value.IsInvisible);
+        }
+
+        /// <summary>Gives the items the visibility they had at <see cref="SaveAssemblyItemsVisibility"/>.</summary>
+        public void RestoreAssemblyItemsVisibility()
+        {
+            if (_savedVisibility == null)
+                return;
+            foreach (KeyValuePair<AssemblyItemModel, bool> pair in _savedVisibility)
+            {
+                AssemblyItemState state = GetAssemblyItemState(pair.Key);
+                if (state != null)
+                    state.IsInvisible = pair.Value;
+            }
+            _savedVisibility = null;
+        }
+
+        public void CommitChanges()
+        {
+            _geometryData.CommitChanges();
+            State = RegisterChangesUtilities.State.Unchanged;
+        }
+
+        public void RevertChanges()
+        {
+            _geometryData.RevertChanges();
+            State = RegisterChangesUtilities.State.Unchanged;
+        }
+
+        #endregion
+
+        #region Markups and look
+
+        /// <summary>Draws the markup in this view; false when it is drawn here already.</summary>
+        public bool AddMarkup(MarkupModel markupModel)
+        {
+            if (markupModel.MarkupGraphicsModels.Any(m => m.GraphicsView == this))
+                return false;
+            markupModel.AddMarkupToView(this);
+            return true;
+        }
+
+        /// <summary>Draws the markup in this view when the view shows all markups or its user view holds it.</summary>
+        public void IncludeMarkupToView(MarkupModel markupModel)
+        {
+            if (UserViewItemModel == null || markupModel.UserViews.Contains(UserViewItemModel))
+                markupModel.IncludeToView(this);
+        }
+
+        /// <summary>Draws again the markups of the document in this view.</summary>
+        public void UpdateMarkups()
+        {
+            foreach (MarkupGroupModel group in Graphics3DModel.MarkupsModel.GroupModels)
+            {
+                foreach (MarkupModel markupModel in group.MarkupModels)
+                {
+                    markupModel.RemoveFromView(this);
+                    IncludeMarkupToView(markupModel);
+                }
+            }
+        }
+
+        public void UpdateGridLineColor(Color color)
+        {
+            if (GridModel == null)
+                return;
+            GridModel.LineColor = new RGBAColor(color.ScR, color.ScG, color.ScB, color.ScA);
+            GridModel.UpdateProperties();
+        }
+
+        public void UpdateBackgroundColor()
+        {
+            Color color = Graphics3DModel.WindowBackgroundColor;
+            SegmentKey.GetMaterialMappingControl().SetWindowColor(new RGBAColor(color.ScR, color.ScG, color.ScB, color.ScA));
+        }
+
+        /// <summary>Shows or hides the section's cutting planes in this view.</summary>
+        public void SetSectionEnabled(bool sectionEnabled)
+        {
+            SectionSegmentKey.GetVisibilityControl().SetCuttingSections(sectionEnabled);
+        }
+
+        /// <summary>Removes the lines gathered from the last section cut.</summary>
+        public void FlushCutGeometry()
+        {
+            SectionCutGeometrySegmentKey.Flush();
+        }
+
+        /// <summary>Clears the view's selection.</summary>
+        public void Deselect()
+        {
+            WindowKey?.GetHighlightControl().UnhighlightEverything();
+        }
+
+        public void UpdateLanguage()
+        {
+            CalibrationDisplayModel?.UpdateProperties();
+        }
+
+        public override void UpdateGrid()
+        {
+            GridModel?.UpdateGrid();
+        }
+
+        #endregion
+    }
+}
