@@ -2,6 +2,7 @@ namespace SpinFire.Graphics.Utilities
 {
     using HPS;
     using SpinFire.Exchange.Multiprocessing;
+    using Exchange = HPS.Exchange;
 
     /// <summary>
     /// Copies the import settings of an HPS Exchange options kit into the plain ExchangeOptions
