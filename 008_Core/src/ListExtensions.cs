@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal static class ListExtensions
+public static class ListExtensions
 {
     /// <summary>Exchanges the items at the two indices in place.</summary>
     public static void Swap<T>(this IList<T> list, int first, int second)

@@ -14,6 +14,18 @@ internal static partial class BezierConverter {
         );
     }
 
+    /// <summary>
+    /// The inbound and outbound controls of a point: on the line through it parallel to the chord
+    /// from its previous to its next point, each delta times half that chord away, so equally
+    /// spaced points get controls delta of the way to their neighbours.
+    /// </summary>
+    private static ControlPointPair Interpolate(in Point2D previous, in Point2D point, in Point2D next, double delta)
+    {
+        var dx = 0.5 * delta * (next.X - previous.X);
+        var dy = 0.5 * delta * (next.Y - previous.Y);
+        return new ControlPointPair(new Point2D(point.X - dx, point.Y - dy), new Point2D(point.X + dx, point.Y + dy));
+    }
+
     private readonly struct ControlPointPair {
         public readonly Point2D First;
         public readonly Point2D Second;

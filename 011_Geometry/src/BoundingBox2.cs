@@ -70,6 +70,9 @@ internal partial class BoundingBox2 : IPointProvider<Point3D>, IFormattable, IMe
 	/// <summary>The extents: max corner minus min corner per axis.</summary>
 	public Vector3D Evaluate() => maxCorner - minCorner;
 
+	/// <summary>The axis (0 = X, 1 = Y, 2 = Z) along which the box is longest; X before Y before Z on a tie.</summary>
+	public int LongestAxis() => SpanX >= SpanY && SpanX >= SpanZ ? 0 : SpanY >= SpanZ ? 1 : 2;
+
 	/// <summary>Squared distance from the point to the nearest point of the box; 0 inside.</summary>
 	public double DistanceToPointSquared(in Point3D point) {
 		Point3D nearest = Clamp(in point);

@@ -43,6 +43,29 @@ internal static partial class ListSearchExtensions
 	/// <returns>
 	/// The index found by the search.
 	/// </returns>
+	/// <summary>
+	/// One partition step over [left, right]: the middle element becomes the pivot, smaller
+	/// elements move before it and the others after it, and the pivot's final index is returned.
+	/// </summary>
+	private static int BinarySearchElement<T>(List<T> list, int left, int right, Func<T, T, int> comparer)
+	{
+		int middle = left + (right - left) / 2;
+		list.Swap(middle, right);
+		T pivot = list[right];
+		int store = left;
+		for (int i = left; i < right; i++)
+		{
+			if (comparer(list[i], pivot) < 0)
+			{
+				list.Swap(i, store);
+				store++;
+			}
+		}
+
+		list.Swap(store, right);
+		return store;
+	}
+
 	public static int BinarySearch<T>(this List<T> @this, Func<T, T, int> comparer)
 	{
 		// The search starts at the middle index, for example 3 for both 7 and 8 elements.

@@ -201,7 +201,7 @@ partial class SpatialIndex<T> {
         }
 
         // Node bounds are the union of all item boxes.
-        _bounds = items.Select(x => x.Bounds).Aggregate((x, y) => x.Coalesce(y));
+        _bounds = items.Select(x => x.Bounds).Aggregate((x, y) => x.Union(y));
 
         // A maximumDepth of -1 counts down through negatives and never reaches 0, so depth is
         // unlimited by default.
@@ -215,7 +215,7 @@ partial class SpatialIndex<T> {
         int axis = _bounds.LongestAxis();
 
         // find array index that separates the axis bound the most evenly and expand the node there
-        var index = items.LowerBound((x, y) => x.Point[axis].CompareTo(y.Point[axis]));
+        var index = items.BinarySearch((x, y) => x.Point[axis].CompareTo(y.Point[axis]));
         // Index becomes the count of items going to the first half.
         index++;
 

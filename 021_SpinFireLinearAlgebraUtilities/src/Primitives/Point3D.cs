@@ -33,6 +33,15 @@ public struct Point3D : IEquatable<Point3D>, IFormattable
     {
     }
 
+    /// <summary>The coordinate on axis 0 (X), 1 (Y) or 2 (Z).</summary>
+    public double this[int axis] => axis switch
+    {
+        0 => X,
+        1 => Y,
+        2 => Z,
+        _ => throw new ArgumentOutOfRangeException(nameof(axis))
+    };
+
     public void Set(double x, double y, double z)
     {
         X = x;
