@@ -103,10 +103,10 @@ internal class MeshTopology
     public MeshTopology(ContactPoint mesh)
     {
         // Make points list.
-        points_ = mesh.n_.ToList();
+        points_ = mesh.Vertices.ToList();
 
         // Make triangles list.
-        triangles_ = new HashSet<int[]>(mesh.a());
+        triangles_ = new HashSet<int[]>(mesh.EnumerateFaces());
 
         // Make indexed by container.
         indexed_ = new List<HashSet<int[]>>(points_.Count);

@@ -15,8 +15,8 @@ internal static partial class OrientationFixer
     /// </summary>
     public static ContactPoint OrientConsistently(this ContactPoint mesh)
     {
-        Point3D[] vertices = mesh.n_;
-        List<int[]> polygons = mesh.a().ToList();
+        Point3D[] vertices = mesh.Vertices;
+        List<int[]> polygons = mesh.EnumerateFaces().ToList();
         Dictionary<Edge, List<int>> edgeFaces = new Dictionary<Edge, List<int>>();
 
         // Collect the faces of each edge.
@@ -133,9 +133,9 @@ internal static partial class OrientationFixer
                 }
 
                 // Continue with the best boundary candidate that was not visited yet.
-                while (candidates.b > 0)
+                while (candidates.Count > 0)
                 {
-                    KeyValuePair<double, FaceVisit> candidate = candidates.g();
+                    KeyValuePair<double, FaceVisit> candidate = candidates.Dequeue();
                     FaceVisit next = candidate.Value;
                     if (!visited[next.Face])
                     {
@@ -168,7 +168,35 @@ internal static partial class OrientationFixer
         }
 
         // The vertex array is passed through as it is. Only the face windings change.
-        return new ContactPoint(mesh.n_, indices);
+        return new ContactPoint(mesh.Vertices, indices);
+    }
+
+    /// <summary>
+    /// Queues the unvisited faces whose boundary edges meet the boundary edge start-end at one of
+    /// its ends (end, or start when atStart), ranked by the turn between the two edges; turns
+    /// beyond a quarter of pi are not followed. A queued face is asked to run its boundary edge on
+    /// in the same direction as start-end.
+    /// </summary>
+    private static void EnqueueBoundaryFaces(Point3D[] vertices, Dictionary<int, List<EdgeNeighbour>> boundaryNeighbours,
+        Dictionary<Edge, List<int>> edgeFaces, bool[] visited, int start, int end, bool atStart, ref PriorityQueue<double, FaceVisit> candidates)
+    {
+        int corner = atStart ? start : end;
+        if (!boundaryNeighbours.TryGetValue(corner, out List<EdgeNeighbour> neighbours))
+            return;
+        Vector3D along = vertices[end] - vertices[start];
+        foreach (EdgeNeighbour neighbour in neighbours)
+        {
+            if (visited[neighbour.Face] || neighbour.Vertex == (atStart ? end : start))
+                continue;
+            // Continuing the loop: end -> n after start -> end, or n -> start before it.
+            Vector3D next = atStart ? vertices[start] - vertices[neighbour.Vertex] : vertices[neighbour.Vertex] - vertices[end];
+            double turn = along.AngleWith(next);
+            if (double.IsNaN(turn) || turn > QuarterPi)
+                continue;
+            candidates.Enqueue(turn, atStart
+                ? new FaceVisit(neighbour.Face, start, neighbour.Vertex)
+                : new FaceVisit(neighbour.Face, neighbour.Vertex, end));
+        }
     }
 
     private readonly partial struct Edge : IEquatable<Edge>

@@ -14,12 +14,12 @@ internal static class PointPolygonSetDistance
     {
         nearest = Point3D.Origin;
         double best = double.MaxValue;
-        if (polygons == null || polygons.o_.Length == 0)
+        if (polygons == null || polygons.Faces.Length == 0)
         {
             return double.NaN;
         }
-        Point3D[] vertices = polygons.n_;
-        int[] faces = polygons.o_;
+        Point3D[] vertices = polygons.Vertices;
+        int[] faces = polygons.Faces;
         // Each face record is a count followed by that many vertex indices. The step skips the
         // count slot and the indices after it. Only the first three vertices are used.
         for (int index = 0; index < faces.Length; index += faces[index], index++)

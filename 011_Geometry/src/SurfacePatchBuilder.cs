@@ -66,7 +66,7 @@ internal partial class SurfacePatchBuilder
         progressCallback?.Invoke(0.4);
 
         // Construct point usage data for bounding volumes.
-        graph.Neighbours = mesh.d<HashSet<int>>();
+        graph.Neighbours = mesh.BuildAdjacency<HashSet<int>>();
         if (cancellationToken.IsCancellationRequested)
         {
             return null;
@@ -74,7 +74,7 @@ internal partial class SurfacePatchBuilder
         progressCallback?.Invoke(0.5);
 
         // Select bounding volumes.
-        graph.Patches = SelectBoundingVolumes(mesh.n_, graph.Neighbours);
+        graph.Patches = SelectBoundingVolumes(mesh.Vertices, graph.Neighbours);
         if (cancellationToken.IsCancellationRequested)
         {
             return null;
@@ -101,7 +101,7 @@ internal partial class SurfacePatchBuilder
 
         // The array is sized by point count and indexed by point. Entries stay null for points
         // that lie on no patch loop, and readers check for that null.
-        graph.FaceAdjacency = new HashSet<int>[mesh.n_.Length];
+        graph.FaceAdjacency = new HashSet<int>[mesh.Vertices.Length];
 
         // Map vertices to bounding volumes.
         for (int index = 0; index < graph.Patches.Count; ++index)
