@@ -18,6 +18,13 @@ internal readonly partial struct Metric : System.IEquatable<Metric>
     /// <summary>Squared distance from the point to the axis line through Origin along Direction.</summary>
     public double DistanceSquared(in Point3D point) => (point - Origin).Cross(Direction).LengthSquared() / Direction.LengthSquared();
 
+    /// <summary>
+    /// True when the two oriented points do not face each other: the other point is not in front
+    /// of the first (along its normal), or the first is not in front of the other.
+    /// </summary>
+    public static bool FacesAway(in Point3D point, in Vector3D normal, in Point3D otherPoint, in Vector3D otherNormal) =>
+        (otherPoint - point).Dot(normal) <= 0.0 || (point - otherPoint).Dot(otherNormal) <= 0.0;
+
     public Metric(in Point3D origin, in Vector3D axisDirection)
     {
         Origin = origin;

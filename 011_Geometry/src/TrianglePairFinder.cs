@@ -26,7 +26,7 @@ internal static partial class TrianglePairFinder
         u = second.Normal;
         // The centres and normals go in swapped slots compared with the angle test; keep this
         // argument order as it stands.
-        if (Metric.a(in point, in v, in otherPoint, in u))
+        if (Metric.FacesAway(in point, in v, in otherPoint, in u))
         {
             return false;
         }
@@ -118,6 +118,23 @@ internal static partial class TrianglePairFinder
         }
         return cells;
     }
+    /// <summary>
+    /// For an opposed pair, the closest points of the two triangles; true (and bestDistance
+    /// lowered) when they are closer than bestDistance by more than the tolerance.
+    /// </summary>
+    private static bool TryCloser(Facet2 first, Facet2 second, double angleTolerance, double tolerance, ref double bestDistance, out Point3D firstPoint, out Point3D secondPoint)
+    {
+        firstPoint = Point3D.Origin;
+        secondPoint = Point3D.Origin;
+        if (!AreOpposed(first, second, angleTolerance))
+            return false;
+        SpinFire.Geometry.Algorithms.Packing3D.OverlapSolver.TriangleDistance(first, second, out double distance, out firstPoint, out secondPoint);
+        if (distance >= bestDistance - tolerance)
+            return false;
+        bestDistance = distance;
+        return true;
+    }
+
     public static Point3D[] FindClosestPair(List<Facet2> first, List<Facet2> second, bool fullRange, double angleStep, double tolerance, CancellationToken cancellationToken, out Facet firstFacet, out Facet secondFacet)
     {
         // A zero step would never move the bin loops forward, so it becomes 1 degree.
@@ -173,7 +190,7 @@ internal static partial class TrianglePairFinder
                             Point3D pointA, pointB;
                             // The raw angleStep is passed on here, not the step that was changed
                             // from 0 to 1.
-                            if (TrianglePairFinder.e(facetA, facetB, angleStep, tolerance, ref bestDistance, out pointA, out pointB))
+                            if (TrianglePairFinder.TryCloser(facetA, facetB, angleStep, tolerance, ref bestDistance, out pointA, out pointB))
                             {
                                 firstFacet = facetA;
                                 secondFacet = facetB;

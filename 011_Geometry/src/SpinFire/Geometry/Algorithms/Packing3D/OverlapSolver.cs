@@ -38,7 +38,7 @@ namespace SpinFire.Geometry.Algorithms.Packing3D
             }
         }
 
-        private static void TriangleDistance(Facet a, Facet b, out double distance, out Point3D onA, out Point3D onB)
+        internal static void TriangleDistance(Facet a, Facet b, out double distance, out Point3D onA, out Point3D onB)
         {
             distance = double.MaxValue;
             onA = a.First;
