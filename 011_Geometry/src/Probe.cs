@@ -93,6 +93,27 @@ internal class Probe : IFormattable, IArea, IPointHolder<Point3D>, IPointProvide
 		return stringBuilder.ToString();
 	}
 
+	/// <summary>
+	/// The circle through three points, its normal along (second - first) x (third - first).
+	/// False when the points are (nearly) collinear or coincide.
+	/// </summary>
+	public static bool TryCreate(in Point3D first, in Point3D second, in Point3D third, out Probe circle)
+	{
+		Vector3D a = first - third, b = second - third;
+		Vector3D axb = a.Cross(b);
+		double lengthSquared = axb.LengthSquared();
+		if (lengthSquared < SquaredTolerance)
+		{
+			circle = null;
+			return false;
+		}
+
+		Vector3D offset = (b * a.LengthSquared() - a * b.LengthSquared()).Cross(axb) / (2.0 * lengthSquared);
+		Point3D center = third + offset;
+		circle = new Probe(in center, (second - first).Cross(third - first).Normalize(), offset.Length());
+		return true;
+	}
+
 	public Probe(in Point3D center, in Vector3D normal, double radius)
 	{
 		this.center = center;

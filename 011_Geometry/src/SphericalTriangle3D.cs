@@ -59,6 +59,19 @@ internal partial class SphericalTriangle3D : IFormattable, IPointHolder<Point3D>
 		return Normal;
 	}
 
+	/// <summary>
+	/// Area of the circular sector swept from <paramref name="from"/> to <paramref name="to"/>
+	/// counter-clockwise about the normal: half of radius squared times the swept angle (0 to 2 pi).
+	/// </summary>
+	public static double Area(in Point3D from, in Point3D to, in Point3D center, in Vector3D normal, double radius)
+	{
+		Vector3D start = from - center, end = to - center;
+		double angle = Math.Atan2(start.Cross(end).Dot(normal.Normalize()), start.Dot(end));
+		if (angle < 0.0)
+			angle += 2.0 * Math.PI;
+		return 0.5 * radius * radius * angle;
+	}
+
 	public double Area()
 	{
 		Point3D from = VertexA;
