@@ -88,6 +88,52 @@ internal partial class Cone : IPointProvider<Point3D>, IFormattable, IArea, IMea
         return false;
     }
 
+    /// <summary>Centre of mass of the solid cone: a quarter of the height up from the base.</summary>
+    public Point3D ComputeCenter() => apex + axis.Normalize() * (0.75 * height);
+
+    /// <summary>True when all points lie within Tolerance of the first.</summary>
+    private static bool AreCoincident(List<Point3D> points)
+    {
+        foreach (var point in points)
+        {
+            if (point.DistanceTo(points[0]) > Tolerance)
+                return false;
+        }
+
+        return true;
+    }
+
+    /// <summary>
+    /// Three well spread points for a circle: the first point, the point farthest from it, and
+    /// the point farthest from the line through those two. False when all points are collinear.
+    /// </summary>
+    private static bool TrySelectThreePoints(List<Point3D> points, out Point3D first, out Point3D second, out Point3D third)
+    {
+        first = points[0];
+        var start = first;
+        second = first;
+        foreach (var point in points)
+        {
+            if (point.DistanceSquaredTo(start) > second.DistanceSquaredTo(start))
+                second = point;
+        }
+
+        Vector3D direction = second - first;
+        third = first;
+        double best = 0.0;
+        foreach (var point in points)
+        {
+            double away = (point - start).Cross(direction).LengthSquared();
+            if (away > best)
+            {
+                best = away;
+                third = point;
+            }
+        }
+
+        return best > Tolerance * Tolerance * direction.LengthSquared();
+    }
+
     public double GetRadius()
     {
         // HalfAngle is in degrees, so the factor is π/180. Example: height 2 and half-angle 45
