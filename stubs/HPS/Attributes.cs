@@ -2,17 +2,19 @@
 // writes into its segment's attribute kit, so what is set on a segment shows back through control or kit.
 using System;
 using System.Linq;
+using HPS.Drawing;
+
+namespace HPS.Drawing
+{
+    // A namespace, since callers import it with a using directive.
+    public enum ClipSpace { Window, World, Object }
+    public enum ClipOperation { Keep, Remove }
+    public enum Handedness { None, Left, Right }
+    public enum Overlay { None, Default, WithZValues, InPlace }
+}
 
 namespace HPS
 {
-    public static class Drawing
-    {
-        public enum ClipSpace { Window, World, Object }
-        public enum ClipOperation { Keep, Remove }
-        public enum Handedness { None, Left, Right }
-        public enum Overlay { None, Default, WithZValues, InPlace }
-        public enum DeferralPolicy { Defer, Immediate }
-    }
 
     public static class LinePattern
     {
@@ -375,7 +377,7 @@ namespace HPS
     {
         public LineAttributeKit() { }
         public LineAttributeKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
-        public static LineAttributeKit GetDefault() => new LineAttributeKit().SetWeight(1).SetPattern(string.Empty);
+        public static LineAttributeKit GetDefault() => new LineAttributeKit();
         public LineAttributeKit SetWeight(float in_weight) { Put("Weight", in_weight); Put("WeightUnits", Line.SizeUnits.ScaleFactor); return this; }
         public LineAttributeKit SetWeight(float in_weight, Line.SizeUnits in_units) { Put("Weight", in_weight); Put("WeightUnits", in_units); return this; }
         public LineAttributeKit SetPattern(string in_pattern) { Put("Pattern", in_pattern); return this; }
@@ -402,7 +404,7 @@ namespace HPS
     {
         public TextAttributeKit() { }
         public TextAttributeKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
-        public static TextAttributeKit GetDefault() => new TextAttributeKit().SetFont("stroked").SetSize(0.03f, Text.SizeUnits.SubscreenRelative);
+        public static TextAttributeKit GetDefault() => new TextAttributeKit();
         public TextAttributeKit SetFont(string in_name) { Put("Font", in_name); return this; }
         public TextAttributeKit SetSize(float in_size, Text.SizeUnits in_units) { Put("Size", in_size); Put("SizeUnits", in_units); return this; }
         public TextAttributeKit SetAlignment(Text.Alignment in_alignment) { Put("Alignment", in_alignment); return this; }

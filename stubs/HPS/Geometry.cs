@@ -24,6 +24,11 @@ namespace HPS
         public enum RegionAlignment { RegionTop, RegionCenter, RegionBottom }
         public enum RegionFitting { Left, Right, Center, Distributed, Spacing, Width, Auto }
         public enum Background { None, Rectangle, Oval, Ellipse, Round, Diamond, Hexagon, Octagon, Triangle, Circle }
+        public enum MarginUnits { ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels, Percent }
+        public enum Rotation { None, Rotate, FollowPath }
+        public enum GreekingMode { Nothing, Lines, Box }
+        public enum GreekingUnits { ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels }
+        public enum SizeToleranceUnits { ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels, Percent }
     }
 
     public class ShellKit : Kit
@@ -195,6 +200,8 @@ namespace HPS
         public enum CappingLevel { Segment, SegmentTree }
         public enum CuttingLevel { Global, Local }
         public enum CappingUsage { Visibility, Always }
+        public enum ToleranceUnits { ObjectSpace, WorldSpace, Percent }
+        public enum MaterialPreference { Explicit, Implicit }
     }
 
     public class DistantLightKit : Kit

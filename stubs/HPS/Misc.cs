@@ -242,7 +242,7 @@ namespace HPS
     {
         public SelectionOptionsKit() { }
         public SelectionOptionsKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
-        public static SelectionOptionsKit GetDefault() => new SelectionOptionsKit().SetLevel(Selection.Level.Entity).SetProximity(0.02f).SetSorting(Selection.Sorting.Default);
+        public static SelectionOptionsKit GetDefault() => new SelectionOptionsKit();
         public SelectionOptionsKit SetLevel(Selection.Level in_level) { Put("Level", in_level); return this; }
         public SelectionOptionsKit SetProximity(float in_proximity) { Put("Proximity", in_proximity); return this; }
         public SelectionOptionsKit SetSorting(Selection.Sorting in_sorting) { Put("Sorting", in_sorting); return this; }

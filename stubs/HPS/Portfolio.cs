@@ -9,8 +9,7 @@ namespace HPS
     public static class Image
     {
         public enum Format { RGB, RGBA, ARGB32, ARGB32I, Grayscale, Png, Jpeg, Bmp, Targa, Tiff }
-        public static class File { public static ImageKit Import(string in_file_name, ImageImportOptionsKit in_options) => throw new IOException("HPS stand-in: cannot read image " + in_file_name); }
-        public class IOException : Exception { public IOException(string message) : base(message) { } }
+        public static class File { public static ImageKit Import(string in_file_name, ImageImportOptionsKit in_options) => throw new IOException("HPS stand-in: cannot read image " + in_file_name, NoFiles.ReadResult(in_file_name)); }
     }
 
     public class ImageImportOptionsKit : Kit
