@@ -20,7 +20,7 @@ namespace SpinFire.Graphics.Managers
     /// </summary>
     public static class ManagerBase
     {
-        /// <summary>How long one wait for the reader lasts before cancellation is looked at again.</summary>
+        /// <summary>How long to wait between two looks at a running read (as the product's other readers do).</summary>
         private const int CancellationPollMilliseconds = 100;
 
         /// <summary>
@@ -83,13 +83,22 @@ namespace SpinFire.Graphics.Managers
             try
             {
                 ImportNotifier notifier = File.Import(filePath, importOptionsKit);
-                while (!notifier.Wait(CancellationPollMilliseconds))
+                HPS.IOResult status;
+                while ((status = notifier.Status(out float _)) == HPS.IOResult.InProgress)
                 {
                     if (cancellationToken.IsCancellationRequested)
                     {
                         notifier.Cancel();
                         return false;
                     }
+                    Thread.Sleep(CancellationPollMilliseconds);
+                }
+                notifier.Wait();
+
+                if (status != HPS.IOResult.Success)
+                {
+                    errorMessage = $"{ZlpPathHelper.GetFileNameFromFilePath(filePath)}: {status}";
+                    return false;
                 }
                 cadModel = notifier.GetCADModel();
             }
