@@ -266,6 +266,12 @@ namespace SpinFire.Graphics
             return ConvertLengthFromSpecifiedToDefaultUnit(value, _lengthUnit);
         }
 
+        /// <summary>Converts a length in the model's unit to the shown unit (<see cref="LengthUnit"/>).</summary>
+        public double ConvertLengthFromDefaultToActiveUnit(double value)
+        {
+            return ConvertLengthFromDefaultToSpecifiedUnit(value, _lengthUnit);
+        }
+
         /// <summary>Converts an area in the model's square unit to the square of <paramref name="lengthUnit"/>.</summary>
         public double ConvertAreaFromDefaultToSpecifiedUnit(double value, LengthUnit lengthUnit)
         {

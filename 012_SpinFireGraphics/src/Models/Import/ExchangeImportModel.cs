@@ -147,6 +147,39 @@ namespace SpinFire.Graphics.Models.Import
 			}
 		}
 
+		/// <summary>
+		/// Reads the file's configurations unless the caller gives them, then imports each one in
+		/// turn; the first that fails ends the import with its message. Cancellation returns false
+		/// with an empty message.
+		/// </summary>
+		public override bool ImportGraphicsModels(IEventAggregator events, string filePath, bool loadOnlyAssemblyTree, ProgressNotifierModel progressNotifierModel,
+												   Visualization2DOptions visualization2DOptions, Visualization3DOptions visualization3DOptions, out Dictionary<string, GraphicsModel> graphicsModelsByName,
+												   out string errorMessage, ImportConfigurationsModel importConfigurationsModel = null, bool isIncrementalLoad = false, CancellationToken cancellationToken = default)
+		{
+			graphicsModelsByName = new Dictionary<string, GraphicsModel>();
+			errorMessage = null;
+			if (importConfigurationsModel == null && !GetConfigurations(filePath, visualization2DOptions, visualization3DOptions, out importConfigurationsModel, out errorMessage))
+			{
+				return false;
+			}
+
+			foreach (ImportConfigurationModel configurationModel in importConfigurationsModel.Configurations)
+			{
+				if (cancellationToken.IsCancellationRequested)
+				{
+					errorMessage = string.Empty;
+					return false;
+				}
+
+				if (!Import3DModel(configurationModel, events, filePath, loadOnlyAssemblyTree, isIncrementalLoad, visualization3DOptions, progressNotifierModel,
+								   ref graphicsModelsByName, out errorMessage, cancellationToken))
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
 		public string FilePath { get; set; }
 
 		public bool PreventThumbnailCreation { get => exchangeOptions.PreventThumbnailCreation; set => exchangeOptions.PreventThumbnailCreation = value; }

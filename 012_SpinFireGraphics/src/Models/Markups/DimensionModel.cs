@@ -236,6 +236,15 @@ namespace SpinFire.Graphics.Models.Markups
             }
         }
 
+        protected DimensionModel(MarkupType markupType, GraphicsModel graphicsModel, DimensionData dimensionData,
+            bool canBeRelativeToCoordinateSystem = false, CoordinateSystemModel relativeCoordinateSystem = null)
+            : base(markupType, graphicsModel.MarkupsModel.DimensionsModel, dimensionData, HPS.Coordinate.Space.World)
+        {
+            _dimensionData = dimensionData;
+            _canBeRelativeToCoordinateSystem = canBeRelativeToCoordinateSystem;
+            _relativeCoordinateSystem = relativeCoordinateSystem;
+        }
+
         public override void AddToGraphicsModel(GraphicsModel graphicsModel)
         {
             graphicsModel.MarkupsModel.DimensionsModel.AddMarkupModel(this);

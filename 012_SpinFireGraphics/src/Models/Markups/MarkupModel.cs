@@ -341,8 +341,13 @@ namespace SpinFire.Graphics.Models.Markups
 
         #region Graphics
 
-        /// <summary>Makes the markup's graphics for one view.</summary>
-        protected abstract MarkupGraphicsModel CreateMarkupGraphicsModel(GraphicsView graphicsView);
+        /// <summary>Makes the markup's graphics for one view: by default its note box.</summary>
+        protected virtual MarkupGraphicsModel CreateMarkupGraphicsModel(GraphicsView graphicsView)
+        {
+            var markupGraphicsModel = new MarkupGraphicsModel(MarkupIndex, graphicsView);
+            CreateMarkupNoteText(markupGraphicsModel, graphicsView);
+            return markupGraphicsModel;
+        }
 
         /// <summary>Adds the markup to the group of its kind in the given model.</summary>
         public abstract void AddToGraphicsModel(GraphicsModel graphicsModel);
@@ -443,6 +448,14 @@ namespace SpinFire.Graphics.Models.Markups
             markupGraphicsModel.NoteTextModel = markupTextModel;
             markupGraphicsModel.Items.Add(markupTextModel);
             return markupTextModel;
+        }
+
+        /// <summary>Sets the scale the markup's geometry is drawn at, and draws it anew when asked.</summary>
+        public void SetMarkupGeometryScale(double geometryScale, bool render = true)
+        {
+            MarkupData.MarkupGeometryScale = geometryScale;
+            if (render)
+                RecreateMarkupGraphicsModels();
         }
 
         /// <summary>Writes the current name in every view's note box.</summary>
