@@ -597,15 +597,15 @@ namespace SpinFire.Graphics
 
       // Entries are disposed and removed over a snapshot array, because removing keys while
       // enumerating the live dictionary would throw.
-      foreach (var pair in cq.ToArray())
+      foreach (var pair in _assemblyItemStateSegments.ToArray())
       {
         pair.Value.Dispose();
-        cq.Remove(
+        _assemblyItemStateSegments.Remove(
           pair.Key
         );
       }
 
-      cq.Clear();
+      _assemblyItemStateSegments.Clear();
     }
 
     private void ApplyAssemblyItemStateToDescendants<T>(
@@ -1206,7 +1206,7 @@ namespace SpinFire.Graphics
       if (!importModel.GetConfigurations(
             filePath,
             null,
-            ei,
+            _visualization3DOptions,
             out configurations,
             out errorMessage
           ))
@@ -1420,7 +1420,7 @@ namespace SpinFire.Graphics
 
       if (disposing)
       {
-        cp?.Unsubscribe(
+        _eventAggregator?.Unsubscribe(
           this
         );
 
@@ -1466,15 +1466,15 @@ namespace SpinFire.Graphics
           CrossCursorSegmentKey.Dispose();
         }
 
-        foreach (var lineKey in eo)
+        foreach (var lineKey in _axisLineKeys)
         {
           lineKey.Delete();
           lineKey.Dispose();
         }
 
-        // An empty array replaces the line keys, so later loops over eo find nothing instead of
+        // An empty array replaces the line keys, so later loops over _axisLineKeys find nothing instead of
         // deleted keys.
-        eo = Array.Empty<LineKey>();
+        _axisLineKeys = Array.Empty<LineKey>();
 
         // Graphics3DViews is set to null once the views are released, so later code that
         // enumerates it throws instead of reaching disposed views.
@@ -1496,7 +1496,7 @@ namespace SpinFire.Graphics
 
         // Segment state models are disposed only after the tasks have finished, because a running
         // task could still be using them.
-        foreach (var pair in cq)
+        foreach (var pair in _assemblyItemStateSegments)
         {
           pair.Value.Dispose();
         }

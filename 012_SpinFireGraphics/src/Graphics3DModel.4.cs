@@ -301,7 +301,7 @@ namespace SpinFire.Graphics
 			// standard view is applied relative to it rather than to the view's own last camera.
 			if (graphics3DView.Index > 0)
 			{
-				Graphics3DViewData graphics3DViewData = dn.LayoutMainView.GetGraphics3DViewData();
+				Graphics3DViewData graphics3DViewData = _graphicsLayoutsModel.LayoutMainView.GetGraphics3DViewData();
 
 				Models.Views.ViewItemModel pivotView = Views3DModel.StandardViewGroupModel.GetViewItemModels()
 					.Cast<StandardViewItemModel>()
@@ -392,7 +392,7 @@ namespace SpinFire.Graphics
 				string viewName = "View" + index;
 				ViewConditionalExpressions[index] = new ConditionalExpression(viewName);
 
-				Graphics3DViews[index] = new Graphics3DView(Events, this, index, viewName, ei);
+				Graphics3DViews[index] = new Graphics3DView(Events, this, index, viewName, _visualization3DOptions);
 
 				foreach (CoordinateSystemModel coordinateSystemsModel in CoordinateSystemModels)
 				{
@@ -499,18 +499,18 @@ namespace SpinFire.Graphics
 				// the whole layout data is applied at once.
 				if (InitialGraphicsLayoutsData.GraphicsLayouts == null)
 				{
-					dn.SetSplittersCoordinates(LayoutType.LayoutTwoHorizontal, InitialGraphicsLayoutsData.LayoutTwoHorizontalData);
-					dn.SetSplittersCoordinates(LayoutType.LayoutTwoVertical, InitialGraphicsLayoutsData.LayoutTwoVerticalData);
-					dn.SetSplittersCoordinates(LayoutType.LayoutThreeOne, InitialGraphicsLayoutsData.LayoutThreeOneData);
-					dn.SetSplittersCoordinates(LayoutType.LayoutFour, InitialGraphicsLayoutsData.LayoutFourData);
+					_graphicsLayoutsModel.SetSplittersCoordinates(LayoutType.LayoutTwoHorizontal, InitialGraphicsLayoutsData.LayoutTwoHorizontalData);
+					_graphicsLayoutsModel.SetSplittersCoordinates(LayoutType.LayoutTwoVertical, InitialGraphicsLayoutsData.LayoutTwoVerticalData);
+					_graphicsLayoutsModel.SetSplittersCoordinates(LayoutType.LayoutThreeOne, InitialGraphicsLayoutsData.LayoutThreeOneData);
+					_graphicsLayoutsModel.SetSplittersCoordinates(LayoutType.LayoutFour, InitialGraphicsLayoutsData.LayoutFourData);
 				}
 				else
 				{
-					dn.SetSplittersCoordinates(InitialGraphicsLayoutsData);
+					_graphicsLayoutsModel.SetSplittersCoordinates(InitialGraphicsLayoutsData);
 				}
 			}
 
-			foreach (CustomLayout customLayout in dn.GraphicsLayouts)
+			foreach (CustomLayout customLayout in _graphicsLayoutsModel.GraphicsLayouts)
 			{
 				// Custom layouts share the same view instances; they only reference them.
 				customLayout.SetViews(Graphics3DViews);
@@ -524,7 +524,7 @@ namespace SpinFire.Graphics
 		public LayoutsData GetGraphicsLayoutsData()
 		{
 			// Before the layout manager exists, only the active layout type can be reported.
-			if (dn == null)
+			if (_graphicsLayoutsModel == null)
 			{
 				return new LayoutsData()
 				{
@@ -532,7 +532,7 @@ namespace SpinFire.Graphics
 				};
 			}
 
-			return dn.GetGraphicsLayoutsData();
+			return _graphicsLayoutsModel.GetGraphicsLayoutsData();
 		}
 
 		/// <summary>
@@ -589,7 +589,7 @@ namespace SpinFire.Graphics
 			// Save magnifying glass scale values.
 			bool? mainViewMagnifyingGlassEnabled = SelectedGraphics3DView.Interactive3DView?.GetMagnifyingGlassFactorValues(out unscaledWidth, out unscaledHeight);
 
-			if (SelectedGraphics3DView == dn.SelectedLayout.MainLayoutView.ViewRectangle.Graphics3DView)
+			if (SelectedGraphics3DView == _graphicsLayoutsModel.SelectedLayout.MainLayoutView.ViewRectangle.Graphics3DView)
 			{
 				// A dynamic layout leaves the main view unselected; any other type selects it.
 				if (SelectedLayoutType == LayoutType.Dynamic)
@@ -603,13 +603,13 @@ namespace SpinFire.Graphics
 			}
 			else
 			{
-				SelectView(dn.SelectedLayout.MainLayoutView.ViewRectangle.Graphics3DView);
+				SelectView(_graphicsLayoutsModel.SelectedLayout.MainLayoutView.ViewRectangle.Graphics3DView);
 			}
 
 			// Apply the default view.
 			if (applyDefaultView)
 			{
-				dn.ApplyDefaultViewItemModels();
+				_graphicsLayoutsModel.ApplyDefaultViewItemModels();
 			}
 
 			// Attaching has to follow the default view step so cameras are in place before the
@@ -829,11 +829,11 @@ namespace SpinFire.Graphics
 		{
 			// Publish processing started message before the toggling the section.
 			// Can take some time if there is a lot of geometry.
-			cp.PublishOnUIThread(new ProcessingStartedMessage(string.Empty, false, null));
+			_eventAggregator.PublishOnUIThread(new ProcessingStartedMessage(string.Empty, false, null));
 
 			// Progress is shown before toggling because gathering cut geometry on large models can
 			// be slow.
-			cp.PublishOnUIThread(new ProcessingMessageMessage(sectionEnabled ? string.Format("{0}...", Application.Current.TryFindResource("EnablingSectionCut")) : string.Format("{0}...", Application.Current.TryFindResource("DisablingSectionCut"))));
+			_eventAggregator.PublishOnUIThread(new ProcessingMessageMessage(sectionEnabled ? string.Format("{0}...", Application.Current.TryFindResource("EnablingSectionCut")) : string.Format("{0}...", Application.Current.TryFindResource("DisablingSectionCut"))));
 
 			SectionCutModel.IsEnabled = sectionEnabled;
 
@@ -873,7 +873,7 @@ namespace SpinFire.Graphics
 			// Cuts change visible extents, so cached bounding boxes are dropped.
 			AssemblyItemModel.ResetBoundingBoxesCache();
 
-			cp.PublishOnUIThread(new ProcessingFinishedMessage());
+			_eventAggregator.PublishOnUIThread(new ProcessingFinishedMessage());
 		}
 
 		/// <summary>
@@ -1145,8 +1145,8 @@ namespace SpinFire.Graphics
 
 				// Add progress message since export can take some time. 
 				// We start it here, since its all asynchronous from this point.
-				cp.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("ExportSectionCutToDxf")}...", false, null));
-				cp.PublishOnUIThread(new ProcessingMessageMessage($"Exporting DXF SectionCut..."));
+				_eventAggregator.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("ExportSectionCutToDxf")}...", false, null));
+				_eventAggregator.PublishOnUIThread(new ProcessingMessageMessage($"Exporting DXF SectionCut..."));
 
 				SectionCutModel.SectionCutGraphicsModel.HPSModelKey
 					.CreateModelFile(GetCutGeometryPath(true), DifferenceMode.Exact, out string _)
@@ -1154,7 +1154,7 @@ namespace SpinFire.Graphics
 					.WriteDocumentAsCxf(filePath, exportOptions, out string _);
 
 				// Clear Progress messages.
-				cp.PublishOnUIThread(new ProcessingFinishedMessage());
+				_eventAggregator.PublishOnUIThread(new ProcessingFinishedMessage());
 			});
 		}
 

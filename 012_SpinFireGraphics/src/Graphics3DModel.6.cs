@@ -269,7 +269,7 @@ namespace SpinFire.Graphics
         {
             SelectedAngleProjection = angleProjection;
             // Default view items are applied again so that they follow the new angle projection.
-            dn.ApplyDefaultViewItemModels();
+            _graphicsLayoutsModel.ApplyDefaultViewItemModels();
         }
 
         public void SetCameraProjection(CameraProjection cameraProjection)
@@ -388,7 +388,7 @@ namespace SpinFire.Graphics
 
         public Graphics3DView GetGraphics3DViewHoveredByMouse(WindowPoint point)
         {
-            ViewRectangle viewRectangle = dn.SelectedLayout.GetViewRectangleByPoint(point);
+            ViewRectangle viewRectangle = _graphicsLayoutsModel.SelectedLayout.GetViewRectangleByPoint(point);
             return viewRectangle == null ? null : viewRectangle.Graphics3DView;
         }
 
@@ -411,7 +411,7 @@ namespace SpinFire.Graphics
             {
                 if (graphics3DView1 == graphics3DView)
                 {
-                    if (dn.SelectedLayout.GraphicsLayoutViews.Count != 0) graphics3DView1.Select();
+                    if (_graphicsLayoutsModel.SelectedLayout.GraphicsLayoutViews.Count != 0) graphics3DView1.Select();
                     SelectedGraphics3DView = graphics3DView;
 
                     Interactive3DCanvas?.SelectInteractive3DView(graphics3DView.Index);
@@ -504,7 +504,7 @@ namespace SpinFire.Graphics
                     // The cached segment state is removed only once it holds no style.
                     if (ContainsSegmentStatesByAssemblyItemModel(assemblyItemModel, out var cachedSegmentState) && !cachedSegmentState.IsAnyStyleSet())
                     {
-                        cq.Remove(assemblyItemModel);
+                        _assemblyItemStateSegments.Remove(assemblyItemModel);
                     }
                 }
             }
@@ -521,17 +521,17 @@ namespace SpinFire.Graphics
 
         public void DeleteShellIdentitiesWithoutBRepByKey(SegmentKey solidSegmentKey)
         {
-            if (ed?.ContainsKey(solidSegmentKey) ?? false)
+            if (_keyNamesBySegment?.ContainsKey(solidSegmentKey) ?? false)
             {
-                ed.Remove(solidSegmentKey);
+                _keyNamesBySegment.Remove(solidSegmentKey);
             }
         }
  
-        private bool ContainsSegmentStatesByAssemblyItemModel(AssemblyItemModel assemblyItemModel, out SegmentStateModel segmentState) => cq.TryGetValue(assemblyItemModel, out segmentState);
+        private bool ContainsSegmentStatesByAssemblyItemModel(AssemblyItemModel assemblyItemModel, out SegmentStateModel segmentState) => _assemblyItemStateSegments.TryGetValue(assemblyItemModel, out segmentState);
 
         public void SelectMainView()
         {
-            SelectView(dn.LayoutMainView, false);
+            SelectView(_graphicsLayoutsModel.LayoutMainView, false);
         }
 
         public ViewItemModel NewUserView(string name, bool startup, bool isApplyModel = true)

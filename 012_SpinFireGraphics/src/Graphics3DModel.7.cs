@@ -357,7 +357,7 @@ namespace SpinFire.Graphics
                 // this subassembly.
                 Get3DReferences(assemblyBranchItemModel, false, progressNotifierModel);
                 var rootAssemblyBranchItemModel = (ProductOccurrenceItemModel)assemblyBranchItemModel.RootCADModelItemModel;
-                var subassemblyItemModels = ef.ShareReferencesStyles(lockedFiles);
+                var subassemblyItemModels = _cadModel.ShareReferencesStyles(lockedFiles);
                 var hasErrors = false;
                 var importAction = ImportAction.AddToScene;
                 // The top-level exchange import is refreshed and the centre of rotation recomputed
@@ -393,7 +393,7 @@ namespace SpinFire.Graphics
                     hasErrors = true;
                     // The fallback import can fail, producing no model, no item, or both. Each
                     // outcome is handled separately below.
-                    var (ie, _) = TryModelCorrectAndImport(ef, assemblyBranchItemModel, filePath, realFilePath, false, true, out SubassemblyItemModel subassemblyItemModel);
+                    var (ie, _) = TryModelCorrectAndImport(_cadModel, assemblyBranchItemModel, filePath, realFilePath, false, true, out SubassemblyItemModel subassemblyItemModel);
                     if (ie != null)
                     {
                         importAction = ImportAction.AddToScene;
@@ -402,7 +402,7 @@ namespace SpinFire.Graphics
                     }
                     if (subassemblyItemModel != null)
                     {
-                        cq.Add(subassemblyItemModel, new SegmentStateModel(new HPS.MatrixKit(assemblyBranchItemModel.Occurrence.GetModellingMatrix(GetWorld().Item1), new HPS.Point(), new HPS.Vector(1, 1, 1))));
+                        _assemblyItemStateSegments.Add(subassemblyItemModel, new SegmentStateModel(new HPS.MatrixKit(assemblyBranchItemModel.Occurrence.GetModellingMatrix(GetWorld().Item1), new HPS.Point(), new HPS.Vector(1, 1, 1))));
                     }
                 }
                 var cadAssembly = new CADAssembly(assemblyBranchItemModel.GetPathFromTopLevelProductOccurrenceItemModel());
@@ -579,7 +579,7 @@ namespace SpinFire.Graphics
                             }
                             // Each separately imported part is placed with the root subassembly's
                             // modelling matrix.
-                            cq.Add(subassemblyItemModel, new SegmentStateModel(subassemblyRootAssemblyBranchItemModel.Occurrence.GetModellingMatrix(true, out _, out _, out _)));
+                            _assemblyItemStateSegments.Add(subassemblyItemModel, new SegmentStateModel(subassemblyRootAssemblyBranchItemModel.Occurrence.GetModellingMatrix(true, out _, out _, out _)));
                         }
                     }
                 }
@@ -622,7 +622,7 @@ namespace SpinFire.Graphics
                 }
             }
 
-            if (cq.TryGetValue(assemblyItemModel, out var segment))
+            if (_assemblyItemStateSegments.TryGetValue(assemblyItemModel, out var segment))
             {
                 segment.RemoveStyles();
                 // The segment entry is disposed and dropped only once no style remains on it.
@@ -630,7 +630,7 @@ namespace SpinFire.Graphics
                 if (!segment.IsAnyStyleSet())
                 {
                     segment.Dispose();
-                    cq.Remove(assemblyItemModel);
+                    _assemblyItemStateSegments.Remove(assemblyItemModel);
                 }
             }
         }
@@ -801,12 +801,12 @@ namespace SpinFire.Graphics
                 // original CAD model and reports isCADModelCreated as false.
                 if (partKeysByCADModelItemModels.Keys.Count == 1)
                 {
-                    ef = ImportCADModelFromPointer(partKeysByCADModelItemModels[partKeysByCADModelItemModels.Keys.First()]);
+                    _cadModel = ImportCADModelFromPointer(partKeysByCADModelItemModels[partKeysByCADModelItemModels.Keys.First()]);
                     aggregateKeysUsed = true;
                 }
                 else if (AggregateModels(partKeysByCADModelItemModels, out IntPtr aggregate))
                 {
-                    ef = ImportCADModelFromPointer(aggregate);
+                    _cadModel = ImportCADModelFromPointer(aggregate);
                     aggregateKeysUsed = true;
                 }
             }
@@ -816,7 +816,7 @@ namespace SpinFire.Graphics
             if (aggregateKeysUsed)
             {
                 isCADModelCreated = true;
-                return ef;
+                return _cadModel;
             }
 
             isCADModelCreated = false;
@@ -872,7 +872,7 @@ namespace SpinFire.Graphics
                     return;
                 }
 
-                if (!importModel.GetConfigurations(modelDirPath ?? filePath, null, ei, out var configurations, out resultString))
+                if (!importModel.GetConfigurations(modelDirPath ?? filePath, null, _visualization3DOptions, out var configurations, out resultString))
                 {
                     MessageBox.Show(string.Format(Application.Current.TryFindResource("FailedToFindFileConfigurations").ToString(), filePath),
                         Application.Current.TryFindResource("Error").ToString(),
@@ -908,7 +908,7 @@ namespace SpinFire.Graphics
                 configurations.RealFileName = PathUtilities.GetFileNameFromFilePath(filePath);
                 var progressNotifierModel = new ProgressNotifierModel(Events, 0, 1);
                 if (!importModel.ImportGraphicsModels(Events, modelDirPath ?? filePath, false, progressNotifierModel,
-                        null, ei, out var graphicsModels, out resultString, configurations, false, default(CancellationToken)))
+                        null, _visualization3DOptions, out var graphicsModels, out resultString, configurations, false, default(CancellationToken)))
                 {
                     MessageBox.Show(string.Format(Application.Current.TryFindResource("FailedToImportFile").ToString(), filePath) + Environment.NewLine + resultString,
                         Application.Current.TryFindResource("Error").ToString(),
@@ -988,7 +988,7 @@ namespace SpinFire.Graphics
 
         public void DeleteAggregateExchangeCADModel()
         {
-            if (ef == null)
+            if (_cadModel == null)
             {
                 return;
             }
@@ -996,14 +996,14 @@ namespace SpinFire.Graphics
             IntPtr exchangeEntity = IntPtr.Zero;
             // An entity the model does not own is captured before Delete, then freed afterwards.
             // This order is needed because Delete and Dispose invalidate the model.
-            if (!ef.GetEntityOwnership())
+            if (!_cadModel.GetEntityOwnership())
             {
-                exchangeEntity = ef.GetExchangeEntity();
+                exchangeEntity = _cadModel.GetExchangeEntity();
             }
 
-            ef.Delete();
-            ef.Dispose();
-            ef = null;
+            _cadModel.Delete();
+            _cadModel.Dispose();
+            _cadModel = null;
             if (exchangeEntity != IntPtr.Zero)
             {
                 ExchangeEntityUtilities.DeleteEntity(exchangeEntity, out _);
@@ -1031,7 +1031,7 @@ namespace SpinFire.Graphics
             CancellationToken cancellationToken = default(CancellationToken))
         {
             var importConfigurationsModel = ImportFile(filePath, modellingMatrix, events,
-                progressNotifierModel, this, visualization2DOptions, ei, out var importModel,
+                progressNotifierModel, this, visualization2DOptions, _visualization3DOptions, out var importModel,
                 out var graphicsModels, cancellationToken, importModels);
             // A cancelled import returns false before any import model is stored or markups are
             // drawn.

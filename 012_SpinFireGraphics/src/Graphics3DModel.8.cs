@@ -151,17 +151,17 @@ namespace SpinFire.Graphics
 
             // Results are cached per solid segment key, so a second call for the same key returns
             // the first numbering without searching again, even if shells were added since.
-            if (ed is null)
+            if (_keyNamesBySegment is null)
             {
-                ed = new Dictionary<SegmentKey, Dictionary<Key, string>>();
+                _keyNamesBySegment = new Dictionary<SegmentKey, Dictionary<Key, string>>();
             }
-            else if (ed.TryGetValue(solidSegmentKey, out shellsByIDDictionary))
+            else if (_keyNamesBySegment.TryGetValue(solidSegmentKey, out shellsByIDDictionary))
             {
                 return shellsByIDDictionary;
             }
 
             shellsByIDDictionary = [];
-            ed.Add(solidSegmentKey, shellsByIDDictionary);
+            _keyNamesBySegment.Add(solidSegmentKey, shellsByIDDictionary);
 
             solidSegmentKey.Find(HPS.Search.Type.Shell, HPS.Search.Space.Subsegments, out var searchResults);
             var iterator = searchResults.GetIterator();
@@ -409,7 +409,7 @@ namespace SpinFire.Graphics
 
             // Lines from the previous call are deleted before new ones are inserted, so only one
             // cross and one set of diagonals exist at a time.
-            foreach (var lineKey in eo)
+            foreach (var lineKey in _axisLineKeys)
             {
                 lineKey.Delete();
                 lineKey.Dispose();
@@ -437,7 +437,7 @@ namespace SpinFire.Graphics
             LineKey cornerLineKey1 = DiagonalCursorSegmentKey.InsertLine(RotatePoints1);
             LineKey cornerLineKey2 = DiagonalCursorSegmentKey.InsertLine(RotatePoints2);
 
-            eo = [hLineKey, vLineKey, cornerLineKey1, cornerLineKey2];
+            _axisLineKeys = [hLineKey, vLineKey, cornerLineKey1, cornerLineKey2];
         }
 
         internal void SetRotationModeCursor(bool value, bool updateCanvas = false)

@@ -8,6 +8,7 @@ using SpinFire.Common.Utilities;
 using SpinFire.Controls.ExtendedWindowsFormsHost;
 using SpinFire.Graphics.Controls;
 using SpinFire.Graphics.Managers;
+using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Export;
 using SpinFire.Graphics.Models.Import;
@@ -296,6 +297,74 @@ namespace SpinFire.Graphics
         {
             string text = MarkupUtilities.FormatPoint(this, _lengthUnit, point.x, point.y, point.z, _decimalPlaces);
             return displayUnits ? $"{text} {LengthUnitAbbreviation}" : text;
+        }
+
+        #endregion
+
+        #region Measurement popups
+
+        private void ShowMeasurementPopup(string content)
+        {
+            Events?.PublishOnUIThread(new UpdateMeasurementPopupMessage(true, content));
+        }
+
+        /// <summary>Hides the popup that shows the value being measured.</summary>
+        public void HideMeasurementPopup()
+        {
+            Events?.PublishOnUIThread(new UpdateMeasurementPopupMessage(false, null));
+        }
+
+        /// <summary>Shows a distance (in the model's unit) in the shown unit, calibrated.</summary>
+        public void ShowDistancePopup(double distance, DistanceType distanceType)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatDistance(this, _lengthUnit, true, distance, distanceType, _decimalPlaces));
+        }
+
+        public void ShowLengthPopup(double length)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatLength(this, _lengthUnit, true, length, _decimalPlaces));
+        }
+
+        /// <summary>Shows an angle given in radians in the shown angular unit.</summary>
+        public void ShowAnglePopup(double angle)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatAngle(_angularUnit, true, angle, _decimalPlaces));
+        }
+
+        /// <summary>Shows a point's coordinates, relative to the coordinate system when one is given.</summary>
+        public void ShowCoordinatePopup(Point point, CoordinateSystemModel coordinateSystemModel)
+        {
+            if (coordinateSystemModel != null)
+                point = new Point(coordinateSystemModel.GetRelativePositionX(point.x, point.y, point.z),
+                    coordinateSystemModel.GetRelativePositionY(point.x, point.y, point.z),
+                    coordinateSystemModel.GetRelativePositionZ(point.x, point.y, point.z));
+            ShowMeasurementPopup(MarkupUtilities.FormatPoint(this, _lengthUnit, point.x, point.y, point.z, _decimalPlaces));
+        }
+
+        public void ShowCircularArcDiameterPopup(Point center, double diameter, bool showCenterPointCoordinates)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatCircularArcDiameter(this, _lengthUnit, true, center, diameter, _decimalPlaces, showCenterPointCoordinates));
+        }
+
+        public void ShowEllipticalArcDiameterPopup(Point center, double diameterX, double diameterY, bool showCenterPointCoordinates)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatEllipticalArcDiameter(this, _lengthUnit, true, center, diameterX, diameterY, _decimalPlaces, showCenterPointCoordinates));
+        }
+
+        public void ShowCircularArcRadiusPopup(Point center, double radius, bool showCenterPointCoordinates)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatCircularArcRadius(this, _lengthUnit, true, center, radius, _decimalPlaces, showCenterPointCoordinates));
+        }
+
+        public void ShowEllipticalArcRadiusPopup(Point center, double radiusX, double radiusY, bool showCenterPointCoordinates)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatEllipticalArcRadius(this, _lengthUnit, true, center, radiusX, radiusY, _decimalPlaces, showCenterPointCoordinates));
+        }
+
+        /// <summary>Shows (or hides) a markup's comments next to the given corner of the window.</summary>
+        public void UpdateCommentPopup(bool showPopup, string comments, double cornerX, double cornerY)
+        {
+            Events?.PublishOnUIThread(new UpdateCommentPopupMessage(showPopup, comments, cornerX, cornerY));
         }
 
         #endregion
