@@ -999,7 +999,7 @@ namespace SpinFire.Graphics
         return null;
       }
 
-      // A missing file is first looked for by name in the fallback directory dv; the user is asked
+      // A missing file is first looked for by name in the fallback directory _modelFolder; the user is asked
       // only when that fails too.
       if (!ZlpIOHelper.FileExists(
             filePath
@@ -1010,7 +1010,7 @@ namespace SpinFire.Graphics
           out var fileName
         );
 
-        if (dv == null ||
+        if (_modelFolder == null ||
             !ZlpIOHelper.FileExists(
               filePath
             ))
@@ -1080,9 +1080,9 @@ namespace SpinFire.Graphics
 
           // If no dialog directory has been chosen yet, the dialog starts in the fallback
           // directory.
-          if (dw == null)
+          if (_lastBrowsedFolder == null)
           {
-            dw = dv;
+            _lastBrowsedFolder = _modelFolder;
           }
 
           var filter = string.Empty;
@@ -1121,7 +1121,7 @@ namespace SpinFire.Graphics
                 Filter = filter.TrimEnd(
                   '|'
                 ),
-                InitialDirectory = dw,
+                InitialDirectory = _lastBrowsedFolder,
                 FileName = fileName
               };
 
@@ -1140,7 +1140,7 @@ namespace SpinFire.Graphics
 
           // The chosen directory is kept so the next missing subassembly's dialog opens in the
           // same place.
-          dw = ZlpPathHelper.GetDirectoryPathNameFromFilePath(
+          _lastBrowsedFolder = ZlpPathHelper.GetDirectoryPathNameFromFilePath(
             filePath
           );
         }
@@ -1354,20 +1354,20 @@ namespace SpinFire.Graphics
 
       // A fallback directory that no longer exists is cleared, so later lookups skip it and the
       // open dialog falls back to its own default directory.
-      if (dv != null)
+      if (_modelFolder != null)
       {
         if (ZlpIOHelper.DirectoryExists(
-              dv
+              _modelFolder
             ))
         {
           filePath = ZlpPathHelper.Combine(
-            dv,
+            _modelFolder,
             fileName
           );
         }
         else
         {
-          dv = null;
+          _modelFolder = null;
         }
       }
     }

@@ -709,7 +709,7 @@ namespace SpinFire.Graphics
         public bool DoesFileExistInModelFolder(string filePath)
         {
             GetFileNameFrom(ref filePath, out var filepath);
-            return dv != null && ZlpIOHelper.FileExists(filePath);
+            return _modelFolder != null && ZlpIOHelper.FileExists(filePath);
         }
 
         #region CADModel Methods

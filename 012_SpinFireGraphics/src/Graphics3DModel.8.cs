@@ -228,7 +228,7 @@ namespace SpinFire.Graphics
             PMIHiddenOnLoad = (ImportModel as ExchangeImportWithBRepAndPMIModel)?.HidePMIOnLoad == true;
 
             FilePath = ZlpPathHelper.Combine(folder, fileName);
-            dv = folder;
+            _modelFolder = folder;
             IsLoadedPartially = isLoadedPartially;
             IsPellenix3DModel = ImportModel is PellenixImportModel;
             AttachCADModelToScene(cadModel, itemName);
@@ -289,11 +289,11 @@ namespace SpinFire.Graphics
 
         public void EnableHighlighting()
         {
-            // ds counts nested DisableHighlighting calls. The condition is only unset when the
+            // _highlightingDisabledCount counts nested DisableHighlighting calls. The condition is only unset when the
             // count returns to zero, so every disable must be paired with exactly one enable.
-            ds--;
+            _highlightingDisabledCount--;
 
-            if (ds == 0)
+            if (_highlightingDisabledCount == 0)
             {
                 // this Is to ensure we only do one highlight unset
                 foreach (var item in Scene.Children)
@@ -306,7 +306,7 @@ namespace SpinFire.Graphics
         public void DisableHighlighting()
         {
             // With no scene children the counter is not incremented, so a matching
-            // EnableHighlighting would drive ds below zero.
+            // EnableHighlighting would drive _highlightingDisabledCount below zero.
             if (Scene.Children.Count == 0)
             {
                 return;
@@ -314,7 +314,7 @@ namespace SpinFire.Graphics
 
             // Only the first disable adds the condition, so nested disables do not add
             // "Unhighlight" more than once.
-            if (ds == 0)
+            if (_highlightingDisabledCount == 0)
             {
                 // this Is to ensure we only do one highlight
                 foreach (var item in Scene.Children)
@@ -323,7 +323,7 @@ namespace SpinFire.Graphics
                 }
             }
 
-            ds++;
+            _highlightingDisabledCount++;
         }
 
         public bool TryGetModelCompareModelByKey(HPS.Key key, out ModelCompareModel modelCompareModel)

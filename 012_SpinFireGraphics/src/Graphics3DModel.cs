@@ -125,6 +125,12 @@ namespace SpinFire.Graphics
         private WidgetLocation _navigationCubeLocation;
         private string _sourceFileName;
         private string _sourceFilePath;
+        /// <summary>The folder the model was read from; missing parts are looked for there first.</summary>
+        private string _modelFolder;
+        /// <summary>The folder the user last browsed to for a missing file.</summary>
+        private string _lastBrowsedFolder;
+        /// <summary>How many DisableHighlighting calls are not yet matched by EnableHighlighting.</summary>
+        private int _highlightingDisabledCount;
         private List<CancellationTokenSource> _cancellationTokenSources;
         private List<Task> _runningTasks;
         private List<AssemblyItemModel> _pendingAssemblyItems;
