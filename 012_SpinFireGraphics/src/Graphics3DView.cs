@@ -331,6 +331,22 @@ namespace SpinFire.Graphics
             ZoomFit();
         }
 
+        /// <summary>The standard directions <see cref="CyclePresetCameras"/> steps through, in order.</summary>
+        private static readonly CameraDirection[] PresetCameraCycle =
+        {
+            CameraDirection.Default, CameraDirection.Front, CameraDirection.Back, CameraDirection.Left,
+            CameraDirection.Right, CameraDirection.Top, CameraDirection.Bottom,
+        };
+
+        /// <summary>Looks from the next standard direction (the previous one when reversed).</summary>
+        public void CyclePresetCameras(bool reverse)
+        {
+            int current = Array.IndexOf(PresetCameraCycle, CameraDirectionMode);
+            int count = PresetCameraCycle.Length;
+            int next = current < 0 ? 0 : (current + (reverse ? count - 1 : 1)) % count;
+            SetPresetView(Graphics3DModel.Views3DModel.StandardViewGroupModel.GetViewItemModelByDirection(PresetCameraCycle[next]));
+        }
+
         public override void UpdateScaleBarAndRulers()
         {
             UpdateRulersAndScaleBar();
@@ -373,6 +389,24 @@ namespace SpinFire.Graphics
         {
             _geometryData.AddGeometryData(assemblyItemStatesByAssemblyItemModel, ignoreVisibility);
             State = RegisterChangesUtilities.State.Changed;
+        }
+
+        /// <summary>The record of this view that is saved with the document.</summary>
+        public Graphics3DViewData GetGraphics3DViewData()
+        {
+            SegmentKey.ShowCamera(out CameraKit cameraKit);
+            return new Graphics3DViewData
+            {
+                Graphics3DViewDataId = Name,
+                Graphics3DViewIndex = Index,
+                ViewItemModelType = ViewItemModel?.Type ?? default,
+                GeometryDataType = _geometryData.Type,
+                CameraDirection = CameraDirectionMode,
+                CameraProjection = GetStandardCameraProjection(cameraKit.ShowProjection(out Camera.Projection projection) ? projection : Camera.Projection.Perspective),
+                Camera = new CameraData(cameraKit),
+                Geometry = _geometryData,
+                SectionData = ViewItemModel?.ViewData?.SectionData,
+            };
         }
 
         /// <summary>Drops the view's item states of the given kinds.</summary>

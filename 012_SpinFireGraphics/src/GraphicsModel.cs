@@ -398,6 +398,8 @@ namespace SpinFire.Graphics
 
         public void ExhaustiveUpdateCanvas() => UpdateCanvas(Window.UpdateType.Exhaustive, false);
 
+        public void CompleteUpdateCanvas() => UpdateCanvas(Window.UpdateType.Complete, false);
+
         public void SynchronousUpdateCanvas() => UpdateCanvas(Window.UpdateType.Default, true);
 
         public void SynchronousRefreshUpdateCanvas() => UpdateCanvas(Window.UpdateType.Refresh, true);
