@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using HPS;
+using Type = System.Type;
 using SpinFire.Graphics.Utilities;
 
 namespace SpinFire.UI.Graphics

@@ -1,4 +1,3 @@
-using SpinFire.UI.Data.Properties;
 
 namespace SpinFire.UI.Graphics.SegmentBrowser.Properties
 {
