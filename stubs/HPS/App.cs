@@ -56,7 +56,7 @@ namespace HPS
         public void UnSubscribe(EventHandler in_handler, System.Type in_type) { handlers.RemoveAll(h => h.handler == in_handler && h.type == in_type); }
         public void UnSubscribe(EventHandler in_handler) { handlers.RemoveAll(h => h.handler == in_handler); }
         public void InjectEvent(Event in_event) { foreach (var h in handlers.ToList()) if (h.type == null || h.type.IsInstanceOfType(in_event)) h.handler.Handle(in_event); }
-        public UpdateNotifier InjectEventWithNotifier(Event in_event) { InjectEvent(in_event); return new UpdateNotifier(); }
+        public EventNotifier InjectEventWithNotifier(Event in_event) { InjectEvent(in_event); return new EventNotifier(); }
         public void Shutdown() { handlers.Clear(); }
     }
 
@@ -156,6 +156,13 @@ namespace HPS
     public class WindowInfoControl : Control
     {
         internal WindowInfoControl(WindowKey w) : base(w, "WindowInfo") { }
+        /// <summary>An off-screen window has the size it was made with; an application window shows none here.</summary>
+        public bool ShowWindowSize(out uint out_width, out uint out_height)
+        {
+            bool ok = seg.Attr<(uint, uint)?>("Size") is (uint, uint) size;
+            (out_width, out_height) = ok ? seg.Attr<(uint, uint)?>("Size").Value : (0u, 0u);
+            return ok;
+        }
     }
 
     public class WindowOptionsControl : Control

@@ -101,6 +101,16 @@ namespace HPS
         public VisibilityControl SetShadows(bool in_state) => Set("Shadows", in_state);
         public VisibilityControl SetWindows(bool in_state) => Set("Windows", in_state);
         public VisibilityControl SetEverything(bool in_state) { foreach (var n in VisibilityKit.All) Set(n, in_state); return this; }
+        public VisibilityControl SetInteriorSilhouetteEdges(bool in_state) => Set("InteriorSilhouetteEdges", in_state);
+        public VisibilityControl SetPerimeterEdges(bool in_state) => Set("PerimeterEdges", in_state);
+        public VisibilityControl SetHardEdges(bool in_state) => Set("HardEdges", in_state);
+        public VisibilityControl SetCutFaces(bool in_state) => Set("CutFaces", in_state);
+        public VisibilityControl SetCutEdges(bool in_state) => Set("CutEdges", in_state);
+        public VisibilityControl SetGeometry(bool in_state) { foreach (var n in new[] { "Faces", "Lines", "Edges", "Markers", "Text", "Vertices" }) Set(n, in_state); return this; }
+        public bool ShowHardEdges(out bool out_state) => Get("HardEdges", out out_state);
+        public bool ShowWindows(out bool out_state) => Get("Windows", out out_state);
+        public VisibilityControl UnsetText() => Unset("Text");
+        public VisibilityControl UnsetVertices() => Unset("Vertices");
         public bool ShowFaces(out bool out_state) => Get("Faces", out out_state);
         public bool ShowLines(out bool out_state) => Get("Lines", out out_state);
         public bool ShowEdges(out bool out_state) => Get("Edges", out out_state);
@@ -151,6 +161,14 @@ namespace HPS
         public MaterialMappingControl SetWindowColor(RGBAColor in_rgba_color) => Set("WindowColor", in_rgba_color);
         public MaterialMappingControl SetWindowContrastColor(RGBAColor in_rgba_color) => Set("WindowContrastColor", in_rgba_color);
         public MaterialMappingControl UnsetFaceColor() => Unset("FaceColor");
+        public MaterialMappingControl UnsetFaceMaterial() { Unset("FaceColor"); Unset("FaceTexture"); return Unset("FaceAlpha"); }
+        public MaterialMappingControl SetVertexColor(RGBAColor in_rgba_color) => Set("VertexColor", in_rgba_color);
+        public MaterialMappingControl SetVertexAlpha(float in_alpha) => Set("VertexAlpha", in_alpha);
+        public MaterialMappingControl SetFaceAlpha(float in_alpha) => Set("FaceAlpha", in_alpha);
+        public MaterialMappingControl SetCutFaceColor(RGBAColor in_rgba_color) => Set("CutFaceColor", in_rgba_color);
+        public MaterialMappingControl SetCutEdgeColor(RGBAColor in_rgba_color) => Set("CutEdgeColor", in_rgba_color);
+        public MaterialMappingControl SetFrontFaceColor(RGBAColor in_rgba_color) => Set("FrontFaceColor", in_rgba_color);
+        public MaterialMappingControl SetBackFaceColor(RGBAColor in_rgba_color) => Set("BackFaceColor", in_rgba_color);
         public MaterialMappingControl UnsetLineColor() => Unset("LineColor");
         public bool ShowFaceColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("FaceColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowLineColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("LineColor", out out_type, out out_rgba_color, out out_value);
@@ -355,6 +373,10 @@ namespace HPS
         public DrawingAttributeControl SetPolygonHandedness(Drawing.Handedness in_handedness) => Set("PolygonHandedness", in_handedness);
         public DrawingAttributeControl SetWorldHandedness(Drawing.Handedness in_handedness) => Set("WorldHandedness", in_handedness);
         public DrawingAttributeControl SetDeferral(int in_defer_batch) => Set("Deferral", in_defer_batch);
+        public DrawingAttributeControl SetFaceDisplacement(bool in_state) => Set("FaceDisplacement", in_state);
+        public DrawingAttributeControl SetFaceDisplacement(bool in_state, int in_buckets) { Set("FaceDisplacementBuckets", in_buckets); return Set("FaceDisplacement", in_state); }
+        public DrawingAttributeControl SetGeneralDisplacement(bool in_state, int in_buckets) { Set("GeneralDisplacementBuckets", in_buckets); return Set("GeneralDisplacement", in_state); }
+        public bool ShowWorldHandedness(out Drawing.Handedness out_handedness) => Get("WorldHandedness", out out_handedness);
         public DrawingAttributeControl UnsetDepthRange() { Unset("DepthNear"); return Unset("DepthFar"); }
     }
 
@@ -426,6 +448,8 @@ namespace HPS
         public TextAttributeControl SetBold(bool in_state) => Set("Bold", in_state);
         public TextAttributeControl SetItalic(bool in_state) => Set("Italic", in_state);
         public TextAttributeControl SetTransform(Text.Transform in_transform) => Set("Transform", in_transform);
+        public TextAttributeControl SetUnderline(bool in_state) => Set("Underline", in_state);
+        public TextAttributeControl SetStrikethrough(bool in_state) => Set("Strikethrough", in_state);
         public TextAttributeControl SetBackground(bool in_state, string in_name) { Set("Background", in_state); return Set("BackgroundName", in_name); }
         public bool ShowFont(out string out_name) => Get("Font", out out_name);
         public bool ShowSize(out float out_size, out Text.SizeUnits out_units) { Get("SizeUnits", out out_units); return Get("Size", out out_size); }

@@ -202,6 +202,7 @@ namespace HPS
     public class Event : Object
     {
         public delegate void DtorDelegate(IntPtr cPtr);
+        public enum Status { InProgress, Completed, Failed }
         private static readonly Dictionary<IntPtr, WeakReference> cache = new Dictionary<IntPtr, WeakReference>();
 
         public Event(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }

@@ -60,6 +60,9 @@ namespace HPS
         public CameraControl SetUpVector(Vector in_up) => Set("UpVector", in_up);
         public CameraControl SetField(float in_width, float in_height) { Set("FieldWidth", in_width); return Set("FieldHeight", in_height); }
         public CameraControl SetProjection(Camera.Projection in_type) => Set("Projection", in_type);
+        public CameraControl SetNearLimit(float in_limit) => Set("NearLimit", in_limit);
+        public bool ShowWidth(out float out_width) => Get("FieldWidth", out out_width);
+        public bool ShowHeight(out float out_height) => Get("FieldHeight", out out_height);
         public bool ShowPosition(out Point out_position) => Get("Position", out out_position);
         public bool ShowTarget(out Point out_target) => Get("Target", out out_target);
         public bool ShowUpVector(out Vector out_up) => Get("UpVector", out out_up);
@@ -111,6 +114,8 @@ namespace HPS
         public StyleKey SetSegment(SegmentKey in_style_source) { UnsetEverything(); return PushSegment(in_style_source); }
         public StyleControl SetNamed(string in_style_name) { UnsetEverything(); return PushNamed(in_style_name); }
         public bool Pop() { if (L.Count == 0) return false; L.RemoveAt(L.Count - 1); return true; }
+        public bool Flush(SegmentKey in_style_source) { int n = L.RemoveAll(o => o is SegmentKey k && k == in_style_source); foreach (var c in seg.Live.Children.Where(c => c.Kind == HPS.Type.StyleKey && c.Target == in_style_source.node).ToList()) c.Delete(); return n > 0; }
+        public bool Flush(string in_style_name) => L.RemoveAll(o => o is string n && n == in_style_name) > 0;
         public StyleControl UnsetAllSegment() { L.RemoveAll(o => o is SegmentKey); return this; }
         public StyleControl UnsetAllNamed() { L.RemoveAll(o => o is string); return this; }
         public StyleControl UnsetEverything() { L.Clear(); foreach (var c in seg.Live.Children.Where(c => c.Kind == HPS.Type.StyleKey).ToList()) c.Delete(); return this; }
@@ -146,20 +151,138 @@ namespace HPS
         public ulong GetCount() => (ulong)L.Count;
     }
 
-    /// <summary>Controls whose settings are kept as plain values on the segment.</summary>
-    public class MarkerAttributeControl : Control { internal MarkerAttributeControl(SegmentKey s) : base(s, "MarkerAttribute") { } }
-    public class EdgeAttributeControl : Control { internal EdgeAttributeControl(SegmentKey s) : base(s, "EdgeAttribute") { } }
-    public class CullingControl : Control { internal CullingControl(SegmentKey s) : base(s, "Culling") { } }
-    public class TransformMaskControl : Control { internal TransformMaskControl(SegmentKey s) : base(s, "TransformMask") { } }
-    public class AttributeLockControl : Control { internal AttributeLockControl(SegmentKey s) : base(s, "AttributeLock") { } }
-    public class CuttingSectionAttributeControl : Control { internal CuttingSectionAttributeControl(SegmentKey s) : base(s, "CuttingSectionAttribute") { } }
-    public class SubwindowControl : Control { internal SubwindowControl(SegmentKey s) : base(s, "Subwindow") { } }
-    public class HiddenLineAttributeControl : Control { internal HiddenLineAttributeControl(SegmentKey s) : base(s, "HiddenLineAttribute") { } }
-    public class PerformanceControl : Control { internal PerformanceControl(SegmentKey s) : base(s, "Performance") { } }
-    public class CurveAttributeControl : Control { internal CurveAttributeControl(SegmentKey s) : base(s, "CurveAttribute") { } }
-    public class VisualEffectsControl : Control { internal VisualEffectsControl(SegmentKey s) : base(s, "VisualEffects") { } }
-    public class ColorInterpolationControl : Control { internal ColorInterpolationControl(SegmentKey s) : base(s, "ColorInterpolation") { } }
-    public class LightingAttributeControl : Control { internal LightingAttributeControl(SegmentKey s) : base(s, "LightingAttribute") { } }
+    public static class AttributeLock
+    {
+        public enum Type
+        {
+            Everything, Visibility, VisibilityCuttingSections, VisibilityLights, Camera, Conditions, Filtering, Selectability,
+            Material, MaterialMapping, MaterialMappingFace, MaterialMappingLine, MaterialMappingPoint, MaterialFace, MaterialFaceDiffuseAlpha,
+            MaterialFrontFaceDiffuseColor, MaterialFrontFaceEmission, MaterialFrontFaceMirror, MaterialFrontFaceSpecular,
+            MaterialBackFaceDiffuseColor, MaterialBackFaceEmission, MaterialBackFaceMirror, MaterialBackFaceSpecular,
+            MaterialEdge, MaterialEdgeDiffuseColor, MaterialLine, MaterialLineColor, MaterialMarker, MaterialVertex, MaterialVertexDiffuseAlpha, MaterialVertexDiffuseColor
+        }
+    }
+
+    public static class Lighting { public enum InterpolationAlgorithm { Phong, Gouraud, Flat } }
+    public static class Subwindow { public enum Background { SolidColor, Transparent, GradientBottomToTop } public enum Type { Standard, Lightweight } }
+    public static class Performance { public enum DisplayLists { NoDisplayLists, Geometry, Segment } public enum StaticModel { None, Attribute, AttributeSpatial } }
+
+    /// <summary>Controls whose settings are kept as named values in one kit on the segment.</summary>
+    public class AttributeLockKit : Kit { }
+    public class LightingAttributeKit : Kit { }
+    public class ColorInterpolationKit : Kit { }
+    public class TransformMaskKit : Kit { }
+    public class HiddenLineAttributeKit : Kit { }
+    public class PerformanceKit : Kit { }
+    public class CurveAttributeKit : Kit { }
+
+    public class AttributeLockControl : Control<AttributeLockControl, AttributeLockKit>
+    {
+        internal AttributeLockControl(SegmentKey s) : base(s, "AttributeLock") { }
+        public AttributeLockControl SetLock(AttributeLock.Type in_type) => Set("Lock." + in_type, true);
+        public AttributeLockControl SetLock(AttributeLock.Type in_type, bool in_state) => Set("Lock." + in_type, in_state);
+        public AttributeLockControl UnsetLock(AttributeLock.Type in_type) => Unset("Lock." + in_type);
+        public bool ShowLock(AttributeLock.Type in_type, out bool out_state) => Get("Lock." + in_type, out out_state);
+    }
+
+    public class MarkerAttributeControl : Control<MarkerAttributeControl, MarkerAttributeKit>
+    {
+        internal MarkerAttributeControl(SegmentKey s) : base(s, "MarkerAttribute") { }
+        public MarkerAttributeControl SetSymbol(string in_glyph_name) => Set("Symbol", in_glyph_name);
+        public MarkerAttributeControl SetSize(float in_size, Marker.SizeUnits in_units) { Set("Size", in_size); return Set("SizeUnits", in_units); }
+        public MarkerAttributeControl SetSize(float in_size) => SetSize(in_size, Marker.SizeUnits.ScaleFactor);
+        public bool ShowSymbol(out string out_glyph_name) => Get("Symbol", out out_glyph_name);
+        public bool ShowSize(out float out_size, out Marker.SizeUnits out_units) { Get("SizeUnits", out out_units); return Get("Size", out out_size); }
+    }
+
+    public class EdgeAttributeControl : Control<EdgeAttributeControl, EdgeAttributeKit>
+    {
+        internal EdgeAttributeControl(SegmentKey s) : base(s, "EdgeAttribute") { }
+        public EdgeAttributeControl SetWeight(float in_weight) { Set("Weight", in_weight); return Set("WeightUnits", Edge.SizeUnits.ScaleFactor); }
+        public EdgeAttributeControl SetWeight(float in_weight, Edge.SizeUnits in_units) { Set("Weight", in_weight); return Set("WeightUnits", in_units); }
+        public bool ShowWeight(out float out_weight, out Edge.SizeUnits out_units) { Get("WeightUnits", out out_units); return Get("Weight", out out_weight); }
+    }
+
+    public class CullingControl : Control<CullingControl, CullingKit>
+    {
+        internal CullingControl(SegmentKey s) : base(s, "Culling") { }
+        public CullingControl SetBackFace(bool in_state) => Set("BackFace", in_state);
+        public CullingControl SetExtent(bool in_state, uint in_pixels) { Set("Extent", in_state); return Set("ExtentPixels", in_pixels); }
+        public CullingControl SetDeferralExtent(bool in_state, uint in_pixels) { Set("DeferralExtent", in_state); return Set("DeferralExtentPixels", in_pixels); }
+        public bool ShowBackFace(out bool out_state) => Get("BackFace", out out_state);
+    }
+
+    public class TransformMaskControl : Control<TransformMaskControl, TransformMaskKit>
+    {
+        internal TransformMaskControl(SegmentKey s) : base(s, "TransformMask") { }
+        public TransformMaskControl SetCameraScale(bool in_state) => Set("CameraScale", in_state);
+        public TransformMaskControl SetCameraRotation(bool in_state) => Set("CameraRotation", in_state);
+        public TransformMaskControl SetCameraPerspectiveScale(bool in_state) => Set("CameraPerspectiveScale", in_state);
+        public TransformMaskControl SetCameraNearLimit(bool in_state) => Set("CameraNearLimit", in_state);
+        public TransformMaskControl SetCameraEverything(bool in_state) { foreach (var n in new[] { "CameraScale", "CameraRotation", "CameraPerspectiveScale", "CameraNearLimit", "CameraTranslation" }) Set(n, in_state); return this; }
+        public TransformMaskControl SetModellingMatrixScale(bool in_state) => Set("ModellingMatrixScale", in_state);
+        public TransformMaskControl SetModellingMatrixRotation(bool in_state) => Set("ModellingMatrixRotation", in_state);
+        public TransformMaskControl SetModellingMatrixEverything(bool in_state) { foreach (var n in new[] { "ModellingMatrixScale", "ModellingMatrixRotation", "ModellingMatrixTranslation" }) Set(n, in_state); return this; }
+    }
+
+    public class CuttingSectionAttributeControl : Control<CuttingSectionAttributeControl, CuttingSectionAttributeKit>
+    {
+        internal CuttingSectionAttributeControl(SegmentKey s) : base(s, "CuttingSectionAttribute") { }
+        public CuttingSectionAttributeControl SetCappingLevel(CuttingSection.CappingLevel in_level) => Set("CappingLevel", in_level);
+    }
+
+    public class SubwindowControl : Control<SubwindowControl, SubwindowKit>
+    {
+        internal SubwindowControl(SegmentKey s) : base(s, "Subwindow") { }
+        public SubwindowControl SetSubwindow(Rectangle in_window_position) => Set("Subwindow", in_window_position);
+        public SubwindowControl SetSubwindow(Rectangle in_window_position, Subwindow.Type in_type) { Set("Type", in_type); return Set("Subwindow", in_window_position); }
+        public SubwindowControl SetBackground(Subwindow.Background in_bg_type) => Set("Background", in_bg_type);
+        public bool ShowSubwindow(out Rectangle out_subwindow_position, out Subwindow.Type out_subwindow_type) { Get("Type", out out_subwindow_type); return Get("Subwindow", out out_subwindow_position); }
+        public bool ShowBackground(out Subwindow.Background out_bg_type) => Get("Background", out out_bg_type);
+    }
+
+    public class HiddenLineAttributeControl : Control<HiddenLineAttributeControl, HiddenLineAttributeKit>
+    {
+        internal HiddenLineAttributeControl(SegmentKey s) : base(s, "HiddenLineAttribute") { }
+        public HiddenLineAttributeControl SetRenderFaces(bool in_state) => Set("RenderFaces", in_state);
+    }
+
+    public class PerformanceControl : Control<PerformanceControl, PerformanceKit>
+    {
+        internal PerformanceControl(SegmentKey s) : base(s, "Performance") { }
+        public PerformanceControl SetDisplayLists(Performance.DisplayLists in_display_list) => Set("DisplayLists", in_display_list);
+        public bool ShowDisplayLists(out Performance.DisplayLists out_display_list) => Get("DisplayLists", out out_display_list);
+        public PerformanceControl SetStaticModel(Performance.StaticModel in_model_type) => Set("StaticModel", in_model_type);
+    }
+
+    public class CurveAttributeControl : Control<CurveAttributeControl, CurveAttributeKit>
+    {
+        internal CurveAttributeControl(SegmentKey s) : base(s, "CurveAttribute") { }
+        public CurveAttributeControl SetViewDependent(bool in_state) => Set("ViewDependent", in_state);
+    }
+
+    public class VisualEffectsControl : Control<VisualEffectsControl, VisualEffectsKit>
+    {
+        internal VisualEffectsControl(SegmentKey s) : base(s, "VisualEffects") { }
+        public VisualEffectsControl SetPostProcessEffectsEnabled(bool in_state) => Set("PostProcessEffectsEnabled", in_state);
+        public VisualEffectsControl SetTextAntiAliasing(bool in_state) => Set("TextAntiAliasing", in_state);
+    }
+
+    public class ColorInterpolationControl : Control<ColorInterpolationControl, ColorInterpolationKit>
+    {
+        internal ColorInterpolationControl(SegmentKey s) : base(s, "ColorInterpolation") { }
+        public ColorInterpolationControl SetFaceColor(bool in_state) => Set("FaceColor", in_state);
+        public ColorInterpolationControl SetEdgeColor(bool in_state) => Set("EdgeColor", in_state);
+        public ColorInterpolationControl SetVertexColor(bool in_state) => Set("VertexColor", in_state);
+        public ColorInterpolationControl SetFaceIndex(bool in_state) => Set("FaceIndex", in_state);
+        public ColorInterpolationControl SetVertexIndex(bool in_state) => Set("VertexIndex", in_state);
+    }
+
+    public class LightingAttributeControl : Control<LightingAttributeControl, LightingAttributeKit>
+    {
+        internal LightingAttributeControl(SegmentKey s) : base(s, "LightingAttribute") { }
+        public LightingAttributeControl SetInterpolationAlgorithm(Lighting.InterpolationAlgorithm in_interpolation) => Set("InterpolationAlgorithm", in_interpolation);
+    }
 
     public static class Search
     {

@@ -1,0 +1,110 @@
+// Stand-in for the HOOPS Visualize renderer (HPS): further point spaces, effect/attribute kits and enums,
+// component paths and the camera operators callers derive from. Plain holders; nothing is drawn.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace HPS
+{
+    /// <summary>Points in the coordinate spaces callers name; each converts to and from a plain Point.</summary>
+    public struct ObjectPoint
+    {
+        public float x, y, z;
+        public ObjectPoint(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public ObjectPoint(Point p) : this(p.x, p.y, p.z) { }
+        public static implicit operator Point(ObjectPoint p) => new Point(p.x, p.y, p.z);
+    }
+
+    public struct WorldPoint
+    {
+        public float x, y, z;
+        public WorldPoint(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public WorldPoint(Point p) : this(p.x, p.y, p.z) { }
+        public static implicit operator Point(WorldPoint p) => new Point(p.x, p.y, p.z);
+    }
+
+    public struct PixelPoint
+    {
+        public float x, y, z;
+        public PixelPoint(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public PixelPoint(float x, float y) : this(x, y, 0) { }
+        public static implicit operator Point(PixelPoint p) => new Point(p.x, p.y, p.z);
+    }
+
+    public static class PostProcessEffects
+    {
+        public static class Bloom { public enum Shape { Star, Radial } }
+        public static class AmbientOcclusion { public enum Quality { Fastest, Nicest } }
+    }
+
+    public static class Transparency
+    {
+        public enum Method { Off, Blended, ScreenDoor }
+        public enum Algorithm { NoSorting, Painters, ZSortNicest, ZSortFastest, DepthPeeling }
+        public enum AreaUnits { Percent, Pixels }
+    }
+
+    public static class Edge { public enum SizeUnits { ScaleFactor, ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels } }
+
+    public static class Style { public enum Type { Segment, Named } }
+
+    public class PostProcessEffectsKit : Kit { }
+    public class VisualEffectsKit : Kit { }
+    public class TransparencyKit : Kit { }
+    public class SubwindowKit : Kit { }
+    public class TessellationOptionsKit : Kit { }
+    public class CullingKit : Kit { }
+    public class CuttingSectionAttributeKit : Kit { }
+
+    public class MarkerAttributeKit : Kit
+    {
+        public MarkerAttributeKit SetSymbol(string in_glyph_name) { Put("Symbol", in_glyph_name); return this; }
+        public MarkerAttributeKit SetSize(float in_size, Marker.SizeUnits in_units) { Put("Size", in_size); Put("SizeUnits", in_units); return this; }
+        public bool ShowSymbol(out string out_glyph_name) => Show("Symbol", out out_glyph_name);
+        public bool ShowSize(out float out_size, out Marker.SizeUnits out_units) { Show("SizeUnits", out out_units); return Show("Size", out out_size); }
+    }
+
+    public class EdgeAttributeKit : Kit
+    {
+        public EdgeAttributeKit SetWeight(float in_weight, Edge.SizeUnits in_units) { Put("Weight", in_weight); Put("WeightUnits", in_units); return this; }
+        public bool ShowWeight(out float out_weight, out Edge.SizeUnits out_units) { Show("WeightUnits", out out_units); return Show("Weight", out out_weight); }
+    }
+
+    /// <summary>The chain of components from a model down to one component.</summary>
+    public class ComponentPath : Object
+    {
+        internal readonly List<Component> path = new List<Component>();
+        public ComponentPath() : base(IntPtr.Zero, false) { }
+        public ComponentPath(Component[] in_components) : this() { path.AddRange(in_components); }
+        public ComponentPath Append(Component in_component) { path.Add(in_component); return this; }
+        public Component Front() => path.FirstOrDefault() ?? new Component();
+        public Component Back() => path.LastOrDefault() ?? new Component();
+        public Component[] GetComponents() => path.ToArray();
+        public override bool Empty() => path.Count == 0;
+    }
+
+    /// <summary>What injecting an event hands back; the stand-in handles the event at once.</summary>
+    public class EventNotifier : Object
+    {
+        public EventNotifier() : base(IntPtr.Zero, false) { }
+        public void Wait() { }
+        public Event.Status Status() => Event.Status.Completed;
+    }
+
+    /// <summary>Camera operators that callers derive from: they keep their triggers; input is theirs to handle.</summary>
+    public class OrbitOperator : Operator
+    {
+        public OrbitOperator() { }
+        public OrbitOperator(MouseButtons in_mouse_trigger) : base(in_mouse_trigger) { }
+        public OrbitOperator(MouseButtons in_mouse_trigger, ModifierKeys in_modifier_trigger) : base(in_mouse_trigger, in_modifier_trigger) { }
+        public override string GetName() => "HPS_OrbitOperator";
+    }
+
+    public class PanOrbitZoomOperator : Operator
+    {
+        public PanOrbitZoomOperator() { }
+        public PanOrbitZoomOperator(MouseButtons in_mouse_trigger) : base(in_mouse_trigger) { }
+        public PanOrbitZoomOperator(MouseButtons in_mouse_trigger, ModifierKeys in_modifier_trigger) : base(in_mouse_trigger, in_modifier_trigger) { }
+        public override string GetName() => "HPS_PanOrbitZoomOperator";
+    }
+}
