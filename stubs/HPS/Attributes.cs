@@ -30,6 +30,7 @@ namespace HPS
     public static class Material
     {
         public enum Type { None, Texture, RGBColor, RGBAColor, MaterialIndex, MaterialKit, InterpolatedTexture, InterpolatedIndex }
+        public enum Channel { DiffuseColor, DiffuseTexture }
 
         public static class Texture
         {
@@ -84,6 +85,7 @@ namespace HPS
         public bool ShowMarkers(out bool out_state) => Show("Markers", out out_state);
         public bool ShowText(out bool out_state) => Show("Text", out out_state);
         public bool ShowLights(out bool out_state) => Show("Lights", out out_state);
+        public bool ShowVertices(out bool out_state) => Show("Vertices", out out_state);
         internal static readonly string[] All = { "Faces", "Lines", "Edges", "Markers", "Text", "Lights", "Vertices", "CuttingSections", "Shadows", "Windows" };
     }
 
@@ -108,6 +110,7 @@ namespace HPS
         public VisibilityControl SetCutEdges(bool in_state) => Set("CutEdges", in_state);
         public VisibilityControl SetGeometry(bool in_state) { foreach (var n in new[] { "Faces", "Lines", "Edges", "Markers", "Text", "Vertices" }) Set(n, in_state); return this; }
         public bool ShowHardEdges(out bool out_state) => Get("HardEdges", out out_state);
+        public bool ShowVertices(out bool out_state) => Get("Vertices", out out_state);
         public bool ShowWindows(out bool out_state) => Get("Windows", out out_state);
         public VisibilityControl UnsetText() => Unset("Text");
         public VisibilityControl UnsetVertices() => Unset("Vertices");
@@ -136,6 +139,26 @@ namespace HPS
         public bool ShowLineColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("LineColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowEdgeColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("EdgeColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowTextColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("TextColor", out out_type, out out_rgba_color, out out_value);
+        /// <summary>The diffuse colour or texture set for faces (texture layers other than 0 are not kept).</summary>
+        public bool ShowFaceChannel(Material.Channel in_channel, out Material.Type out_type, out RGBAColor out_color, out string out_texture_name, out MatrixKit out_texture_matrix)
+        {
+            out_texture_matrix = new MatrixKit();
+            return ShowFaceChannel(in_channel, 0, out out_type, out out_color, out out_texture_name, out float _);
+        }
+        public bool ShowFaceChannel(Material.Channel in_channel, ulong in_layer, out Material.Type out_type, out RGBAColor out_color, out string out_texture_name, out float out_value)
+        {
+            out_texture_name = string.Empty;
+            if (in_channel == Material.Channel.DiffuseTexture || !Has("FaceColor"))
+            {
+                bool tex = in_layer == 0 && Show("FaceTexture", out out_texture_name);
+                out_type = tex ? Material.Type.Texture : Material.Type.None;
+                out_color = default(RGBAColor);
+                out_value = 0;
+                out_texture_name = out_texture_name ?? string.Empty;
+                if (tex || in_channel == Material.Channel.DiffuseTexture) return tex;
+            }
+            return ShowColor("FaceColor", out out_type, out out_color, out out_value);
+        }
         internal bool ShowColor(string key, out Material.Type type, out RGBAColor color, out float value)
         {
             value = 0;
@@ -175,6 +198,10 @@ namespace HPS
         public bool ShowEdgeColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("EdgeColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowTextColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("TextColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowFaceTexture(out string out_texture_name) => Get("FaceTexture", out out_texture_name);
+        public bool ShowFaceChannel(Material.Channel in_channel, out Material.Type out_type, out RGBAColor out_color, out string out_texture_name, out MatrixKit out_texture_matrix)
+            => Show(out MaterialMappingKit k) & k.ShowFaceChannel(in_channel, out out_type, out out_color, out out_texture_name, out out_texture_matrix);
+        public bool ShowFaceChannel(Material.Channel in_channel, ulong in_layer, out Material.Type out_type, out RGBAColor out_color, out string out_texture_name, out float out_value)
+            => Show(out MaterialMappingKit k) & k.ShowFaceChannel(in_channel, in_layer, out out_type, out out_color, out out_texture_name, out out_value);
         private bool ShowColor(string key, out Material.Type type, out RGBAColor color, out float value)
         {
             value = 0;

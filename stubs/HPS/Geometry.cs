@@ -48,6 +48,7 @@ namespace HPS
         public ShellKit SetPriority(int in_priority) { Put("Priority", in_priority); return this; }
         public ShellKit SetUserData(IntPtr in_index, byte[] in_data) { Put("UserData" + in_index, (byte[])in_data.Clone()); return this; }
         public ulong GetPointCount() => (ulong)(Get<Point[]>("Points")?.Length ?? 0);
+        public ShellKit EditPointsByReplacement(ulong in_offset, Point[] in_points) { Put("Points", Tessellation.Replace(Get<Point[]>("Points"), in_offset, in_points)); return this; }
         public ulong GetFaceCount() => (ulong)Tessellation.Faces(Get<int[]>("Facelist")).Count;
         internal bool ShowArray<T>(string key, out T[] value) { var ok = Show(key, out value); value = (T[])value?.Clone() ?? new T[0]; return ok; }
     }
@@ -65,6 +66,7 @@ namespace HPS
         public bool ShowPoints(out Point[] out_points) { var ok = Show("Points", out out_points); out_points = (Point[])out_points?.Clone() ?? new Point[0]; return ok; }
         public TSelf SetPriority(int in_priority) { Put("Priority", in_priority); return (TSelf)this; }
         public ulong GetPointCount() => (ulong)(Get<Point[]>("Points")?.Length ?? 0);
+        public TSelf EditPointsByReplacement(ulong in_offset, Point[] in_points) { Put("Points", Tessellation.Replace(Get<Point[]>("Points"), in_offset, in_points)); return (TSelf)this; }
     }
 
     public class LineKit : PointsKit<LineKit> { }
@@ -269,6 +271,7 @@ namespace HPS
         public bool ShowPoints(out Point[] out_points) => Kit<ShellKit>().ShowPoints(out out_points);
         public bool ShowFacelist(out int[] out_facelist) => Kit<ShellKit>().ShowFacelist(out out_facelist);
         public ulong GetPointCount() => Kit<ShellKit>().GetPointCount();
+        public ShellKey EditPointsByReplacement(ulong in_offset, Point[] in_points) => Change<ShellKey, ShellKit>(k => k.EditPointsByReplacement(in_offset, in_points));
         public ulong GetFaceCount() => Kit<ShellKit>().GetFaceCount();
     }
 
@@ -289,6 +292,7 @@ namespace HPS
         public LineKey SetPoints(Point[] in_points) => Change<LineKey, LineKit>(k => k.SetPoints(in_points));
         public bool ShowPoints(out Point[] out_points) => Kit<LineKit>().ShowPoints(out out_points);
         public ulong GetPointCount() => Kit<LineKit>().GetPointCount();
+        public LineKey EditPointsByReplacement(ulong in_offset, Point[] in_points) => Change<LineKey, LineKit>(k => k.EditPointsByReplacement(in_offset, in_points));
     }
 
     public class PolygonKey : GeometryKey
@@ -454,6 +458,18 @@ namespace HPS
                 case NURBSCurveKit c: return Nurbs(c);
                 default: return new Point[0];
             }
+        }
+
+        /// <summary>Overwrites points from the offset on; points past the end extend the list.</summary>
+        public static Point[] Replace(Point[] points, ulong offset, Point[] replacement)
+        {
+            var list = (points ?? new Point[0]).ToList();
+            for (int i = 0; i < replacement.Length; i++)
+            {
+                int at = (int)offset + i;
+                if (at < list.Count) list[at] = replacement[i]; else list.Add(replacement[i]);
+            }
+            return list.ToArray();
         }
 
         public static int[] Fan(int count)

@@ -128,6 +128,9 @@ namespace HPS
         public ComponentType GetComponentType() => type;
         public Component[] GetSubcomponents() => children.ToArray();
         public Key[] GetKeys() => keys.ToArray();
+        public bool HasComponentType(ComponentType in_mask) => type == in_mask;
+        public Component[] GetOwners() => owners.ToArray();
+        internal readonly List<Component> owners = new List<Component>();
     }
 
     public static class Stream

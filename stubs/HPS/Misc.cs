@@ -23,6 +23,7 @@ namespace HPS
         public CameraKit SetField(float in_width, float in_height) { Put("FieldWidth", in_width); Put("FieldHeight", in_height); return this; }
         public CameraKit SetProjection(Camera.Projection in_type) { Put("Projection", in_type); return this; }
         public CameraKit SetNearLimit(float in_limit) { Put("NearLimit", in_limit); return this; }
+        public CameraKit UnsetNearLimit() { Remove("NearLimit"); return this; }
         public bool ShowPosition(out Point out_position) => Show("Position", out out_position);
         public bool ShowTarget(out Point out_target) => Show("Target", out out_target);
         public bool ShowUpVector(out Vector out_up) => Show("UpVector", out out_up);
@@ -182,6 +183,7 @@ namespace HPS
         public AttributeLockControl SetLock(AttributeLock.Type in_type) => Set("Lock." + in_type, true);
         public AttributeLockControl SetLock(AttributeLock.Type in_type, bool in_state) => Set("Lock." + in_type, in_state);
         public AttributeLockControl UnsetLock(AttributeLock.Type in_type) => Unset("Lock." + in_type);
+        public AttributeLockControl SetSubsegmentLockOverride(AttributeLock.Type in_type, bool in_state) => Set("Override." + in_type, in_state);
         public bool ShowLock(AttributeLock.Type in_type, out bool out_state) => Get("Lock." + in_type, out out_state);
     }
 
@@ -407,6 +409,28 @@ namespace HPS
         internal readonly List<Key> keys;
         public KeyPath() : this(new Key[0]) { }
         public KeyPath(Key[] in_path) : base(IntPtr.Zero, false) { keys = in_path.ToList(); }
+        public KeyPath(KeyPath in_that) : this(in_that.keys.ToArray()) { }
+        public KeyPath PushBack(Key in_key) { keys.Add(in_key); return this; }
+        public KeyPath PushBack(KeyPath in_path) { keys.AddRange(in_path.keys); return this; }
+        public KeyPath PushFront(Key in_key) { keys.Insert(0, in_key); return this; }
+
+        /// <summary>
+        /// The modelling matrices met from the first key (the leaf) up to the last (the root), combined in
+        /// row-vector order: a point in the leaf's space times the result lands in the root's space.
+        /// </summary>
+        public bool ShowNetModellingMatrix(out MatrixKit out_matrix)
+        {
+            var net = new MatrixKit();
+            Node Start(Key k) => k.node?.Kind == HPS.Type.SegmentKey ? k.node : k.node?.Parent;
+            for (int i = 0; i < keys.Count; i++)
+            {
+                var stop = i + 1 < keys.Count ? Start(keys[i + 1]) : null;
+                for (var n = Start(keys[i]); n != null && n != stop; n = n.Parent)
+                    if (n.Attrs.TryGetValue("ModellingMatrix", out var m) && m is MatrixKit mk) net.MultiplyAndAssign(mk);
+            }
+            out_matrix = net;
+            return keys.Count > 0;
+        }
         public ulong Size() => (ulong)keys.Count;
         public KeyPath Append(Key in_key) { keys.Add(in_key); return this; }
         public bool ShowKeys(out Key[] out_keys) { out_keys = keys.ToArray(); return out_keys.Length > 0; }
