@@ -72,57 +72,158 @@ namespace HPS
     public class VisibilityKit : Kit
     {
         public VisibilityKit SetFaces(bool in_state) { Put("Faces", in_state); return this; }
-        public VisibilityKit SetLines(bool in_state) { Put("Lines", in_state); return this; }
-        public VisibilityKit SetEdges(bool in_state) { Put("Edges", in_state); return this; }
-        public VisibilityKit SetMarkers(bool in_state) { Put("Markers", in_state); return this; }
-        public VisibilityKit SetText(bool in_state) { Put("Text", in_state); return this; }
-        public VisibilityKit SetLights(bool in_state) { Put("Lights", in_state); return this; }
-        public VisibilityKit SetVertices(bool in_state) { Put("Vertices", in_state); return this; }
-        public VisibilityKit SetEverything(bool in_state) { foreach (var n in All) Put(n, in_state); return this; }
         public bool ShowFaces(out bool out_state) => Show("Faces", out out_state);
+        public VisibilityKit UnsetFaces() { Remove("Faces"); return this; }
+        public VisibilityKit SetLines(bool in_state) { Put("Lines", in_state); return this; }
         public bool ShowLines(out bool out_state) => Show("Lines", out out_state);
+        public VisibilityKit UnsetLines() { Remove("Lines"); return this; }
+        public VisibilityKit SetEdges(bool in_state) { Put("Edges", in_state); return this; }
         public bool ShowEdges(out bool out_state) => Show("Edges", out out_state);
+        public VisibilityKit UnsetEdges() { Remove("Edges"); return this; }
+        public VisibilityKit SetMarkers(bool in_state) { Put("Markers", in_state); return this; }
         public bool ShowMarkers(out bool out_state) => Show("Markers", out out_state);
+        public VisibilityKit UnsetMarkers() { Remove("Markers"); return this; }
+        public VisibilityKit SetText(bool in_state) { Put("Text", in_state); return this; }
         public bool ShowText(out bool out_state) => Show("Text", out out_state);
+        public VisibilityKit UnsetText() { Remove("Text"); return this; }
+        public VisibilityKit SetLights(bool in_state) { Put("Lights", in_state); return this; }
         public bool ShowLights(out bool out_state) => Show("Lights", out out_state);
+        public VisibilityKit UnsetLights() { Remove("Lights"); return this; }
+        public VisibilityKit SetVertices(bool in_state) { Put("Vertices", in_state); return this; }
         public bool ShowVertices(out bool out_state) => Show("Vertices", out out_state);
-        internal static readonly string[] All = { "Faces", "Lines", "Edges", "Markers", "Text", "Lights", "Vertices", "CuttingSections", "Shadows", "Windows" };
+        public VisibilityKit UnsetVertices() { Remove("Vertices"); return this; }
+        public VisibilityKit SetCuttingSections(bool in_state) { Put("CuttingSections", in_state); return this; }
+        public bool ShowCuttingSections(out bool out_state) => Show("CuttingSections", out out_state);
+        public VisibilityKit UnsetCuttingSections() { Remove("CuttingSections"); return this; }
+        public VisibilityKit SetShadowCasting(bool in_state) { Put("ShadowCasting", in_state); return this; }
+        public bool ShowShadowCasting(out bool out_state) => Show("ShadowCasting", out out_state);
+        public VisibilityKit UnsetShadowCasting() { Remove("ShadowCasting"); return this; }
+        public VisibilityKit SetShadowEmitting(bool in_state) { Put("ShadowEmitting", in_state); return this; }
+        public bool ShowShadowEmitting(out bool out_state) => Show("ShadowEmitting", out out_state);
+        public VisibilityKit UnsetShadowEmitting() { Remove("ShadowEmitting"); return this; }
+        public VisibilityKit SetShadowReceiving(bool in_state) { Put("ShadowReceiving", in_state); return this; }
+        public bool ShowShadowReceiving(out bool out_state) => Show("ShadowReceiving", out out_state);
+        public VisibilityKit UnsetShadowReceiving() { Remove("ShadowReceiving"); return this; }
+        public VisibilityKit SetWindows(bool in_state) { Put("Windows", in_state); return this; }
+        public bool ShowWindows(out bool out_state) => Show("Windows", out out_state);
+        public VisibilityKit UnsetWindows() { Remove("Windows"); return this; }
+        public VisibilityKit SetPerimeterEdges(bool in_state) { Put("PerimeterEdges", in_state); return this; }
+        public bool ShowPerimeterEdges(out bool out_state) => Show("PerimeterEdges", out out_state);
+        public VisibilityKit UnsetPerimeterEdges() { Remove("PerimeterEdges"); return this; }
+        public VisibilityKit SetInteriorSilhouetteEdges(bool in_state) { Put("InteriorSilhouetteEdges", in_state); return this; }
+        public bool ShowInteriorSilhouetteEdges(out bool out_state) => Show("InteriorSilhouetteEdges", out out_state);
+        public VisibilityKit UnsetInteriorSilhouetteEdges() { Remove("InteriorSilhouetteEdges"); return this; }
+        public VisibilityKit SetHardEdges(bool in_state) { Put("HardEdges", in_state); return this; }
+        public bool ShowHardEdges(out bool out_state) => Show("HardEdges", out out_state);
+        public VisibilityKit UnsetHardEdges() { Remove("HardEdges"); return this; }
+        public VisibilityKit SetAdjacentEdges(bool in_state) { Put("AdjacentEdges", in_state); return this; }
+        public bool ShowAdjacentEdges(out bool out_state) => Show("AdjacentEdges", out out_state);
+        public VisibilityKit UnsetAdjacentEdges() { Remove("AdjacentEdges"); return this; }
+        public VisibilityKit SetNonCulledEdges(bool in_state) { Put("NonCulledEdges", in_state); return this; }
+        public bool ShowNonCulledEdges(out bool out_state) => Show("NonCulledEdges", out out_state);
+        public VisibilityKit UnsetNonCulledEdges() { Remove("NonCulledEdges"); return this; }
+        public VisibilityKit SetMeshQuadEdges(bool in_state) { Put("MeshQuadEdges", in_state); return this; }
+        public bool ShowMeshQuadEdges(out bool out_state) => Show("MeshQuadEdges", out out_state);
+        public VisibilityKit UnsetMeshQuadEdges() { Remove("MeshQuadEdges"); return this; }
+        public VisibilityKit SetGenericEdges(bool in_state) { Put("GenericEdges", in_state); return this; }
+        public bool ShowGenericEdges(out bool out_state) => Show("GenericEdges", out out_state);
+        public VisibilityKit UnsetGenericEdges() { Remove("GenericEdges"); return this; }
+        public VisibilityKit SetCutFaces(bool in_state) { Put("CutFaces", in_state); return this; }
+        public bool ShowCutFaces(out bool out_state) => Show("CutFaces", out out_state);
+        public VisibilityKit UnsetCutFaces() { Remove("CutFaces"); return this; }
+        public VisibilityKit SetCutEdges(bool in_state) { Put("CutEdges", in_state); return this; }
+        public bool ShowCutEdges(out bool out_state) => Show("CutEdges", out out_state);
+        public VisibilityKit UnsetCutEdges() { Remove("CutEdges"); return this; }
+        public VisibilityKit SetFaceLights(bool in_state) { Put("FaceLights", in_state); return this; }
+        public bool ShowFaceLights(out bool out_state) => Show("FaceLights", out out_state);
+        public VisibilityKit UnsetFaceLights() { Remove("FaceLights"); return this; }
+        public VisibilityKit SetEdgeLights(bool in_state) { Put("EdgeLights", in_state); return this; }
+        public bool ShowEdgeLights(out bool out_state) => Show("EdgeLights", out out_state);
+        public VisibilityKit UnsetEdgeLights() { Remove("EdgeLights"); return this; }
+        public VisibilityKit SetMarkerLights(bool in_state) { Put("MarkerLights", in_state); return this; }
+        public bool ShowMarkerLights(out bool out_state) => Show("MarkerLights", out out_state);
+        public VisibilityKit UnsetMarkerLights() { Remove("MarkerLights"); return this; }
+        public VisibilityKit SetEverything(bool in_state) { foreach (var n in All) Put(n, in_state); return this; }
+        internal static readonly string[] All = { "Faces", "Lines", "Edges", "Markers", "Text", "Lights", "Vertices", "CuttingSections", "ShadowCasting", "ShadowEmitting", "ShadowReceiving", "Windows", "PerimeterEdges", "InteriorSilhouetteEdges", "HardEdges", "AdjacentEdges", "NonCulledEdges", "MeshQuadEdges", "GenericEdges", "CutFaces", "CutEdges", "FaceLights", "EdgeLights", "MarkerLights" };
     }
 
     public class VisibilityControl : Control<VisibilityControl, VisibilityKit>
     {
         internal VisibilityControl(SegmentKey s) : base(s, "Visibility") { }
         public VisibilityControl SetFaces(bool in_state) => Set("Faces", in_state);
-        public VisibilityControl SetLines(bool in_state) => Set("Lines", in_state);
-        public VisibilityControl SetEdges(bool in_state) => Set("Edges", in_state);
-        public VisibilityControl SetMarkers(bool in_state) => Set("Markers", in_state);
-        public VisibilityControl SetText(bool in_state) => Set("Text", in_state);
-        public VisibilityControl SetLights(bool in_state) => Set("Lights", in_state);
-        public VisibilityControl SetVertices(bool in_state) => Set("Vertices", in_state);
-        public VisibilityControl SetCuttingSections(bool in_state) => Set("CuttingSections", in_state);
-        public VisibilityControl SetShadows(bool in_state) => Set("Shadows", in_state);
-        public VisibilityControl SetWindows(bool in_state) => Set("Windows", in_state);
-        public VisibilityControl SetEverything(bool in_state) { foreach (var n in VisibilityKit.All) Set(n, in_state); return this; }
-        public VisibilityControl SetInteriorSilhouetteEdges(bool in_state) => Set("InteriorSilhouetteEdges", in_state);
-        public VisibilityControl SetPerimeterEdges(bool in_state) => Set("PerimeterEdges", in_state);
-        public VisibilityControl SetHardEdges(bool in_state) => Set("HardEdges", in_state);
-        public VisibilityControl SetCutFaces(bool in_state) => Set("CutFaces", in_state);
-        public VisibilityControl SetCutEdges(bool in_state) => Set("CutEdges", in_state);
-        public VisibilityControl SetGeometry(bool in_state) { foreach (var n in new[] { "Faces", "Lines", "Edges", "Markers", "Text", "Vertices" }) Set(n, in_state); return this; }
-        public bool ShowHardEdges(out bool out_state) => Get("HardEdges", out out_state);
-        public bool ShowVertices(out bool out_state) => Get("Vertices", out out_state);
-        public bool ShowWindows(out bool out_state) => Get("Windows", out out_state);
-        public VisibilityControl UnsetText() => Unset("Text");
-        public VisibilityControl UnsetVertices() => Unset("Vertices");
         public bool ShowFaces(out bool out_state) => Get("Faces", out out_state);
-        public bool ShowLines(out bool out_state) => Get("Lines", out out_state);
-        public bool ShowEdges(out bool out_state) => Get("Edges", out out_state);
-        public bool ShowMarkers(out bool out_state) => Get("Markers", out out_state);
-        public bool ShowText(out bool out_state) => Get("Text", out out_state);
-        public bool ShowLights(out bool out_state) => Get("Lights", out out_state);
         public VisibilityControl UnsetFaces() => Unset("Faces");
+        public VisibilityControl SetLines(bool in_state) => Set("Lines", in_state);
+        public bool ShowLines(out bool out_state) => Get("Lines", out out_state);
         public VisibilityControl UnsetLines() => Unset("Lines");
+        public VisibilityControl SetEdges(bool in_state) => Set("Edges", in_state);
+        public bool ShowEdges(out bool out_state) => Get("Edges", out out_state);
         public VisibilityControl UnsetEdges() => Unset("Edges");
+        public VisibilityControl SetMarkers(bool in_state) => Set("Markers", in_state);
+        public bool ShowMarkers(out bool out_state) => Get("Markers", out out_state);
+        public VisibilityControl UnsetMarkers() => Unset("Markers");
+        public VisibilityControl SetText(bool in_state) => Set("Text", in_state);
+        public bool ShowText(out bool out_state) => Get("Text", out out_state);
+        public VisibilityControl UnsetText() => Unset("Text");
+        public VisibilityControl SetLights(bool in_state) => Set("Lights", in_state);
+        public bool ShowLights(out bool out_state) => Get("Lights", out out_state);
+        public VisibilityControl UnsetLights() => Unset("Lights");
+        public VisibilityControl SetVertices(bool in_state) => Set("Vertices", in_state);
+        public bool ShowVertices(out bool out_state) => Get("Vertices", out out_state);
+        public VisibilityControl UnsetVertices() => Unset("Vertices");
+        public VisibilityControl SetCuttingSections(bool in_state) => Set("CuttingSections", in_state);
+        public bool ShowCuttingSections(out bool out_state) => Get("CuttingSections", out out_state);
+        public VisibilityControl UnsetCuttingSections() => Unset("CuttingSections");
+        public VisibilityControl SetShadowCasting(bool in_state) => Set("ShadowCasting", in_state);
+        public bool ShowShadowCasting(out bool out_state) => Get("ShadowCasting", out out_state);
+        public VisibilityControl UnsetShadowCasting() => Unset("ShadowCasting");
+        public VisibilityControl SetShadowEmitting(bool in_state) => Set("ShadowEmitting", in_state);
+        public bool ShowShadowEmitting(out bool out_state) => Get("ShadowEmitting", out out_state);
+        public VisibilityControl UnsetShadowEmitting() => Unset("ShadowEmitting");
+        public VisibilityControl SetShadowReceiving(bool in_state) => Set("ShadowReceiving", in_state);
+        public bool ShowShadowReceiving(out bool out_state) => Get("ShadowReceiving", out out_state);
+        public VisibilityControl UnsetShadowReceiving() => Unset("ShadowReceiving");
+        public VisibilityControl SetWindows(bool in_state) => Set("Windows", in_state);
+        public bool ShowWindows(out bool out_state) => Get("Windows", out out_state);
+        public VisibilityControl UnsetWindows() => Unset("Windows");
+        public VisibilityControl SetPerimeterEdges(bool in_state) => Set("PerimeterEdges", in_state);
+        public bool ShowPerimeterEdges(out bool out_state) => Get("PerimeterEdges", out out_state);
+        public VisibilityControl UnsetPerimeterEdges() => Unset("PerimeterEdges");
+        public VisibilityControl SetInteriorSilhouetteEdges(bool in_state) => Set("InteriorSilhouetteEdges", in_state);
+        public bool ShowInteriorSilhouetteEdges(out bool out_state) => Get("InteriorSilhouetteEdges", out out_state);
+        public VisibilityControl UnsetInteriorSilhouetteEdges() => Unset("InteriorSilhouetteEdges");
+        public VisibilityControl SetHardEdges(bool in_state) => Set("HardEdges", in_state);
+        public bool ShowHardEdges(out bool out_state) => Get("HardEdges", out out_state);
+        public VisibilityControl UnsetHardEdges() => Unset("HardEdges");
+        public VisibilityControl SetAdjacentEdges(bool in_state) => Set("AdjacentEdges", in_state);
+        public bool ShowAdjacentEdges(out bool out_state) => Get("AdjacentEdges", out out_state);
+        public VisibilityControl UnsetAdjacentEdges() => Unset("AdjacentEdges");
+        public VisibilityControl SetNonCulledEdges(bool in_state) => Set("NonCulledEdges", in_state);
+        public bool ShowNonCulledEdges(out bool out_state) => Get("NonCulledEdges", out out_state);
+        public VisibilityControl UnsetNonCulledEdges() => Unset("NonCulledEdges");
+        public VisibilityControl SetMeshQuadEdges(bool in_state) => Set("MeshQuadEdges", in_state);
+        public bool ShowMeshQuadEdges(out bool out_state) => Get("MeshQuadEdges", out out_state);
+        public VisibilityControl UnsetMeshQuadEdges() => Unset("MeshQuadEdges");
+        public VisibilityControl SetGenericEdges(bool in_state) => Set("GenericEdges", in_state);
+        public bool ShowGenericEdges(out bool out_state) => Get("GenericEdges", out out_state);
+        public VisibilityControl UnsetGenericEdges() => Unset("GenericEdges");
+        public VisibilityControl SetCutFaces(bool in_state) => Set("CutFaces", in_state);
+        public bool ShowCutFaces(out bool out_state) => Get("CutFaces", out out_state);
+        public VisibilityControl UnsetCutFaces() => Unset("CutFaces");
+        public VisibilityControl SetCutEdges(bool in_state) => Set("CutEdges", in_state);
+        public bool ShowCutEdges(out bool out_state) => Get("CutEdges", out out_state);
+        public VisibilityControl UnsetCutEdges() => Unset("CutEdges");
+        public VisibilityControl SetFaceLights(bool in_state) => Set("FaceLights", in_state);
+        public bool ShowFaceLights(out bool out_state) => Get("FaceLights", out out_state);
+        public VisibilityControl UnsetFaceLights() => Unset("FaceLights");
+        public VisibilityControl SetEdgeLights(bool in_state) => Set("EdgeLights", in_state);
+        public bool ShowEdgeLights(out bool out_state) => Get("EdgeLights", out out_state);
+        public VisibilityControl UnsetEdgeLights() => Unset("EdgeLights");
+        public VisibilityControl SetMarkerLights(bool in_state) => Set("MarkerLights", in_state);
+        public bool ShowMarkerLights(out bool out_state) => Get("MarkerLights", out out_state);
+        public VisibilityControl UnsetMarkerLights() => Unset("MarkerLights");
+        public VisibilityControl SetEverything(bool in_state) { foreach (var n in VisibilityKit.All) Set(n, in_state); return this; }
+        public VisibilityControl SetGeometry(bool in_state) { foreach (var n in new[] { "Faces", "Lines", "Edges", "Markers", "Text", "Vertices" }) Set(n, in_state); return this; }
     }
 
     public class MaterialMappingKit : Kit

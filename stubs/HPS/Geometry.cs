@@ -67,6 +67,8 @@ namespace HPS
         public TSelf SetPriority(int in_priority) { Put("Priority", in_priority); return (TSelf)this; }
         public ulong GetPointCount() => (ulong)(Get<Point[]>("Points")?.Length ?? 0);
         public TSelf EditPointsByReplacement(ulong in_offset, Point[] in_points) { Put("Points", Tessellation.Replace(Get<Point[]>("Points"), in_offset, in_points)); return (TSelf)this; }
+        public TSelf EditPointsByInsertion(ulong in_offset, Point[] in_points) { var l = (Get<Point[]>("Points") ?? new Point[0]).ToList(); l.InsertRange(Math.Min((int)in_offset, l.Count), in_points); Put("Points", l.ToArray()); return (TSelf)this; }
+        public TSelf EditPointsByDeletion(ulong in_offset, ulong in_count) { var l = (Get<Point[]>("Points") ?? new Point[0]).ToList(); int at = Math.Min((int)in_offset, l.Count); l.RemoveRange(at, Math.Min((int)in_count, l.Count - at)); Put("Points", l.ToArray()); return (TSelf)this; }
     }
 
     public class LineKit : PointsKit<LineKit> { }
@@ -258,6 +260,35 @@ namespace HPS
         public bool ShowBold(out bool out_state) => Show("Bold", out out_state);
         public bool ShowItalic(out bool out_state) => Show("Italic", out out_state);
         public bool ShowRotation(out float out_rotation) => Show("Rotation", out out_rotation);
+        public bool ShowUnderline(out bool out_state) => Show("Underline", out out_state);
+        public bool ShowStrikethrough(out bool out_state) => Show("Strikethrough", out out_state);
+        public bool ShowOverline(out bool out_state) => Show("Overline", out out_state);
+        public bool ShowSlant(out float out_angle) => Show("Slant", out out_angle);
+        public bool ShowSpacing(out float out_multiplier) => Show("Spacing", out out_multiplier);
+        public bool ShowLineSpacing(out float out_multiplier) => Show("LineSpacing", out out_multiplier);
+        public bool ShowExtraSpace(out bool out_state, out float out_size, out Text.SizeUnits out_units) { Show("ExtraSpaceSize", out out_size); Show("ExtraSpaceUnits", out out_units); return Show("ExtraSpace", out out_state); }
+        public bool ShowRegion(out Point[] out_region, out Text.RegionAlignment out_region_alignment, out Text.RegionFitting out_region_fitting, out bool out_region_proportional, out bool out_region_text_extents, out bool out_region_adjust_direction)
+        {
+            Show("RegionAlignment", out out_region_alignment); Show("RegionFitting", out out_region_fitting); Show("RegionProportional", out out_region_proportional);
+            Show("RegionTextExtents", out out_region_text_extents); Show("RegionAdjustDirection", out out_region_adjust_direction);
+            bool ok = Show("Region", out out_region);
+            out_region = (Point[])out_region?.Clone() ?? new Point[0];
+            return ok;
+        }
+
+        /// <summary>Edits the text by row (lines split at '\n') and column, as the key's editing calls do.</summary>
+        internal void EditText(ulong row, ulong column, ulong count, string insert)
+        {
+            Show("Text", out string text);
+            var lines = (text ?? string.Empty).Split('\n').ToList();
+            while (lines.Count <= (int)row) lines.Add(string.Empty);
+            string line = lines[(int)row];
+            int at = Math.Min((int)column, line.Length);
+            lines[(int)row] = insert == null
+                ? line.Remove(at, Math.Min((int)count, line.Length - at))
+                : line.Insert(at, insert.Substring(0, Math.Min((int)count, insert.Length)));
+            Put("Text", string.Join("\n", lines));
+        }
     }
 
     public class ShellKey : GeometryKey
@@ -272,6 +303,19 @@ namespace HPS
         public bool ShowFacelist(out int[] out_facelist) => Kit<ShellKit>().ShowFacelist(out out_facelist);
         public ulong GetPointCount() => Kit<ShellKit>().GetPointCount();
         public ShellKey EditPointsByReplacement(ulong in_offset, Point[] in_points) => Change<ShellKey, ShellKit>(k => k.EditPointsByReplacement(in_offset, in_points));
+        public ShellKey EditPointsByInsertion(ulong in_offset, Point[] in_points) { var k = Kit<ShellKit>(); var l = (k.Get<Point[]>("Points") ?? new Point[0]).ToList(); l.InsertRange(Math.Min((int)in_offset, l.Count), in_points); k.Put("Points", l.ToArray()); return this; }
+        public ShellKey EditPointsByDeletion(ulong in_offset, ulong in_count) { var k = Kit<ShellKit>(); var l = (k.Get<Point[]>("Points") ?? new Point[0]).ToList(); int at = Math.Min((int)in_offset, l.Count); l.RemoveRange(at, Math.Min((int)in_count, l.Count - at)); k.Put("Points", l.ToArray()); return this; }
+        /// <summary>Per vertex: whether a parameter was set, and the parameters (width per vertex as set).</summary>
+        public bool ShowVertexParameters(out bool[] out_validities, out float[] out_params)
+        {
+            var k = Kit<ShellKit>();
+            int n = (int)k.GetPointCount();
+            var prms = (float[])k.Get<float[]>("VertexParameters")?.Clone() ?? new float[0];
+            var set = k.Get<ulong[]>("VertexParameterVertices");
+            out_validities = Enumerable.Range(0, n).Select(i => set == null ? prms.Length > 0 : set.Contains((ulong)i)).ToArray();
+            out_params = prms;
+            return prms.Length > 0;
+        }
         public ulong GetFaceCount() => Kit<ShellKit>().GetFaceCount();
     }
 
@@ -293,6 +337,8 @@ namespace HPS
         public bool ShowPoints(out Point[] out_points) => Kit<LineKit>().ShowPoints(out out_points);
         public ulong GetPointCount() => Kit<LineKit>().GetPointCount();
         public LineKey EditPointsByReplacement(ulong in_offset, Point[] in_points) => Change<LineKey, LineKit>(k => k.EditPointsByReplacement(in_offset, in_points));
+        public LineKey EditPointsByInsertion(ulong in_offset, Point[] in_points) => Change<LineKey, LineKit>(k => k.EditPointsByInsertion(in_offset, in_points));
+        public LineKey EditPointsByDeletion(ulong in_offset, ulong in_count) => Change<LineKey, LineKit>(k => k.EditPointsByDeletion(in_offset, in_count));
     }
 
     public class PolygonKey : GeometryKey
@@ -334,6 +380,9 @@ namespace HPS
         public TextKey SetColor(RGBAColor in_color) => Change<TextKey, TextKit>(k => k.SetColor(in_color));
         public TextKey SetSize(float in_size, Text.SizeUnits in_units) => Change<TextKey, TextKit>(k => k.SetSize(in_size, in_units));
         public bool ShowText(out string out_string) => Kit<TextKit>().ShowText(out out_string);
+        public TextKey EditTextByInsertion(ulong in_row, ulong in_column, ulong in_count, string in_text) => Change<TextKey, TextKit>(k => k.EditText(in_row, in_column, in_count, in_text));
+        public TextKey EditTextByDeletion(ulong in_row, ulong in_column, ulong in_count) => Change<TextKey, TextKit>(k => k.EditText(in_row, in_column, in_count, null));
+        public bool ShowUnderline(out bool out_state) => Kit<TextKit>().ShowUnderline(out out_state);
         public bool ShowPosition(out Point out_position) => Kit<TextKit>().ShowPosition(out out_position);
     }
 

@@ -435,6 +435,34 @@ namespace HPS
         public KeyPath Append(Key in_key) { keys.Add(in_key); return this; }
         public bool ShowKeys(out Key[] out_keys) { out_keys = keys.ToArray(); return out_keys.Length > 0; }
         public Key At(ulong in_index) => keys[(int)in_index];
+
+        /// <summary>The box of the leaf's geometry in the root's space (the net modelling matrix applied).</summary>
+        public bool ShowNetBounding(out BoundingKit out_kit)
+        {
+            ShowNetModellingMatrix(out MatrixKit net);
+            out_kit = new BoundingKit();
+            var leaf = keys.FirstOrDefault()?.node;
+            if (leaf == null) return false;
+            var box = SimpleCuboid.Invalid();
+            foreach (var p in SegmentKey.All(leaf).Where(n => n.Kind != HPS.Type.SegmentKey).SelectMany(Tessellation.Points)) box = box.Merge(net.Transform(p));
+            if (!box.IsValid()) return false;
+            out_kit.SetVolume(box);
+            return true;
+        }
+
+        /// <summary>Material mapping in effect at the leaf: settings from the root down, nearer ones winning.</summary>
+        public bool ShowNetMaterialMapping(out MaterialMappingKit out_kit)
+        {
+            out_kit = new MaterialMappingKit();
+            var chain = new List<Node>();
+            foreach (var k in keys) for (var n = k.node?.Kind == HPS.Type.SegmentKey ? k.node : k.node?.Parent; n != null; n = n.Parent) chain.Add(n);
+            foreach (var n in Enumerable.Reverse(chain))
+                if (n.Attrs.TryGetValue("MaterialMapping", out var m) && m is MaterialMappingKit mk) foreach (var kv in mk.bag) out_kit.bag[kv.Key] = kv.Value;
+            return !out_kit.Empty();
+        }
+
+        /// <summary>The stand-in has no font engine: it measures no text and says so.</summary>
+        public bool ComputeTextExtent(string in_text, out float out_x, out float out_y) { out_x = 0; out_y = 0; return false; }
         public Key Front() => keys.FirstOrDefault() ?? new Key();
         public Key Back() => keys.LastOrDefault() ?? new Key();
     }
