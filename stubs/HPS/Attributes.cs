@@ -2,19 +2,17 @@
 // writes into its segment's attribute kit, so what is set on a segment shows back through control or kit.
 using System;
 using System.Linq;
-using HPS.Drawing;
-
-namespace HPS.Drawing
-{
-    // A namespace, since callers import it with a using directive.
-    public enum ClipSpace { Window, World, Object }
-    public enum ClipOperation { Keep, Remove }
-    public enum Handedness { None, Left, Right }
-    public enum Overlay { None, Default, WithZValues, InPlace }
-}
 
 namespace HPS
 {
+    public static class Drawing
+    {
+        public enum ClipSpace { Window, World, Object }
+        public enum ClipOperation { Keep, Remove }
+        public enum Handedness { None, Left, Right }
+        public enum Overlay { None, Default, WithZValues, InPlace }
+    }
+
 
     public static class LinePattern
     {
