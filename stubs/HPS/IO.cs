@@ -43,9 +43,21 @@ namespace HPS
             public enum Type { Standard, Custom }
             public enum Level { ExtraLow, Low, Medium, High, ExtraHigh }
             public enum Accuracy { Standard, Accurate, GridAccurate }
-            public enum Chord { Limit, Ratio }
+            public static class Chord { public enum Limit { None, Height, Ratio } }
         }
         public static class PMIPoints { public enum PMIData { PMI, DisplayAssociations } }
+        public enum ImportMode { Complete, Incremental }
+        public static class JT { public enum TessellationLevel { Low, Medium, High } }
+        public static class ProE
+        {
+            public enum SessionColor { LastCreoVersion, ExchangeDefault, UserDefined }
+            public enum FamilyTable { BRepOrTessellated, BRepOnly, TessellatedOnly }
+            public enum ConstructionEntities { Visible, Hidden, Off }
+        }
+        public static class Revit { public enum PhysicalProperties { NotComputed, Computed } }
+
+        /// <summary>A configuration of a multi-configuration CAD file; the stand-in reads none.</summary>
+        public class CADConfiguration : Sprocket { }
         public static class STEP { public enum Field { ProductName, NextAssemblyUsageOccurrenceID, NextAssemblyUsageOccurrenceName, NextAssemblyUsageOccurrenceDescription } }
 
         public class ImportOptionsKit : Kit
@@ -62,9 +74,70 @@ namespace HPS
             public ImportOptionsKit SetHiddenObjects(bool in_state) { Put("HiddenObjects", in_state); return this; }
             public ImportOptionsKit SetConstructionAndReferences(bool in_state) { Put("ConstructionAndReferences", in_state); return this; }
             public ImportOptionsKit SetViews(bool in_state) { Put("Views", in_state); return this; }
-            public ImportOptionsKit SetTessellationLevel(Tessellation.Level in_level) { Put("TessellationLevel", in_level); return this; }
+            public ImportOptionsKit SetTessellationLevel(Tessellation.Level in_level) { Put("TessellationLevel", Tessellation.Type.Standard); Put("TessellationLevel1", in_level); return this; }
             public ImportOptionsKit SetTessellationAccuracy(Tessellation.Accuracy in_type) { Put("TessellationAccuracy", in_type); return this; }
-            public bool ShowBRepMode(out BRepMode out_mode) => Show("BRepMode", out out_mode);
+            /// <summary>What was set shows back; an option never set shows false (the renderer's default applies).</summary>
+            public bool ShowActiveFilter(out bool out_value0) => Show("ActiveFilter", out out_value0);
+            public bool ShowAttributes(out bool out_value0) => Show("Attributes", out out_value0);
+            public bool ShowBRepMode(out BRepMode out_brepMode) => Show("BRepMode", out out_brepMode);
+            public bool ShowConfiguration(out string[] out_entries) => Show("Configuration", out out_entries);
+            public bool ShowConstraintsInfo(out bool out_value0) => Show("ConstraintsInfo", out out_value0);
+            public bool ShowConstructionAndReferences(out bool out_value0) => Show("ConstructionAndReferences", out out_value0);
+            public bool ShowDefaultUnits(out Units out_defaultUnit) => Show("DefaultUnits", out out_defaultUnit);
+            public bool ShowFeatureTrees(out bool out_value0) => Show("FeatureTrees", out out_value0);
+            public bool ShowHiddenObjects(out bool out_value0) => Show("HiddenObjects", out out_value0);
+            public bool ShowIFCAttributeXMLFile(out string out_xmlFilePathForAttributes) => Show("IFCAttributeXMLFile", out out_xmlFilePathForAttributes);
+            public bool ShowIFCCodePageName(out string out_codePageName) => Show("IFCCodePageName", out out_codePageName);
+            public bool ShowIFCEdges(out bool out_showEdges) => Show("IFCEdges", out out_showEdges);
+            public bool ShowIFCFaceOptimization(out bool out_faceOptimized) => Show("IFCFaceOptimization", out out_faceOptimized);
+            public bool ShowIFCMetadata(out bool out_showMetadata) => Show("IFCMetadata", out out_showMetadata);
+            public bool ShowIFCOpenings(out bool out_showOpenings) => Show("IFCOpenings", out out_showOpenings);
+            public bool ShowIFCOwnerHistoryOptimization(out bool out_ownerHistoryOptimized) => Show("IFCOwnerHistoryOptimization", out out_ownerHistoryOptimized);
+            public bool ShowIFCRelationships(out bool out_showRelationships) => Show("IFCRelationships", out out_showRelationships);
+            public bool ShowInventorEmbeddedTessellation(out bool out_useTessForFile) => Show("InventorEmbeddedTessellation", out out_useTessForFile);
+            public bool ShowJTTessellationLevel(out JT.TessellationLevel out_tessellationLevel) => Show("JTTessellationLevel", out out_tessellationLevel);
+            public bool ShowLongWireframeThreshold(out double out_value0) => Show("LongWireframeThreshold", out out_value0);
+            public bool ShowMode(out ImportMode out_mode) => Show("Mode", out out_mode);
+            public bool ShowPMI(out bool out_value0) => Show("PMI", out out_value0);
+            public bool ShowPMIDefaultColor(out RGBColor out_defaultColor, out bool out_alwaysUseDefaultColor) { Show("PMIDefaultColor1", out out_alwaysUseDefaultColor); return Show("PMIDefaultColor", out out_defaultColor); }
+            public bool ShowPMIDefaultUnits(out Units out_defaultUnit) => Show("PMIDefaultUnits", out out_defaultUnit);
+            public bool ShowPMIPrecision(out ulong out_pmiPrecision) => Show("PMIPrecision", out out_pmiPrecision);
+            public bool ShowPMISubstitutionFont(out string out_substitutionFont, out bool out_alwaysSubstituteFont) { Show("PMISubstitutionFont1", out out_alwaysSubstituteFont); return Show("PMISubstitutionFont", out out_substitutionFont); }
+            public bool ShowProECodePageName(out string out_codePageName) => Show("ProECodePageName", out out_codePageName);
+            public bool ShowProEConstructionEntities(out ProE.ConstructionEntities out_constructionEntities) => Show("ProEConstructionEntities", out out_constructionEntities);
+            public bool ShowProEDatum(out bool out_displayVisibleDatum) => Show("ProEDatum", out out_displayVisibleDatum);
+            public bool ShowProEDimensionTolerance(out bool out_displayTolerance) => Show("ProEDimensionTolerance", out out_displayTolerance);
+            public bool ShowProEExplodedViews(out bool out_readExplodeStateAsView) => Show("ProEExplodedViews", out out_readExplodeStateAsView);
+            public bool ShowProEFamilyTableSource(out ProE.FamilyTable out_familyTableSource) => Show("ProEFamilyTableSource", out out_familyTableSource);
+            public bool ShowProEHomeView(out bool out_computeHomeView) => Show("ProEHomeView", out out_computeHomeView);
+            public bool ShowProEMissingBoolean(out bool out_useGenericBooleanOperation) => Show("ProEMissingBoolean", out out_useGenericBooleanOperation);
+            public bool ShowProEMissingFlexibleComponent(out bool out_useGenericFlexibleComponent) => Show("ProEMissingFlexibleComponent", out out_useGenericFlexibleComponent);
+            public bool ShowProESessionColor(out ProE.SessionColor out_sessionColor) => Show("ProESessionColor", out out_sessionColor);
+            public bool ShowProESkeletons(out bool out_hideSkeletons) => Show("ProESkeletons", out out_hideSkeletons);
+            public bool ShowProESubpartPMI(out bool out_displaySubpartPmi) => Show("ProESubpartPMI", out out_displaySubpartPmi);
+            public bool ShowRevitPhysicalProperties(out Revit.PhysicalProperties out_physicalProperties) => Show("RevitPhysicalProperties", out out_physicalProperties);
+            public bool ShowRhinoForceRenderedModeColors(out bool out_forceRenderedModeColors) => Show("RhinoForceRenderedModeColors", out out_forceRenderedModeColors);
+            public bool ShowSTEPCodePageName(out string out_codePageName) => Show("STEPCodePageName", out out_codePageName);
+            public bool ShowSTEPFirstColorPreference(out bool out_preferFirstColor) => Show("STEPFirstColorPreference", out out_preferFirstColor);
+            public bool ShowSTEPNamePreference(out STEP.Field out_namePreference) => Show("STEPNamePreference", out out_namePreference);
+            public bool ShowSTEPOrientationHealing(out bool out_healOrientations) => Show("STEPOrientationHealing", out out_healOrientations);
+            public bool ShowSTEPShellBasedSurfaceModelSplitting(out bool out_splitShellBasedSurfaceModel) => Show("STEPShellBasedSurfaceModelSplitting", out out_splitShellBasedSurfaceModel);
+            public bool ShowSTEPValidationProperties(out bool out_readValidationProperties) => Show("STEPValidationProperties", out out_readValidationProperties);
+            public bool ShowSearchDirectories(out string[] out_searchPathDirectories, out string[] out_searchPathLogical, out bool[] out_searchPathRecursive) { Show("SearchDirectories1", out out_searchPathLogical); Show("SearchDirectories2", out out_searchPathRecursive); return Show("SearchDirectories", out out_searchPathDirectories); }
+            public bool ShowSearchDirectoriesByFile(out string[] out_searchMaterialLibraryFiles) => Show("SearchDirectoriesByFile", out out_searchMaterialLibraryFiles);
+            public bool ShowSearchRootDirectory(out bool out_useRoot, out bool out_recursive) { Show("SearchRootDirectory1", out out_recursive); return Show("SearchRootDirectory", out out_useRoot); }
+            public bool ShowSolids(out bool out_value0) => Show("Solids", out out_value0);
+            public bool ShowSolidworksDisplayVisibleDatum(out bool out_displayVisibleDatum) => Show("SolidworksDisplayVisibleDatum", out out_displayVisibleDatum);
+            public bool ShowSurfaces(out bool out_value0) => Show("Surfaces", out out_value0);
+            public bool ShowTessellationAccuracy(out Tessellation.Accuracy out_tessellationAccuracy, out bool out_useNormalsInAccurateTessellation, out bool out_useCurvatureInAccurateTessellation, out double out_gridAccuracyTessellationMaximumStitchLength) { Show("TessellationAccuracy1", out out_useNormalsInAccurateTessellation); Show("TessellationAccuracy2", out out_useCurvatureInAccurateTessellation); Show("TessellationAccuracy3", out out_gridAccuracyTessellationMaximumStitchLength); return Show("TessellationAccuracy", out out_tessellationAccuracy); }
+            public bool ShowTessellationLevel(out Tessellation.Type out_tessellationChordType, out Tessellation.Level out_tessellationLevel, out Tessellation.Chord.Limit out_tessellationChordLimit, out double out_chordHeightForRatio, out double out_angleDegreeTolerance) { Show("TessellationLevel1", out out_tessellationLevel); Show("TessellationLevel2", out out_tessellationChordLimit); Show("TessellationLevel3", out out_chordHeightForRatio); Show("TessellationLevel4", out out_angleDegreeTolerance); return Show("TessellationLevel", out out_tessellationChordType); }
+            public bool ShowTessellationMaximumEdgeLength(out double out_maximalTriangleEdgeLength) => Show("TessellationMaximumEdgeLength", out out_maximalTriangleEdgeLength);
+            public bool ShowTessellationPreservesUVPoints(out bool out_preserveUv) => Show("TessellationPreservesUVPoints", out out_preserveUv);
+            public bool ShowTextureDirectories(out string[] out_searchTextureDirectories) => Show("TextureDirectories", out out_searchTextureDirectories);
+            public bool ShowTreatLongWireframeAsConstructAndReferences(out bool out_value0) => Show("TreatLongWireframeAsConstructAndReferences", out out_value0);
+            public bool ShowUnigraphicsFittedCamera(out bool out_fitted) => Show("UnigraphicsFittedCamera", out out_fitted);
+            public bool ShowUnigraphicsPreferredReferenceSets(out string[] out_referenceSet, out bool out_applyToAll) { Show("UnigraphicsPreferredReferenceSets1", out out_applyToAll); return Show("UnigraphicsPreferredReferenceSets", out out_referenceSet); }
+            public bool ShowWireframes(out bool out_value0) => Show("Wireframes", out out_value0);
         }
 
         public class ExportPRCOptionsKit : Kit { public static ExportPRCOptionsKit GetDefault() => new ExportPRCOptionsKit(); }
