@@ -70,7 +70,7 @@ public class ShortcutToolBarInformationPanelViewModel : InformationPanelViewMode
 
     private Visibility visibility = Visibility.Visible;
 
-    public Visibility Visibility
+    public override Visibility Visibility
     {
         get => visibility;
         set

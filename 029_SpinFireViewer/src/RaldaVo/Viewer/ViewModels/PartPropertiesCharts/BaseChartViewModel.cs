@@ -11,6 +11,7 @@ using System.Windows.Media.Imaging;
 using Caliburn.Micro;
 using LiveChartsCore;
 using LiveChartsCore.SkiaSharpView.WPF;
+using Chart = LiveChartsCore.SkiaSharpView.WPF.Chart;
 using LiveChartsCore.Kernel;
 using LiveChartsCore.Measure;
 using LiveChartsCore.SkiaSharpView;
