@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using SpinFire.Common.Views.StandardViews.Layouts;
 using SpinFire.IO.Data.StandardViews.Layouts;
 using SpinFire.IO.Data.Layouts;
+using LayoutType = SpinFire.IO.Data.StandardViews.Layouts.LayoutType;
 
 namespace SpinFire.Common.ViewModels.StandardViews.Layouts
 {
