@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows;
-using SpinFire.Common.Settings.Common;
 using SpinFire.Core;
 using SpinFire.IO.Data;
 

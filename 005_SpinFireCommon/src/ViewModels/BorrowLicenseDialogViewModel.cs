@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Caliburn.Micro;
-using SpinFire.Common.Lic;
 using SpinFire.Common.Properties;
 
 using System.Windows;
