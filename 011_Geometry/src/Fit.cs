@@ -30,6 +30,16 @@ internal class Fit
 
     public Point3D Origin => origin;
 
+    /// <summary>The three edge vectors.</summary>
+    public void GetAxes(out Vector3D x, out Vector3D y, out Vector3D z)
+    {
+        x = axisX;
+        y = axisY;
+        z = axisZ;
+    }
+
+    public double Volume() => System.Math.Abs(axisX.Dot(axisY.Cross(axisZ)));
+
     public Matrix4x4D Transform => transform;
 
     /// <summary>The rounding of the box edges: a fitted parallelepiped has sharp edges, so 0.</summary>

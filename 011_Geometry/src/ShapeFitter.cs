@@ -36,6 +36,6 @@ internal static partial class ShapeFitter
     public static bool FitCore(int iterations, in IList<Point3D> points, in Fit initial, in CancellationToken cancellationToken, out Fit result, in SpinFire.LinearAlgebra.Primitives.Matrix4x4D transform = default(SpinFire.LinearAlgebra.Primitives.Matrix4x4D))
     {
         // The fifth argument is iterations + 10. Its role is decided inside a.
-        return ShapeFitter.a(iterations, in points, in initial, in transform, iterations + 10, out result, cancellationToken);
+        return ShapeFitter.FitBox(iterations, in points, in initial, in transform, iterations + 10, out result, cancellationToken);
     }
 }

@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The geometry algorithms are internal; the tests reach them directly.
+[assembly: InternalsVisibleTo("SpinFire.Tests")]

@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SpinFire.LinearAlgebra.Primitives;
+using Xunit;
+
+namespace SpinFire.Tests.Geometry
+{
+    public class ShapeFitTests
+    {
+        [Fact]
+        public void BoxFitTurnsToTheShapeInsteadOfTheAxes()
+        {
+            // The corners of a 2 x 1 x 0.5 box turned 30 degrees about Z: its axis-aligned box is about 2.08.
+            double c = Math.Cos(Math.PI / 6), s = Math.Sin(Math.PI / 6);
+            IList<Point3D> corners = Enumerable.Range(0, 8)
+                .Select(i => new Point3D(2.0 * (i & 1), (i >> 1) & 1, 0.5 * ((i >> 2) & 1)))
+                .Select(p => new Point3D(p.X * c - p.Y * s, p.X * s + p.Y * c, p.Z + 3)).ToList();
+
+            Assert.True(corners.TryFit(out Fit fit));
+
+            Assert.InRange(fit.Volume(), 1.0 - 1e-9, 1.02);
+            Assert.All(corners, p => Assert.True(new BoundingBox2(p).IsWithinDistance(fit, 1e-6)));
+            Assert.False(new List<Point3D>().TryFit(out _));
+        }
+
+        [Fact]
+        public void CircleThroughThreePointsAndItsSector()
+        {
+            Assert.True(Probe.TryCreate(new Point3D(1, 0, 2), new Point3D(0, 1, 2), new Point3D(-1, 0, 2), out Probe circle));
+            Assert.Equal(new Point3D(0, 0, 2), circle.Center);
+            Assert.Equal(1.0, circle.Radius, 12);
+            Assert.Equal(Vector3D.UnitZ, circle.Normal);
+            Assert.False(Probe.TryCreate(Point3D.Origin, new Point3D(1, 1, 1), new Point3D(2, 2, 2), out _));
+
+            // A half turn counter-clockwise sweeps half the disc.
+            Assert.Equal(Math.PI / 2, SphericalTriangle3D.Area(new Point3D(1, 0, 2), new Point3D(-1, 0, 2), circle.Center, circle.Normal, 1.0), 12);
+        }
+    }
+}
