@@ -73,6 +73,9 @@ internal partial class BoundingBox2 : IPointProvider<Point3D>, IFormattable, IMe
 	/// <summary>The axis (0 = X, 1 = Y, 2 = Z) along which the box is longest; X before Y before Z on a tie.</summary>
 	public int LongestAxis() => SpanX >= SpanY && SpanX >= SpanZ ? 0 : SpanY >= SpanZ ? 1 : 2;
 
+	/// <summary>Distance from the point to the nearest point of the box; 0 inside.</summary>
+	public double DistanceTo(in Point3D point) => Math.Sqrt(DistanceToPointSquared(in point));
+
 	/// <summary>Squared distance from the point to the nearest point of the box; 0 inside.</summary>
 	public double DistanceToPointSquared(in Point3D point) {
 		Point3D nearest = Clamp(in point);

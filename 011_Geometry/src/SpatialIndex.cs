@@ -190,6 +190,11 @@ partial class SpatialIndex<T> {
         _items = null; //explicit for code review
     }
 
+    /// <summary>Indexes the items by the boxes the function gives them.</summary>
+    public SpatialIndex(IEnumerable<T> items, Func<T, BoundingBox2> getBounds, int maximumDepth = -1, int itemsPerNodeLimit = 15)
+        : this(items.Select(item => new IndexedItem<T>(item, getBounds(item))).ToList(), maximumDepth, itemsPerNodeLimit) {
+    }
+
     public SpatialIndex(List<IndexedItem<T>> items, int maximumDepth = -1, int itemsPerNodeLimit = 15) {
 
         // An empty input gives an empty leaf with null bounds, which queries skip.

@@ -7,7 +7,7 @@ static class SpatialIndexExtensions {
         // Each facet is indexed by the 3D bounding box of its three vertices.
         return new SpatialIndex<Facet>(that, x => {
             BoundingBox2 bounds;
-            BoundsExtensions.TryGetBounds3D(new[] { x.v0, x.v1, x.v2 }, out bounds);
+            BoundsExtensions.TryGetBounds3D(new[] { x.First, x.Second, x.Third }, out bounds);
             return bounds;
         }, maximumDepth, itemsPerNodeLimit);
     }
@@ -17,10 +17,10 @@ static class SpatialIndexExtensions {
         // The box test prunes subtrees the ray misses. Facets whose DirectionOutward call returns
         // false give no hit.
         return that.QueryHitsByDistance<RayHit>(
-            (x) => x.IntersectRay(in rayOrigin, in rayDirection),
+            (x) => x.IntersectsRay(in rayOrigin, in rayDirection),
             (x) => {
                 Facet.ShapeHit hit;
-                bool rayHitResult = x.DirectionOutward(in rayOrigin, in rayDirection, out hit);
+                bool rayHitResult = x.IntersectRay(in rayOrigin, in rayDirection, out hit);
                 if (!rayHitResult)
                     return null;
 
@@ -39,7 +39,7 @@ static class SpatialIndexExtensions {
             x => x.DistanceTo(in point3D),
             (x) => {
                 Point3D closestPoint;
-                double differential = PointQuadDistance.Distance(point3D, x.v0, x.v1, x.v2, out closestPoint);
+                double differential = PointQuadDistance.Distance(point3D, x.First, x.Second, x.Third, out closestPoint);
 
                 // Every facet yields a result; none are filtered.
                 return new ScoredItem<RayHit>(differential, new RayHit(x, closestPoint, differential));
