@@ -28,3 +28,19 @@ internal interface INormalProvider<out T> {
 internal interface IMeasurable {
     double Measure();
 }
+
+/// <summary>
+/// Marks shapes that hand out (source) or take (sink) a direction or a position. The shapes
+/// name these roles; no member of them is called.
+/// </summary>
+internal interface IVectorSource<out T> {
+}
+
+internal interface IVectorSink<in T> {
+}
+
+internal interface IPointSource<out T> {
+}
+
+internal interface IPointSink<in T> {
+}

@@ -7,7 +7,7 @@ using System;
 /// Immutable triangle that caches its direction and axis-aligned bounding box once, at
 /// construction.
 /// </summary>
-internal sealed class TriangleBounds : ShapeBase
+internal sealed class TriangleBounds : Facet
 {
     private readonly Vector3D direction;
     private readonly BoundingBox bounds;
@@ -27,11 +27,12 @@ internal sealed class TriangleBounds : ShapeBase
     }
     public TriangleBounds(in Point3D first, in Point3D second, in Point3D third) : base(in first, in second, in third)
     {
-        this.direction = this.b();
-        BoundingBox box;
+        this.direction = ComputeNormal();
+        BoundingBox box = BoundingBox.EmptyBounds;
         // The box is taken over exactly the three corners passed in, so it is the tightest
         // axis-aligned box around them.
-        BoundsCalculator.a(new[] { first, second, third }, out box);
+        BoundsExtensions.TryGetBounds3D(new[] { first, second, third }, out BoundingBox2 corners);
+        BoundingBox.LoadFromPart(corners, ref box);
         this.bounds = box;
     }
 }

@@ -3,7 +3,7 @@ using SpinFire.LinearAlgebra.Primitives;
 using static System.Math;
 using System;
 
-internal sealed partial class TriangleFacet : ShapeBase, IVectorSource<Vector3D>, IVectorSink<Vector3D>, IPointSource<Point3D>, IPointSink<Point3D>
+internal sealed partial class TriangleFacet : Facet, IVectorSource<Vector3D>, IVectorSink<Vector3D>, IPointSource<Point3D>, IPointSink<Point3D>
 {
     private readonly Vector3D direction;
     private readonly Point3D position;
@@ -35,8 +35,8 @@ internal sealed partial class TriangleFacet : ShapeBase, IVectorSource<Vector3D>
     /// </summary>
     public TriangleFacet(in Point3D first, in Point3D second, in Point3D third) : base(in first, in second, in third)
     {
-        this.direction = this.b();
-        this.position = base.a();
-        this.offset = this.a();
+        this.direction = ComputeNormal();
+        this.position = ComputeCenter();
+        this.offset = -this.direction.Dot((Vector3D)this.position);
     }
 }
