@@ -16,6 +16,6 @@ internal static partial class CurveSimplifier {
 
     public static double ComputeVolume(Point3D[] points)
     {
-        return VolumeCalculator2.a(points.ToSlicedMesh());
+        return VolumeCalculator2.Length(points.ToSlicedMesh());
     }
 }

@@ -12,7 +12,16 @@ internal partial class VolumeCalculator2 : System.IFormattable
 
     public double Measure()
     {
-        return a(Points);
+        return Length(Points);
+    }
+
+    /// <summary>The summed length of the segments between consecutive points.</summary>
+    public static double Length(Point3D[] points)
+    {
+        double length = 0.0;
+        for (int i = 1; i < points.Length; i++)
+            length += points[i - 1].DistanceTo(points[i]);
+        return length;
     }
 
     public override string ToString()

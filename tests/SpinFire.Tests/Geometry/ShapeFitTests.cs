@@ -35,6 +35,11 @@ namespace SpinFire.Tests.Geometry
 
             // A half turn counter-clockwise sweeps half the disc.
             Assert.Equal(Math.PI / 2, SphericalTriangle3D.Area(new Point3D(1, 0, 2), new Point3D(-1, 0, 2), circle.Center, circle.Normal, 1.0), 12);
+
+            // The arc from the first through the second to the third point, walked in nine chords:
+            // three quarters of the unit circle here, not the short way round.
+            var arc = new[] { new Point3D(1, 0, 0), new Point3D(-1, 0, 0), new Point3D(0, -1, 0) };
+            Assert.Equal(1.5 * Math.PI, CurveSimplifier.ComputeVolume(arc), 1);
         }
     }
 }
