@@ -9,12 +9,12 @@ namespace SpinFire.Geometry.Algorithms.Packing3D
     /// </summary>
     public class Container
     {
-        public Container(IList<Point3D> corners, double weight, double weightCapacity, bool isPartial = false)
+        public Container(IList<Point3D> corners, double weight, double weightCapacity, bool isAdjusted = false)
         {
             Max3DCoordinate = new Box3D(corners);
             Weight = weight;
             WeightCapacity = weightCapacity;
-            IsPartial = isPartial;
+            IsAdjusted = isAdjusted;
         }
 
         public Container(Container other)
@@ -22,7 +22,7 @@ namespace SpinFire.Geometry.Algorithms.Packing3D
             Max3DCoordinate = other.Max3DCoordinate;
             Weight = other.Weight;
             WeightCapacity = other.WeightCapacity;
-            IsPartial = other.IsPartial;
+            IsAdjusted = other.IsAdjusted;
         }
 
         /// <summary>The inner box of the container.</summary>
@@ -35,8 +35,11 @@ namespace SpinFire.Geometry.Algorithms.Packing3D
 
         public double WeightCapacity { get; }
 
-        /// <summary>True for a piece of a container (a layer, a gap slab) rather than a whole one.</summary>
-        public bool IsPartial { get; }
+        /// <summary>
+        /// The flag the callers pass with the corners (set for layer and restored containers);
+        /// it is kept with the container and the packers do not read it.
+        /// </summary>
+        public bool IsAdjusted { get; }
 
         public double Width => Max3DCoordinate.Width;
 
@@ -60,7 +63,7 @@ namespace SpinFire.Geometry.Algorithms.Packing3D
                 max.Y = min.Y + container.Height * 0.5;
             else
                 max.Z = min.Z + container.Depth * 0.5;
-            return new Container(new[] { min, max }, container.Weight, container.WeightCapacity, true);
+            return new Container(new[] { min, max }, container.Weight, container.WeightCapacity, container.IsAdjusted);
         }
     }
 }
