@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using SpinFire.LinearAlgebra.Geometry;
 using SpinFire.LinearAlgebra.Primitives;
@@ -13,7 +14,7 @@ namespace SpinFire.Geometry.Algorithms.Packing3D
         /// <summary>
         /// The smallest distance between the two meshes, 0 when a triangle of one cuts a triangle
         /// of the other, with a pair of witness points (one on each mesh) that realise it.
-        /// Every pair of triangles is compared.
+        /// Pairs whose boxes lie farther apart than the best distance so far are skipped.
         /// </summary>
         public static void IntessectTrimesh(ContactPoint first, ContactPoint second, out double distance, out Point3D onFirst, out Point3D onSecond)
         {
@@ -23,19 +24,44 @@ namespace SpinFire.Geometry.Algorithms.Packing3D
             onFirst = Point3D.Origin;
             onSecond = Point3D.Origin;
 
-            foreach (var a in firstTriangles)
+            var firstBoxes = Array.ConvertAll(firstTriangles, Box);
+            var secondBoxes = Array.ConvertAll(secondTriangles, Box);
+            for (int i = 0; i < firstTriangles.Length; i++)
             {
-                foreach (var b in secondTriangles)
+                for (int j = 0; j < secondTriangles.Length; j++)
                 {
-                    TriangleDistance(a, b, out double d, out Point3D p, out Point3D q);
+                    // Boxes farther apart than the best distance so far cannot hold a closer pair.
+                    if (BoxGap(firstBoxes[i], secondBoxes[j]) >= distance)
+                        continue;
+                    TriangleDistance(firstTriangles[i], secondTriangles[j], out double d, out Point3D p, out Point3D q);
                     if (d < distance)
                     {
                         distance = d;
                         onFirst = p;
                         onSecond = q;
+                        if (d == 0.0)
+                            return;
                     }
                 }
             }
+        }
+
+        private static Point3D[] Box(Facet triangle) => new[]
+        {
+            new Point3D(Math.Min(triangle.First.X, Math.Min(triangle.Second.X, triangle.Third.X)),
+                        Math.Min(triangle.First.Y, Math.Min(triangle.Second.Y, triangle.Third.Y)),
+                        Math.Min(triangle.First.Z, Math.Min(triangle.Second.Z, triangle.Third.Z))),
+            new Point3D(Math.Max(triangle.First.X, Math.Max(triangle.Second.X, triangle.Third.X)),
+                        Math.Max(triangle.First.Y, Math.Max(triangle.Second.Y, triangle.Third.Y)),
+                        Math.Max(triangle.First.Z, Math.Max(triangle.Second.Z, triangle.Third.Z)))
+        };
+
+        private static double BoxGap(Point3D[] a, Point3D[] b)
+        {
+            double dx = Math.Max(0.0, Math.Max(a[0].X - b[1].X, b[0].X - a[1].X));
+            double dy = Math.Max(0.0, Math.Max(a[0].Y - b[1].Y, b[0].Y - a[1].Y));
+            double dz = Math.Max(0.0, Math.Max(a[0].Z - b[1].Z, b[0].Z - a[1].Z));
+            return Math.Sqrt(dx * dx + dy * dy + dz * dz);
         }
 
         internal static void TriangleDistance(Facet a, Facet b, out double distance, out Point3D onA, out Point3D onB)
@@ -88,7 +114,7 @@ namespace SpinFire.Geometry.Algorithms.Packing3D
             Vector3D e1 = triangle.Second - triangle.First, e2 = triangle.Third - triangle.First;
             Vector3D h = direction.Cross(e2);
             double det = e1.Dot(h);
-            if (System.Math.Abs(det) < 1e-15)
+            if (Math.Abs(det) < 1e-15)
                 return false;
             double inverse = 1.0 / det;
             Vector3D s = start - triangle.First;
