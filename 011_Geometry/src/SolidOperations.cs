@@ -7,35 +7,35 @@ internal static class SolidOperations {
     /// </summary>
     private static void ApplyUnion(this MeshWorkspace target, MeshWorkspace other)
     {
-        target.e(other);
-        other.e(target);
-        other.f();
-        other.e(target);
-        other.f();
-        target.g(other.h().ToList<Facet>(), other.p_);
-    }
-
-    private static void ApplyIntersection(this MeshWorkspace target, MeshWorkspace other)
-    {
-        target.f();
-        target.e(other);
-        other.e(target);
-        other.f();
-        other.e(target);
-        other.f();
-        target.g(other.h().ToList<Facet>(), other.p_);
-        target.f();
+        target.ClipTo(other);
+        other.ClipTo(target);
+        other.Invert();
+        other.ClipTo(target);
+        other.Invert();
+        target.Build(other.AllPolygons().ToList<Facet>(), other.Epsilon);
     }
 
     private static void ApplyDifference(this MeshWorkspace target, MeshWorkspace other)
     {
-        target.f();
-        other.e(target);
-        other.f();
-        target.e(other);
-        other.e(target);
-        target.g(other.h().ToList<Facet>(), other.p_);
-        target.f();
+        target.Invert();
+        target.ClipTo(other);
+        other.ClipTo(target);
+        other.Invert();
+        other.ClipTo(target);
+        other.Invert();
+        target.Build(other.AllPolygons().ToList<Facet>(), other.Epsilon);
+        target.Invert();
+    }
+
+    private static void ApplyIntersection(this MeshWorkspace target, MeshWorkspace other)
+    {
+        target.Invert();
+        other.ClipTo(target);
+        other.Invert();
+        target.ClipTo(other);
+        other.ClipTo(target);
+        target.Build(other.AllPolygons().ToList<Facet>(), other.Epsilon);
+        target.Invert();
     }
 
     /// <summary>
@@ -43,25 +43,25 @@ internal static class SolidOperations {
     /// </summary>
     public static ContactPoint Union(this ContactPoint a, ContactPoint b)
     {
-        MeshWorkspace first = MeshWorkspace.c(a);
-        MeshWorkspace second = MeshWorkspace.c(b);
+        MeshWorkspace first = MeshWorkspace.FromMesh(a);
+        MeshWorkspace second = MeshWorkspace.FromMesh(b);
         ApplyUnion(first, second);
-        return MeshWorkspace.d(first);
+        return MeshWorkspace.ToMesh(first);
     }
 
     public static ContactPoint Intersection(this ContactPoint a, ContactPoint b)
     {
-        MeshWorkspace first = MeshWorkspace.c(a);
-        MeshWorkspace second = MeshWorkspace.c(b);
+        MeshWorkspace first = MeshWorkspace.FromMesh(a);
+        MeshWorkspace second = MeshWorkspace.FromMesh(b);
         ApplyIntersection(first, second);
-        return MeshWorkspace.d(first);
+        return MeshWorkspace.ToMesh(first);
     }
 
     public static ContactPoint Difference(this ContactPoint a, ContactPoint b)
     {
-        MeshWorkspace first = MeshWorkspace.c(a);
-        MeshWorkspace second = MeshWorkspace.c(b);
+        MeshWorkspace first = MeshWorkspace.FromMesh(a);
+        MeshWorkspace second = MeshWorkspace.FromMesh(b);
         ApplyDifference(first, second);
-        return MeshWorkspace.d(first);
+        return MeshWorkspace.ToMesh(first);
     }
 }
