@@ -190,6 +190,11 @@ partial class SpatialIndex<T> {
         _items = null; //explicit for code review
     }
 
+    /// <summary>Indexes the items by the boxes the function gives them.</summary>
+    public SpatialIndex(IEnumerable<T> items, Func<T, BoundingBox2> getBounds, int maximumDepth = -1, int itemsPerNodeLimit = 15)
+        : this(items.Select(item => new IndexedItem<T>(item, getBounds(item))).ToList(), maximumDepth, itemsPerNodeLimit) {
+    }
+
     public SpatialIndex(List<IndexedItem<T>> items, int maximumDepth = -1, int itemsPerNodeLimit = 15) {
 
         // An empty input gives an empty leaf with null bounds, which queries skip.
@@ -201,7 +206,7 @@ partial class SpatialIndex<T> {
         }
 
         // Node bounds are the union of all item boxes.
-        _bounds = items.Select(x => x.Bounds).Aggregate((x, y) => x.Coalesce(y));
+        _bounds = items.Select(x => x.Bounds).Aggregate((x, y) => x.Union(y));
 
         // A maximumDepth of -1 counts down through negatives and never reaches 0, so depth is
         // unlimited by default.
@@ -215,7 +220,7 @@ partial class SpatialIndex<T> {
         int axis = _bounds.LongestAxis();
 
         // find array index that separates the axis bound the most evenly and expand the node there
-        var index = items.LowerBound((x, y) => x.Point[axis].CompareTo(y.Point[axis]));
+        var index = items.BinarySearch((x, y) => x.Point[axis].CompareTo(y.Point[axis]));
         // Index becomes the count of items going to the first half.
         index++;
 
