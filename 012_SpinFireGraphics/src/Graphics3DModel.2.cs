@@ -54,7 +54,7 @@ namespace SpinFire.Graphics
         private void SetAllPMIForCADModelItemModelsOnLayoutReset()
         {
             // The pmi placement is only reapplied on reset when front rendering is on.
-            if (!cv)
+            if (!_frontRenderedPMI)
             {
                 return;
             }
@@ -76,7 +76,7 @@ namespace SpinFire.Graphics
                     // One wrapper is made per view; the front-or-behind setting is then applied to
                     // each view index of the same canvas.
                     var cm = new HPS.Exchange.CADModel(cadModel.CADModel);
-                    cm.SetAllPMIInFront(cv, ViewControl.Canvas.Canvas, i);
+                    cm.SetAllPMIInFront(_frontRenderedPMI, ViewControl.Canvas.Canvas, i);
                 }
             }
         }

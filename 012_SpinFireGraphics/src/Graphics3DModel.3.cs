@@ -1448,16 +1448,16 @@ namespace SpinFire.Graphics
           view.Dispose();
         }
 
-        // The cursor segment keys are deleted only when en is set, and en is cleared inside this
+        // The cursor segment keys are deleted only when _rotationCursorSegmentKey is set, and _rotationCursorSegmentKey is cleared inside this
         // block, so a second pass never deletes them twice.
-        if (en != null)
+        if (_rotationCursorSegmentKey != null)
         {
           er?.Delete();
           er = null;
 
           RotationCursorSegmentKey.Delete();
           RotationCursorSegmentKey.Dispose();
-          en = null;
+          _rotationCursorSegmentKey = null;
 
           DiagonalCursorSegmentKey.Delete();
           DiagonalCursorSegmentKey.Dispose();
@@ -1519,8 +1519,8 @@ namespace SpinFire.Graphics
         ViewControl.Dispose();
         ViewControl = null;
 
-        ej?.Dispose();
-        ej = null;
+        _selectionHighlightOptions?.Dispose();
+        _selectionHighlightOptions = null;
       }
 
       xq = true;

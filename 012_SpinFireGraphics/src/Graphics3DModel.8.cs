@@ -221,7 +221,7 @@ namespace SpinFire.Graphics
         {
             if (ImportModel is IImportFeatureTrees importWithFeatureTrees)
             {
-                hx = importWithFeatureTrees.ImportFeatureTrees;
+                _isFeatureTreesEnabled = importWithFeatureTrees.ImportFeatureTrees;
             }
 
             ConstructionAndReferences = ImportModel.ImportConstructionAndReferences;

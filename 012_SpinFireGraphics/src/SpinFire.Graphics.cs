@@ -16,13 +16,48 @@ namespace SpinFire.Graphics
 
     public partial class Graphics3DModel : GraphicsModel, IHandle<UpdateLanguageMessage>
     {
+        // Fields behind the properties below.
+        private bool _generateMissingEdgesForPRCandSTL;
+        private bool _backfaceCulling;
+        private HPS.HighlightOptionsKit _highlightPMIOptionsKit;
+        private HPS.HighlightOptionsKit _highlightCursorCrossOptionsKit;
+        private Dictionary<string, Models.Packing3D.PackingPartSelectionBoxModel.PackingAreaList[]> _packing3DByPackingResultHashId;
+        private HPS.SegmentKey _rotationCursorSegmentKey;
+        private System.Windows.Media.Color _profileEdgeColor;
+        private System.Windows.Media.Color _profileFaceColor;
+        private bool _coordinateSystemsDisplayed;
+        private bool _pMIHiddenOnLoad;
+        private bool _isPellenix3DModel;
+        private bool _includeBRep;
+        private bool _autoZoomFitEnabled;
+        private bool _autoUpdateViewEnabled;
+        private bool _savePreview3D;
+        private bool _cullingEnabled;
+        private bool _profileEdgesAndFacesOnSectionCutEnabled;
+        private uint _cullingLevel;
+        private bool _depthPeelingLayersEnabled;
+        private uint _depthPeelingLayers;
+        private bool _antiAliasing;
+        private bool _frontRenderedPMI;
+        private int _animationSpeed;
+        private bool _isLoadedPartially;
+        private int _associatedViewIndex;
+        private Dictionary<string, List<Models.Assembly.SubassemblyItemModel>> _loadedSubassembliesByFilePath;
+        private Dictionary<string, HashSet<Models.Assembly.AssemblyItemModel>> _assembliesContainingSubassembliesByFilePath;
+        private bool? _savedAsShattered;
+        private bool _autoSpin3DEnabled;
+        private bool _isInitialViewportSetup;
+        private bool _isSurfacesOnDemandEnabled;
+        private bool _isFeatureTreesEnabled;
+        private float _cADModelUnitsRatio;
+
         #region Highlights
 
         public HPS.SegmentKey RotationCursorSegmentKey
         {
             // The root segment is created on first access and then reused, so every caller shares
             // one segment.
-            get { return en ?? (en = HPS.Database.CreateRootSegment()); }
+            get { return _rotationCursorSegmentKey ?? (_rotationCursorSegmentKey = HPS.Database.CreateRootSegment()); }
         }
 
         #endregion
@@ -36,13 +71,13 @@ namespace SpinFire.Graphics
         /// </summary>
         public iio.Layouts.LayoutType SelectedLayoutType
         {
-            get { return dp; }
+            get { return _layoutType; }
             set
             {
-                if (dp != value)
+                if (_layoutType != value)
                 {
-                    dp = value;
-                    dn.SelectLayout(dp);
+                    _layoutType = value;
+                    _graphicsLayoutsModel.SelectLayout(_layoutType);
                     ApplyLayout(true);
 
                     PromptForViewImprovements();
@@ -57,8 +92,8 @@ namespace SpinFire.Graphics
         /// </summary>
         public List<Common.ViewModels.MaterialViewModel> Materials
         {
-            get { return fs; }
-            private set { fs = value; }
+            get { return _materialsInDrawings; }
+            private set { _materialsInDrawings = value; }
         }
 
         /// <summary>
@@ -66,29 +101,29 @@ namespace SpinFire.Graphics
         /// </summary>
         public Common.ViewModels.MaterialViewModel SelectedMaterial
         {
-            get { return ft; }
-            set { ft = value; }
+            get { return _selectedMaterial; }
+            set { _selectedMaterial = value; }
         }
 
         /// <summary>
         /// Gets the material view models by <see cref="Models.Assembly.AssemblyItemModel" />.
         /// </summary>
         public Dictionary<Models.Assembly.AssemblyItemModel, Common.ViewModels.MaterialViewModel>
-            MaterialViewModelsByAssemblyItemModel { get { return fu; } }
+            MaterialViewModelsByAssemblyItemModel { get { return _materialsByAssemblyItem; } }
 
         #endregion
 
 
         public iop.Visualization.AngleProjection SelectedAngleProjection
         {
-            get { return fv; }
-            private set { fv = value; }
+            get { return _angleProjection; }
+            private set { _angleProjection = value; }
         }
 
         public iop.Visualization.CameraProjection SelectedCameraProjection
         {
-            get { return fw; }
-            set { fw = value; }
+            get { return _cameraProjection; }
+            set { _cameraProjection = value; }
         }
 
         /// <summary>
@@ -96,8 +131,8 @@ namespace SpinFire.Graphics
         /// </summary>
         public System.Windows.Media.Color ProfileEdgeColor
         {
-            get { return fx; }
-            private set { fx = value; }
+            get { return _profileEdgeColor; }
+            private set { _profileEdgeColor = value; }
         }
 
         /// <summary>
@@ -105,8 +140,8 @@ namespace SpinFire.Graphics
         /// </summary>
         public System.Windows.Media.Color ProfileFaceColor
         {
-            get { return fy; }
-            private set { fy = value; }
+            get { return _profileFaceColor; }
+            private set { _profileFaceColor = value; }
         }
 
         /// <summary>
@@ -131,26 +166,26 @@ namespace SpinFire.Graphics
 
         public bool CoordinateSystemsDisplayed
         {
-            get { return fz; }
-            private set { fz = value; }
+            get { return _coordinateSystemsDisplayed; }
+            private set { _coordinateSystemsDisplayed = value; }
         }
 
         public SelectionMode CurrentSelectionMode
         {
-            get { return ga; }
-            private set { ga = value; }
+            get { return _selectionMode; }
+            private set { _selectionMode = value; }
         }
 
         public iop.Import.ConstructionAndReferences ConstructionAndReferences
         {
-            get { return gb; }
-            private set { gb = value; }
+            get { return _constructionAndReferences; }
+            private set { _constructionAndReferences = value; }
         }
 
         public bool PMIHiddenOnLoad
         {
-            get { return gc; }
-            private set { gc = value; }
+            get { return _pMIHiddenOnLoad; }
+            private set { _pMIHiddenOnLoad = value; }
         }
 
         /// <summary>
@@ -180,7 +215,7 @@ namespace SpinFire.Graphics
             {
                 List<Graphics3DView> visibleViews = new List<Graphics3DView>();
 
-                foreach (Layouts.LayoutView layoutView in dn.SelectedLayout.GraphicsLayoutViews)
+                foreach (Layouts.LayoutView layoutView in _graphicsLayoutsModel.SelectedLayout.GraphicsLayoutViews)
                 {
                     visibleViews.Add(layoutView.ViewRectangle.Graphics3DView);
                 }
@@ -328,10 +363,10 @@ namespace SpinFire.Graphics
         /// </summary>
         public Models.Options.WeightUnitOptionModel.WeightUnit WeightUnit
         {
-            get { return dk; }
+            get { return _weightUnit; }
             set
             {
-                dk = value;
+                _weightUnit = value;
 
                 Events.PublishOnUIThread(new Messages.WeightUnitMessage());
             }
@@ -351,8 +386,8 @@ namespace SpinFire.Graphics
         /// </summary>
         public bool IsPellenix3DModel
         {
-            get { return gd; }
-            private set { gd = value; }
+            get { return _isPellenix3DModel; }
+            private set { _isPellenix3DModel = value; }
         }
 
         /// <summary>
@@ -360,8 +395,8 @@ namespace SpinFire.Graphics
         /// </summary>
         public HPS.IncludeKey[] IncludeKeys
         {
-            get { return ge; }
-            private set { ge = value; }
+            get { return _conditionalIncludeKeys; }
+            private set { _conditionalIncludeKeys = value; }
         }
 
         /// <summary>
@@ -370,8 +405,8 @@ namespace SpinFire.Graphics
         /// </summary>
         public HPS.ConditionalExpression[] ViewConditionalExpressions
         {
-            get { return gf; }
-            private set { gf = value; }
+            get { return _conditionalExpressions; }
+            private set { _conditionalExpressions = value; }
         }
 
         /// <summary>
@@ -381,16 +416,16 @@ namespace SpinFire.Graphics
         {
             // Applied to every view's axis triad, followed by a single canvas refresh. Only a
             // changed value triggers this work.
-            get { return dq; }
+            get { return _displayAxisTriad; }
             set
             {
-                if (dq != value)
+                if (_displayAxisTriad != value)
                 {
-                    dq = value;
+                    _displayAxisTriad = value;
 
                     foreach (var view in Graphics3DViews)
                     {
-                        view.AxisTriadModel.Enabled = dq;
+                        view.AxisTriadModel.Enabled = _displayAxisTriad;
                         view.AxisTriadModel.UpdateProperties();
                     }
 
@@ -406,16 +441,16 @@ namespace SpinFire.Graphics
         {
             // Unlike the axis triad setter, each view is updated one by one here rather than with
             // one canvas refresh.
-            get { return dr; }
+            get { return _displayNavigationCube; }
             set
             {
-                if (dr != value)
+                if (_displayNavigationCube != value)
                 {
-                    dr = value;
+                    _displayNavigationCube = value;
 
                     foreach (var view in Graphics3DViews)
                     {
-                        view.NavigationCubeModel.Enabled = dr;
+                        view.NavigationCubeModel.Enabled = _displayNavigationCube;
                         view.NavigationCubeModel.UpdateProperties();
                         view.Update();
                     }
@@ -430,16 +465,16 @@ namespace SpinFire.Graphics
         {
             // Only the widget properties are updated; no view update or canvas refresh follows
             // here.
-            get { return dt; }
+            get { return _axisTriadLocation; }
             set
             {
-                if (dt != value)
+                if (_axisTriadLocation != value)
                 {
-                    dt = value;
+                    _axisTriadLocation = value;
 
                     foreach (var view in Graphics3DViews)
                     {
-                        view.AxisTriadModel.Location = dt;
+                        view.AxisTriadModel.Location = _axisTriadLocation;
                         view.AxisTriadModel.UpdateProperties();
                     }
                 }
@@ -452,16 +487,16 @@ namespace SpinFire.Graphics
         public iop.Visualization.WidgetLocation NavigationCubeLocation
         {
             // Each view is updated right after its cube's properties change.
-            get { return du; }
+            get { return _navigationCubeLocation; }
             set
             {
-                if (du != value)
+                if (_navigationCubeLocation != value)
                 {
-                    du = value;
+                    _navigationCubeLocation = value;
 
                     foreach (var view in Graphics3DViews)
                     {
-                        view.NavigationCubeModel.Location = du;
+                        view.NavigationCubeModel.Location = _navigationCubeLocation;
                         view.NavigationCubeModel.UpdateProperties();
                         view.Update();
                     }
@@ -475,8 +510,8 @@ namespace SpinFire.Graphics
 
         public bool GradientEnabled
         {
-            get { return gg; }
-            set { gg = value; }
+            get { return _useGradientBackground; }
+            set { _useGradientBackground = value; }
         }
 
         /// <summary>
@@ -484,8 +519,8 @@ namespace SpinFire.Graphics
         /// </summary>
         public ConcurrentHashSet<HPS.Key> KeysWithoutComponents
         {
-            get { return gh; }
-            private set { gh = value; }
+            get { return _hiddenKeys; }
+            private set { _hiddenKeys = value; }
         }
 
         /// <summary>
@@ -493,148 +528,148 @@ namespace SpinFire.Graphics
         /// </summary>
         public Dictionary<Guid, Models.Assembly.SolidItemModel> SolidItemModelsByGuid
         {
-            get { return gi; }
-            private set { gi = value; }
+            get { return _solidItemModelsById; }
+            private set { _solidItemModelsById = value; }
         }
 
         public Dictionary<Guid, Models.Assembly.OpenShellItemModel> OpenShellItemModelsByGuid
         {
-            get { return gj; }
-            private set { gj = value; }
+            get { return _openShellItemModelsById; }
+            private set { _openShellItemModelsById = value; }
         }
 
         public Dictionary<Guid, Models.Assembly.SetItemModel> SetItemModelsByGuid
         {
-            get { return gk; }
-            private set { gk = value; }
+            get { return _setItemModelsById; }
+            private set { _setItemModelsById = value; }
         }
 
         #endregion
 
         public iop.Export.PRCBRepCompression BRepCompression
         {
-            get { return gl; }
-            set { gl = value; }
+            get { return _prcBRepCompression; }
+            set { _prcBRepCompression = value; }
         }
 
         public bool IncludeBRep
         {
-            get { return gm; }
-            set { gm = value; }
+            get { return _includeBRep; }
+            set { _includeBRep = value; }
         }
 
         public bool AutoZoomFitEnabled
         {
-            get { return gn; }
-            set { gn = value; }
+            get { return _autoZoomFitEnabled; }
+            set { _autoZoomFitEnabled = value; }
         }
 
         public bool AutoUpdateViewEnabled
         {
-            get { return go; }
-            set { go = value; }
+            get { return _autoUpdateViewEnabled; }
+            set { _autoUpdateViewEnabled = value; }
         }
 
         public bool TessellationCompression
         {
-            get { return gp; }
-            set { gp = value; }
+            get { return _prcCompressTessellation; }
+            set { _prcCompressTessellation = value; }
         }
 
         public bool SavePreview3D
         {
-            get { return gq; }
-            set { gq = value; }
+            get { return _savePreview3D; }
+            set { _savePreview3D = value; }
         }
 
         public bool CullingEnabled
         {
-            get { return gr; }
-            set { gr = value; }
+            get { return _cullingEnabled; }
+            set { _cullingEnabled = value; }
         }
 
         public bool ProfileEdgesAndFacesOnSectionCutEnabled
         {
-            get { return gs; }
-            set { gs = value; }
+            get { return _profileEdgesAndFacesOnSectionCutEnabled; }
+            set { _profileEdgesAndFacesOnSectionCutEnabled = value; }
         }
 
         public uint CullingLevel
         {
-            get { return gt; }
-            set { gt = value; }
+            get { return _cullingLevel; }
+            set { _cullingLevel = value; }
         }
 
         public bool DepthPeelingLayersEnabled
         {
-            get { return gu; }
-            set { gu = value; }
+            get { return _depthPeelingLayersEnabled; }
+            set { _depthPeelingLayersEnabled = value; }
         }
 
         public uint DepthPeelingLayers
         {
-            get { return gv; }
-            set { gv = value; }
+            get { return _depthPeelingLayers; }
+            set { _depthPeelingLayers = value; }
         }
 
         public bool AntiAliasing
         {
-            get { return gw; }
-            set { gw = value; }
+            get { return _antiAliasing; }
+            set { _antiAliasing = value; }
         }
 
         public bool FrontRenderedPMI
         {
-            get { return cv; }
-            set { cv = value; }
+            get { return _frontRenderedPMI; }
+            set { _frontRenderedPMI = value; }
         }
 
         public int AnimationSpeed
         {
-            get { return gx; }
-            private set { gx = value; }
+            get { return _animationSpeed; }
+            private set { _animationSpeed = value; }
         }
 
         public List<Models.Assembly.SubassemblyItemModel> SubassemblyItemModels
         {
-            get { return gy; }
-            private set { gy = value; }
+            get { return _loadedSubassemblies; }
+            private set { _loadedSubassemblies = value; }
         }
 
         public bool GenerateMissingEdgesForPRCandSTL
         {
-            get { return this.gz; }
-            set { this.gz = value; }
+            get { return _generateMissingEdgesForPRCandSTL; }
+            set { _generateMissingEdgesForPRCandSTL = value; }
         }
 
         public bool BackfaceCulling
         {
-            get { return this.ha; }
-            set { ha = value; }
+            get { return _backfaceCulling; }
+            set { _backfaceCulling = value; }
         }
 
         public bool IsLoadedPartially
         {
-            get { return hb; }
-            private set { hb = value; }
+            get { return _isLoadedPartially; }
+            private set { _isLoadedPartially = value; }
         }
 
         public iio.Layouts.LayoutsData InitialGraphicsLayoutsData
         {
-            get { return hc; }
-            set { hc = value; }
+            get { return _layoutsData; }
+            set { _layoutsData = value; }
         }
 
         public Models.Views.Serialization.Graphics3DViewsData InitialGraphics3DViewsData
         {
-            get { return hd; }
-            set { hd = value; }
+            get { return _graphics3DViewsData; }
+            set { _graphics3DViewsData = value; }
         }
 
         public int AssociatedViewIndex
         {
-            get { return he; }
-            private set { he = value; }
+            get { return _associatedViewIndex; }
+            private set { _associatedViewIndex = value; }
         }
 
         /// <summary>
@@ -642,8 +677,8 @@ namespace SpinFire.Graphics
         /// </summary>
         public Dictionary<string, List<Models.Assembly.SubassemblyItemModel>> LoadedSubassembliesByFilePath
         {
-            get { return hf; }
-            private set { hf = value; }
+            get { return _loadedSubassembliesByFilePath; }
+            private set { _loadedSubassembliesByFilePath = value; }
         }
 
         /// <summary>
@@ -651,14 +686,14 @@ namespace SpinFire.Graphics
         /// </summary>
         public Dictionary<string, HashSet<Models.Assembly.AssemblyItemModel>> AssembliesContainingSubassembliesByFilePath
         {
-            get { return hg; }
-            set { hg = value; }
+            get { return _assembliesContainingSubassembliesByFilePath; }
+            set { _assembliesContainingSubassembliesByFilePath = value; }
         }
 
         public bool? SavedAsShattered
         {
-            get { return hh; }
-            set { hh = value; }
+            get { return _savedAsShattered; }
+            set { _savedAsShattered = value; }
         }
 
         /// <summary>
@@ -669,8 +704,8 @@ namespace SpinFire.Graphics
 
         public bool AutoSpin3DEnabled
         {
-            get { return hi; }
-            private set { hi = value; }
+            get { return _autoSpin3DEnabled; }
+            private set { _autoSpin3DEnabled = value; }
         }
 
         /// <summary>
@@ -685,7 +720,7 @@ namespace SpinFire.Graphics
                 List<Layouts.ViewSplitter> viewSplitters = 
                     new List<Layouts.ViewSplitter>();
 
-                foreach (var layout in dn.GraphicsLayouts)
+                foreach (var layout in _graphicsLayoutsModel.GraphicsLayouts)
                 {
                     viewSplitters.AddRange(layout.ViewSplitters);
                 }
@@ -705,7 +740,7 @@ namespace SpinFire.Graphics
                 List<Layouts.ViewSplitterNode> viewSplitterNodes =
                     new List<Layouts.ViewSplitterNode>();
 
-                foreach (var layout in dn.GraphicsLayouts)
+                foreach (var layout in _graphicsLayoutsModel.GraphicsLayouts)
                 {
                     viewSplitterNodes.AddRange(layout.ViewSplitterNodes);
                 }
@@ -722,7 +757,7 @@ namespace SpinFire.Graphics
         public Models.Analysis.DraftAngleAnalysisModel DraftAngleAnalysisModel
         {
             // Created lazily with this model as owner, then reused for later reads.
-            get { return ea ?? (ea = new Models.Analysis.DraftAngleAnalysisModel(this)); }
+            get { return _draftAngleAnalysisModel ?? (_draftAngleAnalysisModel = new Models.Analysis.DraftAngleAnalysisModel(this)); }
         }
 
         /// <summary>
@@ -731,7 +766,7 @@ namespace SpinFire.Graphics
         public Models.Analysis.WallThicknessAnalysisModel WallThicknessAnalysisModel
         {
             // Created lazily with this model as owner, then reused for later reads.
-            get { return eb ?? (eb = new Models.Analysis.WallThicknessAnalysisModel(this)); }
+            get { return _wallThicknessAnalysisModel ?? (_wallThicknessAnalysisModel = new Models.Analysis.WallThicknessAnalysisModel(this)); }
         }
 
         /// <summary>
@@ -740,7 +775,7 @@ namespace SpinFire.Graphics
         public Models.Analysis.CurvatureAnalysisModel CurvatureAnalysisModel
         {
             // Created lazily with this model as owner, then reused for later reads.
-            get { return ec ?? (ec = new Models.Analysis.CurvatureAnalysisModel(this)); }
+            get { return _curvatureAnalysisModel ?? (_curvatureAnalysisModel = new Models.Analysis.CurvatureAnalysisModel(this)); }
         }
 
         #endregion
@@ -762,8 +797,8 @@ namespace SpinFire.Graphics
         /// </summary>
         public bool IsInitialViewportSetup
         {
-            get { return hj; }
-            private set { hj = value; }
+            get { return _isInitialViewportSetup; }
+            private set { _isInitialViewportSetup = value; }
         }
 
         /// <summary>
@@ -771,34 +806,34 @@ namespace SpinFire.Graphics
         /// </summary>
         public Dictionary<string, Models.Analysis.ModelCompareModel> ModelCompareModelsByGuid
         {
-            get { return hk; }
-            private set { hk = value; }
+            get { return _cachedModelCompareModels; }
+            private set { _cachedModelCompareModels = value; }
         }
 
         public Interfaces.IModelCompareViewModel ModelCompareViewModel
         {
-            get { return hl; }
-            set { hl = value; }
+            get { return _modelCompareViewModel; }
+            set { _modelCompareViewModel = value; }
         }
 
         public Interfaces.IModelCompareResultsViewModel ModelCompareResultsViewModel
         {
-            get { return hm; }
-            set { hm = value; }
+            get { return _modelCompareResultsViewModel; }
+            set { _modelCompareResultsViewModel = value; }
         }
 
         #region Analysis View
 
         public Interfaces.IColorBarAnalysisViewModel AnalysisViewModel
         {
-            get { return hn; }
-            set { hn = value; }
+            get { return _colorBarAnalysisViewModel; }
+            set { _colorBarAnalysisViewModel = value; }
         }
 
         public Interfaces.IAnalysisResultsViewModel AnalysisResultsViewModel
         {
-            get { return ho; }
-            set { ho = value; }
+            get { return _analysisResultsViewModel; }
+            set { _analysisResultsViewModel = value; }
         }
 
         #endregion
@@ -807,40 +842,40 @@ namespace SpinFire.Graphics
         #region Packing View
         public Interfaces.IPacking3DViewModel Packing3DViewModel
         {
-            get { return hp; }
-            set { hp = value; }
+            get { return _packing3DViewModel; }
+            set { _packing3DViewModel = value; }
         }
 
         public Interfaces.IPackingResultsViewModel PackingResultsViewModel
         {
-            get { return hq; }
-            set { hq = value; }
+            get { return _packingResultsViewModel; }
+            set { _packingResultsViewModel = value; }
         }
 
         internal Dictionary<string, Models.Packing3D.PackingPartSelectionBoxModel.PackingAreaList[]> Packing3DByPackingResultHashId
         {
-            get { return hr; }
-            set { hr = value; }
+            get { return _packing3DByPackingResultHashId; }
+            set { _packing3DByPackingResultHashId = value; }
         }
 
         #endregion
 
         public Dictionary<string, Models.Analysis.DraftAngleAnalysisGraphicsModel> DraftAngleAnalysisGraphicsModelsByID
         {
-            get { return hs; }
-            set { hs = value; }
+            get { return _cachedDraftAngleAnalysisGraphicsModels; }
+            set { _cachedDraftAngleAnalysisGraphicsModels = value; }
         }
 
         public Dictionary<string, Models.Analysis.WallThicknessAnalysisGraphicsModel> WallThicknessAnalysisGraphicsModelsByID
         {
-            get { return ht; }
-            set { ht = value; }
+            get { return _cachedWallThicknessAnalysisGraphicsModels; }
+            set { _cachedWallThicknessAnalysisGraphicsModels = value; }
         }
 
         public Dictionary<string, Models.Analysis.CurvatureAnalysisGraphicsModel> CurvatureAnalysisGraphicsModelsByID
         {
-            get { return hu; }
-            set { hu = value; }
+            get { return _cachedCurvatureAnalysisGraphicsModels; }
+            set { _cachedCurvatureAnalysisGraphicsModels = value; }
         }
 
         /// <summary>
@@ -848,28 +883,28 @@ namespace SpinFire.Graphics
         /// </summary>
         public Dictionary<string, Models.Assembly.Serialization.ExternalMetadataAssemblyData> ExternalMetadataAssemblyDataByID
         {
-            get { return hv; }
-            private set { hv = value; }
+            get { return _externalMetadataAssemblyData; }
+            private set { _externalMetadataAssemblyData = value; }
         }
 
         public bool IsSurfacesOnDemandEnabled
         {
-            get { return hw; }
-            private set { hw = value; }
+            get { return _isSurfacesOnDemandEnabled; }
+            private set { _isSurfacesOnDemandEnabled = value; }
         }
 
-        public bool IsFeatureTreesEnabled { get { return hx; } }
+        public bool IsFeatureTreesEnabled { get { return _isFeatureTreesEnabled; } }
 
         public float CADModelUnitsRatio
         {
-            get { return hy; }
-            private set { hy = value; }
+            get { return _cADModelUnitsRatio; }
+            private set { _cADModelUnitsRatio = value; }
         }
 
         public sfgc.EventBuffer<ChildEventArgs<Models.Assembly.AssemblyItemModel>> VisibilityChanged
         {
-            get { return hz; }
-            private set { hz = value; }
+            get { return _assemblyItemChildrenEventBuffer; }
+            private set { _assemblyItemChildrenEventBuffer = value; }
         }
 
         /// <summary>
@@ -880,14 +915,14 @@ namespace SpinFire.Graphics
         {
             get
             {
-                if (ej == null)
+                if (_selectionHighlightOptions == null)
                 {
-                    ej = new HPS.HighlightOptionsKit();
-                    ej.SetStyleName(Managers.HashStyleManager.Get(Managers.HashStyleManager.Style.CommonHighlight));
-                    ej.SetOverlay(HPS.Drawing.Overlay.Default);
+                    _selectionHighlightOptions = new HPS.HighlightOptionsKit();
+                    _selectionHighlightOptions.SetStyleName(Managers.StyleManager.GetStyleName(Managers.StyleManager.Style.CommonHighlight));
+                    _selectionHighlightOptions.SetOverlay(HPS.Drawing.Overlay.Default);
                 }
 
-                return ej;
+                return _selectionHighlightOptions;
             }
         }
 
@@ -898,14 +933,14 @@ namespace SpinFire.Graphics
         {
             get 
             {
-                if (ek == null)
+                if (_highlightPMIOptionsKit == null)
                 {
-                    ek = new HPS.HighlightOptionsKit();
-                    ek.SetStyleName(Managers.HashStyleManager.Get(Managers.HashStyleManager.Style.CommonPMIHighlight));
-                    ek.SetOverlay(HPS.Drawing.Overlay.Default);
+                    _highlightPMIOptionsKit = new HPS.HighlightOptionsKit();
+                    _highlightPMIOptionsKit.SetStyleName(Managers.StyleManager.GetStyleName(Managers.StyleManager.Style.CommonPMIHighlight));
+                    _highlightPMIOptionsKit.SetOverlay(HPS.Drawing.Overlay.Default);
                 }
 
-                return ek;
+                return _highlightPMIOptionsKit;
             }
         }
 
@@ -916,14 +951,14 @@ namespace SpinFire.Graphics
         {
             get
             {
-                if (el == null)
+                if (_highlightCursorCrossOptionsKit == null)
                 {
-                    el = new HPS.HighlightOptionsKit();
-                    el.SetStyleName(Managers.HashStyleManager.Get(Managers.HashStyleManager.Style.CursorCrossHighlight));
-                    el.SetOverlay(HPS.Drawing.Overlay.Default);
+                    _highlightCursorCrossOptionsKit = new HPS.HighlightOptionsKit();
+                    _highlightCursorCrossOptionsKit.SetStyleName(Managers.StyleManager.GetStyleName(Managers.StyleManager.Style.CursorCrossHighlight));
+                    _highlightCursorCrossOptionsKit.SetOverlay(HPS.Drawing.Overlay.Default);
                 }
 
-                return el;
+                return _highlightCursorCrossOptionsKit;
             }
         }
 
