@@ -24,17 +24,17 @@ namespace SpinFire.Graphics
         /// </summary>
         static void LoadTranslatedStringNames()
         {
-            cw = Application.Current?.TryFindResource("Assembly")?.ToString() ?? "Assembly";
-            cx = Application.Current?.TryFindResource("Part")?.ToString() ?? "Part";
-            cy = Application.Current?.TryFindResource("Solid")?.ToString() ?? "Solid";
-            cz = Application.Current?.TryFindResource("Solid")?.ToString() ?? "Solid";
-            da = Application.Current?.TryFindResource("OpenShell")?.ToString() ?? "OpenShell";
-            db = Application.Current?.TryFindResource("Set")?.ToString() ?? "Set";
-            dc = Application.Current?.TryFindResource("Surface")?.ToString() ?? "Surface";
-            dd = Application.Current?.TryFindResource("Pointset")?.ToString() ?? "Pointset";
-            de = Application.Current?.TryFindResource("Polyline")?.ToString() ?? "Polyline";
-            df = Application.Current?.TryFindResource("Plane")?.ToString() ?? "Plane";
-            dg = Application.Current?.TryFindResource("Polywire")?.ToString() ?? "Polywire";
+            AssemblyItemTypeName = Application.Current?.TryFindResource("Assembly")?.ToString() ?? "Assembly";
+            PartItemType = Application.Current?.TryFindResource("Part")?.ToString() ?? "Part";
+            BRepItemType = Application.Current?.TryFindResource("Solid")?.ToString() ?? "Solid";
+            PolyBRepItemType = Application.Current?.TryFindResource("Solid")?.ToString() ?? "Solid";
+            OpenShellItemType = Application.Current?.TryFindResource("OpenShell")?.ToString() ?? "OpenShell";
+            SetItemType = Application.Current?.TryFindResource("Set")?.ToString() ?? "Set";
+            SurfaceItemType = Application.Current?.TryFindResource("Surface")?.ToString() ?? "Surface";
+            PointsetItemType = Application.Current?.TryFindResource("Pointset")?.ToString() ?? "Pointset";
+            PolylineItemType = Application.Current?.TryFindResource("Polyline")?.ToString() ?? "Polyline";
+            PlaneItemType = Application.Current?.TryFindResource("Plane")?.ToString() ?? "Plane";
+            PolywireItemType = Application.Current?.TryFindResource("Polywire")?.ToString() ?? "Polywire";
             FeaturesTranslation = Application.Current?.TryFindResource("Features")?.ToString() ?? "Features";
             FeatureGroupTranslation = Application.Current?.TryFindResource("FeatureGroup")?.ToString() ?? "FeatureGroup";
             FeatureTranslation = Application.Current?.TryFindResource(FeatureName)?.ToString() ?? FeatureName;

@@ -1426,11 +1426,11 @@ namespace SpinFire.Graphics
 
         // Subscribers are signalled with one final value before the subject completes, so anything
         // using it as a stop trigger ends its work before the views below are disposed.
-        cs.OnNext(
+        _onDisposeSubject.OnNext(
           Unit.Default
         );
 
-        cs.OnCompleted();
+        _onDisposeSubject.OnCompleted();
         ct.OnCompleted();
         VisibilityChanged = null;
         ClearSegmentStateModels();
@@ -1452,8 +1452,8 @@ namespace SpinFire.Graphics
         // block, so a second pass never deletes them twice.
         if (_rotationCursorSegmentKey != null)
         {
-          er?.Delete();
-          er = null;
+          _rotationCursorIncludeKey?.Delete();
+          _rotationCursorIncludeKey = null;
 
           RotationCursorSegmentKey.Delete();
           RotationCursorSegmentKey.Dispose();
@@ -1482,14 +1482,14 @@ namespace SpinFire.Graphics
 
         // Cancellation is requested on every token first and the tasks are awaited afterwards, so
         // each task sees its cancel before any Wait blocks on it.
-        foreach (var cancellationTokenSource in dx)
+        foreach (var cancellationTokenSource in _cancellationTokenSources)
         {
           cancellationTokenSource.Cancel();
         }
 
-        dx = null;
+        _cancellationTokenSources = null;
 
-        foreach (var task in dy)
+        foreach (var task in _runningTasks)
         {
           task.Wait();
         }
@@ -1501,7 +1501,7 @@ namespace SpinFire.Graphics
           pair.Value.Dispose();
         }
 
-        dy = null;
+        _runningTasks = null;
 
         foreach (var cadModelItem in CADModelItemModels)
         {

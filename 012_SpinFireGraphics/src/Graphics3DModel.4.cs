@@ -178,7 +178,7 @@ namespace SpinFire.Graphics
 		public static string GetSurfaceName(int surfaceCounter)
 		{
 			// Surface names have the form prefix-index, so index 0 becomes "...-0".
-			return string.Format("{0}-{1}", dc, surfaceCounter);
+			return string.Format("{0}-{1}", SurfaceItemType, surfaceCounter);
 		}
 
 		/// <summary>

@@ -125,7 +125,7 @@ namespace SpinFire.Graphics
             // The cut material is hidden in every view only on the first call; the flag keeps
             // later calls from doing it again. If the scene has no children yet, the flag is still
             // set and the step is not repeated.
-            if (!em)
+            if (!_isSectionCutInitialized)
             {
                 if (Scene?.Children != null)
                 {
@@ -134,7 +134,7 @@ namespace SpinFire.Graphics
                         Scene.SetWhetherCutMaterialIsHidden(true, graphics3DView.Index, true, true);
                     }
                 }
-                em = true;
+                _isSectionCutInitialized = true;
             }
 
             SetCutEdgeColor(isEnabled);
@@ -287,7 +287,7 @@ namespace SpinFire.Graphics
             // The true/false pair pushed on this observable brackets the initial viewport setup,
             // together with IsInitialViewportSetup, so listeners can tell setup changes from user
             // changes. The false is pushed only when no exception is thrown in between.
-            cr.OnNext(true);
+            _applyInitialViewportsSettingsTransactionObserver.OnNext(true);
             IsInitialViewportSetup = true;
             ViewItemModel defaultViewItemModel = Views3DModel.UserViewGroupModel.GetViewItemModels().Find(vi => vi.ViewData.IsDefaultView);
             bool isDefaultViewSetFromContext = defaultViewItemModel != null;
@@ -381,7 +381,7 @@ namespace SpinFire.Graphics
             }
 
             IsInitialViewportSetup = false;
-            cr.OnNext(false);
+            _applyInitialViewportsSettingsTransactionObserver.OnNext(false);
 
             DrawMarkups();
         }
@@ -711,7 +711,7 @@ namespace SpinFire.Graphics
 
             // The value is first scaled by the default-unit factor into cubic millimeters, and
             // every unit is read from that.
-            Volume convertedValue = Volume.From(value * di, VolumeUnit.CubicMillimeter);
+            Volume convertedValue = Volume.From(value * SolidVolumeScalingFactor, VolumeUnit.CubicMillimeter);
             switch (lengthUnit)
             {
                 case LengthUnit.Millimeter: return convertedValue.As(VolumeUnit.CubicMillimeter);

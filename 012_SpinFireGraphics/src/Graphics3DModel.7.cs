@@ -66,7 +66,7 @@ namespace SpinFire.Graphics
                 return value;
             }
 
-            var volume = Volume.From(value * di, VolumeUnit.CubicMillimeter);
+            var volume = Volume.From(value * SolidVolumeScalingFactor, VolumeUnit.CubicMillimeter);
             // Density is applied per cubic centimetre and the product is taken as kilograms. For
             // example, a scaled volume of 1000 mm³ (1 cm³) at a density of 7.85 gives 7.85 kg,
             // which is returned as 7850 for Grams or about 17.31 for Pounds.
@@ -1083,7 +1083,7 @@ namespace SpinFire.Graphics
             // IsAttachingCADModel stays true while the model is being attached and is reset just
             // before returning.
             IsAttachingCADModel = true;
-            if (dj)
+            if (_isStaticModel)
             {
                 cadModel.GetModel().GetSegmentKey().GetPerformanceControl().SetStaticModel(HPS.Performance.StaticModel.Attribute);
             }

@@ -451,19 +451,19 @@ namespace SpinFire.Graphics
 
             // Including the segment again or unhighlighting twice is avoided when the state does
             // not change.
-            if (eq == value)
+            if (_isRotationModeCursorOn == value)
             {
                 return;
             }
             if (value)
             {
                 // Include Rotation mode cursor in Viewer3D
-                er = SelectedGraphics3DView.SegmentKey.IncludeSegment(RotationCursorSegmentKey);
+                _rotationCursorIncludeKey = SelectedGraphics3DView.SegmentKey.IncludeSegment(RotationCursorSegmentKey);
             }
             else
             {
-                er?.Delete();
-                er = null;
+                _rotationCursorIncludeKey?.Delete();
+                _rotationCursorIncludeKey = null;
             }
 
             RotationCursorSegmentKey.GetVisibilityControl().SetLines(value);
@@ -482,7 +482,7 @@ namespace SpinFire.Graphics
                 SelectedGraphics3DView.Update(UpdateType.Scene);
             }
 
-            eq = value;
+            _isRotationModeCursorOn = value;
         }
 
         private async Task CloseMeasurementInformationPanelAsync()

@@ -17,6 +17,25 @@ namespace SpinFire.Graphics
     public partial class Graphics3DModel : GraphicsModel, IHandle<UpdateLanguageMessage>
     {
         // Fields behind the properties below.
+        private bool _isRotationModeCursorOn;
+        private bool _isSectionCutInitialized;
+        private HPS.IncludeKey _rotationCursorIncludeKey;
+        // Translated names of the item types, read once by LoadTranslatedStringNames.
+        private static string AssemblyItemTypeName;
+        private static string PartItemType;
+        private static string BRepItemType;
+        private static string PolyBRepItemType;
+        private static string OpenShellItemType;
+        private static string SetItemType;
+        private static string SurfaceItemType;
+        private static string PointsetItemType;
+        private static string PolylineItemType;
+        private static string PlaneItemType;
+        private static string PolywireItemType;
+        /// <summary>The factor that turns a volume in the model's unit into cubic millimetres.</summary>
+        public double SolidVolumeScalingFactor { get; private set; } = 1.0;
+        /// <summary>While true, section planes keep their size when the model changes.</summary>
+        public bool IsPreventResizePlane { get; set; }
         private bool _generateMissingEdgesForPRCandSTL;
         private bool _backfaceCulling;
         private HPS.HighlightOptionsKit _highlightPMIOptionsKit;
