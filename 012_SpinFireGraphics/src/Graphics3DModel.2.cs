@@ -103,7 +103,7 @@ namespace SpinFire.Graphics
             {
                 PreventThumbnailCreation = exchImport.PreventThumbnailCreation;
                 IsSurfacesOnDemandEnabled = exchImport.LoadSurfacesOnDemand;
-                cu = exchImport.StaticModelEnabled;
+                _isStaticModel = exchImport.StaticModelEnabled;
             }
 
             if (ImportModel is ExchangeImportWithBRepAndPMIModel exchangeImport3DModel)

@@ -1413,7 +1413,7 @@ namespace SpinFire.Graphics
     {
       // Dispose runs once; the flag is set after managed teardown so a second call returns before
       // touching views or segment keys that were already deleted.
-      if (xq)
+      if (_isDisposed)
       {
         return;
       }
@@ -1431,7 +1431,7 @@ namespace SpinFire.Graphics
         );
 
         _onDisposeSubject.OnCompleted();
-        ct.OnCompleted();
+        _assemblyItemMovementSubject.OnCompleted();
         VisibilityChanged = null;
         ClearSegmentStateModels();
 
@@ -1523,7 +1523,7 @@ namespace SpinFire.Graphics
         _selectionHighlightOptions = null;
       }
 
-      xq = true;
+      _isDisposed = true;
 
       base.Dispose(
         disposing

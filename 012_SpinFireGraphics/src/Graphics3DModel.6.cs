@@ -223,7 +223,7 @@ namespace SpinFire.Graphics
 
             // Listeners are raised last, after the lists are updated and the parent is told that
             // loading is complete.
-            et?.Invoke(this, new SubassemblyEventArgs(subassemblyItemModel));
+            SubassemblyLoaded?.Invoke(this, new SubassemblyEventArgs(subassemblyItemModel));
         }
 
         /// <summary>
@@ -466,8 +466,8 @@ namespace SpinFire.Graphics
 
         public SegmentKey SegmentStyleKey
         {
-            get { return ia; }
-            private set { ia = value; }
+            get { return _segmentStyleKey; }
+            private set { _segmentStyleKey = value; }
         }
 
         public void UpdateAssemblyTreeState(int viewIndex)

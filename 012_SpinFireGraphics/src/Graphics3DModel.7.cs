@@ -645,7 +645,7 @@ namespace SpinFire.Graphics
         {
             // Listeners are notified before any teardown, so they still see the subassembly
             // intact.
-            eu?.Invoke(this, new SubassemblyEventArgs(subassemblyItemModel));
+            SubassemblyUnloading?.Invoke(this, new SubassemblyEventArgs(subassemblyItemModel));
             var parentProductOccurrenceItemModel = (ProductOccurrenceItemModel)subassemblyItemModel.Parent;
             parentProductOccurrenceItemModel?.ClearMetadata();
             if (removeStyles)

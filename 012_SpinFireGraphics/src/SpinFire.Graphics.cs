@@ -17,6 +17,8 @@ namespace SpinFire.Graphics
     public partial class Graphics3DModel : GraphicsModel, IHandle<UpdateLanguageMessage>
     {
         // Fields behind the properties below.
+        private HPS.SegmentKey _segmentStyleKey;
+        private bool _isDisposed;
         private bool _isRotationModeCursorOn;
         private bool _isSectionCutInitialized;
         private HPS.IncludeKey _rotationCursorIncludeKey;
