@@ -268,6 +268,12 @@ namespace HPS
         }
         public void DetachLayer(ulong in_layer) { Live.Layers.RemoveAt((int)in_layer); }
         public View GetFrontView() => Live.Layers.FirstOrDefault() as View ?? new View();
+        public IncludeKey GetAttachedViewIncludeLink(ulong in_layer)
+        {
+            var view = GetAttachedView(in_layer);
+            var link = view.Empty() ? null : Live.Segment.node.Children.FirstOrDefault(c => c.Kind == HPS.Type.IncludeKey && c.Target == view.GetSegmentKey().node);
+            return link == null ? new IncludeKey() : new IncludeKey(link);
+        }
         public View GetAttachedView(ulong in_layer) => (int)in_layer < Live.Layers.Count ? (View)Live.Layers[(int)in_layer] : new View();
     }
 
@@ -331,6 +337,13 @@ namespace HPS
         public override Type ObjectType() => HPS.Type.Model;
         public SegmentKey GetSegmentKey() => Live.Segment;
         public SegmentKey GetLibraryKey() => Live.Segment.Subsegment("library");
+        public Model SetOrientation(Vector in_front_vector, Vector in_up_vector) { Live.Segment.SetAttr("Orientation.Front", in_front_vector); Live.Segment.SetAttr("Orientation.Up", in_up_vector); return this; }
+        public bool ShowOrientation(out Vector out_front_vector, out Vector out_up_vector)
+        {
+            out_front_vector = Live.Segment.Attr<Vector>("Orientation.Front");
+            out_up_vector = Live.Segment.Attr<Vector>("Orientation.Up");
+            return Live.Segment.node.Attrs.ContainsKey("Orientation.Front");
+        }
         public PortfolioKey GetPortfolioKey() => Live.Portfolio;
         public void Update() { }
         public UpdateNotifier UpdateWithNotifier() => new UpdateNotifier();

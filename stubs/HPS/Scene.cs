@@ -323,6 +323,25 @@ namespace HPS
         public SegmentKey SetSelectability(SelectabilityKit in_kit) => SetAttr("Selectability", Merge<SelectabilityKit>("Selectability", in_kit));
         public bool ShowSelectability(out SelectabilityKit out_kit) => ShowAttr("Selectability", out out_kit);
 
+        public SegmentKey SetTextAttribute(TextAttributeKit in_kit) => SetAttr("TextAttribute", Merge<TextAttributeKit>("TextAttribute", in_kit));
+        public SegmentKey SetLineAttribute(LineAttributeKit in_kit) => SetAttr("LineAttribute", Merge<LineAttributeKit>("LineAttribute", in_kit));
+        public SegmentKey SetDrawingAttribute(DrawingAttributeKit in_kit) => SetAttr("DrawingAttribute", Merge<DrawingAttributeKit>("DrawingAttribute", in_kit));
+        public SegmentKey SetSubwindow(SubwindowKit in_kit) => SetAttr("Subwindow", Merge<SubwindowKit>("Subwindow", in_kit));
+        public SegmentKey UnsetSubwindow() => UnsetAttr("Subwindow");
+        public SegmentKey SetVisualEffects(VisualEffectsKit in_kit) => SetAttr("VisualEffects", Merge<VisualEffectsKit>("VisualEffects", in_kit));
+        public SegmentKey UnsetVisualEffects() => UnsetAttr("VisualEffects");
+        public SegmentKey SetCuttingSectionAttribute(CuttingSectionAttributeKit in_kit) => SetAttr("CuttingSectionAttribute", Merge<CuttingSectionAttributeKit>("CuttingSectionAttribute", in_kit));
+        public SegmentKey SetPriority(int in_priority) => SetAttr("Priority", in_priority);
+        public bool ShowPriority(out int out_priority) { out_priority = Attr<int>("Priority"); return node?.Attrs.ContainsKey("Priority") == true; }
+        public SegmentKey SetCondition(string in_condition) { GetConditionControl().SetCondition(in_condition); return this; }
+        public bool ShowBounding(out BoundingKit out_kit)
+        {
+            out_kit = new BoundingKit();
+            if (!GetBoundingControl().ShowVolume(out SimpleSphere sphere, out SimpleCuboid box)) return false;
+            out_kit.SetVolume(box).SetVolume(sphere);
+            return true;
+        }
+
         internal T Merge<T>(string name, T kit) where T : Kit, new()
         {
             var merged = Attr<T>(name)?.Copy() as T ?? new T();
