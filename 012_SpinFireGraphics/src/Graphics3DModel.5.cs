@@ -346,21 +346,21 @@ namespace SpinFire.Graphics
 
             if (packing3DGeometryData.Packing3DModel == null)
             {
-                if (_selectedPartsPerViewGeometryData == null)
+                if (_referencePartsByName == null)
                 {
-                    _selectedPartsPerViewGeometryData = new Dictionary<string, Packing3DModel.ReferencePart[]>();
+                    _referencePartsByName = new Dictionary<string, Packing3DModel.ReferencePart[]>();
                 }
 
                 packing3DGeometryData.Packing3DModel = new Packing3DModel(this);
 
-                if (_selectedPartsPerViewGeometryData.ContainsKey(packing3DGeometryData.ID))
+                if (_referencePartsByName.ContainsKey(packing3DGeometryData.ID))
                 {
-                    packing3DGeometryData.Packing3DModel.SelectedReferenceParts = _selectedPartsPerViewGeometryData[packing3DGeometryData.ID];
+                    packing3DGeometryData.Packing3DModel.SelectedReferenceParts = _referencePartsByName[packing3DGeometryData.ID];
                 }
                 else
                 {
                     packing3DGeometryData.Packing3DModel.ComputeReferencePartsFromAssemblyItems(packing3DGeometryData);
-                    _selectedPartsPerViewGeometryData.Add(packing3DGeometryData.ID, packing3DGeometryData.Packing3DModel.SelectedReferenceParts);
+                    _referencePartsByName.Add(packing3DGeometryData.ID, packing3DGeometryData.Packing3DModel.SelectedReferenceParts);
                 }
 
                 packing3DGeometryData.Packing3DModel.CreatePackingGeometryForRendering(packing3DGeometryData);
@@ -423,7 +423,7 @@ namespace SpinFire.Graphics
                 foreach (var assemblyItemModel in graphics3DView.AssemblyItemStatesByAssemblyItemModel.Keys.Except(previousAssemblyItemModels))
                 {
                     var assemblyItemState = graphics3DView.GetAssemblyItemState(assemblyItemModel);
-                    if (_segmentStateModels.TryGetValue(assemblyItemModel, out var segmentStateModel))
+                    if (_assemblyItemStateSegments.TryGetValue(assemblyItemModel, out var segmentStateModel))
                     {
                         segmentStateModel.ApplyAssemblyItemState(assemblyItemState, graphics3DView.Index);
                     }
@@ -434,7 +434,7 @@ namespace SpinFire.Graphics
                         if (SegmentStateModel.CreateSegmentStateModel(assemblyItemModel, out var styleModel))
                         {
                             styleModel.ApplyAssemblyItemState(assemblyItemState, graphics3DView.Index);
-                            _segmentStateModels[assemblyItemModel] = styleModel;
+                            _assemblyItemStateSegments[assemblyItemModel] = styleModel;
                         }
                     }
                 }
@@ -455,7 +455,7 @@ namespace SpinFire.Graphics
 
         public bool SegmentStateModelExists(AssemblyItemModel assemblyItemModel)
         {
-            return _segmentStateModels.ContainsKey(assemblyItemModel);
+            return _assemblyItemStateSegments.ContainsKey(assemblyItemModel);
         }
 
         /// <summary>
@@ -463,14 +463,14 @@ namespace SpinFire.Graphics
         /// </summary>
         public bool GetOrCreateSegmentStateModel(AssemblyItemModel assemblyItemModel, out SegmentStateModel segmentStateModel)
         {
-            if (_segmentStateModels.TryGetValue(assemblyItemModel, out segmentStateModel))
+            if (_assemblyItemStateSegments.TryGetValue(assemblyItemModel, out segmentStateModel))
             {
                 return true;
             }
 
             if (SegmentStateModel.CreateSegmentStateModel(assemblyItemModel, out segmentStateModel))
             {
-                _segmentStateModels[assemblyItemModel] = segmentStateModel;
+                _assemblyItemStateSegments[assemblyItemModel] = segmentStateModel;
                 return true;
             }
 
@@ -705,7 +705,7 @@ namespace SpinFire.Graphics
             }
 
             var highlightControl = SelectedGraphicsView.WindowKey.GetHighlightControl();
-            if (_segmentStateModels.TryGetValue(assemblyItemModel, out var segmentStateModel) && segmentStateModel.TryGetSegmentStateStyle(SelectedGraphics3DView.Index, out var segmentStateStyle)
+            if (_assemblyItemStateSegments.TryGetValue(assemblyItemModel, out var segmentStateModel) && segmentStateModel.TryGetSegmentStateStyle(SelectedGraphics3DView.Index, out var segmentStateStyle)
                 && segmentStateStyle.IsReplacementEntitySet)
             {
                 var replacementEntity = segmentStateModel.StyleSegmentKey;
