@@ -81,6 +81,8 @@ namespace SpinFire.Graphics
   using HPS.CADImport;
   using SpinFire.IO.Options;
   using SpinFire.Visualize.ExtendedHPS;
+  using ViewItemModel = SpinFire.Graphics.Models.Views.ViewItemModel;
+  using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
   #endregion
 
   public partial class Graphics3DModel : GraphicsModel,

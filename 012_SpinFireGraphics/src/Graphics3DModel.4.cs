@@ -43,6 +43,7 @@ using AssemblyItemModel = SpinFire.Graphics.Models.Assembly.AssemblyItemModel;
 using CADModelItemModel = SpinFire.Graphics.Models.Assembly.CADModelItemModel;
 using PMIItemModel = SpinFire.Graphics.Models.Assembly.PMIItemModel;
 using ViewItemModel = SpinFire.Graphics.Models.Assembly.ViewItemModel;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 
 namespace SpinFire.Graphics
 {

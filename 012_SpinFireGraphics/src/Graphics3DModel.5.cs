@@ -70,6 +70,7 @@ using HPS.Exchange.Metadata;
 using SpinFire.Visualize.Interfaces;
 using SpinFire.Visualize.Geometry;
 using SpinFire.Graphics.ViewModels.Dialogs.CrossSection;
+using Key = HPS.Key;
 
 namespace SpinFire.Graphics
 {

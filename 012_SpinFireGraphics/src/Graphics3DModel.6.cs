@@ -23,6 +23,7 @@ using System.Linq;
 using UnitsNet.Units;
 using System.Windows.Media;
 using LengthUnit = SpinFire.IO.Data.Markups.Linear.LengthUnit;
+using ViewItemModel = SpinFire.Graphics.Models.Views.ViewItemModel;
 
 namespace SpinFire.Graphics
 {

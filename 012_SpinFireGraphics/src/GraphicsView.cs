@@ -22,6 +22,7 @@ using SpinFire.Visualize.ExtendedHPS;
 using Point = HPS.Point;
 using Vector = HPS.Vector;
 using HpsView = SpinFire.Visualize.ExtendedHPS.HpsViewModel;
+using ViewItemModel = SpinFire.Graphics.Models.Views.ViewItemModel;
 
 namespace SpinFire.Graphics
 {

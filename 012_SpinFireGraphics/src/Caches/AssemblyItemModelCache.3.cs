@@ -10,6 +10,7 @@ namespace SpinFire.Graphics.Caches
 	using SpinFire.Graphics.Utilities;
 	using SpinFire.LinearAlgebra.Primitives;
 	using SpinFire.Visualize.Utilities;
+	using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 
 	public partial class AssemblyItemModelCache
 	{

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Matrix4x4D = SpinFire.LinearAlgebra.Primitives.Matrix4x4D;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 
 namespace SpinFire.Graphics.Utilities
 {

@@ -39,6 +39,7 @@ using Color = System.Windows.Media.Color;
 using Point = HPS.Point;
 using Vector = HPS.Vector;
 using Window = HPS.Window;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 
 namespace SpinFire.Graphics.Utilities
 {

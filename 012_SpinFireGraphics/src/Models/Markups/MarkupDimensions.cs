@@ -17,6 +17,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using Point = HPS.Point;
 using Vector = HPS.Vector;
+using EventHandler = System.EventHandler;
 
 namespace SpinFire.Graphics.Models.Markups
 {

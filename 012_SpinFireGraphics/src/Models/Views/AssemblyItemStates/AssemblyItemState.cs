@@ -10,6 +10,7 @@ using SpinFire.Graphics.Extensions;
 using SpinFire.Graphics.PropertiesEditing;
 using SpinFire.IO.Options.Visualization;
 using Color = System.Windows.Media.Color;
+using Object = System.Object;
 
 namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
 {

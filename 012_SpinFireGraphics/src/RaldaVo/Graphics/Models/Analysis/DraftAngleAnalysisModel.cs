@@ -26,6 +26,7 @@ using HPS;
 
 using Vector = HPS.Vector;
 using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 
 namespace SpinFire.Graphics.Models.Analysis
 {
