@@ -409,6 +409,59 @@ namespace SpinFire.Graphics
             };
         }
 
+        /// <summary>
+        /// Shows a view item (standard, user, CAD or analysis view) in this view: its camera (or
+        /// the camera of the given saved view, as a pivot), its direction and, unless skipped, its
+        /// item states.
+        /// </summary>
+        public void ApplyViewItemModel(Models.Views.ViewItemModel viewItemModel, bool skipGeometry = false,
+            Graphics3DViewData graphics3DViewData = null, bool skipUpdate = false)
+        {
+            if (viewItemModel == null)
+                return;
+
+            if (!ReferenceEquals(ViewItemModel, viewItemModel))
+            {
+                RemoveViewItemModel();
+                ViewItemModel = viewItemModel;
+                viewItemModel.ConnectedViews.Add(this);
+            }
+
+            CameraData camera = graphics3DViewData?.Camera ?? viewItemModel.ViewData?.Camera;
+            if (camera != null)
+            {
+                SegmentKey.SetCamera(camera.ToCameraKit());
+                UpdateCameraKit();
+            }
+            if (viewItemModel.ViewData != null)
+                CameraDirectionMode = viewItemModel.ViewData.CameraDirection;
+
+            if (!skipGeometry && viewItemModel.GeometryData != null)
+                ChangeGeometryData(viewItemModel.GeometryData.Clone());
+
+            UpdateScaleBarAndRulers();
+            if (!skipUpdate)
+                Update();
+        }
+
+        /// <summary>Stops showing the view item this view shows.</summary>
+        public void RemoveViewItemModel()
+        {
+            ViewItemModel?.ConnectedViews.Remove(this);
+            ViewItemModel = null;
+        }
+
+        /// <summary>Saves what this view shows as a new user view, and shows that one when asked.</summary>
+        public UserViewItemModel GenerateUserViewItemModel(string name, bool isStartup, bool isApplyModel)
+        {
+            UserViewItemModel userViewItemModel = Models.Views.ViewItemModel.CreateUserViewItemModel(
+                Graphics3DModel.Views3DModel.UserViewGroupModel, name, Graphics3DModel, HPSView, CameraDirectionMode,
+                _geometryData.Clone(), isStartup);
+            if (isApplyModel)
+                ApplyViewItemModel(userViewItemModel, skipGeometry: true);
+            return userViewItemModel;
+        }
+
         /// <summary>Drops the view's item states of the given kinds.</summary>
         public void ResetGeometryDataToDefault(AssemblyItemState.AssemblyItemStateType assemblyItemStateTypes)
         {
