@@ -60,6 +60,7 @@ namespace SpinFire.Graphics
         private GeometryData _geometryData;
         private Dictionary<AssemblyItemModel, bool> _savedVisibility;
         private RegisterChangesUtilities.State _state;
+        private bool _sectionCutZoomActive;
 
         public Graphics3DView(IEventAggregator events, Graphics3DModel graphics3DModel, int index, string viewName,
             Visualization3DOptions visualization3DOptions)
@@ -552,6 +553,23 @@ namespace SpinFire.Graphics
         {
             SectionSegmentKey.GetVisibilityControl().SetCuttingSections(sectionEnabled);
         }
+
+        /// <summary>Shows or hides the edges where the section cuts the model, in this view.</summary>
+        public void SetShowProfileEdges(bool showProfileEdges)
+        {
+            SectionSegmentKey.GetVisibilityControl().SetCutEdges(showProfileEdges);
+        }
+
+        /// <summary>True while the mouse wheel moves the section (not the camera) in this view.</summary>
+        public bool GetSectionCutZoomActiveToggle() => _sectionCutZoomActive;
+
+        public void SetSectionCutZoomActiveToggle(bool active) => _sectionCutZoomActive = active;
+
+        /// <summary>The link by which this view includes the document's model.</summary>
+        public IncludeKey GraphicsModelIncludeKey => HPSView.GetAttachedModelIncludeLink();
+
+        /// <summary>The segment that holds the document's geometry.</summary>
+        public SegmentKey GraphicsModelContainerSegmentKey => Graphics3DModel.ModelSegmentKey;
 
         /// <summary>Removes the lines gathered from the last section cut.</summary>
         public void FlushCutGeometry()
