@@ -411,7 +411,9 @@ namespace SpinFire.Graphics
         /// <summary>Sets up what the views need once they exist: the styles and the layout size.</summary>
         public virtual void Initialize()
         {
-            _styleManager ??= new StyleManager(this);
+            // The portfolio paints hidden-line faces in this colour, so that they hide the lines behind them.
+            _styleManager ??= new StyleManager(WindowBackgroundColor);
+            SegmentStyleManager.SetDrawingConditions(ModelSegmentKey);
             UpdateHighlightColorSegmentStyle();
             UpdateLayoutSize();
             _isGraphicsModelLoaded = true;

@@ -38,7 +38,7 @@ namespace SpinFire.Graphics.Managers
     /// <summary>
     /// Used to manage and interact with the HOOPS Portfolio and the segments and styles defined in it
     /// </summary>
-    internal class PortfolioManager
+    public partial class StyleManager : SegmentStyleManager
     {
         /// <summary>
         /// Set only by DefineConditionalExpressions, which runs after the Exchange library starts
@@ -343,7 +343,9 @@ namespace SpinFire.Graphics.Managers
             HighlightedEdge,
             Pointset,
             SectionCutGeometry,
-            GridLineColor
+            GridLineColor,
+            MeasurementLine,
+            Common
         }
 
         public enum LinePatternDefinition
@@ -1241,7 +1243,7 @@ namespace SpinFire.Graphics.Managers
         /// Default constructor.
         /// </summary>
         /// <param name="edgeColor"></param>
-        public PortfolioManager(System.Windows.Media.Color edgeColor)
+        public StyleManager(System.Windows.Media.Color edgeColor)
         {
             // Builds the portfolio, textures and styles before the selection kits are configured.
             InitializePortfolio(edgeColor);
