@@ -24,17 +24,17 @@ namespace SpinFire.Graphics
         /// </summary>
         static void LoadTranslatedStringNames()
         {
-            cw = Application.Current?.TryFindResource("Assembly")?.ToString() ?? "Assembly";
-            cx = Application.Current?.TryFindResource("Part")?.ToString() ?? "Part";
-            cy = Application.Current?.TryFindResource("Solid")?.ToString() ?? "Solid";
-            cz = Application.Current?.TryFindResource("Solid")?.ToString() ?? "Solid";
-            da = Application.Current?.TryFindResource("OpenShell")?.ToString() ?? "OpenShell";
-            db = Application.Current?.TryFindResource("Set")?.ToString() ?? "Set";
-            dc = Application.Current?.TryFindResource("Surface")?.ToString() ?? "Surface";
-            dd = Application.Current?.TryFindResource("Pointset")?.ToString() ?? "Pointset";
-            de = Application.Current?.TryFindResource("Polyline")?.ToString() ?? "Polyline";
-            df = Application.Current?.TryFindResource("Plane")?.ToString() ?? "Plane";
-            dg = Application.Current?.TryFindResource("Polywire")?.ToString() ?? "Polywire";
+            AssemblyItemTypeName = Application.Current?.TryFindResource("Assembly")?.ToString() ?? "Assembly";
+            PartItemType = Application.Current?.TryFindResource("Part")?.ToString() ?? "Part";
+            BRepItemType = Application.Current?.TryFindResource("Solid")?.ToString() ?? "Solid";
+            PolyBRepItemType = Application.Current?.TryFindResource("Solid")?.ToString() ?? "Solid";
+            OpenShellItemType = Application.Current?.TryFindResource("OpenShell")?.ToString() ?? "OpenShell";
+            SetItemType = Application.Current?.TryFindResource("Set")?.ToString() ?? "Set";
+            SurfaceItemType = Application.Current?.TryFindResource("Surface")?.ToString() ?? "Surface";
+            PointsetItemType = Application.Current?.TryFindResource("Pointset")?.ToString() ?? "Pointset";
+            PolylineItemType = Application.Current?.TryFindResource("Polyline")?.ToString() ?? "Polyline";
+            PlaneItemType = Application.Current?.TryFindResource("Plane")?.ToString() ?? "Plane";
+            PolywireItemType = Application.Current?.TryFindResource("Polywire")?.ToString() ?? "Polywire";
             FeaturesTranslation = Application.Current?.TryFindResource("Features")?.ToString() ?? "Features";
             FeatureGroupTranslation = Application.Current?.TryFindResource("FeatureGroup")?.ToString() ?? "FeatureGroup";
             FeatureTranslation = Application.Current?.TryFindResource(FeatureName)?.ToString() ?? FeatureName;
@@ -54,7 +54,7 @@ namespace SpinFire.Graphics
         private void SetAllPMIForCADModelItemModelsOnLayoutReset()
         {
             // The pmi placement is only reapplied on reset when front rendering is on.
-            if (!cv)
+            if (!_frontRenderedPMI)
             {
                 return;
             }
@@ -76,7 +76,7 @@ namespace SpinFire.Graphics
                     // One wrapper is made per view; the front-or-behind setting is then applied to
                     // each view index of the same canvas.
                     var cm = new HPS.Exchange.CADModel(cadModel.CADModel);
-                    cm.SetAllPMIInFront(cv, ViewControl.Canvas.Canvas, i);
+                    cm.SetAllPMIInFront(_frontRenderedPMI, ViewControl.Canvas.Canvas, i);
                 }
             }
         }
@@ -103,7 +103,7 @@ namespace SpinFire.Graphics
             {
                 PreventThumbnailCreation = exchImport.PreventThumbnailCreation;
                 IsSurfacesOnDemandEnabled = exchImport.LoadSurfacesOnDemand;
-                cu = exchImport.StaticModelEnabled;
+                _isStaticModel = exchImport.StaticModelEnabled;
             }
 
             if (ImportModel is ExchangeImportWithBRepAndPMIModel exchangeImport3DModel)

@@ -81,6 +81,8 @@ namespace SpinFire.Graphics
   using HPS.CADImport;
   using SpinFire.IO.Options;
   using SpinFire.Visualize.ExtendedHPS;
+  using ViewItemModel = SpinFire.Graphics.Models.Views.ViewItemModel;
+  using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
   #endregion
 
   public partial class Graphics3DModel : GraphicsModel,
@@ -1413,7 +1415,7 @@ namespace SpinFire.Graphics
     {
       // Dispose runs once; the flag is set after managed teardown so a second call returns before
       // touching views or segment keys that were already deleted.
-      if (xq)
+      if (_isDisposed)
       {
         return;
       }
@@ -1426,12 +1428,12 @@ namespace SpinFire.Graphics
 
         // Subscribers are signalled with one final value before the subject completes, so anything
         // using it as a stop trigger ends its work before the views below are disposed.
-        cs.OnNext(
+        _onDisposeSubject.OnNext(
           Unit.Default
         );
 
-        cs.OnCompleted();
-        ct.OnCompleted();
+        _onDisposeSubject.OnCompleted();
+        _assemblyItemMovementSubject.OnCompleted();
         VisibilityChanged = null;
         ClearSegmentStateModels();
 
@@ -1448,16 +1450,16 @@ namespace SpinFire.Graphics
           view.Dispose();
         }
 
-        // The cursor segment keys are deleted only when en is set, and en is cleared inside this
+        // The cursor segment keys are deleted only when _rotationCursorSegmentKey is set, and _rotationCursorSegmentKey is cleared inside this
         // block, so a second pass never deletes them twice.
-        if (en != null)
+        if (_rotationCursorSegmentKey != null)
         {
-          er?.Delete();
-          er = null;
+          _rotationCursorIncludeKey?.Delete();
+          _rotationCursorIncludeKey = null;
 
           RotationCursorSegmentKey.Delete();
           RotationCursorSegmentKey.Dispose();
-          en = null;
+          _rotationCursorSegmentKey = null;
 
           DiagonalCursorSegmentKey.Delete();
           DiagonalCursorSegmentKey.Dispose();
@@ -1482,14 +1484,14 @@ namespace SpinFire.Graphics
 
         // Cancellation is requested on every token first and the tasks are awaited afterwards, so
         // each task sees its cancel before any Wait blocks on it.
-        foreach (var cancellationTokenSource in dx)
+        foreach (var cancellationTokenSource in _cancellationTokenSources)
         {
           cancellationTokenSource.Cancel();
         }
 
-        dx = null;
+        _cancellationTokenSources = null;
 
-        foreach (var task in dy)
+        foreach (var task in _runningTasks)
         {
           task.Wait();
         }
@@ -1501,7 +1503,7 @@ namespace SpinFire.Graphics
           pair.Value.Dispose();
         }
 
-        dy = null;
+        _runningTasks = null;
 
         foreach (var cadModelItem in CADModelItemModels)
         {
@@ -1519,11 +1521,11 @@ namespace SpinFire.Graphics
         ViewControl.Dispose();
         ViewControl = null;
 
-        ej?.Dispose();
-        ej = null;
+        _selectionHighlightOptions?.Dispose();
+        _selectionHighlightOptions = null;
       }
 
-      xq = true;
+      _isDisposed = true;
 
       base.Dispose(
         disposing
