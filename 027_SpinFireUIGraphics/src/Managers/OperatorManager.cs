@@ -1,4 +1,5 @@
 using HPS;
+using Type = System.Type;
 using SpinFire.Graphics.EventHandlers;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Canvases;

@@ -1,5 +1,6 @@
 using System;
 using HPS;
+using Type = System.Type;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Views;
 

@@ -2,7 +2,6 @@ using HPS;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Observers;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.UI.Graphics.Observers;
 using SpinFire.UI.Graphics.Views;
 
 namespace SpinFire.UI.Graphics.Models.Markups.Selection

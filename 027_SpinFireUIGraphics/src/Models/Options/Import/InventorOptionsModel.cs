@@ -108,14 +108,14 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                 // The derived options are created before base.InitializeOptions runs. If
                 // base.GetOptions were reached first, these fields would still be null when they
                 // are added.
-                ImportAttributesOption = new BoolOptionModel(ImportExportModel, "Attributes", true, filterGroup: FilterGroupName);
-                CheckForMissingPartsOption = new BoolOptionModel(ImportExportModel, CheckForMissingPartsOptionName, true, filterGroup: AssembliesGroupName);
-                ImportHiddenObjectsOption = new BoolOptionModel(ImportExportModel, "HiddenObjects", true, filterGroup: FilterGroupName);
-                ImportWireframesOption = new BoolOptionModel(ImportExportModel, "Wireframes", true, filterGroup: FilterGroupName);
+                ImportAttributesOption = new BoolOptionModel(ImportExportModel, "Attributes", true, groupName: FilterGroupName);
+                CheckForMissingPartsOption = new BoolOptionModel(ImportExportModel, CheckForMissingPartsOptionName, true, groupName: AssembliesGroupName);
+                ImportHiddenObjectsOption = new BoolOptionModel(ImportExportModel, "HiddenObjects", true, groupName: FilterGroupName);
+                ImportWireframesOption = new BoolOptionModel(ImportExportModel, "Wireframes", true, groupName: FilterGroupName);
                 // Search folders share AssembliesGroupName with the recursive flag. The 1 here and
                 // groupIndex 2 below place them as a pair within that group.
                 SearchDirectoriesOption = new FolderPathOptionModel(ImportExportModel, SearchDirectoriesOptionName, true, AssembliesGroupName, 1, true, false);
-                RecursiveDirectorySearchOption = new BoolOptionModel(ImportExportModel, RecursiveDirectorySearchOptionName, true, filterGroup: AssembliesGroupName, groupIndex: 2);
+                RecursiveDirectorySearchOption = new BoolOptionModel(ImportExportModel, RecursiveDirectorySearchOptionName, true, groupName: AssembliesGroupName, orderNumberInsideGroup: 2);
                 EmbeddedTessellationOption = new BoolOptionModel(ImportExportModel, "EmbeddedTessellation", true);
 
                 // Everything here is skipped once AreOptionsInitialized is true, so a second call

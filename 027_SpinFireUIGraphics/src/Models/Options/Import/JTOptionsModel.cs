@@ -73,9 +73,9 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
         {
             if (!AreOptionsInitialized)
             {
-                ImportAttributesOption = new BoolOptionModel(ImportExportModel, "Attributes", true, filterGroup: FilterGroupName);
-                CheckForMissingPartsOption = new BoolOptionModel(ImportExportModel, CheckForMissingPartsOptionName, true, filterGroup: AssembliesGroupName);
-                ImportWireframesOption = new BoolOptionModel(ImportExportModel, "Wireframes", true, filterGroup: FilterGroupName);
+                ImportAttributesOption = new BoolOptionModel(ImportExportModel, "Attributes", true, groupName: FilterGroupName);
+                CheckForMissingPartsOption = new BoolOptionModel(ImportExportModel, CheckForMissingPartsOptionName, true, groupName: AssembliesGroupName);
+                ImportWireframesOption = new BoolOptionModel(ImportExportModel, "Wireframes", true, groupName: FilterGroupName);
                 // The cast throws InvalidCastException unless the import model is an
                 // ExchangeImportModel.
                 ImportConstructionAndReferencesOption = new ConstructionAndReferencesOptionModel((ExchangeImportModel)ImportExportModel, FilterGroupName);

@@ -190,30 +190,30 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
         {
             if (!AreOptionsInitialized)
             {
-                LineThicknessOption = new BoolOptionModel(ImportExportModel, LineThicknessOptionName, true, filterGroup: DrawingsGroupName);
-                BlackAndWhiteOption = new BoolOptionModel(ImportExportModel, BlackAndWhiteOptionName, true, filterGroup: DrawingsGroupName);
-                ShadedViewsOption = new BoolOptionModel(ImportExportModel, ShadedViewsOptionName, true, filterGroup: DrawingsGroupName);
-                ImportHiddenEntitiesOption = new BoolOptionModel(ImportExportModel, HiddenEntitiesOptionName, true, filterGroup: DrawingsGroupName);
-                ImportConstructionEntitiesOption = new BoolOptionModel(ImportExportModel, ConstructionEntitiesOptionName, true, filterGroup: DrawingsGroupName);
-                ImportFeatureTreesOption = new BoolOptionModel(ImportExportModel, FeatureTreesOptionName, true, filterGroup: GeneralGroupName, subGroup: MiscGroupName);
-                ImportAttributesOption = new BoolOptionModel(ImportExportModel, "Attributes", true, filterGroup: FilterGroupName);
-                ImportActiveFilterOption = new BoolOptionModel(ImportExportModel, ActiveFilterOptionName, true, filterGroup: GeneralGroupName, subGroup: MiscGroupName);
+                LineThicknessOption = new BoolOptionModel(ImportExportModel, LineThicknessOptionName, true, groupName: DrawingsGroupName);
+                BlackAndWhiteOption = new BoolOptionModel(ImportExportModel, BlackAndWhiteOptionName, true, groupName: DrawingsGroupName);
+                ShadedViewsOption = new BoolOptionModel(ImportExportModel, ShadedViewsOptionName, true, groupName: DrawingsGroupName);
+                ImportHiddenEntitiesOption = new BoolOptionModel(ImportExportModel, HiddenEntitiesOptionName, true, groupName: DrawingsGroupName);
+                ImportConstructionEntitiesOption = new BoolOptionModel(ImportExportModel, ConstructionEntitiesOptionName, true, groupName: DrawingsGroupName);
+                ImportFeatureTreesOption = new BoolOptionModel(ImportExportModel, FeatureTreesOptionName, true, groupName: GeneralGroupName, subGroup: MiscGroupName);
+                ImportAttributesOption = new BoolOptionModel(ImportExportModel, "Attributes", true, groupName: FilterGroupName);
+                ImportActiveFilterOption = new BoolOptionModel(ImportExportModel, ActiveFilterOptionName, true, groupName: GeneralGroupName, subGroup: MiscGroupName);
                 // The cast throws InvalidCastException unless the import model is an
                 // ExchangeImportModel.
                 ImportConstructionAndReferencesOption = new ConstructionAndReferencesOptionModel((ExchangeImportModel)ImportExportModel, FilterGroupName);
-                ImportHiddenObjectsOption = new BoolOptionModel(ImportExportModel, "HiddenObjects", true, filterGroup: FilterGroupName);
-                ImportWireframesOption = new BoolOptionModel(ImportExportModel, "Wireframes", true, filterGroup: FilterGroupName);
-                CheckForMissingPartsOption = new BoolOptionModel(ImportExportModel, CheckForMissingPartsOptionName, true, filterGroup: AssembliesGroupName);
+                ImportHiddenObjectsOption = new BoolOptionModel(ImportExportModel, "HiddenObjects", true, groupName: FilterGroupName);
+                ImportWireframesOption = new BoolOptionModel(ImportExportModel, "Wireframes", true, groupName: FilterGroupName);
+                CheckForMissingPartsOption = new BoolOptionModel(ImportExportModel, CheckForMissingPartsOptionName, true, groupName: AssembliesGroupName);
                 // GeneralGroupName is passed twice, once as the filter group and once as the
                 // subgroup.
                 DocumentTypesOption = new DocumentTypesOptionModel(ImportExportModel, GeneralGroupName, GeneralGroupName);
                 SearchDirectoriesOption = new FolderPathOptionModel(ImportExportModel, SearchDirectoriesOptionName, true, AssembliesGroupName, 1, true, false);
-                RecursiveDirectorySearchOption = new BoolOptionModel(ImportExportModel, RecursiveDirectorySearchOptionName, true, filterGroup: AssembliesGroupName, groupIndex: 2);
+                RecursiveDirectorySearchOption = new BoolOptionModel(ImportExportModel, RecursiveDirectorySearchOptionName, true, groupName: AssembliesGroupName, orderNumberInsideGroup: 2);
                 // FittedCamera has no filter group argument, unlike most options here.
                 FittedCameraOption = new BoolOptionModel(ImportExportModel, "FittedCamera", true);
                 // ReferenceSets and PreferredReferenceSet use groupIndex 1 and 2 so that they
                 // appear as a pair.
-                ReferenceSetsOption = new BoolOptionModel(ImportExportModel, "ReferenceSets", true, groupIndex: 1);
+                ReferenceSetsOption = new BoolOptionModel(ImportExportModel, "ReferenceSets", true, orderNumberInsideGroup: 1);
                 PreferredReferenceSetOption = new PreferredReferenceSetOptionModel(ImportExportModel, "PreferredReferenceSet", groupIndex: 2);
 
                 // This registers PreferredReferenceSet as depending on ReferenceSets. Its enabled

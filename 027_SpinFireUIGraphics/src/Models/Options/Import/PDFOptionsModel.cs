@@ -73,9 +73,9 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
             {
                 // GeneralGroupName is passed as both the filter group and the subgroup.
                 DocumentTypesOption = new DocumentTypesOptionModel(ImportExportModel, GeneralGroupName, GeneralGroupName);
-                ImportAnnotationsOption = new BoolOptionModel(ImportExportModel, "Annotations", true, filterGroup: DrawingsGroupName);
-                BlackAndWhiteOption = new BoolOptionModel(ImportExportModel, BlackAndWhiteOptionName, true, filterGroup: DrawingsGroupName);
-                LineThicknessOption = new BoolOptionModel(ImportExportModel, LineThicknessOptionName, true, filterGroup: DrawingsGroupName);
+                ImportAnnotationsOption = new BoolOptionModel(ImportExportModel, "Annotations", true, groupName: DrawingsGroupName);
+                BlackAndWhiteOption = new BoolOptionModel(ImportExportModel, BlackAndWhiteOptionName, true, groupName: DrawingsGroupName);
+                LineThicknessOption = new BoolOptionModel(ImportExportModel, LineThicknessOptionName, true, groupName: DrawingsGroupName);
 
                 // The PDF fields are set before the base runs. The AreOptionsInitialized guard
                 // makes repeat calls do nothing.

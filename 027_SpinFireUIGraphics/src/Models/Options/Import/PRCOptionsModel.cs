@@ -100,15 +100,15 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                 // Search folders and the recursive flag share AssembliesGroupName, with group
                 // indexes 1 and 2 placing them together.
                 SearchDirectoriesOption = new FolderPathOptionModel(ImportExportModel, SearchDirectoriesOptionName, true, AssembliesGroupName, 1, true, false);
-                RecursiveDirectorySearchOption = new BoolOptionModel(ImportExportModel, RecursiveDirectorySearchOptionName, true, filterGroup: AssembliesGroupName, groupIndex: 2);
-                ImportHiddenObjectsOption = new BoolOptionModel(ImportExportModel, "HiddenObjects", true, filterGroup: FilterGroupName);
-                ImportWireframesOption = new BoolOptionModel(ImportExportModel, "Wireframes", true, filterGroup: FilterGroupName);
-                ImportFeatureTreesOption = new BoolOptionModel(ImportExportModel, FeatureTreesOptionName, true, filterGroup: GeneralGroupName, subGroup: MiscGroupName);
+                RecursiveDirectorySearchOption = new BoolOptionModel(ImportExportModel, RecursiveDirectorySearchOptionName, true, groupName: AssembliesGroupName, orderNumberInsideGroup: 2);
+                ImportHiddenObjectsOption = new BoolOptionModel(ImportExportModel, "HiddenObjects", true, groupName: FilterGroupName);
+                ImportWireframesOption = new BoolOptionModel(ImportExportModel, "Wireframes", true, groupName: FilterGroupName);
+                ImportFeatureTreesOption = new BoolOptionModel(ImportExportModel, FeatureTreesOptionName, true, groupName: GeneralGroupName, subGroup: MiscGroupName);
                 // The cast throws InvalidCastException unless the model is an ExchangeImportModel.
                 ImportConstructionAndReferencesOption = new ConstructionAndReferencesOptionModel((ExchangeImportModel)ImportExportModel, FilterGroupName);
                 // GenerateMissingEdges is listed under the performance group rather than the
                 // filter group.
-                GenerateMissingEdgesOption = new BoolOptionModel(ImportExportModel, "GenerateMissingEdges", true, filterGroup: PerformanceGroupName, subGroup: MiscGroupName);
+                GenerateMissingEdgesOption = new BoolOptionModel(ImportExportModel, "GenerateMissingEdges", true, groupName: PerformanceGroupName, subGroup: MiscGroupName);
 
                 // The base runs last, after every PRC field has been set.
                 base.InitializeOptions();

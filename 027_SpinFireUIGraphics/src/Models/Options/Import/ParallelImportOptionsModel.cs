@@ -64,8 +64,8 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
         /// </summary>
         public void InitializeOptions(IImportExportModel importExportModel)
         {
-            EnableParallelImportOption = new BoolOptionModel(importExportModel, "ParallelImportEnable", true, filterGroup: PARALLEL_IMPORT_GROUPNAME);
-            EnableAutoParallelImportCPUsOption = new BoolOptionModel(importExportModel, "ParallelImportAutoCPUs", true, groupIndex: 1, filterGroup: PARALLEL_IMPORT_GROUPNAME);
+            EnableParallelImportOption = new BoolOptionModel(importExportModel, "ParallelImportEnable", true, groupName: PARALLEL_IMPORT_GROUPNAME);
+            EnableAutoParallelImportCPUsOption = new BoolOptionModel(importExportModel, "ParallelImportAutoCPUs", true, orderNumberInsideGroup: 1, groupName: PARALLEL_IMPORT_GROUPNAME);
             ParallelImportCPUPercentageOption = new IntegerOptionModel(importExportModel, "ParallelImportCPUPercentage", true, "G", 10, 100, 10, true, false, true, TextAlignment.Right, true, null, 0, 2, PARALLEL_IMPORT_GROUPNAME, false);
 
             // A change to the enable flag affects both the auto-CPU flag and the percentage. The

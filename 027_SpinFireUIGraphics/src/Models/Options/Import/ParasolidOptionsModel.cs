@@ -59,8 +59,8 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
         {
             if (!AreOptionsInitialized)
             {
-                ImportAttributesOption = new BoolOptionModel(ImportExportModel, "Attributes", true, filterGroup: FilterGroupName);
-                ImportWireframesOption = new BoolOptionModel(ImportExportModel, "Wireframes", true, filterGroup: FilterGroupName);
+                ImportAttributesOption = new BoolOptionModel(ImportExportModel, "Attributes", true, groupName: FilterGroupName);
+                ImportWireframesOption = new BoolOptionModel(ImportExportModel, "Wireframes", true, groupName: FilterGroupName);
 
                 base.InitializeOptions();
             }
