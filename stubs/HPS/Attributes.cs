@@ -11,8 +11,8 @@ namespace HPS
         public enum ClipOperation { Keep, Remove }
         public enum Handedness { None, Left, Right }
         public enum Overlay { None, Default, WithZValues, InPlace }
-        public enum DeferralPolicy { Defer, Immediate }
     }
+
 
     public static class LinePattern
     {
@@ -28,6 +28,7 @@ namespace HPS
     public static class Material
     {
         public enum Type { None, Texture, RGBColor, RGBAColor, MaterialIndex, MaterialKit, InterpolatedTexture, InterpolatedIndex }
+        public enum Channel { DiffuseColor, DiffuseTexture }
 
         public static class Texture
         {
@@ -69,45 +70,158 @@ namespace HPS
     public class VisibilityKit : Kit
     {
         public VisibilityKit SetFaces(bool in_state) { Put("Faces", in_state); return this; }
-        public VisibilityKit SetLines(bool in_state) { Put("Lines", in_state); return this; }
-        public VisibilityKit SetEdges(bool in_state) { Put("Edges", in_state); return this; }
-        public VisibilityKit SetMarkers(bool in_state) { Put("Markers", in_state); return this; }
-        public VisibilityKit SetText(bool in_state) { Put("Text", in_state); return this; }
-        public VisibilityKit SetLights(bool in_state) { Put("Lights", in_state); return this; }
-        public VisibilityKit SetVertices(bool in_state) { Put("Vertices", in_state); return this; }
-        public VisibilityKit SetEverything(bool in_state) { foreach (var n in All) Put(n, in_state); return this; }
         public bool ShowFaces(out bool out_state) => Show("Faces", out out_state);
+        public VisibilityKit UnsetFaces() { Remove("Faces"); return this; }
+        public VisibilityKit SetLines(bool in_state) { Put("Lines", in_state); return this; }
         public bool ShowLines(out bool out_state) => Show("Lines", out out_state);
+        public VisibilityKit UnsetLines() { Remove("Lines"); return this; }
+        public VisibilityKit SetEdges(bool in_state) { Put("Edges", in_state); return this; }
         public bool ShowEdges(out bool out_state) => Show("Edges", out out_state);
+        public VisibilityKit UnsetEdges() { Remove("Edges"); return this; }
+        public VisibilityKit SetMarkers(bool in_state) { Put("Markers", in_state); return this; }
         public bool ShowMarkers(out bool out_state) => Show("Markers", out out_state);
+        public VisibilityKit UnsetMarkers() { Remove("Markers"); return this; }
+        public VisibilityKit SetText(bool in_state) { Put("Text", in_state); return this; }
         public bool ShowText(out bool out_state) => Show("Text", out out_state);
+        public VisibilityKit UnsetText() { Remove("Text"); return this; }
+        public VisibilityKit SetLights(bool in_state) { Put("Lights", in_state); return this; }
         public bool ShowLights(out bool out_state) => Show("Lights", out out_state);
-        internal static readonly string[] All = { "Faces", "Lines", "Edges", "Markers", "Text", "Lights", "Vertices", "CuttingSections", "Shadows", "Windows" };
+        public VisibilityKit UnsetLights() { Remove("Lights"); return this; }
+        public VisibilityKit SetVertices(bool in_state) { Put("Vertices", in_state); return this; }
+        public bool ShowVertices(out bool out_state) => Show("Vertices", out out_state);
+        public VisibilityKit UnsetVertices() { Remove("Vertices"); return this; }
+        public VisibilityKit SetCuttingSections(bool in_state) { Put("CuttingSections", in_state); return this; }
+        public bool ShowCuttingSections(out bool out_state) => Show("CuttingSections", out out_state);
+        public VisibilityKit UnsetCuttingSections() { Remove("CuttingSections"); return this; }
+        public VisibilityKit SetShadowCasting(bool in_state) { Put("ShadowCasting", in_state); return this; }
+        public bool ShowShadowCasting(out bool out_state) => Show("ShadowCasting", out out_state);
+        public VisibilityKit UnsetShadowCasting() { Remove("ShadowCasting"); return this; }
+        public VisibilityKit SetShadowEmitting(bool in_state) { Put("ShadowEmitting", in_state); return this; }
+        public bool ShowShadowEmitting(out bool out_state) => Show("ShadowEmitting", out out_state);
+        public VisibilityKit UnsetShadowEmitting() { Remove("ShadowEmitting"); return this; }
+        public VisibilityKit SetShadowReceiving(bool in_state) { Put("ShadowReceiving", in_state); return this; }
+        public bool ShowShadowReceiving(out bool out_state) => Show("ShadowReceiving", out out_state);
+        public VisibilityKit UnsetShadowReceiving() { Remove("ShadowReceiving"); return this; }
+        public VisibilityKit SetWindows(bool in_state) { Put("Windows", in_state); return this; }
+        public bool ShowWindows(out bool out_state) => Show("Windows", out out_state);
+        public VisibilityKit UnsetWindows() { Remove("Windows"); return this; }
+        public VisibilityKit SetPerimeterEdges(bool in_state) { Put("PerimeterEdges", in_state); return this; }
+        public bool ShowPerimeterEdges(out bool out_state) => Show("PerimeterEdges", out out_state);
+        public VisibilityKit UnsetPerimeterEdges() { Remove("PerimeterEdges"); return this; }
+        public VisibilityKit SetInteriorSilhouetteEdges(bool in_state) { Put("InteriorSilhouetteEdges", in_state); return this; }
+        public bool ShowInteriorSilhouetteEdges(out bool out_state) => Show("InteriorSilhouetteEdges", out out_state);
+        public VisibilityKit UnsetInteriorSilhouetteEdges() { Remove("InteriorSilhouetteEdges"); return this; }
+        public VisibilityKit SetHardEdges(bool in_state) { Put("HardEdges", in_state); return this; }
+        public bool ShowHardEdges(out bool out_state) => Show("HardEdges", out out_state);
+        public VisibilityKit UnsetHardEdges() { Remove("HardEdges"); return this; }
+        public VisibilityKit SetAdjacentEdges(bool in_state) { Put("AdjacentEdges", in_state); return this; }
+        public bool ShowAdjacentEdges(out bool out_state) => Show("AdjacentEdges", out out_state);
+        public VisibilityKit UnsetAdjacentEdges() { Remove("AdjacentEdges"); return this; }
+        public VisibilityKit SetNonCulledEdges(bool in_state) { Put("NonCulledEdges", in_state); return this; }
+        public bool ShowNonCulledEdges(out bool out_state) => Show("NonCulledEdges", out out_state);
+        public VisibilityKit UnsetNonCulledEdges() { Remove("NonCulledEdges"); return this; }
+        public VisibilityKit SetMeshQuadEdges(bool in_state) { Put("MeshQuadEdges", in_state); return this; }
+        public bool ShowMeshQuadEdges(out bool out_state) => Show("MeshQuadEdges", out out_state);
+        public VisibilityKit UnsetMeshQuadEdges() { Remove("MeshQuadEdges"); return this; }
+        public VisibilityKit SetGenericEdges(bool in_state) { Put("GenericEdges", in_state); return this; }
+        public bool ShowGenericEdges(out bool out_state) => Show("GenericEdges", out out_state);
+        public VisibilityKit UnsetGenericEdges() { Remove("GenericEdges"); return this; }
+        public VisibilityKit SetCutFaces(bool in_state) { Put("CutFaces", in_state); return this; }
+        public bool ShowCutFaces(out bool out_state) => Show("CutFaces", out out_state);
+        public VisibilityKit UnsetCutFaces() { Remove("CutFaces"); return this; }
+        public VisibilityKit SetCutEdges(bool in_state) { Put("CutEdges", in_state); return this; }
+        public bool ShowCutEdges(out bool out_state) => Show("CutEdges", out out_state);
+        public VisibilityKit UnsetCutEdges() { Remove("CutEdges"); return this; }
+        public VisibilityKit SetFaceLights(bool in_state) { Put("FaceLights", in_state); return this; }
+        public bool ShowFaceLights(out bool out_state) => Show("FaceLights", out out_state);
+        public VisibilityKit UnsetFaceLights() { Remove("FaceLights"); return this; }
+        public VisibilityKit SetEdgeLights(bool in_state) { Put("EdgeLights", in_state); return this; }
+        public bool ShowEdgeLights(out bool out_state) => Show("EdgeLights", out out_state);
+        public VisibilityKit UnsetEdgeLights() { Remove("EdgeLights"); return this; }
+        public VisibilityKit SetMarkerLights(bool in_state) { Put("MarkerLights", in_state); return this; }
+        public bool ShowMarkerLights(out bool out_state) => Show("MarkerLights", out out_state);
+        public VisibilityKit UnsetMarkerLights() { Remove("MarkerLights"); return this; }
+        public VisibilityKit SetEverything(bool in_state) { foreach (var n in All) Put(n, in_state); return this; }
+        internal static readonly string[] All = { "Faces", "Lines", "Edges", "Markers", "Text", "Lights", "Vertices", "CuttingSections", "ShadowCasting", "ShadowEmitting", "ShadowReceiving", "Windows", "PerimeterEdges", "InteriorSilhouetteEdges", "HardEdges", "AdjacentEdges", "NonCulledEdges", "MeshQuadEdges", "GenericEdges", "CutFaces", "CutEdges", "FaceLights", "EdgeLights", "MarkerLights" };
     }
 
     public class VisibilityControl : Control<VisibilityControl, VisibilityKit>
     {
         internal VisibilityControl(SegmentKey s) : base(s, "Visibility") { }
         public VisibilityControl SetFaces(bool in_state) => Set("Faces", in_state);
-        public VisibilityControl SetLines(bool in_state) => Set("Lines", in_state);
-        public VisibilityControl SetEdges(bool in_state) => Set("Edges", in_state);
-        public VisibilityControl SetMarkers(bool in_state) => Set("Markers", in_state);
-        public VisibilityControl SetText(bool in_state) => Set("Text", in_state);
-        public VisibilityControl SetLights(bool in_state) => Set("Lights", in_state);
-        public VisibilityControl SetVertices(bool in_state) => Set("Vertices", in_state);
-        public VisibilityControl SetCuttingSections(bool in_state) => Set("CuttingSections", in_state);
-        public VisibilityControl SetShadows(bool in_state) => Set("Shadows", in_state);
-        public VisibilityControl SetWindows(bool in_state) => Set("Windows", in_state);
-        public VisibilityControl SetEverything(bool in_state) { foreach (var n in VisibilityKit.All) Set(n, in_state); return this; }
         public bool ShowFaces(out bool out_state) => Get("Faces", out out_state);
-        public bool ShowLines(out bool out_state) => Get("Lines", out out_state);
-        public bool ShowEdges(out bool out_state) => Get("Edges", out out_state);
-        public bool ShowMarkers(out bool out_state) => Get("Markers", out out_state);
-        public bool ShowText(out bool out_state) => Get("Text", out out_state);
-        public bool ShowLights(out bool out_state) => Get("Lights", out out_state);
         public VisibilityControl UnsetFaces() => Unset("Faces");
+        public VisibilityControl SetLines(bool in_state) => Set("Lines", in_state);
+        public bool ShowLines(out bool out_state) => Get("Lines", out out_state);
         public VisibilityControl UnsetLines() => Unset("Lines");
+        public VisibilityControl SetEdges(bool in_state) => Set("Edges", in_state);
+        public bool ShowEdges(out bool out_state) => Get("Edges", out out_state);
         public VisibilityControl UnsetEdges() => Unset("Edges");
+        public VisibilityControl SetMarkers(bool in_state) => Set("Markers", in_state);
+        public bool ShowMarkers(out bool out_state) => Get("Markers", out out_state);
+        public VisibilityControl UnsetMarkers() => Unset("Markers");
+        public VisibilityControl SetText(bool in_state) => Set("Text", in_state);
+        public bool ShowText(out bool out_state) => Get("Text", out out_state);
+        public VisibilityControl UnsetText() => Unset("Text");
+        public VisibilityControl SetLights(bool in_state) => Set("Lights", in_state);
+        public bool ShowLights(out bool out_state) => Get("Lights", out out_state);
+        public VisibilityControl UnsetLights() => Unset("Lights");
+        public VisibilityControl SetVertices(bool in_state) => Set("Vertices", in_state);
+        public bool ShowVertices(out bool out_state) => Get("Vertices", out out_state);
+        public VisibilityControl UnsetVertices() => Unset("Vertices");
+        public VisibilityControl SetCuttingSections(bool in_state) => Set("CuttingSections", in_state);
+        public bool ShowCuttingSections(out bool out_state) => Get("CuttingSections", out out_state);
+        public VisibilityControl UnsetCuttingSections() => Unset("CuttingSections");
+        public VisibilityControl SetShadowCasting(bool in_state) => Set("ShadowCasting", in_state);
+        public bool ShowShadowCasting(out bool out_state) => Get("ShadowCasting", out out_state);
+        public VisibilityControl UnsetShadowCasting() => Unset("ShadowCasting");
+        public VisibilityControl SetShadowEmitting(bool in_state) => Set("ShadowEmitting", in_state);
+        public bool ShowShadowEmitting(out bool out_state) => Get("ShadowEmitting", out out_state);
+        public VisibilityControl UnsetShadowEmitting() => Unset("ShadowEmitting");
+        public VisibilityControl SetShadowReceiving(bool in_state) => Set("ShadowReceiving", in_state);
+        public bool ShowShadowReceiving(out bool out_state) => Get("ShadowReceiving", out out_state);
+        public VisibilityControl UnsetShadowReceiving() => Unset("ShadowReceiving");
+        public VisibilityControl SetWindows(bool in_state) => Set("Windows", in_state);
+        public bool ShowWindows(out bool out_state) => Get("Windows", out out_state);
+        public VisibilityControl UnsetWindows() => Unset("Windows");
+        public VisibilityControl SetPerimeterEdges(bool in_state) => Set("PerimeterEdges", in_state);
+        public bool ShowPerimeterEdges(out bool out_state) => Get("PerimeterEdges", out out_state);
+        public VisibilityControl UnsetPerimeterEdges() => Unset("PerimeterEdges");
+        public VisibilityControl SetInteriorSilhouetteEdges(bool in_state) => Set("InteriorSilhouetteEdges", in_state);
+        public bool ShowInteriorSilhouetteEdges(out bool out_state) => Get("InteriorSilhouetteEdges", out out_state);
+        public VisibilityControl UnsetInteriorSilhouetteEdges() => Unset("InteriorSilhouetteEdges");
+        public VisibilityControl SetHardEdges(bool in_state) => Set("HardEdges", in_state);
+        public bool ShowHardEdges(out bool out_state) => Get("HardEdges", out out_state);
+        public VisibilityControl UnsetHardEdges() => Unset("HardEdges");
+        public VisibilityControl SetAdjacentEdges(bool in_state) => Set("AdjacentEdges", in_state);
+        public bool ShowAdjacentEdges(out bool out_state) => Get("AdjacentEdges", out out_state);
+        public VisibilityControl UnsetAdjacentEdges() => Unset("AdjacentEdges");
+        public VisibilityControl SetNonCulledEdges(bool in_state) => Set("NonCulledEdges", in_state);
+        public bool ShowNonCulledEdges(out bool out_state) => Get("NonCulledEdges", out out_state);
+        public VisibilityControl UnsetNonCulledEdges() => Unset("NonCulledEdges");
+        public VisibilityControl SetMeshQuadEdges(bool in_state) => Set("MeshQuadEdges", in_state);
+        public bool ShowMeshQuadEdges(out bool out_state) => Get("MeshQuadEdges", out out_state);
+        public VisibilityControl UnsetMeshQuadEdges() => Unset("MeshQuadEdges");
+        public VisibilityControl SetGenericEdges(bool in_state) => Set("GenericEdges", in_state);
+        public bool ShowGenericEdges(out bool out_state) => Get("GenericEdges", out out_state);
+        public VisibilityControl UnsetGenericEdges() => Unset("GenericEdges");
+        public VisibilityControl SetCutFaces(bool in_state) => Set("CutFaces", in_state);
+        public bool ShowCutFaces(out bool out_state) => Get("CutFaces", out out_state);
+        public VisibilityControl UnsetCutFaces() => Unset("CutFaces");
+        public VisibilityControl SetCutEdges(bool in_state) => Set("CutEdges", in_state);
+        public bool ShowCutEdges(out bool out_state) => Get("CutEdges", out out_state);
+        public VisibilityControl UnsetCutEdges() => Unset("CutEdges");
+        public VisibilityControl SetFaceLights(bool in_state) => Set("FaceLights", in_state);
+        public bool ShowFaceLights(out bool out_state) => Get("FaceLights", out out_state);
+        public VisibilityControl UnsetFaceLights() => Unset("FaceLights");
+        public VisibilityControl SetEdgeLights(bool in_state) => Set("EdgeLights", in_state);
+        public bool ShowEdgeLights(out bool out_state) => Get("EdgeLights", out out_state);
+        public VisibilityControl UnsetEdgeLights() => Unset("EdgeLights");
+        public VisibilityControl SetMarkerLights(bool in_state) => Set("MarkerLights", in_state);
+        public bool ShowMarkerLights(out bool out_state) => Get("MarkerLights", out out_state);
+        public VisibilityControl UnsetMarkerLights() => Unset("MarkerLights");
+        public VisibilityControl SetEverything(bool in_state) { foreach (var n in VisibilityKit.All) Set(n, in_state); return this; }
+        public VisibilityControl SetGeometry(bool in_state) { foreach (var n in new[] { "Faces", "Lines", "Edges", "Markers", "Text", "Vertices" }) Set(n, in_state); return this; }
     }
 
     public class MaterialMappingKit : Kit
@@ -124,6 +238,26 @@ namespace HPS
         public bool ShowLineColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("LineColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowEdgeColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("EdgeColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowTextColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("TextColor", out out_type, out out_rgba_color, out out_value);
+        /// <summary>The diffuse colour or texture set for faces (texture layers other than 0 are not kept).</summary>
+        public bool ShowFaceChannel(Material.Channel in_channel, out Material.Type out_type, out RGBAColor out_color, out string out_texture_name, out MatrixKit out_texture_matrix)
+        {
+            out_texture_matrix = new MatrixKit();
+            return ShowFaceChannel(in_channel, 0, out out_type, out out_color, out out_texture_name, out float _);
+        }
+        public bool ShowFaceChannel(Material.Channel in_channel, ulong in_layer, out Material.Type out_type, out RGBAColor out_color, out string out_texture_name, out float out_value)
+        {
+            out_texture_name = string.Empty;
+            if (in_channel == Material.Channel.DiffuseTexture || !Has("FaceColor"))
+            {
+                bool tex = in_layer == 0 && Show("FaceTexture", out out_texture_name);
+                out_type = tex ? Material.Type.Texture : Material.Type.None;
+                out_color = default(RGBAColor);
+                out_value = 0;
+                out_texture_name = out_texture_name ?? string.Empty;
+                if (tex || in_channel == Material.Channel.DiffuseTexture) return tex;
+            }
+            return ShowColor("FaceColor", out out_type, out out_color, out out_value);
+        }
         internal bool ShowColor(string key, out Material.Type type, out RGBAColor color, out float value)
         {
             value = 0;
@@ -149,12 +283,24 @@ namespace HPS
         public MaterialMappingControl SetWindowColor(RGBAColor in_rgba_color) => Set("WindowColor", in_rgba_color);
         public MaterialMappingControl SetWindowContrastColor(RGBAColor in_rgba_color) => Set("WindowContrastColor", in_rgba_color);
         public MaterialMappingControl UnsetFaceColor() => Unset("FaceColor");
+        public MaterialMappingControl UnsetFaceMaterial() { Unset("FaceColor"); Unset("FaceTexture"); return Unset("FaceAlpha"); }
+        public MaterialMappingControl SetVertexColor(RGBAColor in_rgba_color) => Set("VertexColor", in_rgba_color);
+        public MaterialMappingControl SetVertexAlpha(float in_alpha) => Set("VertexAlpha", in_alpha);
+        public MaterialMappingControl SetFaceAlpha(float in_alpha) => Set("FaceAlpha", in_alpha);
+        public MaterialMappingControl SetCutFaceColor(RGBAColor in_rgba_color) => Set("CutFaceColor", in_rgba_color);
+        public MaterialMappingControl SetCutEdgeColor(RGBAColor in_rgba_color) => Set("CutEdgeColor", in_rgba_color);
+        public MaterialMappingControl SetFrontFaceColor(RGBAColor in_rgba_color) => Set("FrontFaceColor", in_rgba_color);
+        public MaterialMappingControl SetBackFaceColor(RGBAColor in_rgba_color) => Set("BackFaceColor", in_rgba_color);
         public MaterialMappingControl UnsetLineColor() => Unset("LineColor");
         public bool ShowFaceColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("FaceColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowLineColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("LineColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowEdgeColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("EdgeColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowTextColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("TextColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowFaceTexture(out string out_texture_name) => Get("FaceTexture", out out_texture_name);
+        public bool ShowFaceChannel(Material.Channel in_channel, out Material.Type out_type, out RGBAColor out_color, out string out_texture_name, out MatrixKit out_texture_matrix)
+            => Show(out MaterialMappingKit k) & k.ShowFaceChannel(in_channel, out out_type, out out_color, out out_texture_name, out out_texture_matrix);
+        public bool ShowFaceChannel(Material.Channel in_channel, ulong in_layer, out Material.Type out_type, out RGBAColor out_color, out string out_texture_name, out float out_value)
+            => Show(out MaterialMappingKit k) & k.ShowFaceChannel(in_channel, in_layer, out out_type, out out_color, out out_texture_name, out out_value);
         private bool ShowColor(string key, out Material.Type type, out RGBAColor color, out float value)
         {
             value = 0;
@@ -353,6 +499,10 @@ namespace HPS
         public DrawingAttributeControl SetPolygonHandedness(Drawing.Handedness in_handedness) => Set("PolygonHandedness", in_handedness);
         public DrawingAttributeControl SetWorldHandedness(Drawing.Handedness in_handedness) => Set("WorldHandedness", in_handedness);
         public DrawingAttributeControl SetDeferral(int in_defer_batch) => Set("Deferral", in_defer_batch);
+        public DrawingAttributeControl SetFaceDisplacement(bool in_state) => Set("FaceDisplacement", in_state);
+        public DrawingAttributeControl SetFaceDisplacement(bool in_state, int in_buckets) { Set("FaceDisplacementBuckets", in_buckets); return Set("FaceDisplacement", in_state); }
+        public DrawingAttributeControl SetGeneralDisplacement(bool in_state, int in_buckets) { Set("GeneralDisplacementBuckets", in_buckets); return Set("GeneralDisplacement", in_state); }
+        public bool ShowWorldHandedness(out Drawing.Handedness out_handedness) => Get("WorldHandedness", out out_handedness);
         public DrawingAttributeControl UnsetDepthRange() { Unset("DepthNear"); return Unset("DepthFar"); }
     }
 
@@ -375,7 +525,7 @@ namespace HPS
     {
         public LineAttributeKit() { }
         public LineAttributeKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
-        public static LineAttributeKit GetDefault() => new LineAttributeKit().SetWeight(1).SetPattern(string.Empty);
+        public static LineAttributeKit GetDefault() => new LineAttributeKit();
         public LineAttributeKit SetWeight(float in_weight) { Put("Weight", in_weight); Put("WeightUnits", Line.SizeUnits.ScaleFactor); return this; }
         public LineAttributeKit SetWeight(float in_weight, Line.SizeUnits in_units) { Put("Weight", in_weight); Put("WeightUnits", in_units); return this; }
         public LineAttributeKit SetPattern(string in_pattern) { Put("Pattern", in_pattern); return this; }
@@ -402,7 +552,7 @@ namespace HPS
     {
         public TextAttributeKit() { }
         public TextAttributeKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
-        public static TextAttributeKit GetDefault() => new TextAttributeKit().SetFont("stroked").SetSize(0.03f, Text.SizeUnits.SubscreenRelative);
+        public static TextAttributeKit GetDefault() => new TextAttributeKit();
         public TextAttributeKit SetFont(string in_name) { Put("Font", in_name); return this; }
         public TextAttributeKit SetSize(float in_size, Text.SizeUnits in_units) { Put("Size", in_size); Put("SizeUnits", in_units); return this; }
         public TextAttributeKit SetAlignment(Text.Alignment in_alignment) { Put("Alignment", in_alignment); return this; }
@@ -424,6 +574,8 @@ namespace HPS
         public TextAttributeControl SetBold(bool in_state) => Set("Bold", in_state);
         public TextAttributeControl SetItalic(bool in_state) => Set("Italic", in_state);
         public TextAttributeControl SetTransform(Text.Transform in_transform) => Set("Transform", in_transform);
+        public TextAttributeControl SetUnderline(bool in_state) => Set("Underline", in_state);
+        public TextAttributeControl SetStrikethrough(bool in_state) => Set("Strikethrough", in_state);
         public TextAttributeControl SetBackground(bool in_state, string in_name) { Set("Background", in_state); return Set("BackgroundName", in_name); }
         public bool ShowFont(out string out_name) => Get("Font", out out_name);
         public bool ShowSize(out float out_size, out Text.SizeUnits out_units) { Get("SizeUnits", out out_units); return Get("Size", out out_size); }
