@@ -597,15 +597,15 @@ namespace SpinFire.Graphics
 
       // Entries are disposed and removed over a snapshot array, because removing keys while
       // enumerating the live dictionary would throw.
-      foreach (var pair in cq.ToArray())
+      foreach (var pair in _assemblyItemStateSegments.ToArray())
       {
         pair.Value.Dispose();
-        cq.Remove(
+        _assemblyItemStateSegments.Remove(
           pair.Key
         );
       }
 
-      cq.Clear();
+      _assemblyItemStateSegments.Clear();
     }
 
     private void ApplyAssemblyItemStateToDescendants<T>(
@@ -999,7 +999,7 @@ namespace SpinFire.Graphics
         return null;
       }
 
-      // A missing file is first looked for by name in the fallback directory dv; the user is asked
+      // A missing file is first looked for by name in the fallback directory _modelFolder; the user is asked
       // only when that fails too.
       if (!ZlpIOHelper.FileExists(
             filePath
@@ -1010,7 +1010,7 @@ namespace SpinFire.Graphics
           out var fileName
         );
 
-        if (dv == null ||
+        if (_modelFolder == null ||
             !ZlpIOHelper.FileExists(
               filePath
             ))
@@ -1080,9 +1080,9 @@ namespace SpinFire.Graphics
 
           // If no dialog directory has been chosen yet, the dialog starts in the fallback
           // directory.
-          if (dw == null)
+          if (_lastBrowsedFolder == null)
           {
-            dw = dv;
+            _lastBrowsedFolder = _modelFolder;
           }
 
           var filter = string.Empty;
@@ -1121,7 +1121,7 @@ namespace SpinFire.Graphics
                 Filter = filter.TrimEnd(
                   '|'
                 ),
-                InitialDirectory = dw,
+                InitialDirectory = _lastBrowsedFolder,
                 FileName = fileName
               };
 
@@ -1140,7 +1140,7 @@ namespace SpinFire.Graphics
 
           // The chosen directory is kept so the next missing subassembly's dialog opens in the
           // same place.
-          dw = ZlpPathHelper.GetDirectoryPathNameFromFilePath(
+          _lastBrowsedFolder = ZlpPathHelper.GetDirectoryPathNameFromFilePath(
             filePath
           );
         }
@@ -1206,7 +1206,7 @@ namespace SpinFire.Graphics
       if (!importModel.GetConfigurations(
             filePath,
             null,
-            ei,
+            _visualization3DOptions,
             out configurations,
             out errorMessage
           ))
@@ -1354,20 +1354,20 @@ namespace SpinFire.Graphics
 
       // A fallback directory that no longer exists is cleared, so later lookups skip it and the
       // open dialog falls back to its own default directory.
-      if (dv != null)
+      if (_modelFolder != null)
       {
         if (ZlpIOHelper.DirectoryExists(
-              dv
+              _modelFolder
             ))
         {
           filePath = ZlpPathHelper.Combine(
-            dv,
+            _modelFolder,
             fileName
           );
         }
         else
         {
-          dv = null;
+          _modelFolder = null;
         }
       }
     }
@@ -1413,25 +1413,25 @@ namespace SpinFire.Graphics
     {
       // Dispose runs once; the flag is set after managed teardown so a second call returns before
       // touching views or segment keys that were already deleted.
-      if (xq)
+      if (_isDisposed)
       {
         return;
       }
 
       if (disposing)
       {
-        cp?.Unsubscribe(
+        _eventAggregator?.Unsubscribe(
           this
         );
 
         // Subscribers are signalled with one final value before the subject completes, so anything
         // using it as a stop trigger ends its work before the views below are disposed.
-        cs.OnNext(
+        _onDisposeSubject.OnNext(
           Unit.Default
         );
 
-        cs.OnCompleted();
-        ct.OnCompleted();
+        _onDisposeSubject.OnCompleted();
+        _assemblyItemMovementSubject.OnCompleted();
         VisibilityChanged = null;
         ClearSegmentStateModels();
 
@@ -1448,16 +1448,16 @@ namespace SpinFire.Graphics
           view.Dispose();
         }
 
-        // The cursor segment keys are deleted only when en is set, and en is cleared inside this
+        // The cursor segment keys are deleted only when _rotationCursorSegmentKey is set, and _rotationCursorSegmentKey is cleared inside this
         // block, so a second pass never deletes them twice.
-        if (en != null)
+        if (_rotationCursorSegmentKey != null)
         {
-          er?.Delete();
-          er = null;
+          _rotationCursorIncludeKey?.Delete();
+          _rotationCursorIncludeKey = null;
 
           RotationCursorSegmentKey.Delete();
           RotationCursorSegmentKey.Dispose();
-          en = null;
+          _rotationCursorSegmentKey = null;
 
           DiagonalCursorSegmentKey.Delete();
           DiagonalCursorSegmentKey.Dispose();
@@ -1466,15 +1466,15 @@ namespace SpinFire.Graphics
           CrossCursorSegmentKey.Dispose();
         }
 
-        foreach (var lineKey in eo)
+        foreach (var lineKey in _axisLineKeys)
         {
           lineKey.Delete();
           lineKey.Dispose();
         }
 
-        // An empty array replaces the line keys, so later loops over eo find nothing instead of
+        // An empty array replaces the line keys, so later loops over _axisLineKeys find nothing instead of
         // deleted keys.
-        eo = Array.Empty<LineKey>();
+        _axisLineKeys = Array.Empty<LineKey>();
 
         // Graphics3DViews is set to null once the views are released, so later code that
         // enumerates it throws instead of reaching disposed views.
@@ -1482,26 +1482,26 @@ namespace SpinFire.Graphics
 
         // Cancellation is requested on every token first and the tasks are awaited afterwards, so
         // each task sees its cancel before any Wait blocks on it.
-        foreach (var cancellationTokenSource in dx)
+        foreach (var cancellationTokenSource in _cancellationTokenSources)
         {
           cancellationTokenSource.Cancel();
         }
 
-        dx = null;
+        _cancellationTokenSources = null;
 
-        foreach (var task in dy)
+        foreach (var task in _runningTasks)
         {
           task.Wait();
         }
 
         // Segment state models are disposed only after the tasks have finished, because a running
         // task could still be using them.
-        foreach (var pair in cq)
+        foreach (var pair in _assemblyItemStateSegments)
         {
           pair.Value.Dispose();
         }
 
-        dy = null;
+        _runningTasks = null;
 
         foreach (var cadModelItem in CADModelItemModels)
         {
@@ -1519,11 +1519,11 @@ namespace SpinFire.Graphics
         ViewControl.Dispose();
         ViewControl = null;
 
-        ej?.Dispose();
-        ej = null;
+        _selectionHighlightOptions?.Dispose();
+        _selectionHighlightOptions = null;
       }
 
-      xq = true;
+      _isDisposed = true;
 
       base.Dispose(
         disposing

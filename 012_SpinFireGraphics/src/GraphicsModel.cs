@@ -8,6 +8,7 @@ using SpinFire.Common.Utilities;
 using SpinFire.Controls.ExtendedWindowsFormsHost;
 using SpinFire.Graphics.Controls;
 using SpinFire.Graphics.Managers;
+using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Export;
 using SpinFire.Graphics.Models.Import;
@@ -47,6 +48,7 @@ namespace SpinFire.Graphics
         protected bool updateGraphicsViewEnabled = true;
 
         private MarkupsModel _markupsModel;
+        private Model _hpsModel;
         private bool _disposed;
 
         #endregion
@@ -79,7 +81,15 @@ namespace SpinFire.Graphics
 
         public StyleManager StyleManager => _styleManager;
 
-        public SegmentKey ModelSegmentKey { get; protected set; }
+        /// <summary>The renderer's model the views show, made on first use; 2D documents hand theirs in.</summary>
+        public Model HPSModel
+        {
+            get => _hpsModel ??= Factory.CreateModel(DocumentName ?? string.Empty);
+            protected set => _hpsModel = value;
+        }
+
+        /// <summary>The segment of <see cref="HPSModel"/>, which holds the document's geometry.</summary>
+        public SegmentKey ModelSegmentKey => HPSModel.GetSegmentKey();
 
         public abstract GraphicsView SelectedGraphicsView { get; }
 
@@ -190,6 +200,8 @@ namespace SpinFire.Graphics
         public System.Drawing.Size DisplayViewSize { get; set; }
         public bool HasCanvasBeenResized { get; set; }
         public bool UsePrintRegion { get; set; }
+        /// <summary>True while only a part of the view (a sub-region) is drawn.</summary>
+        public bool UsingSubregion { get; set; }
         public int PrintRegionWidth { get; set; }
         public int PrintRegionHeight { get; set; }
 
@@ -255,6 +267,12 @@ namespace SpinFire.Graphics
             return ConvertLengthFromSpecifiedToDefaultUnit(value, _lengthUnit);
         }
 
+        /// <summary>Converts a length in the model's unit to the shown unit (<see cref="LengthUnit"/>).</summary>
+        public double ConvertLengthFromDefaultToActiveUnit(double value)
+        {
+            return ConvertLengthFromDefaultToSpecifiedUnit(value, _lengthUnit);
+        }
+
         /// <summary>Converts an area in the model's square unit to the square of <paramref name="lengthUnit"/>.</summary>
         public double ConvertAreaFromDefaultToSpecifiedUnit(double value, LengthUnit lengthUnit)
         {
@@ -279,6 +297,74 @@ namespace SpinFire.Graphics
         {
             string text = MarkupUtilities.FormatPoint(this, _lengthUnit, point.x, point.y, point.z, _decimalPlaces);
             return displayUnits ? $"{text} {LengthUnitAbbreviation}" : text;
+        }
+
+        #endregion
+
+        #region Measurement popups
+
+        private void ShowMeasurementPopup(string content)
+        {
+            Events?.PublishOnUIThread(new UpdateMeasurementPopupMessage(true, content));
+        }
+
+        /// <summary>Hides the popup that shows the value being measured.</summary>
+        public void HideMeasurementPopup()
+        {
+            Events?.PublishOnUIThread(new UpdateMeasurementPopupMessage(false, null));
+        }
+
+        /// <summary>Shows a distance (in the model's unit) in the shown unit, calibrated.</summary>
+        public void ShowDistancePopup(double distance, DistanceType distanceType)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatDistance(this, _lengthUnit, true, distance, distanceType, _decimalPlaces));
+        }
+
+        public void ShowLengthPopup(double length)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatLength(this, _lengthUnit, true, length, _decimalPlaces));
+        }
+
+        /// <summary>Shows an angle given in radians in the shown angular unit.</summary>
+        public void ShowAnglePopup(double angle)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatAngle(_angularUnit, true, angle, _decimalPlaces));
+        }
+
+        /// <summary>Shows a point's coordinates, relative to the coordinate system when one is given.</summary>
+        public void ShowCoordinatePopup(Point point, CoordinateSystemModel coordinateSystemModel)
+        {
+            if (coordinateSystemModel != null)
+                point = new Point(coordinateSystemModel.GetRelativePositionX(point.x, point.y, point.z),
+                    coordinateSystemModel.GetRelativePositionY(point.x, point.y, point.z),
+                    coordinateSystemModel.GetRelativePositionZ(point.x, point.y, point.z));
+            ShowMeasurementPopup(MarkupUtilities.FormatPoint(this, _lengthUnit, point.x, point.y, point.z, _decimalPlaces));
+        }
+
+        public void ShowCircularArcDiameterPopup(Point center, double diameter, bool showCenterPointCoordinates)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatCircularArcDiameter(this, _lengthUnit, true, center, diameter, _decimalPlaces, showCenterPointCoordinates));
+        }
+
+        public void ShowEllipticalArcDiameterPopup(Point center, double diameterX, double diameterY, bool showCenterPointCoordinates)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatEllipticalArcDiameter(this, _lengthUnit, true, center, diameterX, diameterY, _decimalPlaces, showCenterPointCoordinates));
+        }
+
+        public void ShowCircularArcRadiusPopup(Point center, double radius, bool showCenterPointCoordinates)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatCircularArcRadius(this, _lengthUnit, true, center, radius, _decimalPlaces, showCenterPointCoordinates));
+        }
+
+        public void ShowEllipticalArcRadiusPopup(Point center, double radiusX, double radiusY, bool showCenterPointCoordinates)
+        {
+            ShowMeasurementPopup(MarkupUtilities.FormatEllipticalArcRadius(this, _lengthUnit, true, center, radiusX, radiusY, _decimalPlaces, showCenterPointCoordinates));
+        }
+
+        /// <summary>Shows (or hides) a markup's comments next to the given corner of the window.</summary>
+        public void UpdateCommentPopup(bool showPopup, string comments, double cornerX, double cornerY)
+        {
+            Events?.PublishOnUIThread(new UpdateCommentPopupMessage(showPopup, comments, cornerX, cornerY));
         }
 
         #endregion
@@ -311,6 +397,8 @@ namespace SpinFire.Graphics
         public void RefreshUpdateCanvas() => UpdateCanvas(Window.UpdateType.Refresh, false);
 
         public void ExhaustiveUpdateCanvas() => UpdateCanvas(Window.UpdateType.Exhaustive, false);
+
+        public void CompleteUpdateCanvas() => UpdateCanvas(Window.UpdateType.Complete, false);
 
         public void SynchronousUpdateCanvas() => UpdateCanvas(Window.UpdateType.Default, true);
 
