@@ -1,8 +1,6 @@
-using SpinFire.Common.Enums;
 using SpinFire.Common.Interfaces;
 using System.Windows;
 using System.Windows.Controls;
-using ToolsControls = SpinFire.Controls.Tools;
 namespace SpinFire.Viewer.Views
 {
     /// <summary>

@@ -1,7 +1,5 @@
 using System.Windows.Controls;
-using SpinFire.Core.Cad;
 using System.Windows;
-using SpinFire.Common.Enums;
 using System.ComponentModel.Composition;
 using SpinFire.Common.Interfaces;
 using Caliburn.Micro;

@@ -4,8 +4,6 @@ using SpinFire.Graphics;
 using SpinFire.UI.Graphics;
 using SpinFire.Viewer.ViewModels;
 using SpinFire.Controls.ExtendedAvalonDock;
-using SpinFire.Extended.Structures.Transactions;
-using SpinFire.Viewer.ViewModels.Components;
 
 namespace SpinFire.Viewer.Views
 {

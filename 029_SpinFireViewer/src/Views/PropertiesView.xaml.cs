@@ -1,6 +1,5 @@
 using MahApps.Metro.Controls;
 using SpinFire.Viewer.ViewModels;
-using SpinFire.Primitives;
 using System.Windows.Controls;
 using System.Windows;
 

@@ -1,5 +1,4 @@
 using MahApps.Metro.Controls;
-using SpinFire.Organize3D;
 using SpinFire.Viewer.ViewModels;
 using System.Windows;
 
