@@ -12,7 +12,7 @@ namespace SpinFire.Viewer.ViewModels
     /// Base for rows in the 3D views browser tree. Every instance subscribes itself to the
     /// aggregator on construction.
     /// </summary>
-    public abstract class Browser3DViewsTreeViewItemViewModel : TreeListViewItemViewModel, ITreeSort, ISelectable
+    public abstract class Browser3DViewsTreeViewItemViewModel : TreeListViewItemViewModel, ITreeSort, ISelectable, IParent
     {
         #region Fields
 

@@ -20,7 +20,7 @@ namespace SpinFire.Viewer.ViewModels
     /// views. It holds the same collection instance it is given, so items added to the document's
     /// collection appear here too.
     /// </summary>
-    public class SelectedViewGroupViewModel : TreeListViewItemViewModel, ITreeSort
+    public class SelectedViewGroupViewModel : TreeListViewItemViewModel, ITreeSort, IParent
     {
         #region Fields
 
@@ -86,7 +86,7 @@ namespace SpinFire.Viewer.ViewModels
     /// Leaf row for one saved view. ViewType records whether it came from the user-view or the
     /// CAD-view group of its document.
     /// </summary>
-    public class SelectedViewViewModel : TreeListViewItemViewModel, ITreeSort
+    public class SelectedViewViewModel : TreeListViewItemViewModel, ITreeSort, IParent
     {
         #region Fields
 
@@ -167,7 +167,7 @@ namespace SpinFire.Viewer.ViewModels
     /// <summary>
     /// Top-level row for one document. Only 3D documents get view groups.
     /// </summary>
-    public class SelectedDocumentViewModel : TreeListViewItemViewModel, ITreeSort
+    public class SelectedDocumentViewModel : TreeListViewItemViewModel, ITreeSort, IParent
     {
         #region Fields
 

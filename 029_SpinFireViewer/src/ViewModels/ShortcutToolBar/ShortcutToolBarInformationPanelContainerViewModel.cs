@@ -1,5 +1,5 @@
 using Caliburn.Micro;
-using SpinFire.IO.Models.ShortcutToolBar.ShortcutToolBarModel;
+using static SpinFire.IO.Models.ShortcutToolBar.ShortcutToolBarModel;
 using SpinFire.Viewer.Messages;
 using System.Windows;
 using System.Windows.Input;
