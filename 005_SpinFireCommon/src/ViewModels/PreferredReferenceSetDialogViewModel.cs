@@ -10,6 +10,7 @@ using SpinFire.Common.Utilities;
 using SpinFire.Common.Views;
 using SpinFire.Controls.Comparers;
 using SpinFire.Controls.MessageBox;
+using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
 
 namespace SpinFire.Common.ViewModels
 {
@@ -115,10 +116,10 @@ namespace SpinFire.Common.ViewModels
 				return hash;
 
 			// Hash the collection so we can detect changes when saving
-			hash = hash.Hash(this._referenceSets.Count);
+			hash = HashCodeUtilities.Combine(hash, this._referenceSets.Count);
 
 			foreach (var referenceSet in this._referenceSets)
-				hash = hash.Hash(referenceSet.Name);
+				hash = HashCodeUtilities.CombineObject(hash, referenceSet.Name);
 
 			return hash;
 		}

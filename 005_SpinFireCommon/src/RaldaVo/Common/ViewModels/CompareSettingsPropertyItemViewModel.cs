@@ -41,7 +41,7 @@ namespace SpinFire.Common.ViewModels
                 // succeeded, so failed rows stay visible.
                 if (CompareSettingsDialogViewModel.ResultFilter != CompareSettingsDialogViewModel.CompareSettingsResultFilter.All)
                 {
-                    if (CompareSettingsDialogViewModel.ResultFilter != CompareSettingsDialogViewModel.CompareSettingsResultFilter.Unequal
+                    if (CompareSettingsDialogViewModel.ResultFilter != CompareSettingsDialogViewModel.CompareSettingsResultFilter.Differences
                         || Equal && Success)
                     {
                         return Visibility.Collapsed;
