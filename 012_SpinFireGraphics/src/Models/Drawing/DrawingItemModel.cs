@@ -69,7 +69,7 @@ namespace SpinFire.Graphics.Models.Drawing
         public bool? IsVisible
         {
             get => _isVisible;
-            protected set => _isVisible = value;
+            set => _isVisible = value;
         }
 
         public bool IsSelectedForMeasurement { get; set; }
@@ -145,6 +145,35 @@ namespace SpinFire.Graphics.Models.Drawing
                 foreach (var item in branch.Children.SelectMany(child => child.GetAllDrawingItems()))
                     yield return item;
             }
+        }
+
+        /// <summary>The top-most visible items at or below this one: this item when it is visible, else the top-most visible items below it.</summary>
+        public IEnumerable<DrawingItemModel> CollectTopVisibleItems()
+        {
+            if (IsVisible == true)
+            {
+                yield return this;
+                yield break;
+            }
+            if (this is DrawingBranchItemModel branch && branch.Children != null)
+            {
+                foreach (var item in branch.Children.SelectMany(child => child.CollectTopVisibleItems()))
+                    yield return item;
+            }
+        }
+
+        /// <summary>
+        /// The axis-aligned box (minimum and maximum corner) of the item's segment; false when it
+        /// has none, or when it is hidden and visibility is respected.
+        /// </summary>
+        public bool GetBounds(bool respectVisibility, ref Point[] aabb)
+        {
+            if (SegmentKey == null || (respectVisibility && IsVisible == false))
+                return false;
+            if (!SegmentKey.GetBoundingControl().ShowVolume(out SimpleSphere _, out SimpleCuboid cuboid))
+                return false;
+            aabb = new[] { cuboid.min, cuboid.max };
+            return true;
         }
 
         /// <summary>True when this item and all its siblings are of the given type.</summary>
