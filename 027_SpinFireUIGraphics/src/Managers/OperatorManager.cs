@@ -407,6 +407,60 @@ namespace SpinFire.UI.Graphics.Managers
 
 		#endregion
 
+		#region Activation
+
+		/// <summary>
+		/// The type of the markup tool now attached, or null.
+		/// </summary>
+		public Type ActiveOperatorType => MarkupOperatorType;
+
+		/// <summary>
+		/// Attaches the owned operator of the given <paramref name="type"/> at the given priority.
+		/// A markup tool replaces the markup tool attached before it; any other operator is stacked
+		/// over what runs. A type this manager does not own changes nothing.
+		/// </summary>
+		public void ActivateOperator(Type type, global::HPS.Operator.Priority priority = global::HPS.Operator.Priority.Default)
+		{
+			var @operator = FindOperatorOfType(type, _operators);
+			if (@operator == null)
+				return;
+
+			if (type.IsSubclassOf(typeof(MarkupOperator<TCanvas, TView>)))
+			{
+				DetachMarkupOperators();
+				MarkupOperatorType = type;
+			}
+
+			AttachNoAddOperatorInternal(@operator, priority);
+		}
+
+		/// <summary>
+		/// Detaches the operator of the given <paramref name="type"/> if it is attached.
+		/// </summary>
+		public void DeactivateAll(Type type)
+		{
+			DetachOperator(type);
+		}
+
+		public bool IsOperatorActive(Type type) => IsAttached(type);
+
+		/// <summary>
+		/// The attached operator of the given <paramref name="type"/>, or null when it is not running.
+		/// </summary>
+		public global::HPS.Operator GetOperator(Type type) => FindOperator(type);
+
+		/// <summary>
+		/// The first attached operator that is a <paramref name="type"/> (or derives from it).
+		/// </summary>
+		public global::HPS.Operator GetOperatorOfType(Type type) => _operatorList.FirstOrDefault(type.IsInstanceOfType);
+
+		public void CancelMarkupOperators()
+		{
+			DetachMarkupOperators();
+		}
+
+		#endregion
+
 		#region Constructor
 
 		/// <summary>
