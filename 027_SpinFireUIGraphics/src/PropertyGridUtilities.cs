@@ -329,7 +329,7 @@ namespace SpinFire.UI.Graphics
 				/// Type.GetType. A name given to the string overload must be one Type.GetType can
 				/// resolve, or PropertyType is null.
 				/// </summary>
-				public PropertySpec(string name, Type type, string category, bool expandable) : this(name, type.AssemblyQualifiedName, category, expandable)
+				public PropertySpec(string name, Type type, string category, bool expandable = false) : this(name, type.AssemblyQualifiedName, category, expandable)
 				{
 				}
 
