@@ -8,6 +8,7 @@ using SpinFire.Graphics;
 using SpinFire.Graphics.Utilities;
 using SpinFire.Graphics.Utilities.Defaults.Shortcuts;
 using SpinFire.Graphics.Views;
+using SpinFire.UI.Graphics.AttachedPropertyDefinitions;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.EventArguments;
 using SpinFire.UI.Graphics.EventHandlers;

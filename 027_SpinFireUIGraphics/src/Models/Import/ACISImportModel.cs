@@ -9,6 +9,8 @@ using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.IO.ViewFactory;
 using SpinFire.UI.Graphics.Models.Options.Import;
+using SpinFire.UI.Graphics.Models.Visualization;
+using SpinFire.UI.Graphics.Models.Visualization.Graphics;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {

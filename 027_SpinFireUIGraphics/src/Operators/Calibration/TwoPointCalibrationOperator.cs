@@ -7,6 +7,7 @@ using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.Localization.Extensions;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
+using SpinFire.UI.Graphics.Models.MinMax;
 using SpinFire.UI.Graphics.Operators.Markups;
 using SpinFire.Visualize.Utilities;
 using System.Collections.Generic;

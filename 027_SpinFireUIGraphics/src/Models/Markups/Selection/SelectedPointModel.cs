@@ -2,6 +2,7 @@ using HPS;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Observers;
 using SpinFire.UI.Graphics.Canvases;
+using SpinFire.UI.Graphics.Observers;
 using SpinFire.UI.Graphics.Views;
 
 namespace SpinFire.UI.Graphics.Models.Markups.Selection

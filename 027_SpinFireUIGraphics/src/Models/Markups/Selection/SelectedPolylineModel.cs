@@ -5,6 +5,7 @@ using SpinFire.Graphics.Models.Markup;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.Graphics.Observers;
 using SpinFire.UI.Graphics.Canvases;
+using SpinFire.UI.Graphics.Observers;
 using SpinFire.UI.Graphics.Views;
 using SpinFire.Visualize;
 

@@ -7,6 +7,7 @@ using SpinFire.Graphics.Models.Markups.Definitions;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
+using SpinFire.UI.Graphics.Resources.Localization;
 using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.Views;
 using SpinFire.Visualize.Utilities;
