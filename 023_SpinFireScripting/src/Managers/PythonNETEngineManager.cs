@@ -121,6 +121,11 @@ namespace SpinFire.Scripting.Managers
 
         private readonly Dictionary<string, int> exceptionCounter;
 
+        /// <summary>
+        /// The named scopes created so far (pythonnet 3 has no global scope manager).
+        /// </summary>
+        private readonly Dictionary<string, PyModule> namedScopes = new Dictionary<string, PyModule>();
+
         private readonly Dictionary<string, CompletionData[]> implicitModules;
 
         /// <summary>
@@ -157,7 +162,7 @@ namespace SpinFire.Scripting.Managers
         /// The long-lived scope shared by completion, imports and Execute. It is created on first
         /// use while the GIL is held.
         /// </summary>
-        private PyScope pythonScope;
+        private PyModule pythonScope;
 
         private PythonNETEngineManager()
         {
@@ -254,7 +259,7 @@ namespace SpinFire.Scripting.Managers
         /// Compiles in eval mode first so that expressions return their value. Statements fail that
         /// compile and are rerun in file mode, which returns None.
         /// </summary>
-        private static PyObject ExecuteCode(PyScope scope, string pythonCode)
+        private static PyObject ExecuteCode(PyModule scope, string pythonCode)
         {
             PyObject code;
             try
@@ -312,26 +317,32 @@ namespace SpinFire.Scripting.Managers
                     path,
                     EnvironmentVariableTarget.Process);
 
-                PythonEngine.PythonPath += ";" + Environment.GetEnvironmentVariable(
-                                               PythonPathEnvironmentVariable,
-                                               EnvironmentVariableTarget.Process);
+                // Without a bundled runtime the interpreter's own path (e.g. Debian's libpython3,
+                // named by PYTHONNET_PYDLL) is kept: it is only computed at initialization.
+                if (pythonPaths.Count > 0)
+                    PythonEngine.PythonPath += ";" + Environment.GetEnvironmentVariable(
+                                                   PythonPathEnvironmentVariable,
+                                                   EnvironmentVariableTarget.Process);
 
                 // The lines above must run before this call, because the home folder, DLL and path
                 // are read at initialization.
                 PythonEngine.Initialize();
+                // The scopes import spinfirecontext to hold their context variables: a module of
+                // this process, not a file.
+                PythonEngine.Exec("import sys, types\nsys.modules['" + SpinFireContextVariableName + "'] = types.ModuleType('" + SpinFireContextVariableName + "')");
                 // Without releasing the GIL here, the initializing thread would keep it, and later
-                // calls from other threads would block in AcquireLock.
+                // calls from other threads would block in Py.GIL.
                 PythonEngine.BeginAllowThreads(); // release the global lock
             }
         }
 
         /// <summary>
-        /// Adds SpinFire specific variables to a provided <see cref="PyScope" />.
+        /// Adds SpinFire specific variables to a provided <see cref="PyModule" />.
         /// </summary>
         /// <param name="scope">The scope on which to add variables.</param>
         /// <param name="spinfireContextVariablesByName">Additional variable to add.</param>
         private static void AddSpinFireVariables(
-            PyScope scope,
+            PyModule scope,
             Dictionary<string, object> spinfireContextVariablesByName)
         {
             // Abort if passed values are null.
@@ -345,7 +356,7 @@ namespace SpinFire.Scripting.Managers
             try
             {
                 // Import spinfirecontext
-                dynamic spinfirecontext = scope.Import(SpinFireContextVariableName);
+                dynamic spinfirecontext = scope.Import(SpinFireContextVariableName, SpinFireContextVariableName);
 
                 // Assign all given variables.
                 foreach (KeyValuePair<string, object> spinfireContextVariable in spinfireContextVariablesByName)
@@ -616,9 +627,9 @@ namespace SpinFire.Scripting.Managers
         /// <param name="scopeIsNew">Whether the scope is a new scope or just retrieved.</param>
         /// <param name="spinfireContextVariablesByName">Dictionary holding SpinFire accessible variables.</param>
         /// <returns>A Python scope.</returns>
-        private PyScope CreateScope(string scopeName, bool addSpinFireVariables, out bool scopeIsNew, Dictionary<string, object> spinfireContextVariablesByName = null)
+        private PyModule CreateScope(string scopeName, bool addSpinFireVariables, out bool scopeIsNew, Dictionary<string, object> spinfireContextVariablesByName = null)
         {
-            PyScope scope;
+            PyModule scope;
             if (scopeName is null)
             {
                 scopeIsNew = true;
@@ -632,9 +643,9 @@ namespace SpinFire.Scripting.Managers
             else
             {
                 scopeIsNew = false;
-                if (!PyScopeManager.Global.TryGet(scopeName, out scope))
+                if (!this.namedScopes.TryGetValue(scopeName, out scope))
                 {
-                    scope = PyScopeManager.Global.Create(scopeName);
+                    scope = this.namedScopes[scopeName] = Py.CreateScope(scopeName);
 
                     if (addSpinFireVariables)
                     {
@@ -653,7 +664,7 @@ clr.setPreload(True)
             return scope;
         }
 
-        private void PrepareScope(PyScope scope, Dictionary<string, object> spinfireContextVariablesByName)
+        private void PrepareScope(PyModule scope, Dictionary<string, object> spinfireContextVariablesByName)
         {
             // The context variables and callbacks are set first so that the init script below can
             // use them.
@@ -679,7 +690,7 @@ clr.setPreload(True)
         /// <summary>
         /// The shared interactive scope is created without SpinFire variables or the init script.
         /// </summary>
-        private PyScope CreateScope()
+        private PyModule CreateScope()
         {
             return this.CreateScope(this.scopeName, false, out _);
         }
@@ -801,14 +812,14 @@ clr.setPreload(True)
             int index = name.IndexOf('.');
             if (index == -1)
             {
-                return n.TryGetValue(name, out var member) ? member : null;
+                return n.TryGetValue(name, out object member) ? member : null;
             }
 
             // Split object and member
             var objectName = name.Substring(0, index);
             var memberName = name.Substring(index + 1);
 
-            if (n.TryGetValue(objectName, out var memberObject)
+            if (n.TryGetValue(objectName, out object memberObject)
                 && memberObject is NamespaceTracker nthis)
             {
                 return this.GetExtensionName(memberName, nthis);
@@ -832,14 +843,9 @@ clr.setPreload(True)
             if (this.isExecuting) return null;
             this.isExecuting = true;
 
-            var gilState = IntPtr.Zero;
             try
             {
                 Initialize();
-                // The lock from AcquireLock is released in the finally block. The Py.GIL block
-                // nests inside it.
-                gilState = PythonEngine.AcquireLock();
-
                 using (Py.GIL())
                 {
                     // Save Python ThreadID of the currently running thread in the complete scope. We
@@ -888,11 +894,6 @@ clr.setPreload(True)
             {
                 // Reset Interrupted status
                 this.SignalPythonExecutionComplete();
-
-                if (gilState != IntPtr.Zero)
-                {
-                    PythonEngine.ReleaseLock(gilState);
-                }
             }
         }
 
@@ -909,11 +910,9 @@ clr.setPreload(True)
 
             this.isExecuting = true;
 
-            var gilState = IntPtr.Zero;
             try
             {
                 Initialize();
-                gilState = PythonEngine.AcquireLock();
 
                 using (Py.GIL())
                 {
@@ -1035,11 +1034,6 @@ clr.setPreload(True)
             {
                 // Reset Interrupted status
                 this.SignalPythonExecutionComplete();
-
-                if (gilState != IntPtr.Zero)
-                {
-                    PythonEngine.ReleaseLock(gilState);
-                }
             }
         }
 
@@ -1174,11 +1168,9 @@ clr.setPreload(True)
             }
 
             this.isExecuting = true;
-            var gilState = IntPtr.Zero;
             try
             {
                 Initialize();
-                gilState = PythonEngine.AcquireLock();
 
                 using (Py.GIL())
                 {
@@ -1213,11 +1205,6 @@ clr.setPreload(True)
             finally
             {
                 this.SignalPythonExecutionComplete();
-
-                if (gilState != IntPtr.Zero)
-                {
-                    PythonEngine.ReleaseLock(gilState);
-                }
             }
         }
 
@@ -1258,7 +1245,7 @@ clr.setPreload(True)
         {
             var result = default(T);
 
-            Action<PyScope> executeAction = (pyScope) =>
+            Action<PyModule> executeAction = (pyScope) =>
             {
                 if (!string.IsNullOrWhiteSpace(lastLine))
                 {
@@ -1296,11 +1283,9 @@ clr.setPreload(True)
 
                     this.isExecuting = true;
 
-                    var gilState = IntPtr.Zero;
                     try
                     {
                         Initialize();
-                        gilState = PythonEngine.AcquireLock();
 
                         using (Py.GIL())
                         {
@@ -1309,7 +1294,7 @@ clr.setPreload(True)
                             this.PrepareInteractiveScope();
 
                             bool scopeIsNew = false;
-                            var pyScope = default(PyScope);
+                            var pyScope = default(PyModule);
                             try
                             {
                                 // The GIL is already held here, as required for Python work. The
@@ -1325,7 +1310,7 @@ clr.setPreload(True)
                                 // keep their state between calls.
                                 if (scopeIsNew && pyScope is not null)
                                 {
-                                    dynamic spinfirecontext = pyScope.Import(SpinFireContextVariableName);
+                                    dynamic spinfirecontext = pyScope.Import(SpinFireContextVariableName, SpinFireContextVariableName);
                                     (GetScriptManager(spinfirecontext) as ExternalViewerScriptContextManager)?.Dispose();
                                     pyScope.Dispose();
                                 }
@@ -1335,11 +1320,6 @@ clr.setPreload(True)
                     finally
                     {
                         this.SignalPythonExecutionComplete();
-
-                        if (gilState != IntPtr.Zero)
-                        {
-                            PythonEngine.ReleaseLock(gilState);
-                        }
                     }
                 });
             return result;

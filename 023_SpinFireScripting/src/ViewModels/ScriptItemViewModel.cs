@@ -3,9 +3,7 @@ using System.Windows;
 using ICSharpCode.AvalonEdit.Highlighting;
 using SpinFire.Common.Services;
 using SpinFire.IO.Data.Scripting;
-using SpinFire.IO.FileManagement;
 using SpinFire.IO.Models.Scripting;
-using SpinFire.Scripting.Enums;
 
 namespace SpinFire.Scripting.ViewModels
 {
