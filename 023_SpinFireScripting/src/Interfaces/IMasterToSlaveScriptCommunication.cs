@@ -3,10 +3,8 @@ using System.Threading.Tasks;
 using System.ServiceModel;
 
 using SpinFire.IO.Data.Primitives;
-using SpinFire.IO.Data.Primitives.CAD;
 using SpinFire.IO.Options.Visualization;
-using SpinFire.IO.Options.Visualization.Annotations;
-using SpinFire.Graphics.Models.PlaneModel;
+using static SpinFire.Graphics.Models.PlaneModel;
 using SpinFire.Graphics.Models.Sectioning;
 using SpinFire.UI.Graphics.Models.Geometry;
 using SpinFire.UI.Graphics.Models.Graphics;

@@ -212,7 +212,7 @@ namespace SpinFire.Scripting.ViewModels {
                 // A fresh prompt after the script's output leaves the console ready for input.
                 await _consoleHost.Console.WriteAsync(">>> ", Style.Out);
 
-                _events.PublishOnCurrentThread(new PythonNETScriptStatusMessage(PythonNETScriptStatusMessage.PythonNETScriptStatus.Ended));
+                _events.PublishOnCurrentThread(new PythonNETScriptStatusMessage(PythonNETScriptStatusMessage.PythonNETScriptStatus.Finished));
 
             }) {
                 // A background thread does not keep the process alive on shutdown.
@@ -370,7 +370,7 @@ namespace SpinFire.Scripting.ViewModels {
 
             // Ended is published even if nothing was running, so listeners may see it twice for
             // one script.
-            _events.PublishOnCurrentThread(new PythonNETScriptStatusMessage(PythonNETScriptStatusMessage.PythonNETScriptStatus.Ended));
+            _events.PublishOnCurrentThread(new PythonNETScriptStatusMessage(PythonNETScriptStatusMessage.PythonNETScriptStatus.Finished));
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace SpinFire.Scripting.ViewModels
             }
             
             // Setup code completion
-            this.completionManager = new CompletionManager(this.scriptEditor, new ScriptCompletionDataProvider(Managers.PythonNETEngineManager.Instance), this);
+            this.completionManager = new CompletionManager(this.scriptEditor, new ConsoleCompletionDataProvider(Managers.PythonNETEngineManager.Instance), this);
 
             // These handlers and the IsModified watcher are attached after Load, so loading the
             // file neither triggers completion nor publishes a modified message.

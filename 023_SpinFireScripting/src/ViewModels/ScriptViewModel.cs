@@ -534,7 +534,7 @@ namespace SpinFire.Scripting.ViewModels
         public void Handle(PythonNETScriptStatusMessage message)
         {
             // Every status other than InProgress counts as not running.
-            IsScriptRunning = message.Status == PythonNETScriptStatusMessage.PythonNETScriptStatus.InProgress;
+            IsScriptRunning = message.Status == PythonNETScriptStatusMessage.PythonNETScriptStatus.Started;
         }
 
         public void Handle(UpdateThemeMessage message)
