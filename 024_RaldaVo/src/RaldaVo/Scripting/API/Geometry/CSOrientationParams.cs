@@ -41,7 +41,7 @@ public sealed class CSOrientationParams
     {
         // The argument order differs from the property order: the axis comes first, then X, Y and
         // Z, then the pick type.
-        return new(value.Axis, value.X, value.Y, value.Z, value.PickType);
+        return new((UI.Graphics.Models.Geometry.AxisType)value.Axis, value.X, value.Y, value.Z, (UI.Graphics.Models.Geometry.CSOrientationParams.OrientationPickType)value.PickType);
     }
 
     /// <summary>

@@ -36,7 +36,7 @@ public sealed class CSPositionParams
     {
         // All values are copied as they are, and the pick type enum is passed through without
         // mapping.
-        return new(value.X, value.Y, value.Z, value.PickType);
+        return new(value.X, value.Y, value.Z, (UI.Graphics.Models.Geometry.CSPositionParams.PositionPickType)value.PickType);
     }
 
     /// <summary>

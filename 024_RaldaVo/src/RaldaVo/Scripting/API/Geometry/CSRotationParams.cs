@@ -26,7 +26,7 @@ public sealed class CSRotationParams
     {
         // The angle stays in whole degrees, and no range check is done; for example, 450 is passed
         // on unchanged.
-        return new(value.Axis, value.Angle);
+        return new((UI.Graphics.Models.Geometry.AxisType)value.Axis, value.Angle);
     }
 
     /// <summary>

@@ -26,7 +26,7 @@ public sealed class CoordinateSystemsData
     public override string ToString()
     {
         // An empty array is treated like null, so the message is shown instead of a blank line.
-        return CoordinateSystems != null && CoordinateSystems.Length != 0 ? string.Join(Environment.NewLine, CoordinateSystems) : Message ?? string.Empty;
+        return CoordinateSystems != null && CoordinateSystems.Length != 0 ? string.Join<CoordinateSystemDataModel>(Environment.NewLine, CoordinateSystems) : Message ?? string.Empty;
     }
 
     internal CoordinateSystemsData(CoordinateSystemDataModel[]? value, string message)

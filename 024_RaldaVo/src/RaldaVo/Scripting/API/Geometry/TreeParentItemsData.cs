@@ -38,7 +38,7 @@ public sealed class TreeParentItemsData
             return !string.IsNullOrWhiteSpace(this.Message) ? this.Message! : "[]";
         }
 
-        return string.Join(Environment.NewLine, this.Items);
+        return string.Join<TreeParentItemModel>(Environment.NewLine, this.Items);
     }
 
     internal TreeParentItemsData(TreeParentItemModel[]? items, string message)

@@ -25,7 +25,7 @@ public static class SectionPlaneUtilities
             return;
         }
 
-        scriptManager.SectionOperations(Graphics.Models.Sectioning.SectionOperation.Single);
+        scriptManager.SectionOperations(Graphics.Models.Sectioning.SectionOperation.SinglePlane);
     }
 
     /// <summary>
@@ -39,7 +39,7 @@ public static class SectionPlaneUtilities
             return;
         }
 
-        scriptManager.SectionOperations(Graphics.Models.Sectioning.SectionOperation.Double);
+        scriptManager.SectionOperations(Graphics.Models.Sectioning.SectionOperation.TwoPlanes);
     }
 
     /// <summary>
@@ -53,7 +53,7 @@ public static class SectionPlaneUtilities
             return;
         }
 
-        scriptManager.SectionOperations(Graphics.Models.Sectioning.SectionOperation.Triple);
+        scriptManager.SectionOperations(Graphics.Models.Sectioning.SectionOperation.ThreePlanes);
     }
 
     /// <summary>

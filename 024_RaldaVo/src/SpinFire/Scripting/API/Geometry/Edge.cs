@@ -4,7 +4,7 @@ namespace SpinFire.Scripting.API.Geometry
 {
     public sealed class Edge
     {
-        public Point3D[] Points { get; }
+        public LinearAlgebra.Primitives.Point3D[] Points { get; }
 
         public override string ToString()
         {
@@ -14,7 +14,7 @@ namespace SpinFire.Scripting.API.Geometry
         /// <summary>
         /// Points and text are stored as given; ToString returns the supplied text unchanged.
         /// </summary>
-        internal Edge(Point3D[] p, string pointsText)
+        internal Edge(LinearAlgebra.Primitives.Point3D[] p, string pointsText)
         {
             _pointsText = pointsText;
             Points = p;

@@ -5,7 +5,7 @@ namespace SpinFire.Scripting.API.Geometry
 {
     public sealed class Surface
     {
-        public Point3D[] Points { get; }
+        public LinearAlgebra.Primitives.Point3D[] Points { get; }
 
         public int[] Faces { get; }
 
@@ -22,7 +22,7 @@ namespace SpinFire.Scripting.API.Geometry
         /// <summary>
         /// Arrays are stored as given, not copied or checked for null.
         /// </summary>
-        internal Surface(Point3D[] p, int[] f, Vector3D[] vn, string pointsText)
+        internal Surface(LinearAlgebra.Primitives.Point3D[] p, int[] f, Vector3D[] vn, string pointsText)
         {
             _pointsText = pointsText;
             Points = p;

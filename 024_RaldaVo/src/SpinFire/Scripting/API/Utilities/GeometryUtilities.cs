@@ -1,10 +1,4 @@
 using SpinFire.Common.Models;
-using SpinFire.Graphics.Models.Drawings;
-using SpinFire.Graphics.Models.Drawings.Polylines;
-using SpinFire.Graphics.Models.Volumetrics.Shells;
-using SpinFire.IO.Data.Core.Materials;
-using SpinFire.IO.Data.Design.Lines;
-using SpinFire.IO.Data.Design.Lines.Enumerations;
 using SpinFire.IO.Data.Primitives;
 using SpinFire.Scripting.API.Geometry;
 using SpinFire.Scripting.Interfaces;
