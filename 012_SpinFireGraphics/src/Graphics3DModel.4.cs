@@ -43,6 +43,7 @@ using AssemblyItemModel = SpinFire.Graphics.Models.Assembly.AssemblyItemModel;
 using CADModelItemModel = SpinFire.Graphics.Models.Assembly.CADModelItemModel;
 using PMIItemModel = SpinFire.Graphics.Models.Assembly.PMIItemModel;
 using ViewItemModel = SpinFire.Graphics.Models.Assembly.ViewItemModel;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 
 namespace SpinFire.Graphics
 {
@@ -178,7 +179,7 @@ namespace SpinFire.Graphics
 		public static string GetSurfaceName(int surfaceCounter)
 		{
 			// Surface names have the form prefix-index, so index 0 becomes "...-0".
-			return string.Format("{0}-{1}", dc, surfaceCounter);
+			return string.Format("{0}-{1}", SurfaceItemType, surfaceCounter);
 		}
 
 		/// <summary>
