@@ -1020,7 +1020,7 @@ namespace SpinFire.Home.ViewModels
 
         public void ApplicationSettings()
         {
-            _events.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Application));
+            _events.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.ApplicationSettings));
         }
 
         /// <summary>
@@ -1028,7 +1028,7 @@ namespace SpinFire.Home.ViewModels
         /// </summary>
         public void ActivateTrial()
         {
-            _events.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Licensed));
+            _events.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Manage));
         }
 
         /// <summary>
@@ -1057,7 +1057,7 @@ namespace SpinFire.Home.ViewModels
 
         public void Licensed()
         {
-            _events.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Licensed));
+            _events.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Manage));
         }
 
         /// <summary>
@@ -1136,7 +1136,7 @@ namespace SpinFire.Home.ViewModels
         /// </summary>
         public void Viewer3DSettings()
         {
-            _events.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Viewer3D));
+            _events.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Viewer3DSettings));
         }
 
         /// <summary>
@@ -1144,7 +1144,7 @@ namespace SpinFire.Home.ViewModels
         /// </summary>
         public void Viewer2DSettings()
         {
-            _events.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Viewer2D));
+            _events.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Viewer2DSettings));
         }
 
         #endregion

@@ -93,7 +93,7 @@ namespace SpinFire.Home.ViewModels
         #endregion
 
         #region Static Methods
-        public static bool IsLicensed => LicenseXMLUtilities.IsLicensed;
+        public static bool IsLicensed => SpinFire.License.ProductState.IsLicensed;
 
         /// <summary>
         /// The sender is null because the changed property is static.
@@ -569,7 +569,7 @@ namespace SpinFire.Home.ViewModels
 
         public void AddConnection()
         {
-            _eventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.NewConnection, ZetaLongPaths.ZlpPathHelper.GetDirectoryPathNameFromFilePath(FileName)));
+            _eventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.AddConnection, ZetaLongPaths.ZlpPathHelper.GetDirectoryPathNameFromFilePath(FileName)));
         }
 
         public void Convert()
@@ -582,22 +582,22 @@ namespace SpinFire.Home.ViewModels
 
         public void OpenWithLowPreset()
         {
-            OpenFileWithPreset(OpenFileMessage.PerformanceMode.LowPreset);
+            OpenFileWithPreset(OpenFileMessage.PerformanceMode.Low);
         }
 
         public void OpenWithBalancedPreset()
         {
-            OpenFileWithPreset(OpenFileMessage.PerformanceMode.BalancedPreset);
+            OpenFileWithPreset(OpenFileMessage.PerformanceMode.Balanced);
         }
 
         public void OpenWithHighPreset()
         {
-            OpenFileWithPreset(OpenFileMessage.PerformanceMode.HighPreset);
+            OpenFileWithPreset(OpenFileMessage.PerformanceMode.High);
         }
 
         public void OpenWithHighestPreset()
         {
-            OpenFileWithPreset(OpenFileMessage.PerformanceMode.HighestPreset);
+            OpenFileWithPreset(OpenFileMessage.PerformanceMode.Highest);
         }
 
         public void OpenFileWithPreset(OpenFileMessage.PerformanceMode preset)

@@ -2,20 +2,15 @@ namespace SpinFire.Library.ViewModels
 {
     using SpinFire.Controls;
     using SpinFire.Controls.ListBoxSelector;
-    using SpinFire.Centro.Http;
     using SpinFire.Centro;
-    using SpinFire.Data;
     using SpinFire.Common;
     using SpinFire.Common.Messages;
     using SpinFire.Common.Utilities;
     using SpinFire.Library.Messages;
     using SpinFire.Library.Models;
-    using SpinFire.Library.Properties;
     using SpinFire.Library.Utilities;
     using SpinFire.IO;
-    using SpinFire.IO.Helpers;
     using Caliburn.Micro;
-    using SpinFire.Localization;
     using System;
     using System.Collections.Generic;
     using System.IO;

@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using SpinFire.Library.Helpers;
 using SpinFire.Common.Attributes;
 using SpinFire.Common.Messages;
 using System.Windows;

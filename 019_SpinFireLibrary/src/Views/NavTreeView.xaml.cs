@@ -5,7 +5,6 @@ using SpinFire.UI;
 using DataObject = System.Windows.DataObject;
 using DragAction = global::System.Windows.DragAction;
 using TreeView = global::System.Windows.Controls.TreeView;
-using TreeViewItem = SpinFire.WPF.Controls.TreeViewItem;
 
 namespace SpinFire.Library.Views
 {

@@ -5,12 +5,12 @@ using SpinFire.Library.Models;
 using Caliburn.Micro;
 using SpinFire.Common.Messages;
 using SpinFire.Controls;
+using TreeListView = SpinFire.Controls.TreeListView;
 using SpinFire.Controls.DragDropFramework;
 using SpinFire.Controls.MessageBox;
 using System.Threading.Tasks;
 using SpinFire.Library.Interfaces;
 using System.Reflection;
-using SpinFire.Library.Converters;
 using System;
 using SpinFire.Library.Utilities;
 using System.Windows.Media.Imaging;
@@ -20,7 +20,6 @@ using ZetaLongPaths;
 using SpinFire.IO.Centro.Results;
 using SpinFire.IO.Centro.Models.Catalog;
 using SpinFire.Centro.Models.Catalog;
-using SpinFire.Core.Services;
 using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
 
 namespace SpinFire.Library.ViewModels.Centro
@@ -132,7 +131,7 @@ namespace SpinFire.Library.ViewModels.Centro
 
         private async Task<IEnumerable<CentroItemViewModel>> GetProjectsAsync()
         {
-            var topLevelParts = await LibraryViewModel.centroManager.GetTopLevelPartsAsync(Key, new CancellationTokenSource());
+            var topLevelParts = await LibraryViewModel.CentroManager.GetTopLevelPartsAsync(Key, new CancellationTokenSource());
 
             if (!topLevelParts.IsSuccess)
             {
@@ -144,7 +143,7 @@ namespace SpinFire.Library.ViewModels.Centro
 
             // The items are built lazily: each enumeration creates new view models.
             // GetChildrenAsync copies them into a list once, so they are only created once.
-            return topLevelParts.ReturnValue.Select(part => new AssemblyItemViewModel(this, part.CatPart.Name, part.CatPart.Key, part.CatPart.CatalogId, LocalPath, Events));
+            return topLevelParts.ReturnValue.Select(part => new PartItemViewModel(this, part.CatPart.Name, part.CatPart.Key, part.CatPart.CatalogId, LocalPath, Events));
         }
 
         private async Task<IEnumerable<CentroItemViewModel>> GetDefaultSearchesAsync()
@@ -155,13 +154,13 @@ namespace SpinFire.Library.ViewModels.Centro
             switch (label)
             {
                 case "Catalog_MainCtrl_RecentAdded":
-                    items = await LibraryViewModel.centroManager.GetRecentAddedAsync(cts);
+                    items = await LibraryViewModel.CentroManager.GetRecentlyAddedUpdatedPartListAsync(cts);
                     break;
                 case "Catalog_MainCtrl_RecentViewed":
-                    items = await LibraryViewModel.centroManager.GetRecentViewedAsync(cts);
+                    items = await LibraryViewModel.CentroManager.GetUserViewedPartListAsync(cts);
                     break;
                 case "Catalog_MainCtrl_MostViewed":
-                    items = await LibraryViewModel.centroManager.GetMostViewedAsync(cts);
+                    items = await LibraryViewModel.CentroManager.GetPopularPartListAsync(cts);
                     break;
             }
             // Only the three labels above start a request, and Name is compared against the
@@ -174,7 +173,7 @@ namespace SpinFire.Library.ViewModels.Centro
                     items.ErrorData);
                 return null;
             }
-            return items.ReturnValue.Select(part => new AssemblyItemViewModel(this, part.CatPart.Name, part.CatPart.Key, part.CatPart.CatalogId, LocalPath, Events));
+            return items.ReturnValue.Select(part => new PartItemViewModel(this, part.CatPart.Name, part.CatPart.Key, part.CatPart.CatalogId, LocalPath, Events));
         }
 
         /// <summary>
@@ -209,7 +208,7 @@ namespace SpinFire.Library.ViewModels.Centro
                         switch(type)
                         {
                             case SearchType.AdvancedSearch:
-                                var searches = await LibraryViewModel.centroManager.GetFavoriteSearchesAsync(new CancellationTokenSource());
+                                var searches = await LibraryViewModel.CentroManager.GetFavoriteSearchListAsync(new CancellationTokenSource());
 
                                 if (!searches.IsSuccess)
                                 {
@@ -219,10 +218,10 @@ namespace SpinFire.Library.ViewModels.Centro
                                 }
                                 else if (searches.ReturnValue.Any(a => a.SearchType == SearchType.AdvancedSearch && string.Equals(a.Name, Name)))
                                 {
-                                    var assemblies = await LibraryViewModel.centroManager.GetSearchPartsByNameAsync(Name, new CancellationTokenSource());
+                                    var assemblies = await LibraryViewModel.CentroManager.GetQuickSearchListAsync(Name, new CancellationTokenSource());
 
                                     if (assemblies.IsSuccess)
-                                        items = assemblies.ReturnValue.Select(part => new AssemblyItemViewModel(this, part.CatPart.Name, part.CatPart.Key, part.CatPart.CatalogId, LocalPath, Events));
+                                        items = assemblies.ReturnValue.Select(part => new PartItemViewModel(this, part.CatPart.Name, part.CatPart.Key, part.CatPart.CatalogId, LocalPath, Events));
                                     else
                                         Error = new CentroErrorModel(
                                             CentroOperationError.GetQuickSearches,
@@ -241,7 +240,7 @@ namespace SpinFire.Library.ViewModels.Centro
                     }
                     else if (Key.Contains("/"))
                     {
-                        var favoriteSearch = await LibraryViewModel.centroManager.GetFavoriteSearchesAsync(new CancellationTokenSource());
+                        var favoriteSearch = await LibraryViewModel.CentroManager.GetFavoriteSearchListAsync(new CancellationTokenSource());
 
                         if (!favoriteSearch.IsSuccess)
                         {
@@ -267,12 +266,12 @@ namespace SpinFire.Library.ViewModels.Centro
                         // Only the text after the first '/' is sent as the search id; for a key
                         // such as "a/b/c" that is "b", and anything after a second slash is
                         // dropped.
-                        var parts = await LibraryViewModel.centroManager.GetSearchPartsAsync(
+                        var parts = await LibraryViewModel.CentroManager.GetSearchResultsAsync(
                             Key.Split('/')[1],
                             new CancellationTokenSource());
 
                         if (parts.IsSuccess)
-                            items = parts.ReturnValue.Select(part => new AssemblyItemViewModel(this, part.CatPart.Name, part.CatPart.Key, part.CatPart.CatalogId, LocalPath, Events));
+                            items = parts.ReturnValue.Select(part => new PartItemViewModel(this, part.CatPart.Name, part.CatPart.Key, part.CatPart.CatalogId, LocalPath, Events));
                         else
                             Error = new CentroErrorModel(
                                 CentroOperationError.GetAdvancedSearch,
@@ -280,10 +279,10 @@ namespace SpinFire.Library.ViewModels.Centro
                     }
                     else if (string.Equals(Key, ConnectionType.Part.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     {
-                        var parts = await LibraryViewModel.centroManager.GetFavoritePartsAsync(new CancellationTokenSource());
+                        var parts = await LibraryViewModel.CentroManager.GetFavoritePartListAsync(new CancellationTokenSource());
 
                         if (parts.IsSuccess)
-                            items = parts.ReturnValue.Select(part => new AssemblyItemViewModel(this, part.Name, part.Key, part.CatalogId, LocalPath, Events));
+                            items = parts.ReturnValue.Select(part => new PartItemViewModel(this, part.Name, part.Key, part.CatalogId, LocalPath, Events));
                         else
                             Error = new CentroErrorModel(
                                 CentroOperationError.GetFavoriteParts,
@@ -300,7 +299,7 @@ namespace SpinFire.Library.ViewModels.Centro
                     break;
                 default:
                     {
-                        var parts = await LibraryViewModel.centroManager.GetPartsAsync(Key, new CancellationTokenSource());
+                        var parts = await LibraryViewModel.CentroManager.GetChildPartsAsync(Key, new CancellationTokenSource());
 
                         if (parts.IsSuccess)
                             items = parts.ReturnValue.Select(part => new PartItemViewModel(this, part.Name, part.Key, part.CatalogId, LocalPath, Events));
@@ -384,7 +383,7 @@ namespace SpinFire.Library.ViewModels.Centro
             {
                 var ct = new CancellationTokenSource();
 
-                var result = await LibraryViewModel.centroManager.GetCatalogPartAsync(Key, ct);
+                var result = await LibraryViewModel.CentroManager.GetPartAsync(Key, ct);
                 if (result.IsSuccess)
                 {
                     var assembly = result.ReturnValue;
@@ -402,7 +401,7 @@ namespace SpinFire.Library.ViewModels.Centro
                         // no HTTP client. Only the selected node shows it, so a refresh across
                         // many nodes does not open many dialogs.
                         if (!ct.IsCancellationRequested &&
-                            LibraryViewModel.centroManager.HasHttpClient)
+                            LibraryViewModel.CentroManager.HasHttpClient)
                             LibraryViewModel.ShowCentroError(Error);
                     }
                 }

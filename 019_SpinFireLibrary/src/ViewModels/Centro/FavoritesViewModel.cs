@@ -111,7 +111,7 @@ namespace SpinFire.Library.ViewModels.Centro
 		private async Task<bool> GetFavoriteSearchesAsync()
 		{
 			OperationResult<List<SearchModel>> searchesResult =
-				await LibraryViewModel.Centro.GetSearchesAsync(this.cancellationToken);
+				await LibraryViewModel.CentroManager.GetFavoriteSearchListAsync(this.cancellationToken);
 
 			if (!searchesResult.IsSuccess)
 			{
@@ -149,7 +149,7 @@ namespace SpinFire.Library.ViewModels.Centro
 		private async Task<bool> GetFavoriteProjectsAsync()
 		{
 			OperationResult<List<ProjectModel>> projectsResult =
-				await LibraryViewModel.Centro.GetFavoriteProjectsAsync(this.cancellationToken);
+				await LibraryViewModel.CentroManager.GetFavoriteProjectListAsync(this.cancellationToken);
 
 			if (!projectsResult.IsSuccess)
 			{
@@ -160,7 +160,7 @@ namespace SpinFire.Library.ViewModels.Centro
 			}
 
 			OperationResult<List<ProjectModel>> allProject =
-				await LibraryViewModel.Centro.GetProjects(this.cancellationToken);
+				await LibraryViewModel.CentroManager.GetProjects(this.cancellationToken);
 
 			if (!allProject.IsSuccess)
 			{

@@ -16,12 +16,9 @@ using SpinFire.Common.Messages;
 using SpinFire.Common.Messages.Centro;
 using SpinFire.Common.Utilities;
 using SpinFire.Common.ViewModels;
-using SpinFire.Commons.Commands;
 using SpinFire.Core.Diagnostics;
-using SpinFire.IO.Centro.Enumerations.Catalog;
 using SpinFire.IO.Centro.Models;
 using SpinFire.IO.Centro.Models.Catalog;
-using SpinFire.IO.Centro.Models.Catalog.EventArguments;
 using SpinFire.IO.Centro.Results;
 using SpinFire.IO.Managers;
 using SpinFire.Library.Models;
@@ -71,7 +68,7 @@ namespace SpinFire.Library.ViewModels.Centro
 		/// </summary>
 		public async Task<bool> SaveCentroIdInfoAsync(string resourceVersionKey, string localPath, CancellationTokenSource cancellationTokenSource)
 		{
-			OperationResult<DataDocContainerModel<ResourceFileInfoModel>> result = await LibraryViewModel.ha.GetResourceVersionInfo(resourceVersionKey, cancellationTokenSource);
+			OperationResult<DataDocContainerModel<ResourceFileInfoModel>> result = await LibraryViewModel.CentroManager.GetResourceVersionInfo(resourceVersionKey, cancellationTokenSource);
 			bool flag;
 			// A successful, uncancelled fetch clears the flag so the save below runs. Otherwise
 			// the flag decides whether the failure is reported.
@@ -81,13 +78,13 @@ namespace SpinFire.Library.ViewModels.Centro
 			}
 			else
 			{
-				flag = LibraryViewModel.ha.HasHttpClient;
+				flag = LibraryViewModel.CentroManager.HasHttpClient;
 			}
 			// The connection check runs only when the fetch failed or was cancelled and a client
 			// exists. If the connection is down, no dialog is shown here.
 			if (flag)
 			{
-				flag = await LibraryViewModel.ha.CheckConnection();
+				flag = await LibraryViewModel.CentroManager.CheckConnection();
 			}
 			if (flag)
 			{

@@ -57,7 +57,7 @@ namespace SpinFire.Library.ViewModels.Centro
                     try
                     {
                         OperationResult<SpinFire.IO.Centro.Models.Catalog.CatalogPartProjectsAccessModel> accessResult =
-                            await ((CentroManager)LibraryViewModel._centroManager).GetProjectsAccess(_resource.Key,
+                            await LibraryViewModel.CentroManager.GetProjectsAccess(_resource.Key,
                                 cancellationTokenSource);
                         if (!accessResult.IsSuccess)
                         {
@@ -84,7 +84,7 @@ namespace SpinFire.Library.ViewModels.Centro
                         // handled as a silent cancel.
                         cancellationTokenSource.Token.ThrowIfCancellationRequested();
                         OperationResult<System.Collections.Generic.List<SpinFire.IO.Centro.Models.Catalog.DataDocVersionSummaryModel>> historyResult =
-                            await ((CentroManager)LibraryViewModel._centroManager).GetVersionHistory(
+                            await LibraryViewModel.CentroManager.GetVersionHistory(
                                 _resource.ResourceKey, cancellationTokenSource);
                         if (!historyResult.IsSuccess)
                         {
@@ -149,7 +149,7 @@ namespace SpinFire.Library.ViewModels.Centro
                         if (isCheckOut)
                         {
                             cancellationTokenSource.Token.ThrowIfCancellationRequested();
-                            result = await LibraryViewModel._centroManager.CheckOutResourceByResourceKey(
+                            result = await LibraryViewModel.CentroManager.CheckoutResource(
                                 _resource.Key, _resource.ResourceKey, cancellationTokenSource);
                             // A failed checkout records the error but the download still proceeds.
                             if (!result.IsSuccess)
@@ -166,7 +166,7 @@ namespace SpinFire.Library.ViewModels.Centro
                         string localPath = ZlpPathHelper.Combine(localFolder, _resource.Name);
                         cancellationTokenSource.Token.ThrowIfCancellationRequested();
                         string resourceVersionKey = CentroManager.GetResourceVersionKey(versionItemViewModel.ResourceId);
-                        result = await ((CentroManager)LibraryViewModel._centroManager).DownloadResourceByVersion(
+                        result = await LibraryViewModel.CentroManager.DownloadResourceByVersion(
                             resourceVersionKey, localPath, cancellationTokenSource);
                         if (!result.IsSuccess)
                         {
@@ -175,7 +175,7 @@ namespace SpinFire.Library.ViewModels.Centro
                         }
 
                         OperationResult<SpinFire.IO.Centro.Models.Catalog.DataDocContainerModel<SpinFire.IO.Centro.Models.Catalog.ResourceFileInfoModel>> infoResult =
-                            await ((CentroManager)LibraryViewModel._centroManager).GetResourceVersionInfo(
+                            await LibraryViewModel.CentroManager.GetResourceVersionInfo(
                                 resourceVersionKey, cancellationTokenSource);
                         ErrorData errorData = infoResult.ErrorData;
                         if (infoResult.IsSuccess)

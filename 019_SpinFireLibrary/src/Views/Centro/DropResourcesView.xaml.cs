@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using SpinFire.IO;
 using MahApps.Metro.Controls;
-using SpinFire.License.Centro.ServiceReference;
 using SpinFire.Library.ViewModels.Centro;
 
 namespace SpinFire.Library.Views.Centro

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using SpinFire.IO;
 using SpinFire.UI;
-using SpinFire.WPF.Controls;
 
 namespace SpinFire.Library.Views.Centro
 {

@@ -138,14 +138,14 @@ namespace SpinFire.Library.ViewModels.Centro
                         try
                         {
                             source.Token.ThrowIfCancellationRequested();
-                            var catalogPartResult = await ((CentroManager)LibraryViewModel.IOManager).GetProjectsAccess(_partKey, source);
+                            var catalogPartResult = await LibraryViewModel.CentroManager.GetProjectsAccess(_partKey, source);
                             if (catalogPartResult.IsSuccess)
                             {
                                 if (Equals(catalogPartResult.ReturnValue.CatalogPartReadWriteStatus, "RW"))
                                 {
                                     source.Token.ThrowIfCancellationRequested();
 
-                                    var resourcesResult = await LibraryViewModel.IOManager.GetPartResources(_partKey, source);
+                                    var resourcesResult = await LibraryViewModel.CentroManager.GetAllMasterDocumentsForPartAsync(_partKey, source);
 
                                     if (resourcesResult.IsSuccess)
                                     {
