@@ -13,5 +13,7 @@ namespace SpinFire.Library.Interfaces
         string Path { get; }
 
         void SetFilterRecursive(bool isFiltered);
+
+        void DeleteChildren();
     }
 }

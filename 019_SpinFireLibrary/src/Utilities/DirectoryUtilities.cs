@@ -18,5 +18,13 @@ namespace SpinFire.Library.Utilities
             }
             return isDrive;
         } 
+
+        /// <summary>
+        /// Deletes the folder with everything in it.
+        /// </summary>
+        public static void Delete(string path)
+        {
+            ZetaLongPaths.ZlpIOHelper.DeleteDirectory(path, true);
+        }
     }
 }

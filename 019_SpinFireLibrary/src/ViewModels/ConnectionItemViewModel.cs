@@ -92,12 +92,12 @@ namespace SpinFire.Library.ViewModels
 
 		public void GetProperties()
 		{
-			Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.GetConnectionPropertiesCommand, null));
+			Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.GetProperties, null));
 		}
 
 		public void Delete()
 		{
-			Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.DeleteConnectionCommand, null));
+			Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.Delete, null));
 		}
 
 		public ConnectionItemViewModel(string name, string path, List<ConnectionFilterModel> filters, int id, IEventAggregator events)

@@ -104,7 +104,7 @@ public class FolderItemViewModel : NavTreeItemViewModel, IDragDroppable, IFileDr
     public void GetProperties()
     {
         // The message carries no path, so whoever handles it has to know which folder is current.
-        Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.Properties, null));
+        Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.GetProperties, null));
     }
 
     public void Delete()

@@ -46,7 +46,7 @@ namespace SpinFire.Library.ViewModels
                 _searchText = value;
                 NotifyOfPropertyChange(() => SearchText);
                 // Every distinct value is published, including null or empty text.
-                _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.DoLibrarySearch, _searchText));
+                _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.SearchFiles, _searchText));
             }
         }
 
@@ -60,7 +60,7 @@ namespace SpinFire.Library.ViewModels
 
                 _thumbnailSize = value;
                 NotifyOfPropertyChange(() => ThumbnailSize);
-                _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.ThumbnailSizeChanged, _thumbnailSize));
+                _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.ResizePreview, _thumbnailSize));
             }
         }
 
@@ -73,7 +73,7 @@ namespace SpinFire.Library.ViewModels
                     return;
                 _showConversion = value;
                 _events.PublishOnUIThread(new LibraryActionMessage(
-                    _showConversion ? LibraryActionMessage.MessageType.ConversionQueueShow : LibraryActionMessage.MessageType.ConversionQueueHide));
+                    _showConversion ? LibraryActionMessage.MessageType.ShowConversion : LibraryActionMessage.MessageType.HideConversion));
                 NotifyOfPropertyChange(() => ShowConversion);
             }
         }
@@ -88,7 +88,7 @@ namespace SpinFire.Library.ViewModels
 
                 _fileDisplayMode = value;
                 // Any mode other than Tiles is published as list mode.
-                _events.PublishOnUIThread(new LibraryActionMessage(_fileDisplayMode == FileDisplayMode.Tiles ? LibraryActionMessage.MessageType.FileModeTiles : LibraryActionMessage.MessageType.FileModeList));
+                _events.PublishOnUIThread(new LibraryActionMessage(_fileDisplayMode == FileDisplayMode.Tiles ? LibraryActionMessage.MessageType.ShowTiles : LibraryActionMessage.MessageType.ShowDetails));
                 NotifyOfPropertyChange(() => FileDisplayMode);
 
                 string setStr = _fileDisplayMode.ToString();
@@ -162,22 +162,22 @@ namespace SpinFire.Library.ViewModels
 
         public void AddCentroConnection()
         {
-            _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.PreAddCentroConnection));
+            _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.AddCentroConnection));
         }
 
         public void Delete()
         {
-            _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.DeleteSelection));
+            _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.Delete));
         }
 
         public void OpenFile()
         {
-            _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.OpenSelection));
+            _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.OpenFile));
         }
 
         public void GetProperties()
         {
-            _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.GetSelectionProperties));
+            _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.GetProperties));
         }
 
         #endregion
@@ -276,14 +276,14 @@ namespace SpinFire.Library.ViewModels
                     LastSelection = SelectionType.None;
                     break;
 
-                case LibraryActionMessage.MessageType.ConversionQueueShow:
+                case LibraryActionMessage.MessageType.ShowConversion:
                     // This class publishes ConversionQueueShow/Hide itself and also receives them.
                     // The setter's equality check ends the loop: the echoed message finds the
                     // value already set and returns without publishing again.
                     ShowConversion = true;
                     break;
 
-                case LibraryActionMessage.MessageType.ConversionQueueHide:
+                case LibraryActionMessage.MessageType.HideConversion:
                     ShowConversion = false;
                     break;
             }
@@ -304,7 +304,7 @@ namespace SpinFire.Library.ViewModels
                 // Enter re-runs the current search even when the text is unchanged, which the
                 // SearchText setter would skip. Null or empty text is not searched here.
                 if (!string.IsNullOrEmpty(_searchText))
-                    _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.DoLibrarySearch, _searchText));
+                    _events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.SearchFiles, _searchText));
             }
         }
 

@@ -416,7 +416,7 @@ namespace SpinFire.Library.ViewModels
 
         public void CopyFile()
         {
-            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.Copy));
+            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.CopyFile));
         }
 
         public void Delete()
@@ -426,7 +426,7 @@ namespace SpinFire.Library.ViewModels
 
         public void GetProperties()
         {
-            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.Properties));
+            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.GetProperties));
         }
 
         public void GetInformation()
@@ -436,12 +436,12 @@ namespace SpinFire.Library.ViewModels
 
         public void ImportFile()
         {
-            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.Import));
+            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.ImportFile));
         }
 
         public void OpenFile(bool loadOnlyAssemblyTree = false)
         {
-            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(loadOnlyAssemblyTree ? LibraryActionMessage.MessageType.OpenAssemblyTree : LibraryActionMessage.MessageType.Open));
+            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(loadOnlyAssemblyTree ? LibraryActionMessage.MessageType.LoadOnlyAssemblyTree : LibraryActionMessage.MessageType.OpenFile));
         }
 
         public void OpenFileByDoubleClick(FileItemViewModel fileItemViewModel, MouseEventArgs args)
@@ -480,12 +480,12 @@ namespace SpinFire.Library.ViewModels
 
         public void Paste()
         {
-            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.Paste));
+            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.PasteFile));
         }
 
         public void RenameFile()
         {
-            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.Rename));
+            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.RenameFile));
         }
 
         /// <summary>
@@ -708,12 +708,12 @@ namespace SpinFire.Library.ViewModels
 
         public void ConvertSelectedFile()
         {
-            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.Convert));
+            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.ConvertDocument));
         }
 
         public void ConvertSelectedFiles()
         {
-            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.ConvertMultiple));
+            m_EventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.ConvertDocuments));
         }
     }
 }

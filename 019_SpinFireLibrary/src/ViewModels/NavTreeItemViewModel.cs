@@ -435,7 +435,7 @@ namespace SpinFire.Library.ViewModels
 
                 if (result == MessageBoxResult.Yes)
                 {
-                    Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.StartDownload, ZlpPathHelper.Combine(Path, connection.Name)));
+                    Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.DownloadResource, ZlpPathHelper.Combine(Path, connection.Name)));
                     IsSelected = true;
                 }
 
@@ -541,7 +541,7 @@ namespace SpinFire.Library.ViewModels
             // treated as a download into this folder and no file is moved.
             if (firstFile != null)
             {
-                Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.StartDownload, Path));
+                Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.DownloadResource, Path));
 
                 return;
             }
@@ -626,7 +626,7 @@ namespace SpinFire.Library.ViewModels
 
             // The refresh is published once after every file has been tried, whether or not any
             // move succeeded.
-            Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.RefreshSelectedFolder, null));
+            Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.RefreshFileList, null));
         }
 
         public void AddConnection()
@@ -664,7 +664,7 @@ namespace SpinFire.Library.ViewModels
         public void CollapseExpand()
         {
             Events.PublishOnUIThread(new LibraryActionMessage(
-                IsExpanded ? LibraryActionMessage.MessageType.CollapseConnections : LibraryActionMessage.MessageType.ExpandConnections, null));
+                IsExpanded ? LibraryActionMessage.MessageType.CollapseSelected : LibraryActionMessage.MessageType.ExpandSelected, null));
         }
 
         /// <summary>
@@ -744,7 +744,7 @@ namespace SpinFire.Library.ViewModels
 
         public void RefreshChildren()
         {
-            Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.ReloadConnection, null));
+            Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.Refresh, null));
         }
 
         public void ToggleFilter()

@@ -207,7 +207,7 @@ namespace SpinFire.Library.ViewModels.Centro
                     {
                         switch(type)
                         {
-                            case SearchType.AdvancedSearch:
+                            case SearchType.Advanced:
                                 var searches = await LibraryViewModel.CentroManager.GetFavoriteSearchListAsync(new CancellationTokenSource());
 
                                 if (!searches.IsSuccess)
@@ -216,7 +216,7 @@ namespace SpinFire.Library.ViewModels.Centro
                                         CentroOperationError.GetFavoriteSearches,
                                         searches.ErrorData);
                                 }
-                                else if (searches.ReturnValue.Any(a => a.SearchType == SearchType.AdvancedSearch && string.Equals(a.Name, Name)))
+                                else if (searches.ReturnValue.Any(a => a.SearchType == SearchType.Advanced && string.Equals(a.Name, Name)))
                                 {
                                     var assemblies = await LibraryViewModel.CentroManager.GetQuickSearchListAsync(Name, new CancellationTokenSource());
 
@@ -233,7 +233,7 @@ namespace SpinFire.Library.ViewModels.Centro
                                         new Core.Diagnostics.ErrorData());
 
                                 break;
-                            case SearchType.DefaultSearch:
+                            case SearchType.Default:
                                 items = await GetDefaultSearchesAsync();
                                 break;
                         }
@@ -330,7 +330,7 @@ namespace SpinFire.Library.ViewModels.Centro
 
         public override void FileDrop(object data)
         {
-            Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.LandscapeToNavTree, new Tuple<CentroItemViewModel, object>(this, data)));
+            Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.UploadResource, new Tuple<CentroItemViewModel, object>(this, data)));
         }
 
         public override bool GetConfirmation(object target)
@@ -433,12 +433,12 @@ namespace SpinFire.Library.ViewModels.Centro
 
         public void LaunchPartURL()
         {
-            Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.OpenCentroPartURL, null));
+            Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.LaunchPartURL, null));
         }
 
         public void Delete()
         {
-            Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.RemoveAppConnection, Id));
+            Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.DeleteCentroConnection, Id));
         }
 
         public void DeleteWithConfirmation()
@@ -458,7 +458,7 @@ namespace SpinFire.Library.ViewModels.Centro
 
         public void GetProperties()
         {
-            Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.GetAppConnectionProperties, null));
+            Events.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.GetProperties, null));
         }
 
         public void UpdateTranslations()
