@@ -142,22 +142,28 @@ namespace SpinFire.Viewer.ViewModels
                 return;
             }
 
-            if (InformationPanels.Any(a => a.Visibility == Visibility.Visible))
+            bool anyVisible = InformationPanels.Any(a => a.Visibility == Visibility.Visible);
+
+            // A container hosted inside another view (no window of its own) is left to that view.
+            if (_informationPanelContainerView == null && GetView() == null)
             {
-                if (_informationPanelContainerView == null)
+                if (anyVisible)
                 {
                     _windowManager.ShowWindow(this);
+                    UpdateDisplayName();
+                }
+            }
+            else if (_informationPanelContainerView != null)
+            {
+                if (anyVisible)
+                {
+                    _informationPanelContainerView.Show();
+                    UpdateDisplayName();
                 }
                 else
                 {
-                    _informationPanelContainerView.Show();
+                    _informationPanelContainerView.Hide();
                 }
-
-                UpdateDisplayName();
-            }
-            else
-            {
-                _informationPanelContainerView?.Hide();
             }
         }
 
