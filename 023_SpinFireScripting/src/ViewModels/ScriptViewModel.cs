@@ -357,6 +357,8 @@ namespace SpinFire.Scripting.ViewModels
 
             var scriptCode = File.ReadAllText(scriptData.FilePath);
 
+            // As the editor's Run does: the home list shows its console first.
+            BeforeRunScript();
             _events.PublishOnCurrentThread(new RunPythonNETScriptMessage(ScriptManager, scriptData.Name, scriptCode));
         }
 
