@@ -51,6 +51,14 @@ namespace SpinFire.Library.ViewModels
         }
 
         /// <summary>
+        /// Shows a Centro error message, with the exception as its details when there is one.
+        /// </summary>
+        public static void ShowCentroError(string message, Exception exception = null)
+        {
+            Execute.OnUIThread(() => MessageBox.Show(message, exception?.ToString()));
+        }
+
+        /// <summary>
         /// Centro files are stored under the Centro library folder, one folder per project: the
         /// project name is the first folder of the path below it. A path outside gives null.
         /// </summary>

@@ -12,7 +12,6 @@ namespace SpinFire.UI.Options.ViewModels
     using SpinFire.Common;
 	using SpinFire.Common.Messages;
 	using SpinFire.Common.Properties;
-    using SpinFire.Common.UserSettings;
 	using SpinFire.Common.Utilities;
     using SpinFire.Common.ViewModels;
 	using SpinFire.Controls.FileFolderPicker;

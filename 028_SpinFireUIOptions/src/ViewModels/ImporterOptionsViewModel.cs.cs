@@ -8,7 +8,7 @@ using SpinFire.Common.Interfaces;
 using SpinFire.Common.Managers;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Utilities;
-using SpinFire.Common.Utilities.SettingsExtensions;
+using static SpinFire.Common.Utilities.SettingsExtensions;
 using SpinFire.Common.ViewModels;
 using SpinFire.Controls.MessageBox;
 using SpinFire.Graphics.Managers;

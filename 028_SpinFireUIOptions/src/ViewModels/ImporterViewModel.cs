@@ -8,12 +8,11 @@ using SpinFire.Graphics.Models.Export;
 using SpinFire.Controls.MessageBox;
 using SpinFire.UI.Options.Messages;
 using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
-using MessageBoxResult = SpinFire.Controls.MessageBox.MessageBoxResult;
+using MessageBoxResult = System.Windows.MessageBoxResult;
 using MessageBoxButton = System.Windows.MessageBoxButton;
 using MessageBoxImage = System.Windows.MessageBoxImage;
 using System.Collections.Generic;
 using System;
-using Ac.Extensions;
 
 namespace SpinFire.UI.Options.ViewModels
 {

@@ -14,7 +14,6 @@ namespace SpinFire.UI.Options.ViewModels {
     using Common.Utilities;
     using Common.ViewModels;
 
-    using Core.Commands;
     using Core.Diagnostics;
     using License;
 

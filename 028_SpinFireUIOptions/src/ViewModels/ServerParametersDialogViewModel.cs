@@ -1,14 +1,13 @@
 using Caliburn.Micro;
 using SpinFire.Common;
 using System;
-using MessageBoxResult = SpinFire.Controls.MessageBox.MessageBoxResult;
+using MessageBoxResult = System.Windows.MessageBoxResult;
 using WPF = System.Windows;
 using System.Windows;
 using System.Windows.Controls;
 using SpinFire.Common.ViewModels;
 using SpinFire.License;
 using SpinFire.Common.Utilities;
-using Ac.Extensions;
 
 namespace SpinFire.UI.Options.ViewModels
 {

@@ -2,9 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using MahApps.Metro.Controls;
 using SpinFire.License;
-using SpinFire.UI.Controls.UI.Controls;
 using SpinFire.UI.Graphics;
-using SpinFire.UI.Options.Properties;
 using SpinFire.UI.Options.ViewModels;
 
 namespace SpinFire.UI.Options.Views

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using SpinFire.Config;
 using SpinFire.UI.Graphics;
 using SpinFire.UI.Options.ViewModels;
 

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using SpinFire.Core;
 using SpinFire.UI.Graphics;
-using SpinFire.UI.Options.Properties;
 using SpinFire.UI.Options.ViewModels;
 
 namespace SpinFire.UI.Options.Views

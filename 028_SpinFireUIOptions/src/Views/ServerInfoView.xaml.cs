@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using SpinFire.UI.Options.Properties;
 using SpinFire.UI.Options.ViewModels;
 
 namespace SpinFire.UI.Options.Views

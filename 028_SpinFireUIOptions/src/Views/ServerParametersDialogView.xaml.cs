@@ -5,9 +5,7 @@ using MahApps.Metro.Controls.Dialogs;
 
 using MahApps.Metro.Controls;
 using SpinFire.Core;
-using SpinFire.UI.Controls;
 using SpinFire.UI.Graphics;
-using SpinFire.UI.Options.Properties;
 
 namespace SpinFire.UI.Options.Views
 {

@@ -3,10 +3,8 @@ using System.Windows.Controls;
 using MahApps.Metro;
 using MahApps.Metro.Controls;
 using SpinFire.Core;
-using SpinFire.UI.Controls.UI.Controls;
 using SpinFire.UI.Options.ViewModels;
 using SpinFire.UI.Graphics;
-using SpinFire.UI.Options.Properties;
 
 namespace SpinFire.UI.Options.Views
 {

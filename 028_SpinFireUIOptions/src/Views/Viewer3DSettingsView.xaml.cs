@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using SpinFire.Graphics;
-using SpinFire.Graphics.Renderable;
 using SpinFire.UI.Graphics;
 using SpinFire.UI.Options.ViewModels;
 

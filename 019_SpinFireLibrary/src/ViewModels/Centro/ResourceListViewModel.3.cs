@@ -40,10 +40,10 @@ namespace SpinFire.Library.ViewModels.Centro
         /// </summary>
         public async Task<ResourceItemViewModel> GetResourceItemByName(string part, string name, string localFolder)
         {
-            if (!this._resourceCache.TryGetValue(part, out var resources))
+            if (!this._cachedFileLists.TryGetValue(part, out var resources))
                 await this.GetPartResourcesAsync(part, new CancellationTokenSource(), true, localFolder);
 
-            return (this._resourceCache.TryGetValue(part, out resources) ? resources
+            return (this._cachedFileLists.TryGetValue(part, out resources) ? resources
                 .FirstOrDefault(r => r.Name.Equals(name, StringComparison.OrdinalIgnoreCase)) : default(ResourceItemViewModel));
         }
 
@@ -53,10 +53,10 @@ namespace SpinFire.Library.ViewModels.Centro
         /// </summary>
         public async Task<ResourceItemViewModel> GetResourceItem(string part, Func<ResourceItemViewModel, bool> predicate)
         {
-            if (!this._resourceCache.TryGetValue(part, out var resources))
+            if (!this._cachedFileLists.TryGetValue(part, out var resources))
                 await this.GetPartResourcesAsync(part, new CancellationTokenSource(), false, null);
 
-            return (this._resourceCache.TryGetValue(part, out resources) ? resources
+            return (this._cachedFileLists.TryGetValue(part, out resources) ? resources
                 .FirstOrDefault(predicate) : default(ResourceItemViewModel));
         }
         #endregion
@@ -132,12 +132,12 @@ namespace SpinFire.Library.ViewModels.Centro
             return true;
         }
 
-        private async Task GetPartResourcesAsync(string partKey, CancellationTokenSource tokenSource,
+        public async Task GetPartResourcesAsync(string partKey, CancellationTokenSource tokenSource,
             bool update, string updateLocalFolder = null)
         {
             tokenSource.Token.ThrowIfCancellationRequested();
 
-            var operationResult = await CentroManager.GetResourcesAsync(partKey, tokenSource);
+            var operationResult = await CentroManager.GetAllMasterDocumentsForPartAsync(partKey, tokenSource);
 
             // On failure the cache is left as it was, so callers looking up the part get no item.
             if (!operationResult.IsSuccess)
@@ -150,19 +150,19 @@ namespace SpinFire.Library.ViewModels.Centro
 
             tokenSource.Token.ThrowIfCancellationRequested();
 
-            var checkOutResult = await CentroManager.GetCheckOutInfosAsync(partKey, tokenSource);
+            var checkOutResult = await CentroManager.GetPartCheckOutInformationAsync(partKey, tokenSource);
 
             // An empty or blank folder falls back to Data, so local paths always have a base
             // folder.
             if (string.IsNullOrWhiteSpace(updateLocalFolder))
-                updateLocalFolder = this.Data;
+                updateLocalFolder = this._centroFolder;
 
             BindableCollection<ResourceItemViewModel> resources;
             // Only the list of the part currently shown is reused so the view stays bound to it;
             // any other part gets a fresh list that is only cached, never shown.
-            if (this.PartKey == partKey)
+            if (this._partKeyName == partKey)
             {
-                resources = _resources;
+                resources = _fileList;
                 // With update set, the shown list is cleared first so entries are replaced rather
                 // than appended twice.
                 if (update)
@@ -193,7 +193,7 @@ namespace SpinFire.Library.ViewModels.Centro
 
             // The cache holds an array snapshot, so later edits to the shown list do not change
             // what is cached for the part.
-            this._resourceCache[partKey] = resources.ToArray();
+            this._cachedFileLists[partKey] = resources.ToArray();
         }
 
         private async Task DeleteLatestVersionAsync(ResourceItemViewModel resourceViewModel)
@@ -213,32 +213,6 @@ namespace SpinFire.Library.ViewModels.Centro
         }
         #endregion
 
-        #region IHandleWithTask<CentroPartUpdatedMessage> implementation
 
-        public async Task Handle(CentroPartUpdatedMessage message)
-        {
-            // The cached entry is dropped so the next lookup reloads the part from the server.
-            if (this._resourceCache.ContainsKey(message.PartKey))
-                this._resourceCache.Remove(message.PartKey);
-
-            if (this.PartKey == message.PartKey)
-                await this.DeleteCentroResourceAsync(
-                    message.PartKey,
-                    ZlpPathHelper.GetFileNameFromFilePath(message.FilePath), 
-                    ZlpPathHelper.GetDirectoryPathNameFromFilePath(message.FilePath));
-        }
-        #endregion
-
-        #region IHandle<GetCentroLatestVersionMessage> implementation
-
-        /// <summary>
-        /// Async void, because the handler interface returns nothing; exceptions from HandleAsync
-        /// are not seen by the publisher.
-        /// </summary>
-        public async void Handle(GetCentroLatestVersionMessage message)
-        {
-            await this.HandleAsync(message);
-        }
-        #endregion
     }
 }

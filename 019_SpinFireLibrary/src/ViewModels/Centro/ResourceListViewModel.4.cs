@@ -302,21 +302,5 @@ namespace SpinFire.Library.ViewModels.Centro
         }
         #endregion
 
-        #region Event Handlers
-
-        /// <summary>
-        /// Handles the version number updated message.
-        /// </summary>
-        /// <param name="message">A message indicating the part node with a updated resource version number</param>
-        public async Task Handle(CentroVersionNumberUpdatedMessage message)
-        {
-            if (!string.IsNullOrWhiteSpace(message.ResourceVersionKey))
-            {
-                // A fresh token source is created here, so this save cannot be cancelled by a
-                // refresh's cancellation.
-                await this.SaveCentroIdInfoAsync(message.ResourceVersionKey, message.FilePath, new CancellationTokenSource());
-            }
-        }
-        #endregion
     }
 }

@@ -61,48 +61,6 @@ namespace SpinFire.Library.ViewModels.Centro
 			}
 		}
 
-		/// <summary>
-		/// Returns false when the version info cannot be fetched or saved, showing a message box.
-		/// When the fetch fails or is cancelled, an error is shown only if a client exists and the
-		/// connection check succeeds.
-		/// </summary>
-		public async Task<bool> SaveCentroIdInfoAsync(string resourceVersionKey, string localPath, CancellationTokenSource cancellationTokenSource)
-		{
-			OperationResult<DataDocContainerModel<ResourceFileInfoModel>> result = await LibraryViewModel.CentroManager.GetResourceVersionInfo(resourceVersionKey, cancellationTokenSource);
-			bool flag;
-			// A successful, uncancelled fetch clears the flag so the save below runs. Otherwise
-			// the flag decides whether the failure is reported.
-			if (result.IsSuccess && !cancellationTokenSource.Token.IsCancellationRequested)
-			{
-				flag = false;
-			}
-			else
-			{
-				flag = LibraryViewModel.CentroManager.HasHttpClient;
-			}
-			// The connection check runs only when the fetch failed or was cancelled and a client
-			// exists. If the connection is down, no dialog is shown here.
-			if (flag)
-			{
-				flag = await LibraryViewModel.CentroManager.CheckConnection();
-			}
-			if (flag)
-			{
-				ch.Show(Application.Current.TryFindResource((object)"GetResourceInformationFailed").ToString(), Application.Current.TryFindResource((object)"Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Hand, (string)null, false);
-				return false;
-			}
-			// This line is also reached after a failed fetch when no client exists or the
-			// connection check returned false, so ReturnValue may not hold fetched data.
-			string centroIdFilePath = CentroManager.GetCentroIdFilePath(result.ReturnValue.Key, localPath, false);
-			ErrorData errorData;
-			if (!ResourceItemViewModel.SaveResourceInformation(result.ReturnValue, centroIdFilePath, out errorData))
-			{
-				ch.Show(string.Format("{0}{1}{2}", Application.Current.TryFindResource((object)"SaveResourceInformationFailed"), Environment.NewLine, centroIdFilePath), Application.Current.TryFindResource((object)"Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Hand, errorData.Message, false);
-				return false;
-			}
-			return true;
-		}
-
 		private async Task ShowShareLinkAsync()
 		{
 			// Only the first selected item gets a link. If nothing is selected, the method returns

@@ -452,6 +452,27 @@ namespace SpinFire.Library.ViewModels.Centro
             }
         }
 
+        /// <summary>
+        /// The busy indicator has its own aggregator, so its progress messages stay inside the list.
+        /// </summary>
+        public ResourceListViewModel(IEventAggregator events, ICustomMainWindowManager mainWindowManager,
+            Func<WorkspaceViewModel> getWorkspaceViewModel, double thumbnailSize)
+        {
+            _eventAggregator = events;
+            _mainWindowManager = mainWindowManager;
+            _getWorkspaceViewModel = getWorkspaceViewModel;
+            _thumbnailSize = thumbnailSize;
+            _genericEventAggregator = new EventAggregator();
+            _internalBusyIndicatorViewModel = new BusyIndicatorViewModel(_genericEventAggregator);
+            _searchResultList = new BindableCollection<ResourceItemViewModel>();
+            _fileList = new BindableCollection<ResourceItemViewModel>();
+            _cachedFileLists = new Dictionary<string, ResourceItemViewModel[]>();
+            _selectedFiles = new List<ResourceItemViewModel>();
+            _defaultFileFilters = new List<Regex>();
+            _hiddenOpenedFiles = new List<HiddenOpenedFile>();
+            _eventAggregator.Subscribe(this);
+        }
+
         public void Dispose()
         {
             Dispose(true);
@@ -717,39 +738,5 @@ namespace SpinFire.Library.ViewModels.Centro
             _partName = partName;
         }
 
-        public async Task GetPartResourcesAsync(string partKey, CancellationTokenSource tokenSource, bool clearFileList = false,
-            string centroFolder = null)
-        {
-            // The caller's token source is cancelled and disposed at once, so the caller must not
-            // use it afterwards. The replacement is kept in filesCancellationTokenSource, so
-            // Dispose can cancel it.
-            var taskCompletionSource = new TaskCompletionSource<bool>();
-
-            //cancel last operation
-            tokenSource.Cancel();
-            tokenSource.Dispose();
-
-            tokenSource = new CancellationTokenSource();
-            filesCancellationTokenSource = tokenSource;
-
-            if (clearFileList)
-            {
-                _fileList?.Clear();
-                _selectedFiles.Clear();
-            }
-
-            ErrorData errorData = null;
-
-            // Start the specified asynchronous task.
-            var task = CentroManager?.GetObjectVersionsAsync(partKey,
-                            centroFolder, null, out _, out _, out errorData, null, false,
-                            tokenSource) ??
-                       Task.CompletedTask;
-
-            OnGetFiles(partKey, task, errorData, tokenSource, taskCompletionSource);
-
-            // Completes only when the completion source handed to OnGetFiles is completed.
-            await taskCompletionSource.Task;
-        }
     }
 }

@@ -312,7 +312,7 @@ namespace SpinFire.UI.Options.ViewModels
             return OptionViewModel.CreateOptionViewModel(optionModel, _events, this, _windowManager);
         }
 
-        protected void ApplySettings()
+        protected virtual void ApplySettings()
         {
             foreach (var optionViewModel in _optionViewModels)
             {
