@@ -22,8 +22,8 @@ namespace SpinFire.Tests.Library
         {
             var filter = new ConnectionFilterModel("Custom", " ");
 
-            Assert.True(filter.Expression.IsMatch("model.jt"));
-            Assert.False(filter.Expression.IsMatch("README"));
+            Assert.Matches(filter.Expression, "model.jt");
+            Assert.DoesNotMatch(filter.Expression, "README");
         }
     }
 }
