@@ -23,6 +23,7 @@ using System.Linq;
 using UnitsNet.Units;
 using System.Windows.Media;
 using LengthUnit = SpinFire.IO.Data.Markups.Linear.LengthUnit;
+using ViewItemModel = SpinFire.Graphics.Models.Views.ViewItemModel;
 
 namespace SpinFire.Graphics
 {
@@ -125,7 +126,7 @@ namespace SpinFire.Graphics
             // The cut material is hidden in every view only on the first call; the flag keeps
             // later calls from doing it again. If the scene has no children yet, the flag is still
             // set and the step is not repeated.
-            if (!em)
+            if (!_isSectionCutInitialized)
             {
                 if (Scene?.Children != null)
                 {
@@ -134,7 +135,7 @@ namespace SpinFire.Graphics
                         Scene.SetWhetherCutMaterialIsHidden(true, graphics3DView.Index, true, true);
                     }
                 }
-                em = true;
+                _isSectionCutInitialized = true;
             }
 
             SetCutEdgeColor(isEnabled);
@@ -223,7 +224,7 @@ namespace SpinFire.Graphics
 
             // Listeners are raised last, after the lists are updated and the parent is told that
             // loading is complete.
-            et?.Invoke(this, new SubassemblyEventArgs(subassemblyItemModel));
+            SubassemblyLoaded?.Invoke(this, new SubassemblyEventArgs(subassemblyItemModel));
         }
 
         /// <summary>
@@ -287,7 +288,7 @@ namespace SpinFire.Graphics
             // The true/false pair pushed on this observable brackets the initial viewport setup,
             // together with IsInitialViewportSetup, so listeners can tell setup changes from user
             // changes. The false is pushed only when no exception is thrown in between.
-            cr.OnNext(true);
+            _applyInitialViewportsSettingsTransactionObserver.OnNext(true);
             IsInitialViewportSetup = true;
             ViewItemModel defaultViewItemModel = Views3DModel.UserViewGroupModel.GetViewItemModels().Find(vi => vi.ViewData.IsDefaultView);
             bool isDefaultViewSetFromContext = defaultViewItemModel != null;
@@ -381,7 +382,7 @@ namespace SpinFire.Graphics
             }
 
             IsInitialViewportSetup = false;
-            cr.OnNext(false);
+            _applyInitialViewportsSettingsTransactionObserver.OnNext(false);
 
             DrawMarkups();
         }
@@ -466,8 +467,8 @@ namespace SpinFire.Graphics
 
         public SegmentKey SegmentStyleKey
         {
-            get { return ia; }
-            private set { ia = value; }
+            get { return _segmentStyleKey; }
+            private set { _segmentStyleKey = value; }
         }
 
         public void UpdateAssemblyTreeState(int viewIndex)
@@ -711,7 +712,7 @@ namespace SpinFire.Graphics
 
             // The value is first scaled by the default-unit factor into cubic millimeters, and
             // every unit is read from that.
-            Volume convertedValue = Volume.From(value * di, VolumeUnit.CubicMillimeter);
+            Volume convertedValue = Volume.From(value * SolidVolumeScalingFactor, VolumeUnit.CubicMillimeter);
             switch (lengthUnit)
             {
                 case LengthUnit.Millimeter: return convertedValue.As(VolumeUnit.CubicMillimeter);
