@@ -88,235 +88,21 @@ namespace SpinFire.Workspace.ViewModels
             }
         }
 
-        public override Task<bool> TryCloseAsync(bool? closeAsDialog = null)
+        public override void TryClose(bool? dialogResult = null)
         {
             // Closing goes through the owning document host so it can remove this screen; without
-            // such a parent the close is refused by returning false.
+            // such a parent the close is refused.
             var docViewModels = Parent as IHaveDocumentViewModels;
 
             if (docViewModels == null)
-                return Task<bool>.Factory.StartNew(() => Task<bool>.Factory.StartNew(() => false).Result);
+                return;
 
-            return docViewModels.TryCloseDocumentAsync(this, true);
+            _ = docViewModels.TryCloseDocumentAsync(this, true);
         }
 
         #region View Message Handlers
 
-        public async Task HandleAsync(ExportCADMessage message, CancellationToken cancellationToken)
-        {
-            ISaveFileDialog saveFileDialog = ServiceLocator.Provider<ISaveFileDialog>();
-
-            bool? result = saveFileDialog.ShowDialog();
-
-            if (result.HasValue && result.Value)
-            {
-                string filePath = saveFileDialog.FileName;
-
-                foreach (var partData in partModel.Parts)
-                {
-                    // ExportFile returning true means the request was handled elsewhere, so the
-                    // local 3DS write is skipped.
-                    if (ExportFile("cad", new List<KeyValuePair<string, string>>(new[] { new KeyValuePair<string, string>("format", "3DS"), new KeyValuePair<string, string>("filePath", filePath), new KeyValuePair<string, string>("currentFilePath", CurrentFilePath)})))
-                        break;
-                    // Only the first part is written; the loop exits after one pass whether or not
-                    // ExportFile handled it.
-                    partModel.WriteToFile3DS(partData, filePath);
-                    break;
-                }
-            }
-        }
-
-        public async Task HandleAsync(ExportImageMessage message, CancellationToken cancellationToken)
-        {
-                ISaveFileDialog saveFileDialog = ServiceLocator.Provider<ISaveFileDialog>();
-                saveFileDialog.Filter = "JPEG Image | *.jpg |Gif Image | *.gif |Bitmap Image | *.bmp |PNG Image | *.png";
-
-                bool? result = saveFileDialog.ShowDialog();
-
-                if (result.HasValue && result.Value)
-                {
-                    string file = saveFileDialog.FileName;
-
-                    // When ExportFile handles the image export, no local file is written and no
-                    // preview is shown.
-                    if (ExportFile("image", new List<KeyValuePair<string, string>>(new[] { new KeyValuePair<string, string>("filePath", file) })))
-                        return;
-
-                    partModel.Export(file);
-
-                    // A failure while loading or showing the preview is only logged, because the
-                    // image file has already been written.
-                    try
-                    {
-                        SnapshotPreviewViewModel viewModel = ServiceLocator.Provider<SnapshotPreviewViewModel>();
-                        viewModel.PreviewImageData = new ImageData(file);
-                        windowManager.ShowDialog(viewModel);
-                    }
-                    catch (Exception ex)
-                    {
-                        Debug.WriteLine("Exception while trying to export " + ex.ToString());
-                    }
-                }
-        }
-
-        public async Task HandleAsync(ExportHardcopyMessage message, CancellationToken cancellationToken)
-        {
-                ISaveFileDialog saveFileDialog = ServiceLocator.Provider<ISaveFileDialog>();
-                saveFileDialog.Filter = "Html Files | *.html";
-
-                bool? result = saveFileDialog.ShowDialog();
-
-                if (result.HasValue && result.Value)
-                {
-                    string file = saveFileDialog.FileName;
-
-
-                    if (ExportFile("hardcopy", new List<KeyValuePair<string, string>>(new[] { new KeyValuePair<string, string>("filePath", file) })))
-                        return;
-
-                    partModel.Export(file);
-
-                    // The exported HTML is opened afterwards as an ordinary file; the returned
-                    // task is not awaited, so this handler finishes before the open completes.
-                    eventAggregator.PublishOnUIThreadAsync(new OpenFileMessage(file, false));
-                }
-        }
-
-        public async Task HandleAsync(ExportPartsListMessage message, CancellationToken cancellationToken)
-        {
-                ISaveFileDialog saveFileDialog = ServiceLocator.Provider<ISaveFileDialog>();
-                saveFileDialog.Filter = "Partslist Files | *.txt";
-
-                bool? result = saveFileDialog.ShowDialog();
-
-                if (result.HasValue && result.Value)
-                {
-                    string file = saveFileDialog.FileName;
-
-                    if (ExportFile("partslist", new List<KeyValuePair<string, string>>(new[] { new KeyValuePair<string, string>("filePath", file) })))
-                        return;
-
-                    partModel.Export(file);
-                }
-        }
-
-        public async Task HandleAsync(ExportHSFMessage message, CancellationToken cancellationToken)
-        {
-                ISaveFileDialog saveFileDialog = ServiceLocator.Provider<ISaveFileDialog>();
-                saveFileDialog.Filter = "HSF Files | *.hsf";
-
-                bool? result = saveFileDialog.ShowDialog();
-
-                if (result.HasValue && result.Value)
-                {
-                    string file = saveFileDialog.FileName;
-
-                    if (ExportFile("hsf", new List<KeyValuePair<string, string>>(new[] { new KeyValuePair<string, string>("filePath", file) })))
-                        return;
-
-                    // The HSF output is written through the same Export3DPDF call as the PDF
-                    // export, with the chosen path.
-                    partModel.Export3DPDF(file);
-                }
-        }
-
-        public async Task HandleAsync(Export3DPDFMessage message, CancellationToken cancellationToken)
-        {
-                ISaveFileDialog saveFileDialog = ServiceLocator.Provider<ISaveFileDialog>();
-                saveFileDialog.Filter = "PDF Files | *.pdf";
-
-                bool? result = saveFileDialog.ShowDialog();
-
-                if (result.HasValue && result.Value)
-                {
-                    string file = saveFileDialog.FileName;
-
-                    if (ExportFile("pdf", new List<KeyValuePair<string, string>>(new[] { new KeyValuePair<string, string>("filePath", file) })))
-                        return;
-
-                    partModel.Export3DPDF(file);
-                }
-        }
-
-        public async Task HandleAsync(ExportPRCMessage message, CancellationToken cancellationToken)
-        {
-                ISaveFileDialog saveFileDialog = ServiceLocator.Provider<ISaveFileDialog>();
-                saveFileDialog.Filter = "PRC Files | *.prc";
-
-                bool? result = saveFileDialog.ShowDialog();
-
-                if (result.HasValue && result.Value)
-                {
-                    string file = saveFileDialog.FileName;
-
-                    if (ExportFile("prc", new List<KeyValuePair<string, string>>(new[] { new KeyValuePair<string, string>("filePath", file) })))
-                        return;
-
-                    // The PRC output also goes through Export3DPDF with the chosen path.
-                    partModel.Export3DPDF(file);
-                }
-        }
-
-        public async Task HandleAsync(ExportAutoCADMessage message, CancellationToken cancellationToken)
-        {
-            
-            ISaveFileDialog saveFileDialog = ServiceLocator.Provider<ISaveFileDialog>();
-            saveFileDialog.Filter = "DWG Files | *.dwg";
-
-            bool? result = saveFileDialog.ShowDialog();
-
-            if (result.HasValue && result.Value)
-            {
-                string file = saveFileDialog.FileName;
-
-
-                if (ExportFile("autocad", new List<KeyValuePair<string, string>>(new[] { new KeyValuePair<string, string>("filePath", file) })))
-                    return;
-
-                // The DWG output also goes through Export3DPDF with the chosen path.
-                partModel.Export3DPDF(file);
-            }
-        }
-
-        public async Task HandleAsync(SaveFileMessage message, CancellationToken cancellationToken)
-        {
-            ISaveFileDialog saveFileDialog = ServiceLocator.Provider<ISaveFileDialog>();
-            saveFileDialog.FileName = message.FileName;
-            saveFileDialog.Filter = "3D XML Files | *.3dxml|ZIP Files | *.zip|X3D Files | *.x3d|Binary X3D Files | *.x3db|VRML97 worlds | *.VRML|JT Files | *.JT";
-            // This overwrites the name set from the message, so the dialog always proposes the
-            // current file's name with a jt extension.
-            saveFileDialog.FileName = Path.GetFileName(Path.ChangeExtension(CurrentFilePath, "jt"));
-
-            bool? result = saveFileDialog.ShowDialog();
-
-            if (result.HasValue && result.Value)
-            {
-                string file = saveFileDialog.FileName;
-
-                // An empty name is skipped so that neither ExportFile nor the model receives an
-                // empty path.
-                if (!string.IsNullOrEmpty(file))
-                {
-                    if (ExportFile("savescene", new List<KeyValuePair<string, string>>(new[] { new KeyValuePair<string, string>("filePath", file) })))
-                        return;
-
-                        // Export returns false on failure, and the user is told through an error
-                        // popup anchored to the main window.
-                        if (!partModel.Export(file))
-                    {
-                        PopupHelper.ShowError(Resources.ProgressExporting_Failure, Application.Current.MainWindow);
-                    }
-                }
-            }
-        }
-
-        public async Task HandleAsync(PrintMessage message, CancellationToken cancellationToken)
-        {
-            PrinterSettingsViewModel viewModel = ServiceLocator.Provider<PrinterSettingsViewModel>();
-            windowManager.ShowDialog(viewModel);
-        }
-
-        public async Task HandleAsync(ImportFilesMessage message, CancellationToken cancellationToken)
+        public async void Handle(ImportFilesMessage message)
         { 
             #region Argument Validation
             ArgValidator.ValidateNotNull(message, nameof(message));
@@ -336,7 +122,7 @@ namespace SpinFire.Workspace.ViewModels
             Execute.OnUIThreadAsync(() => OpenFileAsync(message.FilePaths[0], message.PerformanceMode, message.InitOptions, force: message.Force));
         }
 
-        public async Task HandleAsync(SnapshotMessage message, CancellationToken cancellationToken)
+        public async void Handle(SnapshotMessage message)
         { 
             try
             {
@@ -423,7 +209,7 @@ namespace SpinFire.Workspace.ViewModels
             return partModel.Get3DPDFFile();
         }
 
-        public async Task HandleAsync(StopPythonNETScriptMessage message, CancellationToken cancellationToken)
+        public async void Handle(StopPythonNETScriptMessage message)
         {
             await this.StopPythonNETScript();
         }
