@@ -8,6 +8,8 @@ using Microsoft.Win32.SafeHandles;
 using SpinFire.Controls.PInvoke;
 using SpinFire.Controls.Utilities;
 using ZetaLongPaths;
+using Native = ZetaLongPaths.Native;
+using SpinFire.Common.Utilities;
 
 namespace SpinFire.Library.Utilities
 {
