@@ -55,7 +55,7 @@ internal enum JoinStyle { Round }
 internal enum ImageKind { Rgba, Bgra, Bgr, Gray, Indexed }
 
 /// <summary>Texture interpolation filter; Reverse means "not set" (the texture keeps its default).</summary>
-internal enum PointOrder { Reverse }
+internal enum PointOrder { Reverse, Level1 }
 
 /// <summary>Texture decimation filter; Flat means "not set" (the texture keeps its default).</summary>
 internal enum CapStyle { Flat }
