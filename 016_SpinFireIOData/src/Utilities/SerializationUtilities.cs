@@ -36,10 +36,12 @@ namespace SpinFire.IO.Data.Utilities
             }
         }
 
-        public static T Deserialize<T>(Stream stream)
+        public static T Deserialize<T>(this Stream stream)
         {
             return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
         }
+
+        public static string Serialize<T>(this T data) => SerializeToXML(data);
 
         public static string SerializeToXML<T>(T data)
         {
