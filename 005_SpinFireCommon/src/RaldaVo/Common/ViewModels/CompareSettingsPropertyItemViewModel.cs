@@ -3,7 +3,7 @@ using System.ComponentModel.Composition;
 using Caliburn.Micro;
 using SpinFire.Common.EventArguments;
 using SpinFire.Common.Messages;
-using SpinFire.Common.Utilities.SettingsExtensions;
+using static SpinFire.Common.Utilities.SettingsExtensions;
 using System.Windows;
 
 namespace SpinFire.Common.ViewModels
@@ -41,7 +41,7 @@ namespace SpinFire.Common.ViewModels
                 // succeeded, so failed rows stay visible.
                 if (CompareSettingsDialogViewModel.ResultFilter != CompareSettingsDialogViewModel.CompareSettingsResultFilter.All)
                 {
-                    if (CompareSettingsDialogViewModel.ResultFilter != CompareSettingsDialogViewModel.CompareSettingsResultFilter.Unequal
+                    if (CompareSettingsDialogViewModel.ResultFilter != CompareSettingsDialogViewModel.CompareSettingsResultFilter.Differences
                         || Equal && Success)
                     {
                         return Visibility.Collapsed;
