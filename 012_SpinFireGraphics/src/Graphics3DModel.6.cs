@@ -23,6 +23,7 @@ using System.Linq;
 using UnitsNet.Units;
 using System.Windows.Media;
 using LengthUnit = SpinFire.IO.Data.Markups.Linear.LengthUnit;
+using ViewItemModel = SpinFire.Graphics.Models.Views.ViewItemModel;
 
 namespace SpinFire.Graphics
 {
@@ -125,7 +126,7 @@ namespace SpinFire.Graphics
             // The cut material is hidden in every view only on the first call; the flag keeps
             // later calls from doing it again. If the scene has no children yet, the flag is still
             // set and the step is not repeated.
-            if (!em)
+            if (!_isSectionCutInitialized)
             {
                 if (Scene?.Children != null)
                 {
@@ -134,7 +135,7 @@ namespace SpinFire.Graphics
                         Scene.SetWhetherCutMaterialIsHidden(true, graphics3DView.Index, true, true);
                     }
                 }
-                em = true;
+                _isSectionCutInitialized = true;
             }
 
             SetCutEdgeColor(isEnabled);
@@ -223,7 +224,7 @@ namespace SpinFire.Graphics
 
             // Listeners are raised last, after the lists are updated and the parent is told that
             // loading is complete.
-            et?.Invoke(this, new SubassemblyEventArgs(subassemblyItemModel));
+            SubassemblyLoaded?.Invoke(this, new SubassemblyEventArgs(subassemblyItemModel));
         }
 
         /// <summary>
@@ -269,7 +270,7 @@ namespace SpinFire.Graphics
         {
             SelectedAngleProjection = angleProjection;
             // Default view items are applied again so that they follow the new angle projection.
-            dn.ApplyDefaultViewItemModels();
+            _graphicsLayoutsModel.ApplyDefaultViewItemModels();
         }
 
         public void SetCameraProjection(CameraProjection cameraProjection)
@@ -287,7 +288,7 @@ namespace SpinFire.Graphics
             // The true/false pair pushed on this observable brackets the initial viewport setup,
             // together with IsInitialViewportSetup, so listeners can tell setup changes from user
             // changes. The false is pushed only when no exception is thrown in between.
-            cr.OnNext(true);
+            _applyInitialViewportsSettingsTransactionObserver.OnNext(true);
             IsInitialViewportSetup = true;
             ViewItemModel defaultViewItemModel = Views3DModel.UserViewGroupModel.GetViewItemModels().Find(vi => vi.ViewData.IsDefaultView);
             bool isDefaultViewSetFromContext = defaultViewItemModel != null;
@@ -381,14 +382,14 @@ namespace SpinFire.Graphics
             }
 
             IsInitialViewportSetup = false;
-            cr.OnNext(false);
+            _applyInitialViewportsSettingsTransactionObserver.OnNext(false);
 
             DrawMarkups();
         }
 
         public Graphics3DView GetGraphics3DViewHoveredByMouse(WindowPoint point)
         {
-            ViewRectangle viewRectangle = dn.SelectedLayout.GetViewRectangleByPoint(point);
+            ViewRectangle viewRectangle = _graphicsLayoutsModel.SelectedLayout.GetViewRectangleByPoint(point);
             return viewRectangle == null ? null : viewRectangle.Graphics3DView;
         }
 
@@ -411,7 +412,7 @@ namespace SpinFire.Graphics
             {
                 if (graphics3DView1 == graphics3DView)
                 {
-                    if (dn.SelectedLayout.GraphicsLayoutViews.Count != 0) graphics3DView1.Select();
+                    if (_graphicsLayoutsModel.SelectedLayout.GraphicsLayoutViews.Count != 0) graphics3DView1.Select();
                     SelectedGraphics3DView = graphics3DView;
 
                     Interactive3DCanvas?.SelectInteractive3DView(graphics3DView.Index);
@@ -466,8 +467,8 @@ namespace SpinFire.Graphics
 
         public SegmentKey SegmentStyleKey
         {
-            get { return ia; }
-            private set { ia = value; }
+            get { return _segmentStyleKey; }
+            private set { _segmentStyleKey = value; }
         }
 
         public void UpdateAssemblyTreeState(int viewIndex)
@@ -504,7 +505,7 @@ namespace SpinFire.Graphics
                     // The cached segment state is removed only once it holds no style.
                     if (ContainsSegmentStatesByAssemblyItemModel(assemblyItemModel, out var cachedSegmentState) && !cachedSegmentState.IsAnyStyleSet())
                     {
-                        cq.Remove(assemblyItemModel);
+                        _assemblyItemStateSegments.Remove(assemblyItemModel);
                     }
                 }
             }
@@ -521,17 +522,17 @@ namespace SpinFire.Graphics
 
         public void DeleteShellIdentitiesWithoutBRepByKey(SegmentKey solidSegmentKey)
         {
-            if (ed?.ContainsKey(solidSegmentKey) ?? false)
+            if (_keyNamesBySegment?.ContainsKey(solidSegmentKey) ?? false)
             {
-                ed.Remove(solidSegmentKey);
+                _keyNamesBySegment.Remove(solidSegmentKey);
             }
         }
  
-        private bool ContainsSegmentStatesByAssemblyItemModel(AssemblyItemModel assemblyItemModel, out SegmentStateModel segmentState) => cq.TryGetValue(assemblyItemModel, out segmentState);
+        private bool ContainsSegmentStatesByAssemblyItemModel(AssemblyItemModel assemblyItemModel, out SegmentStateModel segmentState) => _assemblyItemStateSegments.TryGetValue(assemblyItemModel, out segmentState);
 
         public void SelectMainView()
         {
-            SelectView(dn.LayoutMainView, false);
+            SelectView(_graphicsLayoutsModel.LayoutMainView, false);
         }
 
         public ViewItemModel NewUserView(string name, bool startup, bool isApplyModel = true)
@@ -711,7 +712,7 @@ namespace SpinFire.Graphics
 
             // The value is first scaled by the default-unit factor into cubic millimeters, and
             // every unit is read from that.
-            Volume convertedValue = Volume.From(value * di, VolumeUnit.CubicMillimeter);
+            Volume convertedValue = Volume.From(value * SolidVolumeScalingFactor, VolumeUnit.CubicMillimeter);
             switch (lengthUnit)
             {
                 case LengthUnit.Millimeter: return convertedValue.As(VolumeUnit.CubicMillimeter);
