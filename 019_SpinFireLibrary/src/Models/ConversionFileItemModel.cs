@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using SpinFire.Common.Configuration;
 using SpinFire.Common.EventArguments;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Managers;

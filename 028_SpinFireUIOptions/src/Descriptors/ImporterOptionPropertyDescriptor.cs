@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using SpinFire.Graphics.EventArgument;
 using SpinFire.UI.Graphics.ViewModels;
 using SpinFire.UI.Options.ViewModels;
 using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Configuration;
+using SpinFire.Graphics.Enums.Options;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Options;
+using SpinFire.Graphics.Models.Options.Visualization;
 using SpinFire.UI.Graphics.Models.Options;
 using SpinFire.UI.Graphics.Models.Options.Visualization;
 using SpinFire.IO.Options.Visualization;

@@ -13,6 +13,7 @@ using MessageBoxButton = System.Windows.MessageBoxButton;
 using MessageBoxImage = System.Windows.MessageBoxImage;
 using System.Collections.Generic;
 using System;
+using Ac.Extensions;
 
 namespace SpinFire.UI.Options.ViewModels
 {

@@ -19,6 +19,7 @@ using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.ViewModels;
 using SpinFire.UI.Options.Messages;
 using SpinFire.UI.Options.Models;
+using SpinFire.UI.Options.Utilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -2,6 +2,7 @@ using Caliburn.Micro;
 using SpinFire.Common.Messages;
 using SpinFire.UI.Options.Messages;
 using SpinFire.UI.Options.ViewModels;
+using SpinFire.UI.Options.ViewModels.Common;
 
 namespace SpinFire.UI.Options.ViewModels
 {

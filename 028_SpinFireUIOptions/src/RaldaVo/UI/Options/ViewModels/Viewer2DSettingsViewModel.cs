@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using SpinFire.Common.ViewModels;
 using SpinFire.Common.Utilities;
+using SpinFire.Common.Controls;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Managers;
 using SpinFire.Graphics.Models.Options;
