@@ -357,6 +357,8 @@ namespace SpinFire.Scripting.ViewModels
 
             var scriptCode = File.ReadAllText(scriptData.FilePath);
 
+            // As the editor's Run does: the home list shows its console first.
+            BeforeRunScript();
             _events.PublishOnCurrentThread(new RunPythonNETScriptMessage(ScriptManager, scriptData.Name, scriptCode));
         }
 
@@ -534,7 +536,7 @@ namespace SpinFire.Scripting.ViewModels
         public void Handle(PythonNETScriptStatusMessage message)
         {
             // Every status other than InProgress counts as not running.
-            IsScriptRunning = message.Status == PythonNETScriptStatusMessage.PythonNETScriptStatus.InProgress;
+            IsScriptRunning = message.Status == PythonNETScriptStatusMessage.PythonNETScriptStatus.Started;
         }
 
         public void Handle(UpdateThemeMessage message)

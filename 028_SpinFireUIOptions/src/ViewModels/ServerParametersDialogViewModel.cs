@@ -1,7 +1,7 @@
 using Caliburn.Micro;
 using SpinFire.Common;
 using System;
-using MessageBoxResult = SpinFire.Controls.MessageBox.MessageBoxResult;
+using MessageBoxResult = System.Windows.MessageBoxResult;
 using WPF = System.Windows;
 using System.Windows;
 using System.Windows.Controls;
