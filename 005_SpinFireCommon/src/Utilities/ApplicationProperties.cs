@@ -9,9 +9,6 @@ using System.Windows.Media;
 using System.Xml.Linq;
 using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Win32;
-using SpinFire.Common.Contracts.Initialization;
-using SpinFire.Common.Contracts.Views.LicenseActivation;
-using SpinFire.Common.Contracts.Views.Main;
 using SpinFire.Common.Models;
 using SpinFire.Common.Properties;
 using SpinFire.Controls.PInvoke;
@@ -152,6 +149,7 @@ namespace SpinFire.Common.Utilities
 
         private static readonly string oldAppDataFolder = "Software\\Pellenix\\SpinFire Ultimate\\";
         private static readonly string appDataFolder = "Software\\SpinFire\\Insight\\";
+        internal static string RegKeySoftware => appDataFolder;
         internal static readonly string mainDocumentChangedCount = appDataFolder+ "TelemetryIsForcedOff";
         private static readonly string assemblyTreeDragAndDropAndTransformWithCopyEnabledCount = appDataFolder + "AssemblyTreeDragAndDropAndTransformWithCopyEnabled";
         private static readonly string packingEnabledCount = appDataFolder + "PackingEnabled";
