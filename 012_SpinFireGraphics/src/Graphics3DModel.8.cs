@@ -151,17 +151,17 @@ namespace SpinFire.Graphics
 
             // Results are cached per solid segment key, so a second call for the same key returns
             // the first numbering without searching again, even if shells were added since.
-            if (ed is null)
+            if (_keyNamesBySegment is null)
             {
-                ed = new Dictionary<SegmentKey, Dictionary<Key, string>>();
+                _keyNamesBySegment = new Dictionary<SegmentKey, Dictionary<Key, string>>();
             }
-            else if (ed.TryGetValue(solidSegmentKey, out shellsByIDDictionary))
+            else if (_keyNamesBySegment.TryGetValue(solidSegmentKey, out shellsByIDDictionary))
             {
                 return shellsByIDDictionary;
             }
 
             shellsByIDDictionary = [];
-            ed.Add(solidSegmentKey, shellsByIDDictionary);
+            _keyNamesBySegment.Add(solidSegmentKey, shellsByIDDictionary);
 
             solidSegmentKey.Find(HPS.Search.Type.Shell, HPS.Search.Space.Subsegments, out var searchResults);
             var iterator = searchResults.GetIterator();
@@ -221,14 +221,14 @@ namespace SpinFire.Graphics
         {
             if (ImportModel is IImportFeatureTrees importWithFeatureTrees)
             {
-                hx = importWithFeatureTrees.ImportFeatureTrees;
+                _isFeatureTreesEnabled = importWithFeatureTrees.ImportFeatureTrees;
             }
 
             ConstructionAndReferences = ImportModel.ImportConstructionAndReferences;
             PMIHiddenOnLoad = (ImportModel as ExchangeImportWithBRepAndPMIModel)?.HidePMIOnLoad == true;
 
             FilePath = ZlpPathHelper.Combine(folder, fileName);
-            dv = folder;
+            _modelFolder = folder;
             IsLoadedPartially = isLoadedPartially;
             IsPellenix3DModel = ImportModel is PellenixImportModel;
             AttachCADModelToScene(cadModel, itemName);
@@ -289,11 +289,11 @@ namespace SpinFire.Graphics
 
         public void EnableHighlighting()
         {
-            // ds counts nested DisableHighlighting calls. The condition is only unset when the
+            // _highlightingDisabledCount counts nested DisableHighlighting calls. The condition is only unset when the
             // count returns to zero, so every disable must be paired with exactly one enable.
-            ds--;
+            _highlightingDisabledCount--;
 
-            if (ds == 0)
+            if (_highlightingDisabledCount == 0)
             {
                 // this Is to ensure we only do one highlight unset
                 foreach (var item in Scene.Children)
@@ -306,7 +306,7 @@ namespace SpinFire.Graphics
         public void DisableHighlighting()
         {
             // With no scene children the counter is not incremented, so a matching
-            // EnableHighlighting would drive ds below zero.
+            // EnableHighlighting would drive _highlightingDisabledCount below zero.
             if (Scene.Children.Count == 0)
             {
                 return;
@@ -314,7 +314,7 @@ namespace SpinFire.Graphics
 
             // Only the first disable adds the condition, so nested disables do not add
             // "Unhighlight" more than once.
-            if (ds == 0)
+            if (_highlightingDisabledCount == 0)
             {
                 // this Is to ensure we only do one highlight
                 foreach (var item in Scene.Children)
@@ -323,7 +323,7 @@ namespace SpinFire.Graphics
                 }
             }
 
-            ds++;
+            _highlightingDisabledCount++;
         }
 
         public bool TryGetModelCompareModelByKey(HPS.Key key, out ModelCompareModel modelCompareModel)
@@ -409,7 +409,7 @@ namespace SpinFire.Graphics
 
             // Lines from the previous call are deleted before new ones are inserted, so only one
             // cross and one set of diagonals exist at a time.
-            foreach (var lineKey in eo)
+            foreach (var lineKey in _axisLineKeys)
             {
                 lineKey.Delete();
                 lineKey.Dispose();
@@ -437,7 +437,7 @@ namespace SpinFire.Graphics
             LineKey cornerLineKey1 = DiagonalCursorSegmentKey.InsertLine(RotatePoints1);
             LineKey cornerLineKey2 = DiagonalCursorSegmentKey.InsertLine(RotatePoints2);
 
-            eo = [hLineKey, vLineKey, cornerLineKey1, cornerLineKey2];
+            _axisLineKeys = [hLineKey, vLineKey, cornerLineKey1, cornerLineKey2];
         }
 
         internal void SetRotationModeCursor(bool value, bool updateCanvas = false)
@@ -451,19 +451,19 @@ namespace SpinFire.Graphics
 
             // Including the segment again or unhighlighting twice is avoided when the state does
             // not change.
-            if (eq == value)
+            if (_isRotationModeCursorOn == value)
             {
                 return;
             }
             if (value)
             {
                 // Include Rotation mode cursor in Viewer3D
-                er = SelectedGraphics3DView.SegmentKey.IncludeSegment(RotationCursorSegmentKey);
+                _rotationCursorIncludeKey = SelectedGraphics3DView.SegmentKey.IncludeSegment(RotationCursorSegmentKey);
             }
             else
             {
-                er?.Delete();
-                er = null;
+                _rotationCursorIncludeKey?.Delete();
+                _rotationCursorIncludeKey = null;
             }
 
             RotationCursorSegmentKey.GetVisibilityControl().SetLines(value);
@@ -482,7 +482,7 @@ namespace SpinFire.Graphics
                 SelectedGraphics3DView.Update(UpdateType.Scene);
             }
 
-            eq = value;
+            _isRotationModeCursorOn = value;
         }
 
         private async Task CloseMeasurementInformationPanelAsync()
