@@ -597,6 +597,8 @@ namespace SpinFire.ViewModels
 
             _updater = new Updater(_eventAggregator);
             InitializePipeServerAndClient();
+            ShowTelemetryDisclaimer();
+            CheckLicenseUpdate();
         }
 #endregion
 #region Dispose

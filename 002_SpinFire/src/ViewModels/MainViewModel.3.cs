@@ -425,17 +425,6 @@ namespace SpinFire.ViewModels
         }
 
         /// <summary>
-        /// Whether only the assembly tree is loaded follows from the plugin type chosen by the file
-        /// extension.
-        /// </summary>
-        public async Task<OpenFileResult> OpenFileAsync(string filePath)
-        {
-            var pluginType = PluginUtilities.GetPluginTypeFromExtension(Path.GetExtension(filePath));
-            return await ty.PublishOnUIThreadAsync(
-                new OpenFileMessage(filePath, IsLoadingOnlyAssemblyTree(pluginType), null, null, null, null, null, false, null, null));
-        }
-
-        /// <summary>
         /// A preset open always loads the full model, never just the assembly tree.
         /// </summary>
         public void OpenWithPreset(OpenFileMessage.PerformanceMode presetMode)

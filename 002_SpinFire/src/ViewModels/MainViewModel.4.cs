@@ -748,14 +748,6 @@ namespace SpinFire.ViewModels
             }
         }
 
-        public async Task<OperationResult<bool>> SaveToCloudAsync(IScreen screen, string partKey, string resourceVersionKey, bool shareLink)
-        {
-            // The cast makes overload resolution pick the private ViewerViewModel overload instead
-            // of calling this method again; a screen that is not a ViewerViewModel arrives there
-            // as null.
-            return await this.SaveToCloudAsync(screen as ViewerViewModel, partKey, resourceVersionKey, shareLink);
-        }
-
         public void DeleteRecentFile(string filePath)
         {
             // Matches the path exactly and uses only the first match. If no recent file matches,

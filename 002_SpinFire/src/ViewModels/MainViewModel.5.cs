@@ -100,6 +100,7 @@ namespace SpinFire.ViewModels
     #endregion
 
     #region Code
+    [Export]
     public partial class MainViewModel : Caliburn.Micro.Screen, IMainWindow, System.IDisposable,
         IHandle<LicenseStatusChangedMessage>,
                                     IHandle<QuickAccessToolBarPanelMessage>,

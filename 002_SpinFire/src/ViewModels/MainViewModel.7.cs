@@ -224,7 +224,7 @@ namespace SpinFire.ViewModels
             }
         }
 
-        async Task<OpenFileResult> OpenFileAsync(string fileName)
+        public async Task<OpenFileResult> OpenFileAsync(string fileName)
         {
             var viewerViewModel = await WorkspaceViewModel.HandleAsync(new OpenFileMessage(fileName), true);
 
@@ -270,10 +270,10 @@ namespace SpinFire.ViewModels
                 return;
             }
 
-            await SaveToCloud(viewerViewModel, partKey, resourceVersionKey, false);
+            await SaveToCloudAsync(viewerViewModel, partKey, resourceVersionKey, false);
         }
 
-        async Task<OperationResult<bool>> SaveToCloudAsync(IScreen screen, string partKey, string resourceVersionKey, bool saveAs)
+        public async Task<OperationResult<bool>> SaveToCloudAsync(IScreen screen, string partKey, string resourceVersionKey, bool saveAs)
         {
             // A non-viewer screen, including null, falls back to the workspace's active item. The
             // error is shown only when that is not a viewer either.
@@ -286,7 +286,7 @@ namespace SpinFire.ViewModels
                 _messageBoxService.Show(Application.Current.TryFindResource("FailedFindCentroPart").ToString(), Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error);
                 return new OperationResult<bool>(false);
             }
-            return await SaveToCloud(viewerViewModel, partKey, resourceVersionKey, saveAs);
+            return await SaveToCloudAsync(viewerViewModel, partKey, resourceVersionKey, saveAs);
         }
 
         #endregion

@@ -17,12 +17,11 @@ namespace SpinFire.Tests.App
             Assert.False(options.ImportToExistingViewer);
         }
 
-        [Theory]
-        [InlineData(new string[0])]
-        [InlineData(new[] { "--no-such-switch", "a.stp" })]
-        public void NoArgumentsOrUnknownSwitchGiveNothingToHandOn(string[] args)
+        [Fact]
+        public void NoArgumentsOrUnknownSwitchGiveNothingToHandOn()
         {
-            Assert.Null(AllOptions.Read(args));
+            Assert.Null(AllOptions.Read(new string[0]));
+            Assert.Null(AllOptions.Read(new[] { "--no-such-switch", "a.stp" }));
         }
 
         [Fact]
