@@ -25,5 +25,13 @@ namespace SpinFire.Utilities
             scheduler.ScheduleJob(newsJob, newsTrigger);
             scheduler.Start();
         }
+
+        /// <summary>
+        /// Stops the jobs; called when the main window closes.
+        /// </summary>
+        public void Shutdown()
+        {
+            scheduler.Shutdown();
+        }
     }
 }

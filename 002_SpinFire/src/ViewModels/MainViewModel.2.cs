@@ -100,7 +100,7 @@ namespace SpinFire.ViewModels
         #region Event Methods
         #endregion
         #region Private Methods
-        private void ResetSettings()
+        private void ResetAllSettings()
         {
             // Shared settings are offered for reset only when they are enabled and the process is
             // elevated; otherwise no prompt is shown. The per-section compare dialog below follows
@@ -280,7 +280,7 @@ namespace SpinFire.ViewModels
             }
         }
 
-        private void ImportSettings()
+        private void ImportSettingsPrivate()
         {
             bool settingsImport = false;
             try
@@ -336,7 +336,7 @@ namespace SpinFire.ViewModels
             }
         }
 
-        private void ExportSettings()
+        private void ExportSettingsPrivate()
         {
             bool exportSettings = false;
             // Export lists every settings section, while reset lists only sections that are open.
@@ -455,15 +455,15 @@ namespace SpinFire.ViewModels
         }
 
         /// <summary>
-        /// Activation of the whole application is forwarded to the workspace. Current_Deactivated
+        /// Activation of the whole application is forwarded to the workspace. ApplicationCurrentOnDeactivated
         /// sends false.
         /// </summary>
-        private void Current_Activated(object sender, EventArgs e)
+        private void ApplicationCurrentOnActivated(object sender, EventArgs e)
         {
             WorkspaceViewModel.SetMainApplicationActivated(true);
         }
 
-        private void Current_Deactivated(object sender, EventArgs e)
+        private void ApplicationCurrentOnDeactivated(object sender, EventArgs e)
         {
             WorkspaceViewModel.SetMainApplicationActivated(false);
         }
@@ -630,8 +630,8 @@ namespace SpinFire.ViewModels
                 LibraryViewModel?.Dispose();
                 // Application is static and holds these handlers. Removing them lets this instance
                 // be collected.
-                WindowsApplication.Current.Activated -= Current_Activated;
-                WindowsApplication.Current.Deactivated -= Current_Deactivated;
+                WindowsApplication.Current.Activated -= ApplicationCurrentOnActivated;
+                WindowsApplication.Current.Deactivated -= ApplicationCurrentOnDeactivated;
             }
             _disposed = true;
         }

@@ -25,7 +25,7 @@ using SpinFire.Common.Messages.Scripting;
 using SpinFire.Common.Models;
 using SpinFire.Common.Properties;
 using SpinFire.Common.Utilities;
-using SpinFire.Common.Utilities.ApplicationProperties;
+using static SpinFire.Common.Utilities.ApplicationProperties;
 using SpinFire.Common.ViewModels;
 using SpinFire.Common.Win32Api;
 using SpinFire.Common.Win32Api.OpenFileDialog;
@@ -129,7 +129,7 @@ namespace SpinFire.ViewModels
         {
             if (close)
             {
-                dg.Shutdown();
+                scheduler.Shutdown();
             }
             base.OnDeactivate(close);
         }
@@ -150,15 +150,15 @@ namespace SpinFire.ViewModels
         }
 
         /// <summary>
-        /// A null ee is treated as false. Floating license settings are applied only when the
+        /// A null _loginStatus is treated as false. Floating license settings are applied only when the
         /// dialog returns true; a false or null result leaves them unchanged. The dialog view model
         /// is disposed once the dialog closes.
         /// </summary>
         public void LoginSettings()
         {
-            using (var dialogViewModel = new LoginSettingsDialogViewModel(ty, ee ?? false))
+            using (var dialogViewModel = new LoginSettingsDialogViewModel(_eventAggregator, _loginStatus ?? false))
             {
-                if (bv.ShowDialog(dialogViewModel, null, null) == true)
+                if (_windowManager.ShowDialog(dialogViewModel, null, null) == true)
                 {
                     SetFloatingLicenseSettings();
                 }
@@ -170,7 +170,7 @@ namespace SpinFire.ViewModels
         /// </summary>
         public void Logout()
         {
-            ty.PublishOnUIThread(new LogoutMessage());
+            _eventAggregator.PublishOnUIThread(new LogoutMessage());
             
             SetLoggedIn(false);
 
@@ -195,18 +195,18 @@ namespace SpinFire.ViewModels
         /// </summary>
         public void Telemetry()
         {
-            bv.ShowDialog(new TelemetryViewModel());
+            _windowManager.ShowDialog(new TelemetryViewModel());
             TelemetrySettings.Default.FirstStartup_11_10_2 = false;
             TelemetrySettings.Default.Save();
         }
 
         /// <summary>
-        /// With eh null or empty, the login settings dialog opens instead of the menu. The menu
+        /// With LoggedUserName null or empty, the login settings dialog opens instead of the menu. The menu
         /// opens only when the clicked element has its own ContextMenu.
         /// </summary>
         public void OpenContextMenu(RoutedEventArgs eventArgs)
         {
-            if (string.IsNullOrEmpty(eh))
+            if (string.IsNullOrEmpty(LoggedUserName))
             {
                 LoginSettings();
             }
@@ -320,7 +320,7 @@ namespace SpinFire.ViewModels
                     return;
                 }
 
-                if (sender == dp.MainTabControl && e.AddedItems.Count >= 1)
+                if (sender == _mainView.MainTabControl && e.AddedItems.Count >= 1)
                 {
                     if (e.AddedItems[0] is TabItem tabItem && !tabItem.IsFocused)
                     {
@@ -347,14 +347,14 @@ namespace SpinFire.ViewModels
                 return;
             }
 
-            if (dy && bf.WorkspaceInfoViewModel.HasActiveDocument)
+            if (WorkspaceTabItemSelected && WorkspaceViewModel.WorkspaceInfoViewModel.HasActiveDocument)
             {
                 var key = new Action(() =>
                 {
                     var activeViewer = WorkspaceViewModel.ActiveItem as ViewerViewModel;
                     if (activeViewer != null)
                     {
-                        ty.PublishOnUIThread(new SetKeyboardFocusOnViewerMessage(
+                        _eventAggregator.PublishOnUIThread(new SetKeyboardFocusOnViewerMessage(
                                 activeViewer.ViewID));
                     }
                 });
@@ -366,18 +366,18 @@ namespace SpinFire.ViewModels
         }
 
         /// <summary>
-        /// A true em swallows exactly one activation: focus is not moved that time, and em is reset
+        /// A true _ignoreNextActivation swallows exactly one activation: focus is not moved that time, and _ignoreNextActivation is reset
         /// so the next activation moves focus again.
         /// </summary>
         public void OnActivated(Window window, EventArgs e)
         {
-            if (em == false)
+            if (_ignoreNextActivation == false)
             {
                 SetKeyboardFocusToViewer(window, e);
             }
             else
             {
-                em = false;
+                _ignoreNextActivation = false;
             }
         }
 
@@ -398,17 +398,17 @@ namespace SpinFire.ViewModels
         }
 
         /// <summary>
-        /// ej is used when only the assembly tree is loaded and ei otherwise. A null or empty
+        /// _assemblyImportFileFilters is used when only the assembly tree is loaded and _importFileFilters otherwise. A null or empty
         /// result means the picker was cancelled and nothing is opened.
         /// </summary>
         public void OpenFile(bool loadOnlyAssemblyTree)
         {
             string fileToOpen = FileFolderPicker.OpenFile(null, null,
-                loadOnlyAssemblyTree ? ej : ei);
+                loadOnlyAssemblyTree ? _assemblyImportFileFilters : _importFileFilters);
 
             if (!string.IsNullOrEmpty(fileToOpen))
             {
-                ty.PublishOnUIThread(
+                _eventAggregator.PublishOnUIThread(
                     new OpenFileMessage(fileToOpen, loadOnlyAssemblyTree));
             }
         }
@@ -416,11 +416,11 @@ namespace SpinFire.ViewModels
         public void OpenFile(string directory)
         {
             string fileToOpen = FileFolderPicker.OpenFile(null, directory,
-                ei);
+                _importFileFilters);
 
             if (!string.IsNullOrEmpty(fileToOpen))
             {
-                ty.PublishOnUIThread(new OpenFileMessage(fileToOpen));
+                _eventAggregator.PublishOnUIThread(new OpenFileMessage(fileToOpen));
             }
         }
 
@@ -430,11 +430,11 @@ namespace SpinFire.ViewModels
         public void OpenWithPreset(OpenFileMessage.PerformanceMode presetMode)
         {
              string fileToOpen = FileFolderPicker.OpenFile(null, null,
-                ei);
+                _importFileFilters);
 
             if (!string.IsNullOrEmpty(fileToOpen))
             {
-                ty.PublishOnUIThread(
+                _eventAggregator.PublishOnUIThread(
                     new OpenFileMessage(fileToOpen, false, null, null, null, null, null, false, presetMode, null));
             }
         }
@@ -442,12 +442,12 @@ namespace SpinFire.ViewModels
         public void ImportFile()
         {
             string[] filesToImport = FileFolderPicker.OpenFiles(null, null,
-                ei);
+                _importFileFilters);
 
             // Only a null result counts as cancelled. A non-null array is passed on as is.
             if (filesToImport != null)
             {
-                ty.PublishOnUIThread(new ImportFilesMessage(filesToImport));
+                _eventAggregator.PublishOnUIThread(new ImportFilesMessage(filesToImport));
             }
         }
 
@@ -455,31 +455,31 @@ namespace SpinFire.ViewModels
         {
             // The stop-script message is published on the current thread before the close message,
             // so a running script is stopped before the document goes away.
-            ty.PublishOnCurrentThread(new StopPythonNETScriptMessage());
-            ty.PublishOnUIThread(new CloseActiveDocumentMessage());
+            _eventAggregator.PublishOnCurrentThread(new StopPythonNETScriptMessage());
+            _eventAggregator.PublishOnUIThread(new CloseActiveDocumentMessage());
         }
 
         public void CloseAllDocuments()
         {
             // The same order applies as for a single document: scripts stop first, then every
             // document closes.
-            ty.PublishOnCurrentThread(new StopPythonNETScriptMessage());
-            ty.PublishOnUIThread(new CloseAllDocumentsMessage());
+            _eventAggregator.PublishOnCurrentThread(new StopPythonNETScriptMessage());
+            _eventAggregator.PublishOnUIThread(new CloseAllDocumentsMessage());
         }
 
         public void ExportImageDialog()
         {
-            ty.PublishOnUIThread(new ExportImageMessage());
+            _eventAggregator.PublishOnUIThread(new ExportImageMessage());
         }
 
         public void ExportHardcopyDialog()
         {
-            ty.PublishOnUIThread(new ExportHardcopyMessage());
+            _eventAggregator.PublishOnUIThread(new ExportHardcopyMessage());
         }
 
         public void ExportPartsListDialog()
         {
-            ty.PublishOnUIThread(new ExportPartsListMessage());
+            _eventAggregator.PublishOnUIThread(new ExportPartsListMessage());
         }
 
         /// <summary>
@@ -488,27 +488,27 @@ namespace SpinFire.ViewModels
         /// </summary>
         public void Export3DPDFDialog()
         {
-            PDF3DExportModel model = new PDF3DExportModel(dt);
-            if (bv.ShowDialog(new ExportViewModel(bv, ty, model, true)
+            PDF3DExportModel model = new PDF3DExportModel(_activeDocumentPath);
+            if (_windowManager.ShowDialog(new ExportViewModel(_windowManager, _eventAggregator, model, true)
             {
                 DisplayName = $"{Application.Current.TryFindResource("Export3DPDFTitle")} - {((IHaveDisplayName)WorkspaceViewModel.ActiveItem).DisplayName}"
             }) == true)
             {
                 // The export message is sent only when the dialog returns true, and it carries the
                 // path chosen in the dialog.
-                ty.PublishOnUIThread(new Export3DPDFMessage(model.SaveFilePath));
+                _eventAggregator.PublishOnUIThread(new Export3DPDFMessage(model.SaveFilePath));
             }
         }
 
         public void Export3MFDialog()
         {
-            ThreeMFExportModel model = new ThreeMFExportModel(dt);
+            ThreeMFExportModel model = new ThreeMFExportModel(_activeDocumentPath);
             OpenExportModelDialog(model, "Export3MFTitle");
         }
 
         public void ExportACISDialog()
         {
-            ACISExportModel model = new ACISExportModel(dt);
+            ACISExportModel model = new ACISExportModel(_activeDocumentPath);
             OpenExportModelDialog(model, "ExportACISTitle");
         }
 
@@ -517,109 +517,109 @@ namespace SpinFire.ViewModels
         /// </summary>
         public void ExportAutoCADDialog()
         {
-            AutoCADExportModel model = new AutoCADExportModel(dt);
-            if (bv.ShowDialog(new ExportViewModel(bv, ty, model, false)
+            AutoCADExportModel model = new AutoCADExportModel(_activeDocumentPath);
+            if (_windowManager.ShowDialog(new ExportViewModel(_windowManager, _eventAggregator, model, false)
             {
                 DisplayName = $"{Application.Current.TryFindResource("ExportAutoCADTitle")} - {((IHaveDisplayName)WorkspaceViewModel.ActiveItem).DisplayName}"
             }) == true)
             {
-                ty.PublishOnUIThread(new ExportAutoCADMessage(model.SaveFilePath));
+                _eventAggregator.PublishOnUIThread(new ExportAutoCADMessage(model.SaveFilePath));
             }
         }
 
         public void ExportFBXDialog()
         {
-            FBXExportModel model = new FBXExportModel(dt);
+            FBXExportModel model = new FBXExportModel(_activeDocumentPath);
             OpenExportModelDialog(model, "ExportFBXTitle");
         }
 
         public void ExportGlTFDialog()
         {
-            GlTFExportModel model = new GlTFExportModel(dt);
+            GlTFExportModel model = new GlTFExportModel(_activeDocumentPath);
             OpenExportModelDialog(model, "ExportGlTFTitle");
         }
 
         public void ExportHSFDialog()
         {
-            HSFExportModel model = new HSFExportModel(dt);
-            if (bv.ShowDialog(new ExportViewModel(bv, ty, model, false)
+            HSFExportModel model = new HSFExportModel(_activeDocumentPath);
+            if (_windowManager.ShowDialog(new ExportViewModel(_windowManager, _eventAggregator, model, false)
             {
                 DisplayName = $"{Application.Current.TryFindResource("ExportHSFTitle")} - {((IHaveDisplayName)WorkspaceViewModel.ActiveItem).DisplayName}"
             }) == true)
             {
-                ty.PublishOnUIThread(new ExportHSFMessage(model.SaveFilePath));
+                _eventAggregator.PublishOnUIThread(new ExportHSFMessage(model.SaveFilePath));
             }
         }
 
         public void ExportHTMLDialog()
         {
-            HTMLExportModel model = new HTMLExportModel(dt);
+            HTMLExportModel model = new HTMLExportModel(_activeDocumentPath);
             OpenExportModelDialog(model, "ExportHTMLTitle");
         }
 
         public void ExportIGESDialog()
         {
-            IGESExportModel model = new IGESExportModel(dt);
+            IGESExportModel model = new IGESExportModel(_activeDocumentPath);
             OpenExportModelDialog(model, "ExportIGESTitle");
         }
 
         public void ExportJTDialog()
         {
-            JTExportModel model = new JTExportModel(dt);
+            JTExportModel model = new JTExportModel(_activeDocumentPath);
             OpenExportModelDialog(model, "ExportJTTitle");
         }
 
         public void ExportOBJDialog()
         {
-            OBJExportModel model = new OBJExportModel(dt);
+            OBJExportModel model = new OBJExportModel(_activeDocumentPath);
             OpenExportModelDialog(model, "ExportOBJTitle");
         }
 
         public void ExportParasolidDialog()
         {
-            ParasolidExportModel model = new ParasolidExportModel(dt);
+            ParasolidExportModel model = new ParasolidExportModel(_activeDocumentPath);
             OpenExportModelDialog(model, "ExportParasolidTitle");
         }
 
         public void ExportPRCDialog()
         {
-            PRCExportModel model = new PRCExportModel(dt);
-            if (bv.ShowDialog(new ExportViewModel(bv, ty, model, true)
+            PRCExportModel model = new PRCExportModel(_activeDocumentPath);
+            if (_windowManager.ShowDialog(new ExportViewModel(_windowManager, _eventAggregator, model, true)
             {
                 DisplayName = $"{Application.Current.TryFindResource("ExportPRCTitle")} - {((IHaveDisplayName)WorkspaceViewModel.ActiveItem).DisplayName}"
             }) == true)
             {
-                ty.PublishOnUIThread(new ExportPRCMessage(model.SaveFilePath));
+                _eventAggregator.PublishOnUIThread(new ExportPRCMessage(model.SaveFilePath));
             }
         }
 
         public void ExportSTEPDialog()
         {
-            STEPExportModel model = new STEPExportModel(dt);
+            STEPExportModel model = new STEPExportModel(_activeDocumentPath);
             OpenExportModelDialog(model, "ExportSTEPTitle");
         }
 
         public void ExportSTLDialog()
         {
-            STLExportModel model = new STLExportModel(dt);
+            STLExportModel model = new STLExportModel(_activeDocumentPath);
             OpenExportModelDialog(model, "ExportSTLTitle");
         }
 
         public void ExportVRMLDialog()
         {
-            VRMLExportModel model = new VRMLExportModel(dt);
+            VRMLExportModel model = new VRMLExportModel(_activeDocumentPath);
             OpenExportModelDialog(model, "ExportVRMLTitle");
         }
 
         public void ExportU3DDialog()
         {
-            U3DExportModel model = new U3DExportModel(dt);
+            U3DExportModel model = new U3DExportModel(_activeDocumentPath);
             OpenExportModelDialog(model, "ExportU3DTitle");
         }
 
         public void ConvertDialog()
         {
-            ConvertFiles(new string[] { string.Empty });
+            HandleConvertFiles(new string[] { string.Empty });
         }
 
         /// <summary>
@@ -631,32 +631,32 @@ namespace SpinFire.ViewModels
             var document = WorkspaceViewModel.WorkspaceInfoViewModel.ActiveDocument;
             string path = await GetDocumentPathAndSaveIfNeeded(document);
 
-            ty.PublishOnUIThread(new EmailDocumentMessage(path));
+            _eventAggregator.PublishOnUIThread(new EmailDocumentMessage(path));
         }
 
         public void PrintDocument()
         {
-            ty.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.FullView));
+            _eventAggregator.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.FullView));
         }
 
         public void NewSnapshot()
         {
-            ty.PublishOnUIThread(new SnapshotMessage(SnapshotMessage.SnapshotType.Normal));
+            _eventAggregator.PublishOnUIThread(new SnapshotMessage(SnapshotMessage.SnapshotType.Normal));
         }
 
         public void CopyScreenshotToClipboard()
         {
-            ty.PublishOnUIThread(new SnapshotMessage(SnapshotMessage.SnapshotType.ScreenshotToClipboard));
+            _eventAggregator.PublishOnUIThread(new SnapshotMessage(SnapshotMessage.SnapshotType.ScreenshotToClipboard));
         }
 
         public void PrintRegion()
         {
-            ty.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.Selection));
+            _eventAggregator.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.Selection));
         }
 
         public void PrintPreviewDialog()
         {
-            ty.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.Preview));
+            _eventAggregator.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.Preview));
         }
 
         /// <summary>
@@ -668,20 +668,20 @@ namespace SpinFire.ViewModels
         }
 
         /// <summary>
-        /// Entering Presentation stores the current mode in ek, and leaving Presentation restores
+        /// Entering Presentation stores the current mode in maximizedScreenMode, and leaving Presentation restores
         /// it. For example, FullScreen goes to Presentation and back to FullScreen. Normal goes to
         /// Presentation and back to Normal.
         /// </summary>
         public void ToggleOnlyGraphics()
         {
-            // ek is not overwritten while already in Presentation, so toggling out returns to the
+            // maximizedScreenMode is not overwritten while already in Presentation, so toggling out returns to the
             // mode that was active before Presentation.
-            if (ApplicationProperties.CurrentScreenMode != ScreenMode.Presentation)
+            if (ApplicationProperties.CurrentScreenMode != ScreenMode.OnlyGraphics)
             {
-                ek = ApplicationProperties.CurrentScreenMode;
+                maximizedScreenMode = ApplicationProperties.CurrentScreenMode;
             }
 
-            ScreenMode = ApplicationProperties.CurrentScreenMode == ScreenMode.Presentation ? ek : ScreenMode.Presentation;
+            ScreenMode = ApplicationProperties.CurrentScreenMode == ScreenMode.OnlyGraphics ? maximizedScreenMode : ScreenMode.OnlyGraphics;
         }
 
         /// <summary>
@@ -734,280 +734,12 @@ namespace SpinFire.ViewModels
 
         public void ResetViewerLayout()
         {
-            ty.PublishOnUIThread(new ResetViewerLayoutMessage());
+            _eventAggregator.PublishOnUIThread(new ResetViewerLayoutMessage());
         }
 
         public void Activation()
         {
-            ty.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Activation));
-        }
-
-        /// <summary>
-        /// Every selected category must exist as &lt;name&gt;.xml in the extracted folder before
-        /// any is imported. If one is missing, nothing is imported and no message is shown.
-        /// Selected categories map to option files as follows: colours to ColorMap, camera
-        /// projection to CameraProjection, export to ExportSetup, general to General, plane tools
-        /// to ClipPlaneSetup, scripts to ScriptsSetup, viewer to ViewerOptions.
-        /// </summary>
-        public async void ImportSettings()
-        {
-            var imports = new Dictionary<string, bool>
-            {
-                 { Resources.ImportColors, true },
-                 { Resources.ImportCameraProjection, true },
-                 { Resources.ImportExportSetup, true },
-                 { Resources.ImportGeneralOptions, true },
-                 { Resources.ImportPlaneTools, true },
-                 { Resources.ImportScriptsSetup, true },
-                 { Resources.ImportViewerOptions, true },
-            };
-
-            var viewModel = new ImportSettingsViewModel(imports)
-            {
-                DisplayName = Resources.ImportSettingsDialogTitle
-            };
-
-            var result = bv.ShowDialog(viewModel);
-            if (result == true)
-            {
-                var dialog = new OpenFileDialog()
-                {
-                    Multiselect = false,
-                    Title = Resources.ImportSettingsDialogTitle,
-                    Filter = Resources.ImportSettingsFilter
-                };
-
-                if (FileUtilities.UserGivenFile(dialog))
-                {
-                    var filesToImport = new List<string>();
-                    if (viewModel.ImportColors) { filesToImport.Add(OptionConstants.ColorMap); }
-                    if (viewModel.DefaultCameraProjection) { filesToImport.Add(OptionConstants.CameraProjection); }
-                    if (viewModel.ImportExport) { filesToImport.Add(OptionConstants.ExportSetup); }
-                    if (viewModel.ImportGeneralOptions) { filesToImport.Add(OptionConstants.General); }
-                    if (viewModel.ImportPlaneTools) { filesToImport.Add(OptionConstants.ClipPlaneSetup); }
-                    if (viewModel.ImportScriptsSetup) { filesToImport.Add(OptionConstants.ScriptsSetup); }
-                    if (viewModel.ImportViewer) { filesToImport.Add(OptionConstants.ViewerOptions); }
-
-                    var sourcePath = dialog.FileName;
-                    DirectoryLocation destinationDirectoryLocation =
-                        GraphicsOptionProvider.GetDirectoryLocationFromDirectoryType(OptionDirectoryType.User);
-                    // A locked source file stops the import before anything is extracted or
-                    // written.
-                    if (FileUtilities.IsFileLocked(sourcePath))
-                    {
-                        dd.Show(Resources.FileInUseMessage, Resources.MessageBoxCaption,
-                            MessageBoxButton.OK,
-                            MessageBoxImage.Warning, null, false);
-                        return;
-                    }
-
-                    bool isNetworkPath = FileUtilities.IsNetworkPath(sourcePath);
-                    string sourcedFile = null;
-                    // A network path never reaches extraction; it goes straight to the import
-                    // error message. A local archive is extracted under the user TargetDirectory.
-                    if (!isNetworkPath && TryExtractZip(sourcePath, destinationDirectoryLocation.TargetDirectory,
-                        dialog.SafeFileName, out sourcedFile))
-                    {
-                        bool doImport = true;
-                        // The loop does not stop at the first missing file, but a single miss is
-                        // enough to block the whole import.
-                        for (int i = 0; i < filesToImport.Count; i++)
-                        {
-                            string fileName = filesToImport[i];
-                            if (!File.Exists(Path.Combine(sourcedFile, fileName + ".xml")))
-                            {
-                                doImport = false;
-                            }
-                        }
-
-                        if (doImport)
-                        {
-                            foreach (string fileName in filesToImport)
-                            {
-                                SpinFireOptions.ImportOptions(sourcedFile, Path.Combine
-                                (destinationDirectoryLocation.SaveDirectory, fileName + ".xml"),
-                                    GraphicsOptionProvider.GetGraphicsOptions(fileName),
-                                    destinationDirectoryLocation.TargetDirectory + destinationDirectoryLocation.UserID);
-                            }
-
-                            ty.PublishOnUIThread(
-                                new ExtensionMethods.SendOnodeAllSettingsMessage(
-                                    filesToImport, destinationDirectoryLocation.TargetDirectory));
-
-                            // The refresh and script-setup messages and the redline state update
-                            // are grouped in one dispatcher call, so they run together after all
-                            // option files are written.
-                            DispatcherIndicator.ExecuteOnDispatcher(() =>
-                            {
-                                ty.PublishOnUIThread(new RefreshSettingsMessage
-                                {
-                                    RefreshType = RefreshSettingsMessage.Type.ImportSettings
-                                });
-                                ty.PublishOnUIThread(new RefreshScriptSetup());
-                                WorkspaceUtilities.SetCurrentRedLineState();
-                            });
-                            ty.PublishOnUIThread(new IdleDetectionMessage
-                                {IdleDetectionMode = IdleDetectionMode.IdleDetectionMode0});
-                        }
-                    }
-                    else
-                    {
-                        dd.Show(Resources.ExportImportErrorMessage,
-                            Resources.MessageBoxCaption, MessageBoxButton.OK,
-                            MessageBoxImage.Warning, null, false);
-                    }
-
-                    if (isNetworkPath && Directory.Exists(sourcedFile))
-                    {
-                        Directory.Delete(sourcedFile, true);
-                    }
-                }
-            }
-        }
-
-        /// <summary>
-        /// The export file is named from the user name and the current time. '/' and ':' are
-        /// replaced with '.' because Windows does not allow them in file names.
-        /// </summary>
-        public async void ExportSettings()
-        {
-            var exports = new Dictionary<string, bool>
-            {
-                 { Resources.ImportColors, true },
-                 { Resources.ImportCameraProjection, true },
-                 { Resources.ImportScriptsSetup, true },
-                 { Resources.ImportExportSetup, true },
-                 { Resources.ImportGeneralOptions, true },
-                 { Resources.ImportPlaneTools, true },
-                 { Resources.ImportViewerOptions, true }
-            };
-
-            var dialogViewModel = new ExportSettingsViewModel(exports)
-            {
-                DisplayName = Resources.ExportSettingsDialogTitle
-            };
-
-            var result = bv.ShowDialog(dialogViewModel);
-            if (result == true)
-            {
-                var saveDlg = new SaveFileDialog()
-                {
-                    Title = Resources.ExportSettingsDialogTitle,
-                    Filter = Resources.ExportSettingsFilter,
-                    AddExtension = false,
-                    CheckPathExists = true,
-                    FileName = string.Format(Resources.ExportSettingsNameFormat, SessionManager.UserName,
-                        DateTime.Now.ToString(Resources.DatetimeFormat).Replace('/', '.').Replace(':', '.'))
-                };
-
-                // Process save file dialog box results
-                if (FileUtilities.UserGivenFile(saveDlg))
-                {
-                    var filesToImport = new List<string>();
-                    if (dialogViewModel.ExportColors) { filesToImport.Add(OptionConstants.ColorMap); }
-                    if (dialogViewModel.ExportCameraProjection) { filesToImport.Add(OptionConstants.CameraProjection); }
-                    if (dialogViewModel.ExportExport) { filesToImport.Add(OptionConstants.ExportSetup); }
-                    if (dialogViewModel.ExportGeneralOptions) { filesToImport.Add(OptionConstants.General); }
-                    if (dialogViewModel.ExportPlaneTools) { filesToImport.Add(OptionConstants.ClipPlaneSetup); }
-                    if (dialogViewModel.ExportScriptsSetup) { filesToImport.Add(OptionConstants.ScriptsSetup); }
-                    if (dialogViewModel.ExportViewerOptions) { filesToImport.Add(OptionConstants.ViewerOptions); }
-
-                    // A locked target file stops the export before any archive is written.
-                    if (FileUtilities.IsFileLocked(saveDlg.FileName))
-                    {
-                        dd.Show(Resources.FileInUseMessage, Resources.MessageBoxCaption,
-                            MessageBoxButton.OK,
-                            MessageBoxImage.Warning, null, false);
-                        return;
-                    }
-
-                    bool isNetworkPath = FileUtilities.IsNetworkPath(saveDlg.FileName);
-                    // A network destination never reaches archive creation and shows the export
-                    // error message instead.
-                    if (!isNetworkPath &&
-                        TryCreateZip(SpinFireOptions.GetUserOptionsDirPath(), saveDlg.FileName, filesToImport,
-                            out var sourcedFile))
-                    {
-                        var infoMessage = string.Format(Resources.ExportSuccessMessage, saveDlg.FileName);
-                        var infoTitle = Resources.ExportSettingsDialogTitle;
-                        dd.Show(infoMessage, infoTitle, MessageBoxButton.OK,
-                            MessageBoxImage.Information, null, false);
-                        // After the success message, every file in the directory holding
-                        // sourcedFile is deleted. Only files at the top level are removed;
-                        // subfolders stay.
-                        foreach (var each in new FileInfo(sourcedFile).Directory.GetFiles("*.*"))
-                            each.Delete();
-                    }
-                    else
-                    {
-                        dd.Show(Resources.ExportImportErrorMessage,
-                            Resources.MessageBoxCaption, MessageBoxButton.OK,
-                            MessageBoxImage.Warning, null, false);
-                    }
-                }
-            }
-        }
-
-        /// <summary>
-        /// The default button is the negative one, so pressing Enter answers No and keeps the
-        /// current options.
-        /// </summary>
-        public async void ResetSettings()
-        {
-            string message = string.Format(Resources.ResetOptionsMessage, GraphicsOptionProvider.GetDirectoryLocationFromDirectoryType
-                (OptionDirectoryType.User).SaveDirectory, GraphicsOptionProvider.GetDirectoryLocationFromDirectoryType
-                (OptionDirectoryType.Application).SaveDirectory);
-            string title = Resources.RestoreDefaultOptionsDialogTitle;
-            var style = new MessageBoxSettings()
-            { 
-                DefaultButtonOption = MessageDialogResult.Negative,
-                DefaultOption = 1,
-            };
-            var result = dd.ShowDialog(message, title,
-                MessageBoxButton.YesNo, MessageBoxImage.Question, true, style);
-            // Anything other than Yes leaves all option files untouched.
-            if (result == MessageBoxResult.Yes)
-            {
-                // The reset runs on a worker thread. The code after the await continues on the
-                // calling context, which shows the result and publishes the refresh messages.
-                bool success = await Task.Run(() => 
-                SpinFireOptions.ResetSystemOptions(Path.Combine(GraphicsOptionProvider.GetDirectoryLocationFromDirectoryType(
-                    OptionDirectoryType.Application).TargetDirectory, OptionConstants.Option,
-                    GraphicsOptionProvider.GetDirectoryLocationFromDirectoryType
-                    (OptionDirectoryType.Application).ApplicationName,
-                    GraphicsOptionProvider.GetDirectoryLocationFromDirectoryType
-                    (OptionDirectoryType.Application).UserID)));
-
-                message = success ? Resources.SaveOptionsSuccessMessage : Resources.SaveOptionsErrorMessage;
-                title = Resources.ResetOptionsDialogTitle;
-                dd.Show(message, title, MessageBoxButton.OK,
-                success ? MessageBoxImage.Information :
-                MessageBoxImage.Warning, null, false);
-                if (success)
-                {
-
-                    ty.PublishOnUIThread(new SendOnodeSettingsMessage { SettingsType = OptionConstants.ViewerOptions,
-                         DirectoryLocation = GraphicsOptionProvider.GetDirectoryLocationFromDirectoryType(OptionDirectoryType.Application)
-                         .TargetDirectory });
-                    // Global settings are reloaded before the theme is read, so the theme comes
-                    // from the reset values.
-                    await LoadGlobalSettings
-                    (GraphicsOptionProvider.GetDirectoryLocationFromDirectoryType(OptionDirectoryType.Application).TargetDirectory);
-                    // A theme value of 0 selects the light theme and any other number selects
-                    // dark. A non-numeric value makes int.Parse throw.
-                    int currentTheme = int.Parse(ApplicationSettings.SpinFireTheme);
-                    ThemeManager.Current.ChangeTheme(Application.Current, currentTheme == 0 ?
-                        ApplicationProperties.LightThemeName : ApplicationProperties.DarkThemeName);
-
-                    ty.PublishOnUIThread(new UpdateThemeMessage());
-                    ty.PublishOnUIThread(new RefreshSettingsMessage
-                        { RefreshType = RefreshSettingsMessage.Type.ResetSettings });
-                    ty.PublishOnUIThread(new IdleDetectionMessage
-                        { IdleDetectionMode = IdleDetectionMode.IdleDetectionMode0 });
-                    ty.PublishOnUIThread(new RefreshScriptSetup());
-                    WorkspaceUtilities.SetCurrentRedLineState();
-                }
-            }
+            _eventAggregator.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Activation));
         }
 
         /// <summary>
@@ -1025,7 +757,7 @@ namespace SpinFire.ViewModels
                 DisplayName = Application.Current.TryFindResource("BorrowLicenseDialogTitle").ToString()
             };
 
-            var result = bv.ShowDialog(vm);
+            var result = _windowManager.ShowDialog(vm);
             if (result == true)
             {
                 int vendorErrorNum;
@@ -1036,11 +768,11 @@ namespace SpinFire.ViewModels
                     borrowCaption = Application.Current.TryFindResource("Success").ToString();
                     borrowMessage = Application.Current.TryFindResource("BorrowLicenseSuccessMessage").ToString();
 
-                    dd.Show(borrowMessage, borrowCaption, MessageBoxButton.OK,
+                    _messageBoxManager.Show(borrowMessage, borrowCaption, MessageBoxButton.OK,
                         MessageBoxImage.Information, null, false);
 
                     // A license status change is announced only after a successful borrow.
-                    ty.PublishOnUIThread(new LicenseStatusChangedMessage());
+                    _eventAggregator.PublishOnUIThread(new LicenseStatusChangedMessage());
                 }
                 else
                 {
@@ -1050,7 +782,7 @@ namespace SpinFire.ViewModels
                     licenseDescription = LicenseUtilities.GetStatusDescription(borrowStatus,
                         vendorErrorNum != 0 ? vendorErrorNum.ToString() : null);
 
-                    dd.Show(licenseDescription, borrowError, MessageBoxButton.OK,
+                    _messageBoxManager.Show(licenseDescription, borrowError, MessageBoxButton.OK,
                         MessageBoxImage.Error, null, false);
                 }
             }

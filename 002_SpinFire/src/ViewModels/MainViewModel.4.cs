@@ -93,14 +93,14 @@ namespace SpinFire.ViewModels
             var message = Application.Current.TryFindResource("ConfirmReturnLicenseMessage").ToString();
 
             // Nothing is returned or reacquired unless the user confirms.
-            if (MessageBoxViewModel.Show(message, caption, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+            if (_messageBoxManager.Show(message, caption, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
                 var status = ProductState.ReturnLicense(out var sentinelStatus);
                 if (status == LicenseStatus.Success)
                 {
                     caption = Application.Current.TryFindResource("Success").ToString();
                     message = Application.Current.TryFindResource("ReturnLicenseSuccessMessage").ToString();
-                    MessageBoxViewModel.Show(message, caption, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    _messageBoxManager.Show(message, caption, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 }
                 else
                 {
@@ -108,13 +108,13 @@ namespace SpinFire.ViewModels
                     if (status == LicenseStatus.LicenseServerStatus)
                     {
                         var vm = new LicenseServerStatusViewModel() { DisplayName = caption };
-                        WindowManager.ShowDialog(vm);
+                        _windowManager.ShowDialog(vm);
                     }
                     else
                     {
                         // A zero sentinel status passes no detail string to the description.
                         message = LicenseUtilities.GetStatusDescription(status, sentinelStatus != 0 ? sentinelStatus.ToString() : null);
-                        MessageBoxViewModel.Show(message, caption, MessageBoxButton.OK, MessageBoxImage.Error);
+                        _messageBoxManager.Show(message, caption, MessageBoxButton.OK, MessageBoxImage.Error);
                     }
                 }
 
@@ -123,7 +123,7 @@ namespace SpinFire.ViewModels
                 status = ProductState.GetLicense(out sentinelStatus);
                 // The status change is published before any error dialog, so the title and license
                 // indicators already show the new state while the dialog is open.
-                EventAggregator.PublishOnUIThread(new LicenseStatusChangedMessage());
+                _eventAggregator.PublishOnUIThread(new LicenseStatusChangedMessage());
                 if (status != LicenseStatus.Success)
                 {
                     caption = Application.Current.TryFindResource("FloatingLicenseErrorTitle").ToString();
@@ -136,7 +136,7 @@ namespace SpinFire.ViewModels
                             vm.PostMessage = Application.Current.TryFindResource("InReaderMode").ToString();
                         }
 
-                        WindowManager.ShowDialog(vm);
+                        _windowManager.ShowDialog(vm);
                     }
                     else
                     {
@@ -148,7 +148,7 @@ namespace SpinFire.ViewModels
                             message += $"{Environment.NewLine}{Application.Current.TryFindResource("InReaderMode")}";
                         }
 
-                        MessageBoxViewModel.Show(message, caption, MessageBoxButton.OK, MessageBoxImage.Error);
+                        _messageBoxManager.Show(message, caption, MessageBoxButton.OK, MessageBoxImage.Error);
                     }
                 }
             }
@@ -161,14 +161,14 @@ namespace SpinFire.ViewModels
             // IsActive changes.
             ScreenViewModelUtilities.BindIsActiveProperty(vm, this.OnTranslationsEditorIsActiveChanged);
 
-            WindowManager.ShowWindow(vm, null, new Dictionary<string, object> { { "Owner", Application.Current.MainWindow } });
+            _windowManager.ShowWindow(vm, null, new Dictionary<string, object> { { "Owner", Application.Current.MainWindow } });
         }
 
         public void TemplatesEditor()
         {
             var vm = new TemplatesEditorViewModel(EventAggregator, WindowManager);
             // Unlike the translations editor, this one opens as a modal dialog.
-            WindowManager.ShowDialog(vm, null, new Dictionary<string, object> { { "Owner", Application.Current.MainWindow } });
+            _windowManager.ShowDialog(vm, null, new Dictionary<string, object> { { "Owner", Application.Current.MainWindow } });
         }
 
         public void HomePage()
@@ -193,7 +193,7 @@ namespace SpinFire.ViewModels
 
         public void New2DDocument()
         {
-            MessageBoxViewModel.Show("Not yet implemented");
+            _messageBoxManager.Show("Not yet implemented");
         }
 
         public void New3DDocument()
@@ -209,7 +209,7 @@ namespace SpinFire.ViewModels
 
         public void RemoveDocument()
         {
-            MessageBoxViewModel.Show("Not yet implemented");
+            _messageBoxManager.Show("Not yet implemented");
         }
 
         public void CheckForUpdates()
@@ -220,7 +220,7 @@ namespace SpinFire.ViewModels
         public void AboutDialog()
         {
             var vm = new AboutViewModel(ProductState.IsFreeMode());
-            this.WindowManager.ShowDialog(vm);
+            _windowManager.ShowDialog(vm);
         }
 
         public async void OnDropFile(DragEventArgs e)
@@ -267,7 +267,7 @@ namespace SpinFire.ViewModels
                 ProductState.ReturnLockedLicense(out var status);
             }
 
-            EventAggregator.PublishOnUIThread(new LicenseStatusChangedMessage());
+            _eventAggregator.PublishOnUIThread(new LicenseStatusChangedMessage());
             this.NotifyOfPropertyChange(() => this.IsLicensedHasActiveDocument);
             this.NotifyOfPropertyChange(() => this.SettingsDifferFromDefaults);
             this.NotifyOfPropertyChange(() => this.CAD2CADEnabled);
@@ -347,7 +347,7 @@ namespace SpinFire.ViewModels
 
         public void Handle(CheckConnectionMessage message)
         {
-            this.CheckCONNECTStatus();
+            this.CheckConnection();
         }
 
         public void Handle(QuickAccessToolBarPanelMessage message)
@@ -356,7 +356,7 @@ namespace SpinFire.ViewModels
             switch (message.Type)
             {
                 case QuickAccessToolBarPanelMessage.MessageType.New2DDocument:
-                    MessageBoxViewModel.Show("Not yet implemented");
+                    _messageBoxManager.Show("Not yet implemented");
                     break;
                 case QuickAccessToolBarPanelMessage.MessageType.New3DDocument:
                     this.New3DDocument();
@@ -388,7 +388,7 @@ namespace SpinFire.ViewModels
 
                 // Save
                 case QuickAccessToolBarPanelMessage.MessageType.SaveFile:
-                    EventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.Save));
+                    _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.Save));
                     break;
 
                 case QuickAccessToolBarPanelMessage.MessageType.EmailDocument:
@@ -408,10 +408,10 @@ namespace SpinFire.ViewModels
                     this.NewSnapshot();
                     break;
                 case QuickAccessToolBarPanelMessage.MessageType.TakeSnapshot:
-                    MessageBoxViewModel.Show("Not yet implemented");
+                    _messageBoxManager.Show("Not yet implemented");
                     break;
                 case QuickAccessToolBarPanelMessage.MessageType.InsertSnapshot:
-                    MessageBoxViewModel.Show("Not yet implemented");
+                    _messageBoxManager.Show("Not yet implemented");
                     break;
                 case QuickAccessToolBarPanelMessage.MessageType.Help:
                     this.HelpDialog();
@@ -495,7 +495,7 @@ namespace SpinFire.ViewModels
 
         public void Handle(ShowFileExistsDialogMessage message)
         {
-            var result = MessageBoxViewModel.Show(
+            var result = _messageBoxManager.Show(
                 string.Format(Application.Current.TryFindResource("FileExistsMessage").ToString(), message.FilePath, Environment.NewLine),
                 Application.Current.TryFindResource("FileExistsDialog").ToString(),
                 MessageBoxButton.YesNo,
@@ -566,8 +566,8 @@ namespace SpinFire.ViewModels
 
         public void Handle(RecentCentroFileOptionsMessage message)
         {
-            var vm = new RecentCentroFileOptionsViewModel(message.RecentFile, this.EventAggregator);
-            WindowManager.ShowDialog(vm);
+            var vm = new RecentCentroFileOptionsViewModel(message.RecentFile, this._eventAggregator);
+            _windowManager.ShowDialog(vm);
         }
 
         public void Handle(OpenLoginMessage message)
@@ -590,9 +590,9 @@ namespace SpinFire.ViewModels
                 return;
             }
 
-            this.homeScriptConsoleViewModel = new HomeScriptConsoleViewModel(this.PythonNETConsoleContainerViewModel, this.WindowManager, this.EventAggregator);
+            this.homeScriptConsoleViewModel = new HomeScriptConsoleViewModel(this.PythonNETConsoleContainerViewModel, this._windowManager, this._eventAggregator);
             this.homeScriptConsoleViewModel.Deactivated += this.HomeScriptConsoleViewModel_Deactivated;
-            this.WindowManager.ShowWindow(this.homeScriptConsoleViewModel);
+            _windowManager.ShowWindow(this.homeScriptConsoleViewModel);
 
             var window = (MinimizableWindow)((ViewAware)this.homeScriptConsoleViewModel).GetView();
             // The new console window is moved 250 units down from where the window manager placed
@@ -695,27 +695,27 @@ namespace SpinFire.ViewModels
 
         public void SaveFile()
         {
-            EventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.Save));
+            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.Save));
         }
 
         public void SaveMonolithicFile()
         {
-            EventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.MonolithicSave));
+            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.MonolithicSave));
         }
 
         public void SaveAsFile()
         {
-            EventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveAs));
+            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveAs));
         }
 
         public void SaveACopyFile()
         {
-            EventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveCopy));
+            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveCopy));
         }
 
         public void SaveLocalCopy()
         {
-            EventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveCopy));
+            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveCopy));
         }
 
         /// <summary>
@@ -737,13 +737,13 @@ namespace SpinFire.ViewModels
                     Application.Current.TryFindResource(Constants.SuccessTextKey).ToString() :
                     Application.Current.TryFindResource(Constants.ErrorTextKey).ToString();
 
-                EventAggregator.PublishOnUIThread(new SetMessageMessage(response.Message, SetMessageMessage.MessageTypes.Information));
+                _eventAggregator.PublishOnUIThread(new SetMessageMessage(response.Message, SetMessageMessage.MessageTypes.Information));
 
-                MessageBoxViewModel.Show(response.Message, caption, MessageBoxButton.OK, response.Success ? MessageBoxImage.Information : MessageBoxImage.Error);
+                _messageBoxManager.Show(response.Message, caption, MessageBoxButton.OK, response.Success ? MessageBoxImage.Information : MessageBoxImage.Error);
 
                 if (response.Success)
                 {
-                    EventAggregator.PublishOnCurrentThread(new SaveToCloudMessage(true));
+                    _eventAggregator.PublishOnCurrentThread(new SaveToCloudMessage(true));
                 }
             }
         }
@@ -758,7 +758,7 @@ namespace SpinFire.ViewModels
                 return;
             }
 
-            EventAggregator.PublishOnCurrentThread(new RemoveRecentFileMessage(recentFile));
+            _eventAggregator.PublishOnCurrentThread(new RemoveRecentFileMessage(recentFile));
         }
 
         /// <summary>
@@ -779,7 +779,7 @@ namespace SpinFire.ViewModels
             var tempPath = Path.Combine(UserSettingsUtilities.GetUserSettingsPath("mysf"), "temp");
             Directory.CreateDirectory(tempPath);
 
-            this.EventAggregator.PublishOnUIThread(new BusyMessage(Constants.BusyMessageAccessCentro, true));
+            _eventAggregator.PublishOnUIThread(new BusyMessage(Constants.BusyMessageAccessCentro, true));
 
             // Both halves of the name come from resourceVersionKey, so a key "abc" gives the file
             // "abc_abc" in the temp folder.
@@ -810,13 +810,13 @@ namespace SpinFire.ViewModels
                     }
 
                     // Make the Save to Centro balloons disappear prior to the completion dialog
-                    this.EventAggregator.PublishOnUIThread(new BusyMessage());
+                    _eventAggregator.PublishOnUIThread(new BusyMessage());
                     this.MainWindow.Activate();
-                    MessageBoxViewModel.Show(result.Message, caption, MessageBoxButton.OK, result.Success ? MessageBoxImage.Information : MessageBoxImage.Error);
+                    _messageBoxManager.Show(result.Message, caption, MessageBoxButton.OK, result.Success ? MessageBoxImage.Information : MessageBoxImage.Error);
 
                     if (result.Success)
                     {
-                        this.EventAggregator.PublishOnCurrentThread(new SaveToCloudMessage(shareLink));
+                        _eventAggregator.PublishOnCurrentThread(new SaveToCloudMessage(shareLink));
                     }
                 }
 
@@ -825,7 +825,7 @@ namespace SpinFire.ViewModels
             }
 
             // End the Save To Centro balloon processing
-            this.EventAggregator.PublishOnUIThread(new BusyMessage());
+            _eventAggregator.PublishOnUIThread(new BusyMessage());
 
             return result;
         }
@@ -869,7 +869,7 @@ namespace SpinFire.ViewModels
             {
                 // The busy state is cleared on every path, including success, before the caller
                 // goes on to save and upload.
-                this.EventAggregator.PublishOnUIThread(new BusyMessage());
+                _eventAggregator.PublishOnUIThread(new BusyMessage());
             }
 
             return result;

@@ -182,9 +182,9 @@ namespace SpinFire.ViewModels
             InitializeStaticComponents();
             
             inactivityTimerManager = new InactivityTimerManager(events, disableScreenSaver: true, onInactivity: OnInactivityAsync);
-            this.windowManager = windowManager;
-            this.messageBoxManager = messageBoxManager;
-            this.telemetryDisclaimerManager = telemetryDisclaimerManager;
+            this._windowManager = windowManager;
+            this._messageBoxManager = messageBoxManager;
+            this._telemetryDisclaimerManager = telemetryDisclaimerManager;
             AllOptions allOptions = null;
             if (readCommandLineArguments)
             {
@@ -201,14 +201,14 @@ namespace SpinFire.ViewModels
 
             // Subscribing before the child view models are created lets messages they publish
             // while being built reach this class's handlers.
-            this.events = events;
-            this.events.Subscribe(this);
+            this._eventAggregator = events;
+            this._eventAggregator.Subscribe(this);
 
             this.windowTitle = string.Empty;
             // Records Full when starting maximized and Windowed otherwise.
             this.maximizedScreenMode = this.WindowState == WindowState.Maximized
-                ? SpinFire.Common.Utilities.ApplicationProperties.ScreenMode.Full
-                : SpinFire.Common.Utilities.ApplicationProperties.ScreenMode.Windowed;
+                ? SpinFire.Common.Utilities.ApplicationProperties.ScreenMode.FullScreen
+                : SpinFire.Common.Utilities.ApplicationProperties.ScreenMode.Normal;
             this.windowState = this.WindowState;
 
             SpinFire.Common.Utilities.StampUtilities.CheckStampsSettings();
@@ -295,9 +295,9 @@ namespace SpinFire.ViewModels
                 this.WindowState = WindowState.Normal;
             }
 
-            BusyIndicatorViewModel = new Common.ViewModels.BusyIndicatorViewModel(this.events, true);
+            BusyIndicatorViewModel = new Common.ViewModels.BusyIndicatorViewModel(this._eventAggregator, true);
 
-            scheduler = new Utilities.Scheduler(this.events);
+            scheduler = new Utilities.Scheduler(this._eventAggregator);
 
             LoadSceneTreeItemDefaultIcons(); 
             #endregion
@@ -372,7 +372,7 @@ namespace SpinFire.ViewModels
             UpdateProductTitle(Common.Utilities.ApplicationProperties.GetProductTitle(WorkspaceManager.IsReaderLicenseValid(), true));
             UpdateWindowTitle();
 
-            events.PublishOnUIThread(new VisualizeLoginChangedMessage());
+            _eventAggregator.PublishOnUIThread(new VisualizeLoginChangedMessage());
         }
 
         private void OnInactivity()
@@ -380,7 +380,7 @@ namespace SpinFire.ViewModels
 
             // LicenseTimedOut tells receivers that the close was caused by inactivity, not by the
             // user.
-            events.PublishOnUIThread(new CloseAllDocumentsMessage { LicenseTimedOut = true });
+            _eventAggregator.PublishOnUIThread(new CloseAllDocumentsMessage { LicenseTimedOut = true });
         }
         private void NotifySettingsDataLoaded()
         {

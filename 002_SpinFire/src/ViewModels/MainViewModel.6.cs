@@ -57,7 +57,7 @@ public partial class MainViewModel
         isConnected = centroManager.Authenticate(out var error, out var connectionResult, cancellationTokenSource);
         // Published once right after authentication and again at the end. Comparing with true
         // keeps a null isConnected reading as disconnected.
-        eventAggregator.PublishOnUIThread(new IsConnectedSetMessage(isConnected == true));
+        _eventAggregator.PublishOnUIThread(new IsConnectedSetMessage(isConnected == true));
 
         if (isConnected.Value)
         {
@@ -105,14 +105,14 @@ public partial class MainViewModel
         IsCheckingConnection = false;
         OnIsConnectedPublishMessage(IsConnected);
         NotifyOfPropertyChange(() => IsConnected);
-        eventAggregator.PublishOnUIThread(new IsConnectedSetMessage(isConnected == true));
+        _eventAggregator.PublishOnUIThread(new IsConnectedSetMessage(isConnected == true));
     }
 
     private async void EmailFile()
     {
         if (!MailUtilities.IsEMailClientElevationCompatibleWithSpinFire())
         {
-            DialogService.Show(Application.Current.MainWindow, Application.Current.TryFindResource("EmailClientElevationMismatch").ToString(),
+            _messageBoxManager.Show(Application.Current.MainWindow, Application.Current.TryFindResource("EmailClientElevationMismatch").ToString(),
                 Application.Current.TryFindResource("EmailDocument").ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
             return;
         }
@@ -129,7 +129,7 @@ public partial class MainViewModel
             {
                 if (MailUtilities.GetDefaultMailClientProcessName() == null)
                 {
-                    DialogService.Show(Application.Current.MainWindow, Application.Current.TryFindResource("NoDefaultEmailClient").ToString(),
+                    _messageBoxManager.Show(Application.Current.MainWindow, Application.Current.TryFindResource("NoDefaultEmailClient").ToString(),
                         Application.Current.TryFindResource("EmailDocument").ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
                     return;
                 }
@@ -141,7 +141,7 @@ public partial class MainViewModel
         }
         catch (Exception e)
         {
-            DialogService.Show(Application.Current.MainWindow, Application.Current.TryFindResource("MailSendException").ToString(),
+            _messageBoxManager.Show(Application.Current.MainWindow, Application.Current.TryFindResource("MailSendException").ToString(),
                 Application.Current.TryFindResource("EmailDocument").ToString(), MessageBoxButton.OK, MessageBoxImage.Warning, e.ToString());
         }
         finally
@@ -152,16 +152,16 @@ public partial class MainViewModel
         }
     }
 
-    private async void ExportSettings()
+    public async void ExportSettings()
     {
-        eventAggregator.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("ExportingSettings")}..."));
+        _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("ExportingSettings")}..."));
         // LongRunning keeps the export off the UI thread. ProcessingFinished is published only
         // once the work completes.
         await Task.Factory.StartNew(ExportSettingsPrivate, TaskCreationOptions.LongRunning);
-        await eventAggregator.PublishOnUIThreadAsync(new ProcessingFinishedMessage());
+        await _eventAggregator.PublishOnUIThreadAsync(new ProcessingFinishedMessage());
     }
 
-    private async void ImportSettings()
+    public async void ImportSettings()
     {
         var fileInfo = IOUtilities.GetInitialValues(currentConfigFile);
         var path = FileFolderPicker.OpenFile(fileInfo.FileName, fileInfo.Directory, FileFiltersUtilities.ConfigFilter,
@@ -173,9 +173,9 @@ public partial class MainViewModel
         // Stored before importing, so the next picker opens at this file. A cancelled picker
         // leaves it unchanged.
         currentConfigFile = path;
-        eventAggregator.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("ImportingSettings")}...", true));
+        _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("ImportingSettings")}...", true));
         await Task.Factory.StartNew(ImportSettingsPrivate, TaskCreationOptions.LongRunning);
-        await eventAggregator.PublishOnUIThreadAsync(new ProcessingFinishedMessage());
+        await _eventAggregator.PublishOnUIThreadAsync(new ProcessingFinishedMessage());
     }
 
     protected async Task<bool> CanCloseAsync(CancelEventArgs cancelEventArgs)
@@ -187,7 +187,7 @@ public partial class MainViewModel
 
         if (ConversionModel.IsAnyConversion)
         {
-            if (DialogService.Show(Application.Current.MainWindow, Application.Current.TryFindResource("AbortConversionMessageBoxText").ToString(), 
+            if (_messageBoxManager.Show(Application.Current.MainWindow, Application.Current.TryFindResource("AbortConversionMessageBoxText").ToString(), 
                     Application.Current.TryFindResource("AbortConversion").ToString(), MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
             {
                 // Declining the abort keeps the window open and the conversions running.
@@ -195,7 +195,7 @@ public partial class MainViewModel
                 return false;
             }
 
-            eventAggregator.PublishOnUIThread(new StopConversionProcessesMessage());
+            _eventAggregator.PublishOnUIThread(new StopConversionProcessesMessage());
         }
 
         var closeResult = new CloseAllDocumentsMessage();

@@ -237,7 +237,7 @@ namespace SpinFire.ViewModels
             await HomeViewModel.Handle(message);
         }
 
-        async void ResetAllSettingsAsync()
+        public async void ResetSettings()
         {
             // Started and finished messages bracket the reset so the processing indicator covers
             // the whole background run.
@@ -254,7 +254,7 @@ namespace SpinFire.ViewModels
             // Only a viewer document has a part key and resource version to save.
             if (activeScreen is not ViewerViewModel viewerViewModel)
             {
-                _messageBoxService.Show(Application.Current.TryFindResource("FailedFindCentroPart").ToString(), Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error);
+                _messageBoxManager.Show(Application.Current.TryFindResource("FailedFindCentroPart").ToString(), Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
             string partKey = viewerViewModel.PartKey;
@@ -266,7 +266,7 @@ namespace SpinFire.ViewModels
             // test.
             if (!(models != null && models.Version.ToString() != viewerViewModel.ResourceVersionNumber || await viewerViewModel.HasUnsavedChanges()))
             {
-                _messageBoxService.Show(Application.Current.TryFindResource("NoLocalChangesAtSaveToCloud").ToString(), Application.Current.TryFindResource("Warning").ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
+                _messageBoxManager.Show(Application.Current.TryFindResource("NoLocalChangesAtSaveToCloud").ToString(), Application.Current.TryFindResource("Warning").ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
 
@@ -283,7 +283,7 @@ namespace SpinFire.ViewModels
             }
             if (viewerViewModel == null)
             {
-                _messageBoxService.Show(Application.Current.TryFindResource("FailedFindCentroPart").ToString(), Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error);
+                _messageBoxManager.Show(Application.Current.TryFindResource("FailedFindCentroPart").ToString(), Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error);
                 return new OperationResult<bool>(false);
             }
             return await SaveToCloudAsync(viewerViewModel, partKey, resourceVersionKey, saveAs);

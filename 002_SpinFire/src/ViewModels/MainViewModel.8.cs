@@ -60,7 +60,7 @@ namespace SpinFire.ViewModels
 				{
 					inputViewModel.Title = Application.Current.TryFindResource("SaveToCloud").ToString();
 					inputViewModel.Promt = Application.Current.TryFindResource("SelectFilenameToSaveToCloud").ToString();
-					result = windowManager.ShowDialog(inputViewModel);
+					result = _windowManager.ShowDialog(inputViewModel);
 				});
 				if (!result.GetValueOrDefault())
 				{

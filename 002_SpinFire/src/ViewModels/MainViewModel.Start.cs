@@ -1,7 +1,9 @@
+using Caliburn.Micro;
 using Quartz;
 using Quartz.Impl;
 using SpinFire.Commandline;
 using SpinFire.Common.Interfaces;
+using SpinFire.Common.Managers;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Services;
 using SpinFire.Common.Utilities.Scheduler;
@@ -23,6 +25,25 @@ namespace SpinFire.ViewModels
     [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Single, InstanceContextMode = InstanceContextMode.Single)]
     public partial class MainViewModel : IMasterInstanceCommunication
     {
+        private event EventHandler<EventArguments.F11EventArgs> F11Pressed;
+
+        private IEventAggregator _eventAggregator;
+        private ICustomMainWindowManager _windowManager;
+        private IMessageBoxManager _messageBoxManager;
+        private ITelemetryDisclaimerManager _telemetryDisclaimerManager;
+        private InactivityTimerManager _inactivityTimerManager;
+        private Utilities.Scheduler scheduler;
+        private IDisposable _f11Disposable;
+        private Views.MainView _mainView;
+        private LanguageSelectViewModel _languageSelectViewModel;
+        private SpinFire.Common.Utilities.ApplicationProperties.ScreenMode maximizedScreenMode;
+        private string _importFileFilters;
+        private string _assemblyImportFileFilters;
+        private string _dragFilePath;
+        private string _activeDocumentPath;
+        private bool? _loginStatus;
+        private bool _ignoreNextActivation;
+        private bool _disposed;
         private ServiceHost _masterInstanceServiceHost;
         private IScheduler _pipeCommunicationScheduler;
 

@@ -5,7 +5,7 @@ using SpinFire.Common.Messages;
 using SpinFire.Common.Messages.Export;
 using SpinFire.Common.Properties;
 using SpinFire.Common.Utilities;
-using SpinFire.Common.Utilities.ApplicationProperties;
+using static SpinFire.Common.Utilities.ApplicationProperties;
 using SpinFire.Controls.BusyIndicator;
 using SpinFire.Controls.DialogManager;
 using SpinFire.Controls.PInvoke;
@@ -112,12 +112,12 @@ namespace SpinFire.ViewModels
                 
                 var expiringSubLicense = new ExpiringLicenseViewModel(msgResult, false);
 
-                bool? dialogRes = bv.ShowDialog(expiringSubLicense);
+                bool? dialogRes = _windowManager.ShowDialog(expiringSubLicense);
 
                 if (dialogRes == true)
                 {
                     //Shows the Settings Dialog and the Manage Page.
-                    ty.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.ManagePage));
+                    _eventAggregator.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.ManagePage));
                 }
 
                 //Once we show the dialog we need to update our settings if the user opted out of seeing the expiring license dialog.
@@ -129,7 +129,7 @@ namespace SpinFire.ViewModels
                     ApplicationSettings.Default.Save();
                 
                     // This is published after Save so the Settings view picks up the cleared flag.
-                    ty.PublishOnUIThread(new RefreshSettingsMessage(this, ApplicationSettings.Default));
+                    _eventAggregator.PublishOnUIThread(new RefreshSettingsMessage(this, ApplicationSettings.Default));
                 }
             }
             else
@@ -138,7 +138,7 @@ namespace SpinFire.ViewModels
                 
                 var expiringFreeLicense = new ExpiringLicenseViewModel(msgResult, true);
                 
-                bool? dialogRes = bv.ShowDialog(expiringFreeLicense);
+                bool? dialogRes = _windowManager.ShowDialog(expiringFreeLicense);
                 
                 //Once we show the dialog we need to update our settings if the user opted out of seeing the expiring license dialog.
                 //Even though the user doesn't interact with the checkbox we want to listen for messages in our settings if the user 
@@ -148,7 +148,7 @@ namespace SpinFire.ViewModels
                     ApplicationSettings.Default.ShowExpiringLicenseDialog = false;
                     ApplicationSettings.Default.Save();
 
-                    ty.PublishOnUIThread(new RefreshSettingsMessage(this, ApplicationSettings.Default));
+                    _eventAggregator.PublishOnUIThread(new RefreshSettingsMessage(this, ApplicationSettings.Default));
                 }
 
                 // The opt-out above is saved before this check, so it takes effect even when the
@@ -160,7 +160,7 @@ namespace SpinFire.ViewModels
 
                 // After a successful activation the expiry date is read again and compared with
                 // the one captured before it.
-                if (dq.ManageViewModel.ActivateOnline(out var errorMessage))
+                if (SettingsViewModel.ManageViewModel.ActivateOnline(out var errorMessage))
                 {
                     DateTime newLicenseExpiryDate = ApplicationData.LicenseExpiredDate.Value;
 
@@ -189,7 +189,7 @@ namespace SpinFire.ViewModels
                 // and also honours the opt-out checkbox.
                 var finalDialog = new ExpiringLicenseViewModel(msgResult, false);
 
-                bool? finalDialogResult = bv.ShowDialog(finalDialog);
+                bool? finalDialogResult = _windowManager.ShowDialog(finalDialog);
              
                 //Once we show the dialog we need to update our settings if the user opted out of seeing the expiring license dialog.
                 //Even though the user doesn't interact with the checkbox we want to listen for messages in our settings if the user 
@@ -199,13 +199,13 @@ namespace SpinFire.ViewModels
                     ApplicationSettings.Default.ShowExpiringLicenseDialog = false;
                     ApplicationSettings.Default.Save();
 
-                    ty.PublishOnUIThread(new RefreshSettingsMessage(this, ApplicationSettings.Default));
+                    _eventAggregator.PublishOnUIThread(new RefreshSettingsMessage(this, ApplicationSettings.Default));
                 }
 
                 // Accepting the result dialog opens the Manage page of Settings.
                 if (finalDialogResult == true)
                 {
-                    ty.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.ManagePage));
+                    _eventAggregator.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.ManagePage));
                 }
             }
         }
@@ -319,18 +319,18 @@ namespace SpinFire.ViewModels
                 return;
             }
 
-            de.DisplayStartupDisclaimer(bv, ty);
+            _telemetryDisclaimerManager.DisplayStartupDisclaimer(_windowManager, _eventAggregator);
         }
 
         private void UpdateDragFilePath(string path)
         {
-            dr = path;
+            _dragFilePath = path;
         }
 
         private void UpdateActiveDocumentProperties(string path)
         {
-            dt = path;
-            // The dependent properties are notified after dt changes so bindings re-read them.
+            _activeDocumentPath = path;
+            // The dependent properties are notified after _activeDocumentPath changes so bindings re-read them.
             RefreshActiveDocumentStateAsync();
 
             NotifyOfPropertyChange(() => IsCentroDocument);
@@ -394,7 +394,7 @@ namespace SpinFire.ViewModels
             // It is inserted at the front so "All supported files" is the first entry, while the
             // all-files entry stays last.
             l_fileTypesBuilder.Insert(0, l_allSupportedFiles);
-            ei = l_fileTypesBuilder.ToString();
+            _importFileFilters = l_fileTypesBuilder.ToString();
 
             StringBuilder l_assemblyFileTypesBuilder = new StringBuilder();
             string l_assemblyFilterTypes = string.Empty;
@@ -436,23 +436,23 @@ namespace SpinFire.ViewModels
             //When the file filter for import is opened there is an option of "All supported files (*.stl;*.ply;*.obj;)"
             string l_allSupportedAssemblyFiles = string.Format("{0} ({1})|{2}|", Application.Current.TryFindResource(nameof(ResourcesStrings.AllSupportedAssemblyFiles)), l_assemblyFilterTypes, l_assemblyFilterTypes.Replace(", ", ";"));
             l_assemblyFileTypesBuilder.Insert(0, l_allSupportedAssemblyFiles);
-            ej = l_assemblyFileTypesBuilder.ToString();
+            _assemblyImportFileFilters = l_assemblyFileTypesBuilder.ToString();
         }
 
         private void OpenLanguagePacksDialog()
         {
             // The dialog is created on the first call and reused afterwards.
-            dn ??= new LanguageSelectViewModel(ty);
+            _languageSelectViewModel ??= new LanguageSelectViewModel(_eventAggregator);
 
             // An already open dialog is brought to the front instead of opening a second one.
             // EnsureHandle creates the window handle if it does not exist yet.
-            if (dn.IsActive)
+            if (_languageSelectViewModel.IsActive)
             {
-                WindowController.SetForegroundWindow(new WindowInteropHelper(dn.Window).EnsureHandle());
+                WindowController.SetForegroundWindow(new WindowInteropHelper(_languageSelectViewModel.Window).EnsureHandle());
             }
             else
             {
-                bv.ShowWindow(dn, null, new Dictionary<String, Object> { { "Owner", Application.Current.MainWindow } });
+                _windowManager.ShowWindow(_languageSelectViewModel, null, new Dictionary<String, Object> { { "Owner", Application.Current.MainWindow } });
             }
         }
 
@@ -480,7 +480,7 @@ namespace SpinFire.ViewModels
         private void HandleConvertFile(string a_filePath)
         {
             // The publish is not awaited, so this returns before any handler runs.
-            ty.PublishOnUIThreadAsync(new ConvertFileMessage(a_filePath));
+            _eventAggregator.PublishOnUIThreadAsync(new ConvertFileMessage(a_filePath));
         }
 
         /// <summary>
@@ -489,7 +489,7 @@ namespace SpinFire.ViewModels
         /// <param name="a_filePath"></param>
         private void HandleConvertFiles(string[] a_filePath)
         {
-            ty.PublishOnUIThreadAsync(new ConvertFilesMessage(a_filePath));
+            _eventAggregator.PublishOnUIThreadAsync(new ConvertFilesMessage(a_filePath));
         }
 
         /// <summary>
@@ -515,20 +515,20 @@ namespace SpinFire.ViewModels
         /// <summary>
         /// Open Export screen and export the model.
         /// </summary>
-        private void PostExportCommand(ExchangeExportModel a_exchangeExportModel, string a_exportPageResource)
+        private void OpenExportModelDialog(ExchangeExportModel a_exchangeExportModel, string a_exportPageResource)
         {
             // WorkspaceViewModel.ActiveItem must be a non-null IHaveDisplayName, otherwise
             // building the title throws.
-            ExportViewModel l_exportViewModel = new ExportViewModel(bv, ty, a_exchangeExportModel, true)
+            ExportViewModel l_exportViewModel = new ExportViewModel(_windowManager, _eventAggregator, a_exchangeExportModel, true)
             {
                 DisplayName = $"{Application.Current.TryFindResource(a_exportPageResource)} - {((IHaveDisplayName)WorkspaceViewModel.ActiveItem).DisplayName}"
             };
 
-            if (bv.ShowDialog(l_exportViewModel) == true)
+            if (_windowManager.ShowDialog(l_exportViewModel) == true)
             {
                 // Name and SaveFilePath are read only after the dialog is accepted, so values set
                 // while it was open are the ones sent.
-                ty.PublishOnUIThread(new ExportCADMessage(a_exchangeExportModel.Name, a_exchangeExportModel.SaveFilePath));
+                _eventAggregator.PublishOnUIThread(new ExportCADMessage(a_exchangeExportModel.Name, a_exchangeExportModel.SaveFilePath));
             }
         }
 
@@ -592,7 +592,7 @@ namespace SpinFire.ViewModels
                         {
                             // The handler is copied to a local so one removed between the null
                             // check and the call cannot cause a NullReferenceException.
-                            EventHandler<F11EventArgs> l_localEventHandler = er;
+                            EventHandler<F11EventArgs> l_localEventHandler = F11Pressed;
                             l_localEventHandler?.Invoke(this, new F11EventArgs(l_isCtrlDown));
                             break;
                         }
@@ -616,7 +616,7 @@ namespace SpinFire.ViewModels
             }
         }
 
-        private void HandleToggleF11(F11EventArgs l_args)
+        private void OnF11Pressed(F11EventArgs l_args)
         {
             if (l_args.IsCtrlKeyPressed)
             {
