@@ -1,9 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using SpinFire.Common.WPF.Converters;
-using SpinFire.Common.WPF.Extensions;
-using SpinFire.Common.WPF.Interop;
-using SpinFire.Common.WPF.Interop.Windows;
 using SpinFire.License;
 
 namespace SpinFire.Views
