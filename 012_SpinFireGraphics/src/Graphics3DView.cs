@@ -60,6 +60,7 @@ namespace SpinFire.Graphics
         private GeometryData _geometryData;
         private Dictionary<AssemblyItemModel, bool> _savedVisibility;
         private RegisterChangesUtilities.State _state;
+        private bool _sectionCutZoomActive;
 
         public Graphics3DView(IEventAggregator events, Graphics3DModel graphics3DModel, int index, string viewName,
             Visualization3DOptions visualization3DOptions)
@@ -409,6 +410,59 @@ namespace SpinFire.Graphics
             };
         }
 
+        /// <summary>
+        /// Shows a view item (standard, user, CAD or analysis view) in this view: its camera (or
+        /// the camera of the given saved view, as a pivot), its direction and, unless skipped, its
+        /// item states.
+        /// </summary>
+        public void ApplyViewItemModel(Models.Views.ViewItemModel viewItemModel, bool skipGeometry = false,
+            Graphics3DViewData graphics3DViewData = null, bool skipUpdate = false)
+        {
+            if (viewItemModel == null)
+                return;
+
+            if (!ReferenceEquals(ViewItemModel, viewItemModel))
+            {
+                RemoveViewItemModel();
+                ViewItemModel = viewItemModel;
+                viewItemModel.ConnectedViews.Add(this);
+            }
+
+            CameraData camera = graphics3DViewData?.Camera ?? viewItemModel.ViewData?.Camera;
+            if (camera != null)
+            {
+                SegmentKey.SetCamera(camera.ToCameraKit());
+                UpdateCameraKit();
+            }
+            if (viewItemModel.ViewData != null)
+                CameraDirectionMode = viewItemModel.ViewData.CameraDirection;
+
+            if (!skipGeometry && viewItemModel.GeometryData != null)
+                ChangeGeometryData(viewItemModel.GeometryData.Clone());
+
+            UpdateScaleBarAndRulers();
+            if (!skipUpdate)
+                Update();
+        }
+
+        /// <summary>Stops showing the view item this view shows.</summary>
+        public void RemoveViewItemModel()
+        {
+            ViewItemModel?.ConnectedViews.Remove(this);
+            ViewItemModel = null;
+        }
+
+        /// <summary>Saves what this view shows as a new user view, and shows that one when asked.</summary>
+        public UserViewItemModel GenerateUserViewItemModel(string name, bool isStartup, bool isApplyModel)
+        {
+            UserViewItemModel userViewItemModel = Models.Views.ViewItemModel.CreateUserViewItemModel(
+                Graphics3DModel.Views3DModel.UserViewGroupModel, name, Graphics3DModel, HPSView, CameraDirectionMode,
+                _geometryData.Clone(), isStartup);
+            if (isApplyModel)
+                ApplyViewItemModel(userViewItemModel, skipGeometry: true);
+            return userViewItemModel;
+        }
+
         /// <summary>Drops the view's item states of the given kinds.</summary>
         public void ResetGeometryDataToDefault(AssemblyItemState.AssemblyItemStateType assemblyItemStateTypes)
         {
@@ -499,6 +553,23 @@ namespace SpinFire.Graphics
         {
             SectionSegmentKey.GetVisibilityControl().SetCuttingSections(sectionEnabled);
         }
+
+        /// <summary>Shows or hides the edges where the section cuts the model, in this view.</summary>
+        public void SetShowProfileEdges(bool showProfileEdges)
+        {
+            SectionSegmentKey.GetVisibilityControl().SetCutEdges(showProfileEdges);
+        }
+
+        /// <summary>True while the mouse wheel moves the section (not the camera) in this view.</summary>
+        public bool GetSectionCutZoomActiveToggle() => _sectionCutZoomActive;
+
+        public void SetSectionCutZoomActiveToggle(bool active) => _sectionCutZoomActive = active;
+
+        /// <summary>The link by which this view includes the document's model.</summary>
+        public IncludeKey GraphicsModelIncludeKey => HPSView.GetAttachedModelIncludeLink();
+
+        /// <summary>The segment that holds the document's geometry.</summary>
+        public SegmentKey GraphicsModelContainerSegmentKey => Graphics3DModel.ModelSegmentKey;
 
         /// <summary>Removes the lines gathered from the last section cut.</summary>
         public void FlushCutGeometry()
