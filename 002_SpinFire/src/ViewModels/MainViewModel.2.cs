@@ -267,8 +267,8 @@ namespace SpinFire.ViewModels
 
                     // These computed properties are re-evaluated because the reset may have
                     // changed the values they read.
-                    CoerceValues(() => CheckForUpdatesEnabled);
-                    CoerceValues(() => SettingsDifferFromDefaults);
+                    NotifyOfPropertyChange(() => CheckForUpdatesEnabled);
+                    NotifyOfPropertyChange(() => SettingsDifferFromDefaults);
 
                     TelemetryManager.LogModifiedSettingsTelemetry();
                 }

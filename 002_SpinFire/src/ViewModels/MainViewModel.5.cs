@@ -389,7 +389,7 @@ namespace SpinFire.ViewModels
 
         private void SetKeyboardFocusToViewer()
         {
-            this.workspaceViewModel.SetKeyboardFocusToViewer();
+            this.WorkspaceViewModel.SetKeyboardFocusToViewer();
         }
 
         private void OnIsTranslationsEditorOpenChanged(bool lang)
