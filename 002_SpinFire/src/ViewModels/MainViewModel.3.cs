@@ -41,16 +41,10 @@ using SpinFire.Graphics.Utilities.Camera;
 using SpinFire.Home.Interfaces;
 using SpinFire.Home.Messages;
 using SpinFire.Home.ViewModels;
-using SpinFire.Jaws.Entities.Model;
-using SpinFire.Jaws.Facades;
 using SpinFire.License;
 using SpinFire.Messages;
 using SpinFire.Models;
-using SpinFire.Options.Specific;
-using SpinFire.Properties;
 using SpinFire.Scripting.Messages;
-using SpinFire.Texture.Model;
-using SpinFire.Ticket;
 using SpinFire.UI.Graphics.Enums;
 using SpinFire.UI.Graphics.Enums.Graphics;
 using SpinFire.UI.Graphics.Helpers;
@@ -76,7 +70,6 @@ using MessageBox = System.Windows.MessageBox;
 using MessageBoxButton = System.Windows.MessageBoxButton;
 using MessageBoxImage = System.Windows.MessageBoxImage;
 using MessageBoxResult = System.Windows.MessageBoxResult;
-using MessageBoxSettings = SpinFire.Options.Specific.MessageBoxSettings;
 using MouseButtonEventArgs = System.Windows.Input.MouseButtonEventArgs;
 using WindowState = System.Windows.WindowState;
 using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
@@ -265,7 +258,7 @@ namespace SpinFire.ViewModels
         /// caller blocks until the load call finishes.
         /// </summary>
         public static bool LoadFilesWithOptions(
-            AvailableOptions options,
+            AllOptions options,
             IMasterInstanceCommunication masterInstanceCommunication,
             List<string> filePaths)
         {

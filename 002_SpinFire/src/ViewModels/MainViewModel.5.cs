@@ -42,7 +42,6 @@ using SpinFire.Library.ViewModels;
 using SpinFire.License;
 using SpinFire.Managers;
 using SpinFire.Messages;
-using SpinFire.Properties;
 using SpinFire.Scripting.Formatters;
 using SpinFire.Scripting.Interfaces;
 using SpinFire.Scripting.Loaders;
@@ -85,13 +84,11 @@ using Image = System.Windows.Controls.Image;
 using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
 using Point = System.Windows.Point;
 using Window = System.Windows.Window;
-using SpinFire.Reporting.Managers;
 using SpinFire.Library.Models.KnowledgeCenter.MyLibrary;
 using SpinFire.ViewModels.Scripting.Dialogs;
 using SpinFire.Home.Util;
 using SpinFire.Graphics.Managers;
 using SpinFire.Scripting;
-using SpinFire.Utilities.SpinWeb;
 
 namespace SpinFire.ViewModels
 {
