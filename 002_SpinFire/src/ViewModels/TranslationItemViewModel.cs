@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Caliburn.Micro;
-using SpinFire.Settings;
 using SpinFire.Messages;
 using SpinFire.Controls.TreeListView;
 using SpinFire.Controls.MessageBox;
