@@ -5,6 +5,7 @@ namespace SpinFire.Models.QuickAccessToolBar
     /// </summary>
     public enum QuickAccessToolBarActionType
     {
+        None,
         Button,
         SplitButton,
         DropDownButton,
