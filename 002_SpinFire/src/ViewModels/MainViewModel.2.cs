@@ -538,7 +538,7 @@ namespace SpinFire.ViewModels
             _mainView = (MainView)view;
 
             BusyIndicatorManager = BusyIndicatorManager.CreateBusyIndicator(window, BusyIndicatorViewModel, (ContentControl)_mainView.TryFindResource("BusyIndicatorContentWithCancelButtonDataTemplate"));
-            BusyIndicatorManager.IsBusyChangedEvent += OnBusyIndicatorManagerIsBusyChanged;
+            BusyIndicatorManager.IsBusyChangedEvent += OnIsBusyChanged;
 
             if (isUIThread && WindowsApplication.Current.MainWindow != null)
             {

@@ -280,7 +280,7 @@ namespace SpinFire.ViewModels
             QuickAccessToolBarPanelVisibility = Visibility.Visible;
 
             UpdateProductTitle(Common.Utilities.ApplicationProperties.GetProductTitle(WorkspaceManager.IsReaderLicenseValid(), true));
-            UpdateDocumentTitle(string.Empty);
+            SetLoadedFile(string.Empty);
             // delete packing 3d containers file if it exists
             SpinFire.Common.Utilities.Packing3DContainerUtilities.DeletePacking3DContainersFile();
             #endregion

@@ -36,6 +36,7 @@ namespace SpinFire.ViewModels
         private bool isErrorsAndWarningsListVisible;
         private string loggedUserName;
         private string serverErrorMessage;
+        private string loadedFile;
         private Visibility quickAccessToolBarPanelVisibility;
 
         public HomeViewModel HomeViewModel { get; private set; }
@@ -205,6 +206,30 @@ namespace SpinFire.ViewModels
             Settings.Default.Height = restoreRect.Height;
             Settings.Default.WindowState = _mainView.WindowState;
             Settings.Default.Save();
+        }
+
+        /// <summary>
+        /// The file shown in the workspace; the active-document flags follow it.
+        /// </summary>
+        private void SetLoadedFile(string filePath)
+        {
+            loadedFile = filePath;
+            UpdateActiveDocumentProperties(filePath);
+        }
+
+        /// <summary>
+        /// Refreshes the recent files' Centro state: whether each is in the current site and has
+        /// a share link. Without a connection the flags are cleared.
+        /// </summary>
+        private void SetHomeMenuRecentFiles(bool isConnected)
+        {
+            ToggleRecentFilesStatus(isConnected);
+            ToggleRecentFilesSharedLinks(isConnected);
+        }
+
+        private void SetHomeMenuRecentFiles()
+        {
+            SetHomeMenuRecentFiles(IsConnected);
         }
 
         private void SetLoggedIn(bool isLoggedIn)
