@@ -279,7 +279,7 @@ namespace SpinFire.ViewModels
 
             QuickAccessToolBarPanelVisibility = Visibility.Visible;
 
-            UpdateProductTitle(Common.Utilities.ApplicationProperties.GetProductTitle(WorkspaceManager.IsReaderLicenseValid(), true));
+            SetProductTitle(Common.Utilities.ApplicationProperties.GetProductTitle(WorkspaceManager.IsReaderLicenseValid(), true));
             SetLoadedFile(string.Empty);
             // delete packing 3d containers file if it exists
             SpinFire.Common.Utilities.Packing3DContainerUtilities.DeletePacking3DContainersFile();
@@ -366,7 +366,7 @@ namespace SpinFire.ViewModels
             // listeners see the new state.
             ApplicationProperties.IsVisualize = previousVisualizeState;
             ApplicationProperties.UpdateCentroResources();
-            UpdateProductTitle(Common.Utilities.ApplicationProperties.GetProductTitle(WorkspaceManager.IsReaderLicenseValid(), true));
+            SetProductTitle(Common.Utilities.ApplicationProperties.GetProductTitle(WorkspaceManager.IsReaderLicenseValid(), true));
             UpdateWindowTitle();
 
             _eventAggregator.PublishOnUIThread(new VisualizeLoginChangedMessage());

@@ -37,6 +37,7 @@ namespace SpinFire.ViewModels
         private string loggedUserName;
         private string serverErrorMessage;
         private string loadedFile;
+        private string productTitle;
         private Visibility quickAccessToolBarPanelVisibility;
 
         public HomeViewModel HomeViewModel { get; private set; }
@@ -215,6 +216,22 @@ namespace SpinFire.ViewModels
         {
             loadedFile = filePath;
             UpdateActiveDocumentProperties(filePath);
+            UpdateWindowTitle();
+        }
+
+        private void SetProductTitle(string title)
+        {
+            productTitle = title;
+            UpdateWindowTitle();
+        }
+
+        /// <summary>
+        /// The window shows the loaded file's name before the product title, or the product title
+        /// alone when no file is loaded.
+        /// </summary>
+        private void UpdateWindowTitle()
+        {
+            DisplayName = string.IsNullOrEmpty(loadedFile) ? productTitle : $"{System.IO.Path.GetFileName(loadedFile)} - {productTitle}";
         }
 
         /// <summary>
