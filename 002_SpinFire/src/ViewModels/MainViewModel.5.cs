@@ -178,7 +178,7 @@ namespace SpinFire.ViewModels
         {
             InitializeStaticComponents();
             
-            inactivityTimerManager = new InactivityTimerManager(events, disableScreenSaver: true, onInactivity: OnInactivityAsync);
+            _inactivityTimerManager = new InactivityTimerManager(events, disableScreenSaver: true, onInactivity: OnInactivityAsync);
             this._windowManager = windowManager;
             this._messageBoxManager = messageBoxManager;
             this._telemetryDisclaimerManager = telemetryDisclaimerManager;

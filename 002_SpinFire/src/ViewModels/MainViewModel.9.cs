@@ -249,6 +249,14 @@ namespace SpinFire.ViewModels
             SetHomeMenuRecentFiles(IsConnected);
         }
 
+        /// <summary>
+        /// One line in the program's log with the version and the machine it runs on, for support.
+        /// </summary>
+        private static void WriteSystemInformation()
+        {
+            LogUtilities.AppendErrorLogToFile($"SpinFire {ApplicationProperties.Version}, {System.Environment.OSVersion}, {(System.Environment.Is64BitProcess ? "64" : "32")} bit, {System.Environment.ProcessorCount} processors, CLR {System.Environment.Version}");
+        }
+
         private void SetLoggedIn(bool isLoggedIn)
         {
             _loginStatus = isLoggedIn;
