@@ -42,7 +42,6 @@ using SpinFire.Library.ViewModels;
 using SpinFire.License;
 using SpinFire.Managers;
 using SpinFire.Messages;
-using SpinFire.Properties;
 using SpinFire.Scripting.Formatters;
 using SpinFire.Scripting.Interfaces;
 using SpinFire.Scripting.Loaders;
@@ -85,13 +84,11 @@ using Image = System.Windows.Controls.Image;
 using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
 using Point = System.Windows.Point;
 using Window = System.Windows.Window;
-using SpinFire.Reporting.Managers;
 using SpinFire.Library.Models.KnowledgeCenter.MyLibrary;
 using SpinFire.ViewModels.Scripting.Dialogs;
 using SpinFire.Home.Util;
 using SpinFire.Graphics.Managers;
 using SpinFire.Scripting;
-using SpinFire.Utilities.SpinWeb;
 
 namespace SpinFire.ViewModels
 {
@@ -100,6 +97,7 @@ namespace SpinFire.ViewModels
     #endregion
 
     #region Code
+    [Export]
     public partial class MainViewModel : Caliburn.Micro.Screen, IMainWindow, System.IDisposable,
         IHandle<LicenseStatusChangedMessage>,
                                     IHandle<QuickAccessToolBarPanelMessage>,
@@ -180,10 +178,10 @@ namespace SpinFire.ViewModels
         {
             InitializeStaticComponents();
             
-            inactivityTimerManager = new InactivityTimerManager(events, disableScreenSaver: true, onInactivity: OnInactivityAsync);
-            this.windowManager = windowManager;
-            this.messageBoxManager = messageBoxManager;
-            this.telemetryDisclaimerManager = telemetryDisclaimerManager;
+            _inactivityTimerManager = new InactivityTimerManager(events, disableScreenSaver: true, onInactivity: OnInactivityAsync);
+            this._windowManager = windowManager;
+            this._messageBoxManager = messageBoxManager;
+            this._telemetryDisclaimerManager = telemetryDisclaimerManager;
             AllOptions allOptions = null;
             if (readCommandLineArguments)
             {
@@ -200,14 +198,14 @@ namespace SpinFire.ViewModels
 
             // Subscribing before the child view models are created lets messages they publish
             // while being built reach this class's handlers.
-            this.events = events;
-            this.events.Subscribe(this);
+            this._eventAggregator = events;
+            this._eventAggregator.Subscribe(this);
 
             this.windowTitle = string.Empty;
             // Records Full when starting maximized and Windowed otherwise.
             this.maximizedScreenMode = this.WindowState == WindowState.Maximized
-                ? SpinFire.Common.Utilities.ApplicationProperties.ScreenMode.Full
-                : SpinFire.Common.Utilities.ApplicationProperties.ScreenMode.Windowed;
+                ? SpinFire.Common.Utilities.ApplicationProperties.ScreenMode.FullScreen
+                : SpinFire.Common.Utilities.ApplicationProperties.ScreenMode.Normal;
             this.windowState = this.WindowState;
 
             SpinFire.Common.Utilities.StampUtilities.CheckStampsSettings();
@@ -281,8 +279,8 @@ namespace SpinFire.ViewModels
 
             QuickAccessToolBarPanelVisibility = Visibility.Visible;
 
-            UpdateProductTitle(Common.Utilities.ApplicationProperties.GetProductTitle(WorkspaceManager.IsReaderLicenseValid(), true));
-            UpdateDocumentTitle(string.Empty);
+            SetProductTitle(Common.Utilities.ApplicationProperties.GetProductTitle(WorkspaceManager.IsReaderLicenseValid(), true));
+            SetLoadedFile(string.Empty);
             // delete packing 3d containers file if it exists
             SpinFire.Common.Utilities.Packing3DContainerUtilities.DeletePacking3DContainersFile();
             #endregion
@@ -294,9 +292,9 @@ namespace SpinFire.ViewModels
                 this.WindowState = WindowState.Normal;
             }
 
-            BusyIndicatorViewModel = new Common.ViewModels.BusyIndicatorViewModel(this.events, true);
+            BusyIndicatorViewModel = new Common.ViewModels.BusyIndicatorViewModel(this._eventAggregator, true);
 
-            scheduler = new Utilities.Scheduler(this.events);
+            scheduler = new Utilities.Scheduler(this._eventAggregator);
 
             LoadSceneTreeItemDefaultIcons(); 
             #endregion
@@ -368,10 +366,10 @@ namespace SpinFire.ViewModels
             // listeners see the new state.
             ApplicationProperties.IsVisualize = previousVisualizeState;
             ApplicationProperties.UpdateCentroResources();
-            UpdateProductTitle(Common.Utilities.ApplicationProperties.GetProductTitle(WorkspaceManager.IsReaderLicenseValid(), true));
+            SetProductTitle(Common.Utilities.ApplicationProperties.GetProductTitle(WorkspaceManager.IsReaderLicenseValid(), true));
             UpdateWindowTitle();
 
-            events.PublishOnUIThread(new VisualizeLoginChangedMessage());
+            _eventAggregator.PublishOnUIThread(new VisualizeLoginChangedMessage());
         }
 
         private void OnInactivity()
@@ -379,7 +377,7 @@ namespace SpinFire.ViewModels
 
             // LicenseTimedOut tells receivers that the close was caused by inactivity, not by the
             // user.
-            events.PublishOnUIThread(new CloseAllDocumentsMessage { LicenseTimedOut = true });
+            _eventAggregator.PublishOnUIThread(new CloseAllDocumentsMessage { LicenseTimedOut = true });
         }
         private void NotifySettingsDataLoaded()
         {
@@ -388,7 +386,7 @@ namespace SpinFire.ViewModels
 
         private void SetKeyboardFocusToViewer()
         {
-            this.workspaceViewModel.SetKeyboardFocusToViewer();
+            this.WorkspaceViewModel.SetKeyboardFocusToViewer();
         }
 
         private void OnIsTranslationsEditorOpenChanged(bool lang)

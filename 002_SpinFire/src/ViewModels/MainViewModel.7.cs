@@ -15,9 +15,6 @@ using SpinFire.Core.IO.Utilities;
 using SpinFire.Core.Models.Products;
 using SpinFire.Core.Types;
 using SpinFire.Core.Utilities;
-using SpinFire.Feedback.Events;
-using SpinFire.Feedback.Model;
-using SpinFire.Feedback.Providers;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Import;
 using SpinFire.Graphics.Models.Options;
@@ -224,7 +221,7 @@ namespace SpinFire.ViewModels
             }
         }
 
-        async Task<OpenFileResult> OpenFileAsync(string fileName)
+        public async Task<OpenFileResult> OpenFileAsync(string fileName)
         {
             var viewerViewModel = await WorkspaceViewModel.HandleAsync(new OpenFileMessage(fileName), true);
 
@@ -237,7 +234,7 @@ namespace SpinFire.ViewModels
             await HomeViewModel.Handle(message);
         }
 
-        async void ResetAllSettingsAsync()
+        public async void ResetSettings()
         {
             // Started and finished messages bracket the reset so the processing indicator covers
             // the whole background run.
@@ -254,7 +251,7 @@ namespace SpinFire.ViewModels
             // Only a viewer document has a part key and resource version to save.
             if (activeScreen is not ViewerViewModel viewerViewModel)
             {
-                _messageBoxService.Show(Application.Current.TryFindResource("FailedFindCentroPart").ToString(), Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error);
+                _messageBoxManager.Show(Application.Current.TryFindResource("FailedFindCentroPart").ToString(), Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
             string partKey = viewerViewModel.PartKey;
@@ -266,14 +263,14 @@ namespace SpinFire.ViewModels
             // test.
             if (!(models != null && models.Version.ToString() != viewerViewModel.ResourceVersionNumber || await viewerViewModel.HasUnsavedChanges()))
             {
-                _messageBoxService.Show(Application.Current.TryFindResource("NoLocalChangesAtSaveToCloud").ToString(), Application.Current.TryFindResource("Warning").ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
+                _messageBoxManager.Show(Application.Current.TryFindResource("NoLocalChangesAtSaveToCloud").ToString(), Application.Current.TryFindResource("Warning").ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
 
-            await SaveToCloud(viewerViewModel, partKey, resourceVersionKey, false);
+            await SaveToCloudAsync(viewerViewModel, partKey, resourceVersionKey, false);
         }
 
-        async Task<OperationResult<bool>> SaveToCloudAsync(IScreen screen, string partKey, string resourceVersionKey, bool saveAs)
+        public async Task<OperationResult<bool>> SaveToCloudAsync(IScreen screen, string partKey, string resourceVersionKey, bool saveAs)
         {
             // A non-viewer screen, including null, falls back to the workspace's active item. The
             // error is shown only when that is not a viewer either.
@@ -283,10 +280,10 @@ namespace SpinFire.ViewModels
             }
             if (viewerViewModel == null)
             {
-                _messageBoxService.Show(Application.Current.TryFindResource("FailedFindCentroPart").ToString(), Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error);
+                _messageBoxManager.Show(Application.Current.TryFindResource("FailedFindCentroPart").ToString(), Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error);
                 return new OperationResult<bool>(false);
             }
-            return await SaveToCloud(viewerViewModel, partKey, resourceVersionKey, saveAs);
+            return await SaveToCloudAsync(viewerViewModel, partKey, resourceVersionKey, saveAs);
         }
 
         #endregion

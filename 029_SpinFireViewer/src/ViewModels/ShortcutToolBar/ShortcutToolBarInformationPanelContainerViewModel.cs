@@ -1,5 +1,5 @@
 using Caliburn.Micro;
-using SpinFire.IO.Models.ShortcutToolBar.ShortcutToolBarModel;
+using static SpinFire.IO.Models.ShortcutToolBar.ShortcutToolBarModel;
 using SpinFire.Viewer.Messages;
 using System.Windows;
 using System.Windows.Input;
@@ -29,7 +29,7 @@ namespace SpinFire.Viewer.ViewModels.ShortcutToolBar
         public void MoveToDefaultLocation()
         {
             UpdateLocation(ensureVisibility: true, leftPriority: true);
-            _shortcutToolBarInformationPanelViewModel.events.PublishOnUIThread(new UpdateShortcutToolBarAnchorableMessage(newLocation: new Point(Left, Top)));
+            _shortcutToolBarInformationPanelViewModel.Events.PublishOnUIThread(new UpdateShortcutToolBarAnchorableMessage(newLocation: new Point(Left, Top)));
         }
 
         public void OnKeyDown(KeyEventArgs e)
