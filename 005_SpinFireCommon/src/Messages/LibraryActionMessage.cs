@@ -67,7 +67,14 @@ namespace SpinFire.Common.Messages
             ShowTiles,
             ShowDetails,
             DownloadResource,
-            UploadResource
+            UploadResource,
+            FileTreeUpdatedOnFileOpening,
+            FolderFilteredChanged,
+            LibraryCreateFinished,
+            OpenWelcomeScreen,
+            RebuildList,
+            RefreshLocalItems,
+            ResourceDetails
         }
     }
 }

@@ -129,9 +129,9 @@ namespace SpinFire.Common.Utilities
         internal static readonly Uri SpinFireSiteUri = new Uri(SpinFireWebsite);
         internal static readonly string SpinFireCheckPricingPageRelativeUrl = SpinFireWebsite + "/spinfire-insight/pricing/";
         internal static readonly string SupportPage = "https://support.vendor.example/servicedesk/customer/portal/32";
-        internal static readonly Uri SupportPageUri = new Uri(SupportPage);
+        public static readonly Uri HelpDeskUrl = new Uri(SupportPage);
         internal static readonly string HelpWebsite = "https://docs.vendor.example/spinfire/insight/";
-        internal static readonly Uri HelpHomePageUri = new Uri(HelpWebsite + "index.html");
+        public static readonly Uri SpinFireHelpUri = new Uri(HelpWebsite + "index.html");
         internal static readonly Uri HelpSetupLicensePageUri = new Uri(HelpWebsite + "setting_up_spinfire/license_activation/index.html");
         internal static readonly Uri HelpUpdatesPageUri = new Uri(HelpWebsite + "support_and_updates/index.html");
         internal static readonly string HelpGettingStartedSectionHomeRelativeUrl = HelpWebsite + "getting_started/";
@@ -159,14 +159,14 @@ namespace SpinFire.Common.Utilities
         /// <summary>
         /// Gets the page describing what is new in the product.
         /// </summary>
-        public static Uri SpinFireNewsPageUri
+        public static Uri ReleaseNotesUri
         {
             get
             {
                 // The relative page is resolved against the help home page, so it replaces
                 // "index.html" and stays in the same folder.
                 var relativeUri = new Uri(LicenseState.IsFullVersion() ? SpinFireNewsPageRelativeUrl : SpinFireReaderNewsPageRelativeUrl, UriKind.Relative);
-                return new Uri(HelpHomePageUri, relativeUri);
+                return new Uri(SpinFireHelpUri, relativeUri);
             }
         }
 

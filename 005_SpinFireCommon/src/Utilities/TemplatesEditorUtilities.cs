@@ -702,7 +702,7 @@ namespace SpinFire.Common.Utilities
 					// ZipFile.Open goes through the standard path APIs.
 					if(ZlpIOHelper.IsPathLong(fileName))
 					{
-						zipFilesFolder = FolderUtilities.GetFullDirPath(TemplatesFolderName, true);
+						zipFilesFolder = AppInfo.GetUserTempDataDirectory(TemplatesFolderName, true);
 						if(!ZlpIOHelper.DirectoryExists(zipFilesFolder))
 						{
 							ZlpIOHelper.CreateDirectory(zipFilesFolder);
@@ -781,7 +781,7 @@ namespace SpinFire.Common.Utilities
 			{
 				// The same temporary folder holds the JPEG files and the XML, and the whole folder
 				// becomes the archive. Everything in it is packed.
-				zipFilesFolder = FolderUtilities.GetFullDirPath(TemplatesFolderName, true);
+				zipFilesFolder = AppInfo.GetUserTempDataDirectory(TemplatesFolderName, true);
 				ZlpIOHelper.CreateDirectory(zipFilesFolder);
 
 				SaveImages(pageModel, zipFilesFolder);
@@ -799,9 +799,9 @@ namespace SpinFire.Common.Utilities
 
 				if(ZlpIOHelper.IsPathLong(path))
 				{
-					// This resolves to the same folder that holds the content being zipped, and
+					// A temporary folder of its own (not the one being zipped), where
 					// the archive is written into it before being copied to the long path.
-					string zipFilesFolderPath = FolderUtilities.GetFullDirPath(TemplatesFolderName, true);
+					string zipFilesFolderPath = AppInfo.GetUserTempDataDirectory(TemplatesFolderName, true);
 					if(!ZlpIOHelper.DirectoryExists(zipFilesFolderPath))
 					{
 						ZlpIOHelper.CreateDirectory(zipFilesFolderPath);

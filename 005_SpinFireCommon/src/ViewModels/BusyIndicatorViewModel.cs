@@ -362,7 +362,7 @@ namespace SpinFire.Common.ViewModels
                             ? NotificationContent.NotificationType.Success
                             : NotificationContent.NotificationType.Error
                     },
-                    duration: message.ShowAsNotification
+                    expirationTime: message.ShowAsNotification
                         ? TimeSpan.MaxValue
                         : TimeSpan.FromSeconds(duration),
                     onClose: () => RemoveNotification(hashCode));

@@ -144,6 +144,10 @@ namespace SpinFire.Controls.PInvoke
         [return: MarshalAs(UnmanagedType.Bool)]
         public static extern bool FindClose(IntPtr hFindFile);
 
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        public static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>Per-connection option ids of InternetPerConnOption.dwOption.</summary>
         public static class INTERNET
         {

@@ -104,6 +104,80 @@ namespace SpinFire.Controls.Utilities
             }
         }
 
+        /// <summary>True when the path is longer than the classic 260-character limit (its folder part than 248).</summary>
+        public static bool IsLongPath(string path)
+        {
+            if (string.IsNullOrEmpty(path))
+                return false;
+            path = GetPathWithoutPrefix(path);
+            var directory = Path.GetDirectoryName(path);
+            return path.Length >= 260 || (directory != null && directory.Length >= 248);
+        }
+
+        /// <summary>The path with the \\?\ (or \\?\UNC\ for a share) long-path prefix; a prefixed path stays as it is.</summary>
+        public static string GetPathWithPrefix(string path)
+        {
+            if (string.IsNullOrEmpty(path) || path.StartsWith(LongPathPrefix, StringComparison.Ordinal))
+                return path;
+            return path.StartsWith(@"\\", StringComparison.Ordinal) ? LongUncPathPrefix + path.Substring(2) : LongPathPrefix + path;
+        }
+
+        /// <summary>The path ending in the extension (added unless the path already ends in it, in any letter case).</summary>
+        public static string AppendFileExtension(string filePath, string extension)
+        {
+            if (string.IsNullOrEmpty(filePath) || string.IsNullOrEmpty(extension) || filePath.EndsWith(extension, StringComparison.OrdinalIgnoreCase))
+                return filePath;
+            return filePath + extension;
+        }
+
+        /// <summary>Splits a path into its folder and file name; false when the path is not a valid one.</summary>
+        public static bool TryGetDirectoryAndFileName(string path, out string directory, out string fileName)
+        {
+            try
+            {
+                path = GetPathWithoutPrefix(path);
+                directory = Path.GetDirectoryName(path);
+                fileName = Path.GetFileName(path);
+                return true;
+            }
+            catch (Exception e) when (e is ArgumentException || e is PathTooLongException)
+            {
+                directory = null;
+                fileName = null;
+                return false;
+            }
+        }
+
+        /// <summary>Copies a (long-path) file into the folder under its own name and returns the copy's path.</summary>
+        public static string CopyFileWithLongPathToTempFolder(string tempFolderPath, string filePath)
+        {
+            var targetPath = Path.Combine(tempFolderPath, Path.GetFileName(GetPathWithoutPrefix(filePath)));
+            File.Copy(GetPathWithPrefix(filePath), targetPath, true);
+            return targetPath;
+        }
+
+        /// <summary>Copies a folder with all its files and subfolders to a new path (created as needed); a file already there stops the copy with an IOException.</summary>
+        public static void CopyFolder(string sourcePath, string targetPath)
+        {
+            Directory.CreateDirectory(targetPath);
+            foreach (var file in Directory.GetFiles(sourcePath))
+                File.Copy(file, Path.Combine(targetPath, Path.GetFileName(file)), false);
+            foreach (var folder in Directory.GetDirectories(sourcePath))
+                CopyFolder(folder, Path.Combine(targetPath, Path.GetFileName(folder)));
+        }
+
+        /// <summary>Shows the save dialog at the start values; the chosen path, or null when cancelled.</summary>
+        public static string DisplaySaveFileDialog(InitialFileData initialValues)
+        {
+            var dialog = new Microsoft.Win32.SaveFileDialog
+            {
+                FileName = initialValues?.FileName ?? string.Empty,
+                InitialDirectory = initialValues?.Directory ?? string.Empty,
+                OverwritePrompt = true
+            };
+            return dialog.ShowDialog() == true ? dialog.FileName : null;
+        }
+
         [DllImport("kernel32.dll", EntryPoint = "GetLongPathNameW", CharSet = CharSet.Unicode, SetLastError = true)]
         static extern int NativeGetLongPathName(string shortPath, StringBuilder longPath, int bufferLength);
     }

@@ -114,7 +114,7 @@ namespace SpinFire.Common.Models.TemplatesEditor
         [XmlAttribute("Color")]
         public string ColorString
         {
-            get => SerializeToString(FontColor);
+            get => FontColor.SerializeToString();
             set => FontColor = DeserializeToColor(value);
         }
 

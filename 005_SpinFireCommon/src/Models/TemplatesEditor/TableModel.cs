@@ -66,7 +66,10 @@ namespace SpinFire.Common.Models.TemplatesEditor
             /// The description key differs from the member name; the XML stores the member name.
             /// </summary>
             [LocalizedDescription("ServerStatusTitle")]
-            LicenseServerStatus
+            LicenseServerStatus,
+
+            [LocalizedDescription("TableReport")]
+            TableReport
         }
 
         #region Properties
@@ -92,7 +95,7 @@ namespace SpinFire.Common.Models.TemplatesEditor
         [XmlAttribute(AttributeName = "BorderColor")]
         public string BorderColorString
         {
-            get => SerializeToString(BorderColor);
+            get => BorderColor.SerializeToString();
             set => BorderColor = DeserializeToColor(value);
         }
 
@@ -113,7 +116,7 @@ namespace SpinFire.Common.Models.TemplatesEditor
         [XmlAttribute(AttributeName = "CellForeground")]
         public string CellForegroundString
         {
-            get => SerializeToString(CellForegroundColor);
+            get => CellForegroundColor.SerializeToString();
             set => CellForegroundColor = DeserializeToColor(value);
         }
 
@@ -127,7 +130,7 @@ namespace SpinFire.Common.Models.TemplatesEditor
         [XmlAttribute(AttributeName = "CellFontBackground")]
         public string CellFontBackgroundString
         {
-            get => SerializeToString(CellFontBackgroundColor);
+            get => CellFontBackgroundColor.SerializeToString();
             set => CellFontBackgroundColor = DeserializeToColor(value);
         }
 
@@ -177,7 +180,7 @@ namespace SpinFire.Common.Models.TemplatesEditor
         [XmlAttribute(AttributeName = "HeaderForeground")]
         public string HeaderForegroundString
         {
-            get => SerializeToString(HeaderForegroundColor);
+            get => HeaderForegroundColor.SerializeToString();
             set => HeaderForegroundColor = DeserializeToColor(value);
         }
 
@@ -191,7 +194,7 @@ namespace SpinFire.Common.Models.TemplatesEditor
         [XmlAttribute(AttributeName = "HeaderFontBackground")]
         public string HeaderFontBackgroundString
         {
-            get => SerializeToString(HeaderFontBackgroundColor);
+            get => HeaderFontBackgroundColor.SerializeToString();
             set => HeaderFontBackgroundColor = DeserializeToColor(value);
         }
 

@@ -18,7 +18,7 @@ namespace SpinFire.Common.Utilities.Scheduler.Jobs
 
         public async Task Execute(IJobExecutionContext context)
         {
-            DateTime updatedDate = await GetNewsUpdatedDateAsync(ApplicationProperties.SpinFireNewsPageUri);
+            DateTime updatedDate = await GetNewsUpdatedDateAsync(ApplicationProperties.ReleaseNotesUri);
             DateTime savedNewsUpdatedDate = Settings.Default.PreviousNewsUpdatedDate;
 
             // MinValue means the date could not be read (no response, bad status, no tag, or a
