@@ -126,7 +126,7 @@ namespace SpinFire.Common.Utilities
         internal const string SpinFireNewsPageRelativeUrl = "what-s-new-in-spinfire-11";
         internal const string SpinFireReaderNewsPageRelativeUrl = "what-s-new-in-spinfire-11";
         internal static readonly string SpinFireWebsite = "https://www.vendor.example/enterprise";
-        internal static readonly Uri SpinFireSiteUri = new Uri(SpinFireWebsite);
+        internal static readonly Uri SpinFire10 = new Uri(SpinFireWebsite);
         internal static readonly string SpinFireCheckPricingPageRelativeUrl = SpinFireWebsite + "/spinfire-insight/pricing/";
         internal static readonly string SupportPage = "https://support.vendor.example/servicedesk/customer/portal/32";
         public static readonly Uri HelpDeskUrl = new Uri(SupportPage);
