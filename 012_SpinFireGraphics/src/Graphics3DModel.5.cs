@@ -1,5 +1,5 @@
 using HPS;
-using HPS.Exchange;
+using static HPS.Exchange;
 using HPS.WPF;
 using Microsoft.Win32;
 using NPOI.Util;

@@ -715,16 +715,16 @@ namespace SpinFire.Graphics
             Volume convertedValue = Volume.From(value * SolidVolumeScalingFactor, VolumeUnit.CubicMillimeter);
             switch (lengthUnit)
             {
-                case LengthUnit.Millimeter: return convertedValue.As(VolumeUnit.CubicMillimeter);
-                case LengthUnit.Centimeter: return convertedValue.As(VolumeUnit.CubicCentimeter);
-                case LengthUnit.Meter: return convertedValue.As(VolumeUnit.CubicMeter);
-                case LengthUnit.Kilometer: return convertedValue.As(VolumeUnit.CubicKilometer);
-                case LengthUnit.Foot: return convertedValue.As(VolumeUnit.CubicFoot);
-                case LengthUnit.Inch: return convertedValue.As(VolumeUnit.CubicInch);
-                case LengthUnit.Yard: return convertedValue.As(VolumeUnit.CubicYard);
-                case LengthUnit.Mil: return convertedValue.As(VolumeUnit.CubicInch) / 0.0000000000000016387064;
-                case LengthUnit.Mile: return convertedValue.As(VolumeUnit.CubicInch) / 0.000000000000000000000000001;
-                case LengthUnit.Microinch: return convertedValue.As(VolumeUnit.CubicInch) / 0.000000000000000000016387064;
+                case LengthUnit.Millimeters: return convertedValue.As(VolumeUnit.CubicMillimeter);
+                case LengthUnit.Centimeters: return convertedValue.As(VolumeUnit.CubicCentimeter);
+                case LengthUnit.Meters: return convertedValue.As(VolumeUnit.CubicMeter);
+                case LengthUnit.Kilometers: return convertedValue.As(VolumeUnit.CubicKilometer);
+                case LengthUnit.Feet: return convertedValue.As(VolumeUnit.CubicFoot);
+                case LengthUnit.Inches: return convertedValue.As(VolumeUnit.CubicInch);
+                case LengthUnit.Yards: return convertedValue.As(VolumeUnit.CubicYard);
+                case LengthUnit.Mils: return convertedValue.As(VolumeUnit.CubicInch) / 0.0000000000000016387064;
+                case LengthUnit.Miles: return convertedValue.As(VolumeUnit.CubicInch) / 0.000000000000000000000000001;
+                case LengthUnit.MicroInches: return convertedValue.As(VolumeUnit.CubicInch) / 0.000000000000000000016387064;
                 // A length unit that is not listed throws.
                 default: throw new NotImplementedException($"fromUnit: {lengthUnit}");
             }            

@@ -8,7 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using HPS;
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Models;

@@ -9,7 +9,7 @@ namespace SpinFire.Graphics
     using Caliburn.Micro;
 
     using HPS;
-    using HPS.Exchange;
+    using static HPS.Exchange;
 
     using MathNet.Numerics.LinearAlgebra.Double;
 

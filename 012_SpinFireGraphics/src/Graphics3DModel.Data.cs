@@ -274,7 +274,7 @@ namespace SpinFire.Graphics
             stopwatch.Start();
 
             // Prepare the Section cut and highlight to be flattened.
-            var sectionCutGeometrySegmentKey = PrepareSegmentForSectionCutGeometry(LengthUnit.Millimeter);
+            var sectionCutGeometrySegmentKey = PrepareSegmentForSectionCutGeometry(LengthUnit.Millimeters);
 
             // Copy the section cut to the soft clone.
             ((HPS.Key) SelectedGraphics3DView.SectionCutGeometrySegmentKey).CopyTo(sectionCutGeometrySegmentKey);

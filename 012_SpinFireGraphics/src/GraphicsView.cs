@@ -782,7 +782,7 @@ namespace SpinFire.Graphics
                 double diffLength = (leftPointWindow - rightPointWindow).Length();
 
                 // Convert from the default unit to inches.
-                double diffLengthInches = GraphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(diffLength, SpinFire.IO.Data.Markups.Linear.LengthUnit.Inch);
+                double diffLengthInches = GraphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(diffLength, SpinFire.IO.Data.Markups.Linear.LengthUnit.Inches);
                 // Display inches across the view divided by model inches across it. With Width 960
                 // and DpiX 96 that is 10 in; over 20 model inches the scale is 0.5.
                 return Width / TemplatesEditorUtilities.DpiX / diffLengthInches;

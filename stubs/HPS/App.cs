@@ -151,6 +151,30 @@ namespace HPS
     public class HighlightControl : Control
     {
         internal HighlightControl(WindowKey w) : base(w, "Highlight") { }
+        /// <summary>What is highlighted in this window, each with the options it was highlighted with.</summary>
+        private List<KeyValuePair<object, HighlightOptionsKit>> Items
+        {
+            get
+            {
+                var n = seg.Live;
+                if (!(n.Attrs.TryGetValue(attr, out var v) && v is List<KeyValuePair<object, HighlightOptionsKit>> l)) n.Attrs[attr] = l = new List<KeyValuePair<object, HighlightOptionsKit>>();
+                return l;
+            }
+        }
+        private HighlightControl Add(object in_item, HighlightOptionsKit in_options) { Items.Add(new KeyValuePair<object, HighlightOptionsKit>(in_item, in_options)); return this; }
+        private HighlightControl Remove(object in_item, HighlightOptionsKit in_options)
+        {
+            Items.RemoveAll(p => Same(p.Key, in_item) && (in_options == null || ReferenceEquals(p.Value, in_options)));
+            return this;
+        }
+        private static bool Same(object a, object b) => a is KeyPath pa && b is KeyPath pb ? pa.keys.SequenceEqual(pb.keys) : Equals(a, b);
+        public HighlightControl Highlight(Key in_item, HighlightOptionsKit in_options) => Add(in_item, in_options);
+        public HighlightControl Highlight(KeyPath in_item, HighlightOptionsKit in_options) => Add(in_item, in_options);
+        public HighlightControl Highlight(SelectionItem in_item, HighlightOptionsKit in_options) => Add(in_item, in_options);
+        public HighlightControl Unhighlight(Key in_item, HighlightOptionsKit in_options = null) => Remove(in_item, in_options);
+        public HighlightControl Unhighlight(KeyPath in_item, HighlightOptionsKit in_options = null) => Remove(in_item, in_options);
+        public HighlightControl Unhighlight(SelectionItem in_item, HighlightOptionsKit in_options = null) => Remove(in_item, in_options);
+        public HighlightControl UnhighlightEverything() { Items.Clear(); return this; }
     }
 
     public class WindowInfoControl : Control

@@ -393,6 +393,8 @@ namespace HPS
             return new Plane(inv[0] * p.a + inv[1] * p.b + inv[2] * p.c + inv[3] * p.d, inv[4] * p.a + inv[5] * p.b + inv[6] * p.c + inv[7] * p.d,
                 inv[8] * p.a + inv[9] * p.b + inv[10] * p.c + inv[11] * p.d, inv[12] * p.a + inv[13] * p.b + inv[14] * p.c + inv[15] * p.d);
         }
+        /// <summary>The inverse; a singular matrix gives the identity, as ShowInverse reports it.</summary>
+        public MatrixKit Invert() { ShowInverse(out var inverse); return inverse; }
         public bool ShowInverse(out MatrixKit out_matrix)
         {
             var inv = new float[16];

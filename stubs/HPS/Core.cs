@@ -118,6 +118,9 @@ namespace HPS
 
         public virtual Type ObjectType() => HPS.Type.None;
         public virtual Type Type() => ObjectType();
+        /// <summary>One identifier per wrapper class (what an event's GetClassID is compared with).</summary>
+        public static IntPtr ClassID<T>() where T : Object => typeof(T).TypeHandle.Value;
+        public IntPtr GetClassID() => GetType().TypeHandle.Value;
         public virtual bool Empty() => true;
         public virtual void Reset() { }
     }

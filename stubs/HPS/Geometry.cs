@@ -299,6 +299,7 @@ namespace HPS
         public void Show(out ShellKit out_kit) { out_kit = (ShellKit)Kit<ShellKit>().Copy(); }
         public ShellKey SetPoints(Point[] in_points) => Change<ShellKey, ShellKit>(k => k.SetPoints(in_points));
         public ShellKey SetFacelist(int[] in_facelist) => Change<ShellKey, ShellKit>(k => k.SetFacelist(in_facelist));
+        public ShellKey SetVertexRGBColorsByRange(ulong in_start, RGBColor[] in_colors) => Change<ShellKey, ShellKit>(k => k.SetVertexRGBColorsByRange(in_start, in_colors));
         public bool ShowPoints(out Point[] out_points) => Kit<ShellKit>().ShowPoints(out out_points);
         public bool ShowFacelist(out int[] out_facelist) => Kit<ShellKit>().ShowFacelist(out out_facelist);
         public ulong GetPointCount() => Kit<ShellKit>().GetPointCount();
@@ -348,6 +349,7 @@ namespace HPS
         public void Set(PolygonKit in_kit) { Live.Data = in_kit.Copy(); }
         public void Show(out PolygonKit out_kit) { out_kit = (PolygonKit)Kit<PolygonKit>().Copy(); }
         public PolygonKey SetPoints(Point[] in_points) => Change<PolygonKey, PolygonKit>(k => k.SetPoints(in_points));
+        public PolygonKey EditPointsByReplacement(ulong in_offset, Point[] in_points) => Change<PolygonKey, PolygonKit>(k => k.EditPointsByReplacement(in_offset, in_points));
         public bool ShowPoints(out Point[] out_points) => Kit<PolygonKit>().ShowPoints(out out_points);
     }
 
@@ -461,6 +463,8 @@ namespace HPS
         public GridKey() { }
         public GridKey(Key in_that) : base(in_that) { }
         public void Show(out GridKit out_kit) { out_kit = (GridKit)Kit<GridKit>().Copy(); }
+        public GridKey SetFirstPoint(Point in_first_point) => Change<GridKey, GridKit>(k => k.SetFirstPoint(in_first_point));
+        public GridKey SetSecondPoint(Point in_second_point) => Change<GridKey, GridKit>(k => k.SetSecondPoint(in_second_point));
     }
 
     public class CuttingSectionKey : GeometryKey

@@ -431,6 +431,28 @@ namespace HPS
             out_matrix = net;
             return keys.Count > 0;
         }
+        /// <summary>
+        /// Object and world space convert through the net modelling matrix. The stand-in draws into no window, so
+        /// the camera, window and pixel spaces have no mapping here: the points come back as given and the call fails.
+        /// </summary>
+        public bool ConvertCoordinate(Coordinate.Space in_space, Point in_point, Coordinate.Space in_output_space, out Point out_point)
+        {
+            var ok = ConvertCoordinate(in_space, new[] { in_point }, in_output_space, out Point[] points);
+            out_point = points[0];
+            return ok;
+        }
+        public bool ConvertCoordinate(Coordinate.Space in_space, Point[] in_points, Coordinate.Space in_output_space, out Point[] out_points)
+        {
+            out_points = (Point[])in_points.Clone();
+            if (in_space == in_output_space) return true;
+            bool Model(Coordinate.Space s) => s == Coordinate.Space.Object || s == Coordinate.Space.World || s == Coordinate.Space.WorkingWorld;
+            if (!Model(in_space) || !Model(in_output_space)) return false;
+            ShowNetModellingMatrix(out var matrix);
+            if (in_space != Coordinate.Space.Object) { if (in_output_space != Coordinate.Space.Object) return true; matrix = matrix.Invert(); }
+            else if (in_output_space == Coordinate.Space.Object) return true;
+            for (int i = 0; i < out_points.Length; i++) out_points[i] = matrix.Transform(out_points[i]);
+            return true;
+        }
         public ulong Size() => (ulong)keys.Count;
         public KeyPath Append(Key in_key) { keys.Add(in_key); return this; }
         public bool ShowKeys(out Key[] out_keys) { out_keys = keys.ToArray(); return out_keys.Length > 0; }

@@ -142,11 +142,29 @@ namespace HPS
         public SegmentKey ShowSource() => node?.Target == null ? new SegmentKey() : new SegmentKey(node.Target);
     }
 
-    public class ConditionalExpression
+    /// <summary>A condition term, or NOT/AND/OR/XOR over operand expressions.</summary>
+    public class ConditionalExpression : Object
     {
+        private readonly Type type = HPS.Type.ConditionalExpressionTerm;
+        private readonly ConditionalExpression[] operands;
         public ConditionalExpression(string in_condition) { Condition = in_condition; }
+        private ConditionalExpression(Type in_type, params ConditionalExpression[] in_operands) { type = in_type; operands = in_operands; }
         public string Condition { get; }
-        public override string ToString() => Condition;
+        public override Type ObjectType() => type;
+        public bool ShowCondition(out string out_condition) { out_condition = Condition; return operands == null; }
+        public bool ShowCondition(string in_condition) => operands == null && Condition == in_condition;
+        public bool ShowOperands(out ConditionalExpression[] out_operands) { out_operands = operands == null ? null : (ConditionalExpression[])operands.Clone(); return operands != null; }
+        public static ConditionalExpression NOT(ConditionalExpression in_operand) => new ConditionalExpression(HPS.Type.ConditionalExpressionNot, in_operand);
+        public static ConditionalExpression AND(ConditionalExpression in_a, ConditionalExpression in_b) => new ConditionalExpression(HPS.Type.ConditionalExpressionAnd, in_a, in_b);
+        public static ConditionalExpression OR(ConditionalExpression in_a, ConditionalExpression in_b) => new ConditionalExpression(HPS.Type.ConditionalExpressionOr, in_a, in_b);
+        public static ConditionalExpression XOR(ConditionalExpression in_a, ConditionalExpression in_b) => new ConditionalExpression(HPS.Type.ConditionalExpressionXor, in_a, in_b);
+        public override string ToString()
+        {
+            if (operands == null) return Condition;
+            if (type == HPS.Type.ConditionalExpressionNot) return "!(" + operands[0] + ")";
+            var op = type == HPS.Type.ConditionalExpressionAnd ? " && " : type == HPS.Type.ConditionalExpressionOr ? " || " : " ^ ";
+            return "(" + operands[0] + op + operands[1] + ")";
+        }
     }
 
     public class SegmentKey : Key

@@ -16,7 +16,12 @@ namespace HPS
         DistantLightKey, SpotlightKey, GlyphDefinition, TextureDefinition, ImageDefinition, LinePatternDefinition,
         MaterialPaletteDefinition, ShaderDefinition, CubeMapDefinition, NamedStyleDefinition, ComponentPath,
         Component, CADModel, Capture, Filter, ExchangeComponent, ExchangeCADModel, ExchangeView, ExchangeSheet,
-        ExchangeFilter, ExchangeCapture, INVALID
+        ExchangeFilter, ExchangeCapture, ExchangeProductOccurrence, ConditionalExpressionTerm, ConditionalExpressionNot,
+        ConditionalExpressionAnd, ConditionalExpressionOr, ConditionalExpressionXor, StringMetadata, IntegerMetadata,
+        UnsignedIntegerMetadata, DoubleMetadata, TimeMetadata, INVALID,
+        // Shorter names some callers use for the same expression kinds.
+        ConditionalExpression = ConditionalExpressionTerm, ConditionalNot = ConditionalExpressionNot,
+        ConditionalAnd = ConditionalExpressionAnd, ConditionalOr = ConditionalExpressionOr, ConditionalEqual = ConditionalExpressionXor
     }
 
     public struct Point
@@ -37,7 +42,14 @@ namespace HPS
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 1) ^ (z.GetHashCode() << 2);
         public Point Midpoint(Point p) => new Point((x + p.x) / 2, (y + p.y) / 2, (z + p.z) / 2);
         public float Distance(Point p) => (p - this).Length();
+        public static Point Origin() => new Point(0, 0, 0);
+        public static Point Zero() => Origin();
         public override string ToString() => $"({x}, {y}, {z})";
+    }
+
+    public static class Coordinate
+    {
+        public enum Space { Object, World, WorkingWorld, Camera, Normalized, Screen, InnerWindow, InnerPixel, Window, Pixel }
     }
 
     public struct WindowPoint
@@ -66,6 +78,8 @@ namespace HPS
         public static Vector Zero() => new Vector(0, 0, 0);
         public static Vector Unit() => new Vector(1, 1, 1);
         public float Length() => (float)Math.Sqrt(x * x + y * y + z * z);
+        public float LengthSquared() => x * x + y * y + z * z;
+        public float Length2D() => (float)Math.Sqrt(x * x + y * y);
         public float SquaredLength() => x * x + y * y + z * z;
         public Vector Normalize() { float l = Length(); if (l > 0) { x /= l; y /= l; z /= l; } return this; }
         public Vector Normalize(float epsilon) { float l = Length(); if (l > epsilon) { x /= l; y /= l; z /= l; } else { x = y = z = 0; } return this; }

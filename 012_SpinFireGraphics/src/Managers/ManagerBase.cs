@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Caliburn.Micro;
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Common.Models;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Import;

@@ -5,7 +5,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Windows;
 using HPS;
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.Graphics.Models.Settings;

@@ -86,9 +86,9 @@ namespace SpinFire.Graphics.Utilities
             var precisionString = "F" + decimalPlaces;
             var text = distanceType switch
             {
-                DistanceType.X => "Dx",
-                DistanceType.Y => "Dy",
-                DistanceType.Z => "Dz",
+                DistanceType.AlongX => "Dx",
+                DistanceType.AlongY => "Dy",
+                DistanceType.AlongZ => "Dz",
                 DistanceType.Circle => "Dc",
                 _ => "D",
             };
@@ -100,12 +100,12 @@ namespace SpinFire.Graphics.Utilities
         {
             var allDistances = string.Format(
                 "{0}\n{1}\n{2}",
-                FormatDistance(graphicsModel, lengthUnit, displayUnits, length, DistanceType.Point, decimalPlaces),
-                FormatDistance(graphicsModel, lengthUnit, displayUnits, xLength, DistanceType.X, decimalPlaces),
-                FormatDistance(graphicsModel, lengthUnit, displayUnits, yLength, DistanceType.Y, decimalPlaces));
+                FormatDistance(graphicsModel, lengthUnit, displayUnits, length, DistanceType.Direct, decimalPlaces),
+                FormatDistance(graphicsModel, lengthUnit, displayUnits, xLength, DistanceType.AlongX, decimalPlaces),
+                FormatDistance(graphicsModel, lengthUnit, displayUnits, yLength, DistanceType.AlongY, decimalPlaces));
             if (graphicsModel.Type == DocumentType.Document3D)
             {
-                allDistances += string.Format("\n{0}", FormatDistance(graphicsModel, lengthUnit, displayUnits, zLength, DistanceType.Z, decimalPlaces));
+                allDistances += string.Format("\n{0}", FormatDistance(graphicsModel, lengthUnit, displayUnits, zLength, DistanceType.AlongZ, decimalPlaces));
             }
             return allDistances;
         }
@@ -376,9 +376,9 @@ namespace SpinFire.Graphics.Utilities
                                                   int decimalPlaces, double xAxisLength, double yAxisLength, double zAxisLength, double volume)
         {
             return $"{type}\n" +
-                    $"[{FormatDistance(graphics3DModel, lengthUnit, displayUnits, xAxisLength, DistanceType.X, decimalPlaces)}]\n" +
-                    $"[{FormatDistance(graphics3DModel, lengthUnit, displayUnits, yAxisLength, DistanceType.Y, decimalPlaces)}]\n" +
-                    $"[{FormatDistance(graphics3DModel, lengthUnit, displayUnits, zAxisLength, DistanceType.Z, decimalPlaces)}]\n" +
+                    $"[{FormatDistance(graphics3DModel, lengthUnit, displayUnits, xAxisLength, DistanceType.AlongX, decimalPlaces)}]\n" +
+                    $"[{FormatDistance(graphics3DModel, lengthUnit, displayUnits, yAxisLength, DistanceType.AlongY, decimalPlaces)}]\n" +
+                    $"[{FormatDistance(graphics3DModel, lengthUnit, displayUnits, zAxisLength, DistanceType.AlongZ, decimalPlaces)}]\n" +
                     $"[{FormatVolume(graphics3DModel, lengthUnit, displayUnits, volume, decimalPlaces)}]";
         }
 
@@ -386,7 +386,7 @@ namespace SpinFire.Graphics.Utilities
                                                                   Point surfacePoint, float thickness, int decimalPlaces)
         {
             return FormatPoint(graphics3DModel, lengthUnit, surfacePoint.x, surfacePoint.y, surfacePoint.z, decimalPlaces) + " " + 
-                   FormatDistance(graphics3DModel, lengthUnit, displayUnits, thickness, DistanceType.Point, decimalPlaces);
+                   FormatDistance(graphics3DModel, lengthUnit, displayUnits, thickness, DistanceType.Direct, decimalPlaces);
         }
 
         public static string FormatNoDataAreaProperties()

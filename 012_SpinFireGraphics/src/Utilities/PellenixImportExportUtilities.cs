@@ -450,7 +450,7 @@ namespace SpinFire.Graphics.Utilities
             switch (element.Attribute("LTYPE").Value)
             {
                 case "distance":
-                    dimensionData.DistanceType = DistanceType.Normal;
+                    dimensionData.DistanceType = DistanceType.Direct;
 
                     break;
                 case "distanceX":
@@ -632,7 +632,7 @@ namespace SpinFire.Graphics.Utilities
             switch (element.Attribute("DTYPE").Value)
             {
                 case "NORMAL":
-                    dimensionData.DistanceType = DistanceType.Normal;
+                    dimensionData.DistanceType = DistanceType.Direct;
                     break;
                 case "AlongX":
                     dimensionData.DistanceType = DistanceType.AlongX;
@@ -1108,7 +1108,7 @@ namespace SpinFire.Graphics.Utilities
             Point3D point1 = ParseDocumentVertex(pointsSFElement[0]);
             Point3D point2 = ParseDocumentVertex(pointsSFElement[1]);
 
-            TransferTwoPointsData(element, namespaceManager, point1, point2, DistanceType.Normal, 0, markup);
+            TransferTwoPointsData(element, namespaceManager, point1, point2, DistanceType.Direct, 0, markup);
             markup.IsLoaded = true;
 
             return markup;
@@ -1307,7 +1307,7 @@ namespace SpinFire.Graphics.Utilities
                 ShowCenterPointCoordinates = false
             };
 
-            TransferTwoPointsData(element, namespaceManager, data.FirstPoint, data.Center, DistanceType.Normal, 0f, data);
+            TransferTwoPointsData(element, namespaceManager, data.FirstPoint, data.Center, DistanceType.Direct, 0f, data);
             Transfer3DMarkupData(element, namespaceManager, data);
             Transfer2DDimensionData(element, namespaceManager, data);
 
@@ -1461,7 +1461,7 @@ namespace SpinFire.Graphics.Utilities
             Point3D point1 = ParseDocumentVertex(pointsSFElement[0]);
             Point3D point2 = ParseDocumentVertex(pointsSFElement[1]);
 
-            TransferTwoPointsData(element, namespaceManager, point1, point2, DistanceType.Normal, 0, data);
+            TransferTwoPointsData(element, namespaceManager, point1, point2, DistanceType.Direct, 0, data);
 
             // Width and height come from the two corner points, so their order does not matter.
             // ANGLE is required.
@@ -1522,7 +1522,7 @@ namespace SpinFire.Graphics.Utilities
                 return null;
             }
 
-            TransferTwoPointsData(element, namespaceManager, threeVertices.FirstPoint, threeVertices.SecondPoint, DistanceType.Normal, 0, threeVertices);
+            TransferTwoPointsData(element, namespaceManager, threeVertices.FirstPoint, threeVertices.SecondPoint, DistanceType.Direct, 0, threeVertices);
             Transfer3DMarkupData(element, namespaceManager, threeVertices);
             Transfer2DDimensionData(element, namespaceManager, threeVertices);
 
@@ -1566,7 +1566,7 @@ namespace SpinFire.Graphics.Utilities
                 element, namespaceManager,
                 areaData.VisitedPoints[0],
                 areaData.CenterPoint, 
-                DistanceType.Normal, 0f, areaData);
+                DistanceType.Direct, 0f, areaData);
 
             Transfer3DMarkupData(element, namespaceManager, areaData);
             Transfer2DDimensionData(element, namespaceManager, areaData);
@@ -2060,7 +2060,7 @@ namespace SpinFire.Graphics.Utilities
                     return LengthUnit.Kilometers;
                 // Codes 5 to 9 are not mapped and come back as Unknown.
                 case "10": //3D Formats
-                    return LengthUnit.MicroInch;
+                    return LengthUnit.MicroInches;
                 case "11":
                     return LengthUnit.Mils;
                 case "12":
@@ -2068,7 +2068,7 @@ namespace SpinFire.Graphics.Utilities
                 case "13":
                     return LengthUnit.Feet;
                 case "14":
-                    return LengthUnit.StatuteMiles;
+                    return LengthUnit.Miles;
                 // An empty unit falls back to the user's 2D setting, and an unparsable setting
                 // gives Unknown.
                 case "":
@@ -2096,7 +2096,7 @@ namespace SpinFire.Graphics.Utilities
                 case "km":
                     return LengthUnit.Kilometers;
                 case "µ-in":
-                    return LengthUnit.MicroInch;
+                    return LengthUnit.MicroInches;
                 case "ml":
                     return LengthUnit.Mils;
                 case "in":
@@ -2104,7 +2104,7 @@ namespace SpinFire.Graphics.Utilities
                 case "ft":
                     return LengthUnit.Feet;
                 case "miles":
-                    return LengthUnit.StatuteMiles;
+                    return LengthUnit.Miles;
                 case "mils":
                     return LengthUnit.Mils;
                 case "":

@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
 using HPS;
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Common.Models;
 using SpinFire.Common.Properties;
 using SpinFire.Controls.Notifications;

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
 using HPS;
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Managers;
 using SpinFire.Common.Messages;

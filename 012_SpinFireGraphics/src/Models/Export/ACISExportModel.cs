@@ -4,7 +4,7 @@ using SpinFire.IO.Options.Export;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.Common.Interfaces;
 using HPS;
-using HPS.Exchange;
+using static HPS.Exchange;
 
 namespace SpinFire.Graphics.Models.Export
 {

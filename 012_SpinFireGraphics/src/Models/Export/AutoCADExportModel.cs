@@ -1478,7 +1478,7 @@ namespace SpinFire.Graphics.Models.Export
 
         // Scale is the number of units in one inch, so every exported coordinate is expressed in
         // inches.
-        float scale = (float)graphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(1.0, LengthUnit.Inch);
+        float scale = (float)graphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(1.0, LengthUnit.Inches);
 
         if (cancellationToken.IsCancellationRequested)
           return false;
@@ -1545,7 +1545,7 @@ namespace SpinFire.Graphics.Models.Export
         {
           var graphicsModel = graphicsModelsKVP.Value;
 
-          var multi = (float)graphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(1.0, LengthUnit.Inch);
+          var multi = (float)graphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(1.0, LengthUnit.Inches);
 
           if (graphicsModel.Type == Graphics.ModelType.Graphics2D)
           {

@@ -2,7 +2,7 @@ namespace SpinFire.Graphics.Models.Export
 {
     #region Using Statements
 
-    using HPS.Exchange;
+    using static HPS.Exchange;
     using Options;
     using SpinFire.Common.Interfaces;
     using System;

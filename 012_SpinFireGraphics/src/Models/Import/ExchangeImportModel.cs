@@ -1,5 +1,5 @@
 using Caliburn.Micro;
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Common.Models;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Managers;

@@ -1,4 +1,4 @@
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Common.Properties;
 using SpinFire.Common.Utilities;
 using SpinFire.IO.Options.Import;

@@ -1,4 +1,4 @@
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.IO.Options.Import;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ namespace SpinFire.Graphics.Models.Import
 {
     #region Using Statements
 
-    using HPS.Exchange;
+    using static HPS.Exchange;
     using Interfaces;
     using Options;
     using SpinFire.Common.Interfaces;

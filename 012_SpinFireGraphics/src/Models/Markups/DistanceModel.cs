@@ -225,7 +225,7 @@ namespace SpinFire.Graphics.Models.Markups
             // insert x=3 give xOffset = (2+8)/2 - 3 = 2.
             switch (distanceData.DistanceType)
             {
-                case DistanceType.XDistance:
+                case DistanceType.AlongX:
                     var xOffset = (RelativeAnchorPoint1.x + RelativeAnchorPoint2.x) / 2f - RelativeInsertPoint.x;
                     distanceLineModel.Translate(xOffset, 0f, 0f);
                     // Zeroing the other two components flattens the dimension line onto the X
@@ -247,7 +247,7 @@ namespace SpinFire.Graphics.Models.Markups
                     distanceLeaderLineModel.LockAnchorY = false;
                     distanceLeaderLineModel.LockAnchorZ = false;
                     break;
-                case DistanceType.YDistance:
+                case DistanceType.AlongY:
                     var yOffset = (RelativeAnchorPoint1.y + RelativeAnchorPoint2.y) / 2f - RelativeInsertPoint.y;
                     distanceLineModel.Translate(0f, yOffset, 0f);
                     leaderPoint1.x = leaderPoint1.z = 0f;
@@ -261,7 +261,7 @@ namespace SpinFire.Graphics.Models.Markups
                     distanceLeaderLineModel.LockAnchorX = false;
                     distanceLeaderLineModel.LockAnchorZ = false;
                     break;
-                case DistanceType.ZDistance:
+                case DistanceType.AlongZ:
                     var zOffset = (RelativeAnchorPoint1.z + RelativeAnchorPoint2.z) / 2f - RelativeInsertPoint.z;
                     distanceLineModel.Translate(0f, 0f, zOffset);
                     leaderPoint1.x = leaderPoint1.y = 0f;
@@ -302,7 +302,7 @@ namespace SpinFire.Graphics.Models.Markups
                     break;
                 // Distance and All keep the full three-component half vector, so the line runs
                 // straight between the anchors' relative positions around the insert point.
-                case DistanceType.Distance:
+                case DistanceType.Direct:
                 case DistanceType.All:
                     leaderLineModel1.Translate(leaderPoint1.x, leaderPoint1.y, leaderPoint1.z);
                     leaderLineModel2.Translate(leaderPoint2.x, leaderPoint2.y, leaderPoint2.z);

@@ -5,7 +5,7 @@ using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Models.Markups.Notes;
 using System.Windows;
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Exchange.CoreCAM;
 using SpinFire.Graphics.Models.Markups.Angular;
 using SpinFire.Graphics.Models.Markups.Linear;

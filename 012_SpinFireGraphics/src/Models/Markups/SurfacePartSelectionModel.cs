@@ -5,7 +5,7 @@ using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.Visualize.Segments.Markups.Manipulators;
 using SpinFire.Visualize.Utilities;
 using HPS;
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Exchange.CAM;
 using SpinFire.Exchange.Model;
 using SpinFire.Exchange.Utilities;

@@ -7,6 +7,6 @@ namespace SpinFire.IO.Data.Markups.Linear
     /// </summary>
     public enum DistanceType
     {
-        Direct, AlongX, AlongY, AlongZ, CenterLine, All
+        Direct, AlongX, AlongY, AlongZ, CenterLine, All, Circle, CoplanarDistance
     }
 }

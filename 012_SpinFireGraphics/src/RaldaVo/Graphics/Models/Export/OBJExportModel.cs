@@ -1,5 +1,5 @@
 using HPS;
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Models.TemplatesEditor.TableModel;
 using SpinFire.Exchange;

@@ -9,7 +9,7 @@ using SpinFire.Physics.Information;
 using SpinFire.Visualize.ExtendedHPS;
 using SpinFire.Visualize.Utilities;
 using HPS;
-using HPS.Exchange;
+using static HPS.Exchange;
 using HPS.Publish;
 using System;
 using System.Collections.Generic;

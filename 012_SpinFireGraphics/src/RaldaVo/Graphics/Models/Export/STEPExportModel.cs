@@ -1,4 +1,4 @@
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Utilities;
 using SpinFire.Graphics.Models.Options;

@@ -1,5 +1,5 @@
 using HPS;
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Common.Interfaces;
 using SpinFire.Exchange;
 using SpinFire.Graphics.Managers;

@@ -1,4 +1,4 @@
-using HPS.Exchange;
+using static HPS.Exchange;
 using SpinFire.Common.Interfaces;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Export;
