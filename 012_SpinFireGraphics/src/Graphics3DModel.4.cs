@@ -817,7 +817,7 @@ namespace SpinFire.Graphics
 		/// <param name="max">The maximum.</param>
 		public void FocusOn3DBox(in Point3D min, in Point3D max)
 		{
-			SelectedGraphics3DView.FocusOn3DBox(new[] { min.ToPoint(), max.ToPoint() });
+			SelectedGraphics3DView.FocusOn3DBox(new[] { min.ToHpsPoint(), max.ToHpsPoint() });
 		}
 
 		/// <summary>

@@ -341,9 +341,9 @@ namespace SpinFire.Graphics
             var midPoint = Math3DUtilities.TransformedMidpoint(coordinates1, coordinates2, textPosition);
 
             var angleModel = AxisLengthModel.Create(this,
-                coordinates1.FromPoint(),
-                coordinates2.FromPoint(),
-                midPoint.FromPoint(),
+                coordinates1.ToPoint3D(),
+                coordinates2.ToPoint3D(),
+                midPoint.ToPoint3D(),
                 type,
                 parentBoundingBoxModel);
             // The dimension is registered with the markups model and the bounding box before it is

@@ -47,7 +47,7 @@ namespace SpinFire.Graphics.Models
 
 	    Segment lastSegment = segments[index];
 
-	    sum += (sx.ToPoint() - lastSegment.Start.ToPoint()).Length();
+	    sum += (sx.ToHpsPoint() - lastSegment.Start.ToHpsPoint()).Length();
 
 	    Quarter quarter = GetDistanceWithoutChordToCurveQuarter(sum);
 	    HPS.Point closestPoint;
@@ -98,7 +98,7 @@ namespace SpinFire.Graphics.Models
         {
 	    double dist = (fullDistance * ratio) - a;
             HPS.Vector vector = b.Vector.Normalize() * (float) dist;
-            return b.Start.ToPoint() + vector;
+            return b.Start.ToHpsPoint() + vector;
 	}
 
 	/// <summary>
@@ -209,7 +209,7 @@ namespace SpinFire.Graphics.Models
 	    {
 		Start = start;
 		End = end;
-		Vector = end.ToPoint() - start.ToPoint();
+		Vector = end.ToHpsPoint() - start.ToHpsPoint();
 	    }
 	}
     }

@@ -93,7 +93,9 @@ namespace SpinFire.Graphics.Utilities
 			public static HPS.RGBAColor AxisTriadBlue = new HPS.RGBAColor(0.1176f, 0.5333f, 0.898f, 1f);
 		}
       
-		public static HPS.RGBAColor RGBAColorFromColor(Color color, float? alpha = null)
+		public static HPS.RGBColor ToRGBColor(this Color color) => new HPS.RGBColor(color.R / 255f, color.G / 255f, color.B / 255f);
+
+		public static HPS.RGBAColor RGBAColorFromColor(this Color color, float? alpha = null)
 		{
 			// Bytes go through RGBA32Color; an alpha given here replaces the colour's own alpha.
 			var rgbaColor = new HPS.RGBAColor(new HPS.RGBA32Color(color.R, color.G, color.B, color.A));

@@ -137,9 +137,9 @@ namespace SpinFire.Graphics.Models.Markups
                 false,
                 true, ArrowColor, false, true, false);
 
-            var insertPoint = InsertPoint.ToHoopsPoint();
+            var insertPoint = InsertPoint.ToHpsPoint();
             // The leader runs from the insert point to the volume center.
-            leaderLineModel.DrawLeader(insertPoint, _boundaryVolumeBySurfacesData.VolumeCenter.ToHoopsPoint());
+            leaderLineModel.DrawLeader(insertPoint, _boundaryVolumeBySurfacesData.VolumeCenter.ToHpsPoint());
             _apdModel.Items.Add(leaderLineModel);
 
             // The shell is drawn only when both its point list and face list exist; the face list

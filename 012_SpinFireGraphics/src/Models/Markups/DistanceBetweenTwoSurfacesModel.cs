@@ -43,8 +43,8 @@ namespace SpinFire.Graphics.Models.Markups
             // so the base can use it.
             RelativePreAnchorPoint2 = RelativeCoordinateSystem != null
                 ? new HPS.Point(RelativeCoordinateSystem.GetPointRelativeTo(
-                    new HPS.Vector(_distanceBetweenTwoSurfacesData.EdgePoint.ToHoopsPoint())))
-                : _distanceBetweenTwoSurfacesData.EdgePoint.ToHoopsPoint();
+                    new HPS.Vector(_distanceBetweenTwoSurfacesData.EdgePoint.ToHpsPoint())))
+                : _distanceBetweenTwoSurfacesData.EdgePoint.ToHpsPoint();
 
             return base.CreateMarkupGraphicsModel(graphicsView);
         }

@@ -356,17 +356,17 @@ namespace SpinFire.Graphics.Models.Markups
             if (RelativeCoordinateSystem == null)
             {
                 // With no coordinate system, the relative points equal the stored world points.
-                RelativeAnchorPoint1 = distanceData.AnchorPoint1.ToHPS_Point();
-                RelativeAnchorPoint2 = distanceData.AnchorPoint2.ToHPS_Point();
-                RelativeInsertPoint = InsertPoint.ToHPS_Point();
+                RelativeAnchorPoint1 = distanceData.AnchorPoint1.ToHpsPoint();
+                RelativeAnchorPoint2 = distanceData.AnchorPoint2.ToHpsPoint();
+                RelativeInsertPoint = InsertPoint.ToHpsPoint();
             }
             else
             {
                 // Pt2V maps each world point into the user coordinate system. The insert point is
                 // mapped as well, so the leaders stay consistent with the anchors.
-                RelativeAnchorPoint1 = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(distanceData.AnchorPoint1.ToHPS_Point())));
-                RelativeAnchorPoint2 = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(distanceData.AnchorPoint2.ToHPS_Point())));
-                RelativeInsertPoint = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(InsertPoint.ToHPS_Point())));
+                RelativeAnchorPoint1 = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(distanceData.AnchorPoint1.ToHpsPoint())));
+                RelativeAnchorPoint2 = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(distanceData.AnchorPoint2.ToHpsPoint())));
+                RelativeInsertPoint = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(InsertPoint.ToHpsPoint())));
             }
         }
 

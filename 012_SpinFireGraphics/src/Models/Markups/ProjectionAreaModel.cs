@@ -102,14 +102,14 @@ namespace SpinFire.Graphics.Models.Markups
             // configuration file, from raw data in the markup, or from the document file.
             if (ImageKit != null)
             {
-                imageModel.InsertImage(ImageKit, m_projectionAreaData.ImageGuid, m_projectionAreaData.ShellBounds.ToPoint3Array());
+                imageModel.InsertImage(ImageKit, m_projectionAreaData.ImageGuid, m_projectionAreaData.ShellBounds.ToHpsPoints());
             }
             else
             {
                 if (m_Graphics3DModel.ImportConfigurationsModel != null && !string.IsNullOrWhiteSpace(DocumentGuid))
                 {
                     var markupGraphicFile = ZlpPathHelper.Combine(DocumentGuid, ZlpPathHelper.Combine("Images", m_projectionAreaData.ImageGuid + ".png"));
-                    ImageKit = imageModel.InsertImage(m_Graphics3DModel.ImportConfigurationsModel.RealFilePath, m_projectionAreaData.ImageGuid, markupGraphicFile, m_projectionAreaData.ShellBounds.ToPoint3Array());
+                    ImageKit = imageModel.InsertImage(m_Graphics3DModel.ImportConfigurationsModel.RealFilePath, m_projectionAreaData.ImageGuid, markupGraphicFile, m_projectionAreaData.ShellBounds.ToHpsPoints());
                 }
                 else if (m_Graphics3DModel.DocumentGuid == null) //document data graphics, non-shared graphics instance
                 {
@@ -120,12 +120,12 @@ namespace SpinFire.Graphics.Models.Markups
 
                     ImageKit = imageKit;
 
-                    imageModel.InsertImage(imageKit, m_projectionAreaData.ImageGuid, m_projectionAreaData.ShellBounds.ToPoint3Array());
+                    imageModel.InsertImage(imageKit, m_projectionAreaData.ImageGuid, m_projectionAreaData.ShellBounds.ToHpsPoints());
                 }
                 else
                 {
                     var markupGraphicFile = ZlpPathHelper.Combine(m_Graphics3DModel.DocumentGuid, ZlpPathHelper.Combine("Images", m_projectionAreaData.ImageGuid + ".png"));
-                    ImageKit = imageModel.InsertImage(m_Graphics3DModel.FilePath, m_projectionAreaData.ImageGuid, markupGraphicFile, m_projectionAreaData.ShellBounds.ToPoint3Array());
+                    ImageKit = imageModel.InsertImage(m_Graphics3DModel.FilePath, m_projectionAreaData.ImageGuid, markupGraphicFile, m_projectionAreaData.ShellBounds.ToHpsPoints());
                 }
             }
 

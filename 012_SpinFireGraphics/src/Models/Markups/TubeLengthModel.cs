@@ -108,9 +108,9 @@ namespace SpinFire.Graphics.Models.Markups
         /// </summary>
         private static Point CalculateBendAxis(TubeSectionData tubeSection)
         {
-            var intersectionPoint = tubeSection.CenterControlPoint.ToHOOPSPoint();
-            var startCircleCenter = tubeSection.StartCircleCenter.ToHOOPSPoint();
-            var endCircleCenter = tubeSection.EndCircleCenter.ToHOOPSPoint();
+            var intersectionPoint = tubeSection.CenterControlPoint.ToHpsPoint();
+            var startCircleCenter = tubeSection.StartCircleCenter.ToHpsPoint();
+            var endCircleCenter = tubeSection.EndCircleCenter.ToHpsPoint();
             var bendAngle = tubeSection.BendAngle;
             Vector rotationAxis;
             if (bendAngle < 180)
@@ -195,14 +195,14 @@ namespace SpinFire.Graphics.Models.Markups
                 var addedBendsCount = 0;
                 if (tubeSections[i].TubeSectionData.TubeSectionType == TubeSectionType.Bend)
                 {
-                    var bendCenterPoint = tubeSections[i].TubeSectionData.CenterControlPoint.ToHOOPSPoint();
+                    var bendCenterPoint = tubeSections[i].TubeSectionData.CenterControlPoint.ToHpsPoint();
 
                     // Counts the current section too, because its distance to itself is zero. For
                     // example, three matching bends give a count of 3, which the decrement below
                     // turns into 2 extra sections to remove.
                     while (i + addedBendsCount < tubeSections.Count)
                     {
-                        var point = tubeSections[i + addedBendsCount].TubeSectionData.CenterControlPoint.ToHOOPSPoint();
+                        var point = tubeSections[i + addedBendsCount].TubeSectionData.CenterControlPoint.ToHpsPoint();
                         if (!Math3DUtilities.EqualsByDistance(point, bendCenterPoint, 0.1))
                             break;
                         addedBendsCount++;

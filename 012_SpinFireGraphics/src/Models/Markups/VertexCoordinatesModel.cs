@@ -14,7 +14,7 @@ namespace SpinFire.Graphics.Models.Markups
     {
         private readonly VertexCoordinatesData _vertexCoordinatesData;
 
-        public Point Vertex => this._vertexCoordinatesData.Vertex.ToHOOPSPoint();
+        public Point Vertex => this._vertexCoordinatesData.Vertex.ToHpsPoint();
 
         /// <summary>
         /// Draws only the note text and a leader from the insert point to the vertex, with the

@@ -25,7 +25,7 @@ namespace SpinFire.Graphics.Models.Markups
                 RelativePreAnchorPoint2 = RelativeCoordinateSystem
                     .GlobalPointToRelativePoint(this._vertexToEdgeData.EdgePoint.ToHPSPointOrVector()).Point;
             else
-                RelativePreAnchorPoint2 = this._vertexToEdgeData.EdgePoint.ToHOOPSPoint();
+                RelativePreAnchorPoint2 = this._vertexToEdgeData.EdgePoint.ToHpsPoint();
             return base.CreateMarkupGraphicsModel(graphicsView);
         }
 

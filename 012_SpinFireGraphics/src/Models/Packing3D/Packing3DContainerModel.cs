@@ -60,7 +60,7 @@ namespace SpinFire.Graphics.Models.Packing3D
             // Edges 0-3 loop corners 0-1-2-3, edges 4-7 loop corners 4-5-6-7, and edges 8-11 join
             // corner i to i+4. This needs corners 0-3 to trace one face in order, with corner i+4
             // opposite corner i. It must also match the pairing used in the constructor.
-            var modelPointsForOuterContainer = OuterPackingContainer.Max3DCoordinate.Corners.GetHpsPoints();
+            var modelPointsForOuterContainer = OuterPackingContainer.Max3DCoordinate.Corners.ToHpsPoints();
 
             _outerContainerLines[0].SetPoints(new[] { modelPointsForOuterContainer[0], modelPointsForOuterContainer[1] });
             _outerContainerLines[1].SetPoints(new[] { modelPointsForOuterContainer[1], modelPointsForOuterContainer[2] });
@@ -75,7 +75,7 @@ namespace SpinFire.Graphics.Models.Packing3D
             _outerContainerLines[10].SetPoints(new[] { modelPointsForOuterContainer[2], modelPointsForOuterContainer[6] });
             _outerContainerLines[11].SetPoints(new[] { modelPointsForOuterContainer[3], modelPointsForOuterContainer[7] });
 
-            var modelPointsForInnerContainer = InnerPackingContainer.Max3DCoordinate.Corners.GetHpsPoints();
+            var modelPointsForInnerContainer = InnerPackingContainer.Max3DCoordinate.Corners.ToHpsPoints();
 
             // The inner edges use the same corner pairing as the outer ones.
             _innerContainerLines[0].SetPoints(new[] { modelPointsForInnerContainer[0], modelPointsForInnerContainer[1] });
@@ -162,7 +162,7 @@ namespace SpinFire.Graphics.Models.Packing3D
             // Stays hidden until UpdateAndShowPackingContainer sets points and turns lines on.
             PackingContainerKey.GetVisibilityControl().SetLines(false);
 
-            var hpsModelPointsForOuterContainer = OuterPackingContainer.Max3DCoordinate.Corners.GetHpsPoints();
+            var hpsModelPointsForOuterContainer = OuterPackingContainer.Max3DCoordinate.Corners.ToHpsPoints();
 
             // Same edge order as UpdateAndShowPackingContainer, which later only replaces the
             // points of these keys.
@@ -215,7 +215,7 @@ namespace SpinFire.Graphics.Models.Packing3D
                 hpsModelPointsForOuterContainer[3], hpsModelPointsForOuterContainer[7]
             });
 
-            var hpsModelPointsForInnerContainer = InnerPackingContainer.Max3DCoordinate.Corners.GetHpsPoints();
+            var hpsModelPointsForInnerContainer = InnerPackingContainer.Max3DCoordinate.Corners.ToHpsPoints();
 
             _innerContainerLines[0] = PackingContainerKey.InsertLine(new[]
             {

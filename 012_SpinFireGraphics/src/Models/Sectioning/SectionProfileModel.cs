@@ -49,7 +49,7 @@ namespace SpinFire.Graphics.Models.Sectioning
 
         public string FormattedPerimeter => _graphicsModel.GetDisplayLength(AreaProperties.Perimeter, true, true);
 
-        public string FormattedCentroid => _graphicsModel.GetDisplayPoint(AreaProperties.Centroid.ToPoint(), false);
+        public string FormattedCentroid => _graphicsModel.GetDisplayPoint(AreaProperties.Centroid.ToHpsPoint(), false);
 
         private HPS.SegmentKey _segmentKey;
         public HPS.SegmentKey SegmentKey

@@ -115,8 +115,8 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
                 _arcSliceSegment.InsertCircularArc(firstPoint, secondPoint, thirdPoint);
 
             Circle3DExtendedInfo infoHolder = default(Circle3DExtendedInfo);
-            Point3D startPoint = firstPoint.PointFromHPSPoint(), pointB = secondPoint.PointFromHPSPoint(),
-                endPoint = thirdPoint.PointFromHPSPoint();
+            Point3D startPoint = firstPoint.ToPoint3D(), pointB = secondPoint.ToPoint3D(),
+                endPoint = thirdPoint.ToPoint3D();
             Point arcCenter;
             Vector direction;
             // If the three points are collinear or no circle can be found, the given centre and

@@ -206,8 +206,8 @@ namespace SpinFire.Graphics.Models.Markups
             // Only PMI models show the center relative to the coordinate system. Other models show
             // the raw center.
             var anchorPoint = MarkupGroupModel.GraphicsModel.Type == GraphicsModel.GraphicsModelType.PMI
-                            ? (Point)RelativeCoordinateSystem.Transform(_arcDimensionData.Center.ToHps())
-                            : (Point)_arcDimensionData.Center.ToHps();
+                            ? (Point)RelativeCoordinateSystem.Transform(_arcDimensionData.Center.ToHpsPoint())
+                            : (Point)_arcDimensionData.Center.ToHpsPoint();
 
             // Center, radius and length are all multiplied by the same geometry scale. For
             // example, a center x of 10 with scale 2 shows as 20.
@@ -304,14 +304,14 @@ namespace SpinFire.Graphics.Models.Markups
             // The note text is made before the leaders, so it exists when they are placed.
             CreateMarkupNoteText(markupGraphicsModel, graphicsView, render: true);
 
-            var center = _arcDimensionData.Center.ToHps();
-            var points = _arcDimensionData.Points.Select(i => i.ToHps()).ToArray();
+            var center = _arcDimensionData.Center.ToHpsPoint();
+            var points = _arcDimensionData.Points.Select(i => i.ToHpsPoint()).ToArray();
 
             // full 360 degrees, Show radial dimension instead of arc dimension
             if (points[0].Equals(points[points.Length - 1]))
             {
                 // point on diameter closest to selectionpoint
-                var diameterPoint = points.NearestPoint(_arcDimensionData.SelectionPoint.ToHps());
+                var diameterPoint = points.NearestPoint(_arcDimensionData.SelectionPoint.ToHpsPoint());
 
                 var diameterPointOpposing = new Point(
                     center.x - (diameterPoint.x - center.x),

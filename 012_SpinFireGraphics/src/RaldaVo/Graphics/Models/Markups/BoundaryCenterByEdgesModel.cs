@@ -48,7 +48,7 @@ namespace SpinFire.Graphics.Models.Markups
                 };
             }
 
-            Point arrowPoint2 = _boundaryCenterByEdgesData.CenterPoint.ToHps();
+            Point arrowPoint2 = _boundaryCenterByEdgesData.CenterPoint.ToHpsPoint();
 
             CreateMarkupNoteText(markupGraphicsModel, graphicsView, render: true);
 
@@ -91,8 +91,8 @@ namespace SpinFire.Graphics.Models.Markups
             // Unlike the arc dimension, this uses the relative coordinate system whenever one
             // exists, whatever the model type.
             var anchorPoint = RelativeCoordinateSystem is null 
-                ? (Point)_boundaryCenterByEdgesData.CenterPoint.ToHps()
-                : (Point)RelativeCoordinateSystem.Transform(_boundaryCenterByEdgesData.CenterPoint.ToHps());
+                ? (Point)_boundaryCenterByEdgesData.CenterPoint.ToHpsPoint()
+                : (Point)RelativeCoordinateSystem.Transform(_boundaryCenterByEdgesData.CenterPoint.ToHpsPoint());
 
             // The coordinates are scaled after the transform, so the shown numbers are in scaled
             // units.

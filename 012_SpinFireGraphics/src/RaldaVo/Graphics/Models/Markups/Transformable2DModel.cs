@@ -107,7 +107,7 @@ public abstract class Transformable2DModel : ShapeModel, ITransformable2DModel
         MatrixKit modellingMatrix = MatrixKit.GetDefault();
         // The insert point plus the accumulated Translation sets where the markup appears.
         var cameraLocationRelativeToDrawingPlane = InsertPoint;
-        Point position = cameraLocationRelativeToDrawingPlane.ToPoint() + Translation;
+        Point position = cameraLocationRelativeToDrawingPlane.ToHpsPoint() + Translation;
         // The scale is the stored size divided by the unscaled size. For example, a stored Width
         // of 3 over an original width of 1.5 gives 2. An original size of 0 would make the divisor
         // zero. Z is scaled by 0, which flattens the markup into the plane.

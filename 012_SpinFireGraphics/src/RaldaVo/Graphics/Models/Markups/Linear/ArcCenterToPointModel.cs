@@ -26,7 +26,7 @@ public class ArcCenterToPointModel : ArcCenterToItemModel<ArcCenterToItemData>
 		Point3D anchorPoint2 = arcCenterToItemData.AnchorPoint2;
 		// The point is projected onto the infinite line through the arc centre and the centerline
 		// point. The measured segment starts at that foot point and ends at the stored point.
-		Math3DUtilities.PointToClosestLine(anchorPoint2.ToPoint(), new[] { arcCenter.ToPoint(), arcCenterlinePoint.ToPoint() }, out var closestPoint);
+		Math3DUtilities.PointToClosestLine(anchorPoint2.ToHpsPoint(), new[] { arcCenter.ToHpsPoint(), arcCenterlinePoint.ToHpsPoint() }, out var closestPoint);
 
 		return new[] { closestPoint.ToPoint3D(), arcCenterToItemData.AnchorPoint2 };
 	}

@@ -62,7 +62,7 @@ public class BoundaryAreaWithSurfaceModel : BoundaryCenterByEdgesModel
             HighlightedShellModel highlightedShellModel =
                 new HighlightedShellModel(MarkupGroupModel.GraphicsModel, markupGraphicsModel.MarkupSegment);
             // The shell is placed at the markup's insert point with an identity modelling matrix.
-            highlightedShellModel.CreateHighlightedShellModel(shellKit, new MatrixKit(), InsertPoint.ToPoint());
+            highlightedShellModel.CreateHighlightedShellModel(shellKit, new MatrixKit(), InsertPoint.ToHpsPoint());
             // The shell shows only when the markup is visible and the shell flag is on.
             highlightedShellModel.CalculateVisibility = CalculateVisibilityWithConsiderationOfShell;
             markupGraphicsModel.Items.Add(highlightedShellModel);
