@@ -30,6 +30,25 @@ namespace HPS
         public bool ShowData(out byte[] out_bytes) { var ok = Show("Data", out out_bytes); out_bytes = (byte[])out_bytes?.Clone() ?? new byte[0]; return ok; }
         public bool ShowSize(out uint out_width, out uint out_height) { Show("Width", out out_width); return Show("Height", out out_height); }
         public bool ShowFormat(out Image.Format out_format) => Show("Format", out out_format);
+
+        /// <summary>
+        /// Converts the pixels between the raw layouts (Grayscale, RGB, RGBA). The stand-in encodes and decodes no
+        /// compressed image (PNG, JPEG, ...), so a conversion from or to one throws.
+        /// </summary>
+        public ImageKit Convert(Image.Format in_format)
+        {
+            Show("Format", out Image.Format from);
+            if (from == in_format) return this;
+            int Channels(Image.Format f) => f == Image.Format.Grayscale ? 1 : f == Image.Format.RGB ? 3 : f == Image.Format.RGBA ? 4 : 0;
+            int a = Channels(from), b = Channels(in_format);
+            if (a == 0 || b == 0) throw new IOException($"HPS stand-in: cannot convert an image from {from} to {in_format}", IOResult.Failure);
+            ShowData(out var data);
+            var result = new byte[data.Length / a * b];
+            for (int p = 0; p < data.Length / a; p++)
+                for (int c = 0; c < b; c++)
+                    result[p * b + c] = c == 3 ? (a == 4 ? data[p * a + 3] : (byte)255) : a == 1 ? data[p] : b == 1 ? (byte)((data[p * a] + data[p * a + 1] + data[p * a + 2]) / 3) : data[p * a + c];
+            return SetData(result).SetFormat(in_format);
+        }
     }
 
     public class TextureOptionsKit : Kit

@@ -80,7 +80,7 @@ namespace SpinFire.Graphics.Models
         public ExplodedModel()
         {
             SelectedExplodeType = ExplodeType.Spherical;
-            SelectedAxis = Axis.X;
+            SelectedAxis = Axis.XAxis;
             _explodedModelSize = 0;
             _explodedModelBoundingBox = new[]
             {
@@ -139,15 +139,15 @@ namespace SpinFire.Graphics.Models
                         var tmp = new HPS.Vector(modelMatrix.Transform(model3DBoundingBoxCenter));
                         // Only the selected local axis component is kept, e.g. axis Y with local
                         // centre (3, 5, 2) gives (0, 5, 0).
-                        initialEv = new HPS.Vector(SelectedAxis == Axis.X ? tmp.x : 0, SelectedAxis == Axis.Y ? tmp.y : 0, SelectedAxis == Axis.Z ? tmp.z : 0);
+                        initialEv = new HPS.Vector(SelectedAxis == Axis.XAxis ? tmp.x : 0, SelectedAxis == Axis.YAxis ? tmp.y : 0, SelectedAxis == Axis.ZAxis ? tmp.z : 0);
                         initialEv = wcsMatrix.Transform(initialEv);
                         break;
                     }
                 case ExplodeType.Radial:
                     {
                         var refPoint = new[] {Point.Origin(),
-                    SelectedAxis == Axis.X ? new Point(1, 0, 0) :
-                    SelectedAxis == Axis.Y ? new Point(0, 1, 0) : new Point(0, 0, 1)};
+                    SelectedAxis == Axis.XAxis ? new Point(1, 0, 0) :
+                    SelectedAxis == Axis.YAxis ? new Point(0, 1, 0) : new Point(0, 0, 1)};
                         // The axis line passes through the coordinate system origin along the
                         // selected axis. The resulting vector runs from the nearest point on that
                         // line to the item centre, so it is perpendicular to the axis.
@@ -195,7 +195,7 @@ namespace SpinFire.Graphics.Models
             var meanEnergyCenter = Point.Midpoint(_explodedModelBoundingBox[0], _explodedModelBoundingBox[1]);
             // Only the selected axis component of the model centre is kept, whatever the explode
             // type.
-            meanEnergyCenter = new Point(SelectedAxis == Axis.X ? meanEnergyCenter.x : 0, SelectedAxis == Axis.Y ? meanEnergyCenter.y : 0, SelectedAxis == Axis.Z ? meanEnergyCenter.z : 0);
+            meanEnergyCenter = new Point(SelectedAxis == Axis.XAxis ? meanEnergyCenter.x : 0, SelectedAxis == Axis.YAxis ? meanEnergyCenter.y : 0, SelectedAxis == Axis.ZAxis ? meanEnergyCenter.z : 0);
             // Example: box (0,0,0)-(10,10,10), axis X. The centre (5,5,5) becomes (5,0,0), at
             // distance 5 from the low corner. The diagonal is about 17.32, so 50 % gives 5 / 17.32
             // * 0.5 * 8 ≈ 1.155.

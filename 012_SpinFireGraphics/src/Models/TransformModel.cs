@@ -240,9 +240,9 @@ namespace SpinFire.Graphics.Models
             int numberOfCopies = 1)
         {
             // Any axis value other than X or Y falls through to Z.
-            var rAxis = selectedAxis == Axis.Y
+            var rAxis = selectedAxis == Axis.YAxis
                 ? Vector.YAxis()
-                : selectedAxis == Axis.X ? Vector.XAxis() : Vector.ZAxis();
+                : selectedAxis == Axis.XAxis ? Vector.XAxis() : Vector.ZAxis();
 
             // The rotation pivots on the global origin; a non-null relativeTo then moves both
             // pivot and axis into that coordinate system.
@@ -257,9 +257,9 @@ namespace SpinFire.Graphics.Models
         /// <param name="numberOfCopies">The number of transformed copies to create.</param>
         public void SetTransformBasedOnOrigin(Axis selectedAxis, double degrees, int numberOfCopies = 1)
         {
-            var rAxis = selectedAxis == Axis.Y
+            var rAxis = selectedAxis == Axis.YAxis
                 ? Vector.YAxis()
-                : selectedAxis == Axis.X ? Vector.XAxis() : Vector.ZAxis();
+                : selectedAxis == Axis.XAxis ? Vector.XAxis() : Vector.ZAxis();
 
             // Pivots on this model's own origin properties, so SetOrigin must be called
             // beforehand; no coordinate-system conversion is applied.

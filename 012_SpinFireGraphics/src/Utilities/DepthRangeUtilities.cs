@@ -12,9 +12,15 @@ namespace SpinFire.Graphics.Utilities
         public const float MarkupZDepth = 0.003f;
         public const float MarkupZDepthStep = 1e-7f;
 
-        public static void SetZDepth(SegmentKey segmentKey, float zDepth)
+        public static void SetZDepth(this SegmentKey segmentKey, float zDepth)
         {
             segmentKey?.GetDrawingAttributeControl().SetDepthRange(0f, zDepth);
+        }
+
+        /// <summary>Lets the segment draw at its own depth again (the range it inherits).</summary>
+        public static void UnsetZDepth(this SegmentKey segmentKey)
+        {
+            segmentKey?.GetDrawingAttributeControl().UnsetDepthRange();
         }
 
         /// <summary>

@@ -275,13 +275,13 @@ namespace SpinFire.Graphics.Utilities
             var formattedAxis = string.Empty;
             switch (axis)
             {
-                case IO.Data.Primitives.Axis.X:
+                case IO.Data.Primitives.Axis.XAxis:
                     formattedAxis = Application.Current.TryFindResource("XAxis").ToString();
                     break;
-                case IO.Data.Primitives.Axis.Y:
+                case IO.Data.Primitives.Axis.YAxis:
                     formattedAxis = Application.Current.TryFindResource("YAxis").ToString();
                     break;
-                case IO.Data.Primitives.Axis.Z:
+                case IO.Data.Primitives.Axis.ZAxis:
                     formattedAxis = Application.Current.TryFindResource("ZAxis").ToString();
                     break;
             }

@@ -608,7 +608,7 @@ namespace SpinFire.Graphics.Models.Assembly
 
           case HPS.Type.TimeMetadata: {
               var tmd = new HPS.TimeMetadata(metadata);
-              result.Add(new AttributesModel(name, tmd.GetValue().ToString(), MetadataType.Time));
+              result.Add(new AttributesModel(name, tmd.GetValue().ToString(), MetadataType.DateTime));
               break;
             }
         }

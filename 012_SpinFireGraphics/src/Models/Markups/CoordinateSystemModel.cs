@@ -52,7 +52,7 @@ namespace SpinFire.Graphics.Models.Markups
 
             SetValuesFromModellingMatrixElements();
             IsActive = false;
-            ChangingAxis = Axis.X;
+            ChangingAxis = Axis.XAxis;
 
             _segmentKeys = new System.Collections.Generic.List<SegmentKey>();
             _vectorSegmentKeysByGraphicsViews = new System.Collections.Generic.Dictionary<GraphicsView, SegmentKey>();
@@ -262,13 +262,13 @@ namespace SpinFire.Graphics.Models.Markups
         {
             switch (ChangingAxis)
             {
-                case Axis.X:
+                case Axis.XAxis:
                     SetXAxis(modellingMatrixAxis.x, modellingMatrixAxis.y, modellingMatrixAxis.z);
                     break;
-                case Axis.Y:
+                case Axis.YAxis:
                     SetYAxis(modellingMatrixAxis.x, modellingMatrixAxis.y, modellingMatrixAxis.z);
                     break;
-                case Axis.Z:
+                case Axis.ZAxis:
                     SetZAxis(modellingMatrixAxis.x, modellingMatrixAxis.y, modellingMatrixAxis.z);
                     break;
             }
@@ -906,11 +906,11 @@ namespace SpinFire.Graphics.Models.Markups
         {
             switch (axisDirection)
             {
-                case Axis.X:
+                case Axis.XAxis:
                     return _x;
-                case Axis.Y:
+                case Axis.YAxis:
                     return _y;
-                case Axis.Z:
+                case Axis.ZAxis:
                     return _z;
                 default:
                     return _z;

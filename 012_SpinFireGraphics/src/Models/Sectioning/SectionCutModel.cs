@@ -728,15 +728,15 @@ namespace SpinFire.Graphics.Models.Sectioning
         {
             switch (ChangingAxis)
             {
-                case  IO.Data.Primitives.Axis.X:
+                case  IO.Data.Primitives.Axis.XAxis:
                     SetXAxis(vector.x, vector.y, vector.z);
                     break;
 
-                case IO.Data.Primitives.Axis.Y:
+                case IO.Data.Primitives.Axis.YAxis:
                     SetYAxis(vector.x, vector.y, vector.z);
                     break;
 
-                case IO.Data.Primitives.Axis.Z:
+                case IO.Data.Primitives.Axis.ZAxis:
                     SetZAxis(vector.x, vector.y, vector.z);
                     break;
             }

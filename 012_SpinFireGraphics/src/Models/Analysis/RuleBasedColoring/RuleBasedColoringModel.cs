@@ -88,17 +88,17 @@ public sealed class RuleBasedColoringModel
     {
         switch (ruleContext.CompareFunction)
         {
-            case CompareFunctionType.EqualTo:
+            case CompareFunctionType.Equal:
                 return otherValue.Equals(value);
-            case CompareFunctionType.NotEqualTo:
+            case CompareFunctionType.NotEqual:
                 return !otherValue.Equals(value);
             case CompareFunctionType.LessThan:
                 return value < otherValue;
-            case CompareFunctionType.LessThanOrEqualTo:
+            case CompareFunctionType.LessOrEqual:
                 return value <= otherValue;
             case CompareFunctionType.GreaterThan:
                 return value > otherValue;
-            case CompareFunctionType.GreaterThanOrEqualTo:
+            case CompareFunctionType.GreaterOrEqual:
                 return value >= otherValue;
         }
 
@@ -114,17 +114,17 @@ public sealed class RuleBasedColoringModel
     {
         switch (ruleContext.CompareFunction)
         {
-            case CompareFunctionType.EqualTo:
+            case CompareFunctionType.Equal:
                 return Precision.AlmostEqualRelative(otherValue, value);
-            case CompareFunctionType.NotEqualTo:
+            case CompareFunctionType.NotEqual:
                 return !Precision.AlmostEqualRelative(otherValue, value);
             case CompareFunctionType.LessThan:
                 return value < otherValue;
-            case CompareFunctionType.LessThanOrEqualTo:
+            case CompareFunctionType.LessOrEqual:
                 return value <= otherValue;
             case CompareFunctionType.GreaterThan:
                 return value > otherValue;
-            case CompareFunctionType.GreaterThanOrEqualTo:
+            case CompareFunctionType.GreaterOrEqual:
                 return value >= otherValue;
         }
 
@@ -143,7 +143,7 @@ public sealed class RuleBasedColoringModel
 
         switch (type.Value)
         {
-            case MetadataType.Text:
+            case MetadataType.String:
                 return typeof(string);
             case MetadataType.Integer:
                 return typeof(int);
@@ -151,7 +151,7 @@ public sealed class RuleBasedColoringModel
                 return typeof(uint);
             case MetadataType.Double:
                 return typeof(double);
-            case MetadataType.Date:
+            case MetadataType.DateTime:
             case MetadataType.Boolean:
             default:
                 return typeof(string);
@@ -173,7 +173,7 @@ public sealed class RuleBasedColoringModel
     /// </summary>
     private static double GetToleranceValue(RuleBasedColoringRuleModel ruleModelContext, double toleranceValue, double value)
     {
-        if (ruleModelContext.CompareFunction is CompareFunctionType.LessThan or CompareFunctionType.LessThanOrEqualTo)
+        if (ruleModelContext.CompareFunction is CompareFunctionType.LessThan or CompareFunctionType.LessOrEqual)
         {
             value = (1 - (toleranceValue / 100)) * value;
         }
@@ -199,11 +199,11 @@ public sealed class RuleBasedColoringModel
         }).ToArray();
         switch (ruleModel.CompareFunction)
         {
-            case CompareFunctionType.EqualTo:
+            case CompareFunctionType.Equal:
                 return Precision.AlmostEqual(ruleModelComponentCoordinate[0], value.X, TraceCoordinateTolerance) &&
                        Precision.AlmostEqual(ruleModelComponentCoordinate[1], value.Y, TraceCoordinateTolerance) &&
                        Precision.AlmostEqual(ruleModelComponentCoordinate[2], value.Z, TraceCoordinateTolerance);
-            case CompareFunctionType.NotEqualTo:
+            case CompareFunctionType.NotEqual:
                 return !Precision.AlmostEqual(ruleModelComponentCoordinate[0], value.X, TraceCoordinateTolerance) ||
                        !Precision.AlmostEqual(ruleModelComponentCoordinate[1], value.Y, TraceCoordinateTolerance) ||
                        !Precision.AlmostEqual(ruleModelComponentCoordinate[2], value.Z, TraceCoordinateTolerance);
@@ -244,7 +244,7 @@ public sealed class RuleBasedColoringModel
         // Text, date and boolean attributes cannot be compared with a physical quantity, so they
         // give unknown.
         if (propertyAttributesModel is null ||
-            ruleContext.OtherValueMetadataType is MetadataType.Text or MetadataType.Date or MetadataType.Boolean)
+            ruleContext.OtherValueMetadataType is MetadataType.String or MetadataType.DateTime or MetadataType.Boolean)
         {
             return null;
         }
@@ -285,27 +285,27 @@ public sealed class RuleBasedColoringModel
         // ReSharper disable once SwitchStatementMissingSomeEnumCasesNoDefault check the bottom for handling the other cases
         switch (ruleModel.CADValueMetadataType)
         {
-            case MetadataType.Text:
+            case MetadataType.String:
                 switch (ruleModel.CompareFunction)
                 {
-                    case CompareFunctionType.EqualTo:
+                    case CompareFunctionType.Equal:
                         return propertyAttributesModel.Value.Equals(ruleModel.RuleValue);
-                    case CompareFunctionType.NotEqualTo:
+                    case CompareFunctionType.NotEqual:
                         return !propertyAttributesModel.Value.Equals(ruleModel.RuleValue);
-                    case CompareFunctionType.StartWith:
+                    case CompareFunctionType.StartsWith:
                         return propertyAttributesModel.Value.StartsWith(ruleModel.RuleValue);
-                    case CompareFunctionType.EndWith:
+                    case CompareFunctionType.EndsWith:
                         return propertyAttributesModel.Value.EndsWith(ruleModel.RuleValue);
                     case CompareFunctionType.Contains:
                         return propertyAttributesModel.Value.Contains(ruleModel.RuleValue);
                     // A distance below 2 means the strings are equal or differ by a single edit.
-                    case CompareFunctionType.ApproximateMatchLevenshteinDistance:
+                    case CompareFunctionType.Like:
                         return propertyAttributesModel.Value.GetLevenshteinDistance(ruleModel.RuleValue) <
                             DistanceTolerance;
                 }
 
                 return null;
-            case MetadataType.Date:
+            case MetadataType.DateTime:
             {
                 if (!DateTime.TryParse(ruleModel.RuleValue, ruleModel.CultureInfo.DateTimeFormat,
                         DateTimeStyles.AllowWhiteSpaces, out var ruleModelValue))
@@ -323,17 +323,17 @@ public sealed class RuleBasedColoringModel
                     DateTime.Compare(attributesModelValue, ruleModelValue);
                 switch (ruleModel.CompareFunction)
                 {
-                    case CompareFunctionType.EqualTo:
+                    case CompareFunctionType.Equal:
                         return comparison == 0; // A == B => 0
-                    case CompareFunctionType.NotEqualTo:
+                    case CompareFunctionType.NotEqual:
                         return comparison != 0; // A != B => != 0
                     case CompareFunctionType.LessThan:
                         return comparison < 0; // A < B => -1
-                    case CompareFunctionType.LessThanOrEqualTo:
+                    case CompareFunctionType.LessOrEqual:
                         return comparison <= 0; // A <= B => -1 or 0
                     case CompareFunctionType.GreaterThan:
                         return comparison > 0; // A > B => 1
-                    case CompareFunctionType.GreaterThanOrEqualTo:
+                    case CompareFunctionType.GreaterOrEqual:
                         return comparison >= 0; // A >= B => 1 or 0
                 }
 
@@ -353,9 +353,9 @@ public sealed class RuleBasedColoringModel
 
                 switch (ruleModel.CompareFunction)
                 {
-                    case CompareFunctionType.EqualTo:
+                    case CompareFunctionType.Equal:
                         return ruleModelValue == attributesModelValue;
-                    case CompareFunctionType.NotEqualTo:
+                    case CompareFunctionType.NotEqual:
                         return ruleModelValue != attributesModelValue;
                 }
 
@@ -409,7 +409,7 @@ public sealed class RuleBasedColoringModel
 
         if (ruleModel.OtherPropertyType == RulePropertyType.Physical)
         {
-            if (ruleModel.CADValueMetadataType is MetadataType.Text or MetadataType.Boolean or MetadataType.Date)
+            if (ruleModel.CADValueMetadataType is MetadataType.String or MetadataType.Boolean or MetadataType.DateTime)
             {
                 return null;
             }
@@ -447,26 +447,26 @@ public sealed class RuleBasedColoringModel
         // ReSharper disable once SwitchStatementMissingSomeEnumCasesNoDefault check the bottom for handling the other cases
         switch (ruleModel.CADValueMetadataType)
         {
-            case MetadataType.Text:
+            case MetadataType.String:
                 switch (ruleModel.CompareFunction)
                 {
-                    case CompareFunctionType.EqualTo:
+                    case CompareFunctionType.Equal:
                         return propertyAttributesModel.Value.Equals(otherPropertyAttributesModel.Value);
-                    case CompareFunctionType.NotEqualTo:
+                    case CompareFunctionType.NotEqual:
                         return !propertyAttributesModel.Value.Equals(otherPropertyAttributesModel.Value);
-                    case CompareFunctionType.StartWith:
+                    case CompareFunctionType.StartsWith:
                         return propertyAttributesModel.Value.StartsWith(otherPropertyAttributesModel.Value);
-                    case CompareFunctionType.EndWith:
+                    case CompareFunctionType.EndsWith:
                         return propertyAttributesModel.Value.EndsWith(otherPropertyAttributesModel.Value);
                     case CompareFunctionType.Contains:
                         return propertyAttributesModel.Value.Contains(otherPropertyAttributesModel.Value);
-                    case CompareFunctionType.ApproximateMatchLevenshteinDistance:
+                    case CompareFunctionType.Like:
                         return propertyAttributesModel.Value.GetLevenshteinDistance(
                                    otherPropertyAttributesModel.Value) < DistanceTolerance;
                 }
 
                 return null;
-            case MetadataType.Date:
+            case MetadataType.DateTime:
             {
                 if (!DateTime.TryParse(propertyAttributesModel.Value, ruleModel.CultureInfo.DateTimeFormat,
                         DateTimeStyles.AllowWhiteSpaces, out var attributesModelValue))
@@ -484,17 +484,17 @@ public sealed class RuleBasedColoringModel
                     DateTime.Compare(attributesModelValue, otherValue);
                 switch (ruleModel.CompareFunction)
                 {
-                    case CompareFunctionType.EqualTo:
+                    case CompareFunctionType.Equal:
                         return comparison == 0; // A == B => 0
-                    case CompareFunctionType.NotEqualTo:
+                    case CompareFunctionType.NotEqual:
                         return comparison != 0; // A != B => != 0
                     case CompareFunctionType.LessThan:
                         return comparison < 0; // A < B => -1
-                    case CompareFunctionType.LessThanOrEqualTo:
+                    case CompareFunctionType.LessOrEqual:
                         return comparison <= 0; // A <= B => -1 or 0
                     case CompareFunctionType.GreaterThan:
                         return comparison > 0; // A > B => 1
-                    case CompareFunctionType.GreaterThanOrEqualTo:
+                    case CompareFunctionType.GreaterOrEqual:
                         return comparison >= 0; // A >= B => 1 or 0
                 }
 
@@ -514,9 +514,9 @@ public sealed class RuleBasedColoringModel
 
                 switch (ruleModel.CompareFunction)
                 {
-                    case CompareFunctionType.EqualTo:
+                    case CompareFunctionType.Equal:
                         return attributesModelValue == otherValue;
-                    case CompareFunctionType.NotEqualTo:
+                    case CompareFunctionType.NotEqual:
                         return attributesModelValue != otherValue;
                 }
 

@@ -26,13 +26,13 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
         {
             switch (_axis)
             {
-                case IO.Data.Primitives.Axis.X:
+                case IO.Data.Primitives.Axis.XAxis:
                     _lineColor = ColorUtilities.RGBA.AxisTriadRed;
                     break;
-                case IO.Data.Primitives.Axis.Y:
+                case IO.Data.Primitives.Axis.YAxis:
                     _lineColor = ColorUtilities.RGBA.AxisTriadGreen;
                     break;
-                case IO.Data.Primitives.Axis.Z:
+                case IO.Data.Primitives.Axis.ZAxis:
                     _lineColor = ColorUtilities.RGBA.AxisTriadBlue;
                     break;
             }

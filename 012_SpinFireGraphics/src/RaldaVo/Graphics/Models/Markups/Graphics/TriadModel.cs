@@ -28,9 +28,9 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             // Unhighlight sets the starting line weight, camera-scale mask and hidden labels
             // before any geometry is added.
             triad.Unhighlight();
-            triad.DrawAxis(Axis.X, out triad.xAxisSegment, out triad.xAxisLine, out triad.xAxisArrow, sizeRatio);
-            triad.DrawAxis(Axis.Y, out triad.yAxisSegment, out triad.yAxisLine, out triad.yAxisArrow, sizeRatio);
-            triad.DrawAxis(Axis.Z, out triad.zAxisSegment, out triad.zAxisLine, out triad.zAxisArrow, sizeRatio);
+            triad.DrawAxis(Axis.XAxis, out triad.xAxisSegment, out triad.xAxisLine, out triad.xAxisArrow, sizeRatio);
+            triad.DrawAxis(Axis.YAxis, out triad.yAxisSegment, out triad.yAxisLine, out triad.yAxisArrow, sizeRatio);
+            triad.DrawAxis(Axis.ZAxis, out triad.zAxisSegment, out triad.zAxisLine, out triad.zAxisArrow, sizeRatio);
             triad.DrawLabels(sizeRatio);
             triad.DrawOrigin();
         }
@@ -45,7 +45,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             RGBAColor axisColor;
             switch (axis)
             {
-                case Axis.X:
+                case Axis.XAxis:
                     // The shaft spans 0 to 8 units and the cone 8 to 12, scaled by sizeRatio; with
                     // a ratio of 2 the cone runs from 16 to 24.
                     point1 = new Point(8f * sizeRatio, 0, 0);
@@ -53,7 +53,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
                     axisColor = ColorUtilities.RGBA.AxisTriadRed;
                     axisSegment.SetUserData(new IntPtr(1), MarkupUtilities.XSignature);
                     break;
-                case Axis.Y:
+                case Axis.YAxis:
                     point1 = new Point(0, 8f * sizeRatio, 0);
                     point2 = new Point(0, 12f * sizeRatio, 0);
                     axisColor = ColorUtilities.RGBA.AxisTriadGreen;
@@ -146,8 +146,8 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
         {
             switch (axis)
             {
-                case Axis.X: return xAxisSegment;
-                case Axis.Y: return yAxisSegment;
+                case Axis.XAxis: return xAxisSegment;
+                case Axis.YAxis: return yAxisSegment;
                 default: return zAxisSegment;
             }
         }
