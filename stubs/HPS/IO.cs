@@ -3,6 +3,7 @@
 // its notifier, and an export throws HPS.IOException (or returns IOResult.Failure) saying nothing was written.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace HPS
 {
@@ -197,13 +198,17 @@ namespace HPS
         internal ComponentType type;
         public Component() { }
         public Component(Component in_that) { CopyFrom(in_that); }
-        internal override void CopyFrom(Object other) { if (other is Component c) { base.CopyFrom(c); type = c.type; children.Clear(); children.AddRange(c.children); keys.Clear(); keys.AddRange(c.keys); } }
+        internal override void CopyFrom(Object other) { if (other is Component c) { base.CopyFrom(c); type = c.type; metadata = c.metadata; children.Clear(); children.AddRange(c.children); keys.Clear(); keys.AddRange(c.keys); } }
         public ComponentType GetComponentType() => type;
         public Component[] GetSubcomponents() => children.ToArray();
         public Key[] GetKeys() => keys.ToArray();
         public bool HasComponentType(ComponentType in_mask) => type == in_mask;
         public Component[] GetOwners() => owners.ToArray();
         internal readonly List<Component> owners = new List<Component>();
+        /// <summary>The component's metadata by name, as the model file gives it (shared by copies of the component).</summary>
+        internal Dictionary<string, Metadata> metadata = new Dictionary<string, Metadata>();
+        public Metadata GetMetadata(string in_name) => metadata.TryGetValue(in_name, out var m) ? m : new Metadata();
+        public Metadata[] GetAllMetadata() => metadata.Values.ToArray();
     }
 
     public static class Stream

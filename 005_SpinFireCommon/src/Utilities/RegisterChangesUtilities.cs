@@ -13,7 +13,20 @@ namespace SpinFire.Common.Utilities
             Unchanged,
             Added,
             Changed,
-            Untracked
+            Untracked,
+            // Removed: taken out of the tracked set; Deferred: committed, waiting to be written;
+            // InUpdated/OutUpdated: changed by a load into this item, or by a change in its tree.
+            Removed,
+            Deferred,
+            InUpdated,
+            OutUpdated,
+            // The names the graphics items use for the same states.
+            New = Added,
+            Modified = Changed,
+            Updated = Changed,
+            Deleted = Removed,
+            None = Unchanged,
+            Not_Changed = Unchanged
         }
 
         /// <summary>

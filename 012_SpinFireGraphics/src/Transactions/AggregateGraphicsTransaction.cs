@@ -38,7 +38,7 @@ namespace SpinFire.Graphics.Transactions
         {
             // Exploded-view animations refresh only the parts they moved. Every other type forces
             // an exhaustive window update.
-            if (TransactionType == TransactionType.AnimateExplodedView)
+            if (TransactionType == TransactionType.ExplodedAssembly)
             {
                 Models.ExplodedModel.UpdateGraphics(_graphicsModel, GetDistinctTransformedModels());
             }

@@ -22,7 +22,7 @@ namespace SpinFire.Graphics.Transactions
         private readonly Graphics3DView _graphics3DView;
         private readonly Dictionary<AssemblyItemModel, Color?> _colorStatesDiffByAssemblyItemModel;
 
-        public override TransactionType TransactionType => TransactionType.ColorChange;
+        public override TransactionType TransactionType => TransactionType.ChangeColor;
 
         public override Transaction Undo()
         {

@@ -14,7 +14,7 @@ namespace SpinFire.Graphics.Transactions
     /// </summary>
     public class AssemblyItemRenderModeTransaction : Transaction
     {
-        public override TransactionType TransactionType => TransactionType.AssemblyItemRenderModeChange;
+        public override TransactionType TransactionType => TransactionType.ChangeRenderMode;
 
         private readonly GraphicsModel _graphicsModel;
         private readonly List<AssemblyItemModel> _assemblyModels;

@@ -16,7 +16,7 @@ namespace SpinFire.Graphics.Transactions
 
         public override TransactionType TransactionType
         {
-            get { return TransactionType.Assembly; }
+            get { return TransactionType.ChangeTransparency; }
         }
 
         #endregion

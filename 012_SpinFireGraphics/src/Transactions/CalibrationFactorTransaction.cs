@@ -23,7 +23,7 @@ namespace SpinFire.Graphics.Transactions
         {
             switch (TransactionType)
             {
-                case TransactionType.CalibrationFactor:
+                case TransactionType.ChangeCalibrationFactor:
                     // The cast matches the constructor that was used, because that constructor
                     // also fixed the transaction type.
                     var value = (double)m_new;
@@ -31,7 +31,7 @@ namespace SpinFire.Graphics.Transactions
                     _graphicsModel.CalibrationFactor = value;
                     break;
 
-                case TransactionType.CalibrationUnit:
+                case TransactionType.LengthUnits:
                     var value1 = (LengthUnit)m_new;
                     m_new = _graphicsModel.LengthUnit;
                     _graphicsModel.LengthUnit = value1;
@@ -45,14 +45,14 @@ namespace SpinFire.Graphics.Transactions
         {
             _graphicsModel = graphicsModel;
             m_new = lengthUnit;
-            _transactionType = TransactionType.CalibrationUnit;
+            _transactionType = TransactionType.LengthUnits;
         }
 
         public CalibrationFactorTransaction(GraphicsModel graphicsModel, double factor)
         {
             _graphicsModel = graphicsModel;
             m_new = factor;
-            _transactionType = TransactionType.CalibrationFactor;
+            _transactionType = TransactionType.ChangeCalibrationFactor;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace SpinFire.Graphics.Transactions
     /// </summary>
     public class CameraTransaction : Transaction
     {
-        public override TransactionType TransactionType => TransactionType.Camera;
+        public override TransactionType TransactionType => TransactionType.ChangeCamera;
 
         private readonly GraphicsView _graphicsView;
         private readonly HPS.CameraKit _oldCameraKit;

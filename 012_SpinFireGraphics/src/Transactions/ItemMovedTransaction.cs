@@ -15,7 +15,7 @@ namespace SpinFire.Graphics.Transactions
 
         private readonly AssemblyItemModel m_item;
 
-        public override TransactionType TransactionType => TransactionType.Transform;
+        public override TransactionType TransactionType => TransactionType.ChangeTransform;
 
         public AssemblyItemModel AssemblyItemModel => m_item;
 

@@ -11,7 +11,7 @@ namespace SpinFire.Graphics.Transactions
         private readonly MarkupModel _markupModel;
         private HPS.Vector _delta;
 
-        public override TransactionType TransactionType => TransactionType.MarkupMove;
+        public override TransactionType TransactionType => TransactionType.MoveMarkup;
 
         public override Transaction Undo()
         {

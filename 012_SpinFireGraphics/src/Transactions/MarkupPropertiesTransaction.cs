@@ -201,7 +201,7 @@ namespace SpinFire.Graphics.Transactions
         #endregion
 
 
-        public override TransactionType TransactionType => TransactionType.MarkupPropertiesChanged;
+        public override TransactionType TransactionType => TransactionType.MarkupProperties;
 
         /// <summary>
         /// Values are swapped first, then the text box is redrawn, then the views are updated, so

@@ -22,7 +22,7 @@ namespace SpinFire.Graphics.Transactions
         private readonly HPS.MatrixKit[] m_transforms;
         private bool _disposed;
 
-        public override TransactionType TransactionType => TransactionType.Transform;
+        public override TransactionType TransactionType => TransactionType.ChangeTransform;
 
         protected virtual void Dispose(bool disposing)
         {

@@ -656,7 +656,7 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
     public void SetFrontAndBackColors(Color newColor)
     {
         // Both colour changes are grouped into one aggregate transaction.
-        Graphics3DModel.TransactionManager.BeginAggregateTransaction(TransactionType.ComponentColoring);
+        Graphics3DModel.TransactionManager.BeginAggregateTransaction(TransactionType.ChangeColor);
 
         this.FrontColor = newColor;
         this.BackColor = newColor;

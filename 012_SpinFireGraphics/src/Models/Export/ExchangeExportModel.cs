@@ -1,3 +1,4 @@
+using System.Threading;
 using HPS;
 using SpinFire.Graphics.Models.Options;
 

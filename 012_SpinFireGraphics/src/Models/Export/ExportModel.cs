@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using System.Threading;
 using System.Drawing;
 using HPS;
 using SpinFire.Common.Interfaces;

@@ -1,3 +1,4 @@
+using System.Threading;
 using HPS.Stream;
 using SpinFire.Common.Interfaces;
 using SpinFire.Graphics.Models.Options;

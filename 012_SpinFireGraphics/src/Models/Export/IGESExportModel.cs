@@ -1,3 +1,4 @@
+using System.Threading;
 using static HPS.Exchange;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Utilities;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using SpinFire.Graphics.Cameras;
 using SpinFire.Graphics.Utilities;
+using SpinFire.Visualize.Utilities;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.IO.Data;
 using SpinFire.IO.Data.Markups.Linear;

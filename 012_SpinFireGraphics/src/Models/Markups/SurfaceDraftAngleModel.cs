@@ -1,6 +1,6 @@
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups;
-using SpinFire.IO.Data.Model.Markups.Angular;
+using SpinFire.IO.Data.Markups.Angular;
 using SpinFire.IO.Data.Markups.Angular;
 using SpinFire.IO.Data.Primitives;
 using SpinFire.LinearAlgebra.Primitives;

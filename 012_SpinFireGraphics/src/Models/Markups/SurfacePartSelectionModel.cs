@@ -12,7 +12,7 @@ using SpinFire.Exchange.Utilities;
 using SpinFire.IO.Data.Markups;
 using SpinFire.IO.Data.Model;
 using SpinFire.IO.Data.Model.CNC.MachiningSequence;
-using SpinFire.IO.Data.Model.Markups.Linear;
+using SpinFire.IO.Data.Markups.Linear;
 
 namespace SpinFire.Graphics.Models.Markups
 {

@@ -2,7 +2,7 @@ using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.IO.Data.Assembly;
 using SpinFire.IO.Data.Markups;
-using SpinFire.IO.Data.Model.Assembly;
+using SpinFire.IO.Data.Assembly;
 
 namespace SpinFire.Graphics.Models.Markups
 {

@@ -1,7 +1,7 @@
-using SpinFire.IO.Data.Model.Markups;
+using SpinFire.IO.Data.Markups;
 using SpinFire.IO.Data.Markups.Angular;
 using SpinFire.IO.Data.Model;
-using SpinFire.IO.Data.Model.Markups.Angular;
+using SpinFire.IO.Data.Markups.Angular;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.Visualize.Manipulators.Markups.Manipulators;
 

@@ -41,7 +41,7 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
             _transactionManager = _graphicsModel.TransactionManager;
             // All passes share one aggregate transaction, so resetting several kinds of state
             // undoes as a single step.
-            _transactionManager.BeginAggregateTransaction(TransactionType.AssemblyPartsUpdated);
+            _transactionManager.BeginAggregateTransaction(TransactionType.ResetToDefault);
 
             foreach (var state in SingleActions)
             {

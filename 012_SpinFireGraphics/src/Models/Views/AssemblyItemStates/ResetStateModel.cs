@@ -431,11 +431,11 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
             // resets are gathered in their own aggregate so they undo together.
             if (_typeToReset == AssemblyItemState.AssemblyItemStateType.FrontColor || _typeToReset == AssemblyItemState.AssemblyItemStateType.BackColor)
             {
-                graphics3DModel.TransactionManager.BeginAggregateTransaction(TransactionType.Linear);
+                graphics3DModel.TransactionManager.BeginAggregateTransaction(TransactionType.ChangeColor);
             }
             else if (_typeToReset == AssemblyItemState.AssemblyItemStateType.Transform)
             {
-                _transformAggregateTransaction = new AggregateGraphicsTransaction(graphics3DModel, TransactionType.Multi);
+                _transformAggregateTransaction = new AggregateGraphicsTransaction(graphics3DModel, TransactionType.ChangeTransform);
             }
             else
             {

@@ -1,0 +1,100 @@
+// Stand-in for the HOOPS Visualize renderer (HPS): component metadata (a name with a typed value, read through
+// the typed wrappers) and the information, warning, error and import-status events the renderer raises.
+using System;
+
+namespace HPS
+{
+    public class Metadata : Object
+    {
+        internal string name;
+        internal object value;
+        public Metadata() { }
+        public Metadata(Metadata in_that) { CopyFrom(in_that); }
+        public Metadata(string in_name, object in_value) { name = in_name; value = in_value; }
+        internal override void CopyFrom(Object other) { if (other is Metadata m) { name = m.name; value = m.value; } }
+        public override bool Empty() => value == null;
+        public string GetName() => name ?? string.Empty;
+        public override Type ObjectType()
+        {
+            switch (value)
+            {
+                case string _: return HPS.Type.StringMetadata;
+                case int _: case long _: return HPS.Type.IntegerMetadata;
+                case uint _: case ulong _: return HPS.Type.UnsignedIntegerMetadata;
+                case double _: case float _: return HPS.Type.DoubleMetadata;
+                case DateTime _: return HPS.Type.TimeMetadata;
+                default: return HPS.Type.None;
+            }
+        }
+    }
+
+    public class StringMetadata : Metadata
+    {
+        public StringMetadata(Metadata in_that) : base(in_that) { }
+        public StringMetadata(string in_name, string in_value) : base(in_name, in_value) { }
+        public string GetValue() => value as string;
+    }
+
+    public class IntegerMetadata : Metadata
+    {
+        public IntegerMetadata(Metadata in_that) : base(in_that) { }
+        public IntegerMetadata(string in_name, int in_value) : base(in_name, in_value) { }
+        public int GetValue() => Convert.ToInt32(value);
+    }
+
+    public class UnsignedIntegerMetadata : Metadata
+    {
+        public UnsignedIntegerMetadata(Metadata in_that) : base(in_that) { }
+        public UnsignedIntegerMetadata(string in_name, uint in_value) : base(in_name, in_value) { }
+        public uint GetValue() => Convert.ToUInt32(value);
+    }
+
+    public class DoubleMetadata : Metadata
+    {
+        public DoubleMetadata(Metadata in_that) : base(in_that) { }
+        public DoubleMetadata(string in_name, double in_value) : base(in_name, in_value) { }
+        public double GetValue() => Convert.ToDouble(value);
+    }
+
+    public class TimeMetadata : Metadata
+    {
+        public TimeMetadata(Metadata in_that) : base(in_that) { }
+        public TimeMetadata(string in_name, DateTime in_value) : base(in_name, in_value) { }
+        public DateTime GetValue() => value is DateTime t ? t : default;
+    }
+
+    /// <summary>A message the renderer reports: its code and text.</summary>
+    public abstract class MessageEvent : Event
+    {
+        public ulong code;
+        public string message;
+        protected MessageEvent(string in_message, ulong in_code) { message = in_message; code = in_code; }
+        protected MessageEvent(Event in_event) : this((in_event as MessageEvent)?.message ?? string.Empty, (in_event as MessageEvent)?.code ?? 0) { }
+    }
+
+    public class InformationEvent : MessageEvent
+    {
+        public InformationEvent(string in_message, ulong in_code) : base(in_message, in_code) { }
+        public InformationEvent(Event in_event) : base(in_event) { }
+    }
+
+    public class WarningEvent : MessageEvent
+    {
+        public WarningEvent(string in_message, ulong in_code) : base(in_message, in_code) { }
+        public WarningEvent(Event in_event) : base(in_event) { }
+    }
+
+    public class ErrorEvent : MessageEvent
+    {
+        public ErrorEvent(string in_message, ulong in_code) : base(in_message, in_code) { }
+        public ErrorEvent(Event in_event) : base(in_event) { }
+    }
+
+    /// <summary>What an import is doing now (the file being read).</summary>
+    public class ImportStatusEvent : Event
+    {
+        public string import_status_message;
+        public ImportStatusEvent(string in_message) { import_status_message = in_message; }
+        public ImportStatusEvent(Event in_event) { import_status_message = (in_event as ImportStatusEvent)?.import_status_message ?? string.Empty; }
+    }
+}
