@@ -97,7 +97,7 @@ namespace HPS
         }
     }
 
-    public class WindowKey : SegmentKey
+    public partial class WindowKey : SegmentKey
     {
         public WindowKey() { }
         public WindowKey(Key in_that) : base(in_that) { }
@@ -177,7 +177,7 @@ namespace HPS
         public HighlightControl UnhighlightEverything() { Items.Clear(); return this; }
     }
 
-    public class WindowInfoControl : Control
+    public partial class WindowInfoControl : Control
     {
         internal WindowInfoControl(WindowKey w) : base(w, "WindowInfo") { }
         /// <summary>An off-screen window has the size it was made with; an application window shows none here.</summary>
@@ -461,7 +461,7 @@ namespace HPS
         public OperatorControl Push(Operator[] in_operators, Operator.Priority in_priority) { foreach (var o in in_operators.Reverse()) Push(o, in_priority); return this; }
     }
 
-    public class AxisTriadControl : Object
+    public partial class AxisTriadControl : Object
     {
         private readonly View view;
         internal AxisTriadControl(View in_view) : base(IntPtr.Zero, false) { view = in_view; }
@@ -475,7 +475,7 @@ namespace HPS
         public enum Location { TopRight, TopLeft, BottomRight, BottomLeft, Custom }
     }
 
-    public class NavigationCubeControl : Object
+    public partial class NavigationCubeControl : Object
     {
         private readonly View view;
         internal NavigationCubeControl(View in_view) : base(IntPtr.Zero, false) { view = in_view; }

@@ -311,7 +311,7 @@ namespace HPS
     }
 
     /// <summary>A 4x4 matrix in row-vector order (a point is transformed as p * M), elements row by row.</summary>
-    public class MatrixKit : Kit
+    public partial class MatrixKit : Kit
     {
         internal float[] m = Identity();
 

@@ -48,15 +48,15 @@ namespace HPS
 
     public static class Style { public enum Type { Segment, Named } }
 
-    public class PostProcessEffectsKit : Kit { }
-    public class VisualEffectsKit : Kit { }
+    public partial class PostProcessEffectsKit : Kit { }
+    public partial class VisualEffectsKit : Kit { }
     public class TransparencyKit : Kit { }
     public class SubwindowKit : Kit
     {
         public SubwindowKit SetSubwindow(Rectangle in_window_position, Subwindow.Type in_type = Subwindow.Type.Standard) { Put("Subwindow", in_window_position); Put("Type", in_type); return this; }
         public SubwindowKit SetBackground(Subwindow.Background in_bg_type) { Put("Background", in_bg_type); return this; }
     }
-    public class TessellationOptionsKit : Kit { }
+    public partial class TessellationOptionsKit : Kit { }
     public class CullingKit : Kit { }
     public class CuttingSectionAttributeKit : Kit { }
 

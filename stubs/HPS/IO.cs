@@ -34,7 +34,7 @@ namespace HPS
             new IOException($"HPS stand-in: {what} export is not available, nothing was written to '{file}'.", IOResult.Failure);
     }
 
-    public static class Exchange
+    public static partial class Exchange
     {
         public enum BRepMode { TessellationOnly, BRepOnly, BRepAndTessellation }
         public enum Units { Unknown, Point, Inch, Millimeter, Centimeter, Pica, Foot, Yard, Meter, Kilometer, Mile }
@@ -58,10 +58,10 @@ namespace HPS
         public static class Revit { public enum PhysicalProperties { NotComputed, Computed } }
 
         /// <summary>A configuration of a multi-configuration CAD file; the stand-in reads none.</summary>
-        public class CADConfiguration : Sprocket { }
+        public partial class CADConfiguration : Sprocket { }
         public static class STEP { public enum Field { ProductName, NextAssemblyUsageOccurrenceID, NextAssemblyUsageOccurrenceName, NextAssemblyUsageOccurrenceDescription } }
 
-        public class ImportOptionsKit : Kit
+        public partial class ImportOptionsKit : Kit
         {
             public ImportOptionsKit() { }
             public ImportOptionsKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
@@ -77,6 +77,24 @@ namespace HPS
             public ImportOptionsKit SetViews(bool in_state) { Put("Views", in_state); return this; }
             public ImportOptionsKit SetTessellationLevel(Tessellation.Level in_level) { Put("TessellationLevel", Tessellation.Type.Standard); Put("TessellationLevel1", in_level); return this; }
             public ImportOptionsKit SetTessellationAccuracy(Tessellation.Accuracy in_type) { Put("TessellationAccuracy", in_type); return this; }
+            public ImportOptionsKit SetActiveFilter(bool in_state) { Put("ActiveFilter", in_state); return this; }
+            public ImportOptionsKit SetFeatureTrees(bool in_state) { Put("FeatureTrees", in_state); return this; }
+            public ImportOptionsKit SetIFCEdges(bool in_state) { Put("IFCEdges", in_state); return this; }
+            public ImportOptionsKit SetInventorEmbeddedTessellation(bool in_state) { Put("InventorEmbeddedTessellation", in_state); return this; }
+            public ImportOptionsKit SetRhinoForceRenderedModeColors(bool in_state) { Put("RhinoForceRenderedModeColors", in_state); return this; }
+            public ImportOptionsKit SetSTEPFirstColorPreference(bool in_state) { Put("STEPFirstColorPreference", in_state); return this; }
+            public ImportOptionsKit SetTrueColorMode(bool in_state) { Put("TrueColorMode", in_state); return this; }
+            public ImportOptionsKit SetPMIPrecision(ulong in_precision) { Put("PMIPrecision", in_precision); return this; }
+            public ImportOptionsKit SetSewingTolerance(double in_tolerance) { Put("SewingTolerance", in_tolerance); return this; }
+            public ImportOptionsKit SetConfiguration(string[] in_configuration) { Put("Configuration", (string[])in_configuration.Clone()); return this; }
+            public ImportOptionsKit SetSearchDirectories(string[] in_directories, bool[] in_recursive) { Put("SearchDirectories", (string[])in_directories.Clone()); Put("SearchDirectories1", new string[in_directories.Length]); Put("SearchDirectories2", (bool[])in_recursive.Clone()); return this; }
+            /// <summary>Units and construction-entity modes given in a caller's own enum are taken by their number, which follows the renderer's order.</summary>
+            public ImportOptionsKit SetDefaultUnits(Enum in_units) { Put("DefaultUnits", (Units)Convert.ToInt32(in_units)); return this; }
+            public ImportOptionsKit SetProEConstructionEntities(Enum in_mode) { Put("ProEConstructionEntities", (ProE.ConstructionEntities)Convert.ToInt32(in_mode)); return this; }
+            public bool ShowCatiaV4LogicalNameForRootDirectory(out string out_name) => Show("CatiaV4LogicalNameForRootDirectory", out out_name);
+            public bool ShowCatiaV4LogicalNameSearching(out bool out_state) => Show("CatiaV4LogicalNameSearching", out out_state);
+            public bool ShowCatiaV5Cache(out bool out_active, out string out_path) { Show("CatiaV5Cache1", out out_path); return Show("CatiaV5Cache", out out_active); }
+            public bool ShowCatiaV5MaterialRendering(out bool out_state) => Show("CatiaV5MaterialRendering", out out_state);
             /// <summary>What was set shows back; an option never set shows false (the renderer's default applies).</summary>
             public bool ShowActiveFilter(out bool out_value0) => Show("ActiveFilter", out out_value0);
             public bool ShowAttributes(out bool out_value0) => Show("Attributes", out out_value0);
@@ -141,11 +159,18 @@ namespace HPS
             public bool ShowWireframes(out bool out_value0) => Show("Wireframes", out out_value0);
         }
 
-        public class ExportPRCOptionsKit : Kit { public static ExportPRCOptionsKit GetDefault() => new ExportPRCOptionsKit(); }
-        public class ExportIGESOptionsKit : Kit { public static ExportIGESOptionsKit GetDefault() => new ExportIGESOptionsKit(); }
-        public class ExportJTOptionsKit : Kit { public static ExportJTOptionsKit GetDefault() => new ExportJTOptionsKit(); }
-        public class ExportParasolidOptionsKit : Kit { public static ExportParasolidOptionsKit GetDefault() => new ExportParasolidOptionsKit(); }
-        public class ExportSTEPOptionsKit : Kit { public static ExportSTEPOptionsKit GetDefault() => new ExportSTEPOptionsKit(); }
+        public class ExportPRCOptionsKit : Kit
+        {
+            public static ExportPRCOptionsKit GetDefault() => new ExportPRCOptionsKit();
+            public ExportPRCOptionsKit SetAttributeRemoval(bool in_state) { Put("AttributeRemoval", in_state); return this; }
+            public ExportPRCOptionsKit SetBRepRemoval(bool in_state) { Put("BRepRemoval", in_state); return this; }
+            public ExportPRCOptionsKit SetBRepCompression(Enum in_level) { Put("BRepCompression", in_level); return this; }
+            public ExportPRCOptionsKit SetTessellationCompression(bool in_state) { Put("TessellationCompression", in_state); return this; }
+        }
+        public partial class ExportIGESOptionsKit : Kit { public static ExportIGESOptionsKit GetDefault() => new ExportIGESOptionsKit(); }
+        public partial class ExportJTOptionsKit : Kit { public static ExportJTOptionsKit GetDefault() => new ExportJTOptionsKit(); }
+        public partial class ExportParasolidOptionsKit : Kit { public static ExportParasolidOptionsKit GetDefault() => new ExportParasolidOptionsKit(); }
+        public partial class ExportSTEPOptionsKit : Kit { public static ExportSTEPOptionsKit GetDefault() => new ExportSTEPOptionsKit(); }
 
         /// <summary>An Exchange CAD model; the stand-in loads none, so a model is only what callers build on it.</summary>
         public class CADModel : HPS.CADModel
@@ -171,7 +196,7 @@ namespace HPS
             internal ExportNotifier(IOResult in_status) : base(in_status) { }
         }
 
-        public static class File
+        public static partial class File
         {
             /// <summary>Reads nothing: the notifier reports FileNotFound, or UnsupportedFormat for a file that exists.</summary>
             public static ImportNotifier Import(string in_file_name, ImportOptionsKit in_options) => new ImportNotifier(NoFiles.ReadResult(in_file_name));

@@ -12,7 +12,7 @@ namespace HPS
         public enum OrbitFallback { Target, ModellingOrigin }
     }
 
-    public class CameraKit : Kit
+    public partial class CameraKit : Kit
     {
         public CameraKit() { }
         public CameraKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }

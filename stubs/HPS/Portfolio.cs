@@ -51,7 +51,7 @@ namespace HPS
         }
     }
 
-    public class TextureOptionsKit : Kit
+    public partial class TextureOptionsKit : Kit
     {
         public TextureOptionsKit SetParameterizationSource(Material.Texture.Parameterization in_source) { Put("ParameterizationSource", in_source); return this; }
         public TextureOptionsKit SetTiling(Material.Texture.Tiling in_tiling) { Put("Tiling", in_tiling); return this; }

@@ -110,7 +110,7 @@ namespace HPS
         public Vector GetNormal() => new Vector(a, b, c);
     }
 
-    public struct RGBColor
+    public partial struct RGBColor
     {
         public float red, green, blue;
         public RGBColor(float red, float green, float blue) { this.red = red; this.green = green; this.blue = blue; }
@@ -124,7 +124,7 @@ namespace HPS
         public bool IsGray() => red == green && green == blue;
     }
 
-    public struct RGBAColor
+    public partial struct RGBAColor
     {
         public float red, green, blue, alpha;
         public RGBAColor(float red, float green, float blue, float alpha) { this.red = red; this.green = green; this.blue = blue; this.alpha = alpha; }
