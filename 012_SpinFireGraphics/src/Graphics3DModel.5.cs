@@ -1,6 +1,7 @@
 using HPS;
 using static HPS.Exchange;
 using HPS.WPF;
+using Caliburn.Micro;
 using Microsoft.Win32;
 using NPOI.Util;
 using SpinFire.Common;

@@ -371,7 +371,7 @@ namespace HPS
         public bool ShowPoint(out Point out_point) => Kit<MarkerKit>().ShowPoint(out out_point);
     }
 
-    public class TextKey : GeometryKey
+    public partial class TextKey : GeometryKey
     {
         public TextKey() { }
         public TextKey(Key in_that) : base(in_that) { }

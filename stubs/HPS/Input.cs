@@ -8,7 +8,7 @@ namespace HPS
 {
     public class MouseButtons : Object
     {
-        private const int L = 1, R = 2, M = 4, X1 = 8, X2 = 16;
+        private const int L = 1, R = 2, M = 4, XB1 = 8, XB2 = 16;
         internal int bits;
         public MouseButtons() : base(IntPtr.Zero, false) { }
         public MouseButtons(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
@@ -16,17 +16,19 @@ namespace HPS
         public static MouseButtons ButtonLeft() => new MouseButtons(L);
         public static MouseButtons ButtonRight() => new MouseButtons(R);
         public static MouseButtons ButtonMiddle() => new MouseButtons(M);
-        public static MouseButtons ButtonX1() => new MouseButtons(X1);
-        public static MouseButtons ButtonX2() => new MouseButtons(X2);
+        public static MouseButtons ButtonX1() => new MouseButtons(XB1);
+        public static MouseButtons ButtonX2() => new MouseButtons(XB2);
         public bool None() => bits == 0;
         public bool Left() => (bits & L) != 0;
         public bool Right() => (bits & R) != 0;
         public bool Middle() => (bits & M) != 0;
-        public bool X1Button() => (bits & X1) != 0;
-        public bool X2Button() => (bits & X2) != 0;
+        public bool X1Button() => (bits & XB1) != 0;
+        public bool X2Button() => (bits & XB2) != 0;
         public MouseButtons Left(bool s) { bits = s ? bits | L : bits & ~L; return this; }
         public MouseButtons Right(bool s) { bits = s ? bits | R : bits & ~R; return this; }
         public MouseButtons Middle(bool s) { bits = s ? bits | M : bits & ~M; return this; }
+        public MouseButtons X1(bool s) { bits = s ? bits | XB1 : bits & ~XB1; return this; }
+        public MouseButtons X2(bool s) { bits = s ? bits | XB2 : bits & ~XB2; return this; }
         internal bool Contains(MouseButtons b) => b == null || (bits & b.bits) == b.bits;
         public bool Equals(MouseButtons b) => b is object && b.bits == bits;
         public override bool Equals(object o) => o is MouseButtons b && b.bits == bits;

@@ -75,7 +75,7 @@ namespace HPS
 
     public static class Selectability
     {
-        public enum Value { Off, On, ForcedOn }
+        public enum Value { Off, On, ForcedOn, ForceOn = ForcedOn, Selectable = On }
     }
 
     public class SelectabilityKit : Kit
@@ -288,7 +288,7 @@ namespace HPS
 
     public static class Search
     {
-        public enum Space { SegmentOnly, Subsegments, SubsegmentsAndIncludes }
+        public enum Space { SegmentOnly, Subsegments, SubsegmentsAndIncludes, SegmentTree = Subsegments, SegmentAndAllSubsegments = Subsegments, SubsegmentsOnly = Subsegments }
         public enum Type { None, Everything, Geometry, Attributes, Segment, Include, Reference, Shell, Mesh, Line, InfiniteLine, Polygon, Text, Marker, Circle, CircularArc, CircularWedge, Ellipse, EllipticalArc, NURBSCurve, NURBSSurface, Sphere, Cylinder, Grid, CuttingSection, DistantLight, Spotlight, Style }
 
         private static readonly Dictionary<Type, HPS.Type> kinds = new Dictionary<Type, HPS.Type>
@@ -358,7 +358,7 @@ namespace HPS
     public static class Selection
     {
         public enum Level { Segment, Entity, Subentity }
-        public enum Sorting { Off, Proximity, Default }
+        public enum Sorting { Off, Proximity, Default, Closest = Proximity, NearbyInDepth }
         public enum Algorithm { Visual, Analytic }
         public enum Granularity { General, Detailed }
     }

@@ -212,3 +212,35 @@ namespace HPS
         }
     }
 }
+
+namespace HPS
+{
+    public partial class TextKey
+    {
+        private TextKit K => Kit<TextKit>();
+        public bool ShowBold(out bool out_state) => K.Show("Bold", out out_state);
+        public bool ShowItalic(out bool out_state) => K.Show("Italic", out out_state);
+        public bool ShowOverline(out bool out_state) => K.Show("Overline", out out_state);
+        public bool ShowStrikethrough(out bool out_state) => K.Show("Strikethrough", out out_state);
+        public bool ShowFont(out string out_name) => K.Show("Font", out out_name);
+        public bool ShowSize(out float out_size, out Text.SizeUnits out_units) { K.Show("SizeUnits", out out_units); return K.Show("Size", out out_size); }
+        public bool ShowAlignment(out Text.Alignment out_alignment, out Text.ReferenceFrame out_reference_frame, out Text.Justification out_justification)
+        {
+            K.Show("ReferenceFrame", out out_reference_frame);
+            K.Show("Justification", out out_justification);
+            return K.Show("Alignment", out out_alignment);
+        }
+        public bool ShowRegion(out Point[] out_region, out Text.RegionAlignment out_region_alignment, out Text.RegionFitting out_region_fitting,
+            out bool out_region_proportional, out bool out_region_text_extents, out bool out_region_adjust_direction)
+        {
+            K.Show("RegionAlignment", out out_region_alignment);
+            K.Show("RegionFitting", out out_region_fitting);
+            K.Show("RegionProportional", out out_region_proportional);
+            K.Show("RegionTextExtents", out out_region_text_extents);
+            K.Show("RegionAdjustDirection", out out_region_adjust_direction);
+            var ok = K.Show("Region", out out_region);
+            out_region = (Point[])out_region?.Clone() ?? new Point[0];
+            return ok;
+        }
+    }
+}

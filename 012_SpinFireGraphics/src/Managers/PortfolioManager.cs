@@ -489,17 +489,17 @@ namespace SpinFire.Graphics.Managers
         {
             switch (LineStyle)
             {
-                case LinePattern.Solid:
+                case LinePattern.SolidLine:
                     return LinePatternKit.GetDefault(HPS.LinePattern.Default.Solid);
-                case LinePattern.Dashed:
+                case LinePattern.DashLine:
                     return LinePatternKit.GetDefault(HPS.LinePattern.Default.Dashed);
-                case LinePattern.LongDashShortDash:
+                case LinePattern.CenterLine:
                     return LinePatternKit.GetDefault(HPS.LinePattern.Default.LongDashShortDash);
-                case LinePattern.Dotted:
+                case LinePattern.DottedLine:
                     return LinePatternKit.GetDefault(HPS.LinePattern.Default.Dotted);
-                case LinePattern.DashDot:
+                case LinePattern.DashDotLine:
                     return LinePatternKit.GetDefault(HPS.LinePattern.Default.DashDot);
-                case LinePattern.DashDotDot:
+                case LinePattern.DashDoubleDotLine:
                     return LinePatternKit.GetDefault(HPS.LinePattern.Default.Dash2Dot);
                 default:
                     return LinePatternKit.GetDefault(HPS.LinePattern.Default.Solid);
@@ -1017,7 +1017,7 @@ namespace SpinFire.Graphics.Managers
         {
             // A plain solid line with no appendices needs no custom pattern, so Name is null and
             // the result is false.
-            if ((!StartAppendix.HasValue) && (!EndAppendix.HasValue) && (LineStyle == LinePattern.Solid))
+            if ((!StartAppendix.HasValue) && (!EndAppendix.HasValue) && (LineStyle == LinePattern.SolidLine))
             {
                 Name = null;
                 return false;

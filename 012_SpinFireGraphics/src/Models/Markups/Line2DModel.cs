@@ -92,7 +92,7 @@ namespace SpinFire.Graphics.Models.Markups
         /// Updates line parameters.
         /// </summary>
         /// <param name="line2DGraphicsModel">Line2D graphics model.</param>
-        protected virtual void UpdateLineParameters(Line2DGraphicsModel line2DGraphicsModel) => line2DGraphicsModel.SetParameters(Weight, CapStyle.Flat, CapStyle.Flat, Pattern);
+        protected virtual void UpdateLineParameters(Line2DGraphicsModel line2DGraphicsModel) => line2DGraphicsModel.SetParameters(Weight, CapStyle.NoCap, CapStyle.NoCap, Pattern);
 
         /// <summary>
         /// Updates line parameters.

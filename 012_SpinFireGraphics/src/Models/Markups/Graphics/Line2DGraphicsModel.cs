@@ -39,9 +39,9 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
                     return GlyphUtilities.Glyph.SolidDiamond;
                 case CapStyle.Circle:
                     return GlyphUtilities.Glyph.SolidCircle;
-                case CapStyle.Box:
+                case CapStyle.Square:
                     return GlyphUtilities.Glyph.SolidBox;
-                case CapStyle.None:
+                case CapStyle.NoCap:
                 default:
                     return null;
             }
@@ -87,7 +87,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             _lineAttributeControl.SetWeight(width, HPS.Line.SizeUnits.WorldSpace);
 
             // A solid line with no caps needs no generated pattern.
-            if (startCap == CapStyle.None && endCap == CapStyle.None && pattern == LinePattern.Solid)
+            if (startCap == CapStyle.NoCap && endCap == CapStyle.NoCap && pattern == LinePattern.SolidLine)
             {
                 SetDefaultLinePattern();
                 return;

@@ -137,7 +137,7 @@ public abstract class ShapeWithText2DModel : Transformable2DModel, ILine2DModel,
     {
         // Both line ends use butt caps, so a thick outline does not reach past the corners of the
         // shape.
-        shapeWithText2DGraphicsModel.SetLineParameters(Weight, CapStyle.Butt, CapStyle.Butt, Pattern);
+        shapeWithText2DGraphicsModel.SetLineParameters(Weight, CapStyle.NoCap, CapStyle.NoCap, Pattern);
     }
 
     #endregion
