@@ -146,6 +146,9 @@ namespace HPS
     public class SelectionControl : Control
     {
         internal SelectionControl(WindowKey w) : base(w, "Selection") { }
+        /// <summary>The stand-in draws nothing, so nothing lies under a point or inside a volume: no item is selected.</summary>
+        public ulong SelectByPoint(Point in_location, SelectionOptionsKit in_options, out SelectionResults out_results) { out_results = new SelectionResults(); return 0; }
+        public ulong SelectByVolume(SimpleCuboid in_volume, SelectionOptionsKit in_options, out SelectionResults out_results) { out_results = new SelectionResults(); return 0; }
     }
 
     public class HighlightControl : Control

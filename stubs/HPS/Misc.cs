@@ -80,6 +80,9 @@ namespace HPS
 
     public class SelectabilityKit : Kit
     {
+        public SelectabilityKit() { }
+        public SelectabilityKit(SelectabilityKit in_that) { CopyFrom(in_that); }
+        public SelectabilityKit SetVertices(Selectability.Value in_val) { Put("Vertices", in_val); return this; }
         public SelectabilityKit SetFaces(Selectability.Value in_val) { Put("Faces", in_val); return this; }
         public SelectabilityKit SetLines(Selectability.Value in_val) { Put("Lines", in_val); return this; }
         public SelectabilityKit SetEdges(Selectability.Value in_val) { Put("Edges", in_val); return this; }

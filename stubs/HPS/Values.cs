@@ -79,6 +79,8 @@ namespace HPS
         public static Vector Unit() => new Vector(1, 1, 1);
         public float Length() => (float)Math.Sqrt(x * x + y * y + z * z);
         public float LengthSquared() => x * x + y * y + z * z;
+        public float Magnitude() => Length();
+        public Vector Normalize(bool check, float epsilon) => Normalize(epsilon);
         public float Length2D() => (float)Math.Sqrt(x * x + y * y);
         public float SquaredLength() => x * x + y * y + z * z;
         public Vector Normalize() { float l = Length(); if (l > 0) { x /= l; y /= l; z /= l; } return this; }
