@@ -18,5 +18,7 @@ namespace SpinFire.Visualize.Utilities
         public static Point3D[] ToPoint3Ds(this IList<HPS.Point> points) => PointConversions.ToPoint3DList(points).ToArray();
 
         public static Vector3D ToVector3D(this HPS.Vector vector) => VectorConversions.ToVector3D(vector);
+
+        public static HPS.Vector ToHpsVector(this Vector3D vector) => new HPS.Vector((float)vector.X, (float)vector.Y, (float)vector.Z);
     }
 }

@@ -126,7 +126,7 @@ namespace SpinFire.Graphics.Models.Markups
             }
             // The index must be inside the point array or the write throws before any graphics
             // change.
-            Line2DData.Points[index] = point.ToPoint3();
+            Line2DData.Points[index] = point.ToPoint3D();
             DoActionOnMarkupGraphicItemModel<Line2DGraphicsModel>(line2DGraphicsModel => line2DGraphicsModel.ReplacePoint(index, point));
             // Stored data and graphics are both updated before the transform is refreshed, so both
             // match when handles are redrawn.

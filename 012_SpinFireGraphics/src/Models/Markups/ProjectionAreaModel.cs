@@ -84,7 +84,7 @@ namespace SpinFire.Graphics.Models.Markups
 
         protected override void UpdateName()
         {
-            Name = MarkupUtilities.FormatAreaAndDirection(MarkupGroupModel.GraphicsModel, LengthUnit, DisplayUnits, m_projectionAreaData.Area, m_projectionAreaData.PlaneDirectionVector.ToVector(), DecimalPlaces, m_projectionAreaData.ShowDirectionVector);
+            Name = MarkupUtilities.FormatAreaAndDirection(MarkupGroupModel.GraphicsModel, LengthUnit, DisplayUnits, m_projectionAreaData.Area, m_projectionAreaData.PlaneDirectionVector.ToHpsVector(), DecimalPlaces, m_projectionAreaData.ShowDirectionVector);
         }
 
         protected override MarkupGraphicsModel CreateMarkupGraphicsModel(GraphicsView graphicsView)
@@ -93,7 +93,7 @@ namespace SpinFire.Graphics.Models.Markups
             CreateMarkupNoteText(markupGraphicsModel, graphicsView);
 
             var leaderLineModel = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, true, ArrowColor);
-            leaderLineModel.DrawLeader(InsertPoint.ToPoint3(), Vertex.ToPoint3());
+            leaderLineModel.DrawLeader(InsertPoint.ToHpsPoint(), Vertex.ToPoint3());
             markupGraphicsModel.Items.Add(leaderLineModel);
 
             var imageModel = new ImageModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment);

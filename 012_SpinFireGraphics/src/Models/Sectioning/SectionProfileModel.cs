@@ -260,8 +260,8 @@ namespace SpinFire.Graphics.Models.Sectioning
                 Area = AreaProperties.Area,
                 ShellPointList = pointList.ToPoints().ToList(),
                 ShellFaceList = faceList,
-                XAxis = sectionPlane.XAxis.ToVector(),
-                YAxis = sectionPlane.YAxis.ToVector()
+                XAxis = sectionPlane.XAxis.ToVector3D(),
+                YAxis = sectionPlane.YAxis.ToVector3D()
             };
         }
 

@@ -74,7 +74,7 @@ public abstract partial class ArcCenterToItemModel<TArcCenterToItemData> : Dista
 
         // The perpendicular vector is converted after the base has updated its coordinates, so it
         // uses the same coordinate system.
-        _perpendicularArc1VectorPosition = AbsoluteToRelativeCoordinate(_arcCenterToItemData.PerpendicularArc1Vector.ToVector());
+        _perpendicularArc1VectorPosition = AbsoluteToRelativeCoordinate(_arcCenterToItemData.PerpendicularArc1Vector.ToHpsVector());
     }
 
     /// <summary>
