@@ -66,6 +66,9 @@ namespace HPS
         public EventHandler() : base(IntPtr.Zero, false) { }
         public virtual HandleResult Handle(Event in_event) => HandleResult.NotHandled;
         public void Shutdown() { }
+        /// <summary>Has the dispatcher hand this handler the events of the given type.</summary>
+        public void Subscribe(EventDispatcher in_dispatcher, IntPtr in_type) => in_dispatcher.Subscribe(this, in_type);
+        public void UnSubscribe(EventDispatcher in_dispatcher, IntPtr in_type) => in_dispatcher.UnSubscribe(this, in_type);
     }
 
     public static class Database

@@ -210,6 +210,9 @@ namespace HPS
 
         public Event(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public Event() : this(Native.New(new NativeObject("HPS::Event")), true) { }
+        /// <summary>An event of a type the application defines (its own event class id).</summary>
+        public Event(IntPtr in_type) : this() { type = in_type; }
+        private readonly IntPtr type;
 
         public static void DtorCallback(IntPtr cPtr) => RemoveCachedObject(cPtr);
 
@@ -237,6 +240,6 @@ namespace HPS
         public virtual bool Drop(Event in_that_event) => false;
         public virtual IntPtr Freshen() => IntPtr.Zero;
         public override Type ObjectType() => HPS.Type.Event;
-        public ulong GetChannel() => (ulong)ClassName().GetHashCode();
+        public ulong GetChannel() => type != IntPtr.Zero ? (ulong)type.ToInt64() : (ulong)ClassName().GetHashCode();
     }
 }

@@ -126,8 +126,17 @@ namespace HPS
         public bool IsGray() => red == green && green == blue;
     }
 
+    /// <summary>A colour as four bytes.</summary>
+    public struct RGBA32Color
+    {
+        public byte red, green, blue, alpha;
+        public RGBA32Color(byte red, byte green, byte blue, byte alpha) { this.red = red; this.green = green; this.blue = blue; this.alpha = alpha; }
+        public RGBA32Color(byte red, byte green, byte blue) : this(red, green, blue, 255) { }
+    }
+
     public partial struct RGBAColor
     {
+        public RGBAColor(RGBA32Color c) : this(c.red / 255f, c.green / 255f, c.blue / 255f, c.alpha / 255f) { }
         public float red, green, blue, alpha;
         public RGBAColor(float red, float green, float blue, float alpha) { this.red = red; this.green = green; this.blue = blue; this.alpha = alpha; }
         public RGBAColor(float red, float green, float blue) : this(red, green, blue, 1) { }

@@ -23,7 +23,7 @@ namespace SpinFire.Graphics.EventHandlers
         {
             var error = new ErrorEvent(in_event);
 
-            NotifyOptions.NotifyHandlerEvent(new EventHandlerModel(EventHandlerModel.EventType.Error, $"{DateTime.Now:G}", error.code.ToString(), error.message));
+            EventHandlerManager.AddEventToStorage(new EventHandlerModel(EventHandlerModel.EventType.Error, $"{DateTime.Now:G}", error.code.ToString(), error.message));
 
             return HandleResult.kHandled;
         }

@@ -23,7 +23,7 @@ namespace SpinFire.Graphics.EventHandlers
         {
             var info = new InformationEvent(in_event);
 
-            NotifyOptions.NotifyHandlerEvent(new EventHandlerModel(EventHandlerModel.EventType.Info, $"{DateTime.Now:G}", info.code.ToString(), info.message));
+            EventHandlerManager.AddEventToStorage(new EventHandlerModel(EventHandlerModel.EventType.Info, $"{DateTime.Now:G}", info.code.ToString(), info.message));
 
             return HandleResult.kHandled;
         }

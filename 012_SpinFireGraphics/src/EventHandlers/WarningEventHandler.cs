@@ -23,7 +23,7 @@ namespace SpinFire.Graphics.EventHandlers
         {
             var warning = new HPS.WarningEvent(inEvent);
 
-            NotifyOptions.NotifyHandlerEvent(new EventHandlerModel(EventHandlerModel.EventType.Warning, $"{DateTime.Now:G}", warning.code.ToString(), warning.message));
+            EventHandlerManager.AddEventToStorage(new EventHandlerModel(EventHandlerModel.EventType.Warning, $"{DateTime.Now:G}", warning.code.ToString(), warning.message));
 
             return HandleResult.kHandled;
         }

@@ -12,7 +12,7 @@ namespace SpinFire.Graphics.Utilities
         {
             if (component != null)
             {
-                String str = component.GetMetadata("Name");
+                Metadata str = component.GetMetadata("Name");
                 StringMetadata nameMetat = new StringMetadata(str);
                 if (nameMetat.Type() != HPS.Type.None)
                 {

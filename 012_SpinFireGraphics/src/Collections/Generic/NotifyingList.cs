@@ -16,7 +16,7 @@ namespace SpinFire.Graphics.Collections.Generic
 		{
 			base.InsertItem(index, item);
 			// Raised after the base insert, so handlers see the list already containing the item.
-			ChildrenChanged?.Invoke(this, new NotifyingListEventArgs<T>(item, ChildActionType.Add));
+			ChildrenChanged?.Invoke(this, new NotifyingListEventArgs<T>(item, ChildActionType.Added));
 		}
 
 		protected override void RemoveItem(int index)
@@ -24,7 +24,7 @@ namespace SpinFire.Graphics.Collections.Generic
 			// Read before removal, since the index is no longer valid once the item is removed.
 			var item = Items[index];
 			base.RemoveItem(index);
-			ChildrenChanged?.Invoke(this, new NotifyingListEventArgs<T>(item, ChildActionType.Remove));
+			ChildrenChanged?.Invoke(this, new NotifyingListEventArgs<T>(item, ChildActionType.Removed));
 		}
 	}
 }
