@@ -8,7 +8,6 @@ namespace SpinFire.Graphics.Models
     using System.Windows.Media;
     using SpinFire.Common.Interfaces;
     using SpinFire.Common.Utilities;
-    using SpinFire.Graphics.Extensions;
     using SpinFire.Graphics.Interfaces;
     using SpinFire.Graphics.Models.Options;
 

@@ -1,7 +1,6 @@
 using HPS;
 using System;
 using SpinFire.IO.Data.Markups.Linear;
-using SpinFire.IO.Data.Settings;
 
 
 namespace SpinFire.Graphics.Models

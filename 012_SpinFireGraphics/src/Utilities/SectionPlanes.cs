@@ -1,11 +1,8 @@
 using System;
 using System.Text;
 using SpinFire.Common.Models;
-using SpinFire.Graphics.Extensions;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Markups.Views;
-using SpinFire.Graphics.State;
 
 namespace SpinFire.Graphics.Utilities
 {

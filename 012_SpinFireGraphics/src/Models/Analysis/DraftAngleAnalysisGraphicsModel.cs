@@ -1,14 +1,10 @@
 using Caliburn.Micro;
 using HPS;
-using LinearAlgebra;
-using SpinFire.Core.Serialization;
 using SpinFire.Graphics.Interfaces;
-using SpinFire.Graphics.Localization;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Views;
 using SpinFire.Graphics.Models.Views.Serialization;
 using SpinFire.Graphics.Utilities;
-using SpinFire.UI.Graphics.Colors;
 using System;
 using System.Collections.Generic;
 

@@ -2,15 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SpinFire.Common;
-using SpinFire.Common.Filters;
 using SpinFire.Controls.TreeListView;
-using SpinFire.Controls.TreeListView.Interfaces;
-using SpinFire.Exchange.Interfaces;
-using SpinFire.Exchange.Models;
-using SpinFire.Graphics.Api;
 using SpinFire.Graphics.Collections.Generic;
 using SpinFire.Graphics.EventArguments;
-using SpinFire.Graphics.Models.Annotations.Interfaces;
 using SpinFire.Graphics.Models.Assembly;
 using HPS;
 

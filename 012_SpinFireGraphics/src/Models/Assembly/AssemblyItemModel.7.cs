@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using HPS;
 using SpinFire.Common;
-using SpinFire.Common.Extensions;
 using SpinFire.Common.Interfaces;
 using SpinFire.Controls.TreeListView;
-using SpinFire.Controls.TreeListView.Interfaces;
 using SpinFire.Drawing;
-using SpinFire.Exchange.Utilities;
 using SpinFire.Graphics.Interfaces;
 using HPG = HPS;
 

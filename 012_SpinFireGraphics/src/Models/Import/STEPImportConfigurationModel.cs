@@ -1,6 +1,5 @@
 using SpinFire.Core.Diagnostics;
 using SpinFire.Graphics.Managers;
-using SpinFire.Graphics.Structs;
 using SpinFire.IO;
 using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;

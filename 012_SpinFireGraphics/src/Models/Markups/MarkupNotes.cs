@@ -1,7 +1,6 @@
 using HPS;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.Graphics.Models.Options;
-using SpinFire.Graphics.Models.Textures;
 using SpinFire.IO.Data.Markups.Notes;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.Visualize;

@@ -1,6 +1,5 @@
 using HPS ;
 
-using SpinFire.Core.Extensions ;
 using SpinFire.Graphics.Models.Markups.Graphics ;
 using SpinFire.IO.Data.Markups.Notes ;
 using SpinFire.LinearAlgebra.Primitives ;

@@ -1,9 +1,7 @@
 using SpinFire.IO.Data.Markups;
 using SpinFire.IO.Data.Markups.Linear;
-using SpinFire.IO.Data.Model;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.LinearAlgebra.Primitives;
-using SpinFire.Visualize.Manipulators.Markups.Manipulators;
 
 namespace SpinFire.Graphics.Models.Markups
 {

@@ -1,17 +1,10 @@
 using SpinFire.Graphics.Models.Assembly;
-using SpinFire.Graphics.Models.Markups.ViewCapture;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.LinearAlgebra.Primitives;
-using SpinFire.Visualize.Segments.Markups.Manipulators;
 using SpinFire.Visualize.Utilities;
 using HPS;
 using static HPS.Exchange;
-using SpinFire.Exchange.CAM;
-using SpinFire.Exchange.Model;
-using SpinFire.Exchange.Utilities;
 using SpinFire.IO.Data.Markups;
-using SpinFire.IO.Data.Model;
-using SpinFire.IO.Data.Model.CNC.MachiningSequence;
 using SpinFire.IO.Data.Markups.Linear;
 
 namespace SpinFire.Graphics.Models.Markups

@@ -9,7 +9,7 @@ namespace SpinFire.Graphics.Models.Options
 	public class LengthUnitOptionModel : EnumOptionModel<LengthUnit>
 	{
 		public LengthUnitOptionModel(IImportExportModel importExportModel)
-			: base(importExportModel, "LengthUnit", false)
+			: base(importExportModel, "LengthUnit", isStored: false)
 		{
 		}
 	}

@@ -8,7 +8,7 @@ using System.Linq;
 using System.Windows;
 using Common.Models;
 using Common.Utilities;
-using Controls.Interfaces;
+using SpinFire.Controls.Interfaces;
 using Core.Diagnostics;
 using EventArguments;
 using Interfaces;

@@ -17,7 +17,7 @@ namespace SpinFire.Graphics.Models.Options
 		/// and its default.
 		/// </summary>
 		public PRCBRepCompressionOptionModel(IImportExportModel exportModel)
-			: base(exportModel, "BRepCompression", false)
+			: base(exportModel, "BRepCompression", isStored: false)
 		{
 		}
 

@@ -1,6 +1,5 @@
 using System;
 using SpinFire.Geometry.Algorithms.Packing3D;
-using SpinFire.Graphics.Models.Graphics3D;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.Visualize.Utilities;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Assembly;
-using SpinFire.Graphics.Models.Graphics;
 
 namespace SpinFire.Graphics.Models.Views
 {

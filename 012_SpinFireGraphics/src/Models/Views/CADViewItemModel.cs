@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using HPS;
-using SpinFire.Common.Extensions;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Views.Filters;
 using SpinFire.Graphics.Models.Views.Serialization;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Assembly;
-using SpinFire.Graphics.Models.Graphics;
 
 namespace SpinFire.Graphics.Models.Views
 {

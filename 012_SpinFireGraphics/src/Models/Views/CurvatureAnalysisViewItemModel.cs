@@ -1,7 +1,6 @@
 using SpinFire.Graphics.Factories;
 using SpinFire.Graphics.Models.Analysis;
 using SpinFire.Graphics.Models.Views.Serialization;
-using SpinFire.Graphics.Views.Controls.Analysis;
 
 namespace SpinFire.Graphics.Models.Views
 {

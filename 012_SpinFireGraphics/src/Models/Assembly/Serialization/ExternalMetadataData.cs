@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
-using SpinFire.Algorithm;
-using SpinFire.Algorithm.Text;
 using SpinFire.Graphics.Models.Assembly;
-using SpinFire.IO.Xml;
 using HPS;
 
 namespace SpinFire.Graphics.Models.Assembly.Serialization

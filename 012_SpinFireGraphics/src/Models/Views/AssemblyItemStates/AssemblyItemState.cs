@@ -6,8 +6,6 @@ using SpinFire.Common;
 using SpinFire.Common.EventArguments;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Utilities;
-using SpinFire.Graphics.Extensions;
-using SpinFire.Graphics.PropertiesEditing;
 using SpinFire.IO.Options.Visualization;
 using Color = System.Windows.Media.Color;
 using Object = System.Object;

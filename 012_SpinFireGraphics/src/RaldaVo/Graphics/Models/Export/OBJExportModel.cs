@@ -1,12 +1,10 @@
 using HPS;
 using static HPS.Exchange;
 using SpinFire.Common.Interfaces;
-using SpinFire.Common.Models.TemplatesEditor.TableModel;
 using SpinFire.Exchange;
 using SpinFire.Graphics.Managers;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO;
-using SpinFire.IO.Exceptions;
 using SpinFire.IO.Options.Export;
 using System.ComponentModel;
 using System.Threading;
