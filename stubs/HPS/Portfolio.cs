@@ -9,6 +9,7 @@ namespace HPS
     public static class Image
     {
         public enum Format { RGB, RGBA, ARGB32, ARGB32I, Grayscale, Png, Jpeg, Bmp, Targa, Tiff }
+        public class ImportOptionsKit : ImageImportOptionsKit { }
         public static class File { public static ImageKit Import(string in_file_name, ImageImportOptionsKit in_options) => throw new IOException("HPS stand-in: cannot read image " + in_file_name, NoFiles.ReadResult(in_file_name)); }
     }
 
@@ -24,6 +25,8 @@ namespace HPS
         public ImageKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public ImageKit SetData(byte[] in_bytes) { Put("Data", (byte[])in_bytes.Clone()); return this; }
         public ImageKit SetSize(uint in_width, uint in_height) { Put("Width", in_width); Put("Height", in_height); return this; }
+        public ImageKit SetCompressionQuality(float in_quality) { Put("CompressionQuality", in_quality); return this; }
+        public ImageKit SetDownSampling(bool in_state) { Put("DownSampling", in_state); return this; }
         public ImageKit SetFormat(Image.Format in_format) { Put("Format", in_format); return this; }
         /// <summary>Callers that name the pixel layout with their own enum hand it in as it is.</summary>
         public ImageKit SetFormat(Enum in_format) { Put("Format", in_format); return this; }
@@ -83,7 +86,10 @@ namespace HPS
 
     public class LineGlyphElement : GlyphElement
     {
+        public LineGlyphElement() { }
+        public LineGlyphElement(GlyphPoint[] in_points) { SetPoints(in_points); }
         public LineGlyphElement SetPoints(GlyphPoint[] in_points) { values["Points"] = (GlyphPoint[])in_points.Clone(); return this; }
+        public LineGlyphElement SetExplicitColor(RGBAColor in_color) { values["ExplicitColor"] = in_color; return this; }
         public bool ShowPoints(out GlyphPoint[] out_points) { out_points = values.TryGetValue("Points", out var p) ? (GlyphPoint[])((GlyphPoint[])p).Clone() : new GlyphPoint[0]; return values.ContainsKey("Points"); }
         /// <summary>Callers name the fill with their own enum; it is kept as given.</summary>
         public LineGlyphElement SetFill(Enum in_fill) { values["Fill"] = in_fill; return this; }

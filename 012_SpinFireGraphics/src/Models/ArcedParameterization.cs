@@ -186,7 +186,7 @@ namespace SpinFire.Graphics.Models
         {
             this.points = points;
 	    this.segments = new List<Segment>();
-	    this.point3Ds = points.ToPoint3DArray().ToArray();
+	    this.point3Ds = points.ToPoint3Ds().ToArray();
             ComputeSegments();
             ComputeClosestRegionPoint();
 	    // A supplied mid point overrides the one computed from the polyline.
