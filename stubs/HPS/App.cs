@@ -62,10 +62,13 @@ namespace HPS
 
     public class EventHandler : Object
     {
-        public enum HandleResult { Handled, NotHandled }
+        public enum HandleResult { Handled, NotHandled, kHandled = Handled, kNotHandled = NotHandled }
         public EventHandler() : base(IntPtr.Zero, false) { }
         public virtual HandleResult Handle(Event in_event) => HandleResult.NotHandled;
         public void Shutdown() { }
+        /// <summary>Has the dispatcher hand this handler the events of the given type.</summary>
+        public void Subscribe(EventDispatcher in_dispatcher, IntPtr in_type) => in_dispatcher.Subscribe(this, in_type);
+        public void UnSubscribe(EventDispatcher in_dispatcher, IntPtr in_type) => in_dispatcher.UnSubscribe(this, in_type);
     }
 
     public static class Database
@@ -97,7 +100,7 @@ namespace HPS
         }
     }
 
-    public class WindowKey : SegmentKey
+    public partial class WindowKey : SegmentKey
     {
         public WindowKey() { }
         public WindowKey(Key in_that) : base(in_that) { }
@@ -146,14 +149,41 @@ namespace HPS
     public class SelectionControl : Control
     {
         internal SelectionControl(WindowKey w) : base(w, "Selection") { }
+        /// <summary>The stand-in draws nothing, so nothing lies under a point or inside a volume: no item is selected.</summary>
+        public ulong SelectByPoint(Point in_location, SelectionOptionsKit in_options, out SelectionResults out_results) { out_results = new SelectionResults(); return 0; }
+        public ulong SelectByVolume(SimpleCuboid in_volume, SelectionOptionsKit in_options, out SelectionResults out_results) { out_results = new SelectionResults(); return 0; }
     }
 
     public class HighlightControl : Control
     {
         internal HighlightControl(WindowKey w) : base(w, "Highlight") { }
+        /// <summary>What is highlighted in this window, each with the options it was highlighted with.</summary>
+        private List<KeyValuePair<object, HighlightOptionsKit>> Items
+        {
+            get
+            {
+                var n = seg.Live;
+                if (!(n.Attrs.TryGetValue(attr, out var v) && v is List<KeyValuePair<object, HighlightOptionsKit>> l)) n.Attrs[attr] = l = new List<KeyValuePair<object, HighlightOptionsKit>>();
+                return l;
+            }
+        }
+        private HighlightControl Add(object in_item, HighlightOptionsKit in_options) { Items.Add(new KeyValuePair<object, HighlightOptionsKit>(in_item, in_options)); return this; }
+        private HighlightControl Remove(object in_item, HighlightOptionsKit in_options)
+        {
+            Items.RemoveAll(p => Same(p.Key, in_item) && (in_options == null || ReferenceEquals(p.Value, in_options)));
+            return this;
+        }
+        private static bool Same(object a, object b) => a is KeyPath pa && b is KeyPath pb ? pa.keys.SequenceEqual(pb.keys) : Equals(a, b);
+        public HighlightControl Highlight(Key in_item, HighlightOptionsKit in_options) => Add(in_item, in_options);
+        public HighlightControl Highlight(KeyPath in_item, HighlightOptionsKit in_options) => Add(in_item, in_options);
+        public HighlightControl Highlight(SelectionItem in_item, HighlightOptionsKit in_options) => Add(in_item, in_options);
+        public HighlightControl Unhighlight(Key in_item, HighlightOptionsKit in_options = null) => Remove(in_item, in_options);
+        public HighlightControl Unhighlight(KeyPath in_item, HighlightOptionsKit in_options = null) => Remove(in_item, in_options);
+        public HighlightControl Unhighlight(SelectionItem in_item, HighlightOptionsKit in_options = null) => Remove(in_item, in_options);
+        public HighlightControl UnhighlightEverything() { Items.Clear(); return this; }
     }
 
-    public class WindowInfoControl : Control
+    public partial class WindowInfoControl : Control
     {
         internal WindowInfoControl(WindowKey w) : base(w, "WindowInfo") { }
         /// <summary>An off-screen window has the size it was made with; an application window shows none here.</summary>
@@ -437,7 +467,7 @@ namespace HPS
         public OperatorControl Push(Operator[] in_operators, Operator.Priority in_priority) { foreach (var o in in_operators.Reverse()) Push(o, in_priority); return this; }
     }
 
-    public class AxisTriadControl : Object
+    public partial class AxisTriadControl : Object
     {
         private readonly View view;
         internal AxisTriadControl(View in_view) : base(IntPtr.Zero, false) { view = in_view; }
@@ -451,7 +481,7 @@ namespace HPS
         public enum Location { TopRight, TopLeft, BottomRight, BottomLeft, Custom }
     }
 
-    public class NavigationCubeControl : Object
+    public partial class NavigationCubeControl : Object
     {
         private readonly View view;
         internal NavigationCubeControl(View in_view) : base(IntPtr.Zero, false) { view = in_view; }

@@ -12,7 +12,7 @@ namespace HPS
         public enum OrbitFallback { Target, ModellingOrigin }
     }
 
-    public class CameraKit : Kit
+    public partial class CameraKit : Kit
     {
         public CameraKit() { }
         public CameraKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
@@ -75,11 +75,14 @@ namespace HPS
 
     public static class Selectability
     {
-        public enum Value { Off, On, ForcedOn }
+        public enum Value { Off, On, ForcedOn, ForceOn = ForcedOn, Selectable = On }
     }
 
     public class SelectabilityKit : Kit
     {
+        public SelectabilityKit() { }
+        public SelectabilityKit(SelectabilityKit in_that) { CopyFrom(in_that); }
+        public SelectabilityKit SetVertices(Selectability.Value in_val) { Put("Vertices", in_val); return this; }
         public SelectabilityKit SetFaces(Selectability.Value in_val) { Put("Faces", in_val); return this; }
         public SelectabilityKit SetLines(Selectability.Value in_val) { Put("Lines", in_val); return this; }
         public SelectabilityKit SetEdges(Selectability.Value in_val) { Put("Edges", in_val); return this; }
@@ -288,7 +291,7 @@ namespace HPS
 
     public static class Search
     {
-        public enum Space { SegmentOnly, Subsegments, SubsegmentsAndIncludes }
+        public enum Space { SegmentOnly, Subsegments, SubsegmentsAndIncludes, SegmentTree = Subsegments, SegmentAndAllSubsegments = Subsegments, SubsegmentsOnly = Subsegments }
         public enum Type { None, Everything, Geometry, Attributes, Segment, Include, Reference, Shell, Mesh, Line, InfiniteLine, Polygon, Text, Marker, Circle, CircularArc, CircularWedge, Ellipse, EllipticalArc, NURBSCurve, NURBSSurface, Sphere, Cylinder, Grid, CuttingSection, DistantLight, Spotlight, Style }
 
         private static readonly Dictionary<Type, HPS.Type> kinds = new Dictionary<Type, HPS.Type>
@@ -358,7 +361,7 @@ namespace HPS
     public static class Selection
     {
         public enum Level { Segment, Entity, Subentity }
-        public enum Sorting { Off, Proximity, Default }
+        public enum Sorting { Off, Proximity, Default, Closest = Proximity, NearbyInDepth }
         public enum Algorithm { Visual, Analytic }
         public enum Granularity { General, Detailed }
     }
@@ -430,6 +433,28 @@ namespace HPS
             }
             out_matrix = net;
             return keys.Count > 0;
+        }
+        /// <summary>
+        /// Object and world space convert through the net modelling matrix. The stand-in draws into no window, so
+        /// the camera, window and pixel spaces have no mapping here: the points come back as given and the call fails.
+        /// </summary>
+        public bool ConvertCoordinate(Coordinate.Space in_space, Point in_point, Coordinate.Space in_output_space, out Point out_point)
+        {
+            var ok = ConvertCoordinate(in_space, new[] { in_point }, in_output_space, out Point[] points);
+            out_point = points[0];
+            return ok;
+        }
+        public bool ConvertCoordinate(Coordinate.Space in_space, Point[] in_points, Coordinate.Space in_output_space, out Point[] out_points)
+        {
+            out_points = (Point[])in_points.Clone();
+            if (in_space == in_output_space) return true;
+            bool Model(Coordinate.Space s) => s == Coordinate.Space.Object || s == Coordinate.Space.World || s == Coordinate.Space.WorkingWorld;
+            if (!Model(in_space) || !Model(in_output_space)) return false;
+            ShowNetModellingMatrix(out var matrix);
+            if (in_space != Coordinate.Space.Object) { if (in_output_space != Coordinate.Space.Object) return true; matrix = matrix.Invert(); }
+            else if (in_output_space == Coordinate.Space.Object) return true;
+            for (int i = 0; i < out_points.Length; i++) out_points[i] = matrix.Transform(out_points[i]);
+            return true;
         }
         public ulong Size() => (ulong)keys.Count;
         public KeyPath Append(Key in_key) { keys.Add(in_key); return this; }

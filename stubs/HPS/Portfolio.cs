@@ -9,6 +9,7 @@ namespace HPS
     public static class Image
     {
         public enum Format { RGB, RGBA, ARGB32, ARGB32I, Grayscale, Png, Jpeg, Bmp, Targa, Tiff }
+        public class ImportOptionsKit : ImageImportOptionsKit { }
         public static class File { public static ImageKit Import(string in_file_name, ImageImportOptionsKit in_options) => throw new IOException("HPS stand-in: cannot read image " + in_file_name, NoFiles.ReadResult(in_file_name)); }
     }
 
@@ -24,15 +25,36 @@ namespace HPS
         public ImageKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public ImageKit SetData(byte[] in_bytes) { Put("Data", (byte[])in_bytes.Clone()); return this; }
         public ImageKit SetSize(uint in_width, uint in_height) { Put("Width", in_width); Put("Height", in_height); return this; }
+        public ImageKit SetCompressionQuality(float in_quality) { Put("CompressionQuality", in_quality); return this; }
+        public ImageKit SetDownSampling(bool in_state) { Put("DownSampling", in_state); return this; }
         public ImageKit SetFormat(Image.Format in_format) { Put("Format", in_format); return this; }
         /// <summary>Callers that name the pixel layout with their own enum hand it in as it is.</summary>
         public ImageKit SetFormat(Enum in_format) { Put("Format", in_format); return this; }
         public bool ShowData(out byte[] out_bytes) { var ok = Show("Data", out out_bytes); out_bytes = (byte[])out_bytes?.Clone() ?? new byte[0]; return ok; }
         public bool ShowSize(out uint out_width, out uint out_height) { Show("Width", out out_width); return Show("Height", out out_height); }
         public bool ShowFormat(out Image.Format out_format) => Show("Format", out out_format);
+
+        /// <summary>
+        /// Converts the pixels between the raw layouts (Grayscale, RGB, RGBA). The stand-in encodes and decodes no
+        /// compressed image (PNG, JPEG, ...), so a conversion from or to one throws.
+        /// </summary>
+        public ImageKit Convert(Image.Format in_format)
+        {
+            Show("Format", out Image.Format from);
+            if (from == in_format) return this;
+            int Channels(Image.Format f) => f == Image.Format.Grayscale ? 1 : f == Image.Format.RGB ? 3 : f == Image.Format.RGBA ? 4 : 0;
+            int a = Channels(from), b = Channels(in_format);
+            if (a == 0 || b == 0) throw new IOException($"HPS stand-in: cannot convert an image from {from} to {in_format}", IOResult.Failure);
+            ShowData(out var data);
+            var result = new byte[data.Length / a * b];
+            for (int p = 0; p < data.Length / a; p++)
+                for (int c = 0; c < b; c++)
+                    result[p * b + c] = c == 3 ? (a == 4 ? data[p * a + 3] : (byte)255) : a == 1 ? data[p] : b == 1 ? (byte)((data[p * a] + data[p * a + 1] + data[p * a + 2]) / 3) : data[p * a + c];
+            return SetData(result).SetFormat(in_format);
+        }
     }
 
-    public class TextureOptionsKit : Kit
+    public partial class TextureOptionsKit : Kit
     {
         public TextureOptionsKit SetParameterizationSource(Material.Texture.Parameterization in_source) { Put("ParameterizationSource", in_source); return this; }
         public TextureOptionsKit SetTiling(Material.Texture.Tiling in_tiling) { Put("Tiling", in_tiling); return this; }
@@ -64,7 +86,10 @@ namespace HPS
 
     public class LineGlyphElement : GlyphElement
     {
+        public LineGlyphElement() { }
+        public LineGlyphElement(GlyphPoint[] in_points) { SetPoints(in_points); }
         public LineGlyphElement SetPoints(GlyphPoint[] in_points) { values["Points"] = (GlyphPoint[])in_points.Clone(); return this; }
+        public LineGlyphElement SetExplicitColor(RGBAColor in_color) { values["ExplicitColor"] = in_color; return this; }
         public bool ShowPoints(out GlyphPoint[] out_points) { out_points = values.TryGetValue("Points", out var p) ? (GlyphPoint[])((GlyphPoint[])p).Clone() : new GlyphPoint[0]; return values.ContainsKey("Points"); }
         /// <summary>Callers name the fill with their own enum; it is kept as given.</summary>
         public LineGlyphElement SetFill(Enum in_fill) { values["Fill"] = in_fill; return this; }

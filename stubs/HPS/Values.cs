@@ -16,7 +16,12 @@ namespace HPS
         DistantLightKey, SpotlightKey, GlyphDefinition, TextureDefinition, ImageDefinition, LinePatternDefinition,
         MaterialPaletteDefinition, ShaderDefinition, CubeMapDefinition, NamedStyleDefinition, ComponentPath,
         Component, CADModel, Capture, Filter, ExchangeComponent, ExchangeCADModel, ExchangeView, ExchangeSheet,
-        ExchangeFilter, ExchangeCapture, INVALID
+        ExchangeFilter, ExchangeCapture, ExchangeProductOccurrence, ConditionalExpressionTerm, ConditionalExpressionNot,
+        ConditionalExpressionAnd, ConditionalExpressionOr, ConditionalExpressionXor, StringMetadata, IntegerMetadata,
+        UnsignedIntegerMetadata, DoubleMetadata, TimeMetadata, INVALID,
+        // Shorter names some callers use for the same expression kinds.
+        ConditionalExpression = ConditionalExpressionTerm, ConditionalNot = ConditionalExpressionNot,
+        ConditionalAnd = ConditionalExpressionAnd, ConditionalOr = ConditionalExpressionOr, ConditionalEqual = ConditionalExpressionXor
     }
 
     public struct Point
@@ -37,7 +42,14 @@ namespace HPS
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 1) ^ (z.GetHashCode() << 2);
         public Point Midpoint(Point p) => new Point((x + p.x) / 2, (y + p.y) / 2, (z + p.z) / 2);
         public float Distance(Point p) => (p - this).Length();
+        public static Point Origin() => new Point(0, 0, 0);
+        public static Point Zero() => Origin();
         public override string ToString() => $"({x}, {y}, {z})";
+    }
+
+    public static class Coordinate
+    {
+        public enum Space { Object, World, WorkingWorld, Camera, Normalized, Screen, InnerWindow, InnerPixel, Window, Pixel }
     }
 
     public struct WindowPoint
@@ -66,6 +78,10 @@ namespace HPS
         public static Vector Zero() => new Vector(0, 0, 0);
         public static Vector Unit() => new Vector(1, 1, 1);
         public float Length() => (float)Math.Sqrt(x * x + y * y + z * z);
+        public float LengthSquared() => x * x + y * y + z * z;
+        public float Magnitude() => Length();
+        public Vector Normalize(bool check, float epsilon) => Normalize(epsilon);
+        public float Length2D() => (float)Math.Sqrt(x * x + y * y);
         public float SquaredLength() => x * x + y * y + z * z;
         public Vector Normalize() { float l = Length(); if (l > 0) { x /= l; y /= l; z /= l; } return this; }
         public Vector Normalize(float epsilon) { float l = Length(); if (l > epsilon) { x /= l; y /= l; z /= l; } else { x = y = z = 0; } return this; }
@@ -96,7 +112,7 @@ namespace HPS
         public Vector GetNormal() => new Vector(a, b, c);
     }
 
-    public struct RGBColor
+    public partial struct RGBColor
     {
         public float red, green, blue;
         public RGBColor(float red, float green, float blue) { this.red = red; this.green = green; this.blue = blue; }
@@ -110,8 +126,17 @@ namespace HPS
         public bool IsGray() => red == green && green == blue;
     }
 
-    public struct RGBAColor
+    /// <summary>A colour as four bytes.</summary>
+    public struct RGBA32Color
     {
+        public byte red, green, blue, alpha;
+        public RGBA32Color(byte red, byte green, byte blue, byte alpha) { this.red = red; this.green = green; this.blue = blue; this.alpha = alpha; }
+        public RGBA32Color(byte red, byte green, byte blue) : this(red, green, blue, 255) { }
+    }
+
+    public partial struct RGBAColor
+    {
+        public RGBAColor(RGBA32Color c) : this(c.red / 255f, c.green / 255f, c.blue / 255f, c.alpha / 255f) { }
         public float red, green, blue, alpha;
         public RGBAColor(float red, float green, float blue, float alpha) { this.red = red; this.green = green; this.blue = blue; this.alpha = alpha; }
         public RGBAColor(float red, float green, float blue) : this(red, green, blue, 1) { }

@@ -1,4 +1,5 @@
-using HPS.Exchange;
+using System.Threading;
+using static HPS.Exchange;
 using SpinFire.Common.Interfaces;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Export;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using SpinFire.Graphics.Cameras;
 using SpinFire.Graphics.Utilities;
+using SpinFire.Visualize.Utilities;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.IO.Data;
 using SpinFire.IO.Data.Markups.Linear;
@@ -225,7 +226,7 @@ namespace SpinFire.Graphics.Models.Markups
             // insert x=3 give xOffset = (2+8)/2 - 3 = 2.
             switch (distanceData.DistanceType)
             {
-                case DistanceType.XDistance:
+                case DistanceType.AlongX:
                     var xOffset = (RelativeAnchorPoint1.x + RelativeAnchorPoint2.x) / 2f - RelativeInsertPoint.x;
                     distanceLineModel.Translate(xOffset, 0f, 0f);
                     // Zeroing the other two components flattens the dimension line onto the X
@@ -247,7 +248,7 @@ namespace SpinFire.Graphics.Models.Markups
                     distanceLeaderLineModel.LockAnchorY = false;
                     distanceLeaderLineModel.LockAnchorZ = false;
                     break;
-                case DistanceType.YDistance:
+                case DistanceType.AlongY:
                     var yOffset = (RelativeAnchorPoint1.y + RelativeAnchorPoint2.y) / 2f - RelativeInsertPoint.y;
                     distanceLineModel.Translate(0f, yOffset, 0f);
                     leaderPoint1.x = leaderPoint1.z = 0f;
@@ -261,7 +262,7 @@ namespace SpinFire.Graphics.Models.Markups
                     distanceLeaderLineModel.LockAnchorX = false;
                     distanceLeaderLineModel.LockAnchorZ = false;
                     break;
-                case DistanceType.ZDistance:
+                case DistanceType.AlongZ:
                     var zOffset = (RelativeAnchorPoint1.z + RelativeAnchorPoint2.z) / 2f - RelativeInsertPoint.z;
                     distanceLineModel.Translate(0f, 0f, zOffset);
                     leaderPoint1.x = leaderPoint1.y = 0f;
@@ -302,7 +303,7 @@ namespace SpinFire.Graphics.Models.Markups
                     break;
                 // Distance and All keep the full three-component half vector, so the line runs
                 // straight between the anchors' relative positions around the insert point.
-                case DistanceType.Distance:
+                case DistanceType.Direct:
                 case DistanceType.All:
                     leaderLineModel1.Translate(leaderPoint1.x, leaderPoint1.y, leaderPoint1.z);
                     leaderLineModel2.Translate(leaderPoint2.x, leaderPoint2.y, leaderPoint2.z);
@@ -356,17 +357,17 @@ namespace SpinFire.Graphics.Models.Markups
             if (RelativeCoordinateSystem == null)
             {
                 // With no coordinate system, the relative points equal the stored world points.
-                RelativeAnchorPoint1 = distanceData.AnchorPoint1.ToHPS_Point();
-                RelativeAnchorPoint2 = distanceData.AnchorPoint2.ToHPS_Point();
-                RelativeInsertPoint = InsertPoint.ToHPS_Point();
+                RelativeAnchorPoint1 = distanceData.AnchorPoint1.ToHpsPoint();
+                RelativeAnchorPoint2 = distanceData.AnchorPoint2.ToHpsPoint();
+                RelativeInsertPoint = InsertPoint.ToHpsPoint();
             }
             else
             {
                 // Pt2V maps each world point into the user coordinate system. The insert point is
                 // mapped as well, so the leaders stay consistent with the anchors.
-                RelativeAnchorPoint1 = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(distanceData.AnchorPoint1.ToHPS_Point())));
-                RelativeAnchorPoint2 = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(distanceData.AnchorPoint2.ToHPS_Point())));
-                RelativeInsertPoint = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(InsertPoint.ToHPS_Point())));
+                RelativeAnchorPoint1 = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(distanceData.AnchorPoint1.ToHpsPoint())));
+                RelativeAnchorPoint2 = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(distanceData.AnchorPoint2.ToHpsPoint())));
+                RelativeInsertPoint = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(InsertPoint.ToHpsPoint())));
             }
         }
 

@@ -1,18 +1,11 @@
 using SpinFire.Graphics.Models.Assembly;
-using SpinFire.Graphics.Models.Markups.ViewCapture;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.LinearAlgebra.Primitives;
-using SpinFire.Visualize.Segments.Markups.Manipulators;
 using SpinFire.Visualize.Utilities;
 using HPS;
-using HPS.Exchange;
-using SpinFire.Exchange.CAM;
-using SpinFire.Exchange.Model;
-using SpinFire.Exchange.Utilities;
+using static HPS.Exchange;
 using SpinFire.IO.Data.Markups;
-using SpinFire.IO.Data.Model;
-using SpinFire.IO.Data.Model.CNC.MachiningSequence;
-using SpinFire.IO.Data.Model.Markups.Linear;
+using SpinFire.IO.Data.Markups.Linear;
 
 namespace SpinFire.Graphics.Models.Markups
 {
