@@ -26,6 +26,8 @@ using System.ServiceModel;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using ZetaLongPaths;
+using GraphicsHelper = SpinFire.Graphics.Managers.GraphicsInitializer;
+using ImportHelper = SpinFire.Library.ViewModels.ConversionsViewModel;
 
 namespace SpinFire.Converter
 {
