@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using HPS;
 using SpinFire.Graphics.Managers;
 using SpinFire.Graphics.Utilities;
-using SpinFire.Graphics.Utilities.OperatorUtilities;
+using static SpinFire.Graphics.Utilities.OperatorUtilities;
 
 namespace SpinFire.Graphics.Models.Markups.Graphics
 {
@@ -174,7 +174,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             // handled below.
             switch (pointSelectionData.PointType)
             {
-                case PointType.Midpoint:
+                case PointType.MidPoint:
                     SetMarkerMidPointData();
                     break;
                 case PointType.ArcCenter:
