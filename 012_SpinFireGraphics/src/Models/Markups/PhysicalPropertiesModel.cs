@@ -80,16 +80,16 @@ namespace SpinFire.Graphics.Models.Markups
         /// model ready to draw.
         /// </summary>
         internal static PhysicalPropertiesModel Create( Graphics3DModel graphics3DModel, in Point3D anchorPoint,
-                                                        PhysicalProperty physicalProperty, MarkupUtilities.PhysicalPropertiesInfo physicalPropertyInfo,
+                                                        PhysicalProperty physicalProperty, ProximityToSurfaceInformation physicalPropertyInfo,
                                                         PhysicalPropertiesData.PhysicalPropertiesCalculationData calculationData,
                                                         in Point3D insertPoint )
         {
             PhysicalPropertiesData physpropData = new PhysicalPropertiesData
             {
                 CenterOfMass = physicalPropertyInfo.CenterOfMass,
-                Surface = physicalPropertyInfo.SurfaceArea,
-                Volume = physicalPropertyInfo.Volume,
-                Weight = physicalPropertyInfo.Weight,
+                Surface = physicalPropertyInfo.DerivedSurface,
+                Volume = physicalPropertyInfo.DerivedVolume,
+                Weight = physicalPropertyInfo.DependentWeight,
                 PropertyType = physicalProperty,
                 CalculationData = calculationData,
                 InsertPoint = insertPoint
