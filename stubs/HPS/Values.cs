@@ -41,6 +41,7 @@ namespace HPS
         public override bool Equals(object o) => o is Point p && p == this;
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 1) ^ (z.GetHashCode() << 2);
         public Point Midpoint(Point p) => new Point((x + p.x) / 2, (y + p.y) / 2, (z + p.z) / 2);
+        public static Point Midpoint(Point a, Point b) => a.Midpoint(b);
         public float Distance(Point p) => (p - this).Length();
         public static Point Origin() => new Point(0, 0, 0);
         public static Point Zero() => Origin();
@@ -107,6 +108,7 @@ namespace HPS
         public float a, b, c, d;
         public Plane(float a, float b, float c, float d) { this.a = a; this.b = b; this.c = c; this.d = d; }
         public Plane(Vector normal, Point point) : this(normal.x, normal.y, normal.z, -(normal.x * point.x + normal.y * point.y + normal.z * point.z)) { }
+        public Plane(Point point, Vector normal) : this(normal, point) { }
         public Plane(Vector normal, float d) : this(normal.x, normal.y, normal.z, d) { }
         public float Equation(Point p) => a * p.x + b * p.y + c * p.z + d;
         public Vector GetNormal() => new Vector(a, b, c);

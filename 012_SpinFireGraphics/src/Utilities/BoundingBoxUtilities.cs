@@ -9,6 +9,7 @@ using System.Linq;
 
 using Matrix4x4D = SpinFire.LinearAlgebra.Primitives.Matrix4x4D;
 using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
+using Plane = HPS.Plane;
 
 namespace SpinFire.Graphics.Utilities
 {

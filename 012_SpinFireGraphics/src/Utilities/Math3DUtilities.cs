@@ -6,9 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using HPS;
-using MeasureUnits;
 using MathNet.Numerics.LinearAlgebra.Double;
-using SpinFire.Common.Annotations;
 using SpinFire.Controls.MessageBox;
 using SpinFire.Core.Linq;
 using SpinFire.Exchange;
@@ -17,7 +15,6 @@ using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.IO.Data.Markups;
-using SpinFire.Validation;
 using SpinFire.Visualize.ExtendedHPS;
 using SpinFire.Visualize.Utilities;
 using Point = HPS.Point;
@@ -154,6 +151,14 @@ namespace SpinFire.Graphics.Utilities
         public static bool Equal(this double value1, double value2, double maxDiff = Epsilon)
         {
             return AlmostEqualRelativeOrAbsolute(value1, value2, maxDiff);
+        }
+
+        /// <summary>
+        /// Whether two points lie within maxDiff of each other.
+        /// </summary>
+        public static bool Equal(this Point point1, Point point2, double maxDiff = Epsilon)
+        {
+            return (point1 - point2).Length() <= maxDiff;
         }
 
         /// <summary>

@@ -129,7 +129,7 @@ namespace SpinFire.Graphics.Utilities
             endPoints = new Point[0];
             if (!SelectStraightEdge(graphicsModel, graphicsView, windowPoint, out selectionItem, out component, out key, out selectionPoint, out points)) return false;
             endPoints = new[] { points[0], points[points.Length - 1] };
-            return otherEdgePoints != null && endPoints.Any(e => otherEdgePoints.Any(o => Math3DUtilities.AreNearlyEqual(e, o, 1e-5)));
+            return otherEdgePoints != null && endPoints.Any(e => otherEdgePoints.Any(o => Math3DUtilities.Equal(e, o, 1e-5)));
         }
 
         /// <summary>An edge sharing an end point with the last selected one; the end points move on to the new edge.</summary>
@@ -138,7 +138,7 @@ namespace SpinFire.Graphics.Utilities
             if (!Edge(graphicsModel, graphicsView, windowPoint, excludeFromSelectionKeyList, out selectionItem, out component, out key, out selectionPoint, out points)) return false;
             var ends = new[] { points[0], points[points.Length - 1] };
             var last = lastSelectedEndPoints;
-            if (last != null && last.Length > 0 && !ends.Any(e => last.Any(l => Math3DUtilities.AreNearlyEqual(e, l, 1e-5)))) return false;
+            if (last != null && last.Length > 0 && !ends.Any(e => last.Any(l => Math3DUtilities.Equal(e, l, 1e-5)))) return false;
             lastSelectedEndPoints = ends;
             return true;
         }
@@ -152,7 +152,7 @@ namespace SpinFire.Graphics.Utilities
             if (!Edge(graphicsModel, graphicsView, windowPoint, excludeFromSelectionKeyList, out selectionItem, out component, out key, out selectionPoint, out points)) return false;
             var ends = new[] { points[0], points[points.Length - 1] };
             var visited = visitedPoints ?? new List<Point>();
-            if (visited.Count > 0 && !ends.Any(e => Math3DUtilities.AreNearlyEqual(e, visited[visited.Count - 1], 1e-5))) return false;
+            if (visited.Count > 0 && !ends.Any(e => Math3DUtilities.Equal(e, visited[visited.Count - 1], 1e-5))) return false;
             var all = (neighborEdgesPoints ?? new Point[0]).Concat(points).ToArray();
             if (!IsCoplanar(all)) return false;
             selectedEndPoints = ends;

@@ -827,7 +827,7 @@ namespace SpinFire.Graphics.Utilities
                     // A zero arc centre marks a straight section, so both directions follow the
                     // segment. Otherwise they point from the start to the centre and from the
                     // centre to the end.
-                    if (Math3DUtilities.AreEqual(arcCenter, Point.Zero(), 1e-05))
+                    if (Math3DUtilities.Equal(arcCenter, Point.Zero(), 1e-05))
                     {
                         Vector vector = endPoint - startPoint;
                         inXDirection = vector.Normalize();
