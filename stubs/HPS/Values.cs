@@ -109,6 +109,7 @@ namespace HPS
         public Plane(float a, float b, float c, float d) { this.a = a; this.b = b; this.c = c; this.d = d; }
         public Plane(Vector normal, Point point) : this(normal.x, normal.y, normal.z, -(normal.x * point.x + normal.y * point.y + normal.z * point.z)) { }
         public Plane(Point point, Vector normal) : this(normal, point) { }
+        public static Plane Zero() => new Plane(0, 0, 0, 0);
         public Plane(Vector normal, float d) : this(normal.x, normal.y, normal.z, d) { }
         public float Equation(Point p) => a * p.x + b * p.y + c * p.z + d;
         public Vector GetNormal() => new Vector(a, b, c);

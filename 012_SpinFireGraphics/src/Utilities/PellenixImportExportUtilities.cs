@@ -37,6 +37,7 @@ using SpinFire.Visualize.Utilities;
 using Axis = SpinFire.IO.Data.Primitives.Axis;
 using Color = System.Windows.Media.Color;
 using Point = HPS.Point;
+using Plane = HPS.Plane;
 using Vector = HPS.Vector;
 using Window = HPS.Window;
 using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
