@@ -495,8 +495,14 @@ namespace SpinFire.Graphics.Utilities
             if (delta != 0) graphicsView.ZoomScaleFactor((float)Math.Pow(2, delta), true);
         }
 
-        /// <summary>The character a key gives with the modifiers held; '\0' when it gives none.</summary>
-        public static char VirtualKeyCodeToUnicode(uint keyCode, bool shift, bool alt, bool controlReturn, bool capsLock)
+        /// <summary>The text a key (a Windows virtual key code) types with the modifiers held; empty when it types none.</summary>
+        public static string VirtualKeyCodeToUnicode(uint keyCode, bool shift, bool alt, bool controlReturn, bool capsLock)
+        {
+            var c = KeyToChar(keyCode, shift, alt, controlReturn, capsLock);
+            return c == '\0' ? string.Empty : c.ToString();
+        }
+
+        private static char KeyToChar(uint keyCode, bool shift, bool alt, bool controlReturn, bool capsLock)
         {
             if (controlReturn) return '\n';
             var key = (System.Windows.Forms.Keys)keyCode;
