@@ -1,5 +1,4 @@
 using HPS;
-using SpinFire.Core.Utilities;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.LinearAlgebra.Primitives;
@@ -17,7 +16,7 @@ namespace SpinFire.Graphics.Utilities
     /// Derives bounding boxes, mid planes and aligned orientation frames from model geometry;
     /// two-point boxes hold min at index 0 and max at index 1.
     /// </summary>
-    public static class BoundingBoxUtilities
+    public static partial class BoundingBoxUtilities
     {
         private const float NormalMergeTolerance = 0.01f;
         private const float PerpendicularTolerance = 0.01f;
