@@ -37,6 +37,7 @@ using SpinFire.Visualize.Utilities;
 using Axis = SpinFire.IO.Data.Primitives.Axis;
 using Color = System.Windows.Media.Color;
 using Point = HPS.Point;
+using Plane = HPS.Plane;
 using Vector = HPS.Vector;
 using Window = HPS.Window;
 using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
@@ -827,7 +828,7 @@ namespace SpinFire.Graphics.Utilities
                     // A zero arc centre marks a straight section, so both directions follow the
                     // segment. Otherwise they point from the start to the centre and from the
                     // centre to the end.
-                    if (Math3DUtilities.AreEqual(arcCenter, Point.Zero(), 1e-05))
+                    if (Math3DUtilities.Equal(arcCenter, Point.Zero(), 1e-05))
                     {
                         Vector vector = endPoint - startPoint;
                         inXDirection = vector.Normalize();
