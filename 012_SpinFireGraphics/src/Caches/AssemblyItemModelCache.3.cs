@@ -75,7 +75,7 @@ namespace SpinFire.Graphics.Caches
 
 				// Global geometry changes whenever local geometry or the net matrix changes.
 				this.GlobalGeometry = new ObservableCache(new ObservableCache[] { this.LocalGeometry, this.NetModellingMatrix });
-				this.BoundingBoxCache = new ObservableCache<ItemBoundingBox>(
+				this.BoundingBoxCache = new ObservableCache<BoundingBox>(
 					this.GlobalGeometry,
 					() =>
 					{
@@ -91,7 +91,7 @@ namespace SpinFire.Graphics.Caches
 							}
 						}
 
-						BoundingBoxUtilities.CalculateBoundingBox(boundingBoxItems, view, out ItemBoundingBox boundingBox);
+						BoundingBoxUtilities.TryGetItemsBoundingBox(item.Graphics3DModel.Graphics3DViews[view], boundingBoxItems, out BoundingBox boundingBox);
 						return boundingBox;
 					});
 				// One entry per coordinate system currently known to the markups model.
@@ -100,7 +100,7 @@ namespace SpinFire.Graphics.Caches
 					coordinateSystem => new CachesByViewAndCoordinateSystem(item, childrenCache, view, coordinateSystem));
 			}
 
-			internal readonly ObservableCache<ItemBoundingBox> BoundingBoxCache { get; }
+			internal readonly ObservableCache<BoundingBox> BoundingBoxCache { get; }
 
 			public readonly ObservableCache LocalModellingMatrix { get; }
 
@@ -152,12 +152,12 @@ namespace SpinFire.Graphics.Caches
 					new ObservableCache(new ObservableCache[] { coordinateSystem.Cache, cachesByView.GlobalGeometry }),
 					modellingMatrix =>
 					{
-						BoundingBoxUtilities.CalculateBoundingBox(item, viewIndex, in modellingMatrix, coordinateSystem, out ProjectedBoundingBox result);
+						BoundingBoxUtilities.TryGetItemBoundingBox(item, viewIndex, in modellingMatrix, coordinateSystem, out BoundingBox result);
 						return result;
 					});
 			}
 
-			internal readonly ObservableCache<ProjectedBoundingBox> ProjectedBoundingBoxCache { get; }
+			internal readonly ObservableCache<BoundingBox> ProjectedBoundingBoxCache { get; }
 		}
 	}
 }

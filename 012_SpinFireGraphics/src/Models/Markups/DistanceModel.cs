@@ -365,9 +365,9 @@ namespace SpinFire.Graphics.Models.Markups
             {
                 // Pt2V maps each world point into the user coordinate system. The insert point is
                 // mapped as well, so the leaders stay consistent with the anchors.
-                RelativeAnchorPoint1 = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(distanceData.AnchorPoint1.ToHpsPoint())));
-                RelativeAnchorPoint2 = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(distanceData.AnchorPoint2.ToHpsPoint())));
-                RelativeInsertPoint = new HPS.Point(RelativeCoordinateSystem.Pt2V(new HPS.Vector(InsertPoint.ToHpsPoint())));
+                RelativeAnchorPoint1 = RelativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(distanceData.AnchorPoint1.ToHpsPoint());
+                RelativeAnchorPoint2 = RelativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(distanceData.AnchorPoint2.ToHpsPoint());
+                RelativeInsertPoint = RelativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(InsertPoint.ToHpsPoint());
             }
         }
 

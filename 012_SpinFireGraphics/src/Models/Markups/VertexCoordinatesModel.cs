@@ -57,7 +57,7 @@ namespace SpinFire.Graphics.Models.Markups
         /// </summary>
         protected override void UpdateName()
         {
-            var point = this.RelativeCoordinateSystem?.RelativePointToGlobalPoint(this.Vertex) ?? this.Vertex;
+            var point = this.RelativeCoordinateSystem?.GetGlobalPoint(this.Vertex) ?? this.Vertex;
             point *= (float)this.MarkupData.MarkupGeometryScale;
             this.Name = MarkupUtilities.FormatPointCoordinates(this.MarkupGroupModel.GraphicsModel, this.LengthUnit,
                 this.DisplayUnits, point.x, point.y, point.z, this.DecimalPlaces);

@@ -23,7 +23,7 @@ namespace SpinFire.Graphics.Models.Markups
             // into relative coordinates before the base class draws it.
             if (RelativeCoordinateSystem != null)
                 RelativePreAnchorPoint2 = RelativeCoordinateSystem
-                    .GlobalPointToRelativePoint(this._vertexToEdgeData.EdgePoint.ToHPSPointOrVector()).Point;
+                    .TransformPointFromGlobalToRelativeCoordinateSystem(this._vertexToEdgeData.EdgePoint.ToHpsPoint());
             else
                 RelativePreAnchorPoint2 = this._vertexToEdgeData.EdgePoint.ToHpsPoint();
             return base.CreateMarkupGraphicsModel(graphicsView);

@@ -31,13 +31,13 @@ public abstract partial class ArcCenterToItemModel<TArcCenterToItemData> : Dista
     /// world to local, despite its name.
     /// </summary>
     private Point RelativeToAbsoluteCoordinate(Point relativePoint)
-        => RelativeCoordinateSystem == null ? relativePoint : new Point(RelativeCoordinateSystem.WorldToLocal(new Vector(relativePoint)));
+        => RelativeCoordinateSystem == null ? relativePoint : RelativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(relativePoint);
 
     /// <summary>
     /// When RelativeCoordinateSystem is null, the vector is returned unchanged.
     /// </summary>
     private Vector AbsoluteToRelativeCoordinate(Vector v) 
-        => RelativeCoordinateSystem?.WorldToLocal(v) ?? v;
+        => RelativeCoordinateSystem?.TransformPointFromGlobalToRelativeCoordinateSystem(v) ?? v;
 
     #endregion
 
