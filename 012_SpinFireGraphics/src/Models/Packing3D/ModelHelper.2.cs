@@ -8,28 +8,19 @@ namespace SpinFire.Graphics.Models.Packing3D
 {
     internal static partial class ModelHelper
     {
-        /// <summary>
-        /// Lowest and highest corner of a set of points.
-        /// </summary>
-        private struct MinMaxBox
-        {
-            public Point3D Minimum;
-            public Point3D Maximum;
-        }
-
-        private static void ComputeBox(this Point3D[] points, out MinMaxBox box)
+        private static void ComputeBox(this Point3D[] points, out Bounds3D box)
         {
             var bounds = new Box3D(points);
-            box = new MinMaxBox { Minimum = bounds.Min, Maximum = bounds.Max };
+            box = new Bounds3D { Minimum = bounds.Min, Maximum = bounds.Max };
         }
 
         /// <summary>
         /// The box of the reference part with the largest volume including its margins.
         /// </summary>
-        private static MinMaxBox GetMaxVolumeRefPart(IList<MathematicalReferencePart> referenceParts)
+        private static Bounds3D GetMaxVolumeRefPart(IList<MathematicalReferencePart> referenceParts)
         {
             var largest = referenceParts.OrderByDescending(part => part.BoxVolumeWithMargins).First();
-            return new MinMaxBox { Minimum = largest.BoxMinMaxPoints.Min, Maximum = largest.BoxMinMaxPoints.Max };
+            return new Bounds3D { Minimum = largest.BoxMinMaxPoints.Min, Maximum = largest.BoxMinMaxPoints.Max };
         }
 
         /// <summary>

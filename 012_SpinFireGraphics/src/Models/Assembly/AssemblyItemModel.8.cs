@@ -1,0 +1,122 @@
+using System;
+using HPS;
+
+namespace SpinFire.Graphics.Models.Assembly
+{
+    /// <summary>
+    /// The overridable members whose overrides in the item subclasses call or replace them.
+    /// </summary>
+    public abstract partial class AssemblyItemModel
+    {
+        /// <summary>
+        /// Items without a copy of their own (CAD models, features) are not copied.
+        /// </summary>
+        protected internal virtual AssemblyItemModel CreateCopy(AssemblyBranchItemModel newParent)
+        {
+            throw new NotSupportedException($"{Type} items are not copied.");
+        }
+
+        /// <summary>
+        /// This item when it holds the component, else null; branches go on to their children.
+        /// </summary>
+        public virtual AssemblyItemModel FindChildByComponent(HPS.Component component)
+        {
+            return component != null && Component != null && Component.Equals(component) ? this : null;
+        }
+
+        public virtual bool GetBounds(ref HPS.Point[] bounds, Graphics3DView graphics3DView)
+        {
+            return AccumulateAxisAlignedBoundingBox(ref bounds, graphics3DView);
+        }
+
+        public virtual void RecursivelyRemoveStyles()
+        {
+            Graphics3DModel.RemoveStyles(this);
+        }
+
+        /// <summary>
+        /// A part leaves the instance set that TryAddToPartInstancesByKey put it in.
+        /// </summary>
+        protected internal virtual void RecursivelyRemoveFromPartInstances()
+        {
+            var partInstancesByKey = CADModelItemModel?.PartInstancesByKey;
+            if (Type != AssemblyItemType.Part || partInstancesByKey == null || PersistentKey == null ||
+                !partInstancesByKey.TryGetValue(PersistentKey, out var instances))
+            {
+                return;
+            }
+
+            instances.Remove(AssemblyBranchItemModel);
+            if (instances.Count == 0)
+            {
+                partInstancesByKey.Remove(PersistentKey);
+            }
+        }
+
+        /// <summary>
+        /// Only branches keep tree flags and a tree view model to update after an edit.
+        /// </summary>
+        protected virtual void UpdateTreeAfterEdit()
+        {
+        }
+
+        /// <summary>
+        /// The file of the product occurrence or CAD model this item belongs to.
+        /// </summary>
+        public virtual string GetFileName()
+        {
+            return Parent?.GetFileName();
+        }
+
+        protected internal virtual string GetActualFileName(string fileNameFromMetadata = null)
+        {
+            return fileNameFromMetadata ?? GetFileName();
+        }
+
+        /// <summary>
+        /// Only product occurrences load subassembly files.
+        /// </summary>
+        public virtual bool IsSubassemblyCADModelLoaded()
+        {
+            return false;
+        }
+
+        public virtual KeyPath GetKeyPath()
+        {
+            GetKeyPath(ref _keyPath, Key, KeyType, Parent);
+            return _keyPath;
+        }
+
+        /// <summary>
+        /// The item's own key path followed by the keys that place the model in the view.
+        /// </summary>
+        public virtual KeyPath GetKeyPath(Graphics3DView graphics3DView)
+        {
+            var selfKeyPath = GetKeyPath();
+            var keyPath = selfKeyPath == null ? new KeyPath() : new KeyPath(selfKeyPath);
+            if (graphics3DView == null)
+                return keyPath;
+
+            keyPath.Append(graphics3DView.GraphicsModelIncludeKey);
+            keyPath.Append(graphics3DView.GraphicsModelContainerSegmentKey);
+            keyPath.Append(graphics3DView.GraphicsModelContainerIncludeKey);
+            if (graphics3DView.KeyPath != (KeyPath)null)
+                keyPath.Append(graphics3DView.KeyPath);
+
+            return keyPath;
+        }
+
+        /// <summary>
+        /// Only surfaces carry associated geometry.
+        /// </summary>
+        public virtual bool ContainsAssociatedGeometry()
+        {
+            return false;
+        }
+
+        public virtual GeometryItemModel[] GetOrCreateAssociatedGeometry()
+        {
+            return new GeometryItemModel[0];
+        }
+    }
+}
