@@ -16,10 +16,10 @@ using SpinFire.Graphics.Models.Annotations;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Models.Views;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
-using SpinFire.Graphics.Models.Views.AssemblyItemStates.SegmentStateStyle;
+using static SpinFire.Graphics.Models.Views.AssemblyItemStates.SegmentStateStyle;
 using SpinFire.Graphics.Transactions;
 using SpinFire.Graphics.Utilities;
-using SpinFire.IO.Data.Markups.Linear.PhysicalPropertiesData;
+using static SpinFire.IO.Data.Markups.Linear.PhysicalPropertiesData;
 using SpinFire.LinearAlgebra.Primitives;
 
 namespace SpinFire.Graphics.Models.Assembly

@@ -1,4 +1,3 @@
-using SpinFire.Common.Types;
 using SpinFire.Controls.TreeListView;
 using SpinFire.Graphics.Interfaces;
 using System.Collections;
