@@ -1,5 +1,26 @@
 using System;
 using HPS;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Windows.Media;
+using Caliburn.Micro;
+using SpinFire.Common;
+using SpinFire.Common.Interfaces;
+using SpinFire.Common.Utilities;
+using SpinFire.Common.ViewModels;
+using SpinFire.Controls.TreeListView;
+using SpinFire.Geometry;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Models.Annotations;
+using SpinFire.Graphics.Models.Markups;
+using SpinFire.Graphics.Models.Views;
+using SpinFire.Graphics.Models.Views.AssemblyItemStates;
+using static SpinFire.Graphics.Models.Views.AssemblyItemStates.SegmentStateStyle;
+using SpinFire.Graphics.Transactions;
+using SpinFire.Graphics.Utilities;
+using static SpinFire.IO.Data.Markups.Linear.PhysicalPropertiesData;
+using SpinFire.LinearAlgebra.Primitives;
 
 namespace SpinFire.Graphics.Models.Assembly
 {
@@ -117,6 +138,26 @@ namespace SpinFire.Graphics.Models.Assembly
         public virtual GeometryItemModel[] GetOrCreateAssociatedGeometry()
         {
             return new GeometryItemModel[0];
+        }
+
+        /// <summary>
+        /// The volume and surface area kept between calls until ResetCachedPhysicalPropertiesCalculationResult.
+        /// </summary>
+        private struct CachedPhysicalPropertiesCalculationResult
+        {
+            public PhysicalProperties value;
+        }
+
+        /// <summary>
+        /// Measures the faces under this item, children included, so includeChildren changes
+        /// nothing; null when there is nothing to measure.
+        /// </summary>
+        private CachedPhysicalPropertiesCalculationResult? ComputePhysicalPropertiesCalculationResult(bool? includeChildren)
+        {
+            var physicalProperties = GetPhysicalPropertiesAndCalculatedPhysicalPropertiesData();
+            return physicalProperties.HasValue
+                ? new CachedPhysicalPropertiesCalculationResult { value = physicalProperties.Value.AssemblyItemModel }
+                : (CachedPhysicalPropertiesCalculationResult?)null;
         }
     }
 }
