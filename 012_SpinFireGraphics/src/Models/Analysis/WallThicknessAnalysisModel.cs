@@ -279,7 +279,7 @@ namespace SpinFire.Graphics.Models.Analysis
 				surfaceItemModel.SurfaceShellModel.ShellKey.ShowPoints(out Point[] points);
 				ShellUtilities.OptimizeShell(faceList, points, out faceList, out points);
 
-				LinearAlgebra.Primitives.Point3D[] vertices = surfaceItemModel.NetModellingMatrix.Transform(points).GetPoint3DArray();
+				LinearAlgebra.Primitives.Point3D[] vertices = surfaceItemModel.NetModellingMatrix.Transform(points).ToPoint3Ds();
 				_triangles[setIndex] = TrianglesSetUtilities.Create(vertices, faceList, setIndex);
 
 				setIndex++;
@@ -579,7 +579,7 @@ namespace SpinFire.Graphics.Models.Analysis
 			// Vertices are stored in model space, so the inverse modelling matrix brings them back
 			// into the shell's local space.
 			replacementShellKey.SetPoints(
-				surfaceItemModel.NetModellingMatrix.Invert().Transform(trianglesSet.Vertices.GetPointArray()));
+				surfaceItemModel.NetModellingMatrix.Invert().Transform(trianglesSet.Vertices.ToHpsPoints()));
 			List<int> faceList = new List<int>();
 			foreach (Triangle triangle in trianglesSet.Triangles)
 			{
