@@ -1,0 +1,36 @@
+using System.Linq;
+using SpinFire.Controls.TreeListView;
+using SpinFire.Graphics.Models.Assembly;
+using Xunit;
+
+namespace SpinFire.Tests.Graphics
+{
+    public class TopAncestorsTreeTests
+    {
+        private sealed class Node : ITreeItem<Node>
+        {
+            public Node(Node parent) => Parent = parent;
+            public Node Parent { get; }
+            public bool ExcludeFromTreeUtilitiesProcessing => false;
+            public int ProcessingItemsCounter => 0;
+        }
+
+        [Fact]
+        public void OnlyTheTopMostEditedItemsAreKept()
+        {
+            var root = new Node(null);
+            var branch = new Node(root);
+            var leaf = new Node(branch);
+            var otherBranch = new Node(root);
+            var tree = new TopAncestorsTree<Node>();
+
+            tree.AddTopAncestor(leaf);
+            tree.AddTopAncestor(otherBranch);
+            tree.AddTopAncestor(branch);      // replaces its descendant leaf
+            tree.AddTopAncestor(leaf);        // already under branch
+            tree.AddTopAncestor(null);
+
+            Assert.Equal(new[] { otherBranch, branch }, tree.TopAncestors.ToArray());
+        }
+    }
+}
