@@ -10,8 +10,7 @@ namespace SpinFire.Graphics.Models.Packing3D
     {
         private static void ComputeBox(this Point3D[] points, out Bounds3D box)
         {
-            var bounds = new Box3D(points);
-            box = new Bounds3D { Minimum = bounds.Min, Maximum = bounds.Max };
+            ConvexHull3D_Extensions.ComputeAxisAlignedBounds(points, out box);
         }
 
         /// <summary>

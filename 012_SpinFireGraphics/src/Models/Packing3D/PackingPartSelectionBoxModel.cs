@@ -15,6 +15,14 @@ namespace SpinFire.Graphics.Models.Packing3D;
 /// a row along X and centred on the origin.
 /// </summary>
 public class PackingPartSelectionBoxModel {
+    /// <summary>
+    /// Entry types of the packing caches that Graphics3DModel and SpinFire.Graphics declare; no
+    /// member of theirs is read yet.
+    /// </summary>
+    public class PartSelectionBox { }
+
+    public class PackingAreaList { }
+
     private readonly Graphics3DModel _graphics3DModel;
     
     /// <summary>
