@@ -37,6 +37,7 @@ namespace SpinFire.Graphics.Models.Assembly
 		private bool _isDisposed;
 		private bool _updating;
 		private List<AssemblyBranchItemModel> _copiedItems;
+		private readonly Dictionary<IncludeKey, SegmentKey> _temporaryCopies = new Dictionary<IncludeKey, SegmentKey>();
 
 		private Dictionary<Graphics3DView, AxisAlignedBoundingBoxTreeModel<ISurface>> _axisAlignedBoundingBoxTreeModels;
 		private Dictionary<Graphics3DView, AxisAlignedBoundingBoxTreeModel<ISurface>> _volumeSearchAxisAlignedBoundingBoxTreeModels;
@@ -1663,6 +1664,33 @@ namespace SpinFire.Graphics.Models.Assembly
 			{
 				copiedAssemblyItems[i].ApplyTransform(matrixKits[i], isPreviewTransform);
 			}
+		}
+
+		/// <summary>
+		/// Shows a copy of this item moved by the matrix, in a segment of its own under the model
+		/// segment, until RemoveTemporaryCopy; each call adds one more copy.
+		/// </summary>
+		public void ApplyTemporaryCopy(MatrixKit matrixKit)
+		{
+			if (SegmentKey == null)
+				return;
+
+			var copyKey = HPS.Database.CreateRootSegment();
+			var parentMatrix = Parent?.GetNetModellingMatrixKit(Graphics3DModel.SelectedGraphics3DView.Index) ?? new MatrixKit();
+			copyKey.SetModellingMatrix(matrixKit.Multiply(parentMatrix));
+			copyKey.IncludeSegment(SegmentKey);
+			_temporaryCopies.Add(Graphics3DModel.ModelSegmentKey.IncludeSegment(copyKey), copyKey);
+		}
+
+		public void RemoveTemporaryCopy()
+		{
+			foreach (var copy in _temporaryCopies)
+			{
+				copy.Key.Delete();
+				copy.Value.Delete();
+			}
+
+			_temporaryCopies.Clear();
 		}
 
 		public void UndoCopy()

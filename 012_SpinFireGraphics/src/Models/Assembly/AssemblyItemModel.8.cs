@@ -45,6 +45,15 @@ namespace SpinFire.Graphics.Models.Assembly
             return component != null && Component != null && Component.Equals(component) ? this : null;
         }
 
+        /// <summary>
+        /// Sets the item's transform state in the views; a preview transform is flushed again when
+        /// the preview ends.
+        /// </summary>
+        public void ApplyTransform(MatrixKit matrixKit, bool isPreviewTransform = false)
+        {
+            Graphics3DModel.SetTransformForAssemblyItem(this, matrixKit, isPreviewTransform);
+        }
+
         public virtual bool GetBounds(ref HPS.Point[] bounds, Graphics3DView graphics3DView)
         {
             return AccumulateAxisAlignedBoundingBox(ref bounds, graphics3DView);
