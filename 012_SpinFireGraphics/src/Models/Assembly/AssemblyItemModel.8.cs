@@ -84,6 +84,29 @@ namespace SpinFire.Graphics.Models.Assembly
         }
 
         /// <summary>
+        /// An item holding only surfaces and solids is hidden or shown as a whole in the view; the
+        /// style change applies the style as it ends. Branches with mixed content pass this on to
+        /// their children.
+        /// </summary>
+        protected internal virtual void UpdateSurfacesAndSolidsInvisibleStyle(bool isHideSurfacesAndSolidsSet, int viewIndex, bool applyStyle = true)
+        {
+            if (ContainsOnlySurfacesAndSolids())
+                Graphics3DModel.SetInvisibleStyleForAssemblyItem(this, isHideSurfacesAndSolidsSet, viewIndex);
+        }
+
+        protected internal virtual void UpdateCurvesAndPolywiresInvisibleStyle(bool isHideCurvesAndPolywiresSet, int viewIndex, bool applyStyle = true)
+        {
+            if (ContainsOnlyCurvesAndPolywires())
+                Graphics3DModel.SetInvisibleStyleForAssemblyItem(this, isHideCurvesAndPolywiresSet, viewIndex);
+        }
+
+        protected internal virtual void UpdatePointsInvisibleStyle(bool isHidePointsSet, int viewIndex, bool applyStyle = true)
+        {
+            if (ContainsOnlyPoints())
+                Graphics3DModel.SetInvisibleStyleForAssemblyItem(this, isHidePointsSet, viewIndex);
+        }
+
+        /// <summary>
         /// Only branches keep tree flags and a tree view model to update after an edit.
         /// </summary>
         protected virtual void UpdateTreeAfterEdit()
