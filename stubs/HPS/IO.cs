@@ -175,14 +175,19 @@ namespace HPS
         /// <summary>An Exchange CAD model; the stand-in loads none, so a model is only what callers build on it.</summary>
         public class CADModel : HPS.CADModel
         {
+            private IntPtr entity;
             public CADModel() { }
             public CADModel(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+            /// <summary>The CAD model of a model-file component (the component's Exchange model file).</summary>
+            public CADModel(HPS.Component in_that) { item = in_that?.item; entity = Entity.Of(in_that); }
+            public IntPtr GetExchangeEntity() => entity;
         }
 
         public class Component : HPS.Component
         {
             public Component() { }
-            public Component(HPS.Component in_that) : base(in_that) { }
+            public Component(HPS.Component in_that) : base(in_that) { entity = Entity.Of(in_that); }
+            public IntPtr GetExchangeEntity() => entity;
         }
 
         public class ImportNotifier : IONotifier
@@ -211,6 +216,8 @@ namespace HPS
     /// <summary>A piece of a CAD model's component tree with the keys it produced.</summary>
     public class Component : Sprocket
     {
+        /// <summary>The Exchange entity handle the component stands for (see Exchange.Entity).</summary>
+        internal IntPtr entity;
         public enum ComponentType
         {
             None, ExchangeModelFile, ExchangeProductOccurrence, ExchangePartDefinition, ExchangeView, ExchangeRepresentationItemMask, ExchangeRIBRepModel,
@@ -223,7 +230,7 @@ namespace HPS
         internal ComponentType type;
         public Component() { }
         public Component(Component in_that) { CopyFrom(in_that); }
-        internal override void CopyFrom(Object other) { if (other is Component c) { base.CopyFrom(c); type = c.type; metadata = c.metadata; children.Clear(); children.AddRange(c.children); keys.Clear(); keys.AddRange(c.keys); } }
+        internal override void CopyFrom(Object other) { if (other is Component c) { base.CopyFrom(c); type = c.type; entity = c.entity; metadata = c.metadata; children.Clear(); children.AddRange(c.children); keys.Clear(); keys.AddRange(c.keys); } }
         public ComponentType GetComponentType() => type;
         public Component[] GetSubcomponents() => children.ToArray();
         public Key[] GetKeys() => keys.ToArray();
