@@ -1,6 +1,6 @@
 // Stand-in for the Exchange reader's entity layer: an Exchange entity is a handle to the component
 // tree node it stands for (model file, product occurrence, part, set, geometry). The handle table is
-// the stand-in's own; the entity calls only name, create, link and unlink tree nodes.
+// the stand-in's own; the entity calls only name, tag, create, link and unlink tree nodes.
 using System;
 using System.Linq;
 
@@ -39,6 +39,22 @@ namespace HPS
                 if (component == null) return false;
                 component.metadata[NameMetadata] = new StringMetadata(NameMetadata, in_name);
                 return true;
+            }
+
+            /// <summary>Stores a named text attribute on the entity (kept as the component's metadata).</summary>
+            public static bool SetAttribute(IntPtr in_entity, string in_name, string in_value)
+            {
+                var component = Get(in_entity);
+                if (component == null) return false;
+                component.metadata[in_name] = new StringMetadata(in_name, in_value);
+                return true;
+            }
+
+            public static bool GetAttribute(IntPtr in_entity, string in_name, out string out_value)
+            {
+                var component = Get(in_entity);
+                out_value = component != null && component.metadata.TryGetValue(in_name, out var value) ? value.value as string : null;
+                return out_value != null;
             }
 
             /// <summary>Makes a new entity of the type, named, under the owner when one is given.</summary>
