@@ -1,6 +1,6 @@
 // Stand-in for the Exchange reader's entity layer: an Exchange entity is a handle to the component
 // tree node it stands for (model file, product occurrence, part, set, geometry). The handle table is
-// the stand-in's own; the entity calls only name, tag, create, link and unlink tree nodes.
+// the stand-in's own; the entity calls only name, tag, hold data for, create, link and unlink tree nodes.
 using System;
 using System.Linq;
 
@@ -55,6 +55,20 @@ namespace HPS
                 var component = Get(in_entity);
                 out_value = component != null && component.metadata.TryGetValue(in_name, out var value) ? value.value as string : null;
                 return out_value != null;
+            }
+
+            /// <summary>
+            /// The data a reader stored for the entity (e.g. an annotation's values), null when it
+            /// stored none; the stand-in reads no file, so only callers store data.
+            /// </summary>
+            public static object GetData(IntPtr in_entity) => Get(in_entity)?.data;
+
+            public static bool SetData(IntPtr in_entity, object in_data)
+            {
+                var component = Get(in_entity);
+                if (component == null) return false;
+                component.data = in_data;
+                return true;
             }
 
             /// <summary>Makes a new entity of the type, named, under the owner when one is given.</summary>

@@ -218,6 +218,8 @@ namespace HPS
     {
         /// <summary>The Exchange entity handle the component stands for (see Exchange.Entity).</summary>
         internal IntPtr entity;
+        /// <summary>The data stored for the entity (see Exchange.Entity.GetData).</summary>
+        internal object data;
         public enum ComponentType
         {
             None, ExchangeModelFile, ExchangeProductOccurrence, ExchangePartDefinition, ExchangeView, ExchangeRepresentationItemMask, ExchangeRIBRepModel,
@@ -230,7 +232,7 @@ namespace HPS
         internal ComponentType type;
         public Component() { }
         public Component(Component in_that) { CopyFrom(in_that); }
-        internal override void CopyFrom(Object other) { if (other is Component c) { base.CopyFrom(c); type = c.type; entity = c.entity; metadata = c.metadata; children.Clear(); children.AddRange(c.children); keys.Clear(); keys.AddRange(c.keys); } }
+        internal override void CopyFrom(Object other) { if (other is Component c) { base.CopyFrom(c); type = c.type; entity = c.entity; data = c.data; metadata = c.metadata; children.Clear(); children.AddRange(c.children); keys.Clear(); keys.AddRange(c.keys); } }
         public ComponentType GetComponentType() => type;
         public Component[] GetSubcomponents() => children.ToArray();
         public Key[] GetKeys() => keys.ToArray();
