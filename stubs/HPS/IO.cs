@@ -181,6 +181,8 @@ namespace HPS
             /// <summary>The CAD model of a model-file component (the component's Exchange model file).</summary>
             public CADModel(HPS.Component in_that) { item = in_that?.item; entity = Entity.Of(in_that); }
             public IntPtr GetExchangeEntity() => entity;
+            /// <summary>The model file holds no state of its own in the stand-in; its tree is read through its entity.</summary>
+            public ReloadNotifier Reload() => new ReloadNotifier(Entity.Get(entity) != null ? IOResult.Success : IOResult.Failure);
         }
 
         public class Component : HPS.Component
@@ -188,6 +190,31 @@ namespace HPS
             public Component() { }
             public Component(HPS.Component in_that) : base(in_that) { entity = Entity.Of(in_that); }
             public IntPtr GetExchangeEntity() => entity;
+            /// <summary>Takes the entity's present subcomponents (after edits through Exchange.Entity).</summary>
+            public ReloadNotifier Reload()
+            {
+                if (Entity.Get(entity) is HPS.Component source && source != this) CopyFrom(source);
+                return new ReloadNotifier(IOResult.Success);
+            }
+        }
+
+        /// <summary>An Exchange view (capture) of a model.</summary>
+        public class Capture : Component
+        {
+            public Capture() { }
+            public Capture(HPS.Component in_that) : base(in_that) { }
+        }
+
+        /// <summary>An Exchange filter (a named show/hide rule) of a model.</summary>
+        public class Filter : Component
+        {
+            public Filter() { }
+            public Filter(HPS.Component in_that) : base(in_that) { }
+        }
+
+        public class ReloadNotifier : IONotifier
+        {
+            internal ReloadNotifier(IOResult in_status) : base(in_status) { }
         }
 
         public class ImportNotifier : IONotifier
@@ -243,6 +270,13 @@ namespace HPS
         internal Dictionary<string, Metadata> metadata = new Dictionary<string, Metadata>();
         public Metadata GetMetadata(string in_name) => metadata.TryGetValue(in_name, out var m) ? m : new Metadata();
         public Metadata[] GetAllMetadata() => metadata.Values.ToArray();
+    }
+
+    /// <summary>A named show/hide rule of a CAD model (a component of its own).</summary>
+    public class Filter : Component
+    {
+        public Filter() { }
+        public Filter(Component in_that) : base(in_that) { }
     }
 
     public static class Stream

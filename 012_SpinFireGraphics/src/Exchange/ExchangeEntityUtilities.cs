@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using Entity = HPS.Exchange.Entity;
 
 namespace SpinFire.Graphics.Utilities
@@ -12,6 +13,41 @@ namespace SpinFire.Graphics.Utilities
 
         /// <summary>The attribute under which an entity keeps its CAD layer index.</summary>
         public const string LayerAttribute = "Layer";
+
+        /// <summary>The attribute under which a view keeps whether it is the model's default view.</summary>
+        public const string DefaultViewAttribute = "IsDefaultView";
+
+        /// <summary>Whether the view entity is its model's default view; false with the reason for an entity that says nothing.</summary>
+        public static bool IsDefaultView(this IntPtr view, out string failReason)
+        {
+            failReason = null;
+            if (Entity.GetAttribute(view, DefaultViewAttribute, out var isDefault) && bool.TryParse(isDefault, out var value))
+            {
+                return value;
+            }
+            failReason = "The entity is no view.";
+            return false;
+        }
+
+        /// <summary>
+        /// The length of the edge of the body, summed along the polylines drawn for the edge; false
+        /// when the edge has none (the caller then measures its own points).
+        /// </summary>
+        public static bool CalculateLength(this IntPtr edge, IntPtr body, out double length)
+        {
+            length = 0;
+            var lines = Entity.Get(edge)?.GetKeys().Where(key => key.Type() == HPS.Type.LineKey).ToArray() ?? new HPS.Key[0];
+            foreach (var line in lines)
+            {
+                new HPS.LineKey(line).ShowPoints(out var points);
+                for (var index = 1; index < points.Length; index++)
+                {
+                    double x = points[index].x - points[index - 1].x, y = points[index].y - points[index - 1].y, z = points[index].z - points[index - 1].z;
+                    length += Math.Sqrt(x * x + y * y + z * z);
+                }
+            }
+            return lines.Length > 0;
+        }
 
         public static bool DeleteEntity(IntPtr entity, out string failReason) => SpinFire.Exchange.IO.Convert.DisposeEntity(entity, out failReason);
 
