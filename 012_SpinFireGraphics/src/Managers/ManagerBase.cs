@@ -136,6 +136,29 @@ namespace SpinFire.Graphics.Managers
             return true;
         }
 
+        /// <summary>
+        /// Loads a drawing file (the sheets the settings name, else the whole file) and builds a 2D
+        /// graphics model showing it, named after the configuration or else the file. False with the
+        /// reader's message when it cannot read the file, and false without one when cancelled.
+        /// </summary>
+        public static bool Import2DGraphics(IEventAggregator events, string filePath, string configurationDisplayName,
+            Import2DSettings import2DSettings, ExchangeImportModel exchangeImportModel, Visualization2DOptions visualization2DOptions,
+            out GraphicsModel graphics, out string errorMessage, CancellationToken cancellationToken = default)
+        {
+            graphics = null;
+            if (!Import(events, filePath, false, import2DSettings?.Configurations, exchangeImportModel, null,
+                    out CADModel cadModel, out errorMessage, cancellationToken: cancellationToken))
+            {
+                return false;
+            }
+
+            string documentName = configurationDisplayName ?? ZlpPathHelper.GetFileNameFromFilePath(filePath);
+            HPS.View view = HPS.Factory.CreateView(documentName);
+            view.AttachModel(cadModel.GetModel());
+            graphics = new Graphics2DModel(cadModel.GetModel(), view, true, filePath, documentName, visualization2DOptions);
+            return true;
+        }
+
         /// <summary>Gives the loaded model the name it is shown under.</summary>
         public static void SetImportDisplayName(CADModel cadModel, string importDisplayName)
         {
