@@ -2,6 +2,7 @@
 // tree node it stands for (model file, product occurrence, part, set, geometry). The handle table is
 // the stand-in's own; the entity calls only name, tag, hold data for, create, link and unlink tree nodes.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace HPS
@@ -56,6 +57,11 @@ namespace HPS
                 out_value = component != null && component.metadata.TryGetValue(in_name, out var value) ? value.value as string : null;
                 return out_value != null;
             }
+
+            /// <summary>The entity's text attributes (name and value) in the order they were stored.</summary>
+            public static KeyValuePair<string, string>[] GetAttributes(IntPtr in_entity) =>
+                Get(in_entity)?.metadata.Values.Where(m => m.value is string).Select(m => new KeyValuePair<string, string>(m.name, (string)m.value)).ToArray()
+                ?? new KeyValuePair<string, string>[0];
 
             /// <summary>
             /// The data a reader stored for the entity (e.g. an annotation's values), null when it
