@@ -74,7 +74,7 @@ namespace SpinFire.Exchange
     }
 
     /// <summary>Where a product occurrence's content is kept outside the file (a partition): its UUID and key.</summary>
-    public class ExchangePartitionDefinition
+    public struct ExchangePartitionDefinition
     {
         public ExchangePartitionDefinition(string uuid, string exchangeKey)
         {
@@ -92,7 +92,7 @@ namespace SpinFire.Exchange
         /// <summary>The partition the entity's content is kept in; false with the reason when it has none.</summary>
         public static bool TryGetPartitionDefinition(IntPtr entity, ref ExchangePartitionDefinition partitionDefinition, ref string message)
         {
-            if (Entity.GetData(entity) is ExchangePartitionDefinition found)
+            if (Entity.GetData(entity) is ExchangePartitionDefinition found && found.Uuid != null)
             {
                 partitionDefinition = found;
                 return true;
