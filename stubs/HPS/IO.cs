@@ -180,7 +180,10 @@ namespace HPS
             public CADModel(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
             /// <summary>The CAD model of a model-file component (the component's Exchange model file).</summary>
             public CADModel(HPS.Component in_that) { item = in_that?.item; entity = Entity.Of(in_that); }
+            public CADModel(HPS.CADModel in_that) { item = in_that?.item; entity = (in_that as CADModel)?.entity ?? IntPtr.Zero; }
             public IntPtr GetExchangeEntity() => entity;
+            /// <summary>The components directly under the model file.</summary>
+            public Component[] GetSubcomponents() => Entity.Get(entity)?.GetSubcomponents().Select(c => new Component(c)).ToArray() ?? new Component[0];
             /// <summary>The model file holds no state of its own in the stand-in; its tree is read through its entity.</summary>
             public ReloadNotifier Reload() => new ReloadNotifier(Entity.Get(entity) != null ? IOResult.Success : IOResult.Failure);
         }

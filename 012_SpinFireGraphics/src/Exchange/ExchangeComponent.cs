@@ -74,4 +74,42 @@ namespace SpinFire.Graphics
             return ExchangeComponent.InsertComponents(instance, children, ref volatileID);
         }
     }
+
+    /// <summary>Exchange model files of a rebuilt tree.</summary>
+    public static class ExchangeCADModel
+    {
+        /// <summary>Makes an instance of the model file (named as it) holding the given children.</summary>
+        public static bool BuildInstance(IntPtr cadModel, IntPtr[] children, ref IntPtr instance, ref string volatileID)
+        {
+            if (!Entity.GetName(cadModel, out var name))
+            {
+                return false;
+            }
+            instance = Entity.Create(ComponentType.ExchangeModelFile, name, IntPtr.Zero);
+            volatileID = Guid.NewGuid().ToString();
+            Entity.SetAttribute(instance, ExchangeComponent.VolatileIDAttribute, volatileID);
+            ExchangeComponent.SetSourceEntity(cadModel, instance, ref volatileID);
+            return ExchangeComponent.InsertComponents(instance, children, ref volatileID);
+        }
+    }
+
+    /// <summary>Rebuilt branches (parts and sets) of an illustration tree.</summary>
+    public static class ExchangeBranchBuilder
+    {
+        /// <summary>Makes a new component standing for the branch and holding the given children.</summary>
+        public static bool Build(IntPtr branch, IntPtr[] children, out IntPtr component, out string volatileID)
+        {
+            Entity.GetName(branch, out var name);
+            ExchangeComponent.CreateAssemblyComponent(name ?? string.Empty, out component, out volatileID);
+            ExchangeComponent.SetSourceEntity(branch, component, ref volatileID);
+            return ExchangeComponent.InsertComponents(component, children, ref volatileID);
+        }
+    }
+
+    /// <summary>Colours set on Exchange entities.</summary>
+    public static class ExchangeColor
+    {
+        /// <summary>Whether a front (face) colour is set on the entity.</summary>
+        public static bool FrontColorApplied(IntPtr entity) => Entity.GetAttribute(entity, SpinFire.Exchange.SpinFireExchange.FaceColorAttribute, out _);
+    }
 }
