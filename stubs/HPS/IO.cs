@@ -175,14 +175,49 @@ namespace HPS
         /// <summary>An Exchange CAD model; the stand-in loads none, so a model is only what callers build on it.</summary>
         public class CADModel : HPS.CADModel
         {
+            private IntPtr entity;
             public CADModel() { }
             public CADModel(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+            /// <summary>The CAD model of a model-file component (the component's Exchange model file).</summary>
+            public CADModel(HPS.Component in_that) { item = in_that?.item; entity = Entity.Of(in_that); }
+            public CADModel(HPS.CADModel in_that) { item = in_that?.item; entity = (in_that as CADModel)?.entity ?? IntPtr.Zero; }
+            public IntPtr GetExchangeEntity() => entity;
+            /// <summary>The components directly under the model file.</summary>
+            public Component[] GetSubcomponents() => Entity.Get(entity)?.GetSubcomponents().Select(c => new Component(c)).ToArray() ?? new Component[0];
+            /// <summary>The model file holds no state of its own in the stand-in; its tree is read through its entity.</summary>
+            public ReloadNotifier Reload() => new ReloadNotifier(Entity.Get(entity) != null ? IOResult.Success : IOResult.Failure);
         }
 
         public class Component : HPS.Component
         {
             public Component() { }
-            public Component(HPS.Component in_that) : base(in_that) { }
+            public Component(HPS.Component in_that) : base(in_that) { entity = Entity.Of(in_that); }
+            public IntPtr GetExchangeEntity() => entity;
+            /// <summary>Takes the entity's present subcomponents (after edits through Exchange.Entity).</summary>
+            public ReloadNotifier Reload()
+            {
+                if (Entity.Get(entity) is HPS.Component source && source != this) CopyFrom(source);
+                return new ReloadNotifier(IOResult.Success);
+            }
+        }
+
+        /// <summary>An Exchange view (capture) of a model.</summary>
+        public class Capture : Component
+        {
+            public Capture() { }
+            public Capture(HPS.Component in_that) : base(in_that) { }
+        }
+
+        /// <summary>An Exchange filter (a named show/hide rule) of a model.</summary>
+        public class Filter : Component
+        {
+            public Filter() { }
+            public Filter(HPS.Component in_that) : base(in_that) { }
+        }
+
+        public class ReloadNotifier : IONotifier
+        {
+            internal ReloadNotifier(IOResult in_status) : base(in_status) { }
         }
 
         public class ImportNotifier : IONotifier
@@ -211,6 +246,10 @@ namespace HPS
     /// <summary>A piece of a CAD model's component tree with the keys it produced.</summary>
     public class Component : Sprocket
     {
+        /// <summary>The Exchange entity handle the component stands for (see Exchange.Entity).</summary>
+        internal IntPtr entity;
+        /// <summary>The data stored for the entity (see Exchange.Entity.GetData).</summary>
+        internal object data;
         public enum ComponentType
         {
             None, ExchangeModelFile, ExchangeProductOccurrence, ExchangePartDefinition, ExchangeView, ExchangeRepresentationItemMask, ExchangeRIBRepModel,
@@ -223,7 +262,7 @@ namespace HPS
         internal ComponentType type;
         public Component() { }
         public Component(Component in_that) { CopyFrom(in_that); }
-        internal override void CopyFrom(Object other) { if (other is Component c) { base.CopyFrom(c); type = c.type; metadata = c.metadata; children.Clear(); children.AddRange(c.children); keys.Clear(); keys.AddRange(c.keys); } }
+        internal override void CopyFrom(Object other) { if (other is Component c) { base.CopyFrom(c); type = c.type; entity = c.entity; data = c.data; metadata = c.metadata; children.Clear(); children.AddRange(c.children); keys.Clear(); keys.AddRange(c.keys); } }
         public ComponentType GetComponentType() => type;
         public Component[] GetSubcomponents() => children.ToArray();
         public Key[] GetKeys() => keys.ToArray();
@@ -234,6 +273,13 @@ namespace HPS
         internal Dictionary<string, Metadata> metadata = new Dictionary<string, Metadata>();
         public Metadata GetMetadata(string in_name) => metadata.TryGetValue(in_name, out var m) ? m : new Metadata();
         public Metadata[] GetAllMetadata() => metadata.Values.ToArray();
+    }
+
+    /// <summary>A named show/hide rule of a CAD model (a component of its own).</summary>
+    public class Filter : Component
+    {
+        public Filter() { }
+        public Filter(Component in_that) : base(in_that) { }
     }
 
     public static class Stream
