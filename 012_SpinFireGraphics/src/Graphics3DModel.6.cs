@@ -6,7 +6,6 @@ using SpinFire.Graphics.EventArguments;
 using SpinFire.Graphics.Layouts;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Assembly;
-using SpinFire.Graphics.Models.Layouts;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Models.Views;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;

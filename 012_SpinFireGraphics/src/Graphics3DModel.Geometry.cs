@@ -10,15 +10,12 @@ namespace SpinFire.Graphics
     using HPS;
     using SpinFire.Common.Messages;
     using SpinFire.Common.Models;
-    using SpinFire.Graphics.Displays;
     using SpinFire.Graphics.Models;
     using SpinFire.Graphics.Models.Assembly;
     using SpinFire.Graphics.Models.Assembly.Serialization;
     using SpinFire.Graphics.Models.Markups;
     using SpinFire.Graphics.Models.Views;
     using SpinFire.Graphics.Models.Views.AssemblyItemStates;
-    using SpinFire.Graphics.Models.Views.AssemblyItemStates.Serialization;
-    using SpinFire.Graphics.Models.Views.Widgets;
     using SpinFire.IO;
     using UnitsNet;
     using UnitsNet.Units;

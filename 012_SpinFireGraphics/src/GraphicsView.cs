@@ -5,7 +5,6 @@ using Caliburn.Micro;
 using HPS;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Utilities;
-using SpinFire.Graphics.HoopsExtensions;
 using SpinFire.Graphics.Layouts;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Assembly;

@@ -1,6 +1,5 @@
 using System.Linq;
 
-using SpinFire.Core.Extensions;
 using SpinFire.Core.Linq;
 using SpinFire.IO.Data.Markups;
 using SpinFire.IO.Data.Markups.Linear;

@@ -2,7 +2,6 @@ using HPS;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.LinearAlgebra.Primitives;
-using SpinFire.Physics.Core;
 using SpinFire.Visualize.Utilities;
 using System.Collections.Generic;
 using System.Linq;

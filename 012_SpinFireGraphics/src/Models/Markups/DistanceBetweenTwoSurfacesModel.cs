@@ -1,23 +1,13 @@
 using Caliburn.Micro;
 using System.Linq;
 using HPS;
-using SpinFire.Core.Base;
-using SpinFire.Core.Collections;
-using SpinFire.Evaluation;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups.Graphics;
-using SpinFire.Graphics.Models.Visualize;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.LinearAlgebra.Primitives;
-using SpinFire.Models;
-using SpinFire.Models.Base;
-using SpinFire.Settings.Common;
-using SpinFire.Units.Base;
-using SpinFire.Utilities;
 using SpinFire.Visualize.Utilities;
-using SpinFire.Graphics.Properties;
 using ICommand = System.Windows.Input.ICommand;
 using OfType = System.Linq.Enumerable;
 

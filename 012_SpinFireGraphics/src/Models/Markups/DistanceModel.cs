@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SpinFire.Graphics.Cameras;
 using SpinFire.Graphics.Utilities;
 using SpinFire.Visualize.Utilities;
 using SpinFire.Graphics.Models.Markups.Graphics;

@@ -1,31 +1,18 @@
 using HPS;
-using SpinFire.Components.Properties;
 using SpinFire.Core;
-using SpinFire.Core.Base;
-using SpinFire.Core.Collections;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Models.Markups.Graphics;
-using SpinFire.Graphics.Models.Visualize;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO;
 using SpinFire.IO.Data.Markups;
 using SpinFire.IO.Data.Markups.Circular;
 using SpinFire.LinearAlgebra.Primitives;
-using SpinFire.Models;
-using SpinFire.Models.Base;
-using SpinFire.Settings.Common;
-using SpinFire.Settings.Export;
-using SpinFire.Units;
-using SpinFire.Units.Base;
-using SpinFire.Utilities;
-using SpinFire.Visualize.LocalGraphAdapter;
 using SpinFire.Visualize.Utilities;
 using Color = System.Windows.Media.Color;
 using Caliburn.Micro;
-using SpinFire.Graphics.Properties;
 
 namespace SpinFire.Graphics.Models.Markups
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reactive.Subjects;
 using System.Windows.Media;
 using HPS;
+using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.Graphics.Models.Views;
@@ -201,7 +202,7 @@ namespace SpinFire.Graphics.Models.Markups
                 if (MarkupData.IsVisible == value)
                     return;
                 MarkupData.IsVisible = value;
-                ApplyVisibility();
+                ApplyVisibility(value);
             }
         }
 
@@ -238,10 +239,13 @@ namespace SpinFire.Graphics.Models.Markups
         public virtual bool HasListEntry => true;
 
         /// <summary>False once the markup has been disposed.</summary>
-        public bool IsValid => !_disposed;
+        public virtual bool IsValid => !_disposed;
 
         /// <summary>The user views the markup is shown in.</summary>
         public IEnumerable<UserViewItemModel> UserViews => _userViews;
+
+        /// <summary>The view models (list rows) that show this markup.</summary>
+        protected List<IMarkupViewModel> ViewModels => _viewModels;
 
         #endregion
 
@@ -271,7 +275,7 @@ namespace SpinFire.Graphics.Models.Markups
         }
 
         /// <summary>Recomputes the name from the markup's values; markups whose name shows a value override it.</summary>
-        public virtual void UpdateName()
+        protected virtual void UpdateName()
         {
         }
 
@@ -282,12 +286,12 @@ namespace SpinFire.Graphics.Models.Markups
             RedrawTextBox();
         }
 
-        protected virtual void CommentsUpdated()
+        public virtual void CommentsUpdated()
         {
             RedrawTextBox();
         }
 
-        protected virtual void HyperlinkUpdated()
+        public virtual void HyperlinkUpdated()
         {
         }
 
@@ -373,7 +377,7 @@ namespace SpinFire.Graphics.Models.Markups
             AddMarkupGraphicsModel(markupGraphicsModel);
             Point3D insertPoint = InsertPoint;
             markupGraphicsModel.AddToView(graphicsView, new Point((float)insertPoint.X, (float)insertPoint.Y, (float)insertPoint.Z));
-            ApplyVisibility();
+            ApplyVisibility(Visible);
         }
 
         /// <summary>Draws the markup in a view unless it is drawn there already.</summary>
@@ -479,10 +483,40 @@ namespace SpinFire.Graphics.Models.Markups
                 action(item);
         }
 
-        protected virtual void ApplyVisibility()
+        protected virtual void ApplyVisibility(bool isVisible)
         {
             foreach (MarkupGraphicsModel markupGraphicsModel in MarkupGraphicsModels)
-                markupGraphicsModel.SetVisible(Visible);
+                markupGraphicsModel.SetVisible(isVisible);
+        }
+
+        /// <summary>Draws the markup's items over the model (overlay) or in the scene's depth order.</summary>
+        public virtual void SetOverlay(bool enable)
+        {
+            HPS.Drawing.Overlay attribute = enable ? HPS.Drawing.Overlay.Default : HPS.Drawing.Overlay.None;
+            DoActionOnMarkupGraphicItemModel<MarkupGraphicItemModel>(item => item.MarkupItemSegment.GetDrawingAttributeControl().SetOverlay(attribute));
+        }
+
+        /// <summary>Markups that show the shells they measure highlight them; others have none.</summary>
+        public virtual void HighlightShells(bool enable)
+        {
+        }
+
+        /// <summary>Applies the markup's translation to the given graphics model; false when nothing changed.</summary>
+        public virtual bool UpdateTransform(MarkupGraphicsModel markupGraphicsModel = null) => false;
+
+        /// <summary>Writes the files a markup keeps beside a saved model (e.g. images); most keep none.</summary>
+        public virtual void ExportFiles(string modelFolderPath, string imageGuid)
+        {
+        }
+
+        /// <summary>Forgets an assembly item the markup refers to (the item is being removed).</summary>
+        public virtual void RemoveAssociatedAssemblyItemModel(AssemblyItemModel assemblyItemModel)
+        {
+        }
+
+        /// <summary>Refreshes what the markup derives from its assembly items after they changed.</summary>
+        public virtual void UpdateDataRelatedToAssociatedAssemblyItemModels()
+        {
         }
 
         public virtual void Highlight()

@@ -3,23 +3,15 @@ using System.Linq;
 using HPS;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Markups.Notes;
 using System.Windows;
 using static HPS.Exchange;
 using SpinFire.Exchange.CoreCAM;
-using SpinFire.Graphics.Models.Markups.Angular;
 using SpinFire.Graphics.Models.Markups.Linear;
-using SpinFire.IO.Data.Model;
 using SpinFire.IO.Data.Assembly;
-using SpinFire.IO.Data.Model.CNC.MachiningSequence;
 using SpinFire.IO.Data.Markups.Angular;
 using SpinFire.IO.Data.Markups.Notes;
 using SpinFire.LinearAlgebra;
 using SpinFire.LinearAlgebra.Primitives;
-using SpinFire.Visualize.Manipulators.Segment;
-using SpinFire.Visualize.SegmentKeys.Models;
-using SpinFire.Visualize.Segments;
-using SpinFire.Visualize.Segments.Markups;
 
 namespace SpinFire.Graphics.Models.Markups
 {

@@ -6,22 +6,10 @@ using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Circular;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.LinearAlgebra.Primitives;
-using SpinFire.Models;
-using SpinFire.Models.Base;
-using SpinFire.Settings.Common;
-using SpinFire.Settings.Export;
-using SpinFire.Utilities;
 using SpinFire.Visualize.Utilities;
 using SpinFire.Graphics;
-using SpinFire.Graphics.Models.Visualize;
 using SpinFire.IO;
-using SpinFire.Models.Analysis;
-using SpinFire.Settings;
-using SpinFire.Settings.Visualize;
 using SpinFire.Visualize;
-using SpinFire.SolidKitBuilder.Brep;
-using SpinFire.SolidKitBuilder.Geometry;
-using SpinFire.Visualize.FittingFeature;
 using Vector3D = SpinFire.LinearAlgebra.Primitives.Vector3D;
 
 namespace SpinFire.Graphics.Models.Markups

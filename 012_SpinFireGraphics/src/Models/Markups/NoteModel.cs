@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows;
 using HPS;
 using SpinFire.Graphics.Models.Markups.Graphics;
-using SpinFire.Visualize.Manipulators.Markups.Manipulators;
-using SpinFire.Visualize.SegmentKeys.Models;
 
 namespace SpinFire.Graphics.Models.Markups
 {

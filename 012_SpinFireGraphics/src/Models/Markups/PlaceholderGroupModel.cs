@@ -6,9 +6,6 @@ using SpinFire.IO.Data.Markups.Circular;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.IO.Options;
 using SpinFire.LinearAlgebra.Primitives;
-using SpinFire.Models;
-using SpinFire.Models.Base;
-using SpinFire.Units.Base;
 using SpinFire.Visualize.Utilities;
 
 namespace SpinFire.Graphics.Models.Markups

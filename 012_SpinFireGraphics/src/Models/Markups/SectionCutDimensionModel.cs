@@ -1,24 +1,13 @@
 using System.Collections.Generic;
 using System.Windows.Media;
 using Caliburn.Micro;
-using SpinFire.Components.Properties;
 using SpinFire.Core;
-using SpinFire.Core.Base;
-using SpinFire.Evaluation;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.IO.Data.Markups.Sectioning;
-using SpinFire.Licensing;
 using SpinFire.LinearAlgebra.Primitives;
-using SpinFire.Models;
-using SpinFire.Models.Base;
-using SpinFire.Settings;
-using SpinFire.Settings.Common;
-using SpinFire.Units;
-using SpinFire.Units.Base;
-using SpinFire.Utilities;
 using SpinFire.Visualize.Utilities;
 using Color = System.Windows.Media.Color;
 

@@ -3,7 +3,6 @@ namespace SpinFire.Graphics.Models.Markups;
 using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
-using IO.Data.Markups.Linear.PhysicalPropertiesData;
 using LinearAlgebra.Primitives;
 
 internal partial class SphereDisplayData

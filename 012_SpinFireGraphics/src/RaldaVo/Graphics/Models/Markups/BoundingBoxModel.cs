@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows;
 using SpinFire.Exchange.Artifacts;
 using SpinFire.Drawing;
-using SpinFire.Drawing.Primitives;
 using SpinFire.Graphics.Caches;
 using SpinFire.Graphics.Collections.Generic;
 using SpinFire.Graphics.Interfaces;
