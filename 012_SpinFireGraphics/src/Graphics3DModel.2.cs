@@ -377,7 +377,7 @@ namespace SpinFire.Graphics
             AssemblyItemModel item,
             GeometryData geometryData,
             ref TType mutationNewValue,
-            AssemblyItemStateMutation<TType> mutationFunction)
+            SetAssemblyItemStateSetterDelegate<TType> mutationFunction)
         {
             // States equal to the default are never stored: an existing entry that returns to
             // default is removed, and a new default state is not added.

@@ -14,7 +14,6 @@ namespace SpinFire.Graphics
   using Exchange;
   using SpinFire.Geometry;
   using HPS;
-  using Interop;
   using IO;
   using IO.Options.Visualization;
   using Managers;
@@ -40,7 +39,7 @@ namespace SpinFire.Graphics
   using System.Windows.Controls;
   using Common.Managers;
   using ZetaLongPaths;
-  using MessageBox = Controls.MessageBox.MessageBox;
+  using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
   using System.Reactive;
   using System.Reactive.Linq;
   using System.Reactive.Subjects;

@@ -36,8 +36,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using File = System.IO.File;
-using Position = HPS.Position;
-using HPS.Exchange.Metadata;
+using CADModel = HPS.Exchange.CADModel;
 using Key = HPS.Key;
 
 namespace SpinFire.Graphics

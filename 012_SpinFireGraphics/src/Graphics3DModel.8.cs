@@ -10,6 +10,7 @@ namespace SpinFire.Graphics
 
     using HPS;
     using static HPS.Exchange;
+    using CADModel = HPS.Exchange.CADModel;
 
     using MathNet.Numerics.LinearAlgebra.Double;
 

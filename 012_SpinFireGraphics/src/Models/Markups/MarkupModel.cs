@@ -158,10 +158,10 @@ namespace SpinFire.Graphics.Models.Markups
         }
 
         /// <summary>How far the markup has been moved from its insert point.</summary>
-        public Vector3D Translation
+        public HPS.Vector Translation
         {
-            get => MarkupData.Translation;
-            set => MarkupData.Translation = value;
+            get => new HPS.Vector((float)MarkupData.Translation.X, (float)MarkupData.Translation.Y, (float)MarkupData.Translation.Z);
+            set => MarkupData.Translation = new Vector3D(value.x, value.y, value.z);
         }
 
         public Color LineColor
@@ -545,8 +545,7 @@ namespace SpinFire.Graphics.Models.Markups
         public virtual void Translate(float deltaX, float deltaY, float deltaZ)
         {
             MarkupGraphicsModels.ForEach(m => m.Translate(deltaX, deltaY, deltaZ));
-            Vector3D translation = Translation;
-            Translation = new Vector3D(translation.X + deltaX, translation.Y + deltaY, translation.Z + deltaZ);
+            Translation += new HPS.Vector(deltaX, deltaY, deltaZ);
         }
 
         public void ViewSizeChanged(GraphicsView graphicsView)

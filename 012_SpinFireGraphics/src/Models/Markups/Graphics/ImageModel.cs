@@ -6,6 +6,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.IO.Compression;
 using Image = System.Drawing.Image;
+using Point = HPS.Point;
 
 namespace SpinFire.Graphics.Models.Markups.Graphics
 {

@@ -10,6 +10,7 @@ using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.Graphics.Utilities;
 
 using IO.Data.Markups.Shapes;
+using LinePattern = IO.Data.Markups.Shapes.LinePattern;
 
 using Interfaces;
 

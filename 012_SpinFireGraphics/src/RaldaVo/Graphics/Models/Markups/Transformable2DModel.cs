@@ -142,6 +142,38 @@ public abstract class Transformable2DModel : ShapeModel, ITransformable2DModel
         UpdateTransform();
     }
 
+    /// <see cref="ITransformable2DModel.Transform"/>
+    public bool Transform(Point position, float width, float height, float rotation)
+    {
+        // Each value is taken only when it is usable; a locked markup keeps its place.
+        bool transformed = false;
+        if (!LockPosition && !float.IsNaN(position.x) && !float.IsNaN(position.y))
+        {
+            Translation = position - InsertPoint.ToHpsPoint();
+            transformed = true;
+        }
+
+        if (width > 0 && !float.IsInfinity(width))
+        {
+            Transformable2DData.Width = width;
+            transformed = true;
+        }
+
+        if (height > 0 && !float.IsInfinity(height))
+        {
+            Transformable2DData.Height = height;
+            transformed = true;
+        }
+
+        if (!float.IsNaN(rotation) && !float.IsInfinity(rotation))
+        {
+            Transformable2DData.Rotation = rotation;
+            transformed = true;
+        }
+
+        return transformed && UpdateTransform();
+    }
+
     #endregion
 
     #region - Private attributes
@@ -164,6 +196,9 @@ public abstract class Transformable2DModel : ShapeModel, ITransformable2DModel
     #endregion
 
     #region - Accessors
+
+    /// <summary>Where the shape is drawn: its insert point moved by its translation.</summary>
+    protected Point Position => InsertPoint.ToHpsPoint() + Translation;
 
     /// <summary>
     /// <see cref="Transformable2DData"/>
