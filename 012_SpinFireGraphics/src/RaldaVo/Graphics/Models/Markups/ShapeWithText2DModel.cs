@@ -9,6 +9,7 @@ using Common.Utilities;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.Graphics.Utilities;
 
+using IO.Data.Markups;
 using IO.Data.Markups.Shapes;
 using LinePattern = IO.Data.Markups.Shapes.LinePattern;
 

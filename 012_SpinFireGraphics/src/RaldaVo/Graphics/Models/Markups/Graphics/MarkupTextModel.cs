@@ -266,8 +266,8 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             points[3].x -= outlinePadding;
             points[3].y += outlinePadding;
 
-            var lowerLeft = points[2].RaldaVoPoint2D();
-            var upperRight = points[0].RaldaVoPoint2D();
+            var lowerLeft = points[2].ToPoint2D();
+            var upperRight = points[0].ToPoint2D();
             // Bounds take the outline-expanded corners, so they include the outline margin.
             TextBoxBounds = new Bounds2D(ref lowerLeft, ref upperRight);
             // Only 3D documents get the shaded outlines; other documents stop after setting

@@ -1,4 +1,4 @@
-namespace SpinFire.Graphics.Models.Markups.Linear;
+namespace SpinFire.Graphics.Models.Markups;
 
 using System.Linq;
 
