@@ -67,6 +67,17 @@ namespace SpinFire.Graphics
         /// <summary>A 2D document is a drawing; every other model is a 3D document.</summary>
         public DocumentType Type => this is Graphics2DModel ? DocumentType.Document2D : DocumentType.Document3D;
 
+        /// <summary>
+        /// The older names some markups compare <see cref="Type"/> with: 3D graphics and PMI live in
+        /// 3D documents, markup drawings in 2D ones.
+        /// </summary>
+        public static class GraphicsModelType
+        {
+            public const DocumentType Graphics3D = DocumentType.Document3D;
+            public const DocumentType PMI = DocumentType.Document3D;
+            public const DocumentType Markup = DocumentType.Document2D;
+        }
+
         public IEventAggregator Events { get; protected set; }
 
         /// <summary>The control that hosts the renderer's window and canvas.</summary>

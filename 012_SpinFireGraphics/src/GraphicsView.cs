@@ -1453,7 +1453,7 @@ namespace SpinFire.Graphics
                     .SetLines(Selectability.Value.On));
                 // Get the element ids of the lowest selectable elements at location
                 numberOfElements = WindowKey.GetSelectionControl()
-                    .SelectByPoint(location, GraphicsModel.SelectionOptions.SelectionOptionsKit, out selectionResults);
+                    .SelectByPoint(location, GraphicsModel.StyleManager.GeneralSelectionOptionsVisibleOnly, out selectionResults);
                 // Restores the selectability that was in effect before the pick.
                 PopSelectability();
             }

@@ -31,7 +31,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
         protected override void Highlight()
         {
             if (_areFacesSelectable == true)
-                _faceSegment.GetStyleControl().PushSegment(_graphicsModel.Tools.SelectionStyleSegment);
+                _faceSegment.GetStyleControl().PushSegment(_graphicsModel.StyleManager.HighlightSegmentKey);
             else
                 base.Highlight();
         }

@@ -22,7 +22,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
 
         private void RestoreDefaultLinePattern()
         {
-            _graphicsModel.Tools.Portfolio.DefineLinePattern(_defaultLinePattern.LinePatternName, _defaultLinePattern.LinePatternKit);
+            _graphicsModel.StyleManager.PortfolioKey.DefineLinePattern(_defaultLinePattern.LinePatternName, _defaultLinePattern.LinePatternKit);
             _lineAttributeControl.SetPattern(_defaultLinePattern.LinePatternName, _defaultLinePattern.LinePatternOptionsKit);
         }
 

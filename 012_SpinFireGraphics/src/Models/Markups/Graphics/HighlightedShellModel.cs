@@ -33,12 +33,12 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             if (enable)
             {
                 _shell.Up().GetStyleControl()
-                    .PushSegment(_graphicsModel.Viewer3DDisplay.HighlightedShellMaterialMapping);
+                    .PushSegment(_graphicsModel.StyleManager.HighlightSegmentKey);
             }
             else
             {
                 // Flush removes the pushed highlight style so the shell returns to its own look.
-                _shell.Up().GetStyleControl().Flush(_graphicsModel.Viewer3DDisplay.HighlightedShellMaterialMapping);
+                _shell.Up().GetStyleControl().Flush(_graphicsModel.StyleManager.HighlightSegmentKey);
             }
         }
 

@@ -27,7 +27,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
         public void InsertImage(ImageKit imageKit, string guid, Point[] shellBounds)
         {
             _segment = MarkupItemSegment.Subsegment();
-            ImageUtilities.InsertImageToSegmentKey(imageKit, _segment, guid, _graphicsModel.Viewer3DDisplay.ViewPlane, shellBounds);
+            ImageUtilities.InsertImageToSegmentKey(imageKit, _segment, guid, _graphicsModel.StyleManager.PortfolioKey, shellBounds);
         }
 
         public void InsertImage(string guid, Point[] shellBounds)
@@ -56,7 +56,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
                 imageKit.SetData(imageData);
                 imageKit.SetSize(500, 500);
                 imageKit.SetFormat(HPS.Image.Format.Png);
-                ImageUtilities.InsertImageToSegmentKey(imageKit, _segment, guid, _graphicsModel.Viewer3DDisplay.ViewPlane, shellBounds);
+                ImageUtilities.InsertImageToSegmentKey(imageKit, _segment, guid, _graphicsModel.StyleManager.PortfolioKey, shellBounds);
                 // The conversion happens after insertion, so the scene gets the PNG data and only
                 // the returned kit holds RGBA.
                 imageKit.Convert(HPS.Image.Format.RGBA);

@@ -59,7 +59,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
         protected override void Highlight()
         {
             // Every Highlight push must be matched by one Unhighlight pop on the same segment.
-            _lineSegment.GetStyleControl().PushSegment(_graphicsModel.Tools.SelectionLineStyleSegment);
+            _lineSegment.GetStyleControl().PushSegment(_graphicsModel.StyleManager.HighlightSegmentKey);
         }
 
         protected override void Unhighlight()
@@ -98,7 +98,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             string createdLinePatternName;
             // The pattern is applied only if a named pattern was generated; otherwise the default
             // pattern is used.
-            if (_graphicsModel.Tools.GenerateLinePatternName(startBoundaryCapGlyph, endBoundaryCapGlyph, width, pattern, out createdLinePatternName))
+            if (_graphicsModel.StyleManager.GetExistingOrDefineNewCapLinePattern(startBoundaryCapGlyph, endBoundaryCapGlyph, width, pattern, out createdLinePatternName))
             {
                 _lineAttributeControl.SetPattern(createdLinePatternName);
                 return;

@@ -34,8 +34,8 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
         {
             // Every Highlight must be matched by one Unhighlight, because each one pops a single
             // style from both segments.
-            _boundingSegment.GetStyleControl().PushSegment(_graphicsModel._styleManager.HighlightStyle);
-            _stampSegment.GetStyleControl().PushSegment(_graphicsModel._styleManager.HighlightStyle);
+            _boundingSegment.GetStyleControl().PushSegment(_graphicsModel.StyleManager.HighlightSegmentKey);
+            _stampSegment.GetStyleControl().PushSegment(_graphicsModel.StyleManager.HighlightSegmentKey);
         }
 
         protected override void Unhighlight()
