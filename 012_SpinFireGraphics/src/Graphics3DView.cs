@@ -99,6 +99,8 @@ namespace SpinFire.Graphics
 
         #region Properties
 
+        private double _currentZoom;
+
         public Graphics3DModel Graphics3DModel { get; }
 
         /// <summary>The place of the view among the document's views.</summary>
@@ -591,6 +593,108 @@ namespace SpinFire.Graphics
         public override void UpdateGrid()
         {
             GridModel?.UpdateGrid();
+        }
+
+        #endregion
+
+        #region Camera and zoom
+
+        /// <summary>The direction the camera looks from (as set by the last preset or view item).</summary>
+        public CameraDirection CurrentCameraViewDirection => CameraDirectionMode;
+
+        /// <summary>Where the context menu of this view was closed, in world coordinates.</summary>
+        public Point WorldPointOnContextMenuClose { get; set; }
+
+        /// <summary>Adds mouse wheel steps to the zoom the view has gathered (zooming in counts up).</summary>
+        public void UpdateCurrentZoom(double wheelDelta)
+        {
+            _currentZoom += wheelDelta;
+        }
+
+        public double GetCurrentZoom() => _currentZoom;
+
+        /// <summary>Turns the camera to the item's bounds; an item without bounds leaves the camera as it is.</summary>
+        public void FocusOnAssemblyItem(AssemblyItemModel assemblyItemModel)
+        {
+            Point[] bounds = null;
+            if (assemblyItemModel != null && assemblyItemModel.GetBounds(ref bounds, this) && bounds != null)
+                FocusOn3DBox(bounds);
+        }
+
+        /// <summary>Draws the view now (after it was set up without a zoom fit).</summary>
+        public void Show()
+        {
+            Update();
+        }
+
+        #endregion
+
+        #region Item states
+
+        public void SetHideSurfacesAndSolidsForAssemblyItem(AssemblyItemModel assemblyItemModel, bool hide) =>
+            ChangeAssemblyItemState(assemblyItemModel, state => state.HideSurfacesAndSolids = hide);
+
+        public void SetHideCurvesAndPolywiresForAssemblyItem(AssemblyItemModel assemblyItemModel, bool hide) =>
+            ChangeAssemblyItemState(assemblyItemModel, state => state.HideCurvesAndPolywires = hide);
+
+        public void SetHidePointsForAssemblyItem(AssemblyItemModel assemblyItemModel, bool hide) =>
+            ChangeAssemblyItemState(assemblyItemModel, state => state.HidePoints = hide);
+
+        public void SetSectionProfileColorForAssemblyItem(AssemblyItemModel assemblyItemModel, Color? color) =>
+            ChangeAssemblyItemState(assemblyItemModel, state => state.SectionProfileColor = color);
+
+        /// <summary>
+        /// A preview transform is only drawn (on the temporary layer) and is not kept in the
+        /// view's states; otherwise the transform becomes the item's state in this view.
+        /// </summary>
+        public void SetTransformForAssemblyItem(AssemblyItemModel assemblyItemModel, MatrixKit transformMatrix, bool isPreviewTransform = false)
+        {
+            if (!isPreviewTransform)
+            {
+                ChangeAssemblyItemState(assemblyItemModel, state => state.TransformMatrix = transformMatrix);
+                return;
+            }
+
+            if (Graphics3DModel.GetOrCreateSegmentStateModel(assemblyItemModel, out SegmentStateModel segmentStateModel))
+                segmentStateModel.GetOrCreateSegmentStateStyle(Index).SetTransform(transformMatrix, SegmentStateStyle.Layer.Temporary);
+        }
+
+        public void FlushPreviewTransformForAssemblyItem(AssemblyItemModel assemblyItemModel)
+        {
+            if (Graphics3DModel.GetOrCreateSegmentStateModel(assemblyItemModel, out SegmentStateModel segmentStateModel) &&
+                segmentStateModel.TryGetSegmentStateStyle(Index, out SegmentStateStyle style))
+                style.UnsetTransform(layer: SegmentStateStyle.Layer.Temporary);
+        }
+
+        public void FlushTemporaryStyleForAssemblyItem(AssemblyItemModel assemblyItemModel)
+        {
+            if (Graphics3DModel.GetOrCreateSegmentStateModel(assemblyItemModel, out SegmentStateModel segmentStateModel) &&
+                segmentStateModel.TryGetSegmentStateStyle(Index, out SegmentStateStyle style))
+                style.FlushTemporaryLayer();
+        }
+
+        /// <summary>Draws the item as its state in this view says (default look when it has none).</summary>
+        public void ApplyAssemblyItemStateStyle(AssemblyItemModel assemblyItemModel)
+        {
+            if (Graphics3DModel.GetOrCreateSegmentStateModel(assemblyItemModel, out SegmentStateModel segmentStateModel))
+                segmentStateModel.GetOrCreateSegmentStateStyle(Index)
+                    .ApplyAssemblyItemState(GetAssemblyItemState(assemblyItemModel) ?? new AssemblyItemState());
+        }
+
+        /// <summary>Changes the item's state in this view; a state back at its default is not kept.</summary>
+        private void ChangeAssemblyItemState(AssemblyItemModel assemblyItemModel, Action<AssemblyItemState> change)
+        {
+            AssemblyItemState state = GetAssemblyItemState(assemblyItemModel) ?? new AssemblyItemState();
+            change(state);
+            if (state.EqualsToDefault())
+            {
+                if (AssemblyItemStatesByAssemblyItemModel.ContainsKey(assemblyItemModel))
+                    AssemblyItemStatesByAssemblyItemModel.Remove(assemblyItemModel);
+            }
+            else
+            {
+                AssemblyItemStatesByAssemblyItemModel[assemblyItemModel] = state;
+            }
         }
 
         #endregion

@@ -168,7 +168,7 @@ namespace SpinFire.Graphics.Models.Assembly
                 return keyPath;
             keyPath.Append(graphics3DView.GraphicsModelIncludeKey);
             keyPath.Append(graphics3DView.GraphicsModelContainerSegmentKey);
-            keyPath.Append(graphics3DView.GraphicsModelContainerIncludeKey);
+            keyPath.Append(graphics3DView.GraphicsModelIncludeKey);
             if (graphics3DView.KeyPath != (KeyPath)null)
                 keyPath.Append(graphics3DView.KeyPath);
 

@@ -257,6 +257,12 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
         /// Removes the segment state style at the view index
         /// </summary>
         /// <param name="viewIndex"></param>
+        /// <summary>Draws the item in the given view as the state says.</summary>
+        public void ApplyAssemblyItemState(AssemblyItemState assemblyItemState, int viewIndex)
+        {
+            GetOrCreateSegmentStateStyle(viewIndex).ApplyAssemblyItemState(assemblyItemState);
+        }
+
         public void RemoveSegmentStateStyle(int viewIndex)
         {
             var state = _segmentStates[viewIndex];
