@@ -83,6 +83,13 @@ namespace SpinFire.Graphics
         /// <summary>The control that hosts the renderer's window and canvas.</summary>
         public SprocketsControl ViewControl { get; set; }
 
+        /// <summary>The driver the model's window draws with.</summary>
+        public HPS.Window.Driver GraphicsDriver => ViewControl?.Driver ?? HPS.Window.Driver.Default3D;
+
+        /// <summary>An off-screen window of the given size drawn with the model's driver.</summary>
+        public HPS.OffScreenWindowKey CreateOffScreenWindow(uint width, uint height) =>
+            HPS.Database.CreateOffScreenWindow(width, height, new HPS.OffScreenWindowOptionsKit().SetDriver(GraphicsDriver));
+
         /// <summary>The WPF host of <see cref="ViewControl"/>.</summary>
         public ExtendedWindowsFormsHost GraphicsRegion { get; set; }
 
@@ -284,6 +291,17 @@ namespace SpinFire.Graphics
             return ConvertLengthFromDefaultToSpecifiedUnit(value, _lengthUnit);
         }
 
+        /// <summary>A length in the model's unit as shown: in the active unit and precision, optionally with "L = ".</summary>
+        public string GetDisplayLength(double length, bool displayUnits, bool showTitle) =>
+            MarkupUtilities.FormatLength(this, _lengthUnit, displayUnits, length, _decimalPlaces, showTitle);
+
+        /// <summary>An area in the model's square unit as shown: in the active unit and precision, optionally with its title.</summary>
+        public string GetDisplayArea(double area, bool displayUnits, bool showTitle)
+        {
+            string text = MarkupUtilities.FormatArea(this, _lengthUnit, displayUnits, area, _decimalPlaces);
+            return showTitle ? text : text.Substring(text.IndexOf(" = ", StringComparison.Ordinal) + 3);
+        }
+
         /// <summary>Converts an area in the model's square unit to the square of <paramref name="lengthUnit"/>.</summary>
         public double ConvertAreaFromDefaultToSpecifiedUnit(double value, LengthUnit lengthUnit)
         {
@@ -385,6 +403,17 @@ namespace SpinFire.Graphics
         public void Push(Transaction transaction)
         {
             TransactionManager.Push(transaction);
+        }
+
+        /// <summary>How many undoable actions the model holds (changes since then show as a different count).</summary>
+        public int RecentActionCount => TransactionManager.GetChanges().Length;
+
+        /// <summary>Records the selected view's camera move since the last recorded camera as one undo step.</summary>
+        public void AddCameraTransaction()
+        {
+            if (SelectedGraphicsView != null &&
+                Models.Views.AssemblyItemStates.ResetStateModel.CreateResetToDefaultCameraTransaction(SelectedGraphicsView) is Transaction transaction)
+                Push(transaction);
         }
 
         #endregion

@@ -44,7 +44,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
 
         private void SetArrowPattern()
         {
-            _lineSegment.GetLineAttributeControl().SetPattern(this._graphicsModel.UnitsView.GetDoubleArrowPatternName(_arrowColor));
+            _lineSegment.GetLineAttributeControl().SetPattern(this._graphicsModel.StyleManager.GetDistanceLineStyle(_arrowColor));
         }
 
 

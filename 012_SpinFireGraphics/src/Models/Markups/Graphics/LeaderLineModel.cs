@@ -86,7 +86,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             {
                 // With no arrow color, the named leader pattern is used instead of a pattern made
                 // from one solid color.
-                this._leaderSegment.GetLineAttributeControl().SetPattern(this._arrowColor.HasValue ? this._graphicsModel.UnitsView.GetSolidColorPatternName(_arrowColor.Value)
+                this._leaderSegment.GetLineAttributeControl().SetPattern(this._arrowColor.HasValue ? this._graphicsModel.StyleManager.GetLeaderLineStyle(_arrowColor.Value)
                                                                                                    : Managers.HealingManager.GetLinePatternDefinitionString(Managers.HealingManager.LinePatternDefinition.Leader));
             }
         }
