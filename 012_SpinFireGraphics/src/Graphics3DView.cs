@@ -550,6 +550,21 @@ namespace SpinFire.Graphics
             SegmentKey.GetMaterialMappingControl().SetWindowColor(new RGBAColor(color.ScR, color.ScG, color.ScB, color.ScA));
         }
 
+        /// <summary>Draws the background as a gradient from the background colour when the model has gradients on, else plain.</summary>
+        public void ToggleGradient()
+        {
+            if (Graphics3DModel.GradientEnabled)
+            {
+                SegmentKey.GetSubwindowControl().SetBackground(Subwindow.Background.GradientBottomToTop);
+                SegmentKey.GetMaterialMappingControl().SetWindowContrastColor(
+                    Utilities.ColorUtilities.ComputeGradientContrastColor(Graphics3DModel.WindowBackgroundColor));
+            }
+            else
+            {
+                SegmentKey.GetSubwindowControl().SetBackground(Subwindow.Background.SolidColor);
+            }
+        }
+
         /// <summary>Shows or hides the section's cutting planes in this view.</summary>
         public void SetSectionEnabled(bool sectionEnabled)
         {
@@ -625,6 +640,29 @@ namespace SpinFire.Graphics
         public void Show()
         {
             Update();
+        }
+
+        #endregion
+
+        #region User views
+
+        /// <summary>Stores this view's camera in the user view.</summary>
+        public void UpdateViewItemCamera(UserViewItemModel userViewItemModel)
+        {
+            userViewItemModel?.UpdateCamera(HPSView);
+        }
+
+        /// <summary>Stores this view's item states in the user view.</summary>
+        public void UpdateViewItemGeometry(UserViewItemModel userViewItemModel)
+        {
+            userViewItemModel?.UpdateGeometry(_geometryData);
+        }
+
+        /// <summary>Stores the model's current section cut in the user view.</summary>
+        public void UpdateViewItemSection(UserViewItemModel userViewItemModel)
+        {
+            if (userViewItemModel != null && Graphics3DModel.SectionCutModel != null)
+                userViewItemModel.UpdateSection(Graphics3DModel.SectionCutModel.GetSectionCutData());
         }
 
         #endregion
