@@ -145,5 +145,12 @@ namespace SpinFire.Graphics
             offScreenWindowKey.IncludeSegment(SegmentKey);
             return true;
         }
+
+        /// <summary>The view's current camera.</summary>
+        public CameraKit GetCamera()
+        {
+            SegmentKey.ShowCamera(out CameraKit cameraKit);
+            return cameraKit;
+        }
     }
 }

@@ -58,6 +58,7 @@ namespace SpinFire.Graphics
         protected GraphicsModel()
         {
             TransactionManager = new TransactionManager();
+            TransformModel = new TransformModel(this);
         }
 
         #endregion
@@ -94,6 +95,9 @@ namespace SpinFire.Graphics
         public ExtendedWindowsFormsHost GraphicsRegion { get; set; }
 
         public TransactionManager TransactionManager { get; }
+
+        /// <summary>The transform the transform dialog and handles edit on this model's items.</summary>
+        public TransformModel TransformModel { get; }
 
         public MarkupsModel MarkupsModel => _markupsModel ??= new MarkupsModel(this);
 

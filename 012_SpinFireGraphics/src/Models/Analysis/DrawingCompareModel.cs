@@ -832,7 +832,7 @@ namespace SpinFire.Graphics.Models.Analysis
 
       // Get view screen shots to compare
       var hpsViewModel = HpsViewFactory.Create();
-      hpsViewModel.AttachModel(graphics2DModel.Model);
+      hpsViewModel.AttachModel(graphics2DModel.HPSModel);
 
       // Get selected item bounding box, we need to do some calculations to unify bounding for both selected
       // drawings
