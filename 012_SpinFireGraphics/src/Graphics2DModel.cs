@@ -170,7 +170,7 @@ namespace SpinFire.Graphics
 
                 // The shared style is updated before the field, so the field only holds a colour
                 // that has been applied.
-                SegmentStyleUtilities.UpdateSegmentStyleColor(StyleManager.Style.HighlightedEdge, value, true);
+                StyleManager.ModifyNamedStyleColor(StyleManager.Style.HighlightedEdge, value, true);
                 m_highlightedEdgeColor = value;
             }
         }
@@ -185,7 +185,7 @@ namespace SpinFire.Graphics
                     return;
                 }
 
-                SegmentStyleUtilities.UpdateSegmentStyleColor(StyleManager.Style.SelectedEdge, value, true);
+                StyleManager.ModifyNamedStyleColor(StyleManager.Style.SelectedEdge, value, true);
                 m_selectedEdgeColor = value;
             }
         }
@@ -365,8 +365,8 @@ namespace SpinFire.Graphics
 
         protected override void UpdateHighlightColorSegmentStyle()
         {
-            SegmentStyleUtilities.UpdateSegmentStyleColor(StyleManager.Style.Common2DHighlight, HighlightColor, true);
-            SegmentStyleUtilities.UpdateSegmentStyleEmissive(StyleManager.Style.CommonHighlight, HighlightColor);
+            StyleManager.ModifyNamedStyleColor(StyleManager.Style.Common2DHighlight, HighlightColor, true);
+            StyleManager.ModifyNamedStyleEmission(StyleManager.Style.CommonHighlight, HighlightColor);
         }
 
         public override string GetDisplayPoint(Point point, bool displayUnits = true)

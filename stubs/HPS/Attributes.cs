@@ -282,6 +282,7 @@ namespace HPS
         public MaterialMappingControl SetLightColor(RGBAColor in_rgba_color) => Set("LightColor", in_rgba_color);
         public MaterialMappingControl SetWindowColor(RGBAColor in_rgba_color) => Set("WindowColor", in_rgba_color);
         public MaterialMappingControl SetWindowContrastColor(RGBAColor in_rgba_color) => Set("WindowContrastColor", in_rgba_color);
+        public MaterialMappingControl SetFaceMaterial(MaterialKit in_material) => Set("FaceMaterial", in_material);
         public MaterialMappingControl UnsetFaceColor() => Unset("FaceColor");
         public MaterialMappingControl UnsetFaceMaterial() { Unset("FaceColor"); Unset("FaceTexture"); return Unset("FaceAlpha"); }
         public MaterialMappingControl SetVertexColor(RGBAColor in_rgba_color) => Set("VertexColor", in_rgba_color);

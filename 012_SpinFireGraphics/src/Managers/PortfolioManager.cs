@@ -1179,6 +1179,19 @@ namespace SpinFire.Graphics.Managers
             portfolioKey.ImportNamedStyle(NamedDefinition);
         }
 
+        /// <summary>
+        /// Gives a named style's faces the colour as both diffuse and emitted colour, so faces drawn
+        /// with it keep the colour under any lighting.
+        /// </summary>
+        public void ModifyNamedStyleEmission(Style StyleName, Color PropColor)
+        {
+            RGBAColor BaseColor = ColorUtilities.RGBAColorFromColor(PropColor);
+            NamedStyleDefinition NamedDefinition;
+            portfolioKey.ShowNamedStyleDefinition(GetStyleName(StyleName), out NamedDefinition);
+            NamedDefinition.GetSource().GetMaterialMappingControl().SetFaceMaterial(new MaterialKit().SetDiffuseColor(BaseColor).SetEmission(BaseColor));
+            portfolioKey.ImportNamedStyle(NamedDefinition);
+        }
+
         public void ModifyNamedStyleSize(Style StyleName, Color PropColor)
         {
             NamedStyleDefinition NamedDefinition;
