@@ -49,7 +49,7 @@ namespace HPS
 
     public static class Coordinate
     {
-        public enum Space { Object, World, WorkingWorld, Camera, Normalized, Screen, InnerWindow, InnerPixel, Window, Pixel }
+        public enum Space { Object, World, WorkingWorld, Camera, Normalized, Screen, InnerWindow, InnerPixel, Window, Pixel, Pixels = Pixel }
     }
 
     public struct WindowPoint

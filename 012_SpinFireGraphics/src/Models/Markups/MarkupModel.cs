@@ -244,6 +244,14 @@ namespace SpinFire.Graphics.Models.Markups
         /// <summary>The user views the markup is shown in.</summary>
         public IEnumerable<UserViewItemModel> UserViews => _userViews;
 
+        /// <summary>When the markup was last changed, and by whom.</summary>
+        public DateTime? LastModified => MarkupData.LastModified;
+
+        public string LastModifier => MarkupData.LastModifier;
+
+        /// <summary>Whether the user may clear the markup's name; most markups need one.</summary>
+        public virtual bool NameCanBeEmpty => false;
+
         /// <summary>The view models (list rows) that show this markup.</summary>
         protected List<IMarkupViewModel> ViewModels => _viewModels;
 
@@ -303,6 +311,12 @@ namespace SpinFire.Graphics.Models.Markups
         {
             if (!_viewModels.Contains(markupViewModel))
                 _viewModels.Add(markupViewModel);
+        }
+
+        /// <summary>Forgets every view model (the markup's rows are being deleted).</summary>
+        public void ClearViewModel()
+        {
+            _viewModels.Clear();
         }
 
         public void RemoveViewModel(IMarkupViewModel markupViewModel)
@@ -546,6 +560,20 @@ namespace SpinFire.Graphics.Models.Markups
         {
             MarkupGraphicsModels.ForEach(m => m.Translate(deltaX, deltaY, deltaZ));
             Translation += new HPS.Vector(deltaX, deltaY, deltaZ);
+        }
+
+        /// <summary>
+        /// The bottom-right corner of the markup's note in the given view, in pixels or in screen
+        /// space; false when the markup shows no note there.
+        /// </summary>
+        public bool GetBottomRightCorner(GraphicsView graphicsView, out Point corner, bool inPixels = false)
+        {
+            corner = default;
+            MarkupTextModel noteTextModel = MarkupGraphicsModels.FirstOrDefault(m => m.GraphicsView == graphicsView)?.NoteTextModel;
+            if (noteTextModel == null)
+                return false;
+            corner = noteTextModel.GetBottomRightCorner();
+            return inPixels || graphicsView.KeyPath.ConvertCoordinate(Coordinate.Space.Pixel, corner, Coordinate.Space.Screen, out corner);
         }
 
         public void ViewSizeChanged(GraphicsView graphicsView)
