@@ -150,6 +150,8 @@ namespace SpinFire.Graphics.Models.Markups
             }
         }
 
+        public bool HasHyperlink => !string.IsNullOrEmpty(Hyperlink);
+
         /// <summary>The point the markup is placed at.</summary>
         public Point3D InsertPoint
         {
