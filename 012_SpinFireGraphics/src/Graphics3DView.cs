@@ -100,6 +100,7 @@ namespace SpinFire.Graphics
         #region Properties
 
         private double _currentZoom;
+        private RenderingEffectsModel _renderingEffectsModel;
 
         public Graphics3DModel Graphics3DModel { get; }
 
@@ -111,6 +112,9 @@ namespace SpinFire.Graphics
         public AxisTriadModel AxisTriadModel { get; }
 
         public NavigationCubeModel NavigationCubeModel { get; }
+
+        /// <summary>The view's shadows, reflection and post-process effects (set up when first used, once the window exists).</summary>
+        public RenderingEffectsModel RenderingEffectsModel => _renderingEffectsModel ??= new RenderingEffectsModel(Graphics3DModel, this);
 
         /// <summary>False while the view waits to be set up again (its layout changed).</summary>
         public bool IsInitialized { get; set; }
