@@ -135,7 +135,11 @@ namespace SpinFire.Graphics
         public SegmentKey SectionCutGeometrySegmentKey { get; }
 
         /// <summary>The states of the assembly items in this view.</summary>
-        public GeometryData GeometryData => _geometryData;
+        public GeometryData GeometryData
+        {
+            get => _geometryData;
+            set => ChangeGeometryData(value);
+        }
 
         public RegisterChangesDictionary<AssemblyItemModel, AssemblyItemState> AssemblyItemStatesByAssemblyItemModel =>
             _geometryData.AssemblyItemStatesByAssemblyItemModel;
@@ -638,6 +642,12 @@ namespace SpinFire.Graphics
             Point[] bounds = null;
             if (assemblyItemModel != null && assemblyItemModel.GetBounds(ref bounds, this) && bounds != null)
                 FocusOn3DBox(bounds);
+        }
+
+        /// <summary>Makes the view a cross-section view (the camera looks along the section, as in 2D).</summary>
+        public void SetCrossSectionView()
+        {
+            CameraDirectionMode = CameraDirection.CrossSection;
         }
 
         /// <summary>Draws the view now (after it was set up without a zoom fit).</summary>
