@@ -644,6 +644,12 @@ namespace SpinFire.Graphics
                 FocusOn3DBox(bounds);
         }
 
+        /// <summary>Shows or hides the model's section cut (planes and cut geometry) in this view.</summary>
+        public void ToggleSectionCut(bool show)
+        {
+            Graphics3DModel.SectionCutModel?.ToggleSectionCutInView(this, show, false);
+        }
+
         /// <summary>Makes the view a cross-section view (the camera looks along the section, as in 2D).</summary>
         public void SetCrossSectionView()
         {
