@@ -644,6 +644,17 @@ namespace SpinFire.Graphics
                 FocusOn3DBox(bounds);
         }
 
+        /// <summary>Raised before the view redraws; a handler that sets Handled draws the view itself (or not at all).</summary>
+        public event EventHandler<System.ComponentModel.HandledEventArgs> UpdateGraphicsView;
+
+        public override void Update()
+        {
+            var eventArgs = new System.ComponentModel.HandledEventArgs();
+            UpdateGraphicsView?.Invoke(this, eventArgs);
+            if (!eventArgs.Handled)
+                base.Update();
+        }
+
         /// <summary>Shows or hides the model's section cut (planes and cut geometry) in this view.</summary>
         public void ToggleSectionCut(bool show)
         {
