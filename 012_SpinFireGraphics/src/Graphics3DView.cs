@@ -358,6 +358,14 @@ namespace SpinFire.Graphics
             SetPresetView(Graphics3DModel.Views3DModel.StandardViewGroupModel.GetViewItemModelByDirection(PresetCameraCycle[next]));
         }
 
+        /// <summary>
+        /// Keeps the preset cycle in step with the applied direction: <see cref="CyclePresetCameras"/>
+        /// reads its place from <see cref="CameraDirectionMode"/>, so there is no separate index to move.
+        /// </summary>
+        public void UpdatePresetViewsIndex()
+        {
+        }
+
         public override void UpdateScaleBarAndRulers()
         {
             UpdateRulersAndScaleBar();
