@@ -10,6 +10,7 @@ namespace SpinFire.Graphics
 
     using HPS;
     using static HPS.Exchange;
+    using CADModel = HPS.Exchange.CADModel;
 
     using MathNet.Numerics.LinearAlgebra.Double;
 
@@ -21,39 +22,23 @@ namespace SpinFire.Graphics
     using SpinFire.Common.Utilities;
     using SpinFire.Common.ViewModels;
     using SpinFire.Controls;
-    using SpinFire.Datakit;
-    using SpinFire.Datakit.Events;
-    using SpinFire.Drawing.New;
     using SpinFire.Geometry;
-    using SpinFire.Graphics.Controllers;
     using SpinFire.Graphics.Extensions;
-    using SpinFire.Graphics.HPSExtensions;
     using SpinFire.Graphics.Interfaces;
     using SpinFire.Graphics.Managers;
     using SpinFire.Graphics.Messages;
-    using SpinFire.Graphics.Messages.Analysis;
     using SpinFire.Graphics.Models.Analysis;
     using SpinFire.Graphics.Models.Assembly;
     using SpinFire.Graphics.Models.Assembly.Serialization;
     using SpinFire.Graphics.Models.Annotations;
-    using SpinFire.Graphics.Models.BackgroundImages;
-    using SpinFire.Graphics.Models.BlockCADMapper;
-    using SpinFire.Graphics.Models.CoordinateSystems.Serialization;
-    using SpinFire.Graphics.Models.ExtensionPoints;
     using SpinFire.Graphics.Models.Import;
     using SpinFire.Graphics.Models.Markups;
     using SpinFire.Graphics.Models.Markups.Serialization;
-    using SpinFire.Graphics.Models.Meshing;
-    using SpinFire.Graphics.Models.Notifications;
-    using SpinFire.Graphics.Models.Sections;
-    using SpinFire.Graphics.Models.Sections.Serialization;
     using SpinFire.Graphics.Models.Views;
     using SpinFire.Graphics.Models.Views.AssemblyItemStates;
     using SpinFire.Graphics.Models.Views.Serialization;
-    using SpinFire.Graphics.Models.Visualization;
     using SpinFire.Graphics.Utilities;
     using SpinFire.IO.Options.Visualization;
-    using SpinFire.Physics.Forces;
 
     using ZetaLongPaths;
 

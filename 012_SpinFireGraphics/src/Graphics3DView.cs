@@ -99,6 +99,9 @@ namespace SpinFire.Graphics
 
         #region Properties
 
+        private double _currentZoom;
+        private RenderingEffectsModel _renderingEffectsModel;
+
         public Graphics3DModel Graphics3DModel { get; }
 
         /// <summary>The place of the view among the document's views.</summary>
@@ -109,6 +112,9 @@ namespace SpinFire.Graphics
         public AxisTriadModel AxisTriadModel { get; }
 
         public NavigationCubeModel NavigationCubeModel { get; }
+
+        /// <summary>The view's shadows, reflection and post-process effects (set up when first used, once the window exists).</summary>
+        public RenderingEffectsModel RenderingEffectsModel => _renderingEffectsModel ??= new RenderingEffectsModel(Graphics3DModel, this);
 
         /// <summary>False while the view waits to be set up again (its layout changed).</summary>
         public bool IsInitialized { get; set; }
@@ -129,7 +135,11 @@ namespace SpinFire.Graphics
         public SegmentKey SectionCutGeometrySegmentKey { get; }
 
         /// <summary>The states of the assembly items in this view.</summary>
-        public GeometryData GeometryData => _geometryData;
+        public GeometryData GeometryData
+        {
+            get => _geometryData;
+            set => ChangeGeometryData(value);
+        }
 
         public RegisterChangesDictionary<AssemblyItemModel, AssemblyItemState> AssemblyItemStatesByAssemblyItemModel =>
             _geometryData.AssemblyItemStatesByAssemblyItemModel;
@@ -348,6 +358,14 @@ namespace SpinFire.Graphics
             SetPresetView(Graphics3DModel.Views3DModel.StandardViewGroupModel.GetViewItemModelByDirection(PresetCameraCycle[next]));
         }
 
+        /// <summary>
+        /// Keeps the preset cycle in step with the applied direction: <see cref="CyclePresetCameras"/>
+        /// reads its place from <see cref="CameraDirectionMode"/>, so there is no separate index to move.
+        /// </summary>
+        public void UpdatePresetViewsIndex()
+        {
+        }
+
         public override void UpdateScaleBarAndRulers()
         {
             UpdateRulersAndScaleBar();
@@ -548,6 +566,21 @@ namespace SpinFire.Graphics
             SegmentKey.GetMaterialMappingControl().SetWindowColor(new RGBAColor(color.ScR, color.ScG, color.ScB, color.ScA));
         }
 
+        /// <summary>Draws the background as a gradient from the background colour when the model has gradients on, else plain.</summary>
+        public void ToggleGradient()
+        {
+            if (Graphics3DModel.GradientEnabled)
+            {
+                SegmentKey.GetSubwindowControl().SetBackground(Subwindow.Background.GradientBottomToTop);
+                SegmentKey.GetMaterialMappingControl().SetWindowContrastColor(
+                    Utilities.ColorUtilities.ComputeGradientContrastColor(Graphics3DModel.WindowBackgroundColor));
+            }
+            else
+            {
+                SegmentKey.GetSubwindowControl().SetBackground(Subwindow.Background.SolidColor);
+            }
+        }
+
         /// <summary>Shows or hides the section's cutting planes in this view.</summary>
         public void SetSectionEnabled(bool sectionEnabled)
         {
@@ -591,6 +624,154 @@ namespace SpinFire.Graphics
         public override void UpdateGrid()
         {
             GridModel?.UpdateGrid();
+        }
+
+        #endregion
+
+        #region Camera and zoom
+
+        /// <summary>The direction the camera looks from (as set by the last preset or view item).</summary>
+        public CameraDirection CurrentCameraViewDirection => CameraDirectionMode;
+
+        /// <summary>Where the context menu of this view was closed, in world coordinates.</summary>
+        public Point WorldPointOnContextMenuClose { get; set; }
+
+        /// <summary>Adds mouse wheel steps to the zoom the view has gathered (zooming in counts up).</summary>
+        public void UpdateCurrentZoom(double wheelDelta)
+        {
+            _currentZoom += wheelDelta;
+        }
+
+        public double GetCurrentZoom() => _currentZoom;
+
+        /// <summary>Turns the camera to the item's bounds; an item without bounds leaves the camera as it is.</summary>
+        public void FocusOnAssemblyItem(AssemblyItemModel assemblyItemModel)
+        {
+            Point[] bounds = null;
+            if (assemblyItemModel != null && assemblyItemModel.GetBounds(ref bounds, this) && bounds != null)
+                FocusOn3DBox(bounds);
+        }
+
+        /// <summary>Raised before the view redraws; a handler that sets Handled draws the view itself (or not at all).</summary>
+        public event EventHandler<System.ComponentModel.HandledEventArgs> UpdateGraphicsView;
+
+        public override void Update()
+        {
+            var eventArgs = new System.ComponentModel.HandledEventArgs();
+            UpdateGraphicsView?.Invoke(this, eventArgs);
+            if (!eventArgs.Handled)
+                base.Update();
+        }
+
+        /// <summary>Shows or hides the model's section cut (planes and cut geometry) in this view.</summary>
+        public void ToggleSectionCut(bool show)
+        {
+            Graphics3DModel.SectionCutModel?.ToggleSectionCutInView(this, show, false);
+        }
+
+        /// <summary>Makes the view a cross-section view (the camera looks along the section, as in 2D).</summary>
+        public void SetCrossSectionView()
+        {
+            CameraDirectionMode = CameraDirection.CrossSection;
+        }
+
+        /// <summary>Draws the view now (after it was set up without a zoom fit).</summary>
+        public void Show()
+        {
+            Update();
+        }
+
+        #endregion
+
+        #region User views
+
+        /// <summary>Stores this view's camera in the user view.</summary>
+        public void UpdateViewItemCamera(UserViewItemModel userViewItemModel)
+        {
+            userViewItemModel?.UpdateCamera(HPSView);
+        }
+
+        /// <summary>Stores this view's item states in the user view.</summary>
+        public void UpdateViewItemGeometry(UserViewItemModel userViewItemModel)
+        {
+            userViewItemModel?.UpdateGeometry(_geometryData);
+        }
+
+        /// <summary>Stores the model's current section cut in the user view.</summary>
+        public void UpdateViewItemSection(UserViewItemModel userViewItemModel)
+        {
+            if (userViewItemModel != null && Graphics3DModel.SectionCutModel != null)
+                userViewItemModel.UpdateSection(Graphics3DModel.SectionCutModel.GetSectionCutData());
+        }
+
+        #endregion
+
+        #region Item states
+
+        public void SetHideSurfacesAndSolidsForAssemblyItem(AssemblyItemModel assemblyItemModel, bool hide) =>
+            ChangeAssemblyItemState(assemblyItemModel, state => state.HideSurfacesAndSolids = hide);
+
+        public void SetHideCurvesAndPolywiresForAssemblyItem(AssemblyItemModel assemblyItemModel, bool hide) =>
+            ChangeAssemblyItemState(assemblyItemModel, state => state.HideCurvesAndPolywires = hide);
+
+        public void SetHidePointsForAssemblyItem(AssemblyItemModel assemblyItemModel, bool hide) =>
+            ChangeAssemblyItemState(assemblyItemModel, state => state.HidePoints = hide);
+
+        public void SetSectionProfileColorForAssemblyItem(AssemblyItemModel assemblyItemModel, Color? color) =>
+            ChangeAssemblyItemState(assemblyItemModel, state => state.SectionProfileColor = color);
+
+        /// <summary>
+        /// A preview transform is only drawn (on the temporary layer) and is not kept in the
+        /// view's states; otherwise the transform becomes the item's state in this view.
+        /// </summary>
+        public void SetTransformForAssemblyItem(AssemblyItemModel assemblyItemModel, MatrixKit transformMatrix, bool isPreviewTransform = false)
+        {
+            if (!isPreviewTransform)
+            {
+                ChangeAssemblyItemState(assemblyItemModel, state => state.TransformMatrix = transformMatrix);
+                return;
+            }
+
+            if (Graphics3DModel.GetOrCreateSegmentStateModel(assemblyItemModel, out SegmentStateModel segmentStateModel))
+                segmentStateModel.GetOrCreateSegmentStateStyle(Index).SetTransform(transformMatrix, SegmentStateStyle.Layer.Temporary);
+        }
+
+        public void FlushPreviewTransformForAssemblyItem(AssemblyItemModel assemblyItemModel)
+        {
+            if (Graphics3DModel.GetOrCreateSegmentStateModel(assemblyItemModel, out SegmentStateModel segmentStateModel) &&
+                segmentStateModel.TryGetSegmentStateStyle(Index, out SegmentStateStyle style))
+                style.UnsetTransform(layer: SegmentStateStyle.Layer.Temporary);
+        }
+
+        public void FlushTemporaryStyleForAssemblyItem(AssemblyItemModel assemblyItemModel)
+        {
+            if (Graphics3DModel.GetOrCreateSegmentStateModel(assemblyItemModel, out SegmentStateModel segmentStateModel) &&
+                segmentStateModel.TryGetSegmentStateStyle(Index, out SegmentStateStyle style))
+                style.FlushTemporaryLayer();
+        }
+
+        /// <summary>Draws the item as its state in this view says (default look when it has none).</summary>
+        public void ApplyAssemblyItemStateStyle(AssemblyItemModel assemblyItemModel)
+        {
+            if (Graphics3DModel.GetOrCreateSegmentStateModel(assemblyItemModel, out SegmentStateModel segmentStateModel))
+                segmentStateModel.GetOrCreateSegmentStateStyle(Index)
+                    .ApplyAssemblyItemState(GetAssemblyItemState(assemblyItemModel) ?? new AssemblyItemState());
+        }
+
+        /// <summary>Changes the item's state in this view; a state back at its default is not kept.</summary>
+        private void ChangeAssemblyItemState(AssemblyItemModel assemblyItemModel, Action<AssemblyItemState> change)
+        {
+            AssemblyItemState state = GetAssemblyItemState(assemblyItemModel) ?? new AssemblyItemState();
+            change(state);
+            if (state.EqualsToDefault())
+            {
+                if (AssemblyItemStatesByAssemblyItemModel.ContainsKey(assemblyItemModel))
+                    AssemblyItemStatesByAssemblyItemModel.Remove(assemblyItemModel);
+            }
+            else
+            {
+                AssemblyItemStatesByAssemblyItemModel[assemblyItemModel] = state;
+            }
         }
 
         #endregion

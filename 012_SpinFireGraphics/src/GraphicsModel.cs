@@ -58,6 +58,7 @@ namespace SpinFire.Graphics
         protected GraphicsModel()
         {
             TransactionManager = new TransactionManager();
+            TransformModel = new TransformModel(this);
         }
 
         #endregion
@@ -67,15 +68,36 @@ namespace SpinFire.Graphics
         /// <summary>A 2D document is a drawing; every other model is a 3D document.</summary>
         public DocumentType Type => this is Graphics2DModel ? DocumentType.Document2D : DocumentType.Document3D;
 
+        /// <summary>
+        /// The older names some markups compare <see cref="Type"/> with: 3D graphics and PMI live in
+        /// 3D documents, markup drawings in 2D ones.
+        /// </summary>
+        public static class GraphicsModelType
+        {
+            public const DocumentType Graphics3D = DocumentType.Document3D;
+            public const DocumentType PMI = DocumentType.Document3D;
+            public const DocumentType Markup = DocumentType.Document2D;
+        }
+
         public IEventAggregator Events { get; protected set; }
 
         /// <summary>The control that hosts the renderer's window and canvas.</summary>
         public SprocketsControl ViewControl { get; set; }
 
+        /// <summary>The driver the model's window draws with.</summary>
+        public HPS.Window.Driver GraphicsDriver => ViewControl?.Driver ?? HPS.Window.Driver.Default3D;
+
+        /// <summary>An off-screen window of the given size drawn with the model's driver.</summary>
+        public HPS.OffScreenWindowKey CreateOffScreenWindow(uint width, uint height) =>
+            HPS.Database.CreateOffScreenWindow(width, height, new HPS.OffScreenWindowOptionsKit().SetDriver(GraphicsDriver));
+
         /// <summary>The WPF host of <see cref="ViewControl"/>.</summary>
         public ExtendedWindowsFormsHost GraphicsRegion { get; set; }
 
         public TransactionManager TransactionManager { get; }
+
+        /// <summary>The transform the transform dialog and handles edit on this model's items.</summary>
+        public TransformModel TransformModel { get; }
 
         public MarkupsModel MarkupsModel => _markupsModel ??= new MarkupsModel(this);
 
@@ -273,6 +295,17 @@ namespace SpinFire.Graphics
             return ConvertLengthFromDefaultToSpecifiedUnit(value, _lengthUnit);
         }
 
+        /// <summary>A length in the model's unit as shown: in the active unit and precision, optionally with "L = ".</summary>
+        public string GetDisplayLength(double length, bool displayUnits, bool showTitle) =>
+            MarkupUtilities.FormatLength(this, _lengthUnit, displayUnits, length, _decimalPlaces, showTitle);
+
+        /// <summary>An area in the model's square unit as shown: in the active unit and precision, optionally with its title.</summary>
+        public string GetDisplayArea(double area, bool displayUnits, bool showTitle)
+        {
+            string text = MarkupUtilities.FormatArea(this, _lengthUnit, displayUnits, area, _decimalPlaces);
+            return showTitle ? text : text.Substring(text.IndexOf(" = ", StringComparison.Ordinal) + 3);
+        }
+
         /// <summary>Converts an area in the model's square unit to the square of <paramref name="lengthUnit"/>.</summary>
         public double ConvertAreaFromDefaultToSpecifiedUnit(double value, LengthUnit lengthUnit)
         {
@@ -374,6 +407,17 @@ namespace SpinFire.Graphics
         public void Push(Transaction transaction)
         {
             TransactionManager.Push(transaction);
+        }
+
+        /// <summary>How many undoable actions the model holds (changes since then show as a different count).</summary>
+        public int RecentActionCount => TransactionManager.GetChanges().Length;
+
+        /// <summary>Records the selected view's camera move since the last recorded camera as one undo step.</summary>
+        public void AddCameraTransaction()
+        {
+            if (SelectedGraphicsView != null &&
+                Models.Views.AssemblyItemStates.ResetStateModel.CreateResetToDefaultCameraTransaction(SelectedGraphicsView) is Transaction transaction)
+                Push(transaction);
         }
 
         #endregion

@@ -5,7 +5,6 @@ using Caliburn.Micro;
 using HPS;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Utilities;
-using SpinFire.Graphics.HoopsExtensions;
 using SpinFire.Graphics.Layouts;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Assembly;
@@ -1454,7 +1453,7 @@ namespace SpinFire.Graphics
                     .SetLines(Selectability.Value.On));
                 // Get the element ids of the lowest selectable elements at location
                 numberOfElements = WindowKey.GetSelectionControl()
-                    .SelectByPoint(location, GraphicsModel.SelectionOptions.SelectionOptionsKit, out selectionResults);
+                    .SelectByPoint(location, GraphicsModel.StyleManager.GeneralSelectionOptionsVisibleOnly, out selectionResults);
                 // Restores the selectability that was in effect before the pick.
                 PopSelectability();
             }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reactive.Subjects;
 using System.Windows.Media;
 using HPS;
+using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.Graphics.Models.Views;
@@ -149,6 +150,8 @@ namespace SpinFire.Graphics.Models.Markups
             }
         }
 
+        public bool HasHyperlink => !string.IsNullOrEmpty(Hyperlink);
+
         /// <summary>The point the markup is placed at.</summary>
         public Point3D InsertPoint
         {
@@ -157,10 +160,10 @@ namespace SpinFire.Graphics.Models.Markups
         }
 
         /// <summary>How far the markup has been moved from its insert point.</summary>
-        public Vector3D Translation
+        public HPS.Vector Translation
         {
-            get => MarkupData.Translation;
-            set => MarkupData.Translation = value;
+            get => new HPS.Vector((float)MarkupData.Translation.X, (float)MarkupData.Translation.Y, (float)MarkupData.Translation.Z);
+            set => MarkupData.Translation = new Vector3D(value.x, value.y, value.z);
         }
 
         public Color LineColor
@@ -201,7 +204,7 @@ namespace SpinFire.Graphics.Models.Markups
                 if (MarkupData.IsVisible == value)
                     return;
                 MarkupData.IsVisible = value;
-                ApplyVisibility();
+                ApplyVisibility(value);
             }
         }
 
@@ -238,10 +241,21 @@ namespace SpinFire.Graphics.Models.Markups
         public virtual bool HasListEntry => true;
 
         /// <summary>False once the markup has been disposed.</summary>
-        public bool IsValid => !_disposed;
+        public virtual bool IsValid => !_disposed;
 
         /// <summary>The user views the markup is shown in.</summary>
         public IEnumerable<UserViewItemModel> UserViews => _userViews;
+
+        /// <summary>When the markup was last changed, and by whom.</summary>
+        public DateTime? LastModified => MarkupData.LastModified;
+
+        public string LastModifier => MarkupData.LastModifier;
+
+        /// <summary>Whether the user may clear the markup's name; most markups need one.</summary>
+        public virtual bool NameCanBeEmpty => false;
+
+        /// <summary>The view models (list rows) that show this markup.</summary>
+        protected List<IMarkupViewModel> ViewModels => _viewModels;
 
         #endregion
 
@@ -271,7 +285,7 @@ namespace SpinFire.Graphics.Models.Markups
         }
 
         /// <summary>Recomputes the name from the markup's values; markups whose name shows a value override it.</summary>
-        public virtual void UpdateName()
+        protected virtual void UpdateName()
         {
         }
 
@@ -282,12 +296,12 @@ namespace SpinFire.Graphics.Models.Markups
             RedrawTextBox();
         }
 
-        protected virtual void CommentsUpdated()
+        public virtual void CommentsUpdated()
         {
             RedrawTextBox();
         }
 
-        protected virtual void HyperlinkUpdated()
+        public virtual void HyperlinkUpdated()
         {
         }
 
@@ -299,6 +313,12 @@ namespace SpinFire.Graphics.Models.Markups
         {
             if (!_viewModels.Contains(markupViewModel))
                 _viewModels.Add(markupViewModel);
+        }
+
+        /// <summary>Forgets every view model (the markup's rows are being deleted).</summary>
+        public void ClearViewModel()
+        {
+            _viewModels.Clear();
         }
 
         public void RemoveViewModel(IMarkupViewModel markupViewModel)
@@ -373,7 +393,7 @@ namespace SpinFire.Graphics.Models.Markups
             AddMarkupGraphicsModel(markupGraphicsModel);
             Point3D insertPoint = InsertPoint;
             markupGraphicsModel.AddToView(graphicsView, new Point((float)insertPoint.X, (float)insertPoint.Y, (float)insertPoint.Z));
-            ApplyVisibility();
+            ApplyVisibility(Visible);
         }
 
         /// <summary>Draws the markup in a view unless it is drawn there already.</summary>
@@ -479,10 +499,40 @@ namespace SpinFire.Graphics.Models.Markups
                 action(item);
         }
 
-        protected virtual void ApplyVisibility()
+        protected virtual void ApplyVisibility(bool isVisible)
         {
             foreach (MarkupGraphicsModel markupGraphicsModel in MarkupGraphicsModels)
-                markupGraphicsModel.SetVisible(Visible);
+                markupGraphicsModel.SetVisible(isVisible);
+        }
+
+        /// <summary>Draws the markup's items over the model (overlay) or in the scene's depth order.</summary>
+        public virtual void SetOverlay(bool enable)
+        {
+            HPS.Drawing.Overlay attribute = enable ? HPS.Drawing.Overlay.Default : HPS.Drawing.Overlay.None;
+            DoActionOnMarkupGraphicItemModel<MarkupGraphicItemModel>(item => item.MarkupItemSegment.GetDrawingAttributeControl().SetOverlay(attribute));
+        }
+
+        /// <summary>Markups that show the shells they measure highlight them; others have none.</summary>
+        public virtual void HighlightShells(bool enable)
+        {
+        }
+
+        /// <summary>Applies the markup's translation to the given graphics model; false when nothing changed.</summary>
+        public virtual bool UpdateTransform(MarkupGraphicsModel markupGraphicsModel = null) => false;
+
+        /// <summary>Writes the files a markup keeps beside a saved model (e.g. images); most keep none.</summary>
+        public virtual void ExportFiles(string modelFolderPath, string imageGuid)
+        {
+        }
+
+        /// <summary>Forgets an assembly item the markup refers to (the item is being removed).</summary>
+        public virtual void RemoveAssociatedAssemblyItemModel(AssemblyItemModel assemblyItemModel)
+        {
+        }
+
+        /// <summary>Refreshes what the markup derives from its assembly items after they changed.</summary>
+        public virtual void UpdateDataRelatedToAssociatedAssemblyItemModels()
+        {
         }
 
         public virtual void Highlight()
@@ -511,8 +561,21 @@ namespace SpinFire.Graphics.Models.Markups
         public virtual void Translate(float deltaX, float deltaY, float deltaZ)
         {
             MarkupGraphicsModels.ForEach(m => m.Translate(deltaX, deltaY, deltaZ));
-            Vector3D translation = Translation;
-            Translation = new Vector3D(translation.X + deltaX, translation.Y + deltaY, translation.Z + deltaZ);
+            Translation += new HPS.Vector(deltaX, deltaY, deltaZ);
+        }
+
+        /// <summary>
+        /// The bottom-right corner of the markup's note in the given view, in pixels or in screen
+        /// space; false when the markup shows no note there.
+        /// </summary>
+        public bool GetBottomRightCorner(GraphicsView graphicsView, out Point corner, bool inPixels = false)
+        {
+            corner = default;
+            MarkupTextModel noteTextModel = MarkupGraphicsModels.FirstOrDefault(m => m.GraphicsView == graphicsView)?.NoteTextModel;
+            if (noteTextModel == null)
+                return false;
+            corner = noteTextModel.GetBottomRightCorner();
+            return inPixels || graphicsView.KeyPath.ConvertCoordinate(Coordinate.Space.Pixel, corner, Coordinate.Space.Screen, out corner);
         }
 
         public void ViewSizeChanged(GraphicsView graphicsView)
