@@ -263,7 +263,7 @@ namespace SpinFire.Common.Utilities
         public static Bitmap ResizeBitmap(Bitmap bitmap, System.Drawing.Size newSize, bool keepAspect = false)
         {
             var scaledBitmap = new Bitmap(newSize.Width, newSize.Height);
-            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(scaledBitmap))
+            using (Graphics g = Graphics.FromImage(scaledBitmap))
             {
                 g.SmoothingMode = SmoothingMode.HighQuality;
                 g.InterpolationMode = InterpolationMode.HighQualityBicubic;
@@ -309,7 +309,7 @@ namespace SpinFire.Common.Utilities
             //Create a new image with the target dimensions
             Bitmap b = new Bitmap(size.Width, size.Height);
 
-            System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(b);
+            Graphics g = Graphics.FromImage(b);
             g.InterpolationMode = InterpolationMode.High;
 
             //Draw the original image into the new image position
@@ -336,7 +336,7 @@ namespace SpinFire.Common.Utilities
             //Create a new image with the target dimensions
             Bitmap b = new Bitmap(size.Width, size.Height);
 
-            System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(b);
+            Graphics g = Graphics.FromImage(b);
             g.InterpolationMode = InterpolationMode.High;
 
             //draw border

@@ -61,7 +61,7 @@ namespace SpinFire.Controls.Utilities
                     // The device DPI divided by 72 points per inch gives the pixel-to-point ratio
                     // that we can then use to scale all measures.
                     float ppp;
-                    using (System.Drawing.Graphics g = System.Drawing.Graphics.FromHwnd(System.IntPtr.Zero))
+                    using (Graphics g = Graphics.FromHwnd(System.IntPtr.Zero))
                     {
                         // 88 is LOGPIXELSX (graphics-related constant).
                         ppp = GetDeviceCaps(g.GetHdc(), 88);

@@ -3,8 +3,8 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using SpinFire.Controls.PInvoke;
 
-// Declared in the namespace its callers (Library, Viewer) import it from; it lives here beside the
-// shell declarations it calls.
+// Icons from the Windows shell, in the namespace its callers (Library, Viewer) import it from;
+// the shell declarations it calls are Controls' PInvoke.
 namespace SpinFire.Graphics.Utilities
 {
     /// <summary>
