@@ -16,7 +16,6 @@ using SpinFire.Common.Models;
 using SpinFire.Common.Properties;
 using SpinFire.Common.ViewModels;
 using SpinFire.Common.Utilities;
-using SpinFire.Exchange.Enumerations.Common;
 using SpinFire.Exchange.Utilities;
 using SpinFire.Graphics.Managers;
 using SpinFire.Graphics.Messages;
@@ -38,18 +37,14 @@ using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.Visualize.Utilities;
 using HPS;
 using SpinFire.Core.Diagnostics;
-using Segment=SpinFire.Geometry.Entities.Pellenix.Segment;
 using ZetaLongPaths;
 
 #region Aliased namespaces
 using SI = global::SpinFire.IO;
 using SIUtilities = global::SpinFire.Visualize.Utilities;
-using CADModelExchange = global::SpinFire.Exchange.Entities.Model.CADModel;
-using IFacades=SpinFire.Common.Interfaces.Facades;
 using SpinFire.Graphics.Interfaces;
 using System.Windows.Controls;
 using System.Runtime.CompilerServices;
-using SpinFire.Exchange.Utilities.V37.Helpers;
 #endregion
 
 namespace SpinFire.Graphics

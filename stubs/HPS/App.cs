@@ -7,7 +7,7 @@ using System.Linq;
 namespace HPS
 {
     /// <summary>The renderer's world. The key is the renderer's own; the stand-in keeps it and checks nothing.</summary>
-    public class World : Object
+    public partial class World : Object
     {
         private readonly Dictionary<string, string> dirs = new Dictionary<string, string>();
         public World(string in_license) : base(IntPtr.Zero, false) { License = in_license; }
@@ -25,7 +25,7 @@ namespace HPS
         public override void Dispose() { }
     }
 
-    public static class Window
+    public static partial class Window
     {
         public enum UpdateType { Default, Complete, Refresh, Exhaustive, CompileOnly, Synchronous }
         public enum FrameSize { Single, Double }
@@ -38,7 +38,7 @@ namespace HPS
     }
 
     /// <summary>What an update hands back; the stand-in finishes every update at once.</summary>
-    public class UpdateNotifier : Object
+    public partial class UpdateNotifier : Object
     {
         public UpdateNotifier() : base(IntPtr.Zero, false) { }
         public void Wait() { }
@@ -46,7 +46,7 @@ namespace HPS
         public override Type ObjectType() => HPS.Type.UpdateNotifier;
     }
 
-    public class EventDispatcher : Object
+    public partial class EventDispatcher : Object
     {
         private readonly List<(EventHandler handler, System.Type type)> handlers = new List<(EventHandler, System.Type)>();
         public EventDispatcher() : base(IntPtr.Zero, false) { }
@@ -60,7 +60,7 @@ namespace HPS
         public void Shutdown() { handlers.Clear(); }
     }
 
-    public class EventHandler : Object
+    public partial class EventHandler : Object
     {
         public enum HandleResult { Handled, NotHandled, kHandled = Handled, kNotHandled = NotHandled }
         public EventHandler() : base(IntPtr.Zero, false) { }
@@ -71,7 +71,7 @@ namespace HPS
         public void UnSubscribe(EventDispatcher in_dispatcher, IntPtr in_type) => in_dispatcher.UnSubscribe(this, in_type);
     }
 
-    public static class Database
+    public static partial class Database
     {
         private static readonly List<Node> roots = new List<Node>();
         private static readonly EventDispatcher dispatcher = new EventDispatcher();
@@ -117,19 +117,19 @@ namespace HPS
         public EventDispatcher GetEventDispatcher() => Database.GetEventDispatcher();
     }
 
-    public class ApplicationWindowKey : WindowKey
+    public partial class ApplicationWindowKey : WindowKey
     {
         public ApplicationWindowKey() { }
         public ApplicationWindowKey(Key in_that) : base(in_that) { }
     }
 
-    public class OffScreenWindowKey : WindowKey
+    public partial class OffScreenWindowKey : WindowKey
     {
         public OffScreenWindowKey() { }
         public OffScreenWindowKey(Key in_that) : base(in_that) { }
     }
 
-    public class ApplicationWindowOptionsKit : Kit
+    public partial class ApplicationWindowOptionsKit : Kit
     {
         public ApplicationWindowOptionsKit SetDriver(Window.Driver in_driver) { Put("Driver", in_driver); return this; }
         public ApplicationWindowOptionsKit SetAntiAliasCapable(bool in_state, uint in_samples) { Put("AntiAlias", in_state); Put("Samples", in_samples); return this; }
@@ -138,7 +138,7 @@ namespace HPS
         public bool ShowDriver(out Window.Driver out_driver) => Show("Driver", out out_driver);
     }
 
-    public class OffScreenWindowOptionsKit : Kit
+    public partial class OffScreenWindowOptionsKit : Kit
     {
         public OffScreenWindowOptionsKit SetDriver(Window.Driver in_driver) { Put("Driver", in_driver); return this; }
         public OffScreenWindowOptionsKit SetAntiAliasCapable(bool in_state, uint in_samples) { Put("AntiAlias", in_state); Put("Samples", in_samples); return this; }
@@ -146,7 +146,7 @@ namespace HPS
     }
 
 
-    public class SelectionControl : Control
+    public partial class SelectionControl : Control
     {
         internal SelectionControl(WindowKey w) : base(w, "Selection") { }
         /// <summary>The stand-in draws nothing, so nothing lies under a point or inside a volume: no item is selected.</summary>
@@ -154,7 +154,7 @@ namespace HPS
         public ulong SelectByVolume(SimpleCuboid in_volume, SelectionOptionsKit in_options, out SelectionResults out_results) { out_results = new SelectionResults(); return 0; }
     }
 
-    public class HighlightControl : Control
+    public partial class HighlightControl : Control
     {
         internal HighlightControl(WindowKey w) : base(w, "Highlight") { }
         /// <summary>What is highlighted in this window, each with the options it was highlighted with.</summary>
@@ -195,18 +195,18 @@ namespace HPS
         }
     }
 
-    public class WindowOptionsControl : Control
+    public partial class WindowOptionsControl : Control
     {
         internal WindowOptionsControl(WindowKey w) : base(w, "WindowOptions") { }
     }
 
-    public class UpdateOptionsControl : Control
+    public partial class UpdateOptionsControl : Control
     {
         internal UpdateOptionsControl(WindowKey w) : base(w, "UpdateOptions") { }
     }
 
     /// <summary>Sprocket base: a named item over one segment of the database.</summary>
-    public class Sprocket : Object
+    public partial class Sprocket : Object
     {
         internal SprocketItem item;
         public Sprocket() : base(IntPtr.Zero, false) { }
@@ -236,7 +236,7 @@ namespace HPS
         public float FrameRate;
     }
 
-    public class Canvas : Sprocket
+    public partial class Canvas : Sprocket
     {
         public Canvas() { }
         public Canvas(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
@@ -275,7 +275,7 @@ namespace HPS
         public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type, double in_time_limit) => new UpdateNotifier();
     }
 
-    public class Layout : Sprocket
+    public partial class Layout : Sprocket
     {
         public Layout() { }
         public Layout(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
@@ -307,7 +307,7 @@ namespace HPS
         public View GetAttachedView(ulong in_layer) => (int)in_layer < Live.Layers.Count ? (View)Live.Layers[(int)in_layer] : new View();
     }
 
-    public class View : Sprocket
+    public partial class View : Sprocket
     {
         public View() { }
         public View(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
@@ -359,7 +359,7 @@ namespace HPS
         public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type, double in_time_limit) => new UpdateNotifier();
     }
 
-    public class Model : Sprocket
+    public partial class Model : Sprocket
     {
         public Model() { }
         public Model(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
@@ -379,7 +379,7 @@ namespace HPS
         public UpdateNotifier UpdateWithNotifier() => new UpdateNotifier();
     }
 
-    public static class Factory
+    public static partial class Factory
     {
         private static T Make<T>(string name, Func<SprocketItem, T> wrap, WindowKey window = null) where T : Sprocket
         {
@@ -415,7 +415,7 @@ namespace HPS
         public List<Operator> this[Operator.Priority p] => Stacks.TryGetValue(p, out var l) ? l : Stacks[p] = new List<Operator>();
     }
 
-    public class OperatorControl : Object
+    public partial class OperatorControl : Object
     {
         private readonly View view;
         internal OperatorControl(View in_view) : base(IntPtr.Zero, false) { view = in_view; }

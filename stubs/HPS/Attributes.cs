@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace HPS
 {
-    public static class Drawing
+    public static partial class Drawing
     {
         public enum ClipSpace { Window, World, Object }
         public enum ClipOperation { Keep, Remove }
@@ -14,7 +14,7 @@ namespace HPS
     }
 
 
-    public static class LinePattern
+    public static partial class LinePattern
     {
         public enum SizeUnits { ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels, ScaleFactor, WorldDistance, LinePattern }
         public enum Cap { Butt, Square, Round, Mitre }
@@ -25,12 +25,12 @@ namespace HPS
         public enum Default { Solid, DashDot, Dashed, Dotted, Dash2Dot, Dash3Dot, LongDash, LongDashShortDash, LongDash2ShortDash, FineDot, Solid1PixelWeight }
     }
 
-    public static class Material
+    public static partial class Material
     {
         public enum Type { None, Texture, RGBColor, RGBAColor, MaterialIndex, MaterialKit, InterpolatedTexture, InterpolatedIndex }
         public enum Channel { DiffuseColor, DiffuseTexture }
 
-        public static class Texture
+        public static partial class Texture
         {
             public enum Parameterization { UV, BottomLeftClamp, DrawingDimensions, PhysicalReflection }
             public enum Tiling { Repeat, Clamp, Reflect, None }
@@ -41,7 +41,7 @@ namespace HPS
     }
 
     /// <summary>Base of the controls: a view onto one attribute kit of one segment.</summary>
-    public class Control : Object
+    public partial class Control : Object
     {
         internal readonly SegmentKey seg;
         internal readonly string attr;
@@ -55,7 +55,7 @@ namespace HPS
         }
     }
 
-    public class Control<TSelf, TKit> : Control where TSelf : Control<TSelf, TKit> where TKit : Kit, new()
+    public partial class Control<TSelf, TKit> : Control where TSelf : Control<TSelf, TKit> where TKit : Kit, new()
     {
         internal Control(SegmentKey segment, string attribute) : base(segment, attribute) { }
         internal TKit K => (TKit)KitOf(() => new TKit());
@@ -67,7 +67,7 @@ namespace HPS
         public TSelf UnsetEverything() { seg.UnsetAttr(attr); return (TSelf)this; }
     }
 
-    public class VisibilityKit : Kit
+    public partial class VisibilityKit : Kit
     {
         public VisibilityKit SetFaces(bool in_state) { Put("Faces", in_state); return this; }
         public bool ShowFaces(out bool out_state) => Show("Faces", out out_state);
@@ -145,7 +145,7 @@ namespace HPS
         internal static readonly string[] All = { "Faces", "Lines", "Edges", "Markers", "Text", "Lights", "Vertices", "CuttingSections", "ShadowCasting", "ShadowEmitting", "ShadowReceiving", "Windows", "PerimeterEdges", "InteriorSilhouetteEdges", "HardEdges", "AdjacentEdges", "NonCulledEdges", "MeshQuadEdges", "GenericEdges", "CutFaces", "CutEdges", "FaceLights", "EdgeLights", "MarkerLights" };
     }
 
-    public class VisibilityControl : Control<VisibilityControl, VisibilityKit>
+    public partial class VisibilityControl : Control<VisibilityControl, VisibilityKit>
     {
         internal VisibilityControl(SegmentKey s) : base(s, "Visibility") { }
         public VisibilityControl SetFaces(bool in_state) => Set("Faces", in_state);
@@ -224,7 +224,7 @@ namespace HPS
         public VisibilityControl SetGeometry(bool in_state) { foreach (var n in new[] { "Faces", "Lines", "Edges", "Markers", "Text", "Vertices" }) Set(n, in_state); return this; }
     }
 
-    public class MaterialMappingKit : Kit
+    public partial class MaterialMappingKit : Kit
     {
         public MaterialMappingKit SetFaceColor(RGBAColor in_rgba_color) { Put("FaceColor", in_rgba_color); return this; }
         public MaterialMappingKit SetLineColor(RGBAColor in_rgba_color) { Put("LineColor", in_rgba_color); return this; }
@@ -267,7 +267,7 @@ namespace HPS
         }
     }
 
-    public class MaterialMappingControl : Control<MaterialMappingControl, MaterialMappingKit>
+    public partial class MaterialMappingControl : Control<MaterialMappingControl, MaterialMappingKit>
     {
         internal MaterialMappingControl(SegmentKey s) : base(s, "MaterialMapping") { }
         public MaterialMappingControl SetFaceColor(RGBAColor in_rgba_color) => Set("FaceColor", in_rgba_color);
@@ -460,7 +460,7 @@ namespace HPS
         }
     }
 
-    public class ModellingMatrixControl : Control
+    public partial class ModellingMatrixControl : Control
     {
         internal ModellingMatrixControl(SegmentKey s) : base(s, "ModellingMatrix") { }
         internal MatrixKit M => (MatrixKit)KitOf(() => new MatrixKit());
@@ -478,7 +478,7 @@ namespace HPS
         public bool Show(out MatrixKit out_kit) => seg.ShowAttr(attr, out out_kit);
     }
 
-    public class DrawingAttributeKit : Kit
+    public partial class DrawingAttributeKit : Kit
     {
         public DrawingAttributeKit SetDepthRange(float in_near, float in_far) { Put("DepthNear", in_near); Put("DepthFar", in_far); return this; }
         public bool ShowDepthRange(out float out_near, out float out_far) { Show("DepthNear", out out_near); return Show("DepthFar", out out_far); }
@@ -486,7 +486,7 @@ namespace HPS
         public bool ShowOverlay(out Drawing.Overlay out_overlay) => Show("Overlay", out out_overlay);
     }
 
-    public class DrawingAttributeControl : Control<DrawingAttributeControl, DrawingAttributeKit>
+    public partial class DrawingAttributeControl : Control<DrawingAttributeControl, DrawingAttributeKit>
     {
         internal DrawingAttributeControl(SegmentKey s) : base(s, "DrawingAttribute") { }
         public DrawingAttributeControl SetDepthRange(float in_near, float in_far) { Set("DepthNear", in_near); return Set("DepthFar", in_far); }
@@ -509,7 +509,7 @@ namespace HPS
         public DrawingAttributeControl UnsetDepthRange() { Unset("DepthNear"); return Unset("DepthFar"); }
     }
 
-    public class LinePatternOptionsKit : Kit
+    public partial class LinePatternOptionsKit : Kit
     {
         public LinePatternOptionsKit SetStartCap(LinePattern.Cap in_type) { Put("StartCap", in_type); return this; }
         public LinePatternOptionsKit SetEndCap(LinePattern.Cap in_type) { Put("EndCap", in_type); return this; }
@@ -524,7 +524,7 @@ namespace HPS
         { modifier = LinePattern.Modifier.Enumerated; glyph = string.Empty; bool ok = Show(key, out type); if (!ok) type = LinePattern.Cap.Round; return ok; }
     }
 
-    public class LineAttributeKit : Kit
+    public partial class LineAttributeKit : Kit
     {
         public LineAttributeKit() { }
         public LineAttributeKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
@@ -537,7 +537,7 @@ namespace HPS
         public bool ShowPattern(out string out_pattern) => Show("Pattern", out out_pattern);
     }
 
-    public class LineAttributeControl : Control<LineAttributeControl, LineAttributeKit>
+    public partial class LineAttributeControl : Control<LineAttributeControl, LineAttributeKit>
     {
         internal LineAttributeControl(SegmentKey s) : base(s, "LineAttribute") { }
         public LineAttributeControl SetWeight(float in_weight) { Set("Weight", in_weight); return Set("WeightUnits", Line.SizeUnits.ScaleFactor); }
@@ -551,7 +551,7 @@ namespace HPS
         public LineAttributeControl UnsetWeight() => Unset("Weight");
     }
 
-    public class TextAttributeKit : Kit
+    public partial class TextAttributeKit : Kit
     {
         public TextAttributeKit() { }
         public TextAttributeKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
@@ -568,7 +568,7 @@ namespace HPS
         public bool ShowTransform(out Text.Transform out_transform) => Show("Transform", out out_transform);
     }
 
-    public class TextAttributeControl : Control<TextAttributeControl, TextAttributeKit>
+    public partial class TextAttributeControl : Control<TextAttributeControl, TextAttributeKit>
     {
         internal TextAttributeControl(SegmentKey s) : base(s, "TextAttribute") { }
         public TextAttributeControl SetFont(string in_name) => Set("Font", in_name);
@@ -585,7 +585,7 @@ namespace HPS
         public bool ShowTransform(out Text.Transform out_transform) => Get("Transform", out out_transform);
     }
 
-    public class BoundingKit : Kit
+    public partial class BoundingKit : Kit
     {
         public BoundingKit SetVolume(SimpleCuboid in_cuboid) { Put("Volume", in_cuboid); return this; }
         public BoundingKit SetVolume(SimpleSphere in_sphere) { Put("Sphere", in_sphere); return this; }
@@ -594,7 +594,7 @@ namespace HPS
         public bool ShowExclusion(out bool out_exclusion) => Show("Exclusion", out out_exclusion);
     }
 
-    public class BoundingControl : Control<BoundingControl, BoundingKit>
+    public partial class BoundingControl : Control<BoundingControl, BoundingKit>
     {
         internal BoundingControl(SegmentKey s) : base(s, "Bounding") { }
         public BoundingControl SetExclusion(bool in_exclusion) => Set("Exclusion", in_exclusion);

@@ -39,14 +39,14 @@ namespace HPS
 
     /// <summary>Marks a static method that native code calls back (kept for callers; nothing calls back here).</summary>
     [AttributeUsage(AttributeTargets.Method)]
-    public class MonoPInvokeCallbackAttribute : Attribute
+    public partial class MonoPInvokeCallbackAttribute : Attribute
     {
         public MonoPInvokeCallbackAttribute(System.Type type) { Type = type; }
         public System.Type Type { get; }
     }
 
     /// <summary>A string handed back from the renderer through a handle.</summary>
-    public class InternalString : IDisposable
+    public partial class InternalString : IDisposable
     {
         private IntPtr handle;
         private readonly bool owns;
@@ -60,7 +60,7 @@ namespace HPS
     }
 
     /// <summary>Base of every wrapper: a handle into the stand-in's table plus ownership.</summary>
-    public class Object : IDisposable
+    public partial class Object : IDisposable
     {
         protected internal HandleRef cptr;
         protected internal HandleRef sptr;
@@ -126,7 +126,7 @@ namespace HPS
     }
 
     /// <summary>Base of the operators: keeps a cache from handle to managed operator, as the directors expect.</summary>
-    public class Operator : Object
+    public partial class Operator : Object
     {
         public delegate void RemoveCacheItemDelegate(IntPtr cPtr);
         public enum Priority { Low, Default, High }
@@ -202,7 +202,7 @@ namespace HPS
     }
 
     /// <summary>An event sent through the event dispatcher.</summary>
-    public class Event : Object
+    public partial class Event : Object
     {
         public delegate void DtorDelegate(IntPtr cPtr);
         public enum Status { InProgress, Completed, Failed }

@@ -9,7 +9,7 @@ namespace HPS
 {
     public static partial class Exchange
     {
-        public static class Entity
+        public static partial class Entity
         {
             private const string NameMetadata = "Name";
 

@@ -7,7 +7,7 @@ using System.Linq;
 namespace HPS
 {
     /// <summary>Points in the coordinate spaces callers name; each converts to and from a plain Point.</summary>
-    public struct ObjectPoint
+    public partial struct ObjectPoint
     {
         public float x, y, z;
         public ObjectPoint(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
@@ -15,7 +15,7 @@ namespace HPS
         public static implicit operator Point(ObjectPoint p) => new Point(p.x, p.y, p.z);
     }
 
-    public struct WorldPoint
+    public partial struct WorldPoint
     {
         public float x, y, z;
         public WorldPoint(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
@@ -23,7 +23,7 @@ namespace HPS
         public static implicit operator Point(WorldPoint p) => new Point(p.x, p.y, p.z);
     }
 
-    public struct PixelPoint
+    public partial struct PixelPoint
     {
         public float x, y, z;
         public PixelPoint(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
@@ -31,36 +31,36 @@ namespace HPS
         public static implicit operator Point(PixelPoint p) => new Point(p.x, p.y, p.z);
     }
 
-    public static class PostProcessEffects
+    public static partial class PostProcessEffects
     {
-        public static class Bloom { public enum Shape { Star, Radial } }
-        public static class AmbientOcclusion { public enum Quality { Fastest, Nicest } }
+        public static partial class Bloom { public enum Shape { Star, Radial } }
+        public static partial class AmbientOcclusion { public enum Quality { Fastest, Nicest } }
     }
 
-    public static class Transparency
+    public static partial class Transparency
     {
         public enum Method { Off, Blended, ScreenDoor }
         public enum Algorithm { NoSorting, Painters, ZSortNicest, ZSortFastest, DepthPeeling }
         public enum AreaUnits { Percent, Pixels }
     }
 
-    public static class Edge { public enum SizeUnits { ScaleFactor, ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels } }
+    public static partial class Edge { public enum SizeUnits { ScaleFactor, ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels } }
 
-    public static class Style { public enum Type { Segment, Named } }
+    public static partial class Style { public enum Type { Segment, Named } }
 
     public partial class PostProcessEffectsKit : Kit { }
     public partial class VisualEffectsKit : Kit { }
-    public class TransparencyKit : Kit { }
-    public class SubwindowKit : Kit
+    public partial class TransparencyKit : Kit { }
+    public partial class SubwindowKit : Kit
     {
         public SubwindowKit SetSubwindow(Rectangle in_window_position, Subwindow.Type in_type = Subwindow.Type.Standard) { Put("Subwindow", in_window_position); Put("Type", in_type); return this; }
         public SubwindowKit SetBackground(Subwindow.Background in_bg_type) { Put("Background", in_bg_type); return this; }
     }
     public partial class TessellationOptionsKit : Kit { }
-    public class CullingKit : Kit { }
-    public class CuttingSectionAttributeKit : Kit { }
+    public partial class CullingKit : Kit { }
+    public partial class CuttingSectionAttributeKit : Kit { }
 
-    public class MarkerAttributeKit : Kit
+    public partial class MarkerAttributeKit : Kit
     {
         public MarkerAttributeKit SetSymbol(string in_glyph_name) { Put("Symbol", in_glyph_name); return this; }
         public MarkerAttributeKit SetSize(float in_size, Marker.SizeUnits in_units) { Put("Size", in_size); Put("SizeUnits", in_units); return this; }
@@ -68,14 +68,14 @@ namespace HPS
         public bool ShowSize(out float out_size, out Marker.SizeUnits out_units) { Show("SizeUnits", out out_units); return Show("Size", out out_size); }
     }
 
-    public class EdgeAttributeKit : Kit
+    public partial class EdgeAttributeKit : Kit
     {
         public EdgeAttributeKit SetWeight(float in_weight, Edge.SizeUnits in_units) { Put("Weight", in_weight); Put("WeightUnits", in_units); return this; }
         public bool ShowWeight(out float out_weight, out Edge.SizeUnits out_units) { Show("WeightUnits", out out_units); return Show("Weight", out out_weight); }
     }
 
     /// <summary>The chain of components from a model down to one component.</summary>
-    public class ComponentPath : Object
+    public partial class ComponentPath : Object
     {
         internal readonly List<Component> path = new List<Component>();
         public ComponentPath() : base(IntPtr.Zero, false) { }
@@ -88,7 +88,7 @@ namespace HPS
     }
 
     /// <summary>What injecting an event hands back; the stand-in handles the event at once.</summary>
-    public class EventNotifier : Object
+    public partial class EventNotifier : Object
     {
         public EventNotifier() : base(IntPtr.Zero, false) { }
         public void Wait() { }
@@ -96,7 +96,7 @@ namespace HPS
     }
 
     /// <summary>Camera operators that callers derive from: they keep their triggers; input is theirs to handle.</summary>
-    public class OrbitOperator : Operator
+    public partial class OrbitOperator : Operator
     {
         public OrbitOperator() { }
         public OrbitOperator(MouseButtons in_mouse_trigger) : base(in_mouse_trigger) { }
@@ -104,7 +104,7 @@ namespace HPS
         public override string GetName() => "HPS_OrbitOperator";
     }
 
-    public class PanOrbitZoomOperator : Operator
+    public partial class PanOrbitZoomOperator : Operator
     {
         public PanOrbitZoomOperator() { }
         public PanOrbitZoomOperator(MouseButtons in_mouse_trigger) : base(in_mouse_trigger) { }

@@ -6,12 +6,12 @@ using System.Linq;
 
 namespace HPS
 {
-    public static class Line { public enum SizeUnits { ScaleFactor, ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels } }
-    public static class InfiniteLine { public enum Type { Line, Ray } }
-    public static class Cylinder { public enum Capping { None, First, Last, Both } public enum Component { Faces, Edges } }
-    public static class Marker { public enum SizeUnits { ScaleFactor, ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels } public enum DrawingPreference { Fastest, Nicest } }
+    public static partial class Line { public enum SizeUnits { ScaleFactor, ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels } }
+    public static partial class InfiniteLine { public enum Type { Line, Ray } }
+    public static partial class Cylinder { public enum Capping { None, First, Last, Both } public enum Component { Faces, Edges } }
+    public static partial class Marker { public enum SizeUnits { ScaleFactor, ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels } public enum DrawingPreference { Fastest, Nicest } }
 
-    public static class Text
+    public static partial class Text
     {
         public enum Alignment { TopLeft, CenterLeft, BottomLeft, TopCenter, Center, BottomCenter, TopRight, CenterRight, BottomRight }
         public enum ReferenceFrame { WorldAligned, PathAligned }
@@ -31,7 +31,7 @@ namespace HPS
         public enum SizeToleranceUnits { ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels, Percent }
     }
 
-    public class ShellKit : Kit
+    public partial class ShellKit : Kit
     {
         public ShellKit SetPoints(Point[] in_points) { Put("Points", (Point[])in_points.Clone()); return this; }
         public bool ShowPoints(out Point[] out_points) => ShowArray("Points", out out_points);
@@ -53,14 +53,14 @@ namespace HPS
         internal bool ShowArray<T>(string key, out T[] value) { var ok = Show(key, out value); value = (T[])value?.Clone() ?? new T[0]; return ok; }
     }
 
-    public class MeshKit : Kit
+    public partial class MeshKit : Kit
     {
         public MeshKit SetPoints(ulong in_rows, ulong in_columns, Point[] in_points) { Put("Rows", in_rows); Put("Columns", in_columns); Put("Points", (Point[])in_points.Clone()); return this; }
         public bool ShowPoints(out Point[] out_points) { var ok = Show("Points", out out_points); out_points = out_points ?? new Point[0]; return ok; }
     }
 
     /// <summary>Polyline kits (line, polygon) share their point list.</summary>
-    public class PointsKit<TSelf> : Kit where TSelf : PointsKit<TSelf>
+    public partial class PointsKit<TSelf> : Kit where TSelf : PointsKit<TSelf>
     {
         public TSelf SetPoints(Point[] in_points) { Put("Points", (Point[])in_points.Clone()); return (TSelf)this; }
         public bool ShowPoints(out Point[] out_points) { var ok = Show("Points", out out_points); out_points = (Point[])out_points?.Clone() ?? new Point[0]; return ok; }
@@ -71,10 +71,10 @@ namespace HPS
         public TSelf EditPointsByDeletion(ulong in_offset, ulong in_count) { var l = (Get<Point[]>("Points") ?? new Point[0]).ToList(); int at = Math.Min((int)in_offset, l.Count); l.RemoveRange(at, Math.Min((int)in_count, l.Count - at)); Put("Points", l.ToArray()); return (TSelf)this; }
     }
 
-    public class LineKit : PointsKit<LineKit> { }
-    public class PolygonKit : PointsKit<PolygonKit> { }
+    public partial class LineKit : PointsKit<LineKit> { }
+    public partial class PolygonKit : PointsKit<PolygonKit> { }
 
-    public class InfiniteLineKit : Kit
+    public partial class InfiniteLineKit : Kit
     {
         public InfiniteLineKit SetFirst(Point in_first) { Put("First", in_first); return this; }
         public InfiniteLineKit SetSecond(Point in_second) { Put("Second", in_second); return this; }
@@ -84,13 +84,13 @@ namespace HPS
         public bool ShowType(out InfiniteLine.Type out_type) => Show("Type", out out_type);
     }
 
-    public class MarkerKit : Kit
+    public partial class MarkerKit : Kit
     {
         public MarkerKit SetPoint(Point in_point) { Put("Point", in_point); return this; }
         public bool ShowPoint(out Point out_point) => Show("Point", out out_point);
     }
 
-    public class CircleKit : Kit
+    public partial class CircleKit : Kit
     {
         public CircleKit SetCenter(Point in_center) { Put("Center", in_center); return this; }
         public CircleKit SetRadius(float in_radius) { Put("Radius", in_radius); return this; }
@@ -101,7 +101,7 @@ namespace HPS
     }
 
     /// <summary>Three-point kits (circular arc and wedge).</summary>
-    public class ThreePointKit<TSelf> : Kit where TSelf : ThreePointKit<TSelf>
+    public partial class ThreePointKit<TSelf> : Kit where TSelf : ThreePointKit<TSelf>
     {
         public TSelf SetStart(Point in_start) { Put("Start", in_start); return (TSelf)this; }
         public TSelf SetMiddle(Point in_middle) { Put("Middle", in_middle); return (TSelf)this; }
@@ -111,10 +111,10 @@ namespace HPS
         public bool ShowEnd(out Point out_end) => Show("End", out out_end);
     }
 
-    public class CircularArcKit : ThreePointKit<CircularArcKit> { }
-    public class CircularWedgeKit : ThreePointKit<CircularWedgeKit> { }
+    public partial class CircularArcKit : ThreePointKit<CircularArcKit> { }
+    public partial class CircularWedgeKit : ThreePointKit<CircularWedgeKit> { }
 
-    public class EllipseKit : Kit
+    public partial class EllipseKit : Kit
     {
         public EllipseKit SetCenter(Point in_center) { Put("Center", in_center); return this; }
         public EllipseKit SetMajor(Point in_major) { Put("Major", in_major); return this; }
@@ -124,7 +124,7 @@ namespace HPS
         public bool ShowMinor(out Point out_minor) => Show("Minor", out out_minor);
     }
 
-    public class EllipticalArcKit : Kit
+    public partial class EllipticalArcKit : Kit
     {
         public EllipticalArcKit SetCenter(Point in_center) { Put("Center", in_center); return this; }
         public EllipticalArcKit SetMajor(Point in_major) { Put("Major", in_major); return this; }
@@ -138,7 +138,7 @@ namespace HPS
         public bool ShowEnd(out float out_end) => Show("End", out out_end);
     }
 
-    public class NURBSCurveKit : Kit
+    public partial class NURBSCurveKit : Kit
     {
         public NURBSCurveKit SetDegree(ulong in_degree) { Put("Degree", in_degree); return this; }
         public NURBSCurveKit SetPoints(Point[] in_points) { Put("Points", (Point[])in_points.Clone()); return this; }
@@ -152,13 +152,13 @@ namespace HPS
         public bool ShowParameters(out float out_start, out float out_end) { Show("Start", out out_start); return Show("End", out out_end); }
     }
 
-    public class NURBSSurfaceKit : Kit
+    public partial class NURBSSurfaceKit : Kit
     {
         public NURBSSurfaceKit SetPoints(Point[] in_points) { Put("Points", (Point[])in_points.Clone()); return this; }
         public bool ShowPoints(out Point[] out_points) { var ok = Show("Points", out out_points); out_points = out_points ?? new Point[0]; return ok; }
     }
 
-    public class SphereKit : Kit
+    public partial class SphereKit : Kit
     {
         public SphereKit SetCenter(Point in_center) { Put("Center", in_center); return this; }
         public SphereKit SetRadius(float in_radius) { Put("Radius", in_radius); return this; }
@@ -166,7 +166,7 @@ namespace HPS
         public bool ShowRadius(out float out_radius) => Show("Radius", out out_radius);
     }
 
-    public class CylinderKit : Kit
+    public partial class CylinderKit : Kit
     {
         public CylinderKit SetPoints(Point[] in_points) { Put("Points", (Point[])in_points.Clone()); return this; }
         public CylinderKit SetRadii(float[] in_radii) { Put("Radii", (float[])in_radii.Clone()); return this; }
@@ -176,9 +176,9 @@ namespace HPS
         public bool ShowCaps(out Cylinder.Capping out_caps) => Show("Caps", out out_caps);
     }
 
-    public static class Grid { public enum Type { Quadrilateral, Radial } }
+    public static partial class Grid { public enum Type { Quadrilateral, Radial } }
 
-    public class GridKit : Kit
+    public partial class GridKit : Kit
     {
         public GridKit SetType(Grid.Type in_type) { Put("Type", in_type); return this; }
         public GridKit SetOrigin(Point in_origin) { Put("Origin", in_origin); return this; }
@@ -189,7 +189,7 @@ namespace HPS
         public bool ShowOrigin(out Point out_origin) => Show("Origin", out out_origin);
     }
 
-    public class CuttingSectionKit : Kit
+    public partial class CuttingSectionKit : Kit
     {
         public CuttingSectionKit SetPlanes(Plane[] in_planes) { Put("Planes", (Plane[])in_planes.Clone()); return this; }
         public bool ShowPlanes(out Plane[] out_planes) { var ok = Show("Planes", out out_planes); out_planes = out_planes ?? new Plane[0]; return ok; }
@@ -197,7 +197,7 @@ namespace HPS
         public ulong GetPlaneCount() => (ulong)(Get<Plane[]>("Planes")?.Length ?? 0);
     }
 
-    public static class CuttingSection
+    public static partial class CuttingSection
     {
         public enum Mode { None, Round, Square, Plane }
         public enum ColoringMode { None, Color }
@@ -208,7 +208,7 @@ namespace HPS
         public enum MaterialPreference { Explicit, Implicit }
     }
 
-    public class DistantLightKit : Kit
+    public partial class DistantLightKit : Kit
     {
         public DistantLightKit SetDirection(Vector in_vector) { Put("Direction", in_vector); return this; }
         public DistantLightKit SetColor(RGBAColor in_rgba_color) { Put("Color", in_rgba_color); return this; }
@@ -218,7 +218,7 @@ namespace HPS
         public bool ShowCameraRelative(out bool out_state) => Show("CameraRelative", out out_state);
     }
 
-    public class SpotlightKit : Kit
+    public partial class SpotlightKit : Kit
     {
         public SpotlightKit SetPosition(Point in_position) { Put("Position", in_position); return this; }
         public SpotlightKit SetTarget(Point in_target) { Put("Target", in_target); return this; }
@@ -226,7 +226,7 @@ namespace HPS
         public SpotlightKit SetCameraRelative(bool in_state) { Put("CameraRelative", in_state); return this; }
     }
 
-    public class TextKit : Kit
+    public partial class TextKit : Kit
     {
         public TextKit SetText(string in_string) { Put("Text", in_string); return this; }
         public TextKit SetPosition(Point in_position) { Put("Position", in_position); return this; }
@@ -291,7 +291,7 @@ namespace HPS
         }
     }
 
-    public class ShellKey : GeometryKey
+    public partial class ShellKey : GeometryKey
     {
         public ShellKey() { }
         public ShellKey(Key in_that) : base(in_that) { }
@@ -320,7 +320,7 @@ namespace HPS
         public ulong GetFaceCount() => Kit<ShellKit>().GetFaceCount();
     }
 
-    public class MeshKey : GeometryKey
+    public partial class MeshKey : GeometryKey
     {
         public MeshKey() { }
         public MeshKey(Key in_that) : base(in_that) { }
@@ -328,7 +328,7 @@ namespace HPS
         public bool ShowPoints(out Point[] out_points) => Kit<MeshKit>().ShowPoints(out out_points);
     }
 
-    public class LineKey : GeometryKey
+    public partial class LineKey : GeometryKey
     {
         public LineKey() { }
         public LineKey(Key in_that) : base(in_that) { }
@@ -342,7 +342,7 @@ namespace HPS
         public LineKey EditPointsByDeletion(ulong in_offset, ulong in_count) => Change<LineKey, LineKit>(k => k.EditPointsByDeletion(in_offset, in_count));
     }
 
-    public class PolygonKey : GeometryKey
+    public partial class PolygonKey : GeometryKey
     {
         public PolygonKey() { }
         public PolygonKey(Key in_that) : base(in_that) { }
@@ -353,7 +353,7 @@ namespace HPS
         public bool ShowPoints(out Point[] out_points) => Kit<PolygonKit>().ShowPoints(out out_points);
     }
 
-    public class InfiniteLineKey : GeometryKey
+    public partial class InfiniteLineKey : GeometryKey
     {
         public InfiniteLineKey() { }
         public InfiniteLineKey(Key in_that) : base(in_that) { }
@@ -362,7 +362,7 @@ namespace HPS
         public bool ShowSecond(out Point out_second) => Kit<InfiniteLineKit>().ShowSecond(out out_second);
     }
 
-    public class MarkerKey : GeometryKey
+    public partial class MarkerKey : GeometryKey
     {
         public MarkerKey() { }
         public MarkerKey(Key in_that) : base(in_that) { }
@@ -388,7 +388,7 @@ namespace HPS
         public bool ShowPosition(out Point out_position) => Kit<TextKit>().ShowPosition(out out_position);
     }
 
-    public class CircleKey : GeometryKey
+    public partial class CircleKey : GeometryKey
     {
         public CircleKey() { }
         public CircleKey(Key in_that) : base(in_that) { }
@@ -398,7 +398,7 @@ namespace HPS
         public bool ShowRadius(out float out_radius) => Kit<CircleKit>().ShowRadius(out out_radius);
     }
 
-    public class CircularArcKey : GeometryKey
+    public partial class CircularArcKey : GeometryKey
     {
         public CircularArcKey() { }
         public CircularArcKey(Key in_that) : base(in_that) { }
@@ -406,14 +406,14 @@ namespace HPS
         public void Show(out CircularArcKit out_kit) { out_kit = (CircularArcKit)Kit<CircularArcKit>().Copy(); }
     }
 
-    public class CircularWedgeKey : GeometryKey
+    public partial class CircularWedgeKey : GeometryKey
     {
         public CircularWedgeKey() { }
         public CircularWedgeKey(Key in_that) : base(in_that) { }
         public void Show(out CircularWedgeKit out_kit) { out_kit = (CircularWedgeKit)Kit<CircularWedgeKit>().Copy(); }
     }
 
-    public class EllipseKey : GeometryKey
+    public partial class EllipseKey : GeometryKey
     {
         public EllipseKey() { }
         public EllipseKey(Key in_that) : base(in_that) { }
@@ -421,7 +421,7 @@ namespace HPS
         public void Show(out EllipseKit out_kit) { out_kit = (EllipseKit)Kit<EllipseKit>().Copy(); }
     }
 
-    public class EllipticalArcKey : GeometryKey
+    public partial class EllipticalArcKey : GeometryKey
     {
         public EllipticalArcKey() { }
         public EllipticalArcKey(Key in_that) : base(in_that) { }
@@ -429,7 +429,7 @@ namespace HPS
         public void Show(out EllipticalArcKit out_kit) { out_kit = (EllipticalArcKit)Kit<EllipticalArcKit>().Copy(); }
     }
 
-    public class NURBSCurveKey : GeometryKey
+    public partial class NURBSCurveKey : GeometryKey
     {
         public NURBSCurveKey() { }
         public NURBSCurveKey(Key in_that) : base(in_that) { }
@@ -437,20 +437,20 @@ namespace HPS
         public void Show(out NURBSCurveKit out_kit) { out_kit = (NURBSCurveKit)Kit<NURBSCurveKit>().Copy(); }
     }
 
-    public class NURBSSurfaceKey : GeometryKey
+    public partial class NURBSSurfaceKey : GeometryKey
     {
         public NURBSSurfaceKey() { }
         public NURBSSurfaceKey(Key in_that) : base(in_that) { }
     }
 
-    public class SphereKey : GeometryKey
+    public partial class SphereKey : GeometryKey
     {
         public SphereKey() { }
         public SphereKey(Key in_that) : base(in_that) { }
         public void Show(out SphereKit out_kit) { out_kit = (SphereKit)Kit<SphereKit>().Copy(); }
     }
 
-    public class CylinderKey : GeometryKey
+    public partial class CylinderKey : GeometryKey
     {
         public CylinderKey() { }
         public CylinderKey(Key in_that) : base(in_that) { }
@@ -458,7 +458,7 @@ namespace HPS
         public bool ShowPoints(out Point[] out_points) => Kit<CylinderKit>().ShowPoints(out out_points);
     }
 
-    public class GridKey : GeometryKey
+    public partial class GridKey : GeometryKey
     {
         public GridKey() { }
         public GridKey(Key in_that) : base(in_that) { }
@@ -467,7 +467,7 @@ namespace HPS
         public GridKey SetSecondPoint(Point in_second_point) => Change<GridKey, GridKit>(k => k.SetSecondPoint(in_second_point));
     }
 
-    public class CuttingSectionKey : GeometryKey
+    public partial class CuttingSectionKey : GeometryKey
     {
         public CuttingSectionKey() { }
         public CuttingSectionKey(Key in_that) : base(in_that) { }
@@ -477,7 +477,7 @@ namespace HPS
         public bool ShowPlanes(out Plane[] out_planes) => Kit<CuttingSectionKit>().ShowPlanes(out out_planes);
     }
 
-    public class DistantLightKey : GeometryKey
+    public partial class DistantLightKey : GeometryKey
     {
         public DistantLightKey() { }
         public DistantLightKey(Key in_that) : base(in_that) { }
@@ -485,7 +485,7 @@ namespace HPS
         public DistantLightKey SetDirection(Vector in_vector) => Change<DistantLightKey, DistantLightKit>(k => k.SetDirection(in_vector));
     }
 
-    public class SpotlightKey : GeometryKey
+    public partial class SpotlightKey : GeometryKey
     {
         public SpotlightKey() { }
         public SpotlightKey(Key in_that) : base(in_that) { }

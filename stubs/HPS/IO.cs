@@ -9,7 +9,7 @@ namespace HPS
 {
     public enum IOResult { Success, Failure, FileNotFound, UnableToOpenFile, InvalidOptions, InvalidSegment, InProgress, Canceled, UnableToLoadLibraries, VersionIncompatibility, InitializationFailed, UnsupportedFormat }
 
-    public class IOException : Exception
+    public partial class IOException : Exception
     {
         public IOException(string in_info, IOResult in_result) : base(in_info) { result = in_result; }
         public readonly IOResult result;
@@ -17,7 +17,7 @@ namespace HPS
     }
 
     /// <summary>Progress of a file operation; here every operation has already ended with its result.</summary>
-    public class IONotifier : Object
+    public partial class IONotifier : Object
     {
         private readonly IOResult status;
         internal IONotifier(IOResult in_status) : base(IntPtr.Zero, false) { status = in_status; }
@@ -39,27 +39,27 @@ namespace HPS
         public enum BRepMode { TessellationOnly, BRepOnly, BRepAndTessellation }
         public enum Units { Unknown, Point, Inch, Millimeter, Centimeter, Pica, Foot, Yard, Meter, Kilometer, Mile }
         public enum Result { SUCCESS, ALREADY, FAILURE }
-        public static class Tessellation
+        public static partial class Tessellation
         {
             public enum Type { Standard, Custom }
             public enum Level { ExtraLow, Low, Medium, High, ExtraHigh }
             public enum Accuracy { Standard, Accurate, GridAccurate }
-            public static class Chord { public enum Limit { None, Height, Ratio } }
+            public static partial class Chord { public enum Limit { None, Height, Ratio } }
         }
-        public static class PMIPoints { public enum PMIData { PMI, DisplayAssociations } }
+        public static partial class PMIPoints { public enum PMIData { PMI, DisplayAssociations } }
         public enum ImportMode { Complete, Incremental }
-        public static class JT { public enum TessellationLevel { Low, Medium, High } }
-        public static class ProE
+        public static partial class JT { public enum TessellationLevel { Low, Medium, High } }
+        public static partial class ProE
         {
             public enum SessionColor { LastCreoVersion, ExchangeDefault, UserDefined }
             public enum FamilyTable { BRepOrTessellated, BRepOnly, TessellatedOnly }
             public enum ConstructionEntities { Visible, Hidden, Off }
         }
-        public static class Revit { public enum PhysicalProperties { NotComputed, Computed } }
+        public static partial class Revit { public enum PhysicalProperties { NotComputed, Computed } }
 
         /// <summary>A configuration of a multi-configuration CAD file; the stand-in reads none.</summary>
         public partial class CADConfiguration : Sprocket { }
-        public static class STEP { public enum Field { ProductName, NextAssemblyUsageOccurrenceID, NextAssemblyUsageOccurrenceName, NextAssemblyUsageOccurrenceDescription } }
+        public static partial class STEP { public enum Field { ProductName, NextAssemblyUsageOccurrenceID, NextAssemblyUsageOccurrenceName, NextAssemblyUsageOccurrenceDescription } }
 
         public partial class ImportOptionsKit : Kit
         {
@@ -159,7 +159,7 @@ namespace HPS
             public bool ShowWireframes(out bool out_value0) => Show("Wireframes", out out_value0);
         }
 
-        public class ExportPRCOptionsKit : Kit
+        public partial class ExportPRCOptionsKit : Kit
         {
             public static ExportPRCOptionsKit GetDefault() => new ExportPRCOptionsKit();
             public ExportPRCOptionsKit SetAttributeRemoval(bool in_state) { Put("AttributeRemoval", in_state); return this; }
@@ -173,7 +173,7 @@ namespace HPS
         public partial class ExportSTEPOptionsKit : Kit { public static ExportSTEPOptionsKit GetDefault() => new ExportSTEPOptionsKit(); }
 
         /// <summary>An Exchange CAD model; the stand-in loads none, so a model is only what callers build on it.</summary>
-        public class CADModel : HPS.CADModel
+        public partial class CADModel : HPS.CADModel
         {
             private IntPtr entity;
             public CADModel() { }
@@ -188,7 +188,7 @@ namespace HPS
             public ReloadNotifier Reload() => new ReloadNotifier(Entity.Get(entity) != null ? IOResult.Success : IOResult.Failure);
         }
 
-        public class Component : HPS.Component
+        public partial class Component : HPS.Component
         {
             public Component() { }
             public Component(HPS.Component in_that) : base(in_that) { entity = Entity.Of(in_that); }
@@ -202,31 +202,31 @@ namespace HPS
         }
 
         /// <summary>An Exchange view (capture) of a model.</summary>
-        public class Capture : Component
+        public partial class Capture : Component
         {
             public Capture() { }
             public Capture(HPS.Component in_that) : base(in_that) { }
         }
 
         /// <summary>An Exchange filter (a named show/hide rule) of a model.</summary>
-        public class Filter : Component
+        public partial class Filter : Component
         {
             public Filter() { }
             public Filter(HPS.Component in_that) : base(in_that) { }
         }
 
-        public class ReloadNotifier : IONotifier
+        public partial class ReloadNotifier : IONotifier
         {
             internal ReloadNotifier(IOResult in_status) : base(in_status) { }
         }
 
-        public class ImportNotifier : IONotifier
+        public partial class ImportNotifier : IONotifier
         {
             internal ImportNotifier(IOResult in_status) : base(in_status) { }
             public CADModel GetCADModel() => new CADModel();
         }
 
-        public class ExportNotifier : IONotifier
+        public partial class ExportNotifier : IONotifier
         {
             internal ExportNotifier(IOResult in_status) : base(in_status) { }
         }
@@ -244,7 +244,7 @@ namespace HPS
     }
 
     /// <summary>A piece of a CAD model's component tree with the keys it produced.</summary>
-    public class Component : Sprocket
+    public partial class Component : Sprocket
     {
         /// <summary>The Exchange entity handle the component stands for (see Exchange.Entity).</summary>
         internal IntPtr entity;
@@ -276,21 +276,21 @@ namespace HPS
     }
 
     /// <summary>A named show/hide rule of a CAD model (a component of its own).</summary>
-    public class Filter : Component
+    public partial class Filter : Component
     {
         public Filter() { }
         public Filter(Component in_that) : base(in_that) { }
     }
 
-    public static class Stream
+    public static partial class Stream
     {
-        public class ImportOptionsKit : Kit
+        public partial class ImportOptionsKit : Kit
         {
             public ImportOptionsKit SetSegment(SegmentKey in_segment) { Put("Segment", new SegmentKey(in_segment)); return this; }
             public ImportOptionsKit SetPortfolio(PortfolioKey in_portfolio) { Put("Portfolio", new PortfolioKey(in_portfolio)); return this; }
         }
 
-        public class ExportOptionsKit : Kit
+        public partial class ExportOptionsKit : Kit
         {
             public ExportOptionsKit SetColorCompression(bool in_state) { Put("ColorCompression", in_state); return this; }
             public ExportOptionsKit SetConnectivityCompression(bool in_state) { Put("ConnectivityCompression", in_state); return this; }
@@ -301,19 +301,19 @@ namespace HPS
             public ExportOptionsKit SetVertexCompression(bool in_state) { Put("VertexCompression", in_state); return this; }
         }
 
-        public static class File
+        public static partial class File
         {
             public static IONotifier Import(string in_file_name, ImportOptionsKit in_options) => new IONotifier(NoFiles.ReadResult(in_file_name));
             public static IONotifier Export(string in_file_name, SegmentKey in_segment, ExportOptionsKit in_options) => throw NoFiles.WriteRefused("HSF", in_file_name);
         }
     }
 
-    public static class Publish
+    public static partial class Publish
     {
-        public class ExportOptionsKit : Kit { }
-        public class DocumentKey : Key { }
+        public partial class ExportOptionsKit : Kit { }
+        public partial class DocumentKey : Key { }
 
-        public static class File
+        public static partial class File
         {
             public static void ExportPDF(DocumentKey in_document, string in_file_name, ExportOptionsKit in_options) => throw NoFiles.WriteRefused("PDF", in_file_name);
             public static void ExportPDF(Exchange.CADModel in_cad_model, string in_file_name, ExportOptionsKit in_options) => throw NoFiles.WriteRefused("PDF", in_file_name);
@@ -321,13 +321,13 @@ namespace HPS
         }
     }
 
-    public static class Hardcopy
+    public static partial class Hardcopy
     {
         public enum BackgroundPreference { Default, Force, NoFill, Plain }
         public enum SizeUnits { Centimeters, Inches }
         public enum ResolutionUnits { DPCM, DPI }
 
-        public class ExportOptionsKitBase<TSelf> : Kit where TSelf : ExportOptionsKitBase<TSelf>
+        public partial class ExportOptionsKitBase<TSelf> : Kit where TSelf : ExportOptionsKitBase<TSelf>
         {
             public TSelf SetBackgroundPreference(BackgroundPreference in_preference) { Put("BackgroundPreference", in_preference); return (TSelf)this; }
             public TSelf SetSize(float in_width, float in_height, SizeUnits in_units) { Put("Width", in_width); Put("Height", in_height); Put("SizeUnits", in_units); return (TSelf)this; }
@@ -337,17 +337,17 @@ namespace HPS
             public TSelf SetWYSIWYG(bool in_onoff) { Put("WYSIWYG", in_onoff); return (TSelf)this; }
         }
 
-        public static class File
+        public static partial class File
         {
             public enum Driver { PDF, PS }
-            public class ExportOptionsKit : ExportOptionsKitBase<ExportOptionsKit> { }
+            public partial class ExportOptionsKit : ExportOptionsKitBase<ExportOptionsKit> { }
             /// <summary>Writes nothing; the result says the export failed.</summary>
             public static IOResult Export(string in_filename, Driver in_driver, WindowKey in_window, ExportOptionsKit in_options) => IOResult.Failure;
         }
 
-        public static class GDI
+        public static partial class GDI
         {
-            public class ExportOptionsKit : ExportOptionsKitBase<ExportOptionsKit> { }
+            public partial class ExportOptionsKit : ExportOptionsKitBase<ExportOptionsKit> { }
             public static IOResult ExportClipboard(WindowKey in_window, ExportOptionsKit in_options) => IOResult.Failure;
             public static IOResult ExportEMF(string in_filename, WindowKey in_window, ExportOptionsKit in_options) => IOResult.Failure;
         }

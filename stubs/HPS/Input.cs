@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace HPS
 {
-    public class MouseButtons : Object
+    public partial class MouseButtons : Object
     {
         private const int L = 1, R = 2, M = 4, XB1 = 8, XB2 = 16;
         internal int bits;
@@ -38,7 +38,7 @@ namespace HPS
         internal override void CopyFrom(Object other) { if (other is MouseButtons b) bits = b.bits; }
     }
 
-    public class ModifierKeys : Object
+    public partial class ModifierKeys : Object
     {
         private const int S = 1, C = 2, A = 4, Cmd = 8, Caps = 16, Num = 32, Sys = 64;
         internal int bits;
@@ -82,7 +82,7 @@ namespace HPS
     }
 
     /// <summary>Base of input events (mouse, keyboard, touch) carrying their modifier keys and time stamp.</summary>
-    public class InputEvent : Event
+    public partial class InputEvent : Event
     {
         public ModifierKeys ModifierKeyState = new ModifierKeys();
         public InputEvent() : base(IntPtr.Zero, false) { }
@@ -95,7 +95,7 @@ namespace HPS
         public bool Alt() => ModifierKeyState.Alt();
     }
 
-    public class MouseEvent : InputEvent
+    public partial class MouseEvent : InputEvent
     {
         public enum Action { None, ButtonUp, ButtonDown, Move, Scroll, Enter, Leave }
         public Action CurrentAction;
@@ -114,7 +114,7 @@ namespace HPS
         public override Event Clone() => (MouseEvent)MemberwiseClone();
     }
 
-    public class KeyboardEvent : InputEvent
+    public partial class KeyboardEvent : InputEvent
     {
         public enum Action { None, KeyDown, KeyUp }
         public Action CurrentAction;
@@ -128,7 +128,7 @@ namespace HPS
         public override Event Clone() => (KeyboardEvent)MemberwiseClone();
     }
 
-    public class Touch
+    public partial class Touch
     {
         public ulong ID;
         public WindowPoint Location;
@@ -137,7 +137,7 @@ namespace HPS
         public Touch(ulong in_id, WindowPoint in_location, ulong in_tap_count) { ID = in_id; Location = in_location; TapCount = in_tap_count; }
     }
 
-    public class TouchEvent : InputEvent
+    public partial class TouchEvent : InputEvent
     {
         public enum Action { None, TouchDown, TouchUp, Move }
         public Action CurrentAction;
@@ -149,14 +149,14 @@ namespace HPS
         public override Event Clone() => (TouchEvent)MemberwiseClone();
     }
 
-    public class TimerTickEvent : Event
+    public partial class TimerTickEvent : Event
     {
         public TimerTickEvent() : base(IntPtr.Zero, false) { }
         public TimerTickEvent(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
     }
 
     /// <summary>Base of the input states an operator receives: the active event and the window it came from.</summary>
-    public class InputState : Object
+    public partial class InputState : Object
     {
         internal ModifierKeys modifiers = new ModifierKeys();
         internal WindowKey source;
@@ -170,7 +170,7 @@ namespace HPS
         public ulong GetTimeStamp() => timeStamp;
     }
 
-    public class MouseState : InputState
+    public partial class MouseState : InputState
     {
         private MouseEvent active = new MouseEvent();
         private MouseButtons buttons = new MouseButtons();
@@ -189,7 +189,7 @@ namespace HPS
         internal override void CopyFrom(Object other) { if (other is MouseState m) Set(m); }
     }
 
-    public class KeyboardState : InputState
+    public partial class KeyboardState : InputState
     {
         private KeyboardEvent active = new KeyboardEvent();
         private readonly HashSet<KeyboardCode> down = new HashSet<KeyboardCode>();
@@ -208,7 +208,7 @@ namespace HPS
         public ulong GetKeyboardCodeCount() => (ulong)down.Count;
     }
 
-    public class TouchState : InputState
+    public partial class TouchState : InputState
     {
         private TouchEvent active = new TouchEvent();
         public TouchState() { }

@@ -4,7 +4,7 @@ using System;
 
 namespace HPS
 {
-    public class Metadata : Object
+    public partial class Metadata : Object
     {
         internal string name;
         internal object value;
@@ -28,35 +28,35 @@ namespace HPS
         }
     }
 
-    public class StringMetadata : Metadata
+    public partial class StringMetadata : Metadata
     {
         public StringMetadata(Metadata in_that) : base(in_that) { }
         public StringMetadata(string in_name, string in_value) : base(in_name, in_value) { }
         public string GetValue() => value as string;
     }
 
-    public class IntegerMetadata : Metadata
+    public partial class IntegerMetadata : Metadata
     {
         public IntegerMetadata(Metadata in_that) : base(in_that) { }
         public IntegerMetadata(string in_name, int in_value) : base(in_name, in_value) { }
         public int GetValue() => Convert.ToInt32(value);
     }
 
-    public class UnsignedIntegerMetadata : Metadata
+    public partial class UnsignedIntegerMetadata : Metadata
     {
         public UnsignedIntegerMetadata(Metadata in_that) : base(in_that) { }
         public UnsignedIntegerMetadata(string in_name, uint in_value) : base(in_name, in_value) { }
         public uint GetValue() => Convert.ToUInt32(value);
     }
 
-    public class DoubleMetadata : Metadata
+    public partial class DoubleMetadata : Metadata
     {
         public DoubleMetadata(Metadata in_that) : base(in_that) { }
         public DoubleMetadata(string in_name, double in_value) : base(in_name, in_value) { }
         public double GetValue() => Convert.ToDouble(value);
     }
 
-    public class TimeMetadata : Metadata
+    public partial class TimeMetadata : Metadata
     {
         public TimeMetadata(Metadata in_that) : base(in_that) { }
         public TimeMetadata(string in_name, DateTime in_value) : base(in_name, in_value) { }
@@ -64,7 +64,7 @@ namespace HPS
     }
 
     /// <summary>A message the renderer reports: its code and text.</summary>
-    public abstract class MessageEvent : Event
+    public abstract partial class MessageEvent : Event
     {
         public ulong code;
         public string message;
@@ -72,26 +72,26 @@ namespace HPS
         protected MessageEvent(Event in_event) : this((in_event as MessageEvent)?.message ?? string.Empty, (in_event as MessageEvent)?.code ?? 0) { }
     }
 
-    public class InformationEvent : MessageEvent
+    public partial class InformationEvent : MessageEvent
     {
         public InformationEvent(string in_message, ulong in_code) : base(in_message, in_code) { }
         public InformationEvent(Event in_event) : base(in_event) { }
     }
 
-    public class WarningEvent : MessageEvent
+    public partial class WarningEvent : MessageEvent
     {
         public WarningEvent(string in_message, ulong in_code) : base(in_message, in_code) { }
         public WarningEvent(Event in_event) : base(in_event) { }
     }
 
-    public class ErrorEvent : MessageEvent
+    public partial class ErrorEvent : MessageEvent
     {
         public ErrorEvent(string in_message, ulong in_code) : base(in_message, in_code) { }
         public ErrorEvent(Event in_event) : base(in_event) { }
     }
 
     /// <summary>What an import is doing now (the file being read).</summary>
-    public class ImportStatusEvent : Event
+    public partial class ImportStatusEvent : Event
     {
         public string import_status_message;
         public ImportStatusEvent(string in_message) { import_status_message = in_message; }

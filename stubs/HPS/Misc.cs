@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace HPS
 {
-    public static class Camera
+    public static partial class Camera
     {
         public enum Projection { Default, Perspective, Orthographic, Stretched }
         public enum OrbitFallback { Target, ModellingOrigin }
@@ -53,7 +53,7 @@ namespace HPS
         }
     }
 
-    public class CameraControl : Control<CameraControl, CameraKit>
+    public partial class CameraControl : Control<CameraControl, CameraKit>
     {
         internal CameraControl(SegmentKey s) : base(s, "Camera") { }
         public CameraControl SetPosition(Point in_position) => Set("Position", in_position);
@@ -73,12 +73,12 @@ namespace HPS
         public CameraControl Dolly(float in_x_dir, float in_up, float in_forward) { var k = (CameraKit)K.Copy(); k.Dolly(in_x_dir, in_up, in_forward); return Set(k); }
     }
 
-    public static class Selectability
+    public static partial class Selectability
     {
         public enum Value { Off, On, ForcedOn, ForceOn = ForcedOn, Selectable = On }
     }
 
-    public class SelectabilityKit : Kit
+    public partial class SelectabilityKit : Kit
     {
         public SelectabilityKit() { }
         public SelectabilityKit(SelectabilityKit in_that) { CopyFrom(in_that); }
@@ -93,7 +93,7 @@ namespace HPS
         internal static readonly string[] All = { "Faces", "Lines", "Edges", "Markers", "Text", "Vertices", "Windows" };
     }
 
-    public class SelectabilityControl : Control<SelectabilityControl, SelectabilityKit>
+    public partial class SelectabilityControl : Control<SelectabilityControl, SelectabilityKit>
     {
         internal SelectabilityControl(SegmentKey s) : base(s, "Selectability") { }
         public SelectabilityControl SetFaces(Selectability.Value in_val) => Set("Faces", in_val);
@@ -109,7 +109,7 @@ namespace HPS
     }
 
     /// <summary>Styles a segment by including other segments or named styles; kept as a list on the segment.</summary>
-    public class StyleControl : Control
+    public partial class StyleControl : Control
     {
         internal StyleControl(SegmentKey s) : base(s, "Style") { }
         private List<object> L => seg.Live.Attrs.TryGetValue(attr, out var v) ? (List<object>)v : (List<object>)(seg.Live.Attrs[attr] = new List<object>());
@@ -128,7 +128,7 @@ namespace HPS
         public bool ShowAllNamed(out string[] out_names) { out_names = L.OfType<string>().ToArray(); return out_names.Length > 0; }
     }
 
-    public class PortfolioControl : Control
+    public partial class PortfolioControl : Control
     {
         internal PortfolioControl(SegmentKey s) : base(s, "Portfolio") { }
         private List<PortfolioKey> L => seg.Live.Attrs.TryGetValue(attr, out var v) ? (List<PortfolioKey>)v : (List<PortfolioKey>)(seg.Live.Attrs[attr] = new List<PortfolioKey>());
@@ -141,7 +141,7 @@ namespace HPS
         public bool ShowTop(out PortfolioKey out_portfolio) { out_portfolio = L.LastOrDefault() ?? new PortfolioKey(); return L.Count > 0; }
     }
 
-    public class ConditionControl : Control
+    public partial class ConditionControl : Control
     {
         internal ConditionControl(SegmentKey s) : base(s, "Condition") { }
         private HashSet<string> L => seg.Live.Attrs.TryGetValue(attr, out var v) ? (HashSet<string>)v : (HashSet<string>)(seg.Live.Attrs[attr] = new HashSet<string>(StringComparer.OrdinalIgnoreCase));
@@ -155,7 +155,7 @@ namespace HPS
         public ulong GetCount() => (ulong)L.Count;
     }
 
-    public static class AttributeLock
+    public static partial class AttributeLock
     {
         public enum Type
         {
@@ -167,20 +167,20 @@ namespace HPS
         }
     }
 
-    public static class Lighting { public enum InterpolationAlgorithm { Phong, Gouraud, Flat } }
-    public static class Subwindow { public enum Background { SolidColor, Transparent, GradientBottomToTop } public enum Type { Standard, Lightweight } }
-    public static class Performance { public enum DisplayLists { NoDisplayLists, Geometry, Segment } public enum StaticModel { None, Attribute, AttributeSpatial } }
+    public static partial class Lighting { public enum InterpolationAlgorithm { Phong, Gouraud, Flat } }
+    public static partial class Subwindow { public enum Background { SolidColor, Transparent, GradientBottomToTop } public enum Type { Standard, Lightweight } }
+    public static partial class Performance { public enum DisplayLists { NoDisplayLists, Geometry, Segment } public enum StaticModel { None, Attribute, AttributeSpatial } }
 
     /// <summary>Controls whose settings are kept as named values in one kit on the segment.</summary>
-    public class AttributeLockKit : Kit { }
-    public class LightingAttributeKit : Kit { }
-    public class ColorInterpolationKit : Kit { }
-    public class TransformMaskKit : Kit { }
-    public class HiddenLineAttributeKit : Kit { }
-    public class PerformanceKit : Kit { }
-    public class CurveAttributeKit : Kit { }
+    public partial class AttributeLockKit : Kit { }
+    public partial class LightingAttributeKit : Kit { }
+    public partial class ColorInterpolationKit : Kit { }
+    public partial class TransformMaskKit : Kit { }
+    public partial class HiddenLineAttributeKit : Kit { }
+    public partial class PerformanceKit : Kit { }
+    public partial class CurveAttributeKit : Kit { }
 
-    public class AttributeLockControl : Control<AttributeLockControl, AttributeLockKit>
+    public partial class AttributeLockControl : Control<AttributeLockControl, AttributeLockKit>
     {
         internal AttributeLockControl(SegmentKey s) : base(s, "AttributeLock") { }
         public AttributeLockControl SetLock(AttributeLock.Type in_type) => Set("Lock." + in_type, true);
@@ -190,7 +190,7 @@ namespace HPS
         public bool ShowLock(AttributeLock.Type in_type, out bool out_state) => Get("Lock." + in_type, out out_state);
     }
 
-    public class MarkerAttributeControl : Control<MarkerAttributeControl, MarkerAttributeKit>
+    public partial class MarkerAttributeControl : Control<MarkerAttributeControl, MarkerAttributeKit>
     {
         internal MarkerAttributeControl(SegmentKey s) : base(s, "MarkerAttribute") { }
         public MarkerAttributeControl SetSymbol(string in_glyph_name) => Set("Symbol", in_glyph_name);
@@ -200,7 +200,7 @@ namespace HPS
         public bool ShowSize(out float out_size, out Marker.SizeUnits out_units) { Get("SizeUnits", out out_units); return Get("Size", out out_size); }
     }
 
-    public class EdgeAttributeControl : Control<EdgeAttributeControl, EdgeAttributeKit>
+    public partial class EdgeAttributeControl : Control<EdgeAttributeControl, EdgeAttributeKit>
     {
         internal EdgeAttributeControl(SegmentKey s) : base(s, "EdgeAttribute") { }
         public EdgeAttributeControl SetWeight(float in_weight) { Set("Weight", in_weight); return Set("WeightUnits", Edge.SizeUnits.ScaleFactor); }
@@ -208,7 +208,7 @@ namespace HPS
         public bool ShowWeight(out float out_weight, out Edge.SizeUnits out_units) { Get("WeightUnits", out out_units); return Get("Weight", out out_weight); }
     }
 
-    public class CullingControl : Control<CullingControl, CullingKit>
+    public partial class CullingControl : Control<CullingControl, CullingKit>
     {
         internal CullingControl(SegmentKey s) : base(s, "Culling") { }
         public CullingControl SetBackFace(bool in_state) => Set("BackFace", in_state);
@@ -217,7 +217,7 @@ namespace HPS
         public bool ShowBackFace(out bool out_state) => Get("BackFace", out out_state);
     }
 
-    public class TransformMaskControl : Control<TransformMaskControl, TransformMaskKit>
+    public partial class TransformMaskControl : Control<TransformMaskControl, TransformMaskKit>
     {
         internal TransformMaskControl(SegmentKey s) : base(s, "TransformMask") { }
         public TransformMaskControl SetCameraScale(bool in_state) => Set("CameraScale", in_state);
@@ -230,13 +230,13 @@ namespace HPS
         public TransformMaskControl SetModellingMatrixEverything(bool in_state) { foreach (var n in new[] { "ModellingMatrixScale", "ModellingMatrixRotation", "ModellingMatrixTranslation" }) Set(n, in_state); return this; }
     }
 
-    public class CuttingSectionAttributeControl : Control<CuttingSectionAttributeControl, CuttingSectionAttributeKit>
+    public partial class CuttingSectionAttributeControl : Control<CuttingSectionAttributeControl, CuttingSectionAttributeKit>
     {
         internal CuttingSectionAttributeControl(SegmentKey s) : base(s, "CuttingSectionAttribute") { }
         public CuttingSectionAttributeControl SetCappingLevel(CuttingSection.CappingLevel in_level) => Set("CappingLevel", in_level);
     }
 
-    public class SubwindowControl : Control<SubwindowControl, SubwindowKit>
+    public partial class SubwindowControl : Control<SubwindowControl, SubwindowKit>
     {
         internal SubwindowControl(SegmentKey s) : base(s, "Subwindow") { }
         public SubwindowControl SetSubwindow(Rectangle in_window_position) => Set("Subwindow", in_window_position);
@@ -246,13 +246,13 @@ namespace HPS
         public bool ShowBackground(out Subwindow.Background out_bg_type) => Get("Background", out out_bg_type);
     }
 
-    public class HiddenLineAttributeControl : Control<HiddenLineAttributeControl, HiddenLineAttributeKit>
+    public partial class HiddenLineAttributeControl : Control<HiddenLineAttributeControl, HiddenLineAttributeKit>
     {
         internal HiddenLineAttributeControl(SegmentKey s) : base(s, "HiddenLineAttribute") { }
         public HiddenLineAttributeControl SetRenderFaces(bool in_state) => Set("RenderFaces", in_state);
     }
 
-    public class PerformanceControl : Control<PerformanceControl, PerformanceKit>
+    public partial class PerformanceControl : Control<PerformanceControl, PerformanceKit>
     {
         internal PerformanceControl(SegmentKey s) : base(s, "Performance") { }
         public PerformanceControl SetDisplayLists(Performance.DisplayLists in_display_list) => Set("DisplayLists", in_display_list);
@@ -260,20 +260,20 @@ namespace HPS
         public PerformanceControl SetStaticModel(Performance.StaticModel in_model_type) => Set("StaticModel", in_model_type);
     }
 
-    public class CurveAttributeControl : Control<CurveAttributeControl, CurveAttributeKit>
+    public partial class CurveAttributeControl : Control<CurveAttributeControl, CurveAttributeKit>
     {
         internal CurveAttributeControl(SegmentKey s) : base(s, "CurveAttribute") { }
         public CurveAttributeControl SetViewDependent(bool in_state) => Set("ViewDependent", in_state);
     }
 
-    public class VisualEffectsControl : Control<VisualEffectsControl, VisualEffectsKit>
+    public partial class VisualEffectsControl : Control<VisualEffectsControl, VisualEffectsKit>
     {
         internal VisualEffectsControl(SegmentKey s) : base(s, "VisualEffects") { }
         public VisualEffectsControl SetPostProcessEffectsEnabled(bool in_state) => Set("PostProcessEffectsEnabled", in_state);
         public VisualEffectsControl SetTextAntiAliasing(bool in_state) => Set("TextAntiAliasing", in_state);
     }
 
-    public class ColorInterpolationControl : Control<ColorInterpolationControl, ColorInterpolationKit>
+    public partial class ColorInterpolationControl : Control<ColorInterpolationControl, ColorInterpolationKit>
     {
         internal ColorInterpolationControl(SegmentKey s) : base(s, "ColorInterpolation") { }
         public ColorInterpolationControl SetFaceColor(bool in_state) => Set("FaceColor", in_state);
@@ -283,13 +283,13 @@ namespace HPS
         public ColorInterpolationControl SetVertexIndex(bool in_state) => Set("VertexIndex", in_state);
     }
 
-    public class LightingAttributeControl : Control<LightingAttributeControl, LightingAttributeKit>
+    public partial class LightingAttributeControl : Control<LightingAttributeControl, LightingAttributeKit>
     {
         internal LightingAttributeControl(SegmentKey s) : base(s, "LightingAttribute") { }
         public LightingAttributeControl SetInterpolationAlgorithm(Lighting.InterpolationAlgorithm in_interpolation) => Set("InterpolationAlgorithm", in_interpolation);
     }
 
-    public static class Search
+    public static partial class Search
     {
         public enum Space { SegmentOnly, Subsegments, SubsegmentsAndIncludes, SegmentTree = Subsegments, SegmentAndAllSubsegments = Subsegments, SubsegmentsOnly = Subsegments }
         public enum Type { None, Everything, Geometry, Attributes, Segment, Include, Reference, Shell, Mesh, Line, InfiniteLine, Polygon, Text, Marker, Circle, CircularArc, CircularWedge, Ellipse, EllipticalArc, NURBSCurve, NURBSSurface, Sphere, Cylinder, Grid, CuttingSection, DistantLight, Spotlight, Style }
@@ -328,7 +328,7 @@ namespace HPS
         }
     }
 
-    public class SearchOptionsKit : Kit
+    public partial class SearchOptionsKit : Kit
     {
         public SearchOptionsKit SetCriteria(Search.Type in_request) { Put("Criteria", new[] { in_request }); return this; }
         public SearchOptionsKit SetCriteria(Search.Type[] in_requests) { Put("Criteria", (Search.Type[])in_requests.Clone()); return this; }
@@ -337,7 +337,7 @@ namespace HPS
         public bool ShowSearchSpace(out Search.Space out_search_space) => Show("SearchSpace", out out_search_space);
     }
 
-    public class SearchResults : Object
+    public partial class SearchResults : Object
     {
         internal readonly List<Key> keys;
         public SearchResults() : this(new List<Key>()) { }
@@ -347,7 +347,7 @@ namespace HPS
         public override Type ObjectType() => HPS.Type.SearchResults;
     }
 
-    public class SearchResultsIterator : Object
+    public partial class SearchResultsIterator : Object
     {
         private readonly List<Key> keys;
         private int at;
@@ -358,7 +358,7 @@ namespace HPS
         public void Reset() { at = 0; }
     }
 
-    public static class Selection
+    public static partial class Selection
     {
         public enum Level { Segment, Entity, Subentity }
         public enum Sorting { Off, Proximity, Default, Closest = Proximity, NearbyInDepth }
@@ -366,7 +366,7 @@ namespace HPS
         public enum Granularity { General, Detailed }
     }
 
-    public class SelectionOptionsKit : Kit
+    public partial class SelectionOptionsKit : Kit
     {
         public SelectionOptionsKit() { }
         public SelectionOptionsKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
@@ -384,7 +384,7 @@ namespace HPS
         public bool ShowSorting(out Selection.Sorting out_sorting) => Show("Sorting", out out_sorting);
     }
 
-    public class HighlightOptionsKit : Kit
+    public partial class HighlightOptionsKit : Kit
     {
         public HighlightOptionsKit() { }
         public HighlightOptionsKit(string in_style_name) { SetStyleName(in_style_name); }
@@ -397,7 +397,7 @@ namespace HPS
         public bool ShowOverlay(out Drawing.Overlay out_overlay) => Show("Overlay", out out_overlay);
     }
 
-    public class SelectionItem : Object
+    public partial class SelectionItem : Object
     {
         internal Key key;
         public SelectionItem() : base(IntPtr.Zero, false) { }
@@ -407,7 +407,7 @@ namespace HPS
         public override Type ObjectType() => HPS.Type.SelectionItem;
     }
 
-    public class KeyPath : Object
+    public partial class KeyPath : Object
     {
         internal readonly List<Key> keys;
         public KeyPath() : this(new Key[0]) { }
@@ -493,7 +493,7 @@ namespace HPS
     }
 
     /// <summary>What a selection found. Nothing is drawn here, so a selection by the stand-in finds nothing.</summary>
-    public class SelectionResults : Object
+    public partial class SelectionResults : Object
     {
         internal readonly List<SelectionItem> items = new List<SelectionItem>();
         public SelectionResults() : base(IntPtr.Zero, false) { }
@@ -505,7 +505,7 @@ namespace HPS
         public override Type ObjectType() => HPS.Type.SelectionResults;
     }
 
-    public class SelectionResultsIterator : Object
+    public partial class SelectionResultsIterator : Object
     {
         private readonly List<SelectionItem> items;
         private int at;
@@ -516,7 +516,7 @@ namespace HPS
         public void Reset() { at = 0; }
     }
 
-    public class MaterialKit : Kit
+    public partial class MaterialKit : Kit
     {
         public MaterialKit() { }
         public MaterialKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
@@ -531,7 +531,7 @@ namespace HPS
     }
 
     /// <summary>Hands an array of material kits across the renderer boundary.</summary>
-    public class MaterialKitArray : IDisposable
+    public partial class MaterialKitArray : IDisposable
     {
         private readonly MaterialKit[] kits;
         public MaterialKitArray(IntPtr cPtr, bool cMemoryOwn)
@@ -545,7 +545,7 @@ namespace HPS
     }
 
     /// <summary>A CAD model loaded through Exchange/Parasolid. The stand-in loads none, so models stay empty.</summary>
-    public class CADModel : Sprocket
+    public partial class CADModel : Sprocket
     {
         public CADModel() { }
         public CADModel(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
@@ -554,7 +554,7 @@ namespace HPS
     }
 
     /// <summary>Base of the rectangle operators: tracks the rectangle dragged with the mouse.</summary>
-    public class ConstructRectangleOperator : Operator
+    public partial class ConstructRectangleOperator : Operator
     {
         private WindowPoint start, end;
         private bool active;

@@ -6,20 +6,20 @@ using System.Linq;
 
 namespace HPS
 {
-    public static class Image
+    public static partial class Image
     {
         public enum Format { RGB, RGBA, ARGB32, ARGB32I, Grayscale, Png, Jpeg, Bmp, Targa, Tiff }
-        public class ImportOptionsKit : ImageImportOptionsKit { }
-        public static class File { public static ImageKit Import(string in_file_name, ImageImportOptionsKit in_options) => throw new IOException("HPS stand-in: cannot read image " + in_file_name, NoFiles.ReadResult(in_file_name)); }
+        public partial class ImportOptionsKit : ImageImportOptionsKit { }
+        public static partial class File { public static ImageKit Import(string in_file_name, ImageImportOptionsKit in_options) => throw new IOException("HPS stand-in: cannot read image " + in_file_name, NoFiles.ReadResult(in_file_name)); }
     }
 
-    public class ImageImportOptionsKit : Kit
+    public partial class ImageImportOptionsKit : Kit
     {
         public ImageImportOptionsKit SetFormat(Image.Format in_format) { Put("Format", in_format); return this; }
         public ImageImportOptionsKit SetSize(uint in_width, uint in_height) { Put("Width", in_width); Put("Height", in_height); return this; }
     }
 
-    public class ImageKit : Kit
+    public partial class ImageKit : Kit
     {
         public ImageKit() { }
         public ImageKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
@@ -67,24 +67,24 @@ namespace HPS
         public bool ShowParameterizationSource(out Material.Texture.Parameterization out_source) => Show("ParameterizationSource", out out_source);
     }
 
-    public struct GlyphPoint
+    public partial struct GlyphPoint
     {
         public sbyte x, y;
         public GlyphPoint(sbyte in_x, sbyte in_y) { x = in_x; y = in_y; }
     }
 
-    public static class Glyph
+    public static partial class Glyph
     {
         public enum Default { Circle, SolidCircle, SolidBox, SolidDiamond, SolidTriangleLeftV, SolidTriangleRightV, Splat }
     }
 
-    public class GlyphElement : Object
+    public partial class GlyphElement : Object
     {
         public GlyphElement() : base(IntPtr.Zero, false) { }
         internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
     }
 
-    public class LineGlyphElement : GlyphElement
+    public partial class LineGlyphElement : GlyphElement
     {
         public LineGlyphElement() { }
         public LineGlyphElement(GlyphPoint[] in_points) { SetPoints(in_points); }
@@ -95,7 +95,7 @@ namespace HPS
         public LineGlyphElement SetFill(Enum in_fill) { values["Fill"] = in_fill; return this; }
     }
 
-    public class GlyphKit : Kit
+    public partial class GlyphKit : Kit
     {
         /// <summary>A predefined glyph: the kit only records which one (callers name it with their own enum too).</summary>
         public static GlyphKit GetDefault(Enum in_default) { var k = new GlyphKit(); k.Put("Default", in_default); return k; }
@@ -107,7 +107,7 @@ namespace HPS
         public bool ShowElements(out GlyphElement[] out_def) { var ok = Show("Elements", out out_def); out_def = out_def ?? new GlyphElement[0]; return ok; }
     }
 
-    public class LinePatternElement : Object
+    public partial class LinePatternElement : Object
     {
         public LinePatternElement() : base(IntPtr.Zero, false) { }
         internal float size;
@@ -116,15 +116,15 @@ namespace HPS
         public bool ShowSize(out float out_size, out LinePattern.SizeUnits out_units) { out_size = size; out_units = units; return true; }
     }
 
-    public class SolidLinePatternElement : LinePatternElement
+    public partial class SolidLinePatternElement : LinePatternElement
     {
         public SolidLinePatternElement SetColor(RGBAColor in_color) { Color = in_color; return this; }
         internal RGBAColor? Color;
     }
 
-    public class BlankLinePatternElement : LinePatternElement { }
+    public partial class BlankLinePatternElement : LinePatternElement { }
 
-    public class GlyphLinePatternElement : LinePatternElement
+    public partial class GlyphLinePatternElement : LinePatternElement
     {
         internal string source;
         internal float weight;
@@ -136,7 +136,7 @@ namespace HPS
         public bool ShowSource(out string out_source) { out_source = source; return source != null; }
     }
 
-    public class LinePatternParallelKit : Kit
+    public partial class LinePatternParallelKit : Kit
     {
         public LinePatternParallelKit SetBody(LinePatternElement[] in_body) { Put("Body", (LinePatternElement[])in_body.Clone()); return this; }
         public LinePatternParallelKit SetStartCap(LinePatternElement in_start) { Put("StartCap", in_start); return this; }
@@ -145,7 +145,7 @@ namespace HPS
         public bool ShowStartCap(out LinePatternElement out_start) => Show("StartCap", out out_start);
     }
 
-    public class LinePatternKit : Kit
+    public partial class LinePatternKit : Kit
     {
         /// <summary>A predefined pattern: one parallel whose body alternates dashes and gaps (in pixels) as its name says.</summary>
         public static LinePatternKit GetDefault(LinePattern.Default in_default)
@@ -177,14 +177,14 @@ namespace HPS
         public bool ShowParallels(out LinePatternParallelKit[] out_parallels) { var ok = Show("Parallels", out out_parallels); out_parallels = out_parallels ?? new LinePatternParallelKit[0]; return ok; }
     }
 
-    public class NamedStyleDefinition : Definition { internal NamedStyleDefinition(Node n) : base(n) { } public NamedStyleDefinition() { } public SegmentKey GetSource() => node?.Target == null ? new SegmentKey() : new SegmentKey(node.Target); }
-    public class ImageDefinition : Definition { internal ImageDefinition(Node n) : base(n) { } public ImageDefinition() { } public void Show(out ImageKit out_kit) { out_kit = (ImageKit)(node?.Data as ImageKit ?? new ImageKit()).Copy(); } }
-    public class TextureDefinition : Definition { internal TextureDefinition(Node n) : base(n) { } public TextureDefinition() { } public ImageDefinition GetSource() => node?.Target == null ? new ImageDefinition() : new ImageDefinition(node.Target); }
-    public class GlyphDefinition : Definition { internal GlyphDefinition(Node n) : base(n) { } public GlyphDefinition() { } public void Show(out GlyphKit out_kit) { out_kit = (GlyphKit)(node?.Data as GlyphKit ?? new GlyphKit()).Copy(); } }
-    public class LinePatternDefinition : Definition { internal LinePatternDefinition(Node n) : base(n) { } public LinePatternDefinition() { } public void Show(out LinePatternKit out_kit) { out_kit = (LinePatternKit)(node?.Data as LinePatternKit ?? new LinePatternKit()).Copy(); } }
+    public partial class NamedStyleDefinition : Definition { internal NamedStyleDefinition(Node n) : base(n) { } public NamedStyleDefinition() { } public SegmentKey GetSource() => node?.Target == null ? new SegmentKey() : new SegmentKey(node.Target); }
+    public partial class ImageDefinition : Definition { internal ImageDefinition(Node n) : base(n) { } public ImageDefinition() { } public void Show(out ImageKit out_kit) { out_kit = (ImageKit)(node?.Data as ImageKit ?? new ImageKit()).Copy(); } }
+    public partial class TextureDefinition : Definition { internal TextureDefinition(Node n) : base(n) { } public TextureDefinition() { } public ImageDefinition GetSource() => node?.Target == null ? new ImageDefinition() : new ImageDefinition(node.Target); }
+    public partial class GlyphDefinition : Definition { internal GlyphDefinition(Node n) : base(n) { } public GlyphDefinition() { } public void Show(out GlyphKit out_kit) { out_kit = (GlyphKit)(node?.Data as GlyphKit ?? new GlyphKit()).Copy(); } }
+    public partial class LinePatternDefinition : Definition { internal LinePatternDefinition(Node n) : base(n) { } public LinePatternDefinition() { } public void Show(out LinePatternKit out_kit) { out_kit = (LinePatternKit)(node?.Data as LinePatternKit ?? new LinePatternKit()).Copy(); } }
 
     /// <summary>A named definition in a portfolio.</summary>
-    public class Definition : Object
+    public partial class Definition : Object
     {
         internal Node node;
         public Definition() : base(IntPtr.Zero, false) { }
@@ -195,7 +195,7 @@ namespace HPS
         public override bool Empty() => node == null || node.Deleted;
     }
 
-    public class PortfolioKey : Key
+    public partial class PortfolioKey : Key
     {
         public PortfolioKey() { }
         public PortfolioKey(Key in_that) : base(in_that) { }

@@ -54,7 +54,7 @@ namespace HPS
         public IEnumerable<Node> Segments => Children.Where(c => c.Kind == Type.SegmentKey);
     }
 
-    public class Key : Object
+    public partial class Key : Object
     {
         internal Node node;
 
@@ -115,7 +115,7 @@ namespace HPS
         public override string ToString() => node == null ? "HPS::Key(empty)" : $"HPS::{node.Kind}({node.Id})";
     }
 
-    public class IncludeKey : Key
+    public partial class IncludeKey : Key
     {
         public IncludeKey() { }
         public IncludeKey(Key in_that) : base(in_that) { }
@@ -126,7 +126,7 @@ namespace HPS
         public bool ShowConditionalExpression(out ConditionalExpression out_condition) { out_condition = node?.Attrs.TryGetValue("Condition", out var c) == true ? (ConditionalExpression)c : null; return out_condition != null; }
     }
 
-    public class ReferenceKey : Key
+    public partial class ReferenceKey : Key
     {
         public ReferenceKey() { }
         public ReferenceKey(Key in_that) : base(in_that) { }
@@ -134,7 +134,7 @@ namespace HPS
         public Key GetTarget() => node?.Target == null ? new Key() : new Key(node.Target);
     }
 
-    public class StyleKey : Key
+    public partial class StyleKey : Key
     {
         public StyleKey() { }
         public StyleKey(Key in_that) : base(in_that) { }
@@ -143,7 +143,7 @@ namespace HPS
     }
 
     /// <summary>A condition term, or NOT/AND/OR/XOR over operand expressions.</summary>
-    public class ConditionalExpression : Object
+    public partial class ConditionalExpression : Object
     {
         private readonly Type type = HPS.Type.ConditionalExpressionTerm;
         private readonly ConditionalExpression[] operands;
@@ -167,7 +167,7 @@ namespace HPS
         }
     }
 
-    public class SegmentKey : Key
+    public partial class SegmentKey : Key
     {
         public SegmentKey() { }
         public SegmentKey(Key in_that) : base(in_that) { }
@@ -396,7 +396,7 @@ namespace HPS
     }
 
     /// <summary>Geometry keys: each shows the kit it was inserted with.</summary>
-    public class GeometryKey : Key
+    public partial class GeometryKey : Key
     {
         public GeometryKey() { }
         public GeometryKey(Key in_that) : base(in_that) { }

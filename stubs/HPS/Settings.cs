@@ -9,7 +9,7 @@ namespace HPS
     public static partial class Exchange
     {
         /// <summary>A named configuration of a multi-configuration CAD file.</summary>
-        public class Configuration : Sprocket
+        public partial class Configuration : Sprocket
         {
             private readonly string name;
             public Configuration(string in_name) { name = in_name; }
@@ -61,13 +61,13 @@ namespace HPS
             public ExportSTEPOptionsKit SetPMIAsTessellated(bool in_state) { Put("PMIAsTessellated", in_state); return this; }
         }
 
-        public class ExportSTLOptionsKit : Kit { public static ExportSTLOptionsKit GetDefault() => new ExportSTLOptionsKit(); }
-        public class ExportU3DOptionsKit : Kit { }
-        public class ExportOBJOptionsKit : Kit { public static ExportOBJOptionsKit GetDefault() => new ExportOBJOptionsKit(); }
-        public class Export3MFOptionsKit : Kit { public static Export3MFOptionsKit GetDefault() => new Export3MFOptionsKit(); }
-        public class ExportFBXOptionsKit : Kit { public static ExportFBXOptionsKit GetDefault() => new ExportFBXOptionsKit(); }
-        public class ExportACISOptionsKit : Kit { public static ExportACISOptionsKit GetDefault() => new ExportACISOptionsKit(); }
-        public class ExportGLTFOptionsKit : Kit { public static ExportGLTFOptionsKit GetDefault() => new ExportGLTFOptionsKit(); }
+        public partial class ExportSTLOptionsKit : Kit { public static ExportSTLOptionsKit GetDefault() => new ExportSTLOptionsKit(); }
+        public partial class ExportU3DOptionsKit : Kit { }
+        public partial class ExportOBJOptionsKit : Kit { public static ExportOBJOptionsKit GetDefault() => new ExportOBJOptionsKit(); }
+        public partial class Export3MFOptionsKit : Kit { public static Export3MFOptionsKit GetDefault() => new Export3MFOptionsKit(); }
+        public partial class ExportFBXOptionsKit : Kit { public static ExportFBXOptionsKit GetDefault() => new ExportFBXOptionsKit(); }
+        public partial class ExportACISOptionsKit : Kit { public static ExportACISOptionsKit GetDefault() => new ExportACISOptionsKit(); }
+        public partial class ExportGLTFOptionsKit : Kit { public static ExportGLTFOptionsKit GetDefault() => new ExportGLTFOptionsKit(); }
 
         public static partial class File
         {

@@ -24,7 +24,7 @@ namespace HPS
         ConditionalAnd = ConditionalExpressionAnd, ConditionalOr = ConditionalExpressionOr, ConditionalEqual = ConditionalExpressionXor
     }
 
-    public struct Point
+    public partial struct Point
     {
         public float x, y, z;
         public Point(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
@@ -48,12 +48,12 @@ namespace HPS
         public override string ToString() => $"({x}, {y}, {z})";
     }
 
-    public static class Coordinate
+    public static partial class Coordinate
     {
         public enum Space { Object, World, WorkingWorld, Camera, Normalized, Screen, InnerWindow, InnerPixel, Window, Pixel, Pixels = Pixel }
     }
 
-    public struct WindowPoint
+    public partial struct WindowPoint
     {
         public float x, y, z;
         public WindowPoint(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
@@ -67,7 +67,7 @@ namespace HPS
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 1) ^ (z.GetHashCode() << 2);
     }
 
-    public struct Vector
+    public partial struct Vector
     {
         public float x, y, z;
         public Vector(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
@@ -103,7 +103,7 @@ namespace HPS
         public override string ToString() => $"({x}, {y}, {z})";
     }
 
-    public struct Plane
+    public partial struct Plane
     {
         public float a, b, c, d;
         public Plane(float a, float b, float c, float d) { this.a = a; this.b = b; this.c = c; this.d = d; }
@@ -130,7 +130,7 @@ namespace HPS
     }
 
     /// <summary>A colour as four bytes.</summary>
-    public struct RGBA32Color
+    public partial struct RGBA32Color
     {
         public byte red, green, blue, alpha;
         public RGBA32Color(byte red, byte green, byte blue, byte alpha) { this.red = red; this.green = green; this.blue = blue; this.alpha = alpha; }
@@ -157,7 +157,7 @@ namespace HPS
         public float Opacity() => alpha;
     }
 
-    public struct Rectangle
+    public partial struct Rectangle
     {
         public float left, right, bottom, top;
         public Rectangle(float left, float right, float bottom, float top) { this.left = left; this.right = right; this.bottom = bottom; this.top = top; }
@@ -166,7 +166,7 @@ namespace HPS
         public static Rectangle FullWindow() => new Rectangle(-1, 1, -1, 1);
     }
 
-    public struct IntRectangle
+    public partial struct IntRectangle
     {
         public int left, right, bottom, top;
         public IntRectangle(int left, int right, int bottom, int top) { this.left = left; this.right = right; this.bottom = bottom; this.top = top; }
@@ -174,14 +174,14 @@ namespace HPS
         public int Height() => top - bottom;
     }
 
-    public struct SimpleSphere
+    public partial struct SimpleSphere
     {
         public Point center;
         public float radius;
         public SimpleSphere(Point center, float radius) { this.center = center; this.radius = radius; }
     }
 
-    public struct SimpleCuboid
+    public partial struct SimpleCuboid
     {
         public Point min, max;
         public SimpleCuboid(Point min, Point max) { this.min = min; this.max = max; }
@@ -194,7 +194,7 @@ namespace HPS
     }
 
     /// <summary>Base of every kit: a value holder. What is set is kept under its name and read back by Show.</summary>
-    public class Kit : Object
+    public partial class Kit : Object
     {
         internal Dictionary<string, object> bag = new Dictionary<string, object>();
 

@@ -12,7 +12,6 @@ using System.Windows.Input;
 using AvalonDock.Layout;
 using SpinFire.Controls.ExtendedWindowsFormsHost;
 using SpinFire.Controls.ImmComposition;
-using SpinFire.Controls.Input;
 using SpinFire.Controls.PInvoke;
 using SpinFire.Controls.Utilities;
 using SpinFire.Graphics.Models.Devices;

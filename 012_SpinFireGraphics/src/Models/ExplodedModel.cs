@@ -4,10 +4,7 @@ namespace SpinFire.Graphics.Models
     using System.Collections.Generic;
     using System.Linq;
     using HPS;
-    using SpinFire.Graphics.Geometry;
-    using SpinFire.Graphics.Model;
     using SpinFire.Graphics.Models.Assembly;
-    using SpinFire.Graphics.Resources;
     using SpinFire.Graphics.Utilities;
     using SpinFire.IO.Data.Primitives;
 

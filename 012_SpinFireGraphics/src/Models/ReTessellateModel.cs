@@ -8,7 +8,6 @@ using HPS;
 using static HPS.Exchange;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Options;
-using SpinFire.Graphics.Models.Settings;
 using SpinFire.Graphics.Reactive;
 using SpinFire.IO.Options;
 

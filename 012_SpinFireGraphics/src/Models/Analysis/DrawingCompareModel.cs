@@ -16,7 +16,6 @@ using SpinFire.Common.Models;
 using SpinFire.Common.Properties;
 using SpinFire.Controls.Notifications;
 using SpinFire.Core.Diagnostics;
-using SpinFire.Core.Logging;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Drawing;
 using SpinFire.Graphics.Utilities;

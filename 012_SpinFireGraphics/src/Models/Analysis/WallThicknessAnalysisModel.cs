@@ -6,7 +6,6 @@ using SpinFire.Exchange;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Views.Serialization;
-using SpinFire.Graphics.Models.Views.Serialization.DataItems;
 using SpinFire.Graphics.Utilities;
 using SpinFire.Visualize.Utilities;
 using System;

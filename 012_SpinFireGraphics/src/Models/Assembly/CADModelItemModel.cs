@@ -9,7 +9,6 @@ using SpinFire.Graphics.Models.Annotations;
 using SpinFire.Graphics.Models.Assembly.Serialization;
 using SpinFire.Graphics.Utilities;
 using SpinFire.LinearAlgebra;
-using SpinFire.Utilities;
 using Convert = SpinFire.Exchange.IO.Convert;
 
 namespace SpinFire.Graphics.Models.Assembly

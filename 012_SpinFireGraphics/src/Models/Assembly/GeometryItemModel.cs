@@ -1,5 +1,4 @@
 using HPS;
-using SpinFire.IO.Options.CAD.STEP;
 using SpinFire.LinearAlgebra;
 
 namespace SpinFire.Graphics.Models.Assembly

@@ -1,6 +1,5 @@
 using HPS;
 using SpinFire.Graphics.Models.Annotations;
-using SpinFire.Graphics.Models.Diff;
 using SpinFire.Graphics.Models.Views;
 using System;
 using System.Collections.Generic;

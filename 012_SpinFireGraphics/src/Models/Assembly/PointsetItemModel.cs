@@ -1,12 +1,8 @@
-using SpinFire.Exchange.Primitives.Lists;
-using SpinFire.Exchange.Primitives.Primitives;
-using SpinFire.Graphics.Internal;
 using SpinFire.Graphics.Managers;
 using SpinFire.Graphics.Models.Annotations;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Models.Views.Serialization;
 using SpinFire.Graphics.Utilities;
-using StyleType = SpinFire.Graphics.Managers.StyleManagerExtension.Style;
 namespace SpinFire.Graphics.Models.Assembly
 {
 	/// <summary>

@@ -1,6 +1,3 @@
-using SpinFire.Exchange.Primitives.Lists;
-using SpinFire.Exchange.Primitives.Primitives;
-using SpinFire.Graphics.Internal;
 using SpinFire.Graphics.Models.Annotations;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Models.Views.Serialization;

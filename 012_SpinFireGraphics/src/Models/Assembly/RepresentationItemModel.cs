@@ -1,4 +1,3 @@
-using SpinFire.Graphics.Internal;
 using SpinFire.Graphics.Models.Annotations;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Models.Views.Serialization;

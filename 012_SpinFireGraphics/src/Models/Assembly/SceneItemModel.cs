@@ -1,5 +1,4 @@
 using System.Windows.Media;
-using SpinFire.Graphics.Internal;
 using SpinFire.Graphics.Models.Annotations;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Models.Views.Serialization;

@@ -1,5 +1,4 @@
 using HPS;
-using SpinFire.Graphics.Models.Diff;
 
 namespace SpinFire.Graphics.Models.Assembly
 {

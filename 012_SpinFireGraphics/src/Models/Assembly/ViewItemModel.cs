@@ -2,17 +2,12 @@ using System;
 using SpinFire.Visualize.ExtendedHPS;
 using System.Collections.Generic;
 using System.Linq;
-using SpinFire.Common.Structures;
 using SpinFire.Geometry;
-using SpinFire.Graphics.Internal;
 using SpinFire.Graphics.Models.Annotations;
 using SpinFire.Graphics.Models.Views;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Models.Views.Serialization;
-using SpinFire.Visualize.ExtendedHPS.Internal;
 using SpinFire.Common;
-using SpinFire.Graphics.Internal.Annotations;
-using SpinFire.Graphics.Internal.Views;
 using SpinFire.Graphics.Managers;
 using SpinFire.Graphics.Utilities;
 namespace SpinFire.Graphics.Models.Assembly

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using HPS;
-using SpinFire.Core.Collections;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Utilities;

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Drawing;
 using HPS;
 using SpinFire.Common.Interfaces;
-using SpinFire.Controls.Contracts;
 using SpinFire.Graphics.EventArguments;
 using SpinFire.Graphics.Layouts;
 using SpinFire.Graphics.Models.Options;

@@ -1,9 +1,8 @@
 using System.Threading;
-using HPS.Stream;
+using static HPS.Stream;
 using SpinFire.Common.Interfaces;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Export;
-using SpinFire.IO.Utilities.Export.HSF;
 
 namespace SpinFire.Graphics.Models.Export;
 

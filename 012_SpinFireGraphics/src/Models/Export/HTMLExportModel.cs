@@ -4,7 +4,6 @@ namespace SpinFire.Graphics.Models.Export
 
     using static HPS.Exchange;
     using Options;
-    using SpinFire.Common.Helpers;
     using SpinFire.Common.Interfaces;
     using System;
     using ZetaLongPaths;
@@ -12,7 +11,7 @@ namespace SpinFire.Graphics.Models.Export
     using System.IO;
     using SpinFire.IO;
     using System.Threading;
-    using HPS.Publish;
+    using static HPS.Publish;
     using System.Windows;
     using SpinFire.IO.Options.Export;
 

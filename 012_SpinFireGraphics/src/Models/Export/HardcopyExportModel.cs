@@ -9,7 +9,6 @@ using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Data.Markups.Linear;
 
 using SpinFire.IO.Options.Export;
-using SpinFire.IO.Utilities.Export.PDF;
 
 using TelemetryManager = SpinFire.Common.Managers.TelemetryManager;
 

@@ -3,7 +3,6 @@ using static HPS.Exchange;
 using SpinFire.Common.Interfaces;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Export;
-using SpinFire.Physics.Extensions;
 using JTVersion = SpinFire.IO.Options.Export.JTVersion;
 
 namespace SpinFire.Graphics.Models.Export;

@@ -7,7 +7,6 @@ using System.Threading;
 using System.Windows.Media;
 using SpinFire.Common.Interfaces;
 using SpinFire.Geometry;
-using SpinFire.Geometry.Elements;
 using SpinFire.Graphics.Managers;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Export;

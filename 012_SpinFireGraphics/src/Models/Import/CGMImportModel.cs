@@ -4,12 +4,10 @@ using System.Collections.Generic;
 using System.Threading;
 using ZetaLongPaths;
 using Caliburn.Micro;
-using SpinFire.Drawing.Common;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Managers;
 using SpinFire.Common.Models;
 using System.Runtime.CompilerServices;
-using SpinFire.Graphics.Managers.Exchange;
 
 namespace SpinFire.Graphics.Models.Import;
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SpinFire.Graphics.Managers;
 using ZetaLongPaths;
 using Caliburn.Micro;
-using SpinFire.Drawing.Common;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Core.Diagnostics;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using ZetaLongPaths;
-using RegistryFile = SpinFire.Common.Utilities.RegistryFile;
 
 namespace SpinFire.Graphics.Models.Import
 {

@@ -2,11 +2,9 @@ using Caliburn.Micro;
 using HPS;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Models;
-using SpinFire.Core.Extensions;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Managers;
 using SpinFire.Graphics.Models.Options;
-using SpinFire.Graphics.Structs;
 using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
 using System;
@@ -15,7 +13,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
-using static SpinFire.IO.Graphics.GraphicsSettingsMap;
 
 namespace SpinFire.Graphics.Models.Import;
 

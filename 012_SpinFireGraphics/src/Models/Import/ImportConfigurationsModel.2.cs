@@ -1,10 +1,8 @@
 namespace SpinFire.Graphics.Models.Import
 {
 	using SpinFire.Exchange;
-	using SpinFire.Graphics.Models.Path;
 	using SpinFire.IO.Options;
 	using SpinFire.LinearAlgebra.Primitives;
-	using SpinFire.Physics.Common.Enumerations;
 
 	/// <summary>
 	/// Import settings that keep the linked option and its enumerator; the format comes from the

@@ -9,8 +9,6 @@ using SpinFire.IO.Options.Visualization;
 using HPS;
 using static SpinFire.IO.Options.Import.PDFOptions;
 using SpinFire.IO.Data;
-using SpinFire.IO.Data.HPS;
-using SpinFire.PDF2D;
 using ZetaLongPaths;
 
 namespace SpinFire.Graphics.Models.Import

@@ -1,17 +1,12 @@
 using ZetaLongPaths;
 using Caliburn.Micro;
-using SpinFire.Graphics.Managers.Legacy;
 using SpinFire.Graphics.Managers;
-using SpinFire.Graphics.Managers.Exchange;
 using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
 using System.Collections.Generic;
 using System.Linq;
 using SpinFire.Core.Diagnostics;
 using System.Windows;
-using SpinFire.Common.Commands;
-using SpinFire.Controls.Windows;
-using SpinFire.Graphics.Managers.Utilities;
 using System.Threading;
 using SpinFire.Common.Models;
 using System.Diagnostics;

@@ -1,7 +1,6 @@
 using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.Graphics.Managers;
-using SpinFire.Graphics.Managers.Exchange;
 using Caliburn.Micro;
 using SpinFire.Common.Models;
 using System.Runtime.CompilerServices;

@@ -1,6 +1,5 @@
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
-using static SpinFire.IO.Graphics.GraphicsSettingsMap;
 
 namespace SpinFire.Graphics.Models.Import;
 

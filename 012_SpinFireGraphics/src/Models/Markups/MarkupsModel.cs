@@ -5,7 +5,6 @@ using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
 using System.Windows;
 using static HPS.Exchange;
-using SpinFire.Exchange.CoreCAM;
 using SpinFire.Graphics.Models.Markups.Linear;
 using SpinFire.IO.Data.Assembly;
 using SpinFire.IO.Data.Markups.Angular;

@@ -1,5 +1,4 @@
 using HPS;
-using SpinFire.Graphics.Visualization;
 using System.Collections.Generic;
 
 namespace SpinFire.Graphics.Models.Sectioning

@@ -19,7 +19,7 @@ using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Models.Views.Serialization;
 using SpinFire.Graphics.Utilities;
-using SpinFire.Graphics.Utilities.SectionPlanes;
+using static SpinFire.Graphics.Utilities.SectionPlanes;
 using SpinFire.IO.Data.Markups.Sectioning;
 using SpinFire.IO.Data.Primitives;
 using SpinFire.IO.Data.Sectioning;

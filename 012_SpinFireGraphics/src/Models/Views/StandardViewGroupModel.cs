@@ -4,10 +4,8 @@ using SpinFire.Core.Diagnostics;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using SpinFire.Graphics.Models.Common;
 using SpinFire.IO.Models.StandardViews;
 using SpinFire.IO.Utilities;
-using StandardView = SpinFire.Graphics.Models.Common.StandardView;
 
 namespace SpinFire.Graphics.Models.Views
 {

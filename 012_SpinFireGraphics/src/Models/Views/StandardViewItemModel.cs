@@ -1,7 +1,6 @@
 using System.Windows;
 using SpinFire.Graphics.Models.Views.Serialization;
 using HPS;
-using ViewData = SpinFire.Graphics.Models.Common.ViewData;
 
 namespace SpinFire.Graphics.Models.Views
 {

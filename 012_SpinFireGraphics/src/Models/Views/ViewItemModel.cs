@@ -2,16 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Security.Principal;
 using HPS;
-using SpinFire.Core.Extensions;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Views.Filters;
 using SpinFire.Graphics.Models.Views.Serialization;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.IO.Options.Visualization;
-using SpinFire.Teigha.Visualize;
 using SpinFire.Visualize;
 using SpinFire.Visualize.ExtendedHPS;
-using Camera = SpinFire.Visualize.Camera;
 
 namespace SpinFire.Graphics.Models.Views
 {

@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using HPS;
-using HPS.Highlevel;
 using SpinFire.Common;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Utilities;

@@ -3,7 +3,6 @@ using System.IO;
 using HPS;
 
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
-using SpinFire.IO.Graphics.Utilities;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.Graphics.Interfaces;
 using UnitsNet;

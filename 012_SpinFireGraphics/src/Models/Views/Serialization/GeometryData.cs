@@ -4,7 +4,6 @@ using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Assembly;
-using SpinFire.IO.Graphics.Utilities;
 using SpinFire.IO.Options.Visualization;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using SpinFire.Graphics.Models.Analysis;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.IO.Options.Visualization;
-using SpinFire.IO.Graphics.Utilities;
 
 using static SpinFire.Graphics.Models.Views.AssemblyItemStates.AssemblyItemState;
 

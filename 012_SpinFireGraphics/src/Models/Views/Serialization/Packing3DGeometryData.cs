@@ -8,7 +8,6 @@ using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Packing3D;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.IO.Data.Assembly;
-using SpinFire.IO.Graphics;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.LinearAlgebra.Primitives;
 

@@ -6,7 +6,6 @@ using SpinFire.IO.Models.StandardViews;
 using SpinFire.IO.Utilities;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.Visualize.Utilities;
-using SpinFire.Visualize.Utilities.Operations.HPS;
 using HPS;
 
 namespace SpinFire.Graphics.Models.Views.Serialization

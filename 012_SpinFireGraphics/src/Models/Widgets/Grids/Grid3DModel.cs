@@ -6,7 +6,6 @@ using SpinFire.LinearAlgebra.Utilities;
 using SpinFire.Visualize.ExtendedHPS;
 using UnitsNet;
 using UnitsNet.Units;
-using Matrix = SpinFire.LinearAlgebra.Matrix;
 using Point = HPS.Point;
 
 namespace SpinFire.Graphics.Models.Widgets.Grids

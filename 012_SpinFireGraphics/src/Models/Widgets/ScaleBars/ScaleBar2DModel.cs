@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using HPS;
-using HPS.Highlevel;
 using SpinFire.Common.Messages;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.Graphics.Messages;

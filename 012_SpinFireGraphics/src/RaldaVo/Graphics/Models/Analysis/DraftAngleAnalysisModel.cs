@@ -11,15 +11,12 @@ using Caliburn.Micro;
 using SpinFire.Common.Properties;
 using SpinFire.Common.Services;
 using SpinFire.Common.Utilities;
-using SpinFire.Controls.GradientControl;
 using SpinFire.Controls.MessageBox;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Trim;
 using SpinFire.Graphics.Models.Views;
 using SpinFire.Graphics.Models.Views.Serialization;
 using SpinFire.Graphics.Utilities;
-using SpinFire.Visualize.Components;
 using SpinFire.Visualize.Utilities;
 
 using HPS;

@@ -1,6 +1,6 @@
 using SpinFire.Common.Attributes;
 using SpinFire.Common.Interfaces;
-using SpinFire.Common.Models.TemplatesEditor.TableModel;
+using static SpinFire.Common.Models.TemplatesEditor.TableModel;
 using System.ComponentModel;
 using System.Windows;
 

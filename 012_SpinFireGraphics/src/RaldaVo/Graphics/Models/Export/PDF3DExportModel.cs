@@ -1,16 +1,13 @@
-using SpinFire.Common.Environment;
-using SpinFire.Common.Files;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Utilities;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Export;
 using SpinFire.IO.Utilities;
-using SpinFire.Physics.Information;
 using SpinFire.Visualize.ExtendedHPS;
 using SpinFire.Visualize.Utilities;
 using HPS;
 using static HPS.Exchange;
-using HPS.Publish;
+using static HPS.Publish;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

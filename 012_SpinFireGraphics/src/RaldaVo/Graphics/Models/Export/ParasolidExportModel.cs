@@ -4,7 +4,6 @@ using SpinFire.Common.Interfaces;
 using SpinFire.Common.Utilities;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Export;
-using SpinFire.Physics.Information;
 using System.Threading;
 
 namespace SpinFire.Graphics.Models.Export

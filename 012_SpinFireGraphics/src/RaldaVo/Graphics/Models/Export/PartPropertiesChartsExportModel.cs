@@ -1,5 +1,5 @@
 using SpinFire.Common.Interfaces;
-using SpinFire.Common.Models.TemplatesEditor.TableModel;
+using static SpinFire.Common.Models.TemplatesEditor.TableModel;
 using System.Windows;
 
 namespace SpinFire.Graphics.Models.Export

@@ -5,7 +5,6 @@ using SpinFire.Exchange;
 using SpinFire.Graphics.Managers;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO;
-using SpinFire.IO.Exceptions;
 using SpinFire.IO.Options;
 using SpinFire.IO.Options.Export;
 using System.ComponentModel;

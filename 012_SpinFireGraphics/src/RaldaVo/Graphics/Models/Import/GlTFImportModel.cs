@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SpinFire.Common.Annotations;
 using SpinFire.IO;
 using SpinFire.IO.Options.Import;
 

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Windows;
-using SpinFire.Exchange.Artifacts;
 using SpinFire.Drawing;
 using SpinFire.Graphics.Caches;
 using SpinFire.Graphics.Collections.Generic;
