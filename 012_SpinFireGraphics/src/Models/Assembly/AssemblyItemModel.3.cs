@@ -111,9 +111,9 @@ namespace SpinFire.Graphics.Models.Assembly
 
       // The style settings model is built once and reused. Style controls passed on later calls
       // are ignored once it exists.
-      if (ct == null)
-        ct = new AssemblyItemDefaultStyleSettingsModel(this, styleControlsToFlush);
-      ct.UpdateStyleStates(viewItemModel);
+      if (_defaultStyleSettings == null)
+        _defaultStyleSettings = new AssemblyItemDefaultStyleSettingsModel(this, styleControlsToFlush);
+      _defaultStyleSettings.UpdateStyleStates(viewItemModel);
     }
 
     protected string GetFileNameFromMetadata() {
@@ -387,7 +387,7 @@ namespace SpinFire.Graphics.Models.Assembly
       // Verification is NotVerified unless density was requested. Otherwise it is Accurate or
       // Inaccurate according to whether the volume came out non-negative.
       return new ComponentPhysicalPropertiesDetails(result, mpd,
-        shouldCalculateComponentDensity ? result.IsValid ? VolumeVerificationState.Accurate : VolumeVerificationState.Inaccurate : VolumeVerificationState.NotVerified,
+        shouldCalculateComponentDensity ? result.IsValid ? VolumeVerificationState.Verified : VolumeVerificationState.Unverified : VolumeVerificationState.Unknown,
         updateImmediately);
     }
 
@@ -568,7 +568,7 @@ namespace SpinFire.Graphics.Models.Assembly
         var name = metadata.GetName();
 
         // Exclude the metadata we have inserted ourselves
-        if (name.StartsWith(bo) || name.StartsWith(bp)) {
+        if (name.StartsWith(FaceGroupingAttributeName) || name.StartsWith(KeepIfExternalAttributeName)) {
           continue;
         }
 
@@ -696,7 +696,7 @@ namespace SpinFire.Graphics.Models.Assembly
       OriginalID = Id;
 
       var newId = Guid.NewGuid().ToString();
-      PropertyDataUtilities.CreatePellenixAttribute(exchangeEntity, bp + "_Pellenix_GUID", newId, false, out var pmiString);
+      PropertyDataUtilities.CreatePellenixAttribute(exchangeEntity, KeepIfExternalAttributeName + "_Pellenix_GUID", newId, false, out var pmiString);
 
       Id = newId;
 

@@ -26,14 +26,15 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
 
     protected AssemblyItemModel(AssemblyItemType type, Graphics3DModel graphics3DModel, CADModelItemModel cadModelItemModel, string name, Component component, Key key, AssemblyBranchItemModel parent, string id = null)
     {
-        dd = this as AssemblyBranchItemModel;
+        _assemblyBranchItemModel = this as AssemblyBranchItemModel;
+        InitializeTreeFlags();
         State = RegisterChangesUtilities.State.Added;
-        de = type;
-        dg = graphics3DModel;
+        _type = type;
+        _graphics3DModel = graphics3DModel;
         SetCADModelItemModel(cadModelItemModel);
         Name = name;
         Component = component;
-        bu = key;
+        _key = key;
         Parent = parent;
         var exchangeEntity = this.GetExchangeEntity();
         if (component != null)
@@ -78,7 +79,7 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
         IsSelectedForMeasurement = false;
         AlphaValue = null;
         AttachToParent(parent);
-        bt = new List<SegmentKey>();
+        _allKeysInSubtree = new List<SegmentKey>();
         cadModelItemModel?.TryAddToPartInstancesByKey(this);
     }
 
@@ -88,14 +89,15 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
     /// </summary>
     protected AssemblyItemModel(CADModelItemModel cadModelItemModel, AssemblyItemModel assemblyItemModel, AssemblyBranchItemModel parent)
     {
-        dd = this as AssemblyBranchItemModel;
+        _assemblyBranchItemModel = this as AssemblyBranchItemModel;
+        InitializeTreeFlags();
         State = RegisterChangesUtilities.State.Added;
-        de = assemblyItemModel.Type;
-        dg = assemblyItemModel.Graphics3DModel;
+        _type = assemblyItemModel.Type;
+        _graphics3DModel = assemblyItemModel.Graphics3DModel;
         SetCADModelItemModel(cadModelItemModel);
         Name = assemblyItemModel.Name;
         Component = assemblyItemModel.Component;
-        bu = assemblyItemModel.bu;
+        _key = assemblyItemModel._key;
         Id = assemblyItemModel.Id;
         bw = assemblyItemModel.bw;
         Parent = parent;
@@ -114,7 +116,7 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
         IsSelectedForMeasurement = false;
         AlphaValue = null;
         AttachToParent(parent);
-        bt = new List<SegmentKey>();
+        _allKeysInSubtree = new List<SegmentKey>();
         cadModelItemModel?.TryAddToPartInstancesByKey(this);
     }
 
@@ -290,7 +292,7 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
     /// </summary>
     public static string CreateAssemblyItemName(string name, string componentType, string defaultName = null, int counter = -1)
     {
-        if (string.IsNullOrWhiteSpace(name) || name == bq)
+        if (string.IsNullOrWhiteSpace(name) || name == UnnamedKey)
         {
             name = counter != -1 ? $"{defaultName}-{counter}" : defaultName;
         }
@@ -300,13 +302,13 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
 
     public void AssociateWithMarkupModel(MarkupModel markupModel)
     {
-        cu ??= [markupModel];
-        cu.Add(markupModel);
+        _markups ??= [markupModel];
+        _markups.Add(markupModel);
     }
 
     public void DissociateFromMarkupModel(MarkupModel markupModel)
     {
-        cu?.Remove(markupModel);
+        _markups?.Remove(markupModel);
     }
 
     public void CreateAggregateShell(out Point[] aggregatePointList, out int[] aggregateFaceList, bool skipHiddenItems = false)
@@ -418,12 +420,12 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
     {
         // The lookup is attempted only once per item. Later calls return whatever view model
         // exists without forcing the parent again.
-        if (dq)
+        if (_isAssemblyItemViewModelSet)
         {
             return this.AssemblyItemViewModel;
         }
 
-        dq = true;
+        _isAssemblyItemViewModelSet = true;
         // View and PMI items never force their parent to build children.
         if (this.AssemblyItemViewModel == null && Type != AssemblyItemType.View && Type != AssemblyItemType.PMI)
         {
@@ -573,7 +575,7 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
     public virtual void SetIsVisibleByCondition(bool value, Func<AssemblyItemModel, bool> condition, int viewIndex,
         bool applyState = true, bool updateStyle = true, bool applyStyle = true, GeometryData startupGeometryData = null)
     {
-        if (by.Value == value)
+        if (_isVisible.Value == value)
         {
             return;
         }

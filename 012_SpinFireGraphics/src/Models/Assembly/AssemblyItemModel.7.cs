@@ -141,6 +141,26 @@ namespace SpinFire.Graphics.Models.Assembly
             /// Primitive geometry
             /// </summary>
             PrimitiveGeometry = Poly | Pointset | Surface,
+            /// <summary>
+            /// Items made of several surfaces
+            /// </summary>
+            AnyMultipleSurfaces = Solid | OpenShell | Surface,
+            /// <summary>
+            /// Assembly (a product occurrence)
+            /// </summary>
+            Assembly = ProductOccurrence,
+            /// <summary>
+            /// Subassembly
+            /// </summary>
+            Subassembly = SubassemblyItem,
+            /// <summary>
+            /// Group
+            /// </summary>
+            Group = 16777216,
+            /// <summary>
+            /// Assembly of several bodies
+            /// </summary>
+            MultiBodyAssembly = 33554432,
         }
 
         /// <summary>
@@ -150,7 +170,9 @@ namespace SpinFire.Graphics.Models.Assembly
         {
             Unverified,
             Open,
-            Closed
+            Closed,
+            Verified,
+            Unknown
         };
 
         /// <summary>

@@ -60,14 +60,14 @@ namespace SpinFire.Graphics.Models.Assembly {
 
 		private NullableTreeFlag<AssemblyItemModel> _isVisible;
 		private NullableTreeFlag<AssemblyItemModel> _displaySurfacesAndSolids;
-		private NullableTreeFlag<AssemblyItemModel> _displayCurvesAndWires;
+		private NullableTreeFlag<AssemblyItemModel> _displayCurveAndPolyWire;
 		private NullableTreeFlag<AssemblyItemModel> _displayPoints;
 
 		private bool _visible;
 
 		private bool _isSelectable;
 		private bool _isExpanded;
-		private bool _isSelected;
+		private NullableTreeFlag<AssemblyItemModel> _isSelected;
 		private bool _isInitialized;
 		private bool _isStyleApplied;
 		private bool _isLoaded;
@@ -131,7 +131,7 @@ namespace SpinFire.Graphics.Models.Assembly {
 		#region Properties
 
 		[CLSCompliant(false)]
-		internal virtual Reference<AsmReferenceData> AsmReference { get { return null; } }
+		internal virtual Reference<ExchangePartitionDefinition> ExchangePartitionDefinitionReference { get { return null; } }
 
 		bool ITreeItem<AssemblyBranchItemModel>.ExcludeFromTreeUtilitiesProcessing { get { return ExcludeFromTreeUtilitiesProcessing; } }
 
@@ -196,9 +196,9 @@ namespace SpinFire.Graphics.Models.Assembly {
 		public string PrototypeId {
 			get {
 				// A prototype id exists only for items backed by an assembly reference.
-				if (AsmReference == null)
+				if (ExchangePartitionDefinitionReference == null)
 					return null;
-				return AsmReference.Value.PrototypeId;
+				return ExchangePartitionDefinitionReference.Value.Uuid;
 			}
 		}
 
@@ -214,10 +214,10 @@ namespace SpinFire.Graphics.Models.Assembly {
 		/// </summary>
 		public string UniqueAssemblyName {
 			get {
-				if (AsmReference == null)
+				if (ExchangePartitionDefinitionReference == null)
 					return Name;
 				// If the referenced item has no name, the item's own name is used.
-				return AsmReference.Value.Name ?? Name;
+				return ExchangePartitionDefinitionReference.Value.ExchangeKey ?? Name;
 			}
 		}
 
@@ -421,7 +421,7 @@ namespace SpinFire.Graphics.Models.Assembly {
 			// A null value is treated as false, so assigning null hides the item and its subtree.
 			// The change applies to the associated view, and this item is passed in as the
 			// initiator.
-			set { SetIsVisible(value.GetValueOrDefault(), Graphics3DModel.AssociatedViewIndex, initiator: true, leavesOnly: true, inspectChildModels: true); }
+			set { SetIsVisible(value.GetValueOrDefault(), Graphics3DModel.AssociatedViewIndex); }
 		}
 
 		/// <summary>
@@ -503,7 +503,7 @@ namespace SpinFire.Graphics.Models.Assembly {
 		/// </summary>
 		public bool DisplayCurveAndPolyWire {
 			// A null tree flag counts as displayed; only an explicit false hides curves and wires.
-			get { return _displayCurvesAndWires.Value != false; }
+			get { return _displayCurveAndPolyWire.Value != false; }
 			set { SetDisplayCurveAndPolyWire(value, Graphics3DModel.AssociatedViewIndex); }
 		}
 

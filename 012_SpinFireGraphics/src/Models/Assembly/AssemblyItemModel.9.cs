@@ -1,0 +1,269 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Media;
+using HPS;
+using SpinFire.Common.Utilities;
+using SpinFire.Controls.TreeListView;
+using SpinFire.Graphics.Models.Views.AssemblyItemStates;
+using SpinFire.Graphics.Models.Views.Serialization;
+using SpinFire.Graphics.Utilities;
+using SpinFire.IO.Options.Visualization;
+using BoundingBox = SpinFire.Graphics.Utilities.BoundingBox;
+
+namespace SpinFire.Graphics.Models.Assembly
+{
+    /// <summary>
+    /// The members that the item subclasses override and that callers across the graphics part
+    /// use: the tree flags and their view states, highlight styles, and the tree queries.
+    /// </summary>
+    public abstract partial class AssemblyItemModel
+    {
+        #region Tree flags
+
+        /// <summary>
+        /// The tri-state flags count their children's values, so a branch reads mixed (null) when
+        /// its children differ.
+        /// </summary>
+        private void InitializeTreeFlags()
+        {
+            _isVisible = new NullableTreeFlag<AssemblyItemModel>(this, item => item._isVisible);
+            _displaySurfacesAndSolids = new NullableTreeFlag<AssemblyItemModel>(this, item => item._displaySurfacesAndSolids);
+            _displayCurveAndPolyWire = new NullableTreeFlag<AssemblyItemModel>(this, item => item._displayCurveAndPolyWire);
+            _displayPoints = new NullableTreeFlag<AssemblyItemModel>(this, item => item._displayPoints);
+            _hideCutMaterial = new NullableTreeFlag<AssemblyItemModel>(this, item => item._hideCutMaterial);
+            _isSelected = new NullableTreeFlag<AssemblyItemModel>(this, item => item._isSelected);
+        }
+
+        /// <summary>
+        /// The tree shows the associated view, so only a change in that view moves the flag.
+        /// </summary>
+        private void SetTreeFlag(NullableTreeFlag<AssemblyItemModel> flag, bool value, int viewIndex)
+        {
+            if (flag != null && (viewIndex == Graphics3DModel.AssociatedViewIndex || Graphics3DModel.AssociatedViewIndex == -1))
+                flag.Value = value;
+        }
+
+        /// <summary>
+        /// Shows or hides the item in a view: the tree flag, the item's state in the view and
+        /// its invisible style. Branch items pass the value on to their children.
+        /// </summary>
+        public virtual void SetIsVisible(bool value, int viewIndex, bool applyState = true, bool updateStyle = true, bool applyStyle = true, GeometryData startupGeometryData = null, bool suppressVisibilityChangedEvent = false)
+        {
+            if (AssemblyBranchItemModel != null)
+            {
+                foreach (var child in AssemblyBranchItemModel.Children)
+                    child.SetIsVisible(value, viewIndex, applyState, updateStyle, applyStyle, startupGeometryData, true);
+            }
+
+            SetTreeFlag(_isVisible, value, viewIndex);
+            if (applyState && startupGeometryData == null)
+                Graphics3DModel.SetInvisibleStateForAssemblyItemInView(this, !value, viewIndex);
+            if (updateStyle)
+                Graphics3DModel.SetInvisibleStyleForAssemblyItem(this, !value, viewIndex);
+            if (!suppressVisibilityChangedEvent)
+                Graphics3DModel.OnVisibilityChanged(this);
+        }
+
+        public virtual void SetDisplaySurfacesAndSolids(bool value, int viewIndex, bool applyState = true, bool applyStyle = true)
+        {
+            SetTreeFlag(_displaySurfacesAndSolids, value, viewIndex);
+            if (applyState)
+                Graphics3DModel.Graphics3DViews[viewIndex].SetHideSurfacesAndSolidsForAssemblyItem(this, !value);
+            UpdateSurfacesAndSolidsInvisibleStyle(!value, viewIndex, applyStyle);
+        }
+
+        public virtual void SetDisplayCurveAndPolyWire(bool value, int viewIndex, bool applyState = true, bool applyStyle = true)
+        {
+            SetTreeFlag(_displayCurveAndPolyWire, value, viewIndex);
+            if (applyState)
+                Graphics3DModel.Graphics3DViews[viewIndex].SetHideCurvesAndPolywiresForAssemblyItem(this, !value);
+            UpdateCurvesAndPolywiresInvisibleStyle(!value, viewIndex, applyStyle);
+        }
+
+        public virtual void SetDisplayPoints(bool value, int viewIndex, bool applyState = true, bool applyStyle = true)
+        {
+            SetTreeFlag(_displayPoints, value, viewIndex);
+            if (applyState)
+                Graphics3DModel.Graphics3DViews[viewIndex].SetHidePointsForAssemblyItem(this, !value);
+            UpdatePointsInvisibleStyle(!value, viewIndex, applyStyle);
+        }
+
+        /// <summary>
+        /// Hides or shows the material of the cut faces when the item is sectioned.
+        /// </summary>
+        public virtual void SetWhetherCutMaterialIsHidden(bool value, int viewIndex, bool applyState = true, bool applyStyle = true)
+        {
+            SetTreeFlag(_hideCutMaterial, value, viewIndex);
+            Graphics3DModel.SetSectionCutMaterialForAssemblyItem(this, value, viewIndex, value, applyState, applyStyle);
+        }
+
+        public virtual void SetRenderMode(RenderMode renderMode)
+        {
+            Graphics3DModel.SetRenderModeForAssemblyItem(this, renderMode);
+        }
+
+        /// <summary>
+        /// Puts the item's flags back to the defaults of a view without states: visible (when
+        /// asked) and all geometry displayed; with applyStyles the view's styles follow.
+        /// </summary>
+        public virtual void ResetTreeStates(int viewIndex, bool applyStyles, bool resetVisibility)
+        {
+            if (resetVisibility)
+                SetIsVisible(true, viewIndex, false, applyStyles, applyStyles, null, true);
+            SetDisplaySurfacesAndSolids(true, viewIndex, false, applyStyles);
+            SetDisplayCurveAndPolyWire(true, viewIndex, false, applyStyles);
+            SetDisplayPoints(true, viewIndex, false, applyStyles);
+        }
+
+        /// <summary>
+        /// Takes the flags from the item's state in a view (the view's states stay as they are).
+        /// </summary>
+        public void UpdateTreeStates(AssemblyItemState assemblyItemState, int viewIndex, bool applyStyles)
+        {
+            SetIsVisible(!assemblyItemState.IsInvisible, viewIndex, false, applyStyles, applyStyles, null, true);
+            SetDisplaySurfacesAndSolids(!assemblyItemState.HideSurfacesAndSolids, viewIndex, false, applyStyles);
+            SetDisplayCurveAndPolyWire(!assemblyItemState.HideCurvesAndPolywires, viewIndex, false, applyStyles);
+            SetDisplayPoints(!assemblyItemState.HidePoints, viewIndex, false, applyStyles);
+            if (assemblyItemState.RenderMode.HasValue && applyStyles)
+                Graphics3DModel.SetRenderModeForAssemblyItem(this, assemblyItemState.RenderMode.Value, viewIndex, false);
+        }
+
+        /// <summary>
+        /// The item's state in the selected view, if the view keeps one.
+        /// </summary>
+        public bool TryGetAssemblyItemState(out AssemblyItemState assemblyItemState)
+        {
+            assemblyItemState = Graphics3DModel.SelectedGraphics3DView?.GetAssemblyItemState(this);
+            return assemblyItemState != null;
+        }
+
+        /// <summary>
+        /// Only annotation items (PMIs, views) restore their visibility after a reload.
+        /// </summary>
+        public virtual void FixVisibility()
+        {
+        }
+
+        #endregion
+
+        #region Highlight
+
+        public virtual void SetHighlightStyle(bool enable)
+        {
+            Graphics3DModel.SetHighlightForAssemblyItem(this, enable);
+            IsHighlighted = enable;
+        }
+
+        public virtual void SetHighlightForAnnotationStyle(bool enable)
+        {
+            _isHighlightedForAnnotation = enable;
+            Graphics3DModel.SetAnnotationPlaneHighlightForAssemblyItem(this, enable);
+        }
+
+        public void SetHighlightForMeasurementStyle(bool isHighlighted)
+        {
+            Graphics3DModel.SetHighlightForAssemblyItem(this, isHighlighted);
+        }
+
+        #endregion
+
+        #region Tree queries
+
+        public bool IsAncestorOf(AssemblyItemModel assemblyItemModel)
+        {
+            for (var parent = assemblyItemModel?.Parent; parent != null; parent = parent.Parent)
+            {
+                if (parent == this)
+                    return true;
+            }
+            return false;
+        }
+
+        public bool IsPolyline() => Type == AssemblyItemType.Polyline;
+
+        public bool IsSet() => Type == AssemblyItemType.Set;
+
+        public bool IsGeometric() => (Type & AssemblyItemType.Geometry) != 0 || (Type & AssemblyItemType.Surface) != 0;
+
+        /// <summary>
+        /// The nearest product occurrence above the item (or the item itself).
+        /// </summary>
+        public AssemblyItemModel TryGetParentProductOccurrence()
+        {
+            return GetParentOfTypeOrSelf(AssemblyItemType.ProductOccurrence);
+        }
+
+        /// <summary>
+        /// The nearest part above the item (or the item itself).
+        /// </summary>
+        public AssemblyItemModel TryGetParentPart()
+        {
+            return GetParentOfTypeOrSelf(AssemblyItemType.Part);
+        }
+
+        /// <summary>
+        /// The nearest product occurrence, climbing further while it is its parent's only child.
+        /// </summary>
+        public AssemblyItemModel TryGetParentProductOccurrenceAndCheckSiblings()
+        {
+            var productOccurrence = TryGetParentProductOccurrence();
+            while (productOccurrence?.Parent != null && productOccurrence.Parent.Type == AssemblyItemType.ProductOccurrence &&
+                   productOccurrence.Parent.Children.Count == 1)
+            {
+                productOccurrence = productOccurrence.Parent;
+            }
+            return productOccurrence;
+        }
+
+        private AssemblyItemModel GetParentOfTypeOrSelf(AssemblyItemType type)
+        {
+            AssemblyItemModel current = this;
+            while (current != null && current.Type != type)
+                current = current.Parent;
+            return current;
+        }
+
+        #endregion
+
+        #region Bounds
+
+        /// <summary>
+        /// The item's axis-aligned bounds in the view; isValid is false when it has none. The
+        /// cached bounds are kept until ResetBoundingBoxesCache.
+        /// </summary>
+        public Point[] GetAxisAlignedBoundingBox(out bool isValid, Graphics3DView graphics3DView, bool cachedAxisAlignedBoundingBox = false)
+        {
+            if (cachedAxisAlignedBoundingBox && _msBoundingBoxesByAssemblyItemModel.TryGetValue(this, out var cached))
+            {
+                isValid = true;
+                return cached;
+            }
+
+            var boundingBox = BoundingBoxUtilities.InitializeAxisAlignedBoundingBox();
+            isValid = GetBounds(ref boundingBox, graphics3DView);
+            if (isValid && cachedAxisAlignedBoundingBox)
+                _msBoundingBoxesByAssemblyItemModel[this] = boundingBox;
+            return boundingBox;
+        }
+
+        public BoundingBox GetBoundingBox()
+        {
+            return GetAxisAlignedBoundingBox(out _, Graphics3DModel.SelectedGraphics3DView).ToBoundingBox();
+        }
+
+        /// <summary>
+        /// The bounds around all the items in the selected view.
+        /// </summary>
+        public static Point[] CalculateAxisAlignedBoundingBox(Graphics3DModel graphics3DModel, IEnumerable<AssemblyItemModel> assemblyItemModels, out bool isValid)
+        {
+            var boundingBox = BoundingBoxUtilities.InitializeAxisAlignedBoundingBox();
+            isValid = false;
+            foreach (var assemblyItemModel in assemblyItemModels)
+                isValid |= assemblyItemModel.GetBounds(ref boundingBox, graphics3DModel.SelectedGraphics3DView);
+            return boundingBox;
+        }
+
+        #endregion
+    }
+}
