@@ -1741,11 +1741,11 @@ namespace SpinFire.Graphics.Models.Assembly
 				if (notifyingListEventArgs.Item.Type != AssemblyItemType.Part ||
 					notifyingListEventArgs.Item.ProcessingItemsCounter != default)
 				{
-					if (notifyingListEventArgs.ActionType == ChildActionType.Add)
+					if (notifyingListEventArgs.ActionType == ChildActionType.Added)
 					{
 						ProcessingItemsCounter++;
 					}
-					else if (notifyingListEventArgs.ActionType == ChildActionType.Remove)
+					else if (notifyingListEventArgs.ActionType == ChildActionType.Removed)
 					{
 						ProcessingItemsCounter--;
 					}

@@ -164,10 +164,10 @@ namespace SpinFire.Graphics.Models.Assembly
         // if all children have the color set to what the parent is set - should not reset it.
         if (AssemblyBranchItemModel.Children.Count == 0 ||
             colorType == SegmentStateStyle.StyleType.FrontColor &&
-            AssemblyBranchItemModel.Children.All(aiModel => aiModel.IsStyleSet(colorType, viewIndex) &&
+            AssemblyBranchItemModel.Children.All(aiModel => aiModel.IsStyleSet(colorType, viewIndex, SegmentStateStyle.Layer.Default) &&
                                                             aiModel.GetIndividualSetting(colorType, viewIndex).Equals(GetIndividualSetting(colorType, viewIndex))) ||
             colorType == SegmentStateStyle.StyleType.BackColor &&
-            AssemblyBranchItemModel.Children.All(aiModel => aiModel.IsStyleSet(colorType, viewIndex) &&
+            AssemblyBranchItemModel.Children.All(aiModel => aiModel.IsStyleSet(colorType, viewIndex, SegmentStateStyle.Layer.Default) &&
                                                             aiModel.GetIndividualSetting(colorType, viewIndex).Equals(GetIndividualSetting(colorType, viewIndex))))
           return false;
 
@@ -218,7 +218,7 @@ namespace SpinFire.Graphics.Models.Assembly
     private void SetAssemblyItemColor(AssemblyItemModel target, SegmentStateStyle.StyleType colorType, int viewIndex) {
       // The colour is taken from the parent's net colour, not the target's. It is copied only when
       // this item has no explicit colour of its own.
-      Color? color = GetNetColor(Parent, colorType, viewIndex, SegmentStateStyle.Layer.Default);
+      Color? color = GetColorForSegmentStateModelStyle(Parent, colorType, viewIndex, SegmentStateStyle.Layer.Default);
 
       if (color != null && !IsStyleSet(colorType, viewIndex, SegmentStateStyle.Layer.Default)) {
         switch (colorType) {
@@ -232,7 +232,7 @@ namespace SpinFire.Graphics.Models.Assembly
       }
 
       // Check if the target still has a set color and try to update the geometry's color.
-      if (GetNetColor(target, colorType, viewIndex, SegmentStateStyle.Layer.Default).HasValue) {
+      if (GetColorForSegmentStateModelStyle(target, colorType, viewIndex, SegmentStateStyle.Layer.Default).HasValue) {
         TrySetColorForAssemblyItemAndChildren(colorType, viewIndex, true);
       }
     }
@@ -244,7 +244,7 @@ namespace SpinFire.Graphics.Models.Assembly
       SetAssemblyItemColor(target, SegmentStateStyle.StyleType.FrontColor, viewIndex);
       SetAssemblyItemColor(target, SegmentStateStyle.StyleType.BackColor, viewIndex);
 
-      Color? color = GetNetColor(Parent, SegmentStateStyle.StyleType.SectionProfileColor, viewIndex, SegmentStateStyle.Layer.Default);
+      Color? color = GetColorForSegmentStateModelStyle(Parent, SegmentStateStyle.StyleType.SectionProfileColor, viewIndex, SegmentStateStyle.Layer.Default);
 
       // The section profile colour follows the parent's unconditionally, unlike front and back,
       // which respect an explicit own setting.

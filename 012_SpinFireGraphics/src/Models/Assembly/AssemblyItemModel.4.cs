@@ -862,11 +862,11 @@ namespace SpinFire.Graphics.Models.Assembly
             if (!HasComponent)
                 return attributeList;
 
-            attributeList.AddRange(GetComponentAttributes(Component, this));
+            attributeList.AddRange(TryGetMetadataAttributesAsList(Component, this));
 
             HPS.Component.ComponentType componentType = Component.GetComponentType();
             if (componentType == HPS.Component.ComponentType.ExchangeProductOccurrence || Component.HasComponentType(HPS.Component.ComponentType.ExchangeRepresentationItemMask))
-                GetAttributeList(Component, attributeList);
+                TryAddMaterialAsMetadata(Component, attributeList);
 
             // For a product occurrence, only the first PartDefinition subcomponent adds
             // attributes. Duplicates by Name are then collapsed, keeping the first entry, so the
@@ -877,8 +877,8 @@ namespace SpinFire.Graphics.Models.Assembly
                 {
                     if (subComponent.GetComponentType() == HPS.Component.ComponentType.ExchangePartDefinition)
                     {
-                        attributeList.AddRange(GetComponentAttributes(subComponent, this));
-                        GetAttributeList(subComponent, attributeList);
+                        attributeList.AddRange(TryGetMetadataAttributesAsList(subComponent, this));
+                        TryAddMaterialAsMetadata(subComponent, attributeList);
                         attributeList = attributeList.GroupBy(x => x.Name).Select(x => x.First()).ToList();
                         break;
                     }

@@ -44,7 +44,7 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
             {
                 layerIndex = -1;
             }
-            this.SetCADLayer(layerIndex);
+            UpdateCADLayer(layerIndex);
         }
 
         // Feature, FeatureTree and FeatureBranch items never get an Id or a persistent key here.
@@ -103,7 +103,7 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
         Parent = parent;
         if (assemblyItemModel.CADLayerModel != null)
         {
-            this.SetCADLayer(assemblyItemModel.CADLayerModel.LayerIndex);
+            UpdateCADLayer(assemblyItemModel.CADLayerModel.LayerIndex);
         }
 
         // The startup state recorded for the source item is carried into this item's CAD model,
@@ -781,7 +781,7 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
         }
 
         AlphaValue = alpha;
-        Graphics3DModel.SetAlphaForAssemblyItem(this, alpha);
+        Graphics3DModel.SetAlphaForAssemblyItem(this, alpha, Graphics3DModel.AssociatedViewIndex);
 
         _itemFrontColor = color;
         Graphics3DModel.SetFrontColorForAssemblyItem(this, color);

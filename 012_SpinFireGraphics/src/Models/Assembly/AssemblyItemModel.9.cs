@@ -265,5 +265,231 @@ namespace SpinFire.Graphics.Models.Assembly
         }
 
         #endregion
+
+        #region Fields kept by the pieces
+
+        private HashSet<PMIItemModel> _connectedPMIItemModels;
+        private Annotations.AnnotationItemModel _annotationItemModel;
+        private object _userData;
+        private MatrixKit _associatedNetModellingMatrix;
+        private bool _hasSentCrossSectioningMessage;
+
+        #endregion
+
+        #region Construction
+
+        private void SetCADModelItemModel(CADModelItemModel cadModelItemModel)
+        {
+            // A CAD model is the CAD model of its own items.
+            CADModelItemModel = cadModelItemModel ?? this as CADModelItemModel;
+        }
+
+        /// <summary>
+        /// A new item starts with its parent's flags (visible and all geometry displayed under a
+        /// root); the parent counts them once the item is added to its children.
+        /// </summary>
+        private void AttachToParent(AssemblyBranchItemModel parent)
+        {
+            _isVisible.Value = parent?._isVisible.Value ?? true;
+            _displaySurfacesAndSolids.Value = parent?._displaySurfacesAndSolids.Value ?? true;
+            _displayCurveAndPolyWire.Value = parent?._displayCurveAndPolyWire.Value ?? true;
+            _displayPoints.Value = parent?._displayPoints.Value ?? true;
+        }
+
+        /// <summary>
+        /// The id kept in the entity's GUID attribute; an entity without one gets a new GUID there,
+        /// so it keeps its id when the model is saved.
+        /// </summary>
+        public static string GetComponentId(Component component, IntPtr exchangeEntity)
+        {
+            var attributeName = KeepIfExternalAttributeName + "_Pellenix_GUID";
+            if (HPS.Exchange.Entity.GetAttribute(exchangeEntity, attributeName, out var id) && !string.IsNullOrEmpty(id))
+                return id;
+
+            id = Guid.NewGuid().ToString();
+            HPS.Exchange.Entity.SetAttribute(exchangeEntity, attributeName, id);
+            return id;
+        }
+
+        /// <summary>
+        /// The item keeps the entity it was made from, so GetExchangeEntity needs no lookup.
+        /// </summary>
+        private static void RegisterExchangeEntity(AssemblyItemModel assemblyItemModel, IntPtr exchangeEntity)
+        {
+            assemblyItemModel._exchangeEntity = exchangeEntity;
+        }
+
+        /// <summary>
+        /// The component's name, or its kind when it has none.
+        /// </summary>
+        public static string GetAssemblyItemName(Component component)
+        {
+            HPS.Exchange.Entity.GetName(GetExchangeEntity(component), out var name);
+            var componentType = component?.GetComponentType().ToString();
+            return CreateAssemblyItemName(name, componentType, componentType);
+        }
+
+        #endregion
+
+        #region Parts and materials
+
+        /// <summary>
+        /// The parts in the branch's subtree.
+        /// </summary>
+        private static IEnumerable<AssemblyBranchItemModel> GetAssemblyItemParts(AssemblyBranchItemModel assemblyBranchItemModel)
+        {
+            return assemblyBranchItemModel.GetAllAssemblyItemsByType<AssemblyBranchItemModel>(AssemblyItemType.Part);
+        }
+
+        private void Material(AssemblyItemModel target, Common.ViewModels.MaterialViewModel material)
+        {
+            target = target ?? this;
+            _selectedMaterial = material;
+            target._selectedMaterial = material;
+            if (material == null)
+                Graphics3DModel.MaterialViewModelsByAssemblyItemModel.Remove(target);
+            else
+                Graphics3DModel.MaterialViewModelsByAssemblyItemModel[target] = material;
+        }
+
+        /// <summary>
+        /// Faces of a solid body close a volume.
+        /// </summary>
+        public bool IsClosed
+        {
+            get
+            {
+                for (AssemblyItemModel item = this; item != null; item = item.Parent)
+                {
+                    if ((item.Type & AssemblyItemType.Solid) != 0)
+                        return true;
+                }
+                return false;
+            }
+        }
+
+        public bool HasModellingMatrix => SegmentKey != null && SegmentKey.ShowModellingMatrix(out MatrixKit _);
+
+        /// <summary>
+        /// The type family an item type belongs to (BRepSolid and PolyBRepSolid are solids, ...).
+        /// </summary>
+        public static AssemblyItemType GetBaseType(AssemblyItemType type)
+        {
+            foreach (var baseType in new[] { AssemblyItemType.Solid, AssemblyItemType.OpenShell, AssemblyItemType.Surface })
+            {
+                if (type != 0 && (baseType & type) == type)
+                    return baseType;
+            }
+            return type;
+        }
+
+        /// <summary>
+        /// Feature user data keeps text only; numbers are told by their value.
+        /// </summary>
+        private static IO.Data.Analysis.RuleBasedColoring.MetadataType GetMetadataType(Exchange.SpinFireExchange.MetaDataKeyAndValue metaData)
+        {
+            if (long.TryParse(metaData.value, out _))
+                return IO.Data.Analysis.RuleBasedColoring.MetadataType.Integer;
+            if (double.TryParse(metaData.value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _))
+                return IO.Data.Analysis.RuleBasedColoring.MetadataType.Double;
+            return IO.Data.Analysis.RuleBasedColoring.MetadataType.String;
+        }
+
+        #endregion
+
+        #region Colors
+
+        public Color? GetNetColor(SegmentStateStyle.StyleType colorType, int viewIndex)
+        {
+            return GetColorForSegmentStateModelStyle(this, colorType, viewIndex, SegmentStateStyle.Layer.Default);
+        }
+
+        /// <summary>
+        /// The color set on the item itself, null when it takes its color from above.
+        /// </summary>
+        public Color? GetIndividualSetting(SegmentStateStyle.StyleType colorType, int viewIndex)
+        {
+            return IsStyleSet(colorType, viewIndex, SegmentStateStyle.Layer.Default) ? GetNetColor(colorType, viewIndex) : null;
+        }
+
+        /// <summary>
+        /// The color the item's style sets in the view, if any.
+        /// </summary>
+        public Color? GetColorFromStyle(Graphics3DView graphics3DView, SegmentStateStyle.StyleType styleType)
+        {
+            if (graphics3DView == null || !SegmentStateModelExists() || !GetOrCreateSegmentStateModel(out var segmentStateModel) ||
+                !segmentStateModel.TryGetSegmentStateStyle(graphics3DView.Index, out var segmentStateStyle))
+                return null;
+            return segmentStateStyle.GetColor(styleType);
+        }
+
+        /// <summary>
+        /// Drops the front or back color of the item and its subtree in the view (style and state).
+        /// </summary>
+        public void ResetColorRecursively(SegmentStateStyle.StyleType colorType, int viewIndex)
+        {
+            foreach (var item in GetAllAssemblyItems())
+            {
+                var isFront = colorType == SegmentStateStyle.StyleType.FrontColor;
+                Graphics3DModel.Graphics3DViews[viewIndex].GetAssemblyItemState(item)?.RemoveValue(
+                    isFront ? AssemblyItemState.AssemblyItemStateType.FrontColor : AssemblyItemState.AssemblyItemStateType.BackColor);
+                if (!item.SegmentStateModelExists() || !item.GetOrCreateSegmentStateModel(out var segmentStateModel) ||
+                    !segmentStateModel.TryGetSegmentStateStyle(viewIndex, out var segmentStateStyle))
+                    continue;
+                if (isFront)
+                    segmentStateStyle.UnsetFrontColor();
+                else
+                    segmentStateStyle.UnsetBackColor();
+            }
+        }
+
+        /// <summary>
+        /// With part colors for the profile faces, a cut face shows the item's front color.
+        /// </summary>
+        public Color? GetFixedProfileColor()
+        {
+            return FrontColor;
+        }
+
+        #endregion
+
+        #region PMI and view items
+
+        /// <summary>
+        /// PMI and view items keep their own visibility next to the segment style.
+        /// </summary>
+        public void SetPMIAndViewVisibility(bool isVisible, int viewIndex)
+        {
+            SetTreeFlag(_isVisible, isVisible, viewIndex);
+            Graphics3DModel.SetInvisibleStyleForAssemblyItem(this, !isVisible, viewIndex);
+        }
+
+        /// <summary>
+        /// The item's flag follows its state in the associated view (visible when it has none).
+        /// </summary>
+        protected void UpdatePMIVisibility()
+        {
+            var viewIndex = Graphics3DModel.AssociatedViewIndex;
+            var state = viewIndex < 0 ? null : Graphics3DModel.Graphics3DViews[viewIndex].GetAssemblyItemState(this);
+            _isPMIVisible = state == null || !state.IsInvisible;
+            _isVisible.Value = _isPMIVisible;
+        }
+
+        /// <summary>
+        /// Every item of the subtree shows as visible again; with a view index the view's invisible
+        /// styles and states are dropped too.
+        /// </summary>
+        public void ResetVisibilityTreeStates(int viewIndex, bool applyStyles)
+        {
+            foreach (var item in GetAllAssemblyItems())
+            {
+                if (viewIndex < 0)
+                    item._isVisible.Value = true;
+                else
+                    item.SetIsVisible(true, viewIndex, true, applyStyles, applyStyles, null, true);
+            }
+        }
+
+        #endregion
     }
 }

@@ -82,7 +82,7 @@ namespace SpinFire.Graphics.Models.Assembly {
 
 		private HashSet<PMIItemModel> _visiblePMIs;
 		private HashSet<PMIItemModel> _hiddenPMIs;
-		private IntPtr _nativeHandle;
+		private IntPtr _exchangeEntity;
 		private AssemblyItemDefaultStyleSettingsModel _defaultStyleSettings;
 		private HashSet<MarkupModel> _markups;
 
@@ -249,7 +249,7 @@ namespace SpinFire.Graphics.Models.Assembly {
 				// The original color is resolved lazily and only cached once it is found, so a
 				// null result is tried again on the next read.
 				if (!_originalFrontColor.HasValue) {
-					var originalColor = TryGetOriginalColor(m => m.FrontFaceRGBA, FrontColor);
+					var originalColor = GetColor(m => m.FrontFaceRGBA, FrontColor);
 					if (originalColor.HasValue) {
 						_originalFrontColor = originalColor;
 					}
@@ -263,7 +263,7 @@ namespace SpinFire.Graphics.Models.Assembly {
 				// The original color is resolved lazily and only cached once it is found, so a
 				// null result is tried again on the next read.
 				if (!_originalBackColor.HasValue) {
-					var originalColor = TryGetOriginalColor(m => m.BackFaceRGBA, BackColor);
+					var originalColor = GetColor(m => m.BackFaceRGBA, BackColor);
 					if (originalColor.HasValue) {
 						_originalBackColor = originalColor;
 					}
@@ -307,7 +307,7 @@ namespace SpinFire.Graphics.Models.Assembly {
 					HPS.RGBAColor color;
 
 					string texture_path;
-					float texture_matrix;
+					HPS.MatrixKit texture_matrix;
 					mappingKit.ShowFaceChannel(HPS.Material.Channel.DiffuseColor, out type, out color, out texture_path, out texture_matrix);
 					AlphaValue = color.alpha;
 					return AlphaValue.Value;
@@ -323,7 +323,7 @@ namespace SpinFire.Graphics.Models.Assembly {
 			set
 			{
 				AlphaValue = value;
-				Graphics3DModel.SetAlphaForAssemblyItem(this, value);
+				Graphics3DModel.SetAlphaForAssemblyItem(this, value, Graphics3DModel.AssociatedViewIndex);
 			}
 		}
 
@@ -772,27 +772,27 @@ namespace SpinFire.Graphics.Models.Assembly {
 		/// <summary>
 		/// Flag indicating if front face color has been changed
 		/// </summary>
-		public bool? IsFrontFaceColorChanged { get { return IsModified(c => c.IsFrontFaceColorChanged); } }
+		public bool? IsFrontFaceColorChanged { get { return IsModified(c => c.FrontColor != null); } }
 
 		/// <summary>
 		/// Flag indicating if front face color has been changed for the changed item or styled below it
 		/// </summary>
-		public bool? IsCurrentItemOrBelowFrontFaceColorChanged { get { return IsModified(c => c.IsCurrentItemOrBelowFrontFaceColorChanged, includeStyles: false); } }
+		public bool? IsCurrentItemOrBelowFrontFaceColorChanged { get { return IsModified(c => c.FrontColor != null, false); } }
 
 		/// <summary>
 		/// Flag indicating if back face color has been changed
 		/// </summary>
-		public bool? IsBackFaceColorChanged { get { return IsModified(c => c.IsBackFaceColorChanged); } }
+		public bool? IsBackFaceColorChanged { get { return IsModified(c => c.BackColor != null); } }
 
 		/// <summary>
 		/// Flag indicating if alpha value has been changed
 		/// </summary>
-		public bool? IsAlphaChanged { get { return IsModified(c => c.IsAlphaChanged); } }
+		public bool? IsAlphaChanged { get { return IsModified(c => c.Alpha != null); } }
 
 		/// <summary>
 		/// Flag indicating if render mode has been changed
 		/// </summary>
-		public bool? IsRenderModeChanged { get { return IsModified(c => c.IsRenderModeChanged, includeStyles: true); } }
+		public bool? IsRenderModeChanged { get { return IsModified(c => c.RenderMode != null, true); } }
 
 		/// <summary>
 		/// Gets the key path from this item's segment to the view.
