@@ -24,7 +24,7 @@ namespace SpinFire.Common.Messages
         /// </summary>
         /// <param name="headerMessage">Header message</param>
         /// <param name="isIndeterminate">Indeterminate mode</param>
-        public ProcessingStartedMessage(string headerMessage, bool isIndeterminate, Action cancelAction = null)
+        public ProcessingStartedMessage(string headerMessage, bool isIndeterminate = true, Action cancelAction = null)
 		{
 			// Values are kept exactly as passed; a null header is not replaced.
 			this.header = headerMessage;

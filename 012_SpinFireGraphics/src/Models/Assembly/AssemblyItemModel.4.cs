@@ -51,7 +51,7 @@ namespace SpinFire.Graphics.Models.Assembly
             {
                 // Temporary copies are removed before the display flags and keys are released, so
                 // the removal can still reach them.
-                RemoveTemporaryCopies(false);
+                AssemblyBranchItemModel?.RemoveTemporaryCopy();
                 _displaySurfacesAndSolids.Dispose();
                 _displayCurveAndPolyWire.Dispose();
                 _displayPoints.Dispose();
@@ -180,40 +180,40 @@ namespace SpinFire.Graphics.Models.Assembly
         {
             if (_isVisible.Value == null)
             {
-                var isVisible = TreeListViewUtilities<AssemblyItemModel>.CalculateFlagValue(assemblyItemModel => assemblyItemModel._segmentState.IsVisible,
-                                                                                            assemblyItemModel => assemblyItemModel.ChildrenVisibilityCalculator.CountOn,
-                                                                                            assemblyItemModel => assemblyItemModel.ChildrenVisibilityCalculator.CountOff,
-                                                                                            this);
+                var isVisible = TreeListViewUtilities<AssemblyItemModel>.CalculateFlagValue(assemblyItemModel => assemblyItemModel._isVisible.Value,
+                                                                                            assemblyItemModel => assemblyItemModel._isVisible.TrueChildrenCounter,
+                                                                                            assemblyItemModel => assemblyItemModel._isVisible.FalseChildrenCounter,
+                                                                                            this, null);
                 if (isVisible != null)
                     SetIsVisible(isVisible.Value, Graphics3DModel.AssociatedViewIndex);
             }
 
             if (_displaySurfacesAndSolids.Value == null)
             {
-                var displaySurfacesAndSolids = TreeListViewUtilities<AssemblyItemModel>.CalculateFlagValue(assemblyItemModel => assemblyItemModel._segmentState.DisplaySurfacesAndSolids,
-                                                                                                           assemblyItemModel => assemblyItemModel.ChildrenDisplaySurfacesAndSolidsCalculator.CountOn,
-                                                                                                           assemblyItemModel => assemblyItemModel.ChildrenDisplaySurfacesAndSolidsCalculator.CountOff,
-                                                                                                           this);
+                var displaySurfacesAndSolids = TreeListViewUtilities<AssemblyItemModel>.CalculateFlagValue(assemblyItemModel => assemblyItemModel._displaySurfacesAndSolids.Value,
+                                                                                                           assemblyItemModel => assemblyItemModel._displaySurfacesAndSolids.TrueChildrenCounter,
+                                                                                                           assemblyItemModel => assemblyItemModel._displaySurfacesAndSolids.FalseChildrenCounter,
+                                                                                                           this, null);
                 if (displaySurfacesAndSolids != null)
                     SetDisplaySurfacesAndSolids(displaySurfacesAndSolids.Value, Graphics3DModel.AssociatedViewIndex);
             }
 
             if (_displayCurveAndPolyWire.Value == null)
             {
-                var displayCurveAndPolyWire = TreeListViewUtilities<AssemblyItemModel>.CalculateFlagValue(assemblyItemModel => assemblyItemModel._segmentState.DisplayCurvesAndPolyWire,
-                                                                                                           assemblyItemModel => assemblyItemModel.ChildrenDisplayCurvesAndPolyWireCalculator.CountOn,
-                                                                                                           assemblyItemModel => assemblyItemModel.ChildrenDisplayCurvesAndPolyWireCalculator.CountOff,
-                                                                                                           this);
+                var displayCurveAndPolyWire = TreeListViewUtilities<AssemblyItemModel>.CalculateFlagValue(assemblyItemModel => assemblyItemModel._displayCurveAndPolyWire.Value,
+                                                                                                           assemblyItemModel => assemblyItemModel._displayCurveAndPolyWire.TrueChildrenCounter,
+                                                                                                           assemblyItemModel => assemblyItemModel._displayCurveAndPolyWire.FalseChildrenCounter,
+                                                                                                           this, null);
                 if (displayCurveAndPolyWire != null)
                     SetDisplayCurveAndPolyWire(displayCurveAndPolyWire.Value, Graphics3DModel.AssociatedViewIndex);
             }
 
             if (_displayPoints.Value == null)
             {
-                var displayPoints = TreeListViewUtilities<AssemblyItemModel>.CalculateFlagValue(assemblyItemModel => assemblyItemModel._segmentState.DisplayPoints,
-                                                                                                assemblyItemModel => assemblyItemModel.ChildrenDisplayPointsCalculator.CountOn,
-                                                                                                assemblyItemModel => assemblyItemModel.ChildrenDisplayPointsCalculator.CountOff,
-                                                                                                this);
+                var displayPoints = TreeListViewUtilities<AssemblyItemModel>.CalculateFlagValue(assemblyItemModel => assemblyItemModel._displayPoints.Value,
+                                                                                                assemblyItemModel => assemblyItemModel._displayPoints.TrueChildrenCounter,
+                                                                                                assemblyItemModel => assemblyItemModel._displayPoints.FalseChildrenCounter,
+                                                                                                this, null);
                 if (displayPoints != null)
                     SetDisplayPoints(displayPoints.Value, Graphics3DModel.AssociatedViewIndex);
             }

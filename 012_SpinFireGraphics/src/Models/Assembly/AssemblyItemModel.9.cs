@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
 using HPS;
+using SpinFire.Common.Models;
 using SpinFire.Common.Utilities;
 using SpinFire.Controls.TreeListView;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
@@ -341,7 +342,7 @@ namespace SpinFire.Graphics.Models.Assembly
             return assemblyBranchItemModel.GetAllAssemblyItemsByType<AssemblyBranchItemModel>(AssemblyItemType.Part);
         }
 
-        private void Material(AssemblyItemModel target, Common.ViewModels.MaterialViewModel material)
+        private void SetMaterial(AssemblyItemModel target, Common.ViewModels.MaterialViewModel material)
         {
             target = target ?? this;
             _selectedMaterial = material;
@@ -488,6 +489,93 @@ namespace SpinFire.Graphics.Models.Assembly
                 else
                     item.SetIsVisible(true, viewIndex, true, applyStyles, applyStyles, null, true);
             }
+        }
+
+        #endregion
+
+        #region Tree maintenance
+
+        /// <summary>
+        /// Whether the item is hidden in the selected view.
+        /// </summary>
+        public bool CurrentViewIsInvisible()
+        {
+            return Graphics3DModel.SelectedGraphics3DView?.GetAssemblyItemState(this)?.IsInvisible ?? false;
+        }
+
+        public IEnumerable<TAssemblyItemModel> RecursivelyGetAssemblyItemsByType<TAssemblyItemModel>() where TAssemblyItemModel : AssemblyItemModel
+        {
+            return GetAllAssemblyItems().OfType<TAssemblyItemModel>();
+        }
+
+        /// <summary>
+        /// The styles of the subtree name keys of the reloaded components, so they are built again.
+        /// </summary>
+        public void InvalidateStateModelStylesAffectedByKeyPath()
+        {
+            foreach (var item in GetAllAssemblyItems())
+            {
+                if (item.SegmentStateModelExists() && item.GetOrCreateSegmentStateModel(out var segmentStateModel))
+                    segmentStateModel.InvalidateStyles();
+            }
+        }
+
+        /// <summary>
+        /// Markups measuring items of the subtree go with them.
+        /// </summary>
+        private void RecursivelyRemoveAssociatedMarkups()
+        {
+            foreach (var item in GetAllAssemblyItems())
+            {
+                if (item._markups == null)
+                    continue;
+                foreach (var markupModel in item._markups.ToArray())
+                    markupModel.MarkupGroupModel?.DeleteMarkupModel(markupModel);
+                item._markups = null;
+            }
+        }
+
+        /// <summary>
+        /// Drops the entries of the subtree's items of the type from a legacy file's lookup.
+        /// </summary>
+        private void RemoveChildrenAssemblyItemsFromLegacyDictionary<TAssemblyItemModel>(Dictionary<Guid, TAssemblyItemModel> assemblyItemModelsByGuid, AssemblyItemType type)
+            where TAssemblyItemModel : AssemblyItemModel
+        {
+            foreach (var entry in assemblyItemModelsByGuid.Where(e => GetBaseType(e.Value.Type) == type && (e.Value == this || IsAncestorOf(e.Value))).ToList())
+                assemblyItemModelsByGuid.Remove(entry.Key);
+        }
+
+        /// <summary>
+        /// After a state value is removed the item is drawn and shown in the tree as its remaining
+        /// state says.
+        /// </summary>
+        private void HandleViewIndependentResets(AssemblyItemState.AssemblyItemStateType typeToReset)
+        {
+            var graphics3DView = Graphics3DModel.SelectedGraphics3DView;
+            graphics3DView.ApplyAssemblyItemStateStyle(this);
+            UpdateTreeStates(graphics3DView.GetAssemblyItemState(this) ?? new AssemblyItemState(), graphics3DView.Index, false);
+        }
+
+        /// <summary>
+        /// Reloads the components of the edited subtrees and puts the items' view states back on
+        /// the new items.
+        /// </summary>
+        protected static void ReloadTreeAfterEditUsingParent(Graphics3DModel graphics3DModel, List<AssemblyBranchItemModel> componentTopAncestors,
+            List<AssemblyBranchItemModel> cadModelTopAncestors, ProgressNotifierModel notifier)
+        {
+            var topAncestors = componentTopAncestors.Concat(cadModelTopAncestors).Distinct().ToList();
+            var segmentStateModelTrees = topAncestors.Select(item => (SegmentStateModelTree?)new SegmentStateModelTree(item)).ToArray();
+            ReloadComponents(graphics3DModel, topAncestors, segmentStateModelTrees, notifier);
+        }
+
+        /// <summary>
+        /// Reloads the parent the copied items were added to.
+        /// </summary>
+        protected static void ReloadTreeAfterEdit(Graphics3DModel graphics3DModel, AssemblyBranchItemModel parent, IEnumerable<AssemblyItemModel> copiedAssemblyItems,
+            ProgressNotifierModel notifier)
+        {
+            var parents = new List<AssemblyBranchItemModel> { parent };
+            ReloadTreeAfterEditUsingParent(graphics3DModel, parents, parents, notifier);
         }
 
         #endregion

@@ -571,7 +571,7 @@ namespace SpinFire.Graphics.Models.Assembly {
 				while (root.Parent != null && GetAssemblyItemParts(root.Parent).ToArray().Length == 1)
 					root = root.Parent;
 
-				Material(root.TryGetParentProductOccurrenceAndCheckSiblings(), value);
+				SetMaterial(root.TryGetParentProductOccurrenceAndCheckSiblings(), value);
 			}
 		}
 

@@ -474,6 +474,39 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
             _assemblyItemModel = assemblyItemModel;
         }
 
+        private Key[] _replacementEntities; // The entity drawn in place of the item, by view
+
+        /// <summary>
+        /// Draws the entity in place of the item in the view; false when it is drawn there already.
+        /// </summary>
+        internal bool SetReplacementEntity(int viewIndex, Key entityKey)
+        {
+            _replacementEntities ??= new Key[_segmentStates.Length];
+            if (entityKey == null || entityKey.Equals(_replacementEntities[viewIndex]))
+                return false;
+            _replacementEntities[viewIndex] = entityKey;
+            return true;
+        }
+
+        /// <summary>
+        /// The item is drawn itself again in the view; false when nothing replaced it there.
+        /// </summary>
+        internal bool UnsetReplacementEntity(int viewIndex)
+        {
+            if (_replacementEntities?[viewIndex] == null)
+                return false;
+            _replacementEntities[viewIndex] = null;
+            return true;
+        }
+
+        /// <summary>
+        /// The key drawn for the item in the view: its replacement entity, else the item's key.
+        /// </summary>
+        internal Key GetChildKeyFromChildIndex(int viewIndex)
+        {
+            return _replacementEntities?[viewIndex] ?? _assemblyItemModel.Key;
+        }
+
         #region IDisposable Support
         public void Dispose()
         {
