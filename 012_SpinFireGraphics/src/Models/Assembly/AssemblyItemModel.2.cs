@@ -21,6 +21,8 @@ using SpinFire.Graphics.Transactions;
 using SpinFire.Graphics.Utilities;
 using static SpinFire.IO.Data.Markups.Linear.PhysicalPropertiesData;
 using SpinFire.LinearAlgebra.Primitives;
+using ColorUtilities = SpinFire.Graphics.Utilities.ColorUtilities;
+using StyleKey = HPS.StyleKey;
 
 namespace SpinFire.Graphics.Models.Assembly
 {

@@ -550,7 +550,7 @@ namespace SpinFire.Graphics.Models.Assembly {
 				HPS.RGBAColor diffuseColor;
 				materialKit.ShowDiffuseColor(out diffuseColor);
 
-				return diffuseColor.ToColor();
+				return SpinFire.Graphics.Utilities.ColorUtilities.ColorFromRGBAColor(diffuseColor);
 			}
 			set {
 				// Set material for self, as well as all Solids in subtree

@@ -375,7 +375,7 @@ namespace SpinFire.Graphics.Models.Assembly
 					// The old reference in the borders segment is removed before the geometry is
 					// referenced again under the capture-named subsegment, so it is not drawn
 					// twice.
-					_ = reference.Delete();
+					reference.Delete();
 					reference.Dispose();
 				}
 				// Subsegment reuses the segment of the same name, so a reload attaches to the same
@@ -456,7 +456,7 @@ namespace SpinFire.Graphics.Models.Assembly
 						m_captureConditionalExpression = new HPS.ConditionalExpression(conditionalExpression);
 						CaptureConditionalExpression = cadModelItemModel.ChangeConditionValuesOnUnique(conditionalExpression);
 					}
-					_ = reference.Delete();
+					reference.Delete();
 					reference.Dispose();
 				}
 				SegmentKey = parent.BordersSegmentKey.Subsegment(CaptureName);

@@ -89,7 +89,7 @@ namespace SpinFire.Graphics.Models.Views.Filters
             StringMetadata nameMetadata = new StringMetadata(filter.GetMetadata("Name"));
 
             // A filter without "Name" metadata gets a null Name, not an empty one.
-            Name = nameMetadata.Type() != Object.ObjectType.None ? nameMetadata.GetValue() : null;
+            Name = nameMetadata.Type() != HPS.Type.None ? nameMetadata.GetValue() : null;
             
             // When deserialization fails, both CADLayerFilterItemModel and
             // CADEntityFilterItemModel stay null and errorText is not used.
