@@ -168,6 +168,11 @@ namespace HPS
         }
     }
 
+    public partial class CameraKit
+    {
+        public CameraKit(CameraKit in_kit) : this() { CopyFrom(in_kit); }
+    }
+
     public partial class MatrixKit
     {
         public Vector[] Transform(Vector[] in_vectors) => in_vectors.Select(Transform).ToArray();
@@ -265,6 +270,8 @@ namespace HPS
 
     public partial class Component
     {
+        public Component(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+
         public enum DeleteMode { Standard, Full, StandardAndExchange }
 
         /// <summary>Takes the component from under its owners and deletes its keys; with Exchange, its entity too.</summary>

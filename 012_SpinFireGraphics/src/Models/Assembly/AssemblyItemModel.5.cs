@@ -314,7 +314,7 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
     public void CreateAggregateShell(out Point[] aggregatePointList, out int[] aggregateFaceList, bool skipHiddenItems = false)
     {
         var assemblyItems = GetAllAssemblyItemsByBaseType<AssemblyItemModel>(AssemblyItemType.Surface).Distinct();
-        var list = skipHiddenItems ? assemblyItems.Where(assemblyItem => assemblyItem.IsVisible()).ToList() : assemblyItems.ToList();
+        var list = skipHiddenItems ? assemblyItems.Where(assemblyItem => assemblyItem.IsVisible == true).ToList() : assemblyItems.ToList();
         // Open shells and solids are used only when no surfaces were found. The fallback list is
         // not filtered by skipHiddenItems.
         if (list.Count == 0)
@@ -652,7 +652,7 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
         // Returns an empty array when there is no branch view model. Tree ids that are not
         // assembly items become null entries.
         return AssemblyItemViewModel?.AssemblyBranchItemViewModel == null ? [] 
-            : AssemblyItemViewModel.AssemblyBranchItemViewModel.GetChildren().Select(viewModel => viewModel.TreeItemId as AssemblyItemModel).ToArray();
+            : AssemblyItemViewModel.AssemblyBranchItemViewModel.GetChildren().Select(viewModel => viewModel.AssemblyItemModel).ToArray();
     }
 
     public void SetFrontAndBackColors(Color newColor)

@@ -561,9 +561,11 @@ namespace SpinFire.Graphics.Models.Assembly
         /// the new items.
         /// </summary>
         protected static void ReloadTreeAfterEditUsingParent(Graphics3DModel graphics3DModel, List<AssemblyBranchItemModel> componentTopAncestors,
-            List<AssemblyBranchItemModel> cadModelTopAncestors, ProgressNotifierModel notifier)
+            List<AssemblyBranchItemModel> cadModelTopAncestors, ProgressNotifierModel notifier,
+            IDictionary<AssemblyBranchItemModel, IntPtr> cadModelEntitiesByItem = null)
         {
-            var topAncestors = componentTopAncestors.Concat(cadModelTopAncestors).Distinct().ToList();
+            var topAncestors = componentTopAncestors.Concat(cadModelTopAncestors)
+                .Concat(cadModelEntitiesByItem?.Keys ?? Enumerable.Empty<AssemblyBranchItemModel>()).Distinct().ToList();
             var segmentStateModelTrees = topAncestors.Select(item => (SegmentStateModelTree?)new SegmentStateModelTree(item)).ToArray();
             ReloadComponents(graphics3DModel, topAncestors, segmentStateModelTrees, notifier);
         }

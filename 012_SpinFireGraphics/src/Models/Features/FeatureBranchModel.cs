@@ -33,6 +33,9 @@ namespace SpinFire.Graphics.Models.Features
         /// <value> The feature exchange entity.</value>
         public nint ExchangeEntity => _exchangeEntity;
 
+        /// <summary> Gets the position of the feature among its siblings, as its user data is numbered.</summary>
+        public int Index { get; private set; }
+
         /// <summary> Gets the connected models that this item is connected to.</summary>
         /// <value> The connected models.</value>
         public AssemblyItemModel[] ConnectedModels => ConnectedModelsLocal ?? (ConnectedModelsLocal =
@@ -61,7 +64,7 @@ namespace SpinFire.Graphics.Models.Features
             var featureName = CreateAssemblyItemName(translatedFeature.Name, "FeatureBranch", Graphics3DModel.FeatureGroupTranslation, featureCounter);
 
             return new FeatureBranchModel(parent, graphics3DModel, cadModelItemModel, featureTreeModel, translatedFeature,
-                featurePointer, featureName);
+                featurePointer, featureName) { Index = featureCounter };
         }
 
         /// <summary> Whether the items created for this feature are shown in the tree: the feature
@@ -106,7 +109,7 @@ namespace SpinFire.Graphics.Models.Features
             CADModelItemModel cadModelItemModel, FeatureTreeModel featureTreeModel,
             FeatureTranslator.TranslatedFeature translatedFeature, nint featurePointer, string featureName) 
             : base(AssemblyItemType.FeatureBranch, graphics3DModel, cadModelItemModel,
-                Graphics3DModel.FeatureGroupTranslation, null, parent, null)
+                Graphics3DModel.FeatureGroupTranslation, (HPS.Component)null, parent, null)
         {
             Name = featureName;
             _translatedFeature = translatedFeature;

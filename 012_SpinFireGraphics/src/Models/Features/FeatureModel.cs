@@ -32,6 +32,9 @@ namespace SpinFire.Graphics.Models.Features
         /// <value> The feature exchange entity.</value>
         public nint ExchangeEntity => _exchangeEntity;
 
+        /// <summary> Gets the position of the feature among its siblings, as its user data is numbered.</summary>
+        public int Index { get; private set; }
+
         /// <summary> Gets the connected models that this item is connected to.</summary>
         /// <value> The connected models.</value>
         public AssemblyItemModel[] ConnectedModels => ConnectedModelsLocal ?? (ConnectedModelsLocal =
@@ -127,7 +130,7 @@ namespace SpinFire.Graphics.Models.Features
                 Graphics3DModel.FeatureTranslation, featureCounter);
 
             return new FeatureModel(parent, graphics3DModel, cadModelItemModel, featureTreeModel, translatedFeature,
-                featurePointer, featureName);
+                featurePointer, featureName) { Index = featureCounter };
         }
 
         /// <summary>Sets whether the highlight style is enabled or disabled.</summary>
@@ -145,7 +148,7 @@ namespace SpinFire.Graphics.Models.Features
             CADModelItemModel cadModelItemModel, FeatureTreeModel featureTreeModel,
             FeatureTranslator.TranslatedFeature translatedFeature, nint featurePointer, string featureName) 
             : base(AssemblyItemType.Feature, graphics3DModel, cadModelItemModel,
-                Graphics3DModel.FeatureTranslation, null, parent, null)
+                Graphics3DModel.FeatureTranslation, (HPS.Component)null, parent, null)
         {
             Name = featureName;
             _translatedFeature = translatedFeature;

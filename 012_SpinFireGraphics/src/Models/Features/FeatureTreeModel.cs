@@ -27,7 +27,7 @@ namespace SpinFire.Graphics.Models.Features
         private FeatureTreeModel(AssemblyBranchItemModel parent, Graphics3DModel graphics3DModel,
             CADModelItemModel cadModelItemModel) 
             : base(AssemblyItemType.FeatureTree, graphics3DModel, cadModelItemModel,
-                Graphics3DModel.FeaturesTranslation, null, parent, null)
+                Graphics3DModel.FeaturesTranslation, (HPS.Component)null, parent, null)
         {
         }
     }
