@@ -54,7 +54,7 @@ namespace SpinFire.Graphics.Caches
 					// recompute and change exactly when the parent changes.
 					this.NetModellingMatrix = ((InheritsParentMatrixTypes & (int)item.Type) != 0) ?
 						parentNetModellingMatrix :
-						new ObservableCache<Matrix4x4D>(new ObservableCache[] { this.LocalModellingMatrix, parentNetModellingMatrix }, () => MatrixConversion.ToMatrix4x4D(item.GetNetModellingMatrixKit(view)));
+						new ObservableCache<Matrix4x4D>(new ObservableCache[] { this.LocalModellingMatrix, parentNetModellingMatrix }, () => MatrixConversions.ToMatrix4x4D(item.GetNetModellingMatrixKit(view)));
 				}
 
 				var tessellation = this.Tessellation;

@@ -15,6 +15,7 @@ namespace SpinFire.Graphics.Caches
     public partial class AssemblyItemModelCache
     {
         readonly AssemblyItemModel assemblyItemModel;
+        readonly CachesByView?[] cachesByView;
         readonly MutableCache<IList<AssemblyItemModel>> children;
         public MutableCache<IList<AssemblyItemModel>> Children
         {
@@ -69,14 +70,14 @@ namespace SpinFire.Graphics.Caches
                 }
             }));
 
-            AssemblyItemStates.SegmentStateStyle.StyleChanged.Event += ( sender, args ) => ObservableCache.Transaction(() =>
+            Models.Views.AssemblyItemStates.SegmentStateStyle.StyleChanged.Event += ( sender, args ) => ObservableCache.Transaction(() =>
             {
                 foreach (StyleChangedEventArgs argument in args.Items)
                 {
                     // Only visibility style changes reach the cache; other style types do nothing
                     // here. The per-view local modelling matrix is invalidated only for the view
                     // the style belongs to.
-                    if (argument.StyleKey.StyleType == StyleType.Visibility)
+                    if (argument.StyleKey.StyleType == Models.Views.AssemblyItemStates.SegmentStateStyle.StyleType.Invisible)
                     {
                         int viewIndex = argument.SegmentStateStyle.ViewIndex;
                         var assemblyItemModel = argument.SegmentStateStyle.AssemblyItemModel;

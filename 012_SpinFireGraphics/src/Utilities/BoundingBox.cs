@@ -7,7 +7,7 @@ using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemM
 namespace SpinFire.Graphics.Utilities
 {
     /// <summary>An axis aligned box given by its least and greatest corners.</summary>
-    public class BoundingBox
+    public partial class BoundingBox
     {
         public Point3D Min { get; }
         public Point3D Max { get; }

@@ -137,8 +137,8 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
                         //When this function is being called from a transaction we use the true state of the assembly item model and not the
                         //segment state when getting the color so that we do not set the color to the default style if no changes actually happened yet.
                         SegmentStateStyle.StyleType segmentStateStyleType = stateType == AssemblyItemState.AssemblyItemStateType.FrontColor
-                            ? SegmentStateStyle.StyleType.FrontFaceColor
-                            : SegmentStateStyle.StyleType.BackFaceColor;
+                            ? SegmentStateStyle.StyleType.FrontColor
+                            : SegmentStateStyle.StyleType.BackColor;
 
                         var selection = assemblyItemModel.TryGetParentProductOccurrenceAndCheckSiblings();
                         //We call GetColorFromStyle with the parent occurence of the assembuly item model if needed
