@@ -439,7 +439,7 @@ namespace SpinFire.Graphics.Models.Annotations
         return null;
       }
 
-      PMIItemModel pmiItemModel;
+      Assembly.PMIItemModel pmiItemModel;
 
       // The lookup is keyed by the assembly item's Id. An item without an entry returns null, the
       // same as an item with no assembly item.

@@ -88,7 +88,7 @@ namespace SpinFire.Graphics.Models.Annotations
             switch (itemToRemove.Type)
             {
                 case AssemblyItemModel.AssemblyItemType.PMI:
-                    annotationItemToRemove = ((PMIItemModel)itemToRemove).AnnotationPMIItemModel;
+                    annotationItemToRemove = ((Assembly.PMIItemModel)itemToRemove).AnnotationPMIItemModel;
                     break;
                 case AssemblyItemModel.AssemblyItemType.View:
                     annotationItemToRemove = ((ViewItemModel)itemToRemove).AnnotationPMIItemModel;

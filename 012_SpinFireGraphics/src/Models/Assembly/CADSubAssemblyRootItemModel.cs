@@ -107,11 +107,11 @@ namespace SpinFire.Graphics.Models.Assembly
         /// </summary>
         /// <param name="assemblyItemModel">The assembly item model whose state we wish to track.</param>
         /// <param name="assemblyItemState">The assembly item state of the assembly item model.</param>
-        public void AddStartupAssemblyItemState(AssemblyItemModel assemblyItemModel, AssemblyItemStates.AssemblyItemState assemblyItemState)
+        public void AddStartupAssemblyItemState(AssemblyItemModel assemblyItemModel, Views.AssemblyItemStates.AssemblyItemState assemblyItemState)
         {
             // States for the same item are merged rather than replaced, so a later call adds to
             // what an earlier call set.
-            AssemblyItemStates.AssemblyItemState existingAssemblyItemState;
+            Views.AssemblyItemStates.AssemblyItemState existingAssemblyItemState;
 
             if (StartupGeometryData.AssemblyItemStatesByAssemblyItemModel.TryGetValue(assemblyItemModel, out existingAssemblyItemState))
             {
