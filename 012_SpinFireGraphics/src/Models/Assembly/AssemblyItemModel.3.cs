@@ -408,7 +408,7 @@ namespace SpinFire.Graphics.Models.Assembly
         // the net modelling matrix.
         var velToProps = assemblyItemModel.NetModellingMatrix;
         var localCenter = currentSettings.CenterOfMass;
-        centerOfMass = velToProps.Transform(localCenter.ToHPSPoint()).ToPoint3D();
+        centerOfMass = velToProps.Transform(localCenter.ToHpsPoint()).ToPoint3D();
         mpd.CenterOfMassCalculationType = CalculationType.Finished;
       }
 

@@ -275,6 +275,12 @@ namespace SpinFire.Graphics.Models.Assembly
         private MatrixKit _associatedNetModellingMatrix;
         private bool _hasSentCrossSectioningMessage;
 
+        /// <summary>
+        /// Set by the constructors (null, or the source item's when copying); nothing in this
+        /// design reads it.
+        /// </summary>
+        private object bw;
+
         #endregion
 
         #region Construction
@@ -474,6 +480,17 @@ namespace SpinFire.Graphics.Models.Assembly
             var state = viewIndex < 0 ? null : Graphics3DModel.Graphics3DViews[viewIndex].GetAssemblyItemState(this);
             _isPMIVisible = state == null || !state.IsInvisible;
             _isVisible.Value = _isPMIVisible;
+        }
+
+        /// <summary>
+        /// Draws the item (and with includeChildren its subtree) hidden or shown in the view as
+        /// its state there says.
+        /// </summary>
+        public void UpdateInvisibleStyle(bool includeChildren, int viewIndex)
+        {
+            var graphics3DView = Graphics3DModel.Graphics3DViews[viewIndex];
+            foreach (var item in includeChildren ? GetAllAssemblyItems() : new[] { this })
+                Graphics3DModel.SetInvisibleStyleForAssemblyItem(item, graphics3DView.GetAssemblyItemState(item)?.IsInvisible ?? false, viewIndex);
         }
 
         /// <summary>

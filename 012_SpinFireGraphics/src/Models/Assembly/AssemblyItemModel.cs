@@ -743,7 +743,7 @@ namespace SpinFire.Graphics.Models.Assembly {
 				// Surface area reads as 0 when there is no cached or computed result.
 				if (volumeAndArea == null)
 					return 0;
-				return volumeAndArea.Value.value.SurfaceArea;
+				return volumeAndArea.Value.value.Area;
 			}
 		}
 

@@ -50,7 +50,7 @@ namespace SpinFire.Graphics.Models.Assembly
                 CalculateProperties();
             }
 
-            points = _points.ToPoints3D();
+            points = _points.ToPoint3Ds();
             faces = _faces.ToArray();
         }
         #endregion
