@@ -10,6 +10,8 @@ using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Models.Views.Serialization;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Options.Visualization;
+using SpinFire.LinearAlgebra.Primitives;
+using static SpinFire.IO.Data.Markups.Linear.PhysicalPropertiesData;
 using BoundingBox = SpinFire.Graphics.Utilities.BoundingBox;
 
 namespace SpinFire.Graphics.Models.Assembly
@@ -595,6 +597,146 @@ namespace SpinFire.Graphics.Models.Assembly
         {
             var parents = new List<AssemblyBranchItemModel> { parent };
             ReloadTreeAfterEditUsingParent(graphics3DModel, parents, parents, notifier);
+        }
+
+        #endregion
+
+        #region Physical properties
+
+        /// <summary>
+        /// The B-rep faces (surface items) under the items.
+        /// </summary>
+        private static List<AssemblyItemModel> GetAllBRepTopoFaceItems(List<AssemblyItemModel> assemblyItemModels)
+        {
+            return assemblyItemModels.SelectMany(item => item.GetAllAssemblyItemsByBaseType(AssemblyItemType.Surface)).ToList();
+        }
+
+        private static PhysicalPropertiesCalculationData TessellationCalculationData => new PhysicalPropertiesCalculationData
+        {
+            CenterOfMassCalculationType = IO.Data.Markups.CalculationType.Tessellation,
+            VolumeCalculationType = IO.Data.Markups.CalculationType.Tessellation,
+            SurfaceCalculationType = IO.Data.Markups.CalculationType.Tessellation
+        };
+
+        /// <summary>
+        /// Each face measured on its own; a face without tessellation is left out.
+        /// </summary>
+        private static void GetProgressionPhysicalProperties(List<AssemblyItemModel> topoFaces, out List<PhysicalProperties> physicalProperties,
+            out List<PhysicalPropertiesCalculationData> calculationData)
+        {
+            physicalProperties = new List<PhysicalProperties>();
+            calculationData = new List<PhysicalPropertiesCalculationData>();
+            foreach (var topoFace in topoFaces)
+            {
+                if (!TryMeasureTessellation(topoFace, out var faceProperties))
+                    continue;
+                physicalProperties.Add(faceProperties);
+                calculationData.Add(TessellationCalculationData);
+            }
+        }
+
+        /// <summary>
+        /// The sum of the measured parts: volumes and areas add up, the centre of mass is their
+        /// volume-weighted mean and the weight follows from the material's density.
+        /// </summary>
+        private static bool CalculatePhysicalProperties(Graphics3DModel graphics3DModel, List<PhysicalProperties> physicalProperties,
+            List<PhysicalPropertiesCalculationData> calculationData, Common.ViewModels.MaterialViewModel material,
+            out PhysicalProperties total, out PhysicalPropertiesCalculationData totalCalculationData)
+        {
+            total = new PhysicalProperties { CenterOfMass = Point3D.Origin };
+            totalCalculationData = calculationData.Count > 0 ? calculationData[0] : TessellationCalculationData;
+            if (physicalProperties.Count == 0)
+                return false;
+
+            double x = 0, y = 0, z = 0;
+            foreach (var part in physicalProperties)
+            {
+                total.Volume += part.Volume;
+                total.Area += part.Area;
+                x += part.CenterOfMass.X * part.Volume;
+                y += part.CenterOfMass.Y * part.Volume;
+                z += part.CenterOfMass.Z * part.Volume;
+            }
+            if (total.Volume != 0)
+                total.CenterOfMass = new Point3D(x / total.Volume, y / total.Volume, z / total.Volume);
+            total.Weight = total.Volume * (material?.Density ?? 0);
+            total.IsTrueVolume = total.Volume > 0 && physicalProperties.All(part => part.IsTrueVolume);
+            return true;
+        }
+
+        /// <summary>
+        /// All the faces measured together; the volume counts as verified only where every face
+        /// closes it (Closed), Open otherwise, and Unknown when verification is off.
+        /// </summary>
+        private static (PhysicalProperties AssemblyItemModel, PhysicalPropertiesCalculationData CalculatedPhysicalProperties,
+            VolumeVerificationState VolumeVerificationState, bool? SkipChecksIfTrue)?
+            CalculatedTotalPhysicalProperties(Graphics3DModel graphics3DModel, List<AssemblyItemModel> topoFaces, bool verifyVolume,
+                bool areAllFacesClosed, bool? skipChecksIfTrue)
+        {
+            GetProgressionPhysicalProperties(topoFaces, out var physicalProperties, out var calculationData);
+            if (!CalculatePhysicalProperties(graphics3DModel, physicalProperties, calculationData, null, out var total, out var totalCalculationData))
+                return null;
+
+            var verificationState = !verifyVolume ? VolumeVerificationState.Unknown
+                : areAllFacesClosed ? VolumeVerificationState.Closed : VolumeVerificationState.Open;
+            return (total, totalCalculationData, verificationState, skipChecksIfTrue);
+        }
+
+        /// <summary>
+        /// Area, volume and centre of the item's tessellation in world space. The volume is the
+        /// sum of the signed tetrahedra from the origin to each triangle, so faces that close a
+        /// solid add up to its volume.
+        /// </summary>
+        private static bool TryMeasureTessellation(AssemblyItemModel assemblyItemModel, out PhysicalProperties properties)
+        {
+            properties = null;
+            List<Point[]> pointLists;
+            List<int[]> faceLists;
+            if (assemblyItemModel.KeyType == HPS.Type.ShellKey)
+            {
+                var shellKey = new ShellKey(assemblyItemModel.Key);
+                if (!shellKey.ShowPoints(out Point[] points) || !shellKey.ShowFacelist(out int[] faceList))
+                    return false;
+                pointLists = new List<Point[]> { assemblyItemModel.NetModellingMatrix.Transform(points) };
+                faceLists = new List<int[]> { faceList };
+            }
+            else
+            {
+                Math3DUtilities.GetPointAndFaceLists(assemblyItemModel, out pointLists, out faceLists);
+            }
+            if (pointLists.Count == 0)
+                return false;
+
+            double area = 0, volume = 0, x = 0, y = 0, z = 0;
+            for (int shell = 0; shell < pointLists.Count; shell++)
+            {
+                var points = pointLists[shell];
+                var faceList = faceLists[shell];
+                area += Math3DUtilities.SurfaceArea(points, faceList);
+                for (int i = 0; i < faceList.Length; i += Math.Abs(faceList[i]) + 1)
+                {
+                    // Each polygon is split into a fan of triangles around its first point.
+                    for (int j = 2; j < Math.Abs(faceList[i]); j++)
+                    {
+                        Point a = points[faceList[i + 1]], b = points[faceList[i + j]], c = points[faceList[i + j + 1]];
+                        double tetrahedron = ((double)a.x * ((double)b.y * c.z - (double)b.z * c.y) - (double)a.y * ((double)b.x * c.z - (double)b.z * c.x) +
+                                              (double)a.z * ((double)b.x * c.y - (double)b.y * c.x)) / 6;
+                        volume += tetrahedron;
+                        x += tetrahedron * (a.x + b.x + c.x) / 4;
+                        y += tetrahedron * (a.y + b.y + c.y) / 4;
+                        z += tetrahedron * (a.z + b.z + c.z) / 4;
+                    }
+                }
+            }
+
+            properties = new PhysicalProperties
+            {
+                Area = area,
+                Volume = volume,
+                CenterOfMass = volume != 0 ? new Point3D(x / volume, y / volume, z / volume) : Point3D.Origin,
+                IsTrueVolume = assemblyItemModel.IsClosed
+            };
+            return true;
         }
 
         #endregion
