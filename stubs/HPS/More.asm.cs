@@ -173,6 +173,11 @@ namespace HPS
         public CameraKit(CameraKit in_kit) : this() { CopyFrom(in_kit); }
     }
 
+    public partial class SelectionItem
+    {
+        public SelectionItem(SelectionItem in_that) : this() { key = in_that?.key; }
+    }
+
     public partial class MatrixKit
     {
         public Vector[] Transform(Vector[] in_vectors) => in_vectors.Select(Transform).ToArray();

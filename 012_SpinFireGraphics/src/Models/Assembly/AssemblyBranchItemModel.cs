@@ -1464,7 +1464,7 @@ namespace SpinFire.Graphics.Models.Assembly
 					newParent.AddNewPart();
 					// AddNewPart appends to the end of Children, so the last child is the part
 					// just created.
-					newParent = newParent.Children[^1].AssemblyBranchItemModel;
+					newParent = newParent.Children[newParent.Children.Count - 1].AssemblyBranchItemModel;
 
 					//Associating the newly added part with the original part
 					CADModelManager.AddAssociation(GetExchangeEntity(), newParent.GetExchangeEntity(), out var failReason);

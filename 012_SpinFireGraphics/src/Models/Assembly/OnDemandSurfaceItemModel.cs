@@ -240,7 +240,7 @@ namespace SpinFire.Graphics.Models.Assembly
         /// One highlight option shared by all surfaces, using the common highlight style as an
         /// overlay.
         /// </summary>
-        private static readonly HighlightOptionsKit _sHighlightOption = new HighlightOptionsKit().SetStyleName(GraphicsStyles.GetStyleName(GraphicsStyles.Style.CommonHighlight)).SetOverlay(HPS.Drawing.Overlay.Default);
+        private static readonly HighlightOptionsKit _sHighlightOption = new HighlightOptionsKit().SetStyleName(StyleManager.GetStyleName(StyleManager.Style.CommonHighlight)).SetOverlay(HPS.Drawing.Overlay.Default);
         private readonly AssemblyBranchItemModel _parent;
         private readonly SelectionItem _selectedSurfaceItem;
         private readonly WindowKey _windowKey;
