@@ -227,6 +227,65 @@ namespace SpinFire.Graphics.Models.Assembly
             return current;
         }
 
+        public bool IsThisOrDescendantOf(AssemblyItemModel assemblyItemModel)
+        {
+            return this == assemblyItemModel || assemblyItemModel.IsAncestorOf(this);
+        }
+
+        /// <summary>
+        /// The items of the type on the way from the top of the tree down to this item (itself
+        /// included).
+        /// </summary>
+        public IEnumerable<TAssemblyItemModel> GetParentsUntilSelf<TAssemblyItemModel>() where TAssemblyItemModel : AssemblyItemModel
+        {
+            var path = new List<AssemblyItemModel>();
+            for (AssemblyItemModel item = this; item != null; item = item.Parent)
+                path.Insert(0, item);
+            return path.OfType<TAssemblyItemModel>();
+        }
+
+        /// <summary>
+        /// Builds the key path again, from the item's key up through its parents.
+        /// </summary>
+        public void UpdateKeyPath()
+        {
+            _keyPath?.Dispose();
+            _keyPath = null;
+            GetKeyPath(ref _keyPath, Key, KeyType, Parent);
+        }
+
+        #endregion
+
+        #region External metadata
+
+        /// <summary>
+        /// A value the product keeps for itself in the item's external metadata; null when none.
+        /// </summary>
+        public string GetPrivateExternalMetadataValue(string name)
+        {
+            var externalMetadata = ExternalMetadataAssemblyData;
+            return externalMetadata != null && externalMetadata.PrivateExternalMetadataByName.TryGetValue(name, out var item) ? item.Value : null;
+        }
+
+        public void SetPrivateExternalMetadataValue(string name, string value)
+        {
+            var externalMetadata = ExternalMetadataAssemblyData;
+            if (externalMetadata == null)
+                return;
+            if (externalMetadata.PrivateExternalMetadataByName.TryGetValue(name, out var item))
+                item.Value = value;
+            else
+                externalMetadata.PrivateExternalMetadataByName[name] = new Serialization.ExternalMetadataItemData { Name = name, Value = value };
+        }
+
+        /// <summary>
+        /// Each item's net modelling matrix, in the order of the items.
+        /// </summary>
+        public static MatrixKit[] GatherAssociatedNetModellingMatrices(AssemblyItemModel[] assemblyItemModels)
+        {
+            return assemblyItemModels.Select(item => item.NetModellingMatrix).ToArray();
+        }
+
         #endregion
 
         #region Bounds
