@@ -22,6 +22,10 @@ namespace SpinFire.Graphics.Models.Assembly
         public enum AssemblyItemType
         {
             /// <summary>
+            /// No type
+            /// </summary>
+            Unknown = 0,
+            /// <summary>
             /// Part
             /// </summary>
             Part = 2,

@@ -614,6 +614,19 @@ namespace SpinFire.Graphics.Models.Assembly
         }
 
         /// <summary>
+        /// Items drawn from keys with no component behind them are tracked by their keys; the
+        /// subtree's keys leave that set.
+        /// </summary>
+        private void RemoveEntitiesLegacyKeysOrComponents()
+        {
+            foreach (var item in GetAllAssemblyItems())
+            {
+                if (item.Component == null && item.Key != null)
+                    Graphics3DModel.KeysWithoutComponents.Remove(item.Key);
+            }
+        }
+
+        /// <summary>
         /// Drops the entries of the subtree's items of the type from a legacy file's lookup.
         /// </summary>
         private void RemoveChildrenAssemblyItemsFromLegacyDictionary<TAssemblyItemModel>(Dictionary<Guid, TAssemblyItemModel> assemblyItemModelsByGuid, AssemblyItemType type)
