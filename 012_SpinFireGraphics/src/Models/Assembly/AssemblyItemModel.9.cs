@@ -120,11 +120,14 @@ namespace SpinFire.Graphics.Models.Assembly
         }
 
         /// <summary>
-        /// Takes the flags from the item's state in a view (the view's states stay as they are).
+        /// Takes the item's own flags from its state in a view (the view's states stay as they
+        /// are, and other items keep theirs).
         /// </summary>
         public void UpdateTreeStates(AssemblyItemState assemblyItemState, int viewIndex, bool applyStyles)
         {
-            SetIsVisible(!assemblyItemState.IsInvisible, viewIndex, false, applyStyles, applyStyles, null, true);
+            SetTreeFlag(_isVisible, !assemblyItemState.IsInvisible, viewIndex);
+            if (applyStyles)
+                Graphics3DModel.SetInvisibleStyleForAssemblyItem(this, assemblyItemState.IsInvisible, viewIndex);
             SetDisplaySurfacesAndSolids(!assemblyItemState.HideSurfacesAndSolids, viewIndex, false, applyStyles);
             SetDisplayCurveAndPolyWire(!assemblyItemState.HideCurvesAndPolywires, viewIndex, false, applyStyles);
             SetDisplayPoints(!assemblyItemState.HidePoints, viewIndex, false, applyStyles);
