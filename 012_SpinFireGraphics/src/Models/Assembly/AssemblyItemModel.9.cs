@@ -6,6 +6,7 @@ using HPS;
 using SpinFire.Common.Models;
 using SpinFire.Common.Utilities;
 using SpinFire.Controls.TreeListView;
+using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Models.Views.Serialization;
 using SpinFire.Graphics.Utilities;
@@ -294,12 +295,15 @@ namespace SpinFire.Graphics.Models.Assembly
         #region Bounds
 
         /// <summary>
-        /// The item's axis-aligned bounds in the view; isValid is false when it has none. The
-        /// cached bounds are kept until ResetBoundingBoxesCache.
+        /// The item's axis-aligned bounds in the view (in the coordinate system's axes when one is
+        /// given); isValid is false when it has none. With includeMarkups the markups on the item
+        /// count too. Cached bounds (world axes) are kept until ResetBoundingBoxesCache.
         /// </summary>
-        public Point[] GetAxisAlignedBoundingBox(out bool isValid, Graphics3DView graphics3DView, bool cachedAxisAlignedBoundingBox = false)
+        public Point[] GetAxisAlignedBoundingBox(out bool isValid, Graphics3DView graphics3DView = null, Markups.CoordinateSystemModel relativeTo = null,
+            bool includeMarkups = false, bool cachedAxisAlignedBoundingBox = false)
         {
-            if (cachedAxisAlignedBoundingBox && _msBoundingBoxesByAssemblyItemModel.TryGetValue(this, out var cached))
+            var useCache = cachedAxisAlignedBoundingBox && relativeTo == null && !includeMarkups;
+            if (useCache && _msBoundingBoxesByAssemblyItemModel.TryGetValue(this, out var cached))
             {
                 isValid = true;
                 return cached;
@@ -307,9 +311,43 @@ namespace SpinFire.Graphics.Models.Assembly
 
             var boundingBox = BoundingBoxUtilities.InitializeAxisAlignedBoundingBox();
             isValid = GetBounds(ref boundingBox, graphics3DView);
-            if (isValid && cachedAxisAlignedBoundingBox)
+            if (includeMarkups && _markups != null)
+            {
+                foreach (var markupModel in _markups)
+                    isValid |= AccumulateMarkupBounds(markupModel, ref boundingBox);
+            }
+            if (isValid && relativeTo != null)
+            {
+                var corners = BoundingBoxUtilities.InitializeAxisAlignedBoundingBox();
+                AccumulateClippedBounding(BoxCorners(boundingBox), relativeTo, ref corners);
+                boundingBox = corners;
+            }
+            if (isValid && useCache)
                 _msBoundingBoxesByAssemblyItemModel[this] = boundingBox;
             return boundingBox;
+        }
+
+        private static bool AccumulateMarkupBounds(MarkupModel markupModel, ref Point[] boundingBox)
+        {
+            var found = false;
+            foreach (var markupGraphicsModel in markupModel.MarkupGraphicsModels)
+            {
+                if (markupGraphicsModel.MarkupSegment == null ||
+                    !new KeyPath(new Key[] { markupGraphicsModel.MarkupSegment }).ShowNetBounding(out BoundingKit boundingKit) ||
+                    !boundingKit.ShowVolume(out SimpleSphere _, out SimpleCuboid cuboid))
+                    continue;
+                BoundingBoxUtilities.AccumulateAxisAlignedBoundingBox(new[] { cuboid.min, cuboid.max }, ref boundingBox);
+                found = true;
+            }
+            return found;
+        }
+
+        private static Point[] BoxCorners(Point[] box)
+        {
+            var corners = new Point[8];
+            for (int i = 0; i < 8; i++)
+                corners[i] = new Point((i & 1) == 0 ? box[0].x : box[1].x, (i & 2) == 0 ? box[0].y : box[1].y, (i & 4) == 0 ? box[0].z : box[1].z);
+            return corners;
         }
 
         public BoundingBox GetBoundingBox()

@@ -932,7 +932,7 @@ namespace SpinFire.Graphics.Models.Assembly {
 			return null;
 		}
 
-		private static void AccumulateClippedBounding(HPS.Point[] tripletsInCoordSystem, CoordinateSystemModel coordinateSystemModel, ref HPS.Point[] boundingBox) {
+		private static void AccumulateClippedBounding(HPS.Point[] tripletsInCoordSystem, Markups.CoordinateSystemModel coordinateSystemModel, ref HPS.Point[] boundingBox) {
 			// Points are moved into the given coordinate system before they are added to the box.
 			// A null system keeps them in their current space.
 			if (coordinateSystemModel != null) {
