@@ -409,7 +409,7 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
 
             // Only the Hidden and Pointcloud modes get a line-colour override. Any other mode
             // removes a line-colour entry left over from an earlier mode on this layer.
-            if (renderMode == SpinFire.IO.Options.Visualization.RenderMode.Hidden
+            if (renderMode == SpinFire.IO.Options.Visualization.RenderMode.HiddenLines
                 || renderMode == SpinFire.IO.Options.Visualization.RenderMode.Pointcloud)
             {
                 SetStyle(newStyle, StyleManager.LineColorSegment, SegmentStyleManager.LineCondition);
