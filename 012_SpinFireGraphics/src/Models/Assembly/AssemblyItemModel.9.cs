@@ -61,7 +61,7 @@ namespace SpinFire.Graphics.Models.Assembly
             }
 
             SetTreeFlag(_isVisible, value, viewIndex);
-            if (applyState && startupGeometryData == null)
+            if (applyState && startupGeometryData == null && viewIndex >= 0)
                 Graphics3DModel.SetInvisibleStateForAssemblyItemInView(this, !value, viewIndex);
             if (updateStyle)
                 Graphics3DModel.SetInvisibleStyleForAssemblyItem(this, !value, viewIndex);
@@ -72,7 +72,7 @@ namespace SpinFire.Graphics.Models.Assembly
         public virtual void SetDisplaySurfacesAndSolids(bool value, int viewIndex, bool applyState = true, bool applyStyle = true)
         {
             SetTreeFlag(_displaySurfacesAndSolids, value, viewIndex);
-            if (applyState)
+            if (applyState && viewIndex >= 0)
                 Graphics3DModel.Graphics3DViews[viewIndex].SetHideSurfacesAndSolidsForAssemblyItem(this, !value);
             UpdateSurfacesAndSolidsInvisibleStyle(!value, viewIndex, applyStyle);
         }
@@ -80,7 +80,7 @@ namespace SpinFire.Graphics.Models.Assembly
         public virtual void SetDisplayCurveAndPolyWire(bool value, int viewIndex, bool applyState = true, bool applyStyle = true)
         {
             SetTreeFlag(_displayCurveAndPolyWire, value, viewIndex);
-            if (applyState)
+            if (applyState && viewIndex >= 0)
                 Graphics3DModel.Graphics3DViews[viewIndex].SetHideCurvesAndPolywiresForAssemblyItem(this, !value);
             UpdateCurvesAndPolywiresInvisibleStyle(!value, viewIndex, applyStyle);
         }
@@ -88,7 +88,7 @@ namespace SpinFire.Graphics.Models.Assembly
         public virtual void SetDisplayPoints(bool value, int viewIndex, bool applyState = true, bool applyStyle = true)
         {
             SetTreeFlag(_displayPoints, value, viewIndex);
-            if (applyState)
+            if (applyState && viewIndex >= 0)
                 Graphics3DModel.Graphics3DViews[viewIndex].SetHidePointsForAssemblyItem(this, !value);
             UpdatePointsInvisibleStyle(!value, viewIndex, applyStyle);
         }
