@@ -152,7 +152,6 @@ namespace SpinFire.Graphics.Models.Assembly
 
             keyPath.Append(graphics3DView.GraphicsModelIncludeKey);
             keyPath.Append(graphics3DView.GraphicsModelContainerSegmentKey);
-            keyPath.Append(graphics3DView.GraphicsModelContainerIncludeKey);
             if (graphics3DView.KeyPath != (KeyPath)null)
                 keyPath.Append(graphics3DView.KeyPath);
 
