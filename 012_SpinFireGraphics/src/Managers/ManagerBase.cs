@@ -175,7 +175,7 @@ namespace SpinFire.Graphics.Managers
                 return;
 
             var random = new Random();
-            foreach (HPS.Component part in GetParts(cadModel))
+            foreach (HPS.Component part in cadModel.GetSubcomponents().SelectMany(GetParts))
             {
                 var color = new HPS.RGBAColor((float)random.NextDouble(), (float)random.NextDouble(), (float)random.NextDouble());
                 foreach (HPS.Key key in part.GetKeys())

@@ -6,7 +6,6 @@ using System.Windows.Media;
 using ZetaLongPaths;
 using HPS;
 using MathNet.Numerics.LinearAlgebra.Double;
-using Exchange = SpinFire.Exchange.Exchange;
 
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Shapes;
@@ -20,6 +19,9 @@ using LinePattern = SpinFire.IO.Data.Markups.Shapes.LinePattern;
 
 namespace SpinFire.Graphics.Managers
 {
+    using Exchange = SpinFire.Exchange.Exchange;
+    using Drawing = HPS.Drawing;
+
     /// <summary>
     /// Used to manage and interact with the HOOPS Portfolio and the segments and styles defined in it
     /// </summary>
@@ -1195,28 +1197,28 @@ namespace SpinFire.Graphics.Managers
                 case RenderMode.Wireframe:
                     RenderModeSegmentKey = renderingSegmentKey;
                     break;
-                case RenderMode.WireframeWithHiddenLines:
+                case RenderMode.HiddenLines:
                     RenderModeSegmentKey = hiddenLineSegmentKey;
                     break;
-                case RenderMode.WireframeWithNoHiddenLines:
+                case RenderMode.TriangleMesh:
                     RenderModeSegmentKey = edgeSegmentKey;
                     break;
-                case RenderMode.MeshShaded:
+                case RenderMode.FlatShaded:
                     RenderModeSegmentKey = vertexRenderingSegmentKey;
                     break;
                 case RenderMode.SmoothShaded:
                     RenderModeSegmentKey = smoothWithEdgesRenderingSegmentKey;
                     break;
-                case RenderMode.SmoothShadedWithEdges:
+                case RenderMode.SmoothWithEdges:
                     RenderModeSegmentKey = lineRenderingSegmentKey;
                     break;
                 case RenderMode.SurfaceAnalysis:
                     RenderModeSegmentKey = surfaceAnalysisImageSegmentKey;
                     break;
-                case RenderMode.MaterialMetallicTexture:
+                case RenderMode.Metallic:
                     RenderModeSegmentKey = metallicImageSegmentKey;
                     break;
-                case RenderMode.MappedReflectiveTexture:
+                case RenderMode.Reflective:
                     RenderModeSegmentKey = reflectiveImageSegmentKey;
                     break;
             }
