@@ -385,7 +385,9 @@ namespace HPS
         {
             var it = new SprocketItem { Name = name ?? string.Empty, Window = window, Segment = window ?? Database.CreateRootSegment() };
             it.Segment.SetName(it.Name);
-            return wrap(it);
+            var sprocket = wrap(it);
+            Sprockets.Add(new WeakReference<Sprocket>(sprocket));
+            return sprocket;
         }
 
         public static Canvas CreateCanvas() => CreateCanvas(Database.CreateApplicationWindow(IntPtr.Zero), string.Empty);

@@ -52,7 +52,7 @@ namespace HPS
         public static partial class ProE
         {
             public enum SessionColor { LastCreoVersion, ExchangeDefault, UserDefined }
-            public enum FamilyTable { BRepOrTessellated, BRepOnly, TessellatedOnly }
+            public enum FamilyTable { BRepOnly, BRepOrTessellated, BRepOrTessellatedOrGeneric }
             public enum ConstructionEntities { Visible, Hidden, Off }
         }
         public static partial class Revit { public enum PhysicalProperties { NotComputed, Computed } }

@@ -2,6 +2,7 @@
 // members that the graphics part's style manager and import models call. Like the rest of the stand-in,
 // what is set is kept so that it reads back; nothing is drawn and no file is read.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace HPS
@@ -103,5 +104,82 @@ namespace HPS
 
         /// <summary>Takes a named style into this portfolio under its name (replacing one of that name), styled by the same source.</summary>
         public NamedStyleDefinition ImportNamedStyle(NamedStyleDefinition in_definition) => new NamedStyleDefinition(Define(HPS.Type.NamedStyleDefinition, in_definition.Name(), null, in_definition.node?.Target));
+    }
+}
+
+namespace HPS
+{
+    public static partial class Factory
+    {
+        /// <summary>Every canvas, layout, view and model made, so that a model can name the views it is attached to.</summary>
+        internal static readonly List<WeakReference<Sprocket>> Sprockets = new List<WeakReference<Sprocket>>();
+    }
+
+    public partial class Model
+    {
+        /// <summary>The views the model is attached to, in the order they were made.</summary>
+        public View[] GetOwningViews()
+        {
+            lock (Factory.Sprockets)
+            {
+                Factory.Sprockets.RemoveAll(reference => !reference.TryGetTarget(out var sprocket) || sprocket.Empty());
+                return Factory.Sprockets.Select(reference => reference.TryGetTarget(out var sprocket) ? sprocket as View : null)
+                    .Where(view => view != null && view.item.Attached is Model model && model.item == item).ToArray();
+            }
+        }
+    }
+
+    public static partial class Exchange
+    {
+        public partial class ImportOptionsKit
+        {
+            public ImportOptionsKit SetCatiaV4LogicalNameSearching(bool in_state) { Put("CatiaV4LogicalNameSearching", in_state); return this; }
+            public ImportOptionsKit SetIFCMetadata(bool in_state) { Put("IFCMetadata", in_state); return this; }
+            public ImportOptionsKit SetProEDimensionTolerance(bool in_state) { Put("ProEDimensionTolerance", in_state); return this; }
+            /// <summary>Units, family-table sources, session colours and name preferences given in a caller's own enum are taken by their number, which follows the renderer's order.</summary>
+            public ImportOptionsKit SetPMIDefaultUnits(Enum in_units) { Put("PMIDefaultUnits", (Units)Convert.ToInt32(in_units)); return this; }
+            public ImportOptionsKit SetPMISubstitutionFont(string in_font_name, bool in_always_substitute) { Put("PMISubstitutionFont", in_font_name); Put("PMISubstitutionFont1", in_always_substitute); return this; }
+            public ImportOptionsKit SetProEFamilyTableSource(Enum in_source) { Put("ProEFamilyTableSource", (ProE.FamilyTable)Convert.ToInt32(in_source)); return this; }
+            public ImportOptionsKit SetProESessionColor(Enum in_type) { Put("ProESessionColor", (ProE.SessionColor)Convert.ToInt32(in_type)); return this; }
+            public ImportOptionsKit SetSTEPNamePreference(Enum in_field) { Put("STEPNamePreference", (STEP.Field)Convert.ToInt32(in_field)); return this; }
+            public ImportOptionsKit SetProEExplodedViews(bool in_state) { Put("ProEExplodedViews", in_state); return this; }
+            public ImportOptionsKit SetProEHomeView(bool in_state) { Put("ProEHomeView", in_state); return this; }
+            public ImportOptionsKit SetProEMissingBoolean(bool in_state) { Put("ProEMissingBoolean", in_state); return this; }
+            public ImportOptionsKit SetProEMissingFlexibleComponent(bool in_state) { Put("ProEMissingFlexibleComponent", in_state); return this; }
+            public ImportOptionsKit SetProESkeletons(bool in_state) { Put("ProESkeletons", in_state); return this; }
+            public ImportOptionsKit SetProESubpartPMI(bool in_state) { Put("ProESubpartPMI", in_state); return this; }
+            public ImportOptionsKit SetSTEPValidationProperties(bool in_state) { Put("STEPValidationProperties", in_state); return this; }
+            public ImportOptionsKit SetUnigraphicsFittedCamera(bool in_state) { Put("UnigraphicsFittedCamera", in_state); return this; }
+            public ImportOptionsKit SetUnigraphicsPreferredReferenceSets(string[] in_reference_sets, bool in_apply_to_all_levels) { Put("UnigraphicsPreferredReferenceSets", (string[])in_reference_sets.Clone()); Put("UnigraphicsPreferredReferenceSets1", in_apply_to_all_levels); return this; }
+            public ImportOptionsKit SetSTEPShellBasedSurfaceModelSplitting(bool in_state) { Put("STEPShellBasedSurfaceModelSplitting", in_state); return this; }
+            /// <summary>A B-rep mode given in a caller's own enum is taken by its number, which follows the renderer's order.</summary>
+            public ImportOptionsKit SetBRepMode(Enum in_mode) => SetBRepMode((BRepMode)Convert.ToInt32(in_mode));
+            /// <summary>A preset level given in a caller's own enum is taken by its number, which follows the renderer's order.</summary>
+            public ImportOptionsKit SetTessellationLevel(Enum in_level) => SetTessellationLevel((Tessellation.Level)Convert.ToInt32(in_level));
+            /// <summary>A custom tessellation: the chord limit (named as the renderer names it), its value and the angle tolerance in degrees.</summary>
+            public ImportOptionsKit SetTessellationLevel(Enum in_limit_type, double in_limit, double in_angle_tolerance)
+            {
+                Put("TessellationLevel", Tessellation.Type.Custom);
+                Put("TessellationLevel2", (Tessellation.Chord.Limit)Enum.Parse(typeof(Tessellation.Chord.Limit), in_limit_type.ToString()));
+                Put("TessellationLevel3", in_limit);
+                Put("TessellationLevel4", in_angle_tolerance);
+                return this;
+            }
+            public ImportOptionsKit SetTessellationAccuracy(Tessellation.Accuracy in_type, bool importUVs, bool curvature, double stitchLength)
+            {
+                SetTessellationAccuracy(in_type);
+                Put("TessellationPreservesUVPoints", importUVs);
+                Put("TessellationAccuracy2", curvature);
+                Put("TessellationAccuracy3", stitchLength);
+                return this;
+            }
+        }
+
+        public partial class CADModel
+        {
+            /// <summary>The unit the model was drawn in, in millimetres per model unit (1, the Exchange base unit, when it states none).</summary>
+            public double GetImportedLengthUnits() =>
+                Entity.GetAttribute(GetExchangeEntity(), "Unit", out var unit) && double.TryParse(unit, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var value) && value > 0 ? value : 1.0;
+        }
     }
 }

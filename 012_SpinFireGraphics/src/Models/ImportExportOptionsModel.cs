@@ -83,7 +83,7 @@ namespace SpinFire.Graphics.Models
         /// <summary xml:lang="zh-cn">
         /// 使用指定的名称初始化 <see cref="ImportExportOptionsModel"/> 类的新实例。
         /// </summary>
-        public ImportExportOptionsModel(string name, ISettingsWrapper settings) : base(name, settings)
+        public ImportExportOptionsModel(string name, ISettingsWrapper settings = null) : base(name, settings)
         {
         }
     }

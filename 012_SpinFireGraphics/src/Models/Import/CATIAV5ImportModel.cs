@@ -61,7 +61,7 @@ namespace SpinFire.Graphics.Models.Import
 			// turns it on.
 			var result = base.GetImportOptionsKit()
 						 .SetAttributes(Options.Attributes)
-						 .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.None)
+						 .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.DoNotImport)
 						 .SetDefaultUnits(Options.DefaultUnits)
 						 .SetHiddenObjects(Options.HiddenObjects)
 						 .SetWireframes(Options.Wireframes)
@@ -75,8 +75,8 @@ namespace SpinFire.Graphics.Models.Import
 
 			// The cache is only enabled when a folder is given; an empty or blank path leaves
 			// caching off.
-			if (!string.IsNullOrWhiteSpace(Options.CacheDirectory))
-				result.SetCatiaV5Cache(true, Options.CacheDirectory);
+			if (!string.IsNullOrWhiteSpace(Options.CachePath))
+				result.SetCatiaV5Cache(true, Options.CachePath);
 
 			return result;
 		}
@@ -91,7 +91,7 @@ namespace SpinFire.Graphics.Models.Import
 																		new ImportExportOptionsModel("CATIAV5", ImportExportModel.GetSettings(catiaV5Options)))
 		{
 			DisplayName = "CATIA V5";
-			CadFileTypes = new List<HPS.CADFileTypes>() { HPS.CADFileTypes.CATIA, HPS.CADFileTypes.CATIA_DRAWING };
+			ContentTypes = new List<ZetaLongPaths.ZlpContentType>() { ZetaLongPaths.ZlpContentType.CATIA, ZetaLongPaths.ZlpContentType.CATIA_Drawing };
 			Extensions = ".CATPart, .CATProduct, .CATShape, .cgr, .CATDrawing";
 			// Matched against lower-case extensions, while the display list above keeps the mixed
 			// case users see.

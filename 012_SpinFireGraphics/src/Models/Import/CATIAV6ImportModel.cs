@@ -39,7 +39,7 @@ namespace SpinFire.Graphics.Models.Import
 		{
 			// Any construction mode other than None becomes a plain true for the toolkit.
 			var result = base.GetImportOptionsKit()
-							 .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.None)
+							 .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.DoNotImport)
 							 .SetHiddenObjects(ImportHiddenObjects)
 							 .SetWireframes(ImportWireframes);
 
@@ -68,7 +68,7 @@ namespace SpinFire.Graphics.Models.Import
 																   new ImportExportOptionsModel("CATIAV6", ImportExportModel.GetSettings(catiaV6Options)))
 		{
 			DisplayName = "CATIA V6";
-			CadFileTypes = new List<HPS.CADFileTypes>() { HPS.CADFileTypes.CatiaV6 };
+			ContentTypes = new List<ZetaLongPaths.ZlpContentType>() { ZetaLongPaths.ZlpContentType.CATIAV6 };
 			Extensions = ".3dxml";
 			// Only .3dxml is accepted for CATIA V6.
 			ExtensionRegexPattern = @"\.(3dxml)$";

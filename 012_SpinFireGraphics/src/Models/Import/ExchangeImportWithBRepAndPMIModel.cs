@@ -23,7 +23,7 @@ namespace SpinFire.Graphics.Models.Import
 			{
 				// The palette is only loaded when a WPF Application exists, so the list stays
 				// unset outside a running app, such as in tests.
-				x.UserColorsList = ColorUtilities.GetSelectedColorPalette(Viewer3DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.ThreeDPallete).Colors.ToList();
+				x.UserColorsList = ColorUtilities.GetSelectedColorPalette(Viewer3DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.Colors_3D).Colors.ToList();
 			}
 		}
 

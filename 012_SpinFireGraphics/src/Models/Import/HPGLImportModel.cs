@@ -103,8 +103,7 @@ public class HPGLImportModel : ImportModel, IDrawingOptions
                                                                                     Settings.CreateViewRepresentation,
                                                                                     filePath,
                                                                                     uniqueSubmodelKey,
-                                                                                    visualization2DOptions,
-                                                                                    createGraphicsLoadedEvent: false));
+                                                                                    visualization2DOptions));
                 }
 
                 configProgressNotifierModel.StepCompleted();
@@ -127,11 +126,11 @@ public class HPGLImportModel : ImportModel, IDrawingOptions
     public override ImportModel Copy() => Copy(new HPGLImportModel());
 
     public HPGLImportModel(HPGLOptions hpglOptions) : base(
-        nameof(ImportFormats.HPGL),
+        HPGLName,
         new("HPGL", GetSettings(hpglOptions)))
     {
         DisplayName = HPGLName;
-        Colors = new() { DocumentColors.HPGL };
+        ContentTypes = new() { ZetaLongPaths.ZlpContentType.HPGL };
         Extensions = ".hpgl, .hpg, .hgl, .plt, .hg2, .hp2, .gl2";
         ExtensionRegexPattern = "\\.(hpgl|hpg|hgl|plt|hg2|hp2|gl2)$";
         _hpglOptions = hpglOptions;

@@ -51,7 +51,7 @@ namespace SpinFire.Graphics.Models.Import
 																   new ImportExportOptionsModel("Ideas", ImportExportModel.GetSettings(ideasOptions)))
 		{
 			DisplayName = "I-DEAS";
-			CadFileTypes = new List<HPS.CADFileTypes>() { HPS.CADFileTypes.IDEAS };
+			ContentTypes = new List<ZetaLongPaths.ZlpContentType>() { ZetaLongPaths.ZlpContentType.IDEAS };
 			Extensions = ".mf1, .arc, .unv, .pkg";
 			// Four extensions are all routed to this importer.
 			ExtensionRegexPattern = @"\.(mf1|arc|unv|pkg)$";

@@ -45,7 +45,7 @@ namespace SpinFire.Graphics.Models.Import
 															 new ImportExportOptionsModel("IFC", ImportExportModel.GetSettings(ifcOptions)))
 		{
 			DisplayName = "Industry Foundation Classes (IFC)";
-			CadFileTypes = new List<HPS.CADFileTypes> { HPS.CADFileTypes.IFC };
+			ContentTypes = new List<ZetaLongPaths.ZlpContentType> { ZetaLongPaths.ZlpContentType.IFC };
 			Extensions = ".ifc, .ifczip";
 			// .ifczip is matched as its own extension, separate from .ifc.
 			ExtensionRegexPattern = @"\.(ifc|ifczip)$";

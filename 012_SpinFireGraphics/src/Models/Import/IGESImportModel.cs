@@ -44,7 +44,7 @@ namespace SpinFire.Graphics.Models.Import
 			// IGES has no PMI base, so only BRep and tessellation settings come from the base
 			// classes.
 			return base.GetImportOptionsKit()
-					   .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.None)
+					   .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.DoNotImport)
 					   .SetHiddenObjects(ImportHiddenObjects)
 					   .SetWireframes(ImportWireframes);
 		}
@@ -59,7 +59,7 @@ namespace SpinFire.Graphics.Models.Import
 																new ImportExportOptionsModel("IGES", ImportExportModel.GetSettings(igesOptions)))
 		{
 			DisplayName = IGESName;
-			CadFileTypes = new List<HPS.CADFileTypes>() { HPS.CADFileTypes.IGES };
+			ContentTypes = new List<ZetaLongPaths.ZlpContentType>() { ZetaLongPaths.ZlpContentType.IGES };
 			Extensions = ".igs, .iges";
 			// Both spellings of the IGES extension are accepted.
 			ExtensionRegexPattern = @"\.(igs|iges)$";

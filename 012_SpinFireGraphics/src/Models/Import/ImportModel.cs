@@ -381,7 +381,7 @@ namespace SpinFire.Graphics.Models.Import
         /// model is given or telemetry is disabled; the type and operation are worked out first
         /// either way.
         /// </summary>
-        public void RecordLoadingForTelemetry(Dictionary<string, GraphicsModel> graphicsModelsByName, ImportConfigurationsModel importConfigurationsModel, string filePath, Stopwatch stopwatch, bool loadOnlyAssemblyTree, bool loadSubAssembly)
+        public void RecordLoadingForTelemetry(Dictionary<string, GraphicsModel> graphicsModelsByName, ImportConfigurationsModel importConfigurationsModel, string filePath, Stopwatch stopwatch, bool loadOnlyAssemblyTree, bool loadSubAssembly = false)
         {
             if (importConfigurationsModel == null)
             {
@@ -626,6 +626,12 @@ namespace SpinFire.Graphics.Models.Import
         }
 
         public string Extensions { get; protected set; }
+
+        /// <summary>The file content kinds the format reads.</summary>
+        public List<ZlpContentType> ContentTypes { get; protected set; } = new List<ZlpContentType>();
+
+        /// <summary>The licence features the format's import is sold under.</summary>
+        public LicenseFeature[] RequiredLicenseFeatures { get; protected set; } = new LicenseFeature[0];
 
         public string Version => OptionsModel.ModelVersion;
 

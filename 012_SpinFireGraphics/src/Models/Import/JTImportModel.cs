@@ -50,7 +50,7 @@ namespace SpinFire.Graphics.Models.Import
             return base.GetImportOptionsKit()
                 .SetAttributes(Options.Attributes)
                 .SetWireframes(ImportWireframes)
-                .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.ConstructionAndReferencesNone)
+                .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.DoNotImport)
                 ;
         }
 

@@ -110,7 +110,7 @@ namespace SpinFire.Graphics.Models.Import
             var retVal = base.GetImportOptionsKit()                
                 .SetActiveFilter(Options.ActiveFilter)
                 .SetAttributes(Options.Attributes)
-                .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.ConstructionAndReferencesNone)
+                .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.DoNotImport)
                 .SetHiddenObjects(Options.HiddenObjects)
                 .SetWireframes(Options.Wireframes)
                 .SetUnigraphicsFittedCamera(Options.FittedCamera)

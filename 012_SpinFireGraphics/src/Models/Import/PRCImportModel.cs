@@ -61,7 +61,7 @@ namespace SpinFire.Graphics.Models.Import
                 .SetHiddenObjects(Options.HiddenObjects)
                 .SetWireframes(Options.Wireframes)
                 .SetFeatureTrees(Options.FeatureTrees)
-                .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.ConstructionAndReferencesNone)
+                .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.DoNotImport)
                 ;
 
             // Runs after the fluent chain because it mutates the kit that was already built.

@@ -58,7 +58,7 @@ namespace SpinFire.Graphics.Models.Import
             new ImportExportOptionsModel("Parasolid", GetSettings(parasolidOptions)))
         {
             DisplayName = ParasolidName;
-            _extensionCodes = new List<ExtensionCode> {ExtensionCode.x_b_x_t_xmt_xmtDottxt};
+            ContentTypes = new List<ZetaLongPaths.ZlpContentType> {ZetaLongPaths.ZlpContentType.Parasolid};
             Extensions = ".x_b, .x_t, .xmt, .xmt_txt";
             ExtensionRegexPattern = @"\.(x_b|x_t|xmt|xmt_txt)$";
             // Stored by reference, so the property setters above change the instance the option

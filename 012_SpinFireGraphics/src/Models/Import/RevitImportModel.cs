@@ -25,12 +25,12 @@ public class RevitImportModel : ExchangeImportModel
     public override ImportModel Copy() => Copy(new RevitImportModel());
 
     public RevitImportModel(RevitOptions revitOptions) : base(
-       nameof(ImportFormats.Revit),
+       RevitName,
        revitOptions,
        new("Revit", GetSettings(revitOptions)))
     {
         DisplayName = "Autodesk Revit";
-        Colors = new() { DocumentColors.Revit };
+        ContentTypes = new() { ZetaLongPaths.ZlpContentType.Revit };
         Extensions = ".rvt, .rfa";
         // Must list the same extensions as Extensions, anchored at the end of the path.
         ExtensionRegexPattern = "\\.(rvt|rfa)$";

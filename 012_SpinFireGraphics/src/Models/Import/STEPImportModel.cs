@@ -106,7 +106,7 @@ namespace SpinFire.Graphics.Models.Import
                 new ImportExportOptionsModel("STEP", GetSettings(stepOptions)))
         {
             DisplayName = STEPName;
-            _extensionCodes = new List<ExtensionCode> {ExtensionCode.stp_step_stpz_stpDotz};
+            ContentTypes = new List<ZetaLongPaths.ZlpContentType> {ZetaLongPaths.ZlpContentType.STEP};
             Extensions = ".stp, .step, .stpz, .stp.z";
             // The dot in "stp.z" is escaped so only a literal ".stp.z" suffix matches; an
             // unescaped dot would also accept names like "fileXstpYz".

@@ -42,12 +42,12 @@ public class STEPXMLImportModel : ExchangeImportWithBRepAndPMIModel, IImportHidd
     public override ImportModel Copy() => Copy(new STEPXMLImportModel());
 
     public STEPXMLImportModel(STEPXMLOptions stepXMLOptions) : base(
-        nameof(ImportFormats.STEPXML),
+        STEPXMLName,
         stepXMLOptions,
         new("STEP", GetSettings(stepXMLOptions)))
     {
         DisplayName = "STEP-XML";
-        Colors = new() { DocumentColors.STEPXML };
+        ContentTypes = new() { ZetaLongPaths.ZlpContentType.STEPXML };
         Extensions = ".stpx, .stpxz";
         ExtensionRegexPattern = "\\.(stpx|stpxz)$";
         _stepXMLOptions = stepXMLOptions;

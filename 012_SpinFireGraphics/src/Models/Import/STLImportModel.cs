@@ -68,7 +68,7 @@ namespace SpinFire.Graphics.Models.Import
                 new ImportExportOptionsModel("STL", GetSettings(stlOptions)))
         {
             DisplayName = "Stereo Lithography (STL)";
-            _extensionCodes = new List<ExtensionCode> {ExtensionCode.StL};
+            ContentTypes = new List<ZetaLongPaths.ZlpContentType> {ZetaLongPaths.ZlpContentType.STL};
             Extensions = ".stl";
             ExtensionRegexPattern = @"\.(stl)$";
             // Stored by reference, shared with the base and the option model.

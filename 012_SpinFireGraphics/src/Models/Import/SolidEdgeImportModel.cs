@@ -71,7 +71,7 @@ namespace SpinFire.Graphics.Models.Import
         {
             var retVal = base.GetImportOptionsKit()
                 .SetAttributes(Options.Attributes)
-                .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.ConstructionAndReferencesNone)
+                .SetConstructionAndReferences(ImportConstructionAndReferences != ConstructionAndReferences.DoNotImport)
                 .SetHiddenObjects(ImportHiddenObjects)
                 .SetWireframes(ImportWireframes)
                 ;

@@ -147,7 +147,7 @@ namespace SpinFire.Graphics.Models.Import
                 new ImportExportOptionsModel("SolidWorks", GetSettings(solidWorksOptions)))
         {
             DisplayName = SolidWorksName;
-            _extensionCodes = new List<ExtensionCode> {ExtensionCode.sldasm_sldprt_slddrw};
+            ContentTypes = new List<ZetaLongPaths.ZlpContentType> {ZetaLongPaths.ZlpContentType.SolidWorks};
             Extensions = ".sldasm, .sldprt, .slddrw";
             // Matches only the end of the name, so a path like "part.sldprt.bak" is not treated as
             // a SolidWorks file.

@@ -185,11 +185,11 @@ public class SpinFireProImportModel : ImportModel
     public override ImportModel Copy() => Copy(new SpinFireProImportModel());
 
     public SpinFireProImportModel() : base(
-        nameof(ImportFormats.SpinFirePro),
-        new(nameof(ImportFormats.SpinFirePro)))
+        SpinFireProName,
+        new(SpinFireProName))
     {
         DisplayName = "SpinFire Professional";
-        Colors = new() { DocumentColors.SPRK };
+        ContentTypes = new() { ZetaLongPaths.ZlpContentType.SpinFirePro };
         Extensions = ".3D";
         ExtensionRegexPattern = "\\.(3D)$";
     }

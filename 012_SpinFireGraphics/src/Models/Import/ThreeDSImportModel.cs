@@ -25,12 +25,12 @@ public class ThreeDSImportModel : ExchangeImportModel
     public override ImportModel Copy() => Copy(new ThreeDSImportModel());
 
     public ThreeDSImportModel(ThreeDSOptions threeDSOptions) : base(
-       nameof(ImportFormats.ThreeDS),
+       ThreeDSName,
        threeDSOptions,
        new("ThreeDS", GetSettings(threeDSOptions)))
     {
         DisplayName = "Autodesk 3ds Max";
-        Colors = new() { DocumentColors.ThreeDS };
+        ContentTypes = new() { ZetaLongPaths.ZlpContentType.ThreeDS };
         Extensions = ".3ds";
         ExtensionRegexPattern = "\\.3ds$";
         _threeDSOptions = threeDSOptions;

@@ -30,7 +30,7 @@ public class ThreeMFImportModel : ExchangeImportModel
        new("3MF", GetSettings(threeMFOptions)))
     {
         DisplayName = "3D Manufacturing Format";
-        Colors = new() { DocumentColors.ThreeMF };
+        ContentTypes = new() { ZetaLongPaths.ZlpContentType.ThreeMF };
         Extensions = ".3mf";
         // Matches only a trailing ".3mf". The group holds a single alternative.
         ExtensionRegexPattern = "\\.(3mf)$";

@@ -56,7 +56,7 @@ namespace SpinFire.Graphics.Models.Import
                 new ImportExportOptionsModel("VdaFs", GetSettings(vdaFSOptions)))
         {
             DisplayName = "VDA-FS";
-            _extensionCodes = new List<ExtensionCode> {ExtensionCode.vda};
+            ContentTypes = new List<ZetaLongPaths.ZlpContentType> {ZetaLongPaths.ZlpContentType.VDAFS};
             Extensions = ".vda";
             ExtensionRegexPattern = @"\.(vda)$";
             // Stored by reference, shared with the base and the option model.

@@ -60,7 +60,7 @@ namespace SpinFire.Graphics.Models.Import
                 new ImportExportOptionsModel("Vrml", GetSettings(vrmlOptions)))
         {
             DisplayName = "VRML";
-            _extensionCodes = new List<ExtensionCode>{ExtensionCode.wrl_vrml};
+            ContentTypes = new List<ZetaLongPaths.ZlpContentType>{ZetaLongPaths.ZlpContentType.VRML};
             Extensions = ".wrl, .vrml";
             ExtensionRegexPattern = @"\.(wrl|vrml)$";
             // Stored by reference, shared with the base and the option model.

@@ -36,7 +36,7 @@ namespace SpinFire.Graphics.Models.Import
             : base("COLLADA", colladaOptions, new ImportExportOptionsModel("COLLADA", GetSettings(colladaOptions)))
         {
             DisplayName = COLLADAName;
-            FileAnnotations = new List<Annotation> { Annotation.COLLADAPattern };
+            ContentTypes = new List<ZetaLongPaths.ZlpContentType> { ZetaLongPaths.ZlpContentType.COLLADA };
             Extensions = ".dae";
             ExtensionRegexPattern = "\\.(dae)$";
 

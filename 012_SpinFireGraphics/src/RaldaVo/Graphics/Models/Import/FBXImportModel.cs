@@ -36,7 +36,7 @@ namespace SpinFire.Graphics.Models.Import
             : base("FBX", fbxOptions, new ImportExportOptionsModel("FBX", GetSettings(fbxOptions)))
         {
             DisplayName = FBXName;
-            FileAnnotations = new List<Annotation> { Annotation.FBXPattern };
+            ContentTypes = new List<ZetaLongPaths.ZlpContentType> { ZetaLongPaths.ZlpContentType.FBX };
             Extensions = ".fbx";
             ExtensionRegexPattern = "\\.(fbx)$";
 

@@ -35,7 +35,7 @@ namespace SpinFire.Graphics.Models.Import
             : base("GlTF", glTFOptions, new ImportExportOptionsModel("GlTF", GetSettings(glTFOptions)))
         {
             DisplayName = "glTF";
-            FileAnnotations = new List<Annotation> { Annotation.GlTFPattern };
+            ContentTypes = new List<ZetaLongPaths.ZlpContentType> { ZetaLongPaths.ZlpContentType.GlTF };
             Extensions = ".gltf, .glb";
             // The regex must list the same extensions as the display string above it.
             ExtensionRegexPattern = "\\.(gltf|glb)$";

@@ -37,7 +37,7 @@ namespace SpinFire.Graphics.Models.Import
             : base("Navisworks", navisworksOptions, new ImportExportOptionsModel("Navisworks", GetSettings(navisworksOptions)))
         {
             DisplayName = "Autodesk Navisworks";
-            FileAnnotations = new List<Annotation> { Annotation.NavisworksPattern };
+            ContentTypes = new List<ZetaLongPaths.ZlpContentType> { ZetaLongPaths.ZlpContentType.Navisworks };
             Extensions = ".nwd";
             ExtensionRegexPattern = "\\.(nwd)$";
 

@@ -36,7 +36,7 @@ namespace SpinFire.Graphics.Models.Import
             : base("OBJ", objOptions, new ImportExportOptionsModel("OBJ", GetSettings(objOptions)))
         {
             DisplayName = "Wavefront OBJ";
-            FileAnnotations = new List<Annotation> { Annotation.WavefrontPattern };
+            ContentTypes = new List<ZetaLongPaths.ZlpContentType> { ZetaLongPaths.ZlpContentType.OBJ };
             Extensions = ".obj";
             ExtensionRegexPattern = "\\.(obj)$";
 
