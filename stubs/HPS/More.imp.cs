@@ -183,3 +183,16 @@ namespace HPS
         }
     }
 }
+
+namespace HPS
+{
+    public static partial class Exchange
+    {
+        /// <summary>The import options a reading of several layouts of one file keeps from layout to layout.</summary>
+        public partial class ImportOptions
+        {
+            public ImportOptions(ImportOptionsKit in_kit) { Kit = in_kit; }
+            public ImportOptionsKit Kit { get; }
+        }
+    }
+}

@@ -79,7 +79,18 @@ namespace SpinFire.Graphics.Managers
             {
                 importOptionsKit.SetConfiguration(configurations);
             }
+            return Read(filePath, importOptionsKit, progressNotifierModel, out cadModel, out errorMessage, cancellationToken);
+        }
 
+        /// <summary>
+        /// Loads the file through the Exchange reader with the options. False with the reader's
+        /// message when it cannot read the file, and false without a message when cancelled.
+        /// </summary>
+        public static bool Read(string filePath, ImportOptionsKit importOptionsKit, ProgressNotifierModel progressNotifierModel,
+            out CADModel cadModel, out string errorMessage, CancellationToken cancellationToken = default)
+        {
+            cadModel = null;
+            errorMessage = null;
             try
             {
                 ImportNotifier notifier = File.Import(filePath, importOptionsKit);
@@ -110,6 +121,27 @@ namespace SpinFire.Graphics.Managers
 
             progressNotifierModel?.StepCompleted();
             return cadModel != null && !cancellationToken.IsCancellationRequested;
+        }
+
+        /// <summary>
+        /// Reads a drawing (a sheet or page file) and builds the 2D graphics model showing it in a
+        /// view of its own, named after the document. False with the reader's message when it
+        /// cannot read the file.
+        /// </summary>
+        public static bool Read2DGraphics(string filePath, string documentName, ImportOptionsKit importOptionsKit, ImportModel importModel,
+            Visualization2DOptions visualization2DOptions, out Graphics2DModel graphics, out string errorMessage, CancellationToken cancellationToken = default)
+        {
+            graphics = null;
+            if (!Read(filePath, importOptionsKit, null, out CADModel cadModel, out errorMessage, cancellationToken))
+            {
+                return false;
+            }
+
+            documentName = documentName ?? ZlpPathHelper.GetFileNameWithoutExtension(filePath);
+            HPS.View view = HPS.Factory.CreateView(documentName);
+            view.AttachModel(cadModel.GetModel());
+            graphics = new Graphics2DModel(cadModel.GetModel(), view, importModel?.Settings?.CreateViewRepresentation ?? true, filePath, documentName, visualization2DOptions);
+            return true;
         }
 
         /// <summary>
@@ -196,6 +228,10 @@ namespace SpinFire.Graphics.Managers
             foreach (HPS.Component part in component.GetSubcomponents().SelectMany(GetParts))
                 yield return part;
         }
+
+        /// <summary>The key a new graphics model is listed under: the name, made unique among the keys already taken.</summary>
+        public static string GenerateKeyFromExisting(this Dictionary<string, GraphicsModel> graphicsModelsByName, string name) =>
+            GetGraphicsNameFromFilePathOrConfigurationName(graphicsModelsByName, name);
 
         /// <summary>
         /// The name a new 2D graphics model is listed under: its configuration's name, made unique

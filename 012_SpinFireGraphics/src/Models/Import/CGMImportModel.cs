@@ -2,6 +2,8 @@ using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
 using System.Collections.Generic;
 using System.Threading;
+using System.Diagnostics;
+using System.Linq;
 using ZetaLongPaths;
 using Caliburn.Micro;
 using SpinFire.Graphics.Interfaces;
@@ -67,6 +69,42 @@ public class CGMImportModel : ImportModel, IDrawingOptions
                 importConfigurationsModel.Configurations.Add(new CGMImportConfigurationModel(importConfigurationsModel, DocumentType.Document2D, default, layoutKeys[i], i, errorDataLayoutKeys.pageCounts[i]));
             return true;
         }
+    }
+
+    public override bool ImportGraphicsModels(IEventAggregator events, string filePath, bool loadOnlyAssemblyTree, ProgressNotifierModel progressNotifierModel, Visualization2DOptions visualization2DOptions, Visualization3DOptions visualization3DOptions,
+        out Dictionary<string, GraphicsModel> graphicsModelsByName, out string errorMessage, ImportConfigurationsModel importConfigurationsModel = null, bool isIncrementalLoad = false, CancellationToken cancellationToken = default)
+    {
+        var importWatch = new Stopwatch();
+        importWatch.Start();
+
+        graphicsModelsByName = new();
+        if (importConfigurationsModel == null && !GetConfigurations(filePath, visualization2DOptions, visualization3DOptions, out importConfigurationsModel, out errorMessage))
+            return false;
+
+        // The layouts share one set of options, made on the first layout read. A layout the
+        // reader cannot read ends the import with its message; for Import the drawing becomes the
+        // configuration's layout.
+        HPS.Exchange.ImportOptions importOptions = null;
+        foreach (var configurationModel in importConfigurationsModel.Configurations)
+        {
+            if (cancellationToken.IsCancellationRequested)
+            {
+                errorMessage = string.Empty;
+                return false;
+            }
+
+            var target = configurationModel.ImportAction == ImportAction.Import ? new Dictionary<string, GraphicsModel>() : graphicsModelsByName;
+            int count = target.Count;
+            ImportSheetLayoutWithNotifier(events, filePath, configurationModel.ConfigurationDisplayName, ref target, ref importOptions, this, visualization2DOptions, out errorMessage, cancellationToken);
+            if (target.Count == count)
+                return false;
+            if (configurationModel.ImportAction == ImportAction.Import)
+                configurationModel.GraphicsLayout = target.Values.First();
+        }
+
+        RecordLoadingForTelemetry(graphicsModelsByName, importConfigurationsModel, filePath, importWatch, loadOnlyAssemblyTree);
+        errorMessage = string.Empty;
+        return true;
     }
 
     public override void UpdateOptionModel(Models.Options.OptionModel changedOptionModel)

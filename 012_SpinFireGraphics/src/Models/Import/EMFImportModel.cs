@@ -5,6 +5,10 @@ using ZetaLongPaths;
 using Caliburn.Micro;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Core.Diagnostics;
+using SpinFire.Common.Models;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
 
 namespace SpinFire.Graphics.Models.Import;
 /// <summary>
@@ -27,6 +31,40 @@ public class EMFImportModel : ImportModel
         // No file access here: the only configuration is index 0, named after the file without its
         // extension, so this cannot fail.
         importConfigurationsModel.Configurations.Add(new (importConfigurationsModel, DocumentType.Document2D, default, ZlpPathHelper.GetFileNameWithoutExtension(filePath), 0));
+        errorMessage = string.Empty;
+        return true;
+    }
+
+    public override bool ImportGraphicsModels(IEventAggregator events, string filePath, bool loadOnlyAssemblyTree, ProgressNotifierModel progressNotifierModel, Visualization2DOptions visualization2DOptions, Visualization3DOptions visualization3DOptions,
+        out Dictionary<string, GraphicsModel> graphicsModelsByName, out string errorMessage, ImportConfigurationsModel importConfigurationsModel = null, bool isIncrementalLoad = false, CancellationToken cancellationToken = default)
+    {
+        var importWatch = new Stopwatch();
+        importWatch.Start();
+
+        graphicsModelsByName = new();
+        if (importConfigurationsModel == null && !GetConfigurations(filePath, visualization2DOptions, visualization3DOptions, out importConfigurationsModel, out errorMessage))
+            return false;
+
+        // Each configuration is one drawing; one the reader cannot read ends the import with its
+        // message. For Import the drawing becomes the configuration's layout.
+        foreach (var configurationModel in importConfigurationsModel.Configurations)
+        {
+            if (cancellationToken.IsCancellationRequested)
+            {
+                errorMessage = string.Empty;
+                return false;
+            }
+
+            var target = configurationModel.ImportAction == ImportAction.Import ? new Dictionary<string, GraphicsModel>() : graphicsModelsByName;
+            int count = target.Count;
+            ImportModelLayoutWithNotifier(events, filePath, configurationModel.ConfigurationDisplayName, ref target, visualization2DOptions, out errorMessage);
+            if (target.Count == count)
+                return false;
+            if (configurationModel.ImportAction == ImportAction.Import)
+                configurationModel.GraphicsLayout = target.Values.First();
+        }
+
+        RecordLoadingForTelemetry(graphicsModelsByName, importConfigurationsModel, filePath, importWatch, loadOnlyAssemblyTree);
         errorMessage = string.Empty;
         return true;
     }

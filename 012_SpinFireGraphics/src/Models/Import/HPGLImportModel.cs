@@ -117,6 +117,28 @@ public class HPGLImportModel : ImportModel, IDrawingOptions
         return true;
     }
 
+    /// <summary>
+    /// An HPGL file is one drawing: it is read here, into a model shown in a view of its own, as the
+    /// single configuration named after the file. False with the reader's message when it cannot be
+    /// read.
+    /// </summary>
+    public override bool GetConfigurations(string filePath, Visualization2DOptions visualization2DOptions, Visualization3DOptions visualization3DOptions, out ImportConfigurationsModel importConfigurationsModel, out string errorMessage)
+    {
+        importConfigurationsModel = null;
+        if (!ManagerBase.Read(filePath, HPS.Exchange.ImportOptionsKit.GetDefault().SetTrueColorMode(!BlackAndWhite), null, out var cadModel, out errorMessage))
+        {
+            return false;
+        }
+
+        string name = ZetaLongPaths.ZlpPathHelper.GetFileNameWithoutExtension(filePath);
+        HPS.View view = HPS.Factory.CreateView(name);
+        view.AttachModel(cadModel.GetModel());
+        importConfigurationsModel = new();
+        importConfigurationsModel.Configurations.Add(new ImportConfigurationModel(importConfigurationsModel, DocumentType.Document2D, default, name, 0, cadModel.GetModel()));
+        errorMessage = string.Empty;
+        return true;
+    }
+
     public override void UpdateOptionModel(OptionModel changedOptionModel)
     {
         base.UpdateOptionModel(changedOptionModel);

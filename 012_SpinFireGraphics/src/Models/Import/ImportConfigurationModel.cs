@@ -122,6 +122,9 @@ public class ImportConfigurationModel : IDisposable
         set => _externalMetadataAssemblyDataById = value;
     }
 
+    /// <summary>The graphics read for the configuration that an open drawing takes in (set when the action is Import).</summary>
+    public GraphicsModel GraphicsLayout { get; set; }
+
     private readonly bool _isShattered;
     public bool IsShattered => _isShattered;
 
@@ -168,7 +171,7 @@ public class ImportConfigurationModel : IDisposable
         DocumentType documentType,
         string[] configurations,
         string configurationDisplayName,
-        int configurationIndex)
+        int configurationIndex = 0)
     {
         ImportConfigurationsModel = importConfigurationsModel;
         ConfigurationDisplayName = configurationDisplayName;

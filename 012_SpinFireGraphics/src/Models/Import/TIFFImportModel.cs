@@ -4,6 +4,9 @@ using SpinFire.Graphics.Managers;
 using Caliburn.Micro;
 using SpinFire.Common.Models;
 using System.Runtime.CompilerServices;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
 
 namespace SpinFire.Graphics.Models.Import;
 /// <summary>
@@ -50,6 +53,42 @@ public class TIFFImportModel : ImportModel
             importConfigurationsModel.Configurations.Add(new TIFFImportConfigurationModel(importConfigurationsModel, DocumentType.Document2D, default,
                     pages[i], i, errorData));
 
+        return true;
+    }
+
+    public override bool ImportGraphicsModels(IEventAggregator events, string filePath, bool loadOnlyAssemblyTree, ProgressNotifierModel progressNotifierModel, Visualization2DOptions visualization2DOptions, Visualization3DOptions visualization3DOptions,
+        out Dictionary<string, GraphicsModel> graphicsModelsByName, out string errorMessage, ImportConfigurationsModel importConfigurationsModel = null, bool isIncrementalLoad = false, CancellationToken cancellationToken = default)
+    {
+        var importWatch = new Stopwatch();
+        importWatch.Start();
+
+        graphicsModelsByName = new();
+        if (importConfigurationsModel == null && !GetConfigurations(filePath, visualization2DOptions, visualization3DOptions, out importConfigurationsModel, out errorMessage))
+            return false;
+
+        // Each configuration is a page, read by its index into a drawing of its own. A page the
+        // reader cannot read ends the import with its message; for Import the drawing becomes the
+        // configuration's layout.
+        foreach (var configurationModel in importConfigurationsModel.Configurations)
+        {
+            if (cancellationToken.IsCancellationRequested)
+            {
+                errorMessage = string.Empty;
+                return false;
+            }
+
+            if (!ReadTIFF2DOutputEx(this, filePath, configurationModel.ConfigurationIndex, visualization2DOptions, out var output, out errorMessage))
+                return false;
+
+            var graphics2D = new Graphics2DModel(output.Model, output.View, Settings.CreateViewRepresentation, filePath, configurationModel.ConfigurationDisplayName, visualization2DOptions);
+            if (configurationModel.ImportAction == ImportAction.Import)
+                configurationModel.GraphicsLayout = graphics2D;
+            else
+                graphicsModelsByName.Add(graphicsModelsByName.GenerateKeyFromExisting(configurationModel.ConfigurationDisplayName), graphics2D);
+        }
+
+        RecordLoadingForTelemetry(graphicsModelsByName, importConfigurationsModel, filePath, importWatch, loadOnlyAssemblyTree);
+        errorMessage = string.Empty;
         return true;
     }
 
