@@ -196,3 +196,20 @@ namespace HPS
         }
     }
 }
+
+namespace HPS
+{
+    public partial class InformationEvent
+    {
+        public InformationEvent(string in_message) : this(in_message, 0) { }
+    }
+
+    public static partial class Exchange
+    {
+        public partial class CADModel
+        {
+            /// <summary>The model-file component the model stands for; null when it stands for no Exchange entity.</summary>
+            public static explicit operator HPS.Component(CADModel in_model) => in_model == null ? null : Entity.Get(in_model.GetExchangeEntity());
+        }
+    }
+}

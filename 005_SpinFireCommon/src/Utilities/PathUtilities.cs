@@ -12,7 +12,7 @@ namespace SpinFire.Common.Utilities
     /// Checks folder paths typed by the user, building one combined, localized message for every
     /// problem found.
     /// </summary>
-    public static class PathUtilities
+    public static partial class PathUtilities
     {
         public static bool HasPathValidCharacters(string path)
         {

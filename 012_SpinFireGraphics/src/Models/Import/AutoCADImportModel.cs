@@ -9,6 +9,7 @@ using SpinFire.IO.Options.Import;
 using System.Collections.Generic;
 using SpinFire.Visualize;
 using SpinFire.IO.Utilities;
+using SpinFire.Common.Utilities;
 using SpinFire.IO.Options.Visualization;
 using System.Linq;
 using System.Threading;
@@ -86,7 +87,7 @@ public partial class AutoCADImportModel : ImportModel, IImportDocumentTypes, IIm
         if (configurationModel.ImportAction == ImportAction.Import)
         {
             // With no display name, the file name without its extension is used.
-            Graphics3DModel.AttachComponentToScene(autoCADDatabase, displayName ?? ZlpPathHelper.GetFileNameWithoutExtension(filePath));
+            ManagerBase.SetImportDisplayName(autoCADDatabase, displayName ?? ZlpPathHelper.GetFileNameWithoutExtension(filePath));
             configurationModel.ImportConfigurationsModel.Graphics3DModelForImport.AttachCADModelToScene(autoCADDatabase, configurationModel.ImportConfigurationsModel.RealFileName, configurationModel.ImportConfigurationsModel.ModellingMatrix, true);
         }
         else
@@ -108,7 +109,7 @@ public partial class AutoCADImportModel : ImportModel, IImportDocumentTypes, IIm
         return RenderModelType switch
         {
             AutoCADRenderModelType.Auto => "Auto",
-            AutoCADRenderModelType.ThreeDSpace => "3D Space",
+            AutoCADRenderModelType.Space3D => "3D Space",
             AutoCADRenderModelType.PaperSpace => "Paper Space",
             _ => default
         };
@@ -136,14 +137,14 @@ public partial class AutoCADImportModel : ImportModel, IImportDocumentTypes, IIm
 
         // The document type filter is checked against the whole database: 3D only needs a 3D
         // layout, 2D only rejects any 3D layout.
-        if (Options.DocumentTypes == DocumentTypes.Document3D && !autoCADDatabase.hasLayout3D)
+        if (Options.DocumentTypes == DocumentTypes.Only3D && !autoCADDatabase.hasLayout3D)
         {
             // Both messages fill the same resource with the chosen document type and the render
             // model type.
             errorMessage = string.Format(Application.Current.TryFindResource("NoAutoCADDocumentsToDisplayForCurrentSettings").ToString(), $"\"{Application.Current.TryFindResource("Only3D")?.ToString()}\"", $"\"{GetRenderModelTypeStringObject()?.ToString()}\"");
             return false;
         }
-        else if (Options.DocumentTypes == DocumentTypes.Document2D && autoCADDatabase.hasLayout3D)
+        else if (Options.DocumentTypes == DocumentTypes.Only2D && autoCADDatabase.hasLayout3D)
         {
             errorMessage = string.Format(Application.Current.TryFindResource("NoAutoCADDocumentsToDisplayForCurrentSettings").ToString(), $"\"{Application.Current.TryFindResource("Only2D")?.ToString()}\"", $"\"{GetRenderModelTypeStringObject()?.ToString()}\"");
             return false;

@@ -4,6 +4,7 @@ using System.IO;
 using SpinFire.Core.Diagnostics;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Managers;
+using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
 using HPS;
@@ -20,6 +21,12 @@ namespace SpinFire.Graphics.Models.Import
     public class PDFImportModel : ExchangeImportWithBRepAndPMIModel, IImportDocumentTypes
     {
         private readonly PDFOptions options;
+
+        /// <summary>The 2D documents read for the file's pages.</summary>
+        private readonly List<SpinFire.IO.Graphics.Document> importLibrary2d = new List<SpinFire.IO.Graphics.Document>();
+
+        /// <summary>Whether the PDF holds a 3D model, asked of the Exchange reader; false with the reader's message when it cannot read the file.</summary>
+        private bool IsThreeD(string filePath, out string errorMessage) => ManagerBase.GetImportConfigurations(this, filePath, out _, out errorMessage);
         public PDFOptions Options => options;
 
 
@@ -56,7 +63,7 @@ namespace SpinFire.Graphics.Models.Import
 
             // The 3D probe is skipped only for 2D-only mode. If it fails, errorMessage is set but
             // the 2D branch may still overwrite it or leave it.
-            if (model.DocumentTypes != DocumentTypes.Document2D)
+            if (model.DocumentTypes != DocumentTypes.Only2D)
             {
                 if (IsThreeD(filePath, out errorMessage))
                 {
@@ -68,7 +75,7 @@ namespace SpinFire.Graphics.Models.Import
             // added.
             bool retVal = true;
 
-            if (model.DocumentTypes != DocumentTypes.Document3D)
+            if (model.DocumentTypes != DocumentTypes.Only3D)
             {
                 try
                 {
