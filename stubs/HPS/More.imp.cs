@@ -213,3 +213,77 @@ namespace HPS
         }
     }
 }
+
+namespace HPS
+{
+    public partial class CADModel
+    {
+        /// <summary>Makes the model's default view (capture) current: a view of its own showing the model.</summary>
+        public View ActivateDefaultCapture()
+        {
+            var view = Factory.CreateView(GetName());
+            view.AttachModel(GetModel());
+            return view;
+        }
+
+        /// <summary>The filters of the model's component tree (none for a model that stands for no Exchange entity).</summary>
+        public Filter[] GetAllFilters()
+        {
+            var root = Exchange.Entity.Get((this as Exchange.CADModel)?.GetExchangeEntity() ?? IntPtr.Zero);
+            return root == null ? new Filter[0] : Descendants(root).OfType<Filter>().ToArray();
+        }
+
+        internal static IEnumerable<Component> Descendants(Component component) =>
+            new[] { component }.Concat(component.GetSubcomponents().SelectMany(Descendants));
+    }
+
+    public static partial class Exchange
+    {
+        public partial class CADModel
+        {
+            /// <summary>The stand-in's models never own their Exchange entities, so callers free them (Exchange.Entity.Delete).</summary>
+            public bool GetEntityOwnership() => false;
+
+            public HPS.Component.ComponentType GetComponentType() => Entity.GetComponentType(GetExchangeEntity());
+
+            /// <summary>The component of the model's tree that made the key; an empty component when none did.</summary>
+            public HPS.Component GetComponentFromKey(Key in_key)
+            {
+                var root = Entity.Get(GetExchangeEntity());
+                return (root == null ? null : HPS.CADModel.Descendants(root).FirstOrDefault(c => c.GetKeys().Any(k => k.node != null && k.node == in_key?.node))) ?? new HPS.Component();
+            }
+
+            /// <summary>Draws the PMI of the model in front of the other geometry in the canvas layer (kept on the model's segment).</summary>
+            public void SetAllPMIInFront(bool in_enable, Canvas in_canvas, int in_layer) => GetModel().GetSegmentKey().SetAttr("PMIInFront", in_enable);
+        }
+
+        public partial class Component
+        {
+            /// <summary>Tessellates the faces of the component's entity again with the options (the stand-in keeps the options on it).</summary>
+            public void Tessellate(TessellationOptionsKit in_options) { (Entity.Get(GetExchangeEntity()) ?? this).tessellation = (TessellationOptionsKit)in_options.Copy(); }
+        }
+    }
+
+    public partial class Component
+    {
+        internal TessellationOptionsKit tessellation;
+
+        public bool ShowTessellation(out TessellationOptionsKit out_options) { out_options = tessellation; return tessellation != null; }
+    }
+}
+
+namespace HPS
+{
+    public partial class TessellationOptionsKit
+    {
+        /// <summary>The accuracy, whether UV points are kept, whether curvature refines it and the longest stitch of a grid-accurate tessellation.</summary>
+        public TessellationOptionsKit SetAccuracy(Enum in_accuracy, bool in_preserve_uv_points, bool in_use_curvature, double in_maximum_stitch_length)
+        {
+            Put("Accuracy", in_accuracy);
+            Put("PreserveUVPoints", in_preserve_uv_points);
+            Put("UseCurvature", in_use_curvature);
+            Put("MaximumStitchLength", in_maximum_stitch_length);
+            return this;
+        }
+    }
+}

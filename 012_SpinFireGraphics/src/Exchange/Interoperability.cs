@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using SpinFire.LinearAlgebra.Primitives;
 using Entity = HPS.Exchange.Entity;
@@ -47,6 +48,40 @@ namespace SpinFire.Exchange
             return true;
         }
 
+        /// <summary>
+        /// The modelling matrix of the entity within the parent: the matrices of the entity and of
+        /// each owner up to the parent, applied in turn. It is given as the origin it places and
+        /// the direction it turns the Z axis to (the normal of the entity's plane).
+        /// </summary>
+        public static bool GetModellingMatrix(IntPtr entity, IntPtr parent, ref NativeModellingMatrix modellingMatrix, ref string errorMessage)
+        {
+            if (Entity.Get(entity) == null)
+            {
+                errorMessage = "The entity is not an Exchange entity.";
+                return false;
+            }
+
+            var matrix = new HPS.MatrixKit();
+            for (var current = entity; current != IntPtr.Zero; current = Entity.GetOwners(current).FirstOrDefault())
+            {
+                if (Entity.GetAttribute(current, SpinFire.Graphics.ExchangeComponent.MatrixAttribute, out var elements))
+                {
+                    matrix = matrix * new HPS.MatrixKit(elements.Split(' ').Select(element => float.Parse(element, CultureInfo.InvariantCulture)).ToArray());
+                }
+                if (current == parent)
+                {
+                    break;
+                }
+            }
+
+            modellingMatrix = new NativeModellingMatrix
+            {
+                PointMatrix = matrix * new HPS.Point(0, 0, 0),
+                VectorMatrix = (matrix * new HPS.Vector(0, 0, 1)).Normalize()
+            };
+            return true;
+        }
+
         private static bool Link(IntPtr owner, IntPtr child, ref string errorMessage)
         {
             if (Entity.Link(owner, child))
@@ -54,5 +89,13 @@ namespace SpinFire.Exchange
             errorMessage = "The component or the model is not an Exchange entity.";
             return false;
         }
+    }
+
+    /// <summary>A modelling matrix as the Exchange reader computes it: the origin it places and the direction of its Z axis.</summary>
+    public struct NativeModellingMatrix
+    {
+        public HPS.Point PointMatrix;
+
+        public HPS.Vector VectorMatrix;
     }
 }

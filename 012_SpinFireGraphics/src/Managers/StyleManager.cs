@@ -102,6 +102,9 @@ namespace SpinFire.Graphics.Managers
 
         public static string GetLinePatternDefinition(LinePatternDefinition linePatternDefinition) => GetLinePatternName(linePatternDefinition);
 
+        /// <summary>The line pattern with an arrow of the colour at both ends (the distance line's).</summary>
+        public string ParentSegment(Color arrowsColor) => GetDistanceLineStyle(arrowsColor);
+
         public void UpdateColor(Style style, Color color) => SetColor(style, color);
 
         public void SetColor(Style style, Color color, bool isStyleCommonHighlight) => ModifyNamedStyleColor(style, color, isStyleCommonHighlight);

@@ -66,6 +66,9 @@ public class ImportConfigurationModel : IDisposable
         set => _hpsModel = value;
     }
 
+    /// <summary>The model read for the configuration (the HPS model), which a drawing can take in as it is.</summary>
+    public HPS.Model LoadedModel => HPSModel;
+
     private ImportAction _importAction;
 
     public ImportAction ImportAction
