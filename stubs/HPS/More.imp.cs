@@ -287,3 +287,40 @@ namespace HPS
         }
     }
 }
+
+namespace HPS
+{
+    public partial class Component
+    {
+        /// <summary>Gives the component a key it produced (shown by GetKeys).</summary>
+        public void AddKey(Key in_key) => keys.Add(in_key);
+    }
+
+    public static partial class Exchange
+    {
+        public static partial class Factory
+        {
+            /// <summary>
+            /// A component of the type for the Exchange entity, under the owner; it takes the data,
+            /// metadata and subcomponents the entity has.
+            /// </summary>
+            public static Component CreateComponent(HPS.Component in_owner, HPS.Component.ComponentType in_type, IntPtr in_entity)
+            {
+                var component = new Component { type = in_type, entity = in_entity };
+                var registered = Entity.Get(in_entity);
+                if (registered != null)
+                {
+                    component.data = registered.data;
+                    component.metadata = registered.metadata;
+                    component.children.AddRange(registered.children);
+                }
+                if (in_owner != null)
+                {
+                    in_owner.children.Add(component);
+                    component.owners.Add(in_owner);
+                }
+                return component;
+            }
+        }
+    }
+}

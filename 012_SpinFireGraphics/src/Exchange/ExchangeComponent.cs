@@ -112,4 +112,23 @@ namespace SpinFire.Graphics
         /// <summary>Whether a front (face) colour is set on the entity.</summary>
         public static bool FrontColorApplied(IntPtr entity) => Entity.GetAttribute(entity, SpinFire.Exchange.SpinFireExchange.FaceColorAttribute, out _);
     }
+
+    /// <summary>Front (face) colours given to Exchange components.</summary>
+    public static class ExchangeAppearance
+    {
+        /// <summary>
+        /// Gives the component's faces the front colour; setId names what was coloured (the
+        /// component's ID). False, without an ID, for an entity that is not an Exchange entity.
+        /// </summary>
+        public static bool SetFrontColor(IntPtr component, System.Windows.Media.Color color, out string setId)
+        {
+            setId = null;
+            if (!SpinFire.Exchange.SpinFireExchange.SetEntityColorOnFaceInModel(component, color, out _))
+            {
+                return false;
+            }
+            setId = component.ToInt64().ToString(CultureInfo.InvariantCulture);
+            return true;
+        }
+    }
 }
