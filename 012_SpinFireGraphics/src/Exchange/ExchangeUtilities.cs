@@ -7,7 +7,7 @@ using SpinFire.IO.Data.Markups.Linear;
 namespace SpinFire.Graphics.Managers
 {
     /// <summary>Reads Exchange entities for the import: the length unit a model is drawn in.</summary>
-    public static class ExchangeUtilities
+    public static partial class ExchangeUtilities
     {
         /// <summary>Millimetres per unit of each length unit.</summary>
         private static readonly Dictionary<LengthUnit, double> MillimetresPerUnit = new Dictionary<LengthUnit, double>

@@ -66,6 +66,9 @@ public class ImportConfigurationModel : IDisposable
         set => _hpsModel = value;
     }
 
+    /// <summary>The model read for the configuration (the HPS model), which a drawing can take in as it is.</summary>
+    public HPS.Model LoadedModel => HPSModel;
+
     private ImportAction _importAction;
 
     public ImportAction ImportAction
@@ -122,6 +125,9 @@ public class ImportConfigurationModel : IDisposable
         set => _externalMetadataAssemblyDataById = value;
     }
 
+    /// <summary>The graphics read for the configuration that an open drawing takes in (set when the action is Import).</summary>
+    public GraphicsModel GraphicsLayout { get; set; }
+
     private readonly bool _isShattered;
     public bool IsShattered => _isShattered;
 
@@ -168,7 +174,7 @@ public class ImportConfigurationModel : IDisposable
         DocumentType documentType,
         string[] configurations,
         string configurationDisplayName,
-        int configurationIndex)
+        int configurationIndex = 0)
     {
         ImportConfigurationsModel = importConfigurationsModel;
         ConfigurationDisplayName = configurationDisplayName;
