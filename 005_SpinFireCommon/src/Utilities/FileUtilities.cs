@@ -44,5 +44,21 @@ namespace SpinFire.Common.Utilities
                 ZlpIOHelper.DeleteDirectory(path, true);
             }
         }
+
+        /// <summary>
+        /// Makes a folder under the user's temporary folder, named after the given purpose; when unique, a new
+        /// folder under it for this caller alone. Returns its path.
+        /// </summary>
+        public static string CreateTempDirectory(string name, bool unique)
+        {
+            var path = ZlpPathHelper.Combine(System.IO.Path.GetTempPath(), name);
+            if (unique)
+            {
+                path = ZlpPathHelper.Combine(path, Guid.NewGuid().ToString("N"));
+            }
+
+            ZlpIOHelper.CreateDirectory(path);
+            return path;
+        }
     }
 }

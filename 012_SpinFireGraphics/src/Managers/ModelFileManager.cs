@@ -10,7 +10,7 @@ using ComponentType = HPS.Component.ComponentType;
 namespace SpinFire.Graphics.Managers
 {
     /// <summary>Exchange model files: loading one into a CAD model and making new ones around existing parts.</summary>
-    public static class ModelFileManager
+    public static partial class ModelFileManager
     {
         /// <summary>Makes the CAD model of the Exchange model file; false with the reason when it cannot.</summary>
         public static bool LoadCADModelToExchange(IEventAggregator events, string filePath, ImportOptionsKit importOptionsKit,

@@ -7,7 +7,7 @@ namespace SpinFire.Visualize.Utilities
     /// The extension forms of the Visualize conversions (PointConversions, VectorConversions) that the graphics
     /// models call on points and vectors: 3D points and vectors to and from the renderer's single-precision ones.
     /// </summary>
-    public static class HpsConversionExtensions
+    public static partial class HpsConversionExtensions
     {
         public static HPS.Point ToHpsPoint(this Point3D point) => PointConversions.ToHpsPoint(ref point);
 

@@ -449,7 +449,7 @@ namespace SpinFire.Graphics.Models.Export
       {
         if (materialType == HPS.Material.Type.RGBAColor || materialType == HPS.Material.Type.RGBColor)
         {
-          return HoopsUtils.ConvertHoopsRGBAToSystemColor(rgbaColor);
+          return ColorConversions.ToDrawingColor(rgbaColor);
         }
       }
 
@@ -462,7 +462,7 @@ namespace SpinFire.Graphics.Models.Export
       {
         if (materialType == HPS.Material.Type.RGBAColor || materialType == HPS.Material.Type.RGBColor)
         {
-          return HoopsUtils.ConvertHoopsRGBAToSystemColor(rgba);
+          return ColorConversions.ToDrawingColor(rgba);
         }
       }
 
@@ -862,11 +862,11 @@ namespace SpinFire.Graphics.Models.Export
 
           if (hasTriArrow)
           {
-            shapeData.Add(new FileGeneratorInterface.ShapeData(FileGeneratorInterface.ShapeType.Line, HoopsUtils.ConvertHoopsRGBAToSystemColor(rgbaColor), dxfLineWeight, null, null, null, new List<SpinFire.LinearAlgebra.Primitives.Point2D>()));
+            shapeData.Add(new FileGeneratorInterface.ShapeData(FileGeneratorInterface.ShapeType.Line, ColorConversions.ToDrawingColor(rgbaColor), dxfLineWeight, null, null, null, new List<SpinFire.LinearAlgebra.Primitives.Point2D>()));
           }
           else
           {
-            shapeData.Add(new FileGeneratorInterface.ShapeData(FileGeneratorInterface.ShapeType.PolyLine, HoopsUtils.ConvertHoopsRGBAToSystemColor(rgbaColor), 1.0f, null, null, null, new List<SpinFire.LinearAlgebra.Primitives.Point2D>()));
+            shapeData.Add(new FileGeneratorInterface.ShapeData(FileGeneratorInterface.ShapeType.PolyLine, ColorConversions.ToDrawingColor(rgbaColor), 1.0f, null, null, null, new List<SpinFire.LinearAlgebra.Primitives.Point2D>()));
           }
           MatrixKit trMatrix = GetModellingMatrix(new Key(line), segment, segmentOwner);
 
@@ -882,7 +882,7 @@ namespace SpinFire.Graphics.Models.Export
         }
       }
 
-      shapeData.Add(new FileGeneratorInterface.ShapeData(FileGeneratorInterface.ShapeType.Line, HoopsUtils.ConvertHoopsRGBAToSystemColor(rgbaColor), dxfLineWeight, null, null, null, new List<SpinFire.LinearAlgebra.Primitives.Point2D>()));
+      shapeData.Add(new FileGeneratorInterface.ShapeData(FileGeneratorInterface.ShapeType.Line, ColorConversions.ToDrawingColor(rgbaColor), dxfLineWeight, null, null, null, new List<SpinFire.LinearAlgebra.Primitives.Point2D>()));
 
       // Apply the root and local coordinate system layer.
       var mat = GetModellingMatrix(new Key(line), segment, segmentOwner);
@@ -1259,7 +1259,7 @@ namespace SpinFire.Graphics.Models.Export
       {
         if (materialType == HPS.Material.Type.RGBAColor || materialType == HPS.Material.Type.RGBColor)
         {
-          currentColor = HoopsUtils.ConvertHoopsRGBAToSystemColor(rgbaColor);
+          currentColor = ColorConversions.ToDrawingColor(rgbaColor);
         }
       }
 

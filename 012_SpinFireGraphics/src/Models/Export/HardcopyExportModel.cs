@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows;
 using HPS;
@@ -55,7 +56,7 @@ public class HardcopyExportModel : ExportModel
     /// </summary>
     public static readonly Dictionary<HardcopySize, Size> SizeBySizeType = new()
     {
-        { HardcopySize.ANSIB, new Size(27.94, 43.18) },
+        { HardcopySize.P11x17, new Size(27.94, 43.18) },
         { HardcopySize.Tabloid, new Size(27.9, 43.2) },
         { HardcopySize.A3, new Size(29.7, 42.0) },
         { HardcopySize.A4, new Size(21.0, 29.7) },

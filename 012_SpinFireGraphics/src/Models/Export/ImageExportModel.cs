@@ -1,5 +1,6 @@
 #nullable enable
 
+using System;
 using System.Collections.Specialized;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing.Imaging;

@@ -545,7 +545,7 @@ namespace SpinFire.Graphics.Models.Export
 
             // The export notifier is waited on with the token. A cancelled wait returns here, and
             // callers check the token afterwards.
-            FileManager.WaitForNotifier(File.ExportPRC(cadModel, filepath, m_exportPRCDefaultOptionsKit), cancellationToken, out _);
+            NotifierManager.WaitForNotifier(File.ExportPRC(cadModel, filepath, m_exportPRCDefaultOptionsKit), cancellationToken, out _);
         }
 
         /// <summary>
@@ -618,7 +618,7 @@ namespace SpinFire.Graphics.Models.Export
             // the save stops before any temp files are made and errorMessage holds the reason.
             if (!lockACT3DFile && ApplicationSettings.Default.LockACT3DFilesEnabled)
             {
-                lockedFile = FileManager.CreateLockedFileStreamForACT3DFiles(saveFilePath, out errorMessage);
+                lockedFile = ModelFileManager.CreateLockedFileStreamForACT3DFiles(saveFilePath, out errorMessage);
                 if (lockedFile == null)
                 {
                     savingTime = default(TimeSpan);
@@ -637,7 +637,7 @@ namespace SpinFire.Graphics.Models.Export
 
             try
             {
-                exportTempDirPath = TempDirectoryHelper.CreateTempDirectory(PellenixName, true);
+                exportTempDirPath = DirectoryUtilities.CreateTempDirectory(PellenixName, true);
                 ZlpIOHelper.CreateDirectory(exportTempDirPath);
                 WriteThumbnailToPng(thumbnailSource, exportTempDirPath);
 
@@ -815,7 +815,7 @@ namespace SpinFire.Graphics.Models.Export
                 // lock routes the zip through a temporary file first.
                 if (ZlpIOHelper.IsPathLong(saveFilePath) | lockACT3DFile)
                 {
-                    droppedTempDir = TempDirectoryHelper.CreateTempDirectory(PellenixName, true);
+                    droppedTempDir = DirectoryUtilities.CreateTempDirectory(PellenixName, true);
                     if (!ZlpIOHelper.DirectoryExists(droppedTempDir))
                     {
                         ZlpIOHelper.CreateDirectory(droppedTempDir);
@@ -842,7 +842,7 @@ namespace SpinFire.Graphics.Models.Export
                         // capturing file write times after establishing a lockedFile should not even happen.
                         if (exportConfigurationsModel.KeepSourceFilesLock || !ApplicationSettings.Default.LockACT3DFilesEnabled)
                         {
-                            FileManager.SetLockedFile(saveFilePath, null);
+                            ModelFileManager.SetLockedFile(saveFilePath, null);
                             lockedFile.Close();
                         }
                     }
@@ -866,7 +866,7 @@ namespace SpinFire.Graphics.Models.Export
                         {
                             if (keyValuePair.Value != null)
                             {
-                                FileManager.SetLockedFile(keyValuePair.Key, null);
+                                ModelFileManager.SetLockedFile(keyValuePair.Key, null);
                                 keyValuePair.Value.Dispose();
                             }
                         }
@@ -881,7 +881,7 @@ namespace SpinFire.Graphics.Models.Export
                         {
                             if (keyValuePair.Value != null)
                             {
-                                FileManager.SetLockedFile(keyValuePair.Key, null);
+                                ModelFileManager.SetLockedFile(keyValuePair.Key, null);
                                 keyValuePair.Value.Dispose();
                             }
                         }
@@ -916,8 +916,8 @@ namespace SpinFire.Graphics.Models.Export
             {
                 // Both temp folders are removed on success, failure and cancellation alike.
                 // droppedTempDir is null unless the long-path or locked branch ran.
-                SpinFire.IO.Utilities.DirectoryUtilities.Delete(exportTempDirPath);
-                SpinFire.IO.Utilities.DirectoryUtilities.Delete(droppedTempDir);
+                DirectoryUtilities.Delete(exportTempDirPath);
+                DirectoryUtilities.Delete(droppedTempDir);
             }
 
             savingTime = default(TimeSpan);
@@ -1003,7 +1003,7 @@ namespace SpinFire.Graphics.Models.Export
                 // skipped without throwing, so the other parts still save.
                 if (lockACT3DFile && lockedFile == null)
                 {
-                    lockedFile = FileManager.CreateLockedFileStreamForACT3DFiles(saveFilePath, out string lockErrorMessage);
+                    lockedFile = ModelFileManager.CreateLockedFileStreamForACT3DFiles(saveFilePath, out string lockErrorMessage);
                     if (lockedFile == null)
                     {
                         Execute.OnUIThread(() =>
@@ -1015,7 +1015,7 @@ namespace SpinFire.Graphics.Models.Export
                     }
                 }
 
-                exportTempDirPath = TempDirectoryHelper.CreateTempDirectory(PellenixName, true);
+                exportTempDirPath = DirectoryUtilities.CreateTempDirectory(PellenixName, true);
                 ZlpIOHelper.CreateDirectory(exportTempDirPath);
 
                 XElement act3dDocuments = new XElement("Documents");
@@ -1048,7 +1048,7 @@ namespace SpinFire.Graphics.Models.Export
 
                 if (ZlpIOHelper.IsPathLong(saveFilePath) | lockACT3DFile)
                 {
-                    droppedTempDir = TempDirectoryHelper.CreateTempDirectory(PellenixName, true);
+                    droppedTempDir = DirectoryUtilities.CreateTempDirectory(PellenixName, true);
                     if (!ZlpIOHelper.DirectoryExists(droppedTempDir))
                     {
                         ZlpIOHelper.CreateDirectory(droppedTempDir);
@@ -1079,8 +1079,8 @@ namespace SpinFire.Graphics.Models.Export
             }
             finally
             {
-                SpinFire.IO.Utilities.DirectoryUtilities.Delete(exportTempDirPath);
-                SpinFire.IO.Utilities.DirectoryUtilities.Delete(droppedTempDir);
+                DirectoryUtilities.Delete(exportTempDirPath);
+                DirectoryUtilities.Delete(droppedTempDir);
             }
         }
 
@@ -1125,7 +1125,7 @@ namespace SpinFire.Graphics.Models.Export
                 {
                     if (lockedFiles.ContainsKey(file))
                     {
-                        FileManager.SetLockedFile(file, null);
+                        ModelFileManager.SetLockedFile(file, null);
                         lockedFiles[file].Dispose();
                         lockedFiles.Remove(file);
                     }

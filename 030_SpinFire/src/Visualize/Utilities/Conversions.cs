@@ -30,6 +30,7 @@ namespace SpinFire.Visualize.Utilities
     {
         public static HPS.RGBAColor ToRgbaColor(System.Drawing.Color color) => color.DrawingToRgba();
         public static System.Windows.Media.Color ToMediaColor(HPS.RGBAColor color) => color.RgbaToMedia();
+        public static System.Drawing.Color ToDrawingColor(HPS.RGBAColor color) => color.RgbaToDrawing();
     }
 
     /// <summary>
@@ -41,5 +42,6 @@ namespace SpinFire.Visualize.Utilities
         public static HPS.MatrixKit ToMatrixKit(in Matrix3x3F matrix) => matrix.FromMatrix3x3F();
         public static HPS.MatrixKit ToMatrixKit(in Matrix4x4D matrix) => matrix.FromMatrix4x4D();
         public static Matrix4x4D ToMatrix4x4D(HPS.MatrixKit matrix) => matrix.ToMatrix4x4D();
+        public static Matrix4x4F ToMatrix4x4F(HPS.MatrixKit matrix) => matrix.ToMatrix4x4F();
     }
 }

@@ -83,7 +83,7 @@ namespace SpinFire.Graphics.Models.Export
             {
                 // The chord value sent depends on the limit type: Limit sends the absolute height
                 // limit, any other type sends the height ratio. The value not selected is ignored.
-                exportStlOptions.SetTessellationLevel(Options.TessellationChordLimitType, Options.TessellationChordLimitType == SpinFire.IO.Options.TessellationChordLimit.Limit ? Options.TessellationChordHeightLimit : Options.TessellationChordHeightRatio, Options.TessellationAngleTolerance);
+                exportStlOptions.SetTessellationLevel(Options.TessellationChordLimitType, Options.TessellationChordLimitType == SpinFire.IO.Options.TessellationChordLimit.Height ? Options.TessellationChordHeightLimit : Options.TessellationChordHeightRatio, Options.TessellationAngleTolerance);
             }
             // Accuracy is set after the level, whichever branch ran, so it applies to both preset
             // and custom tessellation.

@@ -56,7 +56,7 @@ namespace SpinFire.Graphics.Models.Export
                     // height ratio otherwise, plus the angle tolerance.
                     tessellationOptionsKit.SetLevel(
                         Options.TessellationChordLimitType,
-                        Options.TessellationChordLimitType == TessellationChordLimit.Absolute ? Options.TessellationChordHeightLimit : Options.TessellationChordHeightRatio,
+                        Options.TessellationChordLimitType == TessellationChordLimit.Height ? Options.TessellationChordHeightLimit : Options.TessellationChordHeightRatio,
                         Options.TessellationAngleTolerance);
                 }
                 else
@@ -93,7 +93,7 @@ namespace SpinFire.Graphics.Models.Export
             {
                 // Cancellation during the export is turned into a false result with errorMessage
                 // set, instead of an exception.
-                if (!HPSUtilities.CatchOperationCanceledException(
+                if (!NotifierManager.WaitForNotifier(
                     File.Export3MF(graphics3DModel.GetExchangeCADModel(Options.OnlyVisible),
                         SaveFilePath,
                         export3MFOptionsKit
