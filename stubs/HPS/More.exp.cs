@@ -144,4 +144,102 @@ namespace HPS
     {
         public bool ShowType(out InfiniteLine.Type out_type) => Kit<InfiniteLineKit>().ShowType(out out_type);
     }
+
+    public partial struct Point
+    {
+        public Point(Point in_point) : this(in_point.x, in_point.y, in_point.z) { }
+    }
+
+    public static partial class Database
+    {
+        public static OffScreenWindowKey CreateOffScreenWindow(uint in_width, uint in_height, Window.Driver in_driver) =>
+            CreateOffScreenWindow(in_width, in_height, new OffScreenWindowOptionsKit().SetDriver(in_driver));
+    }
+
+    /// <summary>A canvas, layout, view and model taken together: the key path from the model up to the window.</summary>
+    public partial class SprocketPath : Object
+    {
+        private readonly Key[] keys;
+
+        public SprocketPath(Canvas in_canvas, Layout in_layout, View in_view, Model in_model) : base(IntPtr.Zero, false)
+        {
+            keys = new Key[] { in_model?.GetSegmentKey(), in_view?.GetSegmentKey(), in_layout?.GetSegmentKey(), in_canvas?.GetWindowKey() }
+                .Where(k => k != null && !k.Empty()).ToArray();
+        }
+
+        public KeyPath GetKeyPath() => new KeyPath(keys);
+    }
+
+    public static partial class Publish
+    {
+        public static partial class Activation { public enum When { Explicit, Open, Visible } }
+        public static partial class Deactivation { public enum When { Explicit, Close, Invisible } }
+
+        /// <summary>The document permissions, numbered as the export options store them.</summary>
+        public static partial class Permission
+        {
+            public enum Type : uint
+            {
+                Open = 0, Secure = 1, Print = 2, Edit = 3, Copy = 4, EditNotes = 5, SaveAs = 6, FillAndSign = 7, Accessible = 8,
+                Assembly = 9, HighQualityPrint = 10, Owner = 11, FormSubmit = 12, SpawnTemplate = 13, User = 14, All = 15
+            }
+        }
+
+        public partial class ArtworkKit : Kit
+        {
+            public ArtworkKit SetPMICrossHighlighting(bool in_state) { Put("PMICrossHighlighting", in_state); return this; }
+            public ArtworkKit SetPMISemanticInformation(bool in_state) { Put("PMISemanticInformation", in_state); return this; }
+        }
+
+        public partial class AnnotationKit : Kit
+        {
+            public AnnotationKit SetActivation(Activation.When in_when) { Put("Activation", in_when); return this; }
+            public AnnotationKit SetDeactivation(Deactivation.When in_when) { Put("Deactivation", in_when); return this; }
+            public AnnotationKit SetBackgroundColor(RGBColor in_color) { Put("BackgroundColor", in_color); return this; }
+            public AnnotationKit SetSource(Exchange.CADModel in_cad_model) { Put("Source", in_cad_model); return this; }
+            public AnnotationKit SetSource(KeyPath in_path) { Put("Source", new KeyPath(in_path)); return this; }
+            public AnnotationKit SetArtwork(ArtworkKit in_artwork) { Put("Artwork", in_artwork?.Copy()); return this; }
+            public AnnotationKit SetInteractivity(bool in_state) { Put("Interactivity", in_state); return this; }
+            public AnnotationKit SetModelTreeVisibility(bool in_state) { Put("ModelTreeVisibility", in_state); return this; }
+            public AnnotationKit SetLighting(Enum in_lighting) { Put("Lighting", in_lighting); return this; }
+            public AnnotationKit SetRendering(Enum in_rendering) { Put("Rendering", in_rendering); return this; }
+            public AnnotationKit SetFormat(Enum in_format) { Put("Format", in_format); return this; }
+            public AnnotationKit SetToolbarVisibility(bool in_state) { Put("ToolbarVisibility", in_state); return this; }
+            public AnnotationKit SetTransparentBackground(bool in_state) { Put("TransparentBackground", in_state); return this; }
+            public AnnotationKit SetPRCAttributeRemoval(bool in_state) { Put("PRCAttributeRemoval", in_state); return this; }
+            public AnnotationKit SetPRCBRepCompression(Enum in_level) { Put("PRCBRepCompression", in_level); return this; }
+            public AnnotationKit SetPRCBRepRemoval(bool in_state) { Put("PRCBRepRemoval", in_state); return this; }
+            public AnnotationKit SetPRCTessellationCompression(bool in_state) { Put("PRCTessellationCompression", in_state); return this; }
+            public AnnotationKit SetU3DCompression(byte in_level) { Put("U3DCompression", in_level); return this; }
+            public AnnotationKit SetU3DVersion(Enum in_version) { Put("U3DVersion", in_version); return this; }
+        }
+
+        public partial class PageKit : Kit
+        {
+            public PageKit SetFormat(Enum in_format) { Put("Format", in_format); return this; }
+            public PageKit SetOrientation(Enum in_orientation) { Put("Orientation", in_orientation); return this; }
+            public PageKit SetAnnotation(AnnotationKit in_annotation, IntRectangle in_location) { Put("Annotation", in_annotation?.Copy()); Put("AnnotationLocation", in_location); return this; }
+        }
+
+        public partial class DocumentKit : Kit
+        {
+            private readonly System.Collections.Generic.List<PageKit> pages = new System.Collections.Generic.List<PageKit>();
+            public DocumentKit AddPage(PageKit in_page) { pages.Add((PageKit)in_page.Copy()); Put("PageCount", pages.Count); return this; }
+            public DocumentKit SetInformation(string in_title, string in_author, string in_subject, string in_creator)
+            {
+                Put("Title", in_title); Put("Author", in_author); Put("Subject", in_subject); Put("Creator", in_creator);
+                return this;
+            }
+            public DocumentKit SetPasswordSecurity(string in_user_password, string in_owner_password, Permission.Type[] in_permissions)
+            {
+                Put("UserPassword", in_user_password); Put("OwnerPassword", in_owner_password); Put("Permissions", in_permissions);
+                return this;
+            }
+        }
+
+        public static partial class File
+        {
+            public static void ExportPDF(DocumentKit in_document, string in_file_name, ExportOptionsKit in_options) => throw NoFiles.WriteRefused("PDF", in_file_name);
+        }
+    }
 }

@@ -41,7 +41,8 @@ namespace SpinFire.Tests.Parts
 
             Assert.Single(views);
             Assert.Single(views[0].Layers);
-            Assert.Equal(1ul, views[0].Portfolio.ShowAllTextureDefinitions(out _));
+            Assert.True(views[0].Portfolio.ShowAllTextureDefinitions(out var textures));
+            Assert.Single(textures);
         }
     }
 }

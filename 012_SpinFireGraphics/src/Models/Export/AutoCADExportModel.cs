@@ -458,7 +458,7 @@ namespace SpinFire.Graphics.Models.Export
 
     private static System.Drawing.Color GetFaceLineColor(Key key)
     {
-      if (key.Owner().GetMaterialMappingControl().ShowFaceChannel(HPS.Material.Channel.DiffuseColor, out HPS.Material.Type materialType, out RGBAColor rgba, out string textureName, out float rotationInDegrees))
+      if (key.Owner().GetMaterialMappingControl().ShowFaceChannel(HPS.Material.Channel.DiffuseColor, out HPS.Material.Type materialType, out RGBAColor rgba, out string textureName, out _))
       {
         if (materialType == HPS.Material.Type.RGBAColor || materialType == HPS.Material.Type.RGBColor)
         {
@@ -1483,7 +1483,7 @@ namespace SpinFire.Graphics.Models.Export
         if (cancellationToken.IsCancellationRequested)
           return false;
 
-        if (graphicsModel.Type == Graphics.ModelType.Graphics2D)
+        if (graphicsModel.Type == DocumentType.Document2D)
         {
           List<string> layerNames = new List<string>();
           if (!ExportToFile(SaveFilePath, graphicsModel as Graphics2DModel, Options.OnlyVisible, scale, false, string.Empty, ref layerNames, out ErrorData drawingError))
@@ -1547,7 +1547,7 @@ namespace SpinFire.Graphics.Models.Export
 
           var multi = (float)graphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(1.0, LengthUnit.Inches);
 
-          if (graphicsModel.Type == Graphics.ModelType.Graphics2D)
+          if (graphicsModel.Type == DocumentType.Document2D)
           {
             var name = graphicsModel.DocumentName;
 

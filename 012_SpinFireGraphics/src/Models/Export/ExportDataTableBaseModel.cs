@@ -23,6 +23,8 @@ using System.Runtime.CompilerServices;
 
 namespace SpinFire.Graphics.Models.Export
 {
+    using LabelModel = SpinFire.Common.Models.TemplatesEditor.LabelModel;
+
     /// <summary>
     /// Writes one DataTable to SavePath as text, CSV, XML or Excel. The format is chosen by the
     /// file extension. Subclasses set DataFolderName, InformationHeader and XmlStartElement in

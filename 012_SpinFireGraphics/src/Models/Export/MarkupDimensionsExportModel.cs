@@ -42,7 +42,7 @@ namespace SpinFire.Graphics.Models.Export
             // result without a null check.
             InformationHeader = string.Format(Application.Current.TryFindResource("MarkupDimensionsInformationHeader").ToString(), "SpinFire Insight");
             XmlStartElement = "MarkupDimension";
-            ExportDataSource = DataSource.Markup;
+            ExportDataSource = DataSource.MarkupDimensions;
         }
 
         

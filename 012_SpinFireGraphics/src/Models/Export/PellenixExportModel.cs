@@ -34,6 +34,8 @@ using SpinFire.IO.Options.Export;
 using SpinFire.IO.Utilities;
 using Guid = System.Guid;
 using Convert = System.Convert;
+using Type = System.Type;
+using ViewItemModel = SpinFire.Graphics.Models.Views.ViewItemModel;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -952,7 +954,7 @@ namespace SpinFire.Graphics.Models.Export
             Options = pellenixOptions;
             DisplayName = PellenixName;
             Prefix = "Export";
-            ExportModelType = ExportModelType.File;
+            ExportModelType = ExportModelType.ACT3D;
             m_SaveShatteredAssembly = saveShatteredAssembly;
         }
         #endregion

@@ -16,7 +16,7 @@ namespace SpinFire.Graphics.Models.Export
             DataFolderName = "SectionProfilesData";
             InformationHeader = string.Format(Application.Current.TryFindResource("ExportSectionInformationHeader").ToString(), "SpinFire Insight");
             XmlStartElement = "SectionProfiles";
-            ExportDataSource = DataSource.SectionCuts;
+            ExportDataSource = DataSource.SectionProfiles;
         }
     }
 }

@@ -27,7 +27,7 @@ namespace SpinFire.Graphics.Models.Export
             DataFolderName = "TubeData";
             InformationHeader = string.Format(Application.Current.TryFindResource("ExportTubeInformationHeader").ToString(), "SpinFire Insight");
             XmlStartElement = "BillOfMaterial";
-            ExportDataSource = DataSource.TubePipe;
+            ExportDataSource = DataSource.Tube;
         }
     }
 }

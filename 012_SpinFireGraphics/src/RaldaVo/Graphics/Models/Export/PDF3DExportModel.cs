@@ -99,7 +99,7 @@ namespace SpinFire.Graphics.Models.Export
 
                     annotation
                         .SetActivation(Activation.When.Open)
-                        .SetBackgroundColor(Options.BackgroundColor.ToHPSColor())
+                        .SetBackgroundColor((RGBColor)ColorConversions.ToRgbaColor(Options.BackgroundColor))
                         .SetDeactivation(Deactivation.When.Close);
 
                     if (graphics3DModel != null)
@@ -109,7 +109,7 @@ namespace SpinFire.Graphics.Models.Export
                         cadModel = graphics3DModel.GetCADModel(Options.OnlyVisible, out shouldDispose);
                         annotation.SetSource(cadModel);
                     }
-                    else if (graphicsModel.Type == MultiDimensionalType.TwoDimensional)
+                    else if (graphicsModel.Type == DocumentType.Document2D)
                     {
                         Graphics2DModel graphics2DModel = (Graphics2DModel)graphicsModel;
                         if (graphics2DModel.Graphics2DView != null)
@@ -195,7 +195,7 @@ namespace SpinFire.Graphics.Models.Export
                     // path. The copy does not overwrite an existing file.
                     if (ZetaLongPaths.ZlpIOHelper.IsPathLong(SaveFilePath))
                     {
-                        tempFolderToCopyLongPathFile = DirectoryManager.GetUniqueTemporaryDirectory(PDFName, true);
+                        tempFolderToCopyLongPathFile = DirectoryUtilities.CreateTempDirectory(PDFName, true);
                         if (!ZetaLongPaths.ZlpIOHelper.DirectoryExists(tempFolderToCopyLongPathFile))
                             ZetaLongPaths.ZlpIOHelper.CreateDirectory(tempFolderToCopyLongPathFile);
 
