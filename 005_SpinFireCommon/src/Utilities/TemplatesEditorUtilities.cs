@@ -37,7 +37,7 @@ using PageOrientation = SpinFire.Common.Utilities.PageOrientation;
 
 namespace SpinFire.Common.Utilities
 {
-	public static class TemplatesEditorUtilities
+	public static partial class TemplatesEditorUtilities
 	{
 		#region Constants
 

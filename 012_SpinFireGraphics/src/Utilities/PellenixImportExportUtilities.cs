@@ -938,7 +938,7 @@ namespace SpinFire.Graphics.Utilities
             // matrix that moves the box into the model's orientation.
             if (element.Descendants(SpinFireXmlNamespace + "ORIENTATIONX").Any())
             {
-                boundingBoxType = BoundingBoxType.ModelOrientation;
+                boundingBoxType = BoundingBoxType.Minimum;
                 var splaneX = ParsePlane(element.Descendants(SpinFireXmlNamespace + "ORIENTATIONX").First());
                 var splaneY = ParsePlane(element.Descendants(SpinFireXmlNamespace + "ORIENTATIONY").First());
                 var splaneZ = ParsePlane(element.Descendants(SpinFireXmlNamespace + "ORIENTATIONZ").First());
@@ -993,7 +993,7 @@ namespace SpinFire.Graphics.Utilities
             {
                 BoundingBoxType = boundingBoxType,
                 BoundingBox = PointConversions.ToBoundingBox(points),
-                CalculationType = CalculationType.Exact
+                CalculationType = CalculationType.BRep
             };
 
             XElement pathSFElement = element.XPathSelectElement("sf:GEOMETRY", namespaceManager);
@@ -1082,7 +1082,7 @@ namespace SpinFire.Graphics.Utilities
                     dimensionData.PropertyType = PhysicalProperty.CenterOfMass;
                     break;
                 case "surface":
-                    dimensionData.PropertyType = PhysicalProperty.Surface;
+                    dimensionData.PropertyType = PhysicalProperty.SurfaceArea;
                     break;
                 case "volume":
                     dimensionData.PropertyType = PhysicalProperty.Volume;
@@ -2136,7 +2136,7 @@ namespace SpinFire.Graphics.Utilities
                     return AngularUnit.Radians;
 
                 case "2":
-                    return AngularUnit.DegreeMinSec;
+                    return AngularUnit.DegMinSec;
 
                 case "3":
                     return AngularUnit.Grads;
@@ -2172,7 +2172,7 @@ namespace SpinFire.Graphics.Utilities
                     return AngularUnit.Radians;
 
                 case "DegreeMinSec":
-                    return AngularUnit.DegreeMinSec;
+                    return AngularUnit.DegMinSec;
 
                 case "Grads":
                     return AngularUnit.Grads;

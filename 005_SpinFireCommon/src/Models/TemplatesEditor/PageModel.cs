@@ -11,7 +11,7 @@ namespace SpinFire.Common.Models.TemplatesEditor
     /// Root of a saved template; sections and the main section are its children.
     /// </summary>
     [XmlRoot(ElementName = "Page")]
-    public class PageModel
+    public partial class PageModel
     {
         private SizeF pageSize;
         private PageOrientation orientation;

@@ -99,7 +99,7 @@ namespace SpinFire.Graphics.Models.Export
                 case LabelModel labelModel:
                     // The print date is written into the shared dictionary on each label, so every
                     // later element sees the latest value in the label's format.
-                    contentByType[LabelModel.DynamicValues.PrintDate.ToString()] =
+                    contentByType[LabelModel.DynamicValues.DateTime.ToString()] =
                         DateTime.Now.ToString(TemplatesEditorUtilities.GetDateTimeStringPattern(labelModel.DateTimeFormat));
                     // A dynamic label whose key is not in the dictionary is written as empty text.
                     string text = labelModel.Type == LabelModel.LabelType.Static 
@@ -275,7 +275,7 @@ namespace SpinFire.Graphics.Models.Export
                 catch (Exception ex)
                 {
                     // Build errors are only logged. The partially built workbook is still saved.
-                    Log.Error("Excel Export", ex.ToString());
+                    LogUtilities.LogError("Excel Export: " + ex);
                 }
 
                 using (FileStream file = new FileStream(temporaryFilePath, FileMode.Create))
