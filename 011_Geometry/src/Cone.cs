@@ -59,7 +59,7 @@ internal partial class Cone : IPointProvider<Point3D>, IFormattable, IArea, IMea
 
     /// <summary>
     /// Returns true with zero radius when all points coincide, or the circle through three selected
-    /// points when Probe can build one. Otherwise it returns false with the origin and zero radius.
+    /// points when CircularGeometry can build one. Otherwise it returns false with the origin and zero radius.
     /// </summary>
     private static bool TryFitCircle(List<Point3D> points, out Point3D center, out double radius)
     {
@@ -74,8 +74,8 @@ internal partial class Cone : IPointProvider<Point3D>, IFormattable, IArea, IMea
         Point3D third;
         if (Cone.TrySelectThreePoints(points, out first, out second, out third))
         {
-            Probe probe;
-            bool created = Probe.TryCreate(first, second, third, out probe);
+            CircularGeometry probe;
+            bool created = CircularGeometry.CircleCenterAndRadiusByThreePoints(first, second, third, out probe);
             if (created)
             {
                 center = probe.Center;

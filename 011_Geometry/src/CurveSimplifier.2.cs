@@ -17,7 +17,7 @@ internal static partial class CurveSimplifier {
     /// </summary>
     private static void BinarySlice(Point3D[] points, List<Point3D> result, int slices)
     {
-        if (!Probe.TryCreate(in points[0], in points[1], in points[2], out Probe circle)) {
+        if (!CircularGeometry.CircleCenterAndRadiusByThreePoints(in points[0], in points[1], in points[2], out CircularGeometry circle)) {
             result.Add(points[1]);
             return;
         }

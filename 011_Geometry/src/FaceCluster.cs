@@ -4,7 +4,7 @@ using SpinFire.LinearAlgebra.Primitives;
 /// <summary>
 /// The Graph is built once, from the normals given at construction.
 /// </summary>
-internal class FaceCluster : Probe {
+internal class FaceCluster : CircularGeometry {
     public List<List<int>> Loops {
         get {
             return this.f;

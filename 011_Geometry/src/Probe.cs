@@ -9,7 +9,7 @@ using SpinFire.LinearAlgebra.Primitives;
 /// <summary>
 /// A circle in space, stored as its center, plane normal and radius.
 /// </summary>
-internal class Probe : IFormattable, IArea, IPointHolder<Point3D>, IPointProvider<Point3D>, INormalHolder<Vector3D>, INormalProvider<Vector3D>
+public class CircularGeometry : IFormattable, IArea, IPointHolder<Point3D>, IPointProvider<Point3D>, INormalHolder<Vector3D>, INormalProvider<Vector3D>
 {
 	public const double Tolerance = 1E-09;
 
@@ -97,7 +97,7 @@ internal class Probe : IFormattable, IArea, IPointHolder<Point3D>, IPointProvide
 	/// The circle through three points, its normal along (second - first) x (third - first).
 	/// False when the points are (nearly) collinear or coincide.
 	/// </summary>
-	public static bool TryCreate(in Point3D first, in Point3D second, in Point3D third, out Probe circle)
+	public static bool CircleCenterAndRadiusByThreePoints(in Point3D first, in Point3D second, in Point3D third, out CircularGeometry circle)
 	{
 		Vector3D a = first - third, b = second - third;
 		Vector3D axb = a.Cross(b);
@@ -110,11 +110,11 @@ internal class Probe : IFormattable, IArea, IPointHolder<Point3D>, IPointProvide
 
 		Vector3D offset = (b * a.LengthSquared() - a * b.LengthSquared()).Cross(axb) / (2.0 * lengthSquared);
 		Point3D center = third + offset;
-		circle = new Probe(in center, (second - first).Cross(third - first).Normalize(), offset.Length());
+		circle = new CircularGeometry(in center, (second - first).Cross(third - first).Normalize(), offset.Length());
 		return true;
 	}
 
-	public Probe(in Point3D center, in Vector3D normal, double radius)
+	public CircularGeometry(in Point3D center, in Vector3D normal, double radius)
 	{
 		this.center = center;
 		this.normal = normal;

@@ -6,7 +6,7 @@ using MathNet.Numerics.LinearAlgebra;
 using SpinFire.LinearAlgebra;
 using SpinFire.LinearAlgebra.Primitives;
 
-internal partial class SphericalTriangle3D : IFormattable, IPointHolder<Point3D>, IPointProvider<Point3D>, INormalHolder<Vector3D>, INormalProvider<Vector3D>
+public partial class ArcGeometry : IFormattable, IPointHolder<Point3D>, IPointProvider<Point3D>, INormalHolder<Vector3D>, INormalProvider<Vector3D>
 {
 	private readonly Point3D vertexA;
 
@@ -32,10 +32,10 @@ internal partial class SphericalTriangle3D : IFormattable, IPointHolder<Point3D>
 	/// Fits a circle through three points and keeps the first and third points as the two vertices.
 	/// The second point only shapes the circle.
 	/// </summary>
-	public static bool TryCreate(in Point3D first, in Point3D second, in Point3D third, out SphericalTriangle3D result)
+	public static bool TryCreate(in Point3D first, in Point3D second, in Point3D third, out ArcGeometry result)
 	{
 		// When no circle can be fitted, result is null and the call returns false.
-		if (!Probe.TryCreate(in first, in second, in third, out Probe value))
+		if (!CircularGeometry.CircleCenterAndRadiusByThreePoints(in first, in second, in third, out CircularGeometry value))
 		{
 			result = null;
 			return false;
@@ -45,7 +45,7 @@ internal partial class SphericalTriangle3D : IFormattable, IPointHolder<Point3D>
 		Vector3D normal = value.Normal;
 		// The center, normal and radius come from the fitted circle, so all three vertices lie on
 		// it.
-		result = new SphericalTriangle3D(in reference, in third, in center, in normal, value.Radius);
+		result = new ArcGeometry(in reference, in third, in center, in normal, value.Radius);
 		return true;
 	}
 
@@ -65,11 +65,23 @@ internal partial class SphericalTriangle3D : IFormattable, IPointHolder<Point3D>
 	/// </summary>
 	public static double Area(in Point3D from, in Point3D to, in Point3D center, in Vector3D normal, double radius)
 	{
+		return 0.5 * radius * radius * SweptAngle(in from, in to, in center, in normal);
+	}
+
+	/// <summary>
+	/// Length of the circular arc from <paramref name="from"/> to <paramref name="to"/> counter-clockwise about
+	/// the normal: the radius times the swept angle (0 to 2 pi).
+	/// </summary>
+	public static double CalculateCircularArcLength(in Point3D from, in Point3D to, in Point3D center, in Vector3D normal, double radius)
+	{
+		return radius * SweptAngle(in from, in to, in center, in normal);
+	}
+
+	private static double SweptAngle(in Point3D from, in Point3D to, in Point3D center, in Vector3D normal)
+	{
 		Vector3D start = from - center, end = to - center;
 		double angle = Math.Atan2(start.Cross(end).Dot(normal.Normalize()), start.Dot(end));
-		if (angle < 0.0)
-			angle += 2.0 * Math.PI;
-		return 0.5 * radius * radius * angle;
+		return angle < 0.0 ? angle + 2.0 * Math.PI : angle;
 	}
 
 	public double Area()
@@ -114,7 +126,7 @@ internal partial class SphericalTriangle3D : IFormattable, IPointHolder<Point3D>
 		return stringBuilder.ToString();
 	}
 
-	public SphericalTriangle3D(in Point3D from, in Point3D to, in Point3D center, in Vector3D normal, double radius)
+	public ArcGeometry(in Point3D from, in Point3D to, in Point3D center, in Vector3D normal, double radius)
 	{
 		vertexA = from;
 		vertexB = to;

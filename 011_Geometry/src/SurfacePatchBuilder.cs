@@ -129,7 +129,7 @@ internal partial class SurfacePatchBuilder
     /// <summary>
     /// Selects the bounding volume nearest to the probe.
     /// </summary>
-    private bool SelectStartingBoundingVolume(Probe origTriangleOffsetEndingPos, out int startingBvIndex)
+    private bool SelectStartingBoundingVolume(CircularGeometry origTriangleOffsetEndingPos, out int startingBvIndex)
     {
         NearestQuery query = new NearestQuery();
         query.Owner = this;
@@ -195,7 +195,7 @@ internal partial class SurfacePatchBuilder
     /// <summary>
     /// Finds the path of bounding volumes starting near the given probe.
     /// </summary>
-    public List<FaceCluster> FindPath(Probe origTriangle, Vector3D? omitDirection = null)
+    public List<FaceCluster> FindPath(CircularGeometry origTriangle, Vector3D? omitDirection = null)
     {
         // With no patches the empty builder's null neighbour function is never called.
         if (treeTopology.Count == 0) return new List<FaceCluster>();
@@ -300,7 +300,7 @@ internal partial class SurfacePatchBuilder
     private sealed partial class NearestQuery
     {
         public SurfacePatchBuilder Owner;
-        public Probe Query;
+        public CircularGeometry Query;
         public double SquaredRadius;
     }
 

@@ -27,14 +27,14 @@ namespace SpinFire.Tests.Geometry
         [Fact]
         public void CircleThroughThreePointsAndItsSector()
         {
-            Assert.True(Probe.TryCreate(new Point3D(1, 0, 2), new Point3D(0, 1, 2), new Point3D(-1, 0, 2), out Probe circle));
+            Assert.True(CircularGeometry.CircleCenterAndRadiusByThreePoints(new Point3D(1, 0, 2), new Point3D(0, 1, 2), new Point3D(-1, 0, 2), out CircularGeometry circle));
             Assert.Equal(new Point3D(0, 0, 2), circle.Center);
             Assert.Equal(1.0, circle.Radius, 12);
             Assert.Equal(Vector3D.UnitZ, circle.Normal);
-            Assert.False(Probe.TryCreate(Point3D.Origin, new Point3D(1, 1, 1), new Point3D(2, 2, 2), out _));
+            Assert.False(CircularGeometry.CircleCenterAndRadiusByThreePoints(Point3D.Origin, new Point3D(1, 1, 1), new Point3D(2, 2, 2), out _));
 
             // A half turn counter-clockwise sweeps half the disc.
-            Assert.Equal(Math.PI / 2, SphericalTriangle3D.Area(new Point3D(1, 0, 2), new Point3D(-1, 0, 2), circle.Center, circle.Normal, 1.0), 12);
+            Assert.Equal(Math.PI / 2, ArcGeometry.Area(new Point3D(1, 0, 2), new Point3D(-1, 0, 2), circle.Center, circle.Normal, 1.0), 12);
 
             // The arc from the first through the second to the third point, walked in nine chords:
             // three quarters of the unit circle here, not the short way round.
