@@ -224,7 +224,7 @@ namespace HPS
         public bool ShowNamedStyleDefinition(string in_name, out NamedStyleDefinition out_found) { var n = Find(HPS.Type.NamedStyleDefinition, in_name); out_found = n == null ? new NamedStyleDefinition() : new NamedStyleDefinition(n); return n != null; }
         public bool ShowAllImageDefinitions(out ImageDefinition[] out_definitions) { out_definitions = All(HPS.Type.ImageDefinition, n => new ImageDefinition(n)); return out_definitions.Length > 0; }
         public bool ShowAllTextureDefinitions(out TextureDefinition[] out_definitions) { out_definitions = All(HPS.Type.TextureDefinition, n => new TextureDefinition(n)); return out_definitions.Length > 0; }
-        public ulong ShowAllLinePatternDefinitions(out LinePatternDefinition[] out_definitions) { out_definitions = All(HPS.Type.LinePatternDefinition, n => new LinePatternDefinition(n)); return (ulong)out_definitions.Length; }
+        public bool ShowAllLinePatternDefinitions(out LinePatternDefinition[] out_definitions) { out_definitions = All(HPS.Type.LinePatternDefinition, n => new LinePatternDefinition(n)); return out_definitions.Length > 0; }
         public PortfolioControl GetPortfolioControl() => new PortfolioControl(new SegmentKey(Live));
     }
 }

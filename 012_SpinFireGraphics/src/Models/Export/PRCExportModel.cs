@@ -1011,7 +1011,7 @@ public partial class PRCExportModel : ExchangeExportModel
         {
             // 2D drawings take the drawing path; everything else goes through the exchange
             // exporter, where HPS IO errors are turned into a message and a false result.
-            if (graphicsModel.Type == GraphicsType.Graphics2D)
+            if (graphicsModel.Type == DocumentType.Document2D)
             {
                 return ExportFile2D(graphicsModel as Graphics2DModel, out errorMessage);
             }
