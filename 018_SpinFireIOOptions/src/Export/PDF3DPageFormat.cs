@@ -19,5 +19,12 @@ namespace SpinFire.IO.Options.Export
 		Tabloid = 9,
 		B4ISO = 10,
 		B5ISO = 11,
+		C4 = 12,
+		C5 = 13,
+		C6 = 14,
+		B5 = 15,
+		E = 16,
+		Hagaki = 17,
+		YouPost4 = 18,
 	}
 }
