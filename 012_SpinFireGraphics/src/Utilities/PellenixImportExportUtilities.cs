@@ -425,6 +425,30 @@ namespace SpinFire.Graphics.Utilities
             data.InsertPoint = GetMidPoint(point1, point2, distanceType, offset, textOffset);
         }
 
+        /// <summary>
+        /// The text position of a two-point dimension: the midpoint of the measured points, moved off the measured
+        /// direction by the offset (within the XY plane, where legacy 2D drawings lie) and along it by the text offset.
+        /// </summary>
+        private static Point3D GetMidPoint(in Point3D point1, in Point3D point2, DistanceType distanceType, float offset, float textOffset)
+        {
+            Vector3D direction = distanceType switch
+            {
+                DistanceType.AlongX => Vector3D.UnitX,
+                DistanceType.AlongY => Vector3D.UnitY,
+                DistanceType.AlongZ => Vector3D.UnitZ,
+                _ => point2 - point1
+            };
+            direction = direction.Length() > 0 ? direction.Normalize() : Vector3D.UnitX;
+
+            // The side direction is the measured one turned a quarter turn in the XY plane; a measure along Z
+            // is moved along Y.
+            Vector3D side = new Vector3D(-direction.Y, direction.X, 0);
+            side = side.Length() > 0 ? side.Normalize() : Vector3D.UnitY;
+
+            var midPoint = new Point3D((point1.X + point2.X) / 2, (point1.Y + point2.Y) / 2, (point1.Z + point2.Z) / 2);
+            return midPoint + side * offset + direction * textOffset;
+        }
+
         private static VertexToVertexData TransferDistanceDimensionData(XElement element, XmlNamespaceManager namespaceManager)
         {
             VertexToVertexData dimensionData = new VertexToVertexData();
@@ -2307,7 +2331,7 @@ namespace SpinFire.Graphics.Utilities
                 CameraKit camera = CameraKit.GetDefault()
                     .SetTarget(targetHps)
                     .SetPosition(positionHps)
-                    .SetProjection(projection)
+                    .SetProjection(GraphicsView.GetHPSCameraProjection(projection))
                     .SetUpVector(new Vector(upVectorHps))
                     .SetField(fieldDistance, fieldDistance);
 

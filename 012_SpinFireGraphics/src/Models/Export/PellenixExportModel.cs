@@ -1190,7 +1190,7 @@ namespace SpinFire.Graphics.Models.Export
             {
                 foreach (var modelCompareModel in graphics3DModel.ModelCompareModelsByGuid.Values)
                 {
-                    if (modelCompareModel.Type == ModelCompareType.CAD)
+                    if (modelCompareModel.Type == ModelCompareType.BRep)
                         ExportToPRC(filepath: ZlpPathHelper.Combine(exportTempDirPath, $"{modelCompareModel.ID}" + ".prc"),
                         cadModel: new CADModel(modelCompareModel.CADModel),
                         cancellationToken);
@@ -1314,7 +1314,7 @@ namespace SpinFire.Graphics.Models.Export
                     {
                         // The color bar is copied from the live analysis model so the saved view
                         // matches what is shown. A missing analysis gives null.
-                        float[] tags = AnalysisGeometry.IAnalysisGraphicsModel?.AnalysisUserViewData?.ColorBar;
+                        var tags = AnalysisGeometry.IAnalysisGraphicsModel?.AnalysisUserViewData?.ColorBar;
                         analysisUserViewData.ColorBar = tags;
                     }
                 }
