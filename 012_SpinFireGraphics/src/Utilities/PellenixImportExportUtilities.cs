@@ -425,6 +425,30 @@ namespace SpinFire.Graphics.Utilities
             data.InsertPoint = GetMidPoint(point1, point2, distanceType, offset, textOffset);
         }
 
+        /// <summary>
+        /// The text position of a two-point dimension: the midpoint of the measured points, moved off the measured
+        /// direction by the offset (within the XY plane, where legacy 2D drawings lie) and along it by the text offset.
+        /// </summary>
+        private static Point3D GetMidPoint(in Point3D point1, in Point3D point2, DistanceType distanceType, float offset, float textOffset)
+        {
+            Vector3D direction = distanceType switch
+            {
+                DistanceType.AlongX => Vector3D.UnitX,
+                DistanceType.AlongY => Vector3D.UnitY,
+                DistanceType.AlongZ => Vector3D.UnitZ,
+                _ => point2 - point1
+            };
+            direction = direction.Length() > 0 ? direction.Normalize() : Vector3D.UnitX;
+
+            // The side direction is the measured one turned a quarter turn in the XY plane; a measure along Z
+            // is moved along Y.
+            Vector3D side = new Vector3D(-direction.Y, direction.X, 0);
+            side = side.Length() > 0 ? side.Normalize() : Vector3D.UnitY;
+
+            var midPoint = new Point3D((point1.X + point2.X) / 2, (point1.Y + point2.Y) / 2, (point1.Z + point2.Z) / 2);
+            return midPoint + side * offset + direction * textOffset;
+        }
+
         private static VertexToVertexData TransferDistanceDimensionData(XElement element, XmlNamespaceManager namespaceManager)
         {
             VertexToVertexData dimensionData = new VertexToVertexData();
@@ -938,7 +962,7 @@ namespace SpinFire.Graphics.Utilities
             // matrix that moves the box into the model's orientation.
             if (element.Descendants(SpinFireXmlNamespace + "ORIENTATIONX").Any())
             {
-                boundingBoxType = BoundingBoxType.ModelOrientation;
+                boundingBoxType = BoundingBoxType.Minimum;
                 var splaneX = ParsePlane(element.Descendants(SpinFireXmlNamespace + "ORIENTATIONX").First());
                 var splaneY = ParsePlane(element.Descendants(SpinFireXmlNamespace + "ORIENTATIONY").First());
                 var splaneZ = ParsePlane(element.Descendants(SpinFireXmlNamespace + "ORIENTATIONZ").First());
@@ -993,7 +1017,7 @@ namespace SpinFire.Graphics.Utilities
             {
                 BoundingBoxType = boundingBoxType,
                 BoundingBox = PointConversions.ToBoundingBox(points),
-                CalculationType = CalculationType.Exact
+                CalculationType = CalculationType.BRep
             };
 
             XElement pathSFElement = element.XPathSelectElement("sf:GEOMETRY", namespaceManager);
@@ -1082,7 +1106,7 @@ namespace SpinFire.Graphics.Utilities
                     dimensionData.PropertyType = PhysicalProperty.CenterOfMass;
                     break;
                 case "surface":
-                    dimensionData.PropertyType = PhysicalProperty.Surface;
+                    dimensionData.PropertyType = PhysicalProperty.SurfaceArea;
                     break;
                 case "volume":
                     dimensionData.PropertyType = PhysicalProperty.Volume;
@@ -2136,7 +2160,7 @@ namespace SpinFire.Graphics.Utilities
                     return AngularUnit.Radians;
 
                 case "2":
-                    return AngularUnit.DegreeMinSec;
+                    return AngularUnit.DegMinSec;
 
                 case "3":
                     return AngularUnit.Grads;
@@ -2172,7 +2196,7 @@ namespace SpinFire.Graphics.Utilities
                     return AngularUnit.Radians;
 
                 case "DegreeMinSec":
-                    return AngularUnit.DegreeMinSec;
+                    return AngularUnit.DegMinSec;
 
                 case "Grads":
                     return AngularUnit.Grads;
@@ -2307,7 +2331,7 @@ namespace SpinFire.Graphics.Utilities
                 CameraKit camera = CameraKit.GetDefault()
                     .SetTarget(targetHps)
                     .SetPosition(positionHps)
-                    .SetProjection(projection)
+                    .SetProjection(GraphicsView.GetHPSCameraProjection(projection))
                     .SetUpVector(new Vector(upVectorHps))
                     .SetField(fieldDistance, fieldDistance);
 

@@ -34,6 +34,8 @@ using SpinFire.IO.Options.Export;
 using SpinFire.IO.Utilities;
 using Guid = System.Guid;
 using Convert = System.Convert;
+using Type = System.Type;
+using ViewItemModel = SpinFire.Graphics.Models.Views.ViewItemModel;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -545,7 +547,7 @@ namespace SpinFire.Graphics.Models.Export
 
             // The export notifier is waited on with the token. A cancelled wait returns here, and
             // callers check the token afterwards.
-            FileManager.WaitForNotifier(File.ExportPRC(cadModel, filepath, m_exportPRCDefaultOptionsKit), cancellationToken, out _);
+            NotifierManager.WaitForNotifier(File.ExportPRC(cadModel, filepath, m_exportPRCDefaultOptionsKit), cancellationToken, out _);
         }
 
         /// <summary>
@@ -618,7 +620,7 @@ namespace SpinFire.Graphics.Models.Export
             // the save stops before any temp files are made and errorMessage holds the reason.
             if (!lockACT3DFile && ApplicationSettings.Default.LockACT3DFilesEnabled)
             {
-                lockedFile = FileManager.CreateLockedFileStreamForACT3DFiles(saveFilePath, out errorMessage);
+                lockedFile = ModelFileManager.CreateLockedFileStreamForACT3DFiles(saveFilePath, out errorMessage);
                 if (lockedFile == null)
                 {
                     savingTime = default(TimeSpan);
@@ -637,7 +639,7 @@ namespace SpinFire.Graphics.Models.Export
 
             try
             {
-                exportTempDirPath = TempDirectoryHelper.CreateTempDirectory(PellenixName, true);
+                exportTempDirPath = DirectoryUtilities.CreateTempDirectory(PellenixName, true);
                 ZlpIOHelper.CreateDirectory(exportTempDirPath);
                 WriteThumbnailToPng(thumbnailSource, exportTempDirPath);
 
@@ -815,7 +817,7 @@ namespace SpinFire.Graphics.Models.Export
                 // lock routes the zip through a temporary file first.
                 if (ZlpIOHelper.IsPathLong(saveFilePath) | lockACT3DFile)
                 {
-                    droppedTempDir = TempDirectoryHelper.CreateTempDirectory(PellenixName, true);
+                    droppedTempDir = DirectoryUtilities.CreateTempDirectory(PellenixName, true);
                     if (!ZlpIOHelper.DirectoryExists(droppedTempDir))
                     {
                         ZlpIOHelper.CreateDirectory(droppedTempDir);
@@ -842,7 +844,7 @@ namespace SpinFire.Graphics.Models.Export
                         // capturing file write times after establishing a lockedFile should not even happen.
                         if (exportConfigurationsModel.KeepSourceFilesLock || !ApplicationSettings.Default.LockACT3DFilesEnabled)
                         {
-                            FileManager.SetLockedFile(saveFilePath, null);
+                            ModelFileManager.SetLockedFile(saveFilePath, null);
                             lockedFile.Close();
                         }
                     }
@@ -866,7 +868,7 @@ namespace SpinFire.Graphics.Models.Export
                         {
                             if (keyValuePair.Value != null)
                             {
-                                FileManager.SetLockedFile(keyValuePair.Key, null);
+                                ModelFileManager.SetLockedFile(keyValuePair.Key, null);
                                 keyValuePair.Value.Dispose();
                             }
                         }
@@ -881,7 +883,7 @@ namespace SpinFire.Graphics.Models.Export
                         {
                             if (keyValuePair.Value != null)
                             {
-                                FileManager.SetLockedFile(keyValuePair.Key, null);
+                                ModelFileManager.SetLockedFile(keyValuePair.Key, null);
                                 keyValuePair.Value.Dispose();
                             }
                         }
@@ -916,8 +918,8 @@ namespace SpinFire.Graphics.Models.Export
             {
                 // Both temp folders are removed on success, failure and cancellation alike.
                 // droppedTempDir is null unless the long-path or locked branch ran.
-                SpinFire.IO.Utilities.DirectoryUtilities.Delete(exportTempDirPath);
-                SpinFire.IO.Utilities.DirectoryUtilities.Delete(droppedTempDir);
+                DirectoryUtilities.Delete(exportTempDirPath);
+                DirectoryUtilities.Delete(droppedTempDir);
             }
 
             savingTime = default(TimeSpan);
@@ -952,7 +954,7 @@ namespace SpinFire.Graphics.Models.Export
             Options = pellenixOptions;
             DisplayName = PellenixName;
             Prefix = "Export";
-            ExportModelType = ExportModelType.File;
+            ExportModelType = ExportModelType.ACT3D;
             m_SaveShatteredAssembly = saveShatteredAssembly;
         }
         #endregion
@@ -1003,7 +1005,7 @@ namespace SpinFire.Graphics.Models.Export
                 // skipped without throwing, so the other parts still save.
                 if (lockACT3DFile && lockedFile == null)
                 {
-                    lockedFile = FileManager.CreateLockedFileStreamForACT3DFiles(saveFilePath, out string lockErrorMessage);
+                    lockedFile = ModelFileManager.CreateLockedFileStreamForACT3DFiles(saveFilePath, out string lockErrorMessage);
                     if (lockedFile == null)
                     {
                         Execute.OnUIThread(() =>
@@ -1015,7 +1017,7 @@ namespace SpinFire.Graphics.Models.Export
                     }
                 }
 
-                exportTempDirPath = TempDirectoryHelper.CreateTempDirectory(PellenixName, true);
+                exportTempDirPath = DirectoryUtilities.CreateTempDirectory(PellenixName, true);
                 ZlpIOHelper.CreateDirectory(exportTempDirPath);
 
                 XElement act3dDocuments = new XElement("Documents");
@@ -1048,7 +1050,7 @@ namespace SpinFire.Graphics.Models.Export
 
                 if (ZlpIOHelper.IsPathLong(saveFilePath) | lockACT3DFile)
                 {
-                    droppedTempDir = TempDirectoryHelper.CreateTempDirectory(PellenixName, true);
+                    droppedTempDir = DirectoryUtilities.CreateTempDirectory(PellenixName, true);
                     if (!ZlpIOHelper.DirectoryExists(droppedTempDir))
                     {
                         ZlpIOHelper.CreateDirectory(droppedTempDir);
@@ -1079,8 +1081,8 @@ namespace SpinFire.Graphics.Models.Export
             }
             finally
             {
-                SpinFire.IO.Utilities.DirectoryUtilities.Delete(exportTempDirPath);
-                SpinFire.IO.Utilities.DirectoryUtilities.Delete(droppedTempDir);
+                DirectoryUtilities.Delete(exportTempDirPath);
+                DirectoryUtilities.Delete(droppedTempDir);
             }
         }
 
@@ -1125,7 +1127,7 @@ namespace SpinFire.Graphics.Models.Export
                 {
                     if (lockedFiles.ContainsKey(file))
                     {
-                        FileManager.SetLockedFile(file, null);
+                        ModelFileManager.SetLockedFile(file, null);
                         lockedFiles[file].Dispose();
                         lockedFiles.Remove(file);
                     }
@@ -1188,7 +1190,7 @@ namespace SpinFire.Graphics.Models.Export
             {
                 foreach (var modelCompareModel in graphics3DModel.ModelCompareModelsByGuid.Values)
                 {
-                    if (modelCompareModel.Type == ModelCompareType.CAD)
+                    if (modelCompareModel.Type == ModelCompareType.BRep)
                         ExportToPRC(filepath: ZlpPathHelper.Combine(exportTempDirPath, $"{modelCompareModel.ID}" + ".prc"),
                         cadModel: new CADModel(modelCompareModel.CADModel),
                         cancellationToken);
@@ -1312,7 +1314,7 @@ namespace SpinFire.Graphics.Models.Export
                     {
                         // The color bar is copied from the live analysis model so the saved view
                         // matches what is shown. A missing analysis gives null.
-                        float[] tags = AnalysisGeometry.IAnalysisGraphicsModel?.AnalysisUserViewData?.ColorBar;
+                        var tags = AnalysisGeometry.IAnalysisGraphicsModel?.AnalysisUserViewData?.ColorBar;
                         analysisUserViewData.ColorBar = tags;
                     }
                 }
