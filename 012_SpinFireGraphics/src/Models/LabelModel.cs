@@ -1,6 +1,7 @@
 namespace SpinFire.Graphics.Models
 {
     using HPS;
+    using SpinFire.LinearAlgebra.Primitives;
     using SpinFire.Common.Utilities;
     using SpinFire.Graphics.Layouts;
 
@@ -141,8 +142,8 @@ namespace SpinFire.Graphics.Models
             // Position is scaled by PixelWidth and PixelHeight and measured from the top-left
             // corner (-1, 1), with y growing downward. For example, x = 100 with PixelWidth 0.002
             // gives -1 + 0.2 = -0.8.
-            _labelSegmentKey.SetModellingMatrix(HPS.MatrixKit.GetDefault().Translate(-1 + Position.x * viewRectangle.PixelWidth,
-                1 - Position.y * viewRectangle.PixelHeight, 0f));
+            _labelSegmentKey.SetModellingMatrix(HPS.MatrixKit.GetDefault().Translate((float)(-1 + Position.X * viewRectangle.PixelWidth),
+                (float)(1 - Position.Y * viewRectangle.PixelHeight), 0f));
             // Moves the front copy one pixel right and one pixel down relative to the background
             // copy.
             _foregroundSegmentKey.SetModellingMatrix(HPS.MatrixKit.GetDefault().Translate(

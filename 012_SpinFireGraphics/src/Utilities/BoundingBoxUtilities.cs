@@ -586,7 +586,7 @@ namespace SpinFire.Graphics.Utilities
             }
 
             Point[] bbox = InitializeAxisAlignedBoundingBox();
-            AccumulateAxisAlignedBoundingBox(coordinateSystem.TransformToLocal(points), ref bbox);
+            AccumulateAxisAlignedBoundingBox(coordinateSystem.TransformPointsFromGlobalToRelativeCoordinateSystem(points), ref bbox);
             boundingBox = bbox.ToBoundingBox();
             return true;
         }

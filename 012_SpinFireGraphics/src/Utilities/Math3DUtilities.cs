@@ -1279,6 +1279,49 @@ namespace SpinFire.Graphics.Utilities
         }
 
         /// <summary>
+        /// Surface area, enclosed volume and centre of meshes given as point and face lists (each
+        /// face a count followed by that many indices, fanned into triangles). With checkVolume the
+        /// volume and its centre of mass are worked out, and closedVolume tells whether the surface
+        /// encloses any; otherwise the centre is the area-weighted centre of the surface (NaN
+        /// when there is no area).
+        /// </summary>
+        public static void GetPhysicalProperties(List<Point[]> pointLists, List<int[]> faceLists, bool checkVolume,
+                     out Point centerPoint, out double surfaceArea, out double volume, out bool closedVolume)
+        {
+            surfaceArea = 0;
+            volume = 0;
+            double[] areaSum = new double[3], volumeSum = new double[3];
+            for (int i = 0; i < pointLists.Count; i++)
+            {
+                Point[] points = pointLists[i];
+                int[] faces = faceLists[i];
+                for (int j = 0; j < faces.Length; j += faces[j] + 1)
+                {
+                    for (int t = 1; t < faces[j] - 1; t++)
+                    {
+                        Point p0 = points[faces[j + 1]], p1 = points[faces[j + 1 + t]], p2 = points[faces[j + 2 + t]];
+                        double area = TriangleArea(p0, p1, p2);
+                        double signedVolume = checkVolume ? new Vector(p0).Dot(new Vector(p1).Cross(new Vector(p2))) / 6.0 : 0;
+                        surfaceArea += area;
+                        volume += signedVolume;
+                        double[] sum = { (double)p0.x + p1.x + p2.x, (double)p0.y + p1.y + p2.y, (double)p0.z + p1.z + p2.z };
+                        for (int c = 0; c < 3; c++)
+                        {
+                            areaSum[c] += area * sum[c] / 3.0;
+                            volumeSum[c] += signedVolume * sum[c] / 4.0;
+                        }
+                    }
+                }
+            }
+
+            closedVolume = checkVolume && System.Math.Abs(volume) > Epsilon;
+            double[] center = closedVolume ? volumeSum : areaSum;
+            double weight = closedVolume ? volume : surfaceArea;
+            centerPoint = new Point((float)(center[0] / weight), (float)(center[1] / weight), (float)(center[2] / weight));
+            volume = System.Math.Abs(volume);
+        }
+
+        /// <summary>
         /// Returns the area of the 2D closed polygon composed of the given 3D points.
         /// </summary>
         /// <returns></returns>

@@ -58,7 +58,7 @@ public class ArcCenterCoordinatesModel : LengthDimensionModel
         // otherwise in world coordinates.
         var arcCenter = relativeCoordinateSystem is null
             ? _arcCenterCoordinatesData.ArcCenter.e()
-            : relativeCoordinateSystem.GetRelativePosition(_arcCenterCoordinatesData.ArcCenter.e());
+            : relativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(_arcCenterCoordinatesData.ArcCenter.e());
         // Example: a centre at (1, 2, 0) with scale 25.4 is shown as (25.4, 50.8, 0).
         arcCenter *= (float)MarkupData.MarkupGeometryScale;
 

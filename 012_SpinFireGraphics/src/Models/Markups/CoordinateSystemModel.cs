@@ -580,6 +580,10 @@ namespace SpinFire.Graphics.Models.Markups
             }            
         }
 
+        internal Point[] GetPointsInTransformedCoordinateSpace(Point[] points) => TransformPointsFromGlobalToRelativeCoordinateSystem(points);
+
+        internal Vector[] TransformAndNormalize(Vector[] vectors) => TransformPointsFromGlobalToRelativeCoordinateSystem(vectors).Select(v => v.Normalize()).ToArray();
+
         internal Point[] TransformPointsFromGlobalToRelativeCoordinateSystem(Point[] points)
         {
             if (this is GlobalCoordinatesModel)
@@ -946,7 +950,7 @@ namespace SpinFire.Graphics.Models.Markups
             {
                 ObservableCache.Transaction(() =>
                 {
-                    _origin = PointUtilities.ToPoint(ref hit.Position);
+                    _origin = PointConversions.ToHpsPoint(ref hit.Position);
                     Cache.Invalidate();
                     UpdateAxis(normal.Normalize());
                 });
@@ -955,7 +959,7 @@ namespace SpinFire.Graphics.Models.Markups
                 return;
             }
 
-            _origin = PointUtilities.ToPoint(ref hit.Position);
+            _origin = PointConversions.ToHpsPoint(ref hit.Position);
             Cache.Invalidate();
         }
 

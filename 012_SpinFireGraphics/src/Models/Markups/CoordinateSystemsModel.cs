@@ -124,7 +124,7 @@ namespace SpinFire.Graphics.Models.Markups
                 csm.SetModellingMatrixElements(elements);
                 // Follows the construction and references setting, so new systems show only when
                 // it is ShowAll.
-                csm.Visible = (Graphics3DModel.ConstructionAndReferences == ConstructionAndReferences.ShowAll ? true : false);
+                csm.Visible = (Graphics3DModel.ConstructionAndReferences == ConstructionAndReferences.ImportAndShow ? true : false);
                 AddMarkupModel(csm);
             }
         }

@@ -32,7 +32,7 @@ namespace SpinFire.Graphics.Models.Markups
             // coordinate system when there is one. This is set before the base builds the graphics
             // so the base can use it.
             RelativePreAnchorPoint2 = RelativeCoordinateSystem != null
-                ? new HPS.Point(RelativeCoordinateSystem.GetPointRelativeTo(
+                ? new HPS.Point(RelativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(
                     new HPS.Vector(_distanceBetweenTwoSurfacesData.EdgePoint.ToHpsPoint())))
                 : _distanceBetweenTwoSurfacesData.EdgePoint.ToHpsPoint();
 

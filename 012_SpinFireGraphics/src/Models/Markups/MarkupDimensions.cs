@@ -11,6 +11,7 @@ using SpinFire.IO.Data.Markups.Circular;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.Visualize;
+using SpinFire.Visualize.Utilities;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -140,8 +141,8 @@ namespace SpinFire.Graphics.Models.Markups
             // The leader runs from the note's insert point to the centre of mass, which points the
             // note at the computed mass centre rather than at any picked geometry.
             leaderLineModel.DrawLeader(
-                SpinFire.Visualize.Utilities.Conversions.ToPoint(InsertPoint),
-                SpinFire.Visualize.Utilities.Conversions.ToPoint(_weightDimensionData.CenterOfMass));
+                InsertPoint.ToHpsPoint(),
+                _weightDimensionData.CenterOfMass.ToHpsPoint());
             markupGraphicsModel.Items.Add(leaderLineModel);
 
             return markupGraphicsModel;
@@ -167,7 +168,7 @@ namespace SpinFire.Graphics.Models.Markups
             Graphics3DModel graphicsModel,
             in Point3D insertPoint,
             PhysicalProperty propertyType,
-            MassProperties3DCalculationResult massProps,
+            ProximityToSurfaceInformation massProps,
             PhysicalPropertiesData.PhysicalPropertiesCalculationData calculationData,
             PhysicalPropertiesData.SelectedMaterial[] selectedMaterials,
             in Point3D graphicsInsertPoint
@@ -247,6 +248,14 @@ namespace SpinFire.Graphics.Models.Markups
             base.InitializeDefaultMarkupData(markupData, graphicsModel);
         }
         #endregion // Methods
+
+        public WeightDimensionModel(Graphics3DModel graphics3DModel, WeightDimensionData weightDimensionData)
+            : base(MarkupType.Weight, graphics3DModel, weightDimensionData)
+        {
+            _graphics3DModel = graphics3DModel;
+            _weightDimensionData = weightDimensionData;
+            _weightUnit = graphics3DModel.WeightUnit;
+        }
     }
 
     /// <summary>
@@ -431,18 +440,18 @@ namespace SpinFire.Graphics.Models.Markups
             MarkupGraphicsModel markupGraphicsModel = base.CreateMarkupGraphicsModel(graphicsView);
 
             // Both edge highlights are linked to the same insert point.
-            Point p = SpinFire.Visualize.Utilities.Conversions.ToPoint(InsertPoint);
+            Point p = InsertPoint.ToHpsPoint();
 
             var hpsLine = new LineModel(markupGraphicsModel.MarkupSegment);
             hpsLine.CreateHighlightedLineModel(
                 markupGraphicsModel,
-                SpinFire.Visualize.Utilities.Conversions.ToPoints(_minimumDistanceBetweenEdgesData.FirstEdgePoints),
+                _minimumDistanceBetweenEdgesData.FirstEdgePoints.ToHpsPoints(),
                 p);
 
             var hpsLine2 = new LineModel(markupGraphicsModel.MarkupSegment);
             hpsLine2.CreateHighlightedLineModel(
                 markupGraphicsModel,
-                SpinFire.Visualize.Utilities.Conversions.ToPoints(_minimumDistanceBetweenEdgesData.SecondEdgePoints),
+                _minimumDistanceBetweenEdgesData.SecondEdgePoints.ToHpsPoints(),
                 p);
 
             return markupGraphicsModel;
@@ -548,8 +557,8 @@ namespace SpinFire.Graphics.Models.Markups
             anglePoint1 = Point.Zero();
             // Only the middle point matters for a draft angle. It is expressed relative to the
             // insert point, and the other two angle points are left at the origin.
-            anglePoint2 = new Point(SpinFire.Visualize.Utilities.Conversions.ToPoint(_draftAngleData.MiddlePoint) -
-                                    SpinFire.Visualize.Utilities.Conversions.ToPoint(InsertPoint));
+            anglePoint2 = new Point(_draftAngleData.MiddlePoint.ToHpsPoint() -
+                                    InsertPoint.ToHpsPoint());
             anglePoint3 = Point.Zero();
         }
 
@@ -628,7 +637,7 @@ namespace SpinFire.Graphics.Models.Markups
                     string toolTip = GetResponseToolTip(thicknessMeasure, assemblyList);
 
                     return CreateMinimumThicknessMarkup(_graphics3DModel,
-                        SpinFire.Visualize.Utilities.Conversions.ToPoints(aggregatePoints),
+                        aggregatePoints.ToPoint3Ds(),
                         toolTip);
                 }
 
@@ -642,8 +651,8 @@ namespace SpinFire.Graphics.Models.Markups
             assemblyList[0].GetBounds(ref boundingBox, _graphics3DModel.SelectedGraphics3DView);
 
             return _graphics3DModel.CreatePlaceholderMarkup(
-                SpinFire.Visualize.Utilities.Conversions.ToPoint3D(boundingBox[0]),
-                SpinFire.Visualize.Utilities.Conversions.ToPoint3D(Point.Midpoint(boundingBox[0], boundingBox[1])),
+                boundingBox[0].ToPoint3D(),
+                Point.Midpoint(boundingBox[0], boundingBox[1]).ToPoint3D(),
                 createMinimumThicknessMarkup,
                 out cancellationTokenSource);
         }
@@ -688,7 +697,7 @@ namespace SpinFire.Graphics.Models.Markups
                 int[] faceList;
                 firstAssemblyItemModels[index].CreateAggregateShell(out vertices, out faceList,
                     false);
-                brepData[index] = new BRepData(SpinFire.Visualize.Utilities.Conversions.ToPoints(vertices), faceList);
+                brepData[index] = new BRepData(vertices.ToPoint3Ds(), faceList);
             }
 
             var finalBRep = new BRepData(brepData);
@@ -739,8 +748,8 @@ namespace SpinFire.Graphics.Models.Markups
             firstAssemblyItems[0].GetBounds(ref boundingBox, _graphics3DModel.SelectedGraphics3DView);
 
             return _graphics3DModel.CreatePlaceholderMarkup(
-                SpinFire.Visualize.Utilities.Conversions.ToPoint3D(boundingBox[0]),
-                SpinFire.Visualize.Utilities.Conversions.ToPoint3D(Point.Midpoint(boundingBox[0], boundingBox[1])),
+                boundingBox[0].ToPoint3D(),
+                Point.Midpoint(boundingBox[0], boundingBox[1]).ToPoint3D(),
                 createMinimumDistanceMarkup,
                 out cancellationTokenSource);
         }

@@ -140,7 +140,7 @@ namespace SpinFire.Graphics.Models.Markups
                     Name = MarkupUtilities.FormatCenterOfMass( (Graphics3DModel)MarkupGroupModel.GraphicsModel, LengthUnit, DisplayUnits, m_physpropData.CenterOfMass, DecimalPlaces);
                     break;
 
-                case PhysicalProperty.AllProperties:
+                case PhysicalProperty.All:
                     Name = MarkupUtilities.FormatAllProperties( (Graphics3DModel)MarkupGroupModel.GraphicsModel, LengthUnit, DisplayUnits,
                                                                 m_physpropData.Volume, m_physpropData.Surface, m_physpropData.CenterOfMass, DecimalPlaces );
                     break;
@@ -148,5 +148,11 @@ namespace SpinFire.Graphics.Models.Markups
         }
 
         #endregion //Private Methods
+
+        public PhysicalPropertiesModel( Graphics3DModel graphics3DModel, PhysicalPropertiesData physpropData )
+            : base( MarkupType.PhysicalProperties, graphics3DModel, physpropData )
+        {
+            m_physpropData = physpropData;
+        }
     }
 }

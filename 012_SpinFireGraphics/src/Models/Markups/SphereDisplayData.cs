@@ -10,6 +10,7 @@ internal partial class SphereDisplayData
 {
    private readonly Dictionary<string, SelectedMaterial> _materialList;
    private readonly double _height;
+   private SphereOperations.Parameters _parameters;
 
    public Dictionary<string, SelectedMaterial> MaterialList => _materialList;
 

@@ -22,5 +22,20 @@ namespace SpinFire.Graphics.Models.Markups
         {
             _graphics3DModel = graphics3DModel;
         }
+
+        /// <summary>
+        /// A found pair of points becomes the markup's anchors with the note halfway between them;
+        /// the tool tip (what was measured against what) is kept as the description.
+        /// </summary>
+        protected static MarkupModel CreateFound(SurfacePartSelectionModel markupModel, Point3D[] points, string toolTip)
+        {
+            var data = (DistanceData)markupModel.MarkupData;
+            data.AnchorPoint1 = points[0];
+            data.AnchorPoint2 = points[1];
+            data.InsertPoint = Point3D.Midpoint(points[0], points[1]);
+            data.Description = toolTip;
+            markupModel.Initialize();
+            return markupModel;
+        }
     }
 }

@@ -24,7 +24,7 @@ namespace SpinFire.Graphics.Models.Markups
             // vector and then turned back into a point. Otherwise the edge point is used as is.
             // This has to run before the base call, which reads RelativePreAnchorPoint2.
             RelativePreAnchorPoint2 = RelativeCoordinateSystem!=null 
-                ? new HPS.Point(RelativeCoordinateSystem.TransformFrom(new HPS.Vector(m_surfacePointToEdgeData.EdgePoint.ToHpsPoint()))) 
+                ? new HPS.Point(RelativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(new HPS.Vector(m_surfacePointToEdgeData.EdgePoint.ToHpsPoint()))) 
                 : m_surfacePointToEdgeData.EdgePoint.ToHpsPoint();
 
             return base.CreateMarkupGraphicsModel(graphicsView);

@@ -206,7 +206,7 @@ namespace SpinFire.Graphics.Models.Markups
             // Only PMI models show the center relative to the coordinate system. Other models show
             // the raw center.
             var anchorPoint = MarkupGroupModel.GraphicsModel.Type == GraphicsModel.GraphicsModelType.PMI
-                            ? (Point)RelativeCoordinateSystem.Transform(_arcDimensionData.Center.ToHpsPoint())
+                            ? RelativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(_arcDimensionData.Center.ToHpsPoint())
                             : (Point)_arcDimensionData.Center.ToHpsPoint();
 
             // Center, radius and length are all multiplied by the same geometry scale. For

@@ -92,7 +92,7 @@ namespace SpinFire.Graphics.Models.Markups
             // exists, whatever the model type.
             var anchorPoint = RelativeCoordinateSystem is null 
                 ? (Point)_boundaryCenterByEdgesData.CenterPoint.ToHpsPoint()
-                : (Point)RelativeCoordinateSystem.Transform(_boundaryCenterByEdgesData.CenterPoint.ToHpsPoint());
+                : RelativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(_boundaryCenterByEdgesData.CenterPoint.ToHpsPoint());
 
             // The coordinates are scaled after the transform, so the shown numbers are in scaled
             // units.
