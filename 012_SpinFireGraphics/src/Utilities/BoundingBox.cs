@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.LinearAlgebra.Primitives;
+using SpinFire.Visualize.Utilities;
 using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 
 namespace SpinFire.Graphics.Utilities
@@ -17,6 +18,15 @@ namespace SpinFire.Graphics.Utilities
             Min = min;
             Max = max;
         }
+
+        /// <summary>The box around all the given boxes.</summary>
+        public BoundingBox(BoundingBox[] boxes)
+            : this(new Point3D(boxes.Min(b => b.Min.X), boxes.Min(b => b.Min.Y), boxes.Min(b => b.Min.Z)),
+                   new Point3D(boxes.Max(b => b.Max.X), boxes.Max(b => b.Max.Y), boxes.Max(b => b.Max.Z)))
+        {
+        }
+
+        public BoundingBox Merge(BoundingBox other) => new BoundingBox(new[] { this, other });
     }
 
     /// <summary>The box of an assembly item's geometry in world space, as the item caches it per view; null when it has none.</summary>

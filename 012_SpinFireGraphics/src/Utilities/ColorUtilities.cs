@@ -200,7 +200,7 @@ namespace SpinFire.Graphics.Utilities
 			return result;
 		}
 
-		public static bool SetColorValue(ref HPS.RGBAColor rgbaColorField, System.Windows.Media.Color colorValue)
+		public static bool SetColorValue(ref this HPS.RGBAColor rgbaColorField, System.Windows.Media.Color colorValue)
 		{
 			var updatedColor = RGBAColorFromColor(colorValue);
 			if (rgbaColorField != updatedColor)

@@ -27,7 +27,7 @@ namespace SpinFire.Graphics.Utilities
         /// <summary>Segments below a segment of this name hold geometry the user (or a script) drew, not the model's.</summary>
         public const string UserGeometrySegmentName = "UserGeometry";
 
-        public enum PointType { None, Vertex, Mesh, Line, Edge, Polyline, MidPoint, ArcPoint, ArcCenter, Drawing }
+        public enum PointType { None, Vertex, Mesh, Line, Edge, Polyline, MidPoint, Midpoint = MidPoint, ArcPoint, ArcCenter, Drawing }
 
         /// <summary>How a selected point was found, with the geometry it was found on.</summary>
         public class PointSelectionData

@@ -6,7 +6,7 @@ using SpinFire.Graphics.EventArguments;
 
 namespace SpinFire.Graphics.Collections.Generic
 {
-	public static class ExtendedObservableCache
+	public static partial class ExtendedObservableCache
 	{
 		#region "Extension Methods"
 		/// <summary>

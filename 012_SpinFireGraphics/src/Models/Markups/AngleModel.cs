@@ -139,8 +139,8 @@ namespace SpinFire.Graphics.Models.Markups
 
             LeaderLineModel leaderModel =
                 new LeaderLineModel( m_graphicsModel, markupGraphicsModel.MarkupSegment, LineColor,
-                                     drawTextInBackground: false, fadeArrowHead: false, arrowHeadColor: null, 
-                                     solidArrowHead: false, drawFilled: true, arrowCustomizable: false );
+                                     lockLineColor: false, showArrow: true, arrowColor: null, 
+                                     lockArrowColor: false, showCircle: true, showExtendedLine: false );
 
             // The leader is drawn from the origin to the arc's offset middle point, then moved by
             // the markup translation when needed.

@@ -51,6 +51,20 @@ namespace SpinFire.Graphics.Models.Markups
             return closestPoint;
         }
 
+        /// <summary>
+        /// Distance from the anchor to the nearest point of the shell, whose points are taken into
+        /// world space by the matrix; double.MaxValue when the shell has no face.
+        /// </summary>
+        private static double DistanceToAnchorPoint( in Point3D anchorPoint, ShellKey shell, MatrixKit netModellingMatrix, out Point3D shellPoint )
+        {
+            shell.ShowPoints( out Point[] points );
+            shell.ShowFacelist( out int[] faceList );
+            var anchor = new BRepData( new[] { anchorPoint }, new[] { 3, 0, 0, 0 } );
+            bool found = Math3DUtilities.MinimumDistanceBetweenBreps( anchor, new BRepData( netModellingMatrix.Transform( points ).ToPoint3Ds(), faceList ),
+                out double distance, out _, out shellPoint, System.Threading.CancellationToken.None );
+            return found ? distance : double.MaxValue;
+        }
+
         public AutoNoteModel( Graphics3DModel graphics3DModel ) :
             base( MarkupModel.MarkupType.Anchor3DNote, graphics3DModel, new SpinFire.IO.Data.Markups.Linear.DistanceData() ) {}
     }

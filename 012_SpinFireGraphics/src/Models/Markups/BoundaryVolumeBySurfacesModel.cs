@@ -138,7 +138,7 @@ namespace SpinFire.Graphics.Models.Markups
             if (HasShell)
             {
                 var shellKit = new ShellKit();
-                shellKit.SetPoints(_boundaryVolumeBySurfacesData.VolumeShellPointList.ToHoopsPoints());
+                shellKit.SetPoints(_boundaryVolumeBySurfacesData.VolumeShellPointList.ToHpsPoints());
                 shellKit.SetFacelist(_boundaryVolumeBySurfacesData.VolumeShellFaceList);
                 var rootModel =
                     new HighlightedShellModel(MarkupGroupModel.GraphicsModel, _apdModel.MarkupSegment);

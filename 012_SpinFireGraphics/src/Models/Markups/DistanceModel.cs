@@ -125,11 +125,11 @@ namespace SpinFire.Graphics.Models.Markups
                 {
                     // Axis distances compare the points in the relative frame, so with a user
                     // coordinate system they measure along its axes, not the world axes.
-                    case XDistance:
+                    case AlongX:
                         return Math.Abs(RelativeAnchorPoint1.x - RelativeAnchorPoint2.x);
-                    case YDistance:
+                    case AlongY:
                         return Math.Abs(RelativeAnchorPoint1.y - RelativeAnchorPoint2.y);
-                    case ZDistance:
+                    case AlongZ:
                         return Math.Abs(RelativeAnchorPoint1.z - RelativeAnchorPoint2.z);
                     // CoplanarDistance reads the coplanar points, which are set outside this
                     // class. The other types read the relative anchor points.
@@ -174,7 +174,7 @@ namespace SpinFire.Graphics.Models.Markups
                 markupGraphicsModel.MarkupSegment.GetModellingMatrixControl().SetElements(RelativeCoordinateSystem.GetOrientationMatrixElements());
             }
 
-            CreateMarkupNoteText(markupGraphicsModel, graphicsView, isSimple: true);
+            CreateMarkupNoteText(markupGraphicsModel, graphicsView, null, true);
 
             // relative translation vector
             var relativeVector = RelativeAnchorPoint2 - RelativeAnchorPoint1;
@@ -193,7 +193,7 @@ namespace SpinFire.Graphics.Models.Markups
 
             if (RelativePreAnchorPoint1.HasValue)
             {
-                var leaderLineModel = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, hasArrow: false, isDashed: true);
+                var leaderLineModel = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, showArrow: false, isDashed: true);
                 // The dashed pre-anchor leader is drawn from the origin and then moved to anchor
                 // 1, so its shape is the offset of the pre-anchor from the insert point. The locks
                 // keep later moves from shifting it.
@@ -206,7 +206,7 @@ namespace SpinFire.Graphics.Models.Markups
 
             if (RelativePreAnchorPoint2.HasValue)
             {
-                var leaderLineModel = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, hasArrow: false, isDashed: true);
+                var leaderLineModel = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, showArrow: false, isDashed: true);
                 leaderLineModel.DrawLeader(HPS.Point.Origin(), new HPS.Point(RelativePreAnchorPoint2.Value - RelativeInsertPoint));
                 var translationVector = (RelativeAnchorPoint2 - RelativeInsertPoint);
                 leaderLineModel.Translate(translationVector);
@@ -217,7 +217,7 @@ namespace SpinFire.Graphics.Models.Markups
             // distance line
             var distanceLineModel = new DistanceLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, ArrowColor);
 
-            var distanceLeaderLineModel = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, hasArrow: false, isDashed: false);
+            var distanceLeaderLineModel = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, showArrow: false, isDashed: false);
             var distanceLeaderLineAnchorPoint = HPS.Point.Origin();
 
             // Each case places the dimension line at the midpoint of the two anchors along the

@@ -1,4 +1,5 @@
 using HPS;
+using SpinFire.Visualize.Utilities;
 using SpinFire.Geometry;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Utilities;
@@ -34,7 +35,7 @@ namespace SpinFire.Graphics.Models.Markups
             var edgeLength = 0.0;
             if (isTrimmed)
             {
-                edgeLength = edgePoints.ToUtilityPoints().CalculateCurveLength();
+                edgeLength = edgePoints.ToPoint3Ds().CalculateCurveLength();
                 isBRepUsed = false;
             }
             else
@@ -49,7 +50,7 @@ namespace SpinFire.Graphics.Models.Markups
                 }
                 else
                 {
-                    edgeLength = edgePoints.ToUtilityPoints().CalculateCurveLength();
+                    edgeLength = edgePoints.ToPoint3Ds().CalculateCurveLength();
                     isBRepUsed = false;
                 }
             }
@@ -62,7 +63,7 @@ namespace SpinFire.Graphics.Models.Markups
         /// </summary>
         public static EdgeLengthModel Create<TGraphicsModel>(TGraphicsModel graphicsModel, Point3D[] edgePoints, bool isTrimmed, HPS.Component selectedComponent, in Point3D insertPoint, in Point3D selectionPoint, double geometryScale) where TGraphicsModel : GraphicsModel
         {
-            var length = Math3DUtilities.CalculateEdgeLengthFromComponent(selectedComponent, edgePoints.ToPointArray(), isTrimmed, out var isBRepUsed);
+            var length = Math3DUtilities.CalculateEdgeLengthFromComponent(selectedComponent, edgePoints.ToHpsPoints(), isTrimmed, out var isBRepUsed);
             edgePoints.CreateAnchorPoint(selectionPoint, out var anchorPoint);
 
             var edgeLengthData = new EdgeLengthData()

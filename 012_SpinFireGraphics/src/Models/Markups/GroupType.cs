@@ -5,6 +5,7 @@ namespace SpinFire.Graphics.Models.Markups
     /// </summary>
     public enum GroupType
     {
+        None = 0,
         Notes = 1,
         Dimensions = 1 << 1,
         CoordinateSystems = 1 << 2,

@@ -30,7 +30,7 @@ namespace SpinFire.Graphics.Models.Markups
         /// <summary>
         /// Gets the polyline points.
         /// </summary>
-        public Point[] Points => Line2DData.Points.ToPoint();
+        public Point[] Points => Line2DData.Points.ToHpsPoints();
 
         /// <summary>
         /// Gets or sets the line weight.

@@ -30,7 +30,7 @@ namespace SpinFire.Graphics.Models.Markups
         protected override MarkupGraphicsModel CreateMarkupGraphicsModel(GraphicsView graphicsView) 
         {
             var markupGraphicsModel = new MarkupGraphicsModel(MarkupIndex, graphicsView);
-            CreateMarkupNoteText(markupGraphicsModel, graphicsView, overlayModel: null, shouldAdjustOffset: true);
+            CreateMarkupNoteText(markupGraphicsModel, graphicsView, null, true);
 
             return markupGraphicsModel;
         }

@@ -64,9 +64,9 @@ namespace SpinFire.Graphics.Models.Markups
 
             LeaderLineModel arrowModel =
                 new LeaderLineModel( graphicsView.GraphicsModel, markupModel.MarkupSegment, LineColor,
-                                     drawTextInBackground: false, fadeArrowHead: false, 
-                                     arrowHeadColor: ArrowColor, solidArrowHead: false, drawFilled: true, 
-                                     arrowCustomizable: false );
+                                     lockLineColor: false, showArrow: true, 
+                                     arrowColor: ArrowColor, lockArrowColor: false, showCircle: true, 
+                                     showExtendedLine: false );
 
             arrowModel.DrawLeader( InsertPoint.ToHpsPoint(), m_physpropData.CenterOfMass.ToHpsPoint() );
 

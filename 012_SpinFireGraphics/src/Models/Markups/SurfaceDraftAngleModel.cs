@@ -1,4 +1,5 @@
 using SpinFire.Graphics.Utilities;
+using SpinFire.Visualize.Utilities;
 using SpinFire.IO.Data.Markups;
 using SpinFire.IO.Data.Markups.Angular;
 using SpinFire.IO.Data.Markups.Angular;
@@ -38,7 +39,7 @@ namespace SpinFire.Graphics.Models.Markups
 
             var surfaceNormal = _surfaceDraftAngleData.SurfaceNormal;
             var axisDirection = _axisVector * AxisMultiplier;
-            var nonTransformedAxisDirection = axisDirection.ToLinearAlgebraVector();
+            var nonTransformedAxisDirection = axisDirection.ToVector3D();
 
             _surfaceTangentVector = CalculateSurfaceTangentVector(surfaceNormal, nonTransformedAxisDirection);
             _surfaceDraftAngleData.Angle = System.Math.PI / 2 - surfaceNormal.AngleWith(nonTransformedAxisDirection);

@@ -128,7 +128,7 @@ namespace SpinFire.Graphics.Models.Markups
             else
             {
                 rotationAxis = startCircleCenter - intersectionPoint;
-                rotationAxis = rotationAxis.Cross(tubeSection.StartCircleDirection.ToHOOPSVector());
+                rotationAxis = rotationAxis.Cross(tubeSection.StartCircleDirection.ToHpsVector());
                 rotationAxis = rotationAxis.Normalize();
             }
             var matrix = Math3DUtilities.RotateOffAxis(rotationAxis, intersectionPoint, (float)(bendAngle / 2));

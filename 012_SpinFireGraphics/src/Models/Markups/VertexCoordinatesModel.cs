@@ -27,8 +27,8 @@ namespace SpinFire.Graphics.Models.Markups
             this.CreateMarkupNoteText(markupGraphicsModel, graphicsView);
 
             var leaderLineGraphicModel = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor,
-                false, true, ArrowColor) { IsArrowAsFixed = true };
-            leaderLineGraphicModel.DrawLeader(this.InsertPoint.ToHOOPSPointOrVector(), this.Vertex);
+                false, true, ArrowColor);
+            leaderLineGraphicModel.DrawLeader(this.InsertPoint.ToHpsPoint(), this.Vertex);
             markupGraphicsModel.Items.Add(leaderLineGraphicModel);
 
             return markupGraphicsModel;

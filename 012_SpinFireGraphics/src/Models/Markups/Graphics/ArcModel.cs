@@ -124,9 +124,9 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             if (Circle3DExtendedInfo.TryFromThreePoints(ref startPoint, ref pointB, ref endPoint, ref infoHolder))
             {
                 Point3D centerArc = infoHolder.CenterPoint;
-                arcCenter = centerArc.HPSPointFromPoint();
+                arcCenter = centerArc.ToHpsPoint();
                 Vector3D normalArc = infoHolder.Normal;
-                direction = normalArc.HPSVectorFromVector();
+                direction = normalArc.ToHpsVector();
             }
             else
             {

@@ -19,7 +19,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
 
             // Pushing the named style gives the circle the same look as selected edges; the circle
             // is drawn as an edge, which is why faces are hidden and edges shown below.
-            this._segment.GetStyleControl().PushNamed(Managers.HealingManager.GetStyleString(Managers.HealingManager.Style.SelectedEdge));
+            this._segment.GetStyleControl().PushNamed(Managers.StyleManager.GetStyleName(Managers.StyleManager.Style.SelectedEdge));
 
             // Needs _segment already created, because SetDepthRange writes to it.
             SetDepthRange();

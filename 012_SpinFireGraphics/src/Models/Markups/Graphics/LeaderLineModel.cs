@@ -18,6 +18,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
         private readonly bool                    _showExtendedLine;
         private readonly bool                    _lockLineColor;
         private readonly bool                    _lockArrowColor;
+        private readonly bool                    _isDashed;
         private          GraphicsModel           _graphicsModel;
         private          HPS.SegmentKey          _leaderSegment;
         private          HPS.SegmentKey          _extendedLineSegment;
@@ -87,7 +88,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
                 // With no arrow color, the named leader pattern is used instead of a pattern made
                 // from one solid color.
                 this._leaderSegment.GetLineAttributeControl().SetPattern(this._arrowColor.HasValue ? this._graphicsModel.StyleManager.GetLeaderLineStyle(_arrowColor.Value)
-                                                                                                   : Managers.HealingManager.GetLinePatternDefinitionString(Managers.HealingManager.LinePatternDefinition.Leader));
+                                                                                                   : Managers.StyleManager.GetLinePatternDefinition(Managers.StyleManager.LinePatternDefinition.Leader));
             }
         }
         
@@ -107,6 +108,8 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
 
             _leaderLineKey = this._leaderSegment.InsertLine(_anchorPointOffset, textInsertionPoint);
             SetArrowPattern();
+            if (_isDashed)
+                this._leaderSegment.GetLineAttributeControl().SetPattern(Managers.StyleManager.GetLinePatternDefinition(Managers.StyleManager.LinePatternDefinition.Dashed));
 
             if (_showExtendedLine)
             {
@@ -288,12 +291,13 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
         public LeaderLineModel(GraphicsModel          graphicsModel, 
                                HPS.SegmentKey         markupSegment, 
                                System.Windows.Media.Color lineColor, 
-                               bool                   lockLineColor,
-                               bool                   showArrow,
+                               bool                   lockLineColor = false,
+                               bool                   showArrow = true,
                                System.Windows.Media.Color? arrowColor = null,
                                bool                   lockArrowColor = false,
                                bool                   showCircle = true,
-                               bool                   showExtendedLine = false)
+                               bool                   showExtendedLine = false,
+                               bool                   isDashed = false)
             : base(markupSegment)
         {
             this._graphicsModel = graphicsModel;
@@ -306,6 +310,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             this._lockArrowColor = lockArrowColor || (!this._arrowColor.HasValue);
             this._showCircle    = showCircle;
             this._showExtendedLine = showExtendedLine;
+            this._isDashed = isDashed;
             // By default the anchor stays put while the rest of the leader is dragged.
             LockAnchorX  = true;
             LockAnchorY  = true;

@@ -34,7 +34,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             switch (capStyle)
             {
                 case CapStyle.Arrow:
-                    return isStart ? GlyphUtilities.Glyph.SolidTriangleUpArrow : GlyphUtilities.Glyph.SolidTriangleDownArrow;
+                    return isStart ? GlyphUtilities.Glyph.SolidTriangleLeft : GlyphUtilities.Glyph.SolidTriangleRight;
                 case CapStyle.Diamond:
                     return GlyphUtilities.Glyph.SolidDiamond;
                 case CapStyle.Circle:

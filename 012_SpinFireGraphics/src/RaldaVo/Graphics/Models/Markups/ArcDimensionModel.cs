@@ -302,7 +302,7 @@ namespace SpinFire.Graphics.Models.Markups
             var markupGraphicsModel = new MarkupGraphicsModel(MarkupIndex, graphicsView);
 
             // The note text is made before the leaders, so it exists when they are placed.
-            CreateMarkupNoteText(markupGraphicsModel, graphicsView, render: true);
+            CreateMarkupNoteText(markupGraphicsModel, graphicsView, null, true);
 
             var center = _arcDimensionData.Center.ToHpsPoint();
             var points = _arcDimensionData.Points.Select(i => i.ToHpsPoint()).ToArray();
@@ -332,22 +332,22 @@ namespace SpinFire.Graphics.Models.Markups
                 var circleModel = new CircleModel(markupGraphicsModel.MarkupSegment);
                 // A full ellipse is drawn as a circle of RadiusX.
                 var radius = _arcDimensionData is CircularArcData circularArcData ? circularArcData.Radius : ((EllipticalArcData)_arcDimensionData).RadiusX;
-                circleModel.DrawCircle((Point)InsertPoint, center, (float)radius, normal);
+                circleModel.DrawCircle(InsertPoint.ToHpsPoint(), center, (float)radius, normal);
                 markupGraphicsModel.Items.Add(circleModel);
 
-                var line1Model = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, true, ArrowColor: ArrowColor, scalable: true);
-                line1Model.DrawLeader((Point)InsertPoint, diameterPoint);
+                var line1Model = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, true, arrowColor: ArrowColor);
+                line1Model.DrawLeader(InsertPoint.ToHpsPoint(), diameterPoint);
                 // The leaders are drawn from the insert point and then moved so they start at the
                 // center. The locks then keep them from following the text box.
-                line1Model.Translate(center - (Point)InsertPoint);
+                line1Model.Translate(center - InsertPoint.ToHpsPoint());
                 line1Model.LockX = true;
                 line1Model.LockY = true;
                 line1Model.LockZ = true;
                 markupGraphicsModel.Items.Add(line1Model);
 
-                var line2Model = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, true, ArrowColor: ArrowColor, scalable: true);
-                line2Model.DrawLeader((Point)InsertPoint, diameterPointOpposing);
-                line2Model.Translate(center - (Point)InsertPoint);
+                var line2Model = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, true, arrowColor: ArrowColor);
+                line2Model.DrawLeader(InsertPoint.ToHpsPoint(), diameterPointOpposing);
+                line2Model.Translate(center - InsertPoint.ToHpsPoint());
                 line2Model.LockX = true;
                 line2Model.LockY = true;
                 line2Model.LockZ = true;
@@ -359,15 +359,15 @@ namespace SpinFire.Graphics.Models.Markups
                 var diameter = vectorDelta.Length();
                 Point displayPoint = diameterPoint + vectorDelta.Normalize(false) * (float)diameter / 3f;
 
-                var lineModelDisplay = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, false, scalable: true);
+                var lineModelDisplay = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, false);
                 // This copy is not translated, so it joins the text at the insert point to the
                 // display point.
-                lineModelDisplay.DrawLeader((Point)InsertPoint, displayPoint);
+                lineModelDisplay.DrawLeader(InsertPoint.ToHpsPoint(), displayPoint);
                 markupGraphicsModel.Items.Add(lineModelDisplay);
 
-                var lineModel = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, false, scalable: true);
-                lineModel.DrawLeader((Point)InsertPoint, displayPoint);
-                lineModel.Translate(center - (Point)InsertPoint);
+                var lineModel = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, false);
+                lineModel.DrawLeader(InsertPoint.ToHpsPoint(), displayPoint);
+                lineModel.Translate(center - InsertPoint.ToHpsPoint());
                 lineModel.LockX = true;
                 lineModel.LockY = true;
                 lineModel.LockZ = true;
@@ -397,8 +397,8 @@ namespace SpinFire.Graphics.Models.Markups
                 var d = v.Length();
                 Point displayPoint = center + v.Normalize(false) * ((float)d / 2f);
 
-                var lineModel = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, true, ArrowColor: ArrowColor, scalable: true);
-                var insertPoint = (Point)InsertPoint;
+                var lineModel = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, true, arrowColor: ArrowColor);
+                var insertPoint = InsertPoint.ToHpsPoint();
                 lineModel.DrawLeader(insertPoint, pointMiddle);
                 lineModel.Translate(displayPoint - insertPoint);
                 lineModel.LockX = true;
@@ -421,7 +421,7 @@ namespace SpinFire.Graphics.Models.Markups
                 // The arc is kept so that later ShowArc changes reach it.
                 _arcModels.Add(arcModel);
 
-                var line1Model = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, false, scalable: true);
+                var line1Model = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, false);
                 line1Model.DrawLeader(insertPoint, pointMiddle);
                 markupGraphicsModel.Items.Add(line1Model);
             }

@@ -34,7 +34,7 @@ namespace SpinFire.Graphics.Models.Markups
             var markupGraphicsModel = new MarkupGraphicsModel(MarkupIndex, graphicsView);
 
             // The highlighted lines and the leader all start from the same insert point.
-            Point insertPoint = ((Point)InsertPoint);
+            Point insertPoint = (InsertPoint.ToHpsPoint());
 
             var visitedPointLines = GetVisitedPointsLines();
 
@@ -44,13 +44,13 @@ namespace SpinFire.Graphics.Models.Markups
                 for (int i = 0; i < visitedPointLines.Count; i++)
                 {
                     // Each visited-point line is drawn as a highlighted path behind the note.
-                    new LineModel(markupGraphicsModel.MarkupSegment).CreateHighlightedLineModel(markupGraphicsModel, visitedPointLines[i].ToHps(), insertPoint);
+                    new LineModel(markupGraphicsModel.MarkupSegment).CreateHighlightedLineModel(markupGraphicsModel, visitedPointLines[i].ToHpsPoints(), insertPoint);
                 };
             }
 
             Point arrowPoint2 = _boundaryCenterByEdgesData.CenterPoint.ToHpsPoint();
 
-            CreateMarkupNoteText(markupGraphicsModel, graphicsView, render: true);
+            CreateMarkupNoteText(markupGraphicsModel, graphicsView, null, true);
 
             LeaderLineModel leaderLineModel = new(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor,
             false, true, ArrowColor, scalable: true);

@@ -110,7 +110,7 @@ public class BoundingBoxModel : LengthDimensionModel
         {
             foreach (var boxModel in markupModel.Items.OfType<BoxModel>())
             {
-                boxModel.DrawBox(BoundingBox.AsHPSPoints());
+                boxModel.DrawBox(BoundingBox.ToHpsPoints());
             }
         }
     }
@@ -174,7 +174,7 @@ public class BoundingBoxModel : LengthDimensionModel
         MarkupGraphicsModel markupGraphicsModel = new (MarkupIndex, graphicsView, null);
         var boundingBoxModel = new BoxModel(markupGraphicsModel.MarkupSegment);
 
-        boundingBoxModel.DrawBox(BoundingBox?.AsHPSPoints());
+        boundingBoxModel.DrawBox(BoundingBox?.ToHpsPoints());
         boundingBoxModel.SetLineWeight(0.5f);
 
         markupGraphicsModel.Items.Add(boundingBoxModel);

@@ -2,6 +2,8 @@ namespace SpinFire.Graphics.Models.Markups;
 
 using System.Linq;
 
+using SpinFire.Visualize.Utilities;
+
 using HPS;
 
 using SpinFire.Graphics.Models.Markups.Graphics;
@@ -56,7 +58,7 @@ public class BoundaryAreaWithSurfaceModel : BoundaryCenterByEdgesModel
         if (HasShell)
         {
             ShellKit shellKit = new ShellKit();
-            shellKit.SetPoints(_boundaryAreaWithSurfaceData.SurfaceShellPointList.ToPoints());
+            shellKit.SetPoints(_boundaryAreaWithSurfaceData.SurfaceShellPointList.ToHpsPoints());
             shellKit.SetFacelist(_boundaryAreaWithSurfaceData.SurfaceShellFaceList);
 
             HighlightedShellModel highlightedShellModel =
