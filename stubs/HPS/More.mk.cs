@@ -53,8 +53,16 @@ namespace HPS
 
     public partial class ShellKey
     {
-        /// <summary>The stand-in keeps shells as face lists only, so there are no triangle strips to show.</summary>
-        public bool ShowTristrips(out int[] out_tristrips) { out_tristrips = new int[0]; return false; }
+        /// <summary>The shell's faces as triangle fans (a negative count, then the face's point indices); holes are left out.</summary>
+        public bool ShowTristrips(out int[] out_tristrips)
+        {
+            ShowFacelist(out var faces);
+            var strips = new List<int>();
+            for (int i = 0; i < faces.Length; i += Math.Abs(faces[i]) + 1)
+                if (faces[i] >= 3) { strips.Add(-faces[i]); strips.AddRange(faces.Skip(i + 1).Take(faces[i])); }
+            out_tristrips = strips.ToArray();
+            return strips.Count > 0;
+        }
     }
 
     public partial class NURBSCurveKey

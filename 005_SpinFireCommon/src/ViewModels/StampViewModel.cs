@@ -12,7 +12,7 @@ namespace SpinFire.Common.ViewModels
     /// the built-in stamps and shows the localized text of its key. A stamp without a font of its
     /// own (null font) uses the current language's default stamp font and saves an empty font.
     /// </summary>
-    public class StampViewModel : PropertyChangedBase
+    public partial class StampViewModel : PropertyChangedBase
     {
         private string _name;
         private FontModel _font;

@@ -81,7 +81,7 @@ namespace SpinFire.Graphics.Utilities
             //
             // When calculating area or both area and perimeter
             //
-            if ((measurementType == SectionCutMeasurementType.AreaPerimeter ||
+            if ((measurementType == SectionCutMeasurementType.All ||
                 measurementType == SectionCutMeasurementType.Area) &&
                 Math3DUtilities.Equal(areaProperties.Area, 0, 1e-9f))
             {
@@ -91,7 +91,7 @@ namespace SpinFire.Graphics.Utilities
             //
             // When calculating perimeter or both area and perimeter
             //
-            if ((measurementType == SectionCutMeasurementType.AreaPerimeter ||
+            if ((measurementType == SectionCutMeasurementType.All ||
                 measurementType == SectionCutMeasurementType.Perimeter) &&
                 Math3DUtilities.Equal(areaProperties.Perimeter, 0, 1e-9f))
             {
@@ -312,10 +312,10 @@ namespace SpinFire.Graphics.Utilities
 
             return new AreaProperties(totalArea,
                 lineSegLength, 
-                HpsConversions.ToPoint(centroid), 
-                HpsConversions.ToPointList(Enumerable.ToList(listOfLineKeyPointLists.SelectMany(a => a))).ToList(),
+                centroid.ToPoint3D(), 
+                Enumerable.ToList(listOfLineKeyPointLists.SelectMany(a => a)).ToPoint3Ds().ToList(),
                 Enumerable.ToList(listOfLineKeyPointLists.Select(a => a.Count)),
-                HpsConversions.ToPointList(points1).ToList(), faceList1.ToList());
+                points1.ToPoint3Ds().ToList(), faceList1.ToList());
         }
 
         public AreaProperties(double area, 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using SpinFire.LinearAlgebra.Geometry;
 using SpinFire.LinearAlgebra.Primitives;
 
 namespace SpinFire.Graphics.Utilities
@@ -72,7 +73,7 @@ namespace SpinFire.Graphics.Utilities
                         Consider(ClosestPointOnTriangle(b[i], a), b[i], ref best, ref firstPoint, ref secondPoint);
                         for (int j = 0; j < 3; j++)
                         {
-                            ClosestPointsOnSegments(a[i], a[(i + 1) % 3], b[j], b[(j + 1) % 3], out var onFirst, out var onSecond);
+                            SegmentMath.GetClosestPoints(new[] { a[i], a[(i + 1) % 3] }, new[] { b[j], b[(j + 1) % 3] }, out var onFirst, out var onSecond, out _);
                             Consider(onFirst, onSecond, ref best, ref firstPoint, ref secondPoint);
                         }
                     }
@@ -110,42 +111,5 @@ namespace SpinFire.Graphics.Utilities
             double sum = va + vb + vc;
             return sum == 0 ? a : a + ab * (vb / sum) + ac * (vc / sum);
         }
-
-        /// <summary>The nearest points of segments p1-q1 and p2-q2.</summary>
-        private static void ClosestPointsOnSegments(Point3D p1, Point3D q1, Point3D p2, Point3D q2, out Point3D onFirst, out Point3D onSecond)
-        {
-            Vector3D d1 = q1 - p1, d2 = q2 - p2, r = p1 - p2;
-            double a = d1.LengthSquared(), e = d2.LengthSquared(), f = d2.Dot(r), s, t;
-            if (a <= EpsilonSquared && e <= EpsilonSquared)
-            {
-                s = t = 0;
-            }
-            else if (a <= EpsilonSquared)
-            {
-                s = 0;
-                t = Clamp01(f / e);
-            }
-            else
-            {
-                double c = d1.Dot(r);
-                if (e <= EpsilonSquared)
-                {
-                    t = 0;
-                    s = Clamp01(-c / a);
-                }
-                else
-                {
-                    double b = d1.Dot(d2), denominator = a * e - b * b;
-                    s = denominator != 0 ? Clamp01((b * f - c * e) / denominator) : 0;
-                    t = (b * s + f) / e;
-                    if (t < 0) { t = 0; s = Clamp01(-c / a); }
-                    else if (t > 1) { t = 1; s = Clamp01((b - c) / a); }
-                }
-            }
-            onFirst = p1 + d1 * s;
-            onSecond = p2 + d2 * t;
-        }
-
-        private static double Clamp01(double value) => value < 0 ? 0 : value > 1 ? 1 : value;
     }
 }

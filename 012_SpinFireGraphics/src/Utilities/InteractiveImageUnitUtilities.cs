@@ -15,9 +15,9 @@ namespace SpinFire.Graphics.Utilities
         /// </summary>
         public static Length ToLength(this double value, InteractiveImageUnits interactiveImageUnit)
         {
-            return interactiveImageUnit == InteractiveImageUnits.Pixel
+            return interactiveImageUnit == InteractiveImageUnits.Pixels
                        ? Length.From(value / TemplatesEditorUtilities.DpiX, UnitsNet.Units.LengthUnit.Inch)
-                       : Length.From(value, interactiveImageUnit);
+                       : Length.From(value, interactiveImageUnit.ToLengthUnit());
         }
 
         /// <summary>
@@ -25,12 +25,15 @@ namespace SpinFire.Graphics.Utilities
         /// </summary>
         public static double ToDouble(this Length length, InteractiveImageUnits interactiveImageUnit, int roundDigitsNumber)
         {
-            var value = interactiveImageUnit == InteractiveImageUnits.Pixel
+            var value = interactiveImageUnit == InteractiveImageUnits.Pixels
                             ? length.ToPixels()
-                            : length.As(interactiveImageUnit);
+                            : length.As(interactiveImageUnit.ToLengthUnit());
 
             return Math.Round(value, roundDigitsNumber);
         }
+
+        private static UnitsNet.Units.LengthUnit ToLengthUnit(this InteractiveImageUnits interactiveImageUnit)
+            => interactiveImageUnit == InteractiveImageUnits.Inches ? UnitsNet.Units.LengthUnit.Inch : UnitsNet.Units.LengthUnit.Centimeter;
 
         public static double ToPixels(this double value, InteractiveImageUnits interactiveImageUnit)
         {

@@ -228,13 +228,13 @@ namespace SpinFire.Graphics.Utilities
             var angle2 = angularUnit != AngularUnit.DegMinSec? Angle.From(angle, AngleUnit.Radian) : Angle.Zero;
             switch (angularUnit)
             {
-                case AngularUnit.Degree:
+                case AngularUnit.Degrees:
                     distanceString = angle2.As(AngleUnit.Degree).ToString(precisionString) + (displayUnits? "°" : string.Empty);
                     break;
                 case AngularUnit.DegMinSec:
                     distanceString = FormatDegMinSec(180 * angle / Math.PI, "{0:F0}° {1:F0}' {2:F0}\"");
                     break;
-                case AngularUnit.MinuteOfArc:
+                case AngularUnit.Grads:
                     distanceString = angle2.As(AngleUnit.Gradian).ToString(precisionString) + " " + (displayUnits? angularUnit.GetAbbreviation() : string.Empty);
                     break;
                 default:
@@ -537,8 +537,8 @@ namespace SpinFire.Graphics.Utilities
         {
             return unit switch
             {
-                AngularUnit.MinuteOfArc => AngleUnit.Gradian,
-                AngularUnit.Radian => AngleUnit.Radian,
+                AngularUnit.Grads => AngleUnit.Gradian,
+                AngularUnit.Radians => AngleUnit.Radian,
                 _ => AngleUnit.Degree,
             };
         }
@@ -576,7 +576,7 @@ namespace SpinFire.Graphics.Utilities
 
             if (destinationUnit == AngularUnit.DegMinSec)
             {
-                ConvertAngle(sourceUnit, numericalSourceValue, AngularUnit.Degree, out var degreesValue);
+                ConvertAngle(sourceUnit, numericalSourceValue, AngularUnit.Degrees, out var degreesValue);
                 destinationValue = FormatDegMinSec(degreesValue, "{0:F0} {1:F0} {2:F0}");
             }
             else

@@ -1,4 +1,5 @@
 using System;
+using SpinFire.LinearAlgebra.Extensions;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
@@ -1829,7 +1830,7 @@ namespace SpinFire.Graphics.Utilities
                 return EdgeLengthModel.CalculateEdgeLength(new HPS.Exchange.Component(component), edgePoints, isTrimmed, out isBRepUsed);
 
           isBRepUsed = false;
-          return edgePoints.ToPoint3Ds().ManualArcLength();
+          return edgePoints.ToPoint3Ds().PathLength();
         }
         // Möller-Trumbore intersection algorithm
 
@@ -2104,7 +2105,7 @@ namespace SpinFire.Graphics.Utilities
                 // Indexed by the lower vertex, then keyed by the higher vertex. Each edge gathers
                 // the normals of every face that uses it, so an edge is stored once whatever its
                 // winding.
-                var edgeMap = new Dictionary<int, Dictionary<int, List<Vector>>>[points.Length];
+                var edgeMap = new Dictionary<int, List<Vector>>[points.Length];
                 for (int i = 0; i < faceList.Length; i += faceList[i] + 1)
                 {
                     var faceSize = faceList[i];

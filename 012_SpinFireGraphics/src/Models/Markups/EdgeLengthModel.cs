@@ -1,4 +1,5 @@
 using HPS;
+using SpinFire.LinearAlgebra.Extensions;
 using SpinFire.Visualize.Utilities;
 using SpinFire.Geometry;
 using SpinFire.Graphics.Models.Assembly;
@@ -35,7 +36,7 @@ namespace SpinFire.Graphics.Models.Markups
             var edgeLength = 0.0;
             if (isTrimmed)
             {
-                edgeLength = edgePoints.ToPoint3Ds().CalculateCurveLength();
+                edgeLength = edgePoints.ToPoint3Ds().PathLength();
                 isBRepUsed = false;
             }
             else
@@ -50,7 +51,7 @@ namespace SpinFire.Graphics.Models.Markups
                 }
                 else
                 {
-                    edgeLength = edgePoints.ToPoint3Ds().CalculateCurveLength();
+                    edgeLength = edgePoints.ToPoint3Ds().PathLength();
                     isBRepUsed = false;
                 }
             }
@@ -84,7 +85,7 @@ namespace SpinFire.Graphics.Models.Markups
         {
             // Length is stored unscaled and multiplied by the geometry scale here. For example,
             // 12.5 with scale 2 is displayed as 25.
-            Name = MarkupUtilities.FormatLength(MarkupGroupModel.GraphicsModel, LengthUnit, DisplayUnits, _edgeLengthData.Length * MarkupData.MarkupGeometryScale, DecimalPlaces, singleLine: true);
+            Name = MarkupUtilities.FormatLength(MarkupGroupModel.GraphicsModel, LengthUnit, DisplayUnits, _edgeLengthData.Length * MarkupData.MarkupGeometryScale, DecimalPlaces);
         }
 
         #endregion

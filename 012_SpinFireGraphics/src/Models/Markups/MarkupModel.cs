@@ -190,10 +190,10 @@ namespace SpinFire.Graphics.Models.Markups
             set => MarkupData.NoteBackgroundColor = value;
         }
 
-        public FontData NoteFont
+        public Common.Models.FontModel NoteFont
         {
-            get => MarkupData.NoteFont;
-            set => MarkupData.NoteFont = value;
+            get => new Common.Models.FontModel(MarkupData.NoteFont);
+            set => MarkupData.NoteFont = value.FontData;
         }
 
         public bool Visible
@@ -457,7 +457,7 @@ namespace SpinFire.Graphics.Models.Markups
             IconModel iconModel = null, bool setDepthRange = true)
         {
             GraphicsModel graphicsModel = MarkupGroupModel.GraphicsModel;
-            var markupTextModel = new MarkupTextModel(markupGraphicsModel, Name, new Common.Models.FontModel(NoteFont), NoteColor, NoteBackgroundColor, graphicsModel)
+            var markupTextModel = new MarkupTextModel(markupGraphicsModel, Name, NoteFont, NoteColor, NoteBackgroundColor, graphicsModel)
             {
                 HasComments = !string.IsNullOrEmpty(Comments),
                 IconModel = iconModel,

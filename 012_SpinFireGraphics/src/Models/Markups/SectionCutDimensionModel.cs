@@ -65,7 +65,7 @@ namespace SpinFire.Graphics.Models.Markups
             var offset = 0;
             foreach (var lineLength in _sectionCutDimensionData.VisitedPointsLineCounts)
             {
-                var pointLine = visitedPoints.Slice(offset, lineLength);
+                var pointLine = visitedPoints.Extract(offset, lineLength);
                 visitedLines.Add(pointLine);
 
                 offset += lineLength;
@@ -116,7 +116,7 @@ namespace SpinFire.Graphics.Models.Markups
                     Name = MarkupUtilities.FormatArea(MarkupGroupModel.GraphicsModel, LengthUnit, DisplayUnits,
                         _sectionCutDimensionData.Area, DecimalPlaces);
                     break;
-                case SectionCutMeasurementType.Center:
+                case SectionCutMeasurementType.Centroid:
                     Name = MarkupUtilities.FormatCentroid(MarkupGroupModel.GraphicsModel as Graphics3DModel, LengthUnit, DisplayUnits,
                         _sectionCutDimensionData.CenterPoint, DecimalPlaces);
                     break;

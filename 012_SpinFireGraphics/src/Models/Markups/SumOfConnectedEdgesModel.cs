@@ -1,4 +1,6 @@
+using SpinFire.Visualize.Utilities;
 using HPS;
+using SpinFire.LinearAlgebra.Extensions;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups;
 using SpinFire.IO.Data.Markups.Linear;
@@ -36,11 +38,11 @@ namespace SpinFire.Graphics.Models.Markups
                 // 3D models sum polyline lengths directly. Other models measure each edge from its
                 // component and report whether the edge is untrimmed.
                 if (graphicsModel.Type == GraphicsModel.GraphicsModelType.Graphics3D)
-                    sumOfConnectedEdges.SumOfEdgeLengths += (sumOfConnectedEdges.EdgesPoints[i]).CalculateEdgeLength();
+                    sumOfConnectedEdges.SumOfEdgeLengths += (sumOfConnectedEdges.EdgesPoints[i]).PathLength();
                 else
                 {
                     sumOfConnectedEdges.SumOfEdgeLengths += Math3DUtilities.CalculateEdgeLengthFromComponent(selectedComponents[i],
-                        (sumOfConnectedEdges.EdgesPoints[i]).ToMeasuredPointArray(), isTrimmed[i],
+                        (sumOfConnectedEdges.EdgesPoints[i]).ToHpsPoints(), isTrimmed[i],
                         out var isEdgeUntrimmed);
                     hasUntrimmedEdge |= isEdgeUntrimmed;
                     // This stays true only when every edge came back untrimmed. So Both means a

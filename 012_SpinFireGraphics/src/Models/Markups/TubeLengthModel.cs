@@ -193,7 +193,7 @@ namespace SpinFire.Graphics.Models.Markups
             for (var i = 0; i < tubeSections.Count; i++)
             {
                 var addedBendsCount = 0;
-                if (tubeSections[i].TubeSectionData.TubeSectionType == TubeSectionType.Bend)
+                if (tubeSections[i].TubeSectionData.TubeSectionType == TubeSectionType.CircularArc)
                 {
                     var bendCenterPoint = tubeSections[i].TubeSectionData.CenterControlPoint.ToHpsPoint();
 
@@ -203,7 +203,7 @@ namespace SpinFire.Graphics.Models.Markups
                     while (i + addedBendsCount < tubeSections.Count)
                     {
                         var point = tubeSections[i + addedBendsCount].TubeSectionData.CenterControlPoint.ToHpsPoint();
-                        if (!Math3DUtilities.EqualsByDistance(point, bendCenterPoint, 0.1))
+                        if (!Math3DUtilities.Equal(point, bendCenterPoint, 0.1))
                             break;
                         addedBendsCount++;
                     }
@@ -218,7 +218,7 @@ namespace SpinFire.Graphics.Models.Markups
                         var endCircleDirection = tubeSections[i + addedBendsCount].TubeSectionData.EndCircleDirection;
 
                         var newBend = new TubeSection(startCircleCenter, startCircleDirection, true, endCircleCenter,
-                            endCircleDirection, (float)tubeSections[i].TubeSectionData.BendRadius);
+                            endCircleDirection, tubeSections[i].TubeSectionData.Diameter);
                         tubeSections[i] = newBend;
                         tubeSections.RemoveRange(i + 1, addedBendsCount);
                     }
@@ -334,7 +334,7 @@ namespace SpinFire.Graphics.Models.Markups
                             break;
                     }
 
-                    if (tubeSectionData.TubeSectionType == TubeSectionType.Bend)
+                    if (tubeSectionData.TubeSectionType == TubeSectionType.CircularArc)
                         switch (column.ColumnName)
                         {
                             case "BendRadius":
