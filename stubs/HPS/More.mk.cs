@@ -90,7 +90,21 @@ namespace HPS
     {
         public SegmentKey SetAttributeLock(AttributeLockKit in_kit) { GetAttributeLockControl().Set(in_kit); return this; }
         /// <summary>A cylinder through the points with a radius at each (a zero radius makes a cone).</summary>
+        public NURBSCurveKey InsertNURBSCurve(ulong in_degree, Point[] in_points, float[] in_weights, float[] in_knots, float in_start_u, float in_end_u)
+            => InsertNURBSCurve(new NURBSCurveKit().SetDegree(in_degree).SetPoints(in_points).SetWeights(in_weights).SetKnots(in_knots).SetParameters(in_start_u, in_end_u));
         public CylinderKey InsertCylinder(Point[] in_points, float[] in_radii) => InsertCylinder(new CylinderKit().SetPoints(in_points).SetRadii(in_radii).SetCaps(Cylinder.Capping.Both));
+    }
+
+    public partial class ImageKit
+    {
+        /// <summary>This kit becomes the source image turned into the given layout.</summary>
+        public ImageKit Convert(ImageKit in_source, Image.Format in_format)
+        {
+            in_source.ShowData(out var data);
+            in_source.ShowSize(out var width, out var height);
+            in_source.ShowFormat(out var format);
+            return SetData(data).SetSize(width, height).SetFormat(format).Convert(in_format);
+        }
     }
 
     public partial class WindowOptionsControl

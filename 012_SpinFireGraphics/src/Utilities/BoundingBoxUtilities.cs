@@ -288,7 +288,7 @@ namespace SpinFire.Graphics.Utilities
             shellPoints = matrix.Transform(shellPoints);
             foreach (Point point in shellPoints)
             {
-                Point3D point3D = point.ToPoint3D();
+                Vector3D point3D = (Vector3D)point.ToPoint3D();
                 if (uniquePoints.Add(new ToleranceKey(ref point3D, 1e-6f)))
                 {
                     points.Add(point);
@@ -418,6 +418,18 @@ namespace SpinFire.Graphics.Utilities
                     iterator.Next();
                 }
             }
+        }
+
+        /// <summary>
+        /// Edge lengths and volume of an eight-corner box ordered as GetEightCorners orders them:
+        /// width along corners 0-4, depth along 4-6, height along 0-1.
+        /// </summary>
+        public static void GetDimensions(Point3D[] box, out double width, out double depth, out double height, out double volume)
+        {
+            width = box[0].DistanceTo(box[4]);
+            depth = box[4].DistanceTo(box[6]);
+            height = box[0].DistanceTo(box[1]);
+            volume = width * depth * height;
         }
 
         public static Point[] GetEightPointAxisAlignedBoundingBox(Point[] bbox)
@@ -616,7 +628,7 @@ namespace SpinFire.Graphics.Utilities
             out BoundingBox boundingBox
         )
         {
-            MatrixKit matrix = transform.ToMatrixKit();
+            MatrixKit matrix = MatrixConversions.ToMatrixKit(transform);
             switch (item.Type)
             {
                 case AssemblyItemModel.AssemblyItemType.BRepSurface:

@@ -15,6 +15,8 @@ namespace SpinFire.Visualize.Utilities
 
         public static Point3D ToPoint3D(this HPS.Point point) => PointConversions.ToPoint3D(point);
 
+        public static Point2D ToPoint2D(this HPS.Point point) => new Point2D(point.x, point.y);
+
         public static Point3D[] ToPoint3Ds(this IList<HPS.Point> points) => PointConversions.ToPoint3DList(points).ToArray();
 
         public static Vector3D ToVector3D(this HPS.Vector vector) => VectorConversions.ToVector3D(vector);

@@ -588,7 +588,7 @@ namespace SpinFire.Graphics.Utilities
 
         public static void ConvertAngle(AngularUnit sourceUnit, object sourceValue, AngularUnit destinationUnit, out string destinationValue)
         {
-            ConvertAngle(sourceUnit, sourceValue, destinationUnit, out var referenceDestinationValue);
+            ConvertAngle(sourceUnit, sourceValue, destinationUnit, out object referenceDestinationValue);
             destinationValue = destinationUnit != AngularUnit.DegMinSec? ((double)referenceDestinationValue).ToString(CultureInfo.CurrentCulture) : (string)referenceDestinationValue;
         }
 

@@ -84,6 +84,14 @@ public class AxisLengthModel : DistanceModel
     /// Called when the parent's calculating state flips, so the text switches between the
     /// placeholder and the length.
     /// </summary>
+    /// <summary>Puts the axis on new end points (its box was worked out anew) and draws it again.</summary>
+    public void ChangeAxisCoordinates(Point3D anchorPoint1, Point3D anchorPoint2)
+    {
+        _axisLengthData.AnchorPoint1 = anchorPoint1;
+        _axisLengthData.AnchorPoint2 = anchorPoint2;
+        UpdateGraphicsModels();
+    }
+
     public void OnIsCalculatingChanged()
     {
         UpdateName();

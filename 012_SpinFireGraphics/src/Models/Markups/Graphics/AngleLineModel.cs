@@ -50,7 +50,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
         {
             // The arrow colour is set by a line pattern named from the colour, so arrows and
             // pattern share one attribute.
-            _lineSegment.GetLineAttributeControl().SetPattern(_ctrl.StyleManager.ParentSegment(_currentArrowsColor));
+            _lineSegment.GetLineAttributeControl().SetPattern(_ctrl.StyleManager.GetDistanceLineStyle(_currentArrowsColor));
         }
 
         public void DrawLine(Point pointA, Point pointB, Point pointC)

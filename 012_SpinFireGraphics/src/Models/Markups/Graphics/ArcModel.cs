@@ -114,16 +114,16 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             else
                 _arcSliceSegment.InsertCircularArc(firstPoint, secondPoint, thirdPoint);
 
-            Circle3DExtendedInfo infoHolder = default(Circle3DExtendedInfo);
+            CircleParameters infoHolder = default(CircleParameters);
             Point3D startPoint = firstPoint.ToPoint3D(), pointB = secondPoint.ToPoint3D(),
                 endPoint = thirdPoint.ToPoint3D();
             Point arcCenter;
             Vector direction;
             // If the three points are collinear or no circle can be found, the given centre and
             // the X axis are used instead.
-            if (Circle3DExtendedInfo.TryFromThreePoints(ref startPoint, ref pointB, ref endPoint, ref infoHolder))
+            if (MathUtilities.CreateCircleByThreePoints(startPoint, pointB, endPoint, out infoHolder))
             {
-                Point3D centerArc = infoHolder.CenterPoint;
+                Point3D centerArc = infoHolder.Center;
                 arcCenter = centerArc.ToHpsPoint();
                 Vector3D normalArc = infoHolder.Normal;
                 direction = normalArc.ToHpsVector();
