@@ -93,7 +93,7 @@ namespace SpinFire.Graphics.Models.Markups
             CreateMarkupNoteText(markupGraphicsModel, graphicsView);
 
             var leaderLineModel = new LeaderLineModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor, false, true, ArrowColor);
-            leaderLineModel.DrawLeader(InsertPoint.ToHpsPoint(), Vertex.ToPoint3());
+            leaderLineModel.DrawLeader(InsertPoint.ToHpsPoint(), m_projectionAreaData.Vertex.ToHpsPoint());
             markupGraphicsModel.Items.Add(leaderLineModel);
 
             var imageModel = new ImageModel(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment);

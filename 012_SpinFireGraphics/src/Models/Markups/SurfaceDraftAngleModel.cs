@@ -53,6 +53,16 @@ namespace SpinFire.Graphics.Models.Markups
             }
         }
 
+        /// <summary>
+        /// The direction in the surface that leans toward the axis: the axis without its part
+        /// along the normal (undefined when the axis is the normal).
+        /// </summary>
+        private static Vector3D CalculateSurfaceTangentVector(in Vector3D surfaceNormal, in Vector3D axisDirection)
+        {
+            var normal = surfaceNormal.Normalize();
+            return (axisDirection - normal * axisDirection.Dot(normal)).Normalize();
+        }
+
         public static SurfaceDraftAngleModel Create(Graphics3DModel graphics3DModel, in Point3D surfacePoint, in Vector3D surfaceNormal,
             CalculationType surfaceNormalCalculationType, Axis axisDirection, bool flipAxis, in Point3D insertPoint)
         {

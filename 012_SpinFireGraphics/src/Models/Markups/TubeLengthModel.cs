@@ -267,7 +267,7 @@ namespace SpinFire.Graphics.Models.Markups
             var dataTable = new DataTable { Locale = System.Globalization.CultureInfo.CurrentCulture };
             var columnsToResize = new List<int>();
             dataTable.ExtendedProperties.Add("ColumnsToResize", columnsToResize);
-            dataTable.ExtendedProperties.Add("DataSource", TableModel.DataSource.Markups);
+            dataTable.ExtendedProperties.Add("DataSource", TableModel.DataSource.Tube);
             dataTable.Columns.Add(new DataColumn("Type", typeof(string))
             { Caption = Application.Current.TryFindResource("Type").ToString() });
             dataTable.Columns.Add(new DataColumn("Length", this.DisplayUnits ? typeof(string) : typeof(double))

@@ -233,7 +233,7 @@ namespace SpinFire.Graphics.Models.Markups
                             circularArcData.Radius * MarkupData.MarkupGeometryScale,
                             DecimalPlaces, _arcDimensionData.ShowCenterPointCoordinates);
                         break;
-                    case ArcMeasurementType.Length:
+                    case ArcMeasurementType.ArcLength:
                         Name = MarkupUtilities.FormatCircularArcLength(
                             MarkupGroupModel.GraphicsModel,
                             LengthUnit, DisplayUnits,
@@ -275,7 +275,7 @@ namespace SpinFire.Graphics.Models.Markups
                             ellipticalArcData.RadiusY * MarkupData.MarkupGeometryScale,
                             DecimalPlaces, _arcDimensionData.ShowCenterPointCoordinates);
                         break;
-                    case ArcMeasurementType.Length:
+                    case ArcMeasurementType.ArcLength:
                         Name = MarkupUtilities.FormatEllipticalArcLength(
                             MarkupGroupModel.GraphicsModel,
                             LengthUnit, DisplayUnits,
@@ -416,7 +416,7 @@ namespace SpinFire.Graphics.Models.Markups
                 {
                     ShowArc = _arcDimensionData.ShowArc
                 };
-                arcModel.DrawLine(underline1, pointMiddleNew, underline2, centerPoint: new Point(center - insertPoint));
+                arcModel.DrawLine(underline1, pointMiddleNew, underline2, centerPoint: new Point(center - insertPoint), showCenterPoint: _arcDimensionData.ShowCenterPointCoordinates);
                 markupGraphicsModel.Items.Add(arcModel);
                 // The arc is kept so that later ShowArc changes reach it.
                 _arcModels.Add(arcModel);
@@ -433,7 +433,7 @@ namespace SpinFire.Graphics.Models.Markups
         /// The MarkupType overload lets derived types reuse this drawing under their own type.
         /// </summary>
         public ArcDimensionModel(MarkupType markupType, GraphicsModel graphicsModel, ArcDimensionData arcDimensionData)
-            : base(markupType, graphicsModel, arcDimensionData, underlineOnWrap: true)
+            : base(markupType, graphicsModel, arcDimensionData)
         {
             _arcDimensionData = arcDimensionData;
             _arcModels = new HashSet<ArcModel>();

@@ -53,7 +53,7 @@ namespace SpinFire.Graphics.Models.Markups
             CreateMarkupNoteText(markupGraphicsModel, graphicsView, null, true);
 
             LeaderLineModel leaderLineModel = new(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor,
-            false, true, ArrowColor, scalable: true);
+            false, true, ArrowColor);
 
             // The leader runs from the note to the unscaled center point. Scaling only affects the
             // displayed coordinates.
@@ -101,6 +101,12 @@ namespace SpinFire.Graphics.Models.Markups
             Name = MarkupUtilities.FormatPointCoordinates(MarkupGroupModel.GraphicsModel, LengthUnit, DisplayUnits,
                 anchorPoint.x, anchorPoint.y, anchorPoint.z,
                 DecimalPlaces);
+        }
+
+        protected BoundaryCenterByEdgesModel(MarkupType markupType, GraphicsModel graphicsModel, BoundaryCenterByEdgesData boundaryCenterByEdgesData)
+            : base(markupType, graphicsModel, boundaryCenterByEdgesData)
+        {
+            _boundaryCenterByEdgesData = boundaryCenterByEdgesData;
         }
 
         public BoundaryCenterByEdgesModel(GraphicsModel graphicsModel, BoundaryCenterByEdgesData boundaryCenterByEdgesData)

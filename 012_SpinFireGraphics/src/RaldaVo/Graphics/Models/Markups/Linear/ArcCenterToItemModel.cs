@@ -39,6 +39,21 @@ public abstract partial class ArcCenterToItemModel<TArcCenterToItemData> : Dista
     private Vector AbsoluteToRelativeCoordinate(Vector v) 
         => RelativeCoordinateSystem?.TransformPointFromGlobalToRelativeCoordinateSystem(v) ?? v;
 
+    /// <summary>
+    /// The measured segment runs from the arc's centerline (through the arc centre, anchor 1, along
+    /// the arc's perpendicular vector) to the item: its item end becomes anchor 2, both ends the
+    /// coplanar anchors, and a pre-anchor, when the item gives one, the start of anchor 2's leader.
+    /// </summary>
+    private void UpdateAnchor2()
+    {
+        Point3D arcCenter = _arcCenterToItemData.AnchorPoint1;
+        _newAnchor = ClosestSegmentFromCenterline(_arcCenterToItemData, arcCenter, arcCenter + _arcCenterToItemData.PerpendicularArc1Vector, out Point3D? preAnchor);
+        RelativeAnchorPoint2 = RelativeToAbsoluteCoordinate(_newAnchor[1].ToHpsPoint());
+        RelativeCoplanarAnchorPoint1 = RelativeToAbsoluteCoordinate(_newAnchor[0].ToHpsPoint());
+        RelativeCoplanarAnchorPoint2 = RelativeAnchorPoint2;
+        RelativePreAnchorPoint2 = preAnchor.HasValue ? RelativeToAbsoluteCoordinate(preAnchor.Value.ToHpsPoint()) : null;
+    }
+
     #endregion
 
     #region - DistanceModel overrides
