@@ -421,6 +421,42 @@ namespace SpinFire.Graphics.Utilities
         }
 
         /// <summary>
+        /// The box around the items' shells as eight world corners (ordered as GetEightCorners), or
+        /// null when they have no points. An axis-aligned box follows the coordinate system's axes
+        /// (the world's without one). A minimum box turns to the dominant face directions: face
+        /// areas are summed per normal, parallel normals merged, and the largest direction and the
+        /// largest one square to it are placed on the reference axes they match best.
+        /// </summary>
+        public static Point3D[] CalculateBoundingBox(IEnumerable<AssemblyItemModel> items, IO.Data.Markups.Linear.BoundingBoxType boxType, CoordinateSystemModel coordinateSystem)
+        {
+            var uniquePoints = new HashSet<ToleranceKey>();
+            var points = new List<Point>();
+            var areas = new Dictionary<ToleranceKey, float>();
+            var normals = new Dictionary<ToleranceKey, Vector>();
+            foreach (AssemblyItemModel item in items)
+            {
+                MatrixKit matrix = item.NetModellingMatrix;
+                using (SearchResultsIterator shells = item.ShellIterator)
+                {
+                    for (; shells.IsValid(); shells.Next())
+                        CollectShellData(new ShellKey(shells.GetItem()), matrix, uniquePoints, points, areas, normals);
+                }
+            }
+
+            if (points.Count == 0)
+                return null;
+
+            var frame = coordinateSystem != null ? new MatrixKit(coordinateSystem.GetOrientationMatrixElements()) : MatrixKit.GetDefault();
+            if (boxType == IO.Data.Markups.Linear.BoundingBoxType.Minimum && areas.Count > 0)
+                frame = ComputeAlignedFrame(MergeNormals(areas.OrderByDescending(pair => pair.Value).ToList(), normals, AreParallel), normals, frame);
+
+            // The points are measured along the frame's axes (its rows), and the corners taken back.
+            Point[] box = InitializeAxisAlignedBoundingBox();
+            AccumulateAxisAlignedBoundingBox(frame.Invert().Transform(points.ToArray()), ref box);
+            return frame.Transform(GetEightPointAxisAlignedBoundingBox(box)).ToPoint3Ds();
+        }
+
+        /// <summary>
         /// Edge lengths and volume of an eight-corner box ordered as GetEightCorners orders them:
         /// width along corners 0-4, depth along 4-6, height along 0-1.
         /// </summary>

@@ -3,8 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
+using System.Reactive.Subjects;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using SpinFire.Drawing;
 using SpinFire.Graphics.Caches;
@@ -381,6 +384,84 @@ public class BoundingBoxModel : LengthDimensionModel
     {
         base.RedrawTextBox();
         childMarkups.ForEach(childMarkup => childMarkup.RedrawTextBox());
+    }
+
+    /// <summary>
+    /// Measures the visible geometry under the given items and links the markup to it.
+    /// </summary>
+    public void CreateBoundingBox(Graphics3DView view, IEnumerable<AssemblyItemModel> items)
+    {
+        var selection = items.ToList();
+        descendantAssemblyPaths.Clear();
+        descendantAssemblyPaths.AddRange(selection.Select(item => (AssemblyPathData) graphicsModel.GetAssemblyPath(item)));
+        ObservableCache.Transaction(() => GetAllBoundingBoxItems(selection).Apply(descendants.Add));
+        UpdateAssemblyPaths(graphicsModel);
+        descendants.Apply(item => item.AssociateWithMarkupModel(this));
+    }
+
+    /// <summary>
+    /// Measures the box in the background (a few boxes at a time; one that waits past the timeout
+    /// keeps its old box), then draws it and its axis lengths anew.
+    /// </summary>
+    private void Calculate(IList<AssemblyItemModel> items, CoordinateSystemModel coordinateSystem, BehaviorSubject<bool> isCalculatingSubject)
+    {
+        IsCalculating = true;
+        isCalculatingSubject.OnNext(true);
+        childMarkups.ForEach(axisLength => axisLength.OnIsCalculatingChanged());
+        UpdateName();
+        Task.Run(() =>
+        {
+            if (!semaphore.Wait(TimeSpan.FromSeconds(BaseTimeout)))
+                return markupData.BoundingBox;
+            try
+            {
+                return BoundingBoxUtilities.CalculateBoundingBox(items, markupData.BoundingBoxType, coordinateSystem);
+            }
+            finally
+            {
+                semaphore.Release();
+            }
+        }).ContinueWith(task => Execute.OnUIThread(() =>
+        {
+            markupData.BoundingBox = task.Status == TaskStatus.RanToCompletion ? task.Result : null;
+            IsCalculating = false;
+            isCalculatingSubject.OnNext(false);
+            childMarkups.ForEach(axisLength => axisLength.OnIsCalculatingChanged());
+            RecalculateAxesCoordinates();
+            DrawBoundingBoxesForAllMarkupModels();
+            UpdateName();
+            RedrawTextBox();
+        }));
+    }
+
+    public BoundingBoxModel(Graphics3DModel graphicsModel, BoundingBoxType boxType)
+        : this(graphicsModel, new BoundingBoxData { BoundingBoxType = boxType, AssemblyItems = new AssemblyPathData[0] })
+    {
+    }
+
+    /// <summary>
+    /// The box finds its items again by their saved paths. It is measured anew whenever the items,
+    /// their geometry in the selected view or the relative coordinate system change, and follows
+    /// items that are moved to other parents.
+    /// </summary>
+    public BoundingBoxModel(Graphics3DModel graphicsModel, BoundingBoxData boundingBoxData)
+        : base(boundingBoxData.BoundingBoxType == BoundingBoxType.Minimum ? MarkupType.MinimumBoundingBox : MarkupType.AxisAlignedBoundingBox,
+            graphicsModel, boundingBoxData)
+    {
+        this.graphicsModel = graphicsModel;
+        markupData = boundingBoxData;
+        markupData.AssemblyItems ??= new AssemblyPathData[0];
+        childMarkups = new List<AxisLengthModel>();
+        descendantAssemblyPaths = markupData.AssemblyItems.ToList();
+        descendants = new ObservableCollection<AssemblyItemModel>(GetDescendantsCachesFromRoot(graphicsModel, markupData));
+        coordinateSystemCache = new MutableCache<CoordinateSystemModel>(RelativeCoordinateSystem);
+        var isCalculatingSubject = new BehaviorSubject<bool>(false);
+        isCalculatingObservable = isCalculatingSubject;
+        observableSubscription = new CompositeDisposable(
+            graphicsModel.AssemblyItemMovedObservable.Subscribe(GraphicsModel_OnAssemblyItemMoved),
+            CreateHandler(graphicsModel.SelectedGraphics3DView?.Index ?? 0, graphicsModel, descendants.ToCache())
+                .CombineLatest(coordinateSystemCache.ToObservable(), (items, coordinateSystem) => (items, coordinateSystem))
+                .Subscribe(change => Calculate(change.items, change.coordinateSystem, isCalculatingSubject)));
     }
 
     public override void UpdateDataRelatedToAssociatedAssemblyItemModels()
