@@ -1416,8 +1416,8 @@ namespace SpinFire.Graphics.Utilities
             ? assemblyItem.Parent.GetAllAssemblyItemsByBaseType<SurfaceItemModel>(AssemblyItemModel.AssemblyItemType.Surface)
             : assemblyItem.GetAllAssemblyItemsByBaseType<SurfaceItemModel>(AssemblyItemModel.AssemblyItemType.Surface);
 
-            List<ValueTuple<CcPoint[], int[]>> startAssembly;
-            var comparisonAssembly = new List<ValueTuple<CcPoint[], int[]>>();
+            List<ValueTuple<Point[], int[]>> startAssembly;
+            var comparisonAssembly = new List<ValueTuple<Point[], int[]>>();
             foreach (var solidItemModel in assemblies)
             {
                 var shellKey = new ShellKey(solidItemModel.Key);
@@ -1436,17 +1436,17 @@ namespace SpinFire.Graphics.Utilities
 
             var minimumCcPoints = ExtendedCc.MinimumThickness(startAssembly, comparisonAssembly, isSurfaceStartingPoint, normalsTolerance, distanceNoiseTolerance, cancellationToken,
                                                                             out var minimumCcTriangle1, out var minimumCcTriangle2);
-            var p1 = minimumCcTriangle1[0].ToPoint();
-            var p2 = minimumCcTriangle1[1].ToPoint();
-            var p3 = minimumCcTriangle1[2].ToPoint();
+            var p1 = minimumCcTriangle1[0];
+            var p2 = minimumCcTriangle1[1];
+            var p3 = minimumCcTriangle1[2];
             minimumTriangle1 = new TriangleModel(p1, p2, p3, true);
 
-            var q1 = minimumCcTriangle2[0].ToPoint();
-            var q2 = minimumCcTriangle2[1].ToPoint();
-            var q3 = minimumCcTriangle2[2].ToPoint();
+            var q1 = minimumCcTriangle2[0];
+            var q2 = minimumCcTriangle2[1];
+            var q3 = minimumCcTriangle2[2];
             minimumTriangle2 = new TriangleModel(q1, q2, q3, true);
 
-            return minimumCcPoints.Select(point => point.ToPoint()).ToArray();
+            return minimumCcPoints;
         }
 
         public static Point[] MinimumThicknessAssemblyList(AssemblyItemModel[] assemblyList, double normalsTolerance, double modTolerance,
