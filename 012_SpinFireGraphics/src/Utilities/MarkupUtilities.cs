@@ -62,7 +62,7 @@ namespace SpinFire.Graphics.Utilities
         {
             var importCadModel = new CADModel(cadModel);
             var exchangeEntity = importCadModel.GetExchangeEntity();
-            exchangeEntity.GetModelUnitSystemAndLengthUnit(out var lengthUnit);
+            ExchangeEntityUtilities.GetModelUnit(exchangeEntity, out var lengthUnit);
             return lengthUnit;
         }
 

@@ -106,12 +106,12 @@ namespace SpinFire.Graphics.Models.Markups
             }
             else
             {
-                if (m_Graphics3DModel.ImportConfigurationsModel != null && !string.IsNullOrWhiteSpace(DocumentGuid))
+                if (m_Graphics3DModel.ImportConfigurationsModel != null && m_Graphics3DModel.DocumentGuid != Guid.Empty)
                 {
-                    var markupGraphicFile = ZlpPathHelper.Combine(DocumentGuid, ZlpPathHelper.Combine("Images", m_projectionAreaData.ImageGuid + ".png"));
+                    var markupGraphicFile = ZlpPathHelper.Combine(m_Graphics3DModel.DocumentGuid.ToString(), ZlpPathHelper.Combine("Images", m_projectionAreaData.ImageGuid + ".png"));
                     ImageKit = imageModel.InsertImage(m_Graphics3DModel.ImportConfigurationsModel.RealFilePath, m_projectionAreaData.ImageGuid, markupGraphicFile, m_projectionAreaData.ShellBounds.ToHpsPoints());
                 }
-                else if (m_Graphics3DModel.DocumentGuid == null) //document data graphics, non-shared graphics instance
+                else if (m_Graphics3DModel.DocumentGuid == Guid.Empty) //document data graphics, non-shared graphics instance
                 {
                     var imageKit = new HPS.ImageKit();
                     imageKit.SetData(m_projectionAreaData.ImageData);
@@ -124,7 +124,7 @@ namespace SpinFire.Graphics.Models.Markups
                 }
                 else
                 {
-                    var markupGraphicFile = ZlpPathHelper.Combine(m_Graphics3DModel.DocumentGuid, ZlpPathHelper.Combine("Images", m_projectionAreaData.ImageGuid + ".png"));
+                    var markupGraphicFile = ZlpPathHelper.Combine(m_Graphics3DModel.DocumentGuid.ToString(), ZlpPathHelper.Combine("Images", m_projectionAreaData.ImageGuid + ".png"));
                     ImageKit = imageModel.InsertImage(m_Graphics3DModel.FilePath, m_projectionAreaData.ImageGuid, markupGraphicFile, m_projectionAreaData.ShellBounds.ToHpsPoints());
                 }
             }
