@@ -18,6 +18,10 @@ namespace SpinFire.Graphics.Utilities
         public static double SignedAngleWith(this Vector3D vector, ref Vector3D other, ref Vector3D normal)
             => Math.Atan2(vector.Cross(other).Dot(normal.Normalize()), vector.Dot(other));
 
+        public static bool LessOrEqual(this float value1, float value2) => ((double)value1).LessOrEqual(value2);
+
+        public static bool GreaterOrEqual(this float value1, float value2) => ((double)value1).GreaterOrEqual(value2);
+
         /// <summary>The count items from start on.</summary>
         public static T[] Extract<T>(this T[] items, int start, int count)
         {
