@@ -492,6 +492,12 @@ namespace SpinFire.Graphics.Models.Markups
             }
         }
 
+        public bool HasComments => !string.IsNullOrEmpty(Comments);
+
+        /// <summary>Makes the graphic items of the given kind selectable or not, in every view.</summary>
+        public void SetGraphicItemsSelectability<T>(HPS.Selectability.Value value) where T : MarkupGraphicItemModel
+            => DoActionOnMarkupGraphicItemModel<T>(item => item.SetSelectability(value));
+
         /// <summary>Runs the action on every graphic item of the given kind in every view.</summary>
         public void DoActionOnMarkupGraphicItemModel<T>(Action<T> action) where T : MarkupGraphicItemModel
         {

@@ -155,6 +155,39 @@ namespace SpinFire.Graphics.Models.Markups
             return hpsCurve;
         }
 
+        /// <summary>
+        /// Draws a section's centerline into the segment, relative to the insert point: a line for
+        /// a straight piece, and for a bend the curve from the start circle's centre past the corner
+        /// to the end circle's centre. The drawn line joins the markup's items when one is given.
+        /// </summary>
+        public static void DrawTubeSection(MarkupGraphicsModel markupGraphicsModel, TubeSectionData tubeSection, SegmentKey segmentKey,
+            in Point3D insertPoint, System.Windows.Media.Color color)
+        {
+            var origin = insertPoint;
+            Point Relative(Point3D point) => new Point((float)(point.X - origin.X), (float)(point.Y - origin.Y), (float)(point.Z - origin.Z));
+            Point start = Relative(tubeSection.StartCircleCenter), end = Relative(tubeSection.EndCircleCenter);
+            if (tubeSection.TubeSectionType != TubeSectionType.CircularArc)
+            {
+                var lineModel = new LineModel(segmentKey);
+                lineModel.DrawLine(start, end);
+                lineModel.SetLineColor(color);
+                markupGraphicsModel?.Items.Add(lineModel);
+                return;
+            }
+
+            var bendSegment = segmentKey.Subsegment();
+            bendSegment.GetMaterialMappingControl().SetLineColor(color.RGBAColorFromColor());
+            bendSegment.InsertNURBSCurve(CreateCalculateBendAxisCurve(new[] { start, Relative(tubeSection.IntersectionPoint), end }));
+        }
+
+        protected override MarkupGraphicsModel CreateMarkupGraphicsModel(GraphicsView graphicsView)
+        {
+            var markupGraphicsModel = base.CreateMarkupGraphicsModel(graphicsView);
+            foreach (var tubeSection in _tubeLengthData.TubeSections ?? new TubeSectionData[0])
+                DrawTubeSection(markupGraphicsModel, tubeSection, markupGraphicsModel.MarkupSegment, InsertPoint, LineColor);
+            return markupGraphicsModel;
+        }
+
         private string GetFormattedValueWithoutUnits(double valueInInches)
         {
             return MarkupUtilities.FormatLength(this.MarkupGroupModel.GraphicsModel, this.LengthUnit, this.DisplayUnits,
