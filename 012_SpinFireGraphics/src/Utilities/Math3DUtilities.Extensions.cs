@@ -30,10 +30,6 @@ namespace SpinFire.Graphics.Utilities
             return part;
         }
 
-        /// <summary>The point of the list nearest to the given one.</summary>
-        public static Point NearestPoint(this IList<Point> points, Point point)
-            => points.OrderBy(candidate => (candidate - point).LengthSquared()).First();
-
         /// <summary>Whether the points lie in one plane, within the tolerance (collinear points do).</summary>
         public static bool AreCoplanar(this Point3D[] points, double tolerance)
             => points.Length < 4 || points.TryGetFittingPlane(out _, tolerance) || AreCollinear(points.ToHpsPoints(), tolerance);

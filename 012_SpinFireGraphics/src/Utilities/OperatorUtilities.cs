@@ -112,6 +112,9 @@ namespace SpinFire.Graphics.Utilities
         public static bool SelectEdge(GraphicsModel graphicsModel, GraphicsView graphicsView, Point windowPoint, out SelectionItem selectionItem, out Component component, out Key key, out Point selectionPoint, out Point[] points, Key[] excludeFromSelectionKeyList = null)
             => Edge(graphicsModel, graphicsView, windowPoint, excludeFromSelectionKeyList, out selectionItem, out component, out key, out selectionPoint, out points);
 
+        public static bool SelectEdge(GraphicsModel graphicsModel, GraphicsView graphicsView, Point windowPoint, out SelectionItem selectionItem, out Component component, out Key key, out Point selectionPoint)
+            => SelectEdge(graphicsModel, graphicsView, windowPoint, out selectionItem, out component, out key, out selectionPoint, out _);
+
         /// <summary>An edge made of two points only, a straight segment.</summary>
         public static bool SelectStraightEdge(GraphicsModel graphicsModel, GraphicsView graphicsView, Point windowPoint, out SelectionItem selectionItem, out Component component, out Key key, out Point selectionPoint, out Point[] points)
             => Edge(graphicsModel, graphicsView, windowPoint, null, out selectionItem, out component, out key, out selectionPoint, out points) && IsStraight(points);

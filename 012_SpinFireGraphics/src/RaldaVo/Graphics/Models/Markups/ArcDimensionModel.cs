@@ -311,7 +311,7 @@ namespace SpinFire.Graphics.Models.Markups
             if (points[0].Equals(points[points.Length - 1]))
             {
                 // point on diameter closest to selectionpoint
-                var diameterPoint = points.NearestPoint(_arcDimensionData.SelectionPoint.ToHpsPoint());
+                var diameterPoint = OperatorUtilities.NearestPoint(points, _arcDimensionData.SelectionPoint.ToHpsPoint());
 
                 var diameterPointOpposing = new Point(
                     center.x - (diameterPoint.x - center.x),
