@@ -128,7 +128,7 @@ namespace SpinFire.Graphics.Transactions
         /// <summary>
         /// elements holds the 16 floats of a single matrix.
         /// </summary>
-        public TransformItemsTransaction(List<AssemblyItemModel> items, float[] elements, bool copyTransaction) :
+        public TransformItemsTransaction(List<AssemblyItemModel> items, float[] elements, bool copyTransaction = false) :
             base()
         {
             m_copyTransaction = copyTransaction;
