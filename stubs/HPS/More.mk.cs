@@ -70,11 +70,6 @@ namespace HPS
         public NURBSCurveKey EditPointsByReplacement(ulong in_offset, Point[] in_points) => Change<NURBSCurveKey, NURBSCurveKit>(k => k.SetPoints(Tessellation.Replace(k.Get<Point[]>("Points"), in_offset, in_points)));
     }
 
-    public partial class LinePatternParallelKit
-    {
-        public LinePatternParallelKit SetBody(LinePatternElement in_body) => SetBody(new[] { in_body });
-    }
-
     public partial class SelectabilityControl
     {
         public SelectabilityControl SetLines(bool in_state) => SetLines(in_state ? Selectability.Value.On : Selectability.Value.Off);
@@ -105,12 +100,6 @@ namespace HPS
             in_source.ShowFormat(out var format);
             return SetData(data).SetSize(width, height).SetFormat(format).Convert(in_format);
         }
-    }
-
-    public partial class WindowOptionsControl
-    {
-        /// <summary>The stand-in renders no pixels, so a window has no image to show.</summary>
-        public bool ShowImage(Image.Format in_format, out ImageKit out_image) { out_image = new ImageKit(); return false; }
     }
 
     public partial class Component

@@ -25,8 +25,6 @@ namespace SpinFire.Graphics.Utilities
                    new Point3D(boxes.Max(b => b.Max.X), boxes.Max(b => b.Max.Y), boxes.Max(b => b.Max.Z)))
         {
         }
-
-        public BoundingBox Merge(BoundingBox other) => new BoundingBox(new[] { this, other });
     }
 
     /// <summary>The box of an assembly item's geometry in world space, as the item caches it per view; null when it has none.</summary>

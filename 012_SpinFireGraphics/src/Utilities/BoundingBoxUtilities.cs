@@ -427,7 +427,7 @@ namespace SpinFire.Graphics.Utilities
         /// areas are summed per normal, parallel normals merged, and the largest direction and the
         /// largest one square to it are placed on the reference axes they match best.
         /// </summary>
-        public static Point3D[] CalculateBoundingBox(IEnumerable<AssemblyItemModel> items, IO.Data.Markups.Linear.BoundingBoxType boxType, CoordinateSystemModel coordinateSystem)
+        public static Point3D[] CalculateBoundingBoxCorners(IEnumerable<AssemblyItemModel> items, IO.Data.Markups.Linear.BoundingBoxType boxType, CoordinateSystemModel coordinateSystem)
         {
             var uniquePoints = new HashSet<ToleranceKey>();
             var points = new List<Point>();

@@ -582,8 +582,6 @@ namespace SpinFire.Graphics.Models.Markups
 
         internal Point[] GetPointsInTransformedCoordinateSpace(Point[] points) => TransformPointsFromGlobalToRelativeCoordinateSystem(points);
 
-        internal Vector[] TransformAndNormalize(Vector[] vectors) => TransformPointsFromGlobalToRelativeCoordinateSystem(vectors).Select(v => v.Normalize()).ToArray();
-
         internal Point[] TransformPointsFromGlobalToRelativeCoordinateSystem(Point[] points)
         {
             if (this is GlobalCoordinatesModel)

@@ -7,7 +7,6 @@ using SpinFire.Common;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Packing3D;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
-using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Assembly;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.LinearAlgebra.Primitives;

@@ -415,7 +415,7 @@ public class BoundingBoxModel : LengthDimensionModel
                 return markupData.BoundingBox;
             try
             {
-                return BoundingBoxUtilities.CalculateBoundingBox(items, markupData.BoundingBoxType, coordinateSystem);
+                return BoundingBoxUtilities.CalculateBoundingBoxCorners(items, markupData.BoundingBoxType, coordinateSystem);
             }
             finally
             {
