@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.LinearAlgebra.Primitives;
+using SpinFire.Visualize.Utilities;
 using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 
 namespace SpinFire.Graphics.Utilities
@@ -16,6 +17,13 @@ namespace SpinFire.Graphics.Utilities
         {
             Min = min;
             Max = max;
+        }
+
+        /// <summary>The box around all the given boxes.</summary>
+        public BoundingBox(BoundingBox[] boxes)
+            : this(new Point3D(boxes.Min(b => b.Min.X), boxes.Min(b => b.Min.Y), boxes.Min(b => b.Min.Z)),
+                   new Point3D(boxes.Max(b => b.Max.X), boxes.Max(b => b.Max.Y), boxes.Max(b => b.Max.Z)))
+        {
         }
     }
 

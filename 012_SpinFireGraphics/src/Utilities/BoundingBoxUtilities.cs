@@ -288,7 +288,7 @@ namespace SpinFire.Graphics.Utilities
             shellPoints = matrix.Transform(shellPoints);
             foreach (Point point in shellPoints)
             {
-                Point3D point3D = point.ToPoint3D();
+                Vector3D point3D = (Vector3D)point.ToPoint3D();
                 if (uniquePoints.Add(new ToleranceKey(ref point3D, 1e-6f)))
                 {
                     points.Add(point);
@@ -418,6 +418,54 @@ namespace SpinFire.Graphics.Utilities
                     iterator.Next();
                 }
             }
+        }
+
+        /// <summary>
+        /// The box around the items' shells as eight world corners (ordered as GetEightCorners), or
+        /// null when they have no points. An axis-aligned box follows the coordinate system's axes
+        /// (the world's without one). A minimum box turns to the dominant face directions: face
+        /// areas are summed per normal, parallel normals merged, and the largest direction and the
+        /// largest one square to it are placed on the reference axes they match best.
+        /// </summary>
+        public static Point3D[] CalculateBoundingBoxCorners(IEnumerable<AssemblyItemModel> items, IO.Data.Markups.Linear.BoundingBoxType boxType, CoordinateSystemModel coordinateSystem)
+        {
+            var uniquePoints = new HashSet<ToleranceKey>();
+            var points = new List<Point>();
+            var areas = new Dictionary<ToleranceKey, float>();
+            var normals = new Dictionary<ToleranceKey, Vector>();
+            foreach (AssemblyItemModel item in items)
+            {
+                MatrixKit matrix = item.NetModellingMatrix;
+                using (SearchResultsIterator shells = item.ShellIterator)
+                {
+                    for (; shells.IsValid(); shells.Next())
+                        CollectShellData(new ShellKey(shells.GetItem()), matrix, uniquePoints, points, areas, normals);
+                }
+            }
+
+            if (points.Count == 0)
+                return null;
+
+            var frame = coordinateSystem != null ? new MatrixKit(coordinateSystem.GetOrientationMatrixElements()) : MatrixKit.GetDefault();
+            if (boxType == IO.Data.Markups.Linear.BoundingBoxType.Minimum && areas.Count > 0)
+                frame = ComputeAlignedFrame(MergeNormals(areas.OrderByDescending(pair => pair.Value).ToList(), normals, AreParallel), normals, frame);
+
+            // The points are measured along the frame's axes (its rows), and the corners taken back.
+            Point[] box = InitializeAxisAlignedBoundingBox();
+            AccumulateAxisAlignedBoundingBox(frame.Invert().Transform(points.ToArray()), ref box);
+            return frame.Transform(GetEightPointAxisAlignedBoundingBox(box)).ToPoint3Ds();
+        }
+
+        /// <summary>
+        /// Edge lengths and volume of an eight-corner box ordered as GetEightCorners orders them:
+        /// width along corners 0-4, depth along 4-6, height along 0-1.
+        /// </summary>
+        public static void GetDimensions(Point3D[] box, out double width, out double depth, out double height, out double volume)
+        {
+            width = box[0].DistanceTo(box[4]);
+            depth = box[4].DistanceTo(box[6]);
+            height = box[0].DistanceTo(box[1]);
+            volume = width * depth * height;
         }
 
         public static Point[] GetEightPointAxisAlignedBoundingBox(Point[] bbox)
@@ -586,7 +634,7 @@ namespace SpinFire.Graphics.Utilities
             }
 
             Point[] bbox = InitializeAxisAlignedBoundingBox();
-            AccumulateAxisAlignedBoundingBox(coordinateSystem.TransformToLocal(points), ref bbox);
+            AccumulateAxisAlignedBoundingBox(coordinateSystem.TransformPointsFromGlobalToRelativeCoordinateSystem(points), ref bbox);
             boundingBox = bbox.ToBoundingBox();
             return true;
         }
@@ -616,7 +664,7 @@ namespace SpinFire.Graphics.Utilities
             out BoundingBox boundingBox
         )
         {
-            MatrixKit matrix = transform.ToMatrixKit();
+            MatrixKit matrix = MatrixConversions.ToMatrixKit(transform);
             switch (item.Type)
             {
                 case AssemblyItemModel.AssemblyItemType.BRepSurface:

@@ -1,4 +1,5 @@
 using System;
+using SpinFire.LinearAlgebra.Extensions;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
@@ -1279,6 +1280,49 @@ namespace SpinFire.Graphics.Utilities
         }
 
         /// <summary>
+        /// Surface area, enclosed volume and centre of meshes given as point and face lists (each
+        /// face a count followed by that many indices, fanned into triangles). With checkVolume the
+        /// volume and its centre of mass are worked out, and closedVolume tells whether the surface
+        /// encloses any; otherwise the centre is the area-weighted centre of the surface (NaN
+        /// when there is no area).
+        /// </summary>
+        public static void GetPhysicalProperties(List<Point[]> pointLists, List<int[]> faceLists, bool checkVolume,
+                     out Point centerPoint, out double surfaceArea, out double volume, out bool closedVolume)
+        {
+            surfaceArea = 0;
+            volume = 0;
+            double[] areaSum = new double[3], volumeSum = new double[3];
+            for (int i = 0; i < pointLists.Count; i++)
+            {
+                Point[] points = pointLists[i];
+                int[] faces = faceLists[i];
+                for (int j = 0; j < faces.Length; j += faces[j] + 1)
+                {
+                    for (int t = 1; t < faces[j] - 1; t++)
+                    {
+                        Point p0 = points[faces[j + 1]], p1 = points[faces[j + 1 + t]], p2 = points[faces[j + 2 + t]];
+                        double area = TriangleArea(p0, p1, p2);
+                        double signedVolume = checkVolume ? new Vector(p0).Dot(new Vector(p1).Cross(new Vector(p2))) / 6.0 : 0;
+                        surfaceArea += area;
+                        volume += signedVolume;
+                        double[] sum = { (double)p0.x + p1.x + p2.x, (double)p0.y + p1.y + p2.y, (double)p0.z + p1.z + p2.z };
+                        for (int c = 0; c < 3; c++)
+                        {
+                            areaSum[c] += area * sum[c] / 3.0;
+                            volumeSum[c] += signedVolume * sum[c] / 4.0;
+                        }
+                    }
+                }
+            }
+
+            closedVolume = checkVolume && System.Math.Abs(volume) > Epsilon;
+            double[] center = closedVolume ? volumeSum : areaSum;
+            double weight = closedVolume ? volume : surfaceArea;
+            centerPoint = new Point((float)(center[0] / weight), (float)(center[1] / weight), (float)(center[2] / weight));
+            volume = System.Math.Abs(volume);
+        }
+
+        /// <summary>
         /// Returns the area of the 2D closed polygon composed of the given 3D points.
         /// </summary>
         /// <returns></returns>
@@ -1372,8 +1416,8 @@ namespace SpinFire.Graphics.Utilities
             ? assemblyItem.Parent.GetAllAssemblyItemsByBaseType<SurfaceItemModel>(AssemblyItemModel.AssemblyItemType.Surface)
             : assemblyItem.GetAllAssemblyItemsByBaseType<SurfaceItemModel>(AssemblyItemModel.AssemblyItemType.Surface);
 
-            List<ValueTuple<CcPoint[], int[]>> startAssembly;
-            var comparisonAssembly = new List<ValueTuple<CcPoint[], int[]>>();
+            List<ValueTuple<Point[], int[]>> startAssembly;
+            var comparisonAssembly = new List<ValueTuple<Point[], int[]>>();
             foreach (var solidItemModel in assemblies)
             {
                 var shellKey = new ShellKey(solidItemModel.Key);
@@ -1392,17 +1436,17 @@ namespace SpinFire.Graphics.Utilities
 
             var minimumCcPoints = ExtendedCc.MinimumThickness(startAssembly, comparisonAssembly, isSurfaceStartingPoint, normalsTolerance, distanceNoiseTolerance, cancellationToken,
                                                                             out var minimumCcTriangle1, out var minimumCcTriangle2);
-            var p1 = minimumCcTriangle1[0].ToPoint();
-            var p2 = minimumCcTriangle1[1].ToPoint();
-            var p3 = minimumCcTriangle1[2].ToPoint();
+            var p1 = minimumCcTriangle1[0];
+            var p2 = minimumCcTriangle1[1];
+            var p3 = minimumCcTriangle1[2];
             minimumTriangle1 = new TriangleModel(p1, p2, p3, true);
 
-            var q1 = minimumCcTriangle2[0].ToPoint();
-            var q2 = minimumCcTriangle2[1].ToPoint();
-            var q3 = minimumCcTriangle2[2].ToPoint();
+            var q1 = minimumCcTriangle2[0];
+            var q2 = minimumCcTriangle2[1];
+            var q3 = minimumCcTriangle2[2];
             minimumTriangle2 = new TriangleModel(q1, q2, q3, true);
 
-            return minimumCcPoints.Select(point => point.ToPoint()).ToArray();
+            return minimumCcPoints;
         }
 
         public static Point[] MinimumThicknessAssemblyList(AssemblyItemModel[] assemblyList, double normalsTolerance, double modTolerance,
@@ -1786,7 +1830,7 @@ namespace SpinFire.Graphics.Utilities
                 return EdgeLengthModel.CalculateEdgeLength(new HPS.Exchange.Component(component), edgePoints, isTrimmed, out isBRepUsed);
 
           isBRepUsed = false;
-          return edgePoints.ToPoint3Ds().ManualArcLength();
+          return edgePoints.ToPoint3Ds().PathLength();
         }
         // Möller-Trumbore intersection algorithm
 
@@ -2061,7 +2105,7 @@ namespace SpinFire.Graphics.Utilities
                 // Indexed by the lower vertex, then keyed by the higher vertex. Each edge gathers
                 // the normals of every face that uses it, so an edge is stored once whatever its
                 // winding.
-                var edgeMap = new Dictionary<int, Dictionary<int, List<Vector>>>[points.Length];
+                var edgeMap = new Dictionary<int, List<Vector>>[points.Length];
                 for (int i = 0; i < faceList.Length; i += faceList[i] + 1)
                 {
                     var faceSize = faceList[i];

@@ -27,7 +27,7 @@ namespace SpinFire.Graphics.Utilities
         /// <summary>Segments below a segment of this name hold geometry the user (or a script) drew, not the model's.</summary>
         public const string UserGeometrySegmentName = "UserGeometry";
 
-        public enum PointType { None, Vertex, Mesh, Line, Edge, Polyline, MidPoint, ArcPoint, ArcCenter, Drawing }
+        public enum PointType { None, Vertex, Mesh, Line, Edge, Polyline, MidPoint, Midpoint = MidPoint, ArcPoint, ArcCenter, Drawing }
 
         /// <summary>How a selected point was found, with the geometry it was found on.</summary>
         public class PointSelectionData
@@ -111,6 +111,9 @@ namespace SpinFire.Graphics.Utilities
 
         public static bool SelectEdge(GraphicsModel graphicsModel, GraphicsView graphicsView, Point windowPoint, out SelectionItem selectionItem, out Component component, out Key key, out Point selectionPoint, out Point[] points, Key[] excludeFromSelectionKeyList = null)
             => Edge(graphicsModel, graphicsView, windowPoint, excludeFromSelectionKeyList, out selectionItem, out component, out key, out selectionPoint, out points);
+
+        public static bool SelectEdge(GraphicsModel graphicsModel, GraphicsView graphicsView, Point windowPoint, out SelectionItem selectionItem, out Component component, out Key key, out Point selectionPoint)
+            => SelectEdge(graphicsModel, graphicsView, windowPoint, out selectionItem, out component, out key, out selectionPoint, out _);
 
         /// <summary>An edge made of two points only, a straight segment.</summary>
         public static bool SelectStraightEdge(GraphicsModel graphicsModel, GraphicsView graphicsView, Point windowPoint, out SelectionItem selectionItem, out Component component, out Key key, out Point selectionPoint, out Point[] points)

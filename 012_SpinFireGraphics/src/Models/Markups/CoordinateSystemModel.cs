@@ -580,6 +580,8 @@ namespace SpinFire.Graphics.Models.Markups
             }            
         }
 
+        internal Point[] GetPointsInTransformedCoordinateSpace(Point[] points) => TransformPointsFromGlobalToRelativeCoordinateSystem(points);
+
         internal Point[] TransformPointsFromGlobalToRelativeCoordinateSystem(Point[] points)
         {
             if (this is GlobalCoordinatesModel)
@@ -946,7 +948,7 @@ namespace SpinFire.Graphics.Models.Markups
             {
                 ObservableCache.Transaction(() =>
                 {
-                    _origin = PointUtilities.ToPoint(ref hit.Position);
+                    _origin = PointConversions.ToHpsPoint(ref hit.Position);
                     Cache.Invalidate();
                     UpdateAxis(normal.Normalize());
                 });
@@ -955,7 +957,7 @@ namespace SpinFire.Graphics.Models.Markups
                 return;
             }
 
-            _origin = PointUtilities.ToPoint(ref hit.Position);
+            _origin = PointConversions.ToHpsPoint(ref hit.Position);
             Cache.Invalidate();
         }
 

@@ -1,4 +1,6 @@
 using HPS;
+using SpinFire.LinearAlgebra.Extensions;
+using SpinFire.Visualize.Utilities;
 using SpinFire.Geometry;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Utilities;
@@ -34,7 +36,7 @@ namespace SpinFire.Graphics.Models.Markups
             var edgeLength = 0.0;
             if (isTrimmed)
             {
-                edgeLength = edgePoints.ToUtilityPoints().CalculateCurveLength();
+                edgeLength = edgePoints.ToPoint3Ds().PathLength();
                 isBRepUsed = false;
             }
             else
@@ -49,7 +51,7 @@ namespace SpinFire.Graphics.Models.Markups
                 }
                 else
                 {
-                    edgeLength = edgePoints.ToUtilityPoints().CalculateCurveLength();
+                    edgeLength = edgePoints.ToPoint3Ds().PathLength();
                     isBRepUsed = false;
                 }
             }
@@ -62,7 +64,7 @@ namespace SpinFire.Graphics.Models.Markups
         /// </summary>
         public static EdgeLengthModel Create<TGraphicsModel>(TGraphicsModel graphicsModel, Point3D[] edgePoints, bool isTrimmed, HPS.Component selectedComponent, in Point3D insertPoint, in Point3D selectionPoint, double geometryScale) where TGraphicsModel : GraphicsModel
         {
-            var length = Math3DUtilities.CalculateEdgeLengthFromComponent(selectedComponent, edgePoints.ToPointArray(), isTrimmed, out var isBRepUsed);
+            var length = Math3DUtilities.CalculateEdgeLengthFromComponent(selectedComponent, edgePoints.ToHpsPoints(), isTrimmed, out var isBRepUsed);
             edgePoints.CreateAnchorPoint(selectionPoint, out var anchorPoint);
 
             var edgeLengthData = new EdgeLengthData()
@@ -83,7 +85,7 @@ namespace SpinFire.Graphics.Models.Markups
         {
             // Length is stored unscaled and multiplied by the geometry scale here. For example,
             // 12.5 with scale 2 is displayed as 25.
-            Name = MarkupUtilities.FormatLength(MarkupGroupModel.GraphicsModel, LengthUnit, DisplayUnits, _edgeLengthData.Length * MarkupData.MarkupGeometryScale, DecimalPlaces, singleLine: true);
+            Name = MarkupUtilities.FormatLength(MarkupGroupModel.GraphicsModel, LengthUnit, DisplayUnits, _edgeLengthData.Length * MarkupData.MarkupGeometryScale, DecimalPlaces);
         }
 
         #endregion

@@ -190,10 +190,10 @@ namespace SpinFire.Graphics.Models.Markups
             set => MarkupData.NoteBackgroundColor = value;
         }
 
-        public FontData NoteFont
+        public Common.Models.FontModel NoteFont
         {
-            get => MarkupData.NoteFont;
-            set => MarkupData.NoteFont = value;
+            get => new Common.Models.FontModel(MarkupData.NoteFont);
+            set => MarkupData.NoteFont = value.FontData;
         }
 
         public bool Visible
@@ -457,7 +457,7 @@ namespace SpinFire.Graphics.Models.Markups
             IconModel iconModel = null, bool setDepthRange = true)
         {
             GraphicsModel graphicsModel = MarkupGroupModel.GraphicsModel;
-            var markupTextModel = new MarkupTextModel(markupGraphicsModel, Name, new Common.Models.FontModel(NoteFont), NoteColor, NoteBackgroundColor, graphicsModel)
+            var markupTextModel = new MarkupTextModel(markupGraphicsModel, Name, NoteFont, NoteColor, NoteBackgroundColor, graphicsModel)
             {
                 HasComments = !string.IsNullOrEmpty(Comments),
                 IconModel = iconModel,
@@ -491,6 +491,12 @@ namespace SpinFire.Graphics.Models.Markups
                 noteTextModel.RedrawBox(markupGraphicsModel.GraphicsView);
             }
         }
+
+        public bool HasComments => !string.IsNullOrEmpty(Comments);
+
+        /// <summary>Makes the graphic items of the given kind selectable or not, in every view.</summary>
+        public void SetGraphicItemsSelectability<T>(HPS.Selectability.Value value) where T : MarkupGraphicItemModel
+            => DoActionOnMarkupGraphicItemModel<T>(item => item.SetSelectability(value));
 
         /// <summary>Runs the action on every graphic item of the given kind in every view.</summary>
         public void DoActionOnMarkupGraphicItemModel<T>(Action<T> action) where T : MarkupGraphicItemModel

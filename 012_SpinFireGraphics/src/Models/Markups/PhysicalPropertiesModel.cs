@@ -64,9 +64,9 @@ namespace SpinFire.Graphics.Models.Markups
 
             LeaderLineModel arrowModel =
                 new LeaderLineModel( graphicsView.GraphicsModel, markupModel.MarkupSegment, LineColor,
-                                     drawTextInBackground: false, fadeArrowHead: false, 
-                                     arrowHeadColor: ArrowColor, solidArrowHead: false, drawFilled: true, 
-                                     arrowCustomizable: false );
+                                     lockLineColor: false, showArrow: true, 
+                                     arrowColor: ArrowColor, lockArrowColor: false, showCircle: true, 
+                                     showExtendedLine: false );
 
             arrowModel.DrawLeader( InsertPoint.ToHpsPoint(), m_physpropData.CenterOfMass.ToHpsPoint() );
 
@@ -140,7 +140,7 @@ namespace SpinFire.Graphics.Models.Markups
                     Name = MarkupUtilities.FormatCenterOfMass( (Graphics3DModel)MarkupGroupModel.GraphicsModel, LengthUnit, DisplayUnits, m_physpropData.CenterOfMass, DecimalPlaces);
                     break;
 
-                case PhysicalProperty.AllProperties:
+                case PhysicalProperty.All:
                     Name = MarkupUtilities.FormatAllProperties( (Graphics3DModel)MarkupGroupModel.GraphicsModel, LengthUnit, DisplayUnits,
                                                                 m_physpropData.Volume, m_physpropData.Surface, m_physpropData.CenterOfMass, DecimalPlaces );
                     break;
@@ -148,5 +148,11 @@ namespace SpinFire.Graphics.Models.Markups
         }
 
         #endregion //Private Methods
+
+        public PhysicalPropertiesModel( Graphics3DModel graphics3DModel, PhysicalPropertiesData physpropData )
+            : base( MarkupType.PhysicalProperties, graphics3DModel, physpropData )
+        {
+            m_physpropData = physpropData;
+        }
     }
 }

@@ -1,4 +1,5 @@
 using SpinFire.Graphics.Utilities;
+using SpinFire.Visualize.Utilities;
 using SpinFire.IO.Data.Markups;
 using SpinFire.IO.Data.Markups.Angular;
 using SpinFire.IO.Data.Markups.Angular;
@@ -38,7 +39,7 @@ namespace SpinFire.Graphics.Models.Markups
 
             var surfaceNormal = _surfaceDraftAngleData.SurfaceNormal;
             var axisDirection = _axisVector * AxisMultiplier;
-            var nonTransformedAxisDirection = axisDirection.ToLinearAlgebraVector();
+            var nonTransformedAxisDirection = axisDirection.ToVector3D();
 
             _surfaceTangentVector = CalculateSurfaceTangentVector(surfaceNormal, nonTransformedAxisDirection);
             _surfaceDraftAngleData.Angle = System.Math.PI / 2 - surfaceNormal.AngleWith(nonTransformedAxisDirection);
@@ -50,6 +51,16 @@ namespace SpinFire.Graphics.Models.Markups
                 _surfaceTangentVector = -_surfaceTangentVector;
                 _surfaceDraftAngleData.Angle = -_surfaceDraftAngleData.Angle;
             }
+        }
+
+        /// <summary>
+        /// The direction in the surface that leans toward the axis: the axis without its part
+        /// along the normal (undefined when the axis is the normal).
+        /// </summary>
+        private static Vector3D CalculateSurfaceTangentVector(in Vector3D surfaceNormal, in Vector3D axisDirection)
+        {
+            var normal = surfaceNormal.Normalize();
+            return (axisDirection - normal * axisDirection.Dot(normal)).Normalize();
         }
 
         public static SurfaceDraftAngleModel Create(Graphics3DModel graphics3DModel, in Point3D surfacePoint, in Vector3D surfaceNormal,

@@ -128,7 +128,7 @@ namespace SpinFire.Graphics.Models.Markups
             else
             {
                 rotationAxis = startCircleCenter - intersectionPoint;
-                rotationAxis = rotationAxis.Cross(tubeSection.StartCircleDirection.ToHOOPSVector());
+                rotationAxis = rotationAxis.Cross(tubeSection.StartCircleDirection.ToHpsVector());
                 rotationAxis = rotationAxis.Normalize();
             }
             var matrix = Math3DUtilities.RotateOffAxis(rotationAxis, intersectionPoint, (float)(bendAngle / 2));
@@ -153,6 +153,39 @@ namespace SpinFire.Graphics.Models.Markups
             hpsCurve.SetDegree(degree);
             hpsCurve.SetParameters(0, 1);
             return hpsCurve;
+        }
+
+        /// <summary>
+        /// Draws a section's centerline into the segment, relative to the insert point: a line for
+        /// a straight piece, and for a bend the curve from the start circle's centre past the corner
+        /// to the end circle's centre. The drawn line joins the markup's items when one is given.
+        /// </summary>
+        public static void DrawTubeSection(MarkupGraphicsModel markupGraphicsModel, TubeSectionData tubeSection, SegmentKey segmentKey,
+            in Point3D insertPoint, System.Windows.Media.Color color)
+        {
+            var origin = insertPoint;
+            Point Relative(Point3D point) => new Point((float)(point.X - origin.X), (float)(point.Y - origin.Y), (float)(point.Z - origin.Z));
+            Point start = Relative(tubeSection.StartCircleCenter), end = Relative(tubeSection.EndCircleCenter);
+            if (tubeSection.TubeSectionType != TubeSectionType.CircularArc)
+            {
+                var lineModel = new LineModel(segmentKey);
+                lineModel.DrawLine(start, end);
+                lineModel.SetLineColor(color);
+                markupGraphicsModel?.Items.Add(lineModel);
+                return;
+            }
+
+            var bendSegment = segmentKey.Subsegment();
+            bendSegment.GetMaterialMappingControl().SetLineColor(color.RGBAColorFromColor());
+            bendSegment.InsertNURBSCurve(CreateCalculateBendAxisCurve(new[] { start, Relative(tubeSection.IntersectionPoint), end }));
+        }
+
+        protected override MarkupGraphicsModel CreateMarkupGraphicsModel(GraphicsView graphicsView)
+        {
+            var markupGraphicsModel = base.CreateMarkupGraphicsModel(graphicsView);
+            foreach (var tubeSection in _tubeLengthData.TubeSections ?? new TubeSectionData[0])
+                DrawTubeSection(markupGraphicsModel, tubeSection, markupGraphicsModel.MarkupSegment, InsertPoint, LineColor);
+            return markupGraphicsModel;
         }
 
         private string GetFormattedValueWithoutUnits(double valueInInches)
@@ -193,7 +226,7 @@ namespace SpinFire.Graphics.Models.Markups
             for (var i = 0; i < tubeSections.Count; i++)
             {
                 var addedBendsCount = 0;
-                if (tubeSections[i].TubeSectionData.TubeSectionType == TubeSectionType.Bend)
+                if (tubeSections[i].TubeSectionData.TubeSectionType == TubeSectionType.CircularArc)
                 {
                     var bendCenterPoint = tubeSections[i].TubeSectionData.CenterControlPoint.ToHpsPoint();
 
@@ -203,7 +236,7 @@ namespace SpinFire.Graphics.Models.Markups
                     while (i + addedBendsCount < tubeSections.Count)
                     {
                         var point = tubeSections[i + addedBendsCount].TubeSectionData.CenterControlPoint.ToHpsPoint();
-                        if (!Math3DUtilities.EqualsByDistance(point, bendCenterPoint, 0.1))
+                        if (!Math3DUtilities.Equal(point, bendCenterPoint, 0.1))
                             break;
                         addedBendsCount++;
                     }
@@ -218,7 +251,7 @@ namespace SpinFire.Graphics.Models.Markups
                         var endCircleDirection = tubeSections[i + addedBendsCount].TubeSectionData.EndCircleDirection;
 
                         var newBend = new TubeSection(startCircleCenter, startCircleDirection, true, endCircleCenter,
-                            endCircleDirection, (float)tubeSections[i].TubeSectionData.BendRadius);
+                            endCircleDirection, tubeSections[i].TubeSectionData.Diameter);
                         tubeSections[i] = newBend;
                         tubeSections.RemoveRange(i + 1, addedBendsCount);
                     }
@@ -267,7 +300,7 @@ namespace SpinFire.Graphics.Models.Markups
             var dataTable = new DataTable { Locale = System.Globalization.CultureInfo.CurrentCulture };
             var columnsToResize = new List<int>();
             dataTable.ExtendedProperties.Add("ColumnsToResize", columnsToResize);
-            dataTable.ExtendedProperties.Add("DataSource", TableModel.DataSource.Markups);
+            dataTable.ExtendedProperties.Add("DataSource", TableModel.DataSource.Tube);
             dataTable.Columns.Add(new DataColumn("Type", typeof(string))
             { Caption = Application.Current.TryFindResource("Type").ToString() });
             dataTable.Columns.Add(new DataColumn("Length", this.DisplayUnits ? typeof(string) : typeof(double))
@@ -334,7 +367,7 @@ namespace SpinFire.Graphics.Models.Markups
                             break;
                     }
 
-                    if (tubeSectionData.TubeSectionType == TubeSectionType.Bend)
+                    if (tubeSectionData.TubeSectionType == TubeSectionType.CircularArc)
                         switch (column.ColumnName)
                         {
                             case "BendRadius":

@@ -34,7 +34,7 @@ namespace SpinFire.Graphics.Models.Markups
             var markupGraphicsModel = new MarkupGraphicsModel(MarkupIndex, graphicsView);
 
             // The highlighted lines and the leader all start from the same insert point.
-            Point insertPoint = ((Point)InsertPoint);
+            Point insertPoint = (InsertPoint.ToHpsPoint());
 
             var visitedPointLines = GetVisitedPointsLines();
 
@@ -44,16 +44,16 @@ namespace SpinFire.Graphics.Models.Markups
                 for (int i = 0; i < visitedPointLines.Count; i++)
                 {
                     // Each visited-point line is drawn as a highlighted path behind the note.
-                    new LineModel(markupGraphicsModel.MarkupSegment).CreateHighlightedLineModel(markupGraphicsModel, visitedPointLines[i].ToHps(), insertPoint);
+                    new LineModel(markupGraphicsModel.MarkupSegment).CreateHighlightedLineModel(markupGraphicsModel, visitedPointLines[i].ToHpsPoints(), insertPoint);
                 };
             }
 
             Point arrowPoint2 = _boundaryCenterByEdgesData.CenterPoint.ToHpsPoint();
 
-            CreateMarkupNoteText(markupGraphicsModel, graphicsView, render: true);
+            CreateMarkupNoteText(markupGraphicsModel, graphicsView, null, true);
 
             LeaderLineModel leaderLineModel = new(graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment, LineColor,
-            false, true, ArrowColor, scalable: true);
+            false, true, ArrowColor);
 
             // The leader runs from the note to the unscaled center point. Scaling only affects the
             // displayed coordinates.
@@ -92,7 +92,7 @@ namespace SpinFire.Graphics.Models.Markups
             // exists, whatever the model type.
             var anchorPoint = RelativeCoordinateSystem is null 
                 ? (Point)_boundaryCenterByEdgesData.CenterPoint.ToHpsPoint()
-                : (Point)RelativeCoordinateSystem.Transform(_boundaryCenterByEdgesData.CenterPoint.ToHpsPoint());
+                : RelativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(_boundaryCenterByEdgesData.CenterPoint.ToHpsPoint());
 
             // The coordinates are scaled after the transform, so the shown numbers are in scaled
             // units.
@@ -101,6 +101,12 @@ namespace SpinFire.Graphics.Models.Markups
             Name = MarkupUtilities.FormatPointCoordinates(MarkupGroupModel.GraphicsModel, LengthUnit, DisplayUnits,
                 anchorPoint.x, anchorPoint.y, anchorPoint.z,
                 DecimalPlaces);
+        }
+
+        protected BoundaryCenterByEdgesModel(MarkupType markupType, GraphicsModel graphicsModel, BoundaryCenterByEdgesData boundaryCenterByEdgesData)
+            : base(markupType, graphicsModel, boundaryCenterByEdgesData)
+        {
+            _boundaryCenterByEdgesData = boundaryCenterByEdgesData;
         }
 
         public BoundaryCenterByEdgesModel(GraphicsModel graphicsModel, BoundaryCenterByEdgesData boundaryCenterByEdgesData)
