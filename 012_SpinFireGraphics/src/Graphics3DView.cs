@@ -16,6 +16,7 @@ using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Models.Views.Serialization;
 using SpinFire.Graphics.Models.Widgets;
 using SpinFire.IO.Utilities;
+using SpinFire.Visualize.Utilities;
 using CameraModel = SpinFire.IO.Models.StandardViews.CameraModel;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.Visualize.ExtendedHPS;
@@ -772,6 +773,149 @@ namespace SpinFire.Graphics
             {
                 AssemblyItemStatesByAssemblyItemModel[assemblyItemModel] = state;
             }
+        }
+
+        #endregion
+            #region Labels, widgets, PMI and section
+
+        /// <summary>Where the view's type label sits: its offset in pixels from the view's lower left corner.</summary>
+        public static readonly Point DefaultViewLabelPosition = new Point(10, 20, 0);
+
+        private TextKey _viewTypeLabelKey;
+
+        /// <summary>True while the view shows the name of what it shows in its lower left corner.</summary>
+        public bool IsViewTypeLabelVisible => _viewTypeLabelKey != null;
+
+        /// <summary>True while the packing data of the document is shown exploded in this view.</summary>
+        public bool IsExplosionExpanded { get; set; }
+
+        /// <summary>How large the document's inactive coordinate systems are drawn in this view (the active one at 1).</summary>
+        public float CoordinateSystemScale { get; set; } = 0.5f;
+
+        /// <summary>Whether the document's coordinate systems are shown in this view.</summary>
+        public bool CoordinateSystemsDisplayed { get; private set; }
+
+        /// <summary>The projection of the view's camera.</summary>
+        public CameraProjection CameraProjectionMode => IsOrthographicView ? CameraProjection.Orthographic : CameraProjection.Perspective;
+
+        /// <summary>The link by which the document's model includes its geometry container (the model's own segment).</summary>
+        public IncludeKey GraphicsModelContainerIncludeKey =>
+            GraphicsModel.GetIncludeKey(GraphicsModelContainerSegmentKey, HPSView.GetSegmentKey()) ?? GraphicsModelIncludeKey;
+
+        /// <summary>
+        /// Writes the name of what the view shows (its view item, else its camera direction) in its lower
+        /// left corner; a view with nothing to name shows no label.
+        /// </summary>
+        public void UpdateViewTypeLabel()
+        {
+            _viewTypeLabelKey?.Delete();
+            _viewTypeLabelKey = null;
+            string label = ViewItemModel?.DisplayName;
+            if (string.IsNullOrEmpty(label) && CameraDirectionMode != CameraDirection.Default && CameraDirectionMode != CameraDirection.None
+                && CameraDirectionMode != CameraDirection.Free && CameraDirectionMode != CameraDirection.Custom)
+                label = CameraDirectionMode.ToString();
+            if (string.IsNullOrEmpty(label) || PixelWidth <= 0 || PixelHeight <= 0)
+                return;
+            var position = new Point(-1 + 2 * DefaultViewLabelPosition.x / PixelWidth, -1 + 2 * DefaultViewLabelPosition.y / PixelHeight, 0);
+            _viewTypeLabelKey = WindowSpaceOverlay.OverlaySegmentKey.InsertText(position, label);
+        }
+
+        /// <summary>The corner square (window space) in which the navigation cube or axis triad sits, moved inside the print region.</summary>
+        public Rectangle GetNavigationCubeOrAxisTriadPosition(WidgetLocation location)
+        {
+            const float size = 0.4f;
+            ComputePrintRegionOffsets(out float offsetX, out float offsetY);
+            string name = location.ToString();
+            bool left = name.EndsWith("Left");
+            bool bottom = name.StartsWith("Bottom") || name.StartsWith("Lower");
+            float l = left ? -1 + offsetX : 1 - offsetX - size;
+            float b = bottom ? -1 + offsetY : 1 - offsetY - size;
+            return new Rectangle(l, l + size, b, b + size);
+        }
+
+        /// <summary>Moves a widget's rectangle (window space) at the named corner inside the print region.</summary>
+        public void GetPrintRegionPositionRectangle(string location, ref Rectangle rectangle)
+        {
+            ComputePrintRegionOffsets(out float offsetX, out float offsetY);
+            float dx = location.EndsWith("Left") ? offsetX : -offsetX;
+            float dy = location.StartsWith("Bottom") || location.StartsWith("Lower") ? offsetY : -offsetY;
+            rectangle = new Rectangle(rectangle.left + dx, rectangle.right + dx, rectangle.bottom + dy, rectangle.top + dy);
+        }
+
+        /// <summary>Shows or hides the document's coordinate systems in this view.</summary>
+        public void SetCoordinateSystemsDisplayed(bool coordinateSystemsDisplayed)
+        {
+            CoordinateSystemsDisplayed = coordinateSystemsDisplayed;
+            MarkupsSegmentKey.GetVisibilityControl().SetMarkers(coordinateSystemsDisplayed);
+            Update();
+        }
+
+        /// <summary>A camera that looks at the annotation's item, along the current direction, framing its bounds.</summary>
+        public CameraKit GetCameraToPMI(Models.Annotations.AnnotationItemModel annotationItemModel)
+        {
+            SegmentKey.ShowCamera(out CameraKit cameraKit);
+            Point[] bounds = new Point[2];
+            if (annotationItemModel?.AssemblyItemModel == null || !annotationItemModel.AssemblyItemModel.GetBounds(ref bounds, this))
+                return cameraKit;
+            cameraKit.ShowPosition(out Point position);
+            cameraKit.ShowTarget(out Point oldTarget);
+            var center = new Point((bounds[0].x + bounds[1].x) / 2, (bounds[0].y + bounds[1].y) / 2, (bounds[0].z + bounds[1].z) / 2);
+            float size = Math.Max((bounds[1] - bounds[0]).Length(), 1e-6f);
+            Vector direction = (position - oldTarget).Normalize();
+            return cameraKit.SetTarget(center).SetPosition(center + direction * (size * OptimalCameraRatio)).SetField(size, size);
+        }
+
+        /// <summary>Looks at the PMI plane (origin and normal) from the side its normal points to, framing the annotations' bounds.</summary>
+        public void FocusCameraToPMIPlane(LinearAlgebra.Primitives.Point3D origin, LinearAlgebra.Primitives.Vector3D normal, KeyPath keyPath,
+            Point[] annotationsBoundingBox)
+        {
+            Point target = annotationsBoundingBox != null && annotationsBoundingBox.Length >= 2
+                ? new Point((annotationsBoundingBox[0].x + annotationsBoundingBox[1].x) / 2, (annotationsBoundingBox[0].y + annotationsBoundingBox[1].y) / 2,
+                    (annotationsBoundingBox[0].z + annotationsBoundingBox[1].z) / 2)
+                : origin.ToHpsPoint();
+            if ((annotationsBoundingBox == null || annotationsBoundingBox.Length < 2) && keyPath != null)
+                keyPath.ConvertCoordinate(Coordinate.Space.Object, target, Coordinate.Space.World, out target);
+            DoFocus(target, normal.ToHpsVector());
+            if (annotationsBoundingBox != null && annotationsBoundingBox.Length >= 2)
+                DoFocusOn3DBox(annotationsBoundingBox);
+        }
+
+        /// <summary>Gathers the lines where the section cuts the model into the view's cut geometry segment.</summary>
+        public void GatherCutGeometry()
+        {
+            FlushCutGeometry();
+            if (KeyPath != null)
+                KeyPath.GatherCutGeometry(SectionCutGeometrySegmentKey, new CutGeometryGatheringOptionsKit());
+        }
+
+        /// <summary>Draws the view's section again after the model changed: its cut lines are gathered anew.</summary>
+        public void RefreshSectionIncludeKey()
+        {
+            SetSectionEnabled(true);
+            GatherCutGeometry();
+        }
+
+        /// <summary>Adds the item states the newly loaded subassembly was captured with to this view.</summary>
+        public void AddCaptureConditions(CADSubAssemblyRootItemModel subassemblyRootItemModel)
+        {
+            if (subassemblyRootItemModel?.StartupGeometryData != null)
+                AddGeometryData(subassemblyRootItemModel.StartupGeometryData.AssemblyItemStatesByAssemblyItemModel);
+        }
+
+        /// <summary>Takes this view's saved record (camera, direction, item states) from the document's saved views.</summary>
+        public void ApplyData(Graphics3DViewsData graphics3DViewsData)
+        {
+            Graphics3DViewData data = graphics3DViewsData?.Graphics3DViews?.FirstOrDefault(d => d.Graphics3DViewIndex == Index);
+            if (data == null)
+                return;
+            if (data.Camera != null)
+            {
+                SegmentKey.SetCamera(data.Camera.ToCameraKit());
+                UpdateCameraKit();
+            }
+            CameraDirectionMode = data.CameraDirection;
+            if (data.Geometry != null)
+                ChangeGeometryData(data.Geometry.Clone());
         }
 
         #endregion

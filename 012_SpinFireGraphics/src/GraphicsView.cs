@@ -1164,7 +1164,7 @@ namespace SpinFire.Graphics
             double distanceInWorldSpace = (points[1] - points[0]).Length();
 
             // Convert the distance to the current length unit and round it.
-            return (GraphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(distanceInWorldSpace, GraphicsModel.LengthUnit).Round(1));
+            return Math.Round(GraphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(distanceInWorldSpace, GraphicsModel.LengthUnit), 1);
         }
 
         /// <summary>
