@@ -55,7 +55,7 @@ namespace SpinFire.Graphics
             sceneItemModel.Children.Add(cadModelAssemblyItemModel);
 
             // Surfaces are loaded up front only when surfaces-on-demand is off.
-            AddCadModelToGraphics(cadModelAssemblyItemModel, cadModelAssemblyItemModel, cadModel, null, null, false, !IsSurfacesOnDemandEnabled);
+            AttachCADModel(cadModelAssemblyItemModel, cadModelAssemblyItemModel, cadModel, null, null, false, !IsSurfacesOnDemandEnabled);
 
             // Must run after the graphics are added, since the dictionary being trimmed is filled
             // while adding.
@@ -123,7 +123,7 @@ namespace SpinFire.Graphics
             var anchorNote = Anchor3DNoteModel.Create(this, in points[0], in points[1]);
 
             anchorNote.Name = name;
-            AddMarkup(anchorNote, true);
+            CreateMarkup(anchorNote, true);
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace SpinFire.Graphics
 
             // Create and insert placeholder markup model
             var placeholderMarkup = PlaceholderModel.Create(this, in placeholderInsertPoint, in placeholderAnchorPoint, cancellationTokenSource);
-            AddMarkup(placeholderMarkup, true);
+            CreateMarkup(placeholderMarkup, true);
 
             // Refreshes before the worker starts so the placeholder is drawn while the real markup
             // is still being built.
@@ -169,8 +169,8 @@ namespace SpinFire.Graphics
 
             // The task and its token source are added to the lists together, so entries at the
             // same position belong to the same piece.
-            _pieceTasks.Add(task);
-            _pieceTaskCancellationTokenSources.Add(cancellationTokenSource);
+            _runningTasks.Add(task);
+            _cancellationTokenSources.Add(cancellationTokenSource);
 
             return task;
         }
@@ -193,13 +193,13 @@ namespace SpinFire.Graphics
                     // read afterwards.
                     int cadModelSolidCount = 0, cadModelSurfaceCount = 0, cadModelLineCount = 0, cadModelPointCount = 0;
 
-                    AddCadModelToGraphics(model.CADModelItemModel, model.CADModelItemModel, model.Parent.AssemblyBranchItemModel,
+                    BRepModelItemModel(model.CADModelItemModel, model.CADModelItemModel, model.Parent.AssemblyBranchItemModel,
                         subcomponents, model.Component, model.Component.GetComponentType(), null, true, loadSurfaces, subcomponents.Length,
                         ref cadModelSolidCount, ref cadModelSurfaceCount, ref cadModelLineCount, ref cadModelPointCount);
                 }
                 else
                 {
-                    AddCadModelToGraphics(model.CADModelItemModel, model.CADModelItemModel, model.Component, model.AssemblyBranchItemModel, null, true, loadSurfaces);
+                    AttachCADModel(model.CADModelItemModel, model.CADModelItemModel, model.Component, model.AssemblyBranchItemModel, null, true, loadSurfaces);
                 }
                 processedCADModels.Add(model.CADModelItemModel);
             }
@@ -613,7 +613,7 @@ namespace SpinFire.Graphics
             ExecuteForHiddenReplacementEntity<bool>(assemblyItemModel, isInvisible, s => s.LocalVisibility.LocalData == isInvisible);
 
             // Raised after the style is applied, so handlers see the new state.
-            IsInvisibleStyleStateChanged?.Invoke(this, assemblyItemModel);
+            UpdateInvisibleStateForAssemblyItem?.Invoke(this, assemblyItemModel);
         }
 
         public void SetInvisibleStateForAssemblyItemInView(AssemblyItemModel assemblyItemModel, bool isInvisible, int viewIndex)

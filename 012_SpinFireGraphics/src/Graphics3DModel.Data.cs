@@ -280,7 +280,7 @@ namespace SpinFire.Graphics
             Events.PublishOnUIThreadAsync(new ProcessingFinishedMessage(null, default(ErrorData), false, false));
         }
 
-        private void OnStateChanged(object sender, StateChangedEventArgs e)
+        private void OnGraphics3DViewportStateChanged(object sender, StateChangedEventArgs e)
         {
             var oldState = State;
             ResolveState();

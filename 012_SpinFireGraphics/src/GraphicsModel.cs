@@ -124,6 +124,9 @@ namespace SpinFire.Graphics
 
         public ImportConfigurationModel ImportConfigurationModel { get; set; }
 
+        /// <summary>The configurations of the file being imported into this model; null once the import is done.</summary>
+        public ImportConfigurationsModel ImportConfigurationsModel { get; set; }
+
         public string FilePath { get; set; }
 
         public string DocumentName { get; set; }

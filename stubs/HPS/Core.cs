@@ -240,6 +240,6 @@ namespace HPS
         public virtual bool Drop(Event in_that_event) => false;
         public virtual IntPtr Freshen() => IntPtr.Zero;
         public override Type ObjectType() => HPS.Type.Event;
-        public ulong GetChannel() => type != IntPtr.Zero ? (ulong)type.ToInt64() : (ulong)ClassName().GetHashCode();
+        public IntPtr GetChannel() => type != IntPtr.Zero ? type : new IntPtr(ClassName().GetHashCode());
     }
 }

@@ -110,4 +110,21 @@ namespace HPS
             return found.ToArray();
         }
     }
+    /// <summary>Sent to a window when it loses the keyboard focus.</summary>
+    public partial class FocusLostEvent : Event
+    {
+        public FocusLostEvent() { }
+        public FocusLostEvent(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+        public override Event Clone() => new FocusLostEvent();
+    }
+
+    public partial class WindowOptionsControl
+    {
+        /// <summary>The driver the window was made with.</summary>
+        public bool ShowDriver(out Window.Driver out_driver)
+        {
+            out_driver = Window.Driver.Default3D;
+            return seg.node != null && seg.Attr<Kit>("WindowOptions") is Kit options && options.Show("Driver", out out_driver);
+        }
+    }
 }

@@ -21,6 +21,8 @@ using SpinFire.IO.Options.Visualization;
 using SpinFire.Visualize.ExtendedHPS;
 using Caliburn.Micro;
 using HPS;
+using Layout = SpinFire.Graphics.Layouts.Layout;
+using Point = System.Windows.Point;
 
 namespace SpinFire.Graphics.Controls
 {
@@ -47,7 +49,7 @@ namespace SpinFire.Graphics.Controls
     private IMMComposition mCompositionSupport;
     private bool mIsInjecting;
     private HPS.EventNotifier mInjectedEventNotifier;
-    private PowerDevice mInputDevice;
+    private Hardware3DConnexionDriver mInputDevice;
 
     #endregion
 
@@ -240,7 +242,7 @@ namespace SpinFire.Graphics.Controls
 
       // The input device is bound to this window handle, which is why it is created after the
       // canvas takes the handle.
-      mInputDevice = new PowerDevice(Handle.ToInt32(), mGraphicsModel);
+      mInputDevice = new Hardware3DConnexionDriver(Handle.ToInt32(), mGraphicsModel);
 
       // Initialize input events
       MouseMove += DoMouseMove;
@@ -823,7 +825,7 @@ namespace SpinFire.Graphics.Controls
     {
       // Data for the attached input device is consumed first and never reaches the IME handling or
       // the base procedure.
-      if (mInputDevice != null && mInputDevice.ProcessCopyData(ref message))
+      if (mInputDevice != null && mInputDevice.ProcessMessage(ref message))
         return;
 
       if (mCompositionSupport != null)
@@ -909,7 +911,7 @@ namespace SpinFire.Graphics.Controls
       {
         // The release reuses the remembered button and the last built point, with the current
         // modifier state.
-        TriggerMouseUp(new HPS.MouseEvent(HPS.MouseEvent.Action.ButtonUp, mPointInMouseDownWindow, mButtonsInMouseDownWindow.Value, GetModifierKeys()));
+        TriggerMouseUp(new HPS.MouseEvent(HPS.MouseEvent.Action.ButtonUp, mPointInMouseDownWindow, mButtonsInMouseDownWindow, GetModifierKeys()));
       }
     }
 

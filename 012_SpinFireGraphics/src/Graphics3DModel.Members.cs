@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Media.Imaging;
+using Caliburn.Micro;
+using SpinFire.Common.EventArguments;
+using SpinFire.Common.Utilities;
+using SpinFire.Graphics.Models.Assembly;
+using SpinFire.Graphics.Models.Markups;
+using SpinFire.Graphics.Models.Packing3D;
+using SpinFire.Graphics.Models.Views.AssemblyItemStates;
+using ComponentType = HPS.Component.ComponentType;
+
+namespace SpinFire.Graphics
+{
+    public partial class Graphics3DModel
+    {
+        #region Default item names
+
+        // The names an item gets when its component has none (numbered by the item's kind).
+        private static string DefaultProductOccurrenceName => AssemblyItemTypeName ?? "Assembly";
+        private static string DefaultNullProductOccurrenceName => PartItemType ?? "Part";
+        private static string DefaultSolidName => BRepItemType ?? "Solid";
+        private static string DefaultOpenShellName => OpenShellItemType ?? "OpenShell";
+        private static string DefaultSetName => SetItemType ?? "Set";
+        private static string DefaultSurfaceName => SurfaceItemType ?? "Surface";
+        private static string DefaultPointsetName => PointsetItemType ?? "Pointset";
+        private static string DefaultPolylineName => PolylineItemType ?? "Polyline";
+        private static string DefaultPolywireName => PolywireItemType ?? "Polywire";
+        private static string DefaultPlaneName => PlaneItemType ?? "Plane";
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>Whether the import asked that no thumbnail be made of the document.</summary>
+        public bool PreventThumbnailCreation { get; set; }
+
+        /// <summary>The unloaded subassembly into which the current import loads its model.</summary>
+        public AssemblyBranchItemModel SubassemblyTargetModel { get; set; }
+
+        /// <summary>The orientations the packing found for each part (by part key), with their hulls.</summary>
+        internal Dictionary<string, PackingPartSelectionBoxModel.DataStruct[]> UniqueOrientationsEachPart { get; } =
+            new Dictionary<string, PackingPartSelectionBoxModel.DataStruct[]>();
+
+        /// <summary>Raised when the document's state (changed or not) changes.</summary>
+        public event EventHandler<StateChangedEventArgs> StateChanged;
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>Remembers the point the camera turns about (null: none, the camera target is used).</summary>
+        public void UpdateCameraTarget(HPS.Point? cameraTarget)
+        {
+            _hasLastPickPoint = cameraTarget.HasValue;
+            _lastPickPoint = cameraTarget ?? default;
+        }
+
+        /// <summary>The document's picture at thumbnail size; of a subassembly, framed on its bounds.</summary>
+        public BitmapImage GetScreenshotWithoutLayout(SubassemblyItemModel subassemblyItemModel)
+        {
+            HPS.Point[] bounds = new HPS.Point[2];
+            if (subassemblyItemModel == null || SelectedGraphics3DView == null || !subassemblyItemModel.GetBounds(ref bounds, SelectedGraphics3DView))
+                return GetScreenshotWithoutLayout();
+            SelectedGraphics3DView.SegmentKey.ShowCamera(out HPS.CameraKit cameraKit);
+            cameraKit.ShowPosition(out HPS.Point position);
+            cameraKit.ShowTarget(out HPS.Point target);
+            var center = new HPS.Point((bounds[0].x + bounds[1].x) / 2, (bounds[0].y + bounds[1].y) / 2, (bounds[0].z + bounds[1].z) / 2);
+            float size = Math.Max((bounds[1] - bounds[0]).Length(), 1e-6f);
+            cameraKit.SetTarget(center).SetPosition(center + (position - target).Normalize() * (size * 2.5f)).SetField(size, size);
+            using (System.Drawing.Bitmap bitmap = GetOffScreenWindowScreenshot(ThumbnailSize, ThumbnailSize, cameraKit))
+                return bitmap.ToBitmapImage();
+        }
+
+        /// <summary>
+        /// Finds the item the saved data holds for the component under the branch (of the given kind),
+        /// so that an update fills it in rather than making another.
+        /// </summary>
+        private static bool GetItemFromData<T>(HPS.Component component, AssemblyBranchItemModel parentAssemblyBranchItemModel, out T assemblyItemModel)
+            where T : AssemblyItemModel
+        {
+            assemblyItemModel = parentAssemblyBranchItemModel.Children.OfType<T>()
+                .FirstOrDefault(child => child.Component != null && child.Component.Equals((HPS.Sprocket)component));
+            return assemblyItemModel != null;
+        }
+
+        /// <summary>Finds the item the saved data holds under the branch with the given id (its place among its kind).</summary>
+        private static bool GetItemFromData<T>(HPS.Component component, AssemblyBranchItemModel parentAssemblyBranchItemModel, out T assemblyItemModel, string id)
+            where T : AssemblyItemModel
+        {
+            assemblyItemModel = parentAssemblyBranchItemModel.Children.OfType<T>().FirstOrDefault(child => child.Id == id);
+            return assemblyItemModel != null;
+        }
+
+        /// <summary>Finds the item the saved data holds for a shell without a component (by its id) under the branch.</summary>
+        private static bool GetItemFromData<T>(HPS.Key key, AssemblyBranchItemModel parentAssemblyBranchItemModel, out T assemblyItemModel, string id)
+            where T : AssemblyItemModel
+        {
+            return GetItemFromData((HPS.Component)null, parentAssemblyBranchItemModel, out assemblyItemModel, id);
+        }
+
+        /// <summary>
+        /// Builds the assembly tree of a CAD model (or of a component in it) under the given branch
+        /// (the CAD model's own item when none is given).
+        /// </summary>
+        private void AttachCADModel(CADModelItemModel cadModelItemModel, CADSubAssemblyRootItemModel cadSubAssemblyRootItemModel, HPS.Component component,
+            AssemblyBranchItemModel parentAssemblyBranchItemModel, string name, bool updateData, bool updateExcessFromData)
+        {
+            ProcessComponentText(cadModelItemModel, cadSubAssemblyRootItemModel, component, parentAssemblyBranchItemModel ?? cadModelItemModel,
+                name, updateData, updateExcessFromData);
+        }
+
+        /// <summary>
+        /// Adds an item under the given one for each subcomponent of the component, of the kind its
+        /// type says: product occurrences, parts, solids and open shells, faces, sets, wires, point
+        /// sets, polylines, planes and PMI. Components of other types (topology, groupings) pass their
+        /// subcomponents on to the same item; views and coordinate systems are read elsewhere.
+        /// </summary>
+        private void ProcessComponentText(CADModelItemModel cadModelItemModel, CADSubAssemblyRootItemModel cadSubAssemblyRootItemModel,
+            HPS.Component component, AssemblyItemModel assemblyItemModel, string name, bool updateData, bool updateExcessFromData)
+        {
+            if (component == null || !(assemblyItemModel is AssemblyBranchItemModel parent))
+                return;
+
+            HPS.Component[] subcomponents = component.GetSubcomponents();
+            HPS.Component[] allSurfaces = component.GetAllSubcomponents(ComponentType.ExchangeTopoFace);
+            int productOccurrenceCount = 0, nullProductOccurrenceCount = 0, solidCount = 0, openShellCount = 0, surfaceCount = 0, surfaceIndex = 0,
+                setCount = 0, polywireCount = 0, polywireIndex = 0, pointsetCount = 0, pointsetIndex = 0, polylineCount = 0, polylineIndex = 0, planeCount = 0;
+            foreach (HPS.Component subcomponent in subcomponents)
+            {
+                ComponentType type = subcomponent.GetComponentType();
+                switch (type)
+                {
+                    case ComponentType.ExchangeProductOccurrence:
+                        AddProductOccurrenceItem(cadModelItemModel, cadSubAssemblyRootItemModel, subcomponent, parent, name, updateData, updateExcessFromData,
+                            ref productOccurrenceCount, ref nullProductOccurrenceCount);
+                        break;
+                    case ComponentType.ExchangePartDefinition:
+                        AddPartItem(cadModelItemModel, cadSubAssemblyRootItemModel, subcomponent, parent, name, updateData, updateExcessFromData);
+                        break;
+                    case ComponentType.ExchangeRIBRepModel:
+                    case ComponentType.ExchangeRIPolyBRepModel:
+                        BRepModelItemModel(cadModelItemModel, cadSubAssemblyRootItemModel, parent, allSurfaces, subcomponent, type, name, updateData,
+                            updateExcessFromData, subcomponents.Length, ref solidCount, ref openShellCount, ref surfaceCount, ref surfaceIndex);
+                        break;
+                    case ComponentType.ExchangeTopoFace:
+                        AddBRepSurfaceItem(cadModelItemModel, cadSubAssemblyRootItemModel, subcomponent, parent, updateData, updateExcessFromData,
+                            subcomponents.Length, ref surfaceCount, ref surfaceIndex);
+                        break;
+                    case ComponentType.ExchangeRISet:
+                        SetItemModel(cadModelItemModel, cadSubAssemblyRootItemModel, subcomponent, parent, name, updateData, updateExcessFromData,
+                            ref setCount, ref nullProductOccurrenceCount);
+                        break;
+                    case ComponentType.ExchangeRIPolyWire:
+                        AddPolyWireItem(cadModelItemModel, subcomponent, parent, updateData, ref polywireCount, ref polywireIndex);
+                        break;
+                    case ComponentType.ExchangeRIPointSet:
+                        AddPointsetItem(cadModelItemModel, subcomponent, parent, updateData, ref pointsetCount, ref pointsetIndex);
+                        break;
+                    case ComponentType.ExchangeRICurve:
+                        AddPolylineItem(cadModelItemModel, subcomponent, parent, updateData, ref polylineCount, ref polylineIndex);
+                        break;
+                    case ComponentType.ExchangeRIPlane:
+                        AddPlaneItem(cadModelItemModel, subcomponent, parent, updateData, ref planeCount);
+                        break;
+                    case ComponentType.ExchangePMI:
+                    case ComponentType.ExchangePMIText:
+                    case ComponentType.ExchangePMIRichText:
+                    case ComponentType.ExchangePMIRoughness:
+                    case ComponentType.ExchangePMIGDT:
+                    case ComponentType.ExchangePMIDatum:
+                    case ComponentType.ExchangePMILineWelding:
+                    case ComponentType.ExchangePMISpotWelding:
+                    case ComponentType.ExchangePMIDimension:
+                    case ComponentType.ExchangePMIBalloon:
+                    case ComponentType.ExchangePMIFastener:
+                        AddPMIItem(cadModelItemModel, cadSubAssemblyRootItemModel, subcomponent, type, parent, updateData);
+                        break;
+                    case ComponentType.ExchangeView:
+                    case ComponentType.ExchangeRICoordinateSystem:
+                        break;
+                    default:
+                        ProcessComponentText(cadModelItemModel, cadSubAssemblyRootItemModel, subcomponent, parent, name, updateData, updateExcessFromData);
+                        break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The item's placement with the transform its state in the selected view adds: the matrix
+        /// its rebuilt component is placed with.
+        /// </summary>
+        private static HPS.MatrixKit GetFullTransform(AssemblyItemModel assemblyItemModel)
+        {
+            HPS.MatrixKit matrix = assemblyItemModel.SegmentKey != null && assemblyItemModel.SegmentKey.ShowModellingMatrix(out HPS.MatrixKit own)
+                ? own
+                : new HPS.MatrixKit();
+            AssemblyItemState state = assemblyItemModel.Graphics3DModel?.SelectedGraphics3DView?.GetAssemblyItemState(assemblyItemModel);
+            return state?.TransformMatrix != null ? matrix.Multiply(state.TransformMatrix) : matrix;
+        }
+
+        /// <summary>The document counts as changed while any of its views or CAD models is.</summary>
+        private void ResolveState()
+        {
+            bool changed = Graphics3DViews.Any(view => view != null && view.State != RegisterChangesUtilities.State.Unchanged)
+                || CADModelItemModels.Any(cadModelItemModel => cadModelItemModel.State != RegisterChangesUtilities.State.Unchanged);
+            _mergedStates = changed ? RegisterChangesUtilities.State.Modified : RegisterChangesUtilities.State.Unchanged;
+        }
+
+        private void InvokeStateChanged(object sender, StateChangedEventArgs e) => StateChanged?.Invoke(sender, e);
+
+        /// <summary>A CAD model's state change may change the document's.</summary>
+        private void CADModelItemModel_StateChanged(object sender, StateChangedEventArgs e) => OnGraphics3DViewportStateChanged(sender, e);
+
+        /// <summary>
+        /// Puts the built markup in the placeholder's place once its task ended: the placeholder goes,
+        /// the markup (if the task made one) is added, and the task is no longer waited for.
+        /// </summary>
+        private void ReplacePlaceholderMarkup(PlaceholderModel placeholderMarkup, Task<MarkupModel> task, CancellationTokenSource cancellationTokenSource,
+            bool useFirmMarkupTranslationDistance)
+        {
+            Execute.OnUIThread(() =>
+            {
+                foreach (GraphicsView graphicsView in GraphicsViews.Where(view => view != null))
+                    placeholderMarkup.RemoveFromView(graphicsView);
+                placeholderMarkup.DeleteGraphicsModels();
+                if (task.Status == TaskStatus.RanToCompletion && task.Result != null)
+                    CreateMarkup(task.Result, true);
+                _runningTasks?.Remove(task);
+                _cancellationTokenSources?.Remove(cancellationTokenSource);
+                cancellationTokenSource.Dispose();
+                RefreshUpdateCanvas();
+            });
+        }
+
+        #endregion
+    }
+}
