@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using HPS;
 using SpinFire.Graphics.Models.Drawing;
@@ -39,5 +40,26 @@ namespace SpinFire.Graphics
 
         /// <summary>The 2D display options the document was opened with.</summary>
         public Visualization2DOptions Visualization2DOptions { get; }
+    }
+}
+
+namespace SpinFire.Graphics
+{
+    /// <summary>The kinds of geometry a drawing is made of: what a section cut copied into a drawing keeps.</summary>
+    internal static class Types
+    {
+        public static readonly Search.Type[] OBJECTS2D =
+        {
+            Search.Type.Line, Search.Type.Polygon, Search.Type.Shell, Search.Type.Mesh, Search.Type.Text, Search.Type.Marker,
+            Search.Type.Circle, Search.Type.CircularArc, Search.Type.CircularWedge, Search.Type.Ellipse, Search.Type.EllipticalArc,
+            Search.Type.NURBSCurve,
+        };
+    }
+
+    internal static class DrawingPointExtensions
+    {
+        /// <summary>The points in the drawing's plane (their z dropped); null stays null.</summary>
+        public static LinearAlgebra.Primitives.Point2F[] ConvertToPoint2D(this HPS.Point[] points) =>
+            points == null ? null : Array.ConvertAll(points, point => new LinearAlgebra.Primitives.Point2F(point.x, point.y));
     }
 }

@@ -34,6 +34,7 @@ using Color = System.Windows.Media.Color;
 using Point = HPS.Point;
 using RGBAColor = HPS.RGBAColor;
 using Size = System.Drawing.Size;
+using ImageUtilities = SpinFire.Graphics.Utilities.ImageUtilities;
 
 namespace SpinFire.Graphics
 {

@@ -439,7 +439,7 @@ namespace SpinFire.Graphics
 				}
 			}
 
-			AssemblyItemState captureConditions = GetCaptureConditions();
+			AssemblyItemState captureConditions = CreateDefaultAssemblyItemState();
 			foreach (CADModelItemModel cadModelItemModel in CADModelItemModels)
 			{
 				// Capture conditions for PMI items.

@@ -63,7 +63,7 @@ namespace SpinFire.Graphics
 
             cadModelAssemblyItemModel.SetupStartupStyleStates(true);
 
-            var itemState = GetDefaultAssemblyItemState();
+            var itemState = CreateDefaultAssemblyItemState();
             // A default of Wireframe is never used for a new model; it is switched to Shaded.
             if (itemState.RenderMode == RenderMode.Wireframe) itemState.RenderMode = RenderMode.Shaded;
             itemState.SectionCutMaterial = true;

@@ -42,6 +42,8 @@ using MessageBoxImage = System.Windows.MessageBoxImage;
 using PathUtilities = ZetaLongPaths.ZlpPathHelper;
 using Size = System.Drawing.Size;
 using Type = HPS.Type;
+using ImageUtilities = SpinFire.Graphics.Utilities.ImageUtilities;
+using ViewItemModel = SpinFire.Graphics.Models.Assembly.ViewItemModel;
 
 namespace SpinFire.Graphics
 {
@@ -1118,7 +1120,7 @@ namespace SpinFire.Graphics
             cadModelItemModel.SetupStartupStyleStates(false);
             
             cadModelItemModel.InitializeCADFilters();
-            cadModelItemModel.AddStartupAssemblyItemState(cadModelItemModel, GetDefaultBlankView());
+            cadModelItemModel.AddStartupAssemblyItemState(cadModelItemModel, CreateDefaultAssemblyItemState());
 
             AddView(cadModelItemModel, true, AutoZoomFitEnabled && !copy);
 

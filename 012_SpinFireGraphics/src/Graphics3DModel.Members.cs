@@ -237,5 +237,83 @@ namespace SpinFire.Graphics
         }
 
         #endregion
+            #region Views
+
+        /// <summary>True once a bounding box changed the views' item states.</summary>
+        public bool BoundingBoxDataChanged { get; set; }
+
+        /// <summary>The names of the views, by view index (the names their item states are kept under).</summary>
+        private string[] Graphics3DViewAliases => Graphics3DViews.Select(view => view?.Name).ToArray();
+
+        /// <summary>The scheduler of the thread that started the call (the UI's), or the current one without such a thread.</summary>
+        private static TaskScheduler UIScheduler =>
+            SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Current;
+
+        /// <summary>Draws every item of every view as its state there says (its visibility among it).</summary>
+        private void ApplyVisibilityToAllGraphics3DViews()
+        {
+            foreach (Graphics3DView graphics3DView in Graphics3DViews.Where(view => view != null))
+            {
+                foreach (AssemblyItemModel assemblyItemModel in graphics3DView.AssemblyItemStatesByAssemblyItemModel.Keys.ToList())
+                    graphics3DView.ApplyAssemblyItemStateStyle(assemblyItemModel);
+            }
+        }
+
+        /// <summary>Draws the item (and its descendants) in every view as its state there says.</summary>
+        private void UpdateGraphicsVisibility(AssemblyItemModel assemblyItemModel)
+        {
+            foreach (Graphics3DView graphics3DView in Graphics3DViews.Where(view => view != null))
+            {
+                graphics3DView.ApplyAssemblyItemStateStyle(assemblyItemModel);
+                if (assemblyItemModel is AssemblyBranchItemModel branch)
+                    foreach (AssemblyItemModel child in branch.Children)
+                        UpdateGraphicsVisibility(child);
+            }
+        }
+
+        /// <summary>The views' texts in the current language: their widgets and labels.</summary>
+        public void UpdateGraphicsViewOverlays()
+        {
+            foreach (Graphics3DView graphics3DView in Graphics3DViews.Where(view => view != null))
+            {
+                graphics3DView.UpdateLanguage();
+                graphics3DView.UpdateViewTypeLabel();
+            }
+            UpdateCanvas();
+        }
+
+        /// <summary>Removes the lines the last section cut left in every view.</summary>
+        private void DeleteOldSectionCutGeometry()
+        {
+            foreach (Graphics3DView graphics3DView in Graphics3DViews.Where(view => view != null))
+                graphics3DView.FlushCutGeometry();
+        }
+
+        /// <summary>Whether the section shows the cut material of the item, in every view.</summary>
+        public void SetSectionCutMaterialForAssemblyItem(AssemblyItemModel assemblyItemModel, bool sectionCutMaterial, bool hideCutMaterial = true,
+            bool applyState = true, bool applyStyle = true)
+        {
+            for (int viewIndex = 0; viewIndex < MaxNumberOfGraphicsViews; viewIndex++)
+                SetSectionCutMaterialForAssemblyItem(assemblyItemModel, sectionCutMaterial, viewIndex, hideCutMaterial, applyState, applyStyle);
+        }
+
+        /// <summary>Stores in the view whether the section shows the cut material of the item.</summary>
+        private void SetSectionCutMaterialStateForAssemblyItem(AssemblyItemModel assemblyItemModel, bool sectionCutMaterial, int viewIndex)
+        {
+            SetAssemblyItemStatePropertyFromGraphics3DView(assemblyItemModel, viewIndex, sectionCutMaterial,
+                (graphics3DView, item, value) => graphics3DView.SetSectionCutMaterialForAssemblyItem(item, value), applyStyle: false);
+        }
+
+        /// <summary>Draws the item's cut material in the view as stored, hiding it where the item has none to show.</summary>
+        private void SetSectionCutMaterialStyleForAssemblyItem(AssemblyItemModel assemblyItemModel, bool sectionCutMaterial, int viewIndex, bool hideCutMaterial)
+        {
+            Graphics3DView graphics3DView = Graphics3DViews[viewIndex];
+            if (graphics3DView == null)
+                return;
+            graphics3DView.ApplyAssemblyItemStateStyle(assemblyItemModel);
+            assemblyItemModel.SetWhetherCutMaterialIsHidden(hideCutMaterial && !sectionCutMaterial, viewIndex, false, true);
+        }
+
+        #endregion
     }
 }

@@ -342,7 +342,7 @@ namespace SpinFire.Graphics
             private set 
             {
                 _importModel = value;
-                SetPackage(_importModel);
+                InitializeComponent(_importModel);
             }
         }
 

@@ -715,6 +715,10 @@ namespace SpinFire.Graphics
         public void SetHideCurvesAndPolywiresForAssemblyItem(AssemblyItemModel assemblyItemModel, bool hide) =>
             ChangeAssemblyItemState(assemblyItemModel, state => state.HideCurvesAndPolywires = hide);
 
+        /// <summary>Whether the section shows the item's cut material in this view.</summary>
+        public void SetSectionCutMaterialForAssemblyItem(AssemblyItemModel assemblyItemModel, bool sectionCutMaterial) =>
+            ChangeAssemblyItemState(assemblyItemModel, state => state.SectionCutMaterial = sectionCutMaterial);
+
         public void SetHidePointsForAssemblyItem(AssemblyItemModel assemblyItemModel, bool hide) =>
             ChangeAssemblyItemState(assemblyItemModel, state => state.HidePoints = hide);
 
