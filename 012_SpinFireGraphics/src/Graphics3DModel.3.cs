@@ -620,7 +620,7 @@ namespace SpinFire.Graphics
       int viewIndex
     )
     {
-      SetAssemblyItemStateVisible(
+      SetInvisibleStateForAssemblyItemInView(
         item,
         hide,
         viewIndex

@@ -1079,7 +1079,7 @@ namespace SpinFire.Graphics
         /// <param name="copy">Whether to copy the CADModel</param>
         /// <returns>CADModelItemModel object of the attached CADModel</returns>
 
-        public CADModelItemModel AttachCADModelToScene(CADModel cadModel, string defaultCADModelName, float[] modellingMatrix, bool fixScale = true, int counter = 0, bool copy = false)
+        public CADModelItemModel AttachCADModelToScene(CADModel cadModel, string defaultCADModelName, float[] modellingMatrix = null, bool fixScale = true, int counter = 0, bool copy = false)
         {
 
             // IsAttachingCADModel stays true while the model is being attached and is reset just

@@ -11,6 +11,7 @@ namespace SpinFire.Graphics
     using HPS;
     using static HPS.Exchange;
     using CADModel = HPS.Exchange.CADModel;
+    using UpdateType = HPS.Window.UpdateType;
 
     using MathNet.Numerics.LinearAlgebra.Double;
 

@@ -315,5 +315,57 @@ namespace SpinFire.Graphics
         }
 
         #endregion
+            #region Attaching CAD models
+
+        /// <summary>The group of the CAD views of the document's models.</summary>
+        public Models.Views.CADViewGroupModel CADViewGroupModel => Views3DModel?.CADViewGroupModel;
+
+        /// <summary>Makes the CAD model the document's root model (the one its references are shared from).</summary>
+        private void SetRootCADModelExchange(HPS.Exchange.CADModel cadModel)
+        {
+            _cadModel = cadModel;
+        }
+
+        /// <summary>
+        /// Places the CAD model by the given matrix (none: where it is); with <paramref name="fixScale"/> the
+        /// matrix's scale is dropped, so that only its rotation and translation apply.
+        /// </summary>
+        private static void SetCADModelParameters(CADModelItemModel cadModelItemModel, float[] modellingMatrix, bool fixScale)
+        {
+            if (modellingMatrix == null || modellingMatrix.Length != 16)
+                return;
+            var elements = (float[])modellingMatrix.Clone();
+            if (fixScale)
+            {
+                for (int row = 0; row < 3; row++)
+                {
+                    double length = Math.Sqrt(elements[row * 4] * elements[row * 4] + elements[row * 4 + 1] * elements[row * 4 + 1] + elements[row * 4 + 2] * elements[row * 4 + 2]);
+                    if (length > 0)
+                        for (int column = 0; column < 3; column++)
+                            elements[row * 4 + column] = (float)(elements[row * 4 + column] / length);
+                }
+            }
+            cadModelItemModel.CADModel.GetModel().GetSegmentKey().SetModellingMatrix(new HPS.MatrixKit(elements));
+        }
+
+        /// <summary>
+        /// Shows a newly attached CAD model in every view: with <paramref name="applyStartupStates"/> its
+        /// startup item states join each view's, and with <paramref name="zoomFit"/> each view is fitted.
+        /// </summary>
+        private void AddView(CADModelItemModel cadModelItemModel, bool applyStartupStates, bool zoomFit)
+        {
+            foreach (Graphics3DView graphics3DView in Graphics3DViews.Where(view => view != null))
+            {
+                List<AssemblyItemModel> previousAssemblyItemModels = graphics3DView.AssemblyItemStatesByAssemblyItemModel.Keys.ToList();
+                if (applyStartupStates && cadModelItemModel.StartupGeometryData != null)
+                    graphics3DView.AddGeometryData(cadModelItemModel.StartupGeometryData.AssemblyItemStatesByAssemblyItemModel);
+                ApplyAssemblyStatesToView(graphics3DView, previousAssemblyItemModels);
+                if (zoomFit)
+                    graphics3DView.ZoomFit(false);
+            }
+            UpdateCanvas();
+        }
+
+        #endregion
     }
 }

@@ -237,6 +237,15 @@ namespace SpinFire.Graphics
                 .SetProjection(Camera.Projection.Perspective);
         }
 
+        /// <summary>Where the default camera stands, which way is up for it and what it looks at.</summary>
+        public static void GetDefaultCamera(out Point position, out Vector upVector, out Point target)
+        {
+            CameraKit cameraKit = GetDefaultCamera();
+            cameraKit.ShowPosition(out position);
+            cameraKit.ShowUpVector(out upVector);
+            cameraKit.ShowTarget(out target);
+        }
+
         public override void SetCamera(CameraKit cameraKit, bool updateView = true)
         {
             SegmentKey.SetCamera(cameraKit);

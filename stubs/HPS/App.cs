@@ -27,7 +27,7 @@ namespace HPS
 
     public static partial class Window
     {
-        public enum UpdateType { Default, Complete, Refresh, Exhaustive, CompileOnly, Synchronous }
+        public enum UpdateType { Default, Complete, Refresh, Exhaustive, CompileOnly, Synchronous, Scene }
         public enum FrameSize { Single, Double }
         public enum FrameOptions { Inset, Overlay }
         public enum Mobility { Locked, Floating, FixedRatio, Free }
