@@ -364,7 +364,7 @@ namespace SpinFire.Graphics
                 var importAction = ImportAction.AddToScene;
                 // The top-level exchange import is refreshed and the centre of rotation recomputed
                 // before the subassembly is placed.
-                if (TopLevelImportModel is ExchangeImportModel exchangeImportModel)
+                if (ImportModel is ExchangeImportModel exchangeImportModel)
                 {
                     exchangeImportModel.Update(true);
                     Scene.UpdateCenterOfRotation(true);
@@ -532,7 +532,7 @@ namespace SpinFire.Graphics
                 aggregateCADModel?.ShareReferences(lockedFiles);
                 // This blocks the calling thread, polling every 200 ms, until the top-level
                 // exchange update finishes. Sharing must settle before the scene is read.
-                while (TopLevelImportModel is ExchangeImportModel exchangeImportModel && exchangeImportModel.IsUpdating())
+                while (ImportModel is ExchangeImportModel exchangeImportModel && exchangeImportModel.IsUpdating())
                 {
                     Thread.Sleep(200);
                 }
@@ -724,7 +724,7 @@ namespace SpinFire.Graphics
         public override Component GetComponentFromKey(Key key)
         {
             // ignore empty or bad keys, and also user geometry keys
-            if (key.Type() == Type.None || OperatorUtilities.IsUserGeometry(key))
+            if (key.Type() == HPS.Type.None || OperatorUtilities.IsUserGeometry(key))
             {
                 return null;
             }
@@ -736,7 +736,7 @@ namespace SpinFire.Graphics
                 foreach (var subassemblyItemModel in SubassemblyItemModels)
                 {
                     var subassemblyComponent = subassemblyItemModel.CADModelItemModel.CADModel.GetComponentFromKey(key);
-                    if (subassemblyComponent.Type() != Type.None)
+                    if (subassemblyComponent.Type() != HPS.Type.None)
                     {
                         return subassemblyComponent;
                     }
@@ -744,7 +744,7 @@ namespace SpinFire.Graphics
             }
 
             // If no CAD model recognises the key, FirstOrDefault yields null.
-            var cadModelComponent = CADModelItemModels.Select(cadModelItem => cadModelItem.CADModel.GetComponentFromKey(key)).FirstOrDefault(component => component.Type() != Type.None);
+            var cadModelComponent = CADModelItemModels.Select(cadModelItem => cadModelItem.CADModel.GetComponentFromKey(key)).FirstOrDefault(component => component.Type() != HPS.Type.None);
 
             return cadModelComponent;
         }

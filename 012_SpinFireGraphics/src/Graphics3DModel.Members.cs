@@ -52,6 +52,9 @@ namespace SpinFire.Graphics
 
         #region Methods
 
+        /// <summary>True while a file is being imported into the document (its import configurations are set).</summary>
+        private bool IsImporting() => ImportConfigurationsModel != null;
+
         /// <summary>Remembers the point the camera turns about (null: none, the camera target is used).</summary>
         public void UpdateCameraTarget(HPS.Point? cameraTarget)
         {

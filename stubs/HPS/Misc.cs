@@ -545,7 +545,7 @@ namespace HPS
     }
 
     /// <summary>A CAD model loaded through Exchange/Parasolid. The stand-in loads none, so models stay empty.</summary>
-    public partial class CADModel : Sprocket
+    public partial class CADModel : Component
     {
         public CADModel() { }
         public CADModel(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }

@@ -1,6 +1,7 @@
 // Stand-in for the HOOPS Visualize renderer (HPS): the members the 3D/2D graphics models and views call
 // (sprocket paths, cut geometry gathering). Plain holders over the stand-in's segment tree; nothing is drawn.
 using System;
+using System.Linq;
 
 namespace HPS
 {
@@ -97,6 +98,8 @@ namespace HPS
     }
     public partial class Component
     {
+        public Component(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
+
         /// <summary>Every component below this one (at any depth) of the given type, parents before children.</summary>
         public Component[] GetAllSubcomponents(ComponentType in_type)
         {
@@ -125,6 +128,32 @@ namespace HPS
         {
             out_driver = Window.Driver.Default3D;
             return seg.node != null && seg.Attr<Kit>("WindowOptions") is Kit options && options.Show("Driver", out out_driver);
+        }
+    }
+    public static partial class Exchange
+    {
+        public partial class CADModel
+        {
+            /// <summary>The component of the model whose geometry the key is (searched through the whole tree), or an empty one.</summary>
+            public HPS.Component GetComponentFromKey(Key in_key)
+            {
+                foreach (Component component in GetSubcomponents())
+                {
+                    HPS.Component found = FindByKey(component, in_key);
+                    if (found != null)
+                        return found;
+                }
+                return new HPS.Component();
+            }
+
+            private static HPS.Component FindByKey(HPS.Component component, Key key) =>
+                component.GetKeys().Contains(key) ? component : component.GetSubcomponents().Select(child => FindByKey(child, key)).FirstOrDefault(found => found != null);
+
+            /// <summary>Whether deleting the model deletes its Exchange entity: the stand-in's models always own theirs (nothing hands one over).</summary>
+            public bool GetEntityOwnership() => true;
+
+            /// <summary>Draws the model's PMI in front of its geometry (or not) in the canvas' view of the given layer; the stand-in draws nothing.</summary>
+            public void SetAllPMIInFront(bool in_enable, Canvas in_canvas, ulong in_layer) { }
         }
     }
 }
