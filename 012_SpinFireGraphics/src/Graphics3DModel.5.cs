@@ -369,7 +369,7 @@ namespace SpinFire.Graphics
                 PackingResultsViewModel.Packing3DModel = packing3DGeometryData.Packing3DModel;
                 // Refresh is enabled before the parts list and results are rebuilt for a panel
                 // that is reused.
-                PackingResultsViewModel.Packing3DModel.Packing3DContainerModel.AllowRefresh = true;
+                PackingResultsViewModel.Packing3DModel.Packing3DContainerModel.AllowRefresh();
                 PackingResultsViewModel.ChangePartsList();
                 PackingResultsViewModel.UpdateResultsData();
                 PackingResultsViewModel.SetSliderValue(packing3DGeometryData.SliderValue);

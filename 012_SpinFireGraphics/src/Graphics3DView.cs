@@ -724,6 +724,15 @@ namespace SpinFire.Graphics
         public void SetHideCurvesAndPolywiresForAssemblyItem(AssemblyItemModel assemblyItemModel, bool hide) =>
             ChangeAssemblyItemState(assemblyItemModel, state => state.HideCurvesAndPolywires = hide);
 
+        private SelectedViewBorderModel _selectedViewBorderModel;
+
+        /// <summary>Marks this view as the selected one: its border shows and the other views' borders hide.</summary>
+        public void Select()
+        {
+            foreach (Graphics3DView graphics3DView in Graphics3DModel.Graphics3DViews.Where(view => view != null))
+                (graphics3DView._selectedViewBorderModel ??= new SelectedViewBorderModel(graphics3DView.Overlay)).SetVisibility(graphics3DView == this);
+        }
+
         /// <summary>Whether the section shows the item's cut material in this view.</summary>
         public void SetSectionCutMaterialForAssemblyItem(AssemblyItemModel assemblyItemModel, bool sectionCutMaterial) =>
             ChangeAssemblyItemState(assemblyItemModel, state => state.SectionCutMaterial = sectionCutMaterial);

@@ -339,7 +339,7 @@ namespace SpinFire.Graphics
 
         #region Measurement popups
 
-        private void ShowMeasurementPopup(string content)
+        protected void ShowMeasurementPopup(string content)
         {
             Events?.PublishOnUIThread(new UpdateMeasurementPopupMessage(true, content));
         }

@@ -156,4 +156,14 @@ namespace HPS
             public void SetAllPMIInFront(bool in_enable, Canvas in_canvas, ulong in_layer) { }
         }
     }
+    public partial class StyleControl
+    {
+        /// <summary>The named styles with the condition each applies under (the stand-in keeps named styles unconditional: "").</summary>
+        public bool ShowAllNamed(out string[] out_names, out ConditionalExpression[] out_conditions)
+        {
+            bool any = ShowAllNamed(out out_names);
+            out_conditions = out_names.Select(name => new ConditionalExpression(string.Empty)).ToArray();
+            return any;
+        }
+    }
 }

@@ -17,7 +17,7 @@ namespace SpinFire.Common.Transactions
 	/// <typeparam name="TValue">
 	/// The data type of the dictionary values
 	/// </typeparam>
-	public class RegisterChangesDictionary<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>>, IRegisterChanges
+	public partial class RegisterChangesDictionary<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>>, IRegisterChanges
 		where TKey : class
 		where TValue : class, ICloneable, IRegisterChanges, IRegisterChangesDictionaryItem
 	{
