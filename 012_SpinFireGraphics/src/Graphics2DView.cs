@@ -18,6 +18,12 @@ namespace SpinFire.Graphics
     {
         private uint _pixelWidth;
         private uint _pixelHeight;
+        private bool _gridZoomActive = true;
+
+        /// <summary>True while the grid shows at this zoom: zooming in past its threshold hides it and clears this, zooming back out shows it again.</summary>
+        public bool GetGridZoomActiveToggle() => _gridZoomActive;
+
+        public void SetGridZoomActiveToggle(bool active) => _gridZoomActive = active;
 
         public Graphics2DView(IEventAggregator events, Graphics2DModel graphics2DModel)
             : base(events, graphics2DModel)

@@ -205,6 +205,18 @@ namespace SpinFire.Graphics
             return state?.TransformMatrix != null ? matrix.Multiply(state.TransformMatrix) : matrix;
         }
 
+        /// <summary>
+        /// The Exchange entity a solid, shell, point set or wire stands as in a rebuilt model: its own
+        /// entity, coloured on its faces when its front colour changed.
+        /// </summary>
+        private static bool CreateSegmentForAssemblyGraphicsItemModel(AssemblyItemModel assemblyItemModel, bool applyFrontColor, out nint component)
+        {
+            component = assemblyItemModel.GetExchangeEntity();
+            if (component != IntPtr.Zero && (applyFrontColor || assemblyItemModel.IsFrontFaceColorChanged == true))
+                assemblyItemModel.SetEntityColor(component, applyFrontColor);
+            return component != IntPtr.Zero;
+        }
+
         /// <summary>The document counts as changed while any of its views or CAD models is.</summary>
         private void ResolveState()
         {
@@ -240,7 +252,8 @@ namespace SpinFire.Graphics
         }
 
         #endregion
-            #region Views
+
+        #region Views
 
         /// <summary>True once a bounding box changed the views' item states.</summary>
         public bool BoundingBoxDataChanged { get; set; }
@@ -318,7 +331,12 @@ namespace SpinFire.Graphics
         }
 
         #endregion
-            #region Attaching CAD models
+
+        #region Attaching CAD models
+
+        /// <summary>Shows a loaded subassembly in every view (its startup states when its CAD model loaded), fitted when asked.</summary>
+        private void InitGraphicsViews(SubassemblyItemModel subassemblyItemModel, bool isCADModelLoaded, bool isModelFit) =>
+            AddView(subassemblyItemModel, isCADModelLoaded, isModelFit);
 
         /// <summary>The group of the CAD views of the document's models.</summary>
         public Models.Views.CADViewGroupModel CADViewGroupModel => Views3DModel?.CADViewGroupModel;
@@ -352,10 +370,10 @@ namespace SpinFire.Graphics
         }
 
         /// <summary>
-        /// Shows a newly attached CAD model in every view: with <paramref name="applyStartupStates"/> its
-        /// startup item states join each view's, and with <paramref name="zoomFit"/> each view is fitted.
+        /// Shows a newly attached CAD model (or loaded subassembly) in every view: with <paramref name="applyStartupStates"/>
+        /// its startup item states join each view's, and with <paramref name="zoomFit"/> each view is fitted.
         /// </summary>
-        private void AddView(CADModelItemModel cadModelItemModel, bool applyStartupStates, bool zoomFit)
+        private void AddView(CADSubAssemblyRootItemModel cadModelItemModel, bool applyStartupStates, bool zoomFit)
         {
             foreach (Graphics3DView graphics3DView in Graphics3DViews.Where(view => view != null))
             {
