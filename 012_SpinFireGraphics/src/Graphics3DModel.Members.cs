@@ -35,6 +35,12 @@ namespace SpinFire.Graphics
 
         #region Properties
 
+        /// <summary>Whether colours are drawn as the model gives them (rather than in black and white).</summary>
+        public bool TrueColorMode { get; set; }
+
+        /// <summary>The planes read from the model, whose size is set once the model's bounds are known.</summary>
+        private readonly List<PlaneAssemblyItemModel> _planesToAdjust = new List<PlaneAssemblyItemModel>();
+
         /// <summary>Whether the import asked that no thumbnail be made of the document.</summary>
         public bool PreventThumbnailCreation { get; set; }
 
@@ -51,6 +57,14 @@ namespace SpinFire.Graphics
         #endregion
 
         #region Methods
+
+        /// <summary>Points the path at the file of the same name in the folder the model was read from; gives that name.</summary>
+        private void GetFileNameFrom(ref string filePath, out string fileName)
+        {
+            fileName = ZetaLongPaths.ZlpPathHelper.GetFileNameFromFilePath(filePath);
+            if (_modelFolder != null)
+                filePath = ZetaLongPaths.ZlpPathHelper.Combine(_modelFolder, fileName);
+        }
 
         /// <summary>True while a file is being imported into the document (its import configurations are set).</summary>
         private bool IsImporting() => ImportConfigurationsModel != null;
