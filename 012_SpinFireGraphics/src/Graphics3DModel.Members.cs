@@ -319,6 +319,10 @@ namespace SpinFire.Graphics
                 graphics3DView.FlushCutGeometry();
         }
 
+        /// <summary>Sets the item's alpha in the view the assembly tree shows.</summary>
+        public void SetAlphaForAssemblyItem(AssemblyItemModel assemblyItemModel, float alpha) =>
+            SetAlphaForAssemblyItem(assemblyItemModel, alpha, AssociatedViewIndex);
+
         /// <summary>Whether the section shows the cut material of the item, in every view.</summary>
         public void SetSectionCutMaterialForAssemblyItem(AssemblyItemModel assemblyItemModel, bool sectionCutMaterial, bool hideCutMaterial = true,
             bool applyState = true, bool applyStyle = true)

@@ -503,8 +503,11 @@ namespace SpinFire.Graphics
             _savedVisibility = AssemblyItemStatesByAssemblyItemModel.ToDictionary(pair => pair.Key, pair => pair.Value.IsInvisible);
         }
 
-        /// <summary>Gives the items the visibility they had at <see cref="SaveAssemblyItemsVisibility"/>.</summary>
-        public void RestoreAssemblyItemsVisibility()
+        /// <summary>
+        /// Gives the items the visibility they had at <see cref="SaveAssemblyItemsVisibility"/>; with
+        /// <paramref name="applyStyles"/> each is drawn so at once.
+        /// </summary>
+        public void RestoreAssemblyItemsVisibility(bool applyStyles = false)
         {
             if (_savedVisibility == null)
                 return;
@@ -513,6 +516,8 @@ namespace SpinFire.Graphics
                 AssemblyItemState state = GetAssemblyItemState(pair.Key);
                 if (state != null)
                     state.IsInvisible = pair.Value;
+                if (applyStyles)
+                    ApplyAssemblyItemStateStyle(pair.Key);
             }
             _savedVisibility = null;
         }
