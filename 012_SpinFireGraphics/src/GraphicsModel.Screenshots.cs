@@ -52,6 +52,9 @@ namespace SpinFire.Graphics
             return segmentKey;
         }
 
+        /// <summary>The mouse button that selects (and turns the camera) in the document's views.</summary>
+        public MouseButtons SelectionTriggerMouseButtons { get; set; } = MouseButtons.ButtonLeft();
+
         /// <summary>Asks the application to show the context menu of the selected view.</summary>
         public void ShowGraphicsViewContextMenu()
         {
