@@ -65,7 +65,7 @@ namespace SpinFire.Graphics
 
             var itemState = CreateDefaultAssemblyItemState();
             // A default of Wireframe is never used for a new model; it is switched to Shaded.
-            if (itemState.RenderMode == RenderMode.Wireframe) itemState.RenderMode = RenderMode.Shaded;
+            if (itemState.RenderMode == RenderMode.Wireframe) itemState.RenderMode = RenderMode.SmoothShaded;
             itemState.SectionCutMaterial = true;
             cadModelAssemblyItemModel.AddStartupAssemblyItemState(cadModelAssemblyItemModel, itemState);
 
@@ -570,7 +570,7 @@ namespace SpinFire.Graphics
 
             var netRenderMode = assemblyItemModel.GetNetRenderMode(viewIndex, out var renderModeAssemblyItemModel);
 
-            if (clearConflicts && netRenderMode.HasValue && netRenderMode.Value == RenderMode.HiddenLine)
+            if (clearConflicts && netRenderMode.HasValue && netRenderMode.Value == RenderMode.HiddenLines)
             {
                 var siblingNodes = assemblyItemModel.GatherSiblingNodes(viewIndex);
 

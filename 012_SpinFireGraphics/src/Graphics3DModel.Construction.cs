@@ -75,6 +75,9 @@ namespace SpinFire.Graphics
             events?.Subscribe(this);
         }
 
+        /// <summary>The 3D display options the document was opened with (its defaults).</summary>
+        private readonly Visualization3DOptions _defaultVisualizationOptions;
+
         /// <summary>Whether the importer makes a view of each representation of the model.</summary>
         public bool CreateViewRepresentation { get; private set; }
     }

@@ -36,7 +36,6 @@ namespace SpinFire.Graphics
         protected AngularUnit _angularUnit = AngularUnit.Degrees;
         protected int _decimalPlaces = 2;
         protected StyleManager _styleManager;
-        protected VisualizationOptions _defaultVisualizationOptions;
         protected bool _displayAxisTriad;
         protected bool _displayNavigationCube;
         protected bool _displayRulers;
