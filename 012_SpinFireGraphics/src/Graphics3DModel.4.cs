@@ -355,7 +355,7 @@ namespace SpinFire.Graphics
 		/// <param name="isSurfaceSelection">if set to <c>true</c> [is surface selection].</param>
 		public void ToggleSelectionMode(bool isSurfaceSelection)
 		{
-			CurrentSelectionMode = isSurfaceSelection ? SelectionModeOptionModel.SelectionMode.Surface : SelectionModeOptionModel.SelectionMode.Model;
+			CurrentSelectionMode = isSurfaceSelection ? SelectionModeOptionModel.SelectionMode.Surface : SelectionModeOptionModel.SelectionMode.Part;
 		}
 
 		/// <summary>
@@ -499,10 +499,10 @@ namespace SpinFire.Graphics
 				// the whole layout data is applied at once.
 				if (InitialGraphicsLayoutsData.GraphicsLayouts == null)
 				{
-					_graphicsLayoutsModel.SetSplittersCoordinates(LayoutType.LayoutTwoHorizontal, InitialGraphicsLayoutsData.LayoutTwoHorizontalData);
-					_graphicsLayoutsModel.SetSplittersCoordinates(LayoutType.LayoutTwoVertical, InitialGraphicsLayoutsData.LayoutTwoVerticalData);
-					_graphicsLayoutsModel.SetSplittersCoordinates(LayoutType.LayoutThreeOne, InitialGraphicsLayoutsData.LayoutThreeOneData);
-					_graphicsLayoutsModel.SetSplittersCoordinates(LayoutType.LayoutFour, InitialGraphicsLayoutsData.LayoutFourData);
+					_graphicsLayoutsModel.SetSplittersCoordinates(LayoutType.TwoHorizontal, InitialGraphicsLayoutsData.LayoutTwoHorizontalData);
+					_graphicsLayoutsModel.SetSplittersCoordinates(LayoutType.TwoVertical, InitialGraphicsLayoutsData.LayoutTwoVerticalData);
+					_graphicsLayoutsModel.SetSplittersCoordinates(LayoutType.ThreeOne, InitialGraphicsLayoutsData.LayoutThreeOneData);
+					_graphicsLayoutsModel.SetSplittersCoordinates(LayoutType.Four, InitialGraphicsLayoutsData.LayoutFourData);
 				}
 				else
 				{
