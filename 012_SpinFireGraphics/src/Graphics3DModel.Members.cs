@@ -79,7 +79,7 @@ namespace SpinFire.Graphics
         /// <summary>The document's picture at thumbnail size; of a subassembly, framed on its bounds.</summary>
         public BitmapImage GetScreenshotWithoutLayout(SubassemblyItemModel subassemblyItemModel)
         {
-            HPS.Point[] bounds = new HPS.Point[2];
+            HPS.Point[] bounds = { new HPS.Point(float.MaxValue, float.MaxValue, float.MaxValue), new HPS.Point(float.MinValue, float.MinValue, float.MinValue) };
             if (subassemblyItemModel == null || SelectedGraphics3DView == null || !subassemblyItemModel.GetBounds(ref bounds, SelectedGraphics3DView))
                 return GetScreenshotWithoutLayout();
             SelectedGraphics3DView.SegmentKey.ShowCamera(out HPS.CameraKit cameraKit);
@@ -142,7 +142,8 @@ namespace SpinFire.Graphics
             if (component == null || !(assemblyItemModel is AssemblyBranchItemModel parent))
                 return;
 
-            HPS.Component[] subcomponents = component.GetSubcomponents();
+            // A CAD model reads its top components through its Exchange model file.
+            HPS.Component[] subcomponents = component is HPS.Exchange.CADModel cadModel ? cadModel.GetSubcomponents() : component.GetSubcomponents();
             HPS.Component[] allSurfaces = component.GetAllSubcomponents(ComponentType.ExchangeTopoFace);
             int productOccurrenceCount = 0, nullProductOccurrenceCount = 0, solidCount = 0, openShellCount = 0, surfaceCount = 0, surfaceIndex = 0,
                 setCount = 0, polywireCount = 0, polywireIndex = 0, pointsetCount = 0, pointsetIndex = 0, polylineCount = 0, polylineIndex = 0, planeCount = 0;

@@ -881,7 +881,7 @@ namespace SpinFire.Graphics
         public CameraKit GetCameraToPMI(Models.Annotations.AnnotationItemModel annotationItemModel)
         {
             SegmentKey.ShowCamera(out CameraKit cameraKit);
-            Point[] bounds = new Point[2];
+            Point[] bounds = { new Point(float.MaxValue, float.MaxValue, float.MaxValue), new Point(float.MinValue, float.MinValue, float.MinValue) };
             if (annotationItemModel?.AssemblyItemModel == null || !annotationItemModel.AssemblyItemModel.GetBounds(ref bounds, this))
                 return cameraKit;
             cameraKit.ShowPosition(out Point position);
