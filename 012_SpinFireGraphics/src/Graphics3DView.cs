@@ -16,6 +16,7 @@ using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Models.Views.Serialization;
 using SpinFire.Graphics.Models.Widgets;
 using SpinFire.IO.Utilities;
+using SpinFire.Visualize.Utilities;
 using CameraModel = SpinFire.IO.Models.StandardViews.CameraModel;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.Visualize.ExtendedHPS;
@@ -234,6 +235,15 @@ namespace SpinFire.Graphics
                 .SetUpVector(new Vector(0, 1, 0))
                 .SetField(1, 1)
                 .SetProjection(Camera.Projection.Perspective);
+        }
+
+        /// <summary>Where the default camera stands, which way is up for it and what it looks at.</summary>
+        public static void GetDefaultCamera(out Point position, out Vector upVector, out Point target)
+        {
+            CameraKit cameraKit = GetDefaultCamera();
+            cameraKit.ShowPosition(out position);
+            cameraKit.ShowUpVector(out upVector);
+            cameraKit.ShowTarget(out target);
         }
 
         public override void SetCamera(CameraKit cameraKit, bool updateView = true)
@@ -493,8 +503,11 @@ namespace SpinFire.Graphics
             _savedVisibility = AssemblyItemStatesByAssemblyItemModel.ToDictionary(pair => pair.Key, pair => pair.Value.IsInvisible);
         }
 
-        /// <summary>Gives the items the visibility they had at <see cref="SaveAssemblyItemsVisibility"/>.</summary>
-        public void RestoreAssemblyItemsVisibility()
+        /// <summary>
+        /// Gives the items the visibility they had at <see cref="SaveAssemblyItemsVisibility"/>; with
+        /// <paramref name="applyStyles"/> each is drawn so at once.
+        /// </summary>
+        public void RestoreAssemblyItemsVisibility(bool applyStyles = false)
         {
             if (_savedVisibility == null)
                 return;
@@ -503,6 +516,8 @@ namespace SpinFire.Graphics
                 AssemblyItemState state = GetAssemblyItemState(pair.Key);
                 if (state != null)
                     state.IsInvisible = pair.Value;
+                if (applyStyles)
+                    ApplyAssemblyItemStateStyle(pair.Key);
             }
             _savedVisibility = null;
         }
@@ -714,6 +729,19 @@ namespace SpinFire.Graphics
         public void SetHideCurvesAndPolywiresForAssemblyItem(AssemblyItemModel assemblyItemModel, bool hide) =>
             ChangeAssemblyItemState(assemblyItemModel, state => state.HideCurvesAndPolywires = hide);
 
+        private SelectedViewBorderModel _selectedViewBorderModel;
+
+        /// <summary>Marks this view as the selected one: its border shows and the other views' borders hide.</summary>
+        public void Select()
+        {
+            foreach (Graphics3DView graphics3DView in Graphics3DModel.Graphics3DViews.Where(view => view != null))
+                (graphics3DView._selectedViewBorderModel ??= new SelectedViewBorderModel(graphics3DView.Overlay)).SetVisibility(graphics3DView == this);
+        }
+
+        /// <summary>Whether the section shows the item's cut material in this view.</summary>
+        public void SetSectionCutMaterialForAssemblyItem(AssemblyItemModel assemblyItemModel, bool sectionCutMaterial) =>
+            ChangeAssemblyItemState(assemblyItemModel, state => state.SectionCutMaterial = sectionCutMaterial);
+
         public void SetHidePointsForAssemblyItem(AssemblyItemModel assemblyItemModel, bool hide) =>
             ChangeAssemblyItemState(assemblyItemModel, state => state.HidePoints = hide);
 
@@ -772,6 +800,149 @@ namespace SpinFire.Graphics
             {
                 AssemblyItemStatesByAssemblyItemModel[assemblyItemModel] = state;
             }
+        }
+
+        #endregion
+            #region Labels, widgets, PMI and section
+
+        /// <summary>Where the view's type label sits: its offset in pixels from the view's lower left corner.</summary>
+        public static readonly Point DefaultViewLabelPosition = new Point(10, 20, 0);
+
+        private TextKey _viewTypeLabelKey;
+
+        /// <summary>True while the view shows the name of what it shows in its lower left corner.</summary>
+        public bool IsViewTypeLabelVisible => _viewTypeLabelKey != null;
+
+        /// <summary>True while the packing data of the document is shown exploded in this view.</summary>
+        public bool IsExplosionExpanded { get; set; }
+
+        /// <summary>How large the document's inactive coordinate systems are drawn in this view (the active one at 1).</summary>
+        public float CoordinateSystemScale { get; set; } = 0.5f;
+
+        /// <summary>Whether the document's coordinate systems are shown in this view.</summary>
+        public bool CoordinateSystemsDisplayed { get; private set; }
+
+        /// <summary>The projection of the view's camera.</summary>
+        public CameraProjection CameraProjectionMode => IsOrthographicView ? CameraProjection.Orthographic : CameraProjection.Perspective;
+
+        /// <summary>The link by which the document's model includes its geometry container (the model's own segment).</summary>
+        public IncludeKey GraphicsModelContainerIncludeKey =>
+            GraphicsModel.GetIncludeKey(GraphicsModelContainerSegmentKey, HPSView.GetSegmentKey()) ?? GraphicsModelIncludeKey;
+
+        /// <summary>
+        /// Writes the name of what the view shows (its view item, else its camera direction) in its lower
+        /// left corner; a view with nothing to name shows no label.
+        /// </summary>
+        public void UpdateViewTypeLabel()
+        {
+            _viewTypeLabelKey?.Delete();
+            _viewTypeLabelKey = null;
+            string label = ViewItemModel?.DisplayName;
+            if (string.IsNullOrEmpty(label) && CameraDirectionMode != CameraDirection.Default && CameraDirectionMode != CameraDirection.None
+                && CameraDirectionMode != CameraDirection.Free && CameraDirectionMode != CameraDirection.Custom)
+                label = CameraDirectionMode.ToString();
+            if (string.IsNullOrEmpty(label) || PixelWidth <= 0 || PixelHeight <= 0)
+                return;
+            var position = new Point(-1 + 2 * DefaultViewLabelPosition.x / PixelWidth, -1 + 2 * DefaultViewLabelPosition.y / PixelHeight, 0);
+            _viewTypeLabelKey = WindowSpaceOverlay.OverlaySegmentKey.InsertText(position, label);
+        }
+
+        /// <summary>The corner square (window space) in which the navigation cube or axis triad sits, moved inside the print region.</summary>
+        public Rectangle GetNavigationCubeOrAxisTriadPosition(WidgetLocation location)
+        {
+            const float size = 0.4f;
+            ComputePrintRegionOffsets(out float offsetX, out float offsetY);
+            string name = location.ToString();
+            bool left = name.EndsWith("Left");
+            bool bottom = name.StartsWith("Bottom") || name.StartsWith("Lower");
+            float l = left ? -1 + offsetX : 1 - offsetX - size;
+            float b = bottom ? -1 + offsetY : 1 - offsetY - size;
+            return new Rectangle(l, l + size, b, b + size);
+        }
+
+        /// <summary>Moves a widget's rectangle (window space) at the named corner inside the print region.</summary>
+        public void GetPrintRegionPositionRectangle(string location, ref Rectangle rectangle)
+        {
+            ComputePrintRegionOffsets(out float offsetX, out float offsetY);
+            float dx = location.EndsWith("Left") ? offsetX : -offsetX;
+            float dy = location.StartsWith("Bottom") || location.StartsWith("Lower") ? offsetY : -offsetY;
+            rectangle = new Rectangle(rectangle.left + dx, rectangle.right + dx, rectangle.bottom + dy, rectangle.top + dy);
+        }
+
+        /// <summary>Shows or hides the document's coordinate systems in this view.</summary>
+        public void SetCoordinateSystemsDisplayed(bool coordinateSystemsDisplayed)
+        {
+            CoordinateSystemsDisplayed = coordinateSystemsDisplayed;
+            MarkupsSegmentKey.GetVisibilityControl().SetMarkers(coordinateSystemsDisplayed);
+            Update();
+        }
+
+        /// <summary>A camera that looks at the annotation's item, along the current direction, framing its bounds.</summary>
+        public CameraKit GetCameraToPMI(Models.Annotations.AnnotationItemModel annotationItemModel)
+        {
+            SegmentKey.ShowCamera(out CameraKit cameraKit);
+            Point[] bounds = { new Point(float.MaxValue, float.MaxValue, float.MaxValue), new Point(float.MinValue, float.MinValue, float.MinValue) };
+            if (annotationItemModel?.AssemblyItemModel == null || !annotationItemModel.AssemblyItemModel.GetBounds(ref bounds, this))
+                return cameraKit;
+            cameraKit.ShowPosition(out Point position);
+            cameraKit.ShowTarget(out Point oldTarget);
+            var center = new Point((bounds[0].x + bounds[1].x) / 2, (bounds[0].y + bounds[1].y) / 2, (bounds[0].z + bounds[1].z) / 2);
+            float size = Math.Max((bounds[1] - bounds[0]).Length(), 1e-6f);
+            Vector direction = (position - oldTarget).Normalize();
+            return cameraKit.SetTarget(center).SetPosition(center + direction * (size * OptimalCameraRatio)).SetField(size, size);
+        }
+
+        /// <summary>Looks at the PMI plane (origin and normal) from the side its normal points to, framing the annotations' bounds.</summary>
+        public void FocusCameraToPMIPlane(LinearAlgebra.Primitives.Point3D origin, LinearAlgebra.Primitives.Vector3D normal, KeyPath keyPath,
+            Point[] annotationsBoundingBox)
+        {
+            Point target = annotationsBoundingBox != null && annotationsBoundingBox.Length >= 2
+                ? new Point((annotationsBoundingBox[0].x + annotationsBoundingBox[1].x) / 2, (annotationsBoundingBox[0].y + annotationsBoundingBox[1].y) / 2,
+                    (annotationsBoundingBox[0].z + annotationsBoundingBox[1].z) / 2)
+                : origin.ToHpsPoint();
+            if ((annotationsBoundingBox == null || annotationsBoundingBox.Length < 2) && keyPath != null)
+                keyPath.ConvertCoordinate(Coordinate.Space.Object, target, Coordinate.Space.World, out target);
+            DoFocus(target, normal.ToHpsVector());
+            if (annotationsBoundingBox != null && annotationsBoundingBox.Length >= 2)
+                DoFocusOn3DBox(annotationsBoundingBox);
+        }
+
+        /// <summary>Gathers the lines where the section cuts the model into the view's cut geometry segment.</summary>
+        public void GatherCutGeometry()
+        {
+            FlushCutGeometry();
+            if (KeyPath != null)
+                KeyPath.GatherCutGeometry(SectionCutGeometrySegmentKey, new CutGeometryGatheringOptionsKit());
+        }
+
+        /// <summary>Draws the view's section again after the model changed: its cut lines are gathered anew.</summary>
+        public void RefreshSectionIncludeKey()
+        {
+            SetSectionEnabled(true);
+            GatherCutGeometry();
+        }
+
+        /// <summary>Adds the item states the newly loaded subassembly was captured with to this view.</summary>
+        public void AddCaptureConditions(CADSubAssemblyRootItemModel subassemblyRootItemModel)
+        {
+            if (subassemblyRootItemModel?.StartupGeometryData != null)
+                AddGeometryData(subassemblyRootItemModel.StartupGeometryData.AssemblyItemStatesByAssemblyItemModel);
+        }
+
+        /// <summary>Takes this view's saved record (camera, direction, item states) from the document's saved views.</summary>
+        public void ApplyData(Graphics3DViewsData graphics3DViewsData)
+        {
+            Graphics3DViewData data = graphics3DViewsData?.Graphics3DViews?.FirstOrDefault(d => d.Graphics3DViewIndex == Index);
+            if (data == null)
+                return;
+            if (data.Camera != null)
+            {
+                SegmentKey.SetCamera(data.Camera.ToCameraKit());
+                UpdateCameraKit();
+            }
+            CameraDirectionMode = data.CameraDirection;
+            if (data.Geometry != null)
+                ChangeGeometryData(data.Geometry.Clone());
         }
 
         #endregion
