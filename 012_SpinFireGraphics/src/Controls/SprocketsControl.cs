@@ -16,6 +16,7 @@ using SpinFire.Controls.PInvoke;
 using SpinFire.Controls.Utilities;
 using SpinFire.Graphics.Models.Devices;
 using SpinFire.Graphics.Layouts;
+using Layout = SpinFire.Graphics.Layouts.Layout;
 using SpinFire.Graphics.Events;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.Visualize.ExtendedHPS;

@@ -1,5 +1,6 @@
 using HPS;
 using SpinFire.Graphics.Layouts;
+using Layout = SpinFire.Graphics.Layouts.Layout;
 
 namespace SpinFire.Graphics.Interfaces
 {
