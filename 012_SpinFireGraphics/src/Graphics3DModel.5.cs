@@ -265,7 +265,7 @@ namespace SpinFire.Graphics
             if (ModelCompareViewModel != null)
             {
                 if (SelectedGraphics3DView.GeometryData is ModelCompareGeometryData modelComparison &&
-                    modelComparison.ModelCompareModel.Type != ModelCompareType.SideBySide)
+                    modelComparison.ModelCompareModel.Type != ModelCompareType.Visual)
                 {
                     modelComparison.ModelCompareModel.UpdateSliderValue(SelectedGraphics3DView);
 

@@ -7,6 +7,6 @@ namespace SpinFire.IO.Data.Markups
     /// </summary>
     public enum CalculationType
     {
-        Tessellation, BRep, BRepAndTessellation
+        Tessellation, BRep, BRepAndTessellation, Polyline, Both, Untrimmed, Full, Computed, Add, SignedAngle, Exact, NotStarted, Finished
     }
 }

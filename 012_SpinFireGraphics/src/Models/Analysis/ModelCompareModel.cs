@@ -190,7 +190,7 @@ namespace SpinFire.Graphics.Models.Analysis
         /// <br/>
         /// <br/>
         /// Retrieves the <see cref="HPS.Exchange.CADModel"/> associated with this instance, if created from a
-        /// <see cref="ModelCompareType.CADModel"/>. Otherwise, <see langword="null"/> will be
+        /// <see cref="ModelCompareType.BRep"/>. Otherwise, <see langword="null"/> will be
         /// returned.
         /// </summary>
         public HPS.Exchange.CADModel CADModel { get; private set; }
@@ -232,7 +232,7 @@ namespace SpinFire.Graphics.Models.Analysis
         /// <br/>
         /// <br/>
         /// <b>NOTE:</b> If the <see cref="Type"/> is
-        /// <see cref="ModelCompareType.Segments"/>, and you are replacing this Model Compare with a
+        /// <see cref="ModelCompareType.Tessellation"/>, and you are replacing this Model Compare with a
         /// different one, you must ensure to close the results view first.
         /// <br/>
         /// <br/>
@@ -332,7 +332,7 @@ namespace SpinFire.Graphics.Models.Analysis
         {
             switch (modelCompareType)
             {
-                case ModelCompareType.CADModel:
+                case ModelCompareType.BRep:
                     graphics3DModel.ModelCompareViewModel.NotifyOfProcessingValueChanged(0);
                     var firstComparePolygonalEntityIds = GatherSolidsAndOpenShells(firstAssemblyItemModels)
                                                                           .Where(item => item.IsVisible is not false)
@@ -384,7 +384,7 @@ namespace SpinFire.Graphics.Models.Analysis
                     }
 
                     return new ModelCompareModel(cadModel, graphics3DModel);
-                case ModelCompareType.Segments:
+                case ModelCompareType.Tessellation:
                     if (!graphics3DModel.ModelCompareViewModel.NotifyOfProcessingValueChanged(0)) return null;
 
                     var firstCompareData = AssemblyItemModel.CopyPolygonalItemsWithoutSubnetMatrices(firstAssemblyItemModels, true);
@@ -440,8 +440,8 @@ namespace SpinFire.Graphics.Models.Analysis
                     principle1Key.GetMaterialMappingControl().SetFaceColor(ColorUtilities.RGBAColorFromColor(Viewer3DSettings.Default.ModelCompareUnchangedColor));
 
                     if (!graphics3DModel.ModelCompareViewModel.NotifyOfProcessingValueChanged(.9f)) return null;
-                    return new ModelCompareModel(graphics3DModel, ModelCompareType.Segments, modelCompareKey, principle3Key, principle1Key, principle2Key);
-                case ModelCompareType.Geometry:
+                    return new ModelCompareModel(graphics3DModel, ModelCompareType.Tessellation, modelCompareKey, principle3Key, principle1Key, principle2Key);
+                case ModelCompareType.Visual:
                     // A Geometry compare holds the first and second sets as two whole shells. The
                     // view's subwindow compares them when ShowInView sets model compare mode.
                     var principle1ModelCompareKey = Database.CreateRootSegment();
@@ -473,7 +473,7 @@ namespace SpinFire.Graphics.Models.Analysis
                     principle1KeyPath2.InsertShell(secondPoints, secondFaces);
                     // The first set is passed as the removed segment and the second as the added
                     // one. There is no intersection segment in this mode.
-                    return new ModelCompareModel(graphics3DModel, ModelCompareType.Geometry, principle1ModelCompareKey, principle1KeyPath1, null, principle1KeyPath2);
+                    return new ModelCompareModel(graphics3DModel, ModelCompareType.Visual, principle1ModelCompareKey, principle1KeyPath1, null, principle1KeyPath2);
                 default:
                     return null;
             }
@@ -602,7 +602,7 @@ namespace SpinFire.Graphics.Models.Analysis
 
         void HandleSegmentModelCompareResources()
         {
-            if (this.ModelCompareData.Type != ModelCompareType.Segments) return;
+            if (this.ModelCompareData.Type != ModelCompareType.Tessellation) return;
 
             // The surface models are created in the order added, unchanged, removed. They need the
             // group keys, which is why this runs after the keys are assigned.
@@ -620,9 +620,9 @@ namespace SpinFire.Graphics.Models.Analysis
         /// </summary>
         void EnsureRootModelCompareSegmentContainsAttribute()
         {
-            if (Type == ModelCompareType.Geometry) return;
+            if (Type == ModelCompareType.Visual) return;
 
-            (Type == ModelCompareType.CADModel ? OperatorUtilities.GetRootSegmentKey(this.principle1SegmentKey) : this.ModelCompareSegment)
+            (Type == ModelCompareType.BRep ? OperatorUtilities.GetRootSegmentKey(this.principle1SegmentKey) : this.ModelCompareSegment)
                 .SetUserData(new IntPtr(0), modelComparSignature)
                 .SetUserData(new IntPtr(1), Encoding.ASCII.GetBytes(ID));
         }
@@ -699,7 +699,7 @@ namespace SpinFire.Graphics.Models.Analysis
                 // twice.
                 if (this.viewNumbers.Add(graphics3DView.Index))
                 {
-                    if (this.Type == ModelCompareType.Geometry)
+                    if (this.Type == ModelCompareType.Visual)
                     {
                         graphics3DView.SegmentKey.GetSubwindowControl().SetModelCompareMode(this.principle3SegmentKey, this.principle2SegmentKey);
 
@@ -740,7 +740,7 @@ namespace SpinFire.Graphics.Models.Analysis
             } // On hide
             else if (viewNumbers.Remove(graphics3DView.Index))
             {
-                if (this.Type == ModelCompareType.Geometry)
+                if (this.Type == ModelCompareType.Visual)
                 {
                     graphics3DView.SegmentKey.GetSubwindowControl().UnsetModelCompareMode();
                 }
@@ -882,11 +882,11 @@ namespace SpinFire.Graphics.Models.Analysis
         {
             switch (ModelCompareData.Type)
             {
-                case ModelCompareType.CADModel:
+                case ModelCompareType.BRep:
                     // Segments compares return the three surface models created at construction,
                     // and Geometry compares return an empty sequence.
                     return SceneItemModel.GetAllAssemblyItemsByBaseType<SurfaceItemModel>(AssemblyItemModel.AssemblyItemType.Surface);
-                case ModelCompareType.Segments:
+                case ModelCompareType.Tessellation:
                     return this.modelCompareSurfaceModels;
                 default:
                     return Enumerable.Empty<ISurface>();
@@ -1035,8 +1035,8 @@ namespace SpinFire.Graphics.Models.Analysis
         /// <br/>
         /// <br/>
         /// <para>
-        /// Loads up and initializes a new instance of a <see cref="ModelCompareType.Segments"/> or
-        /// <see cref="ModelCompareType.Geometry"/> <see cref="SpinFire.Graphics.Models.Analysis.ModelCompareModel"/>.
+        /// Loads up and initializes a new instance of a <see cref="ModelCompareType.Tessellation"/> or
+        /// <see cref="ModelCompareType.Visual"/> <see cref="SpinFire.Graphics.Models.Analysis.ModelCompareModel"/>.
         /// </para>
         /// </summary>
         /// <param name="graphics3DModel">The <see cref="Graphics3DModel"/> for which the Model Compare
@@ -1055,7 +1055,7 @@ namespace SpinFire.Graphics.Models.Analysis
             };
             // The colours are stored in the data only for Geometry compares, because the other
             // types colour their segments directly.
-            if (modelCompareType == ModelCompareType.Geometry)
+            if (modelCompareType == ModelCompareType.Visual)
             {
                 this.ModelCompareData.AddedColor = Viewer3DSettings.Default.ModelCompareAddedColor;
                 this.ModelCompareData.UnchangedColor = Viewer3DSettings.Default.ModelCompareUnchangedColor;
@@ -1100,7 +1100,7 @@ namespace SpinFire.Graphics.Models.Analysis
         /// <br/>
         /// <br/>
         /// <para>
-        /// Loads up and initializes a new instance of a <see cref="ModelCompareType.CADModel"/>
+        /// Loads up and initializes a new instance of a <see cref="ModelCompareType.BRep"/>
         /// <see cref="ModelCompareModel"/>.
         /// </para>
         /// </summary>
@@ -1113,7 +1113,7 @@ namespace SpinFire.Graphics.Models.Analysis
             this.ModelCompareData = new()
             {
                 ID = Guid.NewGuid().ToString(),
-                Type = ModelCompareType.CADModel,
+                Type = ModelCompareType.BRep,
             };
 
             // The compare segment is the CAD model's model segment, not a new root segment.

@@ -1188,7 +1188,7 @@ namespace SpinFire.Graphics.Models.Export
             {
                 foreach (var modelCompareModel in graphics3DModel.ModelCompareModelsByGuid.Values)
                 {
-                    if (modelCompareModel.Type == ModelCompareType.CAD)
+                    if (modelCompareModel.Type == ModelCompareType.BRep)
                         ExportToPRC(filepath: ZlpPathHelper.Combine(exportTempDirPath, $"{modelCompareModel.ID}" + ".prc"),
                         cadModel: new CADModel(modelCompareModel.CADModel),
                         cancellationToken);

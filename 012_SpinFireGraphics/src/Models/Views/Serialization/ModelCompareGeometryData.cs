@@ -205,7 +205,7 @@ namespace SpinFire.Graphics.Models.Views.Serialization
             ModelCompareModel.ShowInView(graphics3DView, true);
             // Only the A-and-B comparison gets the added, unchanged and removed colours from the
             // compare data.
-            if (ModelCompareModel.Type == ModelCompareType.ModelAandB)
+            if (ModelCompareModel.Type == ModelCompareType.Tessellation)
             {
                 //Re-color segments to match color scheme from the compare data
                 ModelCompareModel.SetSegmentColors(ModelCompareModel.ModelCompareColor.Added, ModelCompareModel.ModelCompareData.AddedColor);
