@@ -65,7 +65,7 @@ namespace SpinFire.Graphics.Models.Views.Serialization
         {
             // The field order here must match ReadAssemblyItemStateData exactly; the optional
             // replacement name comes last and only for surfaces.
-            userViewWriter.WriteNullableEnum((int?)assemblyItemState.RenderMode);
+            userViewWriter.Write((int?)assemblyItemState.RenderMode);
 
             userViewWriter.Write(assemblyItemState.TransformMatrixElements);
 
@@ -99,14 +99,14 @@ namespace SpinFire.Graphics.Models.Views.Serialization
         {
             assemblyItemState = new AssemblyItemState()
             {
-                RenderMode = (RenderMode?)userViewReader.ReadNullableEnum(),
-                TransformMatrixElements = userViewReader.ReadDoubleArray(16),
+                RenderMode = (RenderMode?)userViewReader.ReadNullableInt32(),
+                TransformMatrixElements = userViewReader.ReadArrayDouble(16),
                 IsInvisible = userViewReader.ReadBoolean(),
                 HidePoints = userViewReader.ReadBoolean(),
                 HideCurvesAndPolywires = userViewReader.ReadBoolean(),
                 HideSurfacesAndSolids = userViewReader.ReadBoolean(),
                 SectionCutMaterial = userViewReader.ReadBoolean(),
-                SectionProfileColor = userViewReader.ReadRGBColor(),
+                SectionProfileColor = userViewReader.ReadSFColor(),
             };
 
             // The null check is only on the read side; a null item model skips reading the name,

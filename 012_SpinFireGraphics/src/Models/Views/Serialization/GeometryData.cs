@@ -138,10 +138,10 @@ namespace SpinFire.Graphics.Models.Views.Serialization
             {
                 return new AssemblyItemState
                 {
-                    FrontColor = visualProperty.ParseLegacyABGRColor("ExternalColor"),
-                    BackColor = visualProperty.ParseLegacyABGRColor("InternalColor"),
-                    RenderMode = visualProperty.ParseLegacyRenderMode("RenderMode", "Texture"),
-                    IsInvisible = visualProperty.ParseLegacyInvisibility()
+                    FrontColor = PellenixImportExportUtilities.ParseLegacyABGRColor(visualProperty, "ExternalColor"),
+                    BackColor = PellenixImportExportUtilities.ParseLegacyABGRColor(visualProperty, "InternalColor"),
+                    RenderMode = PellenixImportExportUtilities.ParseLegacyRenderMode(visualProperty, "RenderMode", "Texture"),
+                    IsInvisible = PellenixImportExportUtilities.ParseLegacyInvisibility(visualProperty)
                 };
             }
 
@@ -167,7 +167,7 @@ namespace SpinFire.Graphics.Models.Views.Serialization
 
             // The second element's index is the start of the first run compared against
             // children[0]; any unparsable index abandons the rest silently.
-            if (!children[1].ParseLegacyItemIndex(out var previousItemIndex))
+            if (!PellenixImportExportUtilities.ParseLegacyItemIndex(children[1], out var previousItemIndex))
                 return;
 
             for (var i = 1; i < children.Length; ++i)
@@ -179,7 +179,7 @@ namespace SpinFire.Graphics.Models.Views.Serialization
 
                 if (nextI < children.Length)
                 {
-                    if (!children[nextI].ParseLegacyItemIndex(out currentItemIndex))
+                    if (!PellenixImportExportUtilities.ParseLegacyItemIndex(children[nextI], out currentItemIndex))
                         return;
                 }
 

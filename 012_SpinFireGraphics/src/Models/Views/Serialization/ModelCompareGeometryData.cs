@@ -143,16 +143,16 @@ namespace SpinFire.Graphics.Models.Views.Serialization
             assemblyItemState = new AssemblyItemState();
 
             // Read assembly item state data
-            assemblyItemState.RenderMode = (RenderMode?)userViewReader.ReadNullableInt();
+            assemblyItemState.RenderMode = (RenderMode?)userViewReader.ReadNullableInt32();
             // Always reads 16 floats, so a transform stored with a different length would throw
             // every later field off.
-            assemblyItemState.TransformMatrixElements = userViewReader.ReadFloatArray(16);
+            assemblyItemState.TransformMatrixElements = userViewReader.ReadArrayDouble(16);
             assemblyItemState.IsInvisible = userViewReader.ReadBoolean();
             assemblyItemState.HidePoints = userViewReader.ReadBoolean();
             assemblyItemState.HideCurvesAndPolywires = userViewReader.ReadBoolean();
             assemblyItemState.HideSurfacesAndSolids = userViewReader.ReadBoolean();
             assemblyItemState.SectionCutMaterial = userViewReader.ReadBoolean();
-            assemblyItemState.SectionProfileColor = userViewReader.ReadColor();
+            assemblyItemState.SectionProfileColor = userViewReader.ReadSFColor();
         }
         #endregion // Read and Write AssemblyItemState
 
