@@ -210,9 +210,9 @@ namespace SpinFire.Graphics.Models
         {
             // Points are compared in order, so the same triangle with its vertices rotated or
             // reversed is not treated as equal.
-            if (Math3DUtilities.IsNearlyEqualTo(Points[0], triangle2.Points[0], 0.00001) &&
-                Math3DUtilities.IsNearlyEqualTo(Points[1], triangle2.Points[1], 0.00001) &&
-                Math3DUtilities.IsNearlyEqualTo(Points[2], triangle2.Points[2], 0.00001))
+            if (Math3DUtilities.Equal(Points[0], triangle2.Points[0], 0.00001) &&
+                Math3DUtilities.Equal(Points[1], triangle2.Points[1], 0.00001) &&
+                Math3DUtilities.Equal(Points[2], triangle2.Points[2], 0.00001))
             {
                 return true;
             }

@@ -458,7 +458,7 @@ namespace SpinFire.Graphics.Models.Analysis
                 MaxResult = MaxValue;
                 _firstPassForMeanCurvature = false;
             }
-            else if ((SelectedCurvatureType == CurvatureType.RMS) && _firstPassForRMSCurvature)
+            else if ((SelectedCurvatureType == CurvatureType.Radius) && _firstPassForRMSCurvature)
             {
                 if (IsGradient)
                 {

@@ -40,7 +40,7 @@ namespace SpinFire.Graphics.Models.Views
                     displayMessage = $"{errorData.Message}{Environment.NewLine}{Application.Current.TryFindResource("WrongFileFormatOrMissingData")}";
                 }
                 errorData = new ErrorData(displayMessage, "");
-                MessageBox.Show(errorData);
+                SpinFire.Controls.MessageBox.MessageBox.Show(errorData);
                 // After the message is shown, the built-in defaults are used, so the code below
                 // always has a model to read.
                 standardViewsModel = StandardViewsUtilities.GetDefaultStandardViews();

@@ -112,7 +112,7 @@ namespace SpinFire.Graphics.Models.Views
             ViewData.Camera = new CameraData(cameraKit);
             Camera.Projection cameraProjection; cameraKit.ShowProjection(out cameraProjection);
             // The projection is also kept on the item itself, apart from the stored camera data.
-            CameraProjection = cameraProjection;
+            CameraProjection = (CameraProjection)cameraProjection;
         }
 
         // <summary>
@@ -227,7 +227,7 @@ namespace SpinFire.Graphics.Models.Views
             // unlinked from this view and removed from its display.
             MarkupModels.Remove(markupModel);
             markupModel.RemoveUserView(this);
-            markupModel.RemoveFromView(this);
+            ConnectedViews.ForEach(markupModel.RemoveFromView);
         }
 
         // <summary>

@@ -162,7 +162,7 @@ namespace SpinFire.Graphics.Models.Views.Serialization
         /// <param name="graphics3DView">The 3D graphics view to show the geometry in.</param>
         public override void ShowExtendedGeometryInView(Graphics3DView graphics3DView)
         {
-            IAnalysisGraphicsModel.ShowInView(graphics3DView, visibilityState: true);
+            IAnalysisGraphicsModel.ShowInView(graphics3DView, show: true);
         }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace SpinFire.Graphics.Models.Views.Serialization
         /// <param name="graphics3DView">The 3D graphics view to show the geometry in.</param>
         public override void HideExtendedGeometryInView(Graphics3DView graphics3DView)
         {
-            IAnalysisGraphicsModel.ShowInView(graphics3DView, visibilityState: false);
+            IAnalysisGraphicsModel.ShowInView(graphics3DView, show: false);
         }
 
         #endregion

@@ -301,7 +301,7 @@ namespace SpinFire.Graphics.Models.Views.Serialization
             {
                 // The lower color is hidden only for the R1 curvature type. For non-curvature
                 // models it stays false.
-                IsLowerColorVisible = !(curvatureAnalysisModel.SelectedCurvatureType == SpinFire.Geometry.Algorithms.Curvature.CurvatureType.R1);
+                IsLowerColorVisible = !(curvatureAnalysisModel.SelectedCurvatureType == SpinFire.Geometry.Algorithms.Curvature.CurvatureType.Gaussian);
             }
 
             if (colorBarAnalysisModel is DraftAngleAnalysisModel draftAngleAnalysisModel)

@@ -6,6 +6,7 @@ using System.Xml.Serialization;
 using SpinFire.Common;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Packing3D;
+using SpinFire.Graphics.Utilities;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.IO.Data.Assembly;
 using SpinFire.IO.Options.Visualization;

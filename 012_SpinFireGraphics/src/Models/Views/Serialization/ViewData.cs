@@ -76,9 +76,9 @@ namespace SpinFire.Graphics.Models.Views.Serialization
                 Camera = new CameraData(camera);
         }
 
-        public ViewData(StandardViewItemModel standardViewItemModel)
+        public ViewData(IO.Models.StandardViews.StandardViewItemModel standardViewItemModel)
         {
-            CameraDirection = standardViewItemModel.CameraDirection;
+            CameraDirection = (Graphics3DView.CameraDirection)standardViewItemModel.CameraDirection;
             Name = standardViewItemModel.Name;
             Camera = new CameraData(Graphics3DView.CameraFromModel(standardViewItemModel.CameraModel));
             // Only built-in directions whose key still equals their name are marked for
@@ -130,10 +130,10 @@ namespace SpinFire.Graphics.Models.Views.Serialization
             var position = Position;
             var target = Target;
             var up = Up;
-            return new CameraKit().SetPosition(position.ToHPS())
+            return new CameraKit().SetPosition(position.ToHpsPoint())
                 .SetProjection(proj)
-                .SetTarget(target.ToHPS())
-                .SetUpVector(up.ToHPS())
+                .SetTarget(target.ToHpsPoint())
+                .SetUpVector(up.ToHpsVector())
                 .SetField(Width, Height);
         }
 
@@ -153,11 +153,11 @@ namespace SpinFire.Graphics.Models.Views.Serialization
                 cameraKit = CameraKit.GetDefault();
 
             cameraKit.ShowPosition(out Point position);
-            Position = position.From3DVisualizeToDouble();
+            Position = position.ToPoint3D();
             cameraKit.ShowUpVector(out Vector up);
-            Up = up.From3DVisualizeToDouble();
+            Up = up.ToVector3D();
             cameraKit.ShowTarget(out Point target);
-            Target = target.From3DVisualizeToDouble();
+            Target = target.ToPoint3D();
             cameraKit.ShowProjection(out Camera.Projection proj);
             // Stored by enum name so that ToCameraKit can parse it back with Enum.TryParse.
             Projection = proj.ToString();
