@@ -201,7 +201,8 @@ namespace HPS
     {
         public enum Mode { None, Round, Square, Plane }
         public enum ColoringMode { None, Color }
-        public enum CappingLevel { Segment, SegmentTree }
+        public enum CappingLevel { Segment, SegmentTree, Off }
+        public enum GatheringLevel { Segment, SegmentTree }
         public enum CuttingLevel { Global, Local }
         public enum CappingUsage { Visibility, Always }
         public enum ToleranceUnits { ObjectSpace, WorldSpace, Percent }

@@ -8,7 +8,7 @@ namespace HPS
 {
     public static partial class Camera
     {
-        public enum Projection { Default, Perspective, Orthographic, Stretched }
+        public enum Projection { Default, Perspective = 2, Orthographic = 3, Stretched, OrthographicWhenParallel }
         public enum OrbitFallback { Target, ModellingOrigin }
     }
 
@@ -291,6 +291,7 @@ namespace HPS
 
     public static partial class Search
     {
+        public enum Behavior { Exhaustive, ExternalRelative }
         public enum Space { SegmentOnly, Subsegments, SubsegmentsAndIncludes, SegmentTree = Subsegments, SegmentAndAllSubsegments = Subsegments, SubsegmentsOnly = Subsegments }
         public enum Type { None, Everything, Geometry, Attributes, Segment, Include, Reference, Shell, Mesh, Line, InfiniteLine, Polygon, Text, Marker, Circle, CircularArc, CircularWedge, Ellipse, EllipticalArc, NURBSCurve, NURBSSurface, Sphere, Cylinder, Grid, CuttingSection, DistantLight, Spotlight, Style }
 

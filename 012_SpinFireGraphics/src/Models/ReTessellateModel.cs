@@ -177,7 +177,7 @@ namespace SpinFire.Graphics.Models
             if (_tessellationLevelOptionModel.Value == SpinFire.IO.Options.TessellationLevel.Custom)
                 _kit.SetLevel(
                     _chordLimitTypeOptionModel.NewValue,
-                    _chordLimitTypeOptionModel.NewValue == SpinFire.IO.Options.TessellationChordLimit.AbsoluteHeight ? _chordHeightLimitOptionModel.NewValue : _chordHeightOptionModel.NewValue,
+                    _chordLimitTypeOptionModel.NewValue == SpinFire.IO.Options.TessellationChordLimit.Height ? _chordHeightLimitOptionModel.NewValue : _chordHeightOptionModel.NewValue,
                     _toleranceOptionModel.NewValue);
 
             ReTessellateSelectedComponents();

@@ -26,6 +26,8 @@ using DateTime = System.DateTime;
 using Guid = System.Guid;
 using Point = HPS.Point;
 using Rectangle = System.Drawing.Rectangle;
+using CADModel = HPS.Exchange.CADModel;
+using File = System.IO.File;
 
 namespace SpinFire.Graphics.Models.Analysis
 {
@@ -348,7 +350,7 @@ namespace SpinFire.Graphics.Models.Analysis
       // Import comparison screenshot image
       var importedComparisonImage =
         graphics2DModel.ImportFile(resultImagePath,
-          events, new ProgressNotifierModel(events),
+          events, new ProgressNotifierModel(events, 0, 1),
           new Visualization2DOptions(), new Visualization3DOptions());
 
       // Clear temporary images
@@ -1035,7 +1037,7 @@ namespace SpinFire.Graphics.Models.Analysis
         new Point(leftmostBound, bottomBound, 0.0f)
       };
 
-      var portfolioKey = graphics2DModel.Canvas.PortfolioKey;
+      var portfolioKey = graphics2DModel.StyleManager.PortfolioKey;
 
       // Load difference bitmap
       if (!ImageUtilities.InsertBitmapToSegmentKey(resultBitmap, resultingImageSegmentKey, ResultImageName, portfolioKey, stitchedImagePoints, true))

@@ -205,7 +205,7 @@ namespace SpinFire.Graphics.Models.Sectioning
 
     /// <summary> Create a new section cut graphics model </summary>
     /// <param name="graphics3DModel"> The Graphics3DModel containing all the graphical content </param>
-    public SectionCutGraphicsModel(SpinFire.Graphics.Models.Graphics3DModel graphics3DModel)
+    public SectionCutGraphicsModel(SpinFire.Graphics.Graphics3DModel graphics3DModel)
     {
       _graphics3DModel = graphics3DModel;
       m_CuttingPlaneArrays = new List<CuttingSectionKey[]>();

@@ -112,7 +112,7 @@ namespace SpinFire.Graphics.Models.Views
             ViewData.Camera = new CameraData(cameraKit);
             Camera.Projection cameraProjection; cameraKit.ShowProjection(out cameraProjection);
             // The projection is also kept on the item itself, apart from the stored camera data.
-            CameraProjection = (CameraProjection)cameraProjection;
+            CameraProjection = (IO.Options.Visualization.CameraProjection)cameraProjection;
         }
 
         // <summary>
