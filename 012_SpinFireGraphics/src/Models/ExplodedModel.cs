@@ -184,7 +184,7 @@ namespace SpinFire.Graphics.Models
         public void GetOffsets(int percentage, AssemblyItemModel assemblyItemModel, out float dx, out float dy, out float dz)
         {
             // Without a valid accumulated box every offset is zero.
-            if (!_explodedModelBoundingBox.IsValid())
+            if (!BoundingBoxUtilities.IsValid(_explodedModelBoundingBox))
             {
                 dx = dy = dz = 0;
                 return;

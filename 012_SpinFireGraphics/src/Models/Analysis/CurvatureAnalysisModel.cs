@@ -20,6 +20,7 @@ using SpinFire.Graphics.Utilities;
 using GeometryData = SpinFire.Graphics.Models.Views.Serialization.GeometryData;
 using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
 using Point = HPS.Point;
+using ColorUtilities = SpinFire.Graphics.Utilities.ColorUtilities;
 
 namespace SpinFire.Graphics.Models.Analysis
 {
@@ -106,7 +107,7 @@ namespace SpinFire.Graphics.Models.Analysis
             set
             {
                 Viewer3DSettings.Default.CurvatureLowerOutOfRangeColor = value;
-                LowerOutOfRangeMarkerRGBColor = ColorUtilities.ConvertToRGBColor(value);
+                LowerOutOfRangeMarkerRGBColor = ColorUtilities.ToRGBColor(value);
             }
         }
 
@@ -119,7 +120,7 @@ namespace SpinFire.Graphics.Models.Analysis
             set
             {
                 Viewer3DSettings.Default.CurvatureLowerColor = value;
-                LowerMarkerRGBColor = ColorUtilities.ConvertToRGBColor(value);
+                LowerMarkerRGBColor = ColorUtilities.ToRGBColor(value);
             }
         }
 
@@ -132,7 +133,7 @@ namespace SpinFire.Graphics.Models.Analysis
             set
             {
                 Viewer3DSettings.Default.CurvatureLowerMiddleColor = value;
-                LowerMiddleMarkerRGBColor = ColorUtilities.ConvertToRGBColor(value);
+                LowerMiddleMarkerRGBColor = ColorUtilities.ToRGBColor(value);
             }
         }
 
@@ -145,7 +146,7 @@ namespace SpinFire.Graphics.Models.Analysis
             set
             {
                 Viewer3DSettings.Default.CurvatureMiddleColor = value;
-                MiddleMarkerRGBColor = ColorUtilities.ConvertToRGBColor(value);
+                MiddleMarkerRGBColor = ColorUtilities.ToRGBColor(value);
             }
         }
 
@@ -158,7 +159,7 @@ namespace SpinFire.Graphics.Models.Analysis
             set
             {
                 Viewer3DSettings.Default.CurvatureUpperMiddleColor = value;
-                UpperMiddleMarkerRGBColor = ColorUtilities.ConvertToRGBColor(value);
+                UpperMiddleMarkerRGBColor = ColorUtilities.ToRGBColor(value);
             }
         }
 
@@ -171,7 +172,7 @@ namespace SpinFire.Graphics.Models.Analysis
             set
             {
                 Viewer3DSettings.Default.CurvatureUpperColor = value;
-                UpperMarkerRGBColor = ColorUtilities.ConvertToRGBColor(value);
+                UpperMarkerRGBColor = ColorUtilities.ToRGBColor(value);
             }
         }
 
@@ -184,7 +185,7 @@ namespace SpinFire.Graphics.Models.Analysis
             set
             {
                 Viewer3DSettings.Default.CurvatureUpperOutOfRangeColor = value;
-                UpperOutOfRangeMarkerRGBColor = ColorUtilities.ConvertToRGBColor(value);
+                UpperOutOfRangeMarkerRGBColor = ColorUtilities.ToRGBColor(value);
             }
         }
 
@@ -743,13 +744,13 @@ namespace SpinFire.Graphics.Models.Analysis
             _deminimizeEnabled = true;
             ResetColorFirstTimeFlags();
             SelectedCurvatureType = CurvatureType.Mean;
-            LowerOutOfRangeMarkerRGBColor = ColorUtilities.ConvertToRGBColor(Viewer3DSettings.Default.CurvatureLowerOutOfRangeColor);
-            LowerMarkerRGBColor = ColorUtilities.ConvertToRGBColor(Viewer3DSettings.Default.CurvatureLowerColor);
-            LowerMiddleMarkerRGBColor = ColorUtilities.ConvertToRGBColor(Viewer3DSettings.Default.CurvatureLowerMiddleColor);
-            MiddleMarkerRGBColor = ColorUtilities.ConvertToRGBColor(Viewer3DSettings.Default.CurvatureMiddleColor);
-            UpperMiddleMarkerRGBColor = ColorUtilities.ConvertToRGBColor(Viewer3DSettings.Default.CurvatureUpperMiddleColor);
-            UpperMarkerRGBColor = ColorUtilities.ConvertToRGBColor(Viewer3DSettings.Default.CurvatureUpperColor);
-            UpperOutOfRangeMarkerRGBColor = ColorUtilities.ConvertToRGBColor(Viewer3DSettings.Default.CurvatureUpperOutOfRangeColor);
+            LowerOutOfRangeMarkerRGBColor = ColorUtilities.ToRGBColor(Viewer3DSettings.Default.CurvatureLowerOutOfRangeColor);
+            LowerMarkerRGBColor = ColorUtilities.ToRGBColor(Viewer3DSettings.Default.CurvatureLowerColor);
+            LowerMiddleMarkerRGBColor = ColorUtilities.ToRGBColor(Viewer3DSettings.Default.CurvatureLowerMiddleColor);
+            MiddleMarkerRGBColor = ColorUtilities.ToRGBColor(Viewer3DSettings.Default.CurvatureMiddleColor);
+            UpperMiddleMarkerRGBColor = ColorUtilities.ToRGBColor(Viewer3DSettings.Default.CurvatureUpperMiddleColor);
+            UpperMarkerRGBColor = ColorUtilities.ToRGBColor(Viewer3DSettings.Default.CurvatureUpperColor);
+            UpperOutOfRangeMarkerRGBColor = ColorUtilities.ToRGBColor(Viewer3DSettings.Default.CurvatureUpperOutOfRangeColor);
             InvalidateAnalysisResults();
         }
         #endregion Methods

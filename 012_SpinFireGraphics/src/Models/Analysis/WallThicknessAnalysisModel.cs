@@ -340,7 +340,7 @@ namespace SpinFire.Graphics.Models.Analysis
 
 			// Two processors are kept free for other work. At least one worker always runs, e.g. 2
 			// processors still give 1 worker.
-			var c = Math.Max(1, EnvironmentInfo.ProcessorCount - 2);
+			var c = Math.Max(1, Environment.ProcessorCount - 2);
 
 			object lockObject = new object();
 			Parallel.ForEach(trianglesSets, new ParallelOptions { MaxDegreeOfParallelism = c }, acs =>

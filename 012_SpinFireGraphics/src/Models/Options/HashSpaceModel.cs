@@ -18,7 +18,7 @@ namespace SpinFire.Graphics.Models.Options
 
         public void Add(Point point, T element)
         {
-            var p = point.ToNative();
+            var p = point.ToPoint3D();
             var gp = new GridPoint3d(ref p, _granularity);
             // The first element in a cell creates its list; later ones are appended, and
             // duplicates are kept.
@@ -36,7 +36,7 @@ namespace SpinFire.Graphics.Models.Options
         {
             var elements = new List<T>();
 
-            var p = point.ToNative();
+            var p = point.ToPoint3D();
             var gp = new GridPoint3d(ref p, _granularity);
             foreach (var neighborGridPoint in gp.GetNeighborPoints())
             {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using SpinFire.Geometry.Algorithms.Packing3D;
+using SpinFire.Geometry.Algorithms.Packing3D.BinPacking;
 using SpinFire.LinearAlgebra.Primitives;
 
 namespace SpinFire.Graphics.Models.Packing3D

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using SpinFire.Geometry.Algorithms.Packing3D;
+using SpinFire.Geometry.Algorithms.Packing3D.BinPacking;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Views.Serialization;
 using SpinFire.Graphics.Utilities;
@@ -283,7 +284,7 @@ namespace SpinFire.Graphics.Models.Packing3D
             {
                 var referencePart = SelectedReferenceParts[packedPart.Key];
                 var item = referencePart.SelectedPart.AssemblyItemModel;
-                var parentMatrix = item.Parent == null ? Matrix4x4D.Identity : item.Parent.GetNetModellingMatrixKit(viewIndex).ToMatrix4x4D();
+                var parentMatrix = item.Parent == null ? Matrix4x4D.Identity : MatrixConversions.ToMatrix4x4D(item.Parent.GetNetModellingMatrixKit(viewIndex));
 
                 var partKey = _packingSegmentKey.Subsegment();
                 partKey.GetModellingMatrixControl().Concatenate((parentMatrix * referencePart.OrientationMatrix * packedPart.Value).FromMatrix4x4D());

@@ -91,15 +91,15 @@ namespace SpinFire.Graphics.Models.Widgets
                 return;
             }
 
-            var upVector = standardView.ViewData.Camera.Up.Convert();
-            var cameraPosition = standardView.ViewData.Camera.Position.Convert();
+            var upVector = standardView.ViewData.Camera.Up.ToHpsVector();
+            var cameraPosition = standardView.ViewData.Camera.Position.ToHpsPoint();
             // The camera is assumed to look at the origin, so the forward vector runs from its
             // position to the origin.
             Vector forwardDirection = Point.Origin() - cameraPosition;
 
             // Only views that match an orthogonal direction set a label; other views change
             // nothing.
-            var cameraDirection = StandardViewsUtilities.GetMatchingOrthogonalCameraDirection(upVector.AsDataVector(), forwardDirection.AsDataVector());
+            var cameraDirection = StandardViewsUtilities.GetMatchingOrthogonalCameraDirection(upVector.ToVector3D(), forwardDirection.ToVector3D());
             switch (cameraDirection)
             {
                 case StandardViewsUtilities.CameraDirection.Top:

@@ -112,18 +112,18 @@ namespace SpinFire.Graphics.Models.Widgets.Grids
 
 		public void UpdateGridSize()
 		{
-			var length = UnitsNet.Length.From(CellSize.Width, LengthUnit);
+			var length = UnitsNet.Length.FromMillimeters(CellSize.Width * GraphicsModel.GetMillimetersPerUnit(LengthUnit));
 			_innerWidthInMM = (float)length.As(UnitsNet.Units.LengthUnit.Millimeter);
-			length = UnitsNet.Length.From(CellSize.Height, LengthUnit);
+			length = UnitsNet.Length.FromMillimeters(CellSize.Height * GraphicsModel.GetMillimetersPerUnit(LengthUnit));
 			_innerLengthInMM = (float)length.As(UnitsNet.Units.LengthUnit.Millimeter);
 			UpdateGridResolution();
 		}
 
 		public void SetGridSize(SizeF size)
 		{
-			var length = UnitsNet.Length.From(size.Width, LengthUnit);
+			var length = UnitsNet.Length.FromMillimeters(size.Width * GraphicsModel.GetMillimetersPerUnit(LengthUnit));
 			_innerWidthInMM = (float)length.As(UnitsNet.Units.LengthUnit.Millimeter);
-			length = UnitsNet.Length.From(size.Height, LengthUnit);
+			length = UnitsNet.Length.FromMillimeters(size.Height * GraphicsModel.GetMillimetersPerUnit(LengthUnit));
 			_innerLengthInMM = (float)length.As(UnitsNet.Units.LengthUnit.Millimeter);
 			UpdateGridResolution();
 		}

@@ -67,7 +67,7 @@ namespace SpinFire.Graphics.Models.Widgets.Grids
 			var powerOfTen = Math.Pow(10, Math.Floor(Math.Log10(_cameraWidth)));
 
 			// convert millimeters to initial ruler unit to avoid 1 inch guidelines
-			var factor = powerOfTen / Length.From(1, LengthUnit.Millimeter).As(GraphicsModel.GridRulerUnit);
+			var factor = powerOfTen / (1 / GraphicsModel.GetMillimetersPerUnit(GraphicsModel.GridRulerUnit));
 			// and round to the nearest power of 10
 			_cameraWidth = (float)(factor * Math.Pow(10, Math.Floor(Math.Log10(powerOfTen / factor))));
 		}

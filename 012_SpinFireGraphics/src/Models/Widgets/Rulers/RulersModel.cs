@@ -83,7 +83,7 @@ namespace SpinFire.Graphics.Models.Widgets.Rulers
 			// Ordering the pair makes the span below positive whichever way the axis runs.
 			if (selectedWindowDistanceAcross > selectedWindowWidth)
 			{
-				Algorithms.Swap(ref selectedWindowDistanceAcross, ref selectedWindowWidth);
+				(selectedWindowDistanceAcross, selectedWindowWidth) = (selectedWindowWidth, selectedWindowDistanceAcross);
 			}
 
 			Horizontal.GetRangeConversionForTheModelUnit(ref selectedWindowDistanceAcross, ref selectedWindowWidth);

@@ -5,6 +5,7 @@ using SpinFire.Common.Messages;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Utilities;
+using SpinFire.IO.Options.Visualization;
 
 using Point = HPS.Point;
 

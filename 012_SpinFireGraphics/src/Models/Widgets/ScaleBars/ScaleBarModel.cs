@@ -300,11 +300,11 @@ namespace SpinFire.Graphics.Models.Widgets.ScaleBars
             // horizontal ruler margin.
             switch (Location)
             {
-                case WidgetLocation.LowerRight:
+                case WidgetLocation.BottomRight:
                     px = 1 - (halfWidth + horizontalMargin + horizontalOffset);
                     py = 1 - (topMargin + verticalRulerMargin + verticalOffset);
                     break;
-                case WidgetLocation.LowerLeft:
+                case WidgetLocation.BottomLeft:
                     var viewLabelMargin = 0.0f;
                     // In the lower-left corner the bar is pushed past the view-type label so the
                     // two do not overlap.
@@ -316,11 +316,11 @@ namespace SpinFire.Graphics.Models.Widgets.ScaleBars
                     px = -1 + (halfWidth + horizontalMargin + horizontalRulerMargin + horizontalOffset);
                     py = 1 - (topMargin + verticalRulerMargin + verticalOffset + viewLabelMargin);
                     break;
-                case WidgetLocation.UpperLeft:
+                case WidgetLocation.TopLeft:
                     px = -1 + (halfWidth + horizontalMargin + horizontalRulerMargin + horizontalOffset);
                     py = -1 + (bottomMargin + verticalOffset);
                     break;
-                case WidgetLocation.UpperRight:
+                case WidgetLocation.TopRight:
                     px = 1 - (halfWidth + horizontalMargin + horizontalOffset);
                     py = -1 + (bottomMargin + verticalOffset);
                     break;

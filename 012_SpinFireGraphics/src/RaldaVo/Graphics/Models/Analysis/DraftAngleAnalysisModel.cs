@@ -304,9 +304,9 @@ namespace SpinFire.Graphics.Models.Analysis
         /// </summary>
         private static float ValidateDraftAngle( float angle )
         {
-            if( angle.LessOrEqual( MINIMUM_DRAFT_ANGLE_DEVIATION ) )
+            if( ((double)angle).LessOrEqual( MINIMUM_DRAFT_ANGLE_DEVIATION ) )
                 return MINIMUM_DRAFT_ANGLE_DEVIATION;
-            else if( angle.GreaterOrEqual( MAXIMUM_DRAFT_ANGLE_DEVIATION ) )
+            else if( ((double)angle).GreaterOrEqual( MAXIMUM_DRAFT_ANGLE_DEVIATION ) )
                 return MAXIMUM_DRAFT_ANGLE_DEVIATION;
             else
                 return angle;
@@ -423,7 +423,7 @@ namespace SpinFire.Graphics.Models.Analysis
             {
                 // Parting-line split: zero and negative draft get the lower colour, positive draft
                 // the upper one.
-                if( draftAngle.LessOrEqual( 0 ) )
+                if( ((double)draftAngle).LessOrEqual( 0 ) )
                 {
                     return LowerMarkerRGBColor;
                 }
