@@ -287,7 +287,7 @@ namespace SpinFire.Graphics.Models.Packing3D
                 var parentMatrix = item.Parent == null ? Matrix4x4D.Identity : MatrixConversions.ToMatrix4x4D(item.Parent.GetNetModellingMatrixKit(viewIndex));
 
                 var partKey = _packingSegmentKey.Subsegment();
-                partKey.GetModellingMatrixControl().Concatenate((parentMatrix * referencePart.OrientationMatrix * packedPart.Value).FromMatrix4x4D());
+                partKey.GetModellingMatrixControl().Concatenate(MatrixConversions.ToMatrixKit(parentMatrix * referencePart.OrientationMatrix * packedPart.Value));
                 partKey.IncludeSegment(item.SegmentKey);
                 return partKey;
             }).ToArray();

@@ -599,7 +599,7 @@ public sealed class RuleBasedColoringModel
         bool? value = null;
         switch (ruleModel.PropertyType)
         {
-            case RulePropertyType.Custom:
+            case RulePropertyType.CAD:
                 if (ruleModel.OtherPropertyType != null)
                 {
                     return EvaluateCadRule(attributes, ruleModel, volume, area);

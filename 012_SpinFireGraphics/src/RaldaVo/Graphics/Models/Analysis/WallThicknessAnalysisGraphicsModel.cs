@@ -4,6 +4,7 @@ using System.Linq;
 using HPS;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Views.Serialization;
+using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Interfaces;
 
 namespace SpinFire.Graphics.Models.Analysis
