@@ -36,6 +36,11 @@ namespace HPS
         public WindowPoint(Point p) : this(p.x, p.y, p.z) { }
     }
 
+    public partial struct Plane
+    {
+        public Plane(Plane in_that) : this(in_that.a, in_that.b, in_that.c, in_that.d) { }
+    }
+
     public partial struct RGBAColor
     {
         public RGBAColor(RGBAColor c) : this(c.red, c.green, c.blue, c.alpha) { }

@@ -1087,7 +1087,7 @@ namespace SpinFire.Graphics.Models.Sectioning
         /// </summary>
         public async Task EnableSectionCutAsync()
         {
-            await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingStartedMessage(string.Empty));
+            await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingStartedMessage(string.Empty, true));
             await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingMessageMessage(string.Format("{0}...", Application.Current.TryFindResource("EnablingSectionCut"))));
 
             IsEnabled = true;
@@ -1285,7 +1285,7 @@ namespace SpinFire.Graphics.Models.Sectioning
             var mirrorPlane = SpinFire.LinearAlgebra.Primitives.Plane.FromPlanarCoefficients(plane.a, plane.b, plane.c, plane.d);
             var projectionPoint = mirrorPlane.Project(projectionAreaCenter.ToPoint3D());
 
-            ProjectionAreaCenter = projectionPoint.ToHPSPoint();
+            ProjectionAreaCenter = projectionPoint.ToHpsPoint();
             ProjectionAreaMarkupImageKit = projectionAreaMarkupImageKit;
             ProjectionAreaViewWidth = projectionAreaViewWidth;
             ProjectionAreaViewHeight = projectionAreaViewHeight;
@@ -1665,14 +1665,14 @@ namespace SpinFire.Graphics.Models.Sectioning
 
             for (var i = 0; i < SectionPlaneGraphicsModels.Count; i++)
             {
-                sectionCutData.Matrices[i]    = SectionPlaneGraphicsModels[i].MatrixKit.GetSectionData();
+                sectionCutData.Matrices[i]    = MatrixConversions.ToMatrix4x4D(SectionPlaneGraphicsModels[i].MatrixKit);
                 sectionCutData.PlaneStatus[i] = SectionPlaneGraphicsModels[i].IsEnabled;
             }
 
             if (IsOffsetSection)
             {
-                sectionCutData.OffsetPoints = OffsetSection.OffsetPoints.GetSectionData();
-                sectionCutData.OffsetViewVector = OffsetSection.OffsetViewVector.GetSectionData();
+                sectionCutData.OffsetPoints = OffsetSection.OffsetPoints.ToPoint3Ds();
+                sectionCutData.OffsetViewVector = OffsetSection.OffsetViewVector.ToVector3D();
             }
 
             return sectionCutData;
@@ -1688,8 +1688,8 @@ namespace SpinFire.Graphics.Models.Sectioning
 
             if (data.IsOffsetSection)
             {
-                var points = new List<Point>(data.OffsetPoints.GetSectionData());
-                var vector = data.OffsetViewVector.GetSectionData();
+                var points = new List<Point>(data.OffsetPoints.ToHpsPoints());
+                var vector = data.OffsetViewVector.ToHpsVector();
                 if (OffsetSection == null)
                 {
                     OffsetSection = OffsetSectionGraphicsModel.Create(_graphics3DModel,
@@ -1703,7 +1703,7 @@ namespace SpinFire.Graphics.Models.Sectioning
 
             for (var i = 0; i < data.Matrices.Length; ++i)
             {
-                SectionPlaneGraphicsModels[i].MatrixKit = data.Matrices[i].GetSectionData();
+                SectionPlaneGraphicsModels[i].MatrixKit = MatrixConversions.ToMatrixKit(data.Matrices[i]);
                 SectionPlaneGraphicsModels[i].IsEnabled = data.PlaneStatus[i];
                 SectionPlaneGraphicsModels[i].Resize();
             }
@@ -1914,7 +1914,7 @@ namespace SpinFire.Graphics.Models.Sectioning
                         Point[] curvePoints;
                         new LineKey(iterator.GetItem()).ShowPoints(out curvePoints);
 
-                        polyCurves.Add(curvePoints.GetSectionData());
+                        polyCurves.Add(curvePoints.ToPoint3Ds());
 
                         iterator.Next();
                     }
@@ -1975,7 +1975,7 @@ namespace SpinFire.Graphics.Models.Sectioning
         /// <summary>Prepares section plane 1, blocking movement of other planes</summary>
         public void SinglePlane()
         {
-            _graphics3DModel.Events.PublishOnUIThread(new ProcessingStartedMessage(string.Empty));
+            _graphics3DModel.Events.PublishOnUIThread(new ProcessingStartedMessage(string.Empty, true));
             _graphics3DModel.Events.PublishOnUIThread(new ProcessingMessageMessage($"{Application.Current.TryFindResource("PreparingSectionCutSinglePlane")}..."));
 
             // Makes sure the axis planes exist without resetting their pose.
@@ -2004,7 +2004,7 @@ namespace SpinFire.Graphics.Models.Sectioning
         /// <summary>Prepares any two section planes, blocking movement of third plane</summary>
         public async Task TwoPlanes(bool reverse = false)
         {
-            await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingStartedMessage(string.Empty));
+            await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingStartedMessage(string.Empty, true));
             await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingMessageMessage($"{Application.Current.TryFindResource("PreparingSectionCutTwoPlanes")}..."));
 
             _disableAllSections();
@@ -2058,7 +2058,7 @@ namespace SpinFire.Graphics.Models.Sectioning
 
         public async Task ThreePlanes(bool reverse = false)
         {
-            await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingStartedMessage(string.Empty));
+            await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingStartedMessage(string.Empty, true));
             await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingMessageMessage($"{Application.Current.TryFindResource("PreparingSectionCutThreePlanes")}..."));
 
             _disableAllSections();
@@ -2325,7 +2325,7 @@ namespace SpinFire.Graphics.Models.Sectioning
 
             OffsetSection = OffsetSectionGraphicsModel.Create(_graphics3DModel,
                                                               InteractiveSectionCutModel?.CreateSectionPlaneGraphicsModel(true),
-                                                              testPoints.GetSectionData().ToList(), vector);
+                                                              testPoints.ToHpsPoints().ToList(), vector);
 
             SectionPlaneGraphicsModels.Add(OffsetSection);
             OffsetSection.IsEnabled = true;
