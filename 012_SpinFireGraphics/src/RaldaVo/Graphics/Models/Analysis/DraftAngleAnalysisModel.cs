@@ -530,7 +530,7 @@ namespace SpinFire.Graphics.Models.Analysis
 
             // The warning goes through the UI thread because Analyze runs with a cancellation
             // token and may run off it. It is skipped while that flag is set.
-            if(!hasVisibleParts && !ApplicationProperties.IsElraLorTest)
+            if(!hasVisibleParts && !ApplicationProperties.IsAct3DTest)
             {
                 Execute.OnUIThread(() =>
                 {
