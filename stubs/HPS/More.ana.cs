@@ -179,4 +179,44 @@ namespace HPS
             public void Tessellate(TessellationOptionsKit in_options) { }
         }
     }
+
+    public partial class ConditionalExpression
+    {
+        public ConditionalExpression OR(ConditionalExpression in_operand) => OR(this, in_operand);
+    }
+
+    public partial class StyleControl
+    {
+        // The condition each segment was pushed with, in push order.
+        private List<KeyValuePair<SegmentKey, ConditionalExpression>> Conditions => seg.Live.Attrs.TryGetValue("StyleConditions", out var v)
+            ? (List<KeyValuePair<SegmentKey, ConditionalExpression>>)v
+            : (List<KeyValuePair<SegmentKey, ConditionalExpression>>)(seg.Live.Attrs["StyleConditions"] = new List<KeyValuePair<SegmentKey, ConditionalExpression>>());
+
+        /// <summary>Styles the segment with the source only where the condition holds.</summary>
+        public StyleKey PushSegment(SegmentKey in_style_source, ConditionalExpression in_condition)
+        {
+            Conditions.Add(new KeyValuePair<SegmentKey, ConditionalExpression>(in_style_source, in_condition));
+            return PushSegment(in_style_source);
+        }
+
+        /// <summary>Removes the source pushed with this condition; pushes under other conditions stay.</summary>
+        public bool Flush(SegmentKey in_style_source, ConditionalExpression in_condition)
+        {
+            var at = Conditions.FindIndex(p => p.Key == in_style_source && ReferenceEquals(p.Value, in_condition));
+            if (at < 0)
+                return false;
+            Conditions.RemoveAt(at);
+            var others = Conditions.Where(p => p.Key == in_style_source).ToList();
+            Flush(in_style_source);
+            foreach (var other in others)
+                PushSegment(other.Key);
+            return true;
+        }
+    }
+
+    public partial class DrawingAttributeControl
+    {
+        /// <summary>Moves faces back (positive) or forward (negative) in depth by the given number of buckets.</summary>
+        public DrawingAttributeControl SetFaceDisplacement(int in_buckets) { Set("FaceDisplacementBuckets", in_buckets); return Set("FaceDisplacement", in_buckets != 0); }
+    }
 }

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Linq;
+using HPS;
+using SpinFire.Graphics.Models.Analysis;
+using SpinFire.Graphics.Utilities;
+
+namespace SpinFire.Graphics.Models.Assembly
+{
+    public partial class AssemblyItemModel
+    {
+        /// <summary>
+        /// The shells of the items as one shell, each moved by its item's net modelling matrix, so
+        /// the copy carries no matrices of its own.
+        /// </summary>
+        public static ShellData CopyPolygonalItemsWithoutSubnetMatrices(AssemblyItemModel[] assemblyItemModels, bool skipHiddenItems)
+        {
+            var pointLists = new List<Point[]>();
+            var faceLists = new List<int[]>();
+            foreach (var assemblyItemModel in assemblyItemModels)
+            {
+                assemblyItemModel.CreateAggregateShell(out var points, out var faces, skipHiddenItems);
+                pointLists.Add(points);
+                faceLists.Add(faces);
+            }
+
+            ShellUtilities.AggregateFaceAndPointLists(faceLists.ToArray(), pointLists.ToArray(), out var allPoints, out var allFaces);
+            return new ShellData(allPoints, allFaces);
+        }
+
+        /// <summary>The net modelling matrix of each item, in item order.</summary>
+        public static MatrixKit[] GatherAssociatedNetModellingMatrices(AssemblyItemModel[] assemblyItemModels)
+        {
+            return assemblyItemModels.Select(item => item.NetModellingMatrix).ToArray();
+        }
+    }
+}
