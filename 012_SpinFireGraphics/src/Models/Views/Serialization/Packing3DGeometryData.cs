@@ -76,6 +76,18 @@ namespace SpinFire.Graphics.Models.Views.Serialization
         internal BoundingBox PartBoundingBox { get; set; }
 
         /// <summary>
+        /// Corners of the outer (low) and inner (high) packing containers: the package box and the
+        /// box of the packed parts.
+        /// </summary>
+        public Point3D LowContainerMinCorner => PackageBoundingBox.Min;
+
+        public Point3D LowContainerMaxCorner => PackageBoundingBox.Max;
+
+        public Point3D HighContainerMinCorner => PartBoundingBox.Min;
+
+        public Point3D HighContainerMaxCorner => PartBoundingBox.Max;
+
+        /// <summary>
         /// The packing container tare weight.
         /// </summary>
         public double PackingContainerTareWeight
