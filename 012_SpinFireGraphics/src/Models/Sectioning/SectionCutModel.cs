@@ -2002,7 +2002,7 @@ namespace SpinFire.Graphics.Models.Sectioning
         }
 
         /// <summary>Prepares any two section planes, blocking movement of third plane</summary>
-        public async Task TwoPlanes(bool reverse = false)
+        public async Task TwoPlanesAsync(bool reverse = false)
         {
             await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingStartedMessage(string.Empty, true));
             await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingMessageMessage($"{Application.Current.TryFindResource("PreparingSectionCutTwoPlanes")}..."));
@@ -2056,7 +2056,7 @@ namespace SpinFire.Graphics.Models.Sectioning
             await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingFinishedMessage());
         }
 
-        public async Task ThreePlanes(bool reverse = false)
+        public async Task ThreePlanesAsync(bool reverse = false)
         {
             await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingStartedMessage(string.Empty, true));
             await _graphics3DModel.Events.PublishOnUIThreadAsync(new ProcessingMessageMessage($"{Application.Current.TryFindResource("PreparingSectionCutThreePlanes")}..."));

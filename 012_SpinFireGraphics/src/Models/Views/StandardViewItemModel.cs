@@ -8,6 +8,7 @@ namespace SpinFire.Graphics.Models.Views
     {
         public string LayoutKey { get; private set; }
         public bool IsCustomView { get; private set; }
+        public Graphics3DView.CameraDirection Direction => ViewData.CameraDirection;
 
         public override bool HasSection
         {

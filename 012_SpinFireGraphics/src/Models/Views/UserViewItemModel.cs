@@ -21,6 +21,7 @@ namespace SpinFire.Graphics.Models.Views
         public UserViewGroupModel UserViewGroupModel { get; private set; }
 
         public UserViewData ViewData { get; set; } // the data of the user view
+        public Guid Guid => ViewData.ViewId;
         public override ViewType Type
         {
             get
