@@ -17,7 +17,7 @@ using SpinFire.Visualize.Utilities;
 
 namespace SpinFire.Graphics.Models.Markups
 {
-    public class CoordinateSystemModel : MarkupModel, IPickVertexTarget, IPickPointAndNormalTarget, IPickVertexAndNormalOnSurfaceTarget, IPickCoordinateSystemAxisTarget, IPick2VerticesTarget, IPick3VerticesTarget, IPickNormalOnSurfaceTarget, IPickEdgeTarget, IOrigin, IOrientation
+    public partial class CoordinateSystemModel : MarkupModel, IPickVertexTarget, IPickPointAndNormalTarget, IPickVertexAndNormalOnSurfaceTarget, IPickCoordinateSystemAxisTarget, IPick2VerticesTarget, IPick3VerticesTarget, IPickNormalOnSurfaceTarget, IPickEdgeTarget, IOrigin, IOrientation
     {
         #region FIELDS
         private readonly CoordinateSystemData _data;
