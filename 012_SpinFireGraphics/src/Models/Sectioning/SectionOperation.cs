@@ -9,8 +9,8 @@ namespace SpinFire.Graphics.Models.Sectioning
         /// Declared order sets the implicit values, so inserting a member renumbers those after it.
         /// </summary>
         Selected,
-        EnableSection,
-        FlipSection,
+        EnableSectioning,
+        FlipSectionOperation,
         SinglePlane,
         TwoPlanes,
         ThreePlanes,
