@@ -21,6 +21,7 @@ namespace SpinFire.Graphics.Models.Views
         public UserViewGroupModel UserViewGroupModel { get; private set; }
 
         public UserViewData ViewData { get; set; } // the data of the user view
+        public Guid Guid => ViewData.ViewId;
         public override ViewType Type
         {
             get
@@ -112,7 +113,7 @@ namespace SpinFire.Graphics.Models.Views
             ViewData.Camera = new CameraData(cameraKit);
             Camera.Projection cameraProjection; cameraKit.ShowProjection(out cameraProjection);
             // The projection is also kept on the item itself, apart from the stored camera data.
-            CameraProjection = cameraProjection;
+            CameraProjection = (IO.Options.Visualization.CameraProjection)cameraProjection;
         }
 
         // <summary>
@@ -227,7 +228,7 @@ namespace SpinFire.Graphics.Models.Views
             // unlinked from this view and removed from its display.
             MarkupModels.Remove(markupModel);
             markupModel.RemoveUserView(this);
-            markupModel.RemoveFromView(this);
+            ConnectedViews.ForEach(markupModel.RemoveFromView);
         }
 
         // <summary>

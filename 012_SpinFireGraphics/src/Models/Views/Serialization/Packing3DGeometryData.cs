@@ -6,6 +6,7 @@ using System.Xml.Serialization;
 using SpinFire.Common;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Packing3D;
+using SpinFire.Graphics.Utilities;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.IO.Data.Assembly;
 using SpinFire.IO.Options.Visualization;
@@ -73,6 +74,18 @@ namespace SpinFire.Graphics.Models.Views.Serialization
         /// Bounding box containing all parts postpacking.
         /// </summary>
         internal BoundingBox PartBoundingBox { get; set; }
+
+        /// <summary>
+        /// Corners of the outer (low) and inner (high) packing containers: the package box and the
+        /// box of the packed parts.
+        /// </summary>
+        public Point3D LowContainerMinCorner => PackageBoundingBox.Min;
+
+        public Point3D LowContainerMaxCorner => PackageBoundingBox.Max;
+
+        public Point3D HighContainerMinCorner => PartBoundingBox.Min;
+
+        public Point3D HighContainerMaxCorner => PartBoundingBox.Max;
 
         /// <summary>
         /// The packing container tare weight.
