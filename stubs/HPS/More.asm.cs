@@ -14,14 +14,6 @@ namespace HPS
 
     public partial class StyleControl
     {
-        /// <summary>Pushes the style segment; the style applies where the condition holds (always without one).</summary>
-        public StyleKey PushSegment(SegmentKey in_style_source, ConditionalExpression in_conditional)
-        {
-            var styleKey = PushSegment(in_style_source);
-            if (in_conditional != null)
-                styleKey.Live.Attrs["Condition"] = in_conditional;
-            return styleKey;
-        }
 
         /// <summary>Replaces the styles with the given segment and named styles.</summary>
         public StyleControl Set(Style.Type[] in_types, SegmentKey[] in_segment_sources, string[] in_style_names, ConditionalExpression[] in_conditions)

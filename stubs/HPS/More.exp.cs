@@ -82,12 +82,6 @@ namespace HPS
 
     public partial class TessellationOptionsKit
     {
-        public TessellationOptionsKit SetAccuracy(Enum in_accuracy, bool in_accurate_normals, bool in_accurate_curvature, double in_grid_stitch_length)
-        {
-            Put("Accuracy", in_accuracy); Put("AccurateNormals", in_accurate_normals); Put("AccurateCurvature", in_accurate_curvature);
-            Put("GridStitchLength", in_grid_stitch_length);
-            return this;
-        }
     }
 
     public static partial class Stream
@@ -152,8 +146,6 @@ namespace HPS
 
     public static partial class Database
     {
-        public static OffScreenWindowKey CreateOffScreenWindow(uint in_width, uint in_height, Window.Driver in_driver) =>
-            CreateOffScreenWindow(in_width, in_height, new OffScreenWindowOptionsKit().SetDriver(in_driver));
     }
 
     /// <summary>A canvas, layout, view and model taken together: the key path from the model up to the window.</summary>

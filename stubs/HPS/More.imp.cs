@@ -9,13 +9,6 @@ namespace HPS
 {
     public partial class ConditionalExpression
     {
-        /// <summary>A copy of the expression (the same condition or the same operands).</summary>
-        public ConditionalExpression(ConditionalExpression in_that)
-        {
-            Condition = in_that.Condition;
-            type = in_that.type;
-            operands = in_that.operands;
-        }
     }
 
     public partial class GlyphLinePatternElement
@@ -73,13 +66,6 @@ namespace HPS
 
     public partial class StyleControl
     {
-        /// <summary>Styles the segment by the source only while the condition holds for it.</summary>
-        public StyleKey PushSegment(SegmentKey in_style_source, ConditionalExpression in_conditions)
-        {
-            var key = PushSegment(in_style_source);
-            key.Live.Attrs["Condition"] = new ConditionalExpression(in_conditions);
-            return key;
-        }
     }
 
     public partial class MaterialPaletteDefinition : Definition
@@ -206,11 +192,6 @@ namespace HPS
 
     public static partial class Exchange
     {
-        public partial class CADModel
-        {
-            /// <summary>The model-file component the model stands for; null when it stands for no Exchange entity.</summary>
-            public static explicit operator HPS.Component(CADModel in_model) => in_model == null ? null : Entity.Get(in_model.GetExchangeEntity());
-        }
     }
 }
 
@@ -218,20 +199,6 @@ namespace HPS
 {
     public partial class CADModel
     {
-        /// <summary>Makes the model's default view (capture) current: a view of its own showing the model.</summary>
-        public View ActivateDefaultCapture()
-        {
-            var view = Factory.CreateView(GetName());
-            view.AttachModel(GetModel());
-            return view;
-        }
-
-        /// <summary>The filters of the model's component tree (none for a model that stands for no Exchange entity).</summary>
-        public Filter[] GetAllFilters()
-        {
-            var root = Exchange.Entity.Get((this as Exchange.CADModel)?.GetExchangeEntity() ?? IntPtr.Zero);
-            return root == null ? new Filter[0] : Descendants(root).OfType<Filter>().ToArray();
-        }
 
         internal static IEnumerable<Component> Descendants(Component component) =>
             new[] { component }.Concat(component.GetSubcomponents().SelectMany(Descendants));
@@ -241,17 +208,8 @@ namespace HPS
     {
         public partial class CADModel
         {
-            /// <summary>The stand-in's models never own their Exchange entities, so callers free them (Exchange.Entity.Delete).</summary>
-            public bool GetEntityOwnership() => false;
 
             public HPS.Component.ComponentType GetComponentType() => Entity.GetComponentType(GetExchangeEntity());
-
-            /// <summary>The component of the model's tree that made the key; an empty component when none did.</summary>
-            public HPS.Component GetComponentFromKey(Key in_key)
-            {
-                var root = Entity.Get(GetExchangeEntity());
-                return (root == null ? null : HPS.CADModel.Descendants(root).FirstOrDefault(c => c.GetKeys().Any(k => k.node != null && k.node == in_key?.node))) ?? new HPS.Component();
-            }
 
             /// <summary>Draws the PMI of the model in front of the other geometry in the canvas layer (kept on the model's segment).</summary>
             public void SetAllPMIInFront(bool in_enable, Canvas in_canvas, int in_layer) => GetModel().GetSegmentKey().SetAttr("PMIInFront", in_enable);
@@ -259,8 +217,6 @@ namespace HPS
 
         public partial class Component
         {
-            /// <summary>Tessellates the faces of the component's entity again with the options (the stand-in keeps the options on it).</summary>
-            public void Tessellate(TessellationOptionsKit in_options) { (Entity.Get(GetExchangeEntity()) ?? this).tessellation = (TessellationOptionsKit)in_options.Copy(); }
         }
     }
 
@@ -276,15 +232,6 @@ namespace HPS
 {
     public partial class TessellationOptionsKit
     {
-        /// <summary>The accuracy, whether UV points are kept, whether curvature refines it and the longest stitch of a grid-accurate tessellation.</summary>
-        public TessellationOptionsKit SetAccuracy(Enum in_accuracy, bool in_preserve_uv_points, bool in_use_curvature, double in_maximum_stitch_length)
-        {
-            Put("Accuracy", in_accuracy);
-            Put("PreserveUVPoints", in_preserve_uv_points);
-            Put("UseCurvature", in_use_curvature);
-            Put("MaximumStitchLength", in_maximum_stitch_length);
-            return this;
-        }
     }
 }
 
@@ -292,35 +239,12 @@ namespace HPS
 {
     public partial class Component
     {
-        /// <summary>Gives the component a key it produced (shown by GetKeys).</summary>
-        public void AddKey(Key in_key) => keys.Add(in_key);
     }
 
     public static partial class Exchange
     {
         public static partial class Factory
         {
-            /// <summary>
-            /// A component of the type for the Exchange entity, under the owner; it takes the data,
-            /// metadata and subcomponents the entity has.
-            /// </summary>
-            public static Component CreateComponent(HPS.Component in_owner, HPS.Component.ComponentType in_type, IntPtr in_entity)
-            {
-                var component = new Component { type = in_type, entity = in_entity };
-                var registered = Entity.Get(in_entity);
-                if (registered != null)
-                {
-                    component.data = registered.data;
-                    component.metadata = registered.metadata;
-                    component.children.AddRange(registered.children);
-                }
-                if (in_owner != null)
-                {
-                    in_owner.children.Add(component);
-                    component.owners.Add(in_owner);
-                }
-                return component;
-            }
         }
     }
 }
