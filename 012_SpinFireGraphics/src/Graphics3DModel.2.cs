@@ -88,7 +88,7 @@ namespace SpinFire.Graphics
         {
             // The state counts as new when any static model item has an overlay image; otherwise
             // nothing has changed.
-            eg = CADModelItemModels
+            State = CADModelItemModels
             .Where(u => u.IsStaticItem)
             .Any(u => u.StaticStateCanvasToUse.OverlayImagePath is not null) ? RegisterChangesUtilities.State.New : RegisterChangesUtilities.State.Not_Changed;
         }
@@ -207,7 +207,7 @@ namespace SpinFire.Graphics
             // matrix is not applied again.
             if (productOccurrence.Parent.Type == AssemblyItemType.CADModel && productOccurrence.Parent.TryGetAssemblyItemState(out var parentIllustrationState) && parentIllustrationState.TransformMatrix != null)
             {
-                ExchangeComponent.SetMatrix(cadKey, SpinFire.Visualize.Utilities.MatrixConversions.ToMatrixKit(productOccurrence.NetModellingMatrix), ref setId);
+                ExchangeComponent.SetMatrix(cadKey, productOccurrence.NetModellingMatrix, ref setId);
                 ((CADModelItemModel)productOccurrence.Parent).IsProductOccurrenceMatrixSet = true;
             }
             else if (illustrationState?.TransformMatrix != null)

@@ -45,8 +45,8 @@ namespace SpinFire.Graphics
   using System.Reactive.Subjects;
   using SpinFire.IO.Options;
   using SpinFire.Visualize.ExtendedHPS;
-  using ViewItemModel = SpinFire.Graphics.Models.Views.ViewItemModel;
-  using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
+  using ViewItemModel = SpinFire.Graphics.Models.Assembly.ViewItemModel;
+  using CoordinateSystemModel = SpinFire.Graphics.Models.Assembly.CoordinateSystemModel;
   #endregion
 
   public partial class Graphics3DModel : GraphicsModel,
@@ -63,7 +63,7 @@ namespace SpinFire.Graphics
       // With findExisting set, an existing view item matching the component under this parent is
       // reused; a new one is created and added only when none is found.
       if (!findExisting ||
-          !l<ViewItemModel>(
+          !GetItemFromData<ViewItemModel>(
             component,
             parentItem,
             out var viewItem,
@@ -72,7 +72,7 @@ namespace SpinFire.Graphics
       {
         var id = AssemblyItemModel.CreateAssemblyItemName(
           component,
-          cn
+          component.GetComponentType().ToString()
         );
 
         viewItem = new ViewItemModel(
@@ -100,7 +100,7 @@ namespace SpinFire.Graphics
     )
     {
       if (!findExisting ||
-          !l<CoordinateSystemModel>(
+          !GetItemFromData<CoordinateSystemModel>(
             component,
             parentItem,
             out var coordinateSystem,
@@ -109,7 +109,7 @@ namespace SpinFire.Graphics
       {
         var id = AssemblyItemModel.CreateAssemblyItemName(
           component,
-          co,
+          component.GetComponentType().ToString(),
           CoordinateSystemData.DefaultCoordinateSystemName,
           -1
         );
@@ -258,7 +258,7 @@ namespace SpinFire.Graphics
               Component.ComponentType.ExchangePMIMask
             ))
         {
-          ab(
+          AddPMIItem(
             cadModelItem,
             subassemblyRootItem,
             subcomponent,
@@ -272,7 +272,7 @@ namespace SpinFire.Graphics
           switch (componentType)
           {
             case Component.ComponentType.ExchangeProductOccurrence:
-              ac(
+              AddProductOccurrenceItem(
                 cadModelItem,
                 subassemblyRootItem,
                 subcomponent,
@@ -287,7 +287,7 @@ namespace SpinFire.Graphics
               break;
 
             case Component.ComponentType.ExchangePartDefinition:
-              aj(
+              AddPartItem(
                 cadModelItem,
                 subassemblyRootItem,
                 subcomponent,
@@ -301,7 +301,7 @@ namespace SpinFire.Graphics
 
             case Component.ComponentType.ExchangeRIBRepModel:
             case Component.ComponentType.ExchangeRIPolyBRepModel:
-              ad(
+              BRepModelItemModel(
                 cadModelItem,
                 subassemblyRootItem,
                 parentItem,
@@ -321,7 +321,7 @@ namespace SpinFire.Graphics
               break;
 
             case Component.ComponentType.ExchangeTopoFace:
-              ag(
+              AddBRepSurfaceItem(
                 cadModelItem,
                 subassemblyRootItem,
                 subcomponent,
@@ -336,7 +336,7 @@ namespace SpinFire.Graphics
               break;
 
             case Component.ComponentType.ExchangeRISet:
-              ae(
+              SetItemModel(
                 cadModelItem,
                 subassemblyRootItem,
                 subcomponent,
@@ -351,7 +351,7 @@ namespace SpinFire.Graphics
               break;
 
             case Component.ComponentType.ExchangeRIPolyWire:
-              af(
+              AddPolyWireItem(
                 cadModelItem,
                 subcomponent,
                 parentItem,
@@ -363,7 +363,7 @@ namespace SpinFire.Graphics
               break;
 
             case Component.ComponentType.ExchangeRIPointSet:
-              ah(
+              AddPointsetItem(
                 cadModelItem,
                 subcomponent,
                 parentItem,
@@ -375,7 +375,7 @@ namespace SpinFire.Graphics
               break;
 
             case Component.ComponentType.ExchangeRICurve:
-              ai(
+              AddPolylineItem(
                 cadModelItem,
                 subcomponent,
                 parentItem,
@@ -405,7 +405,7 @@ namespace SpinFire.Graphics
               break;
 
             case Component.ComponentType.ExchangeRIPlane:
-              ak(
+              AddPlaneItem(
                 cadModelItem,
                 subcomponent,
                 parentItem,
@@ -458,7 +458,7 @@ namespace SpinFire.Graphics
       {
         IntPtr[] featureTrees = null;
 
-        ajd.j(
+        FeatureTranslator.GetFeatureTrees(
           parentItem.GetExchangeEntity(),
           ref featureTrees,
           ref errorMessage
@@ -480,7 +480,7 @@ namespace SpinFire.Graphics
       {
         if (parentItem.Type == AssemblyItemModel.AssemblyItemType.FeatureTree)
         {
-          amv.a(
+          FeatureTranslator.GetFeatures(
             entity,
             ref featureBranches,
             ref errorMessage
@@ -488,7 +488,7 @@ namespace SpinFire.Graphics
         }
         else
         {
-          amu.g(
+          FeatureTranslator.GetFeatures(
             entity,
             true,
             ref featureBranches,
@@ -503,12 +503,12 @@ namespace SpinFire.Graphics
       // the two calls above.
       foreach (var featureBranch in featureBranches)
       {
-        if (amu.j(
+        if (FeatureTranslator.IsFeatureShownInTree(
               featureBranch,
               out errorMessage
             ))
         {
-          amu.g(
+          FeatureTranslator.GetFeatures(
             featureBranch,
             true,
             ref subBranches,
@@ -849,7 +849,7 @@ namespace SpinFire.Graphics
     {
       // A view index of -1 fails before the view array is indexed, so no view is looked up for it.
       return viewIndex != -1 &&
-             n(
+             MutateAssemblyItemState(
                item,
                Graphics3DViews[
                  viewIndex
@@ -951,7 +951,8 @@ namespace SpinFire.Graphics
 
         OnSubassemblyLoaded(
           subassemblyCopy,
-          subassemblyFileName
+          subassemblyFileName,
+          false
         );
 
         subassemblyTarget.AddToHeldNotificationItems();
@@ -1058,7 +1059,7 @@ namespace SpinFire.Graphics
             )
            ?.ToString();
 
-          importModel = Managers.f.cf().Find(
+          importModel = Managers.ImportManager.GetImportModels().Find(
             model => model.IsFileSupported(
               fileName
             )
@@ -1132,9 +1133,9 @@ namespace SpinFire.Graphics
       configurations = null;
       var fileName = subassemblyTarget.GetFileName();
 
-      var importModels = Managers.f.ci();
+      var importModels = Managers.ImportManager.GetImportModels();
 
-      if (!Managers.f.o(
+      if (!Managers.ImportManager.GetLicensedModel(
             filePath,
             importModels,
             out importModel,
@@ -1271,7 +1272,7 @@ namespace SpinFire.Graphics
           ] !=
           null)
       {
-        aa(
+        UpdateStartupGeometryData(
           subassemblyRootItem
         );
 
@@ -1355,7 +1356,7 @@ namespace SpinFire.Graphics
 
       // The offset is a quarter of the vector from the camera target to the camera position; for a
       // target at 0 and a position at (0,0,8) that gives (0,0,2).
-      return Visualize.Utilities.d.f(
+      return Visualize.Utilities.VectorConversions.ToVector3D(
         ( position - target ) / 4f
       );
     }
@@ -1365,7 +1366,7 @@ namespace SpinFire.Graphics
       System.Windows.Forms.MouseEventArgs e
     )
     {
-      ep = new HPS.Point(
+      _cursorCenterPoint = new HPS.Point(
         e.Location.X,
         e.Location.Y,
         0
@@ -1605,13 +1606,13 @@ namespace SpinFire.Graphics
     /// <inheritdoc />
     protected override void UpdateHighlightColorSegmentStyle()
     {
-      a_.u(
-        Managers.e.Style.CommonHighlight,
+      StyleManager.ModifyNamedStyleColor(
+        Managers.StyleManager.Style.CommonHighlight,
         HighlightColor
       );
 
-      a_.u(
-        Managers.e.Style.CommonPMIHighlight,
+      StyleManager.ModifyNamedStyleColor(
+        Managers.StyleManager.Style.CommonPMIHighlight,
         HighlightColor
       );
     }

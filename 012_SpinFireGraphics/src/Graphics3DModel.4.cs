@@ -121,7 +121,7 @@ namespace SpinFire.Graphics
 				// placement the first child had in portable handedness; an item with no children
 				// falls back to identity.
 				var oldMatrix = assemblyItemModel.Children.Count != 0
-					? MatrixHelper.InternalToPortableHandedness(assemblyItemModel.Children[0].NetModellingMatrix)
+					? MatrixConversions.ToMatrix4x4D(assemblyItemModel.Children[0].NetModellingMatrix)
 					: Matrix4x4D.Identity;
 
 				// The same pointer variable is reused for each key; CreateComponent refills it,
@@ -227,7 +227,7 @@ namespace SpinFire.Graphics
 			{
 				// The transform is stored on the geometry data so it can be restored as the
 				// startup state.
-				data.Matrix = state;
+				data.TransformMatrix = state;
 			});
 		}
 
@@ -426,7 +426,7 @@ namespace SpinFire.Graphics
 			{
 				// Aggregate source models stay hidden at startup so their geometry is not drawn
 				// twice beside the merged result.
-				foreach (AssemblyItemModel aggregateModel in dz)
+				foreach (AssemblyItemModel aggregateModel in _aggregateModels)
 				{
 					// Set top level aggregate models invisible.
 					SetInvisibleStartupStateForAssemblyItem(aggregateModel, aggregateModel.CADModelItemModel.StartupGeometryData, true);

@@ -262,7 +262,7 @@ namespace SpinFire.Graphics
 
         public void OnVisibilityChanged(AssemblyItemModel assemblyItem)
         {
-            VisibilityChanged.Invoke(new ChildEventArgs<AssemblyItemModel>(assemblyItem, ChildActionType.Visibility));
+            VisibilityChanged.Invoke(new ChildEventArgs<AssemblyItemModel>(assemblyItem, ChildActionType.VisibilityChanged));
         }
 
         public void SetAngleProjection(AngleProjection angleProjection)

@@ -193,6 +193,8 @@ namespace SpinFire.Graphics
         private static bool GetItemFromData<T>(HPS.Component component, AssemblyBranchItemModel parentAssemblyBranchItemModel, out T assemblyItemModel, string id)
             where T : AssemblyItemModel
         {
+            if (id == null)
+                return GetItemFromData(component, parentAssemblyBranchItemModel, out assemblyItemModel);
             assemblyItemModel = parentAssemblyBranchItemModel.Children.OfType<T>().FirstOrDefault(child => child.Id == id);
             return assemblyItemModel != null;
         }

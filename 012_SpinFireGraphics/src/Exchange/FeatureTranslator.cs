@@ -7,7 +7,7 @@ namespace SpinFire.Graphics.Models.Features
     /// kind, the bodies it made and whether it is applied and shown, from the data the Exchange
     /// reader holds for the entity.
     /// </summary>
-    public static class FeatureTranslator
+    public static partial class FeatureTranslator
     {
         /// <summary>What a feature entity holds. A default value has no name, type None and no models.</summary>
         public struct TranslatedFeature

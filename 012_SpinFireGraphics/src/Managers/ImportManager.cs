@@ -18,7 +18,7 @@ namespace SpinFire.Graphics.Managers
     /// Finds the import model that reads a file (by its extension pattern) and turns Exchange model
     /// files that are already in memory (compare results, pointers handed in) into CAD models.
     /// </summary>
-    public static class ImportManager
+    public static partial class ImportManager
     {
         private static List<ImportModel> _importModels;
 

@@ -5,6 +5,6 @@ namespace SpinFire.IO.Data.Layouts
     /// </summary>
     public enum LayoutType
     {
-        Single, TwoHorizontal, TwoVertical, ThreeOne, Four, Custom
+        Single, TwoHorizontal, TwoVertical, ThreeOne, Four, Custom, Dynamic
     }
 }

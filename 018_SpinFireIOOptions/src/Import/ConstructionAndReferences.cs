@@ -10,5 +10,6 @@ namespace SpinFire.IO.Options.Import
 		DoNotImport = 0,
 		ImportHidden = 1,
 		ImportAndShow = 2,
+		Aggregate = 3,
 	}
 }
