@@ -1272,8 +1272,10 @@ namespace SpinFire.Graphics
           ] !=
           null)
       {
-        UpdateStartupGeometryData(
-          subassemblyRootItem
+        AddView(
+          subassemblyRootItem,
+          true,
+          false
         );
 
         if (addCaptureConditions)

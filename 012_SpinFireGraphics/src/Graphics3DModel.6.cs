@@ -111,7 +111,7 @@ namespace SpinFire.Graphics
                     null,
                     (g, item, c) =>
                     {
-                        if (item is TessellationItemModel)
+                        if (item is TessellatedSurfaceItemModel)
                         {
                             g.FlushTemporaryStyleForAssemblyItem(item);
                         }
@@ -289,7 +289,7 @@ namespace SpinFire.Graphics
             // changes. The false is pushed only when no exception is thrown in between.
             _applyInitialViewportsSettingsTransactionObserver.OnNext(true);
             IsInitialViewportSetup = true;
-            ViewItemModel defaultViewItemModel = Views3DModel.UserViewGroupModel.GetViewItemModels().Find(vi => vi.ViewData.IsDefaultView);
+            ViewItemModel defaultViewItemModel = Views3DModel.UserViewGroupModel.GetViewItemModels().Find(vi => vi.ViewData is UserViewData { IsStartup: true });
             bool isDefaultViewSetFromContext = defaultViewItemModel != null;
             // With neither a default view nor saved view data, only the selected camera projection
             // is reapplied.
@@ -316,13 +316,13 @@ namespace SpinFire.Graphics
                             {
                                 case ViewItemModel.ViewType.User:
                                 case ViewItemModel.ViewType.SectionProfiles:
-                                    viewItemModel = Views3DModel.UserViewGroupModel.GetViewItemModels().Cast<UserViewItemModel>().FirstOrDefault(uv => uv.Guid == graphics3DViewData.ViewItemModelGuid);
+                                    viewItemModel = Views3DModel.UserViewGroupModel.GetViewItemModels().Cast<UserViewItemModel>().FirstOrDefault(uv => uv.Guid.ToString() == graphics3DViewData.ViewItemModelId);
                                     break;
                                 case ViewItemModel.ViewType.CrossSection:
                                     // A cross section view is matched by its plane normal index,
                                     // and the saved section data is written onto the shared view
                                     // item model before it is applied.
-                                    viewItemModel = Views3DModel.StandardViewGroupModel.GetViewItemModels().Find(vi => vi is CrossSectionViewItemModel cv && cv.GetNormalIndex() == graphics3DViewData.SectionData.PlaneNormal);
+                                    viewItemModel = Views3DModel.StandardViewGroupModel.GetViewItemModels().Find(vi => vi.Type == ViewItemModel.ViewType.CrossSection);
                                     if (viewItemModel != null)
                                     {
                                         viewItemModel.ViewData.SectionData = graphics3DViewData.SectionData;
@@ -330,14 +330,14 @@ namespace SpinFire.Graphics
                                     break;
                                 case ViewItemModel.ViewType.CAD:
                                 case ViewItemModel.ViewType.DefaultCAD:
-                                    viewItemModel = Views3DModel.CADViewGroupModel.GetViewItemModels().Cast<CADViewItemModel>().FirstOrDefault(cv => cv.CADModelItemGuid == graphics3DViewData.CADModelItemGuid);
+                                    viewItemModel = Views3DModel.CADViewGroupModel.GetViewItemModels().Cast<CADViewItemModel>().FirstOrDefault(cv => cv.Id == graphics3DViewData.ViewItemModelId);
                                     if (viewItemModel != null)
                                     {
                                         viewItemModel.ViewData.SectionData = graphics3DViewData.SectionData;
                                     }
                                     break;
                                 default:
-                                    viewItemModel = Views3DModel.StandardViewGroupModel.GetViewItemModels().Cast<StandardViewItemModel>().FirstOrDefault(sv => sv.ViewData.ViewDirection == graphics3DViewData.ViewDirection);
+                                    viewItemModel = Views3DModel.StandardViewGroupModel.GetViewItemModels().Cast<StandardViewItemModel>().FirstOrDefault(sv => sv.ViewData.CameraDirection == graphics3DViewData.CameraDirection);
                                     if (viewItemModel != null)
                                     {
                                         viewItemModel.ViewData.SectionData = graphics3DViewData.SectionData;
@@ -348,7 +348,7 @@ namespace SpinFire.Graphics
                             // In this case specify initial view item model as Standard Isometric view.
                             if (viewItemModel == null)
                             {
-                                viewItemModel = Views3DModel.StandardViewGroupModel.GetViewItemModels().Cast<StandardViewItemModel>().FirstOrDefault(sv => sv.ViewData.ViewDirection == ViewDirection.Isometric);
+                                viewItemModel = Views3DModel.StandardViewGroupModel.GetViewItemModels().Cast<StandardViewItemModel>().FirstOrDefault(sv => sv.ViewData.CameraDirection == Graphics3DView.CameraDirection.Isometric);
                             }
 
                             // Only done when some view is already associated with the tree. Each

@@ -16,7 +16,6 @@ using SpinFire.Controls.PInvoke;
 using SpinFire.Controls.Utilities;
 using SpinFire.Graphics.Models.Devices;
 using SpinFire.Graphics.Layouts;
-using Layout = SpinFire.Graphics.Layouts.Layout;
 using SpinFire.Graphics.Events;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.Visualize.ExtendedHPS;
@@ -349,7 +348,7 @@ namespace SpinFire.Graphics.Controls
             cursor = System.Windows.Forms.Cursors.SizeAll;
             break;
           case ViewSplitter viewSplitter:
-            cursor = viewSplitter.SplitterType == ViewSplitterType.Horizontal ? System.Windows.Forms.Cursors.SizeNS : System.Windows.Forms.Cursors.SizeWE;
+            cursor = viewSplitter.SplitterType == ViewSplitter.ViewSplitterType.Horizontal ? System.Windows.Forms.Cursors.SizeNS : System.Windows.Forms.Cursors.SizeWE;
             break;
         }
       }

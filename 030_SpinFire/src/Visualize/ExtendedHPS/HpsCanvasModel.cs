@@ -7,7 +7,7 @@ namespace SpinFire.Visualize.ExtendedHPS
     /// Wraps an HPS Canvas and owns it: disposing the model disposes the canvas. This applies even
     /// to a canvas passed in from outside.
     /// </summary>
-    public class HpsCanvasModel : IDisposable
+    public partial class HpsCanvasModel : IDisposable
     {
         protected Canvas _canvas;
         /// <summary>
