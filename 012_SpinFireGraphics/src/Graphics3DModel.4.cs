@@ -161,7 +161,7 @@ namespace SpinFire.Graphics
 
 			// The return value reports whether the merge succeeded; errorMessage collects text
 			// from every step but is not returned.
-			return Database.CreateMergedModel(
+			return HPS.Database.CreateMergedModel(
 				Application.Current.TryFindResource("Scene").ToString(),
 				modelBoundingSize,
 				combinedComponentPointers.ToArray(),

@@ -6,7 +6,7 @@ using Entity = HPS.Exchange.Entity;
 namespace SpinFire.Graphics.Utilities
 {
     /// <summary>Reads and frees Exchange entities: the model unit, the CAD layer, deleting an entity.</summary>
-    public static class ExchangeEntityUtilities
+    public static partial class ExchangeEntityUtilities
     {
         /// <summary>The attribute under which a model file keeps its unit (millimetres per model unit).</summary>
         public const string UnitAttribute = "Unit";

@@ -6,7 +6,7 @@ namespace SpinFire.Graphics.Models.Sectioning
   /// <summary>
   /// Class for displaying section cut visuals
   /// </summary>
-  public class SectionCutGraphicsModel
+  public partial class SectionCutGraphicsModel
   {
     #region Fields
 
