@@ -407,15 +407,15 @@ namespace SpinFire.Graphics
                     }
                 }
 
-                foreach (var assemblyItemState in graphics3DView.AssemblyItemStatesByAssemblyItemModel.Values)
+                foreach (var assemblyItemState in graphics3DView.AssemblyItemStatesByAssemblyItemModel.ToList())
                 {
                     if (updateAssemblyTreeState)
                     {
-                        assemblyItemState.UpdateAssemblyTreeState(graphics3DView.Index);
+                        assemblyItemState.Key.UpdateTreeStates(assemblyItemState.Value, graphics3DView.Index, false);
                     }
-                    else
+                    else if (GetOrCreateSegmentStateModel(assemblyItemState.Key, out var segmentStateModel))
                     {
-                        assemblyItemState.UpdateSegmentStyle(graphics3DView.Index);
+                        segmentStateModel.ApplyAssemblyItemState(assemblyItemState.Value, graphics3DView.Index);
                     }
                 }
             });
