@@ -12,9 +12,9 @@ namespace SpinFire.Graphics
     {
         /// <summary>
         /// Reads a file: the licensed import model that reads it (from <paramref name="importModels"/>, else
-        /// from all of this library) gives the file's configurations and loads its graphics models. While
-        /// it loads, the configurations are those of <paramref name="targetModel"/> (a document the file is
-        /// added to), which clears them afterwards. Null when no model reads the file or none loads.
+        /// from all of this library) gives the file's configurations and loads its graphics models; the 3D
+        /// model goes into <paramref name="targetModel"/> when one is given (placed with the modelling
+        /// matrix), which holds the configurations while it loads. Null when no model reads the file or none loads.
         /// </summary>
         protected static ImportConfigurationsModel ImportFile(string filePath, float[] modellingMatrix, IEventAggregator events,
             ProgressNotifierModel progressNotifierModel, Graphics3DModel targetModel, Visualization2DOptions visualization2DOptions,
@@ -27,8 +27,10 @@ namespace SpinFire.Graphics
             {
                 return null;
             }
+            configurations.ModellingMatrix = modellingMatrix;
             if (targetModel != null)
             {
+                configurations.Graphics3DModelForImport = targetModel;
                 targetModel.ImportConfigurationsModel = configurations;
             }
             return importModel.ImportGraphicsModels(events, filePath, false, progressNotifierModel, visualization2DOptions, visualization3DOptions,
