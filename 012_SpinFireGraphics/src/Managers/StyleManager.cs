@@ -68,6 +68,7 @@ namespace SpinFire.Graphics.Managers
         private SegmentKey _showCutMaterialSegment;
         private SegmentKey _hideCutMaterialSegment;
         private SegmentKey _styleSegmentKey;
+        private SegmentKey _noVertexColorStyle;
 
         public override SegmentKey SegmentInvisibility => InvisibilitySegmentKey_;
 
@@ -96,6 +97,10 @@ namespace SpinFire.Graphics.Managers
 
         /// <summary>The style that shows the model's vertices as selectable points.</summary>
         public SegmentKey VerticesStyleSegmentKey => SelectablePointSegmentKey;
+
+        /// <summary>The style that draws faces and edges in their material colour, not interpolated from vertex colours.</summary>
+        public SegmentKey NoVertexColorStyle =>
+            _noVertexColorStyle ??= CreateSegment(s => s.GetColorInterpolationControl().SetFaceColor(false).SetEdgeColor(false));
 
         /// <summary>The segment of the common highlight style.</summary>
         public SegmentKey HighlightStyle => HighlightSegmentKey;

@@ -16,5 +16,16 @@ namespace SpinFire.IO.Options.Visualization
 		Reflective = 6,
 		Metallic = 7,
 		SurfaceAnalysis = 8,
+		Pointcloud = 9,
+		// The render modes of legacy (.ACT3D) files, read by PellenixImportExportUtilities.ParseLegacyRenderMode.
+		WireframeHidden = 10,
+		WireframeWithBackFacesTransparent = 11,
+		WireframeShowBackFaces = 12,
+		Shaded = 13,
+		ShadedWithHiddenLines = 14,
+		ShadedReflection = 15,
+		ShadedGIS = 16,
+		ShadedTextured = 17,
+		Transparent = 18,
 	}
 }

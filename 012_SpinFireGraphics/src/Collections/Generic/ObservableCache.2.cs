@@ -330,6 +330,15 @@ namespace SpinFire.Graphics.Collections.Generic
 			get => m_isFresh;
 			private set => m_isFresh = value;
 		}
+
+		/// <summary>
+		/// One value standing for the values of several child caches: the first one present (the
+		/// children of one item share it), or the default when none is.
+		/// </summary>
+		public static void Combine<T>(IList<T> values, out T combined) where T : class
+		{
+			combined = values?.FirstOrDefault(value => value != null);
+		}
 	}
 
 	/// <summary>

@@ -431,8 +431,8 @@ namespace SpinFire.Graphics.Models.Analysis
                     principle2Key.GetDrawingAttributeControl().SetFaceDisplacement(1);
                     principle1Key.GetDrawingAttributeControl().SetFaceDisplacement(-1);
 
-                    modelCompareKey.GetStyleControl().PushSegment(graphics3DModel.TemporaryRotationStyleSegmentKey,
-                                                                  Managers.Graphics3DManager.StandardShellRenderingStyleConditionalExpression);
+                    modelCompareKey.GetStyleControl().PushSegment(graphics3DModel.StyleManager.GetRenderModeSegment(graphics3DModel.DefaultRenderMode),
+                                                                  Managers.SegmentStyleManager.RenderingCondition);
 
                     // These are the base colours. SetSegmentColors can change them later.
                     principle3Key.GetMaterialMappingControl().SetFaceColor(ColorUtilities.RGBAColorFromColor(Viewer3DSettings.Default.ModelCompareRemovedColor));

@@ -92,10 +92,10 @@ namespace SpinFire.Graphics.Models.Analysis
 			{
 				// The highlight applies only while the MeasurementHighlight condition is active.
 				// Flushing the same segment removes it.
-				this._segmentKey.GetStyleControl().PushSegment(this._parentGraphicsModel.InterferenceCheckDefaults.InitializedSelectionSegment, StyleConditions.MeasurementHighlight);
+				this._segmentKey.GetStyleControl().PushSegment(this._parentGraphicsModel.StyleManager.HighlightStyle, SegmentStyleManager.RenderingCondition);
 				return;
 			}
-			this._segmentKey.GetStyleControl().Flush(this._parentGraphicsModel.InterferenceCheckDefaults.InitializedSelectionSegment);
+			this._segmentKey.GetStyleControl().Flush(this._parentGraphicsModel.StyleManager.HighlightStyle);
 		}
 
 		public KeyPath GetKeyPath(Graphics3DView graphics3DView)

@@ -1090,8 +1090,8 @@ namespace SpinFire.Graphics.Models.Assembly
 
 				ModelFileManager.LoadCADModelToExchange(Graphics3DModel.Events, null,
 					HPS.Exchange.ImportOptionsKit.GetDefault(), notifier, out var cadModelToLoad, out failReason, modelFile, default);
-				Graphics3DModel.AttachCADModelToScene(cadModelToLoad, uniqueName, null, true, estimatedCapacity: -1,
-					masterOfAssemblyItems: false);
+				Graphics3DModel.AttachCADModelToScene(cadModelToLoad, uniqueName, null, true, counter: -1,
+					copy: false);
 			}
 			else
 			{
@@ -1451,7 +1451,7 @@ namespace SpinFire.Graphics.Models.Assembly
 				for (var cadModelIndex = default(int); cadModelIndex < styledCADModels.Length; cadModelIndex++)
 				{
 					copiedAssemblyItems[cadModelIndex] = Graphics3DModel.AttachCADModelToScene(styledCADModels[cadModelIndex],
-						names[cadModelIndex], null, true, estimatedCapacity: -1, masterOfAssemblyItems: true);
+						names[cadModelIndex], null, true, counter: -1, copy: true);
 					cadModelDictionary[copiedAssemblyItems[cadModelIndex]] = cadModels[cadModelIndex];
 				}
 			}

@@ -290,10 +290,10 @@ namespace SpinFire.Graphics.Models.Assembly
             IEnumerable<AssemblyBranchItemModel> parts =
                 GetChildAssemblyItemParts(parent.AssemblyBranchItemModel);
 
-            // Every part under the parent gets the filter, and the parent keeps it in ds as well.
-            parts?.Apply(part => part.AssemblyItemModel.ViewsFilter = viewsFilter);
+            // Every part under the parent gets the filter, and the parent keeps it in ViewsFilter as well.
+            parts?.Apply(part => part.ViewsFilter = viewsFilter);
 
-            parent.ds = viewsFilter;
+            parent.ViewsFilter = viewsFilter;
 
             // Only set color AssemblyItemModel if we have choosen a single child item.
             // Assembly item will take on the color of the filter.
@@ -302,7 +302,7 @@ namespace SpinFire.Graphics.Models.Assembly
                 // Only a parent with no child parts is recorded in the per-item filter map, so it
                 // takes on the filter's colour directly.
                 Graphics3DModel.MaterialViewModelsByAssemblyItemModel[parent] =
-                    parent.ds;
+                    parent.ViewsFilter;
             }
         }
 
@@ -774,14 +774,14 @@ namespace SpinFire.Graphics.Models.Assembly
             {
                 // Unlinks each item from every edge that references it, then drops its list so no
                 // back-reference remains.
-                if (item.cq is not null)
+                if (item._connectedPMIItemModels is not null)
                 {
-                    foreach (var edgeItem in item.cq)
+                    foreach (var edgeItem in item._connectedPMIItemModels)
                     {
                         edgeItem.PMISubitemModels?.Remove(item);
                     }
 
-                    item.cq = null;
+                    item._connectedPMIItemModels = null;
                 }
             }
         }

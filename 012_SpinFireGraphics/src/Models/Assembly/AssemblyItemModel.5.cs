@@ -796,7 +796,7 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
 
     private struct VolumeCalculationResult
     {
-        public Markup Markup { readonly get; private set; }
+        public MarkupModel Markup { readonly get; private set; }
 
         public PhysicalPropertiesData.PhysicalPropertiesCalculationData CalculationData { readonly get; private set; }
 
@@ -804,7 +804,7 @@ public abstract partial class AssemblyItemModel : ITreeItem<AssemblyBranchItemMo
 
         public bool? IsValid { readonly get; private set; }
 
-        public VolumeCalculationResult(Markup markup, PhysicalPropertiesData.PhysicalPropertiesCalculationData calculationData,
+        public VolumeCalculationResult(MarkupModel markup, PhysicalPropertiesData.PhysicalPropertiesCalculationData calculationData,
             VolumeVerificationState verificationState, bool? isValid = null)
         {
             this = default;

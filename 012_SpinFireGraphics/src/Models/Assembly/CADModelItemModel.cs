@@ -129,7 +129,7 @@ namespace SpinFire.Graphics.Models.Assembly
             {
                 // The segment is pushed under the diffuse style id so it can later be found by
                 // that id.
-                segmentKey.GetStyleControl().PushSegment(diffuseStyleSegmentKey, SpinFire.Graphics.Managers.Style.diffuseStyleId);
+                segmentKey.GetStyleControl().PushSegment(diffuseStyleSegmentKey, SpinFire.Graphics.Managers.SegmentStyleManager.RenderingCondition);
             }
         }
 

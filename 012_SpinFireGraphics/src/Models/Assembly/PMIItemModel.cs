@@ -39,6 +39,9 @@ namespace SpinFire.Graphics.Models.Assembly
 
         #endregion
 
+        /// <summary>The items this PMI is connected to (each keeps the PMI among its connected PMIs).</summary>
+        public List<AssemblyItemModel> PMISubitemModels { get; set; }
+
         #region public properties
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace SpinFire.Graphics.Models.Assembly
 		private void ApplyStyle()
 		{
 			// The named style falls back to the default style when the point-set style is missing.
-			SegmentKey.GetStyleControl().SetNamed(StyleType.Pointset.GetName(), StyleManagerExtension.default_style_fallback_name);
+			SegmentKey.GetStyleControl().SetNamed(StyleManager.Style.Pointset.ToName());
 			// Vertex visibility is unset so that the applied style decides whether points show.
 			SegmentKey.GetVisibilityControl().UnsetVertices();
 		}

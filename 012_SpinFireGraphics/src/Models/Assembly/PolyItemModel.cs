@@ -47,7 +47,7 @@ namespace SpinFire.Graphics.Models.Assembly
                         if (materialMappingKit.ShowLineColor(out var type, out var rgbaColor, out var floatNum))
                         {
                             styles[i].GetAttributeLockControl().SetLock(AttributeLock.Type.MaterialLineColor);
-                            giomStyleControl.PushSegment(styles[i], GraphicsStyles.MaterialMappingLineAttributeLock);
+                            giomStyleControl.PushSegment(styles[i], SegmentStyleManager.FaceLineLockCondition);
                         }
                         else
                         {
@@ -58,7 +58,7 @@ namespace SpinFire.Graphics.Models.Assembly
             }
             // Pushed on every call. Repeated reloads therefore stack another no-vertex-color
             // style.
-            giomStyleControl.PushSegment(((GraphicsModel) Graphics3DModel).StyleLibrary.NoVertexColorStyle, GraphicsStyles.NoVertexColorAttributeLock);
+            giomStyleControl.PushSegment(((GraphicsModel) Graphics3DModel).StyleManager.NoVertexColorStyle, SegmentStyleManager.RenderingCondition);
         }
 
         protected override void OnComponentReloaded()

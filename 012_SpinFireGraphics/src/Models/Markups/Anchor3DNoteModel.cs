@@ -26,7 +26,7 @@ public class Anchor3DNoteModel : NoteModel
 
         // The leader runs from the text position to the anchor, so moving either point in the data
         // changes the drawn line on the next rebuild.
-        leaderLine.DrawLeader(InsertPoint.e(), _anchor3DNoteData.AnchorPoint.e());
+        leaderLine.DrawLeader(InsertPoint.ToHpsPoint(), _anchor3DNoteData.AnchorPoint.ToHpsPoint());
 
         markupGraphicsModel.Items.Add(leaderLine);
 

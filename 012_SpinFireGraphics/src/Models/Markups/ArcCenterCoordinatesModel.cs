@@ -27,7 +27,7 @@ public class ArcCenterCoordinatesModel : LengthDimensionModel
             graphicsView.GraphicsModel, markupGraphicsModel.MarkupSegment,
             LineColor, false, true, ArrowColor, false, true, false);
 
-        leaderLine.DrawLeader(InsertPoint.e(), _arcCenterCoordinatesData.ArcCenter.e());
+        leaderLine.DrawLeader(InsertPoint.ToHpsPoint(), _arcCenterCoordinatesData.ArcCenter.ToHpsPoint());
 
         markupGraphicsModel.Items.Add(leaderLine);
 
@@ -57,8 +57,8 @@ public class ArcCenterCoordinatesModel : LengthDimensionModel
         // Coordinates are shown relative to the chosen coordinate system when there is one,
         // otherwise in world coordinates.
         var arcCenter = relativeCoordinateSystem is null
-            ? _arcCenterCoordinatesData.ArcCenter.e()
-            : relativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(_arcCenterCoordinatesData.ArcCenter.e());
+            ? _arcCenterCoordinatesData.ArcCenter.ToHpsPoint()
+            : relativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(_arcCenterCoordinatesData.ArcCenter.ToHpsPoint());
         // Example: a centre at (1, 2, 0) with scale 25.4 is shown as (25.4, 50.8, 0).
         arcCenter *= (float)MarkupData.MarkupGeometryScale;
 
