@@ -897,7 +897,7 @@ namespace SpinFire.Graphics.Models.Assembly
             if (axisAlignedBoundingBoxModelElementsArray.Length == 0 && orientedBoundingBoxModelElementsArray.Length == 0)
             {
                 var ex = new Exception("No geometry found for the selected items.");
-                Log.Error(ex.Message);
+                SpinFire.Common.Managers.TelemetryManager.TrackException(ex);
                 return null;
             }
 
@@ -905,7 +905,7 @@ namespace SpinFire.Graphics.Models.Assembly
             // Graphics3DModel.
             var boundingBoxModel = new BoundingBoxModel(assemblyItemModels[0].Graphics3DModel, boxType);
 
-            boundingBoxModel.CreateBoundingBox(assemblyItemModels.First().Graphics3DModel.SingleViewModel, assemblyItemModels);
+            boundingBoxModel.CreateBoundingBox(assemblyItemModels.First().Graphics3DModel.SelectedGraphics3DView, assemblyItemModels);
             return boundingBoxModel;
         }
 

@@ -133,7 +133,7 @@ namespace SpinFire.Graphics.Models.AxisAlignedBoundingBoxTree
 
 			// Selection is limited to the selected view's segment and uses the branch's net
 			// bounding cuboid as the volume.
-			var selectionOptionsKit = m_graphics3DView.Graphics3DModel.Options.SelectionOptions
+			var selectionOptionsKit = new SelectionOptionsKit(m_graphics3DView.Graphics3DModel.StyleManager.GeneralSelectionOptionsIncludeInvisible)
 				.SetScope(assemblyBranchItemModel.Graphics3DModel.SelectedGraphics3DView.SegmentKey);
 			assemblyBranchItemModel.GetKeyPath(m_graphics3DView)
 				.ShowNetBounding(out var boundingKit);

@@ -61,6 +61,13 @@ namespace SpinFire.Graphics.Models.Markups
 
         #region Methods
 
+        /// <summary>Adds a coordinate system for the frame of a CAM placement the file defines (see RetrieveCoordinateSystemModels).</summary>
+        internal void LoadMarkups(HPS.Exchange.CAMPlacement placement, Assembly.CoordinateSystemModel coordinateSystemModel)
+        {
+            var origin = new LinearAlgebra.Primitives.Point3D(placement.Origin.x, placement.Origin.y, placement.Origin.z);
+            RetrieveCoordinateSystemModels(new FrameTransformationsResult(origin, placement.XAxis, placement.YAxis), coordinateSystemModel);
+        }
+
         /// <summary>
         /// Adds a coordinate system for an imported frame unless one with a matching modelling
         /// matrix already exists in this group.
