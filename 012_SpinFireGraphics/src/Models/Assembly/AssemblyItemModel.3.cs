@@ -173,7 +173,7 @@ namespace SpinFire.Graphics.Models.Assembly
 
         AssemblyBranchItemModel.Children.Apply(aiModel => {
           aiModel.ResetColorRecursively(colorType, viewIndex);
-          aiModel.AssociatedTreeItemViewModel.UpdateDisplay();
+          aiModel.AssemblyItemViewModel?.UpdateDisplay();
         });
         return true;
       }
@@ -198,7 +198,7 @@ namespace SpinFire.Graphics.Models.Assembly
           (colorType == SegmentStateStyle.StyleType.BackColor && AssemblyBranchItemModel.Children[0].BackColor != BackColor)) {
         AssemblyBranchItemModel.Children.Apply(aiModel => {
           aiModel.ResetColorRecursively(colorType, viewIndex);
-          aiModel.AssociatedTreeItemViewModel.UpdateDisplay();
+          aiModel.AssemblyItemViewModel?.UpdateDisplay();
         });
         return true;
       }
