@@ -15,7 +15,7 @@ namespace SpinFire.Graphics.Models.Assembly
 		/// </summary>
 		private void ApplyStyle()
 		{
-			// The named style falls back to the default style when the point-set style is missing.
+			// The portfolio defines the point-set style; the segment takes it by name.
 			SegmentKey.GetStyleControl().SetNamed(StyleManager.Style.Pointset.ToName());
 			// Vertex visibility is unset so that the applied style decides whether points show.
 			SegmentKey.GetVisibilityControl().UnsetVertices();
