@@ -12,6 +12,9 @@ namespace SpinFire.Graphics.Utilities
         /// <summary>Rays per side of the grid cast along Z over the solid's XY extent.</summary>
         private const int RaysPerSide = 64;
 
+        /// <summary>Where in its grid cell a ray runs: off the centre, so rays miss the diagonals of axis-aligned faces.</summary>
+        private const double OffsetX = 0.5123, OffsetY = 0.4871;
+
         /// <summary>
         /// Casts rays along Z through the shell on a grid over its XY extent and sums the lengths the
         /// rays run inside it. On success the volume and centre are replaced; they stay as they were
@@ -40,7 +43,7 @@ namespace SpinFire.Graphics.Utilities
                 if (hits[cell].Count % 2 != 0)
                     return false;
                 hits[cell].Sort();
-                double x = minX + (cell % RaysPerSide + 0.5) * stepX, y = minY + (cell / RaysPerSide + 0.5) * stepY;
+                double x = minX + (cell % RaysPerSide + OffsetX) * stepX, y = minY + (cell / RaysPerSide + OffsetY) * stepY;
                 for (int h = 0; h < hits[cell].Count; h += 2)
                 {
                     double length = (hits[cell][h + 1] - hits[cell][h]) * stepX * stepY;
@@ -63,15 +66,15 @@ namespace SpinFire.Graphics.Utilities
             double denominator = (b.y - c.y) * (a.x - c.x) + (c.x - b.x) * (a.y - c.y);
             if (Math.Abs(denominator) < 1e-20)
                 return;
-            int firstColumn = Math.Max(0, (int)Math.Ceiling((Math.Min(a.x, Math.Min(b.x, c.x)) - minX) / stepX - 0.5));
-            int lastColumn = Math.Min(RaysPerSide - 1, (int)Math.Floor((Math.Max(a.x, Math.Max(b.x, c.x)) - minX) / stepX - 0.5));
-            int firstRow = Math.Max(0, (int)Math.Ceiling((Math.Min(a.y, Math.Min(b.y, c.y)) - minY) / stepY - 0.5));
-            int lastRow = Math.Min(RaysPerSide - 1, (int)Math.Floor((Math.Max(a.y, Math.Max(b.y, c.y)) - minY) / stepY - 0.5));
+            int firstColumn = Math.Max(0, (int)Math.Ceiling((Math.Min(a.x, Math.Min(b.x, c.x)) - minX) / stepX - OffsetX));
+            int lastColumn = Math.Min(RaysPerSide - 1, (int)Math.Floor((Math.Max(a.x, Math.Max(b.x, c.x)) - minX) / stepX - OffsetX));
+            int firstRow = Math.Max(0, (int)Math.Ceiling((Math.Min(a.y, Math.Min(b.y, c.y)) - minY) / stepY - OffsetY));
+            int lastRow = Math.Min(RaysPerSide - 1, (int)Math.Floor((Math.Max(a.y, Math.Max(b.y, c.y)) - minY) / stepY - OffsetY));
             for (int row = firstRow; row <= lastRow; row++)
             {
                 for (int column = firstColumn; column <= lastColumn; column++)
                 {
-                    double x = minX + (column + 0.5) * stepX, y = minY + (row + 0.5) * stepY;
+                    double x = minX + (column + OffsetX) * stepX, y = minY + (row + OffsetY) * stepY;
                     double u = ((b.y - c.y) * (x - c.x) + (c.x - b.x) * (y - c.y)) / denominator;
                     double v = ((c.y - a.y) * (x - c.x) + (a.x - c.x) * (y - c.y)) / denominator;
                     // Half-open on one side, so a ray through a shared edge counts one of the two faces.
