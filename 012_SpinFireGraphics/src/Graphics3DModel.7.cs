@@ -285,10 +285,9 @@ namespace SpinFire.Graphics
                 //if multiple subassemblies are opened, we don't want to be prompted for each subassembly missing file
                 else if (!isLoadingMultipleSubassemblies)
                 {
-                    var messageBoxModel = new MessageBoxModel(string.Format(Application.Current.TryFindResource("SubassemblyFileNotFound").ToString(), fileName) +
+                    customMainWindowManager.Show(string.Format(Application.Current.TryFindResource("SubassemblyFileNotFound").ToString(), fileName) +
                                                               Environment.NewLine, Application.Current.TryFindResource("UnresolvedReference").ToString(),
                         MessageBoxButton.OK, MessageBoxImage.Warning);
-                    await customMainWindowManager.ShowMessageBox(messageBoxModel);
                     //no need to update even if cancelled because unloaded subassemblies will be displayed in the UI as "Missing"
                     updateAction?.Invoke(null);
                 }
@@ -358,8 +357,8 @@ namespace SpinFire.Graphics
                 // References are gathered before sharing styles, so the shared list below reflects
                 // this subassembly.
                 Get3DReferences(assemblyBranchItemModel, false, progressNotifierModel);
-                var rootAssemblyBranchItemModel = (ProductOccurrenceItemModel)assemblyBranchItemModel.RootCADModelItemModel;
-                var subassemblyItemModels = _cadModel.ShareReferencesStyles(lockedFiles);
+                var rootAssemblyBranchItemModel = assemblyBranchItemModel.RootCADModelItemModel;
+                var subassemblyItemModels = ShareReferencesStyles(lockedFiles);
                 var hasErrors = false;
                 var importAction = ImportAction.AddToScene;
                 // The top-level exchange import is refreshed and the centre of rotation recomputed
@@ -482,12 +481,12 @@ namespace SpinFire.Graphics
             {
                 // First() throws on an empty list, so callers must pass at least one subassembly.
                 var subassemblyRootAssemblyBranchItemModel = assemblyBranchItemModels.First();
-                var rootAssemblyBranchItemModel = (ProductOccurrenceItemModel)subassemblyRootAssemblyBranchItemModel.RootCADModelItemModel;
+                var rootAssemblyBranchItemModel = subassemblyRootAssemblyBranchItemModel.RootCADModelItemModel;
                 progressNotifierModel.ResetProgressBarWithMessage(Application.Current.TryFindResource("ReadingModels").ToString());
                 // The shallowest item's ancestor chain, cut to its Level, bounds how deep a common
                 // parent can be.
                 var smallestParentImportModelHierarchy = assemblyBranchItemModels.OrderBy(_ => _.Level).Select(_ => _.GetParentsUntilSelf<ProductOccurrenceItemModel>().Take(_.Level).ToList()).First();
-                var sharedRootCADModelItemModel = assemblyBranchItemModels.First().RootCADModelItemModel as ProductOccurrenceItemModel;
+                var sharedRootCADModelItemModel = (AssemblyBranchItemModel)assemblyBranchItemModels.First().RootCADModelItemModel;
                 ProductOccurrenceItemModel commonRootCADModelItemModel = null;
                 // This looks for the deepest run of consecutive ancestors shared by every item,
                 // compared by file path. A read failure or the first mismatch ends the search, and
@@ -497,7 +496,7 @@ namespace SpinFire.Graphics
                     string sharedCADFilePath;
                     try
                     {
-                        sharedCADFilePath = smallestParentImportModelHierarchy[i].CADModel.GetFileName();
+                        sharedCADFilePath = smallestParentImportModelHierarchy[i].GetFileName();
                     }
                     catch
                     {
@@ -508,7 +507,7 @@ namespace SpinFire.Graphics
                     {
                         // Skip(i).First() assumes every item has at least i+1 ancestors. This
                         // holds because the bound comes from the shallowest item.
-                        if (assemblyBranchItemModels.All(_ => _.GetParentsUntilSelf<ProductOccurrenceItemModel>().Skip(i).First().CADModel.GetFileName() ==
+                        if (assemblyBranchItemModels.All(_ => _.GetParentsUntilSelf<ProductOccurrenceItemModel>().Skip(i).First().GetFileName() ==
                                                               sharedCADFilePath))
                         {
                             commonRootCADModelItemModel = smallestParentImportModelHierarchy[i];
@@ -563,7 +562,7 @@ namespace SpinFire.Graphics
 
                     // The root occurrence is first reloaded as a whole. If that fails, or not
                     // every CAD model ends up shared, each subassembly is imported on its own.
-                    if (ImportModel.InitializeProductOccurrence((ProductOccurrenceItemModel)subassemblyRootAssemblyBranchItemModel.RootCADModelItemModel, false) && AreAllCADModelsCADModelsShared())
+                    if (ImportModel.InitializeProductOccurrence(subassemblyRootAssemblyBranchItemModel.RootCADModelItemModel, false) && AreAllCADModelsCADModelsShared())
                     {
                         subAssemblyGraphics3DModel = ImportModel.Graphics3DModel;
                         subAssemblyGraphics3DModel.SubassemblyTargetModel = subassemblyRootAssemblyBranchItemModel;
@@ -864,7 +863,7 @@ namespace SpinFire.Graphics
                 // path. The folder is removed in finally.
                 if (ZlpIOHelper.IsPathLong(IOUtilities.GetLongPathName(filePath)))
                 {
-                    tempDirPath = TempDirectoryUtilities.CreateTempDirectory("Import", true);
+                    tempDirPath = DirectoryUtilities.CreateTempDirectory("Import", true);
                     modelDirPath = IOUtilities.CopyFileWithLongPathToTempFolder(tempDirPath, filePath);
                 }
                 

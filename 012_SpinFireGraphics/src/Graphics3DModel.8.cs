@@ -94,9 +94,9 @@ namespace SpinFire.Graphics
             var fileName = assemblyBranchItemModel.GetFileName();
             var subassemblyItemModel2 = new SubassemblyItemModel(this, assemblyBranchItemModel.Component, assemblyBranchItemModel);
             // Surface data is withheld at creation only when surfaces-on-demand is disabled.
-            CreateAssemblyItem(assemblyBranchItemModel.CADModelItemModel, subassemblyItemModel2, subassemblyItemModel2.Component, subassemblyItemModel2, null, exportedMarkups: false, preventLoadingSurfaceData: !IsSurfacesOnDemandEnabled);
+            AttachCADModel(assemblyBranchItemModel.CADModelItemModel, subassemblyItemModel2, subassemblyItemModel2.Component, subassemblyItemModel2, null, false, !IsSurfacesOnDemandEnabled);
             assemblyBranchItemModel.Children.Add(subassemblyItemModel2);
-            SetupSubassemblyItemModel(subassemblyItemModel2);
+            FinishSubassemblyLoad(subassemblyItemModel2);
             subassemblyItemModel2.RemoveSinglePartInstancesFromDictionary();
             subassemblyItemModel2.SetupStartupStyleStates();
 
@@ -266,7 +266,7 @@ namespace SpinFire.Graphics
                 // Pairs each saved view data with a live 3D view by position, so extra entries on
                 // either side are dropped. Views with a higher GraphicsViewKitRank are applied
                 // first.
-                foreach (var rankAndGraphicsView in graphics3DViewsData.GraphicsViewDatas.Zip(GraphicsViews.OfType<Graphics3DView>(), (GraphicsViewData GraphicsViewData, Graphics3DView Graphics3DView) => (GraphicsViewData.GraphicsViewKitRank, Graphics3DView)).OrderByDescending(p => p.GraphicsViewKitRank))
+                foreach (var rankAndGraphicsView in graphics3DViewsData.Graphics3DViews.Zip(GraphicsViews.OfType<Graphics3DView>(), (Graphics3DViewData GraphicsViewData, Graphics3DView Graphics3DView) => (GraphicsViewData.GraphicsViewKitRank, Graphics3DView)).OrderByDescending(p => p.GraphicsViewKitRank))
                 {
                     rankAndGraphicsView.Graphics3DView.ApplyData(graphics3DViewsData);
                 }
@@ -364,20 +364,20 @@ namespace SpinFire.Graphics
         {
             if (this.SectionCutModel.IsEnabled)
             {
-                this.SectionCutModel.UpdateSectionCutGraphics(updateSectionCutPlane: true, updateCursorPoint: true);
+                this.SectionCutModel.UpdateSectionCutGraphics(true, true);
             }
         }
 
         public void ResetWorldWidth()
         {
             // Resetting to default clears the stored world width.
-            eh = default;
+            _worldWidth = default;
         }
 
         internal void GetCursorCrossLines(Point? viewCoordinates = null)
         {
             // With no point given, the cursor is drawn at the last stored center point.
-            var centeredViewCoordinates = viewCoordinates != null ? viewCoordinates.Value : ep;
+            var centeredViewCoordinates = viewCoordinates != null ? viewCoordinates.Value : _mouseViewPoint;
             const float zDepth = -1.0f;
             // -------Draw Cursor Cross----------
             PixelPoint HLeft = new PixelPoint((float)centeredViewCoordinates.x - 12f, (float)centeredViewCoordinates.y, zDepth);

@@ -92,7 +92,7 @@ namespace SpinFire.Graphics
             // The material saved in settings is used when it is found by name, otherwise the last
             // material in the list. The result is null only when the list is empty.
             SelectedMaterial =
-                Materials.FirstOrDefault(material => material.Name == Viewer3DSettings.Default.MaterialName) ??
+                Materials.FirstOrDefault(material => material.Name == Viewer3DSettings.Default.SelectedMaterial) ??
                 Materials.LastOrDefault();
             _weightUnit =
                 (WeightUnitOptionModel.WeightUnit)
@@ -158,7 +158,7 @@ namespace SpinFire.Graphics
 
             // The length unit comes from the Exchange entity of the loaded model. It must be set
             // before SolidVolumeScalingFactor because that factor is derived from OriginalUnit.
-            ExchangeUtilities.GetLengthUnitFromExchangeEntity(exchangeModel.GetExchangeEntity(), out var lengthUnit);
+            ExchangeEntityUtilities.GetModelUnit(exchangeModel.GetExchangeEntity(), out var lengthUnit);
 
             InitializeLengthUnits(lengthUnit);
             // Volume scales with the cube of the length unit factor, so a unit factor of 10 gives
@@ -194,7 +194,7 @@ namespace SpinFire.Graphics
             // Next do length unit conversion. This is a transform.
             if (convertLengthUnits)
             {
-                ExchangeUtilities.GetLengthUnitFromExchangeEntity(childSubAssemblyRootItemModel.GetExchangeEntity(), out var childRootUnit);
+                ExchangeEntityUtilities.GetModelUnit(childSubAssemblyRootItemModel.GetExchangeEntity(), out var childRootUnit);
                 // Units are compared with a small tolerance so that rounding in the stored unit
                 // factors does not add a scale of almost 1.
                 if (!Math3DUtilities.Equal(childRootUnit, OriginalUnit, 0.000000001f))
@@ -340,7 +340,7 @@ namespace SpinFire.Graphics
         private void ProcessSegmentStateStyleChanged(CADSubAssemblyRootItemModel cadSubAssemblyRootItemModel)
         {
             // The edits and the visibility updates run inside a single style transaction.
-            AssemblyItemStates.SegmentStateStyle.StyleChanged.Transaction(() =>
+            Models.Views.AssemblyItemStates.SegmentStateStyle.StyleChanged.Transaction(() =>
             {
                 if (cadSubAssemblyRootItemModel.CADModel?.SegmentKeys?.Edit != null)
                 {
@@ -430,7 +430,7 @@ namespace SpinFire.Graphics
                     parentAssemblyBranchItemModel);
                 if (FeatureTreeGroupModel.AssemblyItemContainsFeatureTrees(productOccurrenceItemModel))
                 {
-                    HasFeatureTrees(cadModel, IntPtr.Zero, null, productOccurrenceItemModel, null);
+                    AddFeatureItems(cadModel, IntPtr.Zero, null, productOccurrenceItemModel, null);
                 }
                 parentAssemblyBranchItemModel.Children.Add(productOccurrenceItemModel);
                 updatingData = false;

@@ -6,7 +6,7 @@ namespace SpinFire.Common.Models
     /// <summary>
     /// Accumulates progress in fixed steps and publishes each new total on the UI thread.
     /// </summary>
-    public class ProgressNotifierModel
+    public partial class ProgressNotifierModel
     {
         #region Properties
 

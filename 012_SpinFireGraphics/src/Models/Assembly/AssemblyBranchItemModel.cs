@@ -30,7 +30,7 @@ using SpinFire.Graphics.Utilities;
 
 namespace SpinFire.Graphics.Models.Assembly
 {
-	public abstract class AssemblyBranchItemModel : AssemblyItemModel, ITransformable, ITreeBranchItem<AssemblyItemModel>
+	public abstract partial class AssemblyBranchItemModel : AssemblyItemModel, ITransformable, ITreeBranchItem<AssemblyItemModel>
 	{
 		#region Private Fields
 

@@ -16,7 +16,7 @@ namespace SpinFire.Graphics.Models.Assembly
     /// <summary>
     /// The implementation of CAD model item model for assembly tree item.
     /// </summary>
-    public class CADModelItemModel : CADSubAssemblyRootItemModel
+    public partial class CADModelItemModel : CADSubAssemblyRootItemModel
     {
         private string _fileName;
         private bool _disposed;

@@ -12,7 +12,7 @@ namespace SpinFire.Graphics.Models.Assembly
     /// Product occurrence root. It lazily caches the exchange partition reference, the file name
     /// and the external metadata.
     /// </summary>
-    public class ProductOccurrenceItemModel : RootItemModel
+    public partial class ProductOccurrenceItemModel : RootItemModel
     {
         /// <summary>
         /// Reading this can trigger a one-time lookup of the partition definition.

@@ -9,7 +9,7 @@ namespace SpinFire.Graphics.Models.Assembly
 	/// <summary>
 	/// Container for ConversionPreviewModels coming from HPSE.
 	/// </summary>
-	public class SceneItemModel : AssemblyBranchItemModel
+	public partial class SceneItemModel : AssemblyBranchItemModel
 	{
 		/// <summary>
 		/// Gets or sets section profile color.

@@ -5,7 +5,7 @@ using SpinFire.Graphics.Models.Views.Serialization;
 
 namespace SpinFire.Graphics.Models.Assembly
 {
-    public class SubassemblyItemModel : CADSubAssemblyRootItemModel
+    public partial class SubassemblyItemModel : CADSubAssemblyRootItemModel
     {
         public Graphics3DViewsData InitialGraphics3DViewsData { get; set; }
 

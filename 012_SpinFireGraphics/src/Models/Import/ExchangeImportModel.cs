@@ -13,7 +13,7 @@ using ZetaLongPaths;
 
 namespace SpinFire.Graphics.Models.Import
 {
-	public class ExchangeImportModel : ImportModel, IExchangeImportModel
+	public partial class ExchangeImportModel : ImportModel, IExchangeImportModel
 	{
 		private readonly IExchangeOptions exchangeOptions;
 		/// <summary>

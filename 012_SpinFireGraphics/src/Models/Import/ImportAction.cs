@@ -14,5 +14,6 @@ namespace SpinFire.Graphics.Models.Import
         ImportSubassembly,
         LoadMissingPart,
         None,
+        AddToScene,
     }
 }

@@ -23,7 +23,7 @@ namespace SpinFire.Graphics.Models.Import
     /// Base for per-format importers: holds the format's options, matches them against the
     /// speed-versus-detail presets and records each load as a usage event.
     /// </summary>
-    public abstract class ImportModel : ImportExportModel
+    public abstract partial class ImportModel : ImportExportModel
     {
         public const string ParallelImportOptionName = "ParallelImportEnable";
         public const string ConstructionAndReferencesOptionName = "ConstructionAndReferences";

@@ -12,7 +12,7 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
     /// Holds the per-view segment state styles and pushed attribute styles for one assembly item,
     /// along with the style segment they attach to.
     /// </summary>
-    public class SegmentStateModel : IDisposable
+    public partial class SegmentStateModel : IDisposable
     {
         private bool _stylesChanged = false;
 

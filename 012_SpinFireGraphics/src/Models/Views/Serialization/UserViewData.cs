@@ -83,7 +83,7 @@ namespace SpinFire.Graphics.Models.Views.Serialization
     /// part of this XML.
     /// </summary>
     [XmlRoot("Graphics3DView")]
-    public class Graphics3DViewData
+    public partial class Graphics3DViewData
     {
         //Identifier members
 
