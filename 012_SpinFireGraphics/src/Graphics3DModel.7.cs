@@ -385,9 +385,9 @@ namespace SpinFire.Graphics
                     }
                     AssemblyTreeView?.SelectItem(subassemblyItemModels[0]);
 
-                    subAssemblyGraphics3DModel.ImportModel = subassemblyItemModels[0].RootCADModelItemModel.GraphicsModel.ImportModel;
-                    subAssemblyGraphics3DModel.ExchangeConfigurationSelection = subassemblyItemModels[0].RootCADModelItemModel.GraphicsModel.ExchangeConfigurationSelection;
-                    subAssemblyGraphics3DModel.ExchangeConfigurationNamesList = subassemblyItemModels[0].RootCADModelItemModel.GraphicsModel.ExchangeConfigurationNamesList;
+                    subAssemblyGraphics3DModel.ImportModel = subassemblyItemModels[0].RootCADModelItemModel.Graphics3DModel.ImportModel;
+                    subAssemblyGraphics3DModel.ExchangeConfigurationSelection = subassemblyItemModels[0].RootCADModelItemModel.Graphics3DModel.ExchangeConfigurationSelection;
+                    subAssemblyGraphics3DModel.ExchangeConfigurationNamesList = subassemblyItemModels[0].RootCADModelItemModel.Graphics3DModel.ExchangeConfigurationNamesList;
                 }
                 else
                 {

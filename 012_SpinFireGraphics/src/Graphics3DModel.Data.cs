@@ -43,6 +43,7 @@ using ZetaLongPaths;
 using SI = global::SpinFire.IO;
 using SIUtilities = global::SpinFire.Visualize.Utilities;
 using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Layouts;
 using System.Windows.Controls;
 using System.Runtime.CompilerServices;
 #endregion

@@ -171,5 +171,39 @@ namespace SpinFire.Graphics
             }
             return Interoperability.InsertSubcomponentsIntoComponent(partsComponent, partEntities, ref errorMessage);
         }
+
+        /// <summary>The faces of the shells in the segment's tree, each as its corner points.</summary>
+        private void GenerateFacePoints(HPS.SegmentKey segmentKey, out List<HPS.Point[]> facePoints)
+        {
+            facePoints = new List<HPS.Point[]>();
+            segmentKey.Find(HPS.Search.Type.Shell, HPS.Search.Space.SegmentTree, out var searchResults);
+            for (var iterator = searchResults.GetIterator(); iterator.IsValid(); iterator.Next())
+            {
+                var shellKey = new HPS.ShellKey(iterator.GetItem());
+                if (!shellKey.ShowPoints(out var points) || !shellKey.ShowFacelist(out var facelist))
+                {
+                    continue;
+                }
+                // Each face is its point count followed by that many point indices.
+                for (var i = 0; i < facelist.Length; i += Math.Abs(facelist[i]) + 1)
+                {
+                    facePoints.Add(facelist.Skip(i + 1).Take(Math.Abs(facelist[i])).Select(index => points[index]).ToArray());
+                }
+            }
+        }
+
+        /// <summary>Ends an import into the document: the section cut takes the new scene and the markups are drawn again in every view.</summary>
+        private void DrawMarkupsAndFinishImport()
+        {
+            SectionCutModel.OnSceneUpdated();
+            foreach (var markupModel in MarkupsModel.NotesModel.MarkupModels)
+            {
+                DrawMarkup(markupModel);
+            }
+            foreach (var markupModel in MarkupsModel.DimensionsModel.MarkupModels)
+            {
+                DrawMarkup(markupModel);
+            }
+        }
     }
 }

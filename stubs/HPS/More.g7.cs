@@ -19,8 +19,17 @@ namespace HPS
         }
     }
 
+    public static partial class Database
+    {
+        /// <summary>The stand-in renderer does its work as it is asked, so nothing is left pending.</summary>
+        public static void Synchronize() { }
+    }
+
     public partial class SegmentKey
     {
+        /// <summary>The style the segment's recorded edits are applied to.</summary>
+        public SegmentEditStyle SegmentStateStyle => new SegmentEditStyle(this);
+
         /// <summary>The segment's own modelling matrix (identity when none is set).</summary>
         public MatrixKit ShowLocalMatrix() => ShowModellingMatrix(out var matrix) ? matrix : MatrixKit.GetDefault();
     }
@@ -94,6 +103,66 @@ namespace HPS
                 children.Clear();
                 keys.Clear();
             }
+        }
+    }
+
+    public partial class Model
+    {
+        /// <summary>The top product occurrence of the CAD model the model belongs to (an empty one when there is none).</summary>
+        public Exchange.ProductOccurrence GetProductOccurrence()
+        {
+            HPS.CADModel cadModel;
+            lock (Factory.Sprockets)
+            {
+                cadModel = Factory.Sprockets.Select(reference => reference.TryGetTarget(out var sprocket) ? sprocket as HPS.CADModel : null)
+                    .FirstOrDefault(model => model != null && item != null && model.item == item);
+            }
+            var occurrence = cadModel?.GetSubcomponents().FirstOrDefault(c => c.GetComponentType() == HPS.Component.ComponentType.ExchangeProductOccurrence);
+            return new Exchange.ProductOccurrence(occurrence ?? (HPS.Component)cadModel ?? new HPS.Component());
+        }
+    }
+
+    /// <summary>The levels a recorded edit applies at.</summary>
+    public enum EditingLevel : uint { Part, Assembly }
+
+    /// <summary>The edits a document recorded on a model's segments.</summary>
+    public partial class SegmentEdits
+    {
+        /// <summary>The recorded edit (null while none is recorded).</summary>
+        public SegmentEdit Edit { get; set; }
+    }
+
+    /// <summary>Attribute values to set again on a segment, by attribute name.</summary>
+    public partial class SegmentEdit
+    {
+        public Dictionary<string, object> Attributes { get; } = new Dictionary<string, object>();
+    }
+
+    /// <summary>The style side of a segment that recorded edits are applied to.</summary>
+    public partial class SegmentEditStyle
+    {
+        private readonly SegmentKey segment;
+        internal SegmentEditStyle(SegmentKey in_segment) { segment = in_segment; }
+
+        /// <summary>Sets the edit's attribute values on the segment.</summary>
+        public void ExecuteEdits(SegmentEdit in_edit, uint in_level)
+        {
+            foreach (var attribute in in_edit.Attributes)
+            {
+                segment.SetAttr(attribute.Key, attribute.Value);
+            }
+        }
+    }
+
+    public static partial class Exchange
+    {
+        public partial class CADModel
+        {
+            /// <summary>The edits recorded on the model's segments.</summary>
+            public SegmentEdits SegmentKeys { get; } = new SegmentEdits();
+
+            /// <summary>Shares the model's referenced files with the models loaded from them; the stand-in loads no referenced file, so none is shared.</summary>
+            public void ShareReferences(Dictionary<string, System.IO.FileStream> in_locked_files) { }
         }
     }
 }

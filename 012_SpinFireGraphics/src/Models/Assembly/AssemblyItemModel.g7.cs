@@ -19,5 +19,8 @@ namespace SpinFire.Graphics.Models.Assembly
         {
             view.AssemblyItemStatesByAssemblyItemModel.Remove(this);
         }
+
+        /// <summary>Restores the item's visibility once edits have set styles on its segment.</summary>
+        public void ProcessSurfaceColorItemVisibility() => FixVisibility();
     }
 }

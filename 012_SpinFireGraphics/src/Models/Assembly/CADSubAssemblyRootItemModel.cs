@@ -14,7 +14,7 @@ namespace SpinFire.Graphics.Models.Assembly
     /// Root of a CAD assembly or sub-assembly that owns its annotations, saved views, capture
     /// condition substitutions, repeated part instances, surface shells and startup display states.
     /// </summary>
-    public abstract class CADSubAssemblyRootItemModel : AssemblyBranchItemModel
+    public abstract partial class CADSubAssemblyRootItemModel : AssemblyBranchItemModel
     {
         private Dictionary<string, string> _idSubstitutionsByOriginalId;
         private string[] _defaultViewConditions;
