@@ -69,7 +69,8 @@ namespace HPS
                 var matrix = MatrixKit.GetDefault();
                 for (HPS.Component component = this; component != null; component = in_world ? component.GetOwners().FirstOrDefault() : null)
                 {
-                    var segment = component.GetKeys().OfType<SegmentKey>().FirstOrDefault();
+                    var key = component.GetKeys().FirstOrDefault(k => k.Type() == HPS.Type.SegmentKey);
+                    var segment = key == null ? null : new SegmentKey(key);
                     if (segment != null && segment.ShowModellingMatrix(out var local))
                     {
                         matrix.MultiplyAndAssign(local);
