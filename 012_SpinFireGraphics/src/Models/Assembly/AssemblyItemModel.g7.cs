@@ -4,13 +4,6 @@ namespace SpinFire.Graphics.Models.Assembly
 {
     public abstract partial class AssemblyItemModel
     {
-        /// <summary>The item name from the component's Exchange name (see the string overload for the default).</summary>
-        public static string CreateAssemblyItemName(Component component, string componentType, string defaultName = null, int counter = -1)
-        {
-            HPS.Exchange.Entity.GetName(GetExchangeEntity(component), out var name);
-            return CreateAssemblyItemName(name, componentType, defaultName, counter);
-        }
-
         /// <summary>
         /// Brings a new item into the view: it starts there in the default state, which the view does not
         /// store, so an entry left for it is dropped.
