@@ -14,7 +14,7 @@ using Style = HPS.Style;
 
 namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
 {
-    public class SegmentStateStyle
+    public partial class SegmentStateStyle
     {
         private const int GeometricalTypeMask = 229484;
 
