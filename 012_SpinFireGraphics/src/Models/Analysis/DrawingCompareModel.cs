@@ -35,7 +35,7 @@ namespace SpinFire.Graphics.Models.Analysis
   /// Model that is usod for comparing geometry in different ways, for example by comparing
   /// two different versions of the same 3D model, or two 2D drawings using one of the rendering methods
   /// </summary> 
-  public class DrawingCompareModel : IDisposable
+  public partial class DrawingCompareModel : IDisposable
   {
     #region Constants
 
