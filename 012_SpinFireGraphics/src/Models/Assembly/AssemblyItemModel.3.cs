@@ -157,10 +157,10 @@ namespace SpinFire.Graphics.Models.Assembly
                        colorType == SegmentStateStyle.StyleType.BackColor;
       if (!validColor) return false;
 
-      // Only when every child satisfies IsDr are the children reset recursively. An empty child
+      // Only when every child is a geometry item are the children reset recursively. An empty child
       // list, or children already matching this item's front or back setting, leaves everything
       // unchanged.
-      if (AssemblyBranchItemModel.Children.All(aiModel => aiModel.IsDr())) {
+      if (AssemblyBranchItemModel.Children.All(aiModel => aiModel.IsGeometryItem())) {
         // if all children have the color set to what the parent is set - should not reset it.
         if (AssemblyBranchItemModel.Children.Count == 0 ||
             colorType == SegmentStateStyle.StyleType.FrontColor &&

@@ -24,7 +24,7 @@ using Caliburn.Micro;
 
 namespace SpinFire.Graphics.Models.Markups;
 
-public class BoundingBoxModel : LengthDimensionModel
+public partial class BoundingBoxModel : LengthDimensionModel
 {
     private const double BaseTimeout = 300;
 
