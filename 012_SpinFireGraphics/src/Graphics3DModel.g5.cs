@@ -89,7 +89,7 @@ namespace SpinFire.Graphics
             if (!GetOrCreateSegmentStateModel(assemblyItemModel, out var segmentStateModel))
                 return;
 
-            var viewIndices = viewIndex == -1 ? Graphics3DViews.Select(view => view.Index).ToArray() : new[] { viewIndex };
+            var viewIndices = viewIndex == -1 ? Graphics3DViews.Where(view => view != null).Select(view => view.Index).ToArray() : new[] { viewIndex };
             foreach (var index in viewIndices)
                 styleChange(new SegmentStyleChangeProvider(segmentStateModel.GetOrCreateSegmentStateStyle(index)));
 
