@@ -7,8 +7,8 @@ namespace SpinFire.Graphics
 {
     public partial class Graphics3DModel
     {
-        // Style changes go to the item's segment state style in each view. That style also covers a
-        // replacement entity drawn in the item's place (hiding the item), so the change reaches it too.
+        // Style changes go to the item's segment state style in each view, whether the item is drawn
+        // itself there or hidden behind a replacement entity.
 
         /// <summary>
         /// Runs the change in the view (-1: every open view). Its remove step takes away the style types
