@@ -14,7 +14,7 @@ namespace SpinFire.Common.Utilities
     /// palette type in an XML file in the local application data folder).
     /// An instance wraps one colour and its hue, saturation and lightness.
     /// </summary>
-    public class ColorUtilities
+    public partial class ColorUtilities
     {
         public enum ColorPaletteType
         {

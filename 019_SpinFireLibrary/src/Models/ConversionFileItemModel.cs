@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using SpinFire.Common.Configuration;
 using SpinFire.Common.EventArguments;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Managers;

@@ -1,11 +1,9 @@
 using Caliburn.Micro;
 using SpinFire.Common.Messages;
-using SpinFire.Common.Strings;
 using SpinFire.Common.Utilities;
 using SpinFire.Common.ViewModels;
 using SpinFire.Controls.MessageBox;
 using SpinFire.Graphics.EventArguments;
-using SpinFire.Graphics.Helpers;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Export;

@@ -1,6 +1,5 @@
 using SpinFire.Common.Utilities;
 using SpinFire.Graphics.Models;
-using SpinFire.Library.Helpers;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -5,15 +5,11 @@ using SpinFire.Common.Messages;
 using SpinFire.Common.Models;
 using SpinFire.Common.Utilities;
 using SpinFire.Controls.Comparers;
-using SpinFire.Controls.Filter;
 using SpinFire.Controls.TreeListView;
-using SpinFire.IO.Authentication;
-using SpinFire.Library.Extensions;
 using SpinFire.Library.Interfaces;
 using SpinFire.Library.Messages;
 using SpinFire.Library.Models;
 using SpinFire.Library.ViewModels.Centro;
-using SpinFire.Library.ViewModels.Dialogs;
 
 using System;
 using System.Collections;

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Windows;
 using Caliburn.Micro;
 using Microsoft.Scripting.Hosting.Shell;
+using Style = Microsoft.Scripting.Hosting.Shell.Style;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Messages.Scripting;

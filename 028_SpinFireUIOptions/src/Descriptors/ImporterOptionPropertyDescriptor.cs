@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using SpinFire.Graphics.EventArgument;
+using SpinFire.Graphics.EventArguments;
 using SpinFire.UI.Graphics.ViewModels;
 using SpinFire.UI.Options.ViewModels;
 using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
@@ -89,7 +89,7 @@ namespace SpinFire.UI.Options.Descriptors
                 {
                     // Other options keep their group only when both the group and the option name
                     // are in the common lists; otherwise they go under Misc.
-                    if (ImporterOptionsViewModel.CommonGroup.IndexOf(groupName) < 0 || ImporterOptionsViewModel.CommonOptionNames.IndexOf(Name) < 0)
+                    if (ImporterOptionsViewModel.ImporterResourceNames.IndexOf(groupName) < 0 || ImporterOptionsViewModel.OptionNameOrderForDisplay.IndexOf(Name) < 0)
                     {
                         groupName = miscResourceString;
                     }

@@ -205,7 +205,7 @@ namespace SpinFire.UI.Options.Models
             ImportExportModel importExportModel = ImportExportModel;
 
             // Initialize all the option models.
-            frequencyOfUpdatesOptionModel = new EnumOptionModel<UpdateFrequency>(importExportModel, "FrequencyOfUpdates", false);
+            frequencyOfUpdatesOptionModel = new EnumOptionModel<UpdateFrequency>(importExportModel, "FrequencyOfUpdates", sortDictionaryByValue: false);
 
             // History count is offered as an enumerated integer choice; the arguments 0, 11 and 1
             // are passed as given to EnumOptionModel.
@@ -247,7 +247,7 @@ namespace SpinFire.UI.Options.Models
 
             openFilesInNewSfInstanceEnabledOptionModel = new BoolOptionModel(importExportModel, "OpenFilesInNewSfInstanceEnabled");
 
-            operationOnFileDropOptionModel = new EnumOptionModel<ApplicationProperties.OperationOnFileDrop>(importExportModel, "OperationOnFileDrop", false);
+            operationOnFileDropOptionModel = new EnumOptionModel<ApplicationProperties.OperationOnFileDrop>(importExportModel, "OperationOnFileDrop", sortDictionaryByValue: false);
 
             showUpdateToCentroLatestVersionPromptOptionModel = new BoolOptionModel(importExportModel, "ShowUpdateToCentroLatestVersionPrompt");
 

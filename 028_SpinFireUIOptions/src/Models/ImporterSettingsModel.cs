@@ -18,7 +18,7 @@ namespace SpinFire.UI.Options.Models
         /// Importer tab bound to the per-user Settings.Default, with the preset model built from
         /// the supplied performance mode.
         /// </summary>
-        public ImporterSettingsModel(ImporterPerformancePresetOptionModel.PerformanceMode performanceMode) : base(Settings.Default)
+        public ImporterSettingsModel(ImporterPerformancePresetOptionModel.PerformanceMode performanceMode) : base(SpinFire.Common.Properties.Settings.Default)
         {
             Prefix = string.Empty;
             // Options on this tab may be unlocked, unlike the shared settings tab.

@@ -36,7 +36,7 @@ namespace SpinFire.UI.Options.Models
         public SettingsModel(
             ApplicationSettingsModel applicationSettingsModel,
             AccentListOptionViewModel accentListOptionViewModel)
-            : base(Settings.Default)
+            : base(SpinFire.Common.Properties.Settings.Default)
         {
             Prefix = string.Empty;
 
@@ -47,7 +47,7 @@ namespace SpinFire.UI.Options.Models
                 "LanguageKey")
             { CanBeUnlocked = false };
 
-            ThemeOptionModel = new EnumOptionModel<ApplicationProperties.Theme>(ImportExportModel, "Theme", false)
+            ThemeOptionModel = new EnumOptionModel<ApplicationProperties.Theme>(ImportExportModel, "Theme", sortDictionaryByValue: false)
             { CanBeUnlocked = false };
 
             // A theme change also marks the accent option of the application tab as a dependency,

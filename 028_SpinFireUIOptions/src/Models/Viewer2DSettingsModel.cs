@@ -37,7 +37,7 @@ namespace SpinFire.UI.Options.Models
                 // Reads the palette named by the stored SelectedColorPalette setting each time and
                 // builds a new list, so changing the returned list leaves the palette untouched.
                 // Custom1 is passed as the palette type to use for that lookup.
-                return ColorUtilities.GetSelectedColorPalette(Viewer2DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.Custom1).Colors.ToList();
+                return ColorUtilities.GetSelectedColorPalette(Viewer2DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.Colors_2D).Colors.ToList();
             }
         }
 
@@ -200,7 +200,7 @@ namespace SpinFire.UI.Options.Models
             #region _gridCellSize
             // The stored cell size is formatted with "G" and limited to the range 1 to 100000.
             _gridCellSize = new SpinFire.Graphics.Models.Options.SizeFOptionModel(settings, "GridCellSize",
-                true, "G", 1, 100000);
+                true, "G", 1, 100000, 1, true, false, true, System.Windows.TextAlignment.Right);
             #endregion
 
 

@@ -18,6 +18,7 @@ using SpinFire.UI.Graphics.Models.Options;
 using SpinFire.UI.Graphics.Models.Options.Export;
 using SpinFire.UI.Graphics.Models.Options.Visualization;
 using SpinFire.UI.Graphics.ViewModels;
+using ColorUtilities = SpinFire.Common.Utilities.ColorUtilities;
 
 namespace SpinFire.UI.Options.Models
 {
@@ -119,7 +120,7 @@ namespace SpinFire.UI.Options.Models
         /// Resolved again on every read from the currently selected palette in the 3D viewer
         /// settings, so a change of palette shows up without rebuilding the model.
         /// </summary>
-        public override List<Color> UserColorsList => ColorUtilities.GetSelectedColorPalette(Viewer3DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.User)
+        public override List<Color> UserColorsList => ColorUtilities.GetSelectedColorPalette(Viewer3DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.Colors_3D)
             .Colors.ToList();
 
         #endregion Properties
@@ -458,7 +459,7 @@ namespace SpinFire.UI.Options.Models
             pointSize = new EnumOptionModel<int>(importExportModel, "PointSize", 5, 16, 1);
             pointGlyph = new PointGlyphOptionModel(importExportModel);
             selectable3DModeOption = new Selection3DModeOptionModel(importExportModel);
-            polylineThickness = new EnumOptionModel<int>(importExportModel, "PolylineThickness", 1, 20);
+            polylineThickness = new EnumOptionModel<int>(importExportModel, "PolylineThickness", 1, 20, 1);
             // The background colour option is given the gradient toggle, so
             // isGradientBackgroundEnabled must be built before this line.
             backgroundColorOption = new BackgroundColorOptionModel(importExportModel, "BackgroundColor", isGradientBackgroundEnabled);
@@ -477,14 +478,14 @@ namespace SpinFire.UI.Options.Models
             userColorsListOption = new ColorPalettesOptionModel(importExportModel, "SelectedColorPalette");
             trueColorModeOption = new BoolOptionModel(importExportModel, "TrueColorMode");
             bloomEnabled = new BoolOptionModel(importExportModel, "BloomEnabled");
-            bloomStrength = new EnumOptionModel<float>(importExportModel, "BloomStrength", 0f, 11, 1);
+            bloomStrength = new EnumOptionModel<float>(importExportModel, "BloomStrength", 0, 11, 1);
             bloomBlur = new EnumOptionModel<uint>(importExportModel, "BloomBlur", 1, 8, 1);
             bloomShape = new BloomShapeOptionModel(importExportModel);
             simpleShadowEnabled = new BoolOptionModel(importExportModel, "SimpleShadowEnabled");
             // Both this and shadowMapResolution use a longer argument form. It starts at 32 with a
             // count of 6 and a factor of 2, which would give 32 up to 1024 if each step doubles.
             simpleShadowResolution = new EnumOptionModel<uint>(importExportModel, "SimpleShadowResolution", 32, 6, 32, 2);
-            simpleShadowBlurring = new EnumOptionModel<uint>(importExportModel, "SimpleShadowBlurring", 1, 31);
+            simpleShadowBlurring = new EnumOptionModel<uint>(importExportModel, "SimpleShadowBlurring", 1, 31, 1);
             simpleShadowIgnoreTransparency = new BoolOptionModel(importExportModel, "SimpleShadowIgnoreTransparency");
             shadowMapEnabled = new BoolOptionModel(importExportModel, "ShadowMapEnabled");
             // Shadow map samples are limited to this fixed list rather than a range.
@@ -496,20 +497,20 @@ namespace SpinFire.UI.Options.Models
             aoQuality = new AmbientOcclusionQualityOptionModel(importExportModel);
             simpleReflectionEnabled = new BoolOptionModel(importExportModel, "SimpleReflectionEnabled");
             // Opacity runs from 0 to 1 in steps of 0.05 and is shown with two decimals.
-            simpleReflectionOpacity = new DoubleOptionModel(importExportModel, "SimpleReflectionOpacity", true, "F2", 0d, 1d, 0.05);
-            simpleReflectionBlurring = new EnumOptionModel<uint>(importExportModel, "SimpleReflectionBlurring", 1, 31);
+            simpleReflectionOpacity = new DoubleOptionModel(importExportModel, "SimpleReflectionOpacity", true, "F2", 0d, 1d, 0.05, true, false, true, TextAlignment.Right);
+            simpleReflectionBlurring = new EnumOptionModel<uint>(importExportModel, "SimpleReflectionBlurring", 1, 31, 1);
             simpleReflectionFading = new BoolOptionModel(importExportModel, "SimpleReflectionFading");
             // The near and far distances share a 0 to 100 range in steps of 5. The handler at the
             // end of the constructor narrows that range so near never goes above far.
-            simpleReflectionAttenuationNearDistance = new DoubleOptionModel(importExportModel, "SimpleReflectionAttenuationNearDistance", true, "F1", 0d, 100d, 5d);
-            simpleReflectionAttenuationFarDistance = new DoubleOptionModel(importExportModel, "SimpleReflectionAttenuationFarDistance", true, "F1", 0d, 100d, 5d);
+            simpleReflectionAttenuationNearDistance = new DoubleOptionModel(importExportModel, "SimpleReflectionAttenuationNearDistance", true, "F1", 0d, 100d, 5d, true, false, true, TextAlignment.Right);
+            simpleReflectionAttenuationFarDistance = new DoubleOptionModel(importExportModel, "SimpleReflectionAttenuationFarDistance", true, "F1", 0d, 100d, 5d, true, false, true, TextAlignment.Right);
             msaaLevel = new EnumOptionModel<uint>(importExportModel, "AntiAliasingLevel", 2, 3, 2, 2);
             renderModeOptionModel = new RenderModeOptionModel(importExportModel);
             cullingEnabled = new BoolOptionModel(importExportModel, "CullingEnabled");
             intersectionEdgesAndFacesToggleOption = new BoolOptionModel(importExportModel, "ProfileEdgesAndFacesOnSectionCutEnabled");
-            cullingLevel = new EnumOptionModel<uint>(importExportModel, "CullingLevel", 1, 20);
+            cullingLevel = new EnumOptionModel<uint>(importExportModel, "CullingLevel", 1, 20, 1);
             depthPeelingEnabled = new BoolOptionModel(importExportModel, "DepthPeelingEnabled");
-            depthPeelingLayers = new EnumOptionModel<uint>(importExportModel, "DepthPeelingLayers", 1, 15);
+            depthPeelingLayers = new EnumOptionModel<uint>(importExportModel, "DepthPeelingLayers", 1, 15, 1);
             isAnimationEnabled = new BoolOptionModel(importExportModel, "AnimationEnabled");
             animationSpeed = new EnumRadioButtonsOptionModel<int>(importExportModel, "AnimationSpeed", 1, 6, 1, "Slower", "FasterAnimations");
             displayCursorCoordinatesIn2D = new BoolOptionModel(importExportModel, "DisplayCursorCoordinatesIn2D");

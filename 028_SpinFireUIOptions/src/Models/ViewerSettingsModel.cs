@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Configuration;
-using SpinFire.Graphics.Enums.Options;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Options;
-using SpinFire.Graphics.Models.Options.Visualization;
 using SpinFire.UI.Graphics.Models.Options;
 using SpinFire.UI.Graphics.Models.Options.Visualization;
 using SpinFire.IO.Options.Visualization;
@@ -110,7 +108,7 @@ namespace SpinFire.UI.Options.Models
             _displayGrid = new BoolOptionModel(model, "DisplayGrid", true);
             _displayScaleBar = new BoolOptionModel(model, "DisplayScaleBar", true);
             // The scale bar starts at WidgetLocation.Default until a stored value replaces it.
-            _scaleBarLocationModel = new WidgetLocationOptionModel(model, "ScaleBarLocation", true, WidgetLocation.Default);
+            _scaleBarLocationModel = new WidgetLocationOptionModel(model, "ScaleBarLocation", true, WidgetLocation.BottomRight);
             _rulerBackgroundColor = new ColorOptionModel(model, "RulerBackgroundColor", true);
             _rulerTextColor = new ColorOptionModel(model, "RulerTextColor", true);
             _showMeasurementInformationPanel = new BoolOptionModel(model, "ShowMeasurementInformationPanel", true);

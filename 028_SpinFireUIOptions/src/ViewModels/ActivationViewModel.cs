@@ -415,7 +415,6 @@ namespace SpinFire.UI.Options.ViewModels
                     Execute.OnUIThread(onUIAction);
                 }, 
                 Application.Current.TryFindResource("ActivateOnline").ToString(), 
-                useDelay: true,
                 cancellationTokenSource: cancellationTokenSource);
 		}
 
@@ -448,8 +447,7 @@ namespace SpinFire.UI.Options.ViewModels
 				licenseStatus = LicenseHelper.Instance.GetServerStatus(ServerName, ServerId, ServerPort,
 					out serverPort, out maxLicenses, out licensePacks, out status);
 			}, 
-			windowTitle + "...", 
-			useDelay: true);
+			windowTitle + "...");
 
             if (licenseStatus != LicenseStatus.Valid && licenseStatus != LicenseStatus.ServerNotReady)
             {
@@ -538,7 +536,6 @@ namespace SpinFire.UI.Options.ViewModels
                     Execute.OnUIThread(onUIAction);
                 },
                 Application.Current.TryFindResource("ActivateFloatingLicense").ToString(), 
-                useDelay: true, 
                 cancellationTokenSource: cancellationTokenSource);
 		}
 

@@ -100,7 +100,7 @@ namespace SpinFire.UI.Options.ViewModels
             var result = new Common.ViewModels.CompareSettingsDialogViewModel(_events, null,
                     ApplicationSettings.Default.TryGetSettingsSectionDisplayName(),
                     ApplicationSettings.Default.GetSettingsCompareWithDefaultsList(),
-                    Common.ViewModels.CompareSettingsDialogViewModel.CompareSettingsMode.ResetCompare);
+                    Common.ViewModels.CompareSettingsDialogViewModel.CompareSettingsMode.Reset);
 
             // ShowDialog returns a nullable bool. Only an explicit true resets; false or null, as
             // when the window is closed, leaves everything unchanged.

@@ -217,6 +217,17 @@ namespace SpinFire.UI.Options.ViewModels
 
 		#endregion
 
+		public ImporterOptionsViewModel(IWindowManager windowManager, IEventAggregator eventAggregator, ImportModel importModel)
+			: base(windowManager, importModel)
+		{
+			this.windowManager = windowManager;
+			this.eventAggregator = eventAggregator;
+			_importModels = new List<ImportModel> { importModel };
+			_importModel = importModel;
+			IsAggregateSetting = importModel is AggregateImportModel;
+			UpdateViewModel();
+		}
+
 		public void CheckForPendingChanges()
 		{
 			// Several options can share one settings object, so Distinct checks each object once.
@@ -241,11 +252,11 @@ namespace SpinFire.UI.Options.ViewModels
 				string dialogResourceName;
 				switch (optionViewModel.OptionViewModelType)
 				{
-					case OptionViewModel.OptionType.Tessellation:
+					case OptionViewModel.OptionType.TessellationAdvanced:
 						dialogResourceName = AdvancedTessellationOptionsResourceName;
 						((TessellationAdvancedOptionViewModel)optionViewModel).UpdateAdvancedOptions();
 						break;
-					case OptionViewModel.OptionType.Pmi:
+					case OptionViewModel.OptionType.PMIAdvanced:
 						dialogResourceName = AdvancedPMIOptionsResourceName;
 						((PMIAdvancedOptionViewModel)optionViewModel).UpdateAdvancedOptions();
 						break;
@@ -442,7 +453,7 @@ namespace SpinFire.UI.Options.ViewModels
 					compareImportModelSettings.Add(importModel.SettingsDisplayName, importModel.GetSettingsCompareWithDefaultsList());
 				}
 
-				var settingsDialog = new CompareSettingsDialogViewModel(eventAggregator, aggregateImportModel.Prefix, compareImportModelSettings, CompareSettingsDialogViewModel.CompareSettingsMode.UseDefaultSettings);
+				var settingsDialog = new CompareSettingsDialogViewModel(eventAggregator, aggregateImportModel.Prefix, compareImportModelSettings, CompareSettingsDialogViewModel.CompareSettingsMode.Reset);
 				var result = WindowManager.ShowDialog(settingsDialog);
 				// Nothing is reset unless the user confirms the comparison dialog.
 				if (result == true)
@@ -464,7 +475,7 @@ namespace SpinFire.UI.Options.ViewModels
 			}
 			else
 			{
-				var settingsDialog = new CompareSettingsDialogViewModel(eventAggregator, ImportModel.Prefix, ImportModel.SettingsDisplayName, ImportModel.GetSettingsCompareWithDefaultsList(), CompareSettingsDialogViewModel.CompareSettingsMode.UseDefaultSettings);
+				var settingsDialog = new CompareSettingsDialogViewModel(eventAggregator, ImportModel.Prefix, ImportModel.SettingsDisplayName, ImportModel.GetSettingsCompareWithDefaultsList(), CompareSettingsDialogViewModel.CompareSettingsMode.Reset);
 				var result = WindowManager.ShowDialog(settingsDialog);
 				if (result == true)
 				{

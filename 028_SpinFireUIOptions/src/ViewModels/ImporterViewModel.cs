@@ -13,7 +13,6 @@ using MessageBoxButton = System.Windows.MessageBoxButton;
 using MessageBoxImage = System.Windows.MessageBoxImage;
 using System.Collections.Generic;
 using System;
-using Ac.Extensions;
 
 namespace SpinFire.UI.Options.ViewModels
 {
@@ -37,7 +36,7 @@ namespace SpinFire.UI.Options.ViewModels
     /// Splits on spaces rather than commas, so for a comma-separated list each entry keeps its
     /// trailing comma.
     /// </summary>
-    public string[] ExtensionsWrap => _importModel.Extensions.ToUpper(System.Globalization.CultureInfo.InvariantCulture).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+    public string[] ExtensionsWrap => ImporterModel.Extensions.ToUpper(System.Globalization.CultureInfo.InvariantCulture).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
     private string[] _extensionsSplit;
 
@@ -49,7 +48,7 @@ namespace SpinFire.UI.Options.ViewModels
         {
           // Split on commas and trimmed once, then cached; a change to Extensions later is not
           // picked up here.
-          _extensionsSplit = _importModel.Extensions.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+          _extensionsSplit = ImporterModel.Extensions.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
           for (int i = 0; i < _extensionsSplit.Length; i++)
           {
@@ -141,7 +140,7 @@ namespace SpinFire.UI.Options.ViewModels
       {
         // These two import model types count as licensed without asking the licence manager;
         // others are looked up by prefix plus name.
-        return _importModel is SpinFireProImportModel || _importModel is PellenixImportModel || LicenseManager.IsLicensed(_importModel.Prefix + _importModel.Name);
+        return ImporterModel is SpinFireProImportModel || ImporterModel is PellenixImportModel || LicenseManager.IsLicensed(ImporterModel.Prefix + ImporterModel.Name);
       }
 
       private set
@@ -150,11 +149,11 @@ namespace SpinFire.UI.Options.ViewModels
       }
     }
 
-    public string ToolTipText => Description + " (" + _importModel.Extensions + ")";
+    public string ToolTipText => Description + " (" + ImporterModel.Extensions + ")";
 
     public void Options()
     {
-      _dialogController = new ImporterOptionsViewModel(WindowManager, _eventAggregator, _importModel) { DisplayName = Application.Current.TryFindResource("ImporterSettingsForSpinFire").ToString() };
+      _dialogController = new ImporterOptionsViewModel(WindowManager, _eventAggregator, ImporterModel) { DisplayName = Application.Current.TryFindResource("ImporterSettingsForSpinFire").ToString() };
 
       WindowManager.ShowDialog(_dialogController);
 
@@ -174,7 +173,7 @@ namespace SpinFire.UI.Options.ViewModels
     /// </summary>
     public ImportModel ShowImporterModelOptions()
     {
-      _dialogController = new ImporterOptionsViewModel(WindowManager, _eventAggregator, _importModel) { DisplayName = Application.Current.TryFindResource("ImporterSettingsForSpinFire").ToString(), ShowInImporters = false };
+      _dialogController = new ImporterOptionsViewModel(WindowManager, _eventAggregator, ImporterModel) { DisplayName = Application.Current.TryFindResource("ImporterSettingsForSpinFire").ToString(), ShowInImporters = false };
 
       WindowManager.ShowDialog(_dialogController);
       if (_dialogController.HasPendingChanges)

@@ -19,7 +19,6 @@ using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.ViewModels;
 using SpinFire.UI.Options.Messages;
 using SpinFire.UI.Options.Models;
-using SpinFire.UI.Options.Utilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -32,6 +31,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
+using SpinFireProImportModel = SpinFire.Graphics.Models.Import.SpinFireProImportModel;
 
 namespace SpinFire.UI.Options.ViewModels
 {
@@ -295,12 +295,12 @@ namespace SpinFire.UI.Options.ViewModels
 			{
 				// Contains, then a linear scan for the index. Each preset option is O(keys), which
 				// is fine for a short keys list.
-				if (ImportModel.PerformancePresets_Keys.Contains(optionModel.OptionName))
+				if (ImportModel.PerformanceModeOptionNames.Contains(optionModel.OptionName))
 				{
 					// Find the index in the PerformancePresets_Keys
-					for (int index = 0; index < ImportModel.PerformancePresets_Keys.Count; ++index)
+					for (int index = 0; index < ImportModel.PerformanceModeOptionNames.Count; ++index)
 					{
-						string valueKey = ImportModel.PerformancePresets_Keys[index];
+						string valueKey = ImportModel.PerformanceModeOptionNames[index];
 						object value = values[index];
 
 						// Found the index match to the ValueKey
@@ -349,17 +349,17 @@ namespace SpinFire.UI.Options.ViewModels
 			List<object> values;
 			// If the mode has no entry in the table, values stays null, and UpdateOptionModels
 			// would throw on the first preset-key option.
-			ImportModel.PerformancePresets_Values.TryGetValue(mode, out values);
+			ImportModel.PerformanceModeImportSettingValues.TryGetValue(mode, out values);
 
 			List<OptionModel> optionModels = importModel.GetOptions();
 
 			// Save current setting values to state
-			_restoreOptions = new List<object>(new string[ImportModel.PerformancePresets_Keys.Count]);
+			_restoreOptions = new List<object>(new string[ImportModel.PerformanceModeOptionNames.Count]);
 			_restoreModel = importModel;
 
-			for (int index = 0; index < ImportModel.PerformancePresets_Keys.Count; ++index)
+			for (int index = 0; index < ImportModel.PerformanceModeOptionNames.Count; ++index)
 			{
-				string optionName = ImportModel.PerformancePresets_Keys[index];
+				string optionName = ImportModel.PerformanceModeOptionNames[index];
 
 				object value = optionModels.Find(model => model.OptionName == optionName)?.Value;
 
@@ -380,7 +380,7 @@ namespace SpinFire.UI.Options.ViewModels
 
 			if (settingsChanged)
 			{
-				_Events.PublishOnUIThread(new RefreshSettingsMessage(this));
+				_Events.PublishOnUIThread(new RefreshSettingsMessage(this, null));
 			}
 		}
 
@@ -392,7 +392,7 @@ namespace SpinFire.UI.Options.ViewModels
 
 				switch (optionViewModel.OptionViewModelType)
 				{
-					case OptionViewModel.OptionType.Tessellation:
+					case OptionViewModel.OptionType.TessellationAdvanced:
 						{
 							displayNameId = "AdvancedTessellationOptions";
 
@@ -401,7 +401,7 @@ namespace SpinFire.UI.Options.ViewModels
 							break;
 						}
 
-					case OptionViewModel.OptionType.PMI:
+					case OptionViewModel.OptionType.PMIAdvanced:
 						{
 							displayNameId = "AdvancedPMIOptions";
 
@@ -456,7 +456,7 @@ namespace SpinFire.UI.Options.ViewModels
 
 		public ImportModel ShowImporterModelSettings(string importModelName)
 		{
-			return Items.FirstOrDefault(importer => importer.InternalModel.DisplayName == importModelName)?.ShowImporterModelOptions();
+			return Items.FirstOrDefault(importer => importer.ImporterModel.DisplayName == importModelName)?.ShowImporterModelOptions();
 		}
 
 		/// <summary>
@@ -479,7 +479,7 @@ namespace SpinFire.UI.Options.ViewModels
 
 				if (settingsChanged)
 				{
-					_Events.PublishOnUIThread(new RefreshSettingsMessage(this));
+					_Events.PublishOnUIThread(new RefreshSettingsMessage(this, null));
 				}
 			}
 		}
@@ -530,7 +530,7 @@ namespace SpinFire.UI.Options.ViewModels
 
 				if (applySetting)
 				{
-					settings.Add(item.InternalModel.Settings);
+					settings.Add(item.ImporterModel.Settings);
 				}
 			}
 
@@ -592,7 +592,7 @@ namespace SpinFire.UI.Options.ViewModels
 
 			foreach (ImporterViewModel item in items ?? Enumerable.Empty<ImporterViewModel>())
 			{
-				var itemMode = item.InternalModel.GetStoredPerformanceMode();
+				var itemMode = item.ImporterModel.GetPerformanceMode();
 
 				if (itemMode == null)
 					continue;
@@ -620,7 +620,7 @@ namespace SpinFire.UI.Options.ViewModels
 		{
 			if (_saveMutex?.WaitOne(_mutexTimeoutMs) ?? false)
 			{
-				_Events.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("ResettingAllImportersSettings")}..."));
+				_Events.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("ResettingAllImportersSettings")}...", true));
 				_Events.PublishOnUIThread(new ProcessingMessageMessage($"{Application.Current.TryFindResource("InitializingCompareSettingsDialog")}..."));
 
 				try
@@ -644,7 +644,7 @@ namespace SpinFire.UI.Options.ViewModels
 					_Events.PublishOnUIThread(new ProcessingValueMessage(currentProgress));
 
 					CompareSettingsDialogViewModel compareSettingsDialogViewModel =
-						new CompareSettingsDialogViewModel(_Events, "Import", importerModelSettingsGroups, CompareSettingsDialogViewModel.CompareSettingsMode.Defaults);
+						new CompareSettingsDialogViewModel(_Events, "Import", importerModelSettingsGroups, CompareSettingsDialogViewModel.CompareSettingsMode.Reset);
 
 					bool? showDialog = null;
 
@@ -706,7 +706,7 @@ namespace SpinFire.UI.Options.ViewModels
 								}
 
 								// Reset
-								importer.InternalModel.Settings.ResetIsUnlockedOptionValue();
+								importer.ImporterModel.Settings.ResetIsUnlockedOptionValue();
 								importer.RefreshSettings();
 
 								// Update progress
@@ -724,11 +724,11 @@ namespace SpinFire.UI.Options.ViewModels
 
 						// Defaults correspond to the Standard preset. The selector is moved there
 						// directly rather than recomputed from the importers.
-						UpdateEnumViewModel(PerformancePreset, ImporterPerformancePresetOptionModel.PerformanceMode.Standard);
+						UpdateEnumViewModel(PerformancePreset, ImporterPerformancePresetOptionModel.PerformanceMode.Balanced);
 
 						NotifyOfPropertyChange(() => SettingsDifferFromDefaults);
 
-						_Events.PublishOnUIThread(new RefreshSettingsMessage(this));
+						_Events.PublishOnUIThread(new RefreshSettingsMessage(this, null));
 
 						GeneralTopItemViews.Apply(item => item.RefreshValue());
 						PerformanceTopItemViews.Apply(item => item.RefreshValue());
@@ -966,7 +966,7 @@ namespace SpinFire.UI.Options.ViewModels
 			}
 
 			List<object> values;
-			ImportModel.PerformancePresets_Values.TryGetValue(mode, out values);
+			ImportModel.PerformanceModeImportSettingValues.TryGetValue(mode, out values);
 
 			List<ImporterViewModel> changedImporters = new List<ImporterViewModel>();
 
@@ -979,12 +979,12 @@ namespace SpinFire.UI.Options.ViewModels
 
 				// An importer also counts as changed if it had locked or unlocked option tracking,
 				// because that tracking is cleared next and the cleared state must be saved.
-				bool hasTrackedOptions = !string.IsNullOrEmpty(item.InternalModel.Settings.GetLockedOptionNamesValue()) || !string.IsNullOrEmpty(item.InternalModel.Settings.GetUnlockedOptionNamesValue());
+				bool hasTrackedOptions = !string.IsNullOrEmpty(item.ImporterModel.Settings.GetLockedOptionNamesValue()) || !string.IsNullOrEmpty(item.ImporterModel.Settings.GetUnlockedOptionNamesValue());
 
 				// Reset tracking values
-				item.InternalModel.Settings.ResetIsUnlockedOptionValue();
+				item.ImporterModel.Settings.ResetIsUnlockedOptionValue();
 
-				List<OptionModel> optionModels = item.InternalModel.GetOptions();
+				List<OptionModel> optionModels = item.ImporterModel.GetOptions();
 
 				// Non-short-circuit | so UpdateOptionModels runs for every importer even when
 				// hasTrackedOptions is already true.
@@ -1027,12 +1027,12 @@ namespace SpinFire.UI.Options.ViewModels
 								break;
 							}
 
-							importer.InternalModel.Settings.Save();
+							importer.ImporterModel.Settings.Save();
 						}
 
 						if (!token.IsCancellationRequested)
 						{
-							_Events.PublishOnUIThread(new RefreshSettingsMessage(this));
+							_Events.PublishOnUIThread(new RefreshSettingsMessage(this, null));
 						}
 					}
 					finally
@@ -1077,7 +1077,7 @@ namespace SpinFire.UI.Options.ViewModels
 		/// </summary>
 		internal void GatherAllSettings()
 		{
-			_Events.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("GatheringAllImportersSettings")}..."));
+			_Events.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("GatheringAllImportersSettings")}...", true));
 			_Events.PublishOnUIThread(new ProcessingMessageMessage($"{Application.Current.TryFindResource("InitializingAllSettingsDialog")}..."));
 
 			try
@@ -1097,7 +1097,7 @@ namespace SpinFire.UI.Options.ViewModels
 				{
 					if (install.IsLicensed)
 					{
-						settings.Add(install.InternalModel.Settings);
+						settings.Add(install.ImporterModel.Settings);
 
 						foreach (OptionModel optionModel in install.GetOptions())
 						{
@@ -1143,7 +1143,7 @@ namespace SpinFire.UI.Options.ViewModels
 		/// </summary>
 		internal void SetPerformancePresetMode(ImporterPerformancePresetOptionModel.PerformanceMode mode)
 		{
-			PerformancePreset.SelectedEnumViewModel = PerformancePreset.GetEnumViewModel(mode);
+			PerformancePreset.SelectedEnumViewModel = (EnumViewModel)PerformancePreset.GetEnumViewModel(mode);
 			_pendingIndex = (int)mode;
 		}
 
@@ -1261,20 +1261,20 @@ namespace SpinFire.UI.Options.ViewModels
 			isSettingsChanged = false;
 
 			List<object> values;
-			ImportModel.PerformancePresets_Values.TryGetValue(mode, out values);
+			ImportModel.PerformanceModeImportSettingValues.TryGetValue(mode, out values);
 
 			// Foreach importer
 			foreach (ImporterViewModel item in StoredImporterViewModels)
 			{
-				if (!string.IsNullOrEmpty(item.InternalModel.Settings.GetLockedOptionNamesValue()) || !string.IsNullOrEmpty(item.InternalModel.Settings.GetUnlockedOptionNamesValue()))
+				if (!string.IsNullOrEmpty(item.ImporterModel.Settings.GetLockedOptionNamesValue()) || !string.IsNullOrEmpty(item.ImporterModel.Settings.GetUnlockedOptionNamesValue()))
 				{
 					isSettingsChanged = true;
 				}
 
 				// Reset tracking values
-				item.InternalModel.Settings.ResetIsUnlockedOptionValue();
+				item.ImporterModel.Settings.ResetIsUnlockedOptionValue();
 
-				List<OptionModel> optionModels = item.InternalModel.GetOptions();
+				List<OptionModel> optionModels = item.ImporterModel.GetOptions();
 
 				if (UpdateOptionModels(values, ref optionModels, true))
 				{
@@ -1330,6 +1330,34 @@ namespace SpinFire.UI.Options.ViewModels
 			}
 
 			Task.Run(() => CommitChangeAsync(optionViewModel, aggergateModel, TelemetryManager.LockTelemetry));
+		}
+
+		/// <summary>
+		/// Applies the edit to every importer of the group and saves it, one commit at a time; the
+		/// preset selector then shows the mode the importers now agree on.
+		/// </summary>
+		private async Task CommitChangeAsync(OptionViewModel optionViewModel, AggregateImportModel aggregateModel, bool lockTelemetry)
+		{
+			await _semaphore.WaitAsync();
+			try
+			{
+				ImporterOptionsViewModel.SaveImportOptionSettings(aggregateModel, new List<OptionViewModel> { optionViewModel });
+
+				if (!lockTelemetry)
+				{
+					TelemetryManager.LogModifiedSettingsTelemetry();
+				}
+
+				await Execute.OnUIThreadAsync(() =>
+				{
+					UpdateEnumViewModel(PerformancePreset, GetPerformancePresetMode());
+					NotifyOfPropertyChanges();
+				});
+			}
+			finally
+			{
+				_semaphore.Release();
+			}
 		}
 
 		public void OnSliderPreviewMouseDown(object source, MouseButtonEventArgs e)

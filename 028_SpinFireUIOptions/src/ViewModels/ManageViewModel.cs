@@ -420,7 +420,7 @@ namespace SpinFire.UI.Options.ViewModels {
         /// Launch the online help system
         /// </summary>
         public static void OnLineHelp() {
-            ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.HelpUrl.ToString());
+            ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.SpinFireHelpUri.ToString());
         }
 
         /// <summary>
@@ -776,7 +776,7 @@ namespace SpinFire.UI.Options.ViewModels {
             // exist before any command runs, because every async command uses it.
             this.eventAggregatorInternal = new EventAggregator();
 
-            this.busyIndicatorViewModel = new BusyIndicatorViewModel(this.eventAggregatorInternal, isModal: true);
+            this.busyIndicatorViewModel = new BusyIndicatorViewModel(this.eventAggregatorInternal);
         }
     }
 }

@@ -100,9 +100,9 @@ namespace SpinFire.UI.Options.ViewModels
 			// settings page is selected first and then told which sub-page to open.
 			switch (message.Page)
 			{
-				case OptionsPageMessage.OptionsPage.General:
-				case OptionsPageMessage.OptionsPage.Interactions:
-				case OptionsPageMessage.OptionsPage.Measure:
+				case OptionsPageMessage.OptionsPage.ApplicationSettings:
+				case OptionsPageMessage.OptionsPage.Viewer3DSettings:
+				case OptionsPageMessage.OptionsPage.Viewer2DSettings:
 					SettingsSelected = true;
 					// Page is nullable; a null Page falls to the default branch, so Value is only
 					// read here where it holds one of the three settings pages.

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using SpinFire.Common.ViewModels;
 using SpinFire.License;
 using SpinFire.Common.Utilities;
-using Ac.Extensions;
 
 namespace SpinFire.UI.Options.ViewModels
 {

@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using SpinFire.Common.Messages;
 using SpinFire.UI.Options.Messages;
 using SpinFire.UI.Options.ViewModels;
-using SpinFire.UI.Options.ViewModels.Common;
 
 namespace SpinFire.UI.Options.ViewModels
 {
@@ -166,6 +165,14 @@ namespace SpinFire.UI.Options.ViewModels
         _viewer2DSettingsSelected = value;
         NotifyOfPropertyChange(() => Viewer2DSettingsSelected);
       }
+    }
+
+    /// <summary>
+    /// Selects the settings page of the same name as the options page.
+    /// </summary>
+    public void SelectPage(OptionsPageMessage.OptionsPage page)
+    {
+      Handle(new SettingsPageMessage((SettingsPageMessage.SettingsPage)System.Enum.Parse(typeof(SettingsPageMessage.SettingsPage), page.ToString())));
     }
 
     public void Handle(SettingsPageMessage message)

@@ -39,7 +39,7 @@ namespace SpinFire.UI.Options.ViewModels
             var vm = new CompareSettingsDialogViewModel(_events,
                 null,
                 Viewer3DSettings.Default.TryGetSettingsSectionDisplayName(),
-                Viewer3DSettings.Default.GetSettingsCompareWithDefaultsList(), CompareSettingsDialogViewModel.CompareSettingsMode.ResetToDefaults);
+                Viewer3DSettings.Default.GetSettingsCompareWithDefaultsList(), CompareSettingsDialogViewModel.CompareSettingsMode.Reset);
             
             vm.CompareSettingsSections.Add(new CompareSettingsSectionItemViewModel(_events,
                 "Export",
@@ -51,7 +51,7 @@ namespace SpinFire.UI.Options.ViewModels
 
             if (showDialog)
             {
-                _events.PublishOnUIThread(new ColorPalettesApplyMessage(ColorUtilities.GetPremadeColorPalettes(), ColorUtilities.ColorPaletteType.Forest));
+                _events.PublishOnUIThread(new ColorPalettesApplyMessage(ColorUtilities.GetPremadeColorPalettes(), ColorUtilities.ColorPaletteType.Colors_3D));
                 
                 List<CompareSettingsPropertyItemViewModel> itemsUnchecked = new List<CompareSettingsPropertyItemViewModel>();
                 
@@ -66,7 +66,7 @@ namespace SpinFire.UI.Options.ViewModels
                 {
                     // This runs before Reset so the reset picks up these values as its defaults; a
                     // null value is passed on as null.
-                    Viewer3DSettings.Default.SetDefaultValue(item.PropertyName, item.Value?.ToString());
+                    SettingsExtensions.SetDefaultValue(Viewer3DSettings.Default, item.PropertyName, item.Value?.ToString());
                 }
                 
                 // Both stores are reset, because the dialog lists items from both sections.
@@ -118,7 +118,7 @@ namespace SpinFire.UI.Options.ViewModels
             {
                 // The option value is expected to be a KeyValuePair whose key is a
                 // PerformanceMode. If the key is not that type, Balanced is used.
-                SetPerformanceModePresets((((KeyValuePair<object, string>)performanceModeOption.Value).Key as PerformanceModeOptionModel.PerformanceMode?).GetValueOrDefault(PerformanceModeOptionModel.PerformanceMode.Balanced));
+                SetPerformanceModePresets((((KeyValuePair<object, string>)performanceModeOption.Value).Key as PerformanceModeOptionModel.PerformanceMode?).GetValueOrDefault(PerformanceModeOptionModel.PerformanceMode.Default));
             }
         }
 

@@ -10,7 +10,6 @@ using SpinFire.Controls.DragDropFramework;
 using SpinFire.Controls.MessageBox;
 using System.Threading.Tasks;
 using SpinFire.Library.Interfaces;
-using SpinFire.Library.Converters;
 using System.Reflection;
 using System;
 using SpinFire.Library.Utilities;
@@ -20,7 +19,6 @@ using SpinFire.Centro.Models.Search;
 using ZetaLongPaths;
 using SpinFire.IO.Centro.Results;
 using SpinFire.IO.Centro.Models.Catalog;
-using SpinFire.Core.Services;
 using SpinFire.Centro.Models.Catalog;
 using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
 

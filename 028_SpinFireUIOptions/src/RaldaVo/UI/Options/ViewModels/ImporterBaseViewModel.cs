@@ -4,7 +4,6 @@ using SpinFire.Graphics.Models.Import;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.Common.Utilities;
 using System.Configuration;
-using SpinFire.UI.Options.Properties;
 
 namespace SpinFire.UI.Options.ViewModels
 {

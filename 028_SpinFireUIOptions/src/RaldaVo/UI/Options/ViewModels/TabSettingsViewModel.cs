@@ -131,7 +131,7 @@ namespace SpinFire.UI.Options.ViewModels
         /// </summary>
         private static readonly Dictionary<PerformanceModeOptionModel.PerformanceMode, List<object>> performanceModesOptions = new()
         {
-            { PerformanceModeOptionModel.PerformanceMode.Balanced, OptionsPerformanceModeBalanced },
+            { PerformanceModeOptionModel.PerformanceMode.Default, OptionsPerformanceModeBalanced },
             { PerformanceModeOptionModel.PerformanceMode.Low, OptionsPerformanceModeLow },
             { PerformanceModeOptionModel.PerformanceMode.High, OptionsPerformanceModeHigh }
         };
@@ -312,7 +312,7 @@ namespace SpinFire.UI.Options.ViewModels
             return OptionViewModel.CreateOptionViewModel(optionModel, _events, this, _windowManager);
         }
 
-        protected virtual void ApplySettings()
+        public virtual void ApplySettings()
         {
             foreach (var optionViewModel in _optionViewModels)
             {

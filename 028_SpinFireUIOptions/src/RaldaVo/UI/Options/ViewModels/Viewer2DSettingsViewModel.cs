@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using SpinFire.Common.ViewModels;
 using SpinFire.Common.Utilities;
-using SpinFire.Common.Controls;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Managers;
 using SpinFire.Graphics.Models.Options;
@@ -39,15 +38,15 @@ namespace SpinFire.UI.Options.ViewModels
 
         public void ResetToDefault()
         {
-            var dialogViewModel = new CompareSettingsDialogViewModel(_events,
-                startingTabTitle: Viewer2DSettings.Default.TryGetSettingsSectionDisplayName(),
-                compareSettingsSections: Viewer2DSettings.Default.GetSettingsCompareWithDefaultsList(),
-                compareSettingsMode: CompareSettingsDialogViewModel.CompareSettingsMode.CompareToDefaults);
+            var dialogViewModel = new CompareSettingsDialogViewModel(_events, null,
+                compareSettingsSectionName: Viewer2DSettings.Default.TryGetSettingsSectionDisplayName(),
+                compareSettingsPropertyInfoCollection: Viewer2DSettings.Default.GetSettingsCompareWithDefaultsList(),
+                mode: CompareSettingsDialogViewModel.CompareSettingsMode.Reset);
 
             // A cancelled or closed dialog returns false or null, and nothing is reset.
             if (_windowManager.ShowDialog(dialogViewModel).GetValueOrDefault())
             {
-                _events.PublishOnUIThread(new ColorPalettesApplyMessage(ColorUtilities.GetPremadeColorPalettes(), ColorUtilities.ColorPaletteType.Light));
+                _events.PublishOnUIThread(new ColorPalettesApplyMessage(ColorUtilities.GetPremadeColorPalettes(), ColorUtilities.ColorPaletteType.Colors_2D));
 
                 var settingsToSaveAsDefaults = new List<CompareSettingsPropertyItemViewModel>();
                 // Checked settings from a dedicated file are written as new defaults before Reset,
@@ -61,7 +60,7 @@ namespace SpinFire.UI.Options.ViewModels
 
                 foreach (var setting in settingsToSaveAsDefaults)
                 {
-                    Viewer2DSettings.Default.SetDefaultValue(setting.PropertyName, setting.Value?.ToString());
+                    SettingsExtensions.SetDefaultValue(Viewer2DSettings.Default, setting.PropertyName, setting.Value?.ToString());
                 }
                 
                 Viewer2DSettings.Default.Reset();
