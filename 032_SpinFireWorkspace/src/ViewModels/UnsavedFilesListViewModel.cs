@@ -7,6 +7,7 @@ using System.Windows;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Utilities;
 using SpinFire.Workspace.Messages;
+using SpinFire.Workspace.Views;
 
 namespace SpinFire.Workspace.ViewModels
 {
