@@ -64,7 +64,7 @@ namespace SpinFire.Library.Attributes
                 Match match = regex.Match(path);
                 if (!match.Success)
                     return false;
-                if (match == Match.Empty)
+                if (match == System.Text.RegularExpressions.Match.Empty)
                     return false;
             }
             return true;

@@ -26,5 +26,16 @@ namespace SpinFire.Library.Utilities
         {
             ZetaLongPaths.ZlpIOHelper.DeleteDirectory(path, true);
         }
+
+        /// <summary>
+        /// Creates a new folder of a unique name, starting with the prefix, in the temporary
+        /// folder and returns its path.
+        /// </summary>
+        public static string CreateUniqueDirectoryOnTemp(string prefix)
+        {
+            string path = Path.Combine(Path.GetTempPath(), prefix + "_" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(path);
+            return path;
+        }
     }
 }

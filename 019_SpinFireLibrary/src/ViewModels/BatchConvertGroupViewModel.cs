@@ -225,7 +225,7 @@ namespace SpinFire.Library.ViewModels
 
                     // When the import options have no document type option, 2D is assumed.
                     DocumentTypesOptionModel documentTypesOptionModel = importModel.OptionsModel.GetOptions().FirstOrDefault((model) => model is DocumentTypesOptionModel) as DocumentTypesOptionModel;
-                    OnImportModelPathAdded(filePath, importModel, convertViewModel, documentTypesOptionModel?.Value ?? DocumentTypes.Document2D);
+                    OnImportModelPathAdded(filePath, importModel, convertViewModel, documentTypesOptionModel?.Value ?? DocumentTypes.Only2D);
                 }
                 catch (Exception ex)
                 {
@@ -257,7 +257,7 @@ namespace SpinFire.Library.ViewModels
             {
                 if (configurationModel.DocumentType == Graphics.DocumentType.Document2D)
                     has2DDocuments = true;
-                else if (configurationModel.DocumentType == Graphics.DocumentType.Model3D)
+                else if (configurationModel.DocumentType == Graphics.DocumentType.Document3D)
                     has3DDocuments = true;
 
                 // Each configuration is disposed once its document type has been read; none of
@@ -281,7 +281,7 @@ namespace SpinFire.Library.ViewModels
                 // When the 3D document type is chosen, or the file has no 3D documents, only
                 // Pellenix, PDF 3D, HSF and AutoCAD exports stay valid, and only if licensed;
                 // otherwise every format is valid.
-                if (newValue == DocumentTypes.Model3D || !has3DDocuments)
+                if (newValue == DocumentTypes.Only3D || !has3DDocuments)
                 {
                     exportViewModel.IsValidFormat = (exportViewModel.ExportModel is PellenixExportModel
                                                 || exportViewModel.ExportModel is PDF3DExportModel

@@ -216,7 +216,7 @@ namespace SpinFire.Library.ViewModels
 				// full form.
 				result = ZlpPathHelper.GetFullPath(result);
 
-				if (DirectoryUtilities.IsDrive(result))
+				if (Utilities.DirectoryUtilities.IsDrive(result))
 				{
 					var info = new DriveInfo(result);
 

@@ -128,7 +128,7 @@ namespace SpinFire.Library.ViewModels
 
         public void ExecuteKeyPress(KeyEventArgs e)
         {
-            if (e?.Key == Key.Return)
+            if (e?.Key == System.Windows.Input.Key.Return)
                 OpenFiles();
         }
 

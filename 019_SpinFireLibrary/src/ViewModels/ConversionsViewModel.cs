@@ -320,7 +320,7 @@ namespace SpinFire.Library.ViewModels
                 .RemoveConversionsFromQueue(list.Select(x => x.ConversionFileItemModel));
             foreach (var item in list)
             {
-                if (item.ProcessId > 0 && item.Status == ConversionFileItemViewModel.ConversionStatus.InProgress)
+                if (item.ProcessId > 0 && item.Status == ConversionFileItemViewModel.ConversionStatus.Converting)
                 {
                     // The question is asked at most once per call. The single answer applies to
                     // every running item in the selection.

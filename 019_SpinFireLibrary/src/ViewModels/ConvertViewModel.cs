@@ -434,7 +434,7 @@ namespace SpinFire.Library.ViewModels
             }
 
 
-            var dialog = new CompareSettingsDialogViewModel(this._events, applicationSettings, false, CompareSettingsDialogViewModel.CompareSettingsMode.ApplyToThis);
+            var dialog = new CompareSettingsDialogViewModel(this._events, applicationSettings, false, CompareSettingsDialogViewModel.CompareSettingsMode.Reset);
 
             var dialogResult = this._windowManager.ShowDialog(dialog);
             if (dialogResult == true)
@@ -447,7 +447,7 @@ namespace SpinFire.Library.ViewModels
         {
 	        var dialog = new CompareSettingsDialogViewModel(this._events, this.ImportModel.Prefix, this.ImportModel.SettingsDisplayName,
 		        this.ImportModel.GetSettingsCompareWithDefaultsList(GetImportOptionSettings(this.ImportOptions),
-			        null, false), CompareSettingsDialogViewModel.CompareSettingsMode.ApplyToThis);
+			        null, false), CompareSettingsDialogViewModel.CompareSettingsMode.Reset);
 
 	        var dialogResult = this._windowManager.ShowDialog(dialog, null, null);
 	        if (dialogResult == true)

@@ -604,7 +604,7 @@ namespace SpinFire.Library.ViewModels
 
                 // Case-insensitive substring match on Name; for example, "brack" keeps
                 // "Bracket_v2.SLDPRT".
-                if (!item.Name.Contains(SearchText, StringComparison.OrdinalIgnoreCase))
+                if (item.Name.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) < 0)
                 {
                     continue;
                 }
@@ -653,8 +653,8 @@ namespace SpinFire.Library.ViewModels
             // file is still listed.
             try
             {
-                fileItemViewModel.FileSize = FileUtilities.GetFileLength(fileInfo.OriginalPath);
-                fileItemViewModel.FileType = FileUtilities.GetFileType(fileInfo.OriginalPath);
+                fileItemViewModel.FileSize = Utilities.FileUtilities.GetFileLength(fileInfo.OriginalPath);
+                fileItemViewModel.FileType = Utilities.FileUtilities.GetFileType(fileInfo.OriginalPath);
 
             }
             catch (Exception)

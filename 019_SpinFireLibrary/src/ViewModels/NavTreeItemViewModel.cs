@@ -721,7 +721,7 @@ namespace SpinFire.Library.ViewModels
 
                     IOUtilities.CopyFolder(oldPath, newPath);
 
-                    DirectoryUtilities.Delete(oldPath);
+                    Utilities.DirectoryUtilities.Delete(oldPath);
 
                     Parent = destItem;
                     Path = newPath;

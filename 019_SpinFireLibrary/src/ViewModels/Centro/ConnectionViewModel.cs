@@ -163,7 +163,7 @@ namespace SpinFire.Library.ViewModels.Centro
         {
             switch (catalogViewType)
             {
-                case CatalogViewType.Projects:
+                case Models.CatalogViewType.Projects:
                     if (FavoritesViewModel.SelectedItem != null)
                     {
                         FavoritesViewModel.SelectedItem = null;
@@ -172,7 +172,7 @@ namespace SpinFire.Library.ViewModels.Centro
                     // finishes.
                     ProjectsViewModel.SetProjectsAsync(Key);
                     break;
-                case CatalogViewType.Favorites:
+                case Models.CatalogViewType.Favorites:
                     if (ProjectsViewModel.SelectedItem != null)
                     {
                         ProjectsViewModel.SelectedItem = null;
@@ -194,7 +194,7 @@ namespace SpinFire.Library.ViewModels.Centro
 
             _centroConnection = new SavingPropertiesViewModel();
             // Defaults to Projects when nothing has been saved under "CatalogView".
-            _catalogViewType = new SavingComboBoxPropertyViewModel<CatalogViewType>(_centroConnection, CatalogViewType.Projects, "CatalogView");
+            _catalogViewType = new SavingComboBoxPropertyViewModel<CatalogViewType>(_centroConnection, Models.CatalogViewType.Projects, "CatalogView");
 
             // A private aggregator keeps selection messages from this dialog's trees apart from
             // other windows.
@@ -220,12 +220,12 @@ namespace SpinFire.Library.ViewModels.Centro
             CatalogPath = selectedItem.CatalogPath;
             // When the stored key is just the search type name, the item's name serves as the key
             // for loading.
-            _key = (selectedItem.Key.Equals(CatalogType.Project.ToString())
-                || selectedItem.Key.Equals(CatalogType.Favorite.ToString()))
+            _key = (selectedItem.Key.Equals(ConnectionType.Project.ToString())
+                || selectedItem.Key.Equals(ConnectionType.Favorite.ToString()))
                 ? selectedItem.Name
                 : selectedItem.Key;
             // Set last, because it triggers a reload that uses Key.
-            SelectedCatalogViewType = (selectedItem.ConnectionType == ConnectionType.Favorite) ? CatalogViewType.Favorites : CatalogViewType.Projects;
+            SelectedCatalogViewType = (selectedItem.ConnectionType == ConnectionType.Favorite) ? Models.CatalogViewType.Favorites : Models.CatalogViewType.Projects;
         }
 
         #endregion Constructors

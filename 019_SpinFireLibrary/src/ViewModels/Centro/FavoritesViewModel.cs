@@ -121,7 +121,7 @@ namespace SpinFire.Library.ViewModels.Centro
 				return false;
 			}
 
-			FavoriteGroupItemViewModel favoriteSearchesItemViewModel = new FavoriteGroupItemViewModel(this.scrollSelectionsToViewEvents, FavoriteType.FavoriteSearches)
+			FavoriteGroupItemViewModel favoriteSearchesItemViewModel = new FavoriteGroupItemViewModel(this.scrollSelectionsToViewEvents, FavoriteType.Search)
 			{
 				Name = Application.Current.TryFindResource("FavoriteSearches").ToString(),
 				IsExpanded = true
@@ -135,7 +135,7 @@ namespace SpinFire.Library.ViewModels.Centro
 					return;
                 
 				// Hidden searches are dropped unless they are standard searches.
-				if ((search.SearchType != SearchType.Standard) && search.Hidden)
+				if ((search.SearchType != SearchType.Default) && search.Hidden)
 					return;
 
 				favoriteSearchesItemViewModel.AddFavorite(search);
@@ -170,7 +170,7 @@ namespace SpinFire.Library.ViewModels.Centro
 				return false;
 			}
 
-			FavoriteGroupItemViewModel favoriteProjectsItemViewModel = new FavoriteGroupItemViewModel(this.scrollSelectionsToViewEvents, FavoriteType.FavoriteProjects)
+			FavoriteGroupItemViewModel favoriteProjectsItemViewModel = new FavoriteGroupItemViewModel(this.scrollSelectionsToViewEvents, FavoriteType.Project)
 			{
 				Name = Application.Current.TryFindResource("FavoriteProjects").ToString(),
 				IsExpanded = true
@@ -193,7 +193,7 @@ namespace SpinFire.Library.ViewModels.Centro
 
 		private void GetFavoriteParts()
 		{
-			FavoriteGroupItemViewModel favoritePartsItemViewModel = new FavoriteGroupItemViewModel(this.scrollSelectionsToViewEvents, FavoriteType.FavoriteParts)
+			FavoriteGroupItemViewModel favoritePartsItemViewModel = new FavoriteGroupItemViewModel(this.scrollSelectionsToViewEvents, FavoriteType.Part)
 			{
 				Name = Application.Current.TryFindResource("FavoriteParts").ToString()
 			};
@@ -286,7 +286,7 @@ namespace SpinFire.Library.ViewModels.Centro
 						}
 					},
 					Application.Current.TryFindResource("RetrievingCentroResources").ToString(),
-					cancelToken: this.cancellationToken);
+					cancellationTokenSource: this.cancellationToken);
 
 				if (error != null)
 				{
@@ -305,13 +305,13 @@ namespace SpinFire.Library.ViewModels.Centro
 					CentroTreeViewItemViewModel childToSelect = null;
 					switch (model.FavoriteType)
 					{
-						case FavoriteType.FavoriteParts:
+						case FavoriteType.Part:
 							// The parts group has no children, so the group itself is selected for
 							// the key "Part".
 							if (string.IsNullOrWhiteSpace(this.reselectKey) || !this.reselectKey.Equals("Part")) continue;
 							childToSelect = model;
 							break;
-						case FavoriteType.FavoriteSearches:
+						case FavoriteType.Search:
 							foreach (FavoriteItemViewModel f in model.FavoriteItemViewModels)
 							{
 								if (!(f.FavoriteModel is SearchModel s)) continue;
@@ -352,7 +352,7 @@ namespace SpinFire.Library.ViewModels.Centro
 		{
 			// Group headers other than parts cannot be selected, and picking one clears the
 			// selection.
-			this.SelectedItem = ((selectedItem is FavoriteGroupItemViewModel) && (selectedItem.FavoriteType != FavoriteType.FavoriteParts)) ? null : selectedItem;
+			this.SelectedItem = ((selectedItem is FavoriteGroupItemViewModel) && (selectedItem.FavoriteType != FavoriteType.Part)) ? null : selectedItem;
 		}
 
 		#endregion
