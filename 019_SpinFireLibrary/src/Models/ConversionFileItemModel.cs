@@ -208,8 +208,8 @@ namespace SpinFire.Library.Models
             var exportOptions = exportModel.Settings.GetApplicationSettingsBase();
 
             // When a settings object is null, an empty table is sent instead of null.
-            var serializedImportOpts = importOptions != null ? ConversionUtilities.GetSerializedOptions(importOptions) : new Hashtable();
-            var serializedExportOpts = exportOptions != null ? ConversionUtilities.GetSerializedOptions(exportOptions) : new Hashtable();
+            var serializedImportOpts = importOptions != null ? Utilities.ConversionUtilities.GetSerializedOptions(importOptions) : new Hashtable();
+            var serializedExportOpts = exportOptions != null ? Utilities.ConversionUtilities.GetSerializedOptions(exportOptions) : new Hashtable();
 
             if (!ZlpIOHelper.DirectoryExists(convertFolder))
             {
@@ -225,7 +225,7 @@ namespace SpinFire.Library.Models
             }
 
             // Check if we are converting to .act3d
-            if (exportModel.ExportModelType.Equals(ExportModelType.Pellenix))
+            if (exportModel.ExportModelType.Equals(ExportModelType.ACT3D))
             {
                 // Fire and forget the conversion, and handle safe disposal of pipe channel
                 async Task ConvertAsync(IMasterToConverterCommunication pipe)
@@ -425,7 +425,7 @@ namespace SpinFire.Library.Models
             conversionPath = ZlpPathHelper.Combine(convertFolder, ZlpPathHelper.GetFileNameFromFilePath(OutputPath));
 
             // If the input path is too long, then we have to use the shortened convert folder.
-            if (InputPath.IsLongPath())
+            if (IOUtilities.IsLongPath(InputPath))
             {
                 shortInputPath = ZlpPathHelper.Combine(convertFolder, ZlpPathHelper.GetFileNameFromFilePath(InputPath));
             }

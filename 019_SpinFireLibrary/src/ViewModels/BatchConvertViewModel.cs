@@ -180,7 +180,7 @@ namespace SpinFire.Library.ViewModels
                 if (settings != null &&
                     !data.ContainsKey(settings))
                 {
-                    data.Add(settings, convertViewModel.ImportModel.GetSettingsCompareWithDefaultsList(ConvertViewModel.GetOptionDictionaryFromListOfOptionViewModels(convertViewModel.ImportOptions)));
+                    data.Add(settings, convertViewModel.ImportModel.GetSettingsCompareWithDefaultsList(ConvertViewModel.GetImportOptionSettings(convertViewModel.ImportOptions)));
                 }
             }
 
@@ -240,12 +240,12 @@ namespace SpinFire.Library.ViewModels
                         if (options.Count > 0)
                         {
                             list.AddRange(conversionExportViewModel.ExportModel
-                                                                   .GetSettingsCompareWithDefaultsList(ConvertViewModel.GetOptionDictionaryFromListOfOptionViewModels(options)));
+                                                                   .GetSettingsCompareWithDefaultsList(ConvertViewModel.GetImportOptionSettings(options)));
                         }
                     }
                     else
                     {
-                        data.Add(settings, conversionExportViewModel.ExportModel.GetSettingsCompareWithDefaultsList(ConvertViewModel.GetOptionDictionaryFromListOfOptionViewModels(conversionExportViewModel.ExportOptions)));
+                        data.Add(settings, conversionExportViewModel.ExportModel.GetSettingsCompareWithDefaultsList(ConvertViewModel.GetImportOptionSettings(conversionExportViewModel.ExportOptions)));
                     }
                 }
             }

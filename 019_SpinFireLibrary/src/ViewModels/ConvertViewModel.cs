@@ -405,6 +405,15 @@ namespace SpinFire.Library.ViewModels
             this.NotifyOfPropertyChange(() => IsCancel);
         }
 
+        /// <summary>
+        /// Reloads the import and export options from their stored settings.
+        /// </summary>
+        public void RefreshSettings()
+        {
+            this.RefreshImportSettings();
+            this.RefreshExportSettings();
+        }
+
         public void RefreshImportSettings()
         {
             foreach (var importOption in this.ImportOptions)

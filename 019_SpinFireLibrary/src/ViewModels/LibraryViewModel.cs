@@ -67,7 +67,7 @@ namespace SpinFire.Library.ViewModels
             if (string.IsNullOrEmpty(filePath))
                 return null;
 
-            string root = ZlpPathHelper.Combine(ApplicationProperties.LocalApplicationDataPath, ConnectionViewModel.LibraryCentroFolder);
+            string root = ZlpPathHelper.Combine(ApplicationProperties.LocalApplicationDataPath, Centro.ConnectionViewModel.LibraryCentroFolder);
             string fullRoot = System.IO.Path.GetFullPath(root).TrimEnd('\\', '/');
             string fullPath = System.IO.Path.GetFullPath(filePath);
             if (!fullPath.StartsWith(fullRoot, StringComparison.OrdinalIgnoreCase) || fullPath.Length <= fullRoot.Length + 1

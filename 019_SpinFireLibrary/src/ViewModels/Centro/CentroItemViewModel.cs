@@ -10,6 +10,7 @@ using SpinFire.Controls.DragDropFramework;
 using SpinFire.Controls.MessageBox;
 using System.Threading.Tasks;
 using SpinFire.Library.Interfaces;
+using SpinFire.Library.Converters;
 using System.Reflection;
 using System;
 using SpinFire.Library.Utilities;
