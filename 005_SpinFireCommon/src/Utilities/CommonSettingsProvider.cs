@@ -20,7 +20,7 @@ namespace SpinFire.Common.Utilities
    /// compiled default. It writes user settings to the roaming or local file and application
    /// settings to the executable's file.
    /// </summary>
-   public class CommonSettingsProvider : SettingsProvider, IApplicationSettingsProvider
+   public partial class CommonSettingsProvider : SettingsProvider, IApplicationSettingsProvider
    {
       private const String DefaultSharedSettingsSection = "SpinFire.Common.Properties.SharedSettings";
       private const String DefaultSharedSettingsPathSettingName = "SharedSettingsDirectoryPath";
