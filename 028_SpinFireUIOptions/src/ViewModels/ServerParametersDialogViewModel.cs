@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using SpinFire.Common.ViewModels;
 using SpinFire.License;
 using SpinFire.Common.Utilities;
+using Ac.Extensions;
 
 namespace SpinFire.UI.Options.ViewModels
 {

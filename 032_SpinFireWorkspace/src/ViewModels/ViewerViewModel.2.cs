@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
+using SpinFire.Common.Infrastructure;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Utilities;
 using SpinFire.Controls.BusyIndicator;
@@ -16,11 +17,16 @@ using SpinFire.Common.Models;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Messages.Export;
 using SpinFire.Common.Messages.Scripting;
+using SpinFire.Common.Utils;
+using SpinFire.Core.Utils;
 using SpinFire.IO;
 using SpinFire.License;
 using SpinFire.Scripting;
+using SpinFire.Workspace.Infrastructure;
+using SpinFire.Workspace.Utilities;
 using Execute = Caliburn.Micro.Execute;
 using SpinFire.Common.Properties;
+using SpinFire.Core.Interfaces;
 
 namespace SpinFire.Workspace.ViewModels
 {
