@@ -295,7 +295,7 @@ namespace SpinFire.UI.Options.ViewModels
 
 	    public static void OnLineHelp()
 	    {
-			ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.SpinFireActivationPageUri.ToString());
+			ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.HelpSetupLicensePageUri.ToString());
 	    }
 
         /// <summary>

@@ -162,7 +162,7 @@ namespace SpinFire.UI.Options.ViewModels {
         /// </summary>
         public static string PricingPage {
             get {
-                return ApplicationProperties.PricingPage;
+                return ApplicationProperties.SpinFireCheckPricingPageRelativeUrl;
             }
         }
 
@@ -170,7 +170,7 @@ namespace SpinFire.UI.Options.ViewModels {
         /// The Navigate to pricing page command
         /// </summary>
         public static void OpenPricingPage() {
-            ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.PricingPage);
+            ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.SpinFireCheckPricingPageRelativeUrl);
         }
         #endregion Server Parameters
 
