@@ -355,7 +355,7 @@ namespace SpinFire.UI.Options.ViewModels
                             case LicenseStatus.ProxyAuthenticationRequired:
                                 // Stale credentials are cleared before asking, so cancelling the
                                 // dialog leaves no proxy credentials stored.
-                                CommonSettings.Instance.GlobalProxyCredentials = null;
+                                ProxySettings.Credential = null;
                                 // The credentials dialog must be shown on the UI thread, while
                                 // this loop runs on the busy-indicator worker. authenticationOk is
                                 // changed inside that UI call.
@@ -366,7 +366,7 @@ namespace SpinFire.UI.Options.ViewModels
                                     bool? response = windowManager.ShowDialog(dlg);
                                     if (response == true)
 					                {
-						                CommonSettings.Instance.GlobalProxyCredentials = dlg.Credential;
+						                ProxySettings.Credential = dlg.Credential;
 						                authenticationOk = false;
 					                }
                                 });

@@ -197,7 +197,7 @@ namespace SpinFire.UI.Options.ViewModels
             {
                 // Set before the background reload starts, so reloading the sections sees the new
                 // shared-settings state.
-                Common.Utilities.ApplicationProperties.ActiveForSharedSettings = Common.Properties.SharedSettings.Default.SharedSettingsEnabled;
+                Common.Utilities.ApplicationProperties.IsSharedSettingsAvailable_PrivateSet = Common.Properties.SharedSettings.Default.SharedSettingsEnabled;
                 // Reloading every settings section runs off the UI thread. The messages are
                 // marshalled back with PublishOnUIThread.
                 System.Threading.Tasks.Task.Factory.StartNew(() =>
