@@ -1,11 +1,9 @@
 using Caliburn.Micro;
 using SpinFire.Common.Messages;
-using SpinFire.Common.Strings;
 using SpinFire.Common.Utilities;
 using SpinFire.Common.ViewModels;
 using SpinFire.Controls.MessageBox;
 using SpinFire.Graphics.EventArguments;
-using SpinFire.Graphics.Helpers;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Export;
@@ -407,6 +405,15 @@ namespace SpinFire.Library.ViewModels
             this.NotifyOfPropertyChange(() => IsCancel);
         }
 
+        /// <summary>
+        /// Reloads the import and export options from their stored settings.
+        /// </summary>
+        public void RefreshSettings()
+        {
+            this.RefreshImportSettings();
+            this.RefreshExportSettings();
+        }
+
         public void RefreshImportSettings()
         {
             foreach (var importOption in this.ImportOptions)
@@ -436,7 +443,7 @@ namespace SpinFire.Library.ViewModels
             }
 
 
-            var dialog = new CompareSettingsDialogViewModel(this._events, applicationSettings, false, CompareSettingsDialogViewModel.CompareSettingsMode.ApplyToThis);
+            var dialog = new CompareSettingsDialogViewModel(this._events, applicationSettings, false, CompareSettingsDialogViewModel.CompareSettingsMode.Reset);
 
             var dialogResult = this._windowManager.ShowDialog(dialog);
             if (dialogResult == true)
@@ -449,7 +456,7 @@ namespace SpinFire.Library.ViewModels
         {
 	        var dialog = new CompareSettingsDialogViewModel(this._events, this.ImportModel.Prefix, this.ImportModel.SettingsDisplayName,
 		        this.ImportModel.GetSettingsCompareWithDefaultsList(GetImportOptionSettings(this.ImportOptions),
-			        null, false), CompareSettingsDialogViewModel.CompareSettingsMode.ApplyToThis);
+			        null, false), CompareSettingsDialogViewModel.CompareSettingsMode.Reset);
 
 	        var dialogResult = this._windowManager.ShowDialog(dialog, null, null);
 	        if (dialogResult == true)

@@ -295,7 +295,7 @@ namespace SpinFire.UI.Options.ViewModels
 
 	    public static void OnLineHelp()
 	    {
-			ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.SpinFireActivationPageUri.ToString());
+			ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.HelpSetupLicensePageUri.ToString());
 	    }
 
         /// <summary>
@@ -355,7 +355,7 @@ namespace SpinFire.UI.Options.ViewModels
                             case LicenseStatus.ProxyAuthenticationRequired:
                                 // Stale credentials are cleared before asking, so cancelling the
                                 // dialog leaves no proxy credentials stored.
-                                CommonSettings.Instance.GlobalProxyCredentials = null;
+                                ProxySettings.Credential = null;
                                 // The credentials dialog must be shown on the UI thread, while
                                 // this loop runs on the busy-indicator worker. authenticationOk is
                                 // changed inside that UI call.
@@ -366,7 +366,7 @@ namespace SpinFire.UI.Options.ViewModels
                                     bool? response = windowManager.ShowDialog(dlg);
                                     if (response == true)
 					                {
-						                CommonSettings.Instance.GlobalProxyCredentials = dlg.Credential;
+						                ProxySettings.Credential = dlg.Credential;
 						                authenticationOk = false;
 					                }
                                 });
@@ -415,7 +415,6 @@ namespace SpinFire.UI.Options.ViewModels
                     Execute.OnUIThread(onUIAction);
                 }, 
                 Application.Current.TryFindResource("ActivateOnline").ToString(), 
-                useDelay: true,
                 cancellationTokenSource: cancellationTokenSource);
 		}
 
@@ -448,8 +447,7 @@ namespace SpinFire.UI.Options.ViewModels
 				licenseStatus = LicenseHelper.Instance.GetServerStatus(ServerName, ServerId, ServerPort,
 					out serverPort, out maxLicenses, out licensePacks, out status);
 			}, 
-			windowTitle + "...", 
-			useDelay: true);
+			windowTitle + "...");
 
             if (licenseStatus != LicenseStatus.Valid && licenseStatus != LicenseStatus.ServerNotReady)
             {
@@ -538,7 +536,6 @@ namespace SpinFire.UI.Options.ViewModels
                     Execute.OnUIThread(onUIAction);
                 },
                 Application.Current.TryFindResource("ActivateFloatingLicense").ToString(), 
-                useDelay: true, 
                 cancellationTokenSource: cancellationTokenSource);
 		}
 

@@ -20,7 +20,6 @@ using SpinFire.Centro.Models.Search;
 using ZetaLongPaths;
 using SpinFire.IO.Centro.Results;
 using SpinFire.IO.Centro.Models.Catalog;
-using SpinFire.Core.Services;
 using SpinFire.Centro.Models.Catalog;
 using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
 
