@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows;
 using SpinFire.License;
 using SpinFire.Common.Managers;
@@ -52,6 +53,14 @@ namespace SpinFire.Common.Utilities
                 default:
                     return string.Empty;
             }
+        }
+
+        /// <summary>
+        /// Asks the floating-licence server for its licences and the users holding them.
+        /// </summary>
+        public static LicenseStatus GetLicenseServerStatus(string serverId, string serverName, string serverPort, out int served, out int inUse, out List<FloatingLicenseUserItem> users, out int error)
+        {
+            return ISCommon.SeatStatusRequest(serverName, serverId, serverPort, out served, out inUse, out users, out error);
         }
     }
 }

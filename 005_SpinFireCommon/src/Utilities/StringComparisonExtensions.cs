@@ -41,5 +41,13 @@ namespace SpinFire.Common.Utilities
         {
             return new string(name.Select(c => DataGridPathCharacters.Contains(c) ? '_' : c).ToArray());
         }
+
+        /// <summary>
+        /// Whether the text holds the value, compared the given way.
+        /// </summary>
+        public static bool Contains(this string text, string value, StringComparison comparison)
+        {
+            return text.IndexOf(value, comparison) >= 0;
+        }
     }
 }

@@ -57,11 +57,11 @@ namespace SpinFire.License
             return LicenseManager.CheckoutFloating(serverName, serverId, serverPort, cancellationTokenSource, out errorMessage);
         }
 
-        public static LicenseStatus SeatStatusRequest(string serverName, string serverId, string serverPort, out int totalSeats, out int inUseSeats, out List<FloatingLicenseSeatInfo> seats, out int errorCode)
+        public static LicenseStatus SeatStatusRequest(string serverName, string serverId, string serverPort, out int totalSeats, out int inUseSeats, out List<FloatingLicenseUserItem> seats, out int errorCode)
         {
-            LicenseStatus status = LicenseManager.GetServerStatus(serverName, serverId, serverPort, out int available, out totalSeats, out List<LicenseInformation> licenses, out errorCode);
+            LicenseStatus status = LicenseManager.GetServerStatus(serverName, serverId, serverPort, out int available, out totalSeats, out List<FloatingLicenseUserItem> licenses, out errorCode);
             inUseSeats = totalSeats - available;
-            seats = new List<FloatingLicenseSeatInfo>();
+            seats = licenses;
             return status;
         }
 

@@ -86,11 +86,11 @@ namespace SpinFire.License
             return LicenseManager.CheckoutFloating(serverName, serverId, serverPort, cancellationTokenSource, out string message);
         }
 
-        public LicenseStatus GetServerStatus(string serverName, string serverId, string serverPort, out int port, out int maxLicenses, out List<IlicPack> licensePacks, out int status)
+        public LicenseStatus GetServerStatus(string serverName, string serverId, string serverPort, out int port, out int maxLicenses, out List<FloatingLicenseUserItem> licensePacks, out int status)
         {
-            LicenseStatus result = LicenseManager.GetServerStatus(serverName, serverId, serverPort, out int available, out maxLicenses, out List<LicenseInformation> licenses, out status);
+            LicenseStatus result = LicenseManager.GetServerStatus(serverName, serverId, serverPort, out int available, out maxLicenses, out List<FloatingLicenseUserItem> licenses, out status);
             int.TryParse(serverPort, out port);
-            licensePacks = new List<IlicPack>();
+            licensePacks = licenses;
             return result;
         }
     }

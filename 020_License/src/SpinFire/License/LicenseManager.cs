@@ -110,10 +110,10 @@ namespace SpinFire.License
         /// Asks the floating-licence server at serverName:serverPort for its licences. Every
         /// failure comes back as a status.
         /// </summary>
-        public static LicenseStatus GetServerStatus(string serverName, string serverId, string serverPort, out int availableLicenses, out int totalLicenses, out List<LicenseInformation> licenses, out int status)
+        public static LicenseStatus GetServerStatus(string serverName, string serverId, string serverPort, out int availableLicenses, out int totalLicenses, out List<FloatingLicenseUserItem> licenses, out int status)
         {
             availableLicenses = totalLicenses = status = 0;
-            licenses = new List<LicenseInformation>();
+            licenses = new List<FloatingLicenseUserItem>();
             LicenseStatus result = AskFloatingServer("Status", serverName, serverId, serverPort, null, out LicenseResponse response, out string message);
             if (result != LicenseStatus.None)
                 return result;
