@@ -21,7 +21,7 @@ namespace SpinFire.Common.Utilities
     /// <summary>
     /// Provides static application properties like version and release type.
     /// </summary>
-    public static class ApplicationProperties
+    public static partial class ApplicationProperties
     {
         #region Enumerations
 

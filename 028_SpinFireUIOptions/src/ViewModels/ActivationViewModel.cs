@@ -438,7 +438,7 @@ namespace SpinFire.UI.Options.ViewModels
 			int serverPort = 0;
 			int status = 0;
 			LicenseStatus licenseStatus = LicenseStatus.Valid;
-			List<IlicPack> licensePacks = null;
+			List<FloatingLicenseUserItem> licensePacks = null;
 			int maxLicenses = 0;
 
 			await TaskUtilities.ExecuteWithBusyIndicatorAsync(localEventAggregator, 

@@ -584,7 +584,7 @@ namespace SpinFire.UI.Options.ViewModels {
             int errorCode = 0;
             int totalSeats = 0;
             int inUseSeats = 0;
-            List<FloatingLicenseSeatInfo> seats = null;
+            List<FloatingLicenseUserItem> seats = null;
             await TaskUtilities.ExecuteWithBusyIndicatorAsync(this.eventAggregatorInternal, () => {
                 // The out values are copied into locals inside the worker so they can be read
                 // after the await.

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using SpinFire.Common.ViewModels;
 using SpinFire.License;
 using SpinFire.Common.Utilities;
-using Ac.Extensions;
 
 namespace SpinFire.UI.Options.ViewModels
 {
@@ -127,7 +126,7 @@ namespace SpinFire.UI.Options.ViewModels
       string description = Application.Current.TryFindResource("TestConnectionToServer").ToString();
 
       var licenseStatus = LicenseStatus.None;
-      List<LicenseInformation> licenseInformationList = null;
+      List<FloatingLicenseUserItem> licenseInformationList = null;
       var floatingAvailableLicenses = 0;
       var floatingTotalLicenses = 0;
       var floatingStatus = 0;

@@ -3,7 +3,6 @@ using MahApps.Metro.Controls.Dialogs;
 using SpinFire.Graphics;
 using SpinFire.UI.Graphics.ViewModels;
 using SpinFire.UI.Graphics.Views;
-using SpinFire.License.API;
 
 namespace SpinFire.UI.Options.Views
 {
