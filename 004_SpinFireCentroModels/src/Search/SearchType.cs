@@ -18,6 +18,11 @@ namespace SpinFire.Centro.Models.Search
         /// <summary>
         /// Performs a quick search in Centro.
         /// </summary>
-        Quick
+        Quick,
+
+        /// <summary>
+        /// A search kept for one project; it is told apart by its SearchId.
+        /// </summary>
+        IndividualProject
     }
 }

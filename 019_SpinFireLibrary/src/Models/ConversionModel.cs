@@ -10,20 +10,17 @@ using System.Windows;
 using Caliburn.Micro;
 using SpinFire.Common.EventArguments;
 using SpinFire.Common.Interfaces;
-using SpinFire.Common.Interfaces.Data;
 using SpinFire.Common.Managers;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Models;
 using SpinFire.Common.Services;
 using SpinFire.Common.Utilities;
 using SpinFire.Controls.Utilities;
-using SpinFire.Graphics.IO.Visualization;
-using SpinFire.Graphics.IO.Visualization.Options;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Export;
 using SpinFire.Graphics.Models.Import;
 using SpinFire.IO;
-using SpinFire.IO.Options.Data;
+using SpinFire.License;
 using SpinFire.Library.Messages;
 using SpinFire.Library.ViewModels;
 using SpinFire.UI.Graphics.Utilities;
@@ -272,9 +269,9 @@ namespace SpinFire.Library.Models
             // the conversion module licence.
             if (exportModel is PellenixExportModel || exportModel is PDF3DExportModel || exportModel is HSFExportModel || exportModel is STLExportModel)
             {
-                return SpinFireLicenseManager.PellenixAuthoringPermitted;
+                return LicenseManager.PellenixAuthoringPermitted;
             }
-            return SpinFireLicenseManager.IsLicensed(SpinFireLicenseManager.LicenseFeatures.ConversionModule);
+            return LicenseManager.IsLicensed(LicenseManager.LicenseFeatures.ConversionModule);
         }
 
         public void Handle(ConversionFinishedMessage message)

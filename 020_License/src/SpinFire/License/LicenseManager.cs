@@ -12,7 +12,7 @@ namespace SpinFire.License
     /// licence file the server hands out. Until a licence file is read and extracted, the program
     /// is not licensed and runs in reader mode.
     /// </summary>
-    public static class LicenseManager
+    public static partial class LicenseManager
     {
         /// <summary>
         /// Environment variable that holds the licence server address, e.g.
