@@ -25,7 +25,7 @@ namespace SpinFire.Library.ViewModels.Centro
         /// </summary>
         internal DataDocContainerModel<ResourceFileInfoModel> _svcInfo;
 
-        public DataDocContainerModel<ResourceFileInfoModel> CatalogItem => _svcInfo;
+        public DataDocContainerModel<ResourceFileInfoModel> Item => _svcInfo;
 
         /// <summary>
         /// The key of the part the resource belongs to.

@@ -139,7 +139,7 @@ namespace SpinFire.Library.ViewModels.Centro
         }
 
         public async Task GetPartResourcesAsync(string partKey, CancellationTokenSource tokenSource,
-            bool update, string updateLocalFolder = null)
+            bool update = true, string updateLocalFolder = null)
         {
             tokenSource.Token.ThrowIfCancellationRequested();
 
