@@ -1,9 +1,11 @@
+using Caliburn.Micro;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using SpinFire.Common.Messages;
 using SpinFire.Controls.FileFolderPicker;
 using SpinFire.Core.Diagnostics;
 using SpinFire.Library.Models;
@@ -147,6 +149,48 @@ namespace SpinFire.Library.ViewModels.Centro
 
             if (_cachedFileLists.ContainsKey(_partKeyName ?? string.Empty))
                 _cachedFileLists[_partKeyName] = _fileList.ToArray();
+        }
+
+        private void ClearSearch()
+        {
+            SearchText = string.Empty;
+        }
+
+        private void ClearList()
+        {
+            _selectedFiles.Clear();
+            FileList.Clear();
+        }
+
+        /// <summary>
+        /// Opens the selected resources that have a local copy in the workspace.
+        /// </summary>
+        public void OpenFile(bool loadOnlyAssemblyTree)
+        {
+            foreach (var file in _selectedFiles.Where(file => file.CanBeOpened))
+            {
+                _eventAggregator.PublishOnUIThread(new OpenFileMessage(file.LocalPath, loadOnlyAssemblyTree,
+                    resourceVersionKey: file.ResourceVersionKey, partKey: file.PartKey, versionNumber: file.VersionNumber));
+            }
+        }
+
+        /// <summary>
+        /// Reads the selected resources' check-out state again from the server, so the context
+        /// menu offers what the server allows now.
+        /// </summary>
+        private async Task RefreshSelectedFileStatusAsync()
+        {
+            var cancellationTokenSource = new CancellationTokenSource();
+            foreach (var file in _selectedFiles.ToList())
+            {
+                var result = await CentroManager.GetSpecificPartCheckOutInformationAsync(file.PartKey, file.ResourceKey, cancellationTokenSource);
+                if (result.IsSuccess)
+                    file.CheckOut = result.ReturnValue;
+            }
+
+            NotifyOfPropertyChange(() => CanCheckOutBeCanceled);
+            NotifyOfPropertyChange(() => CanBeCheckedIn);
+            NotifyOfPropertyChange(() => IsCheckedOut);
         }
 
         /// <summary>
