@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using SpinFire.Centro.Managers;
 using SpinFire.Common.Utilities;
+using SpinFire.Core.Diagnostics;
 using SpinFire.Library.Models;
 using SpinFire.Library.ViewModels.Centro;
 using ZetaLongPaths;
@@ -56,6 +57,14 @@ namespace SpinFire.Library.ViewModels
         public static void ShowCentroError(string message, Exception exception = null)
         {
             Execute.OnUIThread(() => MessageBox.Show(message, exception?.ToString()));
+        }
+
+        /// <summary>
+        /// Shows a Centro error message, with the error's text as its details when asked.
+        /// </summary>
+        public static void ShowCentroError(string message, ErrorData errorData, bool showDetails = true)
+        {
+            Execute.OnUIThread(() => MessageBox.Show(message, showDetails && !errorData.IsEmpty ? errorData.Message : null));
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ namespace SpinFire.Library.ViewModels
     using SpinFire.Library.Models;
     using SpinFire.Library.Utilities;
     using SpinFire.IO;
+    using SpinFire.License;
     using Caliburn.Micro;
     using System;
     using System.Collections.Generic;

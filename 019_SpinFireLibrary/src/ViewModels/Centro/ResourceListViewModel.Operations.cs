@@ -226,7 +226,7 @@ namespace SpinFire.Library.ViewModels.Centro
             {
                 LibraryViewModel.ShowCentroError(
                     $"{Application.Current.TryFindResource(failedMessageKey)}{Environment.NewLine}{string.Join(Environment.NewLine, failed)}",
-                    new Exception(error.Message));
+                    error);
             }
 
             return failed.Count == 0 && !cancellationTokenSource.IsCancellationRequested;
