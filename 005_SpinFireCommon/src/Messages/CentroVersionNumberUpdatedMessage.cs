@@ -15,6 +15,11 @@ namespace SpinFire.Common.Messages
         public string ResourceVersionKey => resourceKey;
         public string FilePath => filePath;
 
+        /// <summary>
+        /// The folder of the updated file, where the part's resources are kept.
+        /// </summary>
+        public string CentroFolder => System.IO.Path.GetDirectoryName(filePath);
+
         public CentroVersionNumberUpdatedMessage(string partKey, string versionNumber, string resourceVersionKey,
             string filePath)
         {

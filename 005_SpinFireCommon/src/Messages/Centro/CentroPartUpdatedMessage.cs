@@ -14,6 +14,16 @@ namespace SpinFire.Common.Messages.Centro
         /// </summary>
         public string PartKey { get => partKey; set => partKey = value; }
         public string FilePath => filePath;
+
+        /// <summary>
+        /// True when the part's resource set was read again from the server.
+        /// </summary>
+        public bool PartSetDidRefresh { get; set; }
+
+        /// <summary>
+        /// The message that follows this one, if any (e.g. an AutoOpenCentroPartMessage).
+        /// </summary>
+        public object PostMessage { get; set; }
 		#endregion
 
 		#region Constructor

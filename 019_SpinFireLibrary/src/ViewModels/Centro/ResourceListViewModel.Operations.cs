@@ -151,6 +151,15 @@ namespace SpinFire.Library.ViewModels.Centro
                 _cachedFileLists[_partKeyName] = _fileList.ToArray();
         }
 
+        /// <summary>
+        /// Reads the part's resources again under the given folder into the cache (and the shown
+        /// list when it is the part shown).
+        /// </summary>
+        private Task UpdateCachedFilesAsync(string partKey, string centroFolder)
+        {
+            return GetPartResourcesAsync(partKey, new CancellationTokenSource(), _partKeyName == partKey, centroFolder);
+        }
+
         private void ClearSearch()
         {
             SearchText = string.Empty;
