@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using SpinFire.Centro.Managers;
 using SpinFire.Common.Utilities;
+using SpinFire.Core.Diagnostics;
 using SpinFire.Library.Models;
 using SpinFire.Library.ViewModels.Centro;
 using ZetaLongPaths;
@@ -59,6 +60,14 @@ namespace SpinFire.Library.ViewModels
         }
 
         /// <summary>
+        /// Shows a Centro error message, with the error's text as its details when asked.
+        /// </summary>
+        public static void ShowCentroError(string message, ErrorData errorData, bool showDetails = true)
+        {
+            Execute.OnUIThread(() => MessageBox.Show(message, showDetails && !errorData.IsEmpty ? errorData.Message : null));
+        }
+
+        /// <summary>
         /// Centro files are stored under the Centro library folder, one folder per project: the
         /// project name is the first folder of the path below it. A path outside gives null.
         /// </summary>
@@ -67,7 +76,7 @@ namespace SpinFire.Library.ViewModels
             if (string.IsNullOrEmpty(filePath))
                 return null;
 
-            string root = ZlpPathHelper.Combine(ApplicationProperties.LocalApplicationDataPath, ConnectionViewModel.LibraryCentroFolder);
+            string root = ZlpPathHelper.Combine(ApplicationProperties.LocalApplicationDataPath, Centro.ConnectionViewModel.LibraryCentroFolder);
             string fullRoot = System.IO.Path.GetFullPath(root).TrimEnd('\\', '/');
             string fullPath = System.IO.Path.GetFullPath(filePath);
             if (!fullPath.StartsWith(fullRoot, StringComparison.OrdinalIgnoreCase) || fullPath.Length <= fullRoot.Length + 1

@@ -8,9 +8,6 @@ using SpinFire.IO.Utilities;
 using SpinFire.Library.Interfaces;
 using SpinFire.Library.Models;
 using SpinFire.Library.ViewModels.Centro;
-using SpinFire.Library.ViewModels.Controls;
-using SpinFire.Library.ViewModels.ControlView;
-using SpinFire.Library.ViewModels.Download;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -724,7 +721,7 @@ namespace SpinFire.Library.ViewModels
 
                     IOUtilities.CopyFolder(oldPath, newPath);
 
-                    DirectoryUtilities.Delete(oldPath);
+                    Utilities.DirectoryUtilities.Delete(oldPath);
 
                     Parent = destItem;
                     Path = newPath;
