@@ -18,7 +18,22 @@ namespace SpinFire.UI.Graphics.Utilities
             Pick3Vertices,
             PickNormalOnSurface,
             PickEdge,
-            PickCoordinateSystemAxis
+            PickCoordinateSystemAxis,
+            None,
+            Global,
+            CoordinateSystem,
+            Position,
+            Endpoint,
+            Point,
+            Side,
+            Normal,
+            Edge,
+            Line,
+            Surface,
+            SurfaceSnap,
+            Curvature,
+            AxisAlignedWithGlobal,
+            AxisAlignedWithPlane
         }
 
         /// <summary>

@@ -384,7 +384,7 @@ namespace SpinFire.Viewer.ViewModels
         }
 
         public PickOrientationViewModel(Interactive3DCanvas interactive3DCanvas,
-            IPickParentViewModel pickParentViewModel, object pickOperatorTarget, PickTargetObject[] pickTargetObjects)
+            IPickParentViewModel pickParentViewModel, object pickOperatorTarget, params PickTargetObject[] pickTargetObjects)
             : this(interactive3DCanvas, pickParentViewModel, (IOrientation)pickOperatorTarget, pickOperatorTarget,
                 pickTargetObjects)
         {

@@ -144,7 +144,7 @@ namespace SpinFire.Viewer.ViewModels
 
 
         public PickPositionViewModel(Interactive3DCanvas interactive3DCanvas, IPickParentViewModel pickParentViewModel,
-            object pickOperatorTarget, PickTargetObject[] pickTargetObjects) : this(interactive3DCanvas,
+            object pickOperatorTarget, params PickTargetObject[] pickTargetObjects) : this(interactive3DCanvas,
             pickParentViewModel, (IOrigin)pickOperatorTarget, pickOperatorTarget, pickTargetObjects)
         {
         }
