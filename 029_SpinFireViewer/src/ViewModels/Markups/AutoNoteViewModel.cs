@@ -15,7 +15,7 @@ using System.Linq;
 using System.Windows;
 
 using static SpinFire.Graphics.Models.Assembly.AssemblyItemModel;
-using SelectionMode = SpinFire.Graphics.Models.Assembly.AssemblyItemSelectionWindowViewModel.SelectionMode;
+using SelectionMode = SpinFire.Viewer.ViewModels.Markups.SelectionMode;
 
 namespace SpinFire.Viewer.ViewModels.Markups
 {

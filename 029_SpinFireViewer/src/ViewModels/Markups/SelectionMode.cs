@@ -7,6 +7,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
     {
         AllParts,
         Parts,
-        Surfaces
+        Surfaces,
+        Custom
     }
 }
