@@ -1,4 +1,3 @@
-using SpinFire.Graphics.ViewModels.Options.Visualization;
 
 namespace SpinFire.Viewer.Messages
 {
