@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using Quartz;
 using Quartz.Impl;
 using SpinFire.Common.Utilities.Scheduler;
-using SpinFire.Common.Utilities.Scheduler.Jobs;
 using System.Collections.Specialized;
 
 namespace SpinFire.Utilities
