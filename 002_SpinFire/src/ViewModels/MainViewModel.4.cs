@@ -582,7 +582,7 @@ namespace SpinFire.ViewModels
             }
 
             this.homeScriptConsoleViewModel = new HomeScriptConsoleViewModel(this.PythonNETConsoleContainerViewModel, this._windowManager, this._eventAggregator);
-            this.homeScriptConsoleViewModel.Deactivated += this.HomeScriptConsoleViewModel_Deactivated;
+            this.homeScriptConsoleViewModel.Deactivated += this.OnHomeScriptDialogDeactivated;
             _windowManager.ShowWindow(this.homeScriptConsoleViewModel);
 
             var window = (MinimizableWindow)((ViewAware)this.homeScriptConsoleViewModel).GetView();
@@ -649,7 +649,7 @@ namespace SpinFire.ViewModels
             Execute.OnUIThread(() =>
             {
                 // Temporarily remove the event to prevent the message triggering hiding the Home Script Console
-                this.homeScriptConsoleViewModel.Deactivated -= this.HomeScriptConsoleViewModel_Deactivated;
+                this.homeScriptConsoleViewModel.Deactivated -= this.OnHomeScriptDialogDeactivated;
 
                 // Show the script console, follow the scripting button
                 this.homeScriptConsoleViewModel.IsConsoleOpen = !this.homeScriptConsoleViewModel.IsConsoleOpen;
@@ -670,7 +670,7 @@ namespace SpinFire.ViewModels
                 }
 
                 // Restore the event
-                this.homeScriptConsoleViewModel.Deactivated += this.HomeScriptConsoleViewModel_Deactivated;
+                this.homeScriptConsoleViewModel.Deactivated += this.OnHomeScriptDialogDeactivated;
             });
         }
 

@@ -39,6 +39,7 @@ namespace SpinFire.ViewModels
         private string loadedFile;
         private string productTitle;
         private Visibility quickAccessToolBarPanelVisibility;
+        private HomeScriptConsoleViewModel homeScriptConsoleViewModel;
 
         public HomeViewModel HomeViewModel { get; private set; }
 
