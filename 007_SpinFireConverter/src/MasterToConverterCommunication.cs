@@ -200,7 +200,7 @@ namespace SpinFire.Converter
             {
                 if (!export.ExportFile(outputFilePath,
                                        import,
-                                       graphicsModel.GetScreenshotWithoutLayout(null),
+                                       graphicsModel.GetScreenshotWithoutLayout(),
                                        graphicsModel,
                                        _events,
                                        out duration,

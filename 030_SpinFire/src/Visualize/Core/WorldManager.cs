@@ -3,7 +3,7 @@ namespace SpinFire.Visualize.Core
     /// <summary>
     /// Holds the single engine world for the process in a static property.
     /// </summary>
-    internal class WorldManager
+    public class WorldManager
     {
         public static HPS.World World { get; private set; }
 
