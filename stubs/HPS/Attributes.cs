@@ -27,7 +27,7 @@ namespace HPS
 
     public static partial class Material
     {
-        public enum Type { None, Texture, RGBColor, RGBAColor, MaterialIndex, MaterialKit, InterpolatedTexture, InterpolatedIndex }
+        public enum Type { None, Texture, RGBColor, RGBAColor, MaterialIndex, MaterialKit, InterpolatedTexture, InterpolatedIndex, Kit = MaterialKit, ModulatedTexture, CubeMapName, ModulatedCubeMap }
         public enum Channel { DiffuseColor, DiffuseTexture }
 
         public static partial class Texture
@@ -330,7 +330,7 @@ namespace HPS
         public MatrixKit SetElements(float[] in_values) { if (in_values == null || in_values.Length != 16) throw new ArgumentException("HPS: a matrix has 16 elements."); m = (float[])in_values.Clone(); return this; }
         public MatrixKit SetElement(ulong in_index, float in_value) { m[in_index] = in_value; return this; }
         public MatrixKit SetElement(ulong in_row, ulong in_column, float in_value) { m[in_row * 4 + in_column] = in_value; return this; }
-        public void ShowElements(out float[] out_matrix) { out_matrix = (float[])m.Clone(); }
+        public bool ShowElements(out float[] out_matrix) { out_matrix = (float[])m.Clone(); return true; }
         public bool ShowElement(ulong in_index, out float out_value) { out_value = m[in_index]; return true; }
         public bool ShowElement(ulong in_row, ulong in_column, out float out_value) { out_value = m[in_row * 4 + in_column]; return true; }
         public float Determinant() => Det4(m);

@@ -18,7 +18,8 @@ namespace HPS
         Component, CADModel, Capture, Filter, ExchangeComponent, ExchangeCADModel, ExchangeView, ExchangeSheet,
         ExchangeFilter, ExchangeCapture, ExchangeProductOccurrence, ConditionalExpressionTerm, ConditionalExpressionNot,
         ConditionalExpressionAnd, ConditionalExpressionOr, ConditionalExpressionXor, StringMetadata, IntegerMetadata,
-        UnsignedIntegerMetadata, DoubleMetadata, TimeMetadata, INVALID,
+        UnsignedIntegerMetadata, DoubleMetadata, TimeMetadata, INVALID, INVALID_TYPE = INVALID,
+        STYLE_SEGMENT = StyleKey, TEXT_SEGMENT = TextKey, MODEL_REFERENCE = ReferenceKey,
         // Shorter names some callers use for the same expression kinds.
         ConditionalExpression = ConditionalExpressionTerm, ConditionalNot = ConditionalExpressionNot,
         ConditionalAnd = ConditionalExpressionAnd, ConditionalOr = ConditionalExpressionOr, ConditionalEqual = ConditionalExpressionXor

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using HPS;
 using ExpandableObjectConverter=System.ComponentModel.ExpandableObjectConverter;
-using CP = HPS.CuttingPlane;
 
 namespace SpinFire.UI.Graphics.SegmentBrowser.Properties
 {
