@@ -62,7 +62,7 @@ namespace HPS
 
     public partial class EventHandler : Object
     {
-        public enum HandleResult { Handled, NotHandled, kHandled = Handled, kNotHandled = NotHandled }
+        public enum HandleResult { Handled, NotHandled, kHandled = Handled, kNotHandled = NotHandled, kUnhandled = NotHandled }
         public EventHandler() : base(IntPtr.Zero, false) { }
         public virtual HandleResult Handle(Event in_event) => HandleResult.NotHandled;
         public void Shutdown() { }

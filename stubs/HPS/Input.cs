@@ -78,7 +78,8 @@ namespace HPS
         Zero = 48, One, Two, Three, Four, Five, Six, Seven, Eight, Nine,
         A = 65, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         Numpad0 = 96, Numpad1, Numpad2, Numpad3, Numpad4, Numpad5, Numpad6, Numpad7, Numpad8, Numpad9,
-        F1 = 112, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
+        F1 = 112, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        KeyV = V, KeyVL = 118
     }
 
     /// <summary>Base of input events (mouse, keyboard, touch) carrying their modifier keys and time stamp.</summary>

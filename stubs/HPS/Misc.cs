@@ -75,7 +75,7 @@ namespace HPS
 
     public static partial class Selectability
     {
-        public enum Value { Off, On, ForcedOn, ForceOn = ForcedOn, Selectable = On }
+        public enum Value { Off, On, ForcedOn, ForceOn = ForcedOn, Selectable = On, NotSelectable = Off }
     }
 
     public partial class SelectabilityKit : Kit
@@ -292,7 +292,7 @@ namespace HPS
     public static partial class Search
     {
         public enum Space { SegmentOnly, Subsegments, SubsegmentsAndIncludes, SegmentTree = Subsegments, SegmentAndAllSubsegments = Subsegments, SubsegmentsOnly = Subsegments }
-        public enum Type { None, Everything, Geometry, Attributes, Segment, Include, Reference, Shell, Mesh, Line, InfiniteLine, Polygon, Text, Marker, Circle, CircularArc, CircularWedge, Ellipse, EllipticalArc, NURBSCurve, NURBSSurface, Sphere, Cylinder, Grid, CuttingSection, DistantLight, Spotlight, Style }
+        public enum Type { None, Everything, Geometry, Attributes, Segment, Include, Reference, Shell, Mesh, Line, InfiniteLine, Polygon, Text, Marker, Circle, CircularArc, CircularWedge, Ellipse, EllipticalArc, NURBSCurve, NURBSSurface, Sphere, Cylinder, Grid, CuttingSection, DistantLight, Spotlight, Style, InfiniteRay, Subsegment = Segment }
 
         private static readonly Dictionary<Type, HPS.Type> kinds = new Dictionary<Type, HPS.Type>
         {

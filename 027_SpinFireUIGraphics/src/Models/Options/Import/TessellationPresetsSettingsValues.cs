@@ -30,11 +30,11 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
         public static readonly Dictionary<TessellationLevel, List<object>> AdvancedTessellationSettingsByLevel =
             new Dictionary<TessellationLevel, List<object>>()
         {
-            {TessellationLevel.Coarsest, _values1},
-            {TessellationLevel.Coarse, _values2},
+            {TessellationLevel.ExtraLow, _values1},
+            {TessellationLevel.Low, _values2},
             {TessellationLevel.Medium, _values3},
-            {TessellationLevel.Fine, _values4},
-            {TessellationLevel.Finest, _values5},
+            {TessellationLevel.High, _values4},
+            {TessellationLevel.ExtraHigh, _values5},
         };
     }
 

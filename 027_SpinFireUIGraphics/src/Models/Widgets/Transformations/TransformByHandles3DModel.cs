@@ -252,7 +252,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Transformations
             // segment.
             CreateRootSegmentKey();
 
-            Key boxSegment = SegmentKey.Subsegment();
+            SegmentKey boxSegment = SegmentKey.Subsegment();
 
             // Set on the root so the box lines inherit it; the axis subsegment overrides it.
             this.SegmentKey.GetMaterialMappingControl().SetLineColor(boxRgbaColor);
