@@ -90,7 +90,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
             var translationAfterMove = m_markup.MarkupData.Translation;
             // Net displacement over the whole drag: a start of (1,2,0) and an end of (4,6,0) gives
             // (3,4,0), which is recorded as one undo step.
-            var translation = translationAfterMove.ToVector() - m_translationBeforeMove;
+            var translation = translationAfterMove.ToHpsVector() - m_translationBeforeMove;
             // A click without movement leaves a zero vector, so nothing is pushed onto the undo
             // stack.
             if (translation.Length() > 0)
@@ -147,7 +147,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
                     // the same window depth, keeping the markup in its plane.
                     m_depth = selectedPoint.Value.z;
                     var translationBeforeMove = m_markup.MarkupData.Translation;
-                    m_translationBeforeMove = translationBeforeMove.ToVector();
+                    m_translationBeforeMove = translationBeforeMove.ToHpsVector();
                     // The drag origin is stored in the markup's own space so move deltas can be
                     // applied directly with Translate.
                     InteractiveView.GraphicsView.KeyPath.ConvertCoordinate(Coordinate.Space.InnerWindow, (Point)selectedPoint.Value, m_markup.MarkupSpace, out m_previousPoint);

@@ -30,7 +30,7 @@ namespace SpinFire.UI.Graphics.Operators.Picking
         {
             // The point array is taken as given, so a curved edge can yield more than two points.
             selectedItemModel.GetEdgePoints(out Point[] linePoints);
-            return linePoints.ToPoint3DArray();
+            return linePoints.ToPoint3Ds();
         }
 
         public PickEdgeWithResultOperator(IEventAggregator events, TInteractiveCanvas interactiveCanvas)

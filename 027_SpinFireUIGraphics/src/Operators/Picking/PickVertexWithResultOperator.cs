@@ -25,7 +25,7 @@ namespace SpinFire.UI.Graphics.Operators.Picking
         {
             // This result is nullable, so a cancelled pick leaves Item as null through the default
             // value rather than as a zero point.
-            return selectedItemModel.Point.ConvertToPoint3D();
+            return selectedItemModel.Point.ToPoint3D();
         }
         #endregion Protected methods
 

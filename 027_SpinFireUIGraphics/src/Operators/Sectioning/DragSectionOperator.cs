@@ -261,23 +261,23 @@ namespace SpinFire.UI.Graphics.Operators.Sectioning
 			}
 
 			Point translationViewPlanePoint = View.Graphics3DView.ConvertWindowPointToCoordinateSpace(current_, Coordinate.Space.World);
-			LA.Point3D translationHere = translationViewPlanePoint.ToLAPoint();
+			LA.Point3D translationHere = translationViewPlanePoint.ToPoint3D();
 
 			bool bChanged = false;
 			// ----------------------dragging under operator
 			if (_dragging)
 			{
 				// Get view-plane point
-				LA.Vector3D dragPlaneNormal = RotateTangent.ToLAVector();
-				LA.Point3D dragPlanePoint = PreviousProjectedMouseTranslation.ToLAPoint();
+				LA.Vector3D dragPlaneNormal = RotateTangent.ToVector3D();
+				LA.Point3D dragPlanePoint = PreviousProjectedMouseTranslation.ToPoint3D();
 				Plane3D dragPlane = Plane3D.FromNormalAndPoint(ref dragPlaneNormal, ref dragPlanePoint);
-				LA.Point3D rayOrigin = translationViewPlanePoint.ToLAPoint();
-				LA.Vector3D rayDirection = CameraDirection.ToLAVector();
+				LA.Point3D rayOrigin = translationViewPlanePoint.ToPoint3D();
+				LA.Vector3D rayDirection = CameraDirection.ToVector3D();
 				// Casts a ray along the camera direction from the unprojected mouse point onto the
 				// drag plane set up at mouse down.
 				dragPlane.IntersectLine(ref rayOrigin, ref rayDirection, ref translationHere);
 
-				Point mouseViewTranslationHerePlane = translationHere.ToHPS();
+				Point mouseViewTranslationHerePlane = translationHere.ToHpsPoint();
 
 				// Transform input point
 				bChanged = DragMode == DragMode.rotate ? RotateSectionPlane(mouseViewTranslationHerePlane, in_state):
@@ -313,7 +313,7 @@ namespace SpinFire.UI.Graphics.Operators.Sectioning
 			{
 				// Stored only on change, so small moves below the threshold add up against the
 				// last applied position.
-				CurrentProjectedMouseTranslation = translationHere.ToHPS();
+				CurrentProjectedMouseTranslation = translationHere.ToHpsPoint();
 				_lastWindowPoint = current_;
 				View.Graphics3DView.Update();
 				_lastUpdateTime = DateTime.Now.Ticks;

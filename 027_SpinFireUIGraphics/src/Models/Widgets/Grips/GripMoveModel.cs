@@ -101,7 +101,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Grips {
 			// The intersect result is not checked. If the view ray is parallel to the plane, the
 			// output point is whatever Intersect leaves in it.
 			plane.Intersect(intersectPoint, dir, out intersectPoint);
-			StartPoint = intersectPoint.ToPoint();
+			StartPoint = intersectPoint.ToHpsPoint();
 
 			this.LastPoint = this.StartPoint;
 
@@ -117,7 +117,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Grips {
 			Vector3D dir = this.m_ViewNormal.ToVector3D();
 			plane.Intersect(p, dir, out p);
 
-			Point np = p.ToPoint();
+			Point np = p.ToHpsPoint();
 			// Only the component along the move axis counts. Mouse motion across the axis gives a
 			// distance near 0 and no move.
 			float dist = Math3DUtilities.SignedDistance(this.LastPoint, np, this.m_MoveDirection);

@@ -5,6 +5,7 @@ using SpinFire.Graphics;
 using SpinFire.LinearAlgebra.Primitives;
 using HPS;
 using SpinFire.UI.Graphics.Views;
+using SpinFire.Visualize.Utilities;
 using System;
 
 namespace SpinFire.UI.Graphics.Models.Widgets.Grips {
@@ -88,7 +89,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Grips {
 			Point3D scrpt = point.ToPoint3D();
 			Vector3D viewvec = this.m_ViewNormal.ToVector3D();
 			bool intersected = plane.Intersect(scrpt, viewvec, out p);
-			point = p.ToPoint();
+			point = p.ToHpsPoint();
 			return intersected;
 		}
 		/// <summary>

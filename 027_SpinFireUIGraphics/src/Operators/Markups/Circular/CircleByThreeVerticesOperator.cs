@@ -55,9 +55,9 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Circular
             }
 
             var graphicsModel = InteractiveCanvas.GraphicsModel;
-            Point3D firstPoint = _firstVertexModel.Point.AsPoint3D();
-            Point3D secondPoint = _secondVertexModel.Point.AsPoint3D();
-            Point3D thirdPoint = _thirdVertexModel.Point.AsPoint3D();
+            Point3D firstPoint = _firstVertexModel.Point.ToPoint3D();
+            Point3D secondPoint = _secondVertexModel.Point.ToPoint3D();
+            Point3D thirdPoint = _thirdVertexModel.Point.ToPoint3D();
             // The shared scale is taken from the first pick, which is valid only because the check
             // above proved all three equal.
             var newMarkup = CircleByThreeVerticesModel.Create(graphicsModel, in firstPoint, in secondPoint, in thirdPoint, in initialPoint, ((ArcOperatorOptions)Options).ShowCenterPointCoordinates, firstViewData.Scale);

@@ -65,7 +65,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             firstArcModel.GetEdgePoints(out Point[] firstEdge);
             // A pick that is neither an arc nor a circle falls back to the origin as its center.
             Point3D firstCenter = firstArcModel.Arc?.Center ?? firstArcModel.CircleArc?.Center ?? Point3D.Origin;
-            var firstDirectionVector = firstCenter.DirectionTo(firstEdge.GetAverage());
+            var firstDirectionVector = firstCenter.DirectionTo(firstEdge.Centroid().ToPoint3D());
 
             // Edge points of the second arc are fetched but discarded; only its center is used.
             secondArcModel.GetEdgePoints(out Point[] _);

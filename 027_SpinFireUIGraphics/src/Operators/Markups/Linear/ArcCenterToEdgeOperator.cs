@@ -71,12 +71,12 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             var nearestEdgePoint = EdgeUtilities.NearestPointOnCircle(circlePoints, arcCenter);
             // The nearest sampled point is then refined against the real edge points.
             Point nearestPoint = OperatorUtilities.GetAccurateCircleEdge(nearestEdgePoint.AsPoint(), edge);
-            var directionVector = arcCenter.DirectionTo(arcEdge.GetAverage());
+            var directionVector = arcCenter.DirectionTo(arcEdge.Centroid().ToPoint3D());
             // The point on the edge nearest the refined point is passed alongside the sampled
             // nearest point when the markup is built.
             Point nearestPointIn35Degree = OperatorUtilities.NearestPoint(edge, nearestPoint);
 
-            return ArcCenterToEdgeModel.Create(interactiveCanvas.GraphicsModel, in arcCenter, in nearestEdgePoint, nearestPointIn35Degree.AsPoint3D(), in directionVector, circlePoints, in initialPoint, distanceType, lengthUnitsFactor);
+            return ArcCenterToEdgeModel.Create(interactiveCanvas.GraphicsModel, in arcCenter, in nearestEdgePoint, nearestPointIn35Degree.ToPoint3D(), in directionVector, circlePoints, in initialPoint, distanceType, lengthUnitsFactor);
         }
 
         public ArcCenterToEdgeOperator(Caliburn.Micro.IEventAggregator events, TInteractiveCanvas interactiveCanvas) : base(events, interactiveCanvas)

@@ -48,19 +48,19 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             {
                 var center = selectedArcModel.Arc.Value.Center;
                 selectedArcModel.GetEdgePoints(out Point[] edgePoints);
-                var directionVector = center.DirectionTo(edgePoints.GetAverage());
+                var directionVector = center.DirectionTo(edgePoints.Centroid().ToPoint3D());
 
                 // Unlike the other center measurements, no scale factor is passed here.
-                return ArcCenterToSurfacePointModel.Create(interactiveCanvas.Graphics3DModel, in center, selectedPointOnSurfaceModel.SelectionPoint.Value.AsPoint3D(), in directionVector, in initialPoint, distanceType);
+                return ArcCenterToSurfacePointModel.Create(interactiveCanvas.Graphics3DModel, in center, selectedPointOnSurfaceModel.SelectionPoint.Value.ToPoint3D(), in directionVector, in initialPoint, distanceType);
             }
 
             if (selectedArcModel.CircleArc.HasValue)
             {
                 var center = selectedArcModel.CircleArc.Value.Center;
                 selectedArcModel.GetEdgePoints(out Point[] edgePoints);
-                var directionVector = center.DirectionTo(edgePoints.GetAverage());
+                var directionVector = center.DirectionTo(edgePoints.Centroid().ToPoint3D());
 
-                return ArcCenterToSurfacePointModel.Create(interactiveCanvas.Graphics3DModel, in center, selectedPointOnSurfaceModel.SelectionPoint.Value.AsPoint3D(), in directionVector, in initialPoint, distanceType);
+                return ArcCenterToSurfacePointModel.Create(interactiveCanvas.Graphics3DModel, in center, selectedPointOnSurfaceModel.SelectionPoint.Value.ToPoint3D(), in directionVector, in initialPoint, distanceType);
             }
 
             return null;

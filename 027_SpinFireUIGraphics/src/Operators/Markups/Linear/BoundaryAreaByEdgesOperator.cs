@@ -54,7 +54,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
                     // One aggregate shell per distinct shape is passed to the plane fitter as the
                     // surfaces the boundary may lie on.
                     a.CreateAggregateShell(out Point[] shellCoordinates, out int[] shellIndices, false);
-                    return new ShapeVisualization(shellCoordinates.ToPoint3DList(), shellIndices);
+                    return new ShapeVisualization(shellCoordinates.ToPoint3Ds(), shellIndices);
                 })
                 .ToList());
         }
@@ -91,7 +91,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 
                     return BoundaryAreaByEdgesModel.Create(
                         InteractiveCanvas.GraphicsModel,
-                        points.ToPoint3DList().ToList(),
+                        points.ToPoint3Ds().ToList(),
                         new Point3D(origin.X, origin.Y, 0.0),
                         (float)convexHull.Area(),
                         initialPoint,
@@ -108,7 +108,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
                 Graphics3DModel graphics3DModel = InteractiveCanvas.GraphicsModel as Graphics3DModel;
                 // The same list is passed to the fitter and to the markup so both use identical
                 // points.
-                List<Point3D> pointsToFit = points.ToPoint3DList().ToList();
+                List<Point3D> pointsToFit = points.ToPoint3Ds().ToList();
                 // In 3D a plane is fitted through the points against the selected shapes; if no
                 // fit is found, no markup is created.
                 if (FittingPlaneInOutOfProfilePointsFinder.TryExecute(

@@ -40,8 +40,8 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             // length, so a densely sampled curved edge pulls the centre toward itself.
             return BoundaryCenterByEdgesModel.Create(
                 InteractiveCanvas.GraphicsModel,
-                _selectedEdgesModel.VisitedPoints.ToPoint3DList().ToList(),
-                _selectedEdgesModel.VisitedPoints.ToPoint3DList().Centroid(),
+                _selectedEdgesModel.VisitedPoints.ToPoint3Ds().ToList(),
+                _selectedEdgesModel.VisitedPoints.Centroid().ToPoint3D(),
                 initialPoint,
                 geometryData.Scale);
         }

@@ -54,7 +54,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             // The return value tells whether the edge points fit a surface, and it decides which
             // length model is built.
             bool pointsFitToASurface = selectedEdgeModel.GetEdgePoints(out Point[] edgePoints);
-            Point3D[] points = edgePoints.ToPoint3DList();
+            Point3D[] points = edgePoints.ToPoint3Ds();
 
             // Parallel segments, meaning a straight edge, use only the first and last points as
             // the two ends of the dimension.
@@ -96,7 +96,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 
             bool pointsFitToASurface = _selectedSurfaceModel.GetEdgePoints(out Point[] edgePoints);
 
-            Point3D[] points = edgePoints.ToPoint3DList();
+            Point3D[] points = edgePoints.ToPoint3Ds();
 
             // Straight or surface-fitted edges use the summed polyline length and the distance
             // popup. Other edges get their length from the component geometry.

@@ -46,7 +46,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             // centre falls back to the origin.
             var arcOrCircleCenter = _selectedArcsAndCirclesModel.ArcData?.Center ?? _selectedArcsAndCirclesModel.CircleData?.Center;
 			var commonNormal = arcOrCircleCenter.HasValue
-				? Point3D.CalculateNormal(arcOrCircleCenter.Value, edgePoints.ToPoint3DArray())
+				? Point3D.CalculateNormal(arcOrCircleCenter.Value, edgePoints.ToPoint3Ds())
 				: Vector3D.Zero;
             var arcCenter = arcOrCircleCenter ?? Point3D.Origin;
 			Point3D transformedArcCenter = default;
@@ -79,13 +79,13 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             if (selectedArcsAndCircleModel.ArcData != null)
             {
                 arcCenter = selectedArcsAndCircleModel.ArcData.Value.Center;
-                commonNormal = Point3D.CalculateNormal(in arcCenter, selectedHpsPoints.ToPoint3DArray());
+                commonNormal = Point3D.CalculateNormal(in arcCenter, selectedHpsPoints.ToPoint3Ds());
             }
 
             if (selectedArcsAndCircleModel.CircleData != null)
             {
                 arcCenter = selectedArcsAndCircleModel.CircleData.Value.Center;
-                commonNormal = Point3D.CalculateNormal(in arcCenter, selectedHpsPoints.ToPoint3DArray());
+                commonNormal = Point3D.CalculateNormal(in arcCenter, selectedHpsPoints.ToPoint3Ds());
             }
 
             Point3D transformedArcCenter = default;

@@ -71,16 +71,16 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 			firstSelectedEdge.GetEdgePoints(out Point[] firstHpsPoints);
 			secondSelectedEdge.GetEdgePoints(out Point[] secondHpsPoints);
 
-			var firstPoints = firstHpsPoints.ToPoint3DArray();
-			var secondPoints = secondHpsPoints.ToPoint3DArray();
+			var firstPoints = firstHpsPoints.ToPoint3Ds();
+			var secondPoints = secondHpsPoints.ToPoint3Ds();
 			// The contact points come from the sampled edge points, so they are first estimates
 			// between samples.
 			CircleUtilities.GetContactPointsOfCircles(firstPoints, secondPoints, out var firstPoint, out var secondPoint);
 
 			// Each contact point is refined against its own edge's points before the markup is
 			// built.
-			var contactFirstPoint = OperatorUtilities.GetAccurateCircleEdge(firstPoint.ToPoint(), firstHpsPoints);
-			var contactSecondPoint = OperatorUtilities.GetAccurateCircleEdge(secondPoint.ToPoint(), secondHpsPoints);
+			var contactFirstPoint = OperatorUtilities.GetAccurateCircleEdge(firstPoint.ToHpsPoint(), firstHpsPoints);
+			var contactSecondPoint = OperatorUtilities.GetAccurateCircleEdge(secondPoint.ToHpsPoint(), secondHpsPoints);
 
             var graphicsModel = interactiveCanvas.GraphicsModel;
             var convertedFirstPoint = contactFirstPoint.ToPoint3D();

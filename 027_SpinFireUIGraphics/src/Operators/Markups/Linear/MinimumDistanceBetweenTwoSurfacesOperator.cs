@@ -75,9 +75,9 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 			int[] secondSurfaceFaces;
 			shellKey2.ShowFacelist(out secondSurfaceFaces);
 
-			var firstSurfaceTriangles = new TriangleList(shellMatrix1.ToMatrix().Transform(firstSurfacePoints.ToPoint3DArray()),
+			var firstSurfaceTriangles = new TriangleList(shellMatrix1.ToMatrix().Transform(firstSurfacePoints.ToPoint3Ds()),
 				firstSurfaceFaces);
-			var secondSurfaceTriangles = new TriangleList(shellMatrix2.ToMatrix().Transform(secondSurfacePoints.ToPoint3DArray()),
+			var secondSurfaceTriangles = new TriangleList(shellMatrix2.ToMatrix().Transform(secondSurfacePoints.ToPoint3Ds()),
 				secondSurfaceFaces);
 
 			// This search works on the triangle meshes, so the closest points found lie on facets.
@@ -86,7 +86,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 
 			HpsPoint[] pointsArr =
 			{
-				firstSurfacePoint.ToPoint(), secondSurfacePoint.ToPoint()
+				firstSurfacePoint.ToHpsPoint(), secondSurfacePoint.ToHpsPoint()
 			};
 
 			// Each mesh point is projected onto its B-rep surface when that works; if a projection

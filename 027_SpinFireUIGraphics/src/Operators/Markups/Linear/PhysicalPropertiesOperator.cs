@@ -145,7 +145,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 		protected override MarkupModel? CreateMarkup(in Point3D initialPoint)
         {
             var ptonSurf = _proximityToSurfaceInformation.MarkupPositionPoint;
-			SelectionPoint = ptonSurf.ToPoint();
+			SelectionPoint = ptonSurf.ToHpsPoint();
            
 			// Weight markups also need the selected materials, and every other property uses the
 			// general model.
@@ -161,7 +161,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
                 _interactiveViewActivatedMeasurement = InteractiveCanvas.SelectedInteractive3DView;
 
 				DrawMarkup(_lastPositionBeforeCalculationDataRecalculation != null ? 
-                    _lastPositionBeforeCalculationDataRecalculation.Value.ToPoint() :
+                    _lastPositionBeforeCalculationDataRecalculation.Value.ToHpsPoint() :
                     _interactiveViewActivatedMeasurement.Graphics3DView.WorldPointOnContextMenuClose);
 				Finish();
 			}

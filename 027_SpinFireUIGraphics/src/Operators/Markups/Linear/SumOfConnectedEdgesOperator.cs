@@ -69,7 +69,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 				isSelectedEdgeInverted[i] =
 					m_selectedSequenceOfEdgesModel.SelectedEdgeModels[i].GetEdgePoints(out var edgePoints);
 
-				edgePointsOriented[i] = edgePoints.ToPoint3DArray();
+				edgePointsOriented[i] = edgePoints.ToPoint3Ds();
 
 				selectedComponents[i] = m_selectedSequenceOfEdgesModel.SelectedEdgeModels[i].SelectedComponent;
 			}

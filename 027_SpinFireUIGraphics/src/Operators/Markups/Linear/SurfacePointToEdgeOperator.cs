@@ -65,9 +65,9 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 				// This finds the point on the edge polyline closest to the picked surface point.
 				// closestPoint is the distance end that is passed on.
 				Core.CoreUtilities.FindClosestPointOnLine(ref selectionPoint,
-					edgePoints.ToPoint3DArray(), ref closestPoint);
+					edgePoints.ToPoint3Ds(), ref closestPoint);
 
-				edgePoint = closestPoint.ToPoint();
+				edgePoint = closestPoint.ToHpsPoint();
 
 				// On a circular edge the raw closest point is replaced by a more accurate point on
 				// the circle.

@@ -67,9 +67,9 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             SelectedEdgeModel<TInteractiveCanvas, TInteractiveView> selectedEdgeModel, DistanceType distanceType, double geometryScale = 1)
         {
             selectedEdgeModel.GetEdgePoints(out Point[] edgePoints);
-            Point3D[] edgeRoundedPoints = edgePoints.ToArray3D();
+            Point3D[] edgeRoundedPoints = edgePoints.ToPoint3Ds();
             Point3D pointOnEdge = PointUtilities.GetNearestPointOnEdge(selectedVertexModel.Point.ToPoint3D(), edgeRoundedPoints, out Point3D _);
-            Point withoutRoundedPoint = pointOnEdge.ToPoint();
+            Point withoutRoundedPoint = pointOnEdge.ToHpsPoint();
             // Runs after the projection so that the nearest-point search below works from the
             // corrected position rather than the raw projection.
             withoutRoundedPoint = OperatorUtilities.GetAccurateCircleEdge(withoutRoundedPoint, edgePoints);

@@ -49,7 +49,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
 
             // SelectionPoint is assumed to be set here, because the note is only created after an
             // edge has been selected.
-            return Edge3DNoteModel.Create(InteractiveCanvas.GraphicsModel, linePoints.AsPoint3DArray(), _attachedEdgeModel.SelectionPoint!.Value.AsPoint3D(), initialPoint);
+            return Edge3DNoteModel.Create(InteractiveCanvas.GraphicsModel, linePoints.ToPoint3Ds(), _attachedEdgeModel.SelectionPoint!.Value.AsPoint3D(), initialPoint);
         }
 
         

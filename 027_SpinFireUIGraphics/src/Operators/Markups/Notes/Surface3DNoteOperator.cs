@@ -39,7 +39,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
             
             // The note is anchored at the surface point, and its label starts at the initial
             // point.
-            return Surface3DNoteModel.Create(InteractiveCanvas.Graphics3DModel, _selectedPointOnSurfaceModel.SelectionPoint.Value.AsPoint3D(), in initialPoint);
+            return Surface3DNoteModel.Create(InteractiveCanvas.Graphics3DModel, _selectedPointOnSurfaceModel.SelectionPoint.Value.ToPoint3D(), in initialPoint);
         }
         
         protected override Dictionary<SelectedItemModel<Interactive3DCanvas, Interactive3DView>, string> GetInformationMessageKeysBySelectedItemModel()
