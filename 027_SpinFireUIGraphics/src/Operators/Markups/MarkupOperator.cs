@@ -22,6 +22,7 @@ using SpinFire.UI.Graphics.Operators.Picking;
 using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.Views;
 using SpinFire.Visualize.Utilities;
+using OperatorUtilities = SpinFire.UI.Graphics.Utilities.OperatorUtilities;
 
 namespace SpinFire.UI.Graphics.Operators.Markups
 {

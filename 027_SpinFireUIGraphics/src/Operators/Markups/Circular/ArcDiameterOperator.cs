@@ -16,6 +16,7 @@ using SpinFire.UI.Graphics.Properties;
 using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.Views;
 using SpinFire.Visualize.Utilities;
+using OperatorUtilities = SpinFire.Graphics.Utilities.OperatorUtilities;
 
 namespace SpinFire.UI.Graphics.Operators.Markups.Circular
 {
@@ -62,7 +63,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Circular
             {
                 return ArcDimensionModel.CreateCircularArcDiameter(interactiveCanvas.GraphicsModel,
                                                                      circularArcProperties.Radius, selectedArcModel.DeltaAngle,
-                                                                     circularArcProperties.Center, edgePoints.ToPoint3DArray(), initialPoint,
+                                                                     circularArcProperties.Center, edgePoints.ToPoint3Ds(), initialPoint,
                                                                      selectedArcModel.SelectionPoint.ToPoint3D(), calculationType, showCenterPointCoordinates, scale);
             }
 
@@ -70,7 +71,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Circular
             {
                 return ArcDimensionModel.CreateEllipticalArcDiameter(interactiveCanvas.GraphicsModel,
                                                                      ellipticalArcProperties.MajorRadius, ellipticalArcProperties.MinorRadius,
-                                                                     selectedArcModel.DeltaAngle, ellipticalArcProperties.Center, edgePoints.ToPoint3DArray(),
+                                                                     selectedArcModel.DeltaAngle, ellipticalArcProperties.Center, edgePoints.ToPoint3Ds(),
                                                                      initialPoint, selectedArcModel.SelectionPoint.ToPoint3D(), ellipticalCalculationType, showCenterPointCoordinates, scale);
             }
 
@@ -98,7 +99,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Circular
             {
                 // Both the centre and the size are multiplied by the view scale. For example,
                 // radius 5 at scale 2 shows a diameter of 20.
-                InteractiveCanvas.GraphicsModel.ShowCircularArcDiameterPopup(arc2DProperties.Center.ToPoint() * (float)selectedGeometryViewData.Scale,
+                InteractiveCanvas.GraphicsModel.ShowCircularArcDiameterPopup(arc2DProperties.Center.ToHpsPoint() * (float)selectedGeometryViewData.Scale,
                                                                      arc2DProperties.Radius * 2 * selectedGeometryViewData.Scale, ((ArcOperatorOptions)Options).ShowCenterPointCoordinates);
             }
 
@@ -106,7 +107,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Circular
             {
                 // Each elliptical axis is doubled and scaled. For example, radii 3 and 2 at scale
                 // 1 show 6 and 4.
-                InteractiveCanvas.GraphicsModel.ShowEllipticalArcDiameterPopup(arc3DProperties.Center.ToPoint() * (float)selectedGeometryViewData.Scale,
+                InteractiveCanvas.GraphicsModel.ShowEllipticalArcDiameterPopup(arc3DProperties.Center.ToHpsPoint() * (float)selectedGeometryViewData.Scale,
                                                                   arc3DProperties.MajorRadius * 2 * selectedGeometryViewData.Scale, arc3DProperties.MinorRadius * 2 * selectedGeometryViewData.Scale, ((ArcOperatorOptions)Options).ShowCenterPointCoordinates);
             }
         }

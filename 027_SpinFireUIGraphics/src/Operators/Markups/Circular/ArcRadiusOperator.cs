@@ -15,6 +15,7 @@ using SpinFire.UI.Graphics.Properties;
 using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.Views;
 using SpinFire.Visualize.Utilities;
+using OperatorUtilities = SpinFire.Graphics.Utilities.OperatorUtilities;
 
 namespace SpinFire.UI.Graphics.Operators.Markups.Circular
 {
@@ -59,7 +60,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Circular
             {
                 return ArcDimensionModel.CreateCircularArcRadius(interactiveCanvas.GraphicsModel,
                                                                   circularArcProperties.Radius, selectedArcModel.DeltaAngle,
-                                                                  circularArcProperties.Center, edgePoints.ToPoint3DArray(), initialPoint,
+                                                                  circularArcProperties.Center, edgePoints.ToPoint3Ds(), initialPoint,
                                                                   selectedArcModel.SelectionPoint.ToPoint3D(), calculationType, showCenterPointCoordinates, scale);
             }
 
@@ -67,7 +68,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Circular
             {
                 return ArcDimensionModel.CreateEllipticalArcRadius(interactiveCanvas.GraphicsModel,
                                                                   ellipticalArcProperties.MajorRadius, ellipticalArcProperties.MinorRadius,
-                                                                  selectedArcModel.DeltaAngle, ellipticalArcProperties.Center, edgePoints.ToPoint3DArray(),
+                                                                  selectedArcModel.DeltaAngle, ellipticalArcProperties.Center, edgePoints.ToPoint3Ds(),
                                                                   initialPoint, selectedArcModel.SelectionPoint.ToPoint3D(), ellipticalCalculationType, showCenterPointCoordinates, scale);
             }
 
@@ -92,7 +93,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Circular
             if (_selectedArcModel.CircularArcProperties is { } arc2DProperties)
             {
                 // The radius is scaled but not doubled. For example, radius 5 at scale 2 shows 10.
-                InteractiveCanvas.GraphicsModel.ShowCircularArcRadiusPopup(arc2DProperties.Center.ToPoint() * (float)selectedGeometryViewData.Scale,
+                InteractiveCanvas.GraphicsModel.ShowCircularArcRadiusPopup(arc2DProperties.Center.ToHpsPoint() * (float)selectedGeometryViewData.Scale,
                                                                     arc2DProperties.Radius * selectedGeometryViewData.Scale, ((ArcOperatorOptions)Options).ShowCenterPointCoordinates);
             }
 
@@ -100,7 +101,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Circular
             {
                 // Each elliptical radius is scaled separately. For example, radii 3 and 2 at scale
                 // 2 show 6 and 4.
-                InteractiveCanvas.GraphicsModel.ShowEllipticalArcRadiusPopup(arc3DProperties.Center.ToPoint() * (float)selectedGeometryViewData.Scale,
+                InteractiveCanvas.GraphicsModel.ShowEllipticalArcRadiusPopup(arc3DProperties.Center.ToHpsPoint() * (float)selectedGeometryViewData.Scale,
                                                                      arc3DProperties.MajorRadius * selectedGeometryViewData.Scale,
                                                                      arc3DProperties.MinorRadius * selectedGeometryViewData.Scale,
                                                                      ((ArcOperatorOptions)Options).ShowCenterPointCoordinates);

@@ -19,6 +19,7 @@ using System.Windows;
 using Application = System.Windows.Application;
 using Point = System.Windows.Point;
 using Rect = System.Windows.Rect;
+using OperatorUtilities = SpinFire.Graphics.Utilities.OperatorUtilities;
 
 namespace SpinFire.UI.Graphics.Operators.Markups.Notes
 {
