@@ -121,15 +121,15 @@ namespace SpinFire.UI.Graphics.Models.PartPropertiesCharts
         {
             switch (attributesModel.Type)
             {
-                case MetadataType.Real:
+                case MetadataType.Double:
                     return new PartAttribute(attributesModel, typeof(double));
                 case MetadataType.DateTime:
                     return new PartAttribute(attributesModel, typeof(DateTime));
-                case MetadataType.Int:
+                case MetadataType.Integer:
                     return new PartAttribute(attributesModel, typeof(int));
-                case MetadataType.UInt:
+                case MetadataType.UnsignedInteger:
                     return new PartAttribute(attributesModel, typeof(uint));
-                case MetadataType.Bool:
+                case MetadataType.Boolean:
                     return new PartAttribute(attributesModel, typeof(bool));
                 default:
                     return new PartAttribute(attributesModel, typeof(string));
@@ -275,15 +275,15 @@ namespace SpinFire.UI.Graphics.Models.PartPropertiesCharts
             MetadataType type2 = PartAttributesByName[name].AttributesModel.Type;
             switch (type2)
             {
-                case MetadataType.Real:
+                case MetadataType.Double:
                     return double.TryParse(PartAttributesByName[name].AttributesModel.Value, out double resultDouble) ? resultDouble : 0.0;
-                case MetadataType.Bool:
+                case MetadataType.Boolean:
                     return bool.TryParse(PartAttributesByName[name].AttributesModel.Value, out bool resultBool) && resultBool;
                 case MetadataType.DateTime:
                     return DateTime.TryParse(PartAttributesByName[name].AttributesModel.Value, out DateTime resultDateTime) ? resultDateTime : DateTime.MinValue;
-                case MetadataType.Int:
+                case MetadataType.Integer:
                     return int.TryParse(PartAttributesByName[name].AttributesModel.Value, out int result) ? result : 0;
-                case MetadataType.UInt:
+                case MetadataType.UnsignedInteger:
                     // A parsed uint goes through int and back to uint, and the bits come out
                     // unchanged.
                     return (uint)(uint.TryParse(PartAttributesByName[name].AttributesModel.Value, out uint result2) ? ((int)result2) : 0);
