@@ -471,6 +471,11 @@ namespace HPS
         public static RGBColor Invalid() => new RGBColor(-1, -1, -1);
     }
 
+    public partial class SegmentKey
+    {
+        public CylinderKey InsertCylinder(Point[] in_points, float[] in_radii, Cylinder.Capping in_caps = Cylinder.Capping.Both) => InsertCylinder(new CylinderKit().SetPoints(in_points).SetRadii(in_radii).SetCaps(in_caps));
+    }
+
     /// <summary>
     /// Stand-in for the Sprocket scene tree: a tree of items over the stand-in's segment tree, each item
     /// adding its children (subsegments, includes, geometry) through AddChild when it is expanded.

@@ -402,7 +402,7 @@ namespace SpinFire.Graphics.Utilities
         }
 
         /// <summary>The section plane whose handle or plane lies under the point.</summary>
-        public static SectionPlaneGraphicsModel SelectSectionPlane(Graphics3DModel graphics3DModel, Graphics3DView graphics3DView, Point windowPoint, out Key markerKey)
+        public static SectionPlaneGraphicsModel SelectSectionPlane(Graphics3DModel graphics3DModel, Graphics3DView graphics3DView, Point windowPoint, out MarkerKey markerKey)
         {
             markerKey = null;
             if (!SelectAt(graphics3DView, windowPoint, Selection.Level.Entity, out var results)) return null;
@@ -411,7 +411,7 @@ namespace SpinFire.Graphics.Utilities
                 if (!item.ShowSelectedItem(out var key)) continue;
                 var plane = graphics3DModel.SectionCutModel.SectionPlaneGraphicsModels.FirstOrDefault(p => Contains(p.SegmentKey, key));
                 if (plane == null) continue;
-                markerKey = key;
+                markerKey = new MarkerKey(key);
                 return plane;
             }
             return null;

@@ -280,7 +280,7 @@ namespace SpinFire.UI.Graphics.Operators.Sectioning
 				Point mouseViewTranslationHerePlane = translationHere.ToHpsPoint();
 
 				// Transform input point
-				bChanged = DragMode == DragMode.rotate ? RotateSectionPlane(mouseViewTranslationHerePlane, in_state):
+				bChanged = DragMode == DragMode.DragRotate ? RotateSectionPlane(mouseViewTranslationHerePlane, in_state):
 					TranslateSectionPlane(ref mouseViewTranslationHerePlane, in_state);
 				SelectedSectionPlane.OnMouseMove();
 			}
