@@ -476,6 +476,11 @@ namespace HPS
         public CylinderKey InsertCylinder(Point[] in_points, float[] in_radii, Cylinder.Capping in_caps = Cylinder.Capping.Both) => InsertCylinder(new CylinderKit().SetPoints(in_points).SetRadii(in_radii).SetCaps(in_caps));
     }
 
+    public partial struct WindowPoint
+    {
+        public WindowPoint(Point in_point) : this(in_point.x, in_point.y, in_point.z) { }
+    }
+
     /// <summary>
     /// Stand-in for the Sprocket scene tree: a tree of items over the stand-in's segment tree, each item
     /// adding its children (subsegments, includes, geometry) through AddChild when it is expanded.

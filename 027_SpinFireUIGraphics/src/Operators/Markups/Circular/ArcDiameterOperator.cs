@@ -20,6 +20,8 @@ using OperatorUtilities = SpinFire.Graphics.Utilities.OperatorUtilities;
 
 namespace SpinFire.UI.Graphics.Operators.Markups.Circular
 {
+    using Resources = SpinFire.UI.Graphics.Properties.Resources;
+
     /// <summary>
     /// Measures the diameter of a circular or elliptical arc and shows a live preview popup while
     /// the arc is hovered.

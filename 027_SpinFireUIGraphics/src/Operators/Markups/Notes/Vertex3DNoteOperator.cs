@@ -17,6 +17,8 @@ using SpinFire.Visualize.Utilities;
 
 namespace SpinFire.UI.Graphics.Operators.Markups.Notes
 {
+    using Resources = SpinFire.UI.Graphics.Properties.Resources;
+
     /// <summary>
     /// Note operator that attaches a note to a picked vertex, or to a point typed in as
     /// coordinates, in world space.
