@@ -46,7 +46,7 @@ namespace SpinFire.UI.Graphics.Utilities
             
             graphicsView.PanBy(panVector, false);
 
-            if (!SpinFire.Graphics.Utilities.Math3DUtilities.AreNearlyEqual(startWorldPoint, previousStartWorldPoint, 1d))
+            if (!SpinFire.Graphics.Utilities.Math3DUtilities.Equal(startWorldPoint, previousStartWorldPoint, 1d))
             {
                 previousStartWorldPoint = startWorldPoint;
 

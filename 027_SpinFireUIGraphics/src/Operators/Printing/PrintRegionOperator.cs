@@ -55,7 +55,7 @@ namespace SpinFire.UI.Graphics.Operators.Printing
             var img = base.OnMouseUp(in_state);
 
             // A zero-size box, as from a plain click, opens no dialog and keeps the view as is.
-            if (!Math3DUtilities.SinglePointEquals(ZoomBox[0], ZoomBox[1]))
+            if (!Math3DUtilities.Equal(ZoomBox[0], ZoomBox[1]))
             {
                 _interactiveCanvas.GraphicsModel.PrintRegionDialog(ZoomBox[0], ZoomBox[1]);
                 var wp1 = new HPS.WorldPoint(_p1);

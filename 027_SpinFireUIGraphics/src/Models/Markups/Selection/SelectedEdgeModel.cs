@@ -133,7 +133,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
             // with the hovered edge.
             _subsegmentKey = MarkersSegmentKey.Subsegment();
             _subsegmentKey.GetVisibilityControl().SetEverything(false);
-            _subsegmentKey.GetStyleControl().PushNamed(SpinFire.Graphics.Managers.ResourceNames.GetStyleNameResource(SpinFire.Graphics.Managers.ResourceNames.Style.MarkerLine));
+            _subsegmentKey.GetStyleControl().PushNamed(SpinFire.Graphics.Managers.StyleManager.GetStyleName(SpinFire.Graphics.Managers.StyleManager.Style.HighlightedEdge));
             _lineKey = _subsegmentKey.InsertLine(Point.Origin(), Point.Origin());
         }
 
@@ -147,13 +147,13 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
             // click itself; the current style is flushed first so the two never stack.
             if (isPrepareToSelect)
             {
-                _subsegmentKey.GetStyleControl().Flush(SpinFire.Graphics.Managers.ResourceNames.GetStyleNameResource(SpinFire.Graphics.Managers.ResourceNames.Style.MarkerLine));
-                _subsegmentKey.GetStyleControl().PushNamed(SpinFire.Graphics.Managers.ResourceNames.GetStyleNameResource(SpinFire.Graphics.Managers.ResourceNames.Style.MarkerLinePick));
+                _subsegmentKey.GetStyleControl().Flush(SpinFire.Graphics.Managers.StyleManager.GetStyleName(SpinFire.Graphics.Managers.StyleManager.Style.HighlightedEdge));
+                _subsegmentKey.GetStyleControl().PushNamed(SpinFire.Graphics.Managers.StyleManager.GetStyleName(SpinFire.Graphics.Managers.StyleManager.Style.SelectedEdge));
             }
             else
             {
-                _subsegmentKey.GetStyleControl().Flush(SpinFire.Graphics.Managers.ResourceNames.GetStyleNameResource(SpinFire.Graphics.Managers.ResourceNames.Style.MarkerLinePick));
-                _subsegmentKey.GetStyleControl().PushNamed(SpinFire.Graphics.Managers.ResourceNames.GetStyleNameResource(SpinFire.Graphics.Managers.ResourceNames.Style.MarkerLine));
+                _subsegmentKey.GetStyleControl().Flush(SpinFire.Graphics.Managers.StyleManager.GetStyleName(SpinFire.Graphics.Managers.StyleManager.Style.SelectedEdge));
+                _subsegmentKey.GetStyleControl().PushNamed(SpinFire.Graphics.Managers.StyleManager.GetStyleName(SpinFire.Graphics.Managers.StyleManager.Style.HighlightedEdge));
             }
         }
         #endregion
@@ -200,24 +200,24 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                         // This is the first time we visit an edge
                         _visitedPoints.AddRange(linePoints);
                     }
-                    else if (Math3DUtilities.ArePointsEqual(linePoints[0], _visitedPoints[_visitedPoints.Count - 1], 1e-05))
+                    else if (Math3DUtilities.Equal(linePoints[0], _visitedPoints[_visitedPoints.Count - 1], 1e-05))
                     {
                         for (int i = 1; i < linePoints.Length; ++i)
                             _visitedPoints.Add(linePoints[i]);
                     }
-                    else if (Math3DUtilities.ArePointsEqual(linePoints[linePoints.Length - 1], _visitedPoints[_visitedPoints.Count - 1], 1e-05))
+                    else if (Math3DUtilities.Equal(linePoints[linePoints.Length - 1], _visitedPoints[_visitedPoints.Count - 1], 1e-05))
                     {
                         for (int i = linePoints.Length - 2; i >= 0; --i)
                             _visitedPoints.Add(linePoints[i]);
                     }
-                    else if (Math3DUtilities.ArePointsEqual(linePoints[0], _visitedPoints[0], 1e-05))
+                    else if (Math3DUtilities.Equal(linePoints[0], _visitedPoints[0], 1e-05))
                     {
                         // Inserting each point at index 0 in turn leaves the edge reversed before
                         // the chain start, which keeps the chain continuous.
                         for (int i = 1; i < linePoints.Length; ++i)
                             _visitedPoints.Insert(0, linePoints[i]);
                     }
-                    else if (Math3DUtilities.ArePointsEqual(linePoints[linePoints.Length - 1], _visitedPoints[0], 1e-05))
+                    else if (Math3DUtilities.Equal(linePoints[linePoints.Length - 1], _visitedPoints[0], 1e-05))
                     {
                         for (int i = linePoints.Length - 2; i >= 0; --i)
                             _visitedPoints.Insert(0, linePoints[i]);
@@ -301,7 +301,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
             DisposeSelectionItem();
             // Sets the item directly without the chaining modes and without touching highlighting.
             OperatorUtilities.SelectEdge(InteractiveCanvas.GraphicsModel, interactiveView.GraphicsView, mouseStateData.WindowPoint, out _selectionItem,
-                                            out _selectedComponent, out _highlightedKey, out _selectionPoint);
+                                            out _selectedComponent, out _highlightedKey, out _selectionPoint, out _);
         }
 
         protected override void Highlight(bool enable)

@@ -143,7 +143,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                 {
                     if (SelectionPoint.HasValue)
                     {
-                        if (Math3DUtilities.Compare(selectPoint, SelectionPoint.Value, 1e-05))
+                        if (Math3DUtilities.Equal(selectPoint, SelectionPoint.Value, 1e-05))
                         {
                             SelectedShellKey = shellKey;
                             SelectionPoint = selectPoint;

@@ -149,7 +149,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                     if (m_IsAutoClose && !SelectionFinished)
                     {
                         // Complete the selection automatially if the edge is closed.
-                        SelectionFinished = Math3DUtilities.IsIdentity(EdgeEndPoints[0], EdgeEndPoints[1], 1e-05);
+                        SelectionFinished = Math3DUtilities.Equal(EdgeEndPoints[0], EdgeEndPoints[1], 1e-05);
                     }
 
                     // With auto-complete on, VisitedPoints is left as filled by that step;

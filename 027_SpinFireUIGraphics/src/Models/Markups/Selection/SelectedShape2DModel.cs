@@ -41,7 +41,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
 
                 // Points closer than 1e-05 are skipped, so the scale never becomes zero. For
                 // example, (0,0) and (4,2) give scale 4×2 centred at (2,1).
-                if (!Math3DUtilities.IsIdentity(firstSelectedPoint, secondPoint, 1e-05))
+                if (!Math3DUtilities.Equal(firstSelectedPoint, secondPoint, 1e-05))
                 {
                     m_Shape2DGraphicsModel.IsVisible = true;
                     Vector delta = secondPoint - firstSelectedPoint;

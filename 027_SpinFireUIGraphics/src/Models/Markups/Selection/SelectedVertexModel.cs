@@ -78,7 +78,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         {
             // A click at the position last highlighted confirms that vertex without picking again;
             // the tolerance is in window coordinates.
-            if (_mouseStateOldPoint.IsEqualWithTolerance(mouseStateData.WindowPoint, 0.00001))
+            if (_mouseStateOldPoint.Equal(mouseStateData.WindowPoint, 0.00001))
             {
                 Highlight(false);
                 Select(true);
@@ -105,7 +105,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         {
             HPSPoint currentPoint = mouseStateData.WindowPoint;
             // Skips the pick when the pointer has not moved since the last successful highlight.
-            if (_mouseStateOldPoint.IsEqualWithTolerance(currentPoint, 0.00001)) 
+            if (_mouseStateOldPoint.Equal(currentPoint, 0.00001)) 
             {
                 return false; 
             }
