@@ -5,7 +5,7 @@ using SpinFire.Common;
 using SpinFire.Common.Properties;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Managers;
-using SpinFire.Graphics.Models.Export;
+using ExchangeExportModel = SpinFire.Graphics.Models.Export.ExchangeExportModel;
 using SpinFire.Graphics.Monitors.Logging;
 using SpinFire.UI.Graphics.Models.Export;
 

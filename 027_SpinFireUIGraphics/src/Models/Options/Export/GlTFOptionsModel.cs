@@ -7,6 +7,7 @@ using SpinFire.Common.Utilities;
 using SpinFire.Controls.Utilities;
 using SpinFire.Common;
 using SpinFire.Common.Properties;
+using GlTFExportModel = SpinFire.UI.Graphics.Models.Export.GlTFExportModel;
 
 
 namespace SpinFire.UI.Graphics.Models.Options.Export

@@ -15,6 +15,7 @@ using SpinFire.Drawing;
 using SpinFire.IO.Data;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.IO.Options.Export;
+using HardcopyExportModel = SpinFire.UI.Graphics.Models.Export.HardcopyExportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Export
 {

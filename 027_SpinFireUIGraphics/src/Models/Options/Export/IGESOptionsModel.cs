@@ -8,6 +8,7 @@ using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Export;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.UI.Graphics.Models.Export;
+using IGESExportModel = SpinFire.UI.Graphics.Models.Export.IGESExportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Export
 {

@@ -8,6 +8,7 @@ using SpinFire.Graphics.Models.Export;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.UI.Graphics.Models.Export;
 using System.Collections.Generic;
+using OBJExportModel = SpinFire.UI.Graphics.Models.Export.OBJExportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Export
 {

@@ -8,6 +8,7 @@ using SpinFire.Graphics.Models.Export;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.UI.Graphics.Models.Export;
 using System.Collections.Generic;
+using ParasolidExportModel = SpinFire.UI.Graphics.Models.Export.ParasolidExportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Export
 {

@@ -9,6 +9,7 @@ using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Export;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.UI.Graphics.Models.Export;
+using STLExportModel = SpinFire.UI.Graphics.Models.Export.STLExportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Export
 {

@@ -10,6 +10,7 @@ using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Export;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.UI.Graphics.Models.Export;
+using ThreeMFExportModel = SpinFire.UI.Graphics.Models.Export.ThreeMFExportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Export
 {

@@ -4,6 +4,7 @@ using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.UI.Graphics.Models.Import;
 using System.Collections.Generic;
+using CATIAV4ImportModel = SpinFire.UI.Graphics.Models.Import.CATIAV4ImportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Import
 {

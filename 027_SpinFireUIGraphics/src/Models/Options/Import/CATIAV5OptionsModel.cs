@@ -6,6 +6,7 @@ using SpinFire.IO.Options.Import;
 using SpinFire.UI.Graphics.Models.Import;
 using System.Collections.Generic;
 using SpinFire.IO.Options;
+using CATIAV5ImportModel = SpinFire.UI.Graphics.Models.Import.CATIAV5ImportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Import
 {

@@ -5,6 +5,7 @@ using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.UI.Graphics.Models.Import;
+using IDEASImportModel = SpinFire.UI.Graphics.Models.Import.IDEASImportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Import
 {

@@ -5,6 +5,7 @@ using SpinFire.IO.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.UI.Graphics.Models.Import;
 using System.Collections.Generic;
+using IGESImportModel = SpinFire.UI.Graphics.Models.Import.IGESImportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Import
 {

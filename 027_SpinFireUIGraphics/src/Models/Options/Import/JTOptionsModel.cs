@@ -5,6 +5,7 @@ using SpinFire.Graphics.Models.Import;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.UI.Graphics.Models.Import;
 using SpinFire.IO.Options.Import;
+using JTImportModel = SpinFire.UI.Graphics.Models.Import.JTImportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Import
 {

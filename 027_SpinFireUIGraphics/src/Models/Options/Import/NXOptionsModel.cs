@@ -6,6 +6,7 @@ using SpinFire.Graphics.Models.Import;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.UI.Graphics.Models.Import;
 using SpinFire.IO.Options.Import;
+using NXImportModel = SpinFire.UI.Graphics.Models.Import.NXImportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Import
 {

@@ -8,6 +8,7 @@ using SpinFire.IO.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.UI.Graphics.Models.Import;
 using STEPField = SpinFire.IO.Options.Import.STEPField;
+using STEPImportModel = SpinFire.UI.Graphics.Models.Import.STEPImportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Import
 {

@@ -5,6 +5,7 @@ using SpinFire.IO.Options.Import;
 using SpinFire.UI.Graphics.Models.Import;
 using SpinFire.Common.Interfaces;
 using System.Collections.Generic;
+using STEPXMLImportModel = SpinFire.UI.Graphics.Models.Import.STEPXMLImportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Import
 {

@@ -5,6 +5,7 @@ using SpinFire.Graphics.Models.Options;
 using System.Collections.Generic;
 using SpinFire.IO.Options;
 using SpinFire.UI.Graphics.Models.Import;
+using STLImportModel = SpinFire.UI.Graphics.Models.Import.STLImportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Import
 {

@@ -5,6 +5,7 @@ using SpinFire.Graphics.Models.Options;
 using System.Collections.Generic;
 using SpinFire.IO.Options;
 using SpinFire.UI.Graphics.Models.Import;
+using U3DImportModel = SpinFire.UI.Graphics.Models.Import.U3DImportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Import
 {

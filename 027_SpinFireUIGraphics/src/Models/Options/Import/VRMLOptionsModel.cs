@@ -5,6 +5,7 @@ using SpinFire.Graphics.Models.Options;
 using System.Collections.Generic;
 using SpinFire.IO.Options;
 using SpinFire.UI.Graphics.Models.Import;
+using VRMLImportModel = SpinFire.UI.Graphics.Models.Import.VRMLImportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Import
 {
