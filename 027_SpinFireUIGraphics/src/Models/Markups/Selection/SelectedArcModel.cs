@@ -4,6 +4,7 @@ using SpinFire.Graphics.Utilities.Circular;
 using SpinFire.IO.Data.Markups;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
+using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.Views;
 using SpinFire.Visualize.Utilities;
 
@@ -18,9 +19,6 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         where TInteractiveCanvas : InteractiveCanvas
         where TInteractiveView : InteractiveView
     {
-        /// <summary>Relative distance from the fitted circle (and its plane) that a point may keep.</summary>
-        private const double RelativeTolerance = 1e-3;
-
         private Point[] _edgePoints = new Point[0];
 
         /// <inheritdoc />
@@ -77,7 +75,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
             CircularArcProperties = null;
             DeltaAngle = 0;
             IsClosed = false;
-            if (points == null || !TryFitCircle(points.ToPoint3Ds(), out var center, out var radius, out var sweep, out var closed) || !Accepts(closed))
+            if (points == null || !ArcUtilities.TryFitCircle(points.ToPoint3Ds(), out var center, out var radius, out var sweep, out var closed) || !Accepts(closed))
             {
                 return false;
             }
@@ -85,70 +83,6 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
             CircularArcProperties = new CircularArcProperties(center, radius);
             DeltaAngle = sweep;
             IsClosed = closed;
-            return true;
-        }
-
-        /// <summary>
-        /// Fits the circle through three spread points of the polyline and checks that every point
-        /// lies on it, in its plane. The sweep adds the angles between neighbouring points.
-        /// </summary>
-        internal static bool TryFitCircle(Point3D[] points, out Point3D center, out double radius, out double sweep, out bool closed)
-        {
-            center = Point3D.Origin;
-            radius = 0;
-            sweep = 0;
-            closed = false;
-            int count = points.Length;
-            if (count < 3)
-            {
-                return false;
-            }
-
-            closed = points[0].DistanceTo(points[count - 1]) <= 1e-9 * Math.Max(1.0, (points[count / 2] - points[0]).Length());
-            int last = closed ? count - 1 : count;
-            if (last < 3)
-            {
-                return false;
-            }
-
-            var a = points[0];
-            var ab = points[last / 3] - a;
-            var ac = points[2 * last / 3] - a;
-            if (2 * last / 3 == last / 3 || 2 * last / 3 == 0)
-            {
-                return false;
-            }
-
-            var normal = ab.Cross(ac);
-            double normalLengthSquared = normal.LengthSquared();
-            if (normalLengthSquared <= 1e-24 * ab.LengthSquared() * ac.LengthSquared() || normalLengthSquared == 0)
-            {
-                return false;
-            }
-
-            center = a + (normal.Cross(ab) * ac.LengthSquared() + ac.Cross(normal) * ab.LengthSquared()) / (2 * normalLengthSquared);
-            radius = center.DistanceTo(a);
-            var unitNormal = normal.Normalize();
-            double tolerance = RelativeTolerance * radius;
-            for (int i = 0; i < count; i++)
-            {
-                var offset = points[i] - center;
-                if (Math.Abs(offset.Length() - radius) > tolerance || Math.Abs(offset.Dot(unitNormal)) > tolerance)
-                {
-                    return false;
-                }
-
-                if (i > 0)
-                {
-                    sweep += (points[i - 1] - center).AngleWith(offset);
-                }
-            }
-
-            if (closed)
-            {
-                sweep = 2 * Math.PI;
-            }
-
             return true;
         }
 
