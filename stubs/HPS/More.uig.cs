@@ -481,6 +481,57 @@ namespace HPS
         public WindowPoint(Point in_point) : this(in_point.x, in_point.y, in_point.z) { }
     }
 
+    /// <summary>The arcball helpers the orbit operators share.</summary>
+    public static partial class OperatorUtility
+    {
+        public enum ProjectedPlane { Plane_XY, Plane_YZ, Plane_XZ }
+
+        /// <summary>
+        /// Lifts a window point (x and y from -1 to 1) onto the unit sphere the arcball turns: inside
+        /// the unit circle it rises to z = sqrt(1 - x² - y²), outside it is pulled onto the rim.
+        /// </summary>
+        public static void ScreenToSphereMousePoint(Point in_point, out Vector out_sphere_pos)
+        {
+            float lengthSquared = in_point.x * in_point.x + in_point.y * in_point.y;
+            out_sphere_pos = lengthSquared <= 1
+                ? new Vector(in_point.x, in_point.y, (float)Math.Sqrt(1 - lengthSquared))
+                : new Vector(in_point.x, in_point.y, 0).Normalize();
+        }
+
+        /// <summary>
+        /// The share of a rotation about the unit axis that turns about the normal of the plane: the
+        /// axis's angle out of the plane over 90 degrees (1 when the axis is the plane's normal, 0 when
+        /// it lies in the plane).
+        /// </summary>
+        public static float CalculateAngleOrbitOnPlane(Vector in_axis, ProjectedPlane in_plane)
+        {
+            float length = in_axis.Length();
+            if (length == 0)
+            {
+                return 0;
+            }
+
+            float normalComponent = in_plane == ProjectedPlane.Plane_YZ ? in_axis.x : in_plane == ProjectedPlane.Plane_XZ ? in_axis.y : in_axis.z;
+            double angleOutOfPlane = Math.Asin(Math.Min(1.0, Math.Abs(normalComponent) / length));
+            return (float)(angleOutOfPlane / (Math.PI / 2));
+        }
+    }
+
+    /// <summary>Raised after a view's camera was changed directly (not through an operator).</summary>
+    public partial class CameraChangedEvent : Event
+    {
+        public CameraChangedEvent(View in_view) { view = in_view; }
+        public View view;
+    }
+
+    public partial class Event
+    {
+        private readonly ulong created = (ulong)Environment.TickCount;
+
+        /// <summary>When the event happened, in milliseconds (an input event keeps its own stamp).</summary>
+        public ulong GetTimeStamp() => this is InputEvent input ? input.TimeStamp : created;
+    }
+
     /// <summary>
     /// Stand-in for the Sprocket scene tree: a tree of items over the stand-in's segment tree, each item
     /// adding its children (subsegments, includes, geometry) through AddChild when it is expanded.
