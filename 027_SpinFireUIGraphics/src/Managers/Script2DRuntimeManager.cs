@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Drawing;
-using SpinFire.Graphics.Models.PlaneModel;
+using static SpinFire.Graphics.Models.PlaneModel;
 using SpinFire.Graphics.Models.Sectioning;
 using SpinFire.IO.Data.Primitives;
 using SpinFire.IO.Options.Visualization;

@@ -5,7 +5,7 @@ using SpinFire.Controls.Utilities;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Measurement;
-using SpinFire.Graphics.Models.PlaneModel;
+using static SpinFire.Graphics.Models.PlaneModel;
 using SpinFire.Graphics.Models.Sectioning;
 using SpinFire.Graphics.Utilities;
 using SpinFire.LinearAlgebra.Primitives;

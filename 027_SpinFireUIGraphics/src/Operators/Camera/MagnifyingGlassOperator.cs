@@ -8,7 +8,7 @@ using SpinFire.Graphics;
 using SpinFire.Graphics.Models;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.Visualize.Utilities;
-using HPS.Drawing;
+using static HPS.Drawing;
 using SpinFire.LinearAlgebra.Utilities;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;

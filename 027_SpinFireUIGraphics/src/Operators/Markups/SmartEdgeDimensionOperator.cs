@@ -21,7 +21,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SpinFire.Visualize.Utilities;
 using SpinFire.Visualize.CE.Utilities;
-using SpinFire.Graphics.Utilities.MarkupUtilities;
+using static SpinFire.Graphics.Utilities.MarkupUtilities;
 using SpinFire.Visualize.Builders.Linear;
 
 namespace SpinFire.UI.Graphics.Operators.Markups;

@@ -4,7 +4,7 @@ using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.AxisAlignedBoundingBoxTree;
 using SpinFire.Graphics.Models.Markups.Graphics;
-using SpinFire.Graphics.Models.Views.Serialization.GeometryData;
+using static SpinFire.Graphics.Models.Views.Serialization.GeometryData;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Views;
 using System;

@@ -3,7 +3,7 @@ using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.IO.Data.Markups.Linear;
-using SpinFire.IO.Data.Markups.Linear.PhysicalPropertiesData;
+using static SpinFire.IO.Data.Markups.Linear.PhysicalPropertiesData;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Operators.Markups.Linear.Options;
