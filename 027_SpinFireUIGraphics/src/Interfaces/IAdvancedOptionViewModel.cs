@@ -9,7 +9,7 @@ namespace SpinFire.UI.Graphics.Interfaces
     /// Implement this interface only if developer wants to use the existing
     /// <see cref="T:SpinFire.Graphics.Models.Options.Category" />s declared in <see cref="T:SpinFire.Graphics.Models.Options.Category" />'s children
     /// </summary>
-    public interface IAdvancedOptionViewModel
+    public interface IAdvancedOptionViewModel : IOptionPanelViewModel
     {
         /// <summary>
         /// Both members are nullable and settable, so consumers must check for null before use.

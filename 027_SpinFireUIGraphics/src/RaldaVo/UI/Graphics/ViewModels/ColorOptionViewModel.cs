@@ -5,6 +5,7 @@ using System.Windows.Media;
 using Caliburn.Micro;
 using SpinFire.Controls.ColorPicker;
 using SpinFire.Graphics.Interfaces;
+using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Models.Options;
 
 namespace SpinFire.UI.Graphics.ViewModels
