@@ -282,7 +282,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
                     break;
 
                 case SmartSurfaceMeasurement.MinimumDistanceSurfaceToArcCenter:
-                    SelectedItems[2] = new SelectedConnectionPointModel<Interactive3DCanvas, Interactive3DView>(InteractiveCanvas, HighlightingSegmentKey);
+                    SelectedItems[2] = new SelectedArcsAndCirclesModel<Interactive3DCanvas, Interactive3DView>(InteractiveCanvas, HighlightingSegmentKey);
                     break;
             }
 
@@ -402,8 +402,8 @@ namespace SpinFire.UI.Graphics.Operators.Markups
                         DistanceType);
 
                 case SmartSurfaceMeasurement.MinimumDistanceSurfaceToArcCenter:
-                    SelectedConnectionPointModel<Interactive3DCanvas, Interactive3DView> selectedConnectionPointModel = (SelectedConnectionPointModel<Interactive3DCanvas, Interactive3DView>)SelectedItems[2];
-                    return MinimumDistanceArcCenterToSurfaceOperator.CreateMinimumDistanceArcCenterToSurfaceModel(InteractiveCanvas.Graphics3DModel,
+                    SelectedArcsAndCirclesModel<Interactive3DCanvas, Interactive3DView> selectedConnectionPointModel = (SelectedArcsAndCirclesModel<Interactive3DCanvas, Interactive3DView>)SelectedItems[2];
+                    return MinimumDistanceArcCenterToSurfaceOperator.Create(InteractiveCanvas.Graphics3DModel,
                         initialPoint, selectedConnectionPointModel, SelectedItems[0] as SelectedPointOnSurfaceModel, DistanceType);
             }
             return null;

@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using HPS;
+using SpinFire.Graphics;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;
