@@ -30,16 +30,16 @@ namespace SpinFire.UI.Graphics.Utilities
             switch (axisType)
             {
                 case AxisType.X:
-                    axis = Axis.X;
+                    axis = Axis.XAxis;
                     return true;
                 case AxisType.Y:
-                    axis = Axis.Y;
+                    axis = Axis.YAxis;
                     return true;
                 case AxisType.Z:
-                    axis = Axis.Z;
+                    axis = Axis.ZAxis;
                     return true;
                 default:
-                    axis = Axis.X;
+                    axis = Axis.XAxis;
                     return false;
             }
         }

@@ -151,7 +151,7 @@ namespace SpinFire.UI.Graphics.Operators.Camera
             // The position is only shifted for orthographic Drawing views; otherwise only the
             // target moves.
             newCamera.SetTarget(newCameraTarget - vectorToMove);
-            if (_graphicsModel.Type == DocumentType.Drawing &&
+            if (_graphicsModel.Type == DocumentType.Document2D &&
                 ((Graphics3DView)_graphicsView).CameraProjectionMode == CameraProjection.Orthographic)
                 newCamera.SetPosition(newCameraPosition - vectorToMove);
 
@@ -286,7 +286,7 @@ namespace SpinFire.UI.Graphics.Operators.Camera
             SubwindowKit subwindowKit = new SubwindowKit().SetSubwindow(_subwindowBounds, Subwindow.Type.Standard).SetBackground(Subwindow.Background.Transparent);
             _magnifyingGlassSegmentKey.SetSubwindow(subwindowKit).IncludeSegment(_graphicsModel.ModelSegmentKey);
             _magnifyingGlassSegmentKey.IncludeSegment(_graphicsView.HighlightingMarkupKey);
-            if (_graphicsModel.Type == DocumentType.Drawing)
+            if (_graphicsModel.Type == DocumentType.Document2D)
             {
                 var view = (Graphics3DView) _graphicsView;
                 _magnifyingGlassSegmentKey.IncludeSegment(view.SectionSegmentKey);

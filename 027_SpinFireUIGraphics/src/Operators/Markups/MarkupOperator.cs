@@ -176,7 +176,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
 
 		public virtual string DisplayNamePostfixResourceKey => IsUsedForMeasurement ? "Measurement" : null;
 
-		public bool IsConnectedTo3DModel => InteractiveCanvas.GraphicsModel.Type == DocumentType.Graphics3D;
+		public bool IsConnectedTo3DModel => InteractiveCanvas.GraphicsModel.Type == DocumentType.Document3D;
 
 		public virtual bool LockInformationPanel => false;
 

@@ -121,7 +121,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
                 {
                     // Shape handles exist only in the 2D (Dwg) view, so the cast below relies on
                     // this document type check.
-                    if (InteractiveCanvas.GraphicsModel.Type == DocumentType.Dwg)
+                    if (InteractiveCanvas.GraphicsModel.Type == DocumentType.Document2D)
                     {
                         var interactive2DView = (Interactive2DView)InteractiveView;
                         // While a shape or stamp operator owns the view, handles are left
@@ -194,7 +194,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
             // In 2D canvas only - check if the scene is being dragged/panned. If not, dispose any active shape handles if the selected markup is different than the target of the shape handles
             if (inState.GetActiveEvent().CurrentButton.Left())
             {
-                if (InteractiveCanvas.GraphicsModel.Type == DocumentType.Dwg)
+                if (InteractiveCanvas.GraphicsModel.Type == DocumentType.Document2D)
                 {
                     var interactive2DView = (Interactive2DView)InteractiveView;
                     // Handles are dismissed only when another markup or empty space was clicked,

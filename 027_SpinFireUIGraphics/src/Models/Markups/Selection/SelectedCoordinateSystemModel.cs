@@ -37,15 +37,15 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
 
             if (isHighlight)
             {
-                SelectedCoordinateSystem.HighlightAxis(SpinFire.IO.Data.Primitives.Axis.X);
-                SelectedCoordinateSystem.HighlightAxis(SpinFire.IO.Data.Primitives.Axis.Y);
-                SelectedCoordinateSystem.HighlightAxis(SpinFire.IO.Data.Primitives.Axis.Z);
+                SelectedCoordinateSystem.HighlightAxis(SpinFire.IO.Data.Primitives.Axis.XAxis);
+                SelectedCoordinateSystem.HighlightAxis(SpinFire.IO.Data.Primitives.Axis.YAxis);
+                SelectedCoordinateSystem.HighlightAxis(SpinFire.IO.Data.Primitives.Axis.ZAxis);
             }
             else
             {
-                SelectedCoordinateSystem.UnhighlightAxis(SpinFire.IO.Data.Primitives.Axis.X);
-                SelectedCoordinateSystem.UnhighlightAxis(SpinFire.IO.Data.Primitives.Axis.Y);
-                SelectedCoordinateSystem.UnhighlightAxis(SpinFire.IO.Data.Primitives.Axis.Z);
+                SelectedCoordinateSystem.UnhighlightAxis(SpinFire.IO.Data.Primitives.Axis.XAxis);
+                SelectedCoordinateSystem.UnhighlightAxis(SpinFire.IO.Data.Primitives.Axis.YAxis);
+                SelectedCoordinateSystem.UnhighlightAxis(SpinFire.IO.Data.Primitives.Axis.ZAxis);
             }
         }
         #endregion

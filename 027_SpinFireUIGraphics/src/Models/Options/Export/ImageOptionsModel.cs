@@ -132,7 +132,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
         /// </summary>
         public void GetVectorizedSizesFromDefault(double currentWidth, double currentHeight, out double convertedWidth, out double convertedHeight)
         {
-            if (_graphicsModel.Type is DocumentType.Type2D)
+            if (_graphicsModel.Type is DocumentType.Document2D)
             {
                 LengthUnit gteUnitsType = LengthUnit.Inches;
                 convertedWidth = _graphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(currentWidth, gteUnitsType);
@@ -151,7 +151,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
         /// </summary>
         public void GetDefaultSizesFromVectorized(double currentWidth, double currentHeight, out double convertedWidth, out double convertedHeight)
         {
-            if (_graphicsModel.Type is DocumentType.Type2D)
+            if (_graphicsModel.Type is DocumentType.Document2D)
             {
                 LengthUnit gteUnitsType = LengthUnit.Inches;
                 convertedWidth = GraphicsModel.ConvertLengthFromSpecifiedToDefaultUnit(currentWidth, gteUnitsType);

@@ -80,7 +80,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             // edges themselves.
             List<Point> points = _selectedEdgesModel.VisitedPoints;
 
-            if (InteractiveCanvas.GraphicsModel.Type == DocumentType.Graphics2D)
+            if (InteractiveCanvas.GraphicsModel.Type == DocumentType.Document2D)
             {
                 // In 2D the enclosed area is that of the convex hull of the visited points, so a
                 // concave boundary reports the hull's larger area; if the hull cannot be built, no
@@ -103,7 +103,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
                 return null;
             }
 
-            if (InteractiveCanvas.GraphicsModel.Type == DocumentType.Graphics3D)
+            if (InteractiveCanvas.GraphicsModel.Type == DocumentType.Document3D)
             {
                 Graphics3DModel graphics3DModel = InteractiveCanvas.GraphicsModel as Graphics3DModel;
                 // The same list is passed to the fitter and to the markup so both use identical
@@ -141,7 +141,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             MeasurementDisplayNameResourceKey = nameof(MeasurementType.BoundaryAreaByEdges);
 
             // The reverse path that closes the boundary is drawn only in 2D documents.
-            bool drawProjectionLine = interactiveCanvas.GraphicsModel.Type == DocumentType.Graphics2D;
+            bool drawProjectionLine = interactiveCanvas.GraphicsModel.Type == DocumentType.Document2D;
 
             this._selectedEdgesModel = new SelectedSequenceOfEdgeModel<TInteractiveCanvas, TInteractiveView>(
                 interactiveCanvas,

@@ -77,7 +77,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
             : base(events, interactiveCanvas)
         {
             // A drawing document uses the 2D label; any other document type uses the 3D one.
-            MeasurementDisplayNameResourceKey = interactiveCanvas.GraphicsModel.Type == DocumentType.Drawing ? "Edge2DNote" : "Edge3DNote";
+            MeasurementDisplayNameResourceKey = interactiveCanvas.GraphicsModel.Type == DocumentType.Document2D ? "Edge2DNote" : "Edge3DNote";
 
             _attachedEdgeModel = new SelectedEdgeModel<TInteractiveCanvas, TInteractiveView>(interactiveCanvas, HighlightingSegmentKey);
         }

@@ -66,7 +66,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
         {
             // A drawing document uses its own label; any other document type gets the 3D note
             // label.
-            MeasurementDisplayNameResourceKey = interactiveCanvas.GraphicsModel.Type == DocumentType.Drawing ? "DrawingNote" : "Note3D";
+            MeasurementDisplayNameResourceKey = interactiveCanvas.GraphicsModel.Type == DocumentType.Document2D ? "DrawingNote" : "Note3D";
 
             _selectedPointModel = new SelectedPointModel<TInteractiveCanvas, TInteractiveView>(interactiveCanvas, HighlightingSegmentKey);
         }

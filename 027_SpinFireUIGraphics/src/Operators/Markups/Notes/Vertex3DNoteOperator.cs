@@ -61,7 +61,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
             : base(events, interactiveCanvas, Coordinate.Space.World)
         {
             // The same operator serves 2D and 3D documents; only the display name differs.
-            MeasurementDisplayNameResourceKey = interactiveCanvas.GraphicsModel.Type == DocumentType.TwoDimension ?
+            MeasurementDisplayNameResourceKey = interactiveCanvas.GraphicsModel.Type == DocumentType.Document2D ?
                 nameof(Resources.Vertex2DNote) : nameof(Resources.Vertex3DNote);
             _selectedVertexModel = new SelectedVertexModel<TInteractiveCanvas, TInteractiveView>(interactiveCanvas, HighlightingSegmentKey, true);
         }

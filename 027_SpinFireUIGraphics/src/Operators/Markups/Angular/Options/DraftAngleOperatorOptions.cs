@@ -15,7 +15,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Angular.Options
         public DraftAngleOperatorOptions()
         {
             // The default draft axis is Z.
-            AxisDirection = Axis.Z;
+            AxisDirection = Axis.ZAxis;
         }
     }
 }
