@@ -2,11 +2,8 @@ using HPS;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Layouts;
-using SpinFire.Graphics.Markups;
-using SpinFire.Graphics.UI;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.LinearAlgebra.Primitives;
-using SpinFire.Math;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Models.Localization;
 using SpinFire.UI.Graphics.Models.Markups;
@@ -17,20 +14,17 @@ using SpinFire.UI.Graphics.Operators.Camera;
 using SpinFire.UI.Graphics.Operators.Layout;
 using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.Views;
-using SpinFire.Graphics.Interfaces.Localization;
 using SpinFire.UI.Graphics.Messages;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using Caliburn.Micro;
-using HPS.CSUtility;
 using SpinFire.Common.Interfaces;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
 using static SpinFire.IO.Data.Markups.Linear.PhysicalPropertiesData;
 using System.Collections.Generic;
 using SpinFire.IO.Data.Markups.Sectioning;
-using SpinFire.Graphics.UI.Operators;
 
 namespace SpinFire.UI.Graphics.Canvases
 {

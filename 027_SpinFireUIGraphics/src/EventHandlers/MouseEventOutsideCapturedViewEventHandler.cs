@@ -2,7 +2,6 @@ using HPS;
 using SpinFire.Graphics;
 using SpinFire.Graphics.EventHandlers;
 using SpinFire.Graphics.Events;
-using SpinFire.Graphics.Nodes;
 using SpinFire.UI.Graphics.EventArguments;
 
 namespace SpinFire.UI.Graphics.EventHandlers

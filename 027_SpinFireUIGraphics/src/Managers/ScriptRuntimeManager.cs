@@ -4,7 +4,6 @@ using SpinFire.Common.Utilities;
 using SpinFire.Controls.Utilities;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models;
-using SpinFire.Graphics.Models.Measurement;
 using static SpinFire.Graphics.Models.PlaneModel;
 using SpinFire.Graphics.Models.Sectioning;
 using SpinFire.Graphics.Utilities;

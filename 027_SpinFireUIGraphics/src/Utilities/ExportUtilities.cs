@@ -6,7 +6,6 @@ using SpinFire.Common.Properties;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Managers;
 using ExchangeExportModel = SpinFire.Graphics.Models.Export.ExchangeExportModel;
-using SpinFire.Graphics.Monitors.Logging;
 using SpinFire.UI.Graphics.Models.Export;
 
 namespace SpinFire.UI.Graphics.Utilities

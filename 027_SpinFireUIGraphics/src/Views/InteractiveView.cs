@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using SpinFire.Graphics;
-using SpinFire.Graphics.LoadBalancers;
 using SpinFire.UI.Graphics.Operators.Camera;
 using SpinFire.UI.Graphics.Operators.Selection;
 

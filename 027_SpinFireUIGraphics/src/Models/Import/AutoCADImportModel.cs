@@ -8,7 +8,6 @@ using SpinFire.Graphics.Models.Import;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
-using SpinFire.IO.ViewFactory;
 using SpinFire.UI.Graphics.Models.Options.Import;
 using SpinFire.UI.Graphics.Models.Visualization;
 using SpinFire.UI.Graphics.Models.Visualization.Graphics;

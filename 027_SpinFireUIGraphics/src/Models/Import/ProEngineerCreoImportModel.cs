@@ -1,12 +1,8 @@
 using System.Drawing;
 using SpinFire.Common.Models;
-using SpinFire.Graphics.Controllers;
 using SpinFire.Graphics.Models;
-using SpinFire.Graphics.Models.ImportExport;
-using SpinFire.IO.Data.Import.BRepAndTessellationData;
 using SpinFire.IO.Options.Import;
 using SpinFire.UI.Graphics.Models.Options.Import;
-using CacheBehaviors = SpinFire.Drawing.CacheBehaviors;
 using ImportModel = SpinFire.Graphics.Models.Import.ImportModel;
 
 namespace SpinFire.UI.Graphics.Models.Import

@@ -1,9 +1,5 @@
 using SpinFire.UI.Graphics.Models.Options.Import;
-using CacheBehaviors = SpinFire.Drawing.CacheBehaviors;
-using SpinFire.Graphics.Controllers;
 using SpinFire.Graphics.Models;
-using SpinFire.Graphics.Models.ImportExport;
-using SpinFire.IO.Data.Import.BRepAndTessellationData;
 using SpinFire.IO.Options.Import;
 using ImportModel = SpinFire.Graphics.Models.Import.ImportModel;
 

@@ -1,11 +1,7 @@
 using SpinFire.UI.Graphics.Models.Options.Import;
-using CacheBehaviors = SpinFire.Drawing.CacheBehaviors;
 using System.Drawing;
 using SpinFire.Common.Models;
-using SpinFire.Graphics.Controllers;
 using SpinFire.Graphics.Models;
-using SpinFire.Graphics.Models.ImportExport;
-using SpinFire.IO.Data.Import.BRepAndTessellationData;
 using SpinFire.IO.Options.Import;
 using ImportModel = SpinFire.Graphics.Models.Import.ImportModel;
 

@@ -1,5 +1,4 @@
 using SpinFire.Graphics.Interfaces;
-using SpinFire.Graphics.Options;
 
 namespace SpinFire.UI.Graphics.Models.Options
 {

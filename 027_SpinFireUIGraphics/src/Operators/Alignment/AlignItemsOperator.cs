@@ -11,7 +11,6 @@ using SpinFire.UI.Graphics.Models.Markups.Selection;
 using SpinFire.UI.Graphics.Models.MinMax;
 using SpinFire.UI.Graphics.Operators.Alignment.Options;
 using SpinFire.UI.Graphics.Operators.Markups;
-using SpinFire.Localization.Extensions;
 using SpinFire.Visualize.Utilities;
 using HPS;
 

@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;
-using SpinFire.Localization.Extensions;
 using SpinFire.UI.Graphics.Helpers.MinMax;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Models.Markups.Selection;

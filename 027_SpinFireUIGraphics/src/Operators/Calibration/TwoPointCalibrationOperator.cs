@@ -4,7 +4,6 @@ using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Transactions;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;
-using SpinFire.Localization.Extensions;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
 using SpinFire.UI.Graphics.Models.MinMax;

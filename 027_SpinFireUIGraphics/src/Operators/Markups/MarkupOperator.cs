@@ -5,7 +5,6 @@ using System.Linq;
 using Caliburn.Micro;
 using HPS;
 using SpinFire.Common.Managers;
-using SpinFire.Exchange.Operators;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models.Markups;

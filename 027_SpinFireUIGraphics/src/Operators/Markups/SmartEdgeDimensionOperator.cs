@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Angular;
-using SpinFire.IO.Data.Markups.Common;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
@@ -20,9 +19,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SpinFire.Visualize.Utilities;
-using SpinFire.Visualize.CE.Utilities;
 using static SpinFire.Graphics.Utilities.MarkupUtilities;
-using SpinFire.Visualize.Builders.Linear;
 
 namespace SpinFire.UI.Graphics.Operators.Markups;
 

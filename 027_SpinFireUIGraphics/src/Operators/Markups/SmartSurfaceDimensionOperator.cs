@@ -1,5 +1,4 @@
 using SpinFire.Graphics.Models.Markups.Graphics;
-using SpinFire.Graphics.UI.Enums;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
@@ -8,7 +7,6 @@ using SpinFire.UI.Graphics.Operators.Markups.Angular.Options;
 using SpinFire.UI.Graphics.Operators.Markups.Linear;
 using SpinFire.UI.Graphics.Operators.Markups.Linear.Options;
 using SpinFire.UI.Graphics.Views;
-using SpinFire.Controls.Wpf.Enums;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using HPS;
 using SpinFire.Graphics;
-using SpinFire.Graphics.Observers;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Observers;
 using SpinFire.UI.Graphics.Views;

@@ -1,7 +1,6 @@
 using HPS;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models.Markups.Graphics;
-using SpinFire.Math;
 using SpinFire.UI.Graphics.Canvases;
 
 namespace SpinFire.UI.Graphics.Models.Markups.Selection

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using HPS;
 using SpinFire.Graphics;
-using SpinFire.Graphics.Models.Markup;
 using SpinFire.Graphics.Models.Markups.Graphics;
-using SpinFire.Graphics.Observers;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Observers;
 using SpinFire.UI.Graphics.Views;

@@ -4,7 +4,6 @@ using SpinFire.Controls.MessageBox;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Managers;
 using SpinFire.Graphics.Utilities;
-using SpinFire.Graphics.Utilities.Extensions;
 using SpinFire.LinearAlgebra.Utilities;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Views;

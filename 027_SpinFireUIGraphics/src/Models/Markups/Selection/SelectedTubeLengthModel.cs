@@ -12,7 +12,6 @@ using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;
-using SpinFire.LinearAlgebra.Data;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Views;

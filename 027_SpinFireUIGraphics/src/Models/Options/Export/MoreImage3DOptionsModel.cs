@@ -10,13 +10,7 @@ using SpinFire.UI.Graphics.Models;
 using SpinFire.UI.Graphics.Models.Export;
 using System.Windows;
 using System.Windows.Media.Effects;
-using SpinFire.Drawing.Effects;
-using SpinFire.Drawing.Effects.Filters.Blurs;
 using SpinFire.Graphics.Utilities;
-using DashStyle = SpinFire.IO.Options.Graphics.Annotations.Shapes.DashStyle;
-using HatchStyle = SpinFire.IO.Options.Graphics.Annotations.Shapes.HatchStyle;
-using LineCap = SpinFire.IO.Options.Graphics.Annotations.Shapes.LineCap;
-using LineStyle = SpinFire.IO.Options.Graphics.Annotations.Shapes.LineStyle;
 
 namespace SpinFire.UI.Graphics.Models.Options.Export
 {

@@ -1,6 +1,4 @@
 using SpinFire.Common.Interfaces;
-using SpinFire.Controls.Arguments;
-using SpinFire.Controls.Data;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.UI.Graphics.Models.Import;

@@ -1,6 +1,4 @@
 using Caliburn.Micro;
-using SpinFire.Exchange.BRepModel;
-using SpinFire.Exchange.Tessellation;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Import;
 using SpinFire.Graphics.Models.Options;

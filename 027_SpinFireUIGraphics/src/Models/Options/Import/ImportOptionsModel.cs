@@ -6,7 +6,6 @@ using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Import;
 using SpinFire.Graphics.Models.Options;
-using SpinFire.IO.Import;
 using SpinFire.IO.Options;
 using SpinFire.IO.Options.Import;
 

@@ -4,7 +4,6 @@ using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Widgets.Grips;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Widgets.Grips;
 using SpinFire.UI.Graphics.Properties;

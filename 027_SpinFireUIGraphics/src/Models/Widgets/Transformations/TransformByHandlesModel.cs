@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using HPS;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Widgets.Grips;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
 using SpinFire.UI.Graphics.Models.Widgets.Grips;

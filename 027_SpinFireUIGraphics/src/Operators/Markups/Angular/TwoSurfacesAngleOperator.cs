@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
 using HPS;
-using SpinFire.Common.Conversion;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Utilities;

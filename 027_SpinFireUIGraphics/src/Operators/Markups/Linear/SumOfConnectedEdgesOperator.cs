@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using HPS;
-using SpinFire.Graphics.Graph;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;

@@ -3,7 +3,6 @@ using HPS;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Models.Assembly;
-using SpinFire.Graphics.Graph;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;

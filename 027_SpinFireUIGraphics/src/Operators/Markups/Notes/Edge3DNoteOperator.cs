@@ -3,7 +3,6 @@ using Caliburn.Micro;
 using HPS;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Markups.Definitions;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Caliburn.Micro;
 using HPS;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Markups.Definitions;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;

@@ -5,7 +5,6 @@ using HPS;
 using SpinFire.Controls.Utilities;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Markups.Definitions;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
