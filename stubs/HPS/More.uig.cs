@@ -532,6 +532,34 @@ namespace HPS
         public ulong GetTimeStamp() => this is InputEvent input ? input.TimeStamp : created;
     }
 
+    public partial class SelectabilityControl
+    {
+        public SelectabilityControl SetMarkers(bool in_state) => SetMarkers(in_state ? Selectability.Value.On : Selectability.Value.Off);
+        public SelectabilityControl UnsetMarkers() => Unset("Markers");
+    }
+
+    public partial struct PixelPoint
+    {
+        public PixelPoint(Point in_point) : this(in_point.x, in_point.y, in_point.z) { }
+    }
+
+    public static partial class Search
+    {
+        /// <summary>The search types a key of the given kind is found under.</summary>
+        internal static Type[] TypesOf(HPS.Type in_kind) => kinds.Where(kv => kv.Value == in_kind).Select(kv => kv.Key).ToArray();
+    }
+
+    public partial class SearchResultsIterator
+    {
+        public Search.Type[] GetResultTypes() => Search.TypesOf(GetItem().Type());
+    }
+
+    public partial class SelectionControl
+    {
+        /// <summary>Selects what lies in a window-space rectangle (the stand-in's renderer hits nothing).</summary>
+        public ulong SelectByArea(Rectangle in_area, SelectionOptionsKit in_options, out SelectionResults out_results) { out_results = new SelectionResults(); return 0; }
+    }
+
     /// <summary>
     /// Stand-in for the Sprocket scene tree: a tree of items over the stand-in's segment tree, each item
     /// adding its children (subsegments, includes, geometry) through AddChild when it is expanded.

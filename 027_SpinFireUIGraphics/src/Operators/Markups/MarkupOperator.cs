@@ -439,7 +439,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
 		/// </summary>
 		protected virtual void DrawMarkup(Point? initialPoint = null)
 		{
-			MarkupModel = CreateMarkup(initialPoint.GetValueOrDefault(_lastPoint).GetVector());
+			MarkupModel = CreateMarkup(initialPoint.GetValueOrDefault(_lastPoint).ToPoint3D());
 
 			if (MarkupModel != null)
 			{

@@ -145,12 +145,12 @@ namespace SpinFire.UI.Graphics.Operators.Markups
                     m_markup.SetOverlay(true);
                     // The picked depth is kept so every later cursor position is projected onto
                     // the same window depth, keeping the markup in its plane.
-                    m_depth = selectedPoint.Value.z;
+                    m_depth = selectedPoint.z;
                     var translationBeforeMove = m_markup.MarkupData.Translation;
                     m_translationBeforeMove = translationBeforeMove.ToHpsVector();
                     // The drag origin is stored in the markup's own space so move deltas can be
                     // applied directly with Translate.
-                    InteractiveView.GraphicsView.KeyPath.ConvertCoordinate(Coordinate.Space.InnerWindow, (Point)selectedPoint.Value, m_markup.MarkupSpace, out m_previousPoint);
+                    InteractiveView.GraphicsView.KeyPath.ConvertCoordinate(Coordinate.Space.InnerWindow, (Point)selectedPoint, m_markup.MarkupSpace, out m_previousPoint);
                 }
             }
             // Reset on every press; it becomes true only after a real move, which decides whether

@@ -19,8 +19,6 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         where TInteractiveCanvas : InteractiveCanvas
         where TInteractiveView : InteractiveView
     {
-        private Point[] _edgePoints = new Point[0];
-
         /// <inheritdoc />
         public override string InformationMessageResourceKey => "PickCircleOrArcToMeasure";
 
@@ -48,10 +46,11 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         /// <summary>
         /// Hands out the points of the edge last picked or hovered, and takes its circle from them.
         /// </summary>
-        public bool GetEdgePoints(out Point[] points)
+        public new bool GetEdgePoints(out Point[] points)
         {
-            points = (Point[])_edgePoints.Clone();
-            return FitEdge(_edgePoints);
+            bool found = base.GetEdgePoints(out points);
+            points = points ?? new Point[0];
+            return FitEdge(points) && found;
         }
 
         /// <summary>Whether a fitted edge is taken; a subclass narrows this (full circles only, for instance).</summary>
@@ -61,13 +60,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         protected override bool SelectEdge(TInteractiveCanvas interactiveCanvas, TInteractiveView interactiveView, Point windowPoint, out SelectionItem selectionItem,
             out Component component, out Key key, out Point[] points)
         {
-            if (!base.SelectEdge(interactiveCanvas, interactiveView, windowPoint, out selectionItem, out component, out key, out points) || !FitEdge(points))
-            {
-                return false;
-            }
-
-            _edgePoints = (Point[])points.Clone();
-            return true;
+            return base.SelectEdge(interactiveCanvas, interactiveView, windowPoint, out selectionItem, out component, out key, out points) && FitEdge(points);
         }
 
         private bool FitEdge(Point[] points)

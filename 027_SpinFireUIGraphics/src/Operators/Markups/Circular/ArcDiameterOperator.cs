@@ -64,7 +64,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Circular
             if (selectedArcModel.CircularArcProperties is { } circularArcProperties && selectedArcModel.CalculationType is { } calculationType)
             {
                 return ArcDimensionModel.CreateCircularArcDiameter(interactiveCanvas.GraphicsModel,
-                                                                     circularArcProperties.Radius, selectedArcModel.DeltaAngle,
+                                                                     circularArcProperties.Radius, selectedArcModel.DeltaAngle * circularArcProperties.Radius,
                                                                      circularArcProperties.Center, edgePoints.ToPoint3Ds(), initialPoint,
                                                                      selectedArcModel.SelectionPoint.ToPoint3D(), calculationType, showCenterPointCoordinates, scale);
             }

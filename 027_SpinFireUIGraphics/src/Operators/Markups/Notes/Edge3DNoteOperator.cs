@@ -38,7 +38,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
             // at the selection point.
             if (_isCoordinateDefinedMarkup)
             {
-                return Vertex3DNoteModel.Create(InteractiveCanvas.GraphicsModel, initialPoint, _attachedEdgeModel.SelectionPoint!.Value.AsPoint3D());
+                return Vertex3DNoteModel.Create(InteractiveCanvas.GraphicsModel, initialPoint, _attachedEdgeModel.SelectionPoint.ToPoint3D());
             }
             
             // The edge's points are read only for a picked edge and are stored on the note with
@@ -48,7 +48,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
 
             // SelectionPoint is assumed to be set here, because the note is only created after an
             // edge has been selected.
-            return Edge3DNoteModel.Create(InteractiveCanvas.GraphicsModel, linePoints.ToPoint3Ds(), _attachedEdgeModel.SelectionPoint!.Value.AsPoint3D(), initialPoint);
+            return Edge3DNoteModel.Create(InteractiveCanvas.GraphicsModel, linePoints.ToPoint3Ds(), _attachedEdgeModel.SelectionPoint.ToPoint3D(), initialPoint);
         }
 
         
