@@ -560,6 +560,11 @@ namespace HPS
         public ulong SelectByArea(Rectangle in_area, SelectionOptionsKit in_options, out SelectionResults out_results) { out_results = new SelectionResults(); return 0; }
     }
 
+    public partial class WindowInfoControl
+    {
+        public bool ShowWindowSize(out float out_width, out float out_height) { bool ok = ShowWindowSize(out uint width, out uint height); out_width = width; out_height = height; return ok; }
+    }
+
     /// <summary>
     /// Stand-in for the Sprocket scene tree: a tree of items over the stand-in's segment tree, each item
     /// adding its children (subsegments, includes, geometry) through AddChild when it is expanded.

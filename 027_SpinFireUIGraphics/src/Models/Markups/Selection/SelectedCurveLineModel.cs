@@ -70,7 +70,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
 
         public override void SetPreviewLineWidth(float lineWidth, Line.SizeUnits sizeUnits = Line.SizeUnits.Pixels)
         {
-            _lineGraphicsModel.SetParameters(lineWidth, CapStyle.None, CapStyle.None, LinePattern.Solid);
+            _lineGraphicsModel.SetParameters(lineWidth, CapStyle.NoCap, CapStyle.NoCap, SpinFire.IO.Data.Markups.Shapes.LinePattern.SolidLine);
         }
 
         public override void Reset()
