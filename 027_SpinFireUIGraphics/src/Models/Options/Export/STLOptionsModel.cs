@@ -140,7 +140,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
                 // The chord height fields are re-evaluated when the tessellation level changes as
                 // well, because the level lists them as dependents and their enabled state must
                 // follow the chord limit type rather than be left as the level change set it.
-                _tessellationChordHeightRatioOptionModel.IsEnabled = _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.HeightRatio;
+                _tessellationChordHeightRatioOptionModel.IsEnabled = _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.Ratio;
                 _tessellationChordHeightLimitOptionModel.IsEnabled = _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.Height;
             }
 
@@ -148,7 +148,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
             // Height; for any other limit type both stay disabled.
             if (changedOptionModel == _tessellationChordLimitTypeOptionModel)
             {
-                _tessellationChordHeightRatioOptionModel.IsEnabled = _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.HeightRatio;
+                _tessellationChordHeightRatioOptionModel.IsEnabled = _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.Ratio;
                 _tessellationChordHeightLimitOptionModel.IsEnabled = _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.Height;
             }
         }
@@ -204,7 +204,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
 
             // Initial enabled state mirrors the logic in UpdateDependencies and is applied here
             // because no change event fires while the dialog is being built.
-            _tessellationChordHeightRatioOptionModel.IsEnabled = _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.HeightRatio;
+            _tessellationChordHeightRatioOptionModel.IsEnabled = _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.Ratio;
             _tessellationChordHeightLimitOptionModel.IsEnabled = _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.Height;
         }
     }

@@ -218,7 +218,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
                 _tessellationChordLimitTypeOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.NewValue;
                 // The chord fields need both retention off and the matching limit type, so at most
                 // one of them is enabled at a time.
-                _tessellationChordHeightRatioOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.NewValue && _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.HeightRatio;
+                _tessellationChordHeightRatioOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.NewValue && _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.Ratio;
                 _tessellationChordHeightLimitOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.NewValue && _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.Height;
                 this._accurateTessellationOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.NewValue;
                 this._tessellationUseCurvatureOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.NewValue && this._accurateTessellationOptionModel.NewValue;
@@ -229,7 +229,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
             // is disabled otherwise.
             if (changedOptionModel == _tessellationChordLimitTypeOptionModel)
             {
-                _tessellationChordHeightRatioOptionModel.IsEnabled = _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.HeightRatio;
+                _tessellationChordHeightRatioOptionModel.IsEnabled = _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.Ratio;
                 _tessellationChordHeightLimitOptionModel.IsEnabled = _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.Height;
             }
 
@@ -349,7 +349,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
             _tessellationLevelOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.Value;
             this._tessellationAngleToleranceOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.Value;
             _tessellationChordLimitTypeOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.Value;
-            _tessellationChordHeightRatioOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.Value && _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.HeightRatio;
+            _tessellationChordHeightRatioOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.Value && _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.Ratio;
             _tessellationChordHeightLimitOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.Value && _tessellationChordLimitTypeOptionModel.NewValue == TessellationChordLimit.Height;
             this._accurateTessellationOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.Value;
             this._tessellationUseCurvatureOptionModel.IsEnabled = !_retainCurrentTessellationLevelOptionModel.Value && this._accurateTessellationOptionModel.NewValue;

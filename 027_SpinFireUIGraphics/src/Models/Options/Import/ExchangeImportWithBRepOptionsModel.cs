@@ -150,7 +150,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                 // Enabled states are set once here from the starting values, because
                 // UpdateDependencies only runs after a change.
                 tessellationChordHeightRatio.IsEnabled = tessellationChordLimitType.NewValue == TessellationChordLimit.Ratio;
-                tessellationChordHeightLimit.IsEnabled = tessellationChordLimitType.NewValue == TessellationChordLimit.HeightLimit;
+                tessellationChordHeightLimit.IsEnabled = tessellationChordLimitType.NewValue == TessellationChordLimit.Height;
                 tessellationUseCurvature.IsEnabled = accurateTessellation.NewValue;
                 tessellationGridAligned.IsEnabled = accurateTessellation.NewValue;
                 // Stitch length follows grid alignment, not accurate tessellation directly.
@@ -210,12 +210,12 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                 // Only the chord height field that matches the limit type is editable, and at most
                 // one of them is.
                 tessellationChordHeightRatio.IsEnabled = tessellationChordLimitType.NewValue == TessellationChordLimit.Ratio;
-                tessellationChordHeightLimit.IsEnabled = tessellationChordLimitType.NewValue == TessellationChordLimit.HeightLimit;
+                tessellationChordHeightLimit.IsEnabled = tessellationChordLimitType.NewValue == TessellationChordLimit.Height;
             }
             if (changedOptionModel == tessellationChordLimitType)
             {
                 tessellationChordHeightRatio.IsEnabled = tessellationChordLimitType.NewValue == TessellationChordLimit.Ratio;
-                tessellationChordHeightLimit.IsEnabled = tessellationChordLimitType.NewValue == TessellationChordLimit.HeightLimit;
+                tessellationChordHeightLimit.IsEnabled = tessellationChordLimitType.NewValue == TessellationChordLimit.Height;
             }
             if (changedOptionModel == sew)
             {
