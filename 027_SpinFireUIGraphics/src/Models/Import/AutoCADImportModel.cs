@@ -56,10 +56,10 @@ namespace SpinFire.UI.Graphics.Models.Import
                 case AutoCADRenderModelType.Auto:
                     return Application.Current.TryFindResource("Auto");
 
-                case AutoCADRenderModelType._3D:
+                case AutoCADRenderModelType.Space3D:
                     return Application.Current.TryFindResource("Space3D");
 
-                case AutoCADRenderModelType.Paper:
+                case AutoCADRenderModelType.PaperSpace:
                     return Application.Current.TryFindResource("PaperSpace");
 
                 default:

@@ -235,7 +235,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
                 // Units is read from the unit option, which is already built at this point; that
                 // is why unit creation comes before this block.
                 LengthUnit lengthUnit;
-                lengthUnit = Units == HardcopyUnits.Inches ? LengthUnit.Inch : LengthUnit.Millimeter;
+                lengthUnit = Units == HardcopyUnits.Inches ? LengthUnit.Inches : LengthUnit.Millimeters;
                 width = (float)_graphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(width, lengthUnit);
                 height = (float)_graphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(height, lengthUnit);
             }
