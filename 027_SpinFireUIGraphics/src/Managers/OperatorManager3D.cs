@@ -44,6 +44,7 @@ namespace SpinFire.UI.Graphics.Managers
         internal readonly PickEdgeWithResultOperator<Canvas, View> _pickEdgeOperatorRParameters;
         internal readonly PickSurfaceWithResultOperator _pickSurfaceOperatorRParameters;
         internal readonly PickWindowSelectOperator _windowSelect3DOperatorParameters;
+        internal readonly PickCircleOperator _pickCircleOperatorParameters;
         internal readonly PhysicalPropertiesOperator _physicalPropertiesOperatorParameters;
         internal readonly ProjectionAreaOperator _projectionAreaOperatorParameters;
         internal readonly SectionCutDimensionOperator _sectionCutDimensionOperatorParameters;
@@ -127,6 +128,7 @@ namespace SpinFire.UI.Graphics.Managers
             _pickEdgeOperatorRParameters = Markup<PickEdgeWithResultOperator<Canvas, View>>(events, canvas, view, operators);
             _pickSurfaceOperatorRParameters = Markup<PickSurfaceWithResultOperator>(events, canvas, view, operators);
             _windowSelect3DOperatorParameters = Markup<PickWindowSelectOperator>(events, canvas, view, operators);
+            _pickCircleOperatorParameters = Markup<PickCircleOperator>(events, canvas, view, operators);
             _physicalPropertiesOperatorParameters = Markup<PhysicalPropertiesOperator>(events, canvas, view, operators);
             _projectionAreaOperatorParameters = Markup<ProjectionAreaOperator>(events, canvas, view, operators);
             _sectionCutDimensionOperatorParameters = Markup<SectionCutDimensionOperator>(events, canvas, view, operators);

@@ -26,6 +26,17 @@ namespace SpinFire.UI.Graphics.Views
         }
 
         /// <summary>
+        /// Starts the circle pick; the handler and target are stored on the shared pick-circle operator first,
+        /// as for the window select.
+        /// </summary>
+        internal void PickCircle(IPickOperatorEventHandler pickOperatorEventHandler, IPickCircleTarget target)
+        {
+            _operatorManager._pickCircleOperatorParameters.OperatorEventHandler = pickOperatorEventHandler;
+            _operatorManager._pickCircleOperatorParameters.Target = target;
+            _operatorManager.BeginOperator(typeof(PickCircleOperator));
+        }
+
+        /// <summary>
         /// The parameters are written onto one shared parameter object, so a second call before the
         /// operator reads them overwrites the first call's values.
         /// </summary>

@@ -64,6 +64,13 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             set => _physicalPropertiesCalculationData = value;
         }
 
+		/// <summary>The markup the calculation belongs to (recalculation replaces it).</summary>
+		public MarkupModel Markup
+		{
+			get => _markupModel;
+			set => _markupModel = value;
+		}
+
 		public SelectedMaterial[] SelectedMaterials
         {
             get => _selectedMaterials;
