@@ -27,7 +27,7 @@ namespace HPS
 
     public static partial class Material
     {
-        public enum Type { None, Texture, RGBColor, RGBAColor, MaterialIndex, MaterialKit, InterpolatedTexture, InterpolatedIndex, Kit = MaterialKit, ModulatedTexture, CubeMapName, ModulatedCubeMap }
+        public enum Type { None, Texture, RGBColor, RGBAColor, MaterialIndex, MaterialKit, InterpolatedTexture, InterpolatedIndex, Kit = MaterialKit, ModulatedTexture = 8, CubeMapName, ModulatedCubeMap }
         public enum Channel { DiffuseColor, DiffuseTexture }
 
         public static partial class Texture
