@@ -327,8 +327,8 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 				int hashCode = 31;
 				// The type is boxed so Combine hashes it as an object, matching Equals, which
 				// compares both the type and the item.
-				hashCode = HashGenerator.Combine(hashCode, (object)_selectedItemType);
-				return HashGenerator.Combine(hashCode, _item);
+				hashCode = HashCodeUtilities.CombineObject(hashCode, (object)_selectedItemType);
+				return HashCodeUtilities.CombineObject(hashCode, _item);
 			}
 
 			/// <summary>
