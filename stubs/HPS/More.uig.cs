@@ -98,11 +98,9 @@ namespace HPS
     {
         internal MaterialPaletteDefinition(Node n) : base(n) { }
         public MaterialPaletteDefinition() { }
-        public void Show(out MaterialKit[] out_kits) { out_kits = (node?.Data as MaterialPaletteKit)?.Kits.Select(k => (MaterialKit)k.Copy()).ToArray() ?? new MaterialKit[0]; }
+        /// <summary>The material kits the palette holds (under its node's "Kits").</summary>
+        public void Show(out MaterialKit[] out_kits) { out_kits = node?.Attrs.TryGetValue("Kits", out var kits) == true ? ((MaterialKit[])kits).Select(k => (MaterialKit)k.Copy()).ToArray() : new MaterialKit[0]; }
     }
-
-    /// <summary>The material kits a palette definition holds.</summary>
-    internal class MaterialPaletteKit : Kit { public MaterialKit[] Kits = new MaterialKit[0]; }
 
     public partial class CubeMapDefinition : Definition
     {
