@@ -15,6 +15,7 @@ using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Messages;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
 using SpinFire.UI.Graphics.Operators.Markups.Linear;
+using SpinFire.UI.Graphics.Operators.Markups.Notes;
 using SpinFire.UI.Graphics.Operators.Markups.Notes.Options;
 using SpinFire.UI.Graphics.Operators.Markups.Options;
 using SpinFire.UI.Graphics.Operators.Picking;

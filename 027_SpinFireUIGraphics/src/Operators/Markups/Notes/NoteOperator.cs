@@ -63,7 +63,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
                 }
 
                 var endCharacterRect = _noteModel.GetEndCharacterRect(_interactiveViewActivatedMeasurement.GraphicsView);
-                endCharacterRect.LimitWithin(new Point(0, 0), new Point(InteractiveCanvas.GraphicsModel.ViewControl.Width, InteractiveCanvas.GraphicsModel.ViewControl.Height));
+                Math3DUtilities.LimitWithin(ref endCharacterRect, new Point(0, 0), new Point(InteractiveCanvas.GraphicsModel.ViewControl.Width, InteractiveCanvas.GraphicsModel.ViewControl.Height));
 
                 return endCharacterRect;
             }
