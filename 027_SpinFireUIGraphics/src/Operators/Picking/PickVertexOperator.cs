@@ -61,7 +61,7 @@ namespace SpinFire.UI.Graphics.Operators.Picking
 
             // Snapping is on, so picks snap to nearby vertices rather than taking arbitrary
             // surface points.
-            _selectedVertexModel = new SelectedVertexModel<Interactive3DCanvas, Interactive3DView>(interactive3DCanvas, HighlightingSegmentKey, isSnappable:true);
+            _selectedVertexModel = new SelectedVertexModel<Interactive3DCanvas, Interactive3DView>(interactive3DCanvas, HighlightingSegmentKey);
         }
         #endregion Constructor
     }
