@@ -13,6 +13,7 @@ using SpinFire.Common.Properties;
 using SpinFire.Graphics.Utilities;
 using SpinFire.UI.Graphics.Messages;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 
 namespace SpinFire.UI.Graphics.Models.Widgets.Transformations
 {
