@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
+using ColorUtilities = SpinFire.Common.Utilities.ColorUtilities;
 
 namespace SpinFire.UI.Graphics.Models.Options
 {

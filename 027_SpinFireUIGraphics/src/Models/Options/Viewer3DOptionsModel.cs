@@ -9,6 +9,7 @@ using SpinFire.UI.Graphics.Models.Options.Visualization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ColorUtilities = SpinFire.Common.Utilities.ColorUtilities;
 
 namespace SpinFire.UI.Graphics.Models.Options
 {

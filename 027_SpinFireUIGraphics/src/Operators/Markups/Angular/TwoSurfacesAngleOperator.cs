@@ -8,9 +8,11 @@ using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups;
 using SpinFire.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Utilities;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
 using SpinFire.UI.Graphics.Views;
+using Plane = SpinFire.LinearAlgebra.Primitives.Plane;
 #pragma warning disable CS0618
 
 namespace SpinFire.UI.Graphics.Operators.Markups.Angular

@@ -182,7 +182,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 
 						if (assemblyItem.Type == AssemblyItemModel.AssemblyItemType.ViewItem)
 						{
-							selectedAnnotations.Add(((ViewItemModel)assemblyItem).AnnotationPMIItemModel);
+							selectedAnnotations.Add(((SpinFire.Graphics.Models.Assembly.ViewItemModel)assemblyItem).AnnotationPMIItemModel);
 							continue;
 						}
 
