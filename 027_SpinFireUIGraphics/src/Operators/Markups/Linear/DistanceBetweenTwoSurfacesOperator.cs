@@ -72,12 +72,12 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             this._normalOnSurfaceModel1 = new SelectedNormalOnSurfaceModel(
                 interactive3DCanvas,
                 HighlightingSegmentKey,
-                disableSurfaceHighlight: true);
+                highlightSelectedSurface: false);
 
             this._normalOnSurfaceModel2 = new SelectedNormalOnSurfaceModel(
                 interactive3DCanvas,
                 HighlightingSegmentKey,
-                disableSurfaceHighlight: true);
+                highlightSelectedSurface: false);
         }
     }
 }
