@@ -4,6 +4,7 @@ using SpinFire.Common.Models;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
+using SpinFire.Graphics.Models.Import;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {

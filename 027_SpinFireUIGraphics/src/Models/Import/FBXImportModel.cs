@@ -1,6 +1,7 @@
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
+using SpinFire.Graphics.Models.Import;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {
