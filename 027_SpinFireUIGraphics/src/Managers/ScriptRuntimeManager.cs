@@ -288,13 +288,13 @@ namespace SpinFire.UI.Graphics.Managers
 
             shellSegment
                 .GetMaterialMappingControl()
-                .SetFaceColor(faceColor.ToRGBAColor());
+                .SetFaceColor(faceColor.RGBAColorFromColor());
 
             if (edgeColor.HasValue)
             {
                 shellSegment
                     .GetMaterialMappingControl()
-                    .SetEdgeColor(edgeColor.Value.ToRGBAColor());
+                    .SetEdgeColor(edgeColor.Value.RGBAColorFromColor());
             }
 
             // Per-face colours and visibilities below need the shell key, so they can only be
@@ -346,7 +346,7 @@ namespace SpinFire.UI.Graphics.Managers
                 .SetLines(Selectability.Value.On);
 
             lineSegment.GetMaterialMappingControl()
-                .SetLineColor(color.ToRGBAColor());
+                .SetLineColor(color.RGBAColorFromColor());
 
             lineSegment.GetLineAttributeControl().SetWeight(width);
 
@@ -607,7 +607,7 @@ namespace SpinFire.UI.Graphics.Managers
             // reports the empty-path message.
             Execute.OnUIThread(() =>
             {
-                path = Controls.FileFolderPicker.FileFolderPicker.SaveFile(GraphicsModel.FilePath.AppendFileExtension(".jpeg"), null, null, Common.Utilities.FileFiltersUtilities.ImageExportFilter);
+                path = Controls.FileFolderPicker.FileFolderPicker.SaveFile(IOUtilities.AppendFileExtension(GraphicsModel.FilePath, ".jpeg"), null, null, Common.Utilities.FileFiltersUtilities.ImageExportFilter);
             });
 
             return ExportImage(path, width, height);
@@ -675,7 +675,7 @@ namespace SpinFire.UI.Graphics.Managers
             // CheckPath runs on the path before the extension is added.
             if (!path.EndsWith(".ACT3D", StringComparison.InvariantCultureIgnoreCase))
             {
-                path = path.AppendFileExtension(".ACT3D");
+                path = IOUtilities.AppendFileExtension(path, ".ACT3D");
             }
 
             return await MainViewModel.SaveFile(path, replaceExistingFile) ? string.Format(Application.Current.TryFindResource("SaveFileSuccess").ToString(), path) : string.Format(Application.Current.TryFindResource("SaveFileFailed").ToString(), path);

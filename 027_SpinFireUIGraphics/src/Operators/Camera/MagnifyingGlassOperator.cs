@@ -334,7 +334,7 @@ namespace SpinFire.UI.Graphics.Operators.Camera
         /// <summary>
         /// Update the background color of the <see cref="MagnifyingGlassOperator"/> to be accordingly with GraphicsModel.
         /// </summary>
-        public void UpdateBackgroundColor() => _magnifyingGlassBackgroundSegmentKey.GetMaterialMappingControl().SetFaceColor(_graphicsModel.WindowBackgroundColor.ToRGBAColor());
+        public void UpdateBackgroundColor() => _magnifyingGlassBackgroundSegmentKey.GetMaterialMappingControl().SetFaceColor(ColorUtilities.RGBAColorFromColor(_graphicsModel.WindowBackgroundColor));
 
         /// <summary>
         /// Returns the background color of material mapping control for the <see cref="MagnifyingGlassOperator"/>.

@@ -114,7 +114,7 @@ namespace SpinFire.UI.Graphics.Operators.Picking
 
             _selectedPolylineModel = new SelectedPolylineModel<Interactive3DCanvas, Interactive3DView>(
                 interactive3DCanvas, HighlightingSegmentKey, highlightOnSelected: false, freeform: false);
-            var markupLineColor = interactive3DCanvas.Graphics3DModel.MarkupLineColor.ColorToRgbaColor();
+            var markupLineColor = SpinFire.Graphics.Utilities.ColorUtilities.RGBAColorFromColor(interactive3DCanvas.Graphics3DModel.MarkupLineColor);
             _universalLineModel = new UniversalLineModel(HighlightingSegmentKey);
             _universalLineModel.SetLineColor(markupLineColor);
             // The line is two pixels wide whatever the zoom, and its colour follows the markup
