@@ -78,14 +78,14 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 					_eventAggregator.PublishOnUIThread(item.ItemSelectedMessage);
 				}
 				else
-					_eventAggregator.PublishOnUIThread(new GraphicsViewSelectedMessage());
+					_eventAggregator.PublishOnUIThread(new GraphicsViewSelectedMessage(true));
 				return true;
 			}
 			// Markups, section planes and section profiles return false, so the caller goes on to
 			// handle them as a normal click.
 			if (item != null)
 				return false;
-			_eventAggregator.PublishOnUIThread(new GraphicsViewSelectedMessage());
+			_eventAggregator.PublishOnUIThread(new GraphicsViewSelectedMessage(true));
 			return true;
 		}
 
@@ -134,7 +134,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 			{
 				// A right click on empty space or on a different item selects the graphics view
 				// itself instead of clearing the selection, so the menu opens for the view.
-				_eventAggregator.PublishOnUIThread(new GraphicsViewSelectedMessage());
+				_eventAggregator.PublishOnUIThread(new GraphicsViewSelectedMessage(true));
 				return true; // do not update the UI if a context menu will be shown.
 			}
 			return false; // returning false will mean we update the UI.
