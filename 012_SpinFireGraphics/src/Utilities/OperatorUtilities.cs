@@ -335,10 +335,9 @@ namespace SpinFire.Graphics.Utilities
             => branch.Children.FirstOrDefault(child => child.Key != null && child.Key.GetInstanceID() == key.GetInstanceID()) ?? branch;
 
         /// <summary>Adds the faces of the branch item drawn by the key to the items selected.</summary>
-        public static void GetAssociatedFaces(AssemblyBranchItemModel branch, Key key, ref List<AssemblyItemModel> selectedAssemblyItems)
+        public static void GetAssociatedFaces(AssemblyBranchItemModel branch, Key key, ref HashSet<AssemblyItemModel> selectedAssemblyItems)
         {
-            var face = GetAssociatedFace(branch, key);
-            if (!selectedAssemblyItems.Contains(face)) selectedAssemblyItems.Add(face);
+            selectedAssemblyItems.Add(GetAssociatedFace(branch, key));
         }
 
         public static MarkupModel GetMarkup(Key key, GraphicsModel graphicsModel, bool includeCoordinateSystems = false)

@@ -233,7 +233,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 
 				if (selectedAnnotations.Count > 0)
 				{
-					_events.PublishOnUIThread(new AnnotationItemMultiSelectMessage(selectedAnnotations.ToList(), reverseSelection));
+					_events.PublishOnUIThread(new AnnotationItemMultiSelectMessage(selectedAnnotations.ToList(), reverseSelection, false, true));
 				}
 
 				if (selectedMarkups.Count > 0)
