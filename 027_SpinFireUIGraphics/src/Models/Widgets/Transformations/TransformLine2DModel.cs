@@ -110,6 +110,16 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Transformations
 
             _isUpdatingGeometry = false;
         }
+        /// <summary>
+        /// The grips are placed relative to the line's position: its insert point moved by its
+        /// translation (the markup is drawn there).
+        /// </summary>
+        protected override void ResetGeometryData()
+        {
+            var insertPoint = _target.InsertPoint;
+            _currentPosition = new Point((float)insertPoint.X, (float)insertPoint.Y, (float)insertPoint.Z) + _target.Translation;
+        }
+
         private void GripMoved(object sender, Grip2DMovedEventArgs e)
         {
             // A locked target ignores grip drags completely.
