@@ -338,10 +338,9 @@ namespace SpinFire.Graphics.Utilities
             => branch.Children.FirstOrDefault(child => child.Key != null && child.Key.GetInstanceID() == key.GetInstanceID()) ?? branch;
 
         /// <summary>Adds the faces of the branch item drawn by the key to the items selected.</summary>
-        public static void GetAssociatedFaces(AssemblyBranchItemModel branch, Key key, ref List<AssemblyItemModel> selectedAssemblyItems)
+        public static void GetAssociatedFaces(AssemblyBranchItemModel branch, Key key, ref HashSet<AssemblyItemModel> selectedAssemblyItems)
         {
-            var face = GetAssociatedFace(branch, key);
-            if (!selectedAssemblyItems.Contains(face)) selectedAssemblyItems.Add(face);
+            selectedAssemblyItems.Add(GetAssociatedFace(branch, key));
         }
 
         public static MarkupModel GetMarkup(Key key, GraphicsModel graphicsModel, bool includeCoordinateSystems = false)
@@ -405,7 +404,7 @@ namespace SpinFire.Graphics.Utilities
         }
 
         /// <summary>The section plane whose handle or plane lies under the point.</summary>
-        public static SectionPlaneGraphicsModel SelectSectionPlane(Graphics3DModel graphics3DModel, Graphics3DView graphics3DView, Point windowPoint, out Key markerKey)
+        public static SectionPlaneGraphicsModel SelectSectionPlane(Graphics3DModel graphics3DModel, Graphics3DView graphics3DView, Point windowPoint, out MarkerKey markerKey)
         {
             markerKey = null;
             if (!SelectAt(graphics3DView, windowPoint, Selection.Level.Entity, out var results)) return null;
@@ -414,7 +413,7 @@ namespace SpinFire.Graphics.Utilities
                 if (!item.ShowSelectedItem(out var key)) continue;
                 var plane = graphics3DModel.SectionCutModel.SectionPlaneGraphicsModels.FirstOrDefault(p => Contains(p.SegmentKey, key));
                 if (plane == null) continue;
-                markerKey = key;
+                markerKey = new MarkerKey(key);
                 return plane;
             }
             return null;

@@ -5,8 +5,7 @@ using SpinFire.Common;
 using SpinFire.Common.Properties;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Managers;
-using SpinFire.Graphics.Models.Export;
-using SpinFire.Graphics.Monitors.Logging;
+using ExchangeExportModel = SpinFire.Graphics.Models.Export.ExchangeExportModel;
 using SpinFire.UI.Graphics.Models.Export;
 
 namespace SpinFire.UI.Graphics.Utilities

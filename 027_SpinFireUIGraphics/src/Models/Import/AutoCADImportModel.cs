@@ -8,7 +8,6 @@ using SpinFire.Graphics.Models.Import;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
-using SpinFire.IO.ViewFactory;
 using SpinFire.UI.Graphics.Models.Options.Import;
 using SpinFire.UI.Graphics.Models.Visualization;
 using SpinFire.UI.Graphics.Models.Visualization.Graphics;
@@ -57,10 +56,10 @@ namespace SpinFire.UI.Graphics.Models.Import
                 case AutoCADRenderModelType.Auto:
                     return Application.Current.TryFindResource("Auto");
 
-                case AutoCADRenderModelType._3D:
+                case AutoCADRenderModelType.Space3D:
                     return Application.Current.TryFindResource("Space3D");
 
-                case AutoCADRenderModelType.Paper:
+                case AutoCADRenderModelType.PaperSpace:
                     return Application.Current.TryFindResource("PaperSpace");
 
                 default:

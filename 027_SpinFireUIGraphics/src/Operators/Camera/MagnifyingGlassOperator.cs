@@ -8,7 +8,7 @@ using SpinFire.Graphics;
 using SpinFire.Graphics.Models;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.Visualize.Utilities;
-using HPS.Drawing;
+using static HPS.Drawing;
 using SpinFire.LinearAlgebra.Utilities;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
@@ -151,7 +151,7 @@ namespace SpinFire.UI.Graphics.Operators.Camera
             // The position is only shifted for orthographic Drawing views; otherwise only the
             // target moves.
             newCamera.SetTarget(newCameraTarget - vectorToMove);
-            if (_graphicsModel.Type == DocumentType.Drawing &&
+            if (_graphicsModel.Type == DocumentType.Document2D &&
                 ((Graphics3DView)_graphicsView).CameraProjectionMode == CameraProjection.Orthographic)
                 newCamera.SetPosition(newCameraPosition - vectorToMove);
 
@@ -286,7 +286,7 @@ namespace SpinFire.UI.Graphics.Operators.Camera
             SubwindowKit subwindowKit = new SubwindowKit().SetSubwindow(_subwindowBounds, Subwindow.Type.Standard).SetBackground(Subwindow.Background.Transparent);
             _magnifyingGlassSegmentKey.SetSubwindow(subwindowKit).IncludeSegment(_graphicsModel.ModelSegmentKey);
             _magnifyingGlassSegmentKey.IncludeSegment(_graphicsView.HighlightingMarkupKey);
-            if (_graphicsModel.Type == DocumentType.Drawing)
+            if (_graphicsModel.Type == DocumentType.Document2D)
             {
                 var view = (Graphics3DView) _graphicsView;
                 _magnifyingGlassSegmentKey.IncludeSegment(view.SectionSegmentKey);
@@ -334,7 +334,7 @@ namespace SpinFire.UI.Graphics.Operators.Camera
         /// <summary>
         /// Update the background color of the <see cref="MagnifyingGlassOperator"/> to be accordingly with GraphicsModel.
         /// </summary>
-        public void UpdateBackgroundColor() => _magnifyingGlassBackgroundSegmentKey.GetMaterialMappingControl().SetFaceColor(_graphicsModel.WindowBackgroundColor.ToRGBAColor());
+        public void UpdateBackgroundColor() => _magnifyingGlassBackgroundSegmentKey.GetMaterialMappingControl().SetFaceColor(ColorUtilities.RGBAColorFromColor(_graphicsModel.WindowBackgroundColor));
 
         /// <summary>
         /// Returns the background color of material mapping control for the <see cref="MagnifyingGlassOperator"/>.

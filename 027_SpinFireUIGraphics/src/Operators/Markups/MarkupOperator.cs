@@ -5,7 +5,6 @@ using System.Linq;
 using Caliburn.Micro;
 using HPS;
 using SpinFire.Common.Managers;
-using SpinFire.Exchange.Operators;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models.Markups;
@@ -16,12 +15,14 @@ using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Messages;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
 using SpinFire.UI.Graphics.Operators.Markups.Linear;
+using SpinFire.UI.Graphics.Operators.Markups.Notes;
 using SpinFire.UI.Graphics.Operators.Markups.Notes.Options;
 using SpinFire.UI.Graphics.Operators.Markups.Options;
 using SpinFire.UI.Graphics.Operators.Picking;
 using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.Views;
 using SpinFire.Visualize.Utilities;
+using OperatorUtilities = SpinFire.UI.Graphics.Utilities.OperatorUtilities;
 
 namespace SpinFire.UI.Graphics.Operators.Markups
 {
@@ -175,7 +176,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
 
 		public virtual string DisplayNamePostfixResourceKey => IsUsedForMeasurement ? "Measurement" : null;
 
-		public bool IsConnectedTo3DModel => InteractiveCanvas.GraphicsModel.Type == DocumentType.Graphics3D;
+		public bool IsConnectedTo3DModel => InteractiveCanvas.GraphicsModel.Type == DocumentType.Document3D;
 
 		public virtual bool LockInformationPanel => false;
 
@@ -439,7 +440,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
 		/// </summary>
 		protected virtual void DrawMarkup(Point? initialPoint = null)
 		{
-			MarkupModel = CreateMarkup(initialPoint.GetValueOrDefault(_lastPoint).GetVector());
+			MarkupModel = CreateMarkup(initialPoint.GetValueOrDefault(_lastPoint).ToPoint3D());
 
 			if (MarkupModel != null)
 			{

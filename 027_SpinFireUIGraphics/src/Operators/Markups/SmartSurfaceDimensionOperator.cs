@@ -1,5 +1,4 @@
 using SpinFire.Graphics.Models.Markups.Graphics;
-using SpinFire.Graphics.UI.Enums;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
@@ -8,7 +7,6 @@ using SpinFire.UI.Graphics.Operators.Markups.Angular.Options;
 using SpinFire.UI.Graphics.Operators.Markups.Linear;
 using SpinFire.UI.Graphics.Operators.Markups.Linear.Options;
 using SpinFire.UI.Graphics.Views;
-using SpinFire.Controls.Wpf.Enums;
 using System;
 using System.Collections.Generic;
 
@@ -282,7 +280,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
                     break;
 
                 case SmartSurfaceMeasurement.MinimumDistanceSurfaceToArcCenter:
-                    SelectedItems[2] = new SelectedConnectionPointModel<Interactive3DCanvas, Interactive3DView>(InteractiveCanvas, HighlightingSegmentKey);
+                    SelectedItems[2] = new SelectedArcsAndCirclesModel<Interactive3DCanvas, Interactive3DView>(InteractiveCanvas, HighlightingSegmentKey);
                     break;
             }
 
@@ -402,8 +400,8 @@ namespace SpinFire.UI.Graphics.Operators.Markups
                         DistanceType);
 
                 case SmartSurfaceMeasurement.MinimumDistanceSurfaceToArcCenter:
-                    SelectedConnectionPointModel<Interactive3DCanvas, Interactive3DView> selectedConnectionPointModel = (SelectedConnectionPointModel<Interactive3DCanvas, Interactive3DView>)SelectedItems[2];
-                    return MinimumDistanceArcCenterToSurfaceOperator.CreateMinimumDistanceArcCenterToSurfaceModel(InteractiveCanvas.Graphics3DModel,
+                    SelectedArcsAndCirclesModel<Interactive3DCanvas, Interactive3DView> selectedConnectionPointModel = (SelectedArcsAndCirclesModel<Interactive3DCanvas, Interactive3DView>)SelectedItems[2];
+                    return MinimumDistanceArcCenterToSurfaceOperator.Create(InteractiveCanvas.Graphics3DModel,
                         initialPoint, selectedConnectionPointModel, SelectedItems[0] as SelectedPointOnSurfaceModel, DistanceType);
             }
             return null;

@@ -15,6 +15,7 @@ using SpinFire.Drawing;
 using SpinFire.IO.Data;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.IO.Options.Export;
+using HardcopyExportModel = SpinFire.UI.Graphics.Models.Export.HardcopyExportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Export
 {
@@ -234,7 +235,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
                 // Units is read from the unit option, which is already built at this point; that
                 // is why unit creation comes before this block.
                 LengthUnit lengthUnit;
-                lengthUnit = Units == HardcopyUnits.Inches ? LengthUnit.Inch : LengthUnit.Millimeter;
+                lengthUnit = Units == HardcopyUnits.Inches ? LengthUnit.Inches : LengthUnit.Millimeters;
                 width = (float)_graphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(width, lengthUnit);
                 height = (float)_graphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(height, lengthUnit);
             }

@@ -3,10 +3,7 @@ using SpinFire.Common.Interfaces;
 using SpinFire.Common.Utilities;
 using SpinFire.Controls.Utilities;
 using SpinFire.Core;
-using SpinFire.Events;
 using SpinFire.Graphics;
-using SpinFire.Graphics.Graphics2d;
-using SpinFire.Graphics.Graphics3d;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Export;
@@ -14,8 +11,6 @@ using SpinFire.Graphics.Models.Options;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.IO.Options.Export;
-using SpinFire.Math.LinearAlgebra.Vector;
-using SpinFire.Math.Misc;
 using SpinFire.UI.Graphics.Models;
 using System;
 using System.Collections.Generic;
@@ -132,7 +127,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
         /// </summary>
         public void GetVectorizedSizesFromDefault(double currentWidth, double currentHeight, out double convertedWidth, out double convertedHeight)
         {
-            if (_graphicsModel.Type is DocumentType.Type2D)
+            if (_graphicsModel.Type is DocumentType.Document2D)
             {
                 LengthUnit gteUnitsType = LengthUnit.Inches;
                 convertedWidth = _graphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(currentWidth, gteUnitsType);
@@ -151,7 +146,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
         /// </summary>
         public void GetDefaultSizesFromVectorized(double currentWidth, double currentHeight, out double convertedWidth, out double convertedHeight)
         {
-            if (_graphicsModel.Type is DocumentType.Type2D)
+            if (_graphicsModel.Type is DocumentType.Document2D)
             {
                 LengthUnit gteUnitsType = LengthUnit.Inches;
                 convertedWidth = GraphicsModel.ConvertLengthFromSpecifiedToDefaultUnit(currentWidth, gteUnitsType);

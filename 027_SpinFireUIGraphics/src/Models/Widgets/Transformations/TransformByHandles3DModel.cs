@@ -4,7 +4,6 @@ using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Widgets.Grips;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Widgets.Grips;
 using SpinFire.UI.Graphics.Properties;
@@ -14,6 +13,7 @@ using SpinFire.Common.Properties;
 using SpinFire.Graphics.Utilities;
 using SpinFire.UI.Graphics.Messages;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 
 namespace SpinFire.UI.Graphics.Models.Widgets.Transformations
 {
@@ -252,7 +252,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Transformations
             // segment.
             CreateRootSegmentKey();
 
-            Key boxSegment = SegmentKey.Subsegment();
+            SegmentKey boxSegment = SegmentKey.Subsegment();
 
             // Set on the root so the box lines inherit it; the axis subsegment overrides it.
             this.SegmentKey.GetMaterialMappingControl().SetLineColor(boxRgbaColor);

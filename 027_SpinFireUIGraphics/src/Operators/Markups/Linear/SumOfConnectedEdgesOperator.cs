@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using HPS;
-using SpinFire.Graphics.Graph;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;
@@ -69,7 +68,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 				isSelectedEdgeInverted[i] =
 					m_selectedSequenceOfEdgesModel.SelectedEdgeModels[i].GetEdgePoints(out var edgePoints);
 
-				edgePointsOriented[i] = edgePoints.ToPoint3DArray();
+				edgePointsOriented[i] = edgePoints.ToPoint3Ds();
 
 				selectedComponents[i] = m_selectedSequenceOfEdgesModel.SelectedEdgeModels[i].SelectedComponent;
 			}

@@ -3,7 +3,6 @@ using Caliburn.Micro;
 using HPS;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Markups.Definitions;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
@@ -39,7 +38,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
             // at the selection point.
             if (_isCoordinateDefinedMarkup)
             {
-                return Vertex3DNoteModel.Create(InteractiveCanvas.GraphicsModel, initialPoint, _attachedEdgeModel.SelectionPoint!.Value.AsPoint3D());
+                return Vertex3DNoteModel.Create(InteractiveCanvas.GraphicsModel, initialPoint, _attachedEdgeModel.SelectionPoint.ToPoint3D());
             }
             
             // The edge's points are read only for a picked edge and are stored on the note with
@@ -49,7 +48,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
 
             // SelectionPoint is assumed to be set here, because the note is only created after an
             // edge has been selected.
-            return Edge3DNoteModel.Create(InteractiveCanvas.GraphicsModel, linePoints.AsPoint3DArray(), _attachedEdgeModel.SelectionPoint!.Value.AsPoint3D(), initialPoint);
+            return Edge3DNoteModel.Create(InteractiveCanvas.GraphicsModel, linePoints.ToPoint3Ds(), _attachedEdgeModel.SelectionPoint.ToPoint3D(), initialPoint);
         }
 
         
@@ -77,7 +76,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
             : base(events, interactiveCanvas)
         {
             // A drawing document uses the 2D label; any other document type uses the 3D one.
-            MeasurementDisplayNameResourceKey = interactiveCanvas.GraphicsModel.Type == DocumentType.Drawing ? "Edge2DNote" : "Edge3DNote";
+            MeasurementDisplayNameResourceKey = interactiveCanvas.GraphicsModel.Type == DocumentType.Document2D ? "Edge2DNote" : "Edge3DNote";
 
             _attachedEdgeModel = new SelectedEdgeModel<TInteractiveCanvas, TInteractiveView>(interactiveCanvas, HighlightingSegmentKey);
         }

@@ -5,7 +5,6 @@ using SpinFire.Controls.ImmComposition;
 using SpinFire.Controls.Utilities;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Markups.Definitions;
 using SpinFire.Graphics.Utilities;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
@@ -19,6 +18,7 @@ using System.Windows;
 using Application = System.Windows.Application;
 using Point = System.Windows.Point;
 using Rect = System.Windows.Rect;
+using OperatorUtilities = SpinFire.Graphics.Utilities.OperatorUtilities;
 
 namespace SpinFire.UI.Graphics.Operators.Markups.Notes
 {
@@ -63,7 +63,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
                 }
 
                 var endCharacterRect = _noteModel.GetEndCharacterRect(_interactiveViewActivatedMeasurement.GraphicsView);
-                endCharacterRect.LimitWithin(new Point(0, 0), new Point(InteractiveCanvas.GraphicsModel.ViewControl.Width, InteractiveCanvas.GraphicsModel.ViewControl.Height));
+                Math3DUtilities.LimitWithin(ref endCharacterRect, new Point(0, 0), new Point(InteractiveCanvas.GraphicsModel.ViewControl.Width, InteractiveCanvas.GraphicsModel.ViewControl.Height));
 
                 return endCharacterRect;
             }

@@ -3,7 +3,6 @@ using Caliburn.Micro;
 using HPS;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Markups.Definitions;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
@@ -39,7 +38,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
             
             // The note is anchored at the surface point, and its label starts at the initial
             // point.
-            return Surface3DNoteModel.Create(InteractiveCanvas.Graphics3DModel, _selectedPointOnSurfaceModel.SelectionPoint.Value.AsPoint3D(), in initialPoint);
+            return Surface3DNoteModel.Create(InteractiveCanvas.Graphics3DModel, _selectedPointOnSurfaceModel.SelectionPoint.Value.ToPoint3D(), in initialPoint);
         }
         
         protected override Dictionary<SelectedItemModel<Interactive3DCanvas, Interactive3DView>, string> GetInformationMessageKeysBySelectedItemModel()
