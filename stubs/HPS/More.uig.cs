@@ -83,7 +83,6 @@ namespace HPS
 
     public partial class Shell
     {
-        public enum Component { Faces, Edges, Vertices }
     }
 
     public partial class SphereAttributeKit : Kit { }
@@ -96,10 +95,6 @@ namespace HPS
 
     public partial class MaterialPaletteDefinition : Definition
     {
-        internal MaterialPaletteDefinition(Node n) : base(n) { }
-        public MaterialPaletteDefinition() { }
-        /// <summary>The material kits the palette holds (under its node's "Kits").</summary>
-        public void Show(out MaterialKit[] out_kits) { out_kits = node?.Attrs.TryGetValue("Kits", out var kits) == true ? ((MaterialKit[])kits).Select(k => (MaterialKit)k.Copy()).ToArray() : new MaterialKit[0]; }
     }
 
     public partial class CubeMapDefinition : Definition
@@ -123,7 +118,6 @@ namespace HPS
 
     public partial class PortfolioKey
     {
-        public bool ShowMaterialPaletteDefinition(string in_name, out MaterialPaletteDefinition out_found) { var n = Find(HPS.Type.MaterialPaletteDefinition, in_name); out_found = n == null ? new MaterialPaletteDefinition() : new MaterialPaletteDefinition(n); return n != null; }
         public bool ShowCubeMapDefinition(string in_name, out CubeMapDefinition out_found) { var n = Find(HPS.Type.CubeMapDefinition, in_name); out_found = n == null ? new CubeMapDefinition() : new CubeMapDefinition(n); return n != null; }
         public bool ShowLegacyShaderDefinition(string in_name, out LegacyShaderDefinition out_found) { var n = Find(HPS.Type.ShaderDefinition, in_name); out_found = n == null ? new LegacyShaderDefinition() : new LegacyShaderDefinition(n); return n != null; }
     }
@@ -339,7 +333,6 @@ namespace HPS
         public bool ShowFrontFaceMaterial(out HPS.Material.Type type, out HPS.MaterialKit mkit, out float value) => ShowMaterial("FrontFaceMaterial", out type, out mkit, out value);
         public bool ShowBackFaceMaterial(out HPS.Material.Type type, out HPS.MaterialKit mkit, out float value) => ShowMaterial("BackFaceMaterial", out type, out mkit, out value);
         public bool ShowCutEdgeColor(out HPS.Material.Type type, out HPS.RGBAColor tcolor, out float value) => ShowColor("CutEdgeColor", out type, out tcolor, out value);
-        public bool ShowCutFaceMaterial(out HPS.Material.Type type, out HPS.MaterialKit mkit, out float value) => ShowMaterial("CutFaceMaterial", out type, out mkit, out value);
         public bool ShowEdgeMaterial(out HPS.Material.Type type, out HPS.MaterialKit mkit, out float value) => ShowMaterial("EdgeMaterial", out type, out mkit, out value);
         public bool ShowLightColor(out HPS.Material.Type type, out HPS.RGBAColor tcolor, out float value) => ShowColor("LightColor", out type, out tcolor, out value);
         public bool ShowMarkerColor(out HPS.Material.Type type, out HPS.RGBAColor tcolor, out float value) => ShowColor("MarkerColor", out type, out tcolor, out value);
@@ -476,7 +469,6 @@ namespace HPS
 
     public partial struct WindowPoint
     {
-        public WindowPoint(Point in_point) : this(in_point.x, in_point.y, in_point.z) { }
     }
 
     /// <summary>The arcball helpers the orbit operators share.</summary>
@@ -560,7 +552,6 @@ namespace HPS
 
     public partial class WindowInfoControl
     {
-        public bool ShowWindowSize(out float out_width, out float out_height) { bool ok = ShowWindowSize(out uint width, out uint height); out_width = width; out_height = height; return ok; }
     }
 
     /// <summary>
