@@ -137,8 +137,7 @@ namespace SpinFire.UI.Graphics.Models.Options
             base(importExportModel,
                 optionName,
                 typeof(TOptionValueType),
-                isStored: false,
-                isCheckboxListOptionModel: true)
+                isStored: false)
         {
         }
     }

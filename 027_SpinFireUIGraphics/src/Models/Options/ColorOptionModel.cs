@@ -48,7 +48,7 @@ namespace SpinFire.UI.Graphics.Models.Options
         }
 
         public ColorOptionModel(IImportExportModel importExportModel, string optionName, bool isStored = true, object defaultNotStoredOptionValue = null, string groupName = null) :
-            base(importExportModel, optionName, isStored, defaultNotStoredOptionValue, typeof(System.Windows.Media.Color), defaultGroupName: groupName)
+            base(importExportModel, optionName, isStored, defaultNotStoredOptionValue, typeof(System.Windows.Media.Color), groupName: groupName)
         {
         }
     }

@@ -79,7 +79,7 @@ namespace SpinFire.UI.Graphics.Models.Options
             bool isStored = true,
             object defaultNotStoredOptionValue = null,
             string groupName = null) :
-                base(importExportModel, optionName, isStored, defaultNotStoredOptionValue, typeof(FontModel), defaultGroupName: groupName)
+                base(importExportModel, optionName, isStored, defaultNotStoredOptionValue, typeof(FontModel), groupName: groupName)
         {
         }
     }

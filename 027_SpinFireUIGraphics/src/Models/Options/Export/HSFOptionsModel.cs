@@ -238,20 +238,20 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
             _colorCompressionEnabledOptionModel = new BoolOptionModel(ImportExportModel, "ColorCompressionEnabled", true);
             // Color, normal and vertex levels range from 0 to 72, while index and parameter levels
             // range from 0 to 24.
-            _colorCompressionOptionModel = new IntegerOptionModel(ImportExportModel, "ColorCompression", true, "G", 0, 72, 1, true);
+            _colorCompressionOptionModel = new IntegerOptionModel(ImportExportModel, "ColorCompression", true, "G", 0, 72, 1, true, false, true, System.Windows.TextAlignment.Right);
             _connectivityCompressionEnabledOptionModel = new BoolOptionModel(ImportExportModel, "ConnectivityCompressionEnabled", true);
             _imageCompressionEnabledOptionModel = new BoolOptionModel(ImportExportModel, "ImageCompressionEnabled", true);
             // Image compression is a fraction from 0 to 1 in steps of 0.01, unlike the integer
             // levels.
-            _imageCompressionOptionModel = new DoubleOptionModel(ImportExportModel, "ImageCompression", true, "G", 0, 1, 0.01, true);
+            _imageCompressionOptionModel = new DoubleOptionModel(ImportExportModel, "ImageCompression", true, "G", 0, 1, 0.01, true, false, true, System.Windows.TextAlignment.Right);
             _indexCompressionEnabledOptionModel = new BoolOptionModel(ImportExportModel, "IndexCompressionEnabled", true);
-            _indexCompressionOptionModel = new IntegerOptionModel(ImportExportModel, "IndexCompression", true, "G", 0, 24, 1, true);
+            _indexCompressionOptionModel = new IntegerOptionModel(ImportExportModel, "IndexCompression", true, "G", 0, 24, 1, true, false, true, System.Windows.TextAlignment.Right);
             _normalCompressionEnabledOptionModel = new BoolOptionModel(ImportExportModel, "NormalCompressionEnabled", true);
-            _normalCompressionOptionModel = new IntegerOptionModel(ImportExportModel, "NormalCompression", true, "G", 0, 72, 1, true);
+            _normalCompressionOptionModel = new IntegerOptionModel(ImportExportModel, "NormalCompression", true, "G", 0, 72, 1, true, false, true, System.Windows.TextAlignment.Right);
             _parameterCompressionEnabledOptionModel = new BoolOptionModel(ImportExportModel, "ParameterCompressionEnabled", true);
-            _parameterCompressionOptionModel = new IntegerOptionModel(ImportExportModel, "ParameterCompression", true, "G", 0, 24, 1, true);
+            _parameterCompressionOptionModel = new IntegerOptionModel(ImportExportModel, "ParameterCompression", true, "G", 0, 24, 1, true, false, true, System.Windows.TextAlignment.Right);
             _vertexCompressionEnabledOptionModel = new BoolOptionModel(ImportExportModel, "VertexCompressionEnabled", true);
-            _vertexCompressionOptionModel = new IntegerOptionModel(ImportExportModel, "VertexCompression", true, "G", 0, 72, 1, true);
+            _vertexCompressionOptionModel = new IntegerOptionModel(ImportExportModel, "VertexCompression", true, "G", 0, 72, 1, true, false, true, System.Windows.TextAlignment.Right);
             // No only-visible option is created here, unlike glTF, HTML and IGES.
             _saveFilePathOptionModel = new SaveFilePathOptionModel(ImportExportModel, SaveFilePathOptionName, FileFiltersUtilities.HSFFilter,
                 0, false, IOUtilities.AppendFileExtension(saveFilePath, Extension), 0, 0, true);

@@ -220,7 +220,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
             _wysiwygOptionModel = new BoolOptionModel(ImportExportModel, "WYSIWYG", true, null, 0, 4);
 
             // Resolution ranges from 10 to 300 and is shown with two decimals.
-            _resolutionOptionModel = new DoubleOptionModel(ImportExportModel, "Resolution", true, "F2", 10, 300, 1, true);
+            _resolutionOptionModel = new DoubleOptionModel(ImportExportModel, "Resolution", true, "F2", 10, 300, 1, true, false, true, System.Windows.TextAlignment.Right);
             _sizeTypeOptionModel = new HardcopySizeTypeOptionModel(hardcopyExportModel, 0, 2);
             _unitTypeOptionModel = new HardcopyUnitTypeOptionModel(hardcopyExportModel, 0, 3);
 

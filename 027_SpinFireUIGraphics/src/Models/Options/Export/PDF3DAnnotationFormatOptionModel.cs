@@ -23,7 +23,10 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
             PRC,
 
             [FieldDisplayName("U3D")]
-            U3D
+            U3D,
+
+            [FieldDisplayName("None")]
+            None
         }
 
         #endregion

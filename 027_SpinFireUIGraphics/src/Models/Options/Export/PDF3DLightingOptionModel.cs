@@ -15,7 +15,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
         /// </summary>
         /// <param name="pdf3DExportModel"><see cref="PDF3DExportModel"/> associated with the <see cref="PDF3DLightingOptionModel"/></param>
         public PDF3DLightingOptionModel(PDF3DExportModel pdf3DExportModel)
-            : base(pdf3DExportModel, "Lighting", true)
+            : base(pdf3DExportModel, "Lighting", isStored: true)
         {
         }
     }

@@ -15,7 +15,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
         /// </summary>
         /// <param name="pdf3DExportModel"><see cref="PDF3DExportModel"/> associated with the <see cref="PDF3DRenderingOptionModel"/></param>
         public PDF3DRenderingOptionModel(PDF3DExportModel pdf3DExportModel)
-            : base(pdf3DExportModel, "Rendering", false)
+            : base(pdf3DExportModel, "Rendering", sortDictionaryByValue: false)
         {
         }
     }

@@ -159,7 +159,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
         /// option models here pass true.
         /// </summary>
         public STEPFormatOptionModel(SpinFire.Graphics.Models.Export.STEPExportModel stepExportModel)
-            : base(stepExportModel, "Format", false)
+            : base(stepExportModel, "Format", sortDictionaryByValue: false)
         {
         }
     }

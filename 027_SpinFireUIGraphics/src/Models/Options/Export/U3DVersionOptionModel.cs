@@ -15,7 +15,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
         /// Exposes the U3DVersion enum as the "Version" option of the given export model.
         /// </summary>
         public U3DVersionOptionModel(ExportModel exportModel)
-            : base(exportModel, "Version", false)
+            : base(exportModel, "Version", sortDictionaryByValue: false)
         {
         }
     }

@@ -55,7 +55,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
             if (!AreOptionsInitialized)
             {
                 _randomColors = new BoolOptionModel(ImportExportModel, RandomColorsOptionName, true,
-                    groupName: GeneralGroupName, miscGroupName: MiscGroupName);
+                    groupName: GeneralGroupName, presetGroupName: MiscGroupName);
 
                 // The cast throws if the import model passed in is not an ExchangeImportModel.
                 _importConstructionAndReferences = new ConstructionAndReferencesOptionModel(

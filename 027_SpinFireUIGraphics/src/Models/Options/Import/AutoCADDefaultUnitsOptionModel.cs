@@ -13,7 +13,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
         /// <param name="optionName">Option name that this option model will map to.</param>
         /// <param name="groupName">The name of the group to which this option model belongs.</param>
         public AutoCADDefaultUnitsOptionModel(AutoCADImportModel autoCADImportModel, string optionName, string groupName = null)
-            : base(autoCADImportModel, optionName, false, groupName: groupName)
+            : base(autoCADImportModel, optionName, sortDictionaryByValue: false, groupName: groupName)
         {
         }
         #endregion

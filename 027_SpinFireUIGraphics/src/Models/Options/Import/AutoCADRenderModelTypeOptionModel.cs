@@ -16,7 +16,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
         /// <param name="autoCADImportModel">Instance of <see cref="AutoCADImportModel"/> for the option value is coming from.</param>
         /// <param name="groupName">The name of the group to which this option model belongs.</param>
         public AutoCADRenderModelTypeOptionModel(AutoCADImportModel autoCADImportModel, string groupName = null)
-            : base(autoCADImportModel, "RenderModelType", false, groupName: groupName)
+            : base(autoCADImportModel, "RenderModelType", sortDictionaryByValue: false, groupName: groupName)
         {
         }
         #endregion

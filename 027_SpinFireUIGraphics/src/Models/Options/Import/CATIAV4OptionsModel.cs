@@ -144,7 +144,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                 m_searchDirectoriesOptionModel = new FolderPathOptionModel(ImportExportModel, SearchDirectoriesOptionName, true, AssembliesGroupName, 1, true, false);
                 // Given priority 2 within AssembliesGroupName so that it sorts relative to the
                 // search directories option in the same group.
-                m_recursiveDirectorySearchOptionModel = new BoolOptionModel(ImportExportModel, RecursiveDirectorySearchOptionName, true, groupName: AssembliesGroupName, priority: 2);
+                m_recursiveDirectorySearchOptionModel = new BoolOptionModel(ImportExportModel, RecursiveDirectorySearchOptionName, true, groupName: AssembliesGroupName, orderNumberInsideGroup: 2);
                 // The base is initialized last, after all of this format's fields exist.
                 base.InitializeOptions();
             }

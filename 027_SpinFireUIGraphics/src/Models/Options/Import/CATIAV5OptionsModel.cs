@@ -149,7 +149,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                 m_searchDirectoriesOptionModel = new FolderPathOptionModel(ImportExportModel, SearchDirectoriesOptionName, true, AssembliesGroupName, 1, true, false);
                 // Priority 2 places it relative to the search directories option within
                 // AssembliesGroupName.
-                m_recursiveDirectorySearchOptionModel = new BoolOptionModel(ImportExportModel, RecursiveDirectorySearchOptionName, true, groupName: AssembliesGroupName, priority: 2);
+                m_recursiveDirectorySearchOptionModel = new BoolOptionModel(ImportExportModel, RecursiveDirectorySearchOptionName, true, groupName: AssembliesGroupName, orderNumberInsideGroup: 2);
                 // nameof ties the option name to the DetailSheets property, so renaming that
                 // property also changes the mapped option.
                 m_importDetailSheetsOptionModel = new BoolOptionModel(ImportExportModel, nameof(DetailSheets), true);

@@ -123,29 +123,29 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                                     LineThicknessOptionName,
                                     true,
                                     null,
-                                    displayLevel: 0,
-                                    flags: 0,
+                                    groupNumber: 0,
+                                    orderNumberInsideGroup: 0,
                                     groupName: DrawingsGroupName);
                 _blackAndWhite = new SpinFire.Graphics.Models.Options.BoolOptionModel(ImportExportModel,
                                     BlackAndWhiteOptionName,
                                     true,
                                     null,
-                                    displayLevel: 0,
-                                    flags: 0,
+                                    groupNumber: 0,
+                                    orderNumberInsideGroup: 0,
                                     groupName: DrawingsGroupName);
                 _importHiddenEntities = new SpinFire.Graphics.Models.Options.BoolOptionModel(ImportExportModel,
                                    HiddenEntitiesOptionName,
                                    true,
                                    null,
-                                   displayLevel: 0,
-                                   flags: 0,
+                                   groupNumber: 0,
+                                   orderNumberInsideGroup: 0,
                                    groupName: DrawingsGroupName);
                 _importConstructionEntities = new SpinFire.Graphics.Models.Options.BoolOptionModel(ImportExportModel,
                                    ConstructionEntitiesOptionName,
                                    true,
                                    null,
-                                   displayLevel: 0,
-                                   flags: 0,
+                                   groupNumber: 0,
+                                   orderNumberInsideGroup: 0,
                                    groupName: DrawingsGroupName);
                 // The document types option uses the general group both as its group name and as
                 // its preset group name.
@@ -158,15 +158,15 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                                         "HiddenObjects",
                                         true,
                                         null,
-                                        displayLevel: 0,
-                                        flags: 0,
+                                        groupNumber: 0,
+                                        orderNumberInsideGroup: 0,
                                         groupName: FilterGroupName);
                 _importWireframes = new SpinFire.Graphics.Models.Options.BoolOptionModel(ImportExportModel,
                                         "Wireframes",
                                         true,
                                         null,
-                                        displayLevel: 0,
-                                        flags: 0,
+                                        groupNumber: 0,
+                                        orderNumberInsideGroup: 0,
                                         groupName: FilterGroupName);
                 // Search directories sit in the assemblies group at display level 1, while every
                 // other option here uses level 0.
@@ -174,15 +174,15 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                                         SearchDirectoriesOptionName,
                                         true,
                                         AssembliesGroupName,
-                                        displayLevel: 1);
+                                        orderNumberInsideGroup: 1);
                 // This is the only option in this class built with flags set to 2; every other
                 // option passes 0.
                 _recursiveSearch = new SpinFire.Graphics.Models.Options.BoolOptionModel(ImportExportModel,
                                         RecursiveDirectorySearchOptionName,
                                         true,
                                         null,
-                                        displayLevel: 0,
-                                        flags: 2,
+                                        groupNumber: 0,
+                                        orderNumberInsideGroup: 2,
                                         groupName: AssembliesGroupName);
                 // The base call comes last, after this class's fields are set; swapping the order
                 // would let the base run first, with these fields still null.

@@ -55,15 +55,15 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                                     BlackAndWhiteOptionName,
                                     true,
                                     null,
-                                    displayLevel: 0,
-                                    flags: 0,
+                                    groupNumber: 0,
+                                    orderNumberInsideGroup: 0,
                                     groupName: DrawingsGroupName);
                 _lineThickness = new SpinFire.Graphics.Models.Options.BoolOptionModel(ImportExportModel,
                                     LineThicknessOptionName,
                                     true,
                                     null,
-                                    displayLevel: 0,
-                                    flags: 0,
+                                    groupNumber: 0,
+                                    orderNumberInsideGroup: 0,
                                     groupName: DrawingsGroupName);
                 // The base initializes after this class's options are built, matching the order
                 // used by the other option models here.

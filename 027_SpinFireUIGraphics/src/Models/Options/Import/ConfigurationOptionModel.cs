@@ -14,7 +14,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
         protected override string EnumItemNameResourceKeyPattern => "{0}Configuration";
 
         public ConfigurationOptionModel(SpinFire.Graphics.Models.Import.ExchangeImportModel exchangeImportModel, string groupName = null, string presetGroupName = null)
-            : base(exchangeImportModel, "Configuration", false, displayLevel: 0, flags: 0, groupName, presetGroupName)
+            : base(exchangeImportModel, "Configuration", false, groupNumber: 0, orderNumberInsideGroup: 0, groupName, presetGroupName)
         {
         }
     }

@@ -11,7 +11,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
     public class DocumentTypesOptionModel : SpinFire.Graphics.Models.Options.EnumOptionModel<DocumentTypes>
     {
         public DocumentTypesOptionModel(IImportExportModel importExportModel, string groupName = null, string presetGroupName = null)
-            : base(importExportModel, "DocumentTypes", false, displayLevel: 0, flags: 0, groupName: groupName, presetGroupName: presetGroupName)
+            : base(importExportModel, "DocumentTypes", false, groupNumber: 0, orderNumberInsideGroup: 0, groupName: groupName, presetGroupName: presetGroupName)
         {
         }
     }

@@ -154,44 +154,44 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                                     TextAlignment.Right,
                                     true,
                                     null,
-                                    displayLevel: 0,
-                                    flags: 0,
+                                    groupNumber: 0,
+                                    orderNumberInsideGroup: 0,
                                     groupName: PMIAdvancedGroupName,
                                     false);
                 _pmiOverrideColor = new SpinFire.Graphics.Models.Options.BoolOptionModel(ImportExportModel,
                                     "PMIOverrideColor",
                                     true,
                                     null,
-                                    displayLevel: 0,
-                                    flags: 0,
+                                    groupNumber: 0,
+                                    orderNumberInsideGroup: 0,
                                     groupName: PMIAdvancedGroupName);
                 _pmiOverrideFont = new SpinFire.Graphics.Models.Options.BoolOptionModel(ImportExportModel,
                                     "PMIOverrideFont",
                                     true,
                                     null,
-                                    displayLevel: 0,
-                                    flags: 0,
+                                    groupNumber: 0,
+                                    orderNumberInsideGroup: 0,
                                     groupName: PMIAdvancedGroupName);
                 _frontFacingPMI = new SpinFire.Graphics.Models.Options.BoolOptionModel(ImportExportModel,
                                     "FrontFacingPMI",
                                     true,
                                     null,
-                                    displayLevel: 0,
-                                    flags: 0,
+                                    groupNumber: 0,
+                                    orderNumberInsideGroup: 0,
                                     groupName: PMIAdvancedGroupName);
                 _frontRenderedPMI = new SpinFire.Graphics.Models.Options.BoolOptionModel(ImportExportModel,
                                     "FrontRenderedPMI",
                                     true,
                                     null,
-                                    displayLevel: 0,
-                                    flags: 0,
+                                    groupNumber: 0,
+                                    orderNumberInsideGroup: 0,
                                     groupName: PMIAdvancedGroupName);
                 _hidePMIOnLoad = new SpinFire.Graphics.Models.Options.BoolOptionModel(ImportExportModel,
                                     "HidePMIOnLoad",
                                     true,
                                     null,
-                                    displayLevel: 0,
-                                    flags: 0,
+                                    groupNumber: 0,
+                                    orderNumberInsideGroup: 0,
                                     groupName: PMIAdvancedGroupName);
 
                 // The child options must all exist before this array is built, because the array
@@ -216,8 +216,8 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                                         "PMI",
                                         true,
                                         null,
-                                        displayLevel: 0,
-                                        flags: 0,
+                                        groupNumber: 0,
+                                        orderNumberInsideGroup: 0,
                                         groupName: FilterGroupName);
                 // Each child gets _importPMI as its parent; this has to run after _importPMI is
                 // assigned, or the children get a null parent.

@@ -196,9 +196,9 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                 ShadedViewsOption = new BoolOptionModel(ImportExportModel, ShadedViewsOptionName, true, groupName: DrawingsGroupName);
                 ImportHiddenEntitiesOption = new BoolOptionModel(ImportExportModel, HiddenEntitiesOptionName, true, groupName: DrawingsGroupName);
                 ImportConstructionEntitiesOption = new BoolOptionModel(ImportExportModel, ConstructionEntitiesOptionName, true, groupName: DrawingsGroupName);
-                ImportFeatureTreesOption = new BoolOptionModel(ImportExportModel, FeatureTreesOptionName, true, groupName: GeneralGroupName, subGroup: MiscGroupName);
+                ImportFeatureTreesOption = new BoolOptionModel(ImportExportModel, FeatureTreesOptionName, true, groupName: GeneralGroupName, presetGroupName: MiscGroupName);
                 ImportAttributesOption = new BoolOptionModel(ImportExportModel, "Attributes", true, groupName: FilterGroupName);
-                ImportActiveFilterOption = new BoolOptionModel(ImportExportModel, ActiveFilterOptionName, true, groupName: GeneralGroupName, subGroup: MiscGroupName);
+                ImportActiveFilterOption = new BoolOptionModel(ImportExportModel, ActiveFilterOptionName, true, groupName: GeneralGroupName, presetGroupName: MiscGroupName);
                 // The cast throws InvalidCastException unless the import model is an
                 // ExchangeImportModel.
                 ImportConstructionAndReferencesOption = new ConstructionAndReferencesOptionModel((ExchangeImportModel)ImportExportModel, FilterGroupName);

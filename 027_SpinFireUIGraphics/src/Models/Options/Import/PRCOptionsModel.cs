@@ -103,12 +103,12 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                 RecursiveDirectorySearchOption = new BoolOptionModel(ImportExportModel, RecursiveDirectorySearchOptionName, true, groupName: AssembliesGroupName, orderNumberInsideGroup: 2);
                 ImportHiddenObjectsOption = new BoolOptionModel(ImportExportModel, "HiddenObjects", true, groupName: FilterGroupName);
                 ImportWireframesOption = new BoolOptionModel(ImportExportModel, "Wireframes", true, groupName: FilterGroupName);
-                ImportFeatureTreesOption = new BoolOptionModel(ImportExportModel, FeatureTreesOptionName, true, groupName: GeneralGroupName, subGroup: MiscGroupName);
+                ImportFeatureTreesOption = new BoolOptionModel(ImportExportModel, FeatureTreesOptionName, true, groupName: GeneralGroupName, presetGroupName: MiscGroupName);
                 // The cast throws InvalidCastException unless the model is an ExchangeImportModel.
                 ImportConstructionAndReferencesOption = new ConstructionAndReferencesOptionModel((ExchangeImportModel)ImportExportModel, FilterGroupName);
                 // GenerateMissingEdges is listed under the performance group rather than the
                 // filter group.
-                GenerateMissingEdgesOption = new BoolOptionModel(ImportExportModel, "GenerateMissingEdges", true, groupName: PerformanceGroupName, subGroup: MiscGroupName);
+                GenerateMissingEdgesOption = new BoolOptionModel(ImportExportModel, "GenerateMissingEdges", true, groupName: PerformanceGroupName, presetGroupName: MiscGroupName);
 
                 // The base runs last, after every PRC field has been set.
                 base.InitializeOptions();
