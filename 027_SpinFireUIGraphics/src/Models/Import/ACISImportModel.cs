@@ -8,8 +8,6 @@ using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.UI.Graphics.Models.Options.Import;
-using SpinFire.UI.Graphics.Models.Visualization;
-using SpinFire.UI.Graphics.Models.Visualization.Graphics;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {
@@ -31,7 +29,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Must be called again after any option change. Options is a separate copy, and edits to
         /// the options model do not reach it until this runs.
         /// </summary>
-        internal override void SetOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = aCISOptionsModel.TessellationUseCurvature;
 
@@ -78,7 +76,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             // Base runs first so the options model holds the new value before it is copied.
             base.UpdateOptionModel(changedOptionModel);
 
-            SetOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -97,7 +95,7 @@ namespace SpinFire.UI.Graphics.Models.Import
 
             OptionsModel = aCISOptionsModel;
 
-            SetOptions();
+            UpdateImportExportOptions();
         }
     }
 }

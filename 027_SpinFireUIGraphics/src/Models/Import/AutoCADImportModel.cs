@@ -9,8 +9,6 @@ using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.UI.Graphics.Models.Options.Import;
-using SpinFire.UI.Graphics.Models.Visualization;
-using SpinFire.UI.Graphics.Models.Visualization.Graphics;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {
@@ -22,7 +20,7 @@ namespace SpinFire.UI.Graphics.Models.Import
     {
         private readonly AutoCADOptionsModel autoCADOptionsModel;
 
-        internal override void SetOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.AutoCADDefaultUnits = autoCADOptionsModel.AutoCADDefaultUnits;
 
@@ -72,7 +70,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             // The base update runs first, and then the full option set is copied again.
             base.UpdateOptionModel(changedOptionModel);
 
-            SetOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -91,7 +89,7 @@ namespace SpinFire.UI.Graphics.Models.Import
 
             OptionsModel = autoCADOptionsModel;
 
-            SetOptions();
+            UpdateImportExportOptions();
         }
     }
 }

@@ -8,8 +8,6 @@ using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.UI.Graphics.Models.Options.Import;
-using SpinFire.UI.Graphics.Models.Visualization;
-using SpinFire.UI.Graphics.Models.Visualization.Graphics;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {
@@ -21,7 +19,7 @@ namespace SpinFire.UI.Graphics.Models.Import
     {
         private readonly CATIAV4OptionsModel cativ4OptionsModel;
 
-        internal override void SetOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = cativ4OptionsModel.TessellationUseCurvature;
 
@@ -119,7 +117,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             // can leave Options stale.
             base.UpdateOptionModel(changedOptionModel);
 
-            SetOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -137,7 +135,7 @@ namespace SpinFire.UI.Graphics.Models.Import
 
             OptionsModel = cativ4OptionsModel;
 
-            SetOptions();
+            UpdateImportExportOptions();
         }
     }
 }

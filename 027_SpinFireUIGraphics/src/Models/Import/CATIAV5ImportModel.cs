@@ -25,7 +25,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// new values. A property left out here keeps whatever CATIAV5Options held from its own
         /// construction.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = m_CATIAV5OptionsModel.TessellationUseCurvature;
             Options.AccurateTessellation = m_CATIAV5OptionsModel.AccurateTessellation;
@@ -88,7 +88,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -113,7 +113,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_CATIAV5OptionsModel.InitializeOptions();
             base.OptionsModel = m_CATIAV5OptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 }

@@ -20,7 +20,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Copies every setting into Options in one pass. Unlike V5 there are no cache path,
         /// attribute or parallel-import values here; DocumentTypes is copied instead.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = m_CATIAV6OptionsModel.TessellationUseCurvature;
             Options.AccurateTessellation = m_CATIAV6OptionsModel.AccurateTessellation;
@@ -72,7 +72,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -94,7 +94,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_CATIAV6OptionsModel.InitializeOptions();
             base.OptionsModel = m_CATIAV6OptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 }

@@ -15,7 +15,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// <summary>
         /// Any setting not copied here has no effect on how a CGM file is read.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.BlackAndWhite = m_CGMOptionsModel.BlackAndWhite;
             Options.LineThickness = m_CGMOptionsModel.LineThickness;
@@ -27,7 +27,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -48,7 +48,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_CGMOptionsModel.InitializeOptions();
             base.OptionsModel = m_CGMOptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 

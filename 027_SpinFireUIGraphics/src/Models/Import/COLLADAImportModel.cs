@@ -17,7 +17,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Only these five values reach COLLADAOptions. Tessellation and PMI settings do not apply
         /// to this format.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.Solids = m_COLLADAOptionsModel.ImportSolids;
             Options.Surfaces = m_COLLADAOptionsModel.ImportOpenShells;
@@ -33,7 +33,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_COLLADAOptionsModel.InitializeOptions();
             base.OptionsModel = m_COLLADAOptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 }

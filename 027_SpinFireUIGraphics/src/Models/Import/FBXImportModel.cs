@@ -16,7 +16,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// <summary>
         /// Values not copied here keep FBXOptions' own defaults, whatever the settings say.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.Solids = m_FBXOptionsModel.ImportSolids;
             Options.Surfaces = m_FBXOptionsModel.ImportOpenShells;
@@ -31,7 +31,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_FBXOptionsModel.InitializeOptions();
             base.OptionsModel = m_FBXOptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 }

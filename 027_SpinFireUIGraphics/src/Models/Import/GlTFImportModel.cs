@@ -17,7 +17,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// There are five values and no format-specific ones; any new glTF setting needs a line
         /// here to take effect.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.Solids = m_GlTFOptionsModel.ImportSolids;
             Options.Surfaces = m_GlTFOptionsModel.ImportOpenShells;
@@ -33,7 +33,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_GlTFOptionsModel.InitializeOptions();
             base.OptionsModel = m_GlTFOptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 }

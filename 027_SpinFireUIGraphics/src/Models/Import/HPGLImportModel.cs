@@ -17,7 +17,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Other settings held by the HPGL options model are not forwarded and so never reach the
         /// reader.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.BlackAndWhite = m_HPGLOptionsModel.BlackAndWhite;
             Options.LineThickness = m_HPGLOptionsModel.LineThickness;
@@ -29,7 +29,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -51,7 +51,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_HPGLOptionsModel.InitializeOptions();
             base.OptionsModel = m_HPGLOptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 

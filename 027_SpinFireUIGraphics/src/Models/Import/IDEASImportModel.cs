@@ -20,7 +20,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Copies every setting in one pass. Unlike CATIA there are no colour mode, line thickness,
         /// construction or document-type values here.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = m_IDEASOptionsModel.TessellationUseCurvature;
             Options.AccurateTessellation = m_IDEASOptionsModel.AccurateTessellation;
@@ -68,7 +68,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -90,7 +90,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_IDEASOptionsModel.InitializeOptions();
             base.OptionsModel = m_IDEASOptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 }

@@ -17,7 +17,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// There is no tessellation or PMI here. Edges, FaceOptimization and Metadata are copied
         /// only for this format.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.Attributes = m_IFCOptionsModel.ImportAttributes;
             Options.Edges = m_IFCOptionsModel.Edges;
@@ -39,7 +39,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_IFCOptionsModel.InitializeOptions();
             base.OptionsModel = m_IFCOptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 }

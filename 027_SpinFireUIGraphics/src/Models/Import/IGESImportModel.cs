@@ -17,7 +17,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Copies every setting in one pass. Search directories and PMI values are not forwarded
         /// for IGES.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = m_IGESOptionsModel.TessellationUseCurvature;
             Options.AccurateTessellation = m_IGESOptionsModel.AccurateTessellation;
@@ -53,7 +53,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_IGESOptionsModel.InitializeOptions();
             base.OptionsModel = m_IGESOptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 

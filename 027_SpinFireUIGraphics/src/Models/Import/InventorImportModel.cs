@@ -20,7 +20,7 @@ public class InventorImportModel : SpinFire.Graphics.Models.Import.InventorImpor
 	/// Copies every setting from the options model onto the reader options; it is the only path by
 	/// which a user choice reaches the reader, so a setting missing here is silently ignored.
 	/// </summary>
-	internal override void UpdateOptions()
+	internal override void UpdateImportExportOptions()
 	{
 		// Each assignment overwrites the reader option outright, so calling this repeatedly is
 		// harmless.
@@ -57,7 +57,7 @@ public class InventorImportModel : SpinFire.Graphics.Models.Import.InventorImpor
 	public override void UpdateOptionModel(OptionModel changedOptionModel)
 	{
 		base.UpdateOptionModel(changedOptionModel);
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 
 	/// <summary>
@@ -78,6 +78,6 @@ public class InventorImportModel : SpinFire.Graphics.Models.Import.InventorImpor
 		_inventorOptionsModel = new InventorOptionsModel(this, new ApplicationSettingsWrapper(ImportInventorSettings.Default));
 		_inventorOptionsModel.InitializeOptions();
 		OptionsModel = _inventorOptionsModel;
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 }

@@ -22,7 +22,7 @@ public class JTImportModel : SpinFire.Graphics.Models.Import.JTImportModel
 	/// Rebuilds all reader options from the options model; called from the constructor and after
 	/// every setting change.
 	/// </summary>
-	internal override void UpdateOptions()
+	internal override void UpdateImportExportOptions()
 	{
 		Options.TessellationUseCurvature = _jtOptionsModel.TessellationUseCurvature;
 		Options.AccurateTessellation = _jtOptionsModel.AccurateTessellation;
@@ -67,7 +67,7 @@ public class JTImportModel : SpinFire.Graphics.Models.Import.JTImportModel
 	public override void UpdateOptionModel(OptionModel changedOptionModel)
 	{
 		base.UpdateOptionModel(changedOptionModel);
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 
 	public override ImportModel Copy()
@@ -85,6 +85,6 @@ public class JTImportModel : SpinFire.Graphics.Models.Import.JTImportModel
 		_jtOptionsModel = new JTOptionsModel(this, new ApplicationSettingsWrapper(ImportJTSettings.Default));
 		_jtOptionsModel.InitializeOptions();
 		OptionsModel = _jtOptionsModel;
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 }

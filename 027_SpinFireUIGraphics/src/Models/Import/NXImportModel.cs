@@ -22,7 +22,7 @@ public class NXImportModel : SpinFire.Graphics.Models.Import.NXImportModel
 	/// Every reader option is reassigned on each call, so the result depends only on the current
 	/// options model state.
 	/// </summary>
-	internal override void UpdateOptions()
+	internal override void UpdateImportExportOptions()
 	{
 		Options.TessellationUseCurvature = _nxOptionsModel.TessellationUseCurvature;
 		Options.AccurateTessellation = _nxOptionsModel.AccurateTessellation;
@@ -82,7 +82,7 @@ public class NXImportModel : SpinFire.Graphics.Models.Import.NXImportModel
 	public override void UpdateOptionModel(OptionModel changedOptionModel)
 	{
 		base.UpdateOptionModel(changedOptionModel);
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 
 	public override ImportModel Copy()
@@ -100,6 +100,6 @@ public class NXImportModel : SpinFire.Graphics.Models.Import.NXImportModel
 		_nxOptionsModel = new NXOptionsModel(this, new ApplicationSettingsWrapper(ImportNXSettings.Default));
 		_nxOptionsModel.InitializeOptions();
 		OptionsModel = _nxOptionsModel;
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 }

@@ -16,7 +16,7 @@ public class NavisworksImportModel : SpinFire.Graphics.Models.Import.NavisworksI
 {
 	private readonly NavisworksOptionsModel _navisworksOptionsModel;
 
-	internal override void UpdateOptions()
+	internal override void UpdateImportExportOptions()
 	{
 		Options.Solids = _navisworksOptionsModel.ImportSolids;
 		Options.Surfaces = _navisworksOptionsModel.ImportOpenShells;
@@ -31,7 +31,7 @@ public class NavisworksImportModel : SpinFire.Graphics.Models.Import.NavisworksI
 	public override void UpdateOptionModel(OptionModel changedOptionModel)
 	{
 		base.UpdateOptionModel(changedOptionModel);
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 	
 	public override ImportModel Copy()
@@ -48,6 +48,6 @@ public class NavisworksImportModel : SpinFire.Graphics.Models.Import.NavisworksI
 		_navisworksOptionsModel = new NavisworksOptionsModel(this, new ApplicationSettingsWrapper(ImportNavisworksSettings.Default));
 		_navisworksOptionsModel.InitializeOptions();
 		OptionsModel = _navisworksOptionsModel;
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 }

@@ -15,7 +15,7 @@ public class OBJImportModel : SpinFire.Graphics.Models.Import.OBJImportModel
 {
 	private readonly OBJOptionsModel _OBJOptionsModel;
 
-	internal override void UpdateOptions()
+	internal override void UpdateImportExportOptions()
 	{
 		Options.Solids = _OBJOptionsModel.ImportSolids;
 		Options.Surfaces = _OBJOptionsModel.ImportOpenShells;
@@ -30,7 +30,7 @@ public class OBJImportModel : SpinFire.Graphics.Models.Import.OBJImportModel
 	public override void UpdateOptionModel(OptionModel changedOptionModel)
 	{
 		base.UpdateOptionModel(changedOptionModel);
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 	
 	public override ImportModel Copy()
@@ -47,6 +47,6 @@ public class OBJImportModel : SpinFire.Graphics.Models.Import.OBJImportModel
 		_OBJOptionsModel = new OBJOptionsModel(this, new ApplicationSettingsWrapper(ImportOBJSettings.Default));
 		_OBJOptionsModel.InitializeOptions();
 		OptionsModel = _OBJOptionsModel;
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 }

@@ -18,7 +18,7 @@ public class PDFImportModel : SpinFire.Graphics.Models.Import.PDFImportModel
 {
 	private readonly PDFOptionsModel _PDFOptionsModel;
 
-	internal override void UpdateOptions()
+	internal override void UpdateImportExportOptions()
 	{
 		Options.TessellationUseCurvature = _PDFOptionsModel.TessellationUseCurvature;
 		Options.AccurateTessellation = _PDFOptionsModel.AccurateTessellation;
@@ -61,7 +61,7 @@ public class PDFImportModel : SpinFire.Graphics.Models.Import.PDFImportModel
 	public override void UpdateOptionModel(OptionModel changedOptionModel)
 	{
 		base.UpdateOptionModel(changedOptionModel);
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 
 	public override ImportModel Copy()
@@ -78,6 +78,6 @@ public class PDFImportModel : SpinFire.Graphics.Models.Import.PDFImportModel
 		_PDFOptionsModel = new PDFOptionsModel(this, new ApplicationSettingsWrapper(ImportPDFSettings.Default));
 		_PDFOptionsModel.InitializeOptions();
 		OptionsModel = _PDFOptionsModel;
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 }

@@ -19,7 +19,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Copies every preference from the options model onto Options; a setting added to the
         /// options model has no effect on import until it is assigned here.
         /// </summary>
-        internal override void ApplyLocalOptionModelToLocalOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = _optionsModel.TessellationUseCurvature;
             Options.AccurateTessellation = _optionsModel.AccurateTessellation;
@@ -73,7 +73,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(SpinFire.Graphics.Models.Options.OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             _optionsModel = new PRCOptionsModel(this, new ApplicationSettingsWrapper(Common.Properties.ImportPRCSettings.Default));
             _optionsModel.InitializeOptions();
             OptionsModel = _optionsModel;
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
         #endregion
     }

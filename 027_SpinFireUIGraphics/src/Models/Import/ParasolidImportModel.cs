@@ -16,7 +16,7 @@ public class ParasolidImportModel : SpinFire.Graphics.Models.Import.ParasolidImp
 {
 	private readonly ParasolidOptionsModel _parasolidOptionsModel;
 
-	internal override void UpdateOptions()
+	internal override void UpdateImportExportOptions()
 	{
 		Options.TessellationUseCurvature = _parasolidOptionsModel.TessellationUseCurvature;
 		Options.AccurateTessellation = _parasolidOptionsModel.AccurateTessellation;
@@ -45,7 +45,7 @@ public class ParasolidImportModel : SpinFire.Graphics.Models.Import.ParasolidImp
 	public override void UpdateOptionModel(OptionModel changedOptionModel)
 	{
 		base.UpdateOptionModel(changedOptionModel);
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 	
 	public override ImportModel Copy()
@@ -63,6 +63,6 @@ public class ParasolidImportModel : SpinFire.Graphics.Models.Import.ParasolidImp
 		_parasolidOptionsModel = new ParasolidOptionsModel(this, new ApplicationSettingsWrapper(ImportParasolidSettings.Default));
 		_parasolidOptionsModel.InitializeOptions();
 		OptionsModel = _parasolidOptionsModel;
-		UpdateOptions();
+		UpdateImportExportOptions();
 	}
 }

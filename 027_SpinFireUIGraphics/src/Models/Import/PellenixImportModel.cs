@@ -8,8 +8,6 @@ using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.UI.Graphics.Models.Options.Import;
-using SpinFire.UI.Graphics.Models.Visualization;
-using SpinFire.UI.Graphics.Models.Visualization.Graphics;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {
@@ -21,7 +19,7 @@ namespace SpinFire.UI.Graphics.Models.Import
     {
         private readonly PellenixOptionsModel pellenixOptionsModel;
 
-        internal override void SetOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.PreventThumbnailCreation = pellenixOptionsModel.PreventThumbnailCreation;
 
@@ -37,7 +35,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             // The options are copied again after the base update so the importer sees the change.
             base.UpdateOptionModel(changedOptionModel);
 
-            SetOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -57,7 +55,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             // The display name is set to "ACT3D" here, not taken from the class name.
             DisplayName = "ACT3D";
 
-            SetOptions();
+            UpdateImportExportOptions();
         }
     }
 }

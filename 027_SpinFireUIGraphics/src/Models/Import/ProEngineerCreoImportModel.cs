@@ -19,7 +19,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Full copy of every Creo preference onto Options, rerun on each change; any new option in
         /// the options model must also be assigned here or the importer ignores it.
         /// </summary>
-        internal override void ApplyLocalOptionModelToLocalOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = _optionsModel.TessellationUseCurvature;
             Options.AccurateTessellation = _optionsModel.AccurateTessellation;
@@ -88,7 +88,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(SpinFire.Graphics.Models.Options.OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             _optionsModel = new ProEngineerCreoOptionsModel(this, new ApplicationSettingsWrapper(Common.Properties.ImportProEngineerCreoSettings.Default));
             _optionsModel.InitializeOptions();
             OptionsModel = _optionsModel;
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
         #endregion
     }

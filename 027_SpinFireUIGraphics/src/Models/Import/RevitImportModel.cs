@@ -17,7 +17,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Only these five preferences reach the Revit importer; other settings in the options
         /// model are not copied.
         /// </summary>
-        internal override void ApplyLocalOptionModelToLocalOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.Solids = _optionsModel.ImportSolids;
             // The open-shell preference maps onto Surfaces.
@@ -34,7 +34,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(SpinFire.Graphics.Models.Options.OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -53,7 +53,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             _optionsModel = new RevitOptionsModel(this, new ApplicationSettingsWrapper(Common.Properties.ImportRevitSettings.Default));
             _optionsModel.InitializeOptions();
             OptionsModel = _optionsModel;
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
         #endregion
     }

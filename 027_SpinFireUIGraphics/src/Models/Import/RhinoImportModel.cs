@@ -17,7 +17,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Copies each Rhino preference onto Options; a preference left out of this list never
         /// reaches the importer.
         /// </summary>
-        internal override void ApplyLocalOptionModelToLocalOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = _optionsModel.TessellationUseCurvature;
             Options.AccurateTessellation = _optionsModel.AccurateTessellation;
@@ -47,7 +47,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(SpinFire.Graphics.Models.Options.OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             _optionsModel = new RhinoOptionsModel(this, new ApplicationSettingsWrapper(Common.Properties.ImportRhinoSettings.Default));
             _optionsModel.InitializeOptions();
             OptionsModel = _optionsModel;
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
         #endregion
     }

@@ -30,7 +30,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             _optionsModel = model;
             // Pushes the freshly loaded settings into Options so the importer is configured even
             // if no option is ever changed.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         #endregion
@@ -41,7 +41,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             // The base handles the changed option first; the resync below then copies every
             // setting, not only the changed one.
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -58,7 +58,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Copies every option-model value into the importer's Options. A setting added to the
         /// options model has no effect on import until it is mapped here.
         /// </summary>
-        internal override void UpdateOptionModelInternal()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = _optionsModel.TessellationUseCurvature;
             Options.AccurateTessellation = _optionsModel.AccurateTessellation;

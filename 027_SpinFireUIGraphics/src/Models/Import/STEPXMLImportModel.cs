@@ -26,7 +26,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             OptionsModel = model;
             _optionsModel = model;
             // Applies the loaded settings immediately so Options match them from construction on.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         #endregion
@@ -36,7 +36,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         {
             base.UpdateOptionModel(changedOptionModel);
             // Runs after the base update, so all mapped options are recopied on every change.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -52,7 +52,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Same mapping as the STEP importer minus Field, color preference, healing, random colors,
         /// directory search, splitting and validation options.
         /// </summary>
-        internal override void UpdateOptionModelInternal()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = _optionsModel.TessellationUseCurvature;
             Options.AccurateTessellation = _optionsModel.AccurateTessellation;

@@ -24,7 +24,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             OptionsModel = model;
             _optionsModel = model;
             // Seeds Options from the loaded settings before first use.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         #endregion
@@ -34,7 +34,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         {
             base.UpdateOptionModel(changedOptionModel);
             // Recopies all mapped options after the base reacts to the change.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -49,7 +49,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// STL-specific mapping. Default units are applied here, and GenerateMissingEdges exists
         /// only for this format among these importers.
         /// </summary>
-        internal override void UpdateOptionModelInternal()
+        internal override void UpdateImportExportOptions()
         {
             Options.DefaultUnits = _optionsModel.DefaultUnits;
             Options.RandomColors = _optionsModel.RandomColors;

@@ -17,7 +17,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Copies each Solid Edge preference onto Options; this list must grow with the options
         /// model or new settings are ignored.
         /// </summary>
-        internal override void ApplyLocalOptionModelToLocalOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = _optionsModel.TessellationUseCurvature;
             Options.AccurateTessellation = _optionsModel.AccurateTessellation;
@@ -57,7 +57,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(SpinFire.Graphics.Models.Options.OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -76,7 +76,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             _optionsModel = new SolidEdgeOptionsModel(this, new ApplicationSettingsWrapper(Common.Properties.ImportSolidEdgeSettings.Default));
             _optionsModel.InitializeOptions();
             OptionsModel = _optionsModel;
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
         #endregion
     }

@@ -19,7 +19,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Copies every SolidWorks preference onto Options. Unlike the other CAD formats, there is
         /// no wireframe assignment here.
         /// </summary>
-        internal override void ApplyLocalOptionModelToLocalOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = _optionsModel.TessellationUseCurvature;
             Options.AccurateTessellation = _optionsModel.AccurateTessellation;
@@ -76,7 +76,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(SpinFire.Graphics.Models.Options.OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -95,7 +95,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             _optionsModel = new SolidWorksOptionsModel(this, new ApplicationSettingsWrapper(Common.Properties.ImportSolidWorksSettings.Default));
             _optionsModel.InitializeOptions();
             OptionsModel = _optionsModel;
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
         #endregion
     }

@@ -24,7 +24,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             OptionsModel = model;
             _optionsModel = model;
             // Seeds Options from the loaded settings at construction.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         #endregion
@@ -34,7 +34,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         {
             base.UpdateOptionModel(changedOptionModel);
             // Resyncs after the base update.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -49,7 +49,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// TIFF carries only image options, none of the geometry or thumbnail options used by the
         /// other formats.
         /// </summary>
-        internal override void UpdateOptionModelInternal()
+        internal override void UpdateImportExportOptions()
         {
             Options.BlackAndWhite = _optionsModel.BlackAndWhite;
             Options.Smooth = _optionsModel.Smooth;

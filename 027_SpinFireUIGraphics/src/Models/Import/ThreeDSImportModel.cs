@@ -24,7 +24,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             OptionsModel = model;
             _optionsModel = model;
             // Seeds Options from the loaded settings at construction.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         #endregion
@@ -34,7 +34,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         {
             base.UpdateOptionModel(changedOptionModel);
             // Resyncs the whole option set after the base update.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -49,7 +49,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// 3DS maps only the shared geometry-type, thumbnail, on-demand-surface and static-model
         /// options.
         /// </summary>
-        internal override void UpdateOptionModelInternal()
+        internal override void UpdateImportExportOptions()
         {
             Options.Solids = _optionsModel.ImportSolids;
             Options.Surfaces = _optionsModel.ImportOpenShells;

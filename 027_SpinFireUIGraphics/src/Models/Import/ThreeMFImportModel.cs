@@ -24,7 +24,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             OptionsModel = model;
             _optionsModel = model;
             // Seeds Options from the loaded settings at construction.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         #endregion
@@ -34,7 +34,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         {
             base.UpdateOptionModel(changedOptionModel);
             // Resyncs the whole option set after the base update.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -48,7 +48,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// <summary>
         /// 3MF maps the same small shared option set as 3DS.
         /// </summary>
-        internal override void UpdateOptionModelInternal()
+        internal override void UpdateImportExportOptions()
         {
             Options.Solids = _optionsModel.ImportSolids;
             Options.Surfaces = _optionsModel.ImportOpenShells;

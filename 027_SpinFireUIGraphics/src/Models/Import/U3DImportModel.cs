@@ -24,7 +24,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             OptionsModel = model;
             _optionsModel = model;
             // Seeds Options from the loaded settings at construction.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         #endregion
@@ -34,7 +34,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         {
             base.UpdateOptionModel(changedOptionModel);
             // Resyncs the whole option set after the base update.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -48,7 +48,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// <summary>
         /// U3D maps default units and wireframes on top of the shared geometry options.
         /// </summary>
-        internal override void UpdateOptionModelInternal()
+        internal override void UpdateImportExportOptions()
         {
             Options.DefaultUnits = _optionsModel.DefaultUnits;
             Options.Solids = _optionsModel.ImportSolids;

@@ -25,7 +25,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             OptionsModel = model;
             _optionsModel = model;
             // Seeds Options from the loaded settings at construction.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         #endregion
@@ -35,7 +35,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         {
             base.UpdateOptionModel(changedOptionModel);
             // Resyncs the whole option set after the base update.
-            UpdateOptionModelInternal();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -49,7 +49,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// <summary>
         /// VRML maps the same options as U3D.
         /// </summary>
-        internal override void UpdateOptionModelInternal()
+        internal override void UpdateImportExportOptions()
         {
             Options.DefaultUnits = _optionsModel.DefaultUnits;
             Options.Solids = _optionsModel.ImportSolids;
