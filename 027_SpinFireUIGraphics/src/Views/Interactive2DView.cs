@@ -657,7 +657,7 @@ namespace SpinFire.UI.Graphics.Views
             // is stored as given.
             this._operatorManager.PickDrawingOperator.OperatorEventHandler = pickOperatorEventHandler;
             this._operatorManager.PickDrawingOperator.DrawingItemModels = drawingItemModels;
-            this._operatorManager.PickDrawingOperator.SelectionMode = SelectionModeOptionModel.SelectionMode.Image;
+            this._operatorManager.PickDrawingOperator.SelectionMode = SelectionModeOptionModel.SelectionMode.Drawing;
             this._operatorManager.ActivateOperator(typeof(PickDrawingOperator), Priority.Default);
         }
 

@@ -127,10 +127,10 @@ namespace SpinFire.UI.Graphics.Models.Assembly
                     return AssemblyItemModel.AssemblyItemType.Scene;
 
                 case TreeItemType.Model:
-                    return AssemblyItemModel.AssemblyItemType.Model;
+                    return AssemblyItemModel.AssemblyItemType.CADModel;
 
                 case TreeItemType.Container:
-                    return AssemblyItemModel.AssemblyItemType.Container;
+                    return AssemblyItemModel.AssemblyItemType.ProductOccurrence;
 
                 case TreeItemType.Part:
                     return AssemblyItemModel.AssemblyItemType.Part;
@@ -139,28 +139,28 @@ namespace SpinFire.UI.Graphics.Models.Assembly
                 // bitwise OR; this yields a meaningful combined value only if AssemblyItemType is
                 // a flags enum whose members occupy distinct bits.
                 case TreeItemType.Surface:
-                    return AssemblyItemModel.AssemblyItemType.Surface | AssemblyItemModel.AssemblyItemType.DisplayableSet;
+                    return AssemblyItemModel.AssemblyItemType.Surface | AssemblyItemModel.AssemblyItemType.TessellatedSurface;
 
                 case TreeItemType.Solid:
-                    return AssemblyItemModel.AssemblyItemType.Solid | AssemblyItemModel.AssemblyItemType.Solid_PsRetessed;
+                    return AssemblyItemModel.AssemblyItemType.Solid | AssemblyItemModel.AssemblyItemType.PolyBRepSolid;
 
                 case TreeItemType.OpenShell:
-                    return AssemblyItemModel.AssemblyItemType.PolySurface | AssemblyItemModel.AssemblyItemType.PolySurface_PsRetessed;
+                    return AssemblyItemModel.AssemblyItemType.BRepOpenShell | AssemblyItemModel.AssemblyItemType.PolyBRepOpenShell;
 
                 case TreeItemType.Point:
-                    return AssemblyItemModel.AssemblyItemType.Point;
+                    return AssemblyItemModel.AssemblyItemType.Pointset;
 
                 // Set returns Point here, while GetAssemblyItemTypes maps Set to
                 // RenderManifest_Set; callers that use one method in place of the other get
                 // different results for Set.
                 case TreeItemType.Set:
-                    return AssemblyItemModel.AssemblyItemType.Point;
+                    return AssemblyItemModel.AssemblyItemType.Pointset;
 
                 case TreeItemType.Polyline:
-                    return AssemblyItemModel.AssemblyItemType.RenderManifest_Curve;
+                    return AssemblyItemModel.AssemblyItemType.Polyline;
 
                 case TreeItemType.Polywire:
-                    return AssemblyItemModel.AssemblyItemType.RenderManifest_PolyWire;
+                    return AssemblyItemModel.AssemblyItemType.Polywire;
 
                 default:
                     return null;
@@ -183,34 +183,34 @@ namespace SpinFire.UI.Graphics.Models.Assembly
                     return new[] { AssemblyItemModel.AssemblyItemType.Scene };
 
                 case TreeItemType.Model:
-                    return new[] { AssemblyItemModel.AssemblyItemType.Model };
+                    return new[] { AssemblyItemModel.AssemblyItemType.CADModel };
 
                 case TreeItemType.Container:
-                    return new[] { AssemblyItemModel.AssemblyItemType.Container };
+                    return new[] { AssemblyItemModel.AssemblyItemType.ProductOccurrence };
 
                 case TreeItemType.Part:
                     return new[] { AssemblyItemModel.AssemblyItemType.Part };
 
                 case TreeItemType.Surface:
-                    return new[] { AssemblyItemModel.AssemblyItemType.Surface, AssemblyItemModel.AssemblyItemType.DisplayableSet };
+                    return new[] { AssemblyItemModel.AssemblyItemType.Surface, AssemblyItemModel.AssemblyItemType.TessellatedSurface };
 
                 case TreeItemType.Solid:
-                    return new[] { AssemblyItemModel.AssemblyItemType.Solid, AssemblyItemModel.AssemblyItemType.Solid_PsRetessed };
+                    return new[] { AssemblyItemModel.AssemblyItemType.Solid, AssemblyItemModel.AssemblyItemType.PolyBRepSolid };
 
                 case TreeItemType.OpenShell:
-                    return new[] { AssemblyItemModel.AssemblyItemType.PolySurface, AssemblyItemModel.AssemblyItemType.PolySurface_PsRetessed };
+                    return new[] { AssemblyItemModel.AssemblyItemType.BRepOpenShell, AssemblyItemModel.AssemblyItemType.PolyBRepOpenShell };
 
                 case TreeItemType.Point:
-                    return new[] { AssemblyItemModel.AssemblyItemType.Point };
+                    return new[] { AssemblyItemModel.AssemblyItemType.Pointset };
 
                 case TreeItemType.Set:
-                    return new[] { AssemblyItemModel.AssemblyItemType.RenderManifest_Set };
+                    return new[] { AssemblyItemModel.AssemblyItemType.Set };
 
                 case TreeItemType.Polyline:
-                    return new[] { AssemblyItemModel.AssemblyItemType.RenderManifest_Curve };
+                    return new[] { AssemblyItemModel.AssemblyItemType.Polyline };
 
                 case TreeItemType.Polywire:
-                    return new[] { AssemblyItemModel.AssemblyItemType.RenderManifest_PolyWire };
+                    return new[] { AssemblyItemModel.AssemblyItemType.Polywire };
 
                 // Unmapped kinds give an empty array rather than null, so callers can iterate the
                 // result without a null check.
@@ -261,10 +261,10 @@ namespace SpinFire.UI.Graphics.Models.Assembly
                 case AssemblyItemModel.AssemblyItemType.Scene:
                     return TreeItemType.Scene;
 
-                case AssemblyItemModel.AssemblyItemType.Model:
+                case AssemblyItemModel.AssemblyItemType.CADModel:
                     return TreeItemType.Model;
 
-                case AssemblyItemModel.AssemblyItemType.Container:
+                case AssemblyItemModel.AssemblyItemType.ProductOccurrence:
                     return TreeItemType.Container;
 
                 case AssemblyItemModel.AssemblyItemType.Part:
@@ -272,27 +272,27 @@ namespace SpinFire.UI.Graphics.Models.Assembly
 
                 // Each case matches one exact value, so a combined value such as Surface |
                 // DisplayableSet matches neither label and falls through to None.
-                case AssemblyItemModel.AssemblyItemType.Surface:
-                case AssemblyItemModel.AssemblyItemType.DisplayableSet:
+                case AssemblyItemModel.AssemblyItemType.BRepSurface:
+                case AssemblyItemModel.AssemblyItemType.TessellatedSurface:
                     return TreeItemType.Surface;
 
-                case AssemblyItemModel.AssemblyItemType.Solid:
-                case AssemblyItemModel.AssemblyItemType.Solid_PsRetessed:
+                case AssemblyItemModel.AssemblyItemType.BRepSolid:
+                case AssemblyItemModel.AssemblyItemType.PolyBRepSolid:
                     return TreeItemType.Solid;
 
-                case AssemblyItemModel.AssemblyItemType.PolySurface:
-                case AssemblyItemModel.AssemblyItemType.PolySurface_PsRetessed:
+                case AssemblyItemModel.AssemblyItemType.BRepOpenShell:
+                case AssemblyItemModel.AssemblyItemType.PolyBRepOpenShell:
                     return TreeItemType.OpenShell;
 
                 // Point maps back to Set, not Point, so a Point tree node converted to an assembly
                 // kind and back becomes Set.
-                case AssemblyItemModel.AssemblyItemType.Point:
+                case AssemblyItemModel.AssemblyItemType.Pointset:
                     return TreeItemType.Set;
 
-                case AssemblyItemModel.AssemblyItemType.RenderManifest_Curve:
+                case AssemblyItemModel.AssemblyItemType.Polyline:
                     return TreeItemType.Polyline;
 
-                case AssemblyItemModel.AssemblyItemType.RenderManifest_PolyWire:
+                case AssemblyItemModel.AssemblyItemType.Polywire:
                     return TreeItemType.Polywire;
 
                 // Any unlisted assembly kind becomes None instead of throwing, so an unrecognised

@@ -126,7 +126,7 @@ namespace SpinFire.UI.Graphics.Operators.Focus
                 if (annotation != null)
                 {
                     // If referenced model type is CAD graphics view, activate the model
-                    if (annotation.AssemblyItemModel != null && annotation.AssemblyItemModel.Type == AssemblyItemType.CADView)
+                    if (annotation.AssemblyItemModel != null && annotation.AssemblyItemModel.Type == AssemblyItemModel.AssemblyItemType.View)
                     {
                         ((GraphicsModel) this._interactive3DCanvas.Graphics3DModel).Events.PublishOnUIThread(new CADViewMessage(annotation.AssemblyItemModel as ViewItemModel));
                     }

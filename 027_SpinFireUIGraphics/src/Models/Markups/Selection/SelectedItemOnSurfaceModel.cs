@@ -236,7 +236,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                         {
                             newSurfaceModel =
                                 OperatorUtilities.GetAssemblyItem(shellKey, component, keyPath, InteractiveCanvas.Graphics3DModel,
-                                    SelectionModeOptionModel.SelectionMode.Face) as SurfaceItemModel;
+                                    SelectionModeOptionModel.SelectionMode.Surface) as SurfaceItemModel;
                         }
                         else
                         {
@@ -393,7 +393,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                 {
                     surfaceModel =
                         OperatorUtilities.GetAssemblyItem(shellKey, component, keyPath, InteractiveCanvas.Graphics3DModel,
-                            SelectionModeOptionModel.SelectionMode.Face) as SurfaceItemModel;
+                            SelectionModeOptionModel.SelectionMode.Surface) as SurfaceItemModel;
                 }
                 else
                 {

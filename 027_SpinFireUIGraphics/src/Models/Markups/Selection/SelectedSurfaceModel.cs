@@ -44,7 +44,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
             {
                 var assemblyItemModel = SpinFire.Graphics.Utilities.OperatorUtilities.GetAssemblyItem(selectedKey, component, keyPath,
                     InteractiveCanvas.Graphics3DModel,
-                    SpinFire.Graphics.Models.Options.SelectionModeOptionModel.SelectionMode.Default, false, -1, false);
+                    SpinFire.Graphics.Models.Options.SelectionModeOptionModel.SelectionMode.Part, false, -1, false);
                 // A branch whose surfaces are not loaded yet is loaded here instead of
                 // highlighted, and false is returned so the next hover can pick the real surface.
                 if (assemblyItemModel is AssemblyBranchItemModel { HasUnloadedSurfaces : true } tempBranch)
@@ -106,7 +106,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                 && keyPath != null
                 && _selectionItem.ShowSelectedItem(out var selectedKey)
                 && SpinFire.Graphics.Utilities.OperatorUtilities.GetAssemblyItem(selectedKey, component, keyPath, InteractiveCanvas.Graphics3DModel,
-                    SpinFire.Graphics.Models.Options.SelectionModeOptionModel.SelectionMode.Default, false, -1, false) == AssemblyItemModel)
+                    SpinFire.Graphics.Models.Options.SelectionModeOptionModel.SelectionMode.Part, false, -1, false) == AssemblyItemModel)
             {
                 SelectedKey = selectedKey;
 

@@ -117,14 +117,14 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
             _surfaceItemModel = null;
 
             // find parent and get tree model
-            var parent = (selectedSurfaceItemModel as SurfaceItemModel)?.GetParentByType(AssemblyItemModel.AssemblyItemType.BRep);
+            var parent = (selectedSurfaceItemModel as SurfaceItemModel)?.GetParentByType(AssemblyItemModel.AssemblyItemType.BRepSolid);
 
             // try to get OnDemandSurface parent
             if (parent is null)
             {
                 // The BRep parent decides which bounding-box tree is searched; a surface without
                 // one cannot be measured.
-                parent = (selectedSurfaceItemModel as OnDemandSurfaceItemModel)?.GetParentByType(AssemblyItemModel.AssemblyItemType.BRep);
+                parent = (selectedSurfaceItemModel as OnDemandSurfaceItemModel)?.GetParentByType(AssemblyItemModel.AssemblyItemType.BRepSolid);
                 if (parent is null)
                 {
                     return false;

@@ -94,7 +94,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         private void RetrieveVisibleItemsAndGenerateAutoCompleteData(AssemblyItemModel topAssemblyItemModel, CancellationToken cancellationToken)
         {
             var visibleAssemblyItemModels = topAssemblyItemModel.GetAllAssemblyItemsByBaseType<AssemblyItemModel>(
-                AssemblyItemType.Body | AssemblyItemType.Mesh).Where(a => a.IsVisible != false);
+                AssemblyItemType.Solid | AssemblyItemType.OpenShell).Where(a => a.IsVisible != false);
 
             AssemblyItemModel.CreateAggregateShell(
                 visibleAssemblyItemModels,

@@ -38,7 +38,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
                     selectedEdgeModel.SelectedComponent,
                     selectedEdgeModel.SelectedKeyPath,
                     graphics3DModel,
-                    SelectionModeOptionModel.SelectionMode.ByShape);
+                    SelectionModeOptionModel.SelectionMode.Surface);
 
                 // Edges whose shape cannot be resolved are skipped; if none resolve, the
                 // visualization is built from an empty list.

@@ -174,7 +174,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 			#region Geometry selection
 			// An open transform dialog forces face picking, whatever selection mode the model is
 			// currently set to.
-			var selectionMode = _interactive3DCanvas.Graphics3DModel.TransformModel.IsTransformDialogActive ? SelectionModeOptionModel.SelectionMode.Faces : _interactive3DCanvas.Graphics3DModel.CurrentSelectionMode;
+			var selectionMode = _interactive3DCanvas.Graphics3DModel.TransformModel.IsTransformDialogActive ? SelectionModeOptionModel.SelectionMode.Surface : _interactive3DCanvas.Graphics3DModel.CurrentSelectionMode;
 			_interactive3DView.Graphics3DView.GetSelectionResultsAtLocation(state.GetLocation(), out var selectionResults);
 			var iterator = selectionResults.GetIterator();
 			while (iterator.IsValid())
@@ -188,7 +188,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 					var assemblyItem = OperatorUtilities.GetAssemblyItem(key, component, keyPath, _interactive3DCanvas.Graphics3DModel, selectionMode, !_interactive3DCanvas.Graphics3DModel.TransformModel.IsTransformDialogActive);
 					if (assemblyItem != null)
 					{
-						if (assemblyItem.Type == AssemblyItemModel.AssemblyItemType.PMIItem)
+						if (assemblyItem.Type == AssemblyItemModel.AssemblyItemType.PMI)
 						{
 							var annotationItem = ((PMIItemModel)assemblyItem).AnnotationPMIItemModel;
 							var message = new AnnotationItemSelectedMessage(annotationItem, updateUi) { IsSelected = annotationItem.IsSelected };
@@ -198,7 +198,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 								SelectedItem.SelectedItemType.Annotation,
 								message);
 						}
-						if(assemblyItem.Type == AssemblyItemModel.AssemblyItemType.ViewItem)
+						if(assemblyItem.Type == AssemblyItemModel.AssemblyItemType.View)
 						{
 							var annotationItem = ((ViewItemModel)assemblyItem).AnnotationPMIItemModel;
 							var message = new AnnotationItemSelectedMessage(annotationItem, updateUi) { IsSelected = annotationItem.IsSelected };
@@ -211,8 +211,8 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 						// The walk climbs to the owning Part and selects that part's parent. It
 						// relies on every such item having a Part ancestor; otherwise Parent
 						// becomes null and the loop throws.
-						if ((assemblyItem.Type & (AssemblyItemModel.AssemblyItemType.Feature | AssemblyItemModel.AssemblyItemType.FeatureGroup)) != 0 ||
-						    assemblyItem.Type == AssemblyItemModel.AssemblyItemType.Sketch)
+						if ((assemblyItem.Type & (AssemblyItemModel.AssemblyItemType.Feature | AssemblyItemModel.AssemblyItemType.FeatureBranch)) != 0 ||
+						    assemblyItem.Type == AssemblyItemModel.AssemblyItemType.FeatureTree)
 						{
 							//Keep going up the tree until we find the owning part, then select its parent
 							while (assemblyItem.Type != AssemblyItemModel.AssemblyItemType.Part)
@@ -226,7 +226,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 
 						// In body mode a solid hit is narrowed to the face under the cursor via
 						// its branch. With no branch the item itself is kept.
-						if (selectionMode == SelectionModeOptionModel.SelectionMode.Bodies && assemblyItem.IsSolid())
+						if (selectionMode == SelectionModeOptionModel.SelectionMode.Part && assemblyItem.IsSolid())
 						{
 							var assemblyItemBranch = assemblyItem.AssemblyBranchItemModel;
 							assemblyItem = assemblyItemBranch != null ? OperatorUtilities.GetAssociatedFace(assemblyItemBranch, key) : assemblyItem;

@@ -156,9 +156,9 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 					}
 					
 					// get the selection mode
-					var selectionMode = _interactive3DCanvas.Graphics3DModel.TransformModel.IsTransformDialogActive ? SelectionModeOptionModel.SelectionMode.Faces : _interactive3DCanvas.Graphics3DModel.CurrentSelectionMode;
+					var selectionMode = _interactive3DCanvas.Graphics3DModel.TransformModel.IsTransformDialogActive ? SelectionModeOptionModel.SelectionMode.Surface : _interactive3DCanvas.Graphics3DModel.CurrentSelectionMode;
 					// if in face selection mode we need to remove key path duplicates by default from augmentedKey
-					if (selectionMode == SelectionModeOptionModel.SelectionMode.Faces)
+					if (selectionMode == SelectionModeOptionModel.SelectionMode.Surface)
 					{
 						// In face mode one face can be returned several times under the same key
 						// path. Only the first is kept.
@@ -173,21 +173,21 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 					var assemblyItem = OperatorUtilities.GetAssemblyItem(hsKey, component, keyPath, _interactive3DCanvas.Graphics3DModel, selectionMode, !_interactive3DCanvas.Graphics3DModel.TransformModel.IsTransformDialogActive);
 					if (assemblyItem != null)
 					{
-						if (assemblyItem.Type == AssemblyItemModel.AssemblyItemType.PMIItem)
+						if (assemblyItem.Type == AssemblyItemModel.AssemblyItemType.PMI)
 						{
 							
 							selectedAnnotations.Add(((PMIItemModel)assemblyItem).AnnotationPMIItemModel);
 							continue;
 						}
 
-						if (assemblyItem.Type == AssemblyItemModel.AssemblyItemType.ViewItem)
+						if (assemblyItem.Type == AssemblyItemModel.AssemblyItemType.View)
 						{
 							selectedAnnotations.Add(((SpinFire.Graphics.Models.Assembly.ViewItemModel)assemblyItem).AnnotationPMIItemModel);
 							continue;
 						}
 
 						// check monolithic hierarchy, face model has no branch
-						if (selectionMode == SelectionModeOptionModel.SelectionMode.Bodies)
+						if (selectionMode == SelectionModeOptionModel.SelectionMode.Part)
 						{
 							// In body mode, an item whose branch has children stands for a body.
 							// Only solids add their faces, and any other branch item is dropped.
