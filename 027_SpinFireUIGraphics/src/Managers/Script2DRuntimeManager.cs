@@ -509,10 +509,10 @@ public class Script2DRuntimeManager : ScriptRuntimeManager
         // drawing. A zero width stays zero.
         Point[] points =
         [
-            new Point(GraphicsModel.ConvertLengthFromActiveToDefaultUnit(startPoint[0]), GraphicsModel.ConvertLengthFromActiveToDefaultUnit(startPoint[1]), 0),
-            new Point(GraphicsModel.ConvertLengthFromActiveToDefaultUnit(endPoint[0]), GraphicsModel.ConvertLengthFromActiveToDefaultUnit(endPoint[1]), 0)
+            new Point((float)GraphicsModel.ConvertLengthFromActiveToDefaultUnit(startPoint[0]), (float)GraphicsModel.ConvertLengthFromActiveToDefaultUnit(startPoint[1]), 0),
+            new Point((float)GraphicsModel.ConvertLengthFromActiveToDefaultUnit(endPoint[0]), (float)GraphicsModel.ConvertLengthFromActiveToDefaultUnit(endPoint[1]), 0)
         ];
-        AddLine(points, color.Value, GraphicsModel.ConvertLengthFromActiveToDefaultUnit(width), updateCanvas,
+        AddLine(points, color.Value, (float)GraphicsModel.ConvertLengthFromActiveToDefaultUnit(width), updateCanvas,
                 out string lineGuid, out message);
 
         return new InsertLineDataModel(lineGuid, message);
@@ -536,13 +536,13 @@ public class Script2DRuntimeManager : ScriptRuntimeManager
                 return new InsertLineDataModel(null,
                                                string.Format(Application.Current.TryFindResource("Invalid2DCoordinatesArrayAtPositionLength").ToString(),
                                                              i));
-            arrayPoints[i] = new Point(GraphicsModel.ConvertLengthFromActiveToDefaultUnit(point[0]), GraphicsModel.ConvertLengthFromActiveToDefaultUnit(point[1]), 0);
+            arrayPoints[i] = new Point((float)GraphicsModel.ConvertLengthFromActiveToDefaultUnit(point[0]), (float)GraphicsModel.ConvertLengthFromActiveToDefaultUnit(point[1]), 0);
         }
         // The colour is validated only after all the points have passed.
         if (!TryGetColor(colorText, out Color? color, out string message))
             return new InsertLineDataModel(null, message);
 
-        AddLine(arrayPoints, color.Value, GraphicsModel.ConvertLengthFromActiveToDefaultUnit(width), updateCanvas,
+        AddLine(arrayPoints, color.Value, (float)GraphicsModel.ConvertLengthFromActiveToDefaultUnit(width), updateCanvas,
                 out string lineGuid, out message);
 
         return new InsertLineDataModel(lineGuid, message);
@@ -564,7 +564,7 @@ public class Script2DRuntimeManager : ScriptRuntimeManager
             float[] point = points[i];
             if (point.Length != 2)
                 return new InsertShellDataModel(null, string.Format(Application.Current.TryFindResource("Invalid2DCoordinatesArrayAtPositionLength").ToString(), i));
-            shellPoints[i] = new Point(GraphicsModel.ConvertLengthFromActiveToDefaultUnit(point[0]), GraphicsModel.ConvertLengthFromActiveToDefaultUnit(point[1]), 0);
+            shellPoints[i] = new Point((float)GraphicsModel.ConvertLengthFromActiveToDefaultUnit(point[0]), (float)GraphicsModel.ConvertLengthFromActiveToDefaultUnit(point[1]), 0);
         }
         // The face colour, the optional edge colour and the per-face colours are validated
         // together. Any failure returns that message and nothing is added.

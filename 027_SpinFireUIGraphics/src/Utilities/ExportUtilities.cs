@@ -20,20 +20,20 @@ namespace SpinFire.UI.Graphics.Utilities
         {
             var exchangeExportModels = new List<ExchangeExportModel>
             {
-                new ThreeMFExportModel(),
-                new ACISExportModel(),
-                new FBXExportModel(),
-                new GlTFExportModel(),
-                new HTMLExportModel(),
-                new IGESExportModel(),
-                new JTExportModel(),
-                new OBJExportModel(),
-                new ParasolidExportModel(),
-                new PRCExportModel(),
-                new STEPExportModel(),
-                new STLExportModel(),
-                new U3DExportModel(),
-                new VRMLExportModel()
+                new ThreeMFExportModel(string.Empty),
+                new ACISExportModel(string.Empty),
+                new FBXExportModel(string.Empty),
+                new GlTFExportModel(string.Empty),
+                new HTMLExportModel(string.Empty),
+                new IGESExportModel(string.Empty),
+                new JTExportModel(string.Empty),
+                new OBJExportModel(string.Empty),
+                new ParasolidExportModel(string.Empty),
+                new PRCExportModel(string.Empty),
+                new STEPExportModel(string.Empty),
+                new STLExportModel(string.Empty),
+                new U3DExportModel(string.Empty),
+                new VRMLExportModel(string.Empty)
             };
 
             // List.Sort is not stable, so names that compare equal may come back in any order.

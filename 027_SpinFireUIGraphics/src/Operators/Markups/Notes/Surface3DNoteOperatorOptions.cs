@@ -43,9 +43,9 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
             }
 
             _surface3DNoteOperator.IsMarkupDrawingActive = true;
-            Point inputPoint = new Point(_surface3DNoteOperator.InteractiveCanvas.Graphics3DModel.ConvertLengthFromActiveToDefaultUnit(XCoordinate),
-                                         _surface3DNoteOperator.InteractiveCanvas.Graphics3DModel.ConvertLengthFromActiveToDefaultUnit(YCoordinate),
-                                         _surface3DNoteOperator.InteractiveCanvas.Graphics3DModel.ConvertLengthFromActiveToDefaultUnit(ZCoordinate));
+            Point inputPoint = new Point((float)_surface3DNoteOperator.InteractiveCanvas.Graphics3DModel.ConvertLengthFromActiveToDefaultUnit(XCoordinate),
+                                         (float)_surface3DNoteOperator.InteractiveCanvas.Graphics3DModel.ConvertLengthFromActiveToDefaultUnit(YCoordinate),
+                                         (float)_surface3DNoteOperator.InteractiveCanvas.Graphics3DModel.ConvertLengthFromActiveToDefaultUnit(ZCoordinate));
             // Converts from the active unit first, then transforms from RelativeTo into model
             // space.
             Point point = new MatrixKit(RelativeTo.GetModellingMatrixElements()).Transform(inputPoint);

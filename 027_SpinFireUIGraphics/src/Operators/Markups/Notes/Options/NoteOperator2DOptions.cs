@@ -27,9 +27,9 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes.Options
             NoteOperator.IsMarkupDrawingActive = true;
             // Converts each axis from the active unit to the model's default unit before placing
             // the point.
-            Point inputPoint = new Point(NoteOperator.InteractiveCanvas.GraphicsModel.ConvertLengthFromActiveToDefaultUnit(XCoordinate),
-                                         NoteOperator.InteractiveCanvas.GraphicsModel.ConvertLengthFromActiveToDefaultUnit(YCoordinate),
-                                         NoteOperator.InteractiveCanvas.GraphicsModel.ConvertLengthFromActiveToDefaultUnit(ZCoordinate));
+            Point inputPoint = new Point((float)NoteOperator.InteractiveCanvas.GraphicsModel.ConvertLengthFromActiveToDefaultUnit(XCoordinate),
+                                         (float)NoteOperator.InteractiveCanvas.GraphicsModel.ConvertLengthFromActiveToDefaultUnit(YCoordinate),
+                                         (float)NoteOperator.InteractiveCanvas.GraphicsModel.ConvertLengthFromActiveToDefaultUnit(ZCoordinate));
             NoteOperator.AddCoordinateDefinedMarkup(inputPoint);
         }
     }

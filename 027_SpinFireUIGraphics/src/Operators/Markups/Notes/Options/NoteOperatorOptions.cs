@@ -55,9 +55,9 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes.Options
             NoteOperator.IsMarkupDrawingActive = true;
             // Units are converted before the transform, because the coordinate system matrix works
             // in default units.
-            Point inputPoint = new Point(NoteOperator.InteractiveCanvas.GraphicsModel.ConvertLengthFromActiveToDefaultUnit(XCoordinate),
-                                         NoteOperator.InteractiveCanvas.GraphicsModel.ConvertLengthFromActiveToDefaultUnit(YCoordinate),
-                                         NoteOperator.InteractiveCanvas.GraphicsModel.ConvertLengthFromActiveToDefaultUnit(ZCoordinate));
+            Point inputPoint = new Point((float)NoteOperator.InteractiveCanvas.GraphicsModel.ConvertLengthFromActiveToDefaultUnit(XCoordinate),
+                                         (float)NoteOperator.InteractiveCanvas.GraphicsModel.ConvertLengthFromActiveToDefaultUnit(YCoordinate),
+                                         (float)NoteOperator.InteractiveCanvas.GraphicsModel.ConvertLengthFromActiveToDefaultUnit(ZCoordinate));
             // Maps the point from the chosen coordinate system into model space; RelativeTo must
             // not be null here.
             Point point = new MatrixKit(RelativeTo.GetModellingMatrixElements()).Transform(inputPoint);
