@@ -15,9 +15,10 @@ namespace SpinFire.UI.Graphics.ViewModels
                 var mode = (ImporterPerformancePresetOptionModel.PerformanceMode)Key;
                 switch (mode)
                 {
-                    case ImporterPerformancePresetOptionModel.PerformanceMode.High_Performance:
-                    case ImporterPerformancePresetOptionModel.PerformanceMode.Recommended:
-                    case ImporterPerformancePresetOptionModel.PerformanceMode.High_Fidelity:
+                    case ImporterPerformancePresetOptionModel.PerformanceMode.Low:
+                    case ImporterPerformancePresetOptionModel.PerformanceMode.Balanced:
+                    case ImporterPerformancePresetOptionModel.PerformanceMode.High:
+                    case ImporterPerformancePresetOptionModel.PerformanceMode.Highest:
                     case ImporterPerformancePresetOptionModel.PerformanceMode.Custom:
                         // The resource key is built from the enum name, so renaming a member means
                         // renaming its tooltip resource too.

@@ -77,7 +77,7 @@ namespace SpinFire.UI.Graphics.Models.Options
       {
          get
          {
-            return ColorUtilities.GetSelectedColorPalette((ColorUtilities.ColorPaletteType)(Viewer2DSettings.Default.SelectedColorPalette), ColorUtilities.ColorPaletteType.Predefined).Colors.ToList();
+            return ColorUtilities.GetSelectedColorPalette(Viewer2DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.Predefined).Colors.ToList();
          }
       }
 
@@ -158,7 +158,7 @@ namespace SpinFire.UI.Graphics.Models.Options
          // Label font, text colour and background are one grouped option with its own setting keys
          // for each part; the default font is rebuilt from the saved font setting.
          m_LabelsTextFontAndColor = new TextFontAndColorOptionModel(ImportExportModel, $"LabelFontsAndColors", "LabelsTextFont",
-             "LabelsTextColor", "LabelsTextBackground", createBorderTextMarkupThumbnail: false, defaultValue:
+             "LabelsTextColor", "LabelsTextBackground", isStored: false, defaultNotStoredOptionValue:
              new TextFontAndColor(new SpinFire.Common.Models.FontModel(FontUtilities.CreateFontData(
                 Viewer2DSettings.Default.LabelsTextFont)), Viewer2DSettings.Default.LabelsTextColor, Viewer2DSettings.Default.LabelsBackgroundColor));
 
@@ -172,8 +172,8 @@ namespace SpinFire.UI.Graphics.Models.Options
 
          // Cell size is limited to the range 1 to 100000 in steps of 1 through the spinner; the
          // "G" format shows values without fixed decimals, so 2.5 displays as 2.5 and 10 as 10.
-         m_GridCellSize = new SizeFOptionModel(ImportExportModel, nameof(GridCellSize), autoSetExtents: true, format: "G",
-            lowerLimit: 1, upperLimit: 100000, increment: 1, isSpinnerEnabled: true, allowSpecialCharacters: false, clearOnFocus: true, alignment: TextAlignment.Right, allowDragDrop: false, defaultValue: Viewer2DSettings.Default.GridCellSize);
+         m_GridCellSize = new SizeFOptionModel(ImportExportModel, nameof(GridCellSize), allowSpin: true, formatString: "G",
+            minimum: 1, maximum: 100000, increment: 1, mouseWheelActiveOnFocus: true, selectAllOnGotFocus: false, showButtonSpinner: true, textAlignment: TextAlignment.Right, isStored: false, defaultNotStoredOptionValue: Viewer2DSettings.Default.GridCellSize);
          m_ShowMeasurementInformationPanel = new BoolOptionModel(ImportExportModel, nameof(ShowMeasurementInformationPanel), false, Viewer2DSettings.Default.ShowMeasurementInformationPanel);
          m_ShowNoteInformationPanel = new BoolOptionModel(ImportExportModel, nameof(ShowNoteInformationPanel), false, Viewer2DSettings.Default.ShowNoteInformationPanel);
          m_IsLockToolEnabled = new BoolOptionModel(ImportExportModel, nameof(IsLockToolEnabled), false, Viewer2DSettings.Default.IsLockToolEnabled);

@@ -158,7 +158,7 @@ namespace SpinFire.UI.Graphics.Models.Sectioning
                 // z - 5 = 0 (d = -5) shows 5.
                 var transformation =
                     graphics3DModel.ActiveCoordinateSystemMatrix.Invert().Transform(plane);
-                graphics3DModel.ShowDistancePopup(-1d * transformation.d, DistanceType.Center);
+                graphics3DModel.ShowDistancePopup(-1d * transformation.d, DistanceType.CenterLine);
             }
         }
 

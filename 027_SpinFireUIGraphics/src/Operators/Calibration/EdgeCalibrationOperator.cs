@@ -71,7 +71,7 @@ namespace SpinFire.UI.Graphics.Operators.Calibration
                 if (update)
                     _lastMeasurementValue = MathUtilities.CalculateRadialDistance(linearCoord);
 
-                InteractiveCanvas.GraphicsModel.ShowDistancePopup(_lastMeasurementValue, DistanceType.Radial);
+                InteractiveCanvas.GraphicsModel.ShowDistancePopup(_lastMeasurementValue, DistanceType.Circle);
             }
             else
             {

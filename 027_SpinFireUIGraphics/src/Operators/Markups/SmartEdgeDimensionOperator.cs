@@ -283,7 +283,7 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
             if (update)
                 m_previewLength = (edgePoints[0] - edgePoints[^1]).Length();
 
-            InteractiveCanvas.GraphicsModel.ShowDistancePopup(m_previewLength * selectionData.Scale, DistanceType.Euclidean);
+            InteractiveCanvas.GraphicsModel.ShowDistancePopup(m_previewLength * selectionData.Scale, DistanceType.Direct);
         }
         else
         {

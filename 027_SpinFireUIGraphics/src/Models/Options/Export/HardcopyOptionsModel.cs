@@ -278,7 +278,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
         /// Defaults to the current screen size and is saved under the key SizeType.
         /// </summary>
         public HardcopySizeTypeOptionModel(ExportModel exportModel, int groupNumber = 0, int orderNumberInsideGroup = 0)
-            : base(exportModel, "SizeType", false, HardcopySize.CurrentScreenSize, groupNumber, orderNumberInsideGroup)
+            : base(exportModel, "SizeType", false, HardcopySize.Custom, groupNumber, orderNumberInsideGroup)
         { }
     }
 

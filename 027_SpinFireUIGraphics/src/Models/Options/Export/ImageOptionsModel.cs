@@ -149,8 +149,8 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
             if (_graphicsModel.Type is DocumentType.Document2D)
             {
                 LengthUnit gteUnitsType = LengthUnit.Inches;
-                convertedWidth = GraphicsModel.ConvertLengthFromSpecifiedToDefaultUnit(currentWidth, gteUnitsType);
-                convertedHeight = GraphicsModel.ConvertLengthFromSpecifiedToDefaultUnit(currentHeight, gteUnitsType);
+                convertedWidth = _graphicsModel.ConvertLengthFromSpecifiedToDefaultUnit(currentWidth, gteUnitsType);
+                convertedHeight = _graphicsModel.ConvertLengthFromSpecifiedToDefaultUnit(currentHeight, gteUnitsType);
             }
             else
             {

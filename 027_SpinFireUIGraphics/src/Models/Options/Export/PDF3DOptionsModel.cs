@@ -186,7 +186,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
         {
             // Reloads the user colour list from the palette selected in the viewer settings on
             // every call, so a palette changed since the model was built shows up here.
-            UserColorsList = GetSelectedColorPalette(Viewer3DSettings.Default.SelectedColorPalette, ColorPaletteType.Default).Colors.ToList();
+            UserColorsList = GetSelectedColorPalette(Viewer3DSettings.Default.SelectedColorPalette, ColorPaletteType.Colors_3D).Colors.ToList();
 
             var options = base.GetOptions();
 

@@ -107,7 +107,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Grips {
 
 			this.m_MovementWidgetModel.Show(interactive3DView, this.m_Origin);
 
-			this.m_GraphicsModel.ShowDistancePopup(this.m_TotalDistance, DistanceType.Unsigned);
+			this.m_GraphicsModel.ShowDistancePopup(this.m_TotalDistance, DistanceType.Direct);
 		}
 
 		/// <inheritdoc />
@@ -145,7 +145,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Grips {
 				// The widget gets the snapped axis offset and also the raw mouse delta.
 				this.m_MovementWidgetModel.Update(offset, delta);
 
-				this.m_GraphicsModel.ShowDistancePopup(this.m_Distance, DistanceType.Unsigned);
+				this.m_GraphicsModel.ShowDistancePopup(this.m_Distance, DistanceType.Direct);
 			}
 
 			return moved;

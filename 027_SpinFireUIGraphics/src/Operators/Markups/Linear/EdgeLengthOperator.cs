@@ -109,7 +109,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 
                 // The stored length is in model units and is multiplied by the view scale only for
                 // display.
-                InteractiveCanvas.GraphicsModel.ShowDistancePopup(_length * selectionGeometryViewData.Scale, DistanceType.Straight);
+                InteractiveCanvas.GraphicsModel.ShowDistancePopup(_length * selectionGeometryViewData.Scale, DistanceType.Direct);
                 return;
             }
 

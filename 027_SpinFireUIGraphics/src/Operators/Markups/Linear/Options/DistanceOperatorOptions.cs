@@ -10,6 +10,6 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear.Options
         /// <summary>
         /// Every distance operator starts by measuring center distance unless the user changes it.
         /// </summary>
-        public DistanceOperatorOptions() => DistanceType = DistanceType.Center;
+        public DistanceOperatorOptions() => DistanceType = DistanceType.CenterLine;
     }
 }
