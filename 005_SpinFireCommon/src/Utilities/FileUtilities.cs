@@ -27,7 +27,7 @@ namespace SpinFire.Common.Utilities
     /// <summary>
     /// Folder helpers of the settings and temporary folders (long paths allowed).
     /// </summary>
-    public static class DirectoryUtilities
+    public static partial class DirectoryUtilities
     {
         public static bool Exists(string path)
         {

@@ -7,7 +7,7 @@ namespace SpinFire.Common.ViewModels
     /// One packing container of the containers list. The public properties are the container's
     /// measures only, so two view models of the same container compare equal.
     /// </summary>
-    public class Packing3DContainerViewModel : PropertyChangedBase
+    public partial class Packing3DContainerViewModel : PropertyChangedBase
     {
         private readonly Packing3DContainersDialogViewModel _parentDialog;
         private string _name;

@@ -195,7 +195,7 @@ namespace SpinFire.UI.Graphics.ViewModels
                 // SetPalettes() strips it out again before editing.
                 if (!_colorPalettes.Any(x => x.PaletteName.Equals("None")))
                 {
-                    _colorPalettes.Insert(0, new ColorPaletteViewModel(new List<Color>(), "None", isReadOnly: true));
+                    _colorPalettes.Insert(0, new ColorPaletteViewModel(new List<Color>(), "None", skipValidation: true));
                 }
 
                 if (_colorPalettes.Any(x => x.PaletteName.Equals(SelectedPaletteName)))
@@ -246,7 +246,7 @@ namespace SpinFire.UI.Graphics.ViewModels
 
             if (colors.Count > 0)
             {
-                ColorGroupItem customColorGroup = new ColorGroupItem(colors.Select(c => new ColorItem(c)).ToList(), ColorsLocalizationResources.L.PaletteColors);
+                ColorGroupItem customColorGroup = new ColorGroupItem(colors.Select(c => new ColorItem(c)).ToList(), "PaletteColors");
                 customColorGroup.SelectionChanged += colorPickerDataContext.OnSelectionChanged;
                 colorPickerDataContext.ColorGroups.Add(customColorGroup);
             }

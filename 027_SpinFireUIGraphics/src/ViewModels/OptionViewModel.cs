@@ -830,7 +830,7 @@ namespace SpinFire.UI.Graphics.ViewModels
                         var optionModel = _optionModel as AggregateBoolOptionModel;
                         if (optionModel != null)
                         {
-                            foreach (var option in optionModel.ValuesAffected)
+                            foreach (var option in optionModel.Options)
                             {
                                 foreach (var dep in option.UpdateDependencies())
                                 {

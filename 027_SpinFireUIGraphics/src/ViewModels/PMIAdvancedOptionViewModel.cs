@@ -29,7 +29,7 @@ namespace SpinFire.UI.Graphics.ViewModels
                 {
                     if (advOptionModel is AggregateBoolOptionModel boolModel)
                     {
-                        boolModel.SyncValueFromPreferenceSets();
+                        boolModel.UpdateAggregateValue();
                     }
                 }
             }

@@ -4,6 +4,7 @@ using System.Windows;
 using Caliburn.Micro;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Utilities;
+using SpinFire.Common.Properties;
 using SpinFire.Common.ViewModels.StandardViews;
 using SpinFire.Core.Diagnostics;
 using SpinFire.IO.Models.StandardViews;

@@ -314,7 +314,7 @@ namespace SpinFire.UI.Graphics.ViewModels
                     Font = font;
                 }
 
-                Color = (Color)dialog.SelectedColor;
+                Color = dialog.SelectedColor.Value;
             }
         }
 

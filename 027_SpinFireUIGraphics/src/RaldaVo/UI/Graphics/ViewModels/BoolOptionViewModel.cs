@@ -66,7 +66,7 @@ namespace SpinFire.UI.Graphics.ViewModels
 			var boolModel = OptionModel.IsAggregateSetting ? OptionModel as AggregateBoolOptionModel : null;
 			if (boolModel != null)
 			{
-				boolModel.RefreshValue();
+				boolModel.UpdateAggregateValue();
 			}
 			else
 			{

@@ -43,6 +43,20 @@ namespace SpinFire.UI.Graphics.ViewModels
 			return rootChildren;
 		}
 
+		/// <summary>
+		/// One item per enum member of the option, nested under its category item; the members named in the option's
+		/// semicolon-separated value start checked.
+		/// </summary>
+		public CheckboxListOptionViewModel(IEnumCheckboxListOptionModel optionModel, IEventAggregator events, IOptionPanelViewModel optionPanelViewModel)
+			: base((OptionModel)optionModel, events, optionPanelViewModel)
+		{
+			var checkedKeys = (((OptionModel)optionModel).Value as string ?? string.Empty).Split(';');
+			var items = ((BaseEnumOptionModel)optionModel).EnumItemByObject.Keys
+				.Select(key => (IMultiComboBoxItem)new CheckboxItemOptionViewModel(key.ToString(), optionModel)).ToList();
+			_itemsSource = CreateOptionItems(items);
+			items.Where(item => checkedKeys.Contains(item.Key)).Apply(item => item.IsChecked = true);
+		}
+
 		public override void Handle(UpdateLanguageMessage message)
 		{
 			base.Handle(message);
