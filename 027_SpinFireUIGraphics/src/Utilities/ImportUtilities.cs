@@ -24,7 +24,7 @@ namespace SpinFire.UI.Graphics.Utilities
 
         private static ImportModel CreateImportOptionsModel(ImportModel importModel)
         {
-            importModel.OptionsModel = new ImportOptionsModel(importModel, importModel.Name);
+            importModel.OptionsModel = new ImportOptionsModel(importModel, importModel.Name, importModel.Settings);
             return importModel;
         }
 
@@ -146,7 +146,7 @@ namespace SpinFire.UI.Graphics.Utilities
             {
                 if (importModel.Settings.GetApplicationSettingsBase().GetType() == applicationSettingsBase.GetType())
                 {
-                    importModel.UpdateOptionModel();
+                    importModel.UpdateOptionModel(null);
                     return;
                 }
             }

@@ -72,5 +72,23 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
 
             return options;
         }
+
+        /// <summary>
+        /// The options are read from the given settings, or from the stored Pellenix export settings when none are
+        /// given; the save path starts at the file path with the Pellenix extension.
+        /// </summary>
+        public PellenixOptionsModel(string filePath, PellenixExportModel pellenixExportModel, ISettingsWrapper settings = null)
+            : base(pellenixExportModel.Name, settings ?? new ApplicationSettingsWrapper(ExportPellenixSettings.Default))
+        {
+            ImportExportModel = pellenixExportModel;
+            ImportExportModel.OptionsModel = this;
+
+            _prcBrepCompressionOptionModel = new PRCBRepCompressionOptionModel(ImportExportModel);
+            _includeBRepOptionModel = new BoolOptionModel(ImportExportModel, "IncludeBRep", true);
+            _compressPreview3DOptionModel = new BoolOptionModel(ImportExportModel, "TessellationCompression", true);
+            _savePreview3DOptionModel = new BoolOptionModel(ImportExportModel, "SavePreview3D", true);
+            _saveFilePathOptionModel = new SaveFilePathOptionModel(ImportExportModel, SaveFilePathOptionName, FileFiltersUtilities.SpinFireSaveFilter,
+                0, false, IOUtilities.AppendFileExtension(filePath, SpinFire.Graphics.Utilities.PellenixImportExportUtilities.Pellenix3DFileExtension), 0, 0, true);
+        }
     }
 }
