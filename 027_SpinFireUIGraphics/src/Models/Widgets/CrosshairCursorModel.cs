@@ -10,7 +10,6 @@ using SpinFire.Visualize.Utilities;
 
 using SpinFire.UI.Graphics;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.UI.Graphics.Extensions;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Views;
 

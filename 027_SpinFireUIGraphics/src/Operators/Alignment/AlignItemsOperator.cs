@@ -8,7 +8,6 @@ using SpinFire.Graphics.Utilities;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Messages;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
-using SpinFire.UI.Graphics.Models.MinMax;
 using SpinFire.UI.Graphics.Operators.Alignment.Options;
 using SpinFire.UI.Graphics.Operators.Markups;
 using SpinFire.Visualize.Utilities;

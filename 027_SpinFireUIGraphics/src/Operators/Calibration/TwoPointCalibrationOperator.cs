@@ -6,7 +6,6 @@ using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
-using SpinFire.UI.Graphics.Models.MinMax;
 using SpinFire.UI.Graphics.Operators.Markups;
 using SpinFire.Visualize.Utilities;
 using System.Collections.Generic;

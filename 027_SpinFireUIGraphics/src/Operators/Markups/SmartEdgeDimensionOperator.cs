@@ -7,7 +7,6 @@ using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Messages;
-using SpinFire.UI.Graphics.Models.Highlighting;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
 using SpinFire.UI.Graphics.Operators.Markups.Angular;
 using SpinFire.UI.Graphics.Operators.Markups.Circular;

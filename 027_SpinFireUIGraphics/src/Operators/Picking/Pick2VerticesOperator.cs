@@ -4,7 +4,6 @@ using SpinFire.Graphics.Interfaces;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
-using SpinFire.UI.Graphics.Tools;
 using SpinFire.UI.Graphics.Views;
 using SpinFire.Visualize.Utilities;
 

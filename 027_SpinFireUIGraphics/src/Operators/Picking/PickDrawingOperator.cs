@@ -5,7 +5,6 @@ using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
 using SpinFire.UI.Graphics.Operators.Markups;
-using SpinFire.UI.Graphics.Tools;
 using System.Collections.Generic;
 using UI = SpinFire.UI;
 

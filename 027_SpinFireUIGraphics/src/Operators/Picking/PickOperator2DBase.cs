@@ -1,7 +1,6 @@
 using HPS;
 using Caliburn.Micro;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
-using SpinFire.UI.Graphics.Tools;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Views;

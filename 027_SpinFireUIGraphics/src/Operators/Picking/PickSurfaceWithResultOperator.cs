@@ -6,7 +6,6 @@ using SpinFire.Graphics.Utilities;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
-using SpinFire.UI.Graphics.Tools;
 using SpinFire.UI.Graphics.Views;
 using SpinFire.Visualize.Utilities;
 

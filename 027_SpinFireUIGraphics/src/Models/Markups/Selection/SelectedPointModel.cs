@@ -1,7 +1,6 @@
 using HPS;
 using SpinFire.Graphics;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.UI.Graphics.Observers;
 using SpinFire.UI.Graphics.Views;
 
 namespace SpinFire.UI.Graphics.Models.Markups.Selection

@@ -3,7 +3,6 @@ using HPS;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.UI.Graphics.Observers;
 using SpinFire.UI.Graphics.Views;
 using SpinFire.Visualize;
 

@@ -5,7 +5,6 @@ using HPS;
 using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.UI.Graphics.Observers;
 using SpinFire.UI.Graphics.Views;
 
 namespace SpinFire.UI.Graphics.Models.Markups.Selection

@@ -6,7 +6,6 @@ using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models.Drawing;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.UI.Graphics.Observers;
 using SpinFire.UI.Graphics.Views;
 
 namespace SpinFire.UI.Graphics.Models.Markups.Selection

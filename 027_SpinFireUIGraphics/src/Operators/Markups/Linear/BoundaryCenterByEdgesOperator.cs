@@ -5,7 +5,6 @@ using SpinFire.Graphics.Utilities;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
-using SpinFire.UI.Graphics.Operators.Markups.Linear.Visualization;
 using SpinFire.UI.Graphics.Models.Measurement;
 using SpinFire.Visualize.Utilities;
 using SpinFire.UI.Graphics.Views;

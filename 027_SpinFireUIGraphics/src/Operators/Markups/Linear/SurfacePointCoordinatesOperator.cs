@@ -10,7 +10,6 @@ using SpinFire.UI.Graphics.EventArguments;
 using SpinFire.Graphics;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.Visualize.Utilities;
-using SelectedAssemblyPath = SpinFire.UI.Graphics.Operators.Assembly.Selection.Options.SelectedAssemblyPath;
 using System.Collections.Generic;
 
 namespace SpinFire.UI.Graphics.Operators.Markups.Linear

@@ -10,7 +10,6 @@ using SpinFire.UI.Graphics.Operators.Markups.Linear.Options;
 using SpinFire.UI.Graphics.Operators.Markups.Options;
 using SpinFire.UI.Graphics.Views;
 using SpinFire.Visualize.Utilities;
-using SelectedAssemblyPath = SpinFire.UI.Graphics.Operators.Assembly.Selection.Options.SelectedAssemblyPath;
 using static SpinFire.Graphics.Utilities.OperatorUtilities;
 using SpinFire.UI.Graphics.EventArguments;
 using System.Collections.Generic;

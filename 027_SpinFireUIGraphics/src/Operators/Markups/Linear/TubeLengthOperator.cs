@@ -7,7 +7,6 @@ using SpinFire.UI.Graphics.EventArguments;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
 using SpinFire.UI.Graphics.Operators.Markups.Linear.Options;
 using SpinFire.UI.Graphics.Views;
-using SelectedAssemblyPath = SpinFire.UI.Graphics.Operators.Assembly.Selection.Options.SelectedAssemblyPath;
 
 namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 {

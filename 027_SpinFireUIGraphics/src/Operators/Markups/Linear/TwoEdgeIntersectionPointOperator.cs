@@ -15,7 +15,6 @@ using SpinFire.Visualize.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using SelectedAssemblyPath = SpinFire.UI.Graphics.Operators.Assembly.Selection.Options.SelectedAssemblyPath;
 
 namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 {

@@ -9,7 +9,6 @@ using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
-using SpinFire.UI.Graphics.Resources.Localization;
 using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.Views;
 using Point = HPS.Point;
