@@ -483,16 +483,20 @@ namespace SpinFire.UI.Graphics.Views
                 case Key.Right:
                     // Each key press orbits 5 units on a single axis: Right and Left change the
                     // first argument, Up and Down the second. The step is recorded for undo.
-                    _graphics3DView.OrbitBy(5f, 0f, undoable: true);
+                    _graphics3DView.OrbitBy(5f, 0f);
+                    _graphics3DView.GraphicsModel.AddCameraTransaction();
                     break;
                 case Key.Left:
-                    _graphics3DView.OrbitBy(-5f, 0f, undoable: true);
+                    _graphics3DView.OrbitBy(-5f, 0f);
+                    _graphics3DView.GraphicsModel.AddCameraTransaction();
                     break;
                 case Key.Up:
-                    _graphics3DView.OrbitBy(0f, 5f, undoable: true);
+                    _graphics3DView.OrbitBy(0f, 5f);
+                    _graphics3DView.GraphicsModel.AddCameraTransaction();
                     break;
                 case Key.Down:
-                    _graphics3DView.OrbitBy(0f, -5f, undoable: true);
+                    _graphics3DView.OrbitBy(0f, -5f);
+                    _graphics3DView.GraphicsModel.AddCameraTransaction();
                     break;
                 // Keys other than arrows do nothing in 3D.
                 default:

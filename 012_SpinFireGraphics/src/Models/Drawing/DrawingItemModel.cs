@@ -12,7 +12,7 @@ namespace SpinFire.Graphics.Models.Drawing
     /// that holds its geometry: its visibility, highlighting, selection for measurement and
     /// placement.
     /// </summary>
-    public abstract class DrawingItemModel : ITreeItem<DrawingBranchItemModel>, ITreeItem<ITreeBranchItem<DrawingItemModel>>, IDisposable
+    public abstract partial class DrawingItemModel : ITreeItem<DrawingBranchItemModel>, ITreeItem<ITreeBranchItem<DrawingItemModel>>, IDisposable
     {
         public enum DrawingItemType
         {

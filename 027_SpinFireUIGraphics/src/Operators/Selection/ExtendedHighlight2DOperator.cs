@@ -70,7 +70,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
                 {
                     // Select currently selected model if right button is pushed and no item was highlighted.
                     // However if we are currently holding the CurrentlySelectedMarkupModel by a previously right down, use it.
-                    _events.PublishOnUIThread(new MarkupSelectedMessage(this.CurrentlySelectedMarkupModel, ctrlPressed: ctrl_pressed, leftMouseButton: true) { KeepCurrentSelection = true });
+                    _events.PublishOnUIThread(new MarkupSelectedMessage(this.CurrentlySelectedMarkupModel) { KeepCurrentSelection = true });
                     return true;
                 }
                 else
@@ -79,7 +79,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
                     {
                         Unselect(in_state, false);
                     }
-                    _events.PublishOnUIThread(new MarkupSelectedMessage(new_markup_item_found, ctrlPressed: ctrl_pressed, leftMouseButton: true) { KeepCurrentSelection = right_btn_is_pressed });
+                    _events.PublishOnUIThread(new MarkupSelectedMessage(new_markup_item_found) { KeepCurrentSelection = right_btn_is_pressed });
                     return true;
                 }
             }
@@ -90,7 +90,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
                 if (!selected_model.IsHighlighted & right_btn_is_pressed)
                 {
                     // Select currently selected model if right button is pushed and no item was highlighted.
-                    _events.PublishOnUIThread(new DrawingItemSelectedMessage(selected_model, ctrlPressed: ctrl_pressed, leftMouseButton: true) { KeepCurrentSelection = true });
+                    _events.PublishOnUIThread(new DrawingItemSelectedMessage(selected_model) { KeepCurrentSelection = true });
                     return true;
                 }
                 else
@@ -99,7 +99,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
                     {
                         Unselect(in_state, false);
                     }
-                    _events.PublishOnUIThread(new DrawingItemSelectedMessage(selected_model, ctrlPressed: ctrl_pressed, leftMouseButton: true) { KeepCurrentSelection = right_btn_is_pressed });
+                    _events.PublishOnUIThread(new DrawingItemSelectedMessage(selected_model) { KeepCurrentSelection = right_btn_is_pressed });
                     return true;
                 }
             }

@@ -191,21 +191,21 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 						if (assemblyItem.Type == AssemblyItemModel.AssemblyItemType.PMI)
 						{
 							var annotationItem = ((PMIItemModel)assemblyItem).AnnotationPMIItemModel;
-							var message = new AnnotationItemSelectedMessage(annotationItem, updateUi) { IsSelected = annotationItem.IsSelected };
+							var message = new AnnotationItemSelectedMessage(annotationItem, updateUi);
 
 							return new SelectedItem(
 								annotationItem,
 								SelectedItem.SelectedItemType.Annotation,
-								message);
+								message) { IsSelected = annotationItem.IsSelected };
 						}
 						if(assemblyItem.Type == AssemblyItemModel.AssemblyItemType.View)
 						{
 							var annotationItem = ((ViewItemModel)assemblyItem).AnnotationPMIItemModel;
-							var message = new AnnotationItemSelectedMessage(annotationItem, updateUi) { IsSelected = annotationItem.IsSelected };
+							var message = new AnnotationItemSelectedMessage(annotationItem, updateUi);
 							return new SelectedItem(
 								annotationItem,
 								SelectedItem.SelectedItemType.Annotation,
-								message);
+								message) { IsSelected = annotationItem.IsSelected };
 						}
 						// Features, feature groups and sketches are never selected on their own.
 						// The walk climbs to the owning Part and selects that part's parent. It
@@ -220,8 +220,8 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 								assemblyItem = assemblyItem.Parent;
 							}
 							var parent = assemblyItem.Parent;
-							var message1 = new AssemblyItemSelectedMessage(parent, updateUi) { IsSelected = parent?.AssemblyItemViewModel?.IsSelected ?? false };
-							return new SelectedItem(parent, SelectedItem.SelectedItemType.AssemblyItem, message1);
+							var message1 = new AssemblyItemSelectedMessage(parent, updateUi);
+							return new SelectedItem(parent, SelectedItem.SelectedItemType.AssemblyItem, message1) { IsSelected = parent?.AssemblyItemViewModel?.IsSelected ?? false };
 						}
 
 						// In body mode a solid hit is narrowed to the face under the cursor via
@@ -232,10 +232,10 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 							assemblyItem = assemblyItemBranch != null ? OperatorUtilities.GetAssociatedFace(assemblyItemBranch, key) : assemblyItem;
 						}
 
-						return new SelectedItem(assemblyItem, SelectedItem.SelectedItemType.AssemblyItem, new AssemblyItemSelectedMessage(assemblyItem, updateUi)
+						return new SelectedItem(assemblyItem, SelectedItem.SelectedItemType.AssemblyItem, new AssemblyItemSelectedMessage(assemblyItem, updateUi))
 						{
 							IsSelected = assemblyItem.AssemblyItemViewModel?.IsSelected ?? false 
-						});
+						};
 					}
 				}
 				// Only hits that give both a path and a key are examined. The first hit that

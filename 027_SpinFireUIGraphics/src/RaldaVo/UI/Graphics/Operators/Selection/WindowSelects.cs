@@ -90,7 +90,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 
 				select = _interactiveView.GraphicsView.WindowKey.GetSelectionControl().SelectByArea(
 					selectionRect,
-					_interactiveCanvas.GraphicsModel.ViewableContentModel,
+					_interactiveCanvas.GraphicsModel.StyleManager.GeneralSelectionOptionsVisibleOnly,
 					out selectionResults);
 
 				_interactiveView.GraphicsView.PopSelectability();
@@ -176,7 +176,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 						if (assemblyItem.Type == AssemblyItemModel.AssemblyItemType.PMI)
 						{
 							
-							selectedAnnotations.Add(((PMIItemModel)assemblyItem).AnnotationPMIItemModel);
+							selectedAnnotations.Add(((SpinFire.Graphics.Models.Assembly.PMIItemModel)assemblyItem).AnnotationPMIItemModel);
 							continue;
 						}
 
