@@ -24,7 +24,7 @@ namespace SpinFire.UI.Graphics.Models.Assembly
 		{
 			// For a parent A with children B and C this gives "A: [B, C]"; with no children it
 			// gives "A: []".
-			return string.Format("{0}: [{1}]", Parent, string.Join(", ", Children));
+			return string.Format("{0}: [{1}]", Parent, string.Join<TreeItemModel>(", ", Children));
 		}
 
 		#endregion

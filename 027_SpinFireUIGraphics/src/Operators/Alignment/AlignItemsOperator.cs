@@ -246,7 +246,7 @@ namespace SpinFire.UI.Graphics.Operators.Alignment
 
             // Each activation starts a fresh aggregate; transforms before this would throw on a
             // null aggregate.
-            _aggregateTranslateTransaction = new AggregateGraphicsTransaction(InteractiveCanvas.Graphics3DModel);
+            _aggregateTranslateTransaction = new AggregateGraphicsTransaction(InteractiveCanvas.Graphics3DModel, SpinFire.Common.Transactions.TransactionType.ChangeTransform);
         }
 
         protected override void Deactivate()

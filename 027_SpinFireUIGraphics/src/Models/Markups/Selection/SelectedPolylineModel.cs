@@ -121,7 +121,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         public SelectedPolylineModel(TInteractiveCanvas interactiveCanvas, SegmentKey highlightingSegmentKey, bool isClosed = false, bool isSnappingEnabled = false) : base(interactiveCanvas, highlightingSegmentKey, isSnappingEnabled)
         {
             _isClosed = isClosed;
-            RGBAColor interactiveCanvasMarkupLineColor = Utilities.ConvertColorToRGBAColor(interactiveCanvas.GraphicsModel.MarkupLineColor);
+            RGBAColor interactiveCanvasMarkupLineColor = SpinFire.Graphics.Utilities.ColorUtilities.RGBAColorFromColor(interactiveCanvas.GraphicsModel.MarkupLineColor);
 
             _firstPointsConnectionLineBackground = new UniversalLineModel(HighlightingSegmentKey);
             _firstPointsConnectionLineBackground.SetLineColor(interactiveCanvasMarkupLineColor);

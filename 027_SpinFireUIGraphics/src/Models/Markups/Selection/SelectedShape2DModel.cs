@@ -117,7 +117,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         public override void SetPreviewLineWidth(float lineWidth, Line.SizeUnits sizeUnits = Line.SizeUnits.Pixels)
         {
             // Sets the shape's line width; the size unit argument is not used.
-            m_Shape2DGraphicsModel.SetLineParameters(lineWidth);
+            m_Shape2DGraphicsModel.SetLineParameters(lineWidth, CapStyle.NoCap, CapStyle.NoCap, SpinFire.IO.Data.Markups.Shapes.LinePattern.SolidLine);
         }
 
         public override void Reset()

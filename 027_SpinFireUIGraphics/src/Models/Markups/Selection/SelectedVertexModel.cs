@@ -33,6 +33,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         private readonly HighlightedVertexMarkerLineModel _highlightedVertexMarkerLineModel;
         private readonly SelectedVertexMarkerModel _selectedVertexMarker;
         private bool _setArcCenterPoint;
+        private readonly bool _hideSelectedMarker;
         private bool _disposed;
         private HPS.Point? _point;
         private SpinFire.Graphics.Utilities.OperatorUtilities.PointSelectionData _pointSelectionData;
@@ -44,12 +45,14 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
 
         public SelectedVertexModel(TInteractiveCanvas interactiveCanvas,
             HPS.SegmentKey highlightingSegmentKey,
-            bool setArcCenterPoint = true)
+            bool setArcCenterPoint = true,
+            bool hideSelectedMarker = false)
             : base(interactiveCanvas, highlightingSegmentKey)
         {
             _selectedVertexMarker = new SelectedVertexMarkerModel(MarkersSegmentKey);
             _highlightedVertexMarkerLineModel = new HighlightedVertexMarkerLineModel(MarkersSegmentKey, highlightingSegmentKey);
             _setArcCenterPoint = setArcCenterPoint;
+            _hideSelectedMarker = hideSelectedMarker;
         }
 
         protected override void Dispose(bool disposing)
@@ -185,7 +188,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
 
         protected override void Select(bool value)
         {
-            _selectedVertexMarker.IsVisible = value;
+            _selectedVertexMarker.IsVisible = value && !_hideSelectedMarker;
         }
 
         protected override void SetupCommonSettings()

@@ -224,7 +224,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Grips {
 			// and draws the colored fill inside it, which leaves a 1 pixel border on each side.
 			m_MarkerSegment = SegmentKey.Subsegment();
 			m_MarkerSegment.GetMarkerAttributeControl()
-				.SetSymbol(GlyphUtilities.GetName(GlyphUtilities.Glyph.Square));
+				.SetSymbol(GlyphUtilities.GetName(GlyphUtilities.Glyph.SolidBox));
 			m_MarkerSegment.GetMarkerAttributeControl()
 				.SetSize(8.0f, Marker.SizeUnits.Pixels);
 			m_MarkerSegment.GetMaterialMappingControl()

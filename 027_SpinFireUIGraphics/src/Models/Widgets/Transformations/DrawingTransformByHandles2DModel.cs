@@ -273,7 +273,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Transformations
 					if (Math.Abs(_totalXOffset - 1.0) >= 0.0001 || Math.Abs(_totalYOffset - 1.0) >= 0.0001)
 					{
 						transformModel.SetOrigin(_center.X, _center.Y, 0);
-						transformModel.Set2DTransformBasedOnOrigin(_drawingItemModel, (float)_totalXOffset, (float)_totalYOffset, 1.0f, 1.0f);
+						transformModel.Set2DTransformBasedOnOrigin(_drawingItemModel, (float)_totalXOffset, (float)_totalYOffset, 1.0f, 1.0f, false);
 					}
 					else
 					{

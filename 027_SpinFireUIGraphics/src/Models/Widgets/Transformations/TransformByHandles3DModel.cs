@@ -82,7 +82,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Transformations
 
             if (_interactiveCanvas.Graphics3DModel.SectionCutModel.IsEnabled)
             {
-                _interactiveCanvas.Graphics3DModel.SectionCutModel.UpdateSectionCutGraphics(preview: true, throttle: true);
+                _interactiveCanvas.Graphics3DModel.SectionCutModel.UpdateSectionCutGraphics();
             }
 
             return isDragging;
@@ -126,7 +126,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Transformations
 
                 if (_interactiveCanvas.Graphics3DModel.SectionCutModel.IsEnabled)
                 {
-                    _interactiveCanvas.Graphics3DModel.SectionCutModel.UpdateSectionCutGraphics(preview: true, throttle: true);
+                    _interactiveCanvas.Graphics3DModel.SectionCutModel.UpdateSectionCutGraphics();
                 }
             }
 
