@@ -113,7 +113,7 @@ namespace SpinFire.UI.Graphics.Operators.Picking
             MeasurementDisplayNameResourceKey = "PickScreenPoints";
 
             _selectedPolylineModel = new SelectedPolylineModel<Interactive3DCanvas, Interactive3DView>(
-                interactive3DCanvas, HighlightingSegmentKey, highlightOnSelected: false, freeform: false);
+                interactive3DCanvas, HighlightingSegmentKey);
             var markupLineColor = SpinFire.Graphics.Utilities.ColorUtilities.RGBAColorFromColor(interactive3DCanvas.Graphics3DModel.MarkupLineColor);
             _universalLineModel = new UniversalLineModel(HighlightingSegmentKey);
             _universalLineModel.SetLineColor(markupLineColor);

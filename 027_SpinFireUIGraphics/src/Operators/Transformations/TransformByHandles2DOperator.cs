@@ -41,7 +41,7 @@ namespace SpinFire.UI.Graphics.Operators.Transformations
             if (base.OnMouseDown(in_state))
                 return true;
 
-            if (_interactiveCanvas.Graphics2DModel.SelectDrawingItem(_interactiveView.Graphics2DView, in_state.GetLocation(),
+            if (OperatorUtilities.SelectDrawingItem(_interactiveCanvas.Graphics2DModel, _interactiveView.Graphics2DView, (Point)in_state.GetLocation(),
                 out _drawingItem))
             {
                 var windowPoint = in_state.GetLocation();

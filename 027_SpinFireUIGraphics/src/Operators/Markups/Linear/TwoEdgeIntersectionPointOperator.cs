@@ -74,7 +74,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 
 			return TwoEdgeIntersectionPointModel.Create(InteractiveCanvas.GraphicsModel,
 				p0, p1, pointClick, initialPoint,
-				scaling: dataFirst.Scale, includeLinesInGraphics: true);
+				geometryScale: dataFirst.Scale, showEdgeLineSegments: true);
 		}
 
 		/// <summary>
@@ -87,7 +87,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 			Point3D p1 = secondSelectedEdge.LastSelectedEndPoints[2].ToPoint3D();
 			Point3D pointClick = secondSelectedEdge.LastSelectedEndPoints[1].ToPoint3D();
 
-			return TwoEdgeIntersectionPointModel.Create(graphicsModel, p0, p1, pointClick, initialPoint);
+			return TwoEdgeIntersectionPointModel.Create(graphicsModel, p0, p1, pointClick, initialPoint, false, 1.0);
 		}
 
 		/// <summary>

@@ -52,7 +52,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 
 			return VertexCoordinatesModel.Create(InteractiveCanvas.GraphicsModel,
 				m_selectedVertexModel.Point.ToPoint3D(), initialPoint,
-				scaling: data.Scale);
+				geometryScale: data.Scale);
 		}
 
 		protected override Dictionary<SelectedItemModel<TInteractiveCanvas, TInteractiveView>, string> GetInformationMessageKeysBySelectedItemModel()
