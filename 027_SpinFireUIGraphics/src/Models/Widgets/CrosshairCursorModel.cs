@@ -262,7 +262,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets
 		        .SetMarkers(true);
 
 			// Drawn as an overlay so the crosshair sits on top of the model.
-			this._segmentKey.GetDrawingAttributeControl().SetOverlay(Drawing.Overlay.Default);
+			this._segmentKey.GetDrawingAttributeControl().SetOverlay(HPS.Drawing.Overlay.Default);
 
 			// top to bottom
 			_originalLinePoints = new[] { new Point(0f, 1f, 0f), new Point(0f, -1f, 0f) };

@@ -122,7 +122,7 @@ namespace SpinFire.UI.Graphics.Operators.Picking
             _universalLineModel.SetWeight(2f, Line.SizeUnits.Pixels);
 
             // A crosshair cursor is used so the user can aim at an exact screen point.
-            CursorModel = new CrosshairCursorModel(events, interactiveCanvas: interactive3DCanvas);
+            CursorModel = new CrosshairCursorModel(events, interactive3DCanvas);
         }
         #endregion Constructor
     }
