@@ -245,7 +245,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         /// <param name="interactive3DCanvas"></param>
         /// <param name="highlightingSegmentKey"></param>
         public SelectedThicknessOnSurfaceModel(Interactive3DCanvas interactive3DCanvas, SegmentKey highlightingSegmentKey)
-            : base(interactive3DCanvas, highlightingSegmentKey)
+            : base(interactive3DCanvas, highlightingSegmentKey, true, false)
         {
             // The line is drawn in the markers segment, so the base Dispose removes it together
             // with the markers.
