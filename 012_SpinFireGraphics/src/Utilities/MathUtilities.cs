@@ -13,7 +13,7 @@ namespace SpinFire.Graphics.Utilities
         public Vector3D Normal;
     }
 
-    public static class MathUtilities
+    public static partial class MathUtilities
     {
         /// <summary>
         /// The circle through three points (their circumcircle). Returns false when the points

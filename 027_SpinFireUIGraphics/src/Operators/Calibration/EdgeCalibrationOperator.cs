@@ -69,7 +69,7 @@ namespace SpinFire.UI.Graphics.Operators.Calibration
                 if (update)
                     _lastMeasurementValue = MathUtilities.CalculateRadialDistance(linearCoord);
 
-                InteractiveCanvas.GraphicsModel.ShowDistancePopup(_lastMeasurementValue, DistanceType.Circle);
+                InteractiveCanvas.GraphicsModel.ShowDistancePopup(_lastMeasurementValue, DistanceType.Direct);
             }
             else
             {
