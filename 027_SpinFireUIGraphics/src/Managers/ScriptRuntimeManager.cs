@@ -633,7 +633,7 @@ namespace SpinFire.UI.Graphics.Managers
             {
                 // ExportBitmap's result picks the success or failure message. The bitmap is
                 // disposed once export returns.
-                return bitmap.ExportBitmap(path, true) ? string.Format(Application.Current.TryFindResource("ExportImageSuccess").ToString(), path) : string.Format(Application.Current.TryFindResource("ExportImageFailed").ToString(), path);
+                return SpinFire.Common.Utilities.ImageUtilities.ExportBitmap(bitmap, path, true) ? string.Format(Application.Current.TryFindResource("ExportImageSuccess").ToString(), path) : string.Format(Application.Current.TryFindResource("ExportImageFailed").ToString(), path);
             }
         }
         
