@@ -4,26 +4,16 @@ using SpinFire.Common.Utilities;
 using SpinFire.Controls.Utilities;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models;
-using SpinFire.Graphics.Models.Measurement;
-using SpinFire.Graphics.Models.PlaneModel;
+using static SpinFire.Graphics.Models.PlaneModel;
 using SpinFire.Graphics.Models.Sectioning;
 using SpinFire.Graphics.Utilities;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.UI.Graphics.Events;
 using SpinFire.UI.Graphics.Interfaces;
-using SpinFire.UI.Graphics.Managers.Assembly;
-using SpinFire.UI.Graphics.Managers.Geometry;
-using SpinFire.UI.Graphics.Managers.Graphics;
-using SpinFire.UI.Graphics.Managers.Sectioning;
 using SpinFire.UI.Graphics.Models.Assembly;
 using SpinFire.UI.Graphics.Models.Geometry;
 using SpinFire.UI.Graphics.Models.Graphics;
 using SpinFire.UI.Graphics.Models.Sectioning;
-using SpinFire.UI.Graphics.Operators.Assembly;
-using SpinFire.UI.Graphics.Operators.Geometry;
-using SpinFire.UI.Graphics.Operators.Graphics;
-using SpinFire.UI.Graphics.Operators.Measurement;
 using SpinFire.UI.Graphics.Operators.Picking.Parameters;
 using SpinFire.UI.Graphics.Operators.Sectioning;
 using SpinFire.Visualize.Utilities;
@@ -289,13 +279,13 @@ namespace SpinFire.UI.Graphics.Managers
 
             shellSegment
                 .GetMaterialMappingControl()
-                .SetFaceColor(faceColor.ToRGBAColor());
+                .SetFaceColor(faceColor.RGBAColorFromColor());
 
             if (edgeColor.HasValue)
             {
                 shellSegment
                     .GetMaterialMappingControl()
-                    .SetEdgeColor(edgeColor.Value.ToRGBAColor());
+                    .SetEdgeColor(edgeColor.Value.RGBAColorFromColor());
             }
 
             // Per-face colours and visibilities below need the shell key, so they can only be
@@ -347,7 +337,7 @@ namespace SpinFire.UI.Graphics.Managers
                 .SetLines(Selectability.Value.On);
 
             lineSegment.GetMaterialMappingControl()
-                .SetLineColor(color.ToRGBAColor());
+                .SetLineColor(color.RGBAColorFromColor());
 
             lineSegment.GetLineAttributeControl().SetWeight(width);
 
@@ -608,7 +598,7 @@ namespace SpinFire.UI.Graphics.Managers
             // reports the empty-path message.
             Execute.OnUIThread(() =>
             {
-                path = Controls.FileFolderPicker.FileFolderPicker.SaveFile(GraphicsModel.FilePath.AppendFileExtension(".jpeg"), null, null, Common.Utilities.FileFiltersUtilities.ImageExportFilter);
+                path = Controls.FileFolderPicker.FileFolderPicker.SaveFile(IOUtilities.AppendFileExtension(GraphicsModel.FilePath, ".jpeg"), null, null, Common.Utilities.FileFiltersUtilities.ImageExportFilter);
             });
 
             return ExportImage(path, width, height);
@@ -643,7 +633,7 @@ namespace SpinFire.UI.Graphics.Managers
             {
                 // ExportBitmap's result picks the success or failure message. The bitmap is
                 // disposed once export returns.
-                return bitmap.ExportBitmap(path, true) ? string.Format(Application.Current.TryFindResource("ExportImageSuccess").ToString(), path) : string.Format(Application.Current.TryFindResource("ExportImageFailed").ToString(), path);
+                return SpinFire.Common.Utilities.ImageUtilities.ExportBitmap(bitmap, path, true) ? string.Format(Application.Current.TryFindResource("ExportImageSuccess").ToString(), path) : string.Format(Application.Current.TryFindResource("ExportImageFailed").ToString(), path);
             }
         }
         
@@ -676,7 +666,7 @@ namespace SpinFire.UI.Graphics.Managers
             // CheckPath runs on the path before the extension is added.
             if (!path.EndsWith(".ACT3D", StringComparison.InvariantCultureIgnoreCase))
             {
-                path = path.AppendFileExtension(".ACT3D");
+                path = IOUtilities.AppendFileExtension(path, ".ACT3D");
             }
 
             return await MainViewModel.SaveFile(path, replaceExistingFile) ? string.Format(Application.Current.TryFindResource("SaveFileSuccess").ToString(), path) : string.Format(Application.Current.TryFindResource("SaveFileFailed").ToString(), path);

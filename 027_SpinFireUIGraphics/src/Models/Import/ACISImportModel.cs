@@ -7,10 +7,7 @@ using SpinFire.Graphics.Models.Import;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
-using SpinFire.IO.ViewFactory;
 using SpinFire.UI.Graphics.Models.Options.Import;
-using SpinFire.UI.Graphics.Models.Visualization;
-using SpinFire.UI.Graphics.Models.Visualization.Graphics;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {
@@ -32,7 +29,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Must be called again after any option change. Options is a separate copy, and edits to
         /// the options model do not reach it until this runs.
         /// </summary>
-        internal override void SetOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = aCISOptionsModel.TessellationUseCurvature;
 
@@ -79,7 +76,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             // Base runs first so the options model holds the new value before it is copied.
             base.UpdateOptionModel(changedOptionModel);
 
-            SetOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -98,7 +95,7 @@ namespace SpinFire.UI.Graphics.Models.Import
 
             OptionsModel = aCISOptionsModel;
 
-            SetOptions();
+            UpdateImportExportOptions();
         }
     }
 }

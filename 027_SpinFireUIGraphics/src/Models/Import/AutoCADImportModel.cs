@@ -8,10 +8,7 @@ using SpinFire.Graphics.Models.Import;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
 using SpinFire.IO.Options.Visualization;
-using SpinFire.IO.ViewFactory;
 using SpinFire.UI.Graphics.Models.Options.Import;
-using SpinFire.UI.Graphics.Models.Visualization;
-using SpinFire.UI.Graphics.Models.Visualization.Graphics;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {
@@ -23,7 +20,7 @@ namespace SpinFire.UI.Graphics.Models.Import
     {
         private readonly AutoCADOptionsModel autoCADOptionsModel;
 
-        internal override void SetOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.AutoCADDefaultUnits = autoCADOptionsModel.AutoCADDefaultUnits;
 
@@ -57,10 +54,10 @@ namespace SpinFire.UI.Graphics.Models.Import
                 case AutoCADRenderModelType.Auto:
                     return Application.Current.TryFindResource("Auto");
 
-                case AutoCADRenderModelType._3D:
+                case AutoCADRenderModelType.Space3D:
                     return Application.Current.TryFindResource("Space3D");
 
-                case AutoCADRenderModelType.Paper:
+                case AutoCADRenderModelType.PaperSpace:
                     return Application.Current.TryFindResource("PaperSpace");
 
                 default:
@@ -73,7 +70,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             // The base update runs first, and then the full option set is copied again.
             base.UpdateOptionModel(changedOptionModel);
 
-            SetOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -92,7 +89,7 @@ namespace SpinFire.UI.Graphics.Models.Import
 
             OptionsModel = autoCADOptionsModel;
 
-            SetOptions();
+            UpdateImportExportOptions();
         }
     }
 }

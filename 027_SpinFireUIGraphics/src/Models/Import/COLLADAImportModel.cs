@@ -1,6 +1,7 @@
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
+using SpinFire.Graphics.Models.Import;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {
@@ -16,7 +17,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Only these five values reach COLLADAOptions. Tessellation and PMI settings do not apply
         /// to this format.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.Solids = m_COLLADAOptionsModel.ImportSolids;
             Options.Surfaces = m_COLLADAOptionsModel.ImportOpenShells;
@@ -32,7 +33,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         /// <summary>
@@ -58,7 +59,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_COLLADAOptionsModel.InitializeOptions();
             base.OptionsModel = m_COLLADAOptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 }

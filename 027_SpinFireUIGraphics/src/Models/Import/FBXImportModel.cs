@@ -1,6 +1,7 @@
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
+using SpinFire.Graphics.Models.Import;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {
@@ -15,7 +16,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// <summary>
         /// Values not copied here keep FBXOptions' own defaults, whatever the settings say.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.Solids = m_FBXOptionsModel.ImportSolids;
             Options.Surfaces = m_FBXOptionsModel.ImportOpenShells;
@@ -30,7 +31,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         /// <summary>
@@ -55,7 +56,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_FBXOptionsModel.InitializeOptions();
             base.OptionsModel = m_FBXOptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 }

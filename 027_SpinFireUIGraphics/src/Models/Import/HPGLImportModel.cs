@@ -1,6 +1,7 @@
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
+using SpinFire.Graphics.Models.Import;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {
@@ -16,7 +17,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Other settings held by the HPGL options model are not forwarded and so never reach the
         /// reader.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.BlackAndWhite = m_HPGLOptionsModel.BlackAndWhite;
             Options.LineThickness = m_HPGLOptionsModel.LineThickness;
@@ -28,7 +29,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         public override ImportModel Copy()
@@ -50,7 +51,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_HPGLOptionsModel.InitializeOptions();
             base.OptionsModel = m_HPGLOptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 

@@ -1,6 +1,7 @@
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
+using SpinFire.Graphics.Models.Import;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {
@@ -16,7 +17,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// There is no tessellation or PMI here. Edges, FaceOptimization and Metadata are copied
         /// only for this format.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.Attributes = m_IFCOptionsModel.ImportAttributes;
             Options.Edges = m_IFCOptionsModel.Edges;
@@ -38,7 +39,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         /// <summary>
@@ -63,7 +64,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_IFCOptionsModel.InitializeOptions();
             base.OptionsModel = m_IFCOptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 }

@@ -1,6 +1,7 @@
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Import;
+using SpinFire.Graphics.Models.Import;
 
 namespace SpinFire.UI.Graphics.Models.Import
 {
@@ -16,7 +17,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Copies every setting in one pass. Search directories and PMI values are not forwarded
         /// for IGES.
         /// </summary>
-        internal override void UpdateOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = m_IGESOptionsModel.TessellationUseCurvature;
             Options.AccurateTessellation = m_IGESOptionsModel.AccurateTessellation;
@@ -52,7 +53,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
 
         /// <summary>
@@ -78,7 +79,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             m_IGESOptionsModel.InitializeOptions();
             base.OptionsModel = m_IGESOptionsModel;
 
-            UpdateOptions();
+            UpdateImportExportOptions();
         }
     }
 

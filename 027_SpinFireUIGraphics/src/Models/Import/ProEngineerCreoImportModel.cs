@@ -1,12 +1,8 @@
 using System.Drawing;
 using SpinFire.Common.Models;
-using SpinFire.Graphics.Controllers;
 using SpinFire.Graphics.Models;
-using SpinFire.Graphics.Models.ImportExport;
-using SpinFire.IO.Data.Import.BRepAndTessellationData;
 using SpinFire.IO.Options.Import;
 using SpinFire.UI.Graphics.Models.Options.Import;
-using CacheBehaviors = SpinFire.Drawing.CacheBehaviors;
 using ImportModel = SpinFire.Graphics.Models.Import.ImportModel;
 
 namespace SpinFire.UI.Graphics.Models.Import
@@ -23,7 +19,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         /// Full copy of every Creo preference onto Options, rerun on each change; any new option in
         /// the options model must also be assigned here or the importer ignores it.
         /// </summary>
-        internal override void ApplyLocalOptionModelToLocalOptions()
+        internal override void UpdateImportExportOptions()
         {
             Options.TessellationUseCurvature = _optionsModel.TessellationUseCurvature;
             Options.AccurateTessellation = _optionsModel.AccurateTessellation;
@@ -92,7 +88,7 @@ namespace SpinFire.UI.Graphics.Models.Import
         public override void UpdateOptionModel(SpinFire.Graphics.Models.Options.OptionModel changedOptionModel)
         {
             base.UpdateOptionModel(changedOptionModel);
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
 
         /// <summary>
@@ -115,7 +111,7 @@ namespace SpinFire.UI.Graphics.Models.Import
             _optionsModel = new ProEngineerCreoOptionsModel(this, new ApplicationSettingsWrapper(Common.Properties.ImportProEngineerCreoSettings.Default));
             _optionsModel.InitializeOptions();
             OptionsModel = _optionsModel;
-            ApplyLocalOptionModelToLocalOptions();
+            UpdateImportExportOptions();
         }
         #endregion
     }

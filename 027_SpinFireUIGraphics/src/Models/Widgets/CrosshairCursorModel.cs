@@ -10,7 +10,6 @@ using SpinFire.Visualize.Utilities;
 
 using SpinFire.UI.Graphics;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.UI.Graphics.Extensions;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Views;
 
@@ -263,7 +262,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets
 		        .SetMarkers(true);
 
 			// Drawn as an overlay so the crosshair sits on top of the model.
-			this._segmentKey.GetDrawingAttributeControl().SetOverlay(Drawing.Overlay.Default);
+			this._segmentKey.GetDrawingAttributeControl().SetOverlay(HPS.Drawing.Overlay.Default);
 
 			// top to bottom
 			_originalLinePoints = new[] { new Point(0f, 1f, 0f), new Point(0f, -1f, 0f) };

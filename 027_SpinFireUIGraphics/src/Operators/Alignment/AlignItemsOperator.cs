@@ -8,10 +8,8 @@ using SpinFire.Graphics.Utilities;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Messages;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
-using SpinFire.UI.Graphics.Models.MinMax;
 using SpinFire.UI.Graphics.Operators.Alignment.Options;
 using SpinFire.UI.Graphics.Operators.Markups;
-using SpinFire.Localization.Extensions;
 using SpinFire.Visualize.Utilities;
 using HPS;
 
@@ -248,7 +246,7 @@ namespace SpinFire.UI.Graphics.Operators.Alignment
 
             // Each activation starts a fresh aggregate; transforms before this would throw on a
             // null aggregate.
-            _aggregateTranslateTransaction = new AggregateGraphicsTransaction(InteractiveCanvas.Graphics3DModel);
+            _aggregateTranslateTransaction = new AggregateGraphicsTransaction(InteractiveCanvas.Graphics3DModel, SpinFire.Common.Transactions.TransactionType.ChangeTransform);
         }
 
         protected override void Deactivate()

@@ -2,11 +2,8 @@ using Caliburn.Micro;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;
-using SpinFire.Localization.Extensions;
-using SpinFire.UI.Graphics.Helpers.MinMax;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
-using SpinFire.UI.Graphics.Models.MinMax;
 using SpinFire.UI.Graphics.Operators.Markups;
 using SpinFire.Visualize.Utilities;
 using System.Collections.Generic;
@@ -72,7 +69,7 @@ namespace SpinFire.UI.Graphics.Operators.Calibration
                 if (update)
                     _lastMeasurementValue = MathUtilities.CalculateRadialDistance(linearCoord);
 
-                InteractiveCanvas.GraphicsModel.ShowDistancePopup(_lastMeasurementValue, DistanceType.Radial);
+                InteractiveCanvas.GraphicsModel.ShowDistancePopup(_lastMeasurementValue, DistanceType.Direct);
             }
             else
             {

@@ -90,7 +90,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
             var translationAfterMove = m_markup.MarkupData.Translation;
             // Net displacement over the whole drag: a start of (1,2,0) and an end of (4,6,0) gives
             // (3,4,0), which is recorded as one undo step.
-            var translation = translationAfterMove.ToVector() - m_translationBeforeMove;
+            var translation = translationAfterMove.ToHpsVector() - m_translationBeforeMove;
             // A click without movement leaves a zero vector, so nothing is pushed onto the undo
             // stack.
             if (translation.Length() > 0)
@@ -121,7 +121,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
                 {
                     // Shape handles exist only in the 2D (Dwg) view, so the cast below relies on
                     // this document type check.
-                    if (InteractiveCanvas.GraphicsModel.Type == DocumentType.Dwg)
+                    if (InteractiveCanvas.GraphicsModel.Type == DocumentType.Document2D)
                     {
                         var interactive2DView = (Interactive2DView)InteractiveView;
                         // While a shape or stamp operator owns the view, handles are left
@@ -145,12 +145,12 @@ namespace SpinFire.UI.Graphics.Operators.Markups
                     m_markup.SetOverlay(true);
                     // The picked depth is kept so every later cursor position is projected onto
                     // the same window depth, keeping the markup in its plane.
-                    m_depth = selectedPoint.Value.z;
+                    m_depth = selectedPoint.z;
                     var translationBeforeMove = m_markup.MarkupData.Translation;
-                    m_translationBeforeMove = translationBeforeMove.ToVector();
+                    m_translationBeforeMove = translationBeforeMove.ToHpsVector();
                     // The drag origin is stored in the markup's own space so move deltas can be
                     // applied directly with Translate.
-                    InteractiveView.GraphicsView.KeyPath.ConvertCoordinate(Coordinate.Space.InnerWindow, (Point)selectedPoint.Value, m_markup.MarkupSpace, out m_previousPoint);
+                    InteractiveView.GraphicsView.KeyPath.ConvertCoordinate(Coordinate.Space.InnerWindow, (Point)selectedPoint, m_markup.MarkupSpace, out m_previousPoint);
                 }
             }
             // Reset on every press; it becomes true only after a real move, which decides whether
@@ -194,7 +194,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
             // In 2D canvas only - check if the scene is being dragged/panned. If not, dispose any active shape handles if the selected markup is different than the target of the shape handles
             if (inState.GetActiveEvent().CurrentButton.Left())
             {
-                if (InteractiveCanvas.GraphicsModel.Type == DocumentType.Dwg)
+                if (InteractiveCanvas.GraphicsModel.Type == DocumentType.Document2D)
                 {
                     var interactive2DView = (Interactive2DView)InteractiveView;
                     // Handles are dismissed only when another markup or empty space was clicked,

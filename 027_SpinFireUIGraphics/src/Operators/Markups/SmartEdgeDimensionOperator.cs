@@ -2,13 +2,11 @@ using Caliburn.Micro;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Angular;
-using SpinFire.IO.Data.Markups.Common;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Messages;
-using SpinFire.UI.Graphics.Models.Highlighting;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
 using SpinFire.UI.Graphics.Operators.Markups.Angular;
 using SpinFire.UI.Graphics.Operators.Markups.Circular;
@@ -20,9 +18,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SpinFire.Visualize.Utilities;
-using SpinFire.Visualize.CE.Utilities;
-using SpinFire.Graphics.Utilities.MarkupUtilities;
-using SpinFire.Visualize.Builders.Linear;
+using static SpinFire.Graphics.Utilities.MarkupUtilities;
 
 namespace SpinFire.UI.Graphics.Operators.Markups;
 
@@ -286,7 +282,7 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
             if (update)
                 m_previewLength = (edgePoints[0] - edgePoints[^1]).Length();
 
-            InteractiveCanvas.GraphicsModel.ShowDistancePopup(m_previewLength * selectionData.Scale, DistanceType.Euclidean);
+            InteractiveCanvas.GraphicsModel.ShowDistancePopup(m_previewLength * selectionData.Scale, DistanceType.Direct);
         }
         else
         {

@@ -113,8 +113,8 @@ namespace SpinFire.UI.Graphics.Operators.Picking
             MeasurementDisplayNameResourceKey = "PickScreenPoints";
 
             _selectedPolylineModel = new SelectedPolylineModel<Interactive3DCanvas, Interactive3DView>(
-                interactive3DCanvas, HighlightingSegmentKey, highlightOnSelected: false, freeform: false);
-            var markupLineColor = interactive3DCanvas.Graphics3DModel.MarkupLineColor.ColorToRgbaColor();
+                interactive3DCanvas, HighlightingSegmentKey);
+            var markupLineColor = SpinFire.Graphics.Utilities.ColorUtilities.RGBAColorFromColor(interactive3DCanvas.Graphics3DModel.MarkupLineColor);
             _universalLineModel = new UniversalLineModel(HighlightingSegmentKey);
             _universalLineModel.SetLineColor(markupLineColor);
             // The line is two pixels wide whatever the zoom, and its colour follows the markup
@@ -122,7 +122,7 @@ namespace SpinFire.UI.Graphics.Operators.Picking
             _universalLineModel.SetWeight(2f, Line.SizeUnits.Pixels);
 
             // A crosshair cursor is used so the user can aim at an exact screen point.
-            CursorModel = new CrosshairCursorModel(events, interactiveCanvas: interactive3DCanvas);
+            CursorModel = new CrosshairCursorModel(events, interactive3DCanvas);
         }
         #endregion Constructor
     }

@@ -143,7 +143,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                 {
                     if (SelectionPoint.HasValue)
                     {
-                        if (Math3DUtilities.Compare(selectPoint, SelectionPoint.Value, 1e-05))
+                        if (Math3DUtilities.Equal(selectPoint, SelectionPoint.Value, 1e-05))
                         {
                             SelectedShellKey = shellKey;
                             SelectionPoint = selectPoint;
@@ -236,7 +236,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                         {
                             newSurfaceModel =
                                 OperatorUtilities.GetAssemblyItem(shellKey, component, keyPath, InteractiveCanvas.Graphics3DModel,
-                                    SelectionModeOptionModel.SelectionMode.Face) as SurfaceItemModel;
+                                    SelectionModeOptionModel.SelectionMode.Surface) as SurfaceItemModel;
                         }
                         else
                         {
@@ -393,7 +393,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                 {
                     surfaceModel =
                         OperatorUtilities.GetAssemblyItem(shellKey, component, keyPath, InteractiveCanvas.Graphics3DModel,
-                            SelectionModeOptionModel.SelectionMode.Face) as SurfaceItemModel;
+                            SelectionModeOptionModel.SelectionMode.Surface) as SurfaceItemModel;
                 }
                 else
                 {

@@ -41,7 +41,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
 
                 // Points closer than 1e-05 are skipped, so the scale never becomes zero. For
                 // example, (0,0) and (4,2) give scale 4×2 centred at (2,1).
-                if (!Math3DUtilities.IsIdentity(firstSelectedPoint, secondPoint, 1e-05))
+                if (!Math3DUtilities.Equal(firstSelectedPoint, secondPoint, 1e-05))
                 {
                     m_Shape2DGraphicsModel.IsVisible = true;
                     Vector delta = secondPoint - firstSelectedPoint;
@@ -117,7 +117,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         public override void SetPreviewLineWidth(float lineWidth, Line.SizeUnits sizeUnits = Line.SizeUnits.Pixels)
         {
             // Sets the shape's line width; the size unit argument is not used.
-            m_Shape2DGraphicsModel.SetLineParameters(lineWidth);
+            m_Shape2DGraphicsModel.SetLineParameters(lineWidth, CapStyle.NoCap, CapStyle.NoCap, SpinFire.IO.Data.Markups.Shapes.LinePattern.SolidLine);
         }
 
         public override void Reset()

@@ -4,7 +4,7 @@ using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.AxisAlignedBoundingBoxTree;
 using SpinFire.Graphics.Models.Markups.Graphics;
-using SpinFire.Graphics.Models.Views.Serialization.GeometryData;
+using static SpinFire.Graphics.Models.Views.Serialization.GeometryData;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Views;
 using System;
@@ -117,14 +117,14 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
             _surfaceItemModel = null;
 
             // find parent and get tree model
-            var parent = (selectedSurfaceItemModel as SurfaceItemModel)?.GetParentByType(AssemblyItemModel.AssemblyItemType.BRep);
+            var parent = (selectedSurfaceItemModel as SurfaceItemModel)?.GetParentByType(AssemblyItemModel.AssemblyItemType.BRepSolid);
 
             // try to get OnDemandSurface parent
             if (parent is null)
             {
                 // The BRep parent decides which bounding-box tree is searched; a surface without
                 // one cannot be measured.
-                parent = (selectedSurfaceItemModel as OnDemandSurfaceItemModel)?.GetParentByType(AssemblyItemModel.AssemblyItemType.BRep);
+                parent = (selectedSurfaceItemModel as OnDemandSurfaceItemModel)?.GetParentByType(AssemblyItemModel.AssemblyItemType.BRepSolid);
                 if (parent is null)
                 {
                     return false;
@@ -245,7 +245,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         /// <param name="interactive3DCanvas"></param>
         /// <param name="highlightingSegmentKey"></param>
         public SelectedThicknessOnSurfaceModel(Interactive3DCanvas interactive3DCanvas, SegmentKey highlightingSegmentKey)
-            : base(interactive3DCanvas, highlightingSegmentKey)
+            : base(interactive3DCanvas, highlightingSegmentKey, true, false)
         {
             // The line is drawn in the markers segment, so the base Dispose removes it together
             // with the markers.

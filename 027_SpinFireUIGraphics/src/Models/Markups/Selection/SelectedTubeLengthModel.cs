@@ -12,7 +12,6 @@ using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;
-using SpinFire.LinearAlgebra.Data;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Views;
@@ -95,7 +94,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         private void RetrieveVisibleItemsAndGenerateAutoCompleteData(AssemblyItemModel topAssemblyItemModel, CancellationToken cancellationToken)
         {
             var visibleAssemblyItemModels = topAssemblyItemModel.GetAllAssemblyItemsByBaseType<AssemblyItemModel>(
-                AssemblyItemType.Body | AssemblyItemType.Mesh).Where(a => a.IsVisible != false);
+                AssemblyItemType.Solid | AssemblyItemType.OpenShell).Where(a => a.IsVisible != false);
 
             AssemblyItemModel.CreateAggregateShell(
                 visibleAssemblyItemModels,

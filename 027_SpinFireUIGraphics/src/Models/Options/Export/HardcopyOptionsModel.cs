@@ -15,6 +15,7 @@ using SpinFire.Drawing;
 using SpinFire.IO.Data;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.IO.Options.Export;
+using HardcopyExportModel = SpinFire.UI.Graphics.Models.Export.HardcopyExportModel;
 
 namespace SpinFire.UI.Graphics.Models.Options.Export
 {
@@ -219,7 +220,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
             _wysiwygOptionModel = new BoolOptionModel(ImportExportModel, "WYSIWYG", true, null, 0, 4);
 
             // Resolution ranges from 10 to 300 and is shown with two decimals.
-            _resolutionOptionModel = new DoubleOptionModel(ImportExportModel, "Resolution", true, "F2", 10, 300, 1, true);
+            _resolutionOptionModel = new DoubleOptionModel(ImportExportModel, "Resolution", true, "F2", 10, 300, 1, true, false, true, System.Windows.TextAlignment.Right);
             _sizeTypeOptionModel = new HardcopySizeTypeOptionModel(hardcopyExportModel, 0, 2);
             _unitTypeOptionModel = new HardcopyUnitTypeOptionModel(hardcopyExportModel, 0, 3);
 
@@ -234,7 +235,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
                 // Units is read from the unit option, which is already built at this point; that
                 // is why unit creation comes before this block.
                 LengthUnit lengthUnit;
-                lengthUnit = Units == HardcopyUnits.Inches ? LengthUnit.Inch : LengthUnit.Millimeter;
+                lengthUnit = Units == HardcopyUnits.Inches ? LengthUnit.Inches : LengthUnit.Millimeters;
                 width = (float)_graphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(width, lengthUnit);
                 height = (float)_graphicsModel.ConvertLengthFromDefaultToSpecifiedUnit(height, lengthUnit);
             }
@@ -277,7 +278,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
         /// Defaults to the current screen size and is saved under the key SizeType.
         /// </summary>
         public HardcopySizeTypeOptionModel(ExportModel exportModel, int groupNumber = 0, int orderNumberInsideGroup = 0)
-            : base(exportModel, "SizeType", false, HardcopySize.CurrentScreenSize, groupNumber, orderNumberInsideGroup)
+            : base(exportModel, "SizeType", false, HardcopySize.Custom, groupNumber, orderNumberInsideGroup)
         { }
     }
 

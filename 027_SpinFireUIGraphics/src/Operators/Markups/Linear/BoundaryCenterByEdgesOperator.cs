@@ -5,7 +5,6 @@ using SpinFire.Graphics.Utilities;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
-using SpinFire.UI.Graphics.Operators.Markups.Linear.Visualization;
 using SpinFire.UI.Graphics.Models.Measurement;
 using SpinFire.Visualize.Utilities;
 using SpinFire.UI.Graphics.Views;
@@ -40,8 +39,8 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             // length, so a densely sampled curved edge pulls the centre toward itself.
             return BoundaryCenterByEdgesModel.Create(
                 InteractiveCanvas.GraphicsModel,
-                _selectedEdgesModel.VisitedPoints.ToPoint3DList().ToList(),
-                _selectedEdgesModel.VisitedPoints.ToPoint3DList().Centroid(),
+                _selectedEdgesModel.VisitedPoints.ToPoint3Ds().ToList(),
+                _selectedEdgesModel.VisitedPoints.Centroid().ToPoint3D(),
                 initialPoint,
                 geometryData.Scale);
         }

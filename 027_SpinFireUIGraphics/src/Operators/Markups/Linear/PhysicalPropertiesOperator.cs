@@ -3,7 +3,7 @@ using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.IO.Data.Markups.Linear;
-using SpinFire.IO.Data.Markups.Linear.PhysicalPropertiesData;
+using static SpinFire.IO.Data.Markups.Linear.PhysicalPropertiesData;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Operators.Markups.Linear.Options;
@@ -63,6 +63,13 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             get => _physicalPropertiesCalculationData;
             set => _physicalPropertiesCalculationData = value;
         }
+
+		/// <summary>The markup the calculation belongs to (recalculation replaces it).</summary>
+		public MarkupModel Markup
+		{
+			get => _markupModel;
+			set => _markupModel = value;
+		}
 
 		public SelectedMaterial[] SelectedMaterials
         {
@@ -145,7 +152,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 		protected override MarkupModel? CreateMarkup(in Point3D initialPoint)
         {
             var ptonSurf = _proximityToSurfaceInformation.MarkupPositionPoint;
-			SelectionPoint = ptonSurf.ToPoint();
+			SelectionPoint = ptonSurf.ToHpsPoint();
            
 			// Weight markups also need the selected materials, and every other property uses the
 			// general model.
@@ -161,7 +168,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
                 _interactiveViewActivatedMeasurement = InteractiveCanvas.SelectedInteractive3DView;
 
 				DrawMarkup(_lastPositionBeforeCalculationDataRecalculation != null ? 
-                    _lastPositionBeforeCalculationDataRecalculation.Value.ToPoint() :
+                    _lastPositionBeforeCalculationDataRecalculation.Value.ToHpsPoint() :
                     _interactiveViewActivatedMeasurement.Graphics3DView.WorldPointOnContextMenuClose);
 				Finish();
 			}

@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using HPS;
-using SpinFire.Graphics.Graph;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;
@@ -11,7 +10,6 @@ using SpinFire.UI.Graphics.Models.Markups.Selection;
 using SpinFire.UI.Graphics.Operators.Markups.Linear.Options;
 using SpinFire.UI.Graphics.Views;
 using SpinFire.Visualize.Utilities;
-using SelectedAssemblyPath = SpinFire.UI.Graphics.Operators.Assembly.Selection.Options.SelectedAssemblyPath;
 
 namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 {
@@ -69,7 +67,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 				isSelectedEdgeInverted[i] =
 					m_selectedSequenceOfEdgesModel.SelectedEdgeModels[i].GetEdgePoints(out var edgePoints);
 
-				edgePointsOriented[i] = edgePoints.ToPoint3DArray();
+				edgePointsOriented[i] = edgePoints.ToPoint3Ds();
 
 				selectedComponents[i] = m_selectedSequenceOfEdgesModel.SelectedEdgeModels[i].SelectedComponent;
 			}

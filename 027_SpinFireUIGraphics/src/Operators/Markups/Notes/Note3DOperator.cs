@@ -5,12 +5,10 @@ using HPS;
 using SpinFire.Controls.Utilities;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Markups.Definitions;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
-using SpinFire.UI.Graphics.Resources.Localization;
 using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.Views;
 using Point = HPS.Point;
@@ -66,7 +64,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
         {
             // A drawing document uses its own label; any other document type gets the 3D note
             // label.
-            MeasurementDisplayNameResourceKey = interactiveCanvas.GraphicsModel.Type == DocumentType.Drawing ? "DrawingNote" : "Note3D";
+            MeasurementDisplayNameResourceKey = interactiveCanvas.GraphicsModel.Type == DocumentType.Document2D ? "DrawingNote" : "Note3D";
 
             _selectedPointModel = new SelectedPointModel<TInteractiveCanvas, TInteractiveView>(interactiveCanvas, HighlightingSegmentKey);
         }

@@ -3,11 +3,9 @@ using Caliburn.Micro;
 using HPS;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Markups.Definitions;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Models.Markups.Selection;
-using SpinFire.UI.Graphics.Resources.Localization;
 using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.Views;
 using SpinFire.Visualize.Utilities;
@@ -39,7 +37,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
             
             // The note is anchored at the surface point, and its label starts at the initial
             // point.
-            return Surface3DNoteModel.Create(InteractiveCanvas.Graphics3DModel, _selectedPointOnSurfaceModel.SelectionPoint.Value.AsPoint3D(), in initialPoint);
+            return Surface3DNoteModel.Create(InteractiveCanvas.Graphics3DModel, _selectedPointOnSurfaceModel.SelectionPoint.Value.ToPoint3D(), in initialPoint);
         }
         
         protected override Dictionary<SelectedItemModel<Interactive3DCanvas, Interactive3DView>, string> GetInformationMessageKeysBySelectedItemModel()

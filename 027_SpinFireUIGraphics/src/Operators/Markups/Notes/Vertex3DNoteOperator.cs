@@ -17,6 +17,8 @@ using SpinFire.Visualize.Utilities;
 
 namespace SpinFire.UI.Graphics.Operators.Markups.Notes
 {
+    using Resources = SpinFire.UI.Graphics.Properties.Resources;
+
     /// <summary>
     /// Note operator that attaches a note to a picked vertex, or to a point typed in as
     /// coordinates, in world space.
@@ -59,7 +61,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
             : base(events, interactiveCanvas, Coordinate.Space.World)
         {
             // The same operator serves 2D and 3D documents; only the display name differs.
-            MeasurementDisplayNameResourceKey = interactiveCanvas.GraphicsModel.Type == DocumentType.TwoDimension ?
+            MeasurementDisplayNameResourceKey = interactiveCanvas.GraphicsModel.Type == DocumentType.Document2D ?
                 nameof(Resources.Vertex2DNote) : nameof(Resources.Vertex3DNote);
             _selectedVertexModel = new SelectedVertexModel<TInteractiveCanvas, TInteractiveView>(interactiveCanvas, HighlightingSegmentKey, true);
         }

@@ -78,14 +78,14 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 					_eventAggregator.PublishOnUIThread(item.ItemSelectedMessage);
 				}
 				else
-					_eventAggregator.PublishOnUIThread(new GraphicsViewSelectedMessage());
+					_eventAggregator.PublishOnUIThread(new GraphicsViewSelectedMessage(true));
 				return true;
 			}
 			// Markups, section planes and section profiles return false, so the caller goes on to
 			// handle them as a normal click.
 			if (item != null)
 				return false;
-			_eventAggregator.PublishOnUIThread(new GraphicsViewSelectedMessage());
+			_eventAggregator.PublishOnUIThread(new GraphicsViewSelectedMessage(true));
 			return true;
 		}
 
@@ -134,7 +134,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 			{
 				// A right click on empty space or on a different item selects the graphics view
 				// itself instead of clearing the selection, so the menu opens for the view.
-				_eventAggregator.PublishOnUIThread(new GraphicsViewSelectedMessage());
+				_eventAggregator.PublishOnUIThread(new GraphicsViewSelectedMessage(true));
 				return true; // do not update the UI if a context menu will be shown.
 			}
 			return false; // returning false will mean we update the UI.
@@ -174,7 +174,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 			#region Geometry selection
 			// An open transform dialog forces face picking, whatever selection mode the model is
 			// currently set to.
-			var selectionMode = _interactive3DCanvas.Graphics3DModel.TransformModel.IsTransformDialogActive ? SelectionModeOptionModel.SelectionMode.Faces : _interactive3DCanvas.Graphics3DModel.CurrentSelectionMode;
+			var selectionMode = _interactive3DCanvas.Graphics3DModel.TransformModel.IsTransformDialogActive ? SelectionModeOptionModel.SelectionMode.Surface : _interactive3DCanvas.Graphics3DModel.CurrentSelectionMode;
 			_interactive3DView.Graphics3DView.GetSelectionResultsAtLocation(state.GetLocation(), out var selectionResults);
 			var iterator = selectionResults.GetIterator();
 			while (iterator.IsValid())
@@ -188,31 +188,31 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 					var assemblyItem = OperatorUtilities.GetAssemblyItem(key, component, keyPath, _interactive3DCanvas.Graphics3DModel, selectionMode, !_interactive3DCanvas.Graphics3DModel.TransformModel.IsTransformDialogActive);
 					if (assemblyItem != null)
 					{
-						if (assemblyItem.Type == AssemblyItemModel.AssemblyItemType.PMIItem)
+						if (assemblyItem.Type == AssemblyItemModel.AssemblyItemType.PMI)
 						{
 							var annotationItem = ((PMIItemModel)assemblyItem).AnnotationPMIItemModel;
-							var message = new AnnotationItemSelectedMessage(annotationItem, updateUi) { IsSelected = annotationItem.IsSelected };
+							var message = new AnnotationItemSelectedMessage(annotationItem, updateUi);
 
 							return new SelectedItem(
 								annotationItem,
 								SelectedItem.SelectedItemType.Annotation,
-								message);
+								message) { IsSelected = annotationItem.IsSelected };
 						}
-						if(assemblyItem.Type == AssemblyItemModel.AssemblyItemType.ViewItem)
+						if(assemblyItem.Type == AssemblyItemModel.AssemblyItemType.View)
 						{
 							var annotationItem = ((ViewItemModel)assemblyItem).AnnotationPMIItemModel;
-							var message = new AnnotationItemSelectedMessage(annotationItem, updateUi) { IsSelected = annotationItem.IsSelected };
+							var message = new AnnotationItemSelectedMessage(annotationItem, updateUi);
 							return new SelectedItem(
 								annotationItem,
 								SelectedItem.SelectedItemType.Annotation,
-								message);
+								message) { IsSelected = annotationItem.IsSelected };
 						}
 						// Features, feature groups and sketches are never selected on their own.
 						// The walk climbs to the owning Part and selects that part's parent. It
 						// relies on every such item having a Part ancestor; otherwise Parent
 						// becomes null and the loop throws.
-						if ((assemblyItem.Type & (AssemblyItemModel.AssemblyItemType.Feature | AssemblyItemModel.AssemblyItemType.FeatureGroup)) != 0 ||
-						    assemblyItem.Type == AssemblyItemModel.AssemblyItemType.Sketch)
+						if ((assemblyItem.Type & (AssemblyItemModel.AssemblyItemType.Feature | AssemblyItemModel.AssemblyItemType.FeatureBranch)) != 0 ||
+						    assemblyItem.Type == AssemblyItemModel.AssemblyItemType.FeatureTree)
 						{
 							//Keep going up the tree until we find the owning part, then select its parent
 							while (assemblyItem.Type != AssemblyItemModel.AssemblyItemType.Part)
@@ -220,22 +220,22 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 								assemblyItem = assemblyItem.Parent;
 							}
 							var parent = assemblyItem.Parent;
-							var message1 = new AssemblyItemSelectedMessage(parent, updateUi) { IsSelected = parent?.AssemblyItemViewModel?.IsSelected ?? false };
-							return new SelectedItem(parent, SelectedItem.SelectedItemType.AssemblyItem, message1);
+							var message1 = new AssemblyItemSelectedMessage(parent, updateUi);
+							return new SelectedItem(parent, SelectedItem.SelectedItemType.AssemblyItem, message1) { IsSelected = parent?.AssemblyItemViewModel?.IsSelected ?? false };
 						}
 
 						// In body mode a solid hit is narrowed to the face under the cursor via
 						// its branch. With no branch the item itself is kept.
-						if (selectionMode == SelectionModeOptionModel.SelectionMode.Bodies && assemblyItem.IsSolid())
+						if (selectionMode == SelectionModeOptionModel.SelectionMode.Part && assemblyItem.IsSolid())
 						{
 							var assemblyItemBranch = assemblyItem.AssemblyBranchItemModel;
 							assemblyItem = assemblyItemBranch != null ? OperatorUtilities.GetAssociatedFace(assemblyItemBranch, key) : assemblyItem;
 						}
 
-						return new SelectedItem(assemblyItem, SelectedItem.SelectedItemType.AssemblyItem, new AssemblyItemSelectedMessage(assemblyItem, updateUi)
+						return new SelectedItem(assemblyItem, SelectedItem.SelectedItemType.AssemblyItem, new AssemblyItemSelectedMessage(assemblyItem, updateUi))
 						{
 							IsSelected = assemblyItem.AssemblyItemViewModel?.IsSelected ?? false 
-						});
+						};
 					}
 				}
 				// Only hits that give both a path and a key are examined. The first hit that
@@ -327,8 +327,8 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 				int hashCode = 31;
 				// The type is boxed so Combine hashes it as an object, matching Equals, which
 				// compares both the type and the item.
-				hashCode = HashGenerator.Combine(hashCode, (object)_selectedItemType);
-				return HashGenerator.Combine(hashCode, _item);
+				hashCode = HashCodeUtilities.CombineObject(hashCode, (object)_selectedItemType);
+				return HashCodeUtilities.CombineObject(hashCode, _item);
 			}
 
 			/// <summary>
