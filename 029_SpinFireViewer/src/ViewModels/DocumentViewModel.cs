@@ -1,0 +1,340 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Media;
+using AvalonDock.Layout;
+using Caliburn.Micro;
+using SpinFire.Common.EventArguments;
+using SpinFire.Common.Interfaces;
+using SpinFire.Common.Messages;
+using SpinFire.Common.Models.TemplatesEditor;
+using SpinFire.Common.Utilities;
+using SpinFire.Controls.ExtendedAvalonDock;
+using SpinFire.Controls.Utilities;
+using SpinFire.Scripting.Interfaces;
+using SpinFire.UI.Graphics.Canvases;
+using SpinFire.UI.Graphics.Managers;
+using SpinFire.Viewer.Messages;
+using SpinFire.Viewer.ViewModels.Markups;
+using SpinFire.Viewer.ViewModels.OnlyGraphicsToolBar;
+using SpinFire.Viewer.ViewModels.ShortcutToolBar;
+using ZetaLongPaths;
+
+namespace SpinFire.Viewer.ViewModels
+{
+    /// <summary>
+    /// One tab of the viewer: a graphics model shown on its canvas with its tool bar, browser and
+    /// panels. Document3DViewModel and Document2DViewModel add what belongs to their kind. The
+    /// master hears through the pipe when the model's change state moves.
+    /// </summary>
+    public abstract class DocumentViewModel : Screen,
+        IHandle<ToolbarContextMenuMessage>,
+        IHandle<ClearSelectionModelsMessage>,
+        IHandle<UpdateLanguageMessage>
+    {
+        protected readonly ISlaveToMasterCommunication _pipeChannel;
+        protected readonly ICustomMainWindowManager _windowManager;
+        protected readonly IEventAggregator _events;
+        protected readonly IScriptContextManager _scriptContextManager;
+        protected RegisterChangesUtilities.State _changeState;
+
+        private readonly InteractiveCanvas _interactiveCanvas;
+        private string _documentName;
+        private string _documentDisplayName;
+        private bool _isDocumentNameEditing;
+        private bool _isUndoRedoDisabled;
+        private ApplicationProperties.ScreenMode _screenMode = ApplicationProperties.CurrentScreenMode;
+        private LayoutAnchorable _consoleAnchorable;
+
+        /// <summary>
+        /// Raised once the view has loaded (GroupDockingManager is known from then on).
+        /// </summary>
+        public event EventHandler ViewLoaded;
+
+        public InteractiveCanvas InteractiveCanvas
+        {
+            get { return _interactiveCanvas; }
+        }
+
+        public ScriptRuntimeManager ScriptManager { get; }
+
+        public abstract ToolBarPanelViewModel ToolBarPanelViewModel { get; }
+
+        public DocumentBrowserViewModel DocumentBrowserViewModel { get; protected set; }
+
+        public MeasurementInformationPanelContainerViewModel MeasurementInformationPanelContainer { get; protected set; }
+
+        public ShortcutToolBarInformationPanelContainerViewModel ShortcutToolBarPanelContainerViewModel { get; protected set; }
+
+        public OnlyGraphicsToolBarInformationPanelContainerViewModel OnlyGraphicsToolBarInformationPanelContainerViewModel { get; protected set; }
+
+        public MeasurementPopupViewModel MeasurementPopupViewModel { get; }
+
+        public List<Color> UserColorsList { get; protected set; }
+
+        public string FilePath { get; set; }
+
+        /// <summary>
+        /// The Centro resource version of the file; null for a local file.
+        /// </summary>
+        public string ResourceVersionKey { get; set; }
+
+        public bool IsThumbnailUpdatedWhileLoading { get; set; }
+
+        /// <summary>
+        /// The docking manager of the view; null until the view has loaded.
+        /// </summary>
+        public PaneGroupDockingManager GroupDockingManager { get; private set; }
+
+        /// <summary>
+        /// Watches the tool bar anchorable of the view; null until the view has loaded.
+        /// </summary>
+        public LayoutAnchorableManager MainToolBarPanelManager { get; private set; }
+
+        public string DocumentName
+        {
+            get { return _documentName; }
+            set
+            {
+                _documentName = value;
+                DocumentDisplayName = value;
+                NotifyOfPropertyChange(() => DocumentName);
+            }
+        }
+
+        /// <summary>
+        /// The name in the tab's rename box; it becomes DocumentName when the rename is saved.
+        /// </summary>
+        public string DocumentDisplayName
+        {
+            get { return _documentDisplayName; }
+            set
+            {
+                _documentDisplayName = value;
+                NotifyOfPropertyChange(() => DocumentDisplayName);
+            }
+        }
+
+        /// <summary>
+        /// Leaving the rename box without saving puts the current name back into it.
+        /// </summary>
+        public bool IsDocumentNameEditing
+        {
+            get { return _isDocumentNameEditing; }
+            set
+            {
+                if (_isDocumentNameEditing == value)
+                    return;
+
+                _isDocumentNameEditing = value;
+                if (!value)
+                {
+                    DocumentDisplayName = DocumentName;
+                }
+                NotifyOfPropertyChange(() => IsDocumentNameEditing);
+            }
+        }
+
+        public bool IsUndoRedoDisabled
+        {
+            get { return _isUndoRedoDisabled; }
+            set
+            {
+                _isUndoRedoDisabled = value;
+                NotifyOfPropertyChange(() => IsUndoRedoDisabled);
+            }
+        }
+
+        public ApplicationProperties.ScreenMode ScreenMode
+        {
+            get { return _screenMode; }
+            set
+            {
+                _screenMode = value;
+                NotifyOfPropertyChange(() => ScreenMode);
+                NotifyOfPropertyChange(() => ShowOnlyGraphics);
+                UpdateDocumentToolBars();
+                UpdateOnlyGraphicsToolBar(ShowOnlyGraphics);
+            }
+        }
+
+        public bool ShowOnlyGraphics
+        {
+            get { return ScreenMode == ApplicationProperties.ScreenMode.OnlyGraphics; }
+        }
+
+        public bool IsConsoleVisible
+        {
+            get { return _consoleAnchorable != null && !_consoleAnchorable.IsHidden; }
+        }
+
+        protected virtual string CameraContextMenuName
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// The file the layout saved as default for this kind of document is kept in.
+        /// </summary>
+        private string DefaultLayoutFilePath
+        {
+            get { return ZlpPathHelper.Combine(ApplicationProperties.LocalApplicationDataPath, GetType().Name + "Layout.xml"); }
+        }
+
+        public abstract void InitializeGraphics();
+
+        public void MarkAsAdded()
+        {
+            _changeState = RegisterChangesUtilities.State.Added;
+            PipeChannelUtilities.ExecuteSafeAsync(_pipeChannel, p => p.CheckForChanges());
+        }
+
+        /// <summary>
+        /// The tool bar anchorable is hidden while only the graphics are shown.
+        /// </summary>
+        public virtual void UpdateDocumentToolBars()
+        {
+            if (ShowOnlyGraphics)
+                MainToolBarPanelManager?.LayoutAnchorable.Hide();
+            else
+                MainToolBarPanelManager?.LayoutAnchorable.Show();
+        }
+
+        public void UpdateOnlyGraphicsToolBar(bool isVisible)
+        {
+            InteractiveCanvas.ToggleOnlyGraphicsToolBar(isVisible);
+        }
+
+        /// <summary>
+        /// The values of a print template's placeholders, by name; the picture of the model
+        /// only when the page shows it.
+        /// </summary>
+        public Dictionary<string, object> GetContentByTypeNameForPrint(bool withoutCADModel)
+        {
+            var contentByTypeName = new Dictionary<string, object>
+            {
+                { LabelModel.DynamicValues.FileName.ToString(), ZlpPathHelper.GetFileNameFromFilePath(FilePath ?? string.Empty) },
+                { LabelModel.DynamicValues.DocumentName.ToString(), DisplayName },
+                { LabelModel.DynamicValues.UserName.ToString(), Environment.UserName }
+            };
+            if (!withoutCADModel)
+            {
+                contentByTypeName.Add(nameof(CADModel), InteractiveCanvas.GraphicsModel.GetScreenshot(System.Drawing.Size.Empty));
+            }
+            return contentByTypeName;
+        }
+
+        public void SaveDefaultLayoutSettings()
+        {
+            if (GroupDockingManager != null)
+            {
+                ZlpIOHelper.WriteAllText(DefaultLayoutFilePath, DockingManagerUtilities.GetLayoutSettings(GroupDockingManager));
+            }
+        }
+
+        public void SetKeyboardFocusToViewer()
+        {
+            (GetView() as UIElement)?.Focus();
+        }
+
+        public virtual void OnBeforeDocumentClose()
+        {
+            InteractiveCanvas.CancelFocusAndMeasurements();
+        }
+
+        protected virtual void OnLayoutAnchorableSizeChanged(object sender, SizeChangedEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// The graphics model's change state has moved.
+        /// </summary>
+        protected virtual void OnGraphicsModelChanged(object sender, StateChangedEventArgs e)
+        {
+            _changeState = e.NewState;
+        }
+
+        public virtual void OnKeyDown(KeyEventArgs e)
+        {
+            if (e.Key == Key.Escape)
+            {
+                InteractiveCanvas.CancelFocusAndMeasurements();
+            }
+        }
+
+        /// <summary>
+        /// A tool bar's context menu opens the camera menu of the document.
+        /// </summary>
+        public virtual void Handle(ToolbarContextMenuMessage message)
+        {
+            if (CameraContextMenuName != null)
+            {
+                _events.PublishOnUIThread(new UI.Graphics.Messages.ContextMenuMessage(CameraContextMenuName, message.DataContext));
+            }
+        }
+
+        public virtual void Handle(ClearSelectionModelsMessage message)
+        {
+        }
+
+        public virtual void Handle(UpdateLanguageMessage message)
+        {
+        }
+
+        protected override void OnViewLoaded(object view)
+        {
+            base.OnViewLoaded(view);
+
+            var element = view as FrameworkElement;
+            GroupDockingManager = element?.FindName("DockingManager") as PaneGroupDockingManager;
+            if (GroupDockingManager != null)
+            {
+                if (ZlpIOHelper.FileExists(DefaultLayoutFilePath))
+                {
+                    DockingManagerUtilities.LoadLayoutSettings(GroupDockingManager, ZlpIOHelper.ReadAllText(DefaultLayoutFilePath), false, out _, true);
+                }
+
+                var toolBarAnchorable = element.FindName("ToolBarPanelAnchorable") as LayoutAnchorable;
+                if (toolBarAnchorable != null)
+                {
+                    MainToolBarPanelManager = new LayoutAnchorableManager(GroupDockingManager, toolBarAnchorable, new LayoutContentInitialInfo(toolBarAnchorable));
+                    MainToolBarPanelManager.SizeChanged += OnLayoutAnchorableSizeChanged;
+                }
+                _consoleAnchorable = element.FindName("PythonConsoleAnchorable") as LayoutAnchorable;
+                UpdateDocumentToolBars();
+            }
+
+            ViewLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public virtual void Dispose()
+        {
+            InteractiveCanvas.GraphicsModel.StateChanged -= OnGraphicsModelChanged;
+            if (MainToolBarPanelManager != null)
+            {
+                MainToolBarPanelManager.SizeChanged -= OnLayoutAnchorableSizeChanged;
+                MainToolBarPanelManager.Dispose();
+            }
+            ScriptManager?.Dispose();
+            _events.Unsubscribe(this);
+        }
+
+        protected DocumentViewModel(ISlaveToMasterCommunication pipeChannel, ICustomMainWindowManager windowManager, IEventAggregator commonEvents,
+            string filePath, InteractiveCanvas interactiveCanvas, ScriptRuntimeManager scriptManager, MainViewModel mainViewModel)
+        {
+            _pipeChannel = pipeChannel;
+            _windowManager = windowManager;
+            _events = commonEvents;
+            _interactiveCanvas = interactiveCanvas;
+            ScriptManager = scriptManager;
+            FilePath = filePath;
+            MeasurementPopupViewModel = new MeasurementPopupViewModel(commonEvents);
+
+            _changeState = interactiveCanvas.GraphicsModel.State;
+            interactiveCanvas.GraphicsModel.StateChanged += OnGraphicsModelChanged;
+            _events.Subscribe(this);
+        }
+    }
+}
