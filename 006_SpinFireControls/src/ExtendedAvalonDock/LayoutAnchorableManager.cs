@@ -9,7 +9,7 @@ namespace SpinFire.Controls.ExtendedAvalonDock
     /// Watches one anchorable of a docking manager: reports size changes of its content (sender is
     /// the manager), keeps its title translated and can put its pane back to the initial height.
     /// </summary>
-    public class LayoutAnchorableManager : IDisposable
+    public partial class LayoutAnchorableManager : IDisposable
     {
         readonly FrameworkElement content;
 

@@ -196,10 +196,7 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         public virtual void UpdateDocumentToolBars()
         {
-            if (ShowOnlyGraphics)
-                MainToolBarPanelManager?.LayoutAnchorable.Hide();
-            else
-                MainToolBarPanelManager?.LayoutAnchorable.Show();
+            MainToolBarPanelManager?.SetAnchorableVisible(!ShowOnlyGraphics);
         }
 
         public void UpdateOnlyGraphicsToolBar(bool isVisible)

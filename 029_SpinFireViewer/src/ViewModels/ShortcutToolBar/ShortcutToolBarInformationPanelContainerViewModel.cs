@@ -48,7 +48,7 @@ namespace SpinFire.Viewer.ViewModels.ShortcutToolBar
         }
 
         public ShortcutToolBarInformationPanelContainerViewModel(IWindowManager windowManager, IEventAggregator events,
-            ToolBarPanelViewModel toolBarPanelViewModel, ShortcutToolBarType shortcutToolBarType) : base(windowManager, events)
+            ToolBarPanelViewModel toolBarPanelViewModel, ShortcutToolBarType shortcutToolBarType = ShortcutToolBarType.ShortcutToolBar3D) : base(windowManager, events)
         {
             // The field is assigned inside the Add call, so the panel list always holds exactly
             // the instance the toggle and move methods use.
