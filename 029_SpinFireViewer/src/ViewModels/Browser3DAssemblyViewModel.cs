@@ -41,6 +41,7 @@ namespace SpinFire.Viewer.ViewModels
         private int _updateCounter;
         private ModelCompareResultsViewModel _modelCompareResultsViewModel;
         private PackingResultsViewModel _packingResultsViewModel;
+        private AnalysisResultsViewModel _analysisResultsViewModel;
 
         public BindableCollection<AssemblyItemViewModel> Children { get; } = new BindableCollection<AssemblyItemViewModel>();
 
@@ -208,6 +209,45 @@ namespace SpinFire.Viewer.ViewModels
                 modelCompareModel, modelCompareViewModel, _interactive3DCanvas);
             _windowManager.ShowWindow(_modelCompareResultsViewModel, null, modelCompareViewModel.CachedModelCompareResultsWindowSettingsByName);
             return _modelCompareResultsViewModel;
+        }
+
+        /// <summary>
+        /// Opens the results dialog that fits the analysis (wall thickness, curvature, draft
+        /// angle) in place of the one open.
+        /// </summary>
+        public IAnalysisResultsViewModel OpenAnalysisResultsDialog(IAnalysisGraphicsModel analysisGraphicsModel)
+        {
+            CloseAnalysisResultsDialog();
+            switch (analysisGraphicsModel)
+            {
+                case WallThicknessAnalysisGraphicsModel wallThickness:
+                    _analysisResultsViewModel = new WallThicknessAnalysisResultsViewModel(Events, _interactive3DCanvas, wallThickness);
+                    break;
+                case CurvatureAnalysisGraphicsModel curvature:
+                    _analysisResultsViewModel = new CurvatureAnalysisResultsViewModel(Events, _interactive3DCanvas, curvature);
+                    break;
+                case DraftAngleAnalysisGraphicsModel draftAngle:
+                    _analysisResultsViewModel = new DraftAngleAnalysisResultsViewModel(Events, _interactive3DCanvas, draftAngle);
+                    break;
+                default:
+                    return null;
+            }
+
+            _graphics3DModel.AnalysisResultsViewModel = _analysisResultsViewModel;
+            _windowManager.ShowWindow(_analysisResultsViewModel);
+            return _analysisResultsViewModel;
+        }
+
+        public IAnalysisResultsViewModel OpenWallThicknessAnalysisResultsDialog(WallThicknessAnalysisGraphicsModel wallThicknessAnalysisGraphicsModel)
+        {
+            return OpenAnalysisResultsDialog(wallThicknessAnalysisGraphicsModel);
+        }
+
+        public void CloseAnalysisResultsDialog()
+        {
+            _analysisResultsViewModel?.Close();
+            _analysisResultsViewModel = null;
+            _graphics3DModel.AnalysisResultsViewModel = null;
         }
 
         public IPackingResultsViewModel OpenPackingResultsDialog(Packing3DModel packing3DModel)

@@ -250,7 +250,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
             // The assembly mode analyses the scene's top-level children, and the other modes
             // analyse the selected items. Using a set makes duplicates and order irrelevant when
             // it is compared with the previous run.
-            var analysisItems = SelectionBoxViewModel.CurrentSelectionType == SelectionType.Assembly ? new HashSet<AssemblyItemModel>(_interactive3DCanvas.Graphics3DModel.Scene.Children) : new HashSet<AssemblyItemModel>(SelectionBoxViewModel.SelectedItems);
+            var analysisItems = SelectionBoxViewModel.CurrentSelectionType == Markups.SelectionMode.AllParts ? new HashSet<AssemblyItemModel>(_interactive3DCanvas.Graphics3DModel.Scene.Children) : new HashSet<AssemblyItemModel>(SelectionBoxViewModel.SelectedItems);
 
             // A new full analysis is needed only if the item set differs from the last successful
             // run. Otherwise the existing results are just recoloured.
@@ -267,7 +267,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
 
                 await TaskUtilities.ExecuteWithBusyIndicatorAsync(_events, () =>
                 {
-                    if (SelectionBoxViewModel.CurrentSelectionType == SelectionType.Assembly)
+                    if (SelectionBoxViewModel.CurrentSelectionType == Markups.SelectionMode.AllParts)
                     {
                         // Surfaces are loaded synchronously because this delegate is itself run by
                         // the busy-indicator task.

@@ -318,7 +318,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
 
       await TaskUtilities.ExecuteWithBusyIndicatorAsync(_events, () =>
       {
-        if (SelectionBoxViewModel.CurrentSelectionType == SelectionBoxViewModel.SelectionType.All)
+        if (SelectionBoxViewModel.CurrentSelectionType == Markups.SelectionMode.AllParts)
         {
           //reset assembly - it is not done in draft analysis model because it is meant to be safe with calls without parameters
           _draftAngleAnalysisModel.LoadSurfaces().GetAwaiter().GetResult();

@@ -106,7 +106,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
             String displayName = Application.Current.TryFindResource("WallThicknessAnalysis").ToString();
             CancellationTokenSource source = new CancellationTokenSource();
             // When everything is selected, all top-level scene children form the selection set.
-            HashSet<AssemblyItemModel> newSelectedItems = SelectionBoxViewModel.CurrentSelectionType == AssemblySelectionState.SelectAll ? new HashSet<AssemblyItemModel>(_interactive3DCanvas.Graphics3DModel.Scene.Children) :
+            HashSet<AssemblyItemModel> newSelectedItems = SelectionBoxViewModel.CurrentSelectionType == Markups.SelectionMode.AllParts ? new HashSet<AssemblyItemModel>(_interactive3DCanvas.Graphics3DModel.Scene.Children) :
                 new HashSet<AssemblyItemModel>(SelectionBoxViewModel.SelectedItems);
 
             // Once a full run is pending, it stays pending. The sets are compared only when
@@ -125,7 +125,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
                 await TaskUtilities.ExecuteWithBusyIndicatorAsync(_events,
                 () =>
                 {
-                    if (SelectionBoxViewModel.CurrentSelectionType == AssemblySelectionState.SelectAll)
+                    if (SelectionBoxViewModel.CurrentSelectionType == Markups.SelectionMode.AllParts)
                     {
                         // The surfaces are loaded synchronously inside the background work, so the
                         // analysis never starts on unloaded surfaces.
