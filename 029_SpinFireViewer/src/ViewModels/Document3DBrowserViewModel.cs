@@ -117,7 +117,7 @@ namespace SpinFire.Viewer.ViewModels
             // This only asks for the dimension to be removed from the graphics and leaves its tree
             // entry in place. The message is published on the UI thread so that handlers touching
             // WPF objects run there.
-            _events.PublishOnUIThread(new DeleteMarkupMessage<DimensionModel>(dimensionModel, deleteFromTree: false, deleteFromGraphics: true));
+            _events.PublishOnUIThread(new DeleteMarkupMessage<DimensionModel>(dimensionModel, showConfirmation: false, updateCanvas: true));
         }
 
         public void AnnotationsTree()

@@ -5,6 +5,7 @@ using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Analysis;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.Viewer.Messages;
+using SpinFire.Viewer.ViewModels.Drawing;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -29,7 +29,7 @@ namespace SpinFire.Viewer.ViewModels.ShortcutToolBar
         public void MoveToDefaultLocation()
         {
             UpdateLocation(ensureVisibility: true, leftPriority: true);
-            _shortcutToolBarInformationPanelViewModel.Events.PublishOnUIThread(new UpdateShortcutToolBarAnchorableMessage(newLocation: new Point(Left, Top)));
+            _shortcutToolBarInformationPanelViewModel.Events.PublishOnUIThread(new UpdateShortcutToolBarAnchorableMessage(locationPoint: new Point(Left, Top)));
         }
 
         public void OnKeyDown(KeyEventArgs e)
