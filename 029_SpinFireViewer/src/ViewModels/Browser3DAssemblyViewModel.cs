@@ -108,12 +108,6 @@ namespace SpinFire.Viewer.ViewModels
             }
         }
 
-        public void ClearSelectionAndUpdateCanvas()
-        {
-            SelectionModel.ClearSelection();
-            UpdateCanvas();
-        }
-
         /// <summary>
         /// The selected items without those below another selected item.
         /// </summary>

@@ -83,6 +83,12 @@ namespace SpinFire.Viewer.ViewModels
             GraphicsModel.UpdateCanvas();
         }
 
+        public void ClearSelectionAndUpdateCanvas()
+        {
+            SelectionModel.ClearSelection();
+            UpdateCanvas();
+        }
+
         protected override void UpdateViews()
         {
             UpdateCanvas();
