@@ -53,6 +53,13 @@ namespace SpinFire.Viewer.ViewModels.Markups
         /// If this group view model can be pasted into.
         /// </summary>
         public virtual bool IsPasteEnabled => false;
+
+        /// <summary>
+        /// Called as the group's context menu opens, so a group can refresh what the menu reads.
+        /// </summary>
+        public virtual void ContextMenuOpening(System.Windows.Controls.ContextMenuEventArgs e)
+        {
+        }
         
         
         /// <summary>
