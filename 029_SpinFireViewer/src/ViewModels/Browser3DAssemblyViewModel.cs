@@ -296,6 +296,12 @@ namespace SpinFire.Viewer.ViewModels
         {
             var selected = SelectionModel.SelectedItems.ToList();
             var topItems = GetTopSelectedAssemblyItemModels();
+            // Every request but CollapseAll acts on this tree's selection; another assembly tree
+            // (the model compare results) gets the same messages and ignores them when it holds
+            // no selection.
+            if (selected.Count == 0 && message.Type != AssemblyTreeMessage.MessageType.CollapseAll)
+                return;
+
             switch (message.Type)
             {
                 case AssemblyTreeMessage.MessageType.ShowSelected:
