@@ -13,6 +13,8 @@ using SpinFire.Common.Models.TemplatesEditor;
 using SpinFire.Common.Utilities;
 using SpinFire.Controls.ExtendedAvalonDock;
 using SpinFire.Controls.Utilities;
+using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Models.Export;
 using SpinFire.Scripting.Interfaces;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Managers;
@@ -221,6 +223,29 @@ namespace SpinFire.Viewer.ViewModels
                 contentByTypeName.Add(nameof(CADModel), InteractiveCanvas.GraphicsModel.GetScreenshot(System.Drawing.Size.Empty));
             }
             return contentByTypeName;
+        }
+
+        /// <summary>
+        /// Exports a table (section profiles, rule colouring results, part properties): Excel
+        /// targets first show the options dialog with its page templates, other files are written
+        /// at once.
+        /// </summary>
+        public void ExportTableData(IExportTableModel exportTableModel, ExportDataTableBaseModel exportModel)
+        {
+            var exportTableDataViewModel = new ExportTableDataViewModel(_events, _windowManager, this, exportTableModel, exportModel)
+            {
+                DisplayName = exportModel.DisplayTitle,
+                DataSourceDisplayName = exportModel.DisplayTitle
+            };
+
+            if (exportModel.ShowOptions)
+            {
+                _windowManager.ShowDialog(exportTableDataViewModel);
+            }
+            else
+            {
+                exportTableDataViewModel.ExportAsync();
+            }
         }
 
         public void SaveDefaultLayoutSettings()
