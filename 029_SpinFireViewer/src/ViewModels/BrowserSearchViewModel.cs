@@ -38,6 +38,13 @@ namespace SpinFire.Viewer.ViewModels
         public TreeListView TreeView { get; private set; }
 
         /// <summary>
+        /// Raised once the tree control of the attached view has loaded.
+        /// </summary>
+        public event EventHandler TreeViewLoaded;
+
+        public bool IsTreeViewLoaded => TreeView?.IsLoaded == true;
+
+        /// <summary>
         /// Each new text runs the search again and selects what it found.
         /// </summary>
         public string SearchText
@@ -107,6 +114,10 @@ namespace SpinFire.Viewer.ViewModels
             base.OnViewAttached(view, context);
 
             TreeView = FindTreeListView(view as FrameworkElement);
+            if (TreeView != null)
+            {
+                TreeView.Loaded += (sender, e) => TreeViewLoaded?.Invoke(this, EventArgs.Empty);
+            }
         }
 
         protected virtual void Dispose(bool disposing)
