@@ -28,15 +28,10 @@ using SpinFire.UI.Graphics.Messages;
 using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.ViewModels;
 using SpinFire.Common.ViewModels;
-using SpinFire.Core.Utilities;
 using SpinFire.Home.ViewModels;
 using SpinFire.IO.Centro.Results;
-using SpinFire.IO.ViewModels;
-using SpinFire.IO.ViewModels.Centro;
-using SpinFire.IO.ViewModels.Centro.Results;
 using SpinFire.Library.ViewModels;
 using SpinFire.Messages;
-using SpinFire.Scripting.Events;
 using SpinFire.Scripting.Messages;
 using SpinFire.Scripting.ViewModels;
 using SpinFire.ViewModels.Scripting;
@@ -587,7 +582,7 @@ namespace SpinFire.ViewModels
             }
 
             this.homeScriptConsoleViewModel = new HomeScriptConsoleViewModel(this.PythonNETConsoleContainerViewModel, this._windowManager, this._eventAggregator);
-            this.homeScriptConsoleViewModel.Deactivated += this.HomeScriptConsoleViewModel_Deactivated;
+            this.homeScriptConsoleViewModel.Deactivated += this.OnHomeScriptDialogDeactivated;
             _windowManager.ShowWindow(this.homeScriptConsoleViewModel);
 
             var window = (MinimizableWindow)((ViewAware)this.homeScriptConsoleViewModel).GetView();
@@ -654,7 +649,7 @@ namespace SpinFire.ViewModels
             Execute.OnUIThread(() =>
             {
                 // Temporarily remove the event to prevent the message triggering hiding the Home Script Console
-                this.homeScriptConsoleViewModel.Deactivated -= this.HomeScriptConsoleViewModel_Deactivated;
+                this.homeScriptConsoleViewModel.Deactivated -= this.OnHomeScriptDialogDeactivated;
 
                 // Show the script console, follow the scripting button
                 this.homeScriptConsoleViewModel.IsConsoleOpen = !this.homeScriptConsoleViewModel.IsConsoleOpen;
@@ -675,7 +670,7 @@ namespace SpinFire.ViewModels
                 }
 
                 // Restore the event
-                this.homeScriptConsoleViewModel.Deactivated += this.HomeScriptConsoleViewModel_Deactivated;
+                this.homeScriptConsoleViewModel.Deactivated += this.OnHomeScriptDialogDeactivated;
             });
         }
 

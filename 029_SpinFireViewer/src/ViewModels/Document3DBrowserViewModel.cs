@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using SpinFire.Common.Interfaces;
-using SpinFire.Drawing.Framework;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.Viewer.Messages;
@@ -118,7 +117,7 @@ namespace SpinFire.Viewer.ViewModels
             // This only asks for the dimension to be removed from the graphics and leaves its tree
             // entry in place. The message is published on the UI thread so that handlers touching
             // WPF objects run there.
-            _events.PublishOnUIThread(new DeleteMarkupMessage<DimensionModel>(dimensionModel, deleteFromTree: false, deleteFromGraphics: true));
+            _events.PublishOnUIThread(new DeleteMarkupMessage<DimensionModel>(dimensionModel, showConfirmation: false, updateCanvas: true));
         }
 
         public void AnnotationsTree()

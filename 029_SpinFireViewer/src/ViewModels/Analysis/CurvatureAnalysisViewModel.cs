@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using SpinFire.Centro;
 using SpinFire.Common.Extensions;
-using SpinFire.Common.Interactivity.Views;
 using SpinFire.Common.Managers;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Utilities;
@@ -14,7 +13,6 @@ using SpinFire.Graphics.Utilities;
 using SpinFire.IO;
 using SpinFire.IO.Options;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.Viewer.ViewModels.Common;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -252,7 +250,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
             // The assembly mode analyses the scene's top-level children, and the other modes
             // analyse the selected items. Using a set makes duplicates and order irrelevant when
             // it is compared with the previous run.
-            var analysisItems = SelectionBoxViewModel.CurrentSelectionType == SelectionType.Assembly ? new HashSet<AssemblyItemModel>(_interactive3DCanvas.Graphics3DModel.Scene.Children) : new HashSet<AssemblyItemModel>(SelectionBoxViewModel.SelectedItems);
+            var analysisItems = SelectionBoxViewModel.CurrentSelectionType == Markups.SelectionMode.AllParts ? new HashSet<AssemblyItemModel>(_interactive3DCanvas.Graphics3DModel.Scene.Children) : new HashSet<AssemblyItemModel>(SelectionBoxViewModel.SelectedItems);
 
             // A new full analysis is needed only if the item set differs from the last successful
             // run. Otherwise the existing results are just recoloured.
@@ -269,7 +267,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
 
                 await TaskUtilities.ExecuteWithBusyIndicatorAsync(_events, () =>
                 {
-                    if (SelectionBoxViewModel.CurrentSelectionType == SelectionType.Assembly)
+                    if (SelectionBoxViewModel.CurrentSelectionType == Markups.SelectionMode.AllParts)
                     {
                         // Surfaces are loaded synchronously because this delegate is itself run by
                         // the busy-indicator task.

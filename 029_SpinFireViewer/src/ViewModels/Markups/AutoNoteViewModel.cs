@@ -6,16 +6,14 @@ using SpinFire.Controls.Utilities;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Refinement;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.Viewer.ViewModels.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 
 using static SpinFire.Graphics.Models.Assembly.AssemblyItemModel;
-using SelectionMode = SpinFire.Graphics.Models.Assembly.AssemblyItemSelectionWindowViewModel.SelectionMode;
+using SelectionMode = SpinFire.Viewer.ViewModels.Markups.SelectionMode;
 
 namespace SpinFire.Viewer.ViewModels.Markups
 {

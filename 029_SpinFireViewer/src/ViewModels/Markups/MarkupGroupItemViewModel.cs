@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
-using SpinFire.Common.Core;
 using SpinFire.Common.Messages;
 using SpinFire.Controls.MessageBox;
 using SpinFire.Controls.TreeListView;
@@ -54,6 +53,13 @@ namespace SpinFire.Viewer.ViewModels.Markups
         /// If this group view model can be pasted into.
         /// </summary>
         public virtual bool IsPasteEnabled => false;
+
+        /// <summary>
+        /// Called as the group's context menu opens, so a group can refresh what the menu reads.
+        /// </summary>
+        public virtual void ContextMenuOpening(System.Windows.Controls.ContextMenuEventArgs e)
+        {
+        }
         
         
         /// <summary>
