@@ -27,23 +27,6 @@ namespace SpinFire.Graphics.Models.Assembly
             return new ShellData(allPoints, allFaces);
         }
 
-        /// <summary>The net modelling matrix of each item, in item order.</summary>
-        public static MatrixKit[] GatherAssociatedNetModellingMatrices(AssemblyItemModel[] assemblyItemModels)
-        {
-            return assemblyItemModels.Select(item => item.NetModellingMatrix).ToArray();
-        }
-
-        /// <summary>The nearest ancestor that is a product occurrence, or null when there is none.</summary>
-        public AssemblyItemModel TryGetParentProductOccurrence()
-        {
-            for (AssemblyItemModel parent = Parent; parent != null; parent = parent.Parent)
-            {
-                if ((parent.Type & AssemblyItemType.ProductOccurrence) != 0)
-                    return parent;
-            }
-            return null;
-        }
-
         /// <summary>The axis aligned box (least and greatest corner) of the item as the view shows it; isValid is false when it has no bounds.</summary>
         public Point[] GetAxisAlignedBoundingBox(out bool isValid, Graphics3DView graphics3DView)
         {
