@@ -62,36 +62,36 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
     public MainViewModel(ICustomMainWindowManager windowManager, IEventAggregator events)
     {
         // Store references to managers
-        kw = windowManager;
-        ht = events;
+        _windowManager = windowManager;
+        _eventAggregator = events;
 
         // Create cancellation source
-        aya = new CancellationTokenSource();
+        _cancellationTokenSource = new CancellationTokenSource();
 
         // Subscribe to events
-        ht.Subscribe(this);
+        _eventAggregator.Subscribe(this);
 
         // Create done indicator
-        axz = new ManualResetEvent(false);
+        _doneEvent = new ManualResetEvent(false);
 
         // Create file holds processed files
-        ayb = [];
+        _processedFiles = [];
 
         // Create a new locker
-        ayc = new object();
+        _frameRateLock = new object();
 
         // Create a ReaderWriterLock for accessing ViewerLayout
         ViewerLayoutReaderWriterLockSlim = new ReaderWriterLockSlim();
 
         // Create busy info
-        azc = new BusyIndicatorViewModel(ht, true);
+        BusyIndicatorViewModel = new BusyIndicatorViewModel(_eventAggregator, true);
 
-        azg = [];
+        _disabledWindows = [];
 
-        azh = new MinimizableWindowsHandler();
+        _minimizableWindowsHandler = new MinimizableWindowsHandler();
 
         // Create importers view model
-        azi = new ImportersViewModel(windowManager, events);
+        ImportersViewModel = new ImportersViewModel(windowManager, events);
 
         h.e();
 
@@ -103,23 +103,23 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
         if (sceneArgOptions.IsPipeFound && !String.IsNullOrEmpty(sceneArgOptions.ScenePath))
         {
             // We prepare a server order to handle our master commands from other app.
-            aye = Communication.CreateMasterToSlaveServiceHost(this, sceneArgOptions.ScenePath);
+            _masterToSlaveServiceHost = Communication.CreateMasterToSlaveServiceHost(this, sceneArgOptions.ScenePath);
             // The host can only send commands once the service host is open. The client and the
             // script pipe below use the same scene path.
-            aye.Open();
+            _masterToSlaveServiceHost.Open();
 
             // We prepare the client to send process updates to our master app.              
             SlaveToMasterCustomServiceClient = new ServiceClientWrapper<ISlaveToMasterCommunication>("net.pipe://localhost/SpinFireSlaveToMaster/", sceneArgOptions.ScenePath).GetPipeChannel();
 
             // We prepare the pipe for script messages
-            scriptCommunication = new MasterToSlaveScriptCommunication(this, sceneArgOptions.ScenePath);
+            _scriptCommunication = new MasterToSlaveScriptCommunication(this, sceneArgOptions.ScenePath);
         }
 
         // The share link is taken whether or not a pipe was found.
         CentroDocumentShareLink = sceneArgOptions.CentroDocumentShareLink;
 
         // Notify about the license status
-        ht.PublishOnUIThread(new LicenseStatusChangedMessage());
+        _eventAggregator.PublishOnUIThread(new LicenseStatusChangedMessage());
 
         ApplicationProperties.InitAssemblyTreeDragAndDropAndTransformWithCopyEnabled();
         ApplicationProperties.InitPackingEnabled();
@@ -148,7 +148,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
     /// </summary>
     private void SaveSettings()
     {
-        ApplicationProperties.IsVisualize = ait;
+        ApplicationProperties.IsVisualize = IsVisualize;
         ApplicationProperties.UpdateCentroResources();
     }
 
@@ -175,7 +175,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
     /// </returns>
     private string OpenFileCommandMethod()
     {
-        return FileFolderPicker.OpenFile(null, IOUtilities.GetPathWithoutPrefix(ZlpPathHelper.GetDirectoryPathNameFromFilePath(ayh)), null, null, false, null, null);
+        return FileFolderPicker.OpenFile(null, IOUtilities.GetPathWithoutPrefix(ZlpPathHelper.GetDirectoryPathNameFromFilePath(FilePath)), null, null, false, null, null);
     }
 
     internal static void MinimizableWindowPreviewKeyDown(object sender, HandledEventArgs eventArgs)
@@ -192,9 +192,9 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
     /// <returns>Result.</returns>
     private bool CanCloseActiveItem(Window arg)
     {
-        // No window may close while ayp is set. While ayq is set, only windows whose data context
+        // No window may close while _isDisabledByDialog is set. While _isBusy is set, only windows whose data context
         // is a busy indicator child may close.
-        return !ayp && (!ayq || arg.DataContext is IBusyIndicatorChild);
+        return !_isDisabledByDialog && (!_isBusy || arg.DataContext is IBusyIndicatorChild);
     }
 
     /// <summary>
@@ -202,9 +202,9 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
     /// </summary>
     private void NewFrameRateEventCommand()
     {
-        // Frame-rate updates are serialised on ayc. With no graphics model, a square of axy by axy
+        // Frame-rate updates are serialised on _frameRateLock. With no graphics model, a square of DefaultFrameSize by DefaultFrameSize
         // is used as the size.
-        lock (ayc)
+        lock (_frameRateLock)
         {
             // Create Local Variable
             var localFrameRateInformation = new FrameRateInformation();
@@ -212,7 +212,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
             // Get Size
             var size = ActiveDocumentViewModel?.InteractiveCanvas.GraphicsModel is { } graphicsModel
                 ? new System.Drawing.Size(((System.Windows.Forms.Control)graphicsModel.ViewControl).Width, ((System.Windows.Forms.Control)graphicsModel.ViewControl).Height)
-                : new System.Drawing.Size(axy, axy);
+                : new System.Drawing.Size(DefaultFrameSize, DefaultFrameSize);
 
             // Update Frame Rate
             localFrameRateInformation.FrameRate = CalculateFrameRate(size);
@@ -237,12 +237,12 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
     /// <returns>Result.</returns>
     private bool CanOpenFilesFromFileView()
     {
-        // ayi is checked for null first. The extension is compared ignoring case, so "part.act3d"
+        // FilePath is checked for null first. The extension is compared ignoring case, so "part.act3d"
         // also matches.
-        return ayi != null && ZlpPathHelper.GetExtension(ayi).EndsWith(".ACT3D", StringComparison.OrdinalIgnoreCase);
+        return FilePath != null && ZlpPathHelper.GetExtension(FilePath).EndsWith(".ACT3D", StringComparison.OrdinalIgnoreCase);
     }
 
-    private bool CanNotifyOfChanges() => ayl;
+    private bool CanNotifyOfChanges() => _canNotifyOfChanges;
 
     /// <summary>
     /// Initializes the graphics manager.
@@ -358,7 +358,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
             Settings.Default.Reload();
             ApplicationProperties.UpdateLanguage();
 
-            ht.PublishOnUIThread(new UpdateLanguageMessage());
+            _eventAggregator.PublishOnUIThread(new UpdateLanguageMessage());
         }
         catch (ConfigurationErrorsException exception)
         {
@@ -386,7 +386,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
         ApplicationProperties.UpdateTheme();
 
         // Notify all listeners to update their colors
-        ht.PublishOnUIThreadAsync(new UpdateThemeMessage());
+        _eventAggregator.PublishOnUIThreadAsync(new UpdateThemeMessage());
     }
 
     private void ChangeScreenModeCommand()
@@ -400,7 +400,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
 
         foreach (var doc in cadFileViewModel.Items.Cast<DocumentViewModel>())
         {
-            doc.ScreenMode = CurrentScreenMode;
+            doc.ScreenMode = ApplicationProperties.CurrentScreenMode;
         }
     }
 
@@ -451,7 +451,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
             }
 
             // The call is not awaited; the handler returns before the host has processed it.
-            _ = PipeChannelUtilities.ExecuteSafeAsync(client, custom => custom.UpdateFileSelectorViewModel(settingsName));
+            _ = PipeChannelUtilities.ExecuteSafe(client, custom => custom.RequestRefreshSettings(settingsName));
         }
     }
 
@@ -472,7 +472,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
         var graphics2DModel = Graphics2DModel.FromSectionCutGeometry(Application.Current.TryFindResource("Section").ToString(), graphics3DModel.FilePath, graphics3DModel, visualization2DOptions);
 
         // Create document
-        cadFileViewModel.AddDocuments(SlaveToMasterCustomServiceClient, kw, ht, graphics3DModel.FilePath, true, new Dictionary<string, GraphicsModel>
+        cadFileViewModel.AddDocuments(SlaveToMasterCustomServiceClient, _windowManager, _eventAggregator, graphics3DModel.FilePath, true, new Dictionary<string, GraphicsModel>
         {
             {cadFileViewModel.GetAvailableNewDocumentName(((DocumentViewModel) cadFileViewModel.ActiveItem).DocumentName), graphics2DModel}
         }, visualization2DOptions, null, true);
@@ -491,7 +491,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
     {
         // The call is not awaited; the script change may reach the host after this handler
         // returns.
-        _ = PipeChannelUtilities.ExecuteSafeAsync(SlaveToMasterCustomServiceClient, custom => custom.ScriptRemoved(message));
+        _ = PipeChannelUtilities.ExecuteSafe(SlaveToMasterCustomServiceClient, custom => custom.RemoveScript(message.ScriptPath));
     }
 
     /// <summary>
@@ -501,7 +501,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
     {
         // The call is not awaited; the script change may reach the host after this handler
         // returns.
-        _ = PipeChannelUtilities.ExecuteSafeAsync(SlaveToMasterCustomServiceClient, custom => custom.ScriptAdded(message));
+        _ = PipeChannelUtilities.ExecuteSafe(SlaveToMasterCustomServiceClient, custom => custom.AddScript(message.ScriptPath));
     }
 
     /// <summary>
@@ -527,7 +527,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
 
         // The call is not awaited, so callers continue before the host has the new shattered
         // state.
-        _ = PipeChannelUtilities.ExecuteSafeAsync(SlaveToMasterCustomServiceClient, s => s.UpdateIsShattered(IsShattered));
+        _ = PipeChannelUtilities.ExecuteSafe(SlaveToMasterCustomServiceClient, s => s.UpdateIsShattered(IsShattered));
     }
 
     #endregion

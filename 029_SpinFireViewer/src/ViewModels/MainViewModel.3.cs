@@ -74,7 +74,7 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         private async Task<List<DataDocVersionSummaryModel>?> GetVersions()
         {
-            using CentroManager manager = new CentroClientManager();
+            using SpinFire.Centro.Managers.CentroManager manager = new();
             // The cancellation source is created here and never cancelled, so this request cannot
             // be cancelled from outside.
             var result = await manager.GetResourceVersionHistoryAsync(this.ResourceVersionKey, new CancellationTokenSource());
@@ -91,10 +91,10 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         public async void Handle(ProcessingStartedMessage message)
         {
-            var currentSlave = this.slave;
+            var currentSlave = this._slaveToMasterCommunication;
             if (currentSlave is not null)
             {
-                PipeChannelUtilities.ExecuteSafeAsync<ISlaveToMasterCommunication>(currentSlave, (x) => x.UpdateIsShattered());
+                PipeChannelUtilities.ExecuteSafeAsync<ISlaveToMasterCommunication>(currentSlave, (x) => x.UpdateIsShattered(IsShattered));
             }
 
             // The executing flag is set before undo/redo availability is recalculated, so the
@@ -105,9 +105,9 @@ namespace SpinFire.Viewer.ViewModels
 
             // The field is read again here rather than reusing the local, so the start notice is
             // sent only if a pipe client is still set at this point.
-            if (this.slave is not null)
+            if (this._slaveToMasterCommunication is not null)
             {
-                await PipeChannelUtilities.ExecuteSafe(slave, (x) => x.ProcessingStarted(message.TransactionTypes));
+                await PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, (x) => x.ProcessingStarted(message.HeaderMessage, message.IsIndeterminate, message.CancelAction != null, false));
             }
         }
 
@@ -121,45 +121,45 @@ namespace SpinFire.Viewer.ViewModels
 
             RecalculateCanUndoRedo();
 
-            if (this.slave is not null)
+            if (this._slaveToMasterCommunication is not null)
             {
-                await PipeChannelUtilities.ExecuteSafe(slave, (x) => x.ProcessingFinished(message.TransactionTypes));
+                await PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, (x) => x.ProcessingFinished(false, message.Information, message.ShowAsNotification, message.ShowNotificationOnce));
 
                 // Re-reads the field after the await, because the pipe client may have been
                 // replaced or cleared while the finished notice was being sent.
-                var currentSlave = this.slave;
+                var currentSlave = this._slaveToMasterCommunication;
                 if (currentSlave is not null)
                 {
                     // Fire-and-forget: the result is not awaited, so this handler completes
                     // without waiting for the companion to reply.
-                    PipeChannelUtilities.ExecuteSafeAsync<ISlaveToMasterCommunication>(currentSlave, (x) => x.UpdateIsShattered());
+                    PipeChannelUtilities.ExecuteSafeAsync<ISlaveToMasterCommunication>(currentSlave, (x) => x.UpdateIsShattered(IsShattered));
                 }
             }
         }
 
         public async void Handle(ProcessingValueMessage message)
         {
-            if (this.slave is not null)
+            if (this._slaveToMasterCommunication is not null)
             {
-                await PipeChannelUtilities.ExecuteSafe(slave, (x) => x.ProcessingValue(message.ProcessingValue));
+                await PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, (x) => x.ProcessingValue(message.ProcessingValue));
             }
         }
 
         public async void Handle(ProcessingMessageMessage message)
         {
-            if (this.slave is not null)
+            if (this._slaveToMasterCommunication is not null)
             {
-                await PipeChannelUtilities.ExecuteSafe(slave, (x) => x.ProcessingMessage(message.ProcessingMessage));
+                await PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, (x) => x.ProcessingMessage(message.ProcessingMessage));
             }
         }
 
         public async void Handle(ActivatedDocumentMessage message)
         {
-            if (this.slave is not null)
+            if (this._slaveToMasterCommunication is not null)
             {
                 // A null active document sends a null version key, so the companion is told that
                 // no model version is active.
-                await PipeChannelUtilities.ExecuteSafe(slave, (x) => x.SetActiveModelVersion(message.ActivatedDocument?.ResourceVersionKey));
+                await PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, (x) => x.UpdateExportFeatures(message.Is3DDocument));
             }
         }
 
@@ -195,17 +195,9 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         public async void Handle(UpdateShatteredMessage message)
         {
-            if (this.slave is not null)
+            if (this._slaveToMasterCommunication is not null)
             {
-                await this.UpdateIsShattered();
-            }
-        }
-
-        public async void Handle(RefreshSettingsMessage message)
-        {
-            if (this.slave is not null)
-            {
-                await PipeChannelUtilities.ExecuteSafe(slave, (x) => x.RefreshSettings());
+                this.NotifyOfChanges();
             }
         }
     }

@@ -81,7 +81,7 @@ namespace SpinFire.Viewer.ViewModels
             // Task.Run moves the work off the UI thread so the main screen stays responsive.
             // ExecuteBackgroundOperation runs on a thread-pool thread, so it must not touch WPF
             // objects directly. Any exception it throws surfaces here when the task is awaited.
-            await Task.Run(this.ExecuteBackgroundOperation);
+            await Task.Run(this.OnLoaded);
         }
 
         #endregion
