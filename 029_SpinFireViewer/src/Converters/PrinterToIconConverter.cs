@@ -6,6 +6,7 @@ using System.Windows.Media;
 using SpinFire.Common.Utilities;
 using SpinFire.Common.ViewModels;
 using SpinFire.Graphics.Utilities;
+using ImageUtilities = SpinFire.Common.Utilities.ImageUtilities;
 
 namespace SpinFire.Viewer.Converters
 {
@@ -28,9 +29,9 @@ namespace SpinFire.Viewer.Converters
             // Any device type other than the three named ones uses the last printer index.
             int iconIndex = deviceType switch
             {
-                PrinterViewModel.DeviceType.LocalDefault => PrinterIcon2,
-                PrinterViewModel.DeviceType.NetworkDefault => PrinterIcon3,
-                PrinterViewModel.DeviceType.NetworkNotDefault => PrinterIcon4,
+                PrinterViewModel.DeviceType.Default => PrinterIcon2,
+                PrinterViewModel.DeviceType.DefaultNetwork => PrinterIcon3,
+                PrinterViewModel.DeviceType.Network => PrinterIcon4,
                 _ => PrinterIcon5
             };
             // This path reads the icon from the system library instead of application resources.
@@ -44,9 +45,9 @@ namespace SpinFire.Viewer.Converters
         {
             return deviceType switch
             {
-                PrinterViewModel.DeviceType.LocalDefault => Application.Current.TryFindResource("DefaultFaxImage"),
-                PrinterViewModel.DeviceType.NetworkDefault => Application.Current.TryFindResource("NetworkDefaultFaxImage"),
-                PrinterViewModel.DeviceType.NetworkNotDefault => Application.Current.TryFindResource("NetworkFaxImage"),
+                PrinterViewModel.DeviceType.Default => Application.Current.TryFindResource("DefaultFaxImage"),
+                PrinterViewModel.DeviceType.DefaultNetwork => Application.Current.TryFindResource("NetworkDefaultFaxImage"),
+                PrinterViewModel.DeviceType.Network => Application.Current.TryFindResource("NetworkFaxImage"),
                 _ => Application.Current.TryFindResource("FaxImage"),
             };
         }
@@ -54,9 +55,9 @@ namespace SpinFire.Viewer.Converters
         {
             return deviceType switch
             {
-                PrinterViewModel.DeviceType.LocalDefault => Application.Current.TryFindResource("DefaultPrinterImage"),
-                PrinterViewModel.DeviceType.NetworkDefault => Application.Current.TryFindResource("NetworkDefaultPrinterImage"),
-                PrinterViewModel.DeviceType.NetworkNotDefault => Application.Current.TryFindResource("NetworkPrinterImage"),
+                PrinterViewModel.DeviceType.Default => Application.Current.TryFindResource("DefaultPrinterImage"),
+                PrinterViewModel.DeviceType.DefaultNetwork => Application.Current.TryFindResource("NetworkDefaultPrinterImage"),
+                PrinterViewModel.DeviceType.Network => Application.Current.TryFindResource("NetworkPrinterImage"),
                 _ => Application.Current.TryFindResource("PrintDocumentImage"),
             };
         }

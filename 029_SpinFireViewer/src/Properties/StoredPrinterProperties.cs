@@ -5,6 +5,7 @@ using System.Linq;
 using SpinFire.Common.Utilities;
 using SpinFire.Common.ViewModels;
 using SpinFire.Viewer.Utilities;
+using PrintUtilities = SpinFire.Viewer.Utilities.PrintUtilities;
 
 namespace SpinFire.Viewer.Properties {
     public class StoredPrinterProperties {

@@ -23,6 +23,7 @@ using SpinFire.Viewer.Utilities;
 
 using Application=System.Windows.Application;
 using Settings=SpinFire.Common.Properties.Settings;
+using PageOrientation=SpinFire.Common.Utilities.PageOrientation;
 
 
 namespace SpinFire.Viewer.ViewModels {
@@ -161,7 +162,7 @@ namespace SpinFire.Viewer.ViewModels {
 			StoredPrinterProperties.RestorePrinterPropertiesList(value, installedPrintersAsPrinterViewModels, out _storedPrintersProperties, out _storedPrinterProperties);
 
 			_selectedPrinterViewModel =
-				installedPrintersAsPrinterViewModels.Find(x => x.GetPrinterName() == _storedPrinterProperties?.PrinterName) ?? installedPrintersAsPrinterViewModels.FirstOrDefault();
+				installedPrintersAsPrinterViewModels.Find(x => StoredPrinterProperties.GetPrinterName(x) == _storedPrinterProperties?.PrinterName) ?? installedPrintersAsPrinterViewModels.FirstOrDefault();
 		}
 
 		private void SaveSettings() {
@@ -269,7 +270,7 @@ namespace SpinFire.Viewer.ViewModels {
 			// Preview always builds a new preview, while Ok reuses an existing one.
 			CreatePreview();
 
-			_events.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.Preview));
+			_events.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.PrintPreview));
 		}
 
 		public async Task PrepareContentAsync(PrintDialog printDialog) {

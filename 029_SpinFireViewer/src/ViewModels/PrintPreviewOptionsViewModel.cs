@@ -12,6 +12,7 @@ using SpinFire.Common.ViewModels;
 using SpinFire.Controls.MessageBox;
 using SpinFire.Viewer.Properties;
 using SpinFire.Viewer.Utilities;
+using PrintUtilities = SpinFire.Viewer.Utilities.PrintUtilities;
 using Application = System.Windows.Application;
 using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
 

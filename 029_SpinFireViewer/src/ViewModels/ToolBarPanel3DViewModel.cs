@@ -776,7 +776,7 @@ namespace SpinFire.Viewer.ViewModels
 
         public void PrintView()
         {
-            _events.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.View));
+            _events.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.PrintView));
         }
 
         public void SectionOperations(SectionOperation sectionOperation)
