@@ -21,7 +21,7 @@ namespace SpinFire.Viewer.Transactions
 			// Any other transaction type leaves the item and stored value unchanged.
 			switch (TransactionType)
 			{
-				case TransactionType.EditDimensionDecimalPlaces:
+				case TransactionType.DecimalPlaces:
 					// The cast relies on the constructor having paired this transaction type with
 					// a matching item and value type.
 					DimensionModel dimensionModel = (DimensionModel)_item;
@@ -33,7 +33,7 @@ namespace SpinFire.Viewer.Transactions
 					dimensionModel.DecimalPlaces = oldDecimalPlaces;
 					break;
 
-				case TransactionType.EditDimensionUnit:
+				case TransactionType.LengthUnits:
 					LengthDimensionModel lengthDimensionModel = (LengthDimensionModel)_item;
 					IO.Data.Markups.Linear.LengthUnit previousLengthUnit = (IO.Data.Markups.Linear.LengthUnit)_oldValue;
 					
@@ -41,7 +41,7 @@ namespace SpinFire.Viewer.Transactions
 					lengthDimensionModel.LengthUnit = previousLengthUnit;
 					break;
 				
-				case TransactionType.EditAngularDimensionUnit:
+				case TransactionType.AngularUnits:
 					AngularDimensionModel angularDimensionModel = (AngularDimensionModel)_item;
 					IO.Data.Markups.Angular.AngularUnit previousAngularUnit = (IO.Data.Markups.Angular.AngularUnit)_oldValue;
 					
@@ -49,7 +49,7 @@ namespace SpinFire.Viewer.Transactions
 					angularDimensionModel.AngularUnit = previousAngularUnit;
 					break;
 				
-				case TransactionType.EditWeightUnit:
+				case TransactionType.WeightUnits:
 					WeightDimensionModel weightDimensionModel = (WeightDimensionModel)_item;
 					WeightUnitOptionModel.WeightUnit previousWeightUnit = (WeightUnitOptionModel.WeightUnit)_oldValue;
 					
@@ -66,28 +66,28 @@ namespace SpinFire.Viewer.Transactions
 			_item = item;
 			// The value passed in is the one Apply restores first, not the value being set.
 			_oldValue = decimalPlaces;
-			_transactionType = TransactionType.EditDimensionDecimalPlaces;
+			_transactionType = TransactionType.DecimalPlaces;
 		}
 
 		public ItemPropertyTransaction(LengthDimensionModel item, IO.Data.Markups.Linear.LengthUnit lengthUnit)
 		{
 			_item = item;
 			_oldValue = lengthUnit;
-			_transactionType = TransactionType.EditDimensionUnit;
+			_transactionType = TransactionType.LengthUnits;
 		}
 		
 		public ItemPropertyTransaction(AngularDimensionModel item, IO.Data.Markups.Angular.AngularUnit angularUnit)
 		{
 			_item = item;
 			_oldValue = angularUnit;
-			_transactionType = TransactionType.EditAngularDimensionUnit;
+			_transactionType = TransactionType.AngularUnits;
 		}
 		
 		public ItemPropertyTransaction(WeightDimensionModel item, WeightUnitOptionModel.WeightUnit weightUnit)
 		{
 			_item = item;
 			_oldValue = weightUnit;
-			_transactionType = TransactionType.EditWeightUnit;
+			_transactionType = TransactionType.WeightUnits;
 		}
 	}
 }

@@ -85,6 +85,8 @@ namespace SpinFire.Viewer.ViewModels
 
         public static bool IsPackingEnabled => ApplicationProperties.IsPackingEnabled;
 
+        public static bool IsLicensed => SpinFire.License.ProductState.IsLicensed;
+
         public bool IsExplorerVisible
         {
             get => _interactiveCanvas.GraphicsModel.IsExplorerVisible;
