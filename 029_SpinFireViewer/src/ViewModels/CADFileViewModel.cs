@@ -302,7 +302,7 @@ namespace SpinFire.Viewer.ViewModels {
                 // View models and canvases are built on the UI thread because they create WPF
                 // objects. Any model not of 3D type is treated as 2D.
                 var document = TaskUtilities.ExecuteOnUIThread<DocumentViewModel>(() => {
-                    if (graphicsModelByName.Value.Type == DocumentType._3D) {
+                    if (graphicsModelByName.Value.Type == DocumentType.Document3D) {
                         return new Document3DViewModel(pipeChannel,
                                                        windowManager,
                                                        events,

@@ -96,7 +96,7 @@ namespace SpinFire.Viewer.ViewModels
         /// cover the others anyway.
         /// </summary>
         public bool XAxisOrientationHasPendingChanges =>
-            SelectedAxisOrientation == Axis.X && (XAxisXHasPendingChanges || XAxisYHasPendingChanges ||
+            SelectedAxisOrientation == Axis.XAxis && (XAxisXHasPendingChanges || XAxisYHasPendingChanges ||
                                                   XAxisZHasPendingChanges);
 
         public float YAxisX
@@ -124,7 +124,7 @@ namespace SpinFire.Viewer.ViewModels
         public bool YAxisZHasPendingChanges => !Math3DUtilities.Equal(_z2, ConfiguredOrientation.YAxisZ);
 
         public bool YAxisOrientationHasPendingChanges =>
-            SelectedAxisOrientation == Axis.Y && (YAxisXHasPendingChanges || YAxisYHasPendingChanges ||
+            SelectedAxisOrientation == Axis.YAxis && (YAxisXHasPendingChanges || YAxisYHasPendingChanges ||
                                                   YAxisZHasPendingChanges);
 
         public float ZAxisX
@@ -152,7 +152,7 @@ namespace SpinFire.Viewer.ViewModels
         public bool ZAxisZHasPendingChanges => !Math3DUtilities.Equal(_z3, ConfiguredOrientation.ZAxisZ);
 
         public bool ZAxisOrientationHasPendingChanges =>
-            SelectedAxisOrientation == Axis.Z && (ZAxisXHasPendingChanges || ZAxisYHasPendingChanges ||
+            SelectedAxisOrientation == Axis.ZAxis && (ZAxisXHasPendingChanges || ZAxisYHasPendingChanges ||
                                                   ZAxisZHasPendingChanges);
 
         /// <summary>
@@ -185,13 +185,13 @@ namespace SpinFire.Viewer.ViewModels
             SelectedAxisOrientation = axis;
             switch (axis)
             {
-                case Axis.X:
+                case Axis.XAxis:
                     SetXAxis(x, y, z);
                     break;
-                case Axis.Y:
+                case Axis.YAxis:
                     SetYAxis(x, y, z);
                     break;
-                case Axis.Z:
+                case Axis.ZAxis:
                     SetZAxis(x, y, z);
                     break;
             }
@@ -323,13 +323,13 @@ namespace SpinFire.Viewer.ViewModels
         {
             switch (SelectedAxisOrientation)
             {
-                case Axis.X:
+                case Axis.XAxis:
                     ConfiguredOrientation.SetXAxis(_x1, _y1, _z1);
                     break;
-                case Axis.Y:
+                case Axis.YAxis:
                     ConfiguredOrientation.SetYAxis(_x2, _y2, _z2);
                     break;
-                case Axis.Z:
+                case Axis.ZAxis:
                     ConfiguredOrientation.SetZAxis(_x3, _y3, _z3);
                     break;
             }

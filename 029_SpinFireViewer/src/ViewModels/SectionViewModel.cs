@@ -487,7 +487,7 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         private void ConvertRotationAngleToOldValue()
         {
-            MarkupUtilities.ConvertAngle(AngularUnit.Radian, _rotationAngle, AngularUnit, out _rotationAngleInputText);
+            MarkupUtilities.ConvertAngle(AngularUnit.Radians, _rotationAngle, AngularUnit, out _rotationAngleInputText);
             NotifyOfPropertyChange(() => RotationAngleInputText);
         }
 
@@ -496,7 +496,7 @@ namespace SpinFire.Viewer.ViewModels
             object convertedAngle;
             // Turns the typed text in the active unit into radians. This only runs after the text
             // has passed validation, so the cast below expects a double.
-            MarkupUtilities.ConvertAngle(AngularUnit, RotationAngleInputText, AngularUnit.Radian, out convertedAngle);
+            MarkupUtilities.ConvertAngle(AngularUnit, RotationAngleInputText, AngularUnit.Radians, out convertedAngle);
             _rotationAngle = (double)convertedAngle;
         }
 
@@ -704,25 +704,25 @@ namespace SpinFire.Viewer.ViewModels
 
         public void OnMouseEnterRotateX(System.Windows.Input.MouseEventArgs eventArgs)
         {
-            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.X, true);
+            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.XAxis, true);
             _graphics3DModel.RefreshUpdateCanvas();
         }
 
         public void OnMouseLeaveRotateX(System.Windows.Input.MouseEventArgs eventArgs)
         {
-            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.X, false);
+            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.XAxis, false);
             _graphics3DModel.RefreshUpdateCanvas();
         }
 
         public void OnMouseEnterRotateY(System.Windows.Input.MouseEventArgs eventArgs)
         {
-            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.Y, true);
+            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.YAxis, true);
             _graphics3DModel.RefreshUpdateCanvas();
         }
 
         public void OnMouseLeaveRotateY(System.Windows.Input.MouseEventArgs eventArgs)
         {
-            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.Y, false);
+            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.YAxis, false);
             _graphics3DModel.RefreshUpdateCanvas();
         }
         #endregion

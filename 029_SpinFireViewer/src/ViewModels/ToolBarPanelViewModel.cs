@@ -269,7 +269,7 @@ namespace SpinFire.Viewer.ViewModels
             {
                 _selectedBackgroundColorPicker = new ColorPickerDataContext(_selectedBackgroundColor, true);
 
-                if (_interactiveCanvas.GraphicsModel.Type == DocumentType.Graphics3D)
+                if (_interactiveCanvas.GraphicsModel.Type == DocumentType.Document3D)
                     ColorPalettesOptionViewModel.AddPaletteSection(_selectedBackgroundColorPicker, Viewer3DSettings.Default.SelectedColorPalette);
                 else
                     ColorPalettesOptionViewModel.AddPaletteSection(_selectedBackgroundColorPicker, Viewer2DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType._2D);
@@ -304,7 +304,7 @@ namespace SpinFire.Viewer.ViewModels
             {
                 _selectedGradientBackgroundColorPicker = new BackgroundColorPickerDataContext(_selectedBackgroundColor, gradientValue, true);
 
-                if (_interactiveCanvas.GraphicsModel.Type == DocumentType.Graphics3D)
+                if (_interactiveCanvas.GraphicsModel.Type == DocumentType.Document3D)
                     ColorPalettesOptionViewModel.AddPaletteSection(_selectedGradientBackgroundColorPicker, Viewer3DSettings.Default.SelectedColorPalette);
                 else
                     ColorPalettesOptionViewModel.AddPaletteSection(_selectedGradientBackgroundColorPicker, Viewer2DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType._2D);

@@ -638,7 +638,7 @@ namespace SpinFire.Viewer.ViewModels
         private void ConvertRotationInputTextIfValid()
         {
             object convertedValue;
-            MarkupUtilities.ConvertAngle(this.AngularUnit, this.RotationAngleInputText, SpinFire.IO.Data.Markups.Angular.AngularUnit.Radian, out convertedValue);
+            MarkupUtilities.ConvertAngle(this.AngularUnit, this.RotationAngleInputText, SpinFire.IO.Data.Markups.Angular.AngularUnit.Radians, out convertedValue);
             RotationAngle = (double)convertedValue;
         }
 
@@ -756,7 +756,7 @@ namespace SpinFire.Viewer.ViewModels
         protected void UpdateRotationInputText()
         {
             MarkupUtilities.ConvertAngle(
-                SpinFire.IO.Data.Markups.Angular.AngularUnit.Radian,
+                SpinFire.IO.Data.Markups.Angular.AngularUnit.Radians,
                 _rotationAngle,
                 this.AngularUnit, out this._rotationAngleInputText);
             this.NotifyOfPropertyChange<string>((System.Linq.Expressions.Expression<Func<string>>)(() => this.RotationAngleInputText));

@@ -289,7 +289,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
 		{
 			// Angles are stored in radians and shown in the canvas unit, for example pi/2 becomes
 			// 90 when the unit is degrees.
-			MarkupUtilities.ConvertAngle(AngularUnit.Radian, _rotationAngle, AngularUnit, out _rotationAngleInputText);
+			MarkupUtilities.ConvertAngle(AngularUnit.Radians, _rotationAngle, AngularUnit, out _rotationAngleInputText);
 
 			NotifyOfPropertyChange(() => RotationAngleInputText);
 		}
@@ -298,7 +298,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
 		{
 			object angleValue;
 
-			MarkupUtilities.ConvertAngle(AngularUnit, _rotationAngleInputText, AngularUnit.Radian, out angleValue);
+			MarkupUtilities.ConvertAngle(AngularUnit, _rotationAngleInputText, AngularUnit.Radians, out angleValue);
 
 			RotationAngle = (double) angleValue;
 		}

@@ -223,7 +223,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
                 .InteractiveCanvas.GraphicsModel;
 
 
-        public bool IsConnectedTo3DModel => GraphicsModel.Type == DocumentType._3D;
+        public bool IsConnectedTo3DModel => GraphicsModel.Type == DocumentType.Document3D;
         #endregion
 
         #region Constructor

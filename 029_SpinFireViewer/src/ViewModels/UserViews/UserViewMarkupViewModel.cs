@@ -97,7 +97,7 @@ public class UserViewMarkupViewModel : UserViewSubItemViewModel, IMarkupViewMode
 
     public GraphicsModel? GraphicsModel => MarkupModel.MarkupGroupModel.GraphicsModel;
 
-    public bool IsConnectedTo3DModel => GraphicsModel?.Type == DocumentType.DOCUMENT_3D;
+    public bool IsConnectedTo3DModel => GraphicsModel?.Type == DocumentType.Document3D;
 
     #endregion Public Properties
 
