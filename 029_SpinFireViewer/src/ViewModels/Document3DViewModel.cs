@@ -209,7 +209,7 @@ namespace SpinFire.Viewer.ViewModels
 			// This toggle flips between the four-view layout and the single view. The graphics
 			// layout is set from the old state before the state itself is flipped, so the two
 			// assignments must stay in this order.
-			Interactive3DCanvas.Graphics3DModel.SelectedLayoutType = Document3DState != Document3DLayout.Layout4View ? LayoutType.Layout4View : LayoutType.Layout1View;
+			Interactive3DCanvas.Graphics3DModel.SelectedLayoutType = Document3DState != Document3DLayout.Layout4View ? LayoutType.Four : LayoutType.Single;
 
 			Document3DState = Document3DState == Document3DLayout.Layout4View ? Document3DLayout.Layout1View : Document3DLayout.Layout4View;
 		}
@@ -220,7 +220,7 @@ namespace SpinFire.Viewer.ViewModels
 		/// </summary>
 		private void OnChangeDocumentVerticalState()
 		{
-			Interactive3DCanvas.Graphics3DModel.SelectedLayoutType = Document3DState != Document3DLayout.Layout2VView ? LayoutType.Layout2VView : LayoutType.Layout1View;
+			Interactive3DCanvas.Graphics3DModel.SelectedLayoutType = Document3DState != Document3DLayout.Layout2VView ? LayoutType.TwoVertical : LayoutType.Single;
 
 			Document3DState = Document3DState == Document3DLayout.Layout2VView ? Document3DLayout.Layout1View : Document3DLayout.Layout2VView;
 		}
@@ -231,7 +231,7 @@ namespace SpinFire.Viewer.ViewModels
 		/// </summary>
 		private void OnChangeDocumentHorizontalState()
 		{
-			Interactive3DCanvas.Graphics3DModel.SelectedLayoutType = Document3DState != Document3DLayout.Layout2HView ? LayoutType.Layout2HView : LayoutType.Layout1View;
+			Interactive3DCanvas.Graphics3DModel.SelectedLayoutType = Document3DState != Document3DLayout.Layout2HView ? LayoutType.TwoHorizontal : LayoutType.Single;
 
 			Document3DState = Document3DState == Document3DLayout.Layout2HView ? Document3DLayout.Layout1View : Document3DLayout.Layout2HView;
 		}
@@ -242,7 +242,7 @@ namespace SpinFire.Viewer.ViewModels
 		/// </summary>
 		private void OnChangeDocumentViewerState()
 		{
-			Interactive3DCanvas.Graphics3DModel.SelectedLayoutType = Document3DState != Document3DLayout.Layout31View ? LayoutType.Layout31View : LayoutType.Layout1View;
+			Interactive3DCanvas.Graphics3DModel.SelectedLayoutType = Document3DState != Document3DLayout.Layout31View ? LayoutType.ThreeOne : LayoutType.Single;
 
 			Document3DState = Document3DState == Document3DLayout.Layout31View ? Document3DLayout.Layout1View : Document3DLayout.Layout31View;
 		}
@@ -690,7 +690,7 @@ namespace SpinFire.Viewer.ViewModels
 
 			// The saved active layout is used when there is one; otherwise the view falls back to
 			// a single view.
-			Interactive3DCanvas.Graphics3DModel.SelectedLayoutType = Interactive3DCanvas.Graphics3DModel.InitialGraphicsLayoutsData != null ? Interactive3DCanvas.Graphics3DModel.InitialGraphicsLayoutsData.ActiveLayout : LayoutType.Layout1View;
+			Interactive3DCanvas.Graphics3DModel.SelectedLayoutType = Interactive3DCanvas.Graphics3DModel.InitialGraphicsLayoutsData != null ? Interactive3DCanvas.Graphics3DModel.InitialGraphicsLayoutsData.ActiveLayout : LayoutType.Single;
 
 			Interactive3DCanvas.Graphics3DModel.ApplyLayout(Interactive3DCanvas.Graphics3DModel.InitialGraphics3DViewsData == null);
 

@@ -670,7 +670,7 @@ namespace SpinFire.Viewer.ViewModels
         {
             // _rotationAngle is in radians. It starts at 5 in the constructor and becomes a real
             // radian value once valid text is entered or the rotation text is converted.
-            RotateSelectedSectionPlane(_rotationAngle, PlaneAxis.Horizontal);
+            RotateSelectedSectionPlane(_rotationAngle, PlaneAxis.X);
             PickOrientationViewModel.RefreshSettings();
         }
 
@@ -679,7 +679,7 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         public void DecrementRotateX()
         {
-            RotateSelectedSectionPlane(-_rotationAngle, PlaneAxis.Horizontal);
+            RotateSelectedSectionPlane(-_rotationAngle, PlaneAxis.X);
             PickOrientationViewModel.RefreshSettings();
         }
 
@@ -688,7 +688,7 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         public void IncrementRotateY()
         {
-            RotateSelectedSectionPlane(_rotationAngle, PlaneAxis.Vertical);
+            RotateSelectedSectionPlane(_rotationAngle, PlaneAxis.Y);
             PickOrientationViewModel.RefreshSettings();
         }
 
@@ -697,7 +697,7 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         public void DecrementRotateY()
         {
-            RotateSelectedSectionPlane(-_rotationAngle, PlaneAxis.Vertical);
+            RotateSelectedSectionPlane(-_rotationAngle, PlaneAxis.Y);
             PickOrientationViewModel.RefreshSettings();
         }
         #region Context menu on Default Toolbar -> Rotate
@@ -741,7 +741,7 @@ namespace SpinFire.Viewer.ViewModels
         {
             // This records which picker was last active. The section model keeps it as
             // LastPickOperation.
-            _sectionCutModel.LastPickOperation = pickViewModel == PickPositionViewModel ? SectionCutModel.PickOperation.Pick : SectionCutModel.PickOperation.PickOrientation;
+            _sectionCutModel.LastPickOperation = pickViewModel == PickPositionViewModel ? SectionCutModel.PickOperation.Position : SectionCutModel.PickOperation.Orientation;
         }
 
         private static bool IsValid(double x, double y)

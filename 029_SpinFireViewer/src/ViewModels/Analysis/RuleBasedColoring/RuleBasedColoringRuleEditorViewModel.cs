@@ -121,7 +121,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			set
 			{
 				rule.PropertyType = value;
-				if (!ScreenViewModelUtilities.IsInitialized(this))
+				if (!IsInitialized)
 				{
 					return;
 				}
@@ -160,7 +160,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 					// Before initialization the value is a plain name string (the constructor
 					// passes rule.PropertyName), so it is only cast to AttributesModel once the
 					// screen is initialized.
-					ruleBasedColoringItemViewModel.PropertyName = ((rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue && ScreenViewModelUtilities.IsInitialized(this)) ? ((AttributesModel)value).Name : value.ToString());
+					ruleBasedColoringItemViewModel.PropertyName = ((rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue && IsInitialized) ? ((AttributesModel)value).Name : value.ToString());
 				}
 				if (rule.PropertyName == null)
 				{
@@ -184,7 +184,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 						propertyName = result;
 					}
 				}
-				if (!ScreenViewModelUtilities.IsInitialized(this))
+				if (!IsInitialized)
 				{
 					return;
 				}
@@ -371,7 +371,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			set
 			{
 				rule.CompareArgument = value;
-				if (!ScreenViewModelUtilities.IsInitialized(this))
+				if (!IsInitialized)
 				{
 					return;
 				}
@@ -396,7 +396,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			set
 			{
 				rule.CompareFunction = value;
-				if (!ScreenViewModelUtilities.IsInitialized(this))
+				if (!IsInitialized)
 				{
 					return;
 				}
@@ -485,7 +485,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			set
 			{
 				rule.OtherPropertyType = value;
-				if (!ScreenViewModelUtilities.IsInitialized(this))
+				if (!IsInitialized)
 				{
 					return;
 				}
@@ -517,7 +517,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 					RuleBasedColoringItemViewModel ruleBasedColoringItemViewModel = rule;
 					RulePropertyType? rulePropertyType = OtherPropertyType;
 					RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
-					ruleBasedColoringItemViewModel.OtherPropertyName = ((rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue && ScreenViewModelUtilities.IsInitialized(this)) ? ((AttributesModel)value).Name : value.ToString());
+					ruleBasedColoringItemViewModel.OtherPropertyName = ((rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue && IsInitialized) ? ((AttributesModel)value).Name : value.ToString());
 				}
 				if (rule.OtherPropertyName == null)
 				{
@@ -537,7 +537,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 						otherPropertyName = result;
 					}
 				}
-				if (!ScreenViewModelUtilities.IsInitialized(this))
+				if (!IsInitialized)
 				{
 					return;
 				}
