@@ -10,6 +10,7 @@ using SpinFire.IO.Data.Primitives;
 using SpinFire.Viewer.ViewModels.Markups;
 using Application = System.Windows.Application;
 using MarkupModel = SpinFire.Graphics.Models.Markups.MarkupModel;
+using GroupType = SpinFire.Graphics.Models.Markups.GroupType;
 
 namespace SpinFire.Viewer.Converters
 {
@@ -36,19 +37,19 @@ namespace SpinFire.Viewer.Converters
                 {
                     // Stamp groups get no icon and fall through to null. Annotation groups are the
                     // ones that show the stamp image.
-                    case GroupType.Stamp:
+                    case GroupType.Stamps:
                         break;
-                    case GroupType.CoordinateSystem:
+                    case GroupType.CoordinateSystems:
                         // The group icon key differs from the single coordinate-system markup key
                         // used further down, so the two can be themed separately.
                         return Application.Current.TryFindResource("CoordinateSystemsMarkupImage") as ImageSource;
-                    case GroupType.Dimension:
+                    case GroupType.Dimensions:
                         return Application.Current.TryFindResource("MarkupDimensionsImage") as ImageSource;
                     case GroupType.Notes:
                         return Application.Current.TryFindResource("NotesImage") as ImageSource;
                     case GroupType.Annotation:
                         return Application.Current.TryFindResource("StampImage") as ImageSource;
-                    case GroupType.ShapeContainer:
+                    case GroupType.Shapes:
                         return Application.Current.TryFindResource("ShapesImage") as ImageSource;
                 }
             }
@@ -195,11 +196,11 @@ namespace SpinFire.Viewer.Converters
                     case MarkupModel.MarkupType.SurfaceDraftAngleDimension:
                         switch ((Axis) values[1])
                         {
-                            case Axis.X:
+                            case Axis.XAxis:
                                 return Application.Current.TryFindResource("SurfaceDraftAngleXDimensionImage") as ImageSource;
-                            case Axis.Y:
+                            case Axis.YAxis:
                                 return Application.Current.TryFindResource("SurfaceDraftAngleYDimensionImage") as ImageSource;
-                            case Axis.Z:
+                            case Axis.ZAxis:
                                 return Application.Current.TryFindResource("SurfaceDraftAngleZDimensionImage") as ImageSource;
                         }
                         break;

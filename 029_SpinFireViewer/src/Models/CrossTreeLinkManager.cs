@@ -3,6 +3,8 @@ using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Views;
 using System.Collections.Generic;
 using System.Linq;
+using PMIItemModel = SpinFire.Graphics.Models.Annotations.PMIItemModel;
+using ViewItemModel = SpinFire.Graphics.Models.Views.ViewItemModel;
 
 namespace SpinFire.Viewer.Models
 {

@@ -46,6 +46,7 @@ using SpinFire.Viewer.ViewModels.Markups;
 using SpinFire.Viewer.ViewModels.OnlyGraphicsToolBar;
 using SpinFire.Viewer.ViewModels.Ribbon;
 using SpinFire.Viewer.ViewModels.ShortcutToolBar;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 
 namespace SpinFire.Viewer.ViewModels
 {

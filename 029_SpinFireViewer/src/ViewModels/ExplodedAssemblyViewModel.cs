@@ -20,6 +20,7 @@ using SpinFire.UI.Graphics.Operators.Picking;
 using SpinFire.Viewer.Messages;
 using SpinFire.Viewer.ViewModels.Markups;
 using SpinFire.Viewer.ViewModels.UserViews;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 using Forms = System.Windows.Forms;
 using Unit = SpinFire.Core.Units.Unit;
 

@@ -21,6 +21,7 @@ using SpinFire.Viewer.Interfaces;
 using SpinFire.Viewer.Messages;
 using SpinFire.Viewer.ViewModels.Assembly;
 using SpinFire.Viewer.ViewModels.Markups;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 using PickTargetObject = SpinFire.UI.Graphics.Utilities.CoordinateUtilities.PickTargetObject;
 
 namespace SpinFire.Viewer.ViewModels

@@ -20,6 +20,7 @@ using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Operators.Picking;
 using SpinFire.Viewer.Messages;
 using System.Threading;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 
 namespace SpinFire.Viewer.ViewModels.Analysis
 {
