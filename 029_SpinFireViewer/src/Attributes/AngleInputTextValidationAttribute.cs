@@ -24,9 +24,9 @@ public class AngleInputTextValidationAttribute : ValidationAttribute, IValidatio
 
         switch (viewModel.AngularUnit)
         {
-            case AngularUnit.Deg:
-            case AngularUnit.Rad:
-            case AngularUnit.Arcminute:
+            case AngularUnit.Degrees:
+            case AngularUnit.Radians:
+            case AngularUnit.Grads:
             {
                 // Parsing uses the current culture, so the decimal separator follows the user's
                 // locale.
@@ -36,7 +36,7 @@ public class AngleInputTextValidationAttribute : ValidationAttribute, IValidatio
                 }
             }
                 break;
-            case AngularUnit.Dms:
+            case AngularUnit.DegMinSec:
             {
                 // DMS input is up to three whole numbers split by spaces, so "30 15 10" passes and
                 // "30.5" or "30,15" fail.

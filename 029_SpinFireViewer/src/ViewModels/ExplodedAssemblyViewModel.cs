@@ -321,9 +321,9 @@ namespace SpinFire.Viewer.ViewModels
     {
       AxisNamesByAxisType = new Dictionary<Axis, string>
       {
-        {Axis.X, Application.Current.TryFindResource("XAxis").ToString()},
-        {Axis.Y, Application.Current.TryFindResource("YAxis").ToString()},
-        {Axis.Z, Application.Current.TryFindResource("ZAxis").ToString()},
+        {Axis.XAxis, Application.Current.TryFindResource("XAxis").ToString()},
+        {Axis.YAxis, Application.Current.TryFindResource("YAxis").ToString()},
+        {Axis.ZAxis, Application.Current.TryFindResource("ZAxis").ToString()},
       };
 
       NotifyOfPropertyChange(() => AxisNamesByAxisType);

@@ -208,17 +208,17 @@ namespace SpinFire.Viewer.ViewModels.Analysis
 
       switch (SelectedDirection)
       {
-        case DraftAngleAnalysisModel.DirectionType.TopX:
-        case DraftAngleAnalysisModel.DirectionType.BottomX:
-          _pullDirection.ChangingAxis = Axis.X;
+        case DraftAngleAnalysisModel.DirectionType.PositiveX:
+        case DraftAngleAnalysisModel.DirectionType.NegativeX:
+          _pullDirection.ChangingAxis = Axis.XAxis;
           break;
-        case DraftAngleAnalysisModel.DirectionType.TopY:
-        case DraftAngleAnalysisModel.DirectionType.BottomY:
-          _pullDirection.ChangingAxis = Axis.Y;
+        case DraftAngleAnalysisModel.DirectionType.PositiveY:
+        case DraftAngleAnalysisModel.DirectionType.NegativeY:
+          _pullDirection.ChangingAxis = Axis.YAxis;
           break;
-        case DraftAngleAnalysisModel.DirectionType.TopZ:
-        case DraftAngleAnalysisModel.DirectionType.BottomZ:
-          _pullDirection.ChangingAxis = Axis.Z;
+        case DraftAngleAnalysisModel.DirectionType.PositiveZ:
+        case DraftAngleAnalysisModel.DirectionType.NegativeZ:
+          _pullDirection.ChangingAxis = Axis.ZAxis;
           break;
       }
     }

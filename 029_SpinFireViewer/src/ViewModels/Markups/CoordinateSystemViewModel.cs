@@ -365,13 +365,13 @@ namespace SpinFire.Viewer.ViewModels.Markups
 			{
 				switch (SelectedAxisRotation)
 				{
-					case Axis.X:
+					case Axis.XAxis:
 						_coordinateSystemModel.RotateX((float) RotationAngle);
 						break;
-					case Axis.Y:
+					case Axis.YAxis:
 						_coordinateSystemModel.RotateY((float) RotationAngle);
 						break;
-					case Axis.Z:
+					case Axis.ZAxis:
 						_coordinateSystemModel.RotateZ((float) RotationAngle);
 						break;
 				}

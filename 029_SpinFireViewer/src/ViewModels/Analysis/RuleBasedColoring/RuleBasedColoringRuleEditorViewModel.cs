@@ -295,9 +295,9 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 							CompareFunctionType.Equal,
 							CompareFunctionType.NotEqual,
 							CompareFunctionType.LessThan,
-							CompareFunctionType.LessThanOrEqual,
-							CompareFunctionType.GreatherThan,
-							CompareFunctionType.GreatherThanOrEqual
+							CompareFunctionType.LessOrEqual,
+							CompareFunctionType.GreaterThan,
+							CompareFunctionType.GreaterOrEqual
 						};
 					case MetadataType.nullable_double:
 						return new List<CompareFunctionType>
@@ -313,7 +313,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 					CompareFunctionType.NotEqual,
 					CompareFunctionType.Contains,
 					CompareFunctionType.NotContains,
-					CompareFunctionType.BeginsWith,
+					CompareFunctionType.StartsWith,
 					CompareFunctionType.EndsWith
 				};
 			}
