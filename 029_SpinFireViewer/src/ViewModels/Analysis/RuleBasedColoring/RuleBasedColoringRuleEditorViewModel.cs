@@ -79,7 +79,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 		{
 			get
 			{
-				if (PropertyName != null && !IsPercentage && PropertyType == RulePropertyType.Model)
+				if (PropertyName != null && !IsPercentage && PropertyType == RulePropertyType.Physical)
 				{
 					// Enum.Parse throws if the name is not a PhysicalProperty member. The Target
 					// property is not treated as numeric.
@@ -94,20 +94,20 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			get
 			{
 				RulePropertyType? rulePropertyType = PropertyType;
-				RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
+				RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
 				// Model properties are offered as the other side only when this rule's own
 				// property is Metadata.
 				if (!(rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue))
 				{
 					return new List<RulePropertyType>
 					{
-						RulePropertyType.Metadata
+						RulePropertyType.CAD
 					};
 				}
 				return new List<RulePropertyType>
 				{
-					RulePropertyType.Metadata,
-					RulePropertyType.Model
+					RulePropertyType.CAD,
+					RulePropertyType.Physical
 				};
 			}
 		}
@@ -156,7 +156,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 				{
 					RuleBasedColoringItemViewModel ruleBasedColoringItemViewModel = rule;
 					RulePropertyType? rulePropertyType = PropertyType;
-					RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
+					RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
 					// Before initialization the value is a plain name string (the constructor
 					// passes rule.PropertyName), so it is only cast to AttributesModel once the
 					// screen is initialized.
@@ -169,7 +169,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 				else
 				{
 					RulePropertyType? rulePropertyType = PropertyType;
-					RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
+					RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
 					if (rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue)
 					{
 						// Find yields null when no attribute has this name; rule.PropertyName
@@ -516,7 +516,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 				{
 					RuleBasedColoringItemViewModel ruleBasedColoringItemViewModel = rule;
 					RulePropertyType? rulePropertyType = OtherPropertyType;
-					RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
+					RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
 					ruleBasedColoringItemViewModel.OtherPropertyName = ((rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue && IsInitialized) ? ((AttributesModel)value).Name : value.ToString());
 				}
 				if (rule.OtherPropertyName == null)
@@ -526,7 +526,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 				else
 				{
 					RulePropertyType? rulePropertyType = OtherPropertyType;
-					RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
+					RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
 					if (rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue)
 					{
 						otherPropertyName = CADAttributes.Find((AttributesModel a) => a.Name.Equals(rule.OtherPropertyName));
@@ -569,7 +569,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			get
 			{
 				RulePropertyType? rulePropertyType = PropertyType;
-				RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
+				RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
 				if (rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue)
 				{
 					return propertyName is AttributesModel;
@@ -597,7 +597,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			get
 			{
 				RulePropertyType? rulePropertyType = OtherPropertyType;
-				RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
+				RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
 				if (rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue)
 				{
 					return otherPropertyName is AttributesModel;
