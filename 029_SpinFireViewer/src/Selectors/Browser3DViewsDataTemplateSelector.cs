@@ -31,11 +31,11 @@ namespace SpinFire.Viewer.Selectors
                 // return, so the row gets no template.
                 switch(viewGroup.ViewGroupModel.Type)
                 {
-                    case ExchangeViewGroupModel.GroupType.Standard:
+                    case ExchangeViewGroupModel.GroupType.StandardViews:
                         return StandardViewGroupDataTemplate;
-                    case ExchangeViewGroupModel.GroupType.User:
+                    case ExchangeViewGroupModel.GroupType.UserViews:
                         return UserViewGroupDataTemplate;
-                    case ExchangeViewGroupModel.GroupType.CAD:
+                    case ExchangeViewGroupModel.GroupType.CADViews:
                         return CADViewGroupDataTemplate;
                     case ExchangeViewGroupModel.GroupType.Model:
                         return ModelGroupDataTemplate;

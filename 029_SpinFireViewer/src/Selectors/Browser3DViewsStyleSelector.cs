@@ -35,11 +35,11 @@ namespace SpinFire.Viewer.Selectors
             {
                 switch (viewGroup.ViewGroupModel.Type)
                 {
-                    case ExchangeViewGroupModel.GroupType.Standard:
+                    case ExchangeViewGroupModel.GroupType.StandardViews:
                         return StandardViewGroupStyle;
-                    case ExchangeViewGroupModel.GroupType.User:
+                    case ExchangeViewGroupModel.GroupType.UserViews:
                         return UserViewGroupStyle;
-                    case ExchangeViewGroupModel.GroupType.CAD:
+                    case ExchangeViewGroupModel.GroupType.CADViews:
                         return CADViewGroupStyle;
                     case ExchangeViewGroupModel.GroupType.Model:
                         return ModelGroupStyle;

@@ -469,16 +469,16 @@ namespace SpinFire.Viewer.ViewModels
                     case TableModel.DataSource.Properties:
                         mExportSettings = ExportPropertiesSettings.Default;
                         break;
-                    case TableModel.DataSource.Dimensions:
+                    case TableModel.DataSource.MarkupDimensions:
                         mExportSettings = ExportMarkupDimensions.Default;
                         break;
                     case TableModel.DataSource.Notes:
                         mExportSettings = ExportNotesSettings.Default;
                         break;
-                    case TableModel.DataSource.TubeData:
+                    case TableModel.DataSource.Tube:
                         mExportSettings = ExportTubeDataSettings.Default;
                         break;
-                    case TableModel.DataSource.SectionProperties:
+                    case TableModel.DataSource.SectionProfiles:
                         mExportSettings = ExportSectionProfilesSettings.Default;
                         break;
                     case TableModel.DataSource.PartsList:
@@ -487,10 +487,10 @@ namespace SpinFire.Viewer.ViewModels
                     case TableModel.DataSource.Annotations:
                         mExportSettings = ExportAnnotationsSettings.Default;
                         break;
-                    case TableModel.DataSource.RuleColoring:
+                    case TableModel.DataSource.RuleBasedColoringResults:
                         mExportSettings = ExportRuleBasedColoringResultsSettings.Default;
                         break;
-                    case TableModel.DataSource.PartProperties:
+                    case TableModel.DataSource.PartPropertiesCharts:
                         mExportSettings = ExportPartPropertiesChartsSettings.Default;
                         break;
                 }

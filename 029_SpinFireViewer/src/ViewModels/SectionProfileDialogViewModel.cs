@@ -171,7 +171,7 @@ namespace SpinFire.Viewer.ViewModels
             // Need this in order to market the DataTable has been generated for given views
             dataTable.Locale = CultureInfo.CurrentCulture;
 
-            dataTable.ExtendedProperties.Add("DataSource", TableModel.DataSource.ThreeDimensions);
+            dataTable.ExtendedProperties.Add("DataSource", TableModel.DataSource.SectionProfiles);
 
             List<int> columnsToResize = new List<int>();
 

@@ -989,12 +989,12 @@ namespace SpinFire.Viewer.ViewModels.Assembly
 
             if (CanFrontColorBeReset)
             {
-                states |= AssemblyItemState.AssemblyItemStateType.ColorFrontFace;
+                states |= AssemblyItemState.AssemblyItemStateType.FrontColor;
             }
 
             if (CanBackColorBeReset)
             {
-                states |= AssemblyItemState.AssemblyItemStateType.ColorBackFace;
+                states |= AssemblyItemState.AssemblyItemStateType.BackColor;
             }
 
             if (CanRenderModeBeReset)
@@ -1023,16 +1023,16 @@ namespace SpinFire.Viewer.ViewModels.Assembly
             var itemsToReset = _browser3DAssemblyViewModel.GetTopSelectedAssemblyItemModels();
             // A front-colour reset request also clears the back colour when that changed, so a
             // colour reset covers both faces.
-            if (typeToReset == AssemblyItemState.AssemblyItemStateType.ColorFrontFace)
+            if (typeToReset == AssemblyItemState.AssemblyItemStateType.FrontColor)
             {
                 var states = AssemblyItemState.AssemblyItemStateType.None;
                 if (CanFrontColorBeReset)
                 {
-                    states |= AssemblyItemState.AssemblyItemStateType.ColorFrontFace;
+                    states |= AssemblyItemState.AssemblyItemStateType.FrontColor;
                 }
                 if (CanBackColorBeReset)
                 {
-                    states |= AssemblyItemState.AssemblyItemStateType.ColorBackFace;
+                    states |= AssemblyItemState.AssemblyItemStateType.BackColor;
                 }
                 if (states != AssemblyItemState.AssemblyItemStateType.None)
                 {

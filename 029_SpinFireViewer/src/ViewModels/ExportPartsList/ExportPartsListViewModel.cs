@@ -588,7 +588,7 @@ namespace SpinFire.Viewer.ViewModels.ExportPartsList
         public DataTable GetSaveDataTable(int offsetLevel)
         {
             DataTable dataTable = new DataTable() { Locale = CultureInfo.CurrentCulture };
-            dataTable.ExtendedProperties.Add("DataSource", TableModel.DataSource.FromAssembly);
+            dataTable.ExtendedProperties.Add("DataSource", TableModel.DataSource.PartsList);
             
             GridViewColumnCollection columns = null;
             IEnumerable<AssemblyItemPartsListViewModel> _partsList;
@@ -704,7 +704,7 @@ namespace SpinFire.Viewer.ViewModels.ExportPartsList
                     table.Items.Add(row);
                 }
             }
-            table.Tag = TableModel.DataSource.FromAssembly;
+            table.Tag = TableModel.DataSource.PartsList;
             return table;
         }
 

@@ -343,7 +343,7 @@ namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
                 }
                 return dataTable;
             });
-            dataTable?.ExtendedProperties.Add("DataSource", TableModel.DataSource.PartPropertiesChart);
+            dataTable?.ExtendedProperties.Add("DataSource", TableModel.DataSource.PartPropertiesCharts);
             return dataTable;
         }
 

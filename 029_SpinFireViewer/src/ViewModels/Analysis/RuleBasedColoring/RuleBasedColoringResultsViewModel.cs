@@ -179,7 +179,7 @@ public class RuleBasedColoringResultsViewModel : Screen, IExportTableModel
     {
 		//Define data table
 		var resultsTable = MatchDataTable.Clone();
-	    resultsTable.ExtendedProperties.Add("DataSource", TableModel.DataSource.Analysis);
+	    resultsTable.ExtendedProperties.Add("DataSource", TableModel.DataSource.RuleBasedColoringResults);
 	    //Define columns which will be resized after populated with data
 	    var resizeColumnIndicies = new List<int>();
 	    // The list stays empty here, so no column is marked for resizing.
