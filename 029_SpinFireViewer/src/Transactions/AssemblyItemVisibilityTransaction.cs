@@ -14,7 +14,7 @@ namespace SpinFire.Viewer.Transactions
     {
         public override TransactionType TransactionType
         {
-            get { return TransactionType.ToggleAssemblyItemVisibility; }
+            get { return TransactionType.ChangeAssemblyItemVisibility; }
         }
 
         private readonly AssemblyItemModel _assemblyItemModel;

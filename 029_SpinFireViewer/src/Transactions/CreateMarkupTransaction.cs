@@ -18,7 +18,7 @@ namespace SpinFire.Viewer.Transactions
 		private readonly GraphicsModel _graphicsModel;
 		private readonly MarkupCreatedMessage _markupCreatedMessage;
 
-		public override TransactionType TransactionType => TransactionType.CreateAnnotation;
+		public override TransactionType TransactionType => TransactionType.CreateMarkup;
 		public MarkupCreatedMessage MarkupCreatedMessage => _markupCreatedMessage;
 
 		public override Transaction Undo()

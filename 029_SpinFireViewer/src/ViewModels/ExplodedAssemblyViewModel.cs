@@ -540,7 +540,7 @@ namespace SpinFire.Viewer.ViewModels
 
       _sourceCoordinateSystemViewModel = ActiveCoordinateSystem;
 
-      _transaction = new AggregateGraphicsTransaction(_interactive3DCanvas.Graphics3DModel, TransactionType.Manipulator);
+      _transaction = new AggregateGraphicsTransaction(_interactive3DCanvas.Graphics3DModel, TransactionType.ExplodedAssembly);
 
       CalculateInitialTransform();
 

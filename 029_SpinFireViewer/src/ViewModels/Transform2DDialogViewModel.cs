@@ -133,7 +133,7 @@ namespace SpinFire.Viewer.ViewModels
             // A tracking aggregate transaction is started on each activation, so the edits made
             // while the dialog is open can be grouped together.
             _aggregateTransaction = new AggregateGraphicsTransaction(_interactiveCanvas.GraphicsModel,
-                TransactionType.Track);
+                TransactionType.ChangeTransform);
             base.OnActivate();
         }
 

@@ -193,7 +193,7 @@ namespace SpinFire.Viewer.ViewModels
             // dialog is open are grouped into one transaction.
             _aggregateTransaction =
                 new AggregateGraphicsTransaction(_interactiveCanvas.GraphicsModel,
-                    TransactionType.Property);
+                    TransactionType.ChangeTransform);
             base.OnActivate();
         }
 

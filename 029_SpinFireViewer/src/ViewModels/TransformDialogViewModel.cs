@@ -554,7 +554,7 @@ namespace SpinFire.Viewer.ViewModels
             // A fresh aggregate for each context means undo and redo inside the dialog never reach
             // back past a change of RelativeTo.
             this._aggregateTransaction = new AggregateGraphicsTransaction(this._interactiveCanvas.GraphicsModel,
-                TransactionType.Transform);
+                TransactionType.ChangeTransform);
 
             this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanUndo));
             this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanRedo));
@@ -807,7 +807,7 @@ namespace SpinFire.Viewer.ViewModels
             // activation runs.
             _transformModel.IsTransformDialogActive = true;
             this._aggregateTransaction = new AggregateGraphicsTransaction(this._interactiveCanvas.GraphicsModel,
-                TransactionType.Transform);
+                TransactionType.ChangeTransform);
             base.OnActivate();
         }
 

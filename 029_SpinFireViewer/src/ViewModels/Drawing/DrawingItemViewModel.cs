@@ -533,8 +533,8 @@ namespace SpinFire.Viewer.ViewModels.Drawing
             // While blocking is on, the per-item pushes made by SetIsChecked are meant to be held
             // back so that only the aggregate becomes one undo step; blocking must end before the
             // aggregate is pushed.
-            DrawingItemModel.Graphics2DModel.TransactionManager.BeginBlockingTransactions(TransactionType.ShowHideItems);
-            AggregateTransaction aggregateTransaction = new AggregateTransaction(TransactionType.ShowHideItems);
+            DrawingItemModel.Graphics2DModel.TransactionManager.BeginBlockingTransactions(TransactionType.ChangeDrawingItemVisibility);
+            AggregateTransaction aggregateTransaction = new AggregateTransaction(TransactionType.ChangeDrawingItemVisibility);
             foreach (DrawingItemViewModel drawingItemViewModel in drawingItemViewModels)
             {
                 // save the transaction for each drawing to the aggregate transaction

@@ -382,7 +382,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
         {
             if (decimalPlaces is int intDecimalPlaces)
             {
-                var transaction = new AggregateTransaction(TransactionType.SetValues);
+                var transaction = new AggregateTransaction(TransactionType.DecimalPlaces);
                 var dimensions = SelectionModel.SelectedItems.OfType<DimensionItemViewModel>();
                 foreach (var dimension in dimensions)
                 {

@@ -381,7 +381,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
         public void Apply()
         {
             // Start transaction
-            _graphicsModel.TransactionManager.BeginAggregateTransaction(TransactionType.IO);
+            _graphicsModel.TransactionManager.BeginAggregateTransaction(TransactionType.ChangeCalibrationFactor);
 
             // Update calibration factor transaction
             var transaction = new CalibrationFactorTransaction(_graphicsModel, _calibrationFactor);
