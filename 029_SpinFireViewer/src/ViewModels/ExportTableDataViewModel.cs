@@ -279,7 +279,7 @@ namespace SpinFire.Viewer.ViewModels
                         }
 
                         // Make our new row display
-                        printRow.Cells.Add(cellObject);
+                        printRow.Columns.Add(cellObject);
                     }
 
                     // Add the row to the table.

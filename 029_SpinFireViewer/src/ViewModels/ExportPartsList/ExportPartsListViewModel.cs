@@ -699,7 +699,7 @@ namespace SpinFire.Viewer.ViewModels.ExportPartsList
                     row.Level = part.Level;
                     foreach (DataGridColumn column in table.Columns)
                     {
-                        row.itemValues.Add(GetAttributeValue(part, column.SortMemberPath, offsetLevel).ToString());
+                        row.Columns.Add(GetAttributeValue(part, column.SortMemberPath, offsetLevel).ToString());
                     }
                     table.Items.Add(row);
                 }
