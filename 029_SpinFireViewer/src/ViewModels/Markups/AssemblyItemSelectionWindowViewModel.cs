@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Caliburn.Micro;
+using SpinFire.Graphics.Models.Assembly;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.Viewer.Messages;
 
@@ -38,6 +40,25 @@ namespace SpinFire.Viewer.ViewModels.Markups
         /// </summary>
         public virtual void SelectionBoxUpdated()
         {
+        }
+
+        /// <summary>
+        /// Collects below the item the parts (or, for surfaces, the surfaces) a tool applies to;
+        /// hidden ones only when the tool applies to hidden parts.
+        /// </summary>
+        protected void GetList(AssemblyItemModel item, SelectionMode selectionMode, ref List<AssemblyItemModel> items)
+        {
+            if (!item.Visible && !ApplyToHiddenParts)
+                return;
+
+            if (selectionMode == SelectionMode.Surfaces ? item.IsSurface() : (item.Type & AssemblyItemModel.AssemblyItemType.Part) != 0)
+            {
+                items.Add(item);
+                return;
+            }
+
+            foreach (var child in item.AssemblyBranchItemModel?.Children ?? new List<AssemblyItemModel>())
+                GetList(child, selectionMode, ref items);
         }
 
         public void Cancel()
