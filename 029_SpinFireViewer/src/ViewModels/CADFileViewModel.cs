@@ -120,7 +120,7 @@ namespace SpinFire.Viewer.ViewModels {
                     // The trimmed name is made unique against all tabs. This includes the tab's
                     // own current entry, which was already skipped when the name was unchanged.
                     var uniqueGraphicsModelName =
-                        FileManager.GetUniqueGraphicsModelName(GetAllGraphicsModels(),
+                        GetAvailableNewDocumentName(
                             documentViewModel.DocumentDisplayName.Trim());
 
                     documentViewModel.DisplayName = uniqueGraphicsModelName;
