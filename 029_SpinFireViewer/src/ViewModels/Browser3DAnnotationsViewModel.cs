@@ -60,7 +60,7 @@ namespace SpinFire.Viewer.ViewModels
         {
             // The match ignores case and uses the invariant culture, so the result doesn't depend
             // on the UI language.
-            if (child.Name.Contains(searchText, StringComparison.InvariantCultureIgnoreCase))
+            if (child.Name.IndexOf(searchText, StringComparison.InvariantCultureIgnoreCase) >= 0)
             {
                 _searchResults.Add(child);
 

@@ -298,7 +298,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
         /// </summary>
         private bool SearchInMarkupsItems(string toSearch, MarkupItemViewModel markupItemViewModel, bool findFirst)
         {
-            if (markupItemViewModel != null && markupItemViewModel.Name.Contains(toSearch, StringComparison.InvariantCultureIgnoreCase))
+            if (markupItemViewModel != null && markupItemViewModel.Name.IndexOf(toSearch, StringComparison.InvariantCultureIgnoreCase) >= 0)
             {
                 _searchResults.Add(markupItemViewModel);
 
@@ -683,7 +683,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
             _searchResults.Clear();
             foreach (var markupGroupItemViewModel in MarkupGroupItemViewModels)
             {
-                if (markupGroupItemViewModel.Name.Contains(searchText, StringComparison.InvariantCultureIgnoreCase))
+                if (markupGroupItemViewModel.Name.IndexOf(searchText, StringComparison.InvariantCultureIgnoreCase) >= 0)
                 {
                     _searchResults.Add(markupGroupItemViewModel);
                 

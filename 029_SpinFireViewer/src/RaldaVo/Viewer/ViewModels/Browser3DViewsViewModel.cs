@@ -159,7 +159,7 @@ namespace SpinFire.Viewer.ViewModels
 
             if (parent is ViewItemViewModel viewItemViewModel)
             {
-                if (viewItemViewModel.Name.Contains(searchText, StringComparison.InvariantCultureIgnoreCase))
+                if (viewItemViewModel.Name.IndexOf(searchText, StringComparison.InvariantCultureIgnoreCase) >= 0)
                 {
                     _searchResults.Add(viewItemViewModel);
 
@@ -177,7 +177,7 @@ namespace SpinFire.Viewer.ViewModels
 
             if (parent is ViewGroupViewModel viewGroupViewModel)
             {
-                if (viewGroupViewModel.DisplayName.Contains(searchText, StringComparison.InvariantCultureIgnoreCase))
+                if (viewGroupViewModel.DisplayName.IndexOf(searchText, StringComparison.InvariantCultureIgnoreCase) >= 0)
                 {
                     _searchResults.Add(viewGroupViewModel);
 
