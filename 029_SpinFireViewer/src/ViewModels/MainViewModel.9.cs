@@ -53,6 +53,7 @@ public partial class MainViewModel
     private bool _canNotifyOfChanges;
     private bool _isSaving;
     private bool _hasBeenSaved;
+    private int _savedActionCount;
     private bool _isMainApplicationActivated;
     private bool _disposed;
     private Task graphicsViewTask;
@@ -274,7 +275,9 @@ public partial class MainViewModel
 
     public Task<bool> IsSaving() => Task.FromResult(_isSaving);
 
-    public Task<bool> HasUnsavedChanges() => Task.FromResult(GraphicsModelsByName.Values.Any(model => model.RecentActionCount > 0) && !_hasBeenSaved);
+    private int ActionCount => GraphicsModelsByName.Values.Sum(model => model.RecentActionCount);
+
+    public Task<bool> HasUnsavedChanges() => Task.FromResult(ActionCount != _savedActionCount);
 
     public Task OnBeforeDocumentClose() => Execute.OnUIThreadAsync(() =>
     {
@@ -399,6 +402,7 @@ public partial class MainViewModel
         {
             FilePath = filePath;
             _hasBeenSaved = setSavedStatus || _hasBeenSaved;
+            _savedActionCount = ActionCount;
             Execute.OnUIThread(() => (ActiveItem as CADFileViewModel)?.UpdateFilePath(filePath));
             PipeChannelUtilities.ExecuteSafe(SlaveToMasterCustomServiceClient, c => c.SavedFile(filePath, null, PartKey, ResourceVersionKey, VersionNumber, ProjectName,
                 default, true, closeTab || saveType == SaveFileMessage.SaveType.SaveClose, false));
@@ -438,6 +442,7 @@ public partial class MainViewModel
     public Task SetSavedStatus()
     {
         _hasBeenSaved = true;
+        _savedActionCount = ActionCount;
         return Task.CompletedTask;
     }
 
