@@ -20,6 +20,7 @@ using SpinFire.UI.Graphics.Operators.Picking;
 using SpinFire.Viewer.Messages;
 using SpinFire.Viewer.ViewModels.Markups;
 using SpinFire.Viewer.ViewModels.UserViews;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 using Forms = System.Windows.Forms;
 using Unit = SpinFire.Core.Units.Unit;
 
@@ -320,9 +321,9 @@ namespace SpinFire.Viewer.ViewModels
     {
       AxisNamesByAxisType = new Dictionary<Axis, string>
       {
-        {Axis.X, Application.Current.TryFindResource("XAxis").ToString()},
-        {Axis.Y, Application.Current.TryFindResource("YAxis").ToString()},
-        {Axis.Z, Application.Current.TryFindResource("ZAxis").ToString()},
+        {Axis.XAxis, Application.Current.TryFindResource("XAxis").ToString()},
+        {Axis.YAxis, Application.Current.TryFindResource("YAxis").ToString()},
+        {Axis.ZAxis, Application.Current.TryFindResource("ZAxis").ToString()},
       };
 
       NotifyOfPropertyChange(() => AxisNamesByAxisType);
@@ -539,7 +540,7 @@ namespace SpinFire.Viewer.ViewModels
 
       _sourceCoordinateSystemViewModel = ActiveCoordinateSystem;
 
-      _transaction = new AggregateGraphicsTransaction(_interactive3DCanvas.Graphics3DModel, TransactionType.Manipulator);
+      _transaction = new AggregateGraphicsTransaction(_interactive3DCanvas.Graphics3DModel, TransactionType.ExplodedAssembly);
 
       CalculateInitialTransform();
 

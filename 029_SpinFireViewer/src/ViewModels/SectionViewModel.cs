@@ -487,7 +487,7 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         private void ConvertRotationAngleToOldValue()
         {
-            MarkupUtilities.ConvertAngle(AngularUnit.Radian, _rotationAngle, AngularUnit, out _rotationAngleInputText);
+            MarkupUtilities.ConvertAngle(AngularUnit.Radians, _rotationAngle, AngularUnit, out _rotationAngleInputText);
             NotifyOfPropertyChange(() => RotationAngleInputText);
         }
 
@@ -496,7 +496,7 @@ namespace SpinFire.Viewer.ViewModels
             object convertedAngle;
             // Turns the typed text in the active unit into radians. This only runs after the text
             // has passed validation, so the cast below expects a double.
-            MarkupUtilities.ConvertAngle(AngularUnit, RotationAngleInputText, AngularUnit.Radian, out convertedAngle);
+            MarkupUtilities.ConvertAngle(AngularUnit, RotationAngleInputText, AngularUnit.Radians, out convertedAngle);
             _rotationAngle = (double)convertedAngle;
         }
 
@@ -670,7 +670,7 @@ namespace SpinFire.Viewer.ViewModels
         {
             // _rotationAngle is in radians. It starts at 5 in the constructor and becomes a real
             // radian value once valid text is entered or the rotation text is converted.
-            RotateSelectedSectionPlane(_rotationAngle, PlaneAxis.Horizontal);
+            RotateSelectedSectionPlane(_rotationAngle, PlaneAxis.X);
             PickOrientationViewModel.RefreshSettings();
         }
 
@@ -679,7 +679,7 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         public void DecrementRotateX()
         {
-            RotateSelectedSectionPlane(-_rotationAngle, PlaneAxis.Horizontal);
+            RotateSelectedSectionPlane(-_rotationAngle, PlaneAxis.X);
             PickOrientationViewModel.RefreshSettings();
         }
 
@@ -688,7 +688,7 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         public void IncrementRotateY()
         {
-            RotateSelectedSectionPlane(_rotationAngle, PlaneAxis.Vertical);
+            RotateSelectedSectionPlane(_rotationAngle, PlaneAxis.Y);
             PickOrientationViewModel.RefreshSettings();
         }
 
@@ -697,32 +697,32 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         public void DecrementRotateY()
         {
-            RotateSelectedSectionPlane(-_rotationAngle, PlaneAxis.Vertical);
+            RotateSelectedSectionPlane(-_rotationAngle, PlaneAxis.Y);
             PickOrientationViewModel.RefreshSettings();
         }
         #region Context menu on Default Toolbar -> Rotate
 
         public void OnMouseEnterRotateX(System.Windows.Input.MouseEventArgs eventArgs)
         {
-            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.X, true);
+            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.XAxis, true);
             _graphics3DModel.RefreshUpdateCanvas();
         }
 
         public void OnMouseLeaveRotateX(System.Windows.Input.MouseEventArgs eventArgs)
         {
-            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.X, false);
+            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.XAxis, false);
             _graphics3DModel.RefreshUpdateCanvas();
         }
 
         public void OnMouseEnterRotateY(System.Windows.Input.MouseEventArgs eventArgs)
         {
-            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.Y, true);
+            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.YAxis, true);
             _graphics3DModel.RefreshUpdateCanvas();
         }
 
         public void OnMouseLeaveRotateY(System.Windows.Input.MouseEventArgs eventArgs)
         {
-            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.Y, false);
+            _sectionCutModel.HighlightPlaneAxis(_selectedPlane, Axis.YAxis, false);
             _graphics3DModel.RefreshUpdateCanvas();
         }
         #endregion
@@ -741,7 +741,7 @@ namespace SpinFire.Viewer.ViewModels
         {
             // This records which picker was last active. The section model keeps it as
             // LastPickOperation.
-            _sectionCutModel.LastPickOperation = pickViewModel == PickPositionViewModel ? SectionCutModel.PickOperation.Pick : SectionCutModel.PickOperation.PickOrientation;
+            _sectionCutModel.LastPickOperation = pickViewModel == PickPositionViewModel ? SectionCutModel.PickOperation.Position : SectionCutModel.PickOperation.Orientation;
         }
 
         private static bool IsValid(double x, double y)

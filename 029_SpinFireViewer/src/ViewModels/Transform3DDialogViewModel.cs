@@ -21,6 +21,7 @@ using SpinFire.Viewer.Interfaces;
 using SpinFire.Viewer.Messages;
 using SpinFire.Viewer.ViewModels.Assembly;
 using SpinFire.Viewer.ViewModels.Markups;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 using PickTargetObject = SpinFire.UI.Graphics.Utilities.CoordinateUtilities.PickTargetObject;
 
 namespace SpinFire.Viewer.ViewModels
@@ -192,7 +193,7 @@ namespace SpinFire.Viewer.ViewModels
             // dialog is open are grouped into one transaction.
             _aggregateTransaction =
                 new AggregateGraphicsTransaction(_interactiveCanvas.GraphicsModel,
-                    TransactionType.Property);
+                    TransactionType.ChangeTransform);
             base.OnActivate();
         }
 

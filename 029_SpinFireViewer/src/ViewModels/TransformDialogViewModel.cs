@@ -554,7 +554,7 @@ namespace SpinFire.Viewer.ViewModels
             // A fresh aggregate for each context means undo and redo inside the dialog never reach
             // back past a change of RelativeTo.
             this._aggregateTransaction = new AggregateGraphicsTransaction(this._interactiveCanvas.GraphicsModel,
-                TransactionType.Transform);
+                TransactionType.ChangeTransform);
 
             this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanUndo));
             this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanRedo));
@@ -638,7 +638,7 @@ namespace SpinFire.Viewer.ViewModels
         private void ConvertRotationInputTextIfValid()
         {
             object convertedValue;
-            MarkupUtilities.ConvertAngle(this.AngularUnit, this.RotationAngleInputText, SpinFire.IO.Data.Markups.Angular.AngularUnit.Radian, out convertedValue);
+            MarkupUtilities.ConvertAngle(this.AngularUnit, this.RotationAngleInputText, SpinFire.IO.Data.Markups.Angular.AngularUnit.Radians, out convertedValue);
             RotationAngle = (double)convertedValue;
         }
 
@@ -756,7 +756,7 @@ namespace SpinFire.Viewer.ViewModels
         protected void UpdateRotationInputText()
         {
             MarkupUtilities.ConvertAngle(
-                SpinFire.IO.Data.Markups.Angular.AngularUnit.Radian,
+                SpinFire.IO.Data.Markups.Angular.AngularUnit.Radians,
                 _rotationAngle,
                 this.AngularUnit, out this._rotationAngleInputText);
             this.NotifyOfPropertyChange<string>((System.Linq.Expressions.Expression<Func<string>>)(() => this.RotationAngleInputText));
@@ -807,7 +807,7 @@ namespace SpinFire.Viewer.ViewModels
             // activation runs.
             _transformModel.IsTransformDialogActive = true;
             this._aggregateTransaction = new AggregateGraphicsTransaction(this._interactiveCanvas.GraphicsModel,
-                TransactionType.Transform);
+                TransactionType.ChangeTransform);
             base.OnActivate();
         }
 

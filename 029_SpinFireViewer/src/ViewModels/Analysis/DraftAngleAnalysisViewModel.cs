@@ -20,6 +20,7 @@ using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Operators.Picking;
 using SpinFire.Viewer.Messages;
 using System.Threading;
+using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 
 namespace SpinFire.Viewer.ViewModels.Analysis
 {
@@ -207,17 +208,17 @@ namespace SpinFire.Viewer.ViewModels.Analysis
 
       switch (SelectedDirection)
       {
-        case DraftAngleAnalysisModel.DirectionType.TopX:
-        case DraftAngleAnalysisModel.DirectionType.BottomX:
-          _pullDirection.ChangingAxis = Axis.X;
+        case DraftAngleAnalysisModel.DirectionType.PositiveX:
+        case DraftAngleAnalysisModel.DirectionType.NegativeX:
+          _pullDirection.ChangingAxis = Axis.XAxis;
           break;
-        case DraftAngleAnalysisModel.DirectionType.TopY:
-        case DraftAngleAnalysisModel.DirectionType.BottomY:
-          _pullDirection.ChangingAxis = Axis.Y;
+        case DraftAngleAnalysisModel.DirectionType.PositiveY:
+        case DraftAngleAnalysisModel.DirectionType.NegativeY:
+          _pullDirection.ChangingAxis = Axis.YAxis;
           break;
-        case DraftAngleAnalysisModel.DirectionType.TopZ:
-        case DraftAngleAnalysisModel.DirectionType.BottomZ:
-          _pullDirection.ChangingAxis = Axis.Z;
+        case DraftAngleAnalysisModel.DirectionType.PositiveZ:
+        case DraftAngleAnalysisModel.DirectionType.NegativeZ:
+          _pullDirection.ChangingAxis = Axis.ZAxis;
           break;
       }
     }
@@ -318,7 +319,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
 
       await TaskUtilities.ExecuteWithBusyIndicatorAsync(_events, () =>
       {
-        if (SelectionBoxViewModel.CurrentSelectionType == SelectionBoxViewModel.SelectionType.All)
+        if (SelectionBoxViewModel.CurrentSelectionType == Markups.SelectionMode.AllParts)
         {
           //reset assembly - it is not done in draft analysis model because it is meant to be safe with calls without parameters
           _draftAngleAnalysisModel.LoadSurfaces().GetAwaiter().GetResult();

@@ -289,7 +289,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
 		{
 			// Angles are stored in radians and shown in the canvas unit, for example pi/2 becomes
 			// 90 when the unit is degrees.
-			MarkupUtilities.ConvertAngle(AngularUnit.Radian, _rotationAngle, AngularUnit, out _rotationAngleInputText);
+			MarkupUtilities.ConvertAngle(AngularUnit.Radians, _rotationAngle, AngularUnit, out _rotationAngleInputText);
 
 			NotifyOfPropertyChange(() => RotationAngleInputText);
 		}
@@ -298,7 +298,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
 		{
 			object angleValue;
 
-			MarkupUtilities.ConvertAngle(AngularUnit, _rotationAngleInputText, AngularUnit.Radian, out angleValue);
+			MarkupUtilities.ConvertAngle(AngularUnit, _rotationAngleInputText, AngularUnit.Radians, out angleValue);
 
 			RotationAngle = (double) angleValue;
 		}
@@ -365,13 +365,13 @@ namespace SpinFire.Viewer.ViewModels.Markups
 			{
 				switch (SelectedAxisRotation)
 				{
-					case Axis.X:
+					case Axis.XAxis:
 						_coordinateSystemModel.RotateX((float) RotationAngle);
 						break;
-					case Axis.Y:
+					case Axis.YAxis:
 						_coordinateSystemModel.RotateY((float) RotationAngle);
 						break;
-					case Axis.Z:
+					case Axis.ZAxis:
 						_coordinateSystemModel.RotateZ((float) RotationAngle);
 						break;
 				}

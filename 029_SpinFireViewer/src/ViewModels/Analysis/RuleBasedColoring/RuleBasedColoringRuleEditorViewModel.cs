@@ -79,7 +79,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 		{
 			get
 			{
-				if (PropertyName != null && !IsPercentage && PropertyType == RulePropertyType.Model)
+				if (PropertyName != null && !IsPercentage && PropertyType == RulePropertyType.Physical)
 				{
 					// Enum.Parse throws if the name is not a PhysicalProperty member. The Target
 					// property is not treated as numeric.
@@ -94,20 +94,20 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			get
 			{
 				RulePropertyType? rulePropertyType = PropertyType;
-				RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
+				RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
 				// Model properties are offered as the other side only when this rule's own
 				// property is Metadata.
 				if (!(rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue))
 				{
 					return new List<RulePropertyType>
 					{
-						RulePropertyType.Metadata
+						RulePropertyType.CAD
 					};
 				}
 				return new List<RulePropertyType>
 				{
-					RulePropertyType.Metadata,
-					RulePropertyType.Model
+					RulePropertyType.CAD,
+					RulePropertyType.Physical
 				};
 			}
 		}
@@ -121,7 +121,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			set
 			{
 				rule.PropertyType = value;
-				if (!ScreenViewModelUtilities.IsInitialized(this))
+				if (!IsInitialized)
 				{
 					return;
 				}
@@ -156,11 +156,11 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 				{
 					RuleBasedColoringItemViewModel ruleBasedColoringItemViewModel = rule;
 					RulePropertyType? rulePropertyType = PropertyType;
-					RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
+					RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
 					// Before initialization the value is a plain name string (the constructor
 					// passes rule.PropertyName), so it is only cast to AttributesModel once the
 					// screen is initialized.
-					ruleBasedColoringItemViewModel.PropertyName = ((rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue && ScreenViewModelUtilities.IsInitialized(this)) ? ((AttributesModel)value).Name : value.ToString());
+					ruleBasedColoringItemViewModel.PropertyName = ((rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue && IsInitialized) ? ((AttributesModel)value).Name : value.ToString());
 				}
 				if (rule.PropertyName == null)
 				{
@@ -169,7 +169,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 				else
 				{
 					RulePropertyType? rulePropertyType = PropertyType;
-					RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
+					RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
 					if (rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue)
 					{
 						// Find yields null when no attribute has this name; rule.PropertyName
@@ -184,7 +184,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 						propertyName = result;
 					}
 				}
-				if (!ScreenViewModelUtilities.IsInitialized(this))
+				if (!IsInitialized)
 				{
 					return;
 				}
@@ -295,9 +295,9 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 							CompareFunctionType.Equal,
 							CompareFunctionType.NotEqual,
 							CompareFunctionType.LessThan,
-							CompareFunctionType.LessThanOrEqual,
-							CompareFunctionType.GreatherThan,
-							CompareFunctionType.GreatherThanOrEqual
+							CompareFunctionType.LessOrEqual,
+							CompareFunctionType.GreaterThan,
+							CompareFunctionType.GreaterOrEqual
 						};
 					case MetadataType.nullable_double:
 						return new List<CompareFunctionType>
@@ -313,7 +313,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 					CompareFunctionType.NotEqual,
 					CompareFunctionType.Contains,
 					CompareFunctionType.NotContains,
-					CompareFunctionType.BeginsWith,
+					CompareFunctionType.StartsWith,
 					CompareFunctionType.EndsWith
 				};
 			}
@@ -371,7 +371,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			set
 			{
 				rule.CompareArgument = value;
-				if (!ScreenViewModelUtilities.IsInitialized(this))
+				if (!IsInitialized)
 				{
 					return;
 				}
@@ -396,7 +396,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			set
 			{
 				rule.CompareFunction = value;
-				if (!ScreenViewModelUtilities.IsInitialized(this))
+				if (!IsInitialized)
 				{
 					return;
 				}
@@ -485,7 +485,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			set
 			{
 				rule.OtherPropertyType = value;
-				if (!ScreenViewModelUtilities.IsInitialized(this))
+				if (!IsInitialized)
 				{
 					return;
 				}
@@ -516,8 +516,8 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 				{
 					RuleBasedColoringItemViewModel ruleBasedColoringItemViewModel = rule;
 					RulePropertyType? rulePropertyType = OtherPropertyType;
-					RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
-					ruleBasedColoringItemViewModel.OtherPropertyName = ((rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue && ScreenViewModelUtilities.IsInitialized(this)) ? ((AttributesModel)value).Name : value.ToString());
+					RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
+					ruleBasedColoringItemViewModel.OtherPropertyName = ((rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue && IsInitialized) ? ((AttributesModel)value).Name : value.ToString());
 				}
 				if (rule.OtherPropertyName == null)
 				{
@@ -526,7 +526,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 				else
 				{
 					RulePropertyType? rulePropertyType = OtherPropertyType;
-					RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
+					RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
 					if (rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue)
 					{
 						otherPropertyName = CADAttributes.Find((AttributesModel a) => a.Name.Equals(rule.OtherPropertyName));
@@ -537,7 +537,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 						otherPropertyName = result;
 					}
 				}
-				if (!ScreenViewModelUtilities.IsInitialized(this))
+				if (!IsInitialized)
 				{
 					return;
 				}
@@ -569,7 +569,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			get
 			{
 				RulePropertyType? rulePropertyType = PropertyType;
-				RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
+				RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
 				if (rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue)
 				{
 					return propertyName is AttributesModel;
@@ -597,7 +597,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			get
 			{
 				RulePropertyType? rulePropertyType = OtherPropertyType;
-				RulePropertyType rulePropertyType2 = RulePropertyType.Metadata;
+				RulePropertyType rulePropertyType2 = RulePropertyType.CAD;
 				if (rulePropertyType.GetValueOrDefault() == rulePropertyType2 && rulePropertyType.HasValue)
 				{
 					return otherPropertyName is AttributesModel;
