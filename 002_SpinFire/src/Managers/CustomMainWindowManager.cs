@@ -4,6 +4,9 @@ using SpinFire.Common.Messages;
 using SpinFire.Common.MinimizableWindow;
 using SpinFire.Common.Models;
 using SpinFire.IO.Centro.Results;
+using SpinFire.Scripting.Interfaces;
+using SpinFire.Scripting.Managers;
+using SpinFire.Scripting.Models;
 using SpinFire.ViewModels;
 using System.Threading.Tasks;
 using System.Windows;
@@ -14,7 +17,7 @@ namespace SpinFire
     /// The main program's window manager. Files, the cloud and the recent files belong to the main
     /// view model, so those requests go to the one instance the bootstrapper displays.
     /// </summary>
-    public class CustomMainWindowManager : BaseCustomMainWindowManager
+    public class CustomMainWindowManager : BaseCustomMainWindowManager, IScriptWindowManager
     {
         public override MinimizableWindowsHandler MinimizableWindowsHandler { get; } = new MinimizableWindowsHandler();
 
@@ -56,6 +59,22 @@ namespace SpinFire
         public override void CancelFocusAndMeasurements()
         {
             IoC.Get<IEventAggregator>().PublishOnUIThread(new Viewer.Messages.CancelMeasurementsMessage());
+        }
+
+        /// <summary>
+        /// A script opens the file in a viewer and goes on in that viewer's script context, which
+        /// reaches the viewer process by its id.
+        /// </summary>
+        public async Task<OpenFileScriptResult> OpenFileScript(string filePath)
+        {
+            OpenFileResult result = await Main.OpenFileAsync(filePath);
+            return new OpenFileScriptResult(result.OpenFileStatus, new ExternalViewerScriptContextManager(this, result.ViewerId), result.ViewerId);
+        }
+
+        public Task Close()
+        {
+            MainViewModel.Exit();
+            return Task.CompletedTask;
         }
 
         private static MainViewModel Main => IoC.Get<MainViewModel>();

@@ -63,7 +63,7 @@ namespace SpinFire.ViewModels
     /// </summary>
     public static bool IsLicensed
     {
-      get { return global::LicenseManager.IsLicensed(); }
+      get { return SpinFire.License.LicenseManager.IsLicensed(); }
     }
 
     public bool ShowOnlyGraphics
@@ -230,16 +230,16 @@ namespace SpinFire.ViewModels
 
       switch (presetMode)
       {
-        case OpenFileMessage.PerformanceMode.None:
+        case OpenFileMessage.PerformanceMode.Low:
           messageType = MainToolBarPanelMessage.MessageType.OpenFileWithLowPreset;
           break;
         case OpenFileMessage.PerformanceMode.Balanced:
           messageType = MainToolBarPanelMessage.MessageType.OpenFileWithBalancedPreset;
           break;
-        case OpenFileMessage.PerformanceMode.MaintainFPS:
+        case OpenFileMessage.PerformanceMode.High:
           messageType = MainToolBarPanelMessage.MessageType.OpenFileWithHighPreset;
           break;
-        case OpenFileMessage.PerformanceMode.Unlimited:
+        case OpenFileMessage.PerformanceMode.Highest:
           messageType = MainToolBarPanelMessage.MessageType.OpenFileWithHighestPreset;
           break;
         default:

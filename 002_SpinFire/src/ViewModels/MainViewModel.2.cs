@@ -96,7 +96,7 @@ namespace SpinFire.ViewModels
                 SharedSettings.Default.Reset();
                 // Sections are reloaded before the change message, so listeners read the reset
                 // shared values.
-                _eventAggregator.ReloadAllSettingsSections();
+                SettingsExtensions.ReloadAllSettingsSections(_eventAggregator);
                 _eventAggregator.PublishOnUIThreadAsync(new SharedSettingsChangedMessage());
             }
 
@@ -120,7 +120,7 @@ namespace SpinFire.ViewModels
                 bool? result = null;
                 // Execute.OnUIThread runs the dialog synchronously on the UI thread, so result is
                 // already set when it is checked below.
-                Execute.OnUIThread(() => result = compareSettingsDialogViewModel.ShowDialog());
+                Execute.OnUIThread(() => result = _windowManager.ShowDialog(compareSettingsDialogViewModel));
                 if (result == true)
                 {
                     Dictionary<string, List<CompareSettingsPropertyItemViewModel>> previousSelectedSettingsList = new Dictionary<string, List<CompareSettingsPropertyItemViewModel>>();
@@ -129,16 +129,16 @@ namespace SpinFire.ViewModels
 
                     foreach (CompareSettingsSectionItemViewModel compareSettingsSectionViewModel in compareSettingsDialogViewModel.CompareSettingsSections)
                     {
-                        if (compareSettingsSectionViewModel.CompareSettingsPropertyItems.Any(a => a.IsSelected == true))
+                        if (compareSettingsSectionViewModel.CompareSettingsPropertyItems.Any(a => a.IsChecked == true))
                         {
-                            List<CompareSettingsPropertyItemViewModel> selectedSettings = compareSettingsSectionViewModel.CompareSettingsPropertyItems.Where(a => a.IsSelected == true).ToList();
+                            List<CompareSettingsPropertyItemViewModel> selectedSettings = compareSettingsSectionViewModel.CompareSettingsPropertyItems.Where(a => a.IsChecked == true).ToList();
                             // Keys are section names. Two sections with the same Name make Add
                             // throw, and the catch below reports it as a reset failure.
                             previousSelectedSettingsList.Add(compareSettingsSectionViewModel.Name, selectedSettings);
 
-                            foreach (CompareSettingsPropertyItemViewModel compareSettings in selectedSettings.Where(a => a.IsSelected == true))
+                            foreach (CompareSettingsPropertyItemViewModel compareSettings in selectedSettings.Where(a => a.IsChecked == true))
                             {
-                                if (compareSettings.Name == nameof(ColorPaletteOptionModel.SelectedColorPalette))
+                                if (compareSettings.Name == nameof(Viewer2DSettings.SelectedColorPalette))
                                 {
                                     resetColorPalette = true;
                                     if (resetGraphicsColorPalette)
@@ -149,7 +149,7 @@ namespace SpinFire.ViewModels
                                         break;
                                     }
                                 }
-                                if (compareSettings.Name == nameof(SharedPreferences.SelectedColorPalette))
+                                if (compareSettings.Name == nameof(Viewer3DSettings.SelectedColorPalette))
                                 {
                                     resetGraphicsColorPalette = true;
                                     if (resetColorPalette)
@@ -260,7 +260,7 @@ namespace SpinFire.ViewModels
             catch (Exception ex)
             {
                 Execute.OnUIThread(() => _messageBoxManager.Show(WindowsApplication.Current.TryFindResource("ResetSettingsException").ToString() + Environment.NewLine + ex.Message, WindowsApplication.Current.TryFindResource("Error").ToString(), 
-                 MessageBoxButton.OK, MessageBoxImage.Warning, this));
+                 MessageBoxButton.OK, MessageBoxImage.Warning, null, true));
             }
         }
 
@@ -282,10 +282,10 @@ namespace SpinFire.ViewModels
                 CompareSettingsDialogViewModel compareSettingsDialogViewModel = new CompareSettingsDialogViewModel(_eventAggregator, allSettingsDictionary, false, CompareSettingsDialogViewModel.CompareSettingsMode.Import);
                 
                 bool? result = null;
-                Execute.OnUIThread(() => result = compareSettingsDialogViewModel.ShowDialog());
+                Execute.OnUIThread(() => result = _windowManager.ShowDialog(compareSettingsDialogViewModel));
                 if (result == true)
                 {
-                    allSettingsDictionary.ApplyImportedSettingsBySettingsBase();
+                    SettingsExtensions.ApplyImportedSettingsBySettingsBase(allSettingsDictionary);
 
                     foreach (var keyValuePair in allSettingsDictionary)
                     {
@@ -311,12 +311,12 @@ namespace SpinFire.ViewModels
             catch (Exception ex)
             {
                 Execute.OnUIThread(() => _messageBoxManager.Show((string)WindowsApplication.Current.TryFindResource("ImportSettingsException") + Environment.NewLine + ex.Message, (string)WindowsApplication.Current.TryFindResource("Error"), 
-                    MessageBoxButton.OK, MessageBoxImage.Warning, this));
+                    MessageBoxButton.OK, MessageBoxImage.Warning, null, true));
             }
 
             if (settingsImport)
             {
-                Execute.OnUIThread(() => _messageBoxManager.Show((string)WindowsApplication.Current.TryFindResource("OverriddenSettings"), (string)WindowsApplication.Current.TryFindResource("Information"), MessageBoxButton.OK, MessageBoxImage.Information, this));
+                Execute.OnUIThread(() => _messageBoxManager.Show((string)WindowsApplication.Current.TryFindResource("OverriddenSettings"), (string)WindowsApplication.Current.TryFindResource("Information"), MessageBoxButton.OK, MessageBoxImage.Information, null, true));
             }
         }
 
@@ -335,7 +335,7 @@ namespace SpinFire.ViewModels
             CompareSettingsDialogViewModel compareSettingsDialogViewModel = new CompareSettingsDialogViewModel(_eventAggregator, allSettings, false, CompareSettingsDialogViewModel.CompareSettingsMode.Export);
 
             bool? result = null;
-            Execute.OnUIThread(() => result = compareSettingsDialogViewModel.ShowDialog());
+            Execute.OnUIThread(() => result = _windowManager.ShowDialog(compareSettingsDialogViewModel));
             if (result == true)
             {
                 string exportFile = null;
@@ -375,7 +375,7 @@ namespace SpinFire.ViewModels
                     {
                         // Only ticked items are written. Sections with no ticked item are left out
                         // of the file.
-                        var settingsToExport = keyValuePair.Value.Where(a => a.IsTicked);
+                        var settingsToExport = keyValuePair.Value.Where(a => a.IsSelected);
                         if (settingsToExport.Any())
                         {
                             allSettingsDictionary.Add(keyValuePair.Key, settingsToExport.Select(a => a.Name).ToList());
@@ -393,12 +393,12 @@ namespace SpinFire.ViewModels
                 catch (Exception ex)
                 {
                     Execute.OnUIThread(() => _messageBoxManager.Show((string)WindowsApplication.Current.TryFindResource("ExportSettingsException") + Environment.NewLine + ex.Message, (string)WindowsApplication.Current.TryFindResource("Error"), 
-                        MessageBoxButton.OK, MessageBoxImage.Warning, this));
+                        MessageBoxButton.OK, MessageBoxImage.Warning, null, true));
                 }
 
                 if (exportSettings)
                 {
-                    Execute.OnUIThread(() => _messageBoxManager.Show((string)WindowsApplication.Current.TryFindResource("OverriddenSettings"), (string)WindowsApplication.Current.TryFindResource("Information"), MessageBoxButton.OK, MessageBoxImage.Information, this));
+                    Execute.OnUIThread(() => _messageBoxManager.Show((string)WindowsApplication.Current.TryFindResource("OverriddenSettings"), (string)WindowsApplication.Current.TryFindResource("Information"), MessageBoxButton.OK, MessageBoxImage.Information, null, true));
                 }
             }
         }
@@ -481,11 +481,11 @@ namespace SpinFire.ViewModels
 
         private async Task HandleMessage(SavedFileMessage message)
         {
-            if (message.SavedFilePath != null)
+            if (message.Path != null)
             {
                 // The saved file is reopened with its file settings option, without adding it to
                 // the recent files. A null path opens nothing.
-                await _eventAggregator.PublishOnUIThreadAsync(new OpenCentroFileMessage(message.SavedFilePath, addToMRU: false)
+                await _eventAggregator.PublishOnUIThreadAsync(new OpenCentroFileMessage(message.Path, addToMRU: false)
                 {
                     FileSettingsOption = message.FileSettingsOption,
                 });
@@ -545,7 +545,7 @@ namespace SpinFire.ViewModels
                 windowPlacement.ShowCmd = Settings.Default.WindowState == WindowState.Maximized ? (int)ShowWindowCommands.MAXIMIZE : (int)ShowWindowCommands.NORMAL;
                 NativeMethods.SetWindowPlacement(new WindowInteropHelper(WindowsApplication.Current.MainWindow).Handle, ref windowPlacement);
                 
-                if (WorkspaceApplication.EndUserEdition)
+                if (License.ProductState.IsLicensed)
                 {
                     _inactivityTimerManager.EnableInactivityTimer();
                 }

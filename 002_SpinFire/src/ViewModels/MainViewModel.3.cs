@@ -149,12 +149,12 @@ namespace SpinFire.ViewModels
 
         public static void HelpDialog()
         {
-            ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.HelpDocumentationUri.ToString());
+            ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.SpinFireHelpUri.ToString());
         }
 
         public static void ActivationInformation()
         {
-            ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.ActivationInformationUri.ToString());
+            ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.HelpSetupLicensePageUri.ToString());
         }
 
         /// <summary>
@@ -218,7 +218,7 @@ namespace SpinFire.ViewModels
                 "Country:\u00A0\n\n" +
                 "Useful SpinFire Link: \n" +
                 string.Format("Check our Getting Started with SpinFire: {0}",
-                    ApplicationProperties.GettingStartedSpinFireUri));
+                    ApplicationProperties.HelpRecommendedStepsToGetStartedPageUri));
 
             string mailTo = $"mailto:support@contoso.example?subject={emailSubject}&body={emailBody}";
             // Process.Start with a mailto URI is handled by the default mail client registered in
@@ -596,35 +596,32 @@ namespace SpinFire.ViewModels
         /// </summary>
         public async void EmailDocument()
         {
-            var document = WorkspaceViewModel.WorkspaceInfoViewModel.ActiveDocument;
-            string path = await GetDocumentPathAndSaveIfNeeded(document);
-
-            _eventAggregator.PublishOnUIThread(new EmailDocumentMessage(path));
+            EmailFile();
         }
 
         public void PrintDocument()
         {
-            _eventAggregator.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.FullView));
+            _eventAggregator.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.PrintDocument));
         }
 
         public void NewSnapshot()
         {
-            _eventAggregator.PublishOnUIThread(new SnapshotMessage(SnapshotMessage.SnapshotType.Normal));
+            _eventAggregator.PublishOnUIThread(new SnapshotMessage(SnapshotMessage.SnapshotType.NewSnapshot));
         }
 
         public void CopyScreenshotToClipboard()
         {
-            _eventAggregator.PublishOnUIThread(new SnapshotMessage(SnapshotMessage.SnapshotType.ScreenshotToClipboard));
+            _eventAggregator.PublishOnUIThread(new SnapshotMessage(SnapshotMessage.SnapshotType.CopyToClipboard));
         }
 
         public void PrintRegion()
         {
-            _eventAggregator.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.Selection));
+            _eventAggregator.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.PrintRegion));
         }
 
         public void PrintPreviewDialog()
         {
-            _eventAggregator.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.Preview));
+            _eventAggregator.PublishOnUIThread(new PrintMessage(PrintMessage.PrintType.PrintPreview));
         }
 
         /// <summary>
@@ -707,7 +704,7 @@ namespace SpinFire.ViewModels
 
         public void Activation()
         {
-            _eventAggregator.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Activation));
+            _eventAggregator.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Manage));
         }
 
         /// <summary>

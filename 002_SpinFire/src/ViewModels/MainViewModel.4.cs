@@ -147,17 +147,17 @@ namespace SpinFire.ViewModels
 
         public void TranslationsEditor()
         {
-            var vm = new TranslationsEditorViewModel(EventAggregator, WindowManager);
+            var vm = new TranslationsEditorViewModel(_eventAggregator, _windowManager);
             // Modeless window owned by the main window; this model is notified when the editor's
             // IsActive changes.
-            ScreenViewModelUtilities.BindIsActiveProperty(vm, this.OnTranslationsEditorIsActiveChanged);
+            ScreenViewModelUtilities.BindIsActiveProperty(vm, this.OnIsTranslationsEditorOpenChanged);
 
             _windowManager.ShowWindow(vm, null, new Dictionary<string, object> { { "Owner", Application.Current.MainWindow } });
         }
 
         public void TemplatesEditor()
         {
-            var vm = new TemplatesEditorViewModel(EventAggregator, WindowManager);
+            var vm = new TemplatesEditorViewModel(_eventAggregator, _windowManager);
             // Unlike the translations editor, this one opens as a modal dialog.
             _windowManager.ShowDialog(vm, null, new Dictionary<string, object> { { "Owner", Application.Current.MainWindow } });
         }
@@ -190,12 +190,12 @@ namespace SpinFire.ViewModels
         public void New3DDocument()
         {
             // A null path list with New3D creates a new document instead of opening files.
-            this.Handle(new AddDocumentsMessage(null, AddDocumentsMessage.AddDocumentType.New3D));
+            this.Handle(new AddDocumentsMessage(null, AddDocumentsMessage.AddDocumentType.Empty3D));
         }
 
         public void AddDocument()
         {
-            this.Handle(new AddDocumentsMessage(null, AddDocumentsMessage.AddDocumentType.Add));
+            this.Handle(new AddDocumentsMessage(null, AddDocumentsMessage.AddDocumentType.FromFiles));
         }
 
         public void RemoveDocument()
@@ -205,7 +205,7 @@ namespace SpinFire.ViewModels
 
         public void CheckForUpdates()
         {
-            this.autoUpdater.CheckForUpdates(true);
+            this._updater.CheckForUpdates(true);
         }
 
         public void AboutDialog()
@@ -327,12 +327,12 @@ namespace SpinFire.ViewModels
             if (ProductState.IsLicensed)
             {
                 IdleDetectionUtilities.StartTrackingUserActivity();
-                MainWindow.EnableInactivityTimer();
+                _inactivityTimerManager.EnableInactivityTimer();
             }
             else
             {
                 IdleDetectionUtilities.EndTrackingUserActivity();
-                MainWindow.DisableInactivityTimer();
+                _inactivityTimerManager.DisableInactivityTimer();
             }
         }
 
@@ -405,7 +405,7 @@ namespace SpinFire.ViewModels
                     _messageBoxManager.Show("Not yet implemented");
                     break;
                 case QuickAccessToolBarPanelMessage.MessageType.Help:
-                    this.HelpDialog();
+                    HelpDialog();
                     break;
             }
         }
@@ -499,7 +499,7 @@ namespace SpinFire.ViewModels
 
         public void Handle(ExitMessage message)
         {
-            this.Exit();
+            Exit();
         }
 
         public void Handle(SetPanelVisibilityMessage message)
@@ -507,7 +507,7 @@ namespace SpinFire.ViewModels
             // Panel types other than Errors, Output and Console are ignored.
             switch (message.Type)
             {
-                case UpdatePanelVisibilityMessage.PanelType.Errors:
+                case UpdatePanelVisibilityMessage.PanelType.ErrorsAndWarnings:
                     this.IsErrorsAndWarningsListVisible = message.IsVisible;
                     break;
                 case UpdatePanelVisibilityMessage.PanelType.Output:
@@ -524,7 +524,7 @@ namespace SpinFire.ViewModels
             // Persist these settings so the viewer can initialize to the updated visibility
             Dictionary<UpdatePanelVisibilityMessage.PanelType, bool> PanelVisibility = new Dictionary<UpdatePanelVisibilityMessage.PanelType, bool>
             {
-                { UpdatePanelVisibilityMessage.PanelType.Errors, this.IsErrorsAndWarningsListVisible },
+                { UpdatePanelVisibilityMessage.PanelType.ErrorsAndWarnings, this.IsErrorsAndWarningsListVisible },
                 { UpdatePanelVisibilityMessage.PanelType.Output, this.IsOutputVisible },
                 { UpdatePanelVisibilityMessage.PanelType.Console, this.IsConsoleVisible },
             };
@@ -542,11 +542,11 @@ namespace SpinFire.ViewModels
         {
             if (message.Enable)
             {
-                this.MainWindow.EnableInactivityTimer();
+                this._inactivityTimerManager.EnableInactivityTimer();
             }
             else
             {
-                this.MainWindow.DisableInactivityTimer();
+                this._inactivityTimerManager.DisableInactivityTimer();
             }
         }
 
@@ -691,7 +691,7 @@ namespace SpinFire.ViewModels
 
         public void SaveMonolithicFile()
         {
-            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.MonolithicSave));
+            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveMonolithicFile));
         }
 
         public void SaveAsFile()
@@ -701,12 +701,12 @@ namespace SpinFire.ViewModels
 
         public void SaveACopyFile()
         {
-            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveCopy));
+            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveACopy));
         }
 
         public void SaveLocalCopy()
         {
-            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveCopy));
+            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveACopy));
         }
 
         /// <summary>

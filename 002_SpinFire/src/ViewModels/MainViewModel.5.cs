@@ -41,6 +41,7 @@ using SpinFire.Utilities;
 using SpinFire.ViewModels.QuickAccessToolBar;
 using SpinFire.ViewModels.Scripting;
 using SpinFire.Workspace.Messages;
+using SpinFire.Workspace.Managers;
 using SpinFire.Workspace.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -149,7 +150,7 @@ namespace SpinFire.ViewModels
         {
             InitializeStaticComponents();
             
-            _inactivityTimerManager = new InactivityTimerManager(events, disableScreenSaver: true, onInactivity: OnInactivityAsync);
+            _inactivityTimerManager = new InactivityTimerManager(events, disableScreenSaver: true, onInactivity: OnInactivity);
             this._windowManager = windowManager;
             this._messageBoxManager = messageBoxManager;
             this._telemetryDisclaimerManager = telemetryDisclaimerManager;
@@ -181,7 +182,7 @@ namespace SpinFire.ViewModels
 
             SpinFire.Common.Utilities.StampUtilities.CheckStampsSettings();
 
-            var mainScriptContextManager = new MainScriptContextManager(windowManager);
+            var mainScriptContextManager = new MainScriptContextManager((IScriptWindowManager)windowManager);
             #region MinimizableWindowsHandler Init
 
             _minimizableWindowsHandler = new MinimizableWindowsHandler();
@@ -352,7 +353,7 @@ namespace SpinFire.ViewModels
         }
         private void NotifySettingsDataLoaded()
         {
-            messageBoxManager.Show(Application.Current.MainWindow, Application.Current.TryFindResource("ConfigurationDataLoaded").ToString(), System.Reflection.Assembly.GetExecutingAssembly().GetName().Name, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            _messageBoxManager.Show(Application.Current.MainWindow, Application.Current.TryFindResource("ConfigurationDataLoaded").ToString(), System.Reflection.Assembly.GetExecutingAssembly().GetName().Name, MessageBoxButton.OK, MessageBoxImage.Asterisk);
         }
 
         private void SetKeyboardFocusToViewer()

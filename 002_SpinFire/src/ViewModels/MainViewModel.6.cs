@@ -74,7 +74,7 @@ public partial class MainViewModel
                 // returns none.
                 LoggedUserName = userProps.ReturnValue.DisplayName ?? userProps.ReturnValue.Username;
                 ServerErrorMessage = null;
-                TelemetryManager.TrackEvent(TelemetryManager.CentroLogin);
+                TelemetryManager.TrackEvent(TelemetryManager.CentroLogin, string.Empty);
             }
             else
             {
@@ -154,7 +154,7 @@ public partial class MainViewModel
 
     public async void ExportSettings()
     {
-        _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("ExportingSettings")}..."));
+        _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("ExportingSettings")}...", false));
         // LongRunning keeps the export off the UI thread. ProcessingFinished is published only
         // once the work completes.
         await Task.Factory.StartNew(ExportSettingsPrivate, TaskCreationOptions.LongRunning);
@@ -163,7 +163,7 @@ public partial class MainViewModel
 
     public async void ImportSettings()
     {
-        var fileInfo = IOUtilities.GetInitialValues(currentConfigFile);
+        var fileInfo = IOUtilities.GetInitialValues(_importSettingsLoadedFile);
         var path = FileFolderPicker.OpenFile(fileInfo.FileName, fileInfo.Directory, FileFiltersUtilities.ConfigFilter,
             Application.Current.TryFindResource("SelectSharedSettings").ToString(), false);
 
@@ -172,7 +172,7 @@ public partial class MainViewModel
 
         // Stored before importing, so the next picker opens at this file. A cancelled picker
         // leaves it unchanged.
-        currentConfigFile = path;
+        _importSettingsLoadedFile = path;
         _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("ImportingSettings")}...", true));
         await Task.Factory.StartNew(ImportSettingsPrivate, TaskCreationOptions.LongRunning);
         await _eventAggregator.PublishOnUIThreadAsync(new ProcessingFinishedMessage());

@@ -171,7 +171,7 @@ namespace SpinFire.ViewModels
                     {
                         if (!passthruFiles.Contains(file))
                         {
-                            _eventAggregator.PublishOnUIThread(new OpenFileMessage(file, performanceMode: filePerformanceMode, customOptions: customOptions));
+                            _eventAggregator.PublishOnUIThread(new OpenFileMessage(file, presetMode: filePerformanceMode, optionsData: customOptions));
                         }
                         else
                         {
@@ -185,7 +185,7 @@ namespace SpinFire.ViewModels
         async void ClosingCommand(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Counted before OnClosingAsync runs, so items it closes still count as present.
-            bool hasWorkspaceItems = WorkspaceItems.Count != 0;
+            bool hasWorkspaceItems = WorkspaceViewModel.Items.Count != 0;
 
             // Cancel must be set before the first await, because the Closing event reads it as
             // soon as the handler returns at that await.
@@ -215,7 +215,7 @@ namespace SpinFire.ViewModels
         {
             // Started and finished messages bracket the reset so the processing indicator covers
             // the whole background run.
-            _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage(string.Format("{0}...", Application.Current.TryFindResource("ResettingAllSettings"))));
+            _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage(string.Format("{0}...", Application.Current.TryFindResource("ResettingAllSettings")), false));
             // LongRunning gives the reset its own thread, so it does not block the UI or take a
             // pool thread for its whole run.
             await Task.Factory.StartNew(ResetAllSettings, TaskCreationOptions.LongRunning);

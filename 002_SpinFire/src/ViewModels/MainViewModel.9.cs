@@ -1,4 +1,8 @@
+using AutoUpdater;
 using Caliburn.Micro;
+using SpinFire.Common.Messages;
+using SpinFire.Common.Messages.Scripting;
+using SpinFire.Common.MinimizableWindow;
 using SpinFire.Common.Properties;
 using SpinFire.Common.Utilities;
 using SpinFire.Home.ViewModels;
@@ -7,8 +11,15 @@ using SpinFire.License;
 using SpinFire.Scripting.ViewModels;
 using SpinFire.UI.Options.ViewModels;
 using SpinFire.ViewModels.Scripting;
+using SpinFire.Graphics.Utilities;
+using SpinFire.ViewModels.QuickAccessToolBar;
+using SpinFire.Workspace.Messages;
 using SpinFire.Workspace.ViewModels;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
+using System.Windows.Media;
 using SpinFire.Controls.BusyIndicator;
 using ScreenMode = SpinFire.Common.Utilities.ApplicationProperties.ScreenMode;
 
@@ -40,6 +51,21 @@ namespace SpinFire.ViewModels
         private string productTitle;
         private Visibility quickAccessToolBarPanelVisibility;
         private HomeScriptConsoleViewModel homeScriptConsoleViewModel;
+        private QuickAccessToolBarViewModel quickAccessToolBarViewModel;
+        private MinimizableWindowsHandler _minimizableWindowsHandler;
+        private Updater _updater;
+        private System.Timers.Timer _scriptExecutionCountDownTimer;
+        private string _importSettingsLoadedFile;
+        private string _exportSettingsLoadedFile;
+        private string windowTitle;
+        private bool activeDocumentHasUnsavedChanges;
+        private WindowState windowState = Settings.Default.WindowState;
+        private License.LicenseType licenseType;
+
+        /// <summary>
+        /// F11 presses closer together than this (milliseconds) count as one.
+        /// </summary>
+        private const int LoadFileDelayTime = 300;
 
         public HomeViewModel HomeViewModel { get; private set; }
 
@@ -191,6 +217,132 @@ namespace SpinFire.ViewModels
         }
 
         /// <summary>
+        /// Text the start adds to the title (the evaluation marker in reader mode).
+        /// </summary>
+        private StringBuilder WindowTitle { get; } = new StringBuilder();
+
+        public WindowState WindowState
+        {
+            get => windowState;
+            set { windowState = value; NotifyOfPropertyChange(() => WindowState); }
+        }
+
+        public bool IsCentroDocument => !string.IsNullOrEmpty((WorkspaceViewModel?.ActiveItem as ViewerViewModel)?.ResourceVersionKey);
+
+        public bool IsSfDocument => string.Equals(System.IO.Path.GetExtension(_activeDocumentPath), PellenixImportExportUtilities.Pellenix3DFileExtension, System.StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// Whether the active document is an assembly whose parts lie in separate files.
+        /// </summary>
+        public bool IsShatteredAssembly { get; private set; }
+
+        public bool WorkspaceContentExists => WorkspaceViewModel?.Items.Count > 0;
+
+        /// <summary>
+        /// Export to another CAD format needs a licence and a document.
+        /// </summary>
+        public bool CAD2CADEnabled => IsLicensedHasActiveDocument;
+
+        public bool CheckForUpdatesEnabled => ApplicationSettings.Default.FrequencyOfUpdates != "Never";
+
+        public Visibility MainNavigationTabsVisibility => ApplicationSettings.Default.ShowMainNavigationTabs ? Visibility.Visible : Visibility.Collapsed;
+
+        public Brush LicenseStatusBrush => IsLicensed ? Brushes.Green : Brushes.Red;
+
+        /// <summary>
+        /// Only a floating licence is borrowed from or returned to its server.
+        /// </summary>
+        public bool BorrowLicenseEnabled => IsLicensed && licenseType == License.LicenseType.Floating;
+
+        public bool ReturnLicenseEnabled => ISCommon.IsFloatingLicenseInUse;
+
+        public bool BorrowOrReturnEnabled => BorrowLicenseEnabled || ReturnLicenseEnabled;
+
+        private void SetLicenseStatus()
+        {
+            licenseType = ISCommon.LicenseType;
+        }
+
+        private void NotifyWorkspaceContentExists()
+        {
+            NotifyOfPropertyChange(() => WorkspaceContentExists);
+        }
+
+        /// <summary>
+        /// The unsaved-changes mark of the active document is asked of its viewer.
+        /// </summary>
+        private async Task RefreshActiveDocumentStateAsync()
+        {
+            var viewer = WorkspaceViewModel?.ActiveItem as ViewerViewModel;
+            activeDocumentHasUnsavedChanges = viewer != null && await viewer.HasUnsavedChanges();
+            UpdateWindowTitle();
+        }
+
+        /// <summary>
+        /// Opening a file of the Centro server connects to it when no connection is up.
+        /// </summary>
+        private void ConnectToCONNECTServer(string centroResourceVersionKey, bool isConnected)
+        {
+            if (!string.IsNullOrEmpty(centroResourceVersionKey) && !isConnected)
+            {
+                CheckConnection();
+            }
+        }
+
+        private void OnIsConnectedPublishMessage(bool isConnected)
+        {
+            SetHomeMenuRecentFiles(isConnected);
+        }
+
+        private void OnIsVisualizePublishMessage(bool isConnected)
+        {
+            if (isConnected)
+            {
+                _eventAggregator.PublishOnUIThread(new VisualizeLoginChangedMessage());
+            }
+        }
+
+        /// <summary>
+        /// A changed check frequency takes effect with a new updater, which reads it when made.
+        /// </summary>
+        private void UpdateAutoUpdateTimer()
+        {
+            _updater?.Dispose();
+            _updater = new Updater(_eventAggregator);
+        }
+
+        /// <summary>
+        /// Running scripts are stopped before the window closes.
+        /// </summary>
+        private Task<bool> HandleScriptsOnClosing()
+        {
+            _eventAggregator.PublishOnCurrentThread(new StopPythonNETScriptMessage());
+            return Task.FromResult(true);
+        }
+
+        /// <summary>
+        /// Every document is closed (each asks to save its changes); closing goes on only when all
+        /// closed and none still saves.
+        /// </summary>
+        private async Task<bool> SaveChangedFilesOnClosing()
+        {
+            var closeResult = new CloseAllDocumentsMessage();
+            await WorkspaceViewModel.Handle(closeResult);
+            return closeResult.AllClosed && !closeResult.WaitSaving;
+        }
+
+        private static bool CheckIfSharedLinkAvailable(string resourceVersionKey, Centro.Managers.CentroManager centroManager, CancellationTokenSource cancelToken)
+        {
+            if (string.IsNullOrEmpty(resourceVersionKey))
+            {
+                return false;
+            }
+
+            var resourceVersion = ((IO.Managers.CentroManager)centroManager).GetResourceVersion(resourceVersionKey, cancelToken).Result;
+            return resourceVersion.IsSuccess && ResourceLinkUtilities.IsFileShareLinkSupported(resourceVersion.ReturnValue);
+        }
+
+        /// <summary>
         /// Stores the window's normal-state bounds and its state, which OnViewLoaded restores at the
         /// next start.
         /// </summary>
@@ -227,12 +379,12 @@ namespace SpinFire.ViewModels
         }
 
         /// <summary>
-        /// The window shows the loaded file's name before the product title, or the product title
-        /// alone when no file is loaded.
+        /// The window shows the loaded file's name (marked with * while it has unsaved changes)
+        /// before the product title, or the product title alone when no file is loaded.
         /// </summary>
         private void UpdateWindowTitle()
         {
-            DisplayName = string.IsNullOrEmpty(loadedFile) ? productTitle : $"{System.IO.Path.GetFileName(loadedFile)} - {productTitle}";
+            DisplayName = string.IsNullOrEmpty(loadedFile) ? productTitle : $"{(activeDocumentHasUnsavedChanges ? "*" : string.Empty)}{System.IO.Path.GetFileName(loadedFile)} - {productTitle}";
         }
 
         /// <summary>

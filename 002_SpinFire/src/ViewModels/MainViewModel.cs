@@ -77,10 +77,10 @@ namespace SpinFire.ViewModels
             }
 
             //Gets the license we currently have from a ApplicationData class as this is the source of the truth.
-            LicenseType currentLicense = ApplicationData.GetLicenseType();
+            LicenseType currentLicense = ISCommon.LicenseType;
 
             //If we have no license, license has expiration date which precedes today, or we have demo license, skip this.
-            if (ApplicationData.LicenseExpiredDate == null || ApplicationData.Expired || currentLicense == LicenseType.Demo)
+            if (ISCommon.ExpirationDate == null || ISCommon.ExpirationDate < DateTime.Now || currentLicense == LicenseType.Demo)
             {
                 // A missing expiry date, an expired license or a demo license shows nothing. This
                 // also guarantees that LicenseExpiredDate.Value below has a value.
@@ -88,7 +88,7 @@ namespace SpinFire.ViewModels
             }
                         
             DateTime currentTime = DateTime.Now;
-            var expiringLicenseDate = ApplicationData.LicenseExpiredDate.Value;
+            var expiringLicenseDate = ISCommon.ExpirationDate.Value;
             var timeSpan = expiringLicenseDate - currentTime;
             //If they have a subscription and it is expiring in less or close to 30days the user is notified.
             if (timeSpan.TotalDays > 30)
@@ -106,7 +106,7 @@ namespace SpinFire.ViewModels
           
             // Subscriptions are only told to contact sales, while every other license type gets
             // the offer to check online.
-            if (ApplicationData.GetLicenseType() == LicenseType.Subscription)
+            if (ISCommon.LicenseType == LicenseType.Subscription)
             {
                 msgResult = $"{expiryMessage} {Environment.NewLine}{Application.Current.TryFindResource(nameof(ResourcesStrings.ContactSaluesForLicenseFoundMessage))}";
                 
@@ -117,7 +117,7 @@ namespace SpinFire.ViewModels
                 if (dialogRes == true)
                 {
                     //Shows the Settings Dialog and the Manage Page.
-                    _eventAggregator.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.ManagePage));
+                    _eventAggregator.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Manage));
                 }
 
                 //Once we show the dialog we need to update our settings if the user opted out of seeing the expiring license dialog.
@@ -162,7 +162,7 @@ namespace SpinFire.ViewModels
                 // the one captured before it.
                 if (SettingsViewModel.ManageViewModel.ActivateOnline(out var errorMessage))
                 {
-                    DateTime newLicenseExpiryDate = ApplicationData.LicenseExpiredDate.Value;
+                    DateTime newLicenseExpiryDate = ISCommon.ExpirationDate.Value;
 
                     // expiringLicenseDate was captured before ActivateOnline ran, so an unchanged
                     // date means the online call returned the license already in use.
@@ -205,7 +205,7 @@ namespace SpinFire.ViewModels
                 // Accepting the result dialog opens the Manage page of Settings.
                 if (finalDialogResult == true)
                 {
-                    _eventAggregator.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.ManagePage));
+                    _eventAggregator.PublishOnUIThread(new SettingsPageMessage(SettingsPageMessage.SettingsPage.Manage));
                 }
             }
         }
@@ -220,7 +220,7 @@ namespace SpinFire.ViewModels
                     CancellationTokenSource l_cancelToken = new CancellationTokenSource();
 
                     //for now - cycle thru recent files in model and get the versions from centro and see if they are null or not
-                    foreach (RecentFileViewModel l_item in HomeViewModel.RecentFiles.Where(rf => rf.ResourceFileId == a_fileId))
+                    foreach (RecentFileViewModel l_item in HomeViewModel.RecentFiles.Where(rf => rf.CentroResourceVersionKey == a_fileId))
                     {
                         // When a_isVisible is false the && short-circuits, so the server is not
                         // queried and the flag is simply cleared. An empty a_fileId changes
@@ -448,7 +448,7 @@ namespace SpinFire.ViewModels
             // EnsureHandle creates the window handle if it does not exist yet.
             if (_languageSelectViewModel.IsActive)
             {
-                WindowController.SetForegroundWindow(new WindowInteropHelper(_languageSelectViewModel.Window).EnsureHandle());
+                Win32.SetForegroundWindow(new WindowInteropHelper(_languageSelectViewModel.Window).EnsureHandle());
             }
             else
             {
@@ -462,7 +462,7 @@ namespace SpinFire.ViewModels
             {
                 // The busy indicator is raised first, and then the main window takes keyboard
                 // focus.
-                WindowController.SetForegroundWindow(BusyIndicatorManager.WindowHandle);
+                Win32.SetForegroundWindow(BusyIndicatorManager.WindowHandle);
                 Application.Current.MainWindow?.Focus();
             }
 

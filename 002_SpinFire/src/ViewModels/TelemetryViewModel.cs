@@ -11,7 +11,7 @@ namespace SpinFire.ViewModels
 	    /// </summary>
 	    public static void OpenTermsAndConditions()
 	    {
-		    ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.TermsAndConditionsUri.ToString());
+		    ProcessUtilities.LaunchDefaultProcess(ApplicationProperties.HelpEndUserLicenseAgreementPageUri.ToString());
 	    }
 
 		public TelemetryViewModel()

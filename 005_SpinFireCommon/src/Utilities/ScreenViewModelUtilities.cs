@@ -6,7 +6,7 @@ namespace SpinFire.Common.Utilities
     /// <summary>
     /// Titles of screens and dialogs, taken from the language resources.
     /// </summary>
-    public static class ScreenViewModelUtilities
+    public static partial class ScreenViewModelUtilities
     {
         /// <summary>
         /// Sets the display name to the text of the resource key, or to the key itself when the

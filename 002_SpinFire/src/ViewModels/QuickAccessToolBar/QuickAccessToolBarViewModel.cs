@@ -53,10 +53,11 @@ namespace SpinFire.ViewModels.QuickAccessToolBar
             {
                 PropertyChangedEventHandler propertyChangedEventHandler2;
                 PropertyChangedEventHandler value2 = staticPropertyChanged;
+                PropertyChangedEventHandler a;
 
                 do
                 {
-                    PropertyChangedEventHandler a = value2;
+                    a = value2;
                     propertyChangedEventHandler2 = (PropertyChangedEventHandler)Delegate.Combine(a, value);
                     value2 = System.Threading.Interlocked.CompareExchange(ref staticPropertyChanged, propertyChangedEventHandler2, a);
                 }
@@ -66,10 +67,11 @@ namespace SpinFire.ViewModels.QuickAccessToolBar
             {
                 PropertyChangedEventHandler propertyChangedEventHandler2;
                 PropertyChangedEventHandler value2 = staticPropertyChanged;
+                PropertyChangedEventHandler a;
 
                 do
                 {
-                    PropertyChangedEventHandler a = value2;
+                    a = value2;
                     propertyChangedEventHandler2 = (PropertyChangedEventHandler)Delegate.Remove(a, value);
                     value2 = System.Threading.Interlocked.CompareExchange(ref staticPropertyChanged, propertyChangedEventHandler2, a);
                 }
@@ -111,7 +113,7 @@ namespace SpinFire.ViewModels.QuickAccessToolBar
         /// Static, so change notification goes through StaticPropertyChanged rather than
         /// NotifyOfPropertyChange.
         /// </summary>
-        public static bool IsLicensed => LicenseUtilities.IsActive;
+        public static bool IsLicensed => SpinFire.License.ProductState.IsLicensed;
 
         public BindableCollection<QuickAccessToolBarItemViewModel> VisibleItems
         {

@@ -24,6 +24,28 @@ namespace SpinFire.ViewModels.Scripting
         // ウィンドウ制御用
         private MinimizableWindowWrapper _wrapper;
 
+        /// <summary>
+        /// Whether the console is meant to be shown; the console opens shown, and the main window
+        /// flips this with the scripting button.
+        /// </summary>
+        public bool IsConsoleOpen { get; set; } = true;
+
+        /// <summary>
+        /// Hides the console window when it is shown and shows it when it is hidden.
+        /// </summary>
+        public void ToggleVisibility()
+        {
+            var window = (Window)GetView();
+            if (window.Visibility == Visibility.Visible)
+            {
+                window.Hide();
+            }
+            else
+            {
+                window.Show();
+            }
+        }
+
         protected override void OnViewLoaded(object view)
         {
             base.OnViewLoaded(view);
