@@ -42,7 +42,7 @@ namespace SpinFire.ViewModels
                 this._exportModel.Prefix,
                 this._exportModel.SettingsDisplayName,
                 this._exportModel.GetSettingsCompareWithDefaultsList(this.GetSettingsByOptionName()),
-                CompareSettingsDialogViewModel.CompareSettingsMode.ResetSettings);
+                CompareSettingsDialogViewModel.CompareSettingsMode.Reset);
 
             {
                 // ShowDialog returns a nullable bool, so only an explicit confirmation resets the

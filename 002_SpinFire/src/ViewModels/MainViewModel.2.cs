@@ -412,14 +412,14 @@ namespace SpinFire.ViewModels
 
             foreach (SettingsExtensions.CompareSettingsPropertyInfo compareSettings in applicationSettings)
             {
-                OptionViewModel optionViewModel = SettingsViewModel.Viewer3DSettingsViewModel.OptionViewModels.FirstOrDefault(a => a.Name == compareSettings.Name);
+                OptionViewModel optionViewModel = SettingsViewModel.Viewer3DSettingsViewModel.OptionViewModels.FirstOrDefault(a => a.OptionModel.OptionName == compareSettings.Name);
                 // An enum value that matches none of the option's choices reverts to OldValue.
                 // Names with no matching option, and option types other than enum and double, pass
                 // through unchanged.
                 if (optionViewModel is EnumOptionViewModel enumOption)
                 {
                     var mod = compareSettings.Value.ToString();
-                    if (enumOption.EnumViewModels.All(a => a.Name != mod))
+                    if (enumOption.EnumViewModels.All(a => a.Key.ToString() != mod))
                     {
                         compareSettings.Value = compareSettings.OldValue;
                     }

@@ -319,12 +319,7 @@ namespace SpinFire.ViewModels
             {
                 var key = new Action(() =>
                 {
-                    var activeViewer = WorkspaceViewModel.ActiveItem as ViewerViewModel;
-                    if (activeViewer != null)
-                    {
-                        _eventAggregator.PublishOnUIThread(new SetKeyboardFocusOnViewerMessage(
-                                activeViewer.ViewID));
-                    }
+                    SetKeyboardFocusToViewer();
                 });
                 // Background priority lets pending input and layout work run before the focus
                 // request. The active viewer is looked up when the action runs, not when it is

@@ -628,7 +628,7 @@ namespace SpinFire.ViewModels
 
         public void Handle(LoadWithPresetMessage message)
         {
-            this.SettingsViewModel.ImportersViewModel.SetPerformanceOnLoadFile(message.ImportModel, message.Mode, resetSettingsAfterLoad: false);
+            this.SettingsViewModel.ImportersViewModel.SetPerformanceOnLoadFile(message.ImportModel, message.Mode, saveSettings: false);
         }
 
         public void Handle(ReloadSettingsAfterLoadMessage message)

@@ -299,9 +299,9 @@ namespace SpinFire.ViewModels
             // Any cloud session left from an earlier run is logged out at startup, and the local
             // login state is cleared to match. This is skipped when the session manager reports
             // offline.
-            using (var q = new CentroSessionManager())
+            using (var q = new Centro.Managers.CentroManager())
             {
-                if (!q._isOffline)
+                if (q.InitializationErrorData.IsEmpty)
                 {
                     q.Logout(out var message, out var error, true);
                     this.LoggedUserName = null;

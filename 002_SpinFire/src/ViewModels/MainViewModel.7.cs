@@ -203,7 +203,7 @@ namespace SpinFire.ViewModels
             var viewerViewModel = await WorkspaceViewModel.HandleAsync(new OpenFileMessage(fileName), true);
 
             // A null viewer yields the default status and a null Id rather than throwing.
-            return new OpenFileResult(viewerViewModel?.OpenFileStatus ?? default(OpenFileStatus), viewerViewModel?.Id);
+            return new OpenFileResult(viewerViewModel?.OpenFileStatus ?? default(OpenFileStatus), viewerViewModel?.SceneId);
         }
 
         async Task HandleSavedFileMessageAsync(SavedFileMessage message)
