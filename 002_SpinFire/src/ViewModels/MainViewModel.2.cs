@@ -32,6 +32,7 @@ using SpinFire.Utilities;
 using SpinFire.Views;
 using SpinFire.Workspace.Messages;
 using SpinFire.Workspace.ViewModels;
+using AutoUpdater;
 using Caliburn.Micro;
 using Quartz;
 using Quartz.Impl;
