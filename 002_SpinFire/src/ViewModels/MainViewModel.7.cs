@@ -171,7 +171,7 @@ namespace SpinFire.ViewModels
                     {
                         if (!passthruFiles.Contains(file))
                         {
-                            _eventAggregator.PublishOnUIThread(new OpenFileMessage(file, performanceMode: filePerformanceMode, customOptions: customOptions));
+                            _eventAggregator.PublishOnUIThread(new OpenFileMessage(file, presetMode: filePerformanceMode, optionsData: customOptions));
                         }
                         else
                         {
@@ -185,7 +185,7 @@ namespace SpinFire.ViewModels
         async void ClosingCommand(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Counted before OnClosingAsync runs, so items it closes still count as present.
-            bool hasWorkspaceItems = WorkspaceItems.Count != 0;
+            bool hasWorkspaceItems = WorkspaceViewModel.Items.Count != 0;
 
             // Cancel must be set before the first await, because the Closing event reads it as
             // soon as the handler returns at that await.
@@ -203,7 +203,7 @@ namespace SpinFire.ViewModels
             var viewerViewModel = await WorkspaceViewModel.HandleAsync(new OpenFileMessage(fileName), true);
 
             // A null viewer yields the default status and a null Id rather than throwing.
-            return new OpenFileResult(viewerViewModel?.OpenFileStatus ?? default(OpenFileStatus), viewerViewModel?.Id);
+            return new OpenFileResult(viewerViewModel?.OpenFileStatus ?? default(OpenFileStatus), viewerViewModel?.SceneId);
         }
 
         async Task HandleSavedFileMessageAsync(SavedFileMessage message)
@@ -215,7 +215,7 @@ namespace SpinFire.ViewModels
         {
             // Started and finished messages bracket the reset so the processing indicator covers
             // the whole background run.
-            _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage(string.Format("{0}...", Application.Current.TryFindResource("ResettingAllSettings"))));
+            _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage(string.Format("{0}...", Application.Current.TryFindResource("ResettingAllSettings")), false));
             // LongRunning gives the reset its own thread, so it does not block the UI or take a
             // pool thread for its whole run.
             await Task.Factory.StartNew(ResetAllSettings, TaskCreationOptions.LongRunning);
