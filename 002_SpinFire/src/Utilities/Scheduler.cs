@@ -2,6 +2,7 @@ using Caliburn.Micro;
 using Quartz;
 using Quartz.Impl;
 using SpinFire.Common.Utilities.Scheduler;
+using SpinFire.Common.Utilities.Scheduler.Jobs;
 using System.Collections.Specialized;
 
 namespace SpinFire.Utilities

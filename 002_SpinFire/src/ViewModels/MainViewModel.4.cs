@@ -602,7 +602,7 @@ namespace SpinFire.ViewModels
 
         public void Handle(ScriptRemovedMessage message)
         {
-            this.PythonNETConsoleContainerViewModel.RemoveScript(message.ScriptPath);
+            this.HomeScriptingViewModel.RemoveScript(message.ScriptPath);
 
             var viewModels = this.WorkspaceViewModel.Items.OfType<ViewerViewModel>();
             foreach (var viewModel in viewModels)
@@ -615,7 +615,7 @@ namespace SpinFire.ViewModels
 
         public void Handle(ScriptAddedMessage message)
         {
-            this.PythonNETConsoleContainerViewModel.AddExistingScript(message.ScriptPath);
+            this.HomeScriptingViewModel.AddExistingScript(message.ScriptPath);
 
             var viewModels = this.WorkspaceViewModel.Items.OfType<ViewerViewModel>();
             foreach (var viewModel in viewModels)

@@ -150,7 +150,7 @@ namespace SpinFire.ViewModels
         {
             InitializeStaticComponents();
             
-            _inactivityTimerManager = new InactivityTimerManager(events, disableScreenSaver: true, onInactivity: OnInactivity);
+            _inactivityTimerManager = new InactivityTimerManager(events, isDisabled: true, onTimedOutAction: () => { OnInactivity(); return System.Threading.Tasks.Task.CompletedTask; });
             this._windowManager = windowManager;
             this._messageBoxManager = messageBoxManager;
             this._telemetryDisclaimerManager = telemetryDisclaimerManager;

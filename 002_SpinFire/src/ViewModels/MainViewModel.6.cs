@@ -34,7 +34,7 @@ public partial class MainViewModel
         if (String.IsNullOrWhiteSpace(toStoreLocation) || String.IsNullOrWhiteSpace(toStorePath))
             return new OperationResult<bool>(false, new ErrorData(Application.Current.TryFindResource("FailedFindCentroPart").ToString()));
 
-        var item = await LibraryViewModel.ResourceListViewModel.FindResourceAsync(toStoreLocation, toStorePath, toStoreName);
+        var item = await LibraryViewModel.ResourceListViewModel.GetResourceItemByName(toStoreLocation, toStorePath, toStoreName);
 
         var errorData = new ErrorData();
         if (item is null)

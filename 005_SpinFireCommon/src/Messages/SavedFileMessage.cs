@@ -5,7 +5,7 @@ namespace SpinFire.Common.Messages
     /// <summary>
     /// Message to communicate that file was saved.
     /// </summary>
-    public class SavedFileMessage
+    public partial class SavedFileMessage
     {
         #region Properties
 

@@ -25,7 +25,7 @@ using Path = SpinFire.Common.Utilities.AppInfo;
 
 namespace SpinFire.Common.Utilities;
 
-public static class SettingsExtensions
+public static partial class SettingsExtensions
 {
     #region Fields
 

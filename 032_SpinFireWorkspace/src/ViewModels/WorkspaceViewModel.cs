@@ -16,7 +16,7 @@ namespace SpinFire.Workspace.ViewModels
     /// The document tabs of the main window: one <see cref="ViewerViewModel"/> (one viewer
     /// process) per open document, the active one receiving the main window's commands.
     /// </summary>
-    public class WorkspaceViewModel : Conductor<Screen>.Collection.OneActive, IHandle<OpenFileMessage>, IHandleWithTask<CloseAllDocumentsMessage>, IDisposable
+    public partial class WorkspaceViewModel : Conductor<Screen>.Collection.OneActive, IHandle<OpenFileMessage>, IHandleWithTask<CloseAllDocumentsMessage>, IDisposable
     {
         private readonly IWindowManager _windowManager;
         private readonly IEventAggregator _events;
