@@ -128,7 +128,7 @@ namespace SpinFire.ViewModels
             {
                 if (_windowManager.ShowDialog(dialogViewModel, null, null) == true)
                 {
-                    SetFloatingLicenseSettings();
+                    CheckConnection();
                 }
             }
         }
@@ -712,7 +712,7 @@ namespace SpinFire.ViewModels
             string borrowCaption;
             string borrowMessage;
             string borrowError;
-            var vm = new BorrowLicenseDialogViewModel(ApplicationProperties.LicenseManager)
+            var vm = new BorrowLicenseDialogViewModel(ISCommon.MaxBorrowDays)
             {
                 DisplayName = Application.Current.TryFindResource("BorrowLicenseDialogTitle").ToString()
             };
@@ -722,7 +722,7 @@ namespace SpinFire.ViewModels
             {
                 int vendorErrorNum;
                 // vendorErrorNum is only meaningful when the status is not Successful.
-                var borrowStatus = ApplicationProperties.BorrowLicense(vm.NumberOfDays, out vendorErrorNum);
+                var borrowStatus = ProductState.BorrowLicense(vm.NumberOfDays, out vendorErrorNum);
                 if (borrowStatus == LicenseStatus.Successful)
                 {
                     borrowCaption = Application.Current.TryFindResource("Success").ToString();

@@ -25,6 +25,7 @@ using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Options.Messages;
 using SpinFire.Workspace.Messages;
 using SpinFire.Workspace.ViewModels;
+using SpinFire.Views;
 using MessageBox = SpinFire.Controls.MessageBox;
 
 using System;
@@ -98,7 +99,7 @@ namespace SpinFire.ViewModels
                     {
                         // The current preset is the fallback when the prompt is disabled or not
                         // confirmed.
-                        PerformanceMode? currentPreset = WorkspaceViewModel.GetCurrentPreset();
+                        PerformanceMode? currentPreset = (PerformanceMode?)WorkspaceViewModel.GetCurrentPreset();
 
                         PerformanceMode? performanceMode = currentPreset;
                         if (ApplicationSettings.Default.ShowPresetsPrompt)
@@ -108,7 +109,7 @@ namespace SpinFire.ViewModels
                             bool? newPreset = false;
                             await Execute.OnUIThreadAsync(() =>
                             {
-                                MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
+                                Window mainWindow = Application.Current.MainWindow;
 
                                 ImporterPresetPerformanceModeModalView importerPresetPerformanceModeModalView = new ImporterPresetPerformanceModeModalView
                                 {
@@ -161,7 +162,7 @@ namespace SpinFire.ViewModels
                         // Custom options are sent only when Custom was chosen and a single preset
                         // model exists; they come from that model's own options.
                         customOptions = filePerformanceMode == OpenFileMessage.PerformanceMode.Custom && isPresetApplicable
-                            ? importModelPreset.OptionsModel.GetOptions().Select(p => (OptionModelData) p).ToList()
+                            ? importModelPreset.OptionsModel.GetOptions().Select(p => p.GetOptionData()).ToList()
                             : null;
                     }
 

@@ -18,6 +18,7 @@ using SpinFire.Controls.DragDropFramework;
 using SpinFire.Controls.ExtendedAvalonDock;
 using SpinFire.Controls.FileFolderPicker;
 using SpinFire.Controls.MessageBox;
+using SpinFire.Controls.Utilities;
 using SpinFire.Core.Diagnostics;
 using SpinFire.Messages;
 using SpinFire.ViewModels.TemplatesEditor;

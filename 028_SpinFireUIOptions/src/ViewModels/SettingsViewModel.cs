@@ -8,7 +8,7 @@ namespace SpinFire.UI.Options.ViewModels
   /// <summary>
   /// Shell for the settings pages; one boolean per page drives which page is shown.
   /// </summary>
-  public sealed class SettingsViewModel : PropertyChangedBase, IHandle<SettingsPageMessage>
+  public sealed partial class SettingsViewModel : PropertyChangedBase, IHandle<SettingsPageMessage>
   {
     private readonly IEventAggregator _eventAggregator;
 

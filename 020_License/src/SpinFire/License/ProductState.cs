@@ -3,7 +3,7 @@ namespace SpinFire.License
     /// <summary>
     /// The licence the running program holds, as the main window takes, returns and shows it.
     /// </summary>
-    public static class ProductState
+    public static partial class ProductState
     {
         public static bool IsLicensed => LicenseManager.IsApplicationLicensed;
 
