@@ -37,6 +37,7 @@ using SpinFire.Scripting.ViewModels;
 using SpinFire.ViewModels.Scripting;
 using SpinFire.Workspace.Messages;
 using SpinFire.Workspace.ViewModels;
+using SpinFire.Services;
 
 namespace SpinFire.ViewModels
 {
@@ -728,7 +729,7 @@ namespace SpinFire.ViewModels
                     Application.Current.TryFindResource(Constants.SuccessTextKey).ToString() :
                     Application.Current.TryFindResource(Constants.ErrorTextKey).ToString();
 
-                _eventAggregator.PublishOnUIThread(new SetMessageMessage(response.Message, SetMessageMessage.MessageTypes.Information));
+                _eventAggregator.PublishOnUIThread(new ProcessingMessageMessage(response.Message));
 
                 _messageBoxManager.Show(response.Message, caption, MessageBoxButton.OK, response.Success ? MessageBoxImage.Information : MessageBoxImage.Error);
 
@@ -767,10 +768,10 @@ namespace SpinFire.ViewModels
 
             // CreateDirectory does nothing if the folder already exists, so repeated saves reuse
             // the same temp folder.
-            var tempPath = Path.Combine(UserSettingsUtilities.GetUserSettingsPath("mysf"), "temp");
+            var tempPath = Path.Combine(Path.Combine(ApplicationProperties.LocalApplicationDataPath, "mysf"), "temp");
             Directory.CreateDirectory(tempPath);
 
-            _eventAggregator.PublishOnUIThread(new BusyMessage(Constants.BusyMessageAccessCentro, true));
+            _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource(Constants.BusyMessageAccessCentro)}..."));
 
             // Both halves of the name come from resourceVersionKey, so a key "abc" gives the file
             // "abc_abc" in the temp folder.
@@ -786,10 +787,10 @@ namespace SpinFire.ViewModels
                 if (result.Success)
                 {
                     // Create a monolithic file aside from the current working dataModel
-                    var dataModel = viewerViewModel.DataModel;
+                    var dataModel = viewerViewModel;
                     var caption = Application.Current.TryFindResource(Constants.SuccessTextKey).ToString();
 
-                    result = await this.SaveToFileAsync(dataModel, viewerViewModel.Model, filePath);
+                    result = await this.SaveToFileAsync(dataModel, filePath);
                     if (result.Success)
                     {
                         result = await this.SaveToCloudAsync(filePath, shareLink);
@@ -801,7 +802,7 @@ namespace SpinFire.ViewModels
                     }
 
                     // Make the Save to Centro balloons disappear prior to the completion dialog
-                    _eventAggregator.PublishOnUIThread(new BusyMessage());
+                    _eventAggregator.PublishOnUIThread(new ProcessingFinishedMessage());
                     this.MainWindow.Activate();
                     _messageBoxManager.Show(result.Message, caption, MessageBoxButton.OK, result.Success ? MessageBoxImage.Information : MessageBoxImage.Error);
 
@@ -812,11 +813,11 @@ namespace SpinFire.ViewModels
                 }
 
                 // The temp folder is emptied whether or not the save and upload succeeded.
-                FileUtilities.PurgeDirectory(tempPath);
+                DirectoryUtilities.Delete(tempPath);
             }
 
             // End the Save To Centro balloon processing
-            _eventAggregator.PublishOnUIThread(new BusyMessage());
+            _eventAggregator.PublishOnUIThread(new ProcessingFinishedMessage());
 
             return result;
         }
@@ -854,13 +855,13 @@ namespace SpinFire.ViewModels
             catch (Exception exception)
             {
                 result.Message = exception.Message;
-                Logger.LogException(exception);
+                LogUtilities.AppendErrorLogToFile(exception);
             }
             finally
             {
                 // The busy state is cleared on every path, including success, before the caller
                 // goes on to save and upload.
-                _eventAggregator.PublishOnUIThread(new BusyMessage());
+                _eventAggregator.PublishOnUIThread(new ProcessingFinishedMessage());
             }
 
             return result;

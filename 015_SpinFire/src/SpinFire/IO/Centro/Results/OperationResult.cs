@@ -9,7 +9,7 @@ namespace SpinFire.IO.Centro.Results
     /// </summary>
     /// <typeparam name="T"> This should be a serializable type. </typeparam>
     [XmlRoot("OperationResult")]
-    public sealed class OperationResult<T>
+    public sealed partial class OperationResult<T>
     {
         /// <summary>
         /// Data about failure due to an exception being thrown.
