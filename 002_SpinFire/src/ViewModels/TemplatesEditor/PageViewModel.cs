@@ -98,16 +98,16 @@ namespace SpinFire.ViewModels.TemplatesEditor
 
                         switch (sectionModel.SectionPlacement)
                         {
-                            case SectionModel.Placement.Top:
+                            case SectionModel.Placement.ReportHeader:
                                 Grid.SetRow(contentItem, 0);
                                 break;
-                            case SectionModel.Placement.Left:
+                            case SectionModel.Placement.PageHeader:
                                 Grid.SetRow(contentItem, 1);
                                 break;
-                            case SectionModel.Placement.Right:
+                            case SectionModel.Placement.PageFooter:
                                 Grid.SetRow(contentItem, 3);
                                 break;
-                            case SectionModel.Placement.Bottom:
+                            case SectionModel.Placement.ReportFooter:
                                 Grid.SetRow(contentItem, 4);
                                 break;
                             // An unknown placement leaves Grid.Row unset, so the section lands in
