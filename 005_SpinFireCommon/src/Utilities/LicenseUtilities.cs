@@ -4,7 +4,7 @@ using SpinFire.Common.Managers;
 
 namespace SpinFire.Common.Utilities
 {
-    public static class LicenseUtilities
+    public static partial class LicenseUtilities
     {
         /// <summary>
         /// Returns an empty string for statuses not listed, so callers should treat empty as no

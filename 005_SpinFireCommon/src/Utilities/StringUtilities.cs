@@ -6,7 +6,7 @@ namespace SpinFire.Common.Utilities
     public static class StringUtilities
     {
         /// <summary>True when the text holds the value under the comparison; a null text or value holds nothing.</summary>
-        public static bool Contains(string text, string value, StringComparison comparison)
+        public static bool Contains(this string text, string value, StringComparison comparison)
         {
             return text != null && value != null && text.IndexOf(value, comparison) >= 0;
         }
