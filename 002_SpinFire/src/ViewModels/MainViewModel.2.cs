@@ -32,6 +32,7 @@ using SpinFire.Utilities;
 using SpinFire.Views;
 using SpinFire.Workspace.Messages;
 using SpinFire.Workspace.ViewModels;
+using AutoUpdater;
 using Caliburn.Micro;
 using Quartz;
 using Quartz.Impl;
@@ -96,7 +97,7 @@ namespace SpinFire.ViewModels
                 SharedSettings.Default.Reset();
                 // Sections are reloaded before the change message, so listeners read the reset
                 // shared values.
-                _eventAggregator.ReloadAllSettingsSections();
+                SettingsExtensions.ReloadAllSettingsSections(_eventAggregator);
                 _eventAggregator.PublishOnUIThreadAsync(new SharedSettingsChangedMessage());
             }
 
@@ -120,7 +121,7 @@ namespace SpinFire.ViewModels
                 bool? result = null;
                 // Execute.OnUIThread runs the dialog synchronously on the UI thread, so result is
                 // already set when it is checked below.
-                Execute.OnUIThread(() => result = compareSettingsDialogViewModel.ShowDialog());
+                Execute.OnUIThread(() => result = _windowManager.ShowDialog(compareSettingsDialogViewModel));
                 if (result == true)
                 {
                     Dictionary<string, List<CompareSettingsPropertyItemViewModel>> previousSelectedSettingsList = new Dictionary<string, List<CompareSettingsPropertyItemViewModel>>();
@@ -129,16 +130,16 @@ namespace SpinFire.ViewModels
 
                     foreach (CompareSettingsSectionItemViewModel compareSettingsSectionViewModel in compareSettingsDialogViewModel.CompareSettingsSections)
                     {
-                        if (compareSettingsSectionViewModel.CompareSettingsPropertyItems.Any(a => a.IsSelected == true))
+                        if (compareSettingsSectionViewModel.CompareSettingsPropertyItems.Any(a => a.IsChecked == true))
                         {
-                            List<CompareSettingsPropertyItemViewModel> selectedSettings = compareSettingsSectionViewModel.CompareSettingsPropertyItems.Where(a => a.IsSelected == true).ToList();
+                            List<CompareSettingsPropertyItemViewModel> selectedSettings = compareSettingsSectionViewModel.CompareSettingsPropertyItems.Where(a => a.IsChecked == true).ToList();
                             // Keys are section names. Two sections with the same Name make Add
                             // throw, and the catch below reports it as a reset failure.
                             previousSelectedSettingsList.Add(compareSettingsSectionViewModel.Name, selectedSettings);
 
-                            foreach (CompareSettingsPropertyItemViewModel compareSettings in selectedSettings.Where(a => a.IsSelected == true))
+                            foreach (CompareSettingsPropertyItemViewModel compareSettings in selectedSettings.Where(a => a.IsChecked == true))
                             {
-                                if (compareSettings.Name == nameof(ColorPaletteOptionModel.SelectedColorPalette))
+                                if (compareSettings.Name == nameof(Viewer2DSettings.SelectedColorPalette))
                                 {
                                     resetColorPalette = true;
                                     if (resetGraphicsColorPalette)
@@ -149,7 +150,7 @@ namespace SpinFire.ViewModels
                                         break;
                                     }
                                 }
-                                if (compareSettings.Name == nameof(SharedPreferences.SelectedColorPalette))
+                                if (compareSettings.Name == nameof(Viewer3DSettings.SelectedColorPalette))
                                 {
                                     resetGraphicsColorPalette = true;
                                     if (resetColorPalette)
@@ -260,7 +261,7 @@ namespace SpinFire.ViewModels
             catch (Exception ex)
             {
                 Execute.OnUIThread(() => _messageBoxManager.Show(WindowsApplication.Current.TryFindResource("ResetSettingsException").ToString() + Environment.NewLine + ex.Message, WindowsApplication.Current.TryFindResource("Error").ToString(), 
-                 MessageBoxButton.OK, MessageBoxImage.Warning, this));
+                 MessageBoxButton.OK, MessageBoxImage.Warning, null, true));
             }
         }
 
@@ -282,10 +283,10 @@ namespace SpinFire.ViewModels
                 CompareSettingsDialogViewModel compareSettingsDialogViewModel = new CompareSettingsDialogViewModel(_eventAggregator, allSettingsDictionary, false, CompareSettingsDialogViewModel.CompareSettingsMode.Import);
                 
                 bool? result = null;
-                Execute.OnUIThread(() => result = compareSettingsDialogViewModel.ShowDialog());
+                Execute.OnUIThread(() => result = _windowManager.ShowDialog(compareSettingsDialogViewModel));
                 if (result == true)
                 {
-                    allSettingsDictionary.ApplyImportedSettingsBySettingsBase();
+                    SettingsExtensions.ApplyImportedSettingsBySettingsBase(allSettingsDictionary);
 
                     foreach (var keyValuePair in allSettingsDictionary)
                     {
@@ -311,12 +312,12 @@ namespace SpinFire.ViewModels
             catch (Exception ex)
             {
                 Execute.OnUIThread(() => _messageBoxManager.Show((string)WindowsApplication.Current.TryFindResource("ImportSettingsException") + Environment.NewLine + ex.Message, (string)WindowsApplication.Current.TryFindResource("Error"), 
-                    MessageBoxButton.OK, MessageBoxImage.Warning, this));
+                    MessageBoxButton.OK, MessageBoxImage.Warning, null, true));
             }
 
             if (settingsImport)
             {
-                Execute.OnUIThread(() => _messageBoxManager.Show((string)WindowsApplication.Current.TryFindResource("OverriddenSettings"), (string)WindowsApplication.Current.TryFindResource("Information"), MessageBoxButton.OK, MessageBoxImage.Information, this));
+                Execute.OnUIThread(() => _messageBoxManager.Show((string)WindowsApplication.Current.TryFindResource("OverriddenSettings"), (string)WindowsApplication.Current.TryFindResource("Information"), MessageBoxButton.OK, MessageBoxImage.Information, null, true));
             }
         }
 
@@ -335,7 +336,7 @@ namespace SpinFire.ViewModels
             CompareSettingsDialogViewModel compareSettingsDialogViewModel = new CompareSettingsDialogViewModel(_eventAggregator, allSettings, false, CompareSettingsDialogViewModel.CompareSettingsMode.Export);
 
             bool? result = null;
-            Execute.OnUIThread(() => result = compareSettingsDialogViewModel.ShowDialog());
+            Execute.OnUIThread(() => result = _windowManager.ShowDialog(compareSettingsDialogViewModel));
             if (result == true)
             {
                 string exportFile = null;
@@ -375,7 +376,7 @@ namespace SpinFire.ViewModels
                     {
                         // Only ticked items are written. Sections with no ticked item are left out
                         // of the file.
-                        var settingsToExport = keyValuePair.Value.Where(a => a.IsTicked);
+                        var settingsToExport = keyValuePair.Value.Where(a => a.IsSelected);
                         if (settingsToExport.Any())
                         {
                             allSettingsDictionary.Add(keyValuePair.Key, settingsToExport.Select(a => a.Name).ToList());
@@ -393,12 +394,12 @@ namespace SpinFire.ViewModels
                 catch (Exception ex)
                 {
                     Execute.OnUIThread(() => _messageBoxManager.Show((string)WindowsApplication.Current.TryFindResource("ExportSettingsException") + Environment.NewLine + ex.Message, (string)WindowsApplication.Current.TryFindResource("Error"), 
-                        MessageBoxButton.OK, MessageBoxImage.Warning, this));
+                        MessageBoxButton.OK, MessageBoxImage.Warning, null, true));
                 }
 
                 if (exportSettings)
                 {
-                    Execute.OnUIThread(() => _messageBoxManager.Show((string)WindowsApplication.Current.TryFindResource("OverriddenSettings"), (string)WindowsApplication.Current.TryFindResource("Information"), MessageBoxButton.OK, MessageBoxImage.Information, this));
+                    Execute.OnUIThread(() => _messageBoxManager.Show((string)WindowsApplication.Current.TryFindResource("OverriddenSettings"), (string)WindowsApplication.Current.TryFindResource("Information"), MessageBoxButton.OK, MessageBoxImage.Information, null, true));
                 }
             }
         }
@@ -412,14 +413,14 @@ namespace SpinFire.ViewModels
 
             foreach (SettingsExtensions.CompareSettingsPropertyInfo compareSettings in applicationSettings)
             {
-                OptionViewModel optionViewModel = SettingsViewModel.Viewer3DSettingsViewModel.OptionViewModels.FirstOrDefault(a => a.Name == compareSettings.Name);
+                OptionViewModel optionViewModel = SettingsViewModel.Viewer3DSettingsViewModel.OptionViewModels.FirstOrDefault(a => a.OptionModel.OptionName == compareSettings.Name);
                 // An enum value that matches none of the option's choices reverts to OldValue.
                 // Names with no matching option, and option types other than enum and double, pass
                 // through unchanged.
                 if (optionViewModel is EnumOptionViewModel enumOption)
                 {
                     var mod = compareSettings.Value.ToString();
-                    if (enumOption.EnumViewModels.All(a => a.Name != mod))
+                    if (enumOption.EnumViewModels.All(a => a.Key.ToString() != mod))
                     {
                         compareSettings.Value = compareSettings.OldValue;
                     }
@@ -481,11 +482,11 @@ namespace SpinFire.ViewModels
 
         private async Task HandleMessage(SavedFileMessage message)
         {
-            if (message.SavedFilePath != null)
+            if (message.Path != null)
             {
                 // The saved file is reopened with its file settings option, without adding it to
                 // the recent files. A null path opens nothing.
-                await _eventAggregator.PublishOnUIThreadAsync(new OpenCentroFileMessage(message.SavedFilePath, addToMRU: false)
+                await _eventAggregator.PublishOnUIThreadAsync(new OpenCentroFileMessage(message.Path, addToMRU: false)
                 {
                     FileSettingsOption = message.FileSettingsOption,
                 });
@@ -545,7 +546,7 @@ namespace SpinFire.ViewModels
                 windowPlacement.ShowCmd = Settings.Default.WindowState == WindowState.Maximized ? (int)ShowWindowCommands.MAXIMIZE : (int)ShowWindowCommands.NORMAL;
                 NativeMethods.SetWindowPlacement(new WindowInteropHelper(WindowsApplication.Current.MainWindow).Handle, ref windowPlacement);
                 
-                if (WorkspaceApplication.EndUserEdition)
+                if (License.ProductState.IsLicensed)
                 {
                     _inactivityTimerManager.EnableInactivityTimer();
                 }

@@ -37,6 +37,7 @@ using SpinFire.Scripting.ViewModels;
 using SpinFire.ViewModels.Scripting;
 using SpinFire.Workspace.Messages;
 using SpinFire.Workspace.ViewModels;
+using SpinFire.Services;
 
 namespace SpinFire.ViewModels
 {
@@ -147,17 +148,17 @@ namespace SpinFire.ViewModels
 
         public void TranslationsEditor()
         {
-            var vm = new TranslationsEditorViewModel(EventAggregator, WindowManager);
+            var vm = new TranslationsEditorViewModel(_eventAggregator, _windowManager);
             // Modeless window owned by the main window; this model is notified when the editor's
             // IsActive changes.
-            ScreenViewModelUtilities.BindIsActiveProperty(vm, this.OnTranslationsEditorIsActiveChanged);
+            ScreenViewModelUtilities.BindIsActiveProperty(vm, this.OnIsTranslationsEditorOpenChanged);
 
             _windowManager.ShowWindow(vm, null, new Dictionary<string, object> { { "Owner", Application.Current.MainWindow } });
         }
 
         public void TemplatesEditor()
         {
-            var vm = new TemplatesEditorViewModel(EventAggregator, WindowManager);
+            var vm = new TemplatesEditorViewModel(_eventAggregator, _windowManager);
             // Unlike the translations editor, this one opens as a modal dialog.
             _windowManager.ShowDialog(vm, null, new Dictionary<string, object> { { "Owner", Application.Current.MainWindow } });
         }
@@ -190,12 +191,12 @@ namespace SpinFire.ViewModels
         public void New3DDocument()
         {
             // A null path list with New3D creates a new document instead of opening files.
-            this.Handle(new AddDocumentsMessage(null, AddDocumentsMessage.AddDocumentType.New3D));
+            this.Handle(new AddDocumentsMessage(null, AddDocumentsMessage.AddDocumentType.Empty3D));
         }
 
         public void AddDocument()
         {
-            this.Handle(new AddDocumentsMessage(null, AddDocumentsMessage.AddDocumentType.Add));
+            this.Handle(new AddDocumentsMessage(null, AddDocumentsMessage.AddDocumentType.FromFiles));
         }
 
         public void RemoveDocument()
@@ -205,7 +206,7 @@ namespace SpinFire.ViewModels
 
         public void CheckForUpdates()
         {
-            this.autoUpdater.CheckForUpdates(true);
+            this._updater.CheckForUpdates(true);
         }
 
         public void AboutDialog()
@@ -327,12 +328,12 @@ namespace SpinFire.ViewModels
             if (ProductState.IsLicensed)
             {
                 IdleDetectionUtilities.StartTrackingUserActivity();
-                MainWindow.EnableInactivityTimer();
+                _inactivityTimerManager.EnableInactivityTimer();
             }
             else
             {
                 IdleDetectionUtilities.EndTrackingUserActivity();
-                MainWindow.DisableInactivityTimer();
+                _inactivityTimerManager.DisableInactivityTimer();
             }
         }
 
@@ -405,7 +406,7 @@ namespace SpinFire.ViewModels
                     _messageBoxManager.Show("Not yet implemented");
                     break;
                 case QuickAccessToolBarPanelMessage.MessageType.Help:
-                    this.HelpDialog();
+                    HelpDialog();
                     break;
             }
         }
@@ -499,7 +500,7 @@ namespace SpinFire.ViewModels
 
         public void Handle(ExitMessage message)
         {
-            this.Exit();
+            Exit();
         }
 
         public void Handle(SetPanelVisibilityMessage message)
@@ -507,7 +508,7 @@ namespace SpinFire.ViewModels
             // Panel types other than Errors, Output and Console are ignored.
             switch (message.Type)
             {
-                case UpdatePanelVisibilityMessage.PanelType.Errors:
+                case UpdatePanelVisibilityMessage.PanelType.ErrorsAndWarnings:
                     this.IsErrorsAndWarningsListVisible = message.IsVisible;
                     break;
                 case UpdatePanelVisibilityMessage.PanelType.Output:
@@ -524,7 +525,7 @@ namespace SpinFire.ViewModels
             // Persist these settings so the viewer can initialize to the updated visibility
             Dictionary<UpdatePanelVisibilityMessage.PanelType, bool> PanelVisibility = new Dictionary<UpdatePanelVisibilityMessage.PanelType, bool>
             {
-                { UpdatePanelVisibilityMessage.PanelType.Errors, this.IsErrorsAndWarningsListVisible },
+                { UpdatePanelVisibilityMessage.PanelType.ErrorsAndWarnings, this.IsErrorsAndWarningsListVisible },
                 { UpdatePanelVisibilityMessage.PanelType.Output, this.IsOutputVisible },
                 { UpdatePanelVisibilityMessage.PanelType.Console, this.IsConsoleVisible },
             };
@@ -542,11 +543,11 @@ namespace SpinFire.ViewModels
         {
             if (message.Enable)
             {
-                this.MainWindow.EnableInactivityTimer();
+                this._inactivityTimerManager.EnableInactivityTimer();
             }
             else
             {
-                this.MainWindow.DisableInactivityTimer();
+                this._inactivityTimerManager.DisableInactivityTimer();
             }
         }
 
@@ -602,7 +603,7 @@ namespace SpinFire.ViewModels
 
         public void Handle(ScriptRemovedMessage message)
         {
-            this.PythonNETConsoleContainerViewModel.RemoveScript(message.ScriptPath);
+            this.HomeScriptingViewModel.RemoveScript(message.ScriptPath);
 
             var viewModels = this.WorkspaceViewModel.Items.OfType<ViewerViewModel>();
             foreach (var viewModel in viewModels)
@@ -615,7 +616,7 @@ namespace SpinFire.ViewModels
 
         public void Handle(ScriptAddedMessage message)
         {
-            this.PythonNETConsoleContainerViewModel.AddExistingScript(message.ScriptPath);
+            this.HomeScriptingViewModel.AddExistingScript(message.ScriptPath);
 
             var viewModels = this.WorkspaceViewModel.Items.OfType<ViewerViewModel>();
             foreach (var viewModel in viewModels)
@@ -628,7 +629,7 @@ namespace SpinFire.ViewModels
 
         public void Handle(LoadWithPresetMessage message)
         {
-            this.SettingsViewModel.ImportersViewModel.SetPerformanceOnLoadFile(message.ImportModel, message.Mode, resetSettingsAfterLoad: false);
+            this.SettingsViewModel.ImportersViewModel.SetPerformanceOnLoadFile(message.ImportModel, message.Mode, saveSettings: false);
         }
 
         public void Handle(ReloadSettingsAfterLoadMessage message)
@@ -691,7 +692,7 @@ namespace SpinFire.ViewModels
 
         public void SaveMonolithicFile()
         {
-            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.MonolithicSave));
+            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveMonolithicFile));
         }
 
         public void SaveAsFile()
@@ -701,12 +702,12 @@ namespace SpinFire.ViewModels
 
         public void SaveACopyFile()
         {
-            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveCopy));
+            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveACopy));
         }
 
         public void SaveLocalCopy()
         {
-            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveCopy));
+            _eventAggregator.PublishOnUIThread(new SaveFileMessage(SaveFileMessage.SaveType.SaveACopy));
         }
 
         /// <summary>
@@ -728,7 +729,7 @@ namespace SpinFire.ViewModels
                     Application.Current.TryFindResource(Constants.SuccessTextKey).ToString() :
                     Application.Current.TryFindResource(Constants.ErrorTextKey).ToString();
 
-                _eventAggregator.PublishOnUIThread(new SetMessageMessage(response.Message, SetMessageMessage.MessageTypes.Information));
+                _eventAggregator.PublishOnUIThread(new ProcessingMessageMessage(response.Message));
 
                 _messageBoxManager.Show(response.Message, caption, MessageBoxButton.OK, response.Success ? MessageBoxImage.Information : MessageBoxImage.Error);
 
@@ -767,10 +768,10 @@ namespace SpinFire.ViewModels
 
             // CreateDirectory does nothing if the folder already exists, so repeated saves reuse
             // the same temp folder.
-            var tempPath = Path.Combine(UserSettingsUtilities.GetUserSettingsPath("mysf"), "temp");
+            var tempPath = Path.Combine(Path.Combine(ApplicationProperties.LocalApplicationDataPath, "mysf"), "temp");
             Directory.CreateDirectory(tempPath);
 
-            _eventAggregator.PublishOnUIThread(new BusyMessage(Constants.BusyMessageAccessCentro, true));
+            _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource(Constants.BusyMessageAccessCentro)}..."));
 
             // Both halves of the name come from resourceVersionKey, so a key "abc" gives the file
             // "abc_abc" in the temp folder.
@@ -786,10 +787,10 @@ namespace SpinFire.ViewModels
                 if (result.Success)
                 {
                     // Create a monolithic file aside from the current working dataModel
-                    var dataModel = viewerViewModel.DataModel;
+                    var dataModel = viewerViewModel;
                     var caption = Application.Current.TryFindResource(Constants.SuccessTextKey).ToString();
 
-                    result = await this.SaveToFileAsync(dataModel, viewerViewModel.Model, filePath);
+                    result = await this.SaveToFileAsync(dataModel, filePath);
                     if (result.Success)
                     {
                         result = await this.SaveToCloudAsync(filePath, shareLink);
@@ -801,7 +802,7 @@ namespace SpinFire.ViewModels
                     }
 
                     // Make the Save to Centro balloons disappear prior to the completion dialog
-                    _eventAggregator.PublishOnUIThread(new BusyMessage());
+                    _eventAggregator.PublishOnUIThread(new ProcessingFinishedMessage());
                     this.MainWindow.Activate();
                     _messageBoxManager.Show(result.Message, caption, MessageBoxButton.OK, result.Success ? MessageBoxImage.Information : MessageBoxImage.Error);
 
@@ -812,11 +813,11 @@ namespace SpinFire.ViewModels
                 }
 
                 // The temp folder is emptied whether or not the save and upload succeeded.
-                FileUtilities.PurgeDirectory(tempPath);
+                DirectoryUtilities.Delete(tempPath);
             }
 
             // End the Save To Centro balloon processing
-            _eventAggregator.PublishOnUIThread(new BusyMessage());
+            _eventAggregator.PublishOnUIThread(new ProcessingFinishedMessage());
 
             return result;
         }
@@ -854,13 +855,13 @@ namespace SpinFire.ViewModels
             catch (Exception exception)
             {
                 result.Message = exception.Message;
-                Logger.LogException(exception);
+                LogUtilities.AppendErrorLogToFile(exception);
             }
             finally
             {
                 // The busy state is cleared on every path, including success, before the caller
                 // goes on to save and upload.
-                _eventAggregator.PublishOnUIThread(new BusyMessage());
+                _eventAggregator.PublishOnUIThread(new ProcessingFinishedMessage());
             }
 
             return result;

@@ -41,6 +41,7 @@ using SpinFire.Utilities;
 using SpinFire.ViewModels.QuickAccessToolBar;
 using SpinFire.ViewModels.Scripting;
 using SpinFire.Workspace.Messages;
+using SpinFire.Workspace.Managers;
 using SpinFire.Workspace.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -149,7 +150,7 @@ namespace SpinFire.ViewModels
         {
             InitializeStaticComponents();
             
-            _inactivityTimerManager = new InactivityTimerManager(events, disableScreenSaver: true, onInactivity: OnInactivityAsync);
+            _inactivityTimerManager = new InactivityTimerManager(events, isDisabled: true, onTimedOutAction: () => { OnInactivity(); return System.Threading.Tasks.Task.CompletedTask; });
             this._windowManager = windowManager;
             this._messageBoxManager = messageBoxManager;
             this._telemetryDisclaimerManager = telemetryDisclaimerManager;
@@ -181,7 +182,7 @@ namespace SpinFire.ViewModels
 
             SpinFire.Common.Utilities.StampUtilities.CheckStampsSettings();
 
-            var mainScriptContextManager = new MainScriptContextManager(windowManager);
+            var mainScriptContextManager = new MainScriptContextManager((IScriptWindowManager)windowManager);
             #region MinimizableWindowsHandler Init
 
             _minimizableWindowsHandler = new MinimizableWindowsHandler();
@@ -298,9 +299,9 @@ namespace SpinFire.ViewModels
             // Any cloud session left from an earlier run is logged out at startup, and the local
             // login state is cleared to match. This is skipped when the session manager reports
             // offline.
-            using (var q = new CentroSessionManager())
+            using (var q = new Centro.Managers.CentroManager())
             {
-                if (!q._isOffline)
+                if (q.InitializationErrorData.IsEmpty)
                 {
                     q.Logout(out var message, out var error, true);
                     this.LoggedUserName = null;
@@ -352,7 +353,7 @@ namespace SpinFire.ViewModels
         }
         private void NotifySettingsDataLoaded()
         {
-            messageBoxManager.Show(Application.Current.MainWindow, Application.Current.TryFindResource("ConfigurationDataLoaded").ToString(), System.Reflection.Assembly.GetExecutingAssembly().GetName().Name, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            _messageBoxManager.Show(Application.Current.MainWindow, Application.Current.TryFindResource("ConfigurationDataLoaded").ToString(), System.Reflection.Assembly.GetExecutingAssembly().GetName().Name, MessageBoxButton.OK, MessageBoxImage.Asterisk);
         }
 
         private void SetKeyboardFocusToViewer()

@@ -25,6 +25,7 @@ using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Options.Messages;
 using SpinFire.Workspace.Messages;
 using SpinFire.Workspace.ViewModels;
+using SpinFire.Views;
 using MessageBox = SpinFire.Controls.MessageBox;
 
 using System;
@@ -98,7 +99,7 @@ namespace SpinFire.ViewModels
                     {
                         // The current preset is the fallback when the prompt is disabled or not
                         // confirmed.
-                        PerformanceMode? currentPreset = WorkspaceViewModel.GetCurrentPreset();
+                        PerformanceMode? currentPreset = (PerformanceMode?)WorkspaceViewModel.GetCurrentPreset();
 
                         PerformanceMode? performanceMode = currentPreset;
                         if (ApplicationSettings.Default.ShowPresetsPrompt)
@@ -108,7 +109,7 @@ namespace SpinFire.ViewModels
                             bool? newPreset = false;
                             await Execute.OnUIThreadAsync(() =>
                             {
-                                MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
+                                Window mainWindow = Application.Current.MainWindow;
 
                                 ImporterPresetPerformanceModeModalView importerPresetPerformanceModeModalView = new ImporterPresetPerformanceModeModalView
                                 {
@@ -161,7 +162,7 @@ namespace SpinFire.ViewModels
                         // Custom options are sent only when Custom was chosen and a single preset
                         // model exists; they come from that model's own options.
                         customOptions = filePerformanceMode == OpenFileMessage.PerformanceMode.Custom && isPresetApplicable
-                            ? importModelPreset.OptionsModel.GetOptions().Select(p => (OptionModelData) p).ToList()
+                            ? importModelPreset.OptionsModel.GetOptions().Select(p => p.GetOptionData()).ToList()
                             : null;
                     }
 
@@ -171,7 +172,7 @@ namespace SpinFire.ViewModels
                     {
                         if (!passthruFiles.Contains(file))
                         {
-                            _eventAggregator.PublishOnUIThread(new OpenFileMessage(file, performanceMode: filePerformanceMode, customOptions: customOptions));
+                            _eventAggregator.PublishOnUIThread(new OpenFileMessage(file, presetMode: filePerformanceMode, optionsData: customOptions));
                         }
                         else
                         {
@@ -185,7 +186,7 @@ namespace SpinFire.ViewModels
         async void ClosingCommand(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Counted before OnClosingAsync runs, so items it closes still count as present.
-            bool hasWorkspaceItems = WorkspaceItems.Count != 0;
+            bool hasWorkspaceItems = WorkspaceViewModel.Items.Count != 0;
 
             // Cancel must be set before the first await, because the Closing event reads it as
             // soon as the handler returns at that await.
@@ -203,7 +204,7 @@ namespace SpinFire.ViewModels
             var viewerViewModel = await WorkspaceViewModel.HandleAsync(new OpenFileMessage(fileName), true);
 
             // A null viewer yields the default status and a null Id rather than throwing.
-            return new OpenFileResult(viewerViewModel?.OpenFileStatus ?? default(OpenFileStatus), viewerViewModel?.Id);
+            return new OpenFileResult(viewerViewModel?.OpenFileStatus ?? default(OpenFileStatus), viewerViewModel?.SceneId);
         }
 
         async Task HandleSavedFileMessageAsync(SavedFileMessage message)
@@ -215,7 +216,7 @@ namespace SpinFire.ViewModels
         {
             // Started and finished messages bracket the reset so the processing indicator covers
             // the whole background run.
-            _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage(string.Format("{0}...", Application.Current.TryFindResource("ResettingAllSettings"))));
+            _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage(string.Format("{0}...", Application.Current.TryFindResource("ResettingAllSettings")), false));
             // LongRunning gives the reset its own thread, so it does not block the UI or take a
             // pool thread for its whole run.
             await Task.Factory.StartNew(ResetAllSettings, TaskCreationOptions.LongRunning);
