@@ -103,7 +103,7 @@ namespace SpinFire.Graphics.Models.Markups
                         return PointAt(corner);
                     }).ToArray();
                     faces.Add(4);
-                    faces.AddRange(side == 1 ? corners : corners.Reverse());
+                    faces.AddRange(side == 1 ? corners : Enumerable.Reverse(corners));
                 }
             }
 

@@ -677,7 +677,7 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
 
             // faceMaterial stays null for other style types, but isFrontFaceVisible is then false,
             // so the right side of the condition is never evaluated.
-            if (!isFrontFaceVisible || !faceMaterial.ShowDiffuseColor(out var rgbaColor))
+            if (!isFrontFaceVisible || !faceMaterial.ShowDiffuseColor(out HPS.RGBAColor rgbaColor))
                 return null;
 
             return ColorUtilities.ColorFromRGBAColor(rgbaColor);
