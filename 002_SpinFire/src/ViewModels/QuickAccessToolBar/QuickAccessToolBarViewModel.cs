@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using SpinFire.Common.Controls.Controls;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Properties;
