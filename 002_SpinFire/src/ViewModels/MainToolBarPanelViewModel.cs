@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 using Caliburn.Micro;
-using SpinFire.Common.Collections;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Utilities;
 using SpinFire.Messages;

@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using SpinFire.Common.Controls.Controls;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Properties;
