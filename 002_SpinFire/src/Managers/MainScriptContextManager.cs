@@ -1,4 +1,5 @@
 using SpinFire.Common.Models;
+using SpinFire.Graphics.Models.PlaneModel;
 using static SpinFire.Graphics.Models.PlaneModel;
 using static SpinFire.Graphics.Models.PlaneModel;
 using SpinFire.Graphics.Models.Sectioning;

@@ -1,3 +1,4 @@
+using ScriptsLibrary.CSharpScripts.Units;
 using SpinFire.Common.Utilities;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models;
