@@ -1,5 +1,4 @@
 using SpinFire.Common.Models;
-using SpinFire.Graphics.Models.PlaneModel;
 using static SpinFire.Graphics.Models.PlaneModel;
 using static SpinFire.Graphics.Models.PlaneModel;
 using SpinFire.Graphics.Models.Sectioning;

@@ -17,7 +17,6 @@ using SpinFire.Geometry.Utilities;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.PlaneModel;
 using static SpinFire.Graphics.Models.PlaneModel;
 using static SpinFire.Graphics.Models.PlaneModel;
 using SpinFire.Graphics.Models.PlaneModel.ActionResultProcessors;

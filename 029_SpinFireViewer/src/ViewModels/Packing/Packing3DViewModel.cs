@@ -13,7 +13,6 @@ using SpinFire.Common.Utilities;
 using SpinFire.Common.ViewModels;
 using SpinFire.Controls.MessageBox;
 using SpinFire.Geometry.Algorithms.Packing3D;
-using SpinFire.Geometry.Algorithms.Packing3D.StackPacking;
 using static SpinFire.Geometry.Algorithms.Packing3D.StackPacking;
 using static SpinFire.Geometry.Algorithms.Packing3D.StackPacking;
 using SpinFire.Graphics.Interfaces;
