@@ -1,4 +1,3 @@
-using ScriptsLibrary.CSharpScripts.Units;
 using SpinFire.Common.Utilities;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models;
