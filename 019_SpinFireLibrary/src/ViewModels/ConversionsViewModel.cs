@@ -8,7 +8,7 @@ using Caliburn.Micro;
 using SpinFire.Common.Messages;
 using SpinFire.Controls.Utilities;
 using SpinFire.Graphics;
-using SpinFire.Graphics.Models.Export;
+using ExportModel = SpinFire.Graphics.Models.Export.ExportModel;
 using SpinFire.Graphics.Models.Import;
 using SpinFire.IO.Utilities;
 using SpinFire.Library.Messages;
