@@ -23,6 +23,9 @@ namespace Caliburn.Micro
 
         private readonly Dictionary<object, object> views = new Dictionary<object, object>();
 
+        /// <summary>The attached views by context.</summary>
+        protected IDictionary<object, object> Views => views;
+
         /// <summary>Remembers the view under the context; OnViewLoaded follows once a WPF view has loaded.</summary>
         void IViewAware.AttachView(object view, object context)
         {
