@@ -426,16 +426,17 @@ namespace SpinFire.Graphics
 
         #region Canvas updates
 
-        private void UpdateCanvas(Window.UpdateType updateType, bool synchronous)
+        private bool UpdateCanvas(Window.UpdateType updateType, bool synchronous)
         {
             HpsCanvasModel canvas = ViewControl?.Canvas;
             if (!updateGraphicsViewEnabled || canvas == null)
-                return;
+                return false;
 
             if (synchronous)
                 canvas.UpdateWithNotifier(updateType).Wait();
             else
                 canvas.Update(updateType);
+            return true;
         }
 
         public void UpdateCanvas() => UpdateCanvas(Window.UpdateType.Default, false);
@@ -446,7 +447,7 @@ namespace SpinFire.Graphics
 
         public void CompleteUpdateCanvas() => UpdateCanvas(Window.UpdateType.Complete, false);
 
-        public void SynchronousUpdateCanvas() => UpdateCanvas(Window.UpdateType.Default, true);
+        public bool SynchronousUpdateCanvas() => UpdateCanvas(Window.UpdateType.Default, true);
 
         public void SynchronousRefreshUpdateCanvas() => UpdateCanvas(Window.UpdateType.Refresh, true);
 
