@@ -366,7 +366,8 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         /// <param name="isAutoComplete">Indicates if using auto complete or not</param>
         /// <param name="interactiveCanvas">Interactive canvas reference</param>
         /// <param name="highlightingSegmentKey">Unique help segment key.</param>
-        public SelectedEdgeModel(TInteractiveCanvas interactiveCanvas, SegmentKey highlightingSegmentKey, bool isSelectAsNeighborEdge = false, bool isAutoComplete = false, bool isCoplanar = false, List<Point> visitedPoints = null) : base(interactiveCanvas, highlightingSegmentKey)
+        public SelectedEdgeModel(TInteractiveCanvas interactiveCanvas, SegmentKey highlightingSegmentKey, bool isSelectAsNeighborEdge = false, bool isAutoComplete = false, bool isCoplanar = false, List<Point> visitedPoints = null,
+            bool disableSurfaceHighlight = false, bool inAssemblies = true, bool inSubAssemblies = true) : base(interactiveCanvas, highlightingSegmentKey)
         {
             // If auto-complete is true, visitedPoints must be passed in, since Select adds to it.
             _isAutoComplete = isAutoComplete;

@@ -37,7 +37,8 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
 
         #region Constructors
 
-        public SelectedSequenceOfEdgeModel(TInteractiveCanvas interactiveCanvas, SegmentKey highlightingSegmentKey, bool isSelectAsNeighborEdge = false, bool isAutoComplete = false, bool isCoplanar = false, bool isAutoClose = false)
+        public SelectedSequenceOfEdgeModel(TInteractiveCanvas interactiveCanvas, SegmentKey highlightingSegmentKey, bool isSelectAsNeighborEdge = false, bool isAutoComplete = false, bool isCoplanar = false, bool isAutoClose = false,
+            bool inAssemblies = true, bool inSubAssemblies = true, bool drawReversePath = false, bool drawPreviewLines = false)
             : base(interactiveCanvas, highlightingSegmentKey)
         {
             
