@@ -33,7 +33,8 @@ namespace SpinFire.Graphics.Utilities
             SolidDiamond,
             SolidBox,
             SolidTriangleLeft,
-            SolidTriangleRight
+            SolidTriangleRight,
+            PolyMarker
         }
 
         /// <summary>
@@ -82,6 +83,9 @@ namespace SpinFire.Graphics.Utilities
             // Define solid triangle right glyph
             toBeDefinedGlyphkit = GlyphKit.GetDefault(HPS.Glyph.Default.SolidTriangleRightV);
             portfolioKey.DefineGlyph(GlyphUtilities.Glyph.SolidTriangleRight.GetName(), toBeDefinedGlyphkit);
+
+            // Define poly marker glyph (the marks put on picked points, a circle)
+            portfolioKey.DefineGlyph(GlyphUtilities.Glyph.PolyMarker.GetName(), GlyphKit.GetDefault(HPS.Glyph.Default.Circle));
         }
 
         /// <summary>

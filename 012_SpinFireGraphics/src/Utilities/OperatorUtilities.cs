@@ -19,7 +19,7 @@ namespace SpinFire.Graphics.Utilities
     /// The picking core the operators share: selects geometry, markups, section planes and assembly items
     /// under a window point and maps the keys found to the models that own them.
     /// </summary>
-    public static class OperatorUtilities
+    public static partial class OperatorUtilities
     {
         /// <summary>Pixels, as a fraction of the window, within which an edge or point under the cursor is picked.</summary>
         public const float SelectionProximity = 0.02f;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-
+using SpinFire.IO.Data.Markups;
 using Caliburn.Micro;
 
 using HPS;
