@@ -1,3 +1,4 @@
+using ScriptsLibrary.CSharpScripts.Units;
 using SpinFire.Common.Utilities;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models;
@@ -166,6 +167,7 @@ namespace SpinFire.UI.Graphics.Models.PartPropertiesCharts
         {
             await Task.Run(() =>
             {
+                UnitsConverter.Graphics3DModel = part.Graphics3DModel;
                 double volume = part.Volume;
                 Volume = volume;
                 // The raw values are stored with the current culture's double.ToString(), so the
