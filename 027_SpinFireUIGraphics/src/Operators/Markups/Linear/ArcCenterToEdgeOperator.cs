@@ -70,7 +70,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             EdgeUtilities.HasCircleEquation(arcCenter, edge, out _, out Point3D[] circlePoints);
             var nearestEdgePoint = EdgeUtilities.NearestPointOnCircle(circlePoints, arcCenter);
             // The nearest sampled point is then refined against the real edge points.
-            Point nearestPoint = OperatorUtilities.GetAccurateCircleEdge(nearestEdgePoint.AsPoint(), edge);
+            Point nearestPoint = OperatorUtilities.GetAccurateCircleEdge(nearestEdgePoint.ToHpsPoint(), edge);
             var directionVector = arcCenter.DirectionTo(arcEdge.Centroid().ToPoint3D());
             // The point on the edge nearest the refined point is passed alongside the sampled
             // nearest point when the markup is built.
