@@ -31,6 +31,7 @@ namespace SpinFire.Graphics.Models.Views.Serialization
             CurvatureAnalysis,
 
             Packing3D,
+            Double,
         }
 
         /// <summary>

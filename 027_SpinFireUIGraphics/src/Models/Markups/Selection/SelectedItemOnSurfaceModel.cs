@@ -15,7 +15,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
     /// <summary>
     ///     SelectedItemOnSurfaceModel class
     /// </summary>
-    public class SelectedItemOnSurfaceModel : SelectedSingleItemModel<Interactive3DCanvas, Interactive3DView>
+    public partial class SelectedItemOnSurfaceModel : SelectedSingleItemModel<Interactive3DCanvas, Interactive3DView>
     {
         #region Private Members
 

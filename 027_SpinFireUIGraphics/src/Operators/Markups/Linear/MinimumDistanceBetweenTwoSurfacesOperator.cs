@@ -1,4 +1,5 @@
 using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Utilities;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.LinearAlgebra.Primitives;
@@ -75,14 +76,14 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 			int[] secondSurfaceFaces;
 			shellKey2.ShowFacelist(out secondSurfaceFaces);
 
-			var firstSurfaceTriangles = new TriangleList(shellMatrix1.ToMatrix().Transform(firstSurfacePoints.ToPoint3Ds()),
+			var firstSurfaceTriangles = new BRepData(MatrixConversions.ToMatrix4x4D(shellMatrix1).Transform(firstSurfacePoints.ToPoint3Ds()),
 				firstSurfaceFaces);
-			var secondSurfaceTriangles = new TriangleList(shellMatrix2.ToMatrix().Transform(secondSurfacePoints.ToPoint3Ds()),
+			var secondSurfaceTriangles = new BRepData(MatrixConversions.ToMatrix4x4D(shellMatrix2).Transform(secondSurfacePoints.ToPoint3Ds()),
 				secondSurfaceFaces);
 
 			// This search works on the triangle meshes, so the closest points found lie on facets.
-			MeshUtilities.FindClosestPointBetweenTwoMeshesWithoutGaps(firstSurfaceTriangles, secondSurfaceTriangles, out double distance,
-				out Point3D firstSurfacePoint, out Point3D secondSurfacePoint);
+			Math3DUtilities.MinimumDistanceBetweenBreps(firstSurfaceTriangles, secondSurfaceTriangles, out double distance,
+				out Point3D firstSurfacePoint, out Point3D secondSurfacePoint, default);
 
 			HpsPoint[] pointsArr =
 			{
