@@ -145,10 +145,9 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
             this._selectedEdgesModel = new SelectedSequenceOfEdgeModel<TInteractiveCanvas, TInteractiveView>(
                 interactiveCanvas,
                 HighlightingSegmentKey,
-                inAssemblies: true,
-                inSubAssemblies: true,
-                drawReversePath: drawProjectionLine,
-                drawPreviewLines: true);
+                isSelectAsNeighborEdge: true,
+                isAutoClose: true,
+                isAutoComplete: drawProjectionLine);
 
             // Double-click does not finish this operator, so a double-click cannot end the edge
             // sequence early.
