@@ -50,3 +50,19 @@ namespace SpinFire.UI.Graphics.Operators.Markups
             selectionItemMatrix ?? MatrixKit.GetDefault();
     }
 }
+
+namespace SpinFire.UI.Graphics.Operators.Markups
+{
+    /// <summary>Tells edge shapes apart from their points.</summary>
+    public static class EdgeTypeIs
+    {
+        /// <summary>True when every point lies on the line from the first point to the last (within 1e-6).</summary>
+        public static bool IsStraight(Point3D[] points)
+        {
+            if (points.Length < 2)
+                return false;
+            Vector3D direction = (points[points.Length - 1] - points[0]).Normalize();
+            return points.All(p => (p - points[0]).Cross(direction).Length() < 1e-6);
+        }
+    }
+}

@@ -141,7 +141,7 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
                 // straight-edge menu, and any other curve gets the generic edge menu. The radius
                 // check comes first, so an arc is never tested for straightness.
                 m_contextMenu.ResourceName = hasRadius ? "SmartArcDimensionContextMenu" :
-                    EdgeTypeIs.IsStraight([.. edgePoints.ToPoint3D()]) ? "SmartStraightEdgeDimensionContextMenu" : "SmartEdgeDimensionContextMenu";
+                    EdgeTypeIs.IsStraight([.. edgePoints.ToPoint3Ds()]) ? "SmartStraightEdgeDimensionContextMenu" : "SmartEdgeDimensionContextMenu";
                 return;
             }
             else
@@ -275,7 +275,7 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
                     m_firstEdgeSelection.EllipticalArcRadii!.Value.SemiMinorAxisLength * 2 * selectionData.Scale, true);
             }
         }
-        else if (EdgeTypeIs.IsStraight([.. edgePoints.ToPoint3D()]))
+        else if (EdgeTypeIs.IsStraight([.. edgePoints.ToPoint3Ds()]))
         {
             // A straight edge is measured as the chord from its first point to its last point. Any
             // points in between are ignored.
