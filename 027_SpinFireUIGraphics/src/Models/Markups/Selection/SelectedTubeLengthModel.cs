@@ -31,7 +31,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
     /// with autocomplete on, it previews the rest of the path as a dashed line built from the
     /// visible bodies and meshes.
     /// </summary>
-    public class SelectedTubeLengthModel : SelectedSequenceOfArcModel
+    public partial class SelectedTubeLengthModel : SelectedSequenceOfArcModel
     {
         /// <summary>
         /// One section per pair of consecutive points, so three points give two sections; zero or
@@ -106,7 +106,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
             cancellationToken.ThrowIfCancellationRequested();
 
             _autoCompleteSequenceOfArcData = SequenceOfArcData.CreateSmoothUsingPolyLines(
-                new PolyPoint(highlightPoints.Select(h => h.ThreeDimensional()), triangleStripLengths),
+                new PolyPoint(highlightPoints.Select(h => h.ToPoint3D()), triangleStripLengths),
                 cancellationToken, (value) => _events.PublishOnUIThread(new ProcessingValueMessage(value)));
         }
         private async Task AddTubeAutocomplete(AssemblyItemModel topAssemblyItemModel)
@@ -236,7 +236,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
             if (_isAutoCompleteEnabled && _unselectedSequenceOfArcPoints != null)
             {
                 var lineModel = new LineModel(_previewMarkersSegmentKey);
-                lineModel.DrawLine(_unselectedSequenceOfArcPoints.Select(a => a.Point).Select(point => SpinFireAPIExtensions.Convert(point)).ToArray());
+                lineModel.DrawLine(_unselectedSequenceOfArcPoints.Select(a => a.Point).Select(point => point.ToHpsPoint()).ToArray());
                 lineModel.SetLineColor(Viewer3DSettings.Default.EdgeColor);
                 lineModel.SetDashed(true);
 
@@ -262,6 +262,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         public override void Reset()
         {
             base.Reset();
+            _selectedArcPoints.Clear();
             _autoCompleteSequenceOfArcData = null;
             _unselectedSequenceOfArcPoints = null;
             // An empty list rather than null, so TubeSectionCount and GenerateSelectedTubeSections
