@@ -18,7 +18,7 @@ public class EditingTextBoxStyleSelector : StyleSelector
         // Order matters only if a view model matches more than one check; the first match wins.
         if (item is AssemblyItemViewModel)
             return AssemblyItemEditingTextBoxStyle;
-        else if (item is ViewItemViewModel || item is SheetItemViewModel)
+        else if (item is SpinFire.Viewer.ViewModels.Drawing.ViewItemViewModel || item is SheetItemViewModel)
             return DrawingItemEditingTextBoxStyle;
         else if (item is CoordinateSystemItemViewModel && item is not GlobalCoordinatesItemViewModel)
             return CoordinateSystemTextBoxStyle;

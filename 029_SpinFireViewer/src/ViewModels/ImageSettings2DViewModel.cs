@@ -74,21 +74,21 @@ namespace SpinFire.Viewer.ViewModels
                               ShowScaleBar &&
                               ShowGrid &&
                               ShowRulers &&
-                              NotesDisplayMode == DisplayModeOptionModel.DisplayMode.Body &&
-                              DimensionsDisplayMode == DisplayModeOptionModel.DisplayMode.Body;
-                var allBodyMarkups = ShapesDisplayMode == DisplayModeOptionModel.DisplayMode.Body &&
-                                     StampsDisplayMode == DisplayModeOptionModel.DisplayMode.Body;
+                              NotesDisplayMode == DisplayModeOptionModel.DisplayMode.All &&
+                              DimensionsDisplayMode == DisplayModeOptionModel.DisplayMode.All;
+                var allBodyMarkups = ShapesDisplayMode == DisplayModeOptionModel.DisplayMode.All &&
+                                     StampsDisplayMode == DisplayModeOptionModel.DisplayMode.All;
                 if(allTrue && allBodyMarkups)
                     return true;
 
                 var allFalse = !UseBackground &&
-                               NotesDisplayMode == DisplayModeOptionModel.DisplayMode.Hidden &&
-                               DimensionsDisplayMode == DisplayModeOptionModel.DisplayMode.Hidden &&
+                               NotesDisplayMode == DisplayModeOptionModel.DisplayMode.None &&
+                               DimensionsDisplayMode == DisplayModeOptionModel.DisplayMode.None &&
                                !ShowScaleBar &&
                                !ShowGrid &&
                                !ShowRulers;
-                bool allHiddenMarkups = ShapesDisplayMode == DisplayModeOptionModel.DisplayMode.Hidden &&
-                                        StampsDisplayMode == DisplayModeOptionModel.DisplayMode.Hidden;
+                bool allHiddenMarkups = ShapesDisplayMode == DisplayModeOptionModel.DisplayMode.None &&
+                                        StampsDisplayMode == DisplayModeOptionModel.DisplayMode.None;
                 if(allFalse && allHiddenMarkups)
                     return false;
 
@@ -106,7 +106,7 @@ namespace SpinFire.Viewer.ViewModels
             base.SetAllImageProperties(value);
             // Shapes and stamps follow the same rule as notes and dimensions in the base: true
             // maps to Body, false to Hidden.
-            DisplayModeOptionModel.DisplayMode mode = value ? DisplayModeOptionModel.DisplayMode.Body : DisplayModeOptionModel.DisplayMode.Hidden;
+            DisplayModeOptionModel.DisplayMode mode = value ? DisplayModeOptionModel.DisplayMode.All : DisplayModeOptionModel.DisplayMode.None;
             ShapesDisplayMode = mode;
             StampsDisplayMode = mode;
         }

@@ -131,23 +131,23 @@ namespace SpinFire.Viewer.ViewModels
             // True only when every base and 3D item is shown, false only when all are hidden. Any
             // mix gives null, the indeterminate state of a tri-state checkbox.
             var markupGroupsAreChecked = UseBackground && ShowScaleBar && ShowGrid && ShowRulers &&
-                                         NotesDisplayMode == DisplayModeOptionModel.DisplayMode.Shown &&
-                                         DimensionsDisplayMode == DisplayModeOptionModel.DisplayMode.Shown;
+                                         NotesDisplayMode == DisplayModeOptionModel.DisplayMode.All &&
+                                         DimensionsDisplayMode == DisplayModeOptionModel.DisplayMode.All;
 
             var markupItemsAreChecked = ShowAxisTriad && ShowNavigationCube && ShowViewLabels &&
-                                        CoordinateSystemsDisplayMode == DisplayModeOptionModel.DisplayMode.Shown &&
-                                        AnnotationsDisplayMode == DisplayModeOptionModel.DisplayMode.Shown;
+                                        CoordinateSystemsDisplayMode == DisplayModeOptionModel.DisplayMode.All &&
+                                        AnnotationsDisplayMode == DisplayModeOptionModel.DisplayMode.All;
 
             var allMarkupsAreChecked = markupGroupsAreChecked && markupItemsAreChecked;
 
             var markupGroupsAreUnchecked = !UseBackground &&
-                                           NotesDisplayMode == DisplayModeOptionModel.DisplayMode.Hidden &&
-                                           DimensionsDisplayMode == DisplayModeOptionModel.DisplayMode.Hidden &&
+                                           NotesDisplayMode == DisplayModeOptionModel.DisplayMode.None &&
+                                           DimensionsDisplayMode == DisplayModeOptionModel.DisplayMode.None &&
                                            !ShowScaleBar && !ShowGrid && !ShowRulers;
 
             var markupItemsAreUnchecked = !ShowAxisTriad && !ShowNavigationCube && !ShowViewLabels &&
-                                          CoordinateSystemsDisplayMode == DisplayModeOptionModel.DisplayMode.Hidden &&
-                                          AnnotationsDisplayMode == DisplayModeOptionModel.DisplayMode.Hidden;
+                                          CoordinateSystemsDisplayMode == DisplayModeOptionModel.DisplayMode.None &&
+                                          AnnotationsDisplayMode == DisplayModeOptionModel.DisplayMode.None;
 
             var allMarkupsAreUnchecked = markupGroupsAreUnchecked && markupItemsAreUnchecked;
 
@@ -172,7 +172,7 @@ namespace SpinFire.Viewer.ViewModels
 
          // Each assignment below goes through its property setter, so every item that changes
          // calls ApplySettings once.
-         var displayMode = value ? DisplayModeOptionModel.DisplayMode.Shown : DisplayModeOptionModel.DisplayMode.Hidden;
+         var displayMode = value ? DisplayModeOptionModel.DisplayMode.All : DisplayModeOptionModel.DisplayMode.None;
          CoordinateSystemsDisplayMode = displayMode;
          AnnotationsDisplayMode = displayMode;
          ShowAxisTriad = value;
@@ -259,11 +259,11 @@ namespace SpinFire.Viewer.ViewModels
 
          // Any display mode other than Shown or Hidden leaves the annotations browser's enabled
          // state unchanged.
-         if(AnnotationsDisplayMode == DisplayModeOptionModel.DisplayMode.Shown)
+         if(AnnotationsDisplayMode == DisplayModeOptionModel.DisplayMode.All)
          {
             _document3DBrowserViewModel.Browser3DAnnotationsViewModel.IsEnabled = true;
          }
-         else if(AnnotationsDisplayMode == DisplayModeOptionModel.DisplayMode.Hidden)
+         else if(AnnotationsDisplayMode == DisplayModeOptionModel.DisplayMode.None)
          {
             _document3DBrowserViewModel.Browser3DAnnotationsViewModel.IsEnabled = false;
          }
@@ -287,7 +287,7 @@ namespace SpinFire.Viewer.ViewModels
             // background, or for a single view whose layout is not Single. The result is kept so
             // that restore can reselect the view.
             _hideSelectedViewFrame =
-               _showingMultipleViews && !UseBackground || !_showingMultipleViews && _graphics3DModel.SelectedLayoutType != LayoutViewModel.LayoutType.Single;
+               _showingMultipleViews && !UseBackground || !_showingMultipleViews && _graphics3DModel.SelectedLayoutType != SpinFire.IO.Data.Layouts.LayoutType.Single;
 
             if(_hideSelectedViewFrame)
                _graphics3DModel.SelectedGraphics3DView.Deselect();
@@ -337,7 +337,7 @@ namespace SpinFire.Viewer.ViewModels
          // Only these three are forced off. Annotations and view labels keep their values.
          ShowAxisTriad = false;
          ShowNavigationCube = false;
-         CoordinateSystemsDisplayMode = DisplayModeOptionModel.DisplayMode.Hidden;
+         CoordinateSystemsDisplayMode = DisplayModeOptionModel.DisplayMode.None;
       }
 
       public ImageSettings3DViewModel(GraphicsView graphicsView,

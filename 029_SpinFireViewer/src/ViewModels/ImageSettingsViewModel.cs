@@ -325,15 +325,15 @@ namespace SpinFire.Viewer.ViewModels
 		{
 			// A null check state maps to NotApplicable, the inverse of
 			// GetCheckedFromDisplaySelection.
-			if (isChecked == null) { return DisplayModeOptionModel.DisplayMode.NotApplicable; }
-			if (isChecked == false) { return DisplayModeOptionModel.DisplayMode.Hide; }
-			return DisplayModeOptionModel.DisplayMode.Show;
+			if (isChecked == null) { return DisplayModeOptionModel.DisplayMode.FromView; }
+			if (isChecked == false) { return DisplayModeOptionModel.DisplayMode.None; }
+			return DisplayModeOptionModel.DisplayMode.All;
 		}
 
 		protected static bool? GetCheckedFromDisplaySelection(DisplayModeOptionModel.DisplayMode displayMode)
 		{
-			if (displayMode == DisplayModeOptionModel.DisplayMode.NotApplicable) { return null; }
-			return displayMode == DisplayModeOptionModel.DisplayMode.Show;
+			if (displayMode == DisplayModeOptionModel.DisplayMode.FromView) { return null; }
+			return displayMode == DisplayModeOptionModel.DisplayMode.All;
 		}
 
 		protected void ApplySettings()
@@ -346,7 +346,7 @@ namespace SpinFire.Viewer.ViewModels
 
 		protected virtual void SetAllImageProperties(bool value)
 		{
-			DisplayModeOptionModel.DisplayMode displayCheck = value ? DisplayModeOptionModel.DisplayMode.Show : DisplayModeOptionModel.DisplayMode.Hide;
+			DisplayModeOptionModel.DisplayMode displayCheck = value ? DisplayModeOptionModel.DisplayMode.All : DisplayModeOptionModel.DisplayMode.None;
 			UseBackground = value;
 			NotesDisplayMode = displayCheck;
 			DimensionsDisplayMode = displayCheck;
@@ -673,7 +673,7 @@ namespace SpinFire.Viewer.ViewModels
 				// instead of throwing.
 				return Enum.TryParse(settingsOptions[settingName] as string, out DisplayModeOptionModel.DisplayMode displayMode)
 					       ? displayMode
-					       : DisplayModeOptionModel.DisplayMode.NotApplicable;
+					       : DisplayModeOptionModel.DisplayMode.FromView;
 			}
 
 			public void Set(ImageSettings imageSettings)

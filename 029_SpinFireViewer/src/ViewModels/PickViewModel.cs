@@ -6,6 +6,7 @@ using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Operators.Picking;
 using SpinFire.Viewer.Interfaces;
+using SpinFire.Viewer.ViewModels.Markups;
 using static SpinFire.UI.Graphics.Utilities.CoordinateUtilities;
 
 namespace SpinFire.Viewer.ViewModels

@@ -270,9 +270,9 @@ namespace SpinFire.Viewer.ViewModels
                 _selectedBackgroundColorPicker = new ColorPickerDataContext(_selectedBackgroundColor, true);
 
                 if (_interactiveCanvas.GraphicsModel.Type == DocumentType.Document3D)
-                    ColorPalettesOptionViewModel.AddPaletteSection(_selectedBackgroundColorPicker, Viewer3DSettings.Default.SelectedColorPalette);
+                    ColorPalettesOptionViewModel.AddPaletteSection(_selectedBackgroundColorPicker, Viewer3DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.Colors_3D);
                 else
-                    ColorPalettesOptionViewModel.AddPaletteSection(_selectedBackgroundColorPicker, Viewer2DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType._2D);
+                    ColorPalettesOptionViewModel.AddPaletteSection(_selectedBackgroundColorPicker, Viewer2DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.Colors_2D);
             }
             else
                 _selectedBackgroundColorPicker.SelectedColor = _selectedBackgroundColor;
@@ -305,9 +305,9 @@ namespace SpinFire.Viewer.ViewModels
                 _selectedGradientBackgroundColorPicker = new BackgroundColorPickerDataContext(_selectedBackgroundColor, gradientValue, true);
 
                 if (_interactiveCanvas.GraphicsModel.Type == DocumentType.Document3D)
-                    ColorPalettesOptionViewModel.AddPaletteSection(_selectedGradientBackgroundColorPicker, Viewer3DSettings.Default.SelectedColorPalette);
+                    ColorPalettesOptionViewModel.AddPaletteSection(_selectedGradientBackgroundColorPicker, Viewer3DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.Colors_3D);
                 else
-                    ColorPalettesOptionViewModel.AddPaletteSection(_selectedGradientBackgroundColorPicker, Viewer2DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType._2D);
+                    ColorPalettesOptionViewModel.AddPaletteSection(_selectedGradientBackgroundColorPicker, Viewer2DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.Colors_2D);
             }
             else
             {

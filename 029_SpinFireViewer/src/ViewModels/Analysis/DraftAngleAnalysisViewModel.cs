@@ -39,7 +39,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
 
     #region Properties
 
-    private static IEnumerable<global::System.Windows.Media.Color> SelectedColorPalette => ColorUtilities.GetSelectedColorPalette(Viewer3DSettings.Default.SelectedColorPalette).Colors.ToList();
+    private static IEnumerable<global::System.Windows.Media.Color> SelectedColorPalette => SpinFire.Common.Utilities.ColorUtilities.GetSelectedColorPalette(Viewer3DSettings.Default.SelectedColorPalette).Colors.ToList();
 
     public Dictionary<DraftAngleAnalysisModel.DirectionType, string> DirectionsByType { get => _directionTypeToString; private set => _directionTypeToString = value; }
 

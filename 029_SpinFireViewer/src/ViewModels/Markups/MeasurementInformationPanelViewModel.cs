@@ -6,6 +6,7 @@ using SpinFire.Graphics.Messages;
 using SpinFire.UI.Graphics;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Messages;
+using SpinFire.UI.Graphics.Operators.Markups.Notes;
 using SpinFire.UI.Graphics.Operators.Markups.Notes.Options;
 using SpinFire.UI.Graphics.Operators.Markups.Options;
 

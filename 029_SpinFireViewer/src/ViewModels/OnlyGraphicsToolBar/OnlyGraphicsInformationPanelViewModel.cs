@@ -32,7 +32,7 @@ namespace SpinFire.Viewer.ViewModels.OnlyGraphicsToolBar
         /// Read live from the license manager on every get, so the value only refreshes in the view
         /// when the static change event is raised.
         /// </summary>
-        public static bool IsLicensed => LicenseManager.IsApplicationLicensed;
+        public static bool IsLicensed => SpinFire.License.LicenseManager.IsApplicationLicensed;
 
         /// <summary>
         /// Sender is null because the property is static; the expression supplies the property
