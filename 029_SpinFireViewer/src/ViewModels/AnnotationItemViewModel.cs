@@ -406,7 +406,7 @@ namespace SpinFire.Viewer.ViewModels
     public void UpdateName()
     {
       // PMI items do not raise Name here, while their children are still visited.
-      if (!(AnnotationItemModel is PMIItemModel))
+      if (!(AnnotationItemModel is SpinFire.Graphics.Models.Annotations.PMIItemModel))
       {
         NotifyOfPropertyChange(() => Name);
       }

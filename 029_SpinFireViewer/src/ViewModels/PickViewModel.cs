@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Windows;
 using Caliburn.Micro;
 using SpinFire.UI.Graphics.Canvases;
@@ -16,7 +17,7 @@ namespace SpinFire.Viewer.ViewModels
     /// operator for one of its targets and reports the pick to its parent, whose reference
     /// coordinate system it shows its values in.
     /// </summary>
-    public abstract class PickViewModel : Screen, IPickOperatorEventHandler
+    public abstract class PickViewModel : Screen, IPickWithWaitOperatorEventHandler
     {
         protected readonly Interactive3DCanvas _interactive3DCanvas;
         private readonly IPickParentViewModel _pickParentViewModel;
@@ -36,6 +37,9 @@ namespace SpinFire.Viewer.ViewModels
         public RelativeCoordinateSystemViewModel RelativeTo => _pickParentViewModel.RelativeTo;
 
         public bool IsAllowedToMakeChanges => _pickParentViewModel.IsAllowedToMakeChanges;
+
+        /// <summary>Reset while a pick runs; set once it has picked or ended.</summary>
+        public ManualResetEvent PickItemManualResetEvent { get; } = new ManualResetEvent(false);
 
         public bool HasPendingChanges
         {
@@ -75,15 +79,18 @@ namespace SpinFire.Viewer.ViewModels
 
         void IPickOperatorEventHandler.OnActivate(PickOperator3DBase pickOperator)
         {
+            PickItemManualResetEvent.Reset();
         }
 
         void IPickOperatorEventHandler.OnDeactivate(PickOperator3DBase pickOperator)
         {
+            PickItemManualResetEvent.Set();
         }
 
         void IPickOperatorEventHandler.OnPick()
         {
             _pickParentViewModel.OnPick();
+            PickItemManualResetEvent.Set();
         }
 
         protected PickViewModel(Interactive3DCanvas interactive3DCanvas, IPickParentViewModel pickParentViewModel,

@@ -12,7 +12,7 @@ namespace SpinFire.Viewer.ViewModels.CADViews
         /// <summary>
         /// Creates a new binding of the specified <see cref="ViewItemModel"/> object that is aware of the containing <see cref="CADViewModelGroupViewModel"/>.
         /// </summary>
-        public CADViewItemViewModel(IWindowManager windowManager, IEventAggregator events, ViewItemModel viewItemModel, CADViewModelGroupViewModel cadViewModelGroupViewModel) : base(windowManager, events, viewItemModel, cadViewModelGroupViewModel)
+        public CADViewItemViewModel(IWindowManager windowManager, IEventAggregator events, SpinFire.Graphics.Models.Views.ViewItemModel viewItemModel, CADViewModelGroupViewModel cadViewModelGroupViewModel) : base(windowManager, events, viewItemModel, cadViewModelGroupViewModel)
         {
         }
     }

@@ -274,8 +274,8 @@ namespace SpinFire.Viewer.ViewModels.Packing
             /// <summary>
             /// Triangles 7 wide and 4 high, pointing up for ascending and down for descending.
             /// </summary>
-            private static readonly Geometry AscGeometry = Geometry.Parse("M 0 4 L 3.5 0 L 7 4 Z");
-            private static readonly Geometry DescGeometry = Geometry.Parse("M 0 0 L 3.5 4 L 7 0 Z");
+            private static readonly System.Windows.Media.Geometry AscGeometry = System.Windows.Media.Geometry.Parse("M 0 4 L 3.5 0 L 7 4 Z");
+            private static readonly System.Windows.Media.Geometry DescGeometry = System.Windows.Media.Geometry.Parse("M 0 0 L 3.5 4 L 7 0 Z");
             private readonly SolidColorBrush _background;
             private readonly ListSortDirection _direction;
 

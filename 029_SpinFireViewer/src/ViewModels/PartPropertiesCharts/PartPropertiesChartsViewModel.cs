@@ -45,7 +45,7 @@ namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
     /// View model of the part properties dialog. It keeps the parts table, the chart view models
     /// and the 3D browser selection in step through the chart data provider.
     /// </summary>
-    public class PartPropertiesChartsViewModel : Screen, IDisposable, IHandle<LengthUnitMessage>, IHandle, IHandle<WeightUnitMessage>, IHandle<UpdateLanguageMessage>, IHandle<UpdateThemeMessage>, Graphics.Interfaces.IExportTableModel
+    public class PartPropertiesChartsViewModel : Screen, IDisposable, IHandle<LengthUnitMessage>, IHandle, IHandle<WeightUnitMessage>, IHandle<UpdateLanguageMessage>, IHandle<UpdateThemeMessage>, SpinFire.Graphics.Interfaces.IExportTableModel
     {
         #region Variables
 
