@@ -366,14 +366,14 @@ namespace SpinFire.Viewer.ViewModels.ExportPartsList
                         }
 
                         // Set the window to the new values
-                        PInvoke.SetWindowPos(
+                        HwndWinapi.SetWindowPos(
                             _myHooker.Handle,
-                            (IntPtr)SpecialWindowHandles.HWND_TOPMOST,
+                            new IntPtr(-1), // HWND_TOPMOST
                             Convert.ToInt32(pts[0].X),
                             Convert.ToInt32(pts[0].Y),
                             Convert.ToInt32(pts[1].X),
                             Convert.ToInt32(pts[1].Y),
-                            SetWindowPosFlags.SWP_NOZORDER | SetWindowPosFlags.SWP_SHOWWINDOW);
+                            SWPFlags.SWP_NOZORDER | SWPFlags.SWP_SHOWWINDOW);
                     }
                 }
 

@@ -33,7 +33,7 @@ public class LengthDimensionItemViewModel : DimensionItemViewModel, IHandle<Leng
         return;
       // The change goes through a transaction so it can be undone; equal values return early and
       // never land on the undo stack.
-      ItemPropertyTransaction transaction = new ItemPropertyTransaction(this.LengthDimensionModel, (object) value);
+      ItemPropertyTransaction transaction = new ItemPropertyTransaction(this.LengthDimensionModel, value);
       transaction.Apply();
       // Pushed after Apply, so the stack only ever holds a step already in effect.
       this.GraphicsModel.Push((Common.Transactions.Transaction) transaction);

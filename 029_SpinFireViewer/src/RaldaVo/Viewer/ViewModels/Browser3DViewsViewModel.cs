@@ -191,7 +191,7 @@ namespace SpinFire.Viewer.ViewModels
 
             if (parent.Children != null)
             {
-                foreach (var child in parent.Children)
+                foreach (Browser3DViewsTreeViewItemViewModel child in parent.Children)
                 {
                     if (DoSearch(searchText, child, findFirst))
                         return true;
