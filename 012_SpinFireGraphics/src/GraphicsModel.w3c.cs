@@ -1,3 +1,8 @@
+using System.Drawing;
+using System.Windows.Media.Imaging;
+using SpinFire.Common.Utilities;
+using SpinFire.Graphics.Utilities;
+
 namespace SpinFire.Graphics
 {
     public abstract partial class GraphicsModel
@@ -6,6 +11,17 @@ namespace SpinFire.Graphics
         public float ConvertLengthFromActiveToDefaultUnit(float value)
         {
             return (float)ConvertLengthFromActiveToDefaultUnit((double)value);
+        }
+
+        /// <summary>The selected view's picture at the given size (the canvas' size when empty), e.g. for a print template's CAD model.</summary>
+        public BitmapImage GetScreenshot(Size size)
+        {
+            using (Bitmap bitmap = GetWindowImage(size.Width, size.Height, false))
+            {
+                BitmapImage bitmapImage = bitmap.ToBitmapImage();
+                bitmapImage.Freeze();
+                return bitmapImage;
+            }
         }
     }
 }

@@ -441,10 +441,10 @@ namespace SpinFire.Viewer.ViewModels.ExportPartsList
 
             placeholders.Add(LabelModel.DynamicValues.FileName.ToString(), string.Format("{0}: {1}", Application.Current.FindResource("ApplicationFile"), _myFileName));
             placeholders.Add(LabelModel.DynamicValues.DocumentName.ToString(), string.Format("{0}: {1}", Application.Current.FindResource("Document"), DisplayName));
-            placeholders.Add(LabelModel.DynamicValues.PrintedBy.ToString(), string.Format("{0}: {1}", Application.Current.FindResource("PrintedBy"), Environment.UserName));
-            placeholders.Add(LabelModel.DynamicValues.PrintDate.ToString(), string.Format("{0}: {1} {2}", Application.Current.FindResource("PrintedOn"), DateTime.Now.ToShortDateString(), DateTime.Now.ToLongTimeString()));
+            placeholders.Add(LabelModel.DynamicValues.UserName.ToString(), string.Format("{0}: {1}", Application.Current.FindResource("PrintedBy"), Environment.UserName));
+            placeholders.Add(LabelModel.DynamicValues.DateTime.ToString(), string.Format("{0}: {1} {2}", Application.Current.FindResource("PrintedOn"), DateTime.Now.ToShortDateString(), DateTime.Now.ToLongTimeString()));
             // Fixed at page 1 of 1 for these placeholders.
-            placeholders.Add(LabelModel.DynamicValues.PageCount.ToString(), 1);
+            placeholders.Add(LabelModel.DynamicValues.TotalPages.ToString(), 1);
             placeholders.Add(LabelModel.DynamicValues.PageNumber.ToString(), 1);
             placeholders.Add("CADModel", _myGraphics3DModel.GetScreenshot(System.Drawing.Size.Empty));
 
