@@ -750,7 +750,7 @@ namespace SpinFire.Viewer.ViewModels
 					// When the zoom fit left the scale unchanged the view is left as it is.
 					// Otherwise it is refocused on the active coordinate system after zooming
 					// back.
-					if (!scale.AreEqual(1.0f))
+					if (!EqualityUtilities.AreEqual(scale, 1.0f))
 					{
 						Interactive3DCanvas.Graphics3DModel.Focus(Interactive3DCanvas.Graphics3DModel.ActiveCoordinateSystem);
 					}
@@ -805,7 +805,7 @@ namespace SpinFire.Viewer.ViewModels
 		{
 			// The path gets its prefix before it is used both for the export and for the error
 			// message.
-			saveFilePath = saveFilePath.GetPathWithPrefix();
+			saveFilePath = IOUtilities.GetPathWithPrefix(saveFilePath);
 
 			if (!ExportUtilities.ExportFile(_events, Interactive3DCanvas.Graphics3DModel, exchangeExportModelName, saveFilePath, out var error, out var isCanceled))
 			{

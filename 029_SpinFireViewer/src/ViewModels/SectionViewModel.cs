@@ -954,7 +954,7 @@ namespace SpinFire.Viewer.ViewModels
             var profilesStr = Application.Current.TryFindResource("SectionProfiles").ToString();
             List<SectionProfileModel> profileModels = new List<SectionProfileModel>();
 
-            await _events.ExecuteWithBusyIndicatorAsync(() => profileModels = _graphics3DModel.SectionCutModel.CreateProfiles(cancellationTokenSource.Token, null), profilesStr, false, cancellationTokenSource, true);
+            await TaskUtilities.ExecuteWithBusyIndicatorAsync(_events, () => profileModels = _graphics3DModel.SectionCutModel.CreateProfiles(cancellationTokenSource.Token, null), profilesStr, false, cancellationTokenSource, true);
             // Cancelling the busy indicator can leave half-built profiles in the model, so they
             // are deleted before returning.
             if (cancellationTokenSource.IsCancellationRequested)

@@ -669,7 +669,7 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         private async void ApplyCopyTransform(Action action)
         {
-            await _events.ExecuteDelayedActionWithBusyIndicatorAsync(action,
+            await TaskUtilities.ExecuteDelayedActionWithBusyIndicatorAsync(_events, action,
                 $"{Application.Current.TryFindResource("ApplyingTransformation")}...");
         }
 

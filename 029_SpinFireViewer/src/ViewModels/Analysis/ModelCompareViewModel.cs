@@ -368,7 +368,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
 				// BRep and Tessellation run off the UI thread behind a cancellable busy indicator;
 				// NotifyOfProcessingValueChanged reports progress and asks the same token whether
 				// to go on.
-				await _events.ExecuteWithBusyIndicatorAsync(() => RunModelCompare(type, selectedItems1, selectedItems2, geometryData), calculatingText, false, _cancellationTokenSource, true);
+				await TaskUtilities.ExecuteWithBusyIndicatorAsync(_events, () => RunModelCompare(type, selectedItems1, selectedItems2, geometryData), calculatingText, false, _cancellationTokenSource, true);
 
 				// After a cancelled run the result model was never added to the view, so the view
 				// is only refreshed and no user view or telemetry is recorded.
