@@ -1,4 +1,6 @@
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Windows.Media.Imaging;
 using SpinFire.Common.Utilities;
 using SpinFire.Graphics.Utilities;
@@ -21,6 +23,17 @@ namespace SpinFire.Graphics
                 BitmapImage bitmapImage = bitmap.ToBitmapImage();
                 bitmapImage.Freeze();
                 return bitmapImage;
+            }
+        }
+
+        /// <summary>The document's picture (fitted, without the layout's widgets) at thumbnail size, as PNG data to save with it.</summary>
+        public byte[] CreateThumbnail()
+        {
+            using (Bitmap bitmap = GetOffScreenWindowScreenshot(ThumbnailSize, ThumbnailSize, null))
+            using (var stream = new MemoryStream())
+            {
+                bitmap.Save(stream, ImageFormat.Png);
+                return stream.ToArray();
             }
         }
     }

@@ -726,7 +726,7 @@ namespace SpinFire.Viewer.ViewModels
 
 					// This is place where zoomfit is called at the start and is not performed by the user and is not wanted to be undone (just the start command, not the whole procedure)
 					
-					InteractiveCanvas.GraphicsModel.TransactionManager.BeginBlockingTransactions(TransactionType.None);
+					InteractiveCanvas.GraphicsModel.TransactionManager.BeginBlockingTransactions(TransactionType.ChangeCamera);
 
 					// Zoom fit without content (graphics, transparent background)
 					

@@ -623,7 +623,7 @@ namespace SpinFire.Viewer.ViewModels
         {
             // The abstract overload returns the transaction it applied. Pushing that transaction
             // is what lets Undo and Redo revert it.
-            this._aggregateTransaction.Push(this.ApplyTransform());
+            this._aggregateTransaction.Push(this.ApplyTransform(false));
             this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanPreview));
             this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanUndo));
             this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanRedo));
