@@ -14,7 +14,7 @@ namespace SpinFire.Graphics.Models
     /// <summary>
     /// Represents a specific transformation to be applied to modified models.
     /// </summary>
-    public class TransformModel : IOrigin, IOrientation
+    public partial class TransformModel : IOrigin, IOrientation
     {
         private readonly GraphicsModel _graphicsModel;
 
