@@ -600,7 +600,7 @@ namespace SpinFire.Viewer.ViewModels
 
         Forms.Screen _;
 
-        window.MoveWindowToLeftTopPosition(Application.Current.MainWindow, out _);
+        WindowsUtilities.MoveWindowToLeftTopPosition(window, Application.Current.MainWindow, out _);
       }
     }
 

@@ -47,7 +47,7 @@ namespace SpinFire.Graphics.Models.Annotations
     /// <summary>
     /// The PMI of an assembly item in the annotation scene.
     /// </summary>
-    public class PMIItemModel : AnnotationItemModel
+    public partial class PMIItemModel : AnnotationItemModel
     {
         public PMIItemModel(AnnotationBranchItemModel parent, Assembly.PMIItemModel pmiItemModel)
             : base(parent, pmiItemModel)

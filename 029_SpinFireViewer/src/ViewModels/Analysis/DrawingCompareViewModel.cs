@@ -195,7 +195,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
 			SelectionGroup = new DrawingSelectionBoxViewModel(this,
 				IsParentBranchOrChildTextOrChildMarkup,
 				events,
-				document2DBrowserViewModel.DocumentViewModel.InteractiveCanvas, "SelectTwoDrawings", true, 2);
+				(SpinFire.UI.Graphics.Canvases.Interactive2DCanvas)document2DBrowserViewModel.DocumentViewModel.InteractiveCanvas, "SelectTwoDrawings", true, 2);
 		}
 
 		/// <summary>
