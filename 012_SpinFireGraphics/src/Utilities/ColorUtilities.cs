@@ -6,7 +6,7 @@ namespace SpinFire.Graphics.Utilities
 	/// <summary>
 	/// Converts between WPF and HOOPS colours and derives contrast, pale, dark and blended shades.
 	/// </summary>
-	public static class ColorUtilities
+	public static partial class ColorUtilities
 	{
 		public static Brush GetContrastingTextColor(Brush backgroundColor)
 		{
