@@ -162,10 +162,10 @@ namespace SpinFire.Viewer.ViewModels.Markups
                 {
                     switch (selectDocumentAndUserViewViewModel.SelectedViewViewModel.ViewType)
                     {
-                        case IO.ViewType.Video:
+                        case ViewType.User:
                             hyperlink += "#" + selectDocumentAndUserViewViewModel.SelectedViewViewModel.Name;
                             break;
-                        case IO.ViewType.CAD:
+                        case ViewType.CAD:
                             hyperlink += "$" + selectDocumentAndUserViewViewModel.SelectedViewViewModel.Name;
                             break;
                     }
@@ -199,7 +199,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
             // An empty or whitespace link keeps the previous type. BrowserItem links map to
             // DocumentAndUserView and every other link maps to File.
             if(!string.IsNullOrWhiteSpace(_hyperlink))
-                _hyperlinkSelectionType = MarkupUtilities.RecognizeHyperlinkType(Hyperlink) == MarkupUtilities.HyperlinkType.BrowserItem ? HyperlinkSelectionType.DocumentAndUserView : HyperlinkSelectionType.File;
+                _hyperlinkSelectionType = MarkupUtilities.RecognizeHyperlinkType(Hyperlink) != MarkupUtilities.HyperlinkType.FileOrUrl ? HyperlinkSelectionType.DocumentAndUserView : HyperlinkSelectionType.File;
         }
         #endregion
 
