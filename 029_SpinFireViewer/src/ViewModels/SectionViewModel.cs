@@ -95,7 +95,7 @@ namespace SpinFire.Viewer.ViewModels
         {
             get
             {
-                return SelectedTab == SectionCutModel.SectionDialogTab.SectionPlane && PickPositionViewModel.HasPendingChanges || SelectedTab == SectionCutModel.SectionDialogTab.SectionOrientation && PickOrientationViewModel.HasPendingChanges;
+                return SelectedTab == SectionCutModel.SectionDialogTab.Position && PickPositionViewModel.HasPendingChanges || SelectedTab == SectionCutModel.SectionDialogTab.Orientation && PickOrientationViewModel.HasPendingChanges;
             }
         }
 
