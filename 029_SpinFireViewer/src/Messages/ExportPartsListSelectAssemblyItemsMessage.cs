@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using SpinFire.Graphics.ViewModels.Assembly;
 using SpinFire.Viewer.ViewModels.ExportPartsList;
 
 namespace SpinFire.Viewer.Messages

@@ -7,6 +7,7 @@ using SpinFire.Controls;
 using SpinFire.Controls.Interfaces;
 using SpinFire.Controls.TreeListView;
 using SpinFire.Graphics.Models.Views;
+using SpinFire.Graphics.ViewItemFilters;
 
 namespace SpinFire.Viewer.ViewModels
 {

@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using SpinFire.Common.Interactivity.Views;
 using SpinFire.Graphics.Models.Analysis;
 using SpinFire.UI.Graphics.Canvases;
 

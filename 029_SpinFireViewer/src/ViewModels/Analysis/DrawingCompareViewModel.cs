@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using MahApps.Metro.Controls;
+using SpinFire.Common.Enums;
 using SpinFire.Common.Managers;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Properties;

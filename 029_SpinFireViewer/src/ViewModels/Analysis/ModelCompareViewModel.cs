@@ -22,6 +22,7 @@ using SpinFire.Graphics.Models.Views;
 using SpinFire.Graphics.Models.Views.Serialization;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Analysis.ModelCompare;
+using SpinFire.Viewer.ViewModels.SolutionExplorer;
 using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 using ModelCompareDataType = SpinFire.IO.Data.Analysis.ModelCompare.ModelCompareType;
 

@@ -2,6 +2,7 @@ using Caliburn.Micro;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Drawing;
 using SpinFire.Viewer.Messages;
+using SpinFire.Viewer.ViewModels.Views;
 using System.Windows;
 
 namespace SpinFire.Viewer.ViewModels.Drawing

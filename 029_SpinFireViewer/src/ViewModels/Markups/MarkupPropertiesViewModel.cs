@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
+using SpinFire.UI.Graphics.Enums;
 using SpinFire.UI.Graphics.Models.Options;
 
 namespace SpinFire.Viewer.ViewModels.Markups

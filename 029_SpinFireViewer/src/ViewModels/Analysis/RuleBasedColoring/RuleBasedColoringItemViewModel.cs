@@ -2,6 +2,7 @@ using Caliburn.Micro;
 using SpinFire.Common.Models.TemplatesEditor;
 using SpinFire.Controls.TreeListView;
 using SpinFire.Graphics;
+using SpinFire.Graphics.Extensions.Presentation;
 using SpinFire.Graphics.Models.Analysis.RuleBasedColoring;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;

@@ -1,6 +1,7 @@
 using Caliburn.Micro;
 using SpinFire.Common.Messages;
 using SpinFire.Graphics;
+using SpinFire.UI.Graphics.Controls;
 using SpinFire.Viewer.Messages;
 using System;
 using System.Windows;
