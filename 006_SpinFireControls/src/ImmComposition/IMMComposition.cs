@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using SpinFire.Controls.PInvoke;
 
 namespace SpinFire.Controls.ImmComposition
 {
@@ -80,7 +81,7 @@ namespace SpinFire.Controls.ImmComposition
       if (_inputContext == IntPtr.Zero || _compositionControl == null)
         return;
       var caret = _compositionControl.CaretRect;
-      var form = new COMPOSITIONFORM { dwStyle = CFS_POINT, ptCurrentPos = new POINT { x = (int)caret.Left, y = (int)caret.Top } };
+      var form = new COMPOSITIONFORM { dwStyle = CFS_POINT, ptCurrentPos = new NativeMethods.POINT { x = (int)caret.Left, y = (int)caret.Top } };
       ImmSetCompositionWindow(_inputContext, ref form);
     }
 
@@ -125,24 +126,11 @@ namespace SpinFire.Controls.ImmComposition
     }
 
     [StructLayout(LayoutKind.Sequential)]
-    private struct POINT
-    {
-      public int x;
-      public int y;
-    }
-
-    [StructLayout(LayoutKind.Sequential)]
-    private struct RECT
-    {
-      public int left, top, right, bottom;
-    }
-
-    [StructLayout(LayoutKind.Sequential)]
     private struct COMPOSITIONFORM
     {
       public int dwStyle;
-      public POINT ptCurrentPos;
-      public RECT rcArea;
+      public NativeMethods.POINT ptCurrentPos;
+      public NativeMethods.RECT rcArea;
     }
 
     [DllImport("imm32.dll")]
