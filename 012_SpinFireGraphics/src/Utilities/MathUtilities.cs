@@ -1,4 +1,3 @@
-using System;
 using SpinFire.LinearAlgebra.Primitives;
 
 namespace SpinFire.Graphics.Utilities
@@ -40,6 +39,6 @@ namespace SpinFire.Graphics.Utilities
         public static void CircleThroughThreePoints(this Point3D first, Point3D second, Point3D third, out CircleParameters? circle)
             => circle = CreateCircleByThreePoints(first, second, third, out var found) ? found : null;
 
-        public static double GetCircumference(double radius) => 2 * Math.PI * radius;
+        public static double GetCircumference(double radius) => CircularGeometry.CircumferenceOf(radius);
     }
 }
