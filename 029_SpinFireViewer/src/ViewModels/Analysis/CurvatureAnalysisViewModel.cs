@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using SpinFire.Centro;
 using SpinFire.Common.Extensions;
-using SpinFire.Common.Interactivity.Views;
 using SpinFire.Common.Managers;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Utilities;
@@ -14,7 +13,6 @@ using SpinFire.Graphics.Utilities;
 using SpinFire.IO;
 using SpinFire.IO.Options;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.Viewer.ViewModels.Common;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

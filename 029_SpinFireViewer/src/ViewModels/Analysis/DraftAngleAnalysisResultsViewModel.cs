@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using SpinFire.Common.Interactivity.Views;
 using SpinFire.Graphics.Models.Analysis;
 using SpinFire.UI.Graphics.Canvases;
 

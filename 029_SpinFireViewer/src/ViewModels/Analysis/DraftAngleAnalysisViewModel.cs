@@ -140,7 +140,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
     /// <summary>
     /// Gradient colouring is unavailable for the lower/upper limit difference type.
     /// </summary>
-    public override bool IsGradientOptionEnabled => SelectedDraftAngleType != DraftAngleAnalysisModel.DraftAngleType.AngleDifferenceBetweenLowerAndUpperLimits;
+    public override bool IsGradientOptionEnabled => SelectedDraftAngleType != DraftAngleAnalysisModel.DraftAngleType.PartingLineVisualization;
 
     public CoordinateSystemModel SelectedReferenceFrame
     {

@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using MahApps.Metro.Controls;
-using SpinFire.Common.Enums;
 using SpinFire.Common.Managers;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Properties;

@@ -189,7 +189,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
                 var selectedUserViewItemModel = originatingView.UserViewItemModel;
                 _modelCompareModel.ResetGeometryData(originatingView, null);
                 _modelCompareViewModel.UpdateInvisibleStateForAssemblyItem(null, null);
-                originatingView.UpdateMarkups(null, selectedUserViewItemModel);
+                originatingView.UpdateMarkups();
                 originatingView.Update();
             }
 

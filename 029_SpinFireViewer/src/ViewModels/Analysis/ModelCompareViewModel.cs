@@ -22,7 +22,6 @@ using SpinFire.Graphics.Models.Views;
 using SpinFire.Graphics.Models.Views.Serialization;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Analysis.ModelCompare;
-using SpinFire.Viewer.ViewModels.SolutionExplorer;
 using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 using ModelCompareDataType = SpinFire.IO.Data.Analysis.ModelCompare.ModelCompareType;
 
@@ -525,7 +524,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
 						currentGraphics3DView.ChangeGeometryData(_geometryData);
 
 						var userViewItemModel = currentGraphics3DView.UserViewItemModel;
-						currentGraphics3DView.UpdateMarkups(null, userViewItemModel);
+						currentGraphics3DView.UpdateMarkups();
 
 						currentGraphics3DView.Update();
 					}

@@ -57,7 +57,7 @@ namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
                 UpdateSeriesSelectionProperties(row, isSelected);
                 chartSeries.Add(row);
             }
-            UpdatedLegendPosition(Series.Count, isLegendOn: false);
+            UpdatedLegendPosition(Series.Count, isCircular: false);
             FinishSettingUpSeries(chartSeries);
         }
 

@@ -19,38 +19,25 @@ namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
     using Caliburn.Micro;
     using SpinFire.Common.MinimizableWindow;
     using SpinFire.Common.Interfaces;
-    using SpinFire.Common.Providers;
     using SpinFire.Common.Managers;
-    using SpinFire.Common.Models.Common;
     using SpinFire.Common.Models.TemplatesEditor;
     using SpinFire.Common.ViewModels;
     using SpinFire.Common.Services;
     using SpinFire.Common.Utilities;
     using SpinFire.Common.Messages;
-    using SpinFire.Centro.Models.Document;
-    using SpinFire.Centro.Constants.Document;
-    using SpinFire.Controls.Windows;
     using SpinFire.Controls.Utilities;
     using SpinFire.Controls.FileFolderPicker;
     using SpinFire.Controls.TreeListView;
     using SpinFire.Graphics;
     using SpinFire.Graphics.Interfaces;
     using SpinFire.Graphics.Models;
-    using SpinFire.Graphics.Models.Common;
     using SpinFire.Graphics.Models.Export;
     using SpinFire.Graphics.Models.Assembly;
-    using SpinFire.Graphics.Models.Display;
     using SpinFire.Graphics.Messages;
-    using SpinFire.License.Interfaces;
     using SpinFire.UI.Graphics.Models.PartPropertiesCharts;
     using SpinFire.UI.Options.Models;
-    using SpinFire.Viewer.Controls;
     using SpinFire.Viewer.Interfaces;
     using SpinFire.Viewer.Messages;
-    using SpinFire.Viewer.Models.Common;
-    using SpinFire.Viewer.Models.PartPropertiesCharts;
-    using SpinFire.Viewer.Windows;
-    using SpinFire.Viewer.ViewModels.Common;
     using SpinFire.Viewer.ViewModels.Assembly;
     using SpinFire.Viewer.Providers;
     using SpinFire.Viewer.Views.PartPropertiesCharts;
@@ -779,8 +766,7 @@ namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
                                                                            actionToExecute,
                                                                            $"{Application.Current.TryFindResource(this.BusyIndicatorMessageResourceKey)}...",
                                                                            true,
-                                                                           this.cancellationTokenSource,
-                                                                           awaitUntilComplete: true);
+                                                                           this.cancellationTokenSource);
 
             this.SetChartToTopmost(false);
         }
@@ -797,8 +783,7 @@ namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
                                                                                        actionToExecute,
                                                                                        $"{Application.Current.TryFindResource(this.BusyIndicatorMessageResourceKey)}...",
                                                                                        true,
-                                                                                       cancellationTokenSource,
-                                                                                       awaitUntilComplete: true);
+                                                                                       cancellationTokenSource);
 
             this.SetChartToTopmost(false);
         }
@@ -851,7 +836,7 @@ namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
 
         private async Task ActionInLengthMeasureCellChanged(ManualResetEvent manualResetEvent)
         {
-            await this.chartDataProvider.InitializeDataProviderAsync(this.AssemblyItemPartModels.ToList(), this.cancellationTokenSource.Token, fieldUpdatedOnly: true, loadPhysical: physicalProperties);
+            await this.chartDataProvider.InitializeDataProviderAsync(this.AssemblyItemPartModels.ToList(), this.cancellationTokenSource.Token, showPhysicalProperties: physicalProperties);
 
             // On cancellation the field is reverted without the setter, because the setter would
             // start another recalculation. A cancelled CancellationTokenSource cannot be reset, so

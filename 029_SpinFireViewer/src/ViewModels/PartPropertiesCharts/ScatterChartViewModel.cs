@@ -10,7 +10,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows.Media;
-using Extensions;
 using SpinFire.Viewer.Interfaces;
 using Brushes = System.Drawing.Brushes;
 

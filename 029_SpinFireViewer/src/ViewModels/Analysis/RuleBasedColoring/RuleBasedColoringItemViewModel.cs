@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using SpinFire.Common.Models.TemplatesEditor;
 using SpinFire.Controls.TreeListView;
 using SpinFire.Graphics;
-using SpinFire.Graphics.Extensions.Presentation;
 using SpinFire.Graphics.Models.Analysis.RuleBasedColoring;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;
@@ -399,14 +398,14 @@ public class RuleBasedColoringItemViewModel : PropertyChangedBase, IParent, IDis
 	    
 	    if (IsPercentage)
 	    {
-		    if (CompareArgument == IOAnalysisRuleBased.CompareArgument.Other)
+		    if (CompareArgument == IOAnalysisRuleBased.CompareArgument.OtherProperty)
 			    return string.Format(" " + Application.Current.TryFindResource("PercentageValueFormat")?.ToString(), RuleValue, Application.Current.TryFindResource($"{CompareFunction.ToString()}Compare"), propertyType, OtherPropertyName);
 
 		    return $"{RuleValue}%";
 	    }
 	    else
 	    {
-		    if (CompareArgument == IOAnalysisRuleBased.CompareArgument.Other)
+		    if (CompareArgument == IOAnalysisRuleBased.CompareArgument.OtherProperty)
 		    {
 			    if (OtherPropertyType == IOAnalysisRuleBased.RulePropertyType.CAD)
 				    return $"{propertyType} '{OtherPropertyName}'";
@@ -454,7 +453,7 @@ public class RuleBasedColoringItemViewModel : PropertyChangedBase, IParent, IDis
 					}
 
 					// Coordinates are narrowed to float before formatting.
-					return MarkupUtilities.FormatPointCoordinates(graphics3DModel, graphics3DModel.LengthUnit, applyScaling: true, (float)pointValue.X, (float)pointValue.Y, (float)pointValue.Z);
+					return MarkupUtilities.FormatPointCoordinates(graphics3DModel, (float)pointValue.X, (float)pointValue.Y, (float)pointValue.Z);
 			}
 		}
 

@@ -1,8 +1,6 @@
 using Caliburn.Micro;
 using ICSharpCode.AvalonEdit;
 using SpinFire.Common.Models.TemplatesEditor;
-using SpinFire.Graphics.Extensions.Presentation;
-using SpinFire.Graphics.Extensions.System;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Export;

@@ -45,7 +45,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			{
 				// A comparison against another property is complete without a typed value. In
 				// every other state the rule counts as complete only once RuleValue is non-empty.
-				if (base.HasErrorsByGroup() || savingProperties.IsAnyPropertyInvalid || CompareArgument != SpinFire.IO.Data.Analysis.RuleBasedColoring.CompareArgument.CurrentProperty || OtherPropertyName == null || !CompareFunction.HasValue)
+				if (base.HasErrorsByGroup() || savingProperties.IsAnyPropertyInvalid || CompareArgument != SpinFire.IO.Data.Analysis.RuleBasedColoring.CompareArgument.OtherProperty || OtherPropertyName == null || !CompareFunction.HasValue)
 				{
 					return !string.IsNullOrEmpty(rule.RuleValue);
 				}

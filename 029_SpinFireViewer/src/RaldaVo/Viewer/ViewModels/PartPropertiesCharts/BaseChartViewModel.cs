@@ -573,7 +573,7 @@ namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
 
 			BusyMessage = $"{Application.Current.TryFindResource("Updating")}...";
 
-			await TaskUtilities.ExecuteDelayedActionWithBusyIndicatorAsync(Events, action, BusyMessage, immediateFocus: true);
+			await TaskUtilities.ExecuteDelayedActionWithBusyIndicatorAsync(Events, action, BusyMessage);
 
 			SetToTopmost(false);
 		}
