@@ -492,7 +492,7 @@ public class RuleBasedColoringItemViewModel : PropertyChangedBase, IParent, IDis
 
 	#region ITreeSort
 
-	public object GetSortingValue(string propertyName) => typeof(RuleBasedColoringRuleEditorViewModel).GetProperty(propertyName)?.GetValue(this);
+	public object GetSortingValue(string propertyName) => typeof(RuleBasedColoringItemViewModel).GetProperty(propertyName)?.GetValue(this);
 
 	#endregion
 
@@ -574,8 +574,8 @@ public class RuleBasedColoringItemViewModel : PropertyChangedBase, IParent, IDis
 	{
 		IsOnTop = false;
         destItem.IsExpanded = true;
-		Parent = destItem;
         Parent.Children.Remove(this);
+		Parent = destItem;
         // The moved item becomes the first child of destItem.
         destItem.Children.Insert(0, this);
 	}
