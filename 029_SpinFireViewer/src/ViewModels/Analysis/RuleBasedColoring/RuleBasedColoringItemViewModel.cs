@@ -438,9 +438,9 @@ public class RuleBasedColoringItemViewModel : PropertyChangedBase, IParent, IDis
 					return $"{value} {graphics3DModel.LengthUnitAbbreviation}³";
 				case PhysicalProperty.Weight:
 					return $"{value} {graphics3DModel.WeightUnitAbbreviation}";
-				case PhysicalProperty.Area:
+				case PhysicalProperty.SurfaceArea:
 					return $"{value} {graphics3DModel.LengthUnitAbbreviation}²";
-				case PhysicalProperty.Point:
+				case PhysicalProperty.CenterOfMass:
 					// A value that Point3D.Parse rejects formats as the origin (0,0,0).
 					var pointValue = new Point3D();
 					try

@@ -81,9 +81,9 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			{
 				if (PropertyName != null && !IsPercentage && PropertyType == RulePropertyType.Physical)
 				{
-					// Enum.Parse throws if the name is not a PhysicalProperty member. The Target
+					// Enum.Parse throws if the name is not a PhysicalProperty member. The CenterOfMass
 					// property is not treated as numeric.
-					return !((PhysicalProperty)Enum.Parse(typeof(PhysicalProperty), PropertyName.ToString())).Equals(PhysicalProperty.Target);
+					return !((PhysicalProperty)Enum.Parse(typeof(PhysicalProperty), PropertyName.ToString())).Equals(PhysicalProperty.CenterOfMass);
 				}
 				return false;
 			}
