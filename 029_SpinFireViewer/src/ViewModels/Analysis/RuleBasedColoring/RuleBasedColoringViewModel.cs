@@ -90,7 +90,7 @@ public class RuleBasedColoringViewModel : Screen, IRuleBasedColoringViewModel
     public void AddRule()
     {
         var parent = SelectedRule ?? Root;
-        var rule = EditRule(new RuleBasedColoringItemViewModel(graphics3DModel, new RuleModel(), parent));
+        var rule = OpenRuleEditor(new RuleBasedColoringItemViewModel(graphics3DModel, new RuleModel(), parent));
         if (rule == null)
             return;
 
@@ -103,7 +103,7 @@ public class RuleBasedColoringViewModel : Screen, IRuleBasedColoringViewModel
         if (SelectedRule?.Parent == null)
             return;
 
-        var rule = EditRule(SelectedRule);
+        var rule = OpenRuleEditor(SelectedRule);
         if (rule == null)
             return;
 
@@ -226,7 +226,7 @@ public class RuleBasedColoringViewModel : Screen, IRuleBasedColoringViewModel
     /// Opens the editor on a copy of the rule; returns the edited rule, or null when cancelled.
     /// The editor offers the attribute names of all parts and the values each one takes.
     /// </summary>
-    private RuleBasedColoringItemViewModel EditRule(RuleBasedColoringItemViewModel rule)
+    private RuleBasedColoringItemViewModel OpenRuleEditor(RuleBasedColoringItemViewModel rule)
     {
         var attributes = graphics3DModel.Scene.Children
             .SelectMany(x => x.GetAllAssemblyItemsByType(AssemblyItemModel.AssemblyItemType.Part))
