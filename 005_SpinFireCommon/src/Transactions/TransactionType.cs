@@ -117,5 +117,9 @@ public enum TransactionType
     /// <summary>
     /// Transactions that represents a camera change to default (like a smart view)
     /// </summary>
-    ResetToDefaultView
+    ResetToDefaultView,
+    /// <summary>
+    /// Transactions that set several values of the selected markups at once (like their units)
+    /// </summary>
+    SetValues
 }

@@ -24,7 +24,12 @@ namespace SpinFire.Common.Utilities
             Environment,
             Colors_2D,
             Colors_3D,
-            Predefined
+            Predefined,
+            TextColors,
+            Discrete,
+            Line,
+            Complex,
+            CADColors
         }
 
         public enum HarmonyType

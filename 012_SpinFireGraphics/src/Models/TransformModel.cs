@@ -259,7 +259,7 @@ namespace SpinFire.Graphics.Models
         {
             var rAxis = selectedAxis == Axis.YAxis
                 ? Vector.YAxis()
-                : selectedAxis == Axis.XAxis ? Vector.XAxis() : Vector.ZAxis();
+                : selectedAxis == Axis.XAxis ? Vector.XAxis() : selectedAxis == Axis.NegativeZ ? new Vector(0, 0, -1) : Vector.ZAxis();
 
             // Pivots on this model's own origin properties, so SetOrigin must be called
             // beforehand; no coordinate-system conversion is applied.

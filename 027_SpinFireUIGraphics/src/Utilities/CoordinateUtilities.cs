@@ -33,7 +33,10 @@ namespace SpinFire.UI.Graphics.Utilities
             SurfaceSnap,
             Curvature,
             AxisAlignedWithGlobal,
-            AxisAlignedWithPlane
+            AxisAlignedWithPlane,
+            Center,
+            Plane,
+            ReferenceCoordinateSystem
         }
 
         /// <summary>

@@ -98,7 +98,7 @@ public class Browser3DAssemblyDataTemplateSelector : DataTemplateSelector
                 return BRepSurfaceItemDataTemplate;
             case AssemblyItemModel.AssemblyItemType.TessellatedSurface:
                 return TessellatedSurfaceItemDataTemplate;
-            case AssemblyItemModel.AssemblyItemType.PlaneAssembly:
+            case AssemblyItemModel.AssemblyItemType.PlaneItem:
                 return PlaneAssemblyItemDataTemplate;
             case AssemblyItemModel.AssemblyItemType.Polyline:
                 return PolylineItemDataTemplate;
@@ -135,7 +135,7 @@ public class Browser3DAssemblyDataTemplateSelector : DataTemplateSelector
                     {
                         case FeatureModel.FeatureType.Chamfer:
                             return ChamferFeatureItemDataTemplate;
-                        case FeatureModel.FeatureType.Extrude:
+                        case FeatureModel.FeatureType.Extrusion:
                             return ExtrudeFeatureItemDataTemplate;
                         case FeatureModel.FeatureType.Fillet:
                             return FilletFeatureItemDataTemplate;
@@ -143,7 +143,7 @@ public class Browser3DAssemblyDataTemplateSelector : DataTemplateSelector
                             return HoleFeatureItemDataTemplate;
                         case FeatureModel.FeatureType.Mirror:
                             return MirrorFeatureItemDataTemplate;
-                        case FeatureModel.FeatureType.Revolve:
+                        case FeatureModel.FeatureType.Revolution:
                             return RevolveFeatureItemDataTemplate;
                         case FeatureModel.FeatureType.Sweep:
                             return SweepFeatureItemDataTemplate;

@@ -42,7 +42,7 @@ namespace SpinFire.Viewer.Selectors
                     return BRepSurfaceTemplate;
                 }
 
-                if (assemblyItemModel.Type == AssemblyItemModel.AssemblyItemType.Tessellated)
+                if (assemblyItemModel.Type == AssemblyItemModel.AssemblyItemType.TessellatedSurface)
                 {
                     return TessellatedSurfaceTemplate;
                 }

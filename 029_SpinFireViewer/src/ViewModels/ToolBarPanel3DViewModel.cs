@@ -500,7 +500,7 @@ namespace SpinFire.Viewer.ViewModels
             _interactive3DCanvas = interactive3DCanvas;
             IsSectioningEnabled = true;
             _sectionEnabled = false;
-            _isSurfaceSelection = _interactive3DCanvas.Graphics3DModel.CurrentSelectionMode == SelectionModeOptionModel.SelectionMode.Faces;
+            _isSurfaceSelection = _interactive3DCanvas.Graphics3DModel.CurrentSelectionMode == SelectionModeOptionModel.SelectionMode.Surface;
             _selectedBackgroundColor = _interactive3DCanvas.Graphics3DModel.WindowBackgroundColor;
             _selectedNote = ShortcutToolBarUtilities.Note.Vertex;
             _linearMeasurement = ShortcutToolBarUtilities.LinearMeasurement.VertexCoordinates;
@@ -873,7 +873,7 @@ namespace SpinFire.Viewer.ViewModels
                     }
                     case SectionOperation.OffsetSection:
                     {
-                        PlaceBy(SpinFire.Graphics.Utilities.SectionPlanes.PlaceBy.SectionPoints);
+                        PlaceBy(SpinFire.Graphics.Utilities.SectionPlanes.PlaceBy.OffsetSection);
                         break;
                     }
                 }

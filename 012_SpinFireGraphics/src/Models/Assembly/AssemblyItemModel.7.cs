@@ -19,7 +19,7 @@ namespace SpinFire.Graphics.Models.Assembly
         /// 12582912) and leaves out FeatureTree.
         /// </summary>
         [Flags]
-        public enum AssemblyItemType
+        public enum AssemblyItemType : long
         {
             /// <summary>
             /// No type
@@ -165,6 +165,36 @@ namespace SpinFire.Graphics.Models.Assembly
             /// Assembly of several bodies
             /// </summary>
             MultiBodyAssembly = 33554432,
+            /// <summary>
+            /// Item kinds that the viewer's tree, packing and selection code test for; no model of this program is given them.
+            /// </summary>
+            Branch = 1L << 26,
+            SurfaceGroup = 1L << 27,
+            ShellGroup = 1L << 28,
+            ReferenceModel = 1L << 29,
+            Attributes = 1L << 30,
+            CustomGeometry = 1L << 31,
+            Point2D = 1L << 32,
+            Curve = 1L << 33,
+            PendingRuleBasedColoringResults = 1L << 34,
+            User = 1L << 35,
+            Submesh = 1L << 36,
+            Page = 1L << 37,
+            External = 1L << 38,
+            ProductDefinition = 1L << 39,
+            OutlineCurve = 1L << 40,
+            CoincidentalGroup = 1L << 41,
+            MaterialComponent = 1L << 42,
+            Body = 1L << 43,
+            MountPointRemovable = 1L << 44,
+            MultiBodyNode = 1L << 45,
+            NonPhysicsDataNode = 1L << 46,
+            SubPart = 1L << 47,
+            MountPointProxy = 1L << 48,
+            BallJointNode = 1L << 49,
+            A2BonWheelJointNode = 1L << 50,
+            A2BonArmJointNode = 1L << 51,
+            Tubes = 1L << 52,
         }
 
         /// <summary>

@@ -106,6 +106,7 @@ namespace SpinFire.Graphics.Models.Features
             RemoveFace,
             UserDefined,
             Member,
+            CutOutNext,
         }
 
         /// <summary> Create a new feature model.</summary>

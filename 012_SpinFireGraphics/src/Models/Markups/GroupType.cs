@@ -11,6 +11,6 @@ namespace SpinFire.Graphics.Models.Markups
         CoordinateSystems = 1 << 2,
         Placeholder = 1 << 3,
         Stamps = 1 << 4,
-        Shapes = 1 << 5
+        Shapes = 1 << 5, Annotation = 1 << 6
     }
 }

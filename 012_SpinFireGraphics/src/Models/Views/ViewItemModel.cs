@@ -22,6 +22,9 @@ namespace SpinFire.Graphics.Models.Views
             DefaultCAD,
             CrossSection,
             SectionProfiles,
+            ModelSurface,
+            ModelPartSurface,
+            ReadOnlyView,
         }
 
         private ViewData viewData;

@@ -6,6 +6,6 @@ namespace SpinFire.IO.Data.Analysis.RuleBasedColoring
     public enum CompareFunctionType
     {
         Equal, NotEqual, LessThan, LessOrEqual, GreaterOrEqual, GreaterThan,
-        StartsWith, EndsWith, Contains, Like
+        StartsWith, EndsWith, Contains, Like, NotContains
     }
 }

@@ -156,7 +156,7 @@ namespace SpinFire.Viewer.ViewModels.AdvancedSelection
 
 				// Nodes of type Model contribute no attributes but their children are still
 				// visited.
-				if (assemblyItemModel.Type != AssemblyItemModel.AssemblyItemType.Model)
+				if (assemblyItemModel.Type != AssemblyItemModel.AssemblyItemType.CADModel)
 					foreach (var tag in assemblyItemModel.GetAttributes())
 					{
 						// GeneratedName is never offered as a selectable attribute.

@@ -271,9 +271,9 @@ namespace SpinFire.Viewer.ViewModels.Analysis
 		/// </summary>
 		internal static bool IsValidItem(AssemblyItemModel assemblyItemModel)
 		{
-			return assemblyItemModel.Type == AssemblyItemModel.AssemblyItemType.AssemblyItem ||
+			return assemblyItemModel.Type == AssemblyItemModel.AssemblyItemType.Assembly ||
 			       assemblyItemModel.Type == AssemblyItemModel.AssemblyItemType.SubassemblyItem ||
-			       assemblyItemModel.Type == AssemblyItemModel.AssemblyItemType.CADModelItem ||
+			       assemblyItemModel.Type == AssemblyItemModel.AssemblyItemType.CADModel ||
 			       assemblyItemModel.AreThisAndSiblingsOfEqualType(AssemblyItemModel.AssemblyItemType.Part);
 		}
 

@@ -121,7 +121,7 @@ namespace SpinFire.Viewer.ViewModels.Assembly
                 // with a surface or shell kind.
                 const AssemblyItemModel.AssemblyItemType surfaceOrShell =
                     AssemblyItemModel.AssemblyItemType.Surface |
-                    AssemblyItemModel.AssemblyItemType.Shell |
+                    AssemblyItemModel.AssemblyItemType.OpenShell |
                     AssemblyItemModel.AssemblyItemType.SurfaceGroup |
                     AssemblyItemModel.AssemblyItemType.ShellGroup;
 
@@ -243,7 +243,7 @@ namespace SpinFire.Viewer.ViewModels.Assembly
             {
                 return
                     AssemblyItemModel.Type != AssemblyItemModel.AssemblyItemType.Surface &&
-                    AssemblyItemModel.Type != AssemblyItemModel.AssemblyItemType.Shell;
+                    AssemblyItemModel.Type != AssemblyItemModel.AssemblyItemType.OpenShell;
             }
         }
 
@@ -1156,7 +1156,7 @@ namespace SpinFire.Viewer.ViewModels.Assembly
             // Poly and point items never take part in visibility transactions, whatever their
             // selection or visibility.
             if (type == AssemblyItemModel.AssemblyItemType.Poly ||
-                type == AssemblyItemModel.AssemblyItemType.Point)
+                type == AssemblyItemModel.AssemblyItemType.Pointset)
             {
                 return false;
             }

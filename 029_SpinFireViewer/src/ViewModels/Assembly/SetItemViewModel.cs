@@ -16,14 +16,14 @@ namespace SpinFire.Viewer.ViewModels.Assembly
         public override bool CanBeDropped { get { return false; } }
         public override bool CanBeDragged { get { return false; } }
 
-        public override bool CanBeSelected { get { return _browser3DAssemblyViewModel.RepresentationItemsCanBeSelected || AssemblyItemModel.AreSiblingsOfEqualType(Graphics.Models.Assembly.AssemblyItemModel.AssemblyItemType.RepresentationItemType); } }
+        public override bool CanBeSelected { get { return _browser3DAssemblyViewModel.RepresentationItemsCanBeSelected || AssemblyItemModel.AreSiblingsOfEqualType(Graphics.Models.Assembly.AssemblyItemModel.AssemblyItemType.RepresentationItem); } }
 
         public override bool ShouldExpand { get { return false; } }
         /// <summary>
         /// Transforming needs all siblings to be representation items, regardless of the browser
         /// selection setting.
         /// </summary>
-        public override bool CanBeTransformed { get { return AssemblyItemModel.AreSiblingsOfEqualType(Graphics.Models.Assembly.AssemblyItemModel.AssemblyItemType.RepresentationItemType); } }
+        public override bool CanBeTransformed { get { return AssemblyItemModel.AreSiblingsOfEqualType(Graphics.Models.Assembly.AssemblyItemModel.AssemblyItemType.RepresentationItem); } }
 
         public SetItemViewModel(ICustomMainWindowManager windowManager, IEventAggregator events, Graphics3DModel graphics3DModel, AssemblyItemModel assemblyItemModel, AssemblyBranchItemViewModel parent,
             Browser3DAssemblyViewModel browser3DAssemblyViewModel)

@@ -17,13 +17,13 @@ namespace SpinFire.Viewer.ViewModels.Assembly
         public override bool CanBeDropped { get { return false; } }
         public override bool CanBeDragged { get { return false; } }
 
-        public override bool CanBeSelected { get { return _browser3DAssemblyViewModel.RepresentationItemsCanBeSelected || AssemblyItemModel.AreSiblingsOfEqualType(Graphics.Models.Assembly.AssemblyItemModel.AssemblyItemType.RepresentationItemType); } }
+        public override bool CanBeSelected { get { return _browser3DAssemblyViewModel.RepresentationItemsCanBeSelected || AssemblyItemModel.AreSiblingsOfEqualType(Graphics.Models.Assembly.AssemblyItemModel.AssemblyItemType.RepresentationItem); } }
 
         public override bool ShouldExpand { get { return false; } }
         /// <summary>
         /// Transform is allowed only when every sibling is a representation item.
         /// </summary>
-        public override bool CanBeTransformed { get { return AssemblyItemModel.AreSiblingsOfEqualType(Graphics.Models.Assembly.AssemblyItemModel.AssemblyItemType.RepresentationItemType); } }
+        public override bool CanBeTransformed { get { return AssemblyItemModel.AreSiblingsOfEqualType(Graphics.Models.Assembly.AssemblyItemModel.AssemblyItemType.RepresentationItem); } }
 
         protected SolidItemViewModel(ICustomMainWindowManager windowManager, IEventAggregator events, Graphics3DModel graphics3DModel, AssemblyItemModel assemblyItemModel, AssemblyBranchItemViewModel parent,
             Browser3DAssemblyViewModel browser3DAssemblyViewModel)

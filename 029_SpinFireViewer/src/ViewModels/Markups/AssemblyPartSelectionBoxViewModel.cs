@@ -53,7 +53,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
             // Styling is applied only when hideSelected is set. Selected parts go to the
             // Transparent layer, and isSelected false is passed through for deselected ones.
             if (_hideSelected)
-                _interactive3DCanvas.Graphics3DModel.SetInvisibleStyleForAssemblyItemInAllViews(assemblyItem, isSelected, SegmentStateStyle.Layer.Transparent);
+                _interactive3DCanvas.Graphics3DModel.SetInvisibleStyleForAssemblyItemInAllViews(assemblyItem, isSelected, SegmentStateStyle.Layer.Temporary);
         }
         #endregion
 

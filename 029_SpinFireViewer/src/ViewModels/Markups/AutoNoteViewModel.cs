@@ -335,7 +335,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
             _autoNoteModel = new AutoNoteModel(interactive3DCanvas.Graphics3DModel);
             // The selection box accepts pages, parts, external items and items passing
             // AreThisAndSiblingsOfEqualType for the point types. Picked parts are not hidden.
-            SelectionGroup = new AssemblyPartSelectionBoxViewModel(this, a => a.Type == AssemblyItemType.Page || a.Type == AssemblyItemType.Part || a.Type == AssemblyItemType.External || a.AreThisAndSiblingsOfEqualType(AssemblyItemType.Point | AssemblyItemType.Point2D), events, interactive3DCanvas, "SelectSet", false);
+            SelectionGroup = new AssemblyPartSelectionBoxViewModel(this, a => a.Type == AssemblyItemType.Page || a.Type == AssemblyItemType.Part || a.Type == AssemblyItemType.External || a.AreThisAndSiblingsOfEqualType(AssemblyItemType.Pointset | AssemblyItemType.Point2D), events, interactive3DCanvas, "SelectSet", false);
             // Starts as changed, so Cancel is enabled and Generate is available at once outside
             // Custom mode.
             _hasChanged = true;

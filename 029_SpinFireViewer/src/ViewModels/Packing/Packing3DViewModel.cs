@@ -255,7 +255,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
                     // Update the assembly items visibilities in the selected view to be invisible.
                     foreach (AssemblyItemModel assemblyItemModel in _assemblyItemModels)
                     {
-                        _interactive3DCanvas.Graphics3DModel.SetInvisibleStyleForAssemblyItemInSelectedView(assemblyItemModel, true, SegmentStateStyle.Layer.Model);
+                        _interactive3DCanvas.Graphics3DModel.SetInvisibleStyleForAssemblyItemInSelectedView(assemblyItemModel, true, SegmentStateStyle.Layer.Default);
                     }
                     // Display orientations
                     if (PackingPartSelectionBoxViewModel.PackingPartSelectionBoxModel.IsOrientationBeingDisplayed)
@@ -283,7 +283,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
 
                     foreach (AssemblyItemModel assemblyItemModel in _assemblyItemModels)
                     {
-                        _interactive3DCanvas.Graphics3DModel.SetInvisibleStyleForAssemblyItemInSelectedView(assemblyItemModel, false, SegmentStateStyle.Layer.Model);
+                        _interactive3DCanvas.Graphics3DModel.SetInvisibleStyleForAssemblyItemInSelectedView(assemblyItemModel, false, SegmentStateStyle.Layer.Default);
                     }
                     
                     // Remove Orientations and containers from display
@@ -291,7 +291,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
                     {
                         foreach (AssemblyItemModel assemblyItemModel in _interactive3DCanvas.Graphics3DModel.Packing3DHiddenAssemblyItemModels)
                         {
-                            _interactive3DCanvas.Graphics3DModel.SetInvisibleStyleForAssemblyItemInSelectedView(assemblyItemModel, true, SegmentStateStyle.Layer.Model);
+                            _interactive3DCanvas.Graphics3DModel.SetInvisibleStyleForAssemblyItemInSelectedView(assemblyItemModel, true, SegmentStateStyle.Layer.Default);
                         }
                     }
 
@@ -497,7 +497,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
                             // failing that tessellation or custom geometry together with a
                             // material component; otherwise its subtree is never walked.
                             if (count > 0 || (count == 0 && branch.GetAllAssemblyItemsByTwoBaseTypes<AssemblyItemModel>(
-                                    AssemblyItemModel.AssemblyItemType.Tessellation
+                                    AssemblyItemModel.AssemblyItemType.TessellatedSurface
                                     | AssemblyItemModel.AssemblyItemType.CustomGeometry,
                                     AssemblyItemModel.AssemblyItemType.MaterialComponent).Any()))
                             {
@@ -519,7 +519,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
                         break;
                     case AssemblyItemModel.AssemblyItemType.Solid:
                     case AssemblyItemModel.AssemblyItemType.OpenShell:
-                    case AssemblyItemModel.AssemblyItemType.Tessellation:
+                    case AssemblyItemModel.AssemblyItemType.TessellatedSurface:
                     case AssemblyItemModel.AssemblyItemType.CustomGeometry:
                         // A leaf geometry item becomes a part only when none of its children is a
                         // solid or open shell; otherwise the search goes down into those children.
@@ -1045,7 +1045,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
             foreach (AssemblyItemModel hiddenGeom in _interactive3DCanvas.Graphics3DModel.Packing3DHiddenAssemblyItemModels)
             {
                 _interactive3DCanvas.Graphics3DModel.SetHighlightForAssemblyItem(hiddenGeom, false);
-                _interactive3DCanvas.Graphics3DModel.SetInvisibleStyleForAssemblyItemInAllViews(hiddenGeom, false, SegmentStateStyle.Layer.Model);
+                _interactive3DCanvas.Graphics3DModel.SetInvisibleStyleForAssemblyItemInAllViews(hiddenGeom, false, SegmentStateStyle.Layer.Default);
             }
 
             // The hidden list is cleared only after every item in it has been unhighlighted and
@@ -1149,7 +1149,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
                 // Codes not listed, including Success and None, return without showing anything.
                 default:
                     return;
-                case PackingResult.Code.InputNotValid:
+                case PackingResult.Code.SelectedPartsNotValid:
                     message = string.Format("{0}",
                         Application.Current.TryFindResource("SelectedPartsNotValid"));
                     break;
@@ -1157,7 +1157,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
                     message = string.Format("{0}",
                         Application.Current.TryFindResource("TooManyParts"));
                     break;
-                case PackingResult.Code.PackingFailure:
+                case PackingResult.Code.FailedToPackAnyParts:
                     message = string.Format("{0}",
                         Application.Current.TryFindResource("UnableToPack"));
                     break;
@@ -1165,7 +1165,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
                     message = string.Format("{0}",
                         Application.Current.TryFindResource("SimulationTooLarge"));
                     break;
-                case PackingResult.Code.NoOrientationsChosen:
+                case PackingResult.Code.NoOrientations:
                     message = string.Format("{0}",
                         Application.Current.TryFindResource("NoOrientations"));
                     break;
@@ -1246,12 +1246,12 @@ namespace SpinFire.Viewer.ViewModels.Packing
                 // SelectedParts.
                 if (!UpdateSelectedParts(out Packing3DModel.SelectedPart[] selectedParts))
                 {
-                    errorCode = PackingResult.Code.NoOrientationsChosen;
+                    errorCode = PackingResult.Code.NoOrientations;
                 }
 
                 Packing3DModel.SelectedParts = selectedParts;
 
-                if (errorCode != PackingResult.Code.NoOrientationsChosen)
+                if (errorCode != PackingResult.Code.NoOrientations)
                 {
                     if (!Packing3DModel.Pack(Packing3DAlgorithmType,
                             Material.UseWeights, StackingDirection,
@@ -1266,7 +1266,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
             await task;
 
             // Success
-            if (errorCode != PackingResult.Code.Success)
+            if (errorCode != PackingResult.Code.Successful)
             {
                 HandlePackingErrors(errorCode);
                 return false;

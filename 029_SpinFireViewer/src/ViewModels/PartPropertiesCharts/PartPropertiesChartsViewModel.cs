@@ -901,7 +901,7 @@ namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
             // goes to the provider but is not pushed to the 3D browser.
             if (this.allowColumnHeaderSelection)
             {
-                this.document3DBrowserViewModel.Browser3DAssemblyViewModel.SelectAssemblyItems(assemblyItemModels, AssemblyItemModel.AssemblyItemType.AssemblyPart);
+                this.document3DBrowserViewModel.Browser3DAssemblyViewModel.SelectAssemblyItems(assemblyItemModels, AssemblyItemModel.AssemblyItemType.Part);
             }
 
             this.NotifyOfPropertyChange(() => PartsDataTable);
@@ -942,7 +942,7 @@ namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
 
             this.UnsubcribeGridHandling();
 
-            this.document3DBrowserViewModel.Browser3DAssemblyViewModel.SelectAssemblyItems(this.chartDataProvider.SelectedItemModels, AssemblyItemModel.AssemblyItemType.AssemblyPart);
+            this.document3DBrowserViewModel.Browser3DAssemblyViewModel.SelectAssemblyItems(this.chartDataProvider.SelectedItemModels, AssemblyItemModel.AssemblyItemType.Part);
 
             foreach (int index in this.chartDataProvider.SelectedRowIndices)
             {

@@ -298,6 +298,8 @@ public sealed class RuleBasedColoringModel
                         return propertyAttributesModel.Value.EndsWith(ruleModel.RuleValue);
                     case CompareFunctionType.Contains:
                         return propertyAttributesModel.Value.Contains(ruleModel.RuleValue);
+                    case CompareFunctionType.NotContains:
+                        return !propertyAttributesModel.Value.Contains(ruleModel.RuleValue);
                     // A distance below 2 means the strings are equal or differ by a single edit.
                     case CompareFunctionType.Like:
                         return propertyAttributesModel.Value.GetLevenshteinDistance(ruleModel.RuleValue) <
@@ -460,6 +462,8 @@ public sealed class RuleBasedColoringModel
                         return propertyAttributesModel.Value.EndsWith(otherPropertyAttributesModel.Value);
                     case CompareFunctionType.Contains:
                         return propertyAttributesModel.Value.Contains(otherPropertyAttributesModel.Value);
+                    case CompareFunctionType.NotContains:
+                        return !propertyAttributesModel.Value.Contains(otherPropertyAttributesModel.Value);
                     case CompareFunctionType.Like:
                         return propertyAttributesModel.Value.GetLevenshteinDistance(
                                    otherPropertyAttributesModel.Value) < DistanceTolerance;

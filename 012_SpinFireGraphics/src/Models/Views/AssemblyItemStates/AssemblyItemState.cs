@@ -34,10 +34,11 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
             HideSurfacesAndSolids  = 0x00200,
             SectionCutMaterial     = 0x00400,
             SectionProfileColor    = 0x00800,
+            Packed                 = 0x01000,
             /// <summary>
-            /// Covers all twelve single flags; a new flag beyond 0x00800 must also be added here.
+            /// Covers all thirteen single flags; a new flag beyond 0x01000 must also be added here.
             /// </summary>
-            All                    = 0x00FFF
+            All                    = 0x01FFF
         }
 
         #region Fields

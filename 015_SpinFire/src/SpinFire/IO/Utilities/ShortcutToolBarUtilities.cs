@@ -16,7 +16,7 @@ namespace SpinFire.IO.Utilities
     {
         public enum Note
         {
-            Null, Vertex, Edge, Surface, Note3D, Note2D, AutoNote, C, D, NoteM, NoteF
+            Null, Vertex, Edge, Surface, Note3D, Note2D, AutoNote, C, D, NoteM, NoteF, Select, DrawingNote, EdgeNote, VertexNote
         }
 
         public enum LinearMeasurement
@@ -25,12 +25,13 @@ namespace SpinFire.IO.Utilities
             ArcCenterCoordinates, ArcCenterToArcCenter, ArcCenterToEdge, ArcCenterToSurfacePoint,
             SurfacePointCoordinates, SurfacePointToEdge, SurfacePointToSurfacePoint, DistanceBetweenTwoSurfaces,
             Thickness, TwoEdgeIntersectionPointCoordinates, Curve, Burden, StationDiameter, MaterialLength,
-            Overhang, OversizeLeft, OversizeRight, OversizeAll, MinimumToolDistance
+            Overhang, OversizeLeft, OversizeRight, OversizeAll, MinimumToolDistance, Select,
+            BoundaryAreaByVertices, BoundaryAreaByEdges, BoundaryCenterByEdges, MinimumDistanceBetweenEdges
         }
 
         public enum RadialMeasurement
         {
-            Null, ArcRadius, ArcDiameter, CircleByThreeVertices
+            Null, ArcRadius, ArcDiameter, CircleByThreeVertices, Select
         }
 
         public enum AngularMeasurement
@@ -38,7 +39,7 @@ namespace SpinFire.IO.Utilities
             Null, ThreeVerticesAngle, TwoEdgeAngle, TwoSurfacesAngle, TwoVerticesDraftAngle, SurfaceDraftAngle,
             SurfacePointToVertexAngle, SurfacePointToEdgeAngle, SurfacePointToSurfacePointAngle,
             SurfacePointToCircleTangentAngle, DeflectionAngle, RelativeDeflectionAngle, LeadingAngle,
-            TrailingAngle, TaperAngle, Twist
+            TrailingAngle, TaperAngle, Twist, Select, FourVerticesAngle
         }
 
         public enum AdvancedMeasurement

@@ -399,14 +399,14 @@ public class RuleBasedColoringItemViewModel : PropertyChangedBase, IParent, IDis
 	    
 	    if (IsPercentage)
 	    {
-		    if (CompareArgument == IOAnalysisRuleBased.CompareArgument.Other)
+		    if (CompareArgument == IOAnalysisRuleBased.CompareArgument.OtherProperty)
 			    return string.Format(" " + Application.Current.TryFindResource("PercentageValueFormat")?.ToString(), RuleValue, Application.Current.TryFindResource($"{CompareFunction.ToString()}Compare"), propertyType, OtherPropertyName);
 
 		    return $"{RuleValue}%";
 	    }
 	    else
 	    {
-		    if (CompareArgument == IOAnalysisRuleBased.CompareArgument.Other)
+		    if (CompareArgument == IOAnalysisRuleBased.CompareArgument.OtherProperty)
 		    {
 			    if (OtherPropertyType == IOAnalysisRuleBased.RulePropertyType.CAD)
 				    return $"{propertyType} '{OtherPropertyName}'";
@@ -439,9 +439,9 @@ public class RuleBasedColoringItemViewModel : PropertyChangedBase, IParent, IDis
 					return $"{value} {graphics3DModel.LengthUnitAbbreviation}³";
 				case PhysicalProperty.Weight:
 					return $"{value} {graphics3DModel.WeightUnitAbbreviation}";
-				case PhysicalProperty.Area:
+				case PhysicalProperty.SurfaceArea:
 					return $"{value} {graphics3DModel.LengthUnitAbbreviation}²";
-				case PhysicalProperty.Point:
+				case PhysicalProperty.CenterOfMass:
 					// A value that Point3D.Parse rejects formats as the origin (0,0,0).
 					var pointValue = new Point3D();
 					try

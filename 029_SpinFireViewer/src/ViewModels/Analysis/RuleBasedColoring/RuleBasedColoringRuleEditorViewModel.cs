@@ -45,7 +45,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 			{
 				// A comparison against another property is complete without a typed value. In
 				// every other state the rule counts as complete only once RuleValue is non-empty.
-				if (base.HasErrorsByGroup() || savingProperties.IsAnyPropertyInvalid || CompareArgument != SpinFire.IO.Data.Analysis.RuleBasedColoring.CompareArgument.CurrentProperty || OtherPropertyName == null || !CompareFunction.HasValue)
+				if (base.HasErrorsByGroup() || savingProperties.IsAnyPropertyInvalid || CompareArgument != SpinFire.IO.Data.Analysis.RuleBasedColoring.CompareArgument.OtherProperty || OtherPropertyName == null || !CompareFunction.HasValue)
 				{
 					return !string.IsNullOrEmpty(rule.RuleValue);
 				}
@@ -83,7 +83,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 				{
 					// Enum.Parse throws if the name is not a PhysicalProperty member. The Target
 					// property is not treated as numeric.
-					return !((PhysicalProperty)Enum.Parse(typeof(PhysicalProperty), PropertyName.ToString())).Equals(PhysicalProperty.Target);
+					return !((PhysicalProperty)Enum.Parse(typeof(PhysicalProperty), PropertyName.ToString())).Equals(PhysicalProperty.CenterOfMass);
 				}
 				return false;
 			}
@@ -252,28 +252,28 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 					// or no type at all, allow all three plain types.
 					switch (cADValueMetadataType.GetValueOrDefault())
 					{
-					case MetadataType.nullable_int:
+					case MetadataType.Integer:
 						return new List<MetadataType>
 						{
-							MetadataType.nullable_int
+							MetadataType.Integer
 						};
-					case MetadataType.nullable_unsignedint:
+					case MetadataType.UnsignedInteger:
 						return new List<MetadataType>
 						{
-							MetadataType.nullable_unsignedint
+							MetadataType.UnsignedInteger
 						};
-					case MetadataType.nullable_double:
+					case MetadataType.Double:
 						return new List<MetadataType>
 						{
-							MetadataType.nullable_double
+							MetadataType.Double
 						};
 					}
 				}
 				return new List<MetadataType>
 				{
-					MetadataType.@int,
-					MetadataType.unsignedint,
-					MetadataType.@double
+					MetadataType.Integer,
+					MetadataType.UnsignedInteger,
+					MetadataType.Double
 				};
 			}
 		}
@@ -289,7 +289,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 					// equality only. Every other case, including no type, gets the text functions.
 					switch (cADValueMetadataType.GetValueOrDefault())
 					{
-					case MetadataType.nullable_int:
+					case MetadataType.Integer:
 						return new List<CompareFunctionType>
 						{
 							CompareFunctionType.Equal,
@@ -299,7 +299,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 							CompareFunctionType.GreaterThan,
 							CompareFunctionType.GreaterOrEqual
 						};
-					case MetadataType.nullable_double:
+					case MetadataType.Double:
 						return new List<CompareFunctionType>
 						{
 							CompareFunctionType.Equal,

@@ -14,5 +14,6 @@ public static class PackingResult {
         /// </summary>
         NoOrientations,
         PhysXSimulationFailed,
+        None,
     }
 }

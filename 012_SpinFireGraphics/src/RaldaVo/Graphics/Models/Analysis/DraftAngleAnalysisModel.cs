@@ -573,7 +573,8 @@ namespace SpinFire.Graphics.Models.Analysis
         {
             Delta,
             Limit,
-            PartingLineVisualization
+            PartingLineVisualization,
+            AngleDifferenceBetweenLowerAndUpperLimits
         }
         public enum DirectionType
         {
