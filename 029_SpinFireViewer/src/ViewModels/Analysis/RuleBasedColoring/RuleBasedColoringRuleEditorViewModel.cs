@@ -252,28 +252,28 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 					// or no type at all, allow all three plain types.
 					switch (cADValueMetadataType.GetValueOrDefault())
 					{
-					case MetadataType.nullable_int:
+					case MetadataType.Integer:
 						return new List<MetadataType>
 						{
-							MetadataType.nullable_int
+							MetadataType.Integer
 						};
-					case MetadataType.nullable_unsignedint:
+					case MetadataType.UnsignedInteger:
 						return new List<MetadataType>
 						{
-							MetadataType.nullable_unsignedint
+							MetadataType.UnsignedInteger
 						};
-					case MetadataType.nullable_double:
+					case MetadataType.Double:
 						return new List<MetadataType>
 						{
-							MetadataType.nullable_double
+							MetadataType.Double
 						};
 					}
 				}
 				return new List<MetadataType>
 				{
-					MetadataType.@int,
-					MetadataType.unsignedint,
-					MetadataType.@double
+					MetadataType.Integer,
+					MetadataType.UnsignedInteger,
+					MetadataType.Double
 				};
 			}
 		}
@@ -289,7 +289,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 					// equality only. Every other case, including no type, gets the text functions.
 					switch (cADValueMetadataType.GetValueOrDefault())
 					{
-					case MetadataType.nullable_int:
+					case MetadataType.Integer:
 						return new List<CompareFunctionType>
 						{
 							CompareFunctionType.Equal,
@@ -299,7 +299,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 							CompareFunctionType.GreaterThan,
 							CompareFunctionType.GreaterOrEqual
 						};
-					case MetadataType.nullable_double:
+					case MetadataType.Double:
 						return new List<CompareFunctionType>
 						{
 							CompareFunctionType.Equal,
