@@ -11,7 +11,6 @@ using SpinFire.Common.Utilities;
 using SpinFire.Common.ViewModels;
 using SpinFire.Controls.TreeListView;
 using SpinFire.Graphics;
-using SpinFire.Graphics.CommonControlsData;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models;

@@ -4,8 +4,6 @@ using System.Linq;
 using Caliburn.Micro;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Views;
-using SpinFire.Viewer.ViewModels.TreeViews;
-using SpinFire.Graphics.Annotation.Interfaces;
 
 namespace SpinFire.Viewer.ViewModels.CADViews
 {

@@ -1,14 +1,10 @@
 using Caliburn.Micro;
-using SpinFire.Graphics.Geometry.Plane;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Views;
-using SpinFire.Viewer.ViewModels.TreeViews;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel.Composition;
-using SpinFire.Graphics.Layers.Sections;
-using SpinFire.Graphics.Annotation.Interfaces;
 using System.Windows.Interactivity;
 
 namespace SpinFire.Viewer.ViewModels.CADViews

@@ -580,7 +580,7 @@ namespace SpinFire.Viewer.ViewModels.Drawing
                     Parent.IsExpanded = true;
                 }
 
-                Browser2DDrawingsViewModel.SelectionModel.SetIsSelected(this, true, expand: true, scrollIntoView: true);
+                Browser2DDrawingsViewModel.SelectionModel.SetIsSelected(this, true);
             }
             else if (drawingItemPath.Length <= index)
             {

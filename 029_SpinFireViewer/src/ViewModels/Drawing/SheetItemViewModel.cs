@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Drawing;
 using SpinFire.Viewer.Messages;
-using SpinFire.Viewer.ViewModels.Views;
 using System.Windows;
 
 namespace SpinFire.Viewer.ViewModels.Drawing

@@ -3,7 +3,6 @@ using SpinFire.Common.Messages;
 using SpinFire.Common.Models.TemplatesEditor;
 using SpinFire.Common.Properties;
 using SpinFire.Common.Utilities;
-using SpinFire.Controls.SortList;
 using SpinFire.Controls.TreeListView;
 using SpinFire.Controls.Utilities;
 using SpinFire.Graphics.Models.Export;

@@ -1,8 +1,6 @@
 using Caliburn.Micro;
 
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.IO.Data.MeshCore.Graphs;
-using SpinFire.IO.Data.Nodes;
 using SpinFire.LinearAlgebra;
 using System.Windows;
 

@@ -6,9 +6,7 @@ using SpinFire.Controls.Utilities;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Refinement;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.Viewer.ViewModels.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -296,7 +294,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
             NotifyOfPropertyChange(() => GenerateEnabled);
             NotifyOfPropertyChange(() => IsCancel);
 
-            TelemetryManager.TrackEvent(TelemetryManager.CreateMarkup, _interactive3DCanvas.Graphics3DModel.TelemetryId, dictionaryStrings: new Dictionary<string, string> { { TelemetryManager.Type, Name } });
+            TelemetryManager.TrackEvent(TelemetryManager.CreateMarkup, _interactive3DCanvas.Graphics3DModel.TelemetryId, properties: new Dictionary<string, string> { { TelemetryManager.Type, Name } });
         }
 
         /// <summary>

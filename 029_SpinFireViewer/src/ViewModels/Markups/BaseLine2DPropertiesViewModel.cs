@@ -26,7 +26,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
             {
                 if (colorPickerDataContext is null)
                 {
-                    colorPickerDataContext = new ColorPickerDataContext(Colors.Black, allowSetModified: true);
+                    colorPickerDataContext = new ColorPickerDataContext(Colors.Black, true);
                     ColorPalettesOptionViewModel.AddPaletteSection(colorPickerDataContext, Viewer2DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.Line);
                 }
 

@@ -18,12 +18,10 @@ using SpinFire.Graphics;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Resources;
 using SpinFire.Graphics.Models.Views;
 using SpinFire.IO.Data.Markups.Angular;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.UI.Graphics.Messages;
-using SpinFire.Viewer.Data.Markups;
 using SpinFire.Viewer.Messages;
 using SpinFire.Viewer.Transactions;
 using SpinFire.Viewer.Views.Markups;
@@ -342,7 +340,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
             {
                 foreach (var item in SelectedItems)
                 {
-                    item.Delete(unCreate: false, updateMarkupGroupItemIsChecked: false);
+                    item.Delete(false, false);
                 }
                 
                 GraphicsModel.UpdateCanvas();

@@ -1,14 +1,11 @@
 using System;
 using System.Windows;
 using Caliburn.Micro;
-using SpinFire.Controls.NumericUpDown;
 using SpinFire.Graphics.Messages;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.Graphics.Enums;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.UI.Graphics.EventArguments;
-using SpinFire.Viewer.Enums;
 using SpinFire.Graphics.EventArguments;
 using SpinFire.Graphics.Models;
 using SpinFire.Viewer.Messages;

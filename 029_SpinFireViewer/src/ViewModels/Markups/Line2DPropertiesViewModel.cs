@@ -1,6 +1,7 @@
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Shapes;
+using SpinFire.LinearAlgebra.Utilities;
 using System.Linq;
 
 namespace SpinFire.Viewer.ViewModels.Markups
@@ -100,7 +101,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
             };
             // The current weight is matched with a tolerance. A weight with no match, such as 5,
             // shows as the first entry, width 1, but the model is not changed.
-            var matchingWidth = Line2DWidthViewModels.FirstOrDefault(x => x.ActualWidth.Equals(line2DModel.Weight, FloatingPointEquality.Normal));
+            var matchingWidth = Line2DWidthViewModels.FirstOrDefault(x => EqualityUtilities.AreEqual(x.ActualWidth, line2DModel.Weight));
             selectedLine2DWidthViewModel = matchingWidth == null ? Line2DWidthViewModels[0] : matchingWidth;
             // The backing field is set directly, so building the panel does not write the model or
             // redraw the canvas.

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
-using SpinFire.Common.Core;
 using SpinFire.Common.Messages;
 using SpinFire.Controls.MessageBox;
 using SpinFire.Controls.TreeListView;

@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
-using SpinFire.Common.Core;
-using SpinFire.Common.Models.Tolerances;
 using SpinFire.Controls.MessageBox;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Interfaces;

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
-using SpinFire.UI.Graphics.Enums;
 using SpinFire.UI.Graphics.Models.Options;
 
 namespace SpinFire.Viewer.ViewModels.Markups

@@ -1,16 +1,9 @@
 using Caliburn.Micro;
 
-using SpinFire.Centro.Core.Models;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.IO.Data.MeshCore.Graphs;
 using SpinFire.LinearAlgebra;
-using SpinFire.Scripting.Core;
 using SpinFire.Viewer.Managers;
-using SpinFire.Viewer.Models.ViewModels;
-using SpinFire.Viewer.Models.ViewModels.Browser;
 using SpinFire.Viewer.Utilities;
-using SpinFire.Viewer.Utilities.Commands;
-using SpinFire.Viewer.ViewModels.Dialogs;
 
 using System.Windows;
 

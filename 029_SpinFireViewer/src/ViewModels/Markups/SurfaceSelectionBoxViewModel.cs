@@ -1,13 +1,10 @@
 using Caliburn.Micro;
 using MahApps.Metro.Controls;
 using SpinFire.Common;
-using SpinFire.Common.Utils;
 using SpinFire.Controls.MessageBox;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Models.Assembly;
-using SpinFire.Graphics.Models.Assembly.Geometry3D;
 using SpinFire.IO.Options;
-using SpinFire.Options;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.Viewer.Messages;

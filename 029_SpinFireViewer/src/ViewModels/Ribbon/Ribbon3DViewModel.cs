@@ -3,7 +3,6 @@ using SpinFire.Common.Interfaces;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.Scripting.Interfaces;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.Viewer.ViewModels.Document3D.Browser;
 using System.Collections.ObjectModel;
 
 namespace SpinFire.Viewer.ViewModels.Ribbon

@@ -3,7 +3,6 @@ using SpinFire.Common.Messages;
 using SpinFire.Common.Utilities;
 using SpinFire.Graphics.Models.Views;
 using SpinFire.Graphics.Models.Views.Filters;
-using SpinFire.Viewer.ViewModels.ViewFilters.BuildUp;
 using System;
 using System.Linq;
 using System.Linq.Expressions;
