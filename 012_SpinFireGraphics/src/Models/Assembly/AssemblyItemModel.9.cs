@@ -445,7 +445,7 @@ namespace SpinFire.Graphics.Models.Assembly
         /// <summary>
         /// The parts in the branch's subtree.
         /// </summary>
-        private static IEnumerable<AssemblyBranchItemModel> GetAssemblyItemParts(AssemblyBranchItemModel assemblyBranchItemModel)
+        public static IEnumerable<AssemblyBranchItemModel> GetAssemblyItemParts(AssemblyBranchItemModel assemblyBranchItemModel)
         {
             return assemblyBranchItemModel.GetAllAssemblyItemsByType<AssemblyBranchItemModel>(AssemblyItemType.Part);
         }

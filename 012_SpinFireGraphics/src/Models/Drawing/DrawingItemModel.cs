@@ -50,7 +50,7 @@ namespace SpinFire.Graphics.Models.Drawing
 
         public string Name { get; set; }
 
-        public virtual string DisplayName => Name;
+        public virtual string DisplayName { get => Name; set => Name = value; }
 
         public SegmentKey SegmentKey { get; }
 

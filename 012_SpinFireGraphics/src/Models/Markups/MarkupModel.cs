@@ -255,7 +255,7 @@ namespace SpinFire.Graphics.Models.Markups
         public virtual bool NameCanBeEmpty => false;
 
         /// <summary>The view models (list rows) that show this markup.</summary>
-        protected List<IMarkupViewModel> ViewModels => _viewModels;
+        public List<IMarkupViewModel> ViewModels => _viewModels;
 
         #endregion
 
@@ -346,15 +346,26 @@ namespace SpinFire.Graphics.Models.Markups
             _viewModels.ToList().ForEach(viewModel => viewModel.OnMarkupDeleted());
         }
 
-        public void AddUserView(UserViewItemModel userViewItemModel)
+        /// <summary>
+        /// Links the markup to a user view. addToUserViewsData also records the view's id in the
+        /// markup's saved data; applyState draws the markup at once in the views showing that
+        /// user view (a child markup is drawn with its parent instead).
+        /// </summary>
+        public void AddUserView(UserViewItemModel userViewItemModel, bool addToUserViewsData = true, bool applyState = true)
         {
             if (!_userViews.Contains(userViewItemModel))
                 _userViews.Add(userViewItemModel);
+            var viewId = userViewItemModel.ViewData.ViewId.ToString();
+            if (addToUserViewsData && !MarkupData.Views.Contains(viewId))
+                MarkupData.Views.Add(viewId);
+            if (applyState)
+                userViewItemModel.ConnectedViews.ForEach(graphics3DView => graphics3DView.IncludeMarkupToView(this));
         }
 
         public void RemoveUserView(UserViewItemModel userViewItemModel)
         {
             _userViews.Remove(userViewItemModel);
+            MarkupData.Views.Remove(userViewItemModel.ViewData.ViewId.ToString());
         }
 
         #endregion
