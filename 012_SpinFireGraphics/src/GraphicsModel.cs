@@ -35,6 +35,7 @@ namespace SpinFire.Graphics
         protected LengthUnit _lengthUnit = LengthUnit.Millimeters;
         protected AngularUnit _angularUnit = AngularUnit.Degrees;
         protected int _decimalPlaces = 2;
+        private double _calibrationFactor = 1.0;
         protected StyleManager _styleManager;
         protected bool _displayAxisTriad;
         protected bool _displayNavigationCube;
@@ -149,7 +150,11 @@ namespace SpinFire.Graphics
         public LengthUnit LengthUnit
         {
             get => _lengthUnit;
-            set => _lengthUnit = value;
+            set
+            {
+                _lengthUnit = value;
+                Events?.PublishOnUIThread(new LengthUnitMessage());
+            }
         }
 
         public string LengthUnitAbbreviation => _lengthUnit.GetAbbreviation();
@@ -157,7 +162,11 @@ namespace SpinFire.Graphics
         public AngularUnit AngularUnit
         {
             get => _angularUnit;
-            set => _angularUnit = value;
+            set
+            {
+                _angularUnit = value;
+                Events?.PublishOnUIThread(new AngularUnitMessage());
+            }
         }
 
         public string AngularUnitAbbreviation => _angularUnit.GetAbbreviation();
@@ -165,14 +174,26 @@ namespace SpinFire.Graphics
         public int DecimalPlaces
         {
             get => _decimalPlaces;
-            set => _decimalPlaces = value;
+            set
+            {
+                _decimalPlaces = value;
+                Events?.PublishOnUIThread(new DecimalPlacesMessage());
+            }
         }
 
         /// <summary>The format string of a shown number: fixed point with <see cref="DecimalPlaces"/>.</summary>
         public string PrecisionString => "F" + _decimalPlaces;
 
         /// <summary>The scale by which measured lengths are multiplied before they are shown (1 = uncalibrated).</summary>
-        public double CalibrationFactor { get; set; } = 1.0;
+        public double CalibrationFactor
+        {
+            get => _calibrationFactor;
+            set
+            {
+                _calibrationFactor = value;
+                Events?.PublishOnUIThread(new CalibrationFactorChangedMessage());
+            }
+        }
 
         public LengthUnit GridRulerUnit { get; set; } = LengthUnit.Millimeters;
 
