@@ -505,9 +505,9 @@ namespace SpinFire.Graphics
 
         /// <summary>
         /// Gives the items the visibility they had at <see cref="SaveAssemblyItemsVisibility"/>; with
-        /// <paramref name="applyStyles"/> each is drawn so at once.
+        /// <paramref name="createView"/> each is drawn so at once.
         /// </summary>
-        public void RestoreAssemblyItemsVisibility(bool applyStyles = false)
+        public void RestoreAssemblyItemsVisibility(bool createView = false)
         {
             if (_savedVisibility == null)
                 return;
@@ -516,7 +516,7 @@ namespace SpinFire.Graphics
                 AssemblyItemState state = GetAssemblyItemState(pair.Key);
                 if (state != null)
                     state.IsInvisible = pair.Value;
-                if (applyStyles)
+                if (createView)
                     ApplyAssemblyItemStateStyle(pair.Key);
             }
             _savedVisibility = null;

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using SpinFire.Viewer.Extensions;
 using SpinFire.Viewer.ViewModels;
 
 namespace SpinFire.Viewer.Converters

@@ -166,7 +166,7 @@ namespace SpinFire.Viewer.Converters
                             case ArcMeasurementType.Radius:
                                 return Application.Current.TryFindResource("ArcRadiusDimensionImage") as ImageSource;
                             // An arc length reuses the edge-length icon.
-                            case ArcMeasurementType.Length:
+                            case ArcMeasurementType.ArcLength:
                                 return Application.Current.TryFindResource("EdgeLengthDimensionImage") as ImageSource;
                             // Any arc measurement that is neither radius nor length shows the
                             // diameter icon.

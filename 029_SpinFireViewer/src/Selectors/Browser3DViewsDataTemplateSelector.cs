@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using SpinFire.Graphics.Models.Views;
-using SpinFire.UI.Models;
 using SpinFire.Viewer.ViewModels;
 using SpinFire.Viewer.ViewModels.UserViews;
 

@@ -6,32 +6,22 @@ using System.Windows;
 using Caliburn.Micro;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Transactions;
-using SpinFire.Controls.CustomDataGrid.Interfaces;
-using SpinFire.Controls.CustomDataGrid.Models;
-using SpinFire.Controls.CustomDataGrid.ViewModels;
 using SpinFire.Controls.Utilities;
-using SpinFire.Controls.ViewModels.Document.PlanarCrossSection;
-using SpinFire.Core.Framework;
 using SpinFire.IO.Data.Primitives;
 using SpinFire.Graphics.Collections.Generic;
 using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Operator;
-using SpinFire.Graphics.Models.SectionCut;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Transactions;
-using SpinFire.UI.Graphics.Controls.Canvases;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Operators.Picking;
-using SpinFire.UI.Graphics.Settings.Operator;
 using SpinFire.Viewer.Messages;
 using SpinFire.Viewer.ViewModels.Markups;
 using SpinFire.Viewer.ViewModels.UserViews;
 using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 using Forms = System.Windows.Forms;
-using Unit = SpinFire.Core.Units.Unit;
 
 namespace SpinFire.Viewer.ViewModels
 {

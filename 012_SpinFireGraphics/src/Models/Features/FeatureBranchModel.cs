@@ -9,7 +9,7 @@ namespace SpinFire.Graphics.Models.Features
 
     /// <summary> This model holds all of the needed information about an 
     /// assembly feature branch item.</summary>
-    public class FeatureBranchModel : AssemblyBranchItemModel
+    public partial class FeatureBranchModel : AssemblyBranchItemModel
     {
         private readonly FeatureTranslator.TranslatedFeature _translatedFeature;
         private readonly FeatureTreeModel _featureTreeModel;

@@ -9,7 +9,7 @@ namespace SpinFire.Graphics.Models.Features
 
     /// <summary> This model holds all of the needed information about an 
     /// assembly feature item.</summary>
-    public class FeatureModel : AssemblyItemModel
+    public partial class FeatureModel : AssemblyItemModel
     {
         private readonly FeatureTranslator.TranslatedFeature _translatedFeature;
         private readonly FeatureTreeModel _featureTreeModel;

@@ -112,7 +112,7 @@ namespace SpinFire.Graphics.Models.Packing3D
         /// Orientations 0-2 (and 3-5) stand the part on each of its three axes: as it is, turned
         /// 90 degrees about X, and turned 90 degrees about Z.
         /// </summary>
-        private static Matrix4x4D GetOrientationRotation(int orientationIndex)
+        internal static Matrix4x4D GetOrientationRotation(int orientationIndex)
         {
             switch (orientationIndex % 3)
             {

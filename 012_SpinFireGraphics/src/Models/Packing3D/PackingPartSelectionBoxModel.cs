@@ -14,7 +14,7 @@ namespace SpinFire.Graphics.Models.Packing3D;
 /// Builds translucent preview shells of a part's chosen orientations under one segment, laid out in
 /// a row along X and centred on the origin.
 /// </summary>
-public class PackingPartSelectionBoxModel {
+public partial class PackingPartSelectionBoxModel {
     /// <summary>
     /// Entry types of the packing caches that Graphics3DModel and SpinFire.Graphics declare; no
     /// member of theirs is read yet.

@@ -267,8 +267,8 @@ namespace SpinFire.Viewer.ViewModels.Packing
                     {
                         PackingPartSelectionBoxViewModel.DisplaySelectedOrientation();
                         _interactive3DCanvas.Graphics3DModel.FocusOn3DBox(
-                            Packing3DContainerModel.OuterPackingContainer.Min,
-                            Packing3DContainerModel.OuterPackingContainer.Max);
+                            Packing3DContainerModel.OuterPackingContainer.Bounds.Min,
+                            Packing3DContainerModel.OuterPackingContainer.Bounds.Max);
                     }
                     // Render Packing3DContainer model
                     Packing3DContainerModel.UpdateAndShowPackingContainer();

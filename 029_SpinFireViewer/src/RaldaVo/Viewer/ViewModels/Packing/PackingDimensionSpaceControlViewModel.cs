@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using SpinFire.Common.Messages;
 using SpinFire.Graphics;
-using SpinFire.UI.Graphics.Controls;
 using SpinFire.Viewer.Messages;
 using System;
 using System.Windows;

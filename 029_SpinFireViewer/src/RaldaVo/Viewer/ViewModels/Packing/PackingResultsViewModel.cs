@@ -1,17 +1,14 @@
 using Caliburn.Micro;
-using SpinFire.Common.Utils;
 using SpinFire.Common.ViewModels;
 using SpinFire.Common.Messages;
 using SpinFire.Controls.DialogManager;
 using SpinFire.Graphics;
-using SpinFire.Graphics.Base;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Packing3D;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Models.Views;
 using SpinFire.LinearAlgebra;
 using SpinFire.UI.Graphics.Canvases;
-using SpinFire.UI.Utils;
 using SpinFire.Viewer.Messages;
 using System;
 using System.Collections.Generic;
