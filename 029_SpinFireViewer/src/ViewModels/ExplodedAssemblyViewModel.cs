@@ -176,7 +176,7 @@ namespace SpinFire.Viewer.ViewModels
       {
         // The axis chooser only applies to Direction and Axis; a point of origin has no axis to
         // pick.
-        AxisSelectionActive = value != ExplodedModel.ExplodeType.PointOfOrigin
+        AxisSelectionActive = value != ExplodedModel.ExplodeType.Spherical
           ? Visibility.Visible
           : Visibility.Hidden;
 
@@ -198,19 +198,19 @@ namespace SpinFire.Viewer.ViewModels
       {
         switch (SelectedExplodeType)
         {
-          case ExplodedModel.ExplodeType.Direction:
+          case ExplodedModel.ExplodeType.Linear:
             {
                 _selectionType = "SelectedDirection";
 
                 return Application.Current.TryFindResource("SelectDirection").ToString();
             }
-          case ExplodedModel.ExplodeType.Axis:
+          case ExplodedModel.ExplodeType.Radial:
             {
                 _selectionType = "SelectedAxis";
 
                 return Application.Current.TryFindResource("SelectAxis").ToString();
             }
-          case ExplodedModel.ExplodeType.PointOfOrigin:
+          case ExplodedModel.ExplodeType.Spherical:
             {
               _selectionType = "SelectedPointOfOrigin";
 
@@ -428,8 +428,8 @@ namespace SpinFire.Viewer.ViewModels
     {
       switch (_explodedModel.SelectedExplodeType)
       {
-        case ExplodedModel.ExplodeType.Direction:
-        case ExplodedModel.ExplodeType.Axis:
+        case ExplodedModel.ExplodeType.Linear:
+        case ExplodedModel.ExplodeType.Radial:
           {
             _coordinateSystemModel = CoordinateSystemModel.Create(_interactive3DCanvas.Graphics3DModel.MarkupsModel.CoordinateSystemsModel);
 
@@ -439,7 +439,7 @@ namespace SpinFire.Viewer.ViewModels
 
             break;
           }
-        case ExplodedModel.ExplodeType.PointOfOrigin:
+        case ExplodedModel.ExplodeType.Spherical:
           {
             _coordinateSystemModel = CoordinateSystemModel.Create(new CoordinateSystemsModel(_interactive3DCanvas.Graphics3DModel));
 

@@ -1149,7 +1149,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
                 // Codes not listed, including Success and None, return without showing anything.
                 default:
                     return;
-                case PackingResult.Code.InputNotValid:
+                case PackingResult.Code.SelectedPartsNotValid:
                     message = string.Format("{0}",
                         Application.Current.TryFindResource("SelectedPartsNotValid"));
                     break;
@@ -1157,7 +1157,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
                     message = string.Format("{0}",
                         Application.Current.TryFindResource("TooManyParts"));
                     break;
-                case PackingResult.Code.PackingFailure:
+                case PackingResult.Code.FailedToPackAnyParts:
                     message = string.Format("{0}",
                         Application.Current.TryFindResource("UnableToPack"));
                     break;
@@ -1165,7 +1165,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
                     message = string.Format("{0}",
                         Application.Current.TryFindResource("SimulationTooLarge"));
                     break;
-                case PackingResult.Code.NoOrientationsChosen:
+                case PackingResult.Code.NoOrientations:
                     message = string.Format("{0}",
                         Application.Current.TryFindResource("NoOrientations"));
                     break;
@@ -1246,12 +1246,12 @@ namespace SpinFire.Viewer.ViewModels.Packing
                 // SelectedParts.
                 if (!UpdateSelectedParts(out Packing3DModel.SelectedPart[] selectedParts))
                 {
-                    errorCode = PackingResult.Code.NoOrientationsChosen;
+                    errorCode = PackingResult.Code.NoOrientations;
                 }
 
                 Packing3DModel.SelectedParts = selectedParts;
 
-                if (errorCode != PackingResult.Code.NoOrientationsChosen)
+                if (errorCode != PackingResult.Code.NoOrientations)
                 {
                     if (!Packing3DModel.Pack(Packing3DAlgorithmType,
                             Material.UseWeights, StackingDirection,
@@ -1266,7 +1266,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
             await task;
 
             // Success
-            if (errorCode != PackingResult.Code.Success)
+            if (errorCode != PackingResult.Code.Successful)
             {
                 HandlePackingErrors(errorCode);
                 return false;
