@@ -218,7 +218,7 @@ namespace SpinFire.Viewer.Converters
                         // centre of mass, area and volume return null.
                         switch ((PhysicalProperty)values[1])
                         {
-                            case PhysicalProperty.COM:
+                            case PhysicalProperty.CenterOfMass:
                                 return Application.Current.TryFindResource("CenterOfMassImage") as ImageSource;
                             case PhysicalProperty.SurfaceArea:
                                 return Application.Current.TryFindResource("SurfaceImage") as ImageSource;
