@@ -473,7 +473,10 @@ namespace SpinFire.Viewer.ViewModels.Packing
 
                 switch (branch.Type)
                 {
-                    case AssemblyItemModel.AssemblyItemType.Assembly:
+                    // Assembly is ProductOccurrence in this program (its own case below); the scene
+                    // root and the CAD models under it are the assemblies walked here.
+                    case AssemblyItemModel.AssemblyItemType.Scene:
+                    case AssemblyItemModel.AssemblyItemType.CADModel:
                     case AssemblyItemModel.AssemblyItemType.ProductDefinition:
                         // A ProductDefinition is counted as a part and its children are walked
                         // too, so nested items may also be added; the final filter decides which

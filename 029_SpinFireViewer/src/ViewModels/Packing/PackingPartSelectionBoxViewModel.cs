@@ -499,7 +499,7 @@ namespace SpinFire.Viewer.ViewModels.Packing
         {
             if (assemblyItem != null)
             {
-                _interactive3DCanvas.Graphics3DModel.SetInvisibleStyleForAssemblyItemInAllViews(assemblyItem, isSelected, Graphics.Models.Views.AssemblyItemStates.SegmentStateStyle.Layer.Model);
+                _interactive3DCanvas.Graphics3DModel.SetInvisibleStyleForAssemblyItemInAllViews(assemblyItem, isSelected, Graphics.Models.Views.AssemblyItemStates.SegmentStateStyle.Layer.Default);
             }
         }
 

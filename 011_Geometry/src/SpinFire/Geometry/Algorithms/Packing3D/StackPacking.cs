@@ -18,7 +18,11 @@ namespace SpinFire.Geometry.Algorithms.Packing3D
 		{
 			X,
 			Y,
-			Z
+			Z,
+			/// <summary>
+			/// The viewer's choice; the packers' default branches stack it as Y, one part on top of the other.
+			/// </summary>
+			LongestDiagonal
 		}
 
 		/// <summary>
