@@ -199,7 +199,7 @@ namespace SpinFire.Graphics
         private int _layoutsDataVersion;
         private Dictionary<string, List<SubassemblyItemModel>> _cachedConstructionAndReferenceSearchDictionariesByFilterMode;
         private Dictionary<string, HashSet<AssemblyItemModel>> _cachedAncestorConstructionAndReferencesByIdentifierKeyString;
-        public HashSet<AssemblyItemModel> Packing3DHiddenAssemblyItemModels;
+        public HashSet<AssemblyItemModel> Packing3DHiddenAssemblyItemModels = new HashSet<AssemblyItemModel>();
         private bool? _hasPmi;
         private bool _isPmiLoaded;
         private bool _isModelCompareActive;
