@@ -1,1 +1,2 @@
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SpinFire.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SpinFire.Graphics")]

@@ -118,6 +118,37 @@ internal static class TiffImporter
 		return true;
 	}
 
+	/// <summary>
+	/// Reads one page (directory) into a model view of its own, as ImportLayers does for every page;
+	/// the program's TIFF import reads its pages one at a time through this.
+	/// </summary>
+	public static bool ImportPage(string fileName, int pageId, out HPS.Model model, out HPS.View view, out ErrorData errors)
+	{
+		model = null;
+		view = null;
+		var options = new StyleOptions();
+
+		if (!TryOpen(fileName, options, out var importData, out errors))
+		{
+			return false;
+		}
+
+		var modelView = new ModelView(string.Empty, "Solid", false);
+		var drawing = new LayerNode(modelView, string.Empty, 1, 1d);
+		drawing.LineTo(1f, 1f);
+
+		bool imported = ImportDirectory(importData, options, pageId, drawing, out errors);
+		Close2(ref importData);
+
+		if (imported)
+		{
+			model = modelView.Model;
+			view = modelView.ViewModel.View;
+		}
+
+		return imported;
+	}
+
 	public static void Close2(ref TiffFileState returnData)
 	{
 		if (returnData.Tiff != null)

@@ -94,14 +94,14 @@ namespace SpinFire.Graphics.Managers
             out Graphics2DOutputEx graphics2DOutputEx, out string errorMessage)
         {
             graphics2DOutputEx = null;
-            var importOptionsKit = HPS.Exchange.ImportOptionsKit.GetDefault().SetConfiguration(new[] { pageId.ToString() });
-            if (!ManagerBase.Read(filePath, importOptionsKit, null, out var cadModel, out errorMessage))
+            // The program's own TIFF reader (026) draws the page as image tiles in a model and view of its own.
+            if (!TiffImporter.ImportPage(filePath, pageId, out var model, out var view, out var errorData))
             {
+                errorMessage = errorData.Message ?? string.Empty;
                 return false;
             }
-            HPS.View view = HPS.Factory.CreateView(ZlpPathHelper.GetFileNameWithoutExtension(filePath));
-            view.AttachModel(cadModel.GetModel());
-            graphics2DOutputEx = new Graphics2DOutputEx(cadModel.GetModel(), view);
+            errorMessage = string.Empty;
+            graphics2DOutputEx = new Graphics2DOutputEx(model, view);
             return true;
         }
     }

@@ -1,0 +1,42 @@
+using System.IO;
+using BitMiracle.LibTiff.Classic;
+using SpinFire.Graphics.Managers;
+using Xunit;
+
+namespace SpinFire.Tests.IO
+{
+    public class TiffPageImportTests
+    {
+        [Fact]
+        public void ATiffPageIsReadByTheProgramsOwnTiffReaderIntoATexturedModel()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".tif");
+            using (Tiff tiff = Tiff.Open(path, "w"))
+            {
+                tiff.SetField(TiffTag.IMAGEWIDTH, 4);
+                tiff.SetField(TiffTag.IMAGELENGTH, 2);
+                tiff.SetField(TiffTag.SAMPLESPERPIXEL, 3);
+                tiff.SetField(TiffTag.BITSPERSAMPLE, 8);
+                tiff.SetField(TiffTag.PHOTOMETRIC, Photometric.RGB);
+                tiff.SetField(TiffTag.PLANARCONFIG, PlanarConfig.CONTIG);
+                tiff.SetField(TiffTag.ROWSPERSTRIP, 2);
+                var row = new byte[12];
+                tiff.WriteScanline(row, 0);
+                tiff.WriteScanline(row, 1);
+            }
+
+            // As TIFFImportModel reads each page (its ImportModel base loads WPF types, so not through it here).
+            bool read = ExchangeUtilities.ReadTIFF2DOutputEx(null, 0, path, null, out var output, out var message);
+            bool beyondLastPage = ExchangeUtilities.ReadTIFF2DOutputEx(null, 1, path, null, out _, out var beyondMessage);
+            File.Delete(path);
+
+            Assert.True(read, message);
+            Assert.Same(output.Model, output.View.GetAttachedModel());
+            output.Model.GetSegmentKey().GetPortfolioControl().ShowTop(out var portfolio);
+            Assert.True(portfolio.ShowAllTextureDefinitions(out var textures));
+            Assert.Single(textures);
+            Assert.False(beyondLastPage);
+            Assert.Equal("Invalid TIFF drawing index.", beyondMessage);
+        }
+    }
+}
