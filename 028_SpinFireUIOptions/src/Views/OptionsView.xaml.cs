@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using SpinFire.Graphics;
 using SpinFire.UI.Graphics.ViewModels;
-using SpinFire.UI.Graphics.Views;
 
 namespace SpinFire.UI.Options.Views
 {

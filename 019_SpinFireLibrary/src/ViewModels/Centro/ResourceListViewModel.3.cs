@@ -9,17 +9,12 @@ using SpinFire.Core;
 using SpinFire.IO.Centro;
 using SpinFire.IO.Centro.Models.Catalog;
 using SpinFire.IO.Centro.Results;
-using SpinFire.IO.Managers;
-using SpinFire.IO.Services.SpinFireCentral;
+using SpinFire.Centro.Managers;
 using SpinFire.Library.Models;
 using SpinFire.Library.Utilities;
-using SpinFire.Library.ViewModels.Components;
 using SpinFire.Library.ViewModels.Centro;
-using SpinFire.Library.ViewModels.Projection;
-using SpinFire.Library.ViewModels.Projects;
-using SpinFire.Library.Websites.Centro;
-using SpinFire.UI.Dialogs;
 using ZetaLongPaths;
+using FileUtilities = SpinFire.Library.Utilities.FileUtilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -72,7 +67,7 @@ namespace SpinFire.Library.ViewModels.Centro
         /// <summary>
         /// Gets the latest resource version model
         /// </summary>
-        private async void GetLatestVersion() => await this.GetLatestVersionAsync(this._selectedResources.FirstOrDefault<ResourceItemViewModel>());
+        private async void GetLatestVersion() => await this.GetLatestVersionAsync(this._selectedFiles.FirstOrDefault<ResourceItemViewModel>());
 
         /// <summary>
         /// Gets the latest resource version model
@@ -86,7 +81,7 @@ namespace SpinFire.Library.ViewModels.Centro
             {
                 // The error dialog is skipped under IsElraLorTest; the call still reports
                 // failure.
-                if (!ApplicationProperties.IsElraLorTest)
+                if (!ApplicationProperties.IsAct3DTest)
                     LibraryViewModel.ShowCentroError(new (CentroOperationError.GetVersionHistory, operationResult.ErrorData));
                 
                 return false;
@@ -98,11 +93,11 @@ namespace SpinFire.Library.ViewModels.Centro
             // told there is nothing to download.
             if (historyModel == null || historyModel.ResourceId == resourceId)
             {
-                this._windowManager.Show(Application.Current.TryFindResource("NoNewCentroResourceVersionFound").ToString(), Application.Current.TryFindResource("RetrievingVersionHistory").ToString(), MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                this._mainWindowManager.Show(Application.Current.TryFindResource("NoNewCentroResourceVersionFound").ToString(), Application.Current.TryFindResource("RetrievingVersionHistory").ToString(), MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 return false;
             }
 
-            var messageResult = this._dialogController().PromptUpdateLocalVersion();
+            var messageResult = this.PromptUpdateLocalVersion();
 
             // Stops unless the user agreed and the manager started without errors.
             if (messageResult != MessageBoxResult.Yes || CentroManager is null || !CentroManager.InitializationErrorData.IsEmpty)
@@ -112,12 +107,12 @@ namespace SpinFire.Library.ViewModels.Centro
             var tokenSource = new CancellationTokenSource();
             bool updated = false;
 
-            await this._eventAggregator.ExecuteDelayedAsynchronousActionWithBusyIndicatorAsync(async busyIndicatorEvent =>
+            await TaskUtilities.ExecuteDelayedAsynchronousActionWithBusyIndicatorAsync(this._eventAggregator, async busyIndicatorEvent =>
             {
                 // The download runs off the UI thread; the shared token lets the busy indicator
                 // cancel it.
                 updated = await Task.Run(() => this.QueueVersionChangesFile(localKey, partKey, tokenSource.Token));
-            }, Application.Current.TryFindResource("DownloadResource").ToString(), true, tokenSource, suppressTimerStart: false);
+            }, Application.Current.TryFindResource("DownloadResource").ToString(), true, tokenSource);
 
             // No download counts as handled: true is returned so the caller takes no further
             // action, while false below signals a failed save.
@@ -131,7 +126,7 @@ namespace SpinFire.Library.ViewModels.Centro
 
             this._eventAggregator.PublishOnUIThread(new CentroVersionUpdatedMessage(localKey, partKey));
 
-            this._windowManager.Show(Application.Current.TryFindResource("CentroResourceVersionUpdated").ToString(), Application.Current.TryFindResource("CentroFileUpdate").ToString(), MessageBoxButton.OK, null);
+            this._mainWindowManager.Show(Application.Current.TryFindResource("CentroResourceVersionUpdated").ToString(), Application.Current.TryFindResource("CentroFileUpdate").ToString(), MessageBoxButton.OK, null);
 
             this._eventAggregator.PublishOnUIThread(new CentroVersionNumberUpdatedMessage(resourceKey, historyModel.Version.ToString(), localKey, partKey));
 

@@ -2,21 +2,16 @@ using Caliburn.Micro;
 using MahApps.Metro.Controls.Dialogs;
 using SpinFire.Centro.Managers;
 using SpinFire.Common;
-using SpinFire.Common.Enums.Centro;
 using SpinFire.Common.Interfaces;
-using SpinFire.Common.IoC.Properties;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Messages.Centro;
-using SpinFire.Common.Model.Centro.Resources;
 using SpinFire.Common.Utilities;
 using SpinFire.Common.ViewModels;
 using SpinFire.Controls.ListBoxSelector;
 using SpinFire.Controls.Utilities;
 using SpinFire.Core;
 using SpinFire.Core.Diagnostics;
-using SpinFire.Library.Dialogs;
 using SpinFire.Library.Messages;
-using SpinFire.License.Utilities;
 using SpinFire.Workspace.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -384,7 +379,7 @@ namespace SpinFire.Library.ViewModels.Centro
         {
             //names of the files that could not be removed
             var errorList = new List<string>();
-            ErrorData errorData = null;
+            ErrorData errorData = default;
             // Walks backwards because TryRemoveOpenedFile removes entries from _hiddenOpenedFiles.
             // Removing at or after the current index never shifts the entries still to be visited.
             for (var i = _hiddenOpenedFiles.Count - 1; i >= 0; i--)
@@ -615,9 +610,9 @@ namespace SpinFire.Library.ViewModels.Centro
                                    _centroFolder, out _, out _, out error),
                 cancellationTokenSource.Token);
 
-            if (error.HasMessage)
+            if (!error.IsEmpty)
             {
-                LibraryViewModel.ShowCentroError(error.Message, error.Exception);
+                LibraryViewModel.ShowCentroError(error.Message, error);
             }
             else
             {
@@ -626,11 +621,7 @@ namespace SpinFire.Library.ViewModels.Centro
                 if (validFilePaths.Length == 0)
                 {
                     //no valid files
-                    _eventAggregator.PublishOnUIThreadAsync(new ShowMessageDialogMessage
-                    {
-                        Message = Common.Properties.Resources.CouldNotLoadResourceList,
-                        MessageStyle = MessageDialogStyle.Affirmative
-                    });
+                    Execute.OnUIThread(() => _mainWindowManager.Show(Application.Current.TryFindResource("CouldNotLoadResourceList").ToString()));
                 }
                 else
                 {
@@ -639,9 +630,9 @@ namespace SpinFire.Library.ViewModels.Centro
                         _centroFolder, cancellationTokenSource, out error, false);
 
                     // A failure without a message returns false without showing anything.
-                    if (sucessfulResult == false && error.HasMessage)
+                    if (sucessfulResult == false && !error.IsEmpty)
                     {
-                        LibraryViewModel.ShowCentroError(error.Message, error.Exception);
+                        LibraryViewModel.ShowCentroError(error.Message, error);
                     }
 
                     return sucessfulResult;
@@ -660,9 +651,9 @@ namespace SpinFire.Library.ViewModels.Centro
                                    _centroFolder, out _, out _, out error),
                 cancellationTokenSource.Token);
 
-            if (error.HasMessage)
+            if (!error.IsEmpty)
             {
-                LibraryViewModel.ShowCentroError(error.Message, error.Exception);
+                LibraryViewModel.ShowCentroError(error.Message, error);
             }
             else
             {
@@ -679,11 +670,7 @@ namespace SpinFire.Library.ViewModels.Centro
                 if (centroIdFilePath == null)
                 {
                     //invalid file
-                    _eventAggregator.PublishOnUIThreadAsync(new ShowMessageDialogMessage
-                    {
-                        Message = Common.Properties.Resources.CouldNotLoadResourceList,
-                        MessageStyle = MessageDialogStyle.Affirmative
-                    });
+                    Execute.OnUIThread(() => _mainWindowManager.Show(Application.Current.TryFindResource("CouldNotLoadResourceList").ToString()));
                 }
                 else
                 {
@@ -697,7 +684,7 @@ namespace SpinFire.Library.ViewModels.Centro
                             return true;
                         }, cancellationTokenSource);
 
-                    if (updateSucceeded && error.HasMessage == false)
+                    if (updateSucceeded && error.IsEmpty)
                     {
                         //archive update
                         var archivingResults =
@@ -710,9 +697,9 @@ namespace SpinFire.Library.ViewModels.Centro
                     }
 
                     // Null-conditional because the callback may have stored a null error.
-                    if (error?.HasMessage ?? false)
+                    if (!error.IsEmpty)
                     {
-                        LibraryViewModel.ShowCentroError(error.Message, error.Exception);
+                        LibraryViewModel.ShowCentroError(error.Message, error);
                     }
                 }
             }

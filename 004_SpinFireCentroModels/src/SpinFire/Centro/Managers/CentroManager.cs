@@ -20,7 +20,7 @@ namespace SpinFire.Centro.Managers {
     /// Catalogue client whose calls never throw to the caller: each returns an OperationResult
     /// holding either the value or the ErrorData or exception that stopped it.
     /// </summary>
-    public sealed class CentroManager : IO.Managers.CentroManager {
+    public sealed partial class CentroManager : IO.Managers.CentroManager {
         /// <summary>
         /// Multipart uploads always use this fixed boundary string rather than a generated one.
         /// </summary>
