@@ -14,16 +14,24 @@ namespace SpinFire.Library.ViewModels.Centro
 {
     /// <summary>
     /// The resource list's Centro id file steps (see CentroManager's id file members): a newer
-    /// version downloaded over the local copy, the stored version information updated, the files
-    /// checked in, and a resource's local and server copies deleted.
+    /// version downloaded, its version information stored and both filed in the part's folder, and
+    /// a resource's local and server copies deleted.
     /// </summary>
     public partial class ResourceListViewModel
     {
+        /// <summary>
+        /// The newer version is downloaded into a folder of its own on Temp; saving its id info
+        /// files it into the part's folder and removes the download.
+        /// </summary>
         private Task<bool> GetLatestVersionAsync(ResourceItemViewModel resource)
         {
-            // The three-argument form takes the version key, the local file and the part key.
-            return resource == null ? Task.FromResult(false)
-                : GetLatestVersionAsync(resource.ResourceVersionKey, resource.LocalPath, resource.PartKey);
+            if (resource == null)
+                return Task.FromResult(false);
+
+            var downloadPath = ZlpPathHelper.Combine(
+                Utilities.DirectoryUtilities.CreateUniqueDirectoryOnTemp(LibraryDownloadTemporaryFiles), resource.Name);
+            // The three-argument form takes the version key, the downloaded file and the part key.
+            return GetLatestVersionAsync(resource.ResourceVersionKey, downloadPath, resource.PartKey);
         }
 
         private MessageBoxResult PromptUpdateLocalVersion()
@@ -62,22 +70,25 @@ namespace SpinFire.Library.ViewModels.Centro
         }
 
         /// <summary>
-        /// Checks in the part's resources whose local copies are among the files (the id files
-        /// stay local).
+        /// Files the Centro files (the file and its id files) in the Centro folder, replacing the
+        /// copies there; a file already in the folder stays where it is.
         /// </summary>
-        private async Task<(bool isSuccess, ErrorData errorData)> ArchiveUpdateAsync(string partKey, List<string> centroFilePaths, string centroFolder)
+        private Task<(bool isSuccess, ErrorData errorData)> ArchiveUpdateAsync(string partKey, List<string> centroFilePaths, string centroFolder)
         {
-            var files = centroFilePaths
-                .Where(path => !path.EndsWith("." + MiveniaConstants.CentroService.CentroIdFileExtension, StringComparison.OrdinalIgnoreCase))
-                .Select(path => ZlpPathHelper.Combine(centroFolder, ZlpPathHelper.GetFileNameFromFilePath(path)))
-                .ToList();
-            var resources = _cachedFileLists.TryGetValue(partKey ?? string.Empty, out var cached)
-                ? cached.Where(item => files.Any(path => string.Equals(path, item.LocalPath, StringComparison.OrdinalIgnoreCase))).ToList()
-                : new List<ResourceItemViewModel>();
-            if (resources.Count == 0)
-                return (false, new ErrorData(Application.Current.TryFindResource("CheckInFailed")?.ToString(), string.Join(Environment.NewLine, files)));
-
-            return (await ArchiveUpdateAsync(partKey, resources), default);
+            try
+            {
+                foreach (var path in centroFilePaths)
+                {
+                    var archivedPath = ZlpPathHelper.Combine(centroFolder, ZlpPathHelper.GetFileNameFromFilePath(path));
+                    if (!string.Equals(ZlpPathHelper.GetFullPath(path), ZlpPathHelper.GetFullPath(archivedPath), StringComparison.OrdinalIgnoreCase))
+                        ZlpIOHelper.CopyFile(path, archivedPath, true);
+                }
+                return Task.FromResult((true, default(ErrorData)));
+            }
+            catch (Exception ex)
+            {
+                return Task.FromResult((false, (ErrorData)ex));
+            }
         }
 
         /// <summary>
