@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Caliburn.Micro;
 using SpinFire.Centro.Managers;
 using SpinFire.Core.Diagnostics;
 using SpinFire.IO.Centro.Models.Catalog;
@@ -65,7 +64,7 @@ namespace SpinFire.Library.ViewModels.Centro
             ErrorData error = default;
             var updated = await Task.Run(() => CentroManager.CentroIdUpdateAsync(resourceVersionKey, new[] { path },
                 CentroOperationSpecialAction.None, centroFolder, cancellationTokenSource, out error, true), cancellationTokenSource.Token);
-            var stored = SpinFire.Centro.Managers.CentroManager.ReadCentroIdFile(path);
+            var stored = CentroManager.ReadCentroIdFile(path);
             return onUpdated(Tuple.Create(error, stored)) && updated;
         }
 
