@@ -267,8 +267,8 @@ namespace SpinFire.Viewer.ViewModels.Packing
                     {
                         PackingPartSelectionBoxViewModel.DisplaySelectedOrientation();
                         _interactive3DCanvas.Graphics3DModel.FocusOn3DBox(
-                            Packing3DContainerModel.OuterPackingContainer.Min,
-                            Packing3DContainerModel.OuterPackingContainer.Max);
+                            Packing3DContainerModel.OuterPackingContainer.Bounds.Min,
+                            Packing3DContainerModel.OuterPackingContainer.Bounds.Max);
                     }
                     // Render Packing3DContainer model
                     Packing3DContainerModel.UpdateAndShowPackingContainer();
@@ -473,7 +473,10 @@ namespace SpinFire.Viewer.ViewModels.Packing
 
                 switch (branch.Type)
                 {
-                    case AssemblyItemModel.AssemblyItemType.Assembly:
+                    // Assembly is ProductOccurrence in this program (its own case below); the scene
+                    // root and the CAD models under it are the assemblies walked here.
+                    case AssemblyItemModel.AssemblyItemType.Scene:
+                    case AssemblyItemModel.AssemblyItemType.CADModel:
                     case AssemblyItemModel.AssemblyItemType.ProductDefinition:
                         // A ProductDefinition is counted as a part and its children are walked
                         // too, so nested items may also be added; the final filter decides which
