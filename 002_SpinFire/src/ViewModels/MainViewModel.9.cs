@@ -380,11 +380,12 @@ namespace SpinFire.ViewModels
 
         /// <summary>
         /// The window shows the loaded file's name (marked with * while it has unsaved changes)
-        /// before the product title, or the product title alone when no file is loaded.
+        /// before the product title, or the product title alone when no file is loaded; the
+        /// start's evaluation marker (WindowTitle) follows.
         /// </summary>
         private void UpdateWindowTitle()
         {
-            DisplayName = string.IsNullOrEmpty(loadedFile) ? productTitle : $"{(activeDocumentHasUnsavedChanges ? "*" : string.Empty)}{System.IO.Path.GetFileName(loadedFile)} - {productTitle}";
+            DisplayName = (string.IsNullOrEmpty(loadedFile) ? productTitle : $"{(activeDocumentHasUnsavedChanges ? "*" : string.Empty)}{System.IO.Path.GetFileName(loadedFile)} - {productTitle}") + WindowTitle;
         }
 
         /// <summary>
