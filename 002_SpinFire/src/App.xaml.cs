@@ -89,9 +89,24 @@ namespace SpinFire
             Application.Current.ShutdownMode = ShutdownMode.OnExplicitShutdown;
 
             ExceptionHandlerUtilities.SubscribeToUnhandledExceptions();
+            // The supported languages and the English strings (the base UpdateLanguage builds on)
+            // are merged first, as the converter's start does.
+            ApplicationProperties.Initialize();
             ApplicationProperties.ApplyLanguageFont();
             ApplicationProperties.UpdateLanguage();
             ApplicationProperties.UpdateTheme();
+
+            // As in the viewer's start: the common styles move after the theme, whose entries they
+            // override, and the highlight brushes follow the theme.
+            foreach (var name in new[] { "DynamicGeneric", "ContextMenus" })
+            {
+                var dictionaries = Application.Current.Resources.MergedDictionaries;
+                dictionaries.Add(new ResourceDictionary { Source = new Uri($"pack://application:,,,/SpinFire.Common;component/Resources/Themes/Common/{name}.xaml", UriKind.RelativeOrAbsolute) });
+                dictionaries.Remove(dictionaries.First(a => a.Source != null && a.Source.OriginalString.Contains(name)));
+            }
+
+            Enum.TryParse(SpinFire.Common.Properties.Settings.Default.Theme, true, out ApplicationProperties.Theme theme);
+            ApplicationProperties.OverrideHighlightBrushes(theme);
 
             var splashScreen = new SplashScreenViewModel();
             IoC.Get<IWindowManager>().ShowWindow(splashScreen);
