@@ -570,6 +570,10 @@ namespace SpinFire.ViewModels
                 // Closing is hooked only on this UI-thread path, so a view loaded elsewhere never
                 // runs the closing teardown.
                 _mainView.Closing += OnMainViewWindowClosing;
+                // The window's keys, dropped files and tab changes reach their handlers here.
+                _mainView.KeyDown += (sender, e) => OnKeyDown(e);
+                _mainView.Drop += (sender, e) => OnDropFile(e);
+                _mainView.MainTabControl.SelectionChanged += OnSelectionChanged;
             }
         }
 
