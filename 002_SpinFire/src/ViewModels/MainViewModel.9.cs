@@ -416,6 +416,11 @@ namespace SpinFire.ViewModels
             _loginStatus = isLoggedIn;
         }
 
+        /// <summary>
+        /// The quick access toolbar the main window shows above its tabs.
+        /// </summary>
+        public QuickAccessToolBarViewModel QuickAccessToolBarViewModel => quickAccessToolBarViewModel;
+
         public Visibility QuickAccessToolBarPanelVisibility
         {
             get => quickAccessToolBarPanelVisibility;
