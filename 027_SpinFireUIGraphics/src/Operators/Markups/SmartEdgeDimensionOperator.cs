@@ -31,7 +31,7 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
     where TInteractiveCanvas : InteractiveCanvas
     where TInteractiveView : InteractiveView
 {
-    private readonly ComponentOrSolidSelectionFromView<TInteractiveCanvas, TInteractiveView> m_firstEdgeSelection;
+    private readonly SelectedArcsAndCirclesModel<TInteractiveCanvas, TInteractiveView> m_firstEdgeSelection;
     private readonly SelectedContextMenuItemModel<TInteractiveCanvas, TInteractiveView> m_contextMenu;
     private SmartEdgeMeasurement? m_measurement = null;
     private double m_previewLength;
@@ -46,7 +46,7 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
     public SmartEdgeDimensionOperator(IEventAggregator events, TInteractiveCanvas interactiveCanvas) : base(events, interactiveCanvas)
     {
         MeasurementDisplayNameResourceKey = "SmartEdgeDimension";
-        m_firstEdgeSelection = new(interactiveCanvas, HighlightingSegmentKey) { MarkupPreview = this };
+        m_firstEdgeSelection = new(interactiveCanvas, HighlightingSegmentKey) { MarkupPreview = this, AcceptsAnyEdge = true };
         m_contextMenu = new(events, interactiveCanvas, this);
         IsLockToolEnabled = true;
     }
@@ -126,7 +126,7 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
     {
         if (SelectedItem == m_firstEdgeSelection)
         {
-            var hasRadius = m_firstEdgeSelection.CircularArcRadius is not null || m_firstEdgeSelection.EllipticalArcRadii is not null;
+            var hasRadius = m_firstEdgeSelection.CircularArcProperties is not null || m_firstEdgeSelection.EllipticalArcProperties is not null;
 
             if (LastMouseUpButtons.Right())
             {
@@ -181,12 +181,12 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
                 }
             case SmartEdgeMeasurement.EdgeToArcCenterDistance:
                 {
-                    markup = CircularArcCenterOperator<TInteractiveCanvas, TInteractiveView>.CreateArcCenterToEdgeModel(InteractiveCanvas, initialPoint, (CircularArcCenterModel<TInteractiveCanvas, TInteractiveView>)SelectedItems[2]!, m_firstEdgeSelection, DistanceType);
+                    markup = ArcCenterToEdgeOperator<TInteractiveCanvas, TInteractiveView>.Create(InteractiveCanvas, initialPoint, (SelectedArcsAndCirclesModel<TInteractiveCanvas, TInteractiveView>)SelectedItems[2]!, m_firstEdgeSelection, DistanceType);
                     break;
                 }
             case SmartEdgeMeasurement.ArcCenterToEdgeDistance:
                 {
-                    markup = CircularArcCenterOperator<TInteractiveCanvas, TInteractiveView>.CreateArcCenterToEdgeModel(InteractiveCanvas, initialPoint, m_firstEdgeSelection, (SelectedEdgeModel<TInteractiveCanvas, TInteractiveView>)SelectedItems[2]!, DistanceType);
+                    markup = ArcCenterToEdgeOperator<TInteractiveCanvas, TInteractiveView>.Create(InteractiveCanvas, initialPoint, m_firstEdgeSelection, (SelectedEdgeModel<TInteractiveCanvas, TInteractiveView>)SelectedItems[2]!, DistanceType);
                     break;
                 }
             case SmartEdgeMeasurement.MinimumDistanceBetweenEdges:
@@ -206,27 +206,27 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
                 }
             case SmartEdgeMeasurement.MinimumDistanceArcCenterToSurface:
                 {
-                    markup = MinimumDistanceArcCenterToSurfaceOperator.CreateArcCenterToSurfaceModel(InteractiveCanvas.GraphicsModel, initialPoint, SelectedItems[0] as CircularArcCenterModel<Interactive3DCanvas, Interactive3DView>, SelectedItems[2] as SelectedPointOnSurfaceModel, DistanceType);
+                    markup = MinimumDistanceArcCenterToSurfaceOperator.Create(InteractiveCanvas.GraphicsModel, initialPoint, SelectedItems[0] as SelectedArcsAndCirclesModel<Interactive3DCanvas, Interactive3DView>, SelectedItems[2] as SelectedPointOnSurfaceModel, DistanceType);
                     break;
                 }
             case SmartEdgeMeasurement.ArcDiameter:
                 {
-                    markup = ArcDiameterOperator<TInteractiveCanvas, TInteractiveView>.CreateArcDiameterModel(InteractiveCanvas, initialPoint, m_firstEdgeSelection, isCircularArcRadius: true);
+                    markup = ArcDiameterOperator<TInteractiveCanvas, TInteractiveView>.CreateArcDimensionDiameterModel(InteractiveCanvas, initialPoint, m_firstEdgeSelection);
                     break;
                 }
             case SmartEdgeMeasurement.ArcRadius:
                 {
-                    markup = ArcRadiusOperator<TInteractiveCanvas, TInteractiveView>.CreateArcRadiusModel(InteractiveCanvas, initialPoint, m_firstEdgeSelection, isCircularArcRadius: true);
+                    markup = ArcRadiusOperator<TInteractiveCanvas, TInteractiveView>.CreateArcDimensionRadiusModel(InteractiveCanvas, initialPoint, m_firstEdgeSelection);
                     break;
                 }
             case SmartEdgeMeasurement.ArcCenterCoordinates:
                 {
-                    markup = ArcCenterCoordinatesOperator<TInteractiveCanvas, TInteractiveView>.CreateArcCenterCoordinatesModel(InteractiveCanvas, initialPoint, m_firstEdgeSelection);
+                    markup = ArcCenterCoordinatesOperator<TInteractiveCanvas, TInteractiveView>.Create(InteractiveCanvas, initialPoint, m_firstEdgeSelection);
                     break;
                 }
             case SmartEdgeMeasurement.ArcCenterToArcCenter:
                 {
-                    markup = ArcCenterToCircularArcCenterOperator<TInteractiveCanvas, TInteractiveView>.CreateArcCenterToArcCenterModel(InteractiveCanvas, initialPoint, m_firstEdgeSelection, (CircularArcCenterModel<TInteractiveCanvas, TInteractiveView>)SelectedItems[2]!, DistanceType);
+                    markup = ArcCenterToArcCenterOperator<TInteractiveCanvas, TInteractiveView>.Create(InteractiveCanvas, initialPoint, m_firstEdgeSelection, (SelectedArcsAndCirclesModel<TInteractiveCanvas, TInteractiveView>)SelectedItems[2]!, DistanceType);
                     break;
                 }
         }
@@ -237,7 +237,7 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
         _events.PublishOnUIThread(new UpdateMeasurementInformationPanelOptionsMessage());
 
         // The markup is sized to the same view scale the preview used.
-        markup?.SetMarkupGeometryScale(selectionData.Scale, isScalable: true);
+        markup?.SetMarkupGeometryScale(selectionData.Scale, render: true);
 
         return markup;
     }
@@ -256,23 +256,23 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
         var circularArcSpan = m_firstEdgeSelection.GetEdgePoints(out var edgePoints);
         // The circular and elliptical checks are separate ifs, not else-if, so both popups are
         // shown when both radii are present.
-        if (m_firstEdgeSelection.CircularArcRadius is not null || m_firstEdgeSelection.EllipticalArcRadii is not null)
+        if (m_firstEdgeSelection.CircularArcProperties is not null || m_firstEdgeSelection.EllipticalArcProperties is not null)
         {
             // Normalized for preview
-            if (m_firstEdgeSelection.CircularArcRadius is not null)
+            if (m_firstEdgeSelection.CircularArcProperties is not null)
             {
                 // The popup shows a diameter, so the radius is doubled before scaling. A radius of
                 // 5 at scale 1.5 shows 15.
                 InteractiveCanvas.GraphicsModel.ShowCircularArcDiameterPopup(
-                    m_firstEdgeSelection.CircularArcRadius!.Value.CircularArcCenter.ToPoint3F() * (float)selectionData.Scale,
-                    m_firstEdgeSelection.CircularArcRadius!.Value.CircularArcRadius * 2 * selectionData.Scale, true);
+                    m_firstEdgeSelection.CircularArcProperties!.Value.Center.ToHpsPoint() * (float)selectionData.Scale,
+                    m_firstEdgeSelection.CircularArcProperties!.Value.Radius * 2 * selectionData.Scale, true);
             }
-            if (m_firstEdgeSelection.EllipticalArcRadii is not null)
+            if (m_firstEdgeSelection.EllipticalArcProperties is not null)
             {
                 InteractiveCanvas.GraphicsModel.ShowEllipticalArcDiameterPopup(
-                    m_firstEdgeSelection.EllipticalArcRadii!.Value.EllipticalArcCenter.ToPoint3F() * (float)selectionData.Scale,
-                    m_firstEdgeSelection.EllipticalArcRadii!.Value.SemiMajorAxisLength * 2 * selectionData.Scale,
-                    m_firstEdgeSelection.EllipticalArcRadii!.Value.SemiMinorAxisLength * 2 * selectionData.Scale, true);
+                    m_firstEdgeSelection.EllipticalArcProperties!.Value.Center.ToHpsPoint() * (float)selectionData.Scale,
+                    m_firstEdgeSelection.EllipticalArcProperties!.Value.MajorRadius * 2 * selectionData.Scale,
+                    m_firstEdgeSelection.EllipticalArcProperties!.Value.MinorRadius * 2 * selectionData.Scale, true);
             }
         }
         else if (EdgeTypeIs.IsStraight([.. edgePoints.ToPoint3Ds()]))
@@ -430,7 +430,7 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
                 {
                     Options = m_distanceOperatorOptions;
                     _events.PublishOnUIThread(new UpdateMeasurementInformationPanelOptionsMessage());
-                    SelectedItems[2] = new SelectedVertexModel<TInteractiveCanvas, TInteractiveView>(InteractiveCanvas, HighlightingSegmentKey, preSelectsChildren: true);
+                    SelectedItems[2] = new SelectedVertexModel<TInteractiveCanvas, TInteractiveView>(InteractiveCanvas, HighlightingSegmentKey);
                     break;
                 }
             case SmartEdgeMeasurement.EdgeToArcCenterDistance:
@@ -440,7 +440,7 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
                     // so the information panel shows the matching options.
                     Options = m_arcCenterToItemOperatorOptions;
                     _events.PublishOnUIThread(new UpdateMeasurementInformationPanelOptionsMessage());
-                    SelectedItems[2] = new CircularArcCenterModel<TInteractiveCanvas, TInteractiveView>(InteractiveCanvas, HighlightingSegmentKey);
+                    SelectedItems[2] = new SelectedArcsAndCirclesModel<TInteractiveCanvas, TInteractiveView>(InteractiveCanvas, HighlightingSegmentKey);
                     break;
                 }
             case SmartEdgeMeasurement.ArcCenterToEdgeDistance:
@@ -461,14 +461,14 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
                 {
                     // Angle and intersection leave Options unchanged. The first edge's end points
                     // are handed to the second-edge model as neighbour points.
-                    SelectedItems[2] = new SelectedStraightEdgeModel<TInteractiveCanvas, TInteractiveView>(InteractiveCanvas, HighlightingSegmentKey, ignoreStraightEdgeComponent: true);
+                    SelectedItems[2] = new SelectedStraightEdgeModel<TInteractiveCanvas, TInteractiveView>(InteractiveCanvas, HighlightingSegmentKey, isSelectAsNeighborEdge: true);
                     m_firstEdgeSelection.GetEdgePoints(out var firstEdgePoints);
                     ((SelectedStraightEdgeModel<TInteractiveCanvas, TInteractiveView>)SelectedItems[2]!).NeighborEdgesPoints = new HPS.Point[2] { firstEdgePoints.First(), firstEdgePoints.Last() };
                     break;
                 }
             case SmartEdgeMeasurement.TwoEdgeIntersectionPoint:
                 {
-                    SelectedItems[2] = new SelectedStraightEdgeModel<TInteractiveCanvas, TInteractiveView>(InteractiveCanvas, HighlightingSegmentKey, ignoreStraightEdgeComponent: true);
+                    SelectedItems[2] = new SelectedStraightEdgeModel<TInteractiveCanvas, TInteractiveView>(InteractiveCanvas, HighlightingSegmentKey, isSelectAsNeighborEdge: true);
                     m_firstEdgeSelection.GetEdgePoints(out var firstEdgePoints);
                     ((SelectedStraightEdgeModel<TInteractiveCanvas, TInteractiveView>)SelectedItems[2]!).NeighborEdgesPoints = new HPS.Point[2] { firstEdgePoints.First(), firstEdgePoints.Last() };
                     break;

@@ -43,6 +43,9 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         /// <summary>True when the edge closes on itself.</summary>
         public bool IsClosed { get; private set; }
 
+        /// <summary>When set, an edge off any circle is taken too (with no circle); an edge measurement starting from any edge uses this.</summary>
+        public bool AcceptsAnyEdge { get; set; }
+
         /// <summary>
         /// Hands out the points of the edge last picked or hovered, and takes its circle from them.
         /// </summary>
@@ -50,7 +53,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         {
             bool found = base.GetEdgePoints(out points);
             points = points ?? new Point[0];
-            return FitEdge(points) && found;
+            return (FitEdge(points) || AcceptsAnyEdge) && found;
         }
 
         /// <summary>Whether a fitted edge is taken; a subclass narrows this (full circles only, for instance).</summary>
@@ -60,7 +63,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         protected override bool SelectEdge(TInteractiveCanvas interactiveCanvas, TInteractiveView interactiveView, Point windowPoint, out SelectionItem selectionItem,
             out Component component, out Key key, out Point[] points)
         {
-            return base.SelectEdge(interactiveCanvas, interactiveView, windowPoint, out selectionItem, out component, out key, out points) && FitEdge(points);
+            return base.SelectEdge(interactiveCanvas, interactiveView, windowPoint, out selectionItem, out component, out key, out points) && (FitEdge(points) || AcceptsAnyEdge);
         }
 
         private bool FitEdge(Point[] points)
