@@ -194,7 +194,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                                 // Each next edge is flipped when its far end is the one closer to
                                 // the current end, keeping the points in one running order.
                                 VisitedPoints.AddRange((currentEndPoint - nextEdgeEndPoints[0]).LengthSquared() > (currentEndPoint - nextEdgeEndPoints.Last()).LengthSquared()
-                                                           ? nextEdgeEndPoints.Reverse()
+                                                           ? Enumerable.Reverse(nextEdgeEndPoints)
                                                            : nextEdgeEndPoints);
                             }
                         }
