@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using SpinFire.Graphics.ViewModels.Assembly;
 using SpinFire.Viewer.ViewModels.ExportPartsList;
 
 namespace SpinFire.Viewer.Messages

@@ -6,9 +6,6 @@ namespace SpinFire.Viewer.ViewModels {
     using SpinFire.Graphics;
     using SpinFire.Graphics.Managers;
     using SpinFire.Graphics.Messages;
-    using SpinFire.Graphics.Objects._2D;
-    using SpinFire.Graphics.Objects._3D;
-    using SpinFire.Graphics.Objects.Interfaces;
     using SpinFire.IO.Options.Visualization;
     using SpinFire.UI.Graphics.Canvases;
     using SpinFire.UI.Graphics.Utilities;

@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using SpinFire.Common.Interfaces;
-using SpinFire.Drawing.Framework;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.Viewer.Messages;

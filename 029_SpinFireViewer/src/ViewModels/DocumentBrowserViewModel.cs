@@ -1,12 +1,7 @@
 using System.Windows;
 using AvalonDock.Layout;
 using Caliburn.Micro;
-using SpinFire.Common.Definitions.Actions;
 using SpinFire.Common.Messages;
-using SpinFire.Common.UI.ViewModels.Forms;
-using SpinFire.IO.Data.Documents;
-using SpinFire.UI.Graphics.Scene;
-using SpinFire.Viewer.ViewModels.Panels;
 
 namespace SpinFire.Viewer.ViewModels
 {

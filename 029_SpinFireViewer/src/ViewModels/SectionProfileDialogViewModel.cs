@@ -3,7 +3,6 @@ using SpinFire.Common.Messages;
 using SpinFire.Common.Models.TemplatesEditor;
 using SpinFire.Common.Properties;
 using SpinFire.Common.Utilities;
-using SpinFire.Common.Utilities.Extensions;
 using SpinFire.Controls.Utilities;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Interfaces;

@@ -7,7 +7,6 @@ using SpinFire.Controls;
 using SpinFire.Controls.Interfaces;
 using SpinFire.Controls.TreeListView;
 using SpinFire.Graphics.Models.Views;
-using SpinFire.Graphics.ViewItemFilters;
 
 namespace SpinFire.Viewer.ViewModels
 {

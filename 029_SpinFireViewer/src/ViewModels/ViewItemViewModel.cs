@@ -2,22 +2,14 @@ using System;
 using Caliburn.Micro;
 using SpinFire.Common.Messages;
 using SpinFire.Controls;
-using SpinFire.Controls.Dialogs;
 using SpinFire.Controls.TreeListView;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models.Views;
-using SpinFire.Graphics.ViewItemFilters;
 using SpinFire.Viewer.Messages;
-using SpinFire.Viewer.SettingsManagement;
-using SpinFire.Viewer.Template.Dialogs;
-using SpinFire.Viewer.ViewModels.Orientations;
 using SpinFire.Viewer.ViewModels.ViewFilters;
 using SpinFire.Viewer.Views;
-using SpinFire.Viewer.Views.Orientations;
-using SpinFire.Viewer.Views.TreeViewStyle;
-using SpinFire.Viewer.Views.ViewFilters;
 
 namespace SpinFire.Viewer.ViewModels
 {
