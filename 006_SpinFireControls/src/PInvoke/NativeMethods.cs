@@ -9,7 +9,7 @@ namespace SpinFire.Controls.PInvoke
     /// Win32 declarations (user32, shell32, kernel32, wininet) as the callers use them. On a machine
     /// without Windows they fail with DllNotFoundException/EntryPointNotFoundException.
     /// </summary>
-    public static class NativeMethods
+    public static partial class NativeMethods
     {
         public static readonly IntPtr INVALID_HANDLE_VALUE = new IntPtr(-1);
 

@@ -38,7 +38,7 @@ namespace SpinFire.Viewer.Transactions
                 return;
             }
 
-            var leafNode = a.AssemblyBranchItemModel.Children.Where(a1 => a1.Type != AssemblyItemModel.AssemblyItemModelType.File && a1.Type != AssemblyItemModel.AssemblyItemModelType.Transform);
+            var leafNode = a.AssemblyBranchItemModel.Children.Where(a1 => a1.Type != AssemblyItemModel.AssemblyItemType.File && a1.Type != AssemblyItemModel.AssemblyItemType.Transform);
 
             foreach (var child in leafNode)
             {
@@ -83,10 +83,7 @@ namespace SpinFire.Viewer.Transactions
                     // Restores the recorded value, which equals the new value at capture time, so
                     // undo and redo apply the same state to these items.
                     pair.Key.SetIsVisible(pair.Value,
-                                          pair.Key.Graphics3DModel.AssociatedViewIndex,
-                                          onlyUpdateListItemVisibility: true, 
-                                          onlyUpdateVisibility: true,
-                                          checkFamilyVisibility: true);                                      
+                                          pair.Key.Graphics3DModel.AssociatedViewIndex);                                      
                 }
             }
 
@@ -120,10 +117,7 @@ namespace SpinFire.Viewer.Transactions
                 if (_newValue != null && pair.Key != null && !pair.Key.IsDisposed)
                 {
                     pair.Key.SetIsVisible(pair.Value,
-                                          pair.Key.Graphics3DModel.AssociatedViewIndex,
-                                          onlyUpdateListItemVisibility: true, 
-                                          onlyUpdateVisibility: true,
-                                          checkFamilyVisibility: true);
+                                          pair.Key.Graphics3DModel.AssociatedViewIndex);
                 }
             }
 

@@ -366,11 +366,11 @@ namespace SpinFire.Viewer.ViewModels
       if (AnnotationItemModel.AssemblyItemModel != null)
       {
         // This triggers viewModel message to launch a new CAD view
-        if (AnnotationItemModel.AssemblyItemModel.Type == ViewItemType.NonModelItem)
+        if (AnnotationItemModel.AssemblyItemModel.Type == AssemblyItemModel.AssemblyItemType.View)
         {
           _events.PublishOnUIThread(new CADViewMessage(AnnotationItemModel.AssemblyItemModel as ViewItemModel));
         }
-        else if (AnnotationItemModel.AssemblyItemModel.Type == ViewItemType.CADFile)
+        else if (AnnotationItemModel.AssemblyItemModel.Type == AssemblyItemModel.AssemblyItemType.PMI)
         {
           // Modifies the current view
           _graphicsModel.Focus(AnnotationItemModel);

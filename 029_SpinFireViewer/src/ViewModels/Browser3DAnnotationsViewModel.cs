@@ -263,7 +263,7 @@ namespace SpinFire.Viewer.ViewModels
             {
                 // A group has no links of its own to assembly items, so the links of all its
                 // children are unioned. Views are still looked up on the group item itself.
-                if (item is PMIGroupItemModel groupItem)
+                if (item is SceneItemModel groupItem)
                 {
                     // Union links for all children of a group
                     foreach (var child in groupItem.Children)

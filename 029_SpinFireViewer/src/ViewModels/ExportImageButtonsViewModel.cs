@@ -33,7 +33,7 @@ namespace SpinFire.Viewer.ViewModels
     /// </summary>
     public async void CopyToClipboard()
     {
-      await _events.ExecuteWithBusyIndicatorAsync(() =>
+      await TaskUtilities.ExecuteWithBusyIndicatorAsync(_events, () =>
       {
         // Old temporary EMF files are cleared before a new one may be registered below.
         _graphicsModel.CleanUpTemporaryEmfFiles();

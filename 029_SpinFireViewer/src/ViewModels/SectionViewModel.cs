@@ -15,7 +15,6 @@ using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models.Markups;
 using static SpinFire.Graphics.Models.PlaneModel;
 using static SpinFire.Graphics.Models.PlaneModel;
-using SpinFire.Graphics.Models.PlaneModel.ActionResultProcessors;
 using SpinFire.Graphics.Models.Sectioning;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data;
@@ -556,7 +555,7 @@ namespace SpinFire.Viewer.ViewModels
             if (_colorPickerDataContext == null)
             {
                 _colorPickerDataContext = new ColorPickerDataContext(selectedColor, true);
-                ColorPalettesOptionViewModel.AddPaletteSection(_colorPickerDataContext, Viewer3DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.Rgb);
+                ColorPalettesOptionViewModel.AddPaletteSection(_colorPickerDataContext, Viewer3DSettings.Default.SelectedColorPalette, Common.Utilities.ColorUtilities.ColorPaletteType.Rgb);
             }
             else
             {

@@ -386,8 +386,8 @@ namespace SpinFire.Viewer.ViewModels
             // The popup sits 15 px right of and 10 px below the cursor, then the offsets are
             // scaled. With XFactor 1.5 and the cursor at X = 300, HorizontalOffset = 315 / 1.5 =
             // 210. The position is updated even when the popup is being closed.
-            HorizontalOffset = (mousePosition.X + 15) * _xDpiScaleFactor;
-            VerticalOffset = (mousePosition.Y + 10) * _yDpiScaleFactor;
+            HorizontalOffset = (mousePosition.x + 15) * _xDpiScaleFactor;
+            VerticalOffset = (mousePosition.y + 10) * _yDpiScaleFactor;
         }
 
         #region IDisposable Support

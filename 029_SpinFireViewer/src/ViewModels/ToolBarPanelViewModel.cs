@@ -341,7 +341,7 @@ namespace SpinFire.Viewer.ViewModels
             if (_isScriptRunning)
                 _events.PublishOnCurrentThread(new StopPythonNETScriptMessage());
             else
-                _ = ScriptViewModel.NewScript();
+                ScriptViewModel.NewScript();
         }
 
         #endregion
@@ -373,7 +373,7 @@ namespace SpinFire.Viewer.ViewModels
         public void Handle(PythonNETScriptStatusMessage message)
         {
             // Only the Loaded status counts as running; every other status clears the flag.
-            _isScriptRunning = message.Status == PythonNETScriptStatusMessage.PythonNETScriptStatus.Loaded;
+            _isScriptRunning = message.Status == PythonNETScriptStatusMessage.PythonNETScriptStatus.Started;
         }
 
         public virtual void Handle(GraphicsViewSelectedMessage message)
