@@ -12,7 +12,7 @@ namespace SpinFire.UI.Graphics.Canvases
     /// <summary>
     /// Encapsulates and operate an interactive 2D canvas.
     /// </summary>
-    public class Interactive2DCanvas : InteractiveCanvas
+    public partial class Interactive2DCanvas : InteractiveCanvas
     {
         /// <summary>
         /// The graphics2DModel

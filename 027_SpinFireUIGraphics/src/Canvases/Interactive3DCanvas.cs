@@ -29,7 +29,7 @@ namespace SpinFire.UI.Graphics.Canvases
     /// <summary>
     /// This is the model that defines the data and events that cause our interactive graphics view to function
     /// </summary>
-    public class Interactive3DCanvas : InteractiveCanvas, IInteractive3DCanvas
+    public partial class Interactive3DCanvas : InteractiveCanvas, IInteractive3DCanvas
     {
         private TransformByHandles3DModel _transformByHandlesModel;
         private readonly Interactive3DView[] _interactive3DViews;

@@ -11,7 +11,7 @@ namespace SpinFire.UI.Graphics.Canvases
     /// <summary>
     /// Encapsulates and operate an interactive canvas.
     /// </summary>
-    public abstract class InteractiveCanvas : IDisposable
+    public abstract partial class InteractiveCanvas : IDisposable
     {
 
         #region Private Members
