@@ -6,32 +6,22 @@ using System.Windows;
 using Caliburn.Micro;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Transactions;
-using SpinFire.Controls.CustomDataGrid.Interfaces;
-using SpinFire.Controls.CustomDataGrid.Models;
-using SpinFire.Controls.CustomDataGrid.ViewModels;
 using SpinFire.Controls.Utilities;
-using SpinFire.Controls.ViewModels.Document.PlanarCrossSection;
-using SpinFire.Core.Framework;
 using SpinFire.IO.Data.Primitives;
 using SpinFire.Graphics.Collections.Generic;
 using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
-using SpinFire.Graphics.Models.Operator;
-using SpinFire.Graphics.Models.SectionCut;
 using SpinFire.Graphics.Models.Views.AssemblyItemStates;
 using SpinFire.Graphics.Transactions;
-using SpinFire.UI.Graphics.Controls.Canvases;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Operators.Picking;
-using SpinFire.UI.Graphics.Settings.Operator;
 using SpinFire.Viewer.Messages;
 using SpinFire.Viewer.ViewModels.Markups;
 using SpinFire.Viewer.ViewModels.UserViews;
 using CoordinateSystemModel = SpinFire.Graphics.Models.Markups.CoordinateSystemModel;
 using Forms = System.Windows.Forms;
-using Unit = SpinFire.Core.Units.Unit;
 
 namespace SpinFire.Viewer.ViewModels
 {
@@ -186,7 +176,7 @@ namespace SpinFire.Viewer.ViewModels
       {
         // The axis chooser only applies to Direction and Axis; a point of origin has no axis to
         // pick.
-        AxisSelectionActive = value != ExplodedModel.ExplodeType.PointOfOrigin
+        AxisSelectionActive = value != ExplodedModel.ExplodeType.Spherical
           ? Visibility.Visible
           : Visibility.Hidden;
 
@@ -208,19 +198,19 @@ namespace SpinFire.Viewer.ViewModels
       {
         switch (SelectedExplodeType)
         {
-          case ExplodedModel.ExplodeType.Direction:
+          case ExplodedModel.ExplodeType.Linear:
             {
                 _selectionType = "SelectedDirection";
 
                 return Application.Current.TryFindResource("SelectDirection").ToString();
             }
-          case ExplodedModel.ExplodeType.Axis:
+          case ExplodedModel.ExplodeType.Radial:
             {
                 _selectionType = "SelectedAxis";
 
                 return Application.Current.TryFindResource("SelectAxis").ToString();
             }
-          case ExplodedModel.ExplodeType.PointOfOrigin:
+          case ExplodedModel.ExplodeType.Spherical:
             {
               _selectionType = "SelectedPointOfOrigin";
 
@@ -438,8 +428,8 @@ namespace SpinFire.Viewer.ViewModels
     {
       switch (_explodedModel.SelectedExplodeType)
       {
-        case ExplodedModel.ExplodeType.Direction:
-        case ExplodedModel.ExplodeType.Axis:
+        case ExplodedModel.ExplodeType.Linear:
+        case ExplodedModel.ExplodeType.Radial:
           {
             _coordinateSystemModel = CoordinateSystemModel.Create(_interactive3DCanvas.Graphics3DModel.MarkupsModel.CoordinateSystemsModel);
 
@@ -449,7 +439,7 @@ namespace SpinFire.Viewer.ViewModels
 
             break;
           }
-        case ExplodedModel.ExplodeType.PointOfOrigin:
+        case ExplodedModel.ExplodeType.Spherical:
           {
             _coordinateSystemModel = CoordinateSystemModel.Create(new CoordinateSystemsModel(_interactive3DCanvas.Graphics3DModel));
 
