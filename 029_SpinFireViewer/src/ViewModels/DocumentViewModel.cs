@@ -351,6 +351,7 @@ namespace SpinFire.Viewer.ViewModels
             _events = commonEvents;
             _interactiveCanvas = interactiveCanvas;
             ScriptManager = scriptManager;
+            _scriptContextManager = new Models.DocumentScriptContextManager(pipeChannel, this, mainViewModel);
             FilePath = filePath;
             MeasurementPopupViewModel = new MeasurementPopupViewModel(commonEvents);
 
