@@ -34,7 +34,8 @@ namespace SpinFire.Viewer.ViewModels
     public abstract class DocumentViewModel : Screen,
         IHandle<ToolbarContextMenuMessage>,
         IHandle<ClearSelectionModelsMessage>,
-        IHandle<UpdateLanguageMessage>
+        IHandle<UpdateLanguageMessage>,
+        IHandle<SpinFire.Common.Messages.Export.ExportImageMessage>
     {
         protected readonly ISlaveToMasterCommunication _pipeChannel;
         protected readonly ICustomMainWindowManager _windowManager;
@@ -303,6 +304,41 @@ namespace SpinFire.Viewer.ViewModels
 
         public virtual void Handle(UpdateLanguageMessage message)
         {
+        }
+
+        /// <summary>
+        /// Exports the view as an image: the file is asked for, the image options are shown in the
+        /// export window, then a vectorized image is written as EMF and any other as the window's
+        /// picture at the chosen size. A failure is reported.
+        /// </summary>
+        public void Handle(SpinFire.Common.Messages.Export.ExportImageMessage message)
+        {
+            string path = Controls.FileFolderPicker.FileFolderPicker.SaveFile(IOUtilities.AppendFileExtension(FilePath, ".jpeg"), null, null, FileFiltersUtilities.ImageExportFilter);
+            if (string.IsNullOrEmpty(path))
+                return;
+
+            var graphicsModel = _interactiveCanvas.GraphicsModel;
+            var imageExportModel = new ImageExportModel(path, graphicsModel, new SpinFire.IO.Options.Export.ImageOptions());
+            if (_windowManager.ShowDialog(new ExportViewModel(_windowManager, _events, imageExportModel, false, graphicsModel)) != true)
+                return;
+
+            string errorMessage = string.Empty;
+            if (imageExportModel.Options.Vectorized)
+            {
+                imageExportModel.ExportVectorized(out errorMessage);
+            }
+            else
+            {
+                int width = (int)Math.Round(imageExportModel.Options.Width), height = (int)Math.Round(imageExportModel.Options.Height);
+                using (var bitmap = graphicsModel.GetWindowImage(width, height, width != graphicsModel.ViewControl.Width || height != graphicsModel.ViewControl.Height))
+                {
+                    if (!ImageUtilities.ExportBitmap(bitmap, path, true))
+                        errorMessage = string.Format(Application.Current.TryFindResource("ExportImageFailed")?.ToString() ?? "{0}", path);
+                }
+            }
+
+            if (!string.IsNullOrEmpty(errorMessage))
+                MessageBox.Show(errorMessage, Application.Current.TryFindResource("ExportImage")?.ToString(), MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
         protected override void OnViewLoaded(object view)
