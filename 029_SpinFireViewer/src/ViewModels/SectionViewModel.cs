@@ -7,19 +7,14 @@ using System.Windows.Input;
 using System.Windows.Media.TextFormatting;
 using Caliburn.Micro;
 using SpinFire.Common.Properties;
-using SpinFire.Common.Settings.WorkspaceSteamSettings;
 using SpinFire.Common.Utilities;
-using SpinFire.Common.Utilities.Exceptions;
 using SpinFire.Controls.ColorPicker;
 using SpinFire.Controls.Utilities;
-using SpinFire.Geometry.Objects;
-using SpinFire.Geometry.Utilities;
 using SpinFire.Graphics;
 using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models.Markups;
 using static SpinFire.Graphics.Models.PlaneModel;
 using static SpinFire.Graphics.Models.PlaneModel;
-using SpinFire.Graphics.Models.PlaneModel.ActionResultProcessors;
 using SpinFire.Graphics.Models.Sectioning;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data;
@@ -31,10 +26,8 @@ using SpinFire.UI.Graphics;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Utilities;
 using SpinFire.UI.Graphics.ViewModels;
-using SpinFire.Viewer.Exceptions;
 using SpinFire.UI.Options;
 using SpinFire.Viewer.Attributes;
-using SpinFire.Viewer.Options3D;
 using SpinFire.Viewer.Interfaces;
 using SpinFire.Viewer.Messages;
 using SpinFire.Viewer.ViewModels.Markups;
@@ -562,7 +555,7 @@ namespace SpinFire.Viewer.ViewModels
             if (_colorPickerDataContext == null)
             {
                 _colorPickerDataContext = new ColorPickerDataContext(selectedColor, true);
-                ColorPalettesOptionViewModel.AddPaletteSection(_colorPickerDataContext, Viewer3DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.Rgb);
+                ColorPalettesOptionViewModel.AddPaletteSection(_colorPickerDataContext, Viewer3DSettings.Default.SelectedColorPalette, Common.Utilities.ColorUtilities.ColorPaletteType.Rgb);
             }
             else
             {

@@ -341,7 +341,7 @@ namespace SpinFire.Viewer.ViewModels
             if (_isScriptRunning)
                 _events.PublishOnCurrentThread(new StopPythonNETScriptMessage());
             else
-                _ = ScriptViewModel.NewScript();
+                ScriptViewModel.NewScript();
         }
 
         #endregion
