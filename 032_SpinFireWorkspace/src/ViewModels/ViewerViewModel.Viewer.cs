@@ -329,6 +329,7 @@ namespace SpinFire.Workspace.ViewModels
         public async Task<bool> CreateChannel(int processMainWindowHandle)
         {
             MainWindowHandle = new IntPtr(processMainWindowHandle);
+            NotifyOfPropertyChange(nameof(MainWindowHandle));
             await PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.SubscribeOnParentProcessExited(Process.GetCurrentProcess().Id));
             return await PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.LoadFile(FilePath, false, DateTime.Now, 0, ResourceVersionKey, PartKey, ResourceVersionNumber, ResourceProjectName, preset: _preset));
         }
