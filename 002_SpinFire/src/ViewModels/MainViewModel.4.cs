@@ -49,6 +49,7 @@ namespace SpinFire.ViewModels
 	public partial class MainViewModel : Screen, IMainWindow, IDisposable,
 		IHandle<UpdatePanelVisibilityMessage>,
 		IHandle<QuickAccessToolBarPanelMessage>,
+		IHandle<MainToolBarPanelMessage>,
 		IHandle<ToggleOnlyGraphicsToolBarMessage>,
 		IHandle<OpenedFileMessage>,
 		IHandle<WorkspaceMessage>,
@@ -76,6 +77,7 @@ namespace SpinFire.ViewModels
 		IHandle<ViewerActivatedMessage>,
 		IHandle<RecentCentroFileOptionsMessage>,
 		IHandle<OpenLoginMessage>,
+		IHandle<LogoutMessage>,
 		IHandle<HomeScriptRunMessage>,
 		IHandle<ScriptAddedMessage>,
 		IHandle<ScriptRemovedMessage>,
@@ -416,6 +418,15 @@ namespace SpinFire.ViewModels
             }
         }
 
+        /// <summary>
+        /// The main toolbar panel's buttons run the same actions as the quick access toolbar's,
+        /// which both messages name alike.
+        /// </summary>
+        public void Handle(MainToolBarPanelMessage message)
+        {
+            Handle(new QuickAccessToolBarPanelMessage((QuickAccessToolBarPanelMessage.MessageType)Enum.Parse(typeof(QuickAccessToolBarPanelMessage.MessageType), message.Type.ToString())));
+        }
+
         public void Handle(SettingsPageMessage message)
         {
             this.Options();
@@ -570,6 +581,21 @@ namespace SpinFire.ViewModels
         public void Handle(OpenLoginMessage message)
         {
             this.LoginSettings();
+        }
+
+        /// <summary>
+        /// Logging out ends the Centro session as the start does: the stored connection's password
+        /// is cleared and its client released.
+        /// </summary>
+        public void Handle(LogoutMessage message)
+        {
+            using (var centroManager = new Centro.Managers.CentroManager())
+            {
+                if (centroManager.InitializationErrorData.IsEmpty)
+                {
+                    centroManager.Logout(out _, out _, true);
+                }
+            }
         }
 
         public void Handle(ActivateMainWindowMessage message)

@@ -268,6 +268,7 @@ namespace SpinFire.ViewModels
                 loadDefaultSceneAtStart: true);
             // The toolbar needs the workspace instance, so it is built after it.
             quickAccessToolBarViewModel = new QuickAccessToolBarViewModel(windowManager, events, this.WorkspaceViewModel);
+            MainToolBarPanelViewModel = new MainToolBarPanelViewModel(events, this.WorkspaceViewModel);
             #endregion
             #region Other Inits
 

@@ -421,6 +421,11 @@ namespace SpinFire.ViewModels
         /// </summary>
         public QuickAccessToolBarViewModel QuickAccessToolBarViewModel => quickAccessToolBarViewModel;
 
+        /// <summary>
+        /// The main toolbar panel the main window shows under the quick access toolbar.
+        /// </summary>
+        public MainToolBarPanelViewModel MainToolBarPanelViewModel { get; private set; }
+
         public Visibility QuickAccessToolBarPanelVisibility
         {
             get => quickAccessToolBarPanelVisibility;
