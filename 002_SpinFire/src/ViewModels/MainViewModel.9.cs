@@ -100,6 +100,7 @@ namespace SpinFire.ViewModels
             {
                 ApplicationProperties.CurrentScreenMode = value;
                 NotifyOfPropertyChange(() => ScreenMode);
+                MainToolBarPanelViewModel?.UpdateScreenMode(value);
             }
         }
 
