@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using SpinFire.Common.Models.TemplatesEditor;
 using SpinFire.Controls.TreeListView;
 using SpinFire.Graphics;
-using SpinFire.Graphics.Extensions.Presentation;
 using SpinFire.Graphics.Models.Analysis.RuleBasedColoring;
 using SpinFire.Graphics.Utilities;
 using SpinFire.IO.Data.Markups.Linear;
@@ -454,7 +453,7 @@ public class RuleBasedColoringItemViewModel : PropertyChangedBase, IParent, IDis
 					}
 
 					// Coordinates are narrowed to float before formatting.
-					return MarkupUtilities.FormatPointCoordinates(graphics3DModel, graphics3DModel.LengthUnit, applyScaling: true, (float)pointValue.X, (float)pointValue.Y, (float)pointValue.Z);
+					return MarkupUtilities.FormatPointCoordinates(graphics3DModel, (float)pointValue.X, (float)pointValue.Y, (float)pointValue.Z);
 			}
 		}
 
@@ -493,7 +492,7 @@ public class RuleBasedColoringItemViewModel : PropertyChangedBase, IParent, IDis
 
 	#region ITreeSort
 
-	public object GetSortingValue(string propertyName) => typeof(RuleBasedColoringRuleEditorViewModel).GetProperty(propertyName)?.GetValue(this);
+	public object GetSortingValue(string propertyName) => typeof(RuleBasedColoringItemViewModel).GetProperty(propertyName)?.GetValue(this);
 
 	#endregion
 
@@ -575,8 +574,8 @@ public class RuleBasedColoringItemViewModel : PropertyChangedBase, IParent, IDis
 	{
 		IsOnTop = false;
         destItem.IsExpanded = true;
-		Parent = destItem;
         Parent.Children.Remove(this);
+		Parent = destItem;
         // The moved item becomes the first child of destItem.
         destItem.Children.Insert(0, this);
 	}
