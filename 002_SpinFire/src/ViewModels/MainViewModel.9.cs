@@ -100,6 +100,7 @@ namespace SpinFire.ViewModels
             {
                 ApplicationProperties.CurrentScreenMode = value;
                 NotifyOfPropertyChange(() => ScreenMode);
+                MainToolBarPanelViewModel?.UpdateScreenMode(value);
             }
         }
 
@@ -420,6 +421,11 @@ namespace SpinFire.ViewModels
         /// The quick access toolbar the main window shows above its tabs.
         /// </summary>
         public QuickAccessToolBarViewModel QuickAccessToolBarViewModel => quickAccessToolBarViewModel;
+
+        /// <summary>
+        /// The main toolbar panel the main window shows under the quick access toolbar.
+        /// </summary>
+        public MainToolBarPanelViewModel MainToolBarPanelViewModel { get; private set; }
 
         public Visibility QuickAccessToolBarPanelVisibility
         {
