@@ -29,7 +29,8 @@ namespace SpinFire.Common.Utilities
             Discrete,
             Line,
             Complex,
-            CADColors
+            CADColors,
+            Rgb
         }
 
         public enum HarmonyType

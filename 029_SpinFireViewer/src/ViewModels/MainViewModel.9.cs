@@ -203,6 +203,16 @@ public partial class MainViewModel
         _ = PipeChannelUtilities.ExecuteSafe(SlaveToMasterCustomServiceClient, c => c.ViewerActivated());
     }
 
+    /// <summary>Gives the master this viewer's window, which it shows in the document's tab.</summary>
+    protected override void OnViewLoaded(object view)
+    {
+        base.OnViewLoaded(view);
+        if (Window.GetWindow(view as DependencyObject) is Window window)
+        {
+            _ = PipeChannelUtilities.ExecuteSafe(SlaveToMasterCustomServiceClient, c => c.CreateChannel(new System.Windows.Interop.WindowInteropHelper(window).Handle.ToInt32()));
+        }
+    }
+
     #endregion
 
     #region State and log

@@ -195,6 +195,8 @@ namespace SpinFire.Graphics.Models.Assembly
             A2BonWheelJointNode = 1L << 50,
             A2BonArmJointNode = 1L << 51,
             Tubes = 1L << 52,
+            File = 1L << 53,
+            Transform = 1L << 54,
         }
 
         /// <summary>
