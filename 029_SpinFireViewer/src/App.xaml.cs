@@ -112,6 +112,7 @@ namespace SpinFire.Viewer
             Application.Current.ShutdownMode = ShutdownMode.OnExplicitShutdown;
 
             ExceptionHandlerUtilities.SubscribeToUnhandledExceptions();
+            ApplicationProperties.Initialize();
             ApplicationProperties.ApplyLanguageFont();
             ApplicationProperties.UpdateLanguage();
             ApplicationProperties.UpdateTheme();
