@@ -253,7 +253,7 @@ public partial class MainViewModel
 
     private List<TransactionType> GetUndoTransactionTypes()
     {
-        return ActiveTransactionManager?.GetChanges().Reverse().Select(t => t.TransactionType).ToList() ?? new List<TransactionType>();
+        return ActiveTransactionManager?.GetChanges().AsEnumerable().Reverse().Select(t => t.TransactionType).ToList() ?? new List<TransactionType>();
     }
 
     private List<TransactionType> GetRedoTransactionTypes()
