@@ -15,6 +15,7 @@ using SpinFire.Graphics.Models.Analysis;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups;
 using SpinFire.Graphics.Models.Packing3D;
+using SpinFire.Graphics.Transactions;
 using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Messages;
@@ -32,7 +33,8 @@ namespace SpinFire.Viewer.ViewModels
     /// visibility notices are held and raised once at the end.
     /// </summary>
     public class Browser3DAssemblyViewModel : BrowserSearchViewModel<AssemblyItemViewModel>, IBrowser3DAssemblyViewModel,
-        IHandle<AssemblyTreeMessage>, IHandle<AssemblyItemSelectedMessage>, IHandle<AssemblyItemMultiSelectMessage>
+        IHandle<AssemblyTreeMessage>, IHandle<AssemblyItemSelectedMessage>, IHandle<AssemblyItemMultiSelectMessage>,
+        IHandle<RenderingForSelectedAssemblyItemsMessage>
     {
         private readonly ICustomMainWindowManager _windowManager;
         private readonly Document3DBrowserViewModel _document3DBrowserViewModel;
@@ -384,6 +386,20 @@ namespace SpinFire.Viewer.ViewModels
             {
                 item.IsChecked = value;
             }
+        }
+
+        /// <summary>
+        /// An item's render mode menu: the mode goes to the top selected items as one undo step.
+        /// </summary>
+        public void Handle(RenderingForSelectedAssemblyItemsMessage message)
+        {
+            var topItems = GetTopSelectedAssemblyItemModels();
+            if (topItems.Count == 0)
+                return;
+
+            _graphics3DModel.Push(new AssemblyItemRenderModeTransaction(_graphics3DModel, topItems, message.RenderMode));
+            topItems.ForEach(a => a.SetRenderMode(message.RenderMode));
+            UpdateCanvas();
         }
 
         public void Handle(AssemblyItemSelectedMessage message)

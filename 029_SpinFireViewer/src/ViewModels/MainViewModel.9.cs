@@ -32,7 +32,7 @@ namespace SpinFire.Viewer.ViewModels;
 /// The fields the main view model's pieces share, the members the main program calls through the
 /// pipe (IMasterToSlaveCommunication) and the helpers the pieces call.
 /// </summary>
-public partial class MainViewModel
+public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHandle<DecreaseChangeCounterMessage>, IHandle<ResetChangeCounterMessage>
 {
     /// <summary>Size of the square a frame rate is measured on while no view is shown.</summary>
     private const int DefaultFrameSize = 512;
@@ -54,6 +54,8 @@ public partial class MainViewModel
     private bool _isSaving;
     private bool _hasBeenSaved;
     private int _savedActionCount;
+    /// <summary>Changes that are no undo step (markups deleted or added back, subassemblies loaded or removed).</summary>
+    private int _changeCounter;
     private bool _isMainApplicationActivated;
     private bool _disposed;
     private Task graphicsViewTask;
@@ -285,7 +287,26 @@ public partial class MainViewModel
 
     public Task<bool> IsSaving() => Task.FromResult(_isSaving);
 
-    private int ActionCount => GraphicsModelsByName.Values.Sum(model => model.RecentActionCount);
+    private int ActionCount => GraphicsModelsByName.Values.Sum(model => model.RecentActionCount) + _changeCounter;
+
+    public void Handle(IncreaseChangeCounterMessage message)
+    {
+        _changeCounter++;
+        RecalculateCanUndoRedo();
+    }
+
+    public void Handle(DecreaseChangeCounterMessage message)
+    {
+        _changeCounter--;
+        RecalculateCanUndoRedo();
+    }
+
+    /// <summary>Published once the document itself was written: what it holds now counts as saved.</summary>
+    public void Handle(ResetChangeCounterMessage message)
+    {
+        _savedActionCount = ActionCount;
+        RecalculateCanUndoRedo();
+    }
 
     public Task<bool> HasUnsavedChanges() => Task.FromResult(ActionCount != _savedActionCount);
 

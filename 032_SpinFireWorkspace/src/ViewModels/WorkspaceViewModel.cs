@@ -16,7 +16,7 @@ namespace SpinFire.Workspace.ViewModels
     /// The document tabs of the main window: one <see cref="ViewerViewModel"/> (one viewer
     /// process) per open document, the active one receiving the main window's commands.
     /// </summary>
-    public partial class WorkspaceViewModel : Conductor<Screen>.Collection.OneActive, IHandle<OpenFileMessage>, IHandleWithTask<CloseAllDocumentsMessage>, IDisposable
+    public partial class WorkspaceViewModel : Conductor<Screen>.Collection.OneActive, IHandle<OpenFileMessage>, IHandleWithTask<CloseAllDocumentsMessage>, IHandle<CoveredFrameworkElementMessage>, IDisposable
     {
         private readonly IWindowManager _windowManager;
         private readonly IEventAggregator _events;
@@ -61,6 +61,14 @@ namespace SpinFire.Workspace.ViewModels
                 .Select(path => IsShareLink(path) ? path : File.Exists(path) ? Path.GetFullPath(path) : null)
                 .Where(path => path != null)
                 .ToList();
+        }
+
+        /// <summary>
+        /// The main window's busy indicator then covers only that element (a document's area).
+        /// </summary>
+        public void Handle(CoveredFrameworkElementMessage message)
+        {
+            _getBusyIndicatorManager?.Invoke()?.AddCoveredFrameworkElement(message.CoveredFrameWorkElement);
         }
 
         public void Handle(OpenFileMessage message)
