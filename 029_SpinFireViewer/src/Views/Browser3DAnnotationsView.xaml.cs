@@ -1,0 +1,21 @@
+using SpinFire.Viewer.ViewModels;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace SpinFire.Viewer.Views
+{
+    /// <summary>
+    /// The annotations tree of Browser3DAnnotationsViewModel (each item with its visibility box and
+    /// name) under the show-all box and the search box, whose keys go to the view model's OnKeyDown
+    /// (Return steps to the next result); the view model finds the tree by its name, TreeView.
+    /// </summary>
+    public partial class Browser3DAnnotationsView : UserControl
+    {
+        public Browser3DAnnotationsView()
+        {
+            InitializeComponent();
+        }
+
+        private void OnKeyDown(object sender, KeyEventArgs e) => (DataContext as Browser3DAnnotationsViewModel)?.OnKeyDown(e);
+    }
+}
