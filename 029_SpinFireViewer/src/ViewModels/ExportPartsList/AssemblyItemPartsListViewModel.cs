@@ -13,7 +13,7 @@ namespace SpinFire.Viewer.ViewModels.ExportPartsList
     /// (<see cref="SceneItemPartsListViewModel"/>). It shows the item's order number, quantity,
     /// physical properties and attribute values.
     /// </summary>
-    public class AssemblyItemPartsListViewModel : PropertyChangedBase, ISelectable
+    public class AssemblyItemPartsListViewModel : PropertyChangedBase, ISelectable, ITreeSort
     {
         private readonly string _name;
         private int _orderNumber;
@@ -163,6 +163,16 @@ namespace SpinFire.Viewer.ViewModels.ExportPartsList
                     Children.Add(assemblyRow);
                 }
             }
+        }
+
+        /// <summary>
+        /// The value the parts list sorts and saves a column by: the row's property of the column's
+        /// key (OrderNumber, Name, Quantity), else the item's (Volume, Weight, MinimumBoxDx, ...).
+        /// </summary>
+        object ITreeSort.GetSortingValue(string propertyName)
+        {
+            return GetType().GetProperty(propertyName)?.GetValue(this, null)
+                ?? (AssemblyBranchItemModel == null ? null : typeof(AssemblyBranchItemModel).GetProperty(propertyName)?.GetValue(AssemblyBranchItemModel, null));
         }
 
         public AssemblyItemPartsListViewModel(AssemblyBranchItemModel assemblyBranchItemModel, AssemblyItemPartsListViewModel parent, string name)
