@@ -1,13 +1,20 @@
+using SpinFire.Common.Interfaces;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace SpinFire.Viewer.Views.Drawing
 {
-    /// <summary>The 2D document's drawings browser: drawings, sheets and views as a tree.</summary>
+    /// <summary>
+    /// Interaction logic for Browser2DDrawingsView.xaml
+    /// </summary>
     public partial class Browser2DDrawingsView : UserControl
     {
+        /// <summary>
+        /// InitializeComponent assigns the TreeView field, which stays null before this call.
+        /// </summary>
         public Browser2DDrawingsView()
         {
-            InitializeComponent();
+            this.InitializeComponent();
         }
     }
 }
