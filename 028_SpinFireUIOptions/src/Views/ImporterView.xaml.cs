@@ -9,11 +9,10 @@ namespace SpinFire.UI.Options.Views
     public partial class ImporterView : UserControl
     {
         /// <summary>
-        /// Empty view whose content comes from its view model.
+        /// One importer row: name, version, status, association check box and options button.
         /// </summary>
         public ImporterView()
         {
-            // Loads the empty grid markup.
             this.InitializeComponent();
         }
     }

@@ -12,8 +12,7 @@ namespace SpinFire.UI.Options.Views
 	{
 		public OptionsView()
 		{
-			// The XAML holds only an empty Grid, so this loads no controls; content comes from
-			// elsewhere at runtime.
+			// One tab each for the settings, importers and activation pages.
 			this.InitializeComponent();
 		}
 	}

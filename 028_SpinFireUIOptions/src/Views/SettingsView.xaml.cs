@@ -6,7 +6,7 @@ namespace SpinFire.UI.Options.Views
   public partial class SettingsView
   {
     /// <summary>
-    /// The XAML holds only an empty Grid, so this view shows nothing yet.
+    /// One tab per settings page; each tab's selection follows the view model's flag for its page.
     /// </summary>
     public SettingsView()
     {
