@@ -302,6 +302,7 @@ namespace SpinFire.Viewer.ViewModels {
                 // View models and canvases are built on the UI thread because they create WPF
                 // objects. Any model not of 3D type is treated as 2D.
                 var document = TaskUtilities.ExecuteOnUIThread<DocumentViewModel>(() => {
+                    graphicsModelByName.Value.CreateViewControl(graphicsModelByName.Value.Type == DocumentType.Document3D ? visualization3DOptions : visualization2DOptions);
                     if (graphicsModelByName.Value.Type == DocumentType.Document3D) {
                         return new Document3DViewModel(pipeChannel,
                                                        windowManager,

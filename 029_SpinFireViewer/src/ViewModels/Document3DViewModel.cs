@@ -136,6 +136,15 @@ namespace SpinFire.Viewer.ViewModels
 			get { return _document3DBrowserViewModel; }
 		}
 
+		/// <summary>The panes of the document's view: comments, the viewer's log and the script console.</summary>
+		public CommentsContainerViewModel CommentsViewModel { get; }
+
+		public ErrorsAndWarningsContainerViewModel ErrorsAndWarningsContainerViewModel { get; }
+
+		public OutputContainerViewModel OutputContainerViewModel { get; }
+
+		public Scripting.ViewModels.PythonNETConsoleContainerViewModel PythonNETConsoleContainerViewModel { get; }
+
 		public Document3DLayout Document3DState
 		{
 			get { return _document3DState; }
@@ -198,6 +207,11 @@ namespace SpinFire.Viewer.ViewModels
 			OnlyGraphicsToolBarInformationPanelContainerViewModel = new OnlyGraphicsToolBarInformationPanelContainerViewModel(_windowManager, _events, ToolBarPanel3DViewModel);
 
 			Interactive3DCanvas.CoordinateSystemViewModel = new CoordinateSystemViewModel(_events, Interactive3DCanvas, _document3DBrowserViewModel.Browser3DMarkupsViewModel.CoordinateSystemsGroupItemViewModel);
+
+			CommentsViewModel = new CommentsContainerViewModel(_events, mainViewModel);
+			ErrorsAndWarningsContainerViewModel = new ErrorsAndWarningsContainerViewModel(_events, mainViewModel);
+			OutputContainerViewModel = new OutputContainerViewModel(_events, mainViewModel);
+			PythonNETConsoleContainerViewModel = new Scripting.ViewModels.PythonNETConsoleContainerViewModel(_events, _windowManager, _scriptContextManager);
 		}
 
 		#endregion
@@ -798,6 +812,8 @@ namespace SpinFire.Viewer.ViewModels
 			ToolBarPanel3DViewModel.Dispose();
 			Document3DBrowserViewModel.Dispose();
 			MeasurementPopupViewModel.Dispose();
+			CommentsViewModel.Dispose();
+			PythonNETConsoleContainerViewModel.Dispose();
 			_interactive3DCanvas.Dispose();
 		}
 

@@ -346,6 +346,13 @@ namespace SpinFire.Viewer.ViewModels
             base.OnViewLoaded(view);
 
             var element = view as FrameworkElement;
+            // The document's control goes into the view's host; SprocketsControl.OnResize reads the host back.
+            var graphicsModel = InteractiveCanvas.GraphicsModel;
+            graphicsModel.GraphicsRegion = element?.FindName("GraphicsRegion") as Controls.ExtendedWindowsFormsHost.ExtendedWindowsFormsHost;
+            if (graphicsModel.GraphicsRegion != null)
+            {
+                graphicsModel.GraphicsRegion.Child = graphicsModel.ViewControl;
+            }
             GroupDockingManager = element?.FindName("DockingManager") as PaneGroupDockingManager;
             if (GroupDockingManager != null)
             {
