@@ -1,6 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using Caliburn.Micro;
 using SpinFire.Common.MinimizableWindow;
 using SpinFire.Controls.Utilities;
 using SpinFire.Viewer.ViewModels.PartPropertiesCharts;
@@ -10,7 +12,7 @@ namespace SpinFire.Viewer.Views.PartPropertiesCharts
     /// <summary>
     /// The part properties window in its plainest form: the parts table, whose selection follows
     /// SelectedItemsList, and the Select properties, Copy, Export and Close buttons, bound to a
-    /// PartPropertiesChartsViewModel.
+    /// PartPropertiesChartsViewModel; beside it the chart type and the chosen chart's view.
     /// </summary>
     public class PartPropertiesChartsView : MinimizableWindow
     {
@@ -34,14 +36,49 @@ namespace SpinFire.Viewer.Views.PartPropertiesCharts
             buttons.Children.Add(NewButton("Export", () => ViewModel?.Export()));
             buttons.Children.Add(NewButton("Close", () => ViewModel?.Close()));
 
+            var chartTypes = new ComboBox { DisplayMemberPath = "Value", SelectedValuePath = "Key" };
+            chartTypes.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("ChartTypeNamesByType"));
+            chartTypes.SetBinding(Selector.SelectedValueProperty, new Binding("CurrentChartType"));
+            var chart = new ContentControl();
+            DataContextChanged += (s, e) =>
+            {
+                if (e.NewValue is System.ComponentModel.INotifyPropertyChanged model)
+                    model.PropertyChanged += (m, p) =>
+                    {
+                        if (string.IsNullOrEmpty(p.PropertyName) || p.PropertyName == nameof(PartPropertiesChartsViewModel.CurrentChartType))
+                            chart.Dispatcher.Invoke(() => ShowChart(chart));
+                    };
+            };
+            var charts = new DockPanel { Width = 350 };
+            DockPanel.SetDock(chartTypes, Dock.Top);
+            charts.Children.Add(chartTypes);
+            charts.Children.Add(chart);
+
             var content = new DockPanel();
             DockPanel.SetDock(buttons, Dock.Bottom);
             content.Children.Add(buttons);
+            DockPanel.SetDock(charts, Dock.Right);
+            content.Children.Add(charts);
             content.Children.Add(grid);
             Content = content;
         }
 
         private PartPropertiesChartsViewModel ViewModel => DataContext as PartPropertiesChartsViewModel;
+
+        /// <summary>
+        /// The view of the chart the chart type selects, once the charts are seeded (the view model
+        /// announces CurrentChartType, not SelectedChart).
+        /// </summary>
+        private void ShowChart(ContentControl chart)
+        {
+            object selected = ViewModel?.SelectedChart;
+            if (selected == null || (chart.Content as FrameworkElement)?.DataContext == selected)
+                return;
+
+            UIElement view = ViewLocator.LocateForModel(selected, chart, null);
+            ViewModelBinder.Bind(selected, view, null);
+            chart.Content = view;
+        }
 
         private static Button NewButton(string resourceKey, System.Action action)
         {
