@@ -3,7 +3,8 @@ using MahApps.Metro.Controls;
 namespace SpinFire.Viewer.Views.Analysis
 {
     /// <summary>
-    /// A model compare result (ModelCompareResultsViewModel): the slider that blends the two sets, hiding unchanged geometry and the compared assembly tree; Close.
+    /// A model compare result (ModelCompareResultsViewModel): the slider that blends the two sets,
+    /// hiding unchanged geometry and the compared assembly tree; Close.
     /// </summary>
     public partial class ModelCompareResultsView : MetroWindow
     {

@@ -3,7 +3,8 @@ using System.Windows.Controls;
 namespace SpinFire.Viewer.Views.Markups
 {
     /// <summary>
-    /// One side of the model compare: the parts an AssemblyPartCompareSelectionBoxViewModel holds, Remove and Clear.
+    /// One side of the model compare: the parts an AssemblyPartCompareSelectionBoxViewModel holds,
+    /// Remove and Clear.
     /// </summary>
     public partial class AssemblyPartCompareSelectionBoxView : UserControl
     {

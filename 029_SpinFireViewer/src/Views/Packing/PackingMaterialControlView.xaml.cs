@@ -3,7 +3,8 @@ using System.Windows.Controls;
 namespace SpinFire.Viewer.Views.Packing
 {
     /// <summary>
-    /// Whether packing weighs the parts and, if so, their material (PackingMaterialControlViewModel).
+    /// Whether packing weighs the parts and, if so, their material
+    /// (PackingMaterialControlViewModel).
     /// </summary>
     public partial class PackingMaterialControlView : UserControl
     {

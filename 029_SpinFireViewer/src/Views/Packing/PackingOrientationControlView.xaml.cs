@@ -3,7 +3,8 @@ using System.Windows.Controls;
 namespace SpinFire.Viewer.Views.Packing
 {
     /// <summary>
-    /// The orientations a part may be packed in, one check box each (PackingOrientationControlViewModel).
+    /// The orientations a part may be packed in, one check box each
+    /// (PackingOrientationControlViewModel).
     /// </summary>
     public partial class PackingOrientationControlView : UserControl
     {
