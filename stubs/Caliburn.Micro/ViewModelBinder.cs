@@ -197,7 +197,7 @@ namespace Caliburn.Micro
         }
 
         /// <summary>The dependency property an element shows a same-named view model property in.</summary>
-        private static DependencyProperty ConventionProperty(FrameworkElement element)
+        internal static DependencyProperty ConventionProperty(FrameworkElement element)
         {
             switch (element)
             {
