@@ -1,5 +1,4 @@
 using System.Windows;
-using System.Windows.Controls;
 
 namespace SpinFire.Controls.MessageBox
 {
@@ -25,16 +24,6 @@ namespace SpinFire.Controls.MessageBox
             NoButton.Visibility = YesButton.Visibility;
             CancelButton.Visibility = buttons == MessageBoxButton.OKCancel || buttons == MessageBoxButton.YesNoCancel ? Visibility.Visible : Visibility.Collapsed;
             DetailsButton.Visibility = Box?.IsDetailsButtonVisible == true ? Visibility.Visible : Visibility.Collapsed;
-        }
-
-        void OnButtonClick(object sender, RoutedEventArgs e)
-        {
-            Box?.Close((MessageBoxResult)((Button)sender).Tag);
-        }
-
-        void OnDetailsClick(object sender, RoutedEventArgs e)
-        {
-            Box?.OnDetailsClick();
         }
     }
 }

@@ -1,6 +1,4 @@
-using SpinFire.Viewer.ViewModels;
 using System.Windows.Controls;
-using System.Windows.Input;
 
 namespace SpinFire.Viewer.Views
 {
@@ -15,7 +13,5 @@ namespace SpinFire.Viewer.Views
         {
             InitializeComponent();
         }
-
-        private void OnKeyDown(object sender, KeyEventArgs e) => (DataContext as Browser3DAnnotationsViewModel)?.OnKeyDown(e);
     }
 }

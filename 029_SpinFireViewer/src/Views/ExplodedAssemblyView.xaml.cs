@@ -4,9 +4,10 @@ using SpinFire.Viewer.ViewModels;
 namespace SpinFire.Viewer.Views
 {
     /// <summary>
-    /// The exploded assembly dialog of ExplodedAssemblyViewModel. The window's closing and the
-    /// slider's drag start and end go to the view model's methods of those names (the Caliburn
-    /// stand-in binds only each control's usual event).
+    /// The exploded assembly dialog of ExplodedAssemblyViewModel. The window's closing goes to the
+    /// view model's OnClosing; the slider's drag start and end go to the view model's methods of
+    /// those names from here, as they are the slider thumb's routed events, which Message.Attach
+    /// (a control's own events only) can't reach.
     /// </summary>
     public partial class ExplodedAssemblyView : MetroWindow
     {
@@ -16,8 +17,6 @@ namespace SpinFire.Viewer.Views
         }
 
         private ExplodedAssemblyViewModel ViewModel => DataContext as ExplodedAssemblyViewModel;
-
-        private void OnClosing(object sender, System.ComponentModel.CancelEventArgs e) => ViewModel?.OnClosing();
 
         private void OnDragStarted(object sender, System.Windows.RoutedEventArgs e) => ViewModel?.OnDragStarted();
 

@@ -1,14 +1,10 @@
-using SpinFire.Viewer.ViewModels;
-using System.Collections.Generic;
-using System.Windows;
 using System.Windows.Controls;
-using static SpinFire.UI.Graphics.Utilities.CoordinateUtilities;
 
 namespace SpinFire.Viewer.Views
 {
     /// <summary>
     /// The axis directions of PickOrientationViewModel (the axis to change, X, Y, Z of each axis) and a button per pick
-    /// target, which starts that pick (the Caliburn stand-in passes no item argument to a method).
+    /// target, which starts that pick.
     /// </summary>
     public partial class PickOrientationView : UserControl
     {
@@ -16,8 +12,5 @@ namespace SpinFire.Viewer.Views
         {
             InitializeComponent();
         }
-
-        private void OnPick(object sender, RoutedEventArgs e) =>
-            (DataContext as PickViewModel)?.Pick(((KeyValuePair<PickTargetObject, string>)((FrameworkElement)sender).DataContext).Key);
     }
 }

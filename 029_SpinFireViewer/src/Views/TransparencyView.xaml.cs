@@ -5,8 +5,9 @@ namespace SpinFire.Viewer.Views
 {
     /// <summary>
     /// The transparency slider of TransparencyViewModel. The slider's drag start and end go to the
-    /// view model's methods of those names (the Caliburn stand-in binds only each control's usual
-    /// event), so one drag becomes one undoable step.
+    /// view model's methods of those names from here, as they are the slider thumb's routed events,
+    /// which Message.Attach (a control's own events only) can't reach; so one drag becomes one
+    /// undoable step.
     /// </summary>
     public partial class TransparencyView : MetroWindow
     {

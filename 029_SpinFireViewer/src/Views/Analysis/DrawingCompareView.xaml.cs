@@ -1,5 +1,4 @@
 using MahApps.Metro.Controls;
-using SpinFire.Viewer.ViewModels.Analysis;
 
 namespace SpinFire.Viewer.Views.Analysis
 {
@@ -13,7 +12,6 @@ namespace SpinFire.Viewer.Views.Analysis
         public DrawingCompareView()
         {
             InitializeComponent();
-            Closing += (s, e) => (DataContext as DrawingCompareViewModel)?.OnClosing();
         }
     }
 }

@@ -1,5 +1,4 @@
 using MahApps.Metro.Controls;
-using SpinFire.Viewer.ViewModels.Packing;
 
 namespace SpinFire.Viewer.Views.Packing
 {
@@ -14,10 +13,6 @@ namespace SpinFire.Viewer.Views.Packing
         public PackingResultsView()
         {
             InitializeComponent();
-            SliderValue.PreviewMouseDown += (s, e) => ViewModel?.OnSliderPreviewMouseDown();
-            SliderValue.PreviewMouseUp += (s, e) => ViewModel?.OnSliderPreviewMouseUp();
         }
-
-        private PackingResultsViewModel ViewModel => DataContext as PackingResultsViewModel;
     }
 }
