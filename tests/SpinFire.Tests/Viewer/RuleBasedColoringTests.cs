@@ -1,4 +1,8 @@
+using System;
+using System.IO;
+using System.Linq;
 using SpinFire.IO.Data.Analysis.RuleBasedColoring;
+using SpinFire.IO.Models.Analysis.RuleBasedColoring;
 using SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring;
 using Xunit;
 
@@ -36,6 +40,46 @@ namespace SpinFire.Tests.Viewer
             Assert.Same(rules[0], child.Parent);
             Assert.Null(child.Children);
             Assert.Equal(Relationship.Or, rules[1].Relationship);
+        }
+
+        [Fact]
+        public void RulesSavedByAnAnalysisComeBackAsTheSameTreeWhenTheDialogOpensAgain()
+        {
+            var root = new RootItemViewModel();
+            var material = Rule(root, "Material", Relationship.Or);
+            material.PropertyType = RulePropertyType.CAD;
+            material.CADValueMetadataType = MetadataType.String;
+            material.CompareArgument = CompareArgument.Value;
+            material.CompareFunction = CompareFunctionType.NotContains;
+            material.RuleValue = "Steel";
+            var volume = Rule(material, "Volume", Relationship.And);
+            volume.IsPercentage = true;
+            volume.RuleValue = "25";
+            volume.CompareArgument = CompareArgument.OtherProperty;
+            volume.OtherPropertyType = RulePropertyType.CAD;
+            volume.OtherPropertyName = "NominalVolume";
+
+            var saved = new RulesModel();
+            saved.Rules.AddRange(root.Children.Select(x => x.GetRuleModel()));
+            var fileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                Assert.True(saved.Save(ref fileName, out _));
+                var loaded = new RulesModel();
+                Assert.True(loaded.LoadRulesData(fileName, out _));
+
+                var rule = new RuleBasedColoringItemViewModel(null, Assert.Single(loaded.Rules), new RootItemViewModel());
+                Assert.Equal(("Material", RulePropertyType.CAD, MetadataType.String, CompareFunctionType.NotContains, "Steel", Relationship.Or),
+                    (rule.PropertyName, rule.PropertyType.Value, rule.CADValueMetadataType.Value, rule.CompareFunction.Value, rule.RuleValue, rule.Relationship));
+                var child = Assert.Single(rule.Children);
+                Assert.Same(rule, child.Parent);
+                Assert.Equal(("Volume", true, "25", CompareArgument.OtherProperty, "NominalVolume"),
+                    (child.PropertyName, child.IsPercentage, child.RuleValue, child.CompareArgument.Value, child.OtherPropertyName));
+            }
+            finally
+            {
+                File.Delete(fileName);
+            }
         }
     }
 }
