@@ -63,12 +63,12 @@ namespace SpinFire
 
         /// <summary>
         /// A script opens the file in a viewer and goes on in that viewer's script context, which
-        /// reaches the viewer process by its id.
+        /// reaches the viewer process by its id; a file that did not open gets no context.
         /// </summary>
         public async Task<OpenFileScriptResult> OpenFileScript(string filePath)
         {
             OpenFileResult result = await Main.OpenFileAsync(filePath);
-            return new OpenFileScriptResult(result.OpenFileStatus, new ExternalViewerScriptContextManager(this, result.ViewerId), result.ViewerId);
+            return new OpenFileScriptResult(result.OpenFileStatus, result.OpenFileStatus == OpenFileStatus.Opened ? new ExternalViewerScriptContextManager(this, result.ViewerId) : null, result.ViewerId);
         }
 
         public Task Close()

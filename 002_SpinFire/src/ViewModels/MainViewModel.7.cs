@@ -203,8 +203,9 @@ namespace SpinFire.ViewModels
         {
             var viewerViewModel = await WorkspaceViewModel.HandleAsync(new OpenFileMessage(fileName), true);
 
-            // A null viewer yields the default status and a null Id rather than throwing.
-            return new OpenFileResult(viewerViewModel?.OpenFileStatus ?? default(OpenFileStatus), viewerViewModel?.SceneId);
+            // A null viewer yields the default status and a null Id rather than throwing; otherwise
+            // the result waits until the viewer reports the file opened, failed or cancelled.
+            return new OpenFileResult(viewerViewModel == null ? default(OpenFileStatus) : await viewerViewModel.OpenFileResultAsync, viewerViewModel?.SceneId);
         }
 
         async Task HandleSavedFileMessageAsync(SavedFileMessage message)

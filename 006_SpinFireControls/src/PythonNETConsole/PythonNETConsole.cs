@@ -14,6 +14,11 @@ namespace SpinFire.Controls.PythonNETConsole
     {
         private const string Prompt = ">>> ";
 
+        /// <summary>
+        /// The engine scope every typed line runs in, so names set on one line stay for the next.
+        /// </summary>
+        public const string ScopeName = "console";
+
         private readonly ConsoleTextEditor _textEditor;
         private IScriptEngineManager _scriptEngineManager;
         private TaskCompletionSource<string> _pendingInput;
@@ -130,7 +135,7 @@ namespace SpinFire.Controls.PythonNETConsole
             IsExecuting = true;
             try
             {
-                await _scriptEngineManager.ExecuteCode<object>(e.Text, GetContextVariablesByName());
+                await _scriptEngineManager.ExecuteCode<object>(e.Text, GetContextVariablesByName(), scopeName: ScopeName, execResultHandler: WriteValue);
             }
             catch (Exception exception)
             {
@@ -142,6 +147,19 @@ namespace SpinFire.Controls.PythonNETConsole
             }
 
             _textEditor.Write(Prompt);
+        }
+
+        /// <summary>
+        /// Shows a line's value as the Python prompt does; a statement's value is None and shows
+        /// nothing.
+        /// </summary>
+        private void WriteValue(object value)
+        {
+            var text = value?.ToString();
+            if (text != "None")
+            {
+                _textEditor.Write(text + Environment.NewLine);
+            }
         }
 
         private void OnPythonStdout(object sender, PythonStdoutEventArgs e)

@@ -279,6 +279,11 @@ namespace SpinFire.Scripting.ViewModels {
             _textEditor = new ConsoleTextEditor(input.PythonNETConsoleTextEditor);
             // Apply highlighting for the current theme now; UpdateThemeMessage reloads it later.
             _textEditor.ReloadSyntaxHighlighting(ScriptingUtilities.LoadSyntaxHighlighting());
+
+            // A view shown visible from the start (the home scripts panel's console) sends no
+            // visibility change, so the console starts now and runs the scripts already queued.
+            if (input.IsVisible)
+                InitializeConsole();
         }
 
         #endregion

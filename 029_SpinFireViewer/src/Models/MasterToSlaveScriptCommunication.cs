@@ -48,7 +48,16 @@ namespace SpinFire.Viewer.Models
 
         public String FilePath() => _mainViewModel.FilePath;
 
-        public Task CloseFile() => Task.Run(_mainViewModel.Close);
+        /// <summary>
+        /// Tells the script runner through its OnClosing, which ends its wait, and closes the
+        /// viewer. The notice goes first, before the viewer ends, and this reply doesn't wait for
+        /// it: the runner closes its end of this call's pipe when it receives it.
+        /// </summary>
+        public Task CloseFile()
+        {
+            _ = Task.Run(() => PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, c => c.OnClosing()));
+            return Task.Run(_mainViewModel.Close);
+        }
 
         public Task<String> ExportImage(int? width = null, int? height = null) => Task.FromResult(Manager.ExportImage(width, height));
 
@@ -56,11 +65,16 @@ namespace SpinFire.Viewer.Models
 
         public Task<String> ImportFile(String filePath) => Manager.ImportFile(filePath);
 
-        public void SelectVertex(string message) => PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, c => c.ReceiveSelectedPointResult(Manager.SelectVertex(message)));
+        /// <summary>
+        /// The picks return at once and wait for the user off the calling thread (as the viewer's
+        /// own scripts do); the result goes back through the runner's pipe once picked, after the
+        /// runner has attached its handler for it.
+        /// </summary>
+        public void SelectVertex(string message) => Task.Run(() => PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, c => c.ReceiveSelectedPointResult(Manager.SelectVertex(message))));
 
-        public void SelectEdge(string message) => PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, c => c.ReceiveSelectedEdgeResult(Manager.SelectEdge(message)));
+        public void SelectEdge(string message) => Task.Run(() => PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, c => c.ReceiveSelectedEdgeResult(Manager.SelectEdge(message))));
 
-        public void SelectSurface(string message) => PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, c => c.ReceiveSelectedSurfaceResult(Manager.SelectSurface(message)));
+        public void SelectSurface(string message) => Task.Run(() => PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, c => c.ReceiveSelectedSurfaceResult(Manager.SelectSurface(message))));
 
         public Task<String> CopyScreenshotToClipboard(int? width = null, int? height = null) => Manager.CopyScreenshotToClipboard(width, height);
 

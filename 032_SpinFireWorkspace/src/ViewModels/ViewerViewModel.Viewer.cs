@@ -272,14 +272,23 @@ namespace SpinFire.Workspace.ViewModels
         public Task OpenedFile(string filePath, string centroPartKey, string centroResourceVersionKey, string centroVersionNumber, string centroResourceProjectName, TimeSpan loadingTime = default, bool isReadOnlyMode = false)
         {
             IsLoaded = true;
+            _openFileCompletion.TrySetResult(OpenFileStatus.Opened);
             IsReadOnlyModeEnabled = isReadOnlyMode;
             UpdateResource(filePath, centroPartKey, centroResourceVersionKey, centroVersionNumber, centroResourceProjectName);
             return _events.PublishOnUIThreadAsync(new OpenedFileMessage(filePath, centroPartKey, centroResourceVersionKey, centroVersionNumber, centroResourceProjectName, loadingTime));
         }
 
-        public void OpenFileCancelled(string filePath) => Close();
+        public void OpenFileCancelled(string filePath)
+        {
+            _openFileCompletion.TrySetResult(OpenFileStatus.Cancelled);
+            Close();
+        }
 
-        public void OpenFileFailed(string filePath) => Close();
+        public void OpenFileFailed(string filePath)
+        {
+            _openFileCompletion.TrySetResult(OpenFileStatus.Failed);
+            Close();
+        }
 
         public void SavedFile(string filePath, byte[] imageData, string centroPartKey, string centroResourceVersionKey, string centroVersionNumber, string centroResourceProjectName, TimeSpan savingTime = default, bool updateTitle = true, bool closeTab = false, bool isReadOnlyMode = false)
         {
