@@ -1,4 +1,5 @@
 using System;
+using SpinFire.LinearAlgebra.Geometry;
 using SpinFire.LinearAlgebra.Primitives;
 
 internal static partial class SegmentIntersection
@@ -12,67 +13,11 @@ internal static partial class SegmentIntersection
     public static double SquaredDistance(Point3D[] first, Point3D[] second, out Point3D firstPoint, out Point3D secondPoint,
         out double firstParameter, out double secondParameter, out SegmentRegion region)
     {
-        Point3D p1 = first[0], p2 = second[0];
-        Vector3D d1 = first[first.Length - 1] - p1, d2 = second[second.Length - 1] - p2, r = p1 - p2;
-        double a = d1.Dot(d1), e = d2.Dot(d2), f = d2.Dot(r);
-        double s, t;
-        region = SegmentRegion.Endpoint;
-
-        if (a <= EpsilonSquared && e <= EpsilonSquared)
-        {
-            s = t = 0.0;
-        }
-        else if (a <= EpsilonSquared)
-        {
-            s = 0.0;
-            t = Clamp(f / e);
-        }
-        else
-        {
-            double c = d1.Dot(r);
-            if (e <= EpsilonSquared)
-            {
-                t = 0.0;
-                s = Clamp(-c / a);
-            }
-            else
-            {
-                double b = d1.Dot(d2);
-                double denominator = a * e - b * b;
-                if (denominator > EpsilonSquared * a * e)
-                {
-                    s = Clamp((b * f - c * e) / denominator);
-                }
-                else
-                {
-                    s = 0.0;
-                    region = SegmentRegion.Parallel;
-                }
-
-                t = (b * s + f) / e;
-                if (t < 0.0)
-                {
-                    t = 0.0;
-                    s = Clamp(-c / a);
-                }
-                else if (t > 1.0)
-                {
-                    t = 1.0;
-                    s = Clamp((b - c) / a);
-                }
-            }
-        }
-
-        if (region != SegmentRegion.Parallel && s > 0.0 && s < 1.0 && t > 0.0 && t < 1.0)
-            region = SegmentRegion.Interior;
-        firstParameter = s;
-        secondParameter = t;
-        firstPoint = p1 + d1 * s;
-        secondPoint = p2 + d2 * t;
-        return (firstPoint - secondPoint).LengthSquared();
+        double distance = SegmentMath.GetClosestPoints(first, second, out firstPoint, out secondPoint, out firstParameter, out secondParameter, out bool parallel);
+        region = parallel ? SegmentRegion.Parallel
+            : firstParameter > 0.0 && firstParameter < 1.0 && secondParameter > 0.0 && secondParameter < 1.0 ? SegmentRegion.Interior : SegmentRegion.Endpoint;
+        return distance;
     }
-
-    private static double Clamp(double value) => Math.Min(1.0, Math.Max(0.0, value));
 
     /// <summary>
     /// Squared distance between two polylines (one point counts as a point), with the closest

@@ -230,7 +230,7 @@ namespace SpinFire.Controls.BusyIndicator
             if (!Application.Current.CheckAccess())
                 return;
 
-            HwndWinapi.RECT mainholder, holder;
+            NativeMethods.RECT mainholder, holder;
             HwndWinapi.GetClientRect(new WindowInteropHelper(Application.Current.MainWindow).Handle, out mainholder);
             HwndWinapi.GetWindowRect(new WindowInteropHelper(Application.Current.MainWindow).Handle, out holder);
 
@@ -238,8 +238,8 @@ namespace SpinFire.Controls.BusyIndicator
             // 1016 pixel wide window with a 1000 pixel client area gives an 8 pixel offset. The
             // vertical offset halves the title bar height together with the borders, so it is only
             // an approximation.
-            int offsetX = (holder.right - holder.left - mainholder.right) / 2;
-            int offsetY = (holder.bottom - holder.top - mainholder.bottom) / 2;
+            int offsetX = (holder.Right - holder.Left - mainholder.Right) / 2;
+            int offsetY = (holder.Bottom - holder.Top - mainholder.Bottom) / 2;
 
 
             if (coveredElementDataset)
@@ -247,14 +247,14 @@ namespace SpinFire.Controls.BusyIndicator
                 // SWP_NOZORDER ignores the insert-after handle and keeps the current stacking;
                 // SWP_NOACTIVATE leaves focus where it is.
                 HwndWinapi.SetWindowPos(WindowHandle, new WindowInteropHelper(Application.Current.MainWindow).Handle,
-                                        (holder.left + (int)globTop.X + offsetX), (holder.top + (int)globTop.Y + offsetY),
+                                        (holder.Left + (int)globTop.X + offsetX), (holder.Top + (int)globTop.Y + offsetY),
                                         gwidth, gheight, SWPFlags.SWP_NOZORDER | SWPFlags.SWP_NOACTIVATE);
             }
             else
             {
                 HwndWinapi.SetWindowPos(WindowHandle, new WindowInteropHelper(Application.Current.MainWindow).Handle,
-                                        (holder.left + offsetX), (holder.top + offsetY),
-                                        mainholder.right, mainholder.bottom,
+                                        (holder.Left + offsetX), (holder.Top + offsetY),
+                                        mainholder.Right, mainholder.Bottom,
                                         SWPFlags.SWP_NOZORDER | SWPFlags.SWP_NOACTIVATE);
             }
         }

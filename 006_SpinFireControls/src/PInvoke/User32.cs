@@ -30,16 +30,9 @@ namespace SpinFire.Controls.PInvoke
         }
 
         [StructLayout(LayoutKind.Sequential)]
-        public struct POINT
-        {
-            public int X;
-            public int Y;
-        }
-
-        [StructLayout(LayoutKind.Sequential)]
         public struct MSLLHOOKSTRUCT
         {
-            public POINT pt;
+            public NativeMethods.POINT pt;
             public uint mouseData;
             public uint flags;
             public uint time;
@@ -53,7 +46,7 @@ namespace SpinFire.Controls.PInvoke
         public static extern IntPtr CallNextHookEx(IntPtr hhk, int nCode, IntPtr wParam, IntPtr lParam);
 
         [DllImport("user32.dll")]
-        public static extern IntPtr WindowFromPoint(POINT point);
+        public static extern IntPtr WindowFromPoint(NativeMethods.POINT point);
 
         [DllImport("user32.dll")]
         public static extern IntPtr GetForegroundWindow();

@@ -15,12 +15,22 @@ public static class SegmentMath
     /// The closest pair of points, one on each segment, and their distance. Parallel segments give
     /// the pair nearest to the first segment's start; a zero-length segment acts as a point.
     /// </summary>
-    public static void GetClosestPoints(IList<Point3D> first, IList<Point3D> second, out Point3D onFirst, out Point3D onSecond, out double distance)
+    public static void GetClosestPoints(IList<Point3D> first, IList<Point3D> second, out Point3D onFirst, out Point3D onSecond, out double distance) =>
+        distance = Math.Sqrt(GetClosestPoints(first, second, out onFirst, out onSecond, out _, out _, out _));
+
+    /// <summary>
+    /// The squared distance between two segments with the closest points and their parameters (0 at a
+    /// segment's start, 1 at its end); parallel tells that the segments have no single closest pair.
+    /// A one-point segment acts as a point.
+    /// </summary>
+    public static double GetClosestPoints(IList<Point3D> first, IList<Point3D> second, out Point3D onFirst, out Point3D onSecond,
+        out double firstParameter, out double secondParameter, out bool parallel)
     {
         Point3D p1 = first[0], p2 = second[0];
-        Vector3D d1 = first[1] - p1, d2 = second[1] - p2, r = p1 - p2;
+        Vector3D d1 = first[first.Count - 1] - p1, d2 = second[second.Count - 1] - p2, r = p1 - p2;
         double a = d1.Dot(d1), e = d2.Dot(d2), f = d2.Dot(r);
         double s, t;
+        parallel = false;
 
         if (a <= Epsilon && e <= Epsilon)
         {
@@ -43,7 +53,8 @@ public static class SegmentMath
             {
                 double b = d1.Dot(d2);
                 double denominator = a * e - b * b;
-                s = denominator > Epsilon ? Clamp((b * f - c * e) / denominator) : 0.0;
+                parallel = denominator <= Epsilon * a * e;
+                s = parallel ? 0.0 : Clamp((b * f - c * e) / denominator);
                 t = (b * s + f) / e;
                 if (t < 0.0)
                 {
@@ -58,9 +69,11 @@ public static class SegmentMath
             }
         }
 
+        firstParameter = s;
+        secondParameter = t;
         onFirst = p1 + d1 * s;
         onSecond = p2 + d2 * t;
-        distance = onFirst.DistanceTo(onSecond);
+        return (onFirst - onSecond).LengthSquared();
     }
 
     private static double Clamp(double value) => Math.Min(1.0, Math.Max(0.0, value));

@@ -39,6 +39,10 @@ public struct Matrix3x3D : IEquatable<Matrix3x3D>, IFormattable
     {
     }
 
+    public Matrix3x3D(in Matrix3x3F m) : this(m.M11, m.M12, m.M13, m.M21, m.M22, m.M23, m.M31, m.M32, m.M33)
+    {
+    }
+
     public static Matrix3x3D operator *(Matrix3x3D a, Matrix3x3D b) => new Matrix3x3D(
         a.M11 * b.M11 + a.M12 * b.M21 + a.M13 * b.M31,
         a.M11 * b.M12 + a.M12 * b.M22 + a.M13 * b.M32,

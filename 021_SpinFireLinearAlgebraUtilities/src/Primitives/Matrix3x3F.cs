@@ -1,15 +1,14 @@
 using System;
-using System.Globalization;
-using System.IO;
 
 namespace SpinFire.LinearAlgebra.Primitives;
 
 /// <summary>
 /// A 3x3 matrix (single precision), row-vector convention: a point is the row (x, y, 1) times the matrix, so M31 and M32 hold the translation.
+/// Its arithmetic and comparison are <see cref="Matrix3x3D"/>'s.
 /// </summary>
-public struct Matrix3x3F : IEquatable<Matrix3x3F>, IFormattable
+public struct Matrix3x3F : IEquatable<Matrix3x3F>
 {
-    public static readonly Matrix3x3F Identity = new Matrix3x3F(1f, 0f, 0f, 0f, 1f, 0f, 0f, 0f, 1f);
+    public static readonly Matrix3x3F Identity = new Matrix3x3F(Matrix3x3D.Identity);
 
     public float M11;
     public float M12;
@@ -39,53 +38,18 @@ public struct Matrix3x3F : IEquatable<Matrix3x3F>, IFormattable
     {
     }
 
-    public static Matrix3x3F operator *(Matrix3x3F a, Matrix3x3F b) => new Matrix3x3F(
-        a.M11 * b.M11 + a.M12 * b.M21 + a.M13 * b.M31,
-        a.M11 * b.M12 + a.M12 * b.M22 + a.M13 * b.M32,
-        a.M11 * b.M13 + a.M12 * b.M23 + a.M13 * b.M33,
-        a.M21 * b.M11 + a.M22 * b.M21 + a.M23 * b.M31,
-        a.M21 * b.M12 + a.M22 * b.M22 + a.M23 * b.M32,
-        a.M21 * b.M13 + a.M22 * b.M23 + a.M23 * b.M33,
-        a.M31 * b.M11 + a.M32 * b.M21 + a.M33 * b.M31,
-        a.M31 * b.M12 + a.M32 * b.M22 + a.M33 * b.M32,
-        a.M31 * b.M13 + a.M32 * b.M23 + a.M33 * b.M33);
+    public Matrix3x3F(in Matrix3x3D m) : this((float)m.M11, (float)m.M12, (float)m.M13, (float)m.M21, (float)m.M22, (float)m.M23, (float)m.M31, (float)m.M32, (float)m.M33)
+    {
+    }
+
+    public static Matrix3x3F operator *(Matrix3x3F a, Matrix3x3F b) => new Matrix3x3F(new Matrix3x3D(a) * new Matrix3x3D(b));
 
     public static bool operator ==(Matrix3x3F left, Matrix3x3F right) => left.Equals(right);
     public static bool operator !=(Matrix3x3F left, Matrix3x3F right) => !left.Equals(right);
 
-    public bool Equals(Matrix3x3F other) =>
-        M11 == other.M11 && M12 == other.M12 && M13 == other.M13 &&
-        M21 == other.M21 && M22 == other.M22 && M23 == other.M23 &&
-        M31 == other.M31 && M32 == other.M32 && M33 == other.M33;
+    public bool Equals(Matrix3x3F other) => new Matrix3x3D(this).Equals(new Matrix3x3D(other));
 
     public override bool Equals(object obj) => obj is Matrix3x3F other && Equals(other);
 
-    public override int GetHashCode()
-    {
-        unchecked
-        {
-            int hash = 17;
-            hash = hash * 31 + M11.GetHashCode();
-            hash = hash * 31 + M12.GetHashCode();
-            hash = hash * 31 + M13.GetHashCode();
-            hash = hash * 31 + M21.GetHashCode();
-            hash = hash * 31 + M22.GetHashCode();
-            hash = hash * 31 + M23.GetHashCode();
-            hash = hash * 31 + M31.GetHashCode();
-            hash = hash * 31 + M32.GetHashCode();
-            hash = hash * 31 + M33.GetHashCode();
-            return hash;
-        }
-    }
-
-    public override string ToString() => ToString(null, CultureInfo.CurrentCulture);
-
-    /// <summary>Rows separated by "; ", values by ", ".</summary>
-    public string ToString(string format, IFormatProvider formatProvider) =>
-        string.Join("; ", new[]
-        {
-            string.Join(", ", M11.ToString(format, formatProvider), M12.ToString(format, formatProvider), M13.ToString(format, formatProvider)),
-            string.Join(", ", M21.ToString(format, formatProvider), M22.ToString(format, formatProvider), M23.ToString(format, formatProvider)),
-            string.Join(", ", M31.ToString(format, formatProvider), M32.ToString(format, formatProvider), M33.ToString(format, formatProvider)),
-        });
+    public override int GetHashCode() => new Matrix3x3D(this).GetHashCode();
 }

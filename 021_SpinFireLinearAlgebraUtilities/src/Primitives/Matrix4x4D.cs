@@ -53,6 +53,10 @@ public struct Matrix4x4D : IEquatable<Matrix4x4D>, IFormattable
     {
     }
 
+    public Matrix4x4D(in Matrix4x4F m) : this(m.M11, m.M12, m.M13, m.M14, m.M21, m.M22, m.M23, m.M24, m.M31, m.M32, m.M33, m.M34, m.M41, m.M42, m.M43, m.M44)
+    {
+    }
+
     /// <summary>Transforms a point, translation included; a projective w other than 1 is divided out.</summary>
     public Point3D Transform(in Point3D p)
     {

@@ -1,15 +1,14 @@
 using System;
-using System.Globalization;
-using System.IO;
 
 namespace SpinFire.LinearAlgebra.Primitives;
 
 /// <summary>
 /// A 4x4 matrix (single precision), row-vector convention: a point is the row (x, y, z, 1) times the matrix, so M41, M42 and M43 hold the translation.
+/// Its arithmetic and comparison are <see cref="Matrix4x4D"/>'s.
 /// </summary>
-public struct Matrix4x4F : IEquatable<Matrix4x4F>, IFormattable
+public struct Matrix4x4F : IEquatable<Matrix4x4F>
 {
-    public static readonly Matrix4x4F Identity = new Matrix4x4F(1f, 0f, 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 1f);
+    public static readonly Matrix4x4F Identity = new Matrix4x4F(Matrix4x4D.Identity);
 
     public float M11;
     public float M12;
@@ -53,72 +52,22 @@ public struct Matrix4x4F : IEquatable<Matrix4x4F>, IFormattable
     {
     }
 
+    public Matrix4x4F(in Matrix4x4D m) : this((float)m.M11, (float)m.M12, (float)m.M13, (float)m.M14, (float)m.M21, (float)m.M22, (float)m.M23, (float)m.M24,
+        (float)m.M31, (float)m.M32, (float)m.M33, (float)m.M34, (float)m.M41, (float)m.M42, (float)m.M43, (float)m.M44)
+    {
+    }
+
     /// <summary>The 16 values row by row, M11 first and M44 last.</summary>
     public float[] Elements => new[] { M11, M12, M13, M14, M21, M22, M23, M24, M31, M32, M33, M34, M41, M42, M43, M44 };
 
-    public static Matrix4x4F operator *(Matrix4x4F a, Matrix4x4F b) => new Matrix4x4F(
-        a.M11 * b.M11 + a.M12 * b.M21 + a.M13 * b.M31 + a.M14 * b.M41,
-        a.M11 * b.M12 + a.M12 * b.M22 + a.M13 * b.M32 + a.M14 * b.M42,
-        a.M11 * b.M13 + a.M12 * b.M23 + a.M13 * b.M33 + a.M14 * b.M43,
-        a.M11 * b.M14 + a.M12 * b.M24 + a.M13 * b.M34 + a.M14 * b.M44,
-        a.M21 * b.M11 + a.M22 * b.M21 + a.M23 * b.M31 + a.M24 * b.M41,
-        a.M21 * b.M12 + a.M22 * b.M22 + a.M23 * b.M32 + a.M24 * b.M42,
-        a.M21 * b.M13 + a.M22 * b.M23 + a.M23 * b.M33 + a.M24 * b.M43,
-        a.M21 * b.M14 + a.M22 * b.M24 + a.M23 * b.M34 + a.M24 * b.M44,
-        a.M31 * b.M11 + a.M32 * b.M21 + a.M33 * b.M31 + a.M34 * b.M41,
-        a.M31 * b.M12 + a.M32 * b.M22 + a.M33 * b.M32 + a.M34 * b.M42,
-        a.M31 * b.M13 + a.M32 * b.M23 + a.M33 * b.M33 + a.M34 * b.M43,
-        a.M31 * b.M14 + a.M32 * b.M24 + a.M33 * b.M34 + a.M34 * b.M44,
-        a.M41 * b.M11 + a.M42 * b.M21 + a.M43 * b.M31 + a.M44 * b.M41,
-        a.M41 * b.M12 + a.M42 * b.M22 + a.M43 * b.M32 + a.M44 * b.M42,
-        a.M41 * b.M13 + a.M42 * b.M23 + a.M43 * b.M33 + a.M44 * b.M43,
-        a.M41 * b.M14 + a.M42 * b.M24 + a.M43 * b.M34 + a.M44 * b.M44);
+    public static Matrix4x4F operator *(Matrix4x4F a, Matrix4x4F b) => new Matrix4x4F(new Matrix4x4D(a) * new Matrix4x4D(b));
 
     public static bool operator ==(Matrix4x4F left, Matrix4x4F right) => left.Equals(right);
     public static bool operator !=(Matrix4x4F left, Matrix4x4F right) => !left.Equals(right);
 
-    public bool Equals(Matrix4x4F other) =>
-        M11 == other.M11 && M12 == other.M12 && M13 == other.M13 && M14 == other.M14 &&
-        M21 == other.M21 && M22 == other.M22 && M23 == other.M23 && M24 == other.M24 &&
-        M31 == other.M31 && M32 == other.M32 && M33 == other.M33 && M34 == other.M34 &&
-        M41 == other.M41 && M42 == other.M42 && M43 == other.M43 && M44 == other.M44;
+    public bool Equals(Matrix4x4F other) => new Matrix4x4D(this).Equals(new Matrix4x4D(other));
 
     public override bool Equals(object obj) => obj is Matrix4x4F other && Equals(other);
 
-    public override int GetHashCode()
-    {
-        unchecked
-        {
-            int hash = 17;
-            hash = hash * 31 + M11.GetHashCode();
-            hash = hash * 31 + M12.GetHashCode();
-            hash = hash * 31 + M13.GetHashCode();
-            hash = hash * 31 + M14.GetHashCode();
-            hash = hash * 31 + M21.GetHashCode();
-            hash = hash * 31 + M22.GetHashCode();
-            hash = hash * 31 + M23.GetHashCode();
-            hash = hash * 31 + M24.GetHashCode();
-            hash = hash * 31 + M31.GetHashCode();
-            hash = hash * 31 + M32.GetHashCode();
-            hash = hash * 31 + M33.GetHashCode();
-            hash = hash * 31 + M34.GetHashCode();
-            hash = hash * 31 + M41.GetHashCode();
-            hash = hash * 31 + M42.GetHashCode();
-            hash = hash * 31 + M43.GetHashCode();
-            hash = hash * 31 + M44.GetHashCode();
-            return hash;
-        }
-    }
-
-    public override string ToString() => ToString(null, CultureInfo.CurrentCulture);
-
-    /// <summary>Rows separated by "; ", values by ", ".</summary>
-    public string ToString(string format, IFormatProvider formatProvider) =>
-        string.Join("; ", new[]
-        {
-            string.Join(", ", M11.ToString(format, formatProvider), M12.ToString(format, formatProvider), M13.ToString(format, formatProvider), M14.ToString(format, formatProvider)),
-            string.Join(", ", M21.ToString(format, formatProvider), M22.ToString(format, formatProvider), M23.ToString(format, formatProvider), M24.ToString(format, formatProvider)),
-            string.Join(", ", M31.ToString(format, formatProvider), M32.ToString(format, formatProvider), M33.ToString(format, formatProvider), M34.ToString(format, formatProvider)),
-            string.Join(", ", M41.ToString(format, formatProvider), M42.ToString(format, formatProvider), M43.ToString(format, formatProvider), M44.ToString(format, formatProvider)),
-        });
+    public override int GetHashCode() => new Matrix4x4D(this).GetHashCode();
 }
