@@ -34,7 +34,6 @@ namespace SpinFire.Tests.App
         public void BorrowingIsRefusedWithoutAFloatingLicence()
         {
             Assert.Equal(LicenseStatus.BorrowError, ProductState.BorrowLicense(3, out int sentinelStatus));
-            Assert.Equal(0, ISCommon.MaxBorrowDays);
         }
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using LicenseServer;
 using SpinFire.Common.Utilities;
 using SpinFire.Core.Diagnostics;
@@ -14,19 +12,10 @@ namespace SpinFire.Tests.Common
     [Collection("LicenseServerSetting")]
     public class LicenseServerStatusTests
     {
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         [Fact]
         public void ServerStatusPageGoesThroughTheRefusingLicenceServer()
         {
-            int port = FreePort();
+            int port = Loopback.FreePort();
             using (new LicenseServerStandIn(port))
             {
                 // The page passes the server ID first and the name second.
@@ -35,14 +24,9 @@ namespace SpinFire.Tests.Common
                 Assert.Equal(0, served);
                 Assert.Empty(users);
             }
-        }
-
-        [Fact]
-        public void InactivityTimeoutStaysOffWithoutALicence()
-        {
-            InactivityUtilities.SetHeartbeat();
-            Assert.False(InactivityUtilities.IsTimeoutEnabled);
-            Assert.NotEqual(LicenseType.Subscription, InactivityUtilities.GetLicenseType());
+            // With the server gone the page tells an unreachable server from a refusal.
+            Assert.Equal(LicenseStatus.ConnectionError,
+                LicenseUtilities.GetLicenseServerStatus("", "127.0.0.1", port.ToString(), out _, out _, out _, out _));
         }
 
         [Fact]

@@ -1,11 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using SpinFire.IO.Data.Analysis.RuleBasedColoring;
 using SpinFire.IO.Data.Primitives;
 using SpinFire.IO.Data.Utilities;
-using SpinFire.IO.Models.Analysis.RuleBasedColoring;
 using SpinFire.IO.Models.StandardViews;
 using SpinFire.IO.Models.StandardViews.Layouts;
 using SpinFire.IO.Options.Visualization;
@@ -34,11 +31,15 @@ namespace SpinFire.Tests.IO
             var views = StandardViewsUtilities.GetDefaultStandardViews();
             var layouts = LayoutsModel.LoadDefault(views);
             var fileName = _fileName;
+            var changed = layouts.LayoutModels[0].LayoutViewItemModels[0];
+            changed.FirstAngleProjectionView = views.TryGetViewByName("Back");
+            changed.ApplyPendingChanges();
 
             Assert.True(layouts.Save(ref fileName, out _));
             Assert.True(LayoutsModel.Load(views, ref fileName, out var loaded, out var error), error.Message);
 
             Assert.True(LayoutsModel.AreEqual(layouts, loaded));
+            Assert.Equal("Back", loaded.LayoutModels[0].LayoutViewItemModels[0].FirstAngleProjectionView.Key);
             var mixed = loaded.LayoutModels[3].LayoutData;
             Assert.Equal(new[] { 0.3333333333333333, 0.6666666666666666 }, mixed.Columns.Select(c => c.Width));
             Assert.Equal(3, mixed.Rows.Count);
@@ -64,29 +65,6 @@ namespace SpinFire.Tests.IO
             Assert.Equal(views.StandardViewItemModels, loaded.StandardViewItemModels);
             Assert.Equal(new Vector3D(0, 0, -1), loaded.TryGetViewByName("Top").CameraModel.UpDirection);
             Assert.False(loaded.TryGetViewByName("My View").IsReadOnly);
-        }
-
-        [Fact]
-        public void Rules_SavedAndLoaded_KeepTheRuleTree()
-        {
-            var child = new RuleData { PropertyType = RulePropertyType.CAD, Name = "Material", RuleValue = "Steel",
-                CADValueMetadataType = MetadataType.String, Relationship = Relationship.Or };
-            var rule = new RuleData { Name = "Volume", CompareFunction = CompareFunctionType.GreaterThan, RuleValue = "10",
-                IsPercentage = true, Children = new List<RuleData> { child } };
-            var rules = new RulesModel(new RulesData { Rules = new List<RuleData> { rule } });
-            var fileName = _fileName;
-
-            Assert.True(rules.Save(ref fileName, out _));
-            var loaded = new RulesModel();
-            Assert.True(loaded.LoadRulesData(fileName, out var error), error.Message);
-
-            var loadedRule = loaded.Rules.Single().RuleData;
-            Assert.Equal(("Volume", CompareFunctionType.GreaterThan, "10", true), (loadedRule.Name, loadedRule.CompareFunction, loadedRule.RuleValue, loadedRule.IsPercentage));
-            Assert.Null(loadedRule.CADValueMetadataType);
-            Assert.Null(loadedRule.OtherPropertyType);
-            var loadedChild = loadedRule.Children.Single();
-            Assert.Equal((RulePropertyType.CAD, "Material", "Steel", (MetadataType?)MetadataType.String, Relationship.Or),
-                (loadedChild.PropertyType, loadedChild.Name, loadedChild.RuleValue, loadedChild.CADValueMetadataType, loadedChild.Relationship));
         }
 
         /// <summary>

@@ -32,21 +32,15 @@ namespace SpinFire.Tests.IO
         }
 
         [Fact]
-        public void LayoutView_ChangedView_IsPendingUntilAppliedAndThenSaved()
+        public void LayoutView_ChangedView_IsPendingUntilApplied()
         {
             var views = StandardViewsUtilities.GetDefaultStandardViews();
-            var layouts = LayoutsModel.LoadDefault(views);
-            var item = layouts.LayoutModels[0].LayoutViewItemModels[0];
-            var fileName = _fileName;
+            var item = LayoutsModel.LoadDefault(views).LayoutModels[0].LayoutViewItemModels[0];
 
             item.FirstAngleProjectionView = views.TryGetViewByName("Back");
             Assert.True(item.HasPendingChanges());
             item.ApplyPendingChanges();
             Assert.False(item.HasPendingChanges());
-
-            layouts.Save(ref fileName, out _);
-            LayoutsModel.Load(views, ref fileName, out var loaded, out _);
-            Assert.Equal("Back", loaded.LayoutModels[0].LayoutViewItemModels[0].FirstAngleProjectionView.Key);
         }
 
         [Fact]

@@ -7,20 +7,23 @@ namespace SpinFire.Tests.IO
 {
     public class TiffPageImportTests
     {
-        [Fact]
-        public void ATiffPageIsReadByTheProgramsOwnTiffReaderIntoATexturedModel()
+        // A one-page TIFF: an RGB image, or a bilevel one (1 bit per pixel).
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ATiffPageIsReadByTheProgramsOwnTiffReaderIntoATexturedModel(bool bilevel)
         {
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".tif");
             using (Tiff tiff = Tiff.Open(path, "w"))
             {
-                tiff.SetField(TiffTag.IMAGEWIDTH, 4);
+                tiff.SetField(TiffTag.IMAGEWIDTH, 8);
                 tiff.SetField(TiffTag.IMAGELENGTH, 2);
-                tiff.SetField(TiffTag.SAMPLESPERPIXEL, 3);
-                tiff.SetField(TiffTag.BITSPERSAMPLE, 8);
-                tiff.SetField(TiffTag.PHOTOMETRIC, Photometric.RGB);
+                tiff.SetField(TiffTag.SAMPLESPERPIXEL, bilevel ? 1 : 3);
+                tiff.SetField(TiffTag.BITSPERSAMPLE, bilevel ? 1 : 8);
+                tiff.SetField(TiffTag.PHOTOMETRIC, bilevel ? Photometric.MINISBLACK : Photometric.RGB);
                 tiff.SetField(TiffTag.PLANARCONFIG, PlanarConfig.CONTIG);
                 tiff.SetField(TiffTag.ROWSPERSTRIP, 2);
-                var row = new byte[12];
+                var row = new byte[bilevel ? 1 : 24];
                 tiff.WriteScanline(row, 0);
                 tiff.WriteScanline(row, 1);
             }

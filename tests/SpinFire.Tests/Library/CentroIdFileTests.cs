@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Security;
 using System.Text;
 using System.Threading.Tasks;
@@ -25,11 +24,7 @@ namespace SpinFire.Tests.Library
         public CentroIdFileTests()
         {
             Directory.CreateDirectory(_folder);
-            var socket = new TcpListener(IPAddress.Loopback, 0);
-            socket.Start();
-            var port = ((IPEndPoint)socket.LocalEndpoint).Port;
-            socket.Stop();
-            _baseAddress = $"http://127.0.0.1:{port}/";
+            _baseAddress = $"http://127.0.0.1:{Loopback.FreePort()}/";
             _listener.Prefixes.Add(_baseAddress);
             _listener.Start();
             Task.Run(Serve);

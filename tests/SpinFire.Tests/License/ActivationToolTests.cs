@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using LicenseServer;
 using SpinFire.License;
 using Xunit;
@@ -38,19 +36,10 @@ namespace SpinFire.Tests.License
             Assert.Empty(Directory.GetFiles(folder));
         }
 
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
         [Fact]
         public void FailsAgainstTheRefusingServerAndWritesNoLicenceFile()
         {
-            int port = FreePort();
+            int port = Loopback.FreePort();
             string previous = Environment.GetEnvironmentVariable(LicenseManager.ServerAddressSetting);
             using (var server = new LicenseServerStandIn(port))
             {
@@ -66,18 +55,6 @@ namespace SpinFire.Tests.License
                 }
             }
             Assert.False(File.Exists(Path.Combine(folder, "license.al")));
-        }
-
-        [Fact]
-        public void FloatingServerStatusTellsARefusalFromAnUnreachableServer()
-        {
-            int port = FreePort();
-            using (new LicenseServerStandIn(port))
-            {
-                Assert.Equal(LicenseStatus.LicenseServerError, LicenseManager.GetServerStatus("127.0.0.1", "", port.ToString(), out int available, out int total, out var licenses, out int status));
-                Assert.Equal(0, total);
-            }
-            Assert.Equal(LicenseStatus.ConnectionError, LicenseManager.GetServerStatus("127.0.0.1", "", port.ToString(), out _, out _, out _, out _));
         }
     }
 }

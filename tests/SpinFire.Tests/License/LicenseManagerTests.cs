@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using SpinFire.License;
@@ -51,10 +50,7 @@ namespace SpinFire.Tests.License
 
         private static LicenseResponse Reply(HttpStatusCode code, string body = "")
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
+            string address = "http://127.0.0.1:" + Loopback.FreePort() + "/";
 
             var listener = new HttpListener();
             listener.Prefixes.Add(address);

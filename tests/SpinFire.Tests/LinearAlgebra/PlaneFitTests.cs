@@ -34,10 +34,12 @@ namespace SpinFire.Tests.LinearAlgebra
 
             Assert.Equal(2.0, center.X, 6);
             Assert.Equal(2.0, center.Y, 6);
-            // The axes carry the spread: the grid spreads equally in X and Y (sqrt 2), hardly in Z.
+            // The axes carry the spread: the grid spreads equally in X and Y (sqrt 2), hardly in Z,
+            // across the plane z = 2.
             Assert.Equal(Math.Sqrt(2), axisX.Length(), 6);
             Assert.Equal(Math.Sqrt(2), axisY.Length(), 6);
             Assert.True(normal.Length() < 1e-4);
+            Assert.Equal(1.0, Math.Abs(normal.Normalize().Z), 6);
         }
     }
 }

@@ -71,7 +71,9 @@ namespace SpinFire.Tests.Viewer
                 var rule = new RuleBasedColoringItemViewModel(null, Assert.Single(loaded.Rules), new RootItemViewModel());
                 Assert.Equal(("Material", RulePropertyType.CAD, MetadataType.String, CompareFunctionType.NotContains, "Steel", Relationship.Or),
                     (rule.PropertyName, rule.PropertyType.Value, rule.CADValueMetadataType.Value, rule.CompareFunction.Value, rule.RuleValue, rule.Relationship));
+                Assert.Null(rule.OtherPropertyType);
                 var child = Assert.Single(rule.Children);
+                Assert.Null(child.CADValueMetadataType);
                 Assert.Same(rule, child.Parent);
                 Assert.Equal(("Volume", true, "25", CompareArgument.OtherProperty, "NominalVolume"),
                     (child.PropertyName, child.IsPercentage, child.RuleValue, child.CompareArgument.Value, child.OtherPropertyName));
