@@ -20,6 +20,7 @@ using SpinFire.Graphics;
 using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models;
 using SpinFire.Graphics.Models.Export;
+using SpinFire.Graphics.Models.Options;
 using SpinFire.IO.Options.Export;
 using SpinFire.Scripting.Messages;
 using SpinFire.UI.Graphics.Utilities;
@@ -141,11 +142,20 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
             return false;
         }
 
+        // The open's preset (Custom comes as option data) and option data apply to this load only;
+        // the preset's options are put back after it.
+        var presetApplied = preset.HasValue && preset != OpenFileMessage.PerformanceMode.Custom && ImportUtilities.IsAffectedByPresets(importModel, filePath);
+        if (presetApplied)
+            ImportersViewModel.SetPerformanceOnLoadFile(importModel, (ImporterPerformancePresetOptionModel.PerformanceMode)preset.Value, saveSettings: false);
+        importModel.CopyOptions(optionsData);
+
         _eventAggregator.PublishOnUIThread(new ProcessingStartedMessage(ZlpPathHelperName(filePath), false, CancelCommand));
         var imported = importModel.ImportGraphicsModels(_eventAggregator, filePath, loadOnlyAssemblyTree, new ProgressNotifierModel(_eventAggregator, 0, 1),
             VisualizationUtilities.Visualization2DOptions, VisualizationUtilities.Visualization3DOptions, out var graphicsModelsByName, out errorMessage,
             cancellationToken: _cancellationTokenSource.Token);
         _eventAggregator.PublishOnUIThread(new ProcessingFinishedMessage());
+        if (presetApplied)
+            ImportersViewModel.RestoreOptions();
 
         if (!imported || graphicsModelsByName == null || graphicsModelsByName.Count == 0)
         {
@@ -348,8 +358,10 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
         ProjectName = projectName;
         IsLoadedLocally = isLoadedLocally;
         IsVisualize = isVisualize;
+        // The load runs on after the call returns, so that the viewer takes the master's calls
+        // (cancel, close) meanwhile; it reports OpenedFile, OpenFileFailed or OpenFileCancelled.
         graphicsViewTask = Task.Run(() => LoadFileTask(filePath, loadOnlyAssemblyTree, startTime, preset, optionsData));
-        return graphicsViewTask;
+        return Task.CompletedTask;
     }
 
     public void UpdateResourceVersionKey(string resourceVersionKey, string tenantId)
@@ -429,7 +441,8 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
         filePath ??= FilePath;
         var saveTask = Task.Run(() => SaveFile(filePath, true));
         var saved = await saveTask;
-        if (saved && saveType != SaveFileMessage.SaveType.SaveACopy)
+        // A save without the saved status (the master's copy for Centro) leaves the document as it was.
+        if (saved && saveType != SaveFileMessage.SaveType.SaveACopy && setSavedStatus)
         {
             FilePath = filePath;
             _hasBeenSaved = setSavedStatus || _hasBeenSaved;
