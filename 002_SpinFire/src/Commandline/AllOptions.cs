@@ -3,6 +3,7 @@ namespace SpinFire.Commandline
     using System.Collections.Generic;
     using System.Linq;
     using CommandLine;
+    using SpinFire.Common.Messages;
 
     /// <summary>
     /// The options SpinFire.exe takes on its command line: the files to open, reader mode, and how a
@@ -36,6 +37,16 @@ namespace SpinFire.Commandline
 
         [Option("highest", HelpText = "Load with the highest performance preset.")]
         public bool LoadWithHighestPreset { get; set; }
+
+        /// <summary>
+        /// The preset the switches ask for, the first set of low, balanced, high and highest (as
+        /// MainViewModel.LoadFilesWithOptions reads them); none without a preset switch.
+        /// </summary>
+        public OpenFileMessage.PerformanceMode? Preset =>
+            LoadWithLowPreset ? OpenFileMessage.PerformanceMode.Low :
+            LoadWithBalancedPreset ? OpenFileMessage.PerformanceMode.Balanced :
+            LoadWithHighPreset ? OpenFileMessage.PerformanceMode.High :
+            LoadWithHighestPreset ? OpenFileMessage.PerformanceMode.Highest : (OpenFileMessage.PerformanceMode?)null;
 
         /// <summary>
         /// Parses the arguments (without the program path). No arguments, or arguments that do not

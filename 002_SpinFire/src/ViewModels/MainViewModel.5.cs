@@ -237,7 +237,8 @@ namespace SpinFire.ViewModels
                 this.SettingsViewModel,
                 filePathPaths: allOptions?.FilePaths.ToList(),
                 getBusyIndicatorManager: () => BusyIndicatorManager,
-                loadDefaultSceneAtStart: true);
+                loadDefaultSceneAtStart: true,
+                startupPreset: allOptions?.Preset);
             // The toolbar needs the workspace instance, so it is built after it.
             quickAccessToolBarViewModel = new QuickAccessToolBarViewModel(windowManager, events, this.WorkspaceViewModel);
             MainToolBarPanelViewModel = new MainToolBarPanelViewModel(events, this.WorkspaceViewModel);

@@ -180,7 +180,8 @@ namespace SpinFire.Workspace.ViewModels
 
         public async Task SaveCheckedItem()
         {
-            var matchedItems = ViewerViewModels.Where(vm => vm.IsCheckedForSave);
+            // A copy: the dialog may close and clear the lists while a save is awaited.
+            var matchedItems = ViewerViewModels.Where(vm => vm.IsCheckedForSave).ToList();
             foreach (var vm in matchedItems)
             {
                 m_eventAggregator.PublishOnUIThread(new ProcessingMessageMessage(string.Format($"{Application.Current.TryFindResource("SavingDocumentModel")}...", vm.FileName)));
@@ -203,9 +204,13 @@ namespace SpinFire.Workspace.ViewModels
             }
         }
 
-        public async Task UpdateUnsavedFilesListAsync()
+        /// <summary>
+        /// Lists the given viewer, or every open one, that has unsaved changes; unless the licence
+        /// timed out, the others close.
+        /// </summary>
+        public async Task UpdateUnsavedFilesListAsync(ViewerViewModel viewer = null)
         {
-            ViewerViewModel[] viewers = m_workspaceViewModel.Items.OfType<ViewerViewModel>().ToArray();
+            ViewerViewModel[] viewers = viewer != null ? new[] { viewer } : m_workspaceViewModel.Items.OfType<ViewerViewModel>().ToArray();
             for (int iViewer = 0; iViewer < viewers.Length; iViewer++)
             {
                 ViewerViewModel viewerVM = viewers[iViewer];

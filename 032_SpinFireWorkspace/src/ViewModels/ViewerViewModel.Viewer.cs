@@ -47,19 +47,25 @@ namespace SpinFire.Workspace.ViewModels
 
         private readonly IEventAggregator _events;
         private readonly string _shareLink;
+        private readonly OpenFileMessage _openFileMessage;
         private ServiceHost _serviceHost;
         private Process _process;
         private IMasterToSlaveCommunication _currentChannel;
         private PerformanceMode _preset = PerformanceMode.Balanced;
         private bool _disposed;
 
-        public ViewerViewModel(IEventAggregator events, string filePath, string shareLink = null)
+        /// <summary>
+        /// The open's options (preset, option data, assembly tree only, Centro keys) go to the
+        /// viewer's LoadFile.
+        /// </summary>
+        public ViewerViewModel(IEventAggregator events, OpenFileMessage openFileMessage)
         {
             _events = events;
-            _shareLink = shareLink;
-            FilePath = filePath;
+            _openFileMessage = openFileMessage;
+            _shareLink = openFileMessage.FileShareLink;
+            _preset = openFileMessage.PresetMode ?? _preset;
             SceneId = Guid.NewGuid().ToString("N");
-            DisplayName = Path.GetFileName(filePath);
+            UpdateResource(openFileMessage.FilePath, openFileMessage.PartKey, openFileMessage.ResourceVersionKey, openFileMessage.VersionNumber, openFileMessage.ProjectName);
         }
 
         #region Properties
@@ -79,7 +85,7 @@ namespace SpinFire.Workspace.ViewModels
         /// </summary>
         public bool IsLoaded { get; private set; }
 
-        public bool IsImportEnabled { get; private set; }
+        public bool IsImportEnabled { get; private set; } = true;
 
         /// <summary>
         /// Whether the unsaved-files prompt saves this document.
@@ -165,11 +171,10 @@ namespace SpinFire.Workspace.ViewModels
             => PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.SaveFile(saveType, savePath, closeTab, setSavedStatus, awaitTask));
 
         /// <summary>
-        /// Closes the viewer process and this tab.
+        /// Closes this tab; closing it ends the viewer process (Dispose).
         /// </summary>
         public void Close()
         {
-            PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.Close());
             Execute.OnUIThread(() => TryClose());
         }
 
@@ -204,6 +209,17 @@ namespace SpinFire.Workspace.ViewModels
 
         public Task AddDocuments(string[] filePaths, AddDocumentsMessage.AddDocumentType addDocumentType) => PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.AddDocuments(filePaths, addDocumentType));
 
+        public Task RefreshSettings(string settingsSectionName) => PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.RefreshSettings(settingsSectionName));
+
+        public Task UpdateTheme() => PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.UpdateTheme());
+
+        public Task UpdateLanguage() => PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.UpdateLanguage());
+
+        /// <summary>
+        /// Tells the viewer process to end, then closes both pipes. This runs off the calling
+        /// thread: a close that the viewer's own report asks for (failed open, saved and closed)
+        /// comes while the viewer waits for that report's answer, inside one of this host's calls.
+        /// </summary>
         public void Dispose()
         {
             if (_disposed)
@@ -212,12 +228,18 @@ namespace SpinFire.Workspace.ViewModels
             }
 
             _disposed = true;
-            ServiceClientWrapper<IMasterToSlaveCommunication>.DisposePipeChannel(_currentChannel);
+            var channel = _currentChannel;
+            var serviceHost = _serviceHost;
             _currentChannel = null;
-            if (_serviceHost != null && _serviceHost.State == CommunicationState.Opened)
+            Task.Run(() =>
             {
-                _serviceHost.Close();
-            }
+                PipeChannelUtilities.ExecuteSafe(channel, viewer => viewer.Close());
+                ServiceClientWrapper<IMasterToSlaveCommunication>.DisposePipeChannel(channel);
+                if (serviceHost != null && serviceHost.State == CommunicationState.Opened)
+                {
+                    serviceHost.Close();
+                }
+            });
         }
 
         #endregion
@@ -331,7 +353,8 @@ namespace SpinFire.Workspace.ViewModels
             MainWindowHandle = new IntPtr(processMainWindowHandle);
             NotifyOfPropertyChange(nameof(MainWindowHandle));
             await PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.SubscribeOnParentProcessExited(Process.GetCurrentProcess().Id));
-            return await PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.LoadFile(FilePath, false, DateTime.Now, 0, ResourceVersionKey, PartKey, ResourceVersionNumber, ResourceProjectName, preset: _preset));
+            var open = _openFileMessage;
+            return await PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.LoadFile(FilePath, open.LoadOnlyAssemblyTree, DateTime.Now, 0, ResourceVersionKey, PartKey, ResourceVersionNumber, ResourceProjectName, open.IsLoadedLocally, preset: open.PresetMode, optionsData: open.OptionsData));
         }
 
         public async Task CheckForChanges()

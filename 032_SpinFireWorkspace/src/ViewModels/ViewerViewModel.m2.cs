@@ -11,20 +11,13 @@ namespace SpinFire.Workspace.ViewModels
     public partial class ViewerViewModel : IHandle<CloseActiveDocumentMessage>, IHandle<ResetViewerLayoutMessage>
     {
         /// <summary>
-        /// A document with unsaved changes goes through the viewer's Save and Close dialog, which
-        /// closes the tab once saved (cancelling it keeps the document open); otherwise the tab
-        /// closes at once.
+        /// A document with unsaved changes goes through the workspace's unsaved-changes dialog
+        /// (save and close, close without saving, or keep it open); otherwise the tab closes at
+        /// once.
         /// </summary>
-        public async void Handle(CloseActiveDocumentMessage message)
+        public void Handle(CloseActiveDocumentMessage message)
         {
-            if (await HasUnsavedChanges())
-            {
-                await SaveFileAsync(SaveFileMessage.SaveType.SaveClose);
-            }
-            else
-            {
-                Close();
-            }
+            _ = (Parent as WorkspaceViewModel)?.CloseDocumentAsync(this);
         }
 
         public void Handle(ResetViewerLayoutMessage message) => PipeChannelUtilities.ExecuteSafeAsync(_currentChannel, channel => channel.ResetViewerLayout());

@@ -16,7 +16,8 @@ namespace SpinFire.Workspace.ViewModels
     /// The document tabs of the main window: one <see cref="ViewerViewModel"/> (one viewer
     /// process) per open document, the active one receiving the main window's commands.
     /// </summary>
-    public partial class WorkspaceViewModel : Conductor<Screen>.Collection.OneActive, IHandle<OpenFileMessage>, IHandleWithTask<CloseAllDocumentsMessage>, IHandle<CoveredFrameworkElementMessage>, IDisposable
+    public partial class WorkspaceViewModel : Conductor<Screen>.Collection.OneActive, IHandle<OpenFileMessage>, IHandleWithTask<CloseAllDocumentsMessage>, IHandle<CoveredFrameworkElementMessage>, IDisposable,
+        IHandle<RefreshSettingsMessage>, IHandle<UpdateThemeMessage>, IHandle<UpdateLanguageMessage>
     {
         private readonly IWindowManager _windowManager;
         private readonly IEventAggregator _events;
@@ -24,7 +25,7 @@ namespace SpinFire.Workspace.ViewModels
         private readonly Func<BusyIndicatorManager> _getBusyIndicatorManager;
         private bool _disposed;
 
-        public WorkspaceViewModel(IWindowManager windowManager, IEventAggregator events, SettingsViewModel settingsViewModel, List<string> filePathPaths = null, Func<BusyIndicatorManager> getBusyIndicatorManager = null, bool loadDefaultSceneAtStart = false)
+        public WorkspaceViewModel(IWindowManager windowManager, IEventAggregator events, SettingsViewModel settingsViewModel, List<string> filePathPaths = null, Func<BusyIndicatorManager> getBusyIndicatorManager = null, bool loadDefaultSceneAtStart = false, PerformanceMode? startupPreset = null)
         {
             _windowManager = windowManager;
             _events = events;
@@ -33,10 +34,10 @@ namespace SpinFire.Workspace.ViewModels
             WorkspaceInfoViewModel = new WorkspaceInfoViewModel(events, this);
             _events.Subscribe(this);
 
-            // The files named on the command line open at start.
+            // The files named on the command line open at start, with its preset switch.
             foreach (string file in CreateStartupFileList(filePathPaths))
             {
-                Handle(IsShareLink(file) ? new OpenFileMessage(file, fileShareLink: file) : new OpenFileMessage(file));
+                Handle(IsShareLink(file) ? new OpenFileMessage(file, fileShareLink: file, presetMode: startupPreset) : new OpenFileMessage(file, presetMode: startupPreset));
             }
         }
 
@@ -78,23 +79,90 @@ namespace SpinFire.Workspace.ViewModels
 
         /// <summary>
         /// Opens the document in a new viewer tab, or brings its tab forward when it is already
-        /// open.
+        /// open; the main window then shows the workspace.
         /// </summary>
         public Task<ViewerViewModel> HandleAsync(OpenFileMessage message, bool activate)
         {
             var viewer = Items.OfType<ViewerViewModel>().FirstOrDefault(item => string.Equals(item.FilePath, message.FilePath, StringComparison.OrdinalIgnoreCase));
             if (viewer == null)
             {
-                viewer = new ViewerViewModel(_events, message.FilePath, message.FileShareLink);
+                viewer = new ViewerViewModel(_events, message);
                 Items.Add(viewer);
             }
 
             if (activate)
             {
                 ActivateItem(viewer);
+                _events.PublishOnUIThread(new WorkspaceMessage());
             }
 
             return Task.FromResult(viewer);
+        }
+
+        /// <summary>
+        /// The files named on the command line opened with the workspace: once the main window is
+        /// up, it shows them.
+        /// </summary>
+        protected override void OnInitialize()
+        {
+            base.OnInitialize();
+            if (ActiveItem != null)
+            {
+                _events.PublishOnUIThread(new WorkspaceMessage());
+                PublishSelectedDocument();
+            }
+        }
+
+        /// <summary>
+        /// A document made active (opened or its tab selected) is the main window's document.
+        /// </summary>
+        protected override void ChangeActiveItem(Screen newItem, bool closePrevious)
+        {
+            base.ChangeActiveItem(newItem, closePrevious);
+            if (!closePrevious)
+            {
+                PublishSelectedDocument();
+            }
+        }
+
+        /// <summary>
+        /// Closing the active document tells the main window, then the next document (if any)
+        /// becomes its document.
+        /// </summary>
+        public override void DeactivateItem(Screen item, bool close)
+        {
+            bool closesActive = close && item != null && item == ActiveItem;
+            base.DeactivateItem(item, close);
+            if (closesActive && !Items.Contains(item))
+            {
+                _events.PublishOnUIThread(new ClosedActiveDocumentMessage());
+                PublishSelectedDocument();
+            }
+        }
+
+        private void PublishSelectedDocument()
+        {
+            if (ActiveItem is ViewerViewModel viewer)
+            {
+                _events.PublishOnUIThread(new SelectedDocumentMessage(viewer.FilePath, viewer.IsLoaded, viewer.IsImportEnabled));
+            }
+        }
+
+        /// <summary>
+        /// Closes one document: one with unsaved changes is listed alone in the unsaved-changes
+        /// dialog, whose Save saves and closes it, Discard closes it without saving and Cancel
+        /// keeps it open.
+        /// </summary>
+        public async Task CloseDocumentAsync(ViewerViewModel viewer)
+        {
+            using (var unsavedFiles = new UnsavedFilesListViewModel(_events, this, false))
+            {
+                await unsavedFiles.UpdateUnsavedFilesListAsync(viewer);
+                if (unsavedFiles.ViewerViewModels.Count != 0)
+                {
+                    _windowManager.ShowDialog(unsavedFiles);
+                }
+            }
         }
 
         /// <summary>
@@ -163,6 +231,33 @@ namespace SpinFire.Workspace.ViewModels
             foreach (var viewer in Items.OfType<ViewerViewModel>())
             {
                 _ = viewer.SetMainApplicationActivated(isActivated);
+            }
+        }
+
+        /// <summary>
+        /// Settings, theme and language changed in the main program reach every open viewer.
+        /// </summary>
+        public void Handle(RefreshSettingsMessage message)
+        {
+            foreach (var viewer in Items.OfType<ViewerViewModel>())
+            {
+                _ = viewer.RefreshSettings(message.Settings?.GetType().Name);
+            }
+        }
+
+        public void Handle(UpdateThemeMessage message)
+        {
+            foreach (var viewer in Items.OfType<ViewerViewModel>())
+            {
+                _ = viewer.UpdateTheme();
+            }
+        }
+
+        public void Handle(UpdateLanguageMessage message)
+        {
+            foreach (var viewer in Items.OfType<ViewerViewModel>())
+            {
+                _ = viewer.UpdateLanguage();
             }
         }
 
