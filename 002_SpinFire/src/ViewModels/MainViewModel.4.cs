@@ -738,17 +738,15 @@ namespace SpinFire.ViewModels
 
         /// <summary>
         /// Does nothing unless a document is active. The monolithic file is built from the active
-        /// viewer's model.
+        /// viewer's model, and goes to that viewer's Centro part and version.
         /// </summary>
         public async void SaveToCloud()
         {
-            var workspaceViewModel = this.SettingsViewModel.WorkspaceViewModel;
-
             if (this.WorkspaceViewModel.WorkspaceInfoViewModel.HasActiveDocument)
             {
                 var viewerViewModel = this.WorkspaceViewModel.ActiveItem as ViewerViewModel;
 
-                var response = await this.SaveToCloudAsync(viewerViewModel, workspaceViewModel.CentroPartKey, workspaceViewModel.CentroResourceVersionKey, SettingsViewModel.GeneralSettingsViewModel.AutoGenerateLinksSaveToCentro);
+                var response = await this.SaveToCloudAsync(viewerViewModel, viewerViewModel?.PartKey, viewerViewModel?.ResourceVersionKey, SettingsViewModel.GeneralSettingsViewModel.AutoGenerateLinksSaveToCentro);
                 // The caption follows the result, so the dialog shows either the success or the
                 // error title.
                 var caption = response.Success ?

@@ -7,8 +7,7 @@ namespace SpinFire.UI.Options.ViewModels
   public sealed partial class SettingsViewModel
   {
     /// <summary>
-    /// The Centro workspace the main window works in; a save to Centro goes to its part and
-    /// version.
+    /// The Centro workspace the main window works in.
     /// </summary>
     public WorkspaceSettingsViewModel WorkspaceViewModel { get; } = new WorkspaceSettingsViewModel();
 
@@ -26,10 +25,6 @@ namespace SpinFire.UI.Options.ViewModels
   public class WorkspaceSettingsViewModel : PropertyChangedBase
   {
     public bool IsConnected { get; set; }
-
-    public string CentroPartKey { get; set; }
-
-    public string CentroResourceVersionKey { get; set; }
   }
 
   public class ViewerStartSettingsViewModel : PropertyChangedBase
