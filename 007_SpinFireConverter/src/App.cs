@@ -3,8 +3,8 @@ using SpinFire.License;
 namespace SpinFire.Converter
 {
     /// <summary>
-    /// What the converter process holds of the licence. It reads no licence file of its own, so
-    /// the licence check before each import refuses unless this process's licence is valid.
+    /// What the converter process holds of the licence: the licence file read at its start
+    /// (Converter.Main); the licence check before each import refuses unless it is valid.
     /// </summary>
     internal static class App
     {

@@ -61,6 +61,8 @@ namespace SpinFire.Converter
         private static void Main(string[] args)
         {
             ApplicationProperties.Initialize();
+            // The licence file is read once, as the converter starts.
+            SpinFire.Workspace.Managers.WorkspaceManager.IsReaderLicenseValid(false, false, out _);
             var arguments = new Dictionary<string, string>();
 
             foreach (var arg in args)

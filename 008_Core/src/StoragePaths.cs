@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-internal static class StoragePaths
+public static class StoragePaths
 {
     internal const string ComponentName = "TorvoVex";
 

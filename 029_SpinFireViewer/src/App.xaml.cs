@@ -113,6 +113,8 @@ namespace SpinFire.Viewer
 
             ExceptionHandlerUtilities.SubscribeToUnhandledExceptions();
             ApplicationProperties.Initialize();
+            // The licence file is read once, as the viewer starts.
+            SpinFire.Workspace.Managers.WorkspaceManager.IsReaderLicenseValid(false, false, out _);
             ApplicationProperties.ApplyLanguageFont();
             ApplicationProperties.UpdateLanguage();
             ApplicationProperties.UpdateTheme();
