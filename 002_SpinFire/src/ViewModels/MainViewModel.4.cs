@@ -410,6 +410,14 @@ namespace SpinFire.ViewModels
                 case QuickAccessToolBarPanelMessage.MessageType.Help:
                     HelpDialog();
                     break;
+
+                // Undo/redo of the active document
+                case QuickAccessToolBarPanelMessage.MessageType.Undo:
+                    this.Undo();
+                    break;
+                case QuickAccessToolBarPanelMessage.MessageType.Redo:
+                    this.Redo();
+                    break;
             }
         }
 
