@@ -36,7 +36,9 @@ namespace SpinFire.Graphics.Managers
 
         /// <summary>
         /// The import model of the list that reads the file, when the licence allows its format;
-        /// false with a message when no model reads the file or its format is not licensed.
+        /// false with a message when no model reads the file or its format is not licensed. The
+        /// program's own formats (SpinFirePro, Pellenix) open without a licence; any other format
+        /// is licensed by its prefix and name, as the importers' settings page shows it.
         /// </summary>
         public static bool GetLicensedModel(string filePath, IEnumerable<ImportModel> importModels, out ImportModel importModel, out string errorMessage)
         {
@@ -44,7 +46,7 @@ namespace SpinFire.Graphics.Managers
             {
                 return false;
             }
-            if (!LicenseManager.IsLicensed(importModel.Name))
+            if (!(importModel is SpinFireProImportModel || importModel is PellenixImportModel || LicenseManager.IsLicensed(importModel.Prefix + importModel.Name)))
             {
                 errorMessage = $"{ZlpPathHelper.GetFileNameFromFilePath(filePath)}: {importModel.DisplayName} is not licensed.";
                 importModel = null;

@@ -49,15 +49,16 @@ namespace SpinFire.Tests.License
             Assert.NotEqual(id, new SeatIdentity.TruncatedId("ABCDE-FGHIJ-KLMNO", "key", "ACTY654321").ToString());
         }
 
-        private static LicenseResponse Reply(HttpStatusCode code, string body = "")
+        /// <summary>A loopback server on a free port that answers one request with the code and body.</summary>
+        private static HttpListener Answer(HttpStatusCode code, string body, out int port)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
-            string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
 
             var listener = new HttpListener();
-            listener.Prefixes.Add(address);
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             Task.Run(() =>
             {
@@ -68,6 +69,13 @@ namespace SpinFire.Tests.License
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
             });
+            return listener;
+        }
+
+        private static LicenseResponse Reply(HttpStatusCode code, string body = "")
+        {
+            var listener = Answer(code, body, out int port);
+            string address = "http://127.0.0.1:" + port + "/";
             string previous = Environment.GetEnvironmentVariable(LicenseManager.ServerAddressSetting);
             Environment.SetEnvironmentVariable(LicenseManager.ServerAddressSetting, address);
             try
@@ -109,6 +117,34 @@ namespace SpinFire.Tests.License
             var garbage = Reply(HttpStatusCode.OK, "<Message>");
             Assert.False(garbage.Message.Success);
             Assert.False(string.IsNullOrEmpty(garbage.Message.UserMessage));
+        }
+
+        [Fact]
+        public void AFloatingRefusalWithoutAMessageIsReportedWithAnEmptyOne()
+        {
+            // The Manage page shows the refusal through the message it gets back (ToString on it).
+            using (Answer(HttpStatusCode.OK, "<lm:Message xmlns:lm=\"http://www.pellenix.com/namespaces/LM\"><Result>REFUSED</Result><Success>false</Success></lm:Message>", out int port))
+            {
+                Assert.Equal(LicenseStatus.CouldNotCheckoutLicense, ISCommon.ActivateFloating("127.0.0.1", "server", port.ToString(), null, out string message));
+                Assert.Equal(string.Empty, message);
+            }
+        }
+
+        [Fact]
+        public void NoFeatureIsLicensedWithoutAValidLicenceFile()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, "ConversionModule PellenixAuthoring");
+                LicenseManager.ReadLicense(path, out _);
+                Assert.False(LicenseManager.IsLicensed(LicenseManager.LicenseFeatures.ConversionModule));
+                Assert.False(LicenseManager.PellenixAuthoringPermitted);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
     }
 }

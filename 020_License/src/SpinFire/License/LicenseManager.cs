@@ -24,6 +24,12 @@ namespace SpinFire.License
         private static bool licenseExtracted;
 
         /// <summary>
+        /// The features that the licence file read grants; only a licence file read as valid
+        /// fills it.
+        /// </summary>
+        private static readonly HashSet<string> grantedFeatures = new HashSet<string>();
+
+        /// <summary>
         /// The seat last activated on this machine.
         /// </summary>
         internal static string SeatId { get; private set; } = string.Empty;
@@ -65,11 +71,12 @@ namespace SpinFire.License
         }
 
         /// <summary>
-        /// Features come with the licence file; without one no feature is licensed.
+        /// Features come with the licence file: a feature is licensed only when the licence file
+        /// read grants it. Without a licence file read as valid no feature is licensed.
         /// </summary>
         public static bool IsLicensed(string feature)
         {
-            return IsApplicationLicensed && !string.IsNullOrEmpty(feature);
+            return IsApplicationLicensed && feature != null && grantedFeatures.Contains(feature);
         }
 
         public static bool LicenseWasExtracted()
@@ -184,7 +191,8 @@ namespace SpinFire.License
                 return LicenseStatus.ConnectionError;
             }
 
-            message = response.Message.UserMessage;
+            // A reply without a message hands on an empty one, which callers show as it is.
+            message = response.Message.UserMessage ?? string.Empty;
             if (response.ProxyAccessPending)
                 return LicenseStatus.ProxyAuthenticationRequired;
             return response.Message.Success && response.Message.Result == "OK" ? LicenseStatus.None : LicenseStatus.LicenseServerError;
@@ -192,7 +200,7 @@ namespace SpinFire.License
 
         private static LicenseStatus ReadReply(LicenseResponse response, out string message)
         {
-            message = response.Message.UserMessage;
+            message = response.Message.UserMessage ?? string.Empty;
             if (response.ProxyAccessPending)
                 return LicenseStatus.ProxyAuthenticationRequired;
             if (string.IsNullOrWhiteSpace(response.Message.LicenseFile) || response.Message.Result != "OK")
@@ -218,6 +226,7 @@ namespace SpinFire.License
         public static LicenseStatus ReadLicense(string path, out int errorCode)
         {
             licenseExtracted = false;
+            grantedFeatures.Clear();
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
                 licenseStatus = LicenseStatus.FileNotFound;
             else
@@ -233,6 +242,7 @@ namespace SpinFire.License
         {
             licenseStatus = LicenseStatus.FileNotFound;
             licenseExtracted = false;
+            grantedFeatures.Clear();
             SeatId = string.Empty;
         }
 
