@@ -1,6 +1,9 @@
 // Stand-in for AvalonDock.DockingManager, written from the callers in this repository (Layout as
 // the XAML content, FloatingWindows, Theme). It does no docking: it shows the contents of the
-// layout's visible panes side by side along each panel's orientation.
+// layout's visible panes side by side along each panel's orientation. As in the real library, the
+// layout's content elements are the manager's logical children (the panes only host them), so that
+// named elements in them are found through the logical tree.
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -27,6 +30,7 @@ namespace AvalonDock
             DependencyProperty.RegisterReadOnly(nameof(LayoutRootPanel), typeof(UIElement), typeof(DockingManager), new PropertyMetadata(null));
 
         private readonly List<LayoutFloatingWindowControl> _floatingWindows = new List<LayoutFloatingWindowControl>();
+        private readonly Dictionary<UIElement, ContentPresenter> _contentHosts = new Dictionary<UIElement, ContentPresenter>();
         private ResourceDictionary _themeResources;
 
         static DockingManager()
@@ -60,6 +64,8 @@ namespace AvalonDock
 
         /// <summary>The element built from the layout's root panel.</summary>
         public UIElement LayoutRootPanel => (UIElement)GetValue(LayoutRootPanelPropertyKey.DependencyProperty);
+
+        protected override IEnumerator LogicalChildren => _contentHosts.Keys.ToList().GetEnumerator();
 
         /// <summary>Rebuilds the shown elements from the current layout.</summary>
         public void UpdateLayoutView()
@@ -95,6 +101,7 @@ namespace AvalonDock
         {
             if (LayoutRootPanel is Panel oldPanel)
                 oldPanel.Children.Clear();
+            UpdateLogicalChildren();
             SetValue(LayoutRootPanelPropertyKey, Layout?.RootPanel == null ? null : Build(Layout.RootPanel));
             foreach (var window in _floatingWindows)
                 window.Close();
@@ -104,7 +111,26 @@ namespace AvalonDock
                     _floatingWindows.Add(new LayoutAnchorableFloatingWindowControl(floating));
         }
 
-        private static UIElement Build(ILayoutElement element)
+        // Every content element of the layout (shown, hidden or floating) is a logical child, hosted
+        // visually by a presenter of its own that moves with it from pane to pane.
+        private void UpdateLogicalChildren()
+        {
+            var contents = Layout == null ? new List<UIElement>()
+                : Layout.Descendents().OfType<LayoutContent>().Select(c => c.Content).OfType<UIElement>().ToList();
+            foreach (var gone in _contentHosts.Keys.Except(contents).ToList())
+            {
+                _contentHosts[gone].Content = null;
+                _contentHosts.Remove(gone);
+                RemoveLogicalChild(gone);
+            }
+            foreach (var added in contents.Where(c => !_contentHosts.ContainsKey(c)))
+            {
+                AddLogicalChild(added);
+                _contentHosts[added] = new ContentPresenter { Content = added };
+            }
+        }
+
+        private UIElement Build(ILayoutElement element)
         {
             switch (element)
             {
@@ -130,13 +156,14 @@ namespace AvalonDock
             return null;
         }
 
-        private static UIElement DetachContent(LayoutContent content)
+        private UIElement DetachContent(LayoutContent content)
         {
             if (!(content.Content is UIElement element))
                 return content.Content == null ? null : new ContentPresenter { Content = content.Content };
-            if (element is FrameworkElement fe && fe.Parent is Panel oldParent)
-                oldParent.Children.Remove(element);
-            return element;
+            var host = _contentHosts[element];
+            if (host.Parent is Panel oldParent)
+                oldParent.Children.Remove(host);
+            return host;
         }
 
         private void OnThemeChanged(Theme oldTheme, Theme newTheme)
