@@ -53,7 +53,10 @@ namespace Caliburn.Micro
             (viewModel as IViewAware)?.AttachView(view, context);
         }
 
-        /// <summary>The named elements of the view, not looking into nested user controls (views of their own).</summary>
+        /// <summary>
+        /// The named elements of the view (and of its elements' context menus), not looking into
+        /// nested user controls (views of their own).
+        /// </summary>
         private static List<FrameworkElement> GetNamedElements(FrameworkElement root)
         {
             var found = new List<FrameworkElement>();
@@ -81,6 +84,12 @@ namespace Caliburn.Micro
                     {
                         pending.Push(dependencyObject);
                     }
+                }
+
+                // An element's context menu (such as a drop-down button's menu) belongs to the view too.
+                if (current is FrameworkElement { ContextMenu: { } contextMenu })
+                {
+                    pending.Push(contextMenu);
                 }
             }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
@@ -11,8 +12,11 @@ namespace SpinFire.Controls.SplitButton
 {
     /// <summary>
     /// A button with a drop-down part. The menu items it holds open from the arrow; the last
-    /// chosen <see cref="SplitButtonMenuItem.SplitButtonMenuItem"/> becomes the action of the main
-    /// part (the first one at the start). Without such items the main part acts as a plain button.
+    /// chosen <see cref="SplitButtonMenuItem.SplitButtonMenuItem"/> is shown on the main part (the
+    /// first one at the start). A named split button (bound to an action of that name, such as
+    /// DefaultAction) raises its own Click from the main part; an unnamed one clicks the chosen item,
+    /// and without such items acts as a plain button. The menu items are its logical children, so
+    /// that their names are found from the view.
     /// </summary>
     [ContentProperty(nameof(Items))]
     public class SplitButton : Button
@@ -60,6 +64,18 @@ namespace SpinFire.Controls.SplitButton
         /// <summary>The menu items of the drop-down.</summary>
         public ObservableCollection<object> Items { get; }
 
+        protected override IEnumerator LogicalChildren
+        {
+            get
+            {
+                var children = new ArrayList();
+                for (var content = base.LogicalChildren; content != null && content.MoveNext();)
+                    children.Add(content.Current);
+                children.AddRange(Items);
+                return children.GetEnumerator();
+            }
+        }
+
         public ContextMenu DropDownContextMenu
         {
             get => (ContextMenu)GetValue(DropDownContextMenuProperty);
@@ -101,7 +117,7 @@ namespace SpinFire.Controls.SplitButton
 
         protected override void OnClick()
         {
-            if (SelectedItem != null)
+            if (SelectedItem != null && string.IsNullOrEmpty(Name))
                 SelectedItem.RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent, SelectedItem));
             else
                 base.OnClick();
@@ -122,6 +138,10 @@ namespace SpinFire.Controls.SplitButton
 
         void Items_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            foreach (var item in e.OldItems ?? new object[0])
+                RemoveLogicalChild(item);
+            foreach (var item in e.NewItems ?? new object[0])
+                AddLogicalChild(item);
             foreach (var item in Items.OfType<SplitButtonMenuItem.SplitButtonMenuItem>())
                 item.OwnerSplitButton = this;
             if (SelectedItem == null || !Items.Contains(SelectedItem))
