@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 using SpinFire.Controls.Utilities;
 
@@ -9,7 +10,8 @@ namespace SpinFire.Controls.TreeListView
 {
     /// <summary>
     /// The container of one row of a <see cref="TreeListView"/>. It carries the between-rows drop
-    /// markers, and its static helpers do the list's frame selection and drops.
+    /// markers, selects its item through the list's selection model when clicked, and its static
+    /// helpers do the list's frame selection and drops.
     /// </summary>
     public class TreeListViewItem : TreeViewItem
     {
@@ -57,6 +59,55 @@ namespace SpinFire.Controls.TreeListView
         protected override bool IsItemItsOwnContainerOverride(object item)
         {
             return item is TreeListViewItem;
+        }
+
+        /// <summary>The tree list that holds this row, at any depth.</summary>
+        public TreeListView ParentTreeListView
+        {
+            get
+            {
+                var owner = ItemsControlFromItemContainer(this);
+                while (owner is TreeViewItem item)
+                    owner = ItemsControlFromItemContainer(item);
+                return owner as TreeListView;
+            }
+        }
+
+        /// <summary>
+        /// A click selects the row's item through the list's selection model: with Ctrl (in a list
+        /// that can multi-select) it goes into or out of the selection, else it becomes the selection.
+        /// </summary>
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            var treeListView = ParentTreeListView;
+            var model = treeListView?.SelectionModel;
+            bool selected = false;
+            if (!e.Handled && e.ClickCount == 1 && model != null && DataContext is ISelectable item && item.CanBeSelected)
+            {
+                if (treeListView.CanMultiSelect && (Keyboard.Modifiers & ModifierKeys.Control) != 0)
+                    model.SetIsSelected(item, !model.IsInSelection(item));
+                else
+                    model.SelectItem(item);
+                selected = true;
+            }
+
+            base.OnMouseLeftButtonDown(e);
+            // The list itself must not take the click as one on its empty area (which clears the selection).
+            if (selected)
+                e.Handled = true;
+        }
+
+        /// <summary>A right click on a row outside the selection selects it as a right click (for its context menu).</summary>
+        protected override void OnMouseRightButtonDown(MouseButtonEventArgs e)
+        {
+            var model = ParentTreeListView?.SelectionModel;
+            if (!e.Handled && model != null && DataContext is ISelectable item && item.CanBeSelected && !model.IsInSelection(item))
+            {
+                model.SelectItem(item, true);
+                e.Handled = true;
+            }
+
+            base.OnMouseRightButtonDown(e);
         }
 
         public void SetFocus()
