@@ -46,6 +46,7 @@ namespace Caliburn.Micro
 
         protected virtual void StartRuntime()
         {
+            Execute.InitializeWithDispatcher();
             AssemblySource.Instance.Clear();
             AssemblySource.Instance.AddRange(SelectAssemblies());
 

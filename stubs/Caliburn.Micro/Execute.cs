@@ -1,65 +1,55 @@
 // Stand-in for Caliburn.Micro 3.x (not served by any registry), written from the callers in this
-// repository: runs work on the WPF dispatcher of the running Application, or inline when there is
-// no Application (tests and other non-UI code under Mono, where WPF is absent).
+// repository: runs work on the dispatcher of the thread that a bootstrapper started on (as the
+// framework's platform provider does), or directly when no bootstrapper started: the converter,
+// which creates an Application but runs no dispatcher, and non-UI code and tests under Mono.
 using System;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using System.Windows;
+using System.Windows.Threading;
 
 namespace Caliburn.Micro
 {
     public static class Execute
     {
-        // Set once WPF turns out to be missing, so later calls don't retry loading it.
-        private static bool noWpf;
+        // The bootstrapper's System.Windows.Threading.Dispatcher, kept as object so that nothing
+        // loads WPF when no bootstrapper ran.
+        private static object dispatcher;
 
-        /// <summary>True when a UI dispatcher exists (a WPF Application runs).</summary>
-        private static bool HasDispatcher()
+        /// <summary>Hands later UI-thread work to the calling thread's dispatcher (the bootstrapper calls it).</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void InitializeWithDispatcher()
         {
-            return CallWpf(() => Application.Current?.Dispatcher != null);
+            dispatcher = Dispatcher.CurrentDispatcher;
         }
 
-        /// <summary>True when a UI dispatcher exists and the calling thread is not its thread.</summary>
+        /// <summary>True when a bootstrapper's dispatcher exists and the calling thread is not its thread.</summary>
         private static bool MustMarshal()
         {
-            return CallWpf(() => Application.Current?.Dispatcher != null && !Application.Current.Dispatcher.CheckAccess());
+            return dispatcher != null && !CheckAccess();
         }
 
-        /// <summary>Runs a WPF query; false (for good) once WPF turns out to be missing.</summary>
-        private static bool CallWpf(Func<bool> query)
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool CheckAccess()
         {
-            if (noWpf)
-            {
-                return false;
-            }
-
-            try
-            {
-                return query();
-            }
-            catch (Exception ex) when (ex is System.IO.FileNotFoundException || ex is TypeLoadException || ex is MissingMethodException || ex is NotImplementedException)
-            {
-                noWpf = true;
-                return false;
-            }
+            return ((Dispatcher)dispatcher).CheckAccess();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void DispatcherInvoke(System.Action action)
         {
-            Application.Current.Dispatcher.Invoke(action);
+            ((Dispatcher)dispatcher).Invoke(action);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void DispatcherBeginInvoke(System.Action action)
         {
-            Application.Current.Dispatcher.BeginInvoke(action);
+            ((Dispatcher)dispatcher).BeginInvoke(action);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Task DispatcherInvokeAsync(System.Action action)
         {
-            return Application.Current.Dispatcher.InvokeAsync(action).Task;
+            return ((Dispatcher)dispatcher).InvokeAsync(action).Task;
         }
 
         /// <summary>Runs the action on the UI thread and waits for it.</summary>
@@ -75,10 +65,10 @@ namespace Caliburn.Micro
             }
         }
 
-        /// <summary>Queues the action on the UI thread without waiting (runs it inline without a UI).</summary>
+        /// <summary>Queues the action on the UI thread without waiting (runs it directly without a dispatcher).</summary>
         public static void BeginOnUIThread(this System.Action action)
         {
-            if (HasDispatcher())
+            if (dispatcher != null)
             {
                 DispatcherBeginInvoke(action);
             }
@@ -90,11 +80,11 @@ namespace Caliburn.Micro
 
         /// <summary>
         /// Queues the action on the UI thread, even from the UI thread; the task ends when it has
-        /// run (or faulted). Without a UI it runs inline.
+        /// run (or faulted). Without a dispatcher it runs directly.
         /// </summary>
         public static Task OnUIThreadAsync(this System.Action action)
         {
-            if (HasDispatcher())
+            if (dispatcher != null)
             {
                 return DispatcherInvokeAsync(action);
             }
