@@ -1,12 +1,14 @@
 // Starts the licence server stand-in (LicenseServerStandIn) on 127.0.0.1.
 using System;
+using System.Threading;
 
 namespace LicenseServer
 {
     public static class Program
     {
         /// <summary>
-        /// Usage: LicenseServer.exe [port] (default 8642). Runs until Enter or end of input.
+        /// Usage: LicenseServer.exe [port] (default 8642). Runs until the process is ended (Ctrl+C,
+        /// kill), so that it also runs in the background, where it has no input.
         /// </summary>
         public static int Main(string[] args)
         {
@@ -20,7 +22,7 @@ namespace LicenseServer
             using (var server = new LicenseServerStandIn(port))
             {
                 Console.Out.WriteLine("Licence server stand-in refusing every request at {0}", server.Address);
-                Console.In.ReadLine();
+                Thread.Sleep(Timeout.Infinite);
             }
             return 0;
         }
