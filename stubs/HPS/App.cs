@@ -1,5 +1,6 @@
 // Stand-in for the HOOPS Visualize renderer (HPS): world, database, windows, canvas/layout/view/model (the
 // Sprocket layer) and the operator stack. Windows are plain segments: nothing is shown and updates draw nothing.
+// Mouse and keyboard events injected into a window's dispatcher reach the operators of its canvas's views.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,14 +49,22 @@ namespace HPS
 
     public partial class EventDispatcher : Object
     {
-        private readonly List<(EventHandler handler, System.Type type)> handlers = new List<(EventHandler, System.Type)>();
-        public EventDispatcher() : base(IntPtr.Zero, false) { }
+        private readonly List<(EventHandler handler, System.Type type)> handlers;
+        private readonly WindowKey window;
+        public EventDispatcher() : base(IntPtr.Zero, false) { handlers = new List<(EventHandler, System.Type)>(); }
+        /// <summary>A window's dispatcher: it shares the database's handlers and first hands input events to the window's canvas.</summary>
+        internal EventDispatcher(WindowKey in_window) : base(IntPtr.Zero, false) { window = in_window; handlers = Database.GetEventDispatcher().handlers; }
         public void Subscribe(EventHandler in_handler, IntPtr in_type) { handlers.Add((in_handler, null)); }
         public void Subscribe(EventHandler in_handler, System.Type in_type) { handlers.Add((in_handler, in_type)); }
         public void UnSubscribe(EventHandler in_handler, IntPtr in_type) { handlers.RemoveAll(h => h.handler == in_handler); }
         public void UnSubscribe(EventHandler in_handler, System.Type in_type) { handlers.RemoveAll(h => h.handler == in_handler && h.type == in_type); }
         public void UnSubscribe(EventHandler in_handler) { handlers.RemoveAll(h => h.handler == in_handler); }
-        public void InjectEvent(Event in_event) { foreach (var h in handlers.ToList()) if (h.type == null || h.type.IsInstanceOfType(in_event)) h.handler.Handle(in_event); }
+        public void InjectEvent(Event in_event)
+        {
+            if (window != null && in_event is InputEvent input)
+                Canvas.ForWindow(window)?.HandOn(input);
+            foreach (var h in handlers.ToList()) if (h.type == null || h.type.IsInstanceOfType(in_event)) h.handler.Handle(in_event);
+        }
         public EventNotifier InjectEventWithNotifier(Event in_event) { InjectEvent(in_event); return new EventNotifier(); }
         public void Shutdown() { handlers.Clear(); }
     }
@@ -114,7 +123,8 @@ namespace HPS
         public WindowInfoControl GetWindowInfoControl() => new WindowInfoControl(this);
         public WindowOptionsControl GetWindowOptionsControl() => new WindowOptionsControl(this);
         public UpdateOptionsControl GetUpdateOptionsControl() => new UpdateOptionsControl(this);
-        public EventDispatcher GetEventDispatcher() => Database.GetEventDispatcher();
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Node, EventDispatcher> Dispatchers = new System.Runtime.CompilerServices.ConditionalWeakTable<Node, EventDispatcher>();
+        public EventDispatcher GetEventDispatcher() => Dispatchers.GetValue(node, n => new EventDispatcher(this));
     }
 
     public partial class ApplicationWindowKey : WindowKey
@@ -234,6 +244,9 @@ namespace HPS
         public WindowKey Window;
         public PortfolioKey Portfolio;
         public float FrameRate;
+        public readonly MouseState Mouse = new MouseState();
+        public readonly KeyboardState Keyboard = new KeyboardState();
+        public View InputView;
     }
 
     public partial class Canvas : Sprocket
@@ -266,6 +279,70 @@ namespace HPS
         public Layout GetAttachedLayout() => Live.Attached as Layout ?? new Layout();
         public IncludeKey GetAttachedLayoutIncludeLink() => Live.IncludeLink == null ? new IncludeKey() : new IncludeKey(Live.IncludeLink);
         public View GetFrontView() => GetAttachedLayout().Empty() ? new View() : GetAttachedLayout().GetFrontView();
+        /// <summary>The canvas drawn in the window, or null.</summary>
+        internal static Canvas ForWindow(WindowKey in_window)
+        {
+            lock (Factory.Sprockets)
+                return Factory.Sprockets.Select(reference => reference.TryGetTarget(out var sprocket) ? sprocket as Canvas : null)
+                    .FirstOrDefault(canvas => canvas != null && !canvas.Empty() && canvas.item.Window?.node == in_window.node);
+        }
+
+        /// <summary>
+        /// Hands an input event to the operators of its view (for a mouse event the front layer under
+        /// its location, else the view of the last mouse event or the front view), in the order of
+        /// the view's operator stack: high priority first, the top of each stack first, until one
+        /// handles it. The mouse state keeps the buttons held after the event, the keyboard state the keys.
+        /// </summary>
+        internal bool HandOn(InputEvent in_event)
+        {
+            var it = Live;
+            if (!(it.Attached is Layout layout) || layout.Empty())
+                return false;
+            if (it.InputView != null && !layout.Live.Layers.Contains(it.InputView))
+                it.InputView = null;
+            if (in_event is MouseEvent mouse)
+            {
+                var held = new MouseButtons();
+                held.bits = mouse.CurrentAction == MouseEvent.Action.ButtonDown ? it.Mouse.GetButtons().bits | mouse.CurrentButton.bits
+                    : mouse.CurrentAction == MouseEvent.Action.ButtonUp ? it.Mouse.GetButtons().bits & ~mouse.CurrentButton.bits
+                    : mouse.CurrentAction == MouseEvent.Action.Move ? mouse.CurrentButton.bits : it.Mouse.GetButtons().bits;
+                it.Mouse.SetActiveEvent(mouse);
+                it.Mouse.SetButtons(held);
+                it.Mouse.SetEventSource(it.Window);
+                if (mouse.CurrentAction != MouseEvent.Action.Leave)
+                    it.InputView = layout.GetViewAt(mouse.Location) ?? it.InputView;
+                return HandOn(it.InputView, op =>
+                    mouse.CurrentAction == MouseEvent.Action.ButtonDown ? op.OnMouseDown(it.Mouse)
+                    : mouse.CurrentAction == MouseEvent.Action.ButtonUp ? op.OnMouseUp(it.Mouse)
+                    : mouse.CurrentAction == MouseEvent.Action.Move ? op.OnMouseMove(it.Mouse)
+                    : mouse.CurrentAction == MouseEvent.Action.Scroll ? op.OnMouseWheel(it.Mouse)
+                    : mouse.CurrentAction == MouseEvent.Action.Enter ? op.OnMouseEnter(it.Mouse)
+                    : mouse.CurrentAction == MouseEvent.Action.Leave && op.OnMouseLeave(it.Mouse));
+            }
+            if (in_event is KeyboardEvent key)
+            {
+                it.Keyboard.SetActiveEvent(key);
+                it.Keyboard.SetEventSource(it.Window);
+                return HandOn(it.InputView ?? layout.GetFrontView(), op =>
+                    key.CurrentAction == KeyboardEvent.Action.KeyDown ? op.OnKeyDown(it.Keyboard) : key.CurrentAction == KeyboardEvent.Action.KeyUp && op.OnKeyUp(it.Keyboard));
+            }
+            return false;
+        }
+
+        private static bool HandOn(View in_view, Func<Operator, bool> in_handler)
+        {
+            if (in_view == null || in_view.Empty())
+                return false;
+            foreach (var priority in new[] { Operator.Priority.High, Operator.Priority.Default, Operator.Priority.Low })
+            {
+                var stack = in_view.Live.Operators[priority];
+                foreach (var op in stack.ToList())
+                    if (stack.Contains(op) && in_handler(op))
+                        return true;
+            }
+            return false;
+        }
+
         public void SetFrameRate(float in_frame_rate) { Live.FrameRate = in_frame_rate; }
         public float GetFrameRate() => Live.FrameRate;
         public void Update() { }
@@ -303,6 +380,17 @@ namespace HPS
             var view = GetAttachedView(in_layer);
             var link = view.Empty() ? null : Live.Segment.node.Children.FirstOrDefault(c => c.Kind == HPS.Type.IncludeKey && c.Target == view.GetSegmentKey().node);
             return link == null ? new IncludeKey() : new IncludeKey(link);
+        }
+        /// <summary>The front view whose layer (the whole window unless positioned) holds the point, or null.</summary>
+        internal View GetViewAt(WindowPoint in_point)
+        {
+            for (int i = 0; i < Live.Layers.Count; i++)
+            {
+                var r = i < Positions.Count ? Positions[i] : Rectangle.FullWindow();
+                if (Live.Layers[i] is View view && in_point.x >= r.left && in_point.x <= r.right && in_point.y >= r.bottom && in_point.y <= r.top)
+                    return view;
+            }
+            return null;
         }
         public View GetAttachedView(ulong in_layer) => (int)in_layer < Live.Layers.Count ? (View)Live.Layers[(int)in_layer] : new View();
     }

@@ -179,7 +179,7 @@ namespace HPS
         public virtual bool Equals(Operator in_that) => ReferenceEquals(this, in_that);
         public override Type ObjectType() => HPS.Type.Operator;
 
-        public virtual bool IsMouseTriggered(MouseState in_state) => in_state != null && in_state.GetButtons().Contains(mouseTrigger) && modifierTrigger.Equals(in_state.GetModifierKeys());
+        public virtual bool IsMouseTriggered(MouseState in_state) => in_state != null && in_state.HasAll(mouseTrigger, modifierTrigger);
         public virtual bool IsTouchTriggered(TouchState in_state) => true;
 
         public MouseButtons GetMouseTrigger() => mouseTrigger;

@@ -1,5 +1,6 @@
 // Stand-in for the HOOPS Visualize renderer (HPS): input events and states (mouse, keyboard, touch, timer).
-// They hold what they are built with; nothing dispatches them to a window here.
+// They hold what they are built with; a window's event dispatcher hands mouse and keyboard events to the
+// operators of its canvas's views (Canvas.HandOn in App.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
