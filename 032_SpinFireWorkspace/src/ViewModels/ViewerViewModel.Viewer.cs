@@ -228,6 +228,8 @@ namespace SpinFire.Workspace.ViewModels
             }
 
             _disposed = true;
+            // A tab closed while its file loads ends a waiting open as cancelled.
+            _openFileCompletion.TrySetResult(OpenFileStatus.Cancelled);
             var channel = _currentChannel;
             var serviceHost = _serviceHost;
             _currentChannel = null;
