@@ -19,7 +19,7 @@ namespace SpinFire.Controls.SplitButton
     {
         public static readonly DependencyProperty DropDownContextMenuProperty =
             DependencyProperty.Register(nameof(DropDownContextMenu), typeof(ContextMenu), typeof(SplitButton),
-                new PropertyMetadata(null, (d, e) => ((SplitButton)d).DropDownContextMenuChanged?.Invoke(d, EventArgs.Empty)));
+                new PropertyMetadata(null, (d, e) => ((SplitButton)d).OnDropDownContextMenuChanged((ContextMenu)e.NewValue)));
 
         public static readonly DependencyProperty SelectedItemProperty =
             DependencyProperty.Register(nameof(SelectedItem), typeof(MenuItem), typeof(SplitButton),
@@ -82,7 +82,7 @@ namespace SpinFire.Controls.SplitButton
             if (dropDownToggle != null)
             {
                 dropDownToggle.Checked += DropDownToggle_Checked;
-                dropDownToggle.Visibility = Items.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+                dropDownToggle.Visibility = DropDownVisibility;
             }
         }
 
@@ -127,7 +127,18 @@ namespace SpinFire.Controls.SplitButton
             if (SelectedItem == null || !Items.Contains(SelectedItem))
                 SelectedItem = Items.OfType<SplitButtonMenuItem.SplitButtonMenuItem>().FirstOrDefault();
             if (dropDownToggle != null)
-                dropDownToggle.Visibility = Items.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+                dropDownToggle.Visibility = DropDownVisibility;
+        }
+
+        /// <summary>The arrow shows while there is something to drop down: items held, or a menu set in their place.</summary>
+        Visibility DropDownVisibility => Items.Count > 0 || (DropDownContextMenu != null && DropDownContextMenu.ItemsSource != Items) ? Visibility.Visible : Visibility.Collapsed;
+
+        /// <summary>A menu set in place of the items opens below this button too, and may bind to this button's data context through it.</summary>
+        void OnDropDownContextMenuChanged(ContextMenu menu)
+        {
+            if (menu != null)
+                menu.PlacementTarget = this;
+            DropDownContextMenuChanged?.Invoke(this, EventArgs.Empty);
         }
 
         void OnSelectedItemChanged(MenuItem item)
