@@ -1148,13 +1148,28 @@ namespace SpinFire.Graphics
 				_eventAggregator.PublishOnUIThread(new ProcessingStartedMessage($"{Application.Current.TryFindResource("ExportSectionCutToDxf")}...", false, null));
 				_eventAggregator.PublishOnUIThread(new ProcessingMessageMessage($"Exporting DXF SectionCut..."));
 
-				SectionCutModel.SectionCutGraphicsModel.HPSModelKey
-					.CreateModelFile(GetCutGeometryPath(true), DifferenceMode.Exact, out string _)
-					.OpenDocumentAsCxl(graphics3DModel.Database, graphics3DModel.DatakitSession, out CxlMetadata _)
-					.WriteDocumentAsCxf(filePath, exportOptions, out string _);
+				string errorMessage = null;
+				try
+				{
+					SectionCutModel.SectionCutGraphicsModel.HPSModelKey
+						.CreateModelFile(GetCutGeometryPath(true), DifferenceMode.Exact, out string _)
+						.OpenDocumentAsCxl(graphics3DModel.Database, graphics3DModel.DatakitSession, out CxlMetadata _)
+						.WriteDocumentAsCxf(filePath, exportOptions, out string _);
+				}
+				catch (HPS.IOException exc)
+				{
+					errorMessage = exc.Message;
+				}
 
 				// Clear Progress messages.
 				_eventAggregator.PublishOnUIThread(new ProcessingFinishedMessage());
+
+				// A writer that refuses ends the export with its reason.
+				if (errorMessage != null)
+				{
+					Execute.OnUIThread(() => SpinFire.Controls.MessageBox.MessageBox.Show(string.Format(Application.Current.TryFindResource("FailedToExportFile").ToString(), filePath),
+						Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error, errorMessage, false));
+				}
 			});
 		}
 
