@@ -485,6 +485,10 @@ namespace SpinFire.Viewer.ViewModels
 
 		public void Handle(ExportCADMessage message)
 		{
+			// Every document of the file hears the request; the one shown answers it.
+			if (!IsActive)
+				return;
+
 			// The export runs on a long-running background task so the UI thread stays free while
 			// the file is written.
 			Task.Factory.StartNew((() => ExportFileTask(message.ExchangeExportModelName, message.SaveFilePath)), TaskCreationOptions.LongRunning);

@@ -35,6 +35,8 @@ namespace SpinFire.Viewer.ViewModels
         IHandle<ToolbarContextMenuMessage>,
         IHandle<ClearSelectionModelsMessage>,
         IHandle<UpdateLanguageMessage>,
+        IHandle<PrintMessage>,
+        IHandle<SnapshotMessage>,
         IHandle<SpinFire.Common.Messages.Export.ExportImageMessage>
     {
         protected readonly ISlaveToMasterCommunication _pipeChannel;
@@ -50,6 +52,7 @@ namespace SpinFire.Viewer.ViewModels
         private bool _isUndoRedoDisabled;
         private ApplicationProperties.ScreenMode _screenMode = ApplicationProperties.CurrentScreenMode;
         private LayoutAnchorable _consoleAnchorable;
+        private PrintOptionsViewModel _printOptionsViewModel;
 
         /// <summary>
         /// Raised once the view has loaded (GroupDockingManager is known from then on).
@@ -313,6 +316,10 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         public void Handle(SpinFire.Common.Messages.Export.ExportImageMessage message)
         {
+            // Every document of the file hears the request; the one shown answers it.
+            if (!IsActive)
+                return;
+
             string path = Controls.FileFolderPicker.FileFolderPicker.SaveFile(IOUtilities.AppendFileExtension(FilePath, ".jpeg"), null, null, FileFiltersUtilities.ImageExportFilter);
             if (string.IsNullOrEmpty(path))
                 return;
@@ -339,6 +346,48 @@ namespace SpinFire.Viewer.ViewModels
 
             if (!string.IsNullOrEmpty(errorMessage))
                 MessageBox.Show(errorMessage, Application.Current.TryFindResource("ExportImage")?.ToString(), MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+
+        /// <summary>
+        /// Prints the document shown: Print Region lets the user drag the region first (its operator
+        /// asks again with PrintRegionDialog while the view is zoomed to it); Print Preview shows the
+        /// page, the open print options' page when they ask; the others show the print options and
+        /// print the page once they are confirmed.
+        /// </summary>
+        public void Handle(PrintMessage message)
+        {
+            if (!IsActive)
+                return;
+
+            var graphicsModel = _interactiveCanvas.GraphicsModel;
+            switch (message.Type)
+            {
+                case PrintMessage.PrintType.PrintRegion:
+                    _interactiveCanvas.ZoomPrintRegion();
+                    break;
+                case PrintMessage.PrintType.PrintPreview:
+                    _windowManager.ShowDialog(_printOptionsViewModel?.PrintPreviewViewModel ?? new PrintPreviewViewModel(this, DisplayName, GetContentByTypeNameForPrint(false), graphicsModel)
+                    {
+                        DisplayName = $"{Application.Current.TryFindResource("PrintPreview")} - {DisplayName}"
+                    });
+                    break;
+                default:
+                    _printOptionsViewModel = new PrintOptionsViewModel(this, _events, GetContentByTypeNameForPrint(false), graphicsModel);
+                    if (_windowManager.ShowDialog(_printOptionsViewModel) == true)
+                        _printOptionsViewModel.PrintPreviewViewModel.Print(null);
+                    _printOptionsViewModel = null;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The main program's copy screenshot puts the view of the document shown on the clipboard,
+        /// as a script's copy does.
+        /// </summary>
+        public void Handle(SnapshotMessage message)
+        {
+            if (IsActive && message.Type == SnapshotMessage.SnapshotType.CopyToClipboard)
+                _ = ScriptManager?.CopyScreenshotToClipboard();
         }
 
         protected override void OnViewLoaded(object view)
