@@ -372,17 +372,59 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
 
     public Task ExportImage() => _eventAggregator.PublishOnUIThreadAsync(new ExportImageMessage());
 
-    public Task ExportHardcopy() => _eventAggregator.PublishOnUIThreadAsync(new ExportHardcopyMessage());
+    /// <summary>The hardcopy options (with the file to write) are asked for here, then the view is written as PDF or PostScript.</summary>
+    public Task ExportHardcopy() => Execute.OnUIThreadAsync(() =>
+    {
+        var graphicsModel = ActiveDocumentViewModel?.InteractiveCanvas.GraphicsModel;
+        if (graphicsModel == null)
+            return;
+
+        var hardcopyExportModel = new UI.Graphics.Models.Export.HardcopyExportModel(FilePath, graphicsModel);
+        if (_windowManager.ShowDialog(new ExportViewModel(_windowManager, _eventAggregator, hardcopyExportModel, false, graphicsModel)) == true
+            && !hardcopyExportModel.ExportFile(out var errorMessage))
+            ShowExportFailed(hardcopyExportModel.SaveFilePath, errorMessage);
+    });
 
     public Task ExportPartsList() => _eventAggregator.PublishOnUIThreadAsync(new ExportPartsListMessage());
 
-    public Task Export3DPDF(string saveFilePath) => _eventAggregator.PublishOnUIThreadAsync(new Export3DPDFMessage(saveFilePath));
+    // The main program asked for the options (kept in the export settings) and the file; the export
+    // models run here as the converter runs them.
+    public Task Export3DPDF(string saveFilePath) => RunExport(saveFilePath, (GraphicsModel graphicsModel, out string errorMessage) =>
+        new UI.Graphics.Models.Export.PDF3DExportModel(FilePath) { SaveFilePath = saveFilePath }.ExportFile(graphicsModel, out errorMessage));
 
-    public Task ExportAutoCAD(string saveFilePath) => _eventAggregator.PublishOnUIThreadAsync(new ExportAutoCADMessage(saveFilePath));
+    public Task ExportAutoCAD(string saveFilePath) => RunExport(saveFilePath, (GraphicsModel graphicsModel, out string errorMessage) =>
+        new UI.Graphics.Models.Export.AutoCADExportModel(FilePath) { SaveFilePath = saveFilePath }.ExportAll(GraphicsModelsByName, out errorMessage));
 
-    public Task ExportHSF(string saveFilePath) => _eventAggregator.PublishOnUIThreadAsync(new ExportHSFMessage(saveFilePath));
+    public Task ExportHSF(string saveFilePath) => RunExport(saveFilePath, (GraphicsModel graphicsModel, out string errorMessage) =>
+        new UI.Graphics.Models.Export.HSFExportModel(FilePath) { SaveFilePath = saveFilePath }.ExportFile(graphicsModel, out errorMessage));
 
-    public Task ExportPRC(string saveFilePath) => _eventAggregator.PublishOnUIThreadAsync(new ExportPRCMessage(saveFilePath));
+    public Task ExportPRC(string saveFilePath) => RunExport(saveFilePath, (GraphicsModel graphicsModel, out string errorMessage) =>
+        new UI.Graphics.Models.Export.PRCExportModel(FilePath) { SaveFilePath = saveFilePath }.ExportFile(graphicsModel, out errorMessage));
+
+    private delegate bool ExportRun(GraphicsModel activeGraphicsModel, out string errorMessage);
+
+    /// <summary>
+    /// Runs an export of the open file on a background task, as the CAD exports do, and reports a
+    /// failure with the writer's message.
+    /// </summary>
+    private Task RunExport(string saveFilePath, ExportRun export)
+    {
+        var graphicsModel = ActiveDocumentViewModel?.InteractiveCanvas.GraphicsModel;
+        if (graphicsModel != null)
+        {
+            Task.Factory.StartNew(() =>
+            {
+                if (!export(graphicsModel, out var errorMessage))
+                    ShowExportFailed(saveFilePath, errorMessage);
+            }, TaskCreationOptions.LongRunning);
+        }
+
+        return Task.CompletedTask;
+    }
+
+    private static void ShowExportFailed(string saveFilePath, string errorMessage) => Execute.OnUIThread(() =>
+        SpinFire.Controls.MessageBox.MessageBox.Show(string.Format(Application.Current.TryFindResource("FailedToExportFile").ToString(), saveFilePath),
+            Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error, errorMessage, false));
 
     public void Close()
     {
@@ -463,10 +505,11 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
         }
     }
 
-    /// <summary>Saves a copy in the temporary folder for an e-mail attachment and returns its path (null when it failed).</summary>
+    /// <summary>Saves a copy in a temporary folder for an e-mail attachment and returns its path (null when it failed).</summary>
     public async Task<string> SaveFileForEmail()
     {
-        var filePath = ZetaLongPaths.ZlpPathHelper.Combine(System.IO.Path.GetTempPath(), ZetaLongPaths.ZlpPathHelper.GetFileNameWithoutExtension(FilePath) + ".ACT3D");
+        // A folder of its own: the main program deletes the folder holding the copy once it is sent.
+        var filePath = ZetaLongPaths.ZlpPathHelper.Combine(DirectoryUtilities.CreateTempDirectory("Email", true), ZetaLongPaths.ZlpPathHelper.GetFileNameWithoutExtension(FilePath) + ".ACT3D");
         return await Task.Run(() => SaveFile(filePath, true)) ? filePath : null;
     }
 

@@ -32,6 +32,7 @@ namespace SpinFire.Workspace.ViewModels
     [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, InstanceContextMode = InstanceContextMode.Single)]
     public partial class ViewerViewModel : Screen, ISlaveToMasterCommunication, IDisposable,
         IHandle<ExportCADMessage>, IHandle<ExportImageMessage>, IHandle<ExportHardcopyMessage>, IHandle<ExportPartsListMessage>,
+        IHandle<Export3DPDFMessage>,
         IHandle<ExportAutoCADMessage>, IHandle<ExportHSFMessage>, IHandle<ExportPRCMessage>, IHandle<SaveFileMessage>,
         IHandle<PrintMessage>, IHandle<ImportFilesMessage>, IHandle<SnapshotMessage>, IHandle<StopPythonNETScriptMessage>
     {
@@ -231,6 +232,8 @@ namespace SpinFire.Workspace.ViewModels
         public void Handle(ExportHardcopyMessage message) => PipeChannelUtilities.ExecuteSafeAsync(_currentChannel, channel => channel.ExportHardcopy());
 
         public void Handle(ExportPartsListMessage message) => PipeChannelUtilities.ExecuteSafeAsync(_currentChannel, channel => channel.ExportPartsList());
+
+        public void Handle(Export3DPDFMessage message) => PipeChannelUtilities.ExecuteSafeAsync(_currentChannel, channel => channel.Export3DPDF(message.SaveFilePath));
 
         public void Handle(ExportAutoCADMessage message) => PipeChannelUtilities.ExecuteSafeAsync(_currentChannel, channel => channel.ExportAutoCAD(message.SaveFilePath));
 
