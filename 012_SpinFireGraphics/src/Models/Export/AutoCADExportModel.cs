@@ -1590,7 +1590,14 @@ namespace SpinFire.Graphics.Models.Export
           AutoCADExportSystem.CleanMSpace();
         }
 
-        return AutoCADExportSystem.BuildClientFile(SaveFilePath, out error);
+        if (!AutoCADExportSystem.BuildClientFile(SaveFilePath, out error))
+        {
+          // The writer's reason reaches the caller, as in ExportFile.
+          errorMessage = error.Message;
+          return false;
+        }
+
+        return true;
       }
       catch (HPS.IOException hioe)
       {
