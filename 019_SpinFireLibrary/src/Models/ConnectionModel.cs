@@ -1,4 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using SpinFire.Core.Diagnostics;
+using SpinFire.IO.Data.Library;
+using SpinFire.IO.Utilities;
 using ZetaLongPaths;
 
 namespace SpinFire.Library.Models
@@ -108,6 +113,50 @@ namespace SpinFire.Library.Models
             Id = id;
             connectionFilters = filters;
             type = connectionModelType;
+        }
+
+        #endregion
+
+        #region Settings
+
+        /// <summary>
+        /// The connections kept in the user settings, in their order; each one's Id is its
+        /// position. An empty fileName reads the user preferences file; on failure there are none
+        /// and errorData says why.
+        /// </summary>
+        public static List<ConnectionModel> Load(string fileName, out ErrorData errorData)
+        {
+            if (!LibraryConnectionsUtilities.Load(ref fileName, out var connectionsData, out errorData))
+                return new List<ConnectionModel>();
+
+            return (connectionsData.Connections ?? new ConnectionData[0])
+                .Select((c, i) => new ConnectionModel(c.Name, c.Key, c.CatalogPath, c.ConnectionFolder, i,
+                    c.Filters?.Select(f => new ConnectionFilterModel(f.Name, f.Expression)).ToList(),
+                    (ConnectionType)Enum.Parse(typeof(ConnectionType), c.Type)))
+                .ToList();
+        }
+
+        /// <summary>
+        /// Keeps the connections in the user settings (an empty fileName writes the user
+        /// preferences file). A custom filter is kept as its wildcard list, an importer's as its
+        /// expression.
+        /// </summary>
+        public static bool Save(List<ConnectionModel> connections, string fileName, out ErrorData errorData)
+        {
+            var connectionsData = new ConnectionsData
+            {
+                Connections = connections.Select(c => new ConnectionData
+                {
+                    Name = c.Name,
+                    Key = c.Key,
+                    CatalogPath = c.CatalogPath,
+                    ConnectionFolder = c.ConnectionFolder,
+                    Type = c.ConnectionModelType.ToString(),
+                    Filters = c.Filters?.Select(f => new ConnectionFilterData { Name = f.Name, Expression = f.Extensions ?? f.Expression.ToString() }).ToArray()
+                }).ToArray()
+            };
+
+            return LibraryConnectionsUtilities.Save(connectionsData, ref fileName, out errorData);
         }
 
         #endregion
