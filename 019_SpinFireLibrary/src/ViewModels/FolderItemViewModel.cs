@@ -30,6 +30,11 @@ public class FolderItemViewModel : NavTreeItemViewModel, IDragDroppable, IFileDr
 
     public string Key => null;
 
+    /// <summary>
+    /// The selection kind the library's toolbar reads as a folder.
+    /// </summary>
+    public override int TypeId => 16;
+
     protected override BitmapSource CustomIcon
     {
         get

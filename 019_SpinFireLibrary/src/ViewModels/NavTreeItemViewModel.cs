@@ -23,7 +23,7 @@ namespace SpinFire.Library.ViewModels
     /// fill _children in ReadChildren; user actions leave as LibraryActionMessage events rather
     /// than being handled here.
     /// </summary>
-    public abstract class NavTreeItemViewModel : PropertyChangedBase, INavTreeItemModel
+    public abstract class NavTreeItemViewModel : PropertyChangedBase, INavTreeItemModel, IGroupType
     {
         private readonly IEventAggregator events;
         protected BindableCollection<INavTreeItemModel> _children;

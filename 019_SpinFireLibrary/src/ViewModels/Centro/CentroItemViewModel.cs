@@ -44,6 +44,16 @@ namespace SpinFire.Library.ViewModels.Centro
         public bool CanBeDragged => Error.IsEmpty;
         public Type DataType { get { return typeof(INavTreeItemModel); } }
 
+        /// <summary>
+        /// The selection kind the library's toolbar reads as a Centro part.
+        /// </summary>
+        public const int PartTypeId = 32;
+
+        /// <summary>
+        /// Parts are of the Centro part kind; connections keep their connection type.
+        /// </summary>
+        public override int TypeId => ConnectionType == ConnectionType.Part ? PartTypeId : base.TypeId;
+
         public bool IsBusy
         { 
             get { return _busy; } 
