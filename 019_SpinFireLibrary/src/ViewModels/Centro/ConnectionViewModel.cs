@@ -190,6 +190,9 @@ namespace SpinFire.Library.ViewModels.Centro
         public ConnectionViewModel()
         {
             DisplayName = Application.Current.TryFindResource("AddCentroConnection").ToString();
+            // -1 marks a new connection; only the update constructor replaces it with an existing
+            // Id.
+            _id = -1;
             CatalogPath = ZlpPathHelper.Combine(ApplicationProperties.LocalApplicationDataPath, LibraryCentroFolder);
 
             _centroConnection = new SavingPropertiesViewModel();
@@ -205,6 +208,9 @@ namespace SpinFire.Library.ViewModels.Centro
             // ReloadCatalog uses both.
             FavoritesViewModel = new FavoritesViewModel(_events);
             ProjectsViewModel = new ProjectsViewModel(_events);
+
+            // The remembered view's tree is loaded from the Centro client right away.
+            ReloadCatalog(_catalogViewType.Value);
         }
 
         public ConnectionViewModel(CentroConnectionItemViewModel selectedItem)

@@ -77,41 +77,6 @@ namespace SpinFire.Library.ViewModels.Centro
         }
 
         /// <summary>
-        /// Handles the mouse down event on the ListBoxItem.
-        /// </summary>
-        /// <remarks>
-        /// This handler is required when multi-selecting items, otherwise
-        /// the item will not be selected when using the mouse.
-        /// </remarks>
-        /// <param name="sender">The object that raised the event.</param>
-        /// <param name="eventArgs">The event occurrence.</param>
-        public async void HandleMouseDown(object sender, MouseEventArgs eventArgs)
-        {
-            // Cancelling at the unsaved-changes prompt marks the click handled, which keeps the
-            // current selection.
-            eventArgs.Handled = !await this.CheckUnsavedAsync();
-        }
-
-        /// <summary>
-        /// Handles a key event on the ListView.
-        /// </summary>
-        /// <remarks>
-        /// This handler is required to prompt for unsaved changes when a user attempts to
-        /// change the selected part.
-        /// </remarks>
-        /// <param name="sender">The object that raised the event.</param>
-        /// <param name="eventArgs">The event occurrence.</param>
-        public async void HandleMouseDown(object sender, KeyEventArgs eventArgs)
-        {
-            // Only the context-menu (Apps) key is intercepted here. Other keys pass through
-            // unchanged.
-            if (eventArgs.Key == Key.Apps)
-            {
-                eventArgs.Handled = !await this.CheckUnsavedAsync();
-            }
-        }
-
-        /// <summary>
         /// Handles the PreviewMouseDown event for a part in the list.
         /// </summary>
         public async void HandlePreviewMouseDownEvent(ResourceItemViewModel partViewModel, MouseEventArgs eventArgs)

@@ -5,10 +5,13 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using System.Windows.Input;
 using SpinFire.Common.Messages;
+using SpinFire.Controls.DragDropFramework;
 using SpinFire.Controls.FileFolderPicker;
 using SpinFire.Core.Diagnostics;
 using SpinFire.Library.Models;
+using SpinFire.Workspace.ViewModels;
 using ZetaLongPaths;
 
 namespace SpinFire.Library.ViewModels.Centro
@@ -184,6 +187,142 @@ namespace SpinFire.Library.ViewModels.Centro
         }
 
         /// <summary>
+        /// The items selected in the list shown (all, or the search results) become the selected
+        /// resources, and the commands that depend on them are told.
+        /// </summary>
+        public void OnSelectionChanged(RoutedEventArgs eventArgs)
+        {
+            var files = string.IsNullOrEmpty(SearchText) ? _fileList : _searchResultList;
+            SelectedFiles = files.Where(file => file.IsSelected).ToList();
+            Refresh();
+            eventArgs.Handled = true;
+        }
+
+        /// <summary>
+        /// Asks for the details of the selected resource: its version history.
+        /// </summary>
+        public void ResourceDetails()
+        {
+            _eventAggregator.PublishOnUIThread(new LibraryActionMessage(LibraryActionMessage.MessageType.ResourceDetails, null));
+        }
+
+        /// <summary>
+        /// Shows the version history of the selected resource; a version downloaded there reads the
+        /// part's resources again.
+        /// </summary>
+        public async Task ShowVersionHistoryAsync()
+        {
+            var resource = _selectedFiles.FirstOrDefault();
+            if (resource == null)
+                return;
+
+            var versionHistory = new VersionHistoryViewModel(_eventAggregator, resource);
+            _mainWindowManager.ShowDialog(versionHistory);
+            if (versionHistory.NeedsRefresh)
+                await GetPartResourcesAsync(resource.PartKey, new CancellationTokenSource(), _partKeyName == resource.PartKey);
+        }
+
+        /// <summary>
+        /// Uploads the files dropped on a Centro part as new resources of it, under the names the
+        /// drop dialog settles (it offers a free name for one the part already holds); the part's
+        /// resources are read again when it is the part shown.
+        /// </summary>
+        public async Task UploadAsync(CentroItemViewModel target, List<IFileDraggable> files)
+        {
+            var dropItems = files.Select(file => new DropItemViewModel(file.Path)).ToList();
+            var dropResources = new DropResourcesViewModel(_eventAggregator, target.Name, target.Key, dropItems, false);
+            if (dropItems.Count == 0 || _mainWindowManager.ShowDialog(dropResources) != true)
+                return;
+
+            var cancellationTokenSource = new CancellationTokenSource();
+            await RunOnResourcesAsync(dropItems.Where(item => item.IsChecked).ToList(), item => item.ResourceName, "UploadResourceFailed",
+                async item => (await CentroManager.PostPartResourceAsync(target.Key, item.ResourceName, item.FilePath,
+                    dropResources.Comment, false, cancellationTokenSource)).ErrorData, cancellationTokenSource);
+
+            if (_partKeyName == target.Key)
+                await GetPartResourcesAsync(target.Key, cancellationTokenSource);
+        }
+
+        /// <summary>
+        /// Downloads the selected resources (all listed ones when none is selected) into the local
+        /// folder they were dropped on; the drop dialog asks about the files already there.
+        /// </summary>
+        public async Task DownloadToFolderAsync(string folder)
+        {
+            var files = (_selectedFiles.Any() ? _selectedFiles : _fileList.ToList()).ToList();
+            var dropItems = files.Select(file => new DropItemViewModel(ZlpPathHelper.Combine(folder, file.Name), file.Name)).ToList();
+            if (files.Count == 0 || _mainWindowManager.ShowDialog(new DropResourcesViewModel(_eventAggregator, folder, _partKeyName, dropItems, true)) != true)
+                return;
+
+            if (!ZlpIOHelper.DirectoryExists(folder))
+                ZlpIOHelper.CreateDirectory(folder);
+            for (var i = 0; i < files.Count; i++)
+                files[i].LocalPath = dropItems[i].FilePath;
+
+            _downloadCancellationTokenSource = new CancellationTokenSource();
+            await OnDownloadResourcesAsync(_downloadCancellationTokenSource, files.Where((file, i) => dropItems[i].IsChecked).ToList(),
+                false, false, _partKeyName);
+        }
+
+        /// <summary>
+        /// Handles the mouse down event on the ListBoxItem.
+        /// </summary>
+        /// <remarks>
+        /// This handler is required when multi-selecting items, otherwise
+        /// the item will not be selected when using the mouse.
+        /// </remarks>
+        /// <param name="sender">The object that raised the event.</param>
+        /// <param name="eventArgs">The event occurrence.</param>
+        public async void HandleMouseDown(object sender, MouseEventArgs eventArgs)
+        {
+            // Cancelling at the unsaved-changes prompt marks the click handled, which keeps the
+            // current selection.
+            eventArgs.Handled = !await CheckUnsavedAsync();
+        }
+
+        /// <summary>
+        /// Handles a key event on the ListView.
+        /// </summary>
+        /// <remarks>
+        /// This handler is required to prompt for unsaved changes when a user attempts to
+        /// change the selected part.
+        /// </remarks>
+        /// <param name="sender">The object that raised the event.</param>
+        /// <param name="eventArgs">The event occurrence.</param>
+        public async void HandleMouseDown(object sender, KeyEventArgs eventArgs)
+        {
+            // Only the context-menu (Apps) key is intercepted here. Other keys pass through
+            // unchanged.
+            if (eventArgs.Key == Key.Apps)
+            {
+                eventArgs.Handled = !await CheckUnsavedAsync();
+            }
+        }
+
+        /// <summary>
+        /// Before the selection moves on: when a selected resource is open in the workspace with
+        /// unsaved changes, the user is asked whether to go on; false when the user declines.
+        /// </summary>
+        private async Task<bool> CheckUnsavedAsync()
+        {
+            var workspace = _getWorkspaceViewModel?.Invoke();
+            if (workspace == null)
+                return true;
+
+            foreach (var viewer in workspace.Items.OfType<ViewerViewModel>()
+                         .Where(viewer => _selectedFiles.Any(file => string.Equals(file.LocalPath, viewer.FilePath, StringComparison.OrdinalIgnoreCase))))
+            {
+                if (await viewer.HasUnsavedChanges())
+                {
+                    return _mainWindowManager.Show(string.Format(Application.Current.TryFindResource("ResourceHasUnsavedChanges").ToString(), viewer.FileName),
+                        Application.Current.TryFindResource("Warning").ToString(), MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK;
+                }
+            }
+
+            return true;
+        }
+
+        /// <summary>
         /// Reads the selected resources' check-out state again from the server, so the context
         /// menu offers what the server allows now.
         /// </summary>
@@ -204,10 +343,17 @@ namespace SpinFire.Library.ViewModels.Centro
 
         /// <summary>
         /// Runs the operation on each resource until cancelled; an operation gives back an error,
-        /// empty when it succeeded. Failures are reported together under the message key.
+        /// empty when it succeeded, and an exception the client throws counts as its error.
+        /// Failures are reported together under the message key.
         /// </summary>
-        private static async Task<bool> RunOnResourcesAsync(List<ResourceItemViewModel> files, string failedMessageKey,
+        private static Task<bool> RunOnResourcesAsync(List<ResourceItemViewModel> files, string failedMessageKey,
             Func<ResourceItemViewModel, Task<ErrorData>> operation, CancellationTokenSource cancellationTokenSource)
+        {
+            return RunOnResourcesAsync(files, file => file.Name, failedMessageKey, operation, cancellationTokenSource);
+        }
+
+        private static async Task<bool> RunOnResourcesAsync<T>(List<T> files, Func<T, string> nameOf, string failedMessageKey,
+            Func<T, Task<ErrorData>> operation, CancellationTokenSource cancellationTokenSource)
         {
             var failed = new List<string>();
             ErrorData error = default;
@@ -218,10 +364,22 @@ namespace SpinFire.Library.ViewModels.Centro
                 {
                     if (cancellationTokenSource.IsCancellationRequested)
                         break;
-                    var fileError = await operation(file);
+                    ErrorData fileError;
+                    try
+                    {
+                        fileError = await operation(file);
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        break;
+                    }
+                    catch (Exception exception)
+                    {
+                        fileError = exception;
+                    }
                     if (!fileError.IsEmpty)
                     {
-                        failed.Add(file.Name);
+                        failed.Add(nameOf(file));
                         error = fileError;
                     }
                 }
