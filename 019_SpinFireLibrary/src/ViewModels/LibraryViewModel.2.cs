@@ -230,9 +230,13 @@ namespace SpinFire.Library.ViewModels
                         _events.PublishOnUIThread(new ConvertFilesMessage(_selectedFiles.ToArray()));
                     break;
                 case LibraryActionMessage.MessageType.UploadResource:
+                    // Library files dragged there, or files dropped from Windows Explorer.
                     var upload = (Tuple<CentroItemViewModel, object>)message.Data;
-                    if (upload.Item2 is List<IFileDraggable> files)
-                        _ = ResourceListViewModel.UploadAsync(upload.Item1, files);
+                    var filePaths = upload.Item2 is List<IFileDraggable> files
+                        ? files.Select(file => file.Path).ToArray()
+                        : (upload.Item2 as IDataObject)?.GetData(DataFormats.FileDrop) as string[];
+                    if (filePaths != null)
+                        _ = ResourceListViewModel.UploadAsync(upload.Item1, filePaths);
                     break;
                 case LibraryActionMessage.MessageType.DownloadResource:
                     _ = DownloadResourcesAsync((string)message.Data);

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using SpinFire.Common.Messages;
-using SpinFire.Controls.DragDropFramework;
 using SpinFire.Controls.FileFolderPicker;
 using SpinFire.Core.Diagnostics;
 using SpinFire.Library.Models;
@@ -227,9 +226,9 @@ namespace SpinFire.Library.ViewModels.Centro
         /// drop dialog settles (it offers a free name for one the part already holds); the part's
         /// resources are read again when it is the part shown.
         /// </summary>
-        public async Task UploadAsync(CentroItemViewModel target, List<IFileDraggable> files)
+        public async Task UploadAsync(CentroItemViewModel target, IEnumerable<string> filePaths)
         {
-            var dropItems = files.Select(file => new DropItemViewModel(file.Path)).ToList();
+            var dropItems = filePaths.Select(filePath => new DropItemViewModel(filePath)).ToList();
             var dropResources = new DropResourcesViewModel(_eventAggregator, target.Name, target.Key, dropItems, false);
             if (dropItems.Count == 0 || _mainWindowManager.ShowDialog(dropResources) != true)
                 return;
