@@ -28,20 +28,23 @@ namespace SpinFire.Tests.Library
                 new ConnectionModel("Parts", null, "/data/parts", null, 0, new List<ConnectionFilterModel> { new ConnectionFilterModel("*.stp, part?.igs") }),
                 new ConnectionModel("Imports", null, "/data/imports", null, 1,
                     new List<ConnectionFilterModel> { new ConnectionFilterModel("STEP", @"\.(stp|step)$") }),
-                new ConnectionModel("Bracket project", "projects/42", "/data/Centro", "Work", 2, null, ConnectionType.Project)
+                new ConnectionModel("Bracket project", "projects/42", "/data/Centro", "Work", 2, null, ConnectionType.Project),
+                // CAD files only, with no importer chosen: nothing is listed, unlike a connection without filters.
+                new ConnectionModel("Nothing", null, "/data/none", null, 3, new List<ConnectionFilterModel>())
             };
 
             Assert.True(ConnectionModel.Save(connections, _fileName, out var saveError), saveError.Message);
             var loaded = ConnectionModel.Load(_fileName, out var loadError);
 
             Assert.True(loadError.IsEmpty, loadError.Message);
-            Assert.Equal(new[] { "Parts", "Imports", "Bracket project" }, loaded.Select(c => c.Name));
-            Assert.Equal(new[] { 0, 1, 2 }, loaded.Select(c => c.Id));
+            Assert.Equal(new[] { "Parts", "Imports", "Bracket project", "Nothing" }, loaded.Select(c => c.Name));
+            Assert.Equal(new[] { 0, 1, 2, 3 }, loaded.Select(c => c.Id));
             Assert.True(loaded[0].Filters.Single().Expression.IsMatch("part1.igs"));
             Assert.Equal("*.stp, part?.igs", loaded[0].Filters.Single().Extensions);
             Assert.Equal(("STEP", @"\.(stp|step)$"), (loaded[1].Filters.Single().Name, loaded[1].Filters.Single().Expression.ToString()));
             Assert.Equal((ConnectionType.Project, "projects/42", Path.Combine("/data/Centro", "Work")), (loaded[2].ConnectionModelType, loaded[2].Key, loaded[2].Path));
             Assert.Null(loaded[2].Filters);
+            Assert.Empty(loaded[3].Filters);
         }
 
         [Fact]
