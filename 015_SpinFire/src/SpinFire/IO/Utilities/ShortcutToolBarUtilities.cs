@@ -60,7 +60,8 @@ namespace SpinFire.IO.Utilities
         private static string GetFileName(ShortcutToolBarModel.ShortcutToolBarType type) => $"ShortcutToolBar{type}.xml";
 
         /// <summary>
-        /// The built-in toolbar of a type: the common measurements and notes, hidden on load.
+        /// The built-in toolbar of a type: the common measurements and notes, hidden on load. The
+        /// 2D bar's vertex note is VertexNote, the one the 2D tool bar activates.
         /// </summary>
         public static ShortcutToolBarModel GetDefaultShortcutToolBarViews(ShortcutToolBarModel.ShortcutToolBarType type)
         {
@@ -72,7 +73,7 @@ namespace SpinFire.IO.Utilities
                 RadialMeasurement.ArcRadius.ToString(),
                 RadialMeasurement.ArcDiameter.ToString(),
                 AngularMeasurement.ThreeVerticesAngle.ToString(),
-                Note.Vertex.ToString()
+                (type == ShortcutToolBarModel.ShortcutToolBarType.ShortcutToolBar2D ? Note.VertexNote : Note.Vertex).ToString()
             });
             return model;
         }
