@@ -3,6 +3,7 @@ using System.Threading;
 using System.Windows;
 using Caliburn.Micro;
 using SpinFire.Graphics.Models.Markups;
+using SpinFire.Graphics.Utilities;
 using SpinFire.Visualize.Utilities;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.Viewer.ViewModels.Markups;
@@ -35,7 +36,8 @@ namespace SpinFire.Viewer.ViewModels
             var graphics3DModel = _interactive3DCanvas.Graphics3DModel;
             var surfaces = SelectionGroup.SelectedItems.ToList();
 
-            var boundingBox = new Point[2];
+            // Starts from the empty box, so the first surface's bounds alone place the markup.
+            var boundingBox = BoundingBoxUtilities.InitializeAxisAlignedBoundingBox();
             surfaces[0].GetBounds(ref boundingBox, graphics3DModel.SelectedGraphics3DView);
 
             graphics3DModel.CreatePlaceholderMarkup(boundingBox[0].ToPoint3D(),

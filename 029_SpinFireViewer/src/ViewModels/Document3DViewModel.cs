@@ -96,6 +96,12 @@ namespace SpinFire.Viewer.ViewModels
 
 		private readonly Document3DBrowserViewModel _document3DBrowserViewModel;
 
+		/// <summary>
+		/// Makes the markups created and deleted on the document's graphics model undo steps; held
+		/// here because the event aggregator keeps its subscribers weakly.
+		/// </summary>
+		private readonly Managers.MarkupManager _markupManager;
+
 		#endregion
 
 
@@ -181,6 +187,8 @@ namespace SpinFire.Viewer.ViewModels
 			: base(pipeChannel, windowManager, commonEvents, filePath, interactive3DCanvas, new Script3DRuntimeManager(interactive3DCanvas), mainViewModel)
 		{
 			_interactive3DCanvas = interactive3DCanvas;
+
+			_markupManager = new Managers.MarkupManager(interactive3DCanvas.Graphics3DModel);
 
 			Interactive3DCanvas.MainViewModel = mainViewModel;
 

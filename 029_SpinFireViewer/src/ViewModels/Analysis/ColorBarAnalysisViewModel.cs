@@ -133,15 +133,23 @@ namespace SpinFire.Viewer.ViewModels.Analysis
             SelectionBoxViewModel.UpdateInvisibleStateForAssemblyItem(sender, assemblyItemModel);
         }
 
+        /// <summary>
+        /// The model reports its progress and marker changes to the open window, and closes it.
+        /// </summary>
         protected override void OnActivate()
         {
             base.OnActivate();
+            _colorBarAnalysisModel.ColorBarAnalysisViewModel = this;
             _interactive3DCanvas.Graphics3DModel.UpdateInvisibleStateForAssemblyItem += UpdateInvisibleStateForAssemblyItem;
         }
 
         protected override void OnDeactivate(bool close)
         {
             _interactive3DCanvas.Graphics3DModel.UpdateInvisibleStateForAssemblyItem -= UpdateInvisibleStateForAssemblyItem;
+            if (close)
+            {
+                _colorBarAnalysisModel.ColorBarAnalysisViewModel = null;
+            }
             base.OnDeactivate(close);
         }
 
