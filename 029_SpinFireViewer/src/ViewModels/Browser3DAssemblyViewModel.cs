@@ -360,6 +360,12 @@ namespace SpinFire.Viewer.ViewModels
                 case AssemblyTreeMessage.MessageType.ChangeTransparency:
                     _windowManager.ShowDialog(new TransparencyViewModel(Events, topItems.ToArray(), _document3DBrowserViewModel));
                     break;
+                case AssemblyTreeMessage.MessageType.Properties:
+                    _windowManager.ShowWindow(new PropertiesViewModel(selected.Select(a => a.AssemblyItemModel), _document3DBrowserViewModel.Document3DViewModel)
+                    {
+                        DisplayName = System.Windows.Application.Current.TryFindResource("ItemProperties")?.ToString()
+                    });
+                    break;
                 case AssemblyTreeMessage.MessageType.ReTessellate:
                     _windowManager.ShowDialog(new ReTessellateDialogViewModel(Events, _windowManager, _graphics3DModel, this));
                     break;
