@@ -70,6 +70,8 @@ namespace SpinFire.Viewer.ViewModels
 
         public UserViewGroupViewModel UserViewGroupViewModel => _userViewGroupViewModel;
 
+        public Browser3DViewsToolBarPanelViewModel Browser3DViewsToolBarPanelViewModel { get; }
+
         public FiltersViewModel FiltersViewModel
         {
             get => _filtersViewModel;
@@ -124,6 +126,8 @@ namespace SpinFire.Viewer.ViewModels
                 UserViewGroupViewModel,
                 CADViewGroupViewModel,
             };
+
+            Browser3DViewsToolBarPanelViewModel = new Browser3DViewsToolBarPanelViewModel(this);
 
             // Both handlers are removed again in Dispose.
             SelectionModel.SelectedItemChanging += SelectionModel_SelectedItemChanging;
