@@ -32,7 +32,8 @@ namespace SpinFire.Viewer.ViewModels;
 /// The fields the main view model's pieces share, the members the main program calls through the
 /// pipe (IMasterToSlaveCommunication) and the helpers the pieces call.
 /// </summary>
-public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHandle<DecreaseChangeCounterMessage>, IHandle<ResetChangeCounterMessage>
+public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHandle<DecreaseChangeCounterMessage>, IHandle<ResetChangeCounterMessage>,
+    IHandle<SpinFire.UI.Graphics.Messages.ContextMenuMessage>
 {
     /// <summary>Size of the square a frame rate is measured on while no view is shown.</summary>
     private const int DefaultFrameSize = 512;
@@ -277,6 +278,20 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
             VisualizationUtilities.Visualization2DOptions, VisualizationUtilities.Visualization3DOptions, true);
         cadFileViewModel.ActivateLastItem();
         NotifyOfChanges();
+    }
+
+    /// <summary>
+    /// Opens the context menu named by the message (ContextMenus.xaml) at the mouse, its items
+    /// acting on the message's data context.
+    /// </summary>
+    public void Handle(SpinFire.UI.Graphics.Messages.ContextMenuMessage message)
+    {
+        if (Application.Current?.TryFindResource(message.ResourceName) is System.Windows.Controls.ContextMenu contextMenu)
+        {
+            contextMenu.DataContext = message.DataContext;
+            contextMenu.Placement = System.Windows.Controls.Primitives.PlacementMode.MousePoint;
+            contextMenu.IsOpen = true;
+        }
     }
 
     #endregion
