@@ -47,6 +47,9 @@ namespace SpinFire.Controls.SplitButton
             border.AppendChild(panel);
             TemplateProperty.OverrideMetadata(typeof(SplitButton),
                 new FrameworkPropertyMetadata(new ControlTemplate(typeof(SplitButton)) { VisualTree = border }));
+            // The arrow's and the items' clicks end where they are: only the main part's click is this button's.
+            EventManager.RegisterClassHandler(typeof(SplitButton), ClickEvent,
+                new RoutedEventHandler((sender, e) => e.Handled |= e.OriginalSource != sender));
         }
 
         ToggleButton dropDownToggle;
