@@ -79,7 +79,11 @@ namespace SpinFire.Graphics
             public const DocumentType Markup = DocumentType.Document2D;
         }
 
-        public IEventAggregator Events { get; protected set; }
+        /// <summary>
+        /// The application's events: a 3D model gets them when it is made, a 2D model (made by its
+        /// reader) when its document is.
+        /// </summary>
+        public IEventAggregator Events { get; set; }
 
         /// <summary>The control that hosts the renderer's window and canvas.</summary>
         public SprocketsControl ViewControl { get; set; }

@@ -314,6 +314,7 @@ namespace SpinFire.Viewer.ViewModels {
                                                        mainViewModel);
                     }
                     else {
+                        graphicsModelByName.Value.Events ??= events;
                         return new Document2DViewModel(pipeChannel,
                                                        windowManager,
                                                        events,

@@ -19,6 +19,9 @@ namespace SpinFire.Viewer.ViewModels
         private readonly Interactive2DCanvas _interactive2DCanvas;
         private readonly Document2DBrowserViewModel _document2DBrowserViewModel;
 
+        /// <summary>Makes the drawing's markups undo steps; held here as the event aggregator holds its subscribers weakly.</summary>
+        private readonly Managers.MarkupManager _markupManager;
+
         public Interactive2DCanvas Interactive2DCanvas
         {
             get { return _interactive2DCanvas; }
@@ -85,6 +88,7 @@ namespace SpinFire.Viewer.ViewModels
             : base(pipeChannel, windowManager, commonEvents, filePath, interactive2DCanvas, new Script2DRuntimeManager(interactive2DCanvas), mainViewModel)
         {
             _interactive2DCanvas = interactive2DCanvas;
+            _markupManager = new Managers.MarkupManager(interactive2DCanvas.Graphics2DModel);
             interactive2DCanvas.MainViewModel = mainViewModel;
             ScriptManager.MainViewModel = mainViewModel;
 
