@@ -13,7 +13,6 @@ namespace Caliburn.Micro
     {
         void AddRange(IEnumerable<T> items);
 
-        void RemoveRange(IEnumerable<T> items);
     }
 
     public class BindableCollection<T> : ObservableCollection<T>, IObservableCollection<T>

@@ -13,16 +13,6 @@ namespace HPS
         private readonly Dictionary<string, string> dirs = new Dictionary<string, string>();
         public World(string in_license) : base(IntPtr.Zero, false) { License = in_license; }
         internal string License { get; }
-        public World SetMaterialLibraryDirectory(string in_directory) { dirs["Material"] = in_directory; return this; }
-        public World SetFontDirectory(string in_directory) { dirs["Font"] = in_directory; return this; }
-        public World SetFontDirectories(string[] in_directories) { dirs["Font"] = string.Join(";", in_directories); return this; }
-        public World SetDriverConfigFile(string in_filename) { dirs["DriverConfig"] = in_filename; return this; }
-        public World SetExchangeLibraryDirectory(string in_directory) { dirs["Exchange"] = in_directory; return this; }
-        public World SetPublishResourceDirectory(string in_directory) { dirs["Publish"] = in_directory; return this; }
-        public World SetParasolidSchemaDirectory(string in_directory) { dirs["ParasolidSchema"] = in_directory; return this; }
-        public World SetWorkingDirectory(string in_directory) { dirs["Working"] = in_directory; return this; }
-        public bool ShowMaterialLibraryDirectory(out string out_directory) => dirs.TryGetValue("Material", out out_directory);
-        public bool ShowFontDirectories(out string[] out_directories) { bool ok = dirs.TryGetValue("Font", out var d); out_directories = ok ? d.Split(';') : new string[0]; return ok; }
         public override void Dispose() { }
     }
 
@@ -43,7 +33,6 @@ namespace HPS
     {
         public UpdateNotifier() : base(IntPtr.Zero, false) { }
         public void Wait() { }
-        public Window.UpdateStatus Status() => Window.UpdateStatus.Completed;
         public override Type ObjectType() => HPS.Type.UpdateNotifier;
     }
 
@@ -55,10 +44,7 @@ namespace HPS
         /// <summary>A window's dispatcher: it shares the database's handlers and first hands input events to the window's canvas.</summary>
         internal EventDispatcher(WindowKey in_window) : base(IntPtr.Zero, false) { window = in_window; handlers = Database.GetEventDispatcher().handlers; }
         public void Subscribe(EventHandler in_handler, IntPtr in_type) { handlers.Add((in_handler, null)); }
-        public void Subscribe(EventHandler in_handler, System.Type in_type) { handlers.Add((in_handler, in_type)); }
         public void UnSubscribe(EventHandler in_handler, IntPtr in_type) { handlers.RemoveAll(h => h.handler == in_handler); }
-        public void UnSubscribe(EventHandler in_handler, System.Type in_type) { handlers.RemoveAll(h => h.handler == in_handler && h.type == in_type); }
-        public void UnSubscribe(EventHandler in_handler) { handlers.RemoveAll(h => h.handler == in_handler); }
         public void InjectEvent(Event in_event)
         {
             if (window != null && in_event is InputEvent input)
@@ -66,7 +52,6 @@ namespace HPS
             foreach (var h in handlers.ToList()) if (h.type == null || h.type.IsInstanceOfType(in_event)) h.handler.Handle(in_event);
         }
         public EventNotifier InjectEventWithNotifier(Event in_event) { InjectEvent(in_event); return new EventNotifier(); }
-        public void Shutdown() { handlers.Clear(); }
     }
 
     public partial class EventHandler : Object
@@ -77,7 +62,6 @@ namespace HPS
         public void Shutdown() { }
         /// <summary>Has the dispatcher hand this handler the events of the given type.</summary>
         public void Subscribe(EventDispatcher in_dispatcher, IntPtr in_type) => in_dispatcher.Subscribe(this, in_type);
-        public void UnSubscribe(EventDispatcher in_dispatcher, IntPtr in_type) => in_dispatcher.UnSubscribe(this, in_type);
     }
 
     public static partial class Database
@@ -113,16 +97,13 @@ namespace HPS
     {
         public WindowKey() { }
         public WindowKey(Key in_that) : base(in_that) { }
-        public UpdateNotifier Update() => new UpdateNotifier();
         public UpdateNotifier Update(Window.UpdateType in_type) => new UpdateNotifier();
         public UpdateNotifier UpdateWithNotifier() => new UpdateNotifier();
         public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type) => new UpdateNotifier();
-        public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type, double in_time_limit) => new UpdateNotifier();
         public SelectionControl GetSelectionControl() => new SelectionControl(this);
         public HighlightControl GetHighlightControl() => new HighlightControl(this);
         public WindowInfoControl GetWindowInfoControl() => new WindowInfoControl(this);
         public WindowOptionsControl GetWindowOptionsControl() => new WindowOptionsControl(this);
-        public UpdateOptionsControl GetUpdateOptionsControl() => new UpdateOptionsControl(this);
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Node, EventDispatcher> Dispatchers = new System.Runtime.CompilerServices.ConditionalWeakTable<Node, EventDispatcher>();
         public EventDispatcher GetEventDispatcher() => Dispatchers.GetValue(node, n => new EventDispatcher(this));
     }
@@ -136,23 +117,18 @@ namespace HPS
     public partial class OffScreenWindowKey : WindowKey
     {
         public OffScreenWindowKey() { }
-        public OffScreenWindowKey(Key in_that) : base(in_that) { }
     }
 
     public partial class ApplicationWindowOptionsKit : Kit
     {
         public ApplicationWindowOptionsKit SetDriver(Window.Driver in_driver) { Put("Driver", in_driver); return this; }
         public ApplicationWindowOptionsKit SetAntiAliasCapable(bool in_state, uint in_samples) { Put("AntiAlias", in_state); Put("Samples", in_samples); return this; }
-        public ApplicationWindowOptionsKit SetAntiAliasCapable(bool in_state) { Put("AntiAlias", in_state); return this; }
-        public ApplicationWindowOptionsKit SetFramebufferRetention(bool in_retain) { Put("FramebufferRetention", in_retain); return this; }
-        public bool ShowDriver(out Window.Driver out_driver) => Show("Driver", out out_driver);
     }
 
     public partial class OffScreenWindowOptionsKit : Kit
     {
         public OffScreenWindowOptionsKit SetDriver(Window.Driver in_driver) { Put("Driver", in_driver); return this; }
         public OffScreenWindowOptionsKit SetAntiAliasCapable(bool in_state, uint in_samples) { Put("AntiAlias", in_state); Put("Samples", in_samples); return this; }
-        public OffScreenWindowOptionsKit SetOpacity(float in_opacity) { Put("Opacity", in_opacity); return this; }
     }
 
 
@@ -251,8 +227,6 @@ namespace HPS
 
     public partial class Canvas : Sprocket
     {
-        public Canvas() { }
-        public Canvas(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         internal Canvas(SprocketItem i) { item = i; }
         public override Type ObjectType() => HPS.Type.Canvas;
         public WindowKey GetWindowKey() => Live.Window;
@@ -344,18 +318,15 @@ namespace HPS
         }
 
         public void SetFrameRate(float in_frame_rate) { Live.FrameRate = in_frame_rate; }
-        public float GetFrameRate() => Live.FrameRate;
         public void Update() { }
         public void Update(Window.UpdateType in_type) { }
         public UpdateNotifier UpdateWithNotifier() => new UpdateNotifier();
         public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type) => new UpdateNotifier();
-        public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type, double in_time_limit) => new UpdateNotifier();
     }
 
     public partial class Layout : Sprocket
     {
         public Layout() { }
-        public Layout(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         internal Layout(SprocketItem i) { item = i; }
         public override Type ObjectType() => HPS.Type.Layout;
         public SegmentKey GetSegmentKey() => Live.Segment;
@@ -373,7 +344,6 @@ namespace HPS
             Live.Layers.Add(in_view);
             Live.Segment.IncludeSegment(in_view.GetSegmentKey());
         }
-        public void DetachLayer(ulong in_layer) { Live.Layers.RemoveAt((int)in_layer); }
         public View GetFrontView() => Live.Layers.FirstOrDefault() as View ?? new View();
         public IncludeKey GetAttachedViewIncludeLink(ulong in_layer)
         {
@@ -402,7 +372,6 @@ namespace HPS
         internal View(SprocketItem i) { item = i; }
         public override Type ObjectType() => HPS.Type.View;
         public SegmentKey GetSegmentKey() => Live.Segment;
-        public SegmentKey GetModelOverrideSegmentKey() => Live.Segment.Subsegment("model override");
         public void AttachModel(Model in_model)
         {
             var it = Live;
@@ -439,18 +408,15 @@ namespace HPS
             seg.SetCamera(cam);
             return this;
         }
-        public View FitWorld(SegmentKey in_segment, SimpleCuboid in_bounding) => FitWorld(in_segment);
         public void Update() { }
         public void Update(Window.UpdateType in_type) { }
         public UpdateNotifier UpdateWithNotifier() => new UpdateNotifier();
         public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type) => new UpdateNotifier();
-        public UpdateNotifier UpdateWithNotifier(Window.UpdateType in_type, double in_time_limit) => new UpdateNotifier();
     }
 
     public partial class Model : Sprocket
     {
         public Model() { }
-        public Model(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         internal Model(SprocketItem i) { item = i; }
         public override Type ObjectType() => HPS.Type.Model;
         public SegmentKey GetSegmentKey() => Live.Segment;
@@ -462,9 +428,6 @@ namespace HPS
             out_up_vector = Live.Segment.Attr<Vector>("Orientation.Up");
             return Live.Segment.node.Attrs.ContainsKey("Orientation.Front");
         }
-        public PortfolioKey GetPortfolioKey() => Live.Portfolio;
-        public void Update() { }
-        public UpdateNotifier UpdateWithNotifier() => new UpdateNotifier();
     }
 
     public static partial class Factory
@@ -479,12 +442,9 @@ namespace HPS
         }
 
         public static Canvas CreateCanvas() => CreateCanvas(Database.CreateApplicationWindow(IntPtr.Zero), string.Empty);
-        public static Canvas CreateCanvas(string in_name) => CreateCanvas(Database.CreateApplicationWindow(IntPtr.Zero), in_name);
         public static Canvas CreateCanvas(WindowKey in_window_key) => CreateCanvas(in_window_key, string.Empty);
         public static Canvas CreateCanvas(WindowKey in_window_key, string in_name) => Make(in_name, i => new Canvas(i), in_window_key);
         public static Canvas CreateCanvas(IntPtr in_window_handle, string in_name, ApplicationWindowOptionsKit in_options) => CreateCanvas(Database.CreateApplicationWindow(in_window_handle, in_options), in_name);
-        public static Canvas CreateCanvas(IntPtr in_window_handle, string in_name) => CreateCanvas(in_window_handle, in_name, new ApplicationWindowOptionsKit());
-        public static Layout CreateLayout() => CreateLayout(string.Empty);
         public static Layout CreateLayout(string in_name) => Make(in_name, i => new Layout(i));
         public static View CreateView() => CreateView(string.Empty);
         public static View CreateView(string in_name) => Make(in_name, i => new View(i));
@@ -518,8 +478,6 @@ namespace HPS
             in_operator.OnViewAttached(view);
             return this;
         }
-        public bool Pop() => Pop(Operator.Priority.Default, out Operator _);
-        public bool Pop(out Operator out_operator) => Pop(Operator.Priority.Default, out out_operator);
         public bool Pop(Operator.Priority in_priority) => Pop(in_priority, out Operator _);
         public bool Pop(Operator.Priority in_priority, out Operator out_operator)
         {
@@ -541,19 +499,11 @@ namespace HPS
             op.AttachedView = null;
             if (v != null) op.OnViewDetached(v);
         }
-        public OperatorControl Set(Operator in_operator) => Set(in_operator, Operator.Priority.Default);
         public OperatorControl Set(Operator in_operator, Operator.Priority in_priority) { UnsetEverything(in_priority); return Push(in_operator, in_priority); }
-        public OperatorControl UnsetTop() => UnsetTop(Operator.Priority.Default);
         public OperatorControl UnsetTop(Operator.Priority in_priority) { Pop(in_priority); return this; }
-        public OperatorControl UnsetEverything() { foreach (var p in view.Live.Operators.Stacks.Keys.ToList()) UnsetEverything(p); return this; }
         public OperatorControl UnsetEverything(Operator.Priority in_priority) { while (Pop(in_priority)) { } return this; }
-        public ulong GetCount() => (ulong)view.Live.Operators.Stacks.Values.Sum(s => s.Count);
-        public ulong GetCount(Operator.Priority in_priority) => (ulong)S(in_priority).Count;
-        public bool ShowTop(out Operator out_operator) => ShowTop(Operator.Priority.Default, out out_operator);
         public bool ShowTop(Operator.Priority in_priority, out Operator out_operator) { out_operator = S(in_priority).FirstOrDefault(); return out_operator != null; }
-        public bool Show(out Operator[] out_operators) => Show(Operator.Priority.Default, out out_operators);
         public bool Show(Operator.Priority in_priority, out Operator[] out_operators) { out_operators = S(in_priority).ToArray(); return out_operators.Length > 0; }
-        public OperatorControl Push(Operator[] in_operators) => Push(in_operators, Operator.Priority.Default);
         public OperatorControl Push(Operator[] in_operators, Operator.Priority in_priority) { foreach (var o in in_operators.Reverse()) Push(o, in_priority); return this; }
     }
 
@@ -563,9 +513,7 @@ namespace HPS
         internal AxisTriadControl(View in_view) : base(IntPtr.Zero, false) { view = in_view; }
         private SegmentKey Seg => view.GetSegmentKey().Subsegment("axis triad");
         public AxisTriadControl SetVisibility(bool in_visibility) { Seg.SetAttr("Visible", in_visibility); return this; }
-        public bool GetVisibility() => Seg.Attr<bool>("Visible");
         public AxisTriadControl SetInteractivity(bool in_interactivity) { Seg.SetAttr("Interactive", in_interactivity); return this; }
-        public bool GetInteractivity() => Seg.Attr<bool>("Interactive");
         public AxisTriadControl SetLocation(AxisTriadControl.Location in_location) { Seg.SetAttr("Location", in_location); return this; }
         public SegmentKey GetSegmentKey() => Seg;
         public enum Location { TopRight, TopLeft, BottomRight, BottomLeft, Custom }
@@ -577,7 +525,6 @@ namespace HPS
         internal NavigationCubeControl(View in_view) : base(IntPtr.Zero, false) { view = in_view; }
         private SegmentKey Seg => view.GetSegmentKey().Subsegment("navigation cube");
         public NavigationCubeControl SetVisibility(bool in_visibility) { Seg.SetAttr("Visible", in_visibility); return this; }
-        public bool GetVisibility() => Seg.Attr<bool>("Visible");
         public NavigationCubeControl SetInteractivity(bool in_interactivity) { Seg.SetAttr("Interactive", in_interactivity); return this; }
         public bool GetInteractivity() => Seg.Attr<bool>("Interactive");
         public NavigationCubeControl SetLocation(NavigationCubeControl.Location in_location) { Seg.SetAttr("Location", in_location); return this; }

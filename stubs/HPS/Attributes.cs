@@ -75,18 +75,12 @@ namespace HPS
         public VisibilityKit SetLines(bool in_state) { Put("Lines", in_state); return this; }
         public bool ShowLines(out bool out_state) => Show("Lines", out out_state);
         public VisibilityKit UnsetLines() { Remove("Lines"); return this; }
-        public VisibilityKit SetEdges(bool in_state) { Put("Edges", in_state); return this; }
-        public bool ShowEdges(out bool out_state) => Show("Edges", out out_state);
-        public VisibilityKit UnsetEdges() { Remove("Edges"); return this; }
         public VisibilityKit SetMarkers(bool in_state) { Put("Markers", in_state); return this; }
         public bool ShowMarkers(out bool out_state) => Show("Markers", out out_state);
         public VisibilityKit UnsetMarkers() { Remove("Markers"); return this; }
         public VisibilityKit SetText(bool in_state) { Put("Text", in_state); return this; }
         public bool ShowText(out bool out_state) => Show("Text", out out_state);
         public VisibilityKit UnsetText() { Remove("Text"); return this; }
-        public VisibilityKit SetLights(bool in_state) { Put("Lights", in_state); return this; }
-        public bool ShowLights(out bool out_state) => Show("Lights", out out_state);
-        public VisibilityKit UnsetLights() { Remove("Lights"); return this; }
         public VisibilityKit SetVertices(bool in_state) { Put("Vertices", in_state); return this; }
         public bool ShowVertices(out bool out_state) => Show("Vertices", out out_state);
         public VisibilityKit UnsetVertices() { Remove("Vertices"); return this; }
@@ -141,7 +135,6 @@ namespace HPS
         public VisibilityKit SetMarkerLights(bool in_state) { Put("MarkerLights", in_state); return this; }
         public bool ShowMarkerLights(out bool out_state) => Show("MarkerLights", out out_state);
         public VisibilityKit UnsetMarkerLights() { Remove("MarkerLights"); return this; }
-        public VisibilityKit SetEverything(bool in_state) { foreach (var n in All) Put(n, in_state); return this; }
         internal static readonly string[] All = { "Faces", "Lines", "Edges", "Markers", "Text", "Lights", "Vertices", "CuttingSections", "ShadowCasting", "ShadowEmitting", "ShadowReceiving", "Windows", "PerimeterEdges", "InteriorSilhouetteEdges", "HardEdges", "AdjacentEdges", "NonCulledEdges", "MeshQuadEdges", "GenericEdges", "CutFaces", "CutEdges", "FaceLights", "EdgeLights", "MarkerLights" };
     }
 
@@ -155,70 +148,51 @@ namespace HPS
         public bool ShowLines(out bool out_state) => Get("Lines", out out_state);
         public VisibilityControl UnsetLines() => Unset("Lines");
         public VisibilityControl SetEdges(bool in_state) => Set("Edges", in_state);
-        public bool ShowEdges(out bool out_state) => Get("Edges", out out_state);
         public VisibilityControl UnsetEdges() => Unset("Edges");
         public VisibilityControl SetMarkers(bool in_state) => Set("Markers", in_state);
-        public bool ShowMarkers(out bool out_state) => Get("Markers", out out_state);
         public VisibilityControl UnsetMarkers() => Unset("Markers");
         public VisibilityControl SetText(bool in_state) => Set("Text", in_state);
         public bool ShowText(out bool out_state) => Get("Text", out out_state);
         public VisibilityControl UnsetText() => Unset("Text");
         public VisibilityControl SetLights(bool in_state) => Set("Lights", in_state);
-        public bool ShowLights(out bool out_state) => Get("Lights", out out_state);
-        public VisibilityControl UnsetLights() => Unset("Lights");
         public VisibilityControl SetVertices(bool in_state) => Set("Vertices", in_state);
         public bool ShowVertices(out bool out_state) => Get("Vertices", out out_state);
         public VisibilityControl UnsetVertices() => Unset("Vertices");
         public VisibilityControl SetCuttingSections(bool in_state) => Set("CuttingSections", in_state);
-        public bool ShowCuttingSections(out bool out_state) => Get("CuttingSections", out out_state);
         public VisibilityControl UnsetCuttingSections() => Unset("CuttingSections");
         public VisibilityControl SetShadowCasting(bool in_state) => Set("ShadowCasting", in_state);
-        public bool ShowShadowCasting(out bool out_state) => Get("ShadowCasting", out out_state);
         public VisibilityControl UnsetShadowCasting() => Unset("ShadowCasting");
         public VisibilityControl SetShadowEmitting(bool in_state) => Set("ShadowEmitting", in_state);
-        public bool ShowShadowEmitting(out bool out_state) => Get("ShadowEmitting", out out_state);
         public VisibilityControl UnsetShadowEmitting() => Unset("ShadowEmitting");
         public VisibilityControl SetShadowReceiving(bool in_state) => Set("ShadowReceiving", in_state);
-        public bool ShowShadowReceiving(out bool out_state) => Get("ShadowReceiving", out out_state);
         public VisibilityControl UnsetShadowReceiving() => Unset("ShadowReceiving");
         public VisibilityControl SetWindows(bool in_state) => Set("Windows", in_state);
         public bool ShowWindows(out bool out_state) => Get("Windows", out out_state);
         public VisibilityControl UnsetWindows() => Unset("Windows");
         public VisibilityControl SetPerimeterEdges(bool in_state) => Set("PerimeterEdges", in_state);
-        public bool ShowPerimeterEdges(out bool out_state) => Get("PerimeterEdges", out out_state);
         public VisibilityControl UnsetPerimeterEdges() => Unset("PerimeterEdges");
         public VisibilityControl SetInteriorSilhouetteEdges(bool in_state) => Set("InteriorSilhouetteEdges", in_state);
-        public bool ShowInteriorSilhouetteEdges(out bool out_state) => Get("InteriorSilhouetteEdges", out out_state);
         public VisibilityControl UnsetInteriorSilhouetteEdges() => Unset("InteriorSilhouetteEdges");
         public VisibilityControl SetHardEdges(bool in_state) => Set("HardEdges", in_state);
         public bool ShowHardEdges(out bool out_state) => Get("HardEdges", out out_state);
         public VisibilityControl UnsetHardEdges() => Unset("HardEdges");
         public VisibilityControl SetAdjacentEdges(bool in_state) => Set("AdjacentEdges", in_state);
-        public bool ShowAdjacentEdges(out bool out_state) => Get("AdjacentEdges", out out_state);
         public VisibilityControl UnsetAdjacentEdges() => Unset("AdjacentEdges");
         public VisibilityControl SetNonCulledEdges(bool in_state) => Set("NonCulledEdges", in_state);
-        public bool ShowNonCulledEdges(out bool out_state) => Get("NonCulledEdges", out out_state);
         public VisibilityControl UnsetNonCulledEdges() => Unset("NonCulledEdges");
         public VisibilityControl SetMeshQuadEdges(bool in_state) => Set("MeshQuadEdges", in_state);
-        public bool ShowMeshQuadEdges(out bool out_state) => Get("MeshQuadEdges", out out_state);
         public VisibilityControl UnsetMeshQuadEdges() => Unset("MeshQuadEdges");
         public VisibilityControl SetGenericEdges(bool in_state) => Set("GenericEdges", in_state);
-        public bool ShowGenericEdges(out bool out_state) => Get("GenericEdges", out out_state);
         public VisibilityControl UnsetGenericEdges() => Unset("GenericEdges");
         public VisibilityControl SetCutFaces(bool in_state) => Set("CutFaces", in_state);
-        public bool ShowCutFaces(out bool out_state) => Get("CutFaces", out out_state);
         public VisibilityControl UnsetCutFaces() => Unset("CutFaces");
         public VisibilityControl SetCutEdges(bool in_state) => Set("CutEdges", in_state);
-        public bool ShowCutEdges(out bool out_state) => Get("CutEdges", out out_state);
         public VisibilityControl UnsetCutEdges() => Unset("CutEdges");
         public VisibilityControl SetFaceLights(bool in_state) => Set("FaceLights", in_state);
-        public bool ShowFaceLights(out bool out_state) => Get("FaceLights", out out_state);
         public VisibilityControl UnsetFaceLights() => Unset("FaceLights");
         public VisibilityControl SetEdgeLights(bool in_state) => Set("EdgeLights", in_state);
-        public bool ShowEdgeLights(out bool out_state) => Get("EdgeLights", out out_state);
         public VisibilityControl UnsetEdgeLights() => Unset("EdgeLights");
         public VisibilityControl SetMarkerLights(bool in_state) => Set("MarkerLights", in_state);
-        public bool ShowMarkerLights(out bool out_state) => Get("MarkerLights", out out_state);
         public VisibilityControl UnsetMarkerLights() => Unset("MarkerLights");
         public VisibilityControl SetEverything(bool in_state) { foreach (var n in VisibilityKit.All) Set(n, in_state); return this; }
         public VisibilityControl SetGeometry(bool in_state) { foreach (var n in new[] { "Faces", "Lines", "Edges", "Markers", "Text", "Vertices" }) Set(n, in_state); return this; }
@@ -226,17 +200,7 @@ namespace HPS
 
     public partial class MaterialMappingKit : Kit
     {
-        public MaterialMappingKit SetFaceColor(RGBAColor in_rgba_color) { Put("FaceColor", in_rgba_color); return this; }
-        public MaterialMappingKit SetLineColor(RGBAColor in_rgba_color) { Put("LineColor", in_rgba_color); return this; }
-        public MaterialMappingKit SetEdgeColor(RGBAColor in_rgba_color) { Put("EdgeColor", in_rgba_color); return this; }
-        public MaterialMappingKit SetTextColor(RGBAColor in_rgba_color) { Put("TextColor", in_rgba_color); return this; }
-        public MaterialMappingKit SetMarkerColor(RGBAColor in_rgba_color) { Put("MarkerColor", in_rgba_color); return this; }
-        public MaterialMappingKit SetFaceTexture(string in_texture_name) { Put("FaceTexture", in_texture_name); return this; }
-        public MaterialMappingKit SetAmbientLightColor(RGBAColor in_rgba_color) { Put("AmbientLightColor", in_rgba_color); return this; }
-        public MaterialMappingKit SetLightColor(RGBAColor in_rgba_color) { Put("LightColor", in_rgba_color); return this; }
-        public bool ShowFaceColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("FaceColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowLineColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("LineColor", out out_type, out out_rgba_color, out out_value);
-        public bool ShowEdgeColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("EdgeColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowTextColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("TextColor", out out_type, out out_rgba_color, out out_value);
         /// <summary>The diffuse colour or texture set for faces (texture layers other than 0 are not kept).</summary>
         public bool ShowFaceChannel(Material.Channel in_channel, out Material.Type out_type, out RGBAColor out_color, out string out_texture_name, out MatrixKit out_texture_matrix)
@@ -271,9 +235,7 @@ namespace HPS
     {
         internal MaterialMappingControl(SegmentKey s) : base(s, "MaterialMapping") { }
         public MaterialMappingControl SetFaceColor(RGBAColor in_rgba_color) => Set("FaceColor", in_rgba_color);
-        public MaterialMappingControl SetFaceColor(RGBColor in_rgb_color) => Set("FaceColor", new RGBAColor(in_rgb_color));
         public MaterialMappingControl SetLineColor(RGBAColor in_rgba_color) => Set("LineColor", in_rgba_color);
-        public MaterialMappingControl SetLineColor(RGBColor in_rgb_color) => Set("LineColor", new RGBAColor(in_rgb_color));
         public MaterialMappingControl SetEdgeColor(RGBAColor in_rgba_color) => Set("EdgeColor", in_rgba_color);
         public MaterialMappingControl SetTextColor(RGBAColor in_rgba_color) => Set("TextColor", in_rgba_color);
         public MaterialMappingControl SetMarkerColor(RGBAColor in_rgba_color) => Set("MarkerColor", in_rgba_color);
@@ -283,7 +245,6 @@ namespace HPS
         public MaterialMappingControl SetWindowColor(RGBAColor in_rgba_color) => Set("WindowColor", in_rgba_color);
         public MaterialMappingControl SetWindowContrastColor(RGBAColor in_rgba_color) => Set("WindowContrastColor", in_rgba_color);
         public MaterialMappingControl SetFaceMaterial(MaterialKit in_material) => Set("FaceMaterial", in_material);
-        public MaterialMappingControl UnsetFaceColor() => Unset("FaceColor");
         public MaterialMappingControl UnsetFaceMaterial() { Unset("FaceColor"); Unset("FaceTexture"); return Unset("FaceAlpha"); }
         public MaterialMappingControl SetVertexColor(RGBAColor in_rgba_color) => Set("VertexColor", in_rgba_color);
         public MaterialMappingControl SetVertexAlpha(float in_alpha) => Set("VertexAlpha", in_alpha);
@@ -293,11 +254,8 @@ namespace HPS
         public MaterialMappingControl SetFrontFaceColor(RGBAColor in_rgba_color) => Set("FrontFaceColor", in_rgba_color);
         public MaterialMappingControl SetBackFaceColor(RGBAColor in_rgba_color) => Set("BackFaceColor", in_rgba_color);
         public MaterialMappingControl UnsetLineColor() => Unset("LineColor");
-        public bool ShowFaceColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("FaceColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowLineColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("LineColor", out out_type, out out_rgba_color, out out_value);
-        public bool ShowEdgeColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("EdgeColor", out out_type, out out_rgba_color, out out_value);
         public bool ShowTextColor(out Material.Type out_type, out RGBAColor out_rgba_color, out float out_value) => ShowColor("TextColor", out out_type, out out_rgba_color, out out_value);
-        public bool ShowFaceTexture(out string out_texture_name) => Get("FaceTexture", out out_texture_name);
         public bool ShowFaceChannel(Material.Channel in_channel, out Material.Type out_type, out RGBAColor out_color, out string out_texture_name, out MatrixKit out_texture_matrix)
             => Show(out MaterialMappingKit k) & k.ShowFaceChannel(in_channel, out out_type, out out_color, out out_texture_name, out out_texture_matrix);
         public bool ShowFaceChannel(Material.Channel in_channel, ulong in_layer, out Material.Type out_type, out RGBAColor out_color, out string out_texture_name, out float out_value)
@@ -319,7 +277,6 @@ namespace HPS
         public MatrixKit() { }
         public MatrixKit(float[] in_matrix_source) { SetElements(in_matrix_source); }
         public MatrixKit(MatrixKit in_that) { CopyFrom(in_that); }
-        public MatrixKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
 
         private static float[] Identity() => new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 };
         internal override void CopyFrom(Object other) { if (other is MatrixKit k && !ReferenceEquals(k, this)) { base.CopyFrom(other); m = (float[])k.m.Clone(); } }
@@ -329,27 +286,22 @@ namespace HPS
         public override void Reset() { m = Identity(); }
         public MatrixKit SetElements(float[] in_values) { if (in_values == null || in_values.Length != 16) throw new ArgumentException("HPS: a matrix has 16 elements."); m = (float[])in_values.Clone(); return this; }
         public MatrixKit SetElement(ulong in_index, float in_value) { m[in_index] = in_value; return this; }
-        public MatrixKit SetElement(ulong in_row, ulong in_column, float in_value) { m[in_row * 4 + in_column] = in_value; return this; }
         public bool ShowElements(out float[] out_matrix) { out_matrix = (float[])m.Clone(); return true; }
         public bool ShowElement(ulong in_index, out float out_value) { out_value = m[in_index]; return true; }
-        public bool ShowElement(ulong in_row, ulong in_column, out float out_value) { out_value = m[in_row * 4 + in_column]; return true; }
         public float Determinant() => Det4(m);
         public MatrixKit Multiply(MatrixKit in_right) => new MatrixKit(Mul(m, in_right.m));
         public MatrixKit Multiply(float in_scalar) => new MatrixKit(m.Select(v => v * in_scalar).ToArray());
         public MatrixKit MultiplyAndAssign(MatrixKit in_right) { m = Mul(m, in_right.m); return this; }
         public MatrixKit MultiplyAndAssign(float in_scalar) { m = m.Select(v => v * in_scalar).ToArray(); return this; }
         public static MatrixKit operator *(MatrixKit a, MatrixKit b) => a.Multiply(b);
-        public static MatrixKit operator *(MatrixKit a, float s) => a.Multiply(s);
         public static Point operator *(MatrixKit a, Point p) => a.Transform(p);
         public static Vector operator *(MatrixKit a, Vector v) => a.Transform(v);
         public static bool operator ==(MatrixKit a, MatrixKit b) => a is null ? b is null : b is object && a.m.SequenceEqual(b.m);
         public static bool operator !=(MatrixKit a, MatrixKit b) => !(a == b);
         public override bool Equals(object o) => o is MatrixKit k && k == this;
-        public bool Equals(MatrixKit k) => k == this;
         public override int GetHashCode() => m.Aggregate(17, (h, v) => h * 31 + v.GetHashCode());
 
         public MatrixKit Translate(float x, float y, float z) => MultiplyAndAssign(new MatrixKit(new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, x, y, z, 1 }));
-        public MatrixKit Translate(Vector v) => Translate(v.x, v.y, v.z);
         public MatrixKit Scale(float x, float y, float z) => MultiplyAndAssign(new MatrixKit(new float[] { x, 0, 0, 0, 0, y, 0, 0, 0, 0, z, 0, 0, 0, 0, 1 }));
         /// <summary>Rotation by degrees about x, then y, then z.</summary>
         public MatrixKit Rotate(float x, float y, float z)
@@ -411,7 +363,6 @@ namespace HPS
             out_matrix = new MatrixKit(inv.Select(v => v * d).ToArray());
             return ok;
         }
-        public MatrixKit Normalize() { float w = m[15]; if (w != 0 && w != 1) m = m.Select(v => v / w).ToArray(); return this; }
 
         internal static float[] Mul(float[] a, float[] b)
         {
@@ -465,24 +416,17 @@ namespace HPS
         internal ModellingMatrixControl(SegmentKey s) : base(s, "ModellingMatrix") { }
         internal MatrixKit M => (MatrixKit)KitOf(() => new MatrixKit());
         public ModellingMatrixControl SetElements(float[] in_values) { M.SetElements(in_values); return this; }
-        public ModellingMatrixControl SetElement(ulong in_index, float in_value) { M.SetElement(in_index, in_value); return this; }
         public bool ShowElements(out float[] out_matrix) { bool ok = seg.Attr<MatrixKit>(attr) != null; M.ShowElements(out out_matrix); return ok; }
         public bool ShowElement(ulong in_index, out float out_value) { out_value = 0; var k = seg.Attr<MatrixKit>(attr); return k != null && k.ShowElement(in_index, out out_value); }
         public ModellingMatrixControl Translate(float x, float y, float z) { M.Translate(x, y, z); return this; }
         public ModellingMatrixControl Scale(float x, float y, float z) { M.Scale(x, y, z); return this; }
         public ModellingMatrixControl Rotate(float x, float y, float z) { M.Rotate(x, y, z); return this; }
-        public ModellingMatrixControl RotateOffAxis(Vector in_vector, float in_theta) { M.RotateOffAxis(in_vector, in_theta); return this; }
         public ModellingMatrixControl Concatenate(MatrixKit in_kit) { M.MultiplyAndAssign(in_kit); return this; }
-        public ModellingMatrixControl UnsetEverything() { seg.UnsetAttr(attr); return this; }
-        public ModellingMatrixControl Set(MatrixKit in_kit) { seg.SetAttr(attr, in_kit); return this; }
-        public bool Show(out MatrixKit out_kit) => seg.ShowAttr(attr, out out_kit);
     }
 
     public partial class DrawingAttributeKit : Kit
     {
-        public DrawingAttributeKit SetDepthRange(float in_near, float in_far) { Put("DepthNear", in_near); Put("DepthFar", in_far); return this; }
         public bool ShowDepthRange(out float out_near, out float out_far) { Show("DepthNear", out out_near); return Show("DepthFar", out out_far); }
-        public DrawingAttributeKit SetOverlay(Drawing.Overlay in_overlay) { Put("Overlay", in_overlay); return this; }
         public bool ShowOverlay(out Drawing.Overlay out_overlay) => Show("Overlay", out out_overlay);
     }
 
@@ -496,14 +440,9 @@ namespace HPS
         public DrawingAttributeControl SetClipRegion(Point[] in_points, Drawing.ClipSpace in_space, Drawing.ClipOperation in_operation) => SetClipRegion(new[] { in_points }, in_space, in_operation);
         public bool ShowClipRegion(out Point[][] out_loops, out Drawing.ClipSpace out_space, out Drawing.ClipOperation out_operation)
         { Get("ClipSpace", out out_space); Get("ClipOperation", out out_operation); return Get("ClipRegion", out out_loops); }
-        public DrawingAttributeControl UnsetClipRegion() => Unset("ClipRegion");
         public DrawingAttributeControl SetOverlay(Drawing.Overlay in_overlay) => Set("Overlay", in_overlay);
-        public bool ShowOverlay(out Drawing.Overlay out_overlay) => Get("Overlay", out out_overlay);
         public DrawingAttributeControl SetPolygonHandedness(Drawing.Handedness in_handedness) => Set("PolygonHandedness", in_handedness);
-        public DrawingAttributeControl SetWorldHandedness(Drawing.Handedness in_handedness) => Set("WorldHandedness", in_handedness);
-        public DrawingAttributeControl SetDeferral(int in_defer_batch) => Set("Deferral", in_defer_batch);
         public DrawingAttributeControl SetFaceDisplacement(bool in_state) => Set("FaceDisplacement", in_state);
-        public DrawingAttributeControl SetFaceDisplacement(bool in_state, int in_buckets) { Set("FaceDisplacementBuckets", in_buckets); return Set("FaceDisplacement", in_state); }
         public DrawingAttributeControl SetGeneralDisplacement(bool in_state, int in_buckets) { Set("GeneralDisplacementBuckets", in_buckets); return Set("GeneralDisplacement", in_state); }
         public bool ShowWorldHandedness(out Drawing.Handedness out_handedness) => Get("WorldHandedness", out out_handedness);
         public DrawingAttributeControl UnsetDepthRange() { Unset("DepthNear"); return Unset("DepthFar"); }
@@ -514,8 +453,6 @@ namespace HPS
         public LinePatternOptionsKit SetStartCap(LinePattern.Cap in_type) { Put("StartCap", in_type); return this; }
         public LinePatternOptionsKit SetEndCap(LinePattern.Cap in_type) { Put("EndCap", in_type); return this; }
         public LinePatternOptionsKit SetJoin(LinePattern.Join in_type) { Put("Join", in_type); return this; }
-        public LinePatternOptionsKit SetInnerCap(LinePattern.Cap in_type) { Put("InnerCap", in_type); return this; }
-        public LinePatternOptionsKit SetParallel(string in_name) { Put("Parallel", in_name); return this; }
         public bool ShowStartCap(out LinePattern.Modifier out_modifier, out string out_glyph, out LinePattern.Cap out_type) => ShowCap("StartCap", out out_modifier, out out_glyph, out out_type);
         public bool ShowEndCap(out LinePattern.Modifier out_modifier, out string out_glyph, out LinePattern.Cap out_type) => ShowCap("EndCap", out out_modifier, out out_glyph, out out_type);
         public bool ShowJoin(out LinePattern.Modifier out_modifier, out string out_glyph, out LinePattern.Join out_type)
@@ -528,13 +465,7 @@ namespace HPS
     {
         public LineAttributeKit() { }
         public LineAttributeKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
-        public static LineAttributeKit GetDefault() => new LineAttributeKit();
-        public LineAttributeKit SetWeight(float in_weight) { Put("Weight", in_weight); Put("WeightUnits", Line.SizeUnits.ScaleFactor); return this; }
-        public LineAttributeKit SetWeight(float in_weight, Line.SizeUnits in_units) { Put("Weight", in_weight); Put("WeightUnits", in_units); return this; }
-        public LineAttributeKit SetPattern(string in_pattern) { Put("Pattern", in_pattern); return this; }
-        public LineAttributeKit SetPattern(string in_pattern, LinePatternOptionsKit in_options) { Put("Pattern", in_pattern); Put("PatternOptions", in_options.Copy()); return this; }
         public bool ShowWeight(out float out_weight, out Line.SizeUnits out_units) { Show("WeightUnits", out out_units); return Show("Weight", out out_weight); }
-        public bool ShowPattern(out string out_pattern) => Show("Pattern", out out_pattern);
     }
 
     public partial class LineAttributeControl : Control<LineAttributeControl, LineAttributeKit>
@@ -545,7 +476,6 @@ namespace HPS
         public LineAttributeControl SetPattern(string in_pattern) => Set("Pattern", in_pattern);
         public LineAttributeControl SetPattern(string in_pattern, LinePatternOptionsKit in_options) { Set("Pattern", in_pattern); return Set("PatternOptions", in_options.Copy()); }
         public bool ShowWeight(out float out_weight, out Line.SizeUnits out_units) { Get("WeightUnits", out out_units); return Get("Weight", out out_weight); }
-        public bool ShowPattern(out string out_pattern) => Get("Pattern", out out_pattern);
         public bool ShowPattern(out string out_pattern, out LinePatternOptionsKit out_options) { Get("PatternOptions", out out_options); out_options = out_options ?? new LinePatternOptionsKit(); return Get("Pattern", out out_pattern); }
         public LineAttributeControl UnsetPattern() => Unset("Pattern");
         public LineAttributeControl UnsetWeight() => Unset("Weight");
@@ -555,14 +485,9 @@ namespace HPS
     {
         public TextAttributeKit() { }
         public TextAttributeKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
-        public static TextAttributeKit GetDefault() => new TextAttributeKit();
         public TextAttributeKit SetFont(string in_name) { Put("Font", in_name); return this; }
         public TextAttributeKit SetSize(float in_size, Text.SizeUnits in_units) { Put("Size", in_size); Put("SizeUnits", in_units); return this; }
-        public TextAttributeKit SetAlignment(Text.Alignment in_alignment) { Put("Alignment", in_alignment); return this; }
         public TextAttributeKit SetBold(bool in_state) { Put("Bold", in_state); return this; }
-        public TextAttributeKit SetItalic(bool in_state) { Put("Italic", in_state); return this; }
-        public TextAttributeKit SetTransform(Text.Transform in_transform) { Put("Transform", in_transform); return this; }
-        public TextAttributeKit SetBackground(bool in_state, string in_name) { Put("Background", in_state); Put("BackgroundName", in_name); return this; }
         public bool ShowFont(out string out_name) => Show("Font", out out_name);
         public bool ShowSize(out float out_size, out Text.SizeUnits out_units) { Show("SizeUnits", out out_units); return Show("Size", out out_size); }
         public bool ShowTransform(out Text.Transform out_transform) => Show("Transform", out out_transform);
@@ -579,17 +504,12 @@ namespace HPS
         public TextAttributeControl SetTransform(Text.Transform in_transform) => Set("Transform", in_transform);
         public TextAttributeControl SetUnderline(bool in_state) => Set("Underline", in_state);
         public TextAttributeControl SetStrikethrough(bool in_state) => Set("Strikethrough", in_state);
-        public TextAttributeControl SetBackground(bool in_state, string in_name) { Set("Background", in_state); return Set("BackgroundName", in_name); }
-        public bool ShowFont(out string out_name) => Get("Font", out out_name);
-        public bool ShowSize(out float out_size, out Text.SizeUnits out_units) { Get("SizeUnits", out out_units); return Get("Size", out out_size); }
-        public bool ShowTransform(out Text.Transform out_transform) => Get("Transform", out out_transform);
     }
 
     public partial class BoundingKit : Kit
     {
         public BoundingKit SetVolume(SimpleCuboid in_cuboid) { Put("Volume", in_cuboid); return this; }
         public BoundingKit SetVolume(SimpleSphere in_sphere) { Put("Sphere", in_sphere); return this; }
-        public BoundingKit SetExclusion(bool in_exclude) { Put("Exclusion", in_exclude); return this; }
         public bool ShowVolume(out SimpleSphere out_sphere, out SimpleCuboid out_cuboid) { Show("Sphere", out out_sphere); return Show("Volume", out out_cuboid); }
         public bool ShowExclusion(out bool out_exclusion) => Show("Exclusion", out out_exclusion);
     }
@@ -599,7 +519,6 @@ namespace HPS
         internal BoundingControl(SegmentKey s) : base(s, "Bounding") { }
         public BoundingControl SetExclusion(bool in_exclusion) => Set("Exclusion", in_exclusion);
         public BoundingControl SetVolume(SimpleCuboid in_cuboid) => Set("Volume", in_cuboid);
-        public bool ShowExclusion(out bool out_exclusion) => Get("Exclusion", out out_exclusion);
 
         /// <summary>The box around everything under the segment (explicit volume if one was set), in segment space.</summary>
         public bool ShowVolume(out SimpleSphere out_sphere, out SimpleCuboid out_cuboid)

@@ -180,11 +180,8 @@ namespace HPS
         public override Type ObjectType() => HPS.Type.Operator;
 
         public virtual bool IsMouseTriggered(MouseState in_state) => in_state != null && in_state.HasAll(mouseTrigger, modifierTrigger);
-        public virtual bool IsTouchTriggered(TouchState in_state) => true;
 
-        public MouseButtons GetMouseTrigger() => mouseTrigger;
         public void SetMouseTrigger(MouseButtons in_buttons) { mouseTrigger = in_buttons; }
-        public ModifierKeys GetModifierTrigger() => modifierTrigger;
         public void SetModifierTrigger(ModifierKeys in_modifiers) { modifierTrigger = in_modifiers; }
         public void DetachView() { AttachedView?.GetOperatorControl().Pop(this); AttachedView = null; }
         public View GetAttachedView() => AttachedView;

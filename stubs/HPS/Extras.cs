@@ -62,15 +62,12 @@ namespace HPS
 
     public partial class MarkerAttributeKit : Kit
     {
-        public MarkerAttributeKit SetSymbol(string in_glyph_name) { Put("Symbol", in_glyph_name); return this; }
-        public MarkerAttributeKit SetSize(float in_size, Marker.SizeUnits in_units) { Put("Size", in_size); Put("SizeUnits", in_units); return this; }
         public bool ShowSymbol(out string out_glyph_name) => Show("Symbol", out out_glyph_name);
         public bool ShowSize(out float out_size, out Marker.SizeUnits out_units) { Show("SizeUnits", out out_units); return Show("Size", out out_size); }
     }
 
     public partial class EdgeAttributeKit : Kit
     {
-        public EdgeAttributeKit SetWeight(float in_weight, Edge.SizeUnits in_units) { Put("Weight", in_weight); Put("WeightUnits", in_units); return this; }
         public bool ShowWeight(out float out_weight, out Edge.SizeUnits out_units) { Show("WeightUnits", out out_units); return Show("Weight", out out_weight); }
     }
 
@@ -79,11 +76,7 @@ namespace HPS
     {
         internal readonly List<Component> path = new List<Component>();
         public ComponentPath() : base(IntPtr.Zero, false) { }
-        public ComponentPath(Component[] in_components) : this() { path.AddRange(in_components); }
         public ComponentPath Append(Component in_component) { path.Add(in_component); return this; }
-        public Component Front() => path.FirstOrDefault() ?? new Component();
-        public Component Back() => path.LastOrDefault() ?? new Component();
-        public Component[] GetComponents() => path.ToArray();
         public override bool Empty() => path.Count == 0;
     }
 
@@ -98,17 +91,13 @@ namespace HPS
     /// <summary>Camera operators that callers derive from: they keep their triggers; input is theirs to handle.</summary>
     public partial class OrbitOperator : Operator
     {
-        public OrbitOperator() { }
         public OrbitOperator(MouseButtons in_mouse_trigger) : base(in_mouse_trigger) { }
-        public OrbitOperator(MouseButtons in_mouse_trigger, ModifierKeys in_modifier_trigger) : base(in_mouse_trigger, in_modifier_trigger) { }
         public override string GetName() => "HPS_OrbitOperator";
     }
 
     public partial class PanOrbitZoomOperator : Operator
     {
         public PanOrbitZoomOperator() { }
-        public PanOrbitZoomOperator(MouseButtons in_mouse_trigger) : base(in_mouse_trigger) { }
-        public PanOrbitZoomOperator(MouseButtons in_mouse_trigger, ModifierKeys in_modifier_trigger) : base(in_mouse_trigger, in_modifier_trigger) { }
         public override string GetName() => "HPS_PanOrbitZoomOperator";
     }
 }

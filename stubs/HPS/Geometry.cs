@@ -37,16 +37,11 @@ namespace HPS
         public bool ShowPoints(out Point[] out_points) => ShowArray("Points", out out_points);
         public ShellKit SetFacelist(int[] in_facelist) { Put("Facelist", (int[])in_facelist.Clone()); return this; }
         public bool ShowFacelist(out int[] out_facelist) => ShowArray("Facelist", out out_facelist);
-        public ShellKit UnsetFacelist() { Remove("Facelist"); return this; }
         public ShellKit SetVertexParametersByList(ulong[] in_vertices, float[] in_params, ulong in_param_width)
         { Put("VertexParameterVertices", (ulong[])in_vertices.Clone()); Put("VertexParameters", (float[])in_params.Clone()); Put("VertexParameterWidth", in_param_width); return this; }
         public ShellKit SetVertexParametersByRange(ulong in_start, float[] in_params, ulong in_param_width)
         { Put("VertexParameters", (float[])in_params.Clone()); Put("VertexParameterWidth", in_param_width); return this; }
         public ShellKit SetVertexRGBColorsByRange(ulong in_start, RGBColor[] in_colors) { Put("VertexColors", (RGBColor[])in_colors.Clone()); return this; }
-        public ShellKit SetFaceRGBColorsByRange(ulong in_start, RGBColor[] in_colors) { Put("FaceColors", (RGBColor[])in_colors.Clone()); return this; }
-        public ShellKit SetVertexNormalsByRange(ulong in_start, Vector[] in_normals) { Put("VertexNormals", (Vector[])in_normals.Clone()); return this; }
-        public ShellKit SetPriority(int in_priority) { Put("Priority", in_priority); return this; }
-        public ShellKit SetUserData(IntPtr in_index, byte[] in_data) { Put("UserData" + in_index, (byte[])in_data.Clone()); return this; }
         public ulong GetPointCount() => (ulong)(Get<Point[]>("Points")?.Length ?? 0);
         public ShellKit EditPointsByReplacement(ulong in_offset, Point[] in_points) { Put("Points", Tessellation.Replace(Get<Point[]>("Points"), in_offset, in_points)); return this; }
         public ulong GetFaceCount() => (ulong)Tessellation.Faces(Get<int[]>("Facelist")).Count;
@@ -55,7 +50,6 @@ namespace HPS
 
     public partial class MeshKit : Kit
     {
-        public MeshKit SetPoints(ulong in_rows, ulong in_columns, Point[] in_points) { Put("Rows", in_rows); Put("Columns", in_columns); Put("Points", (Point[])in_points.Clone()); return this; }
         public bool ShowPoints(out Point[] out_points) { var ok = Show("Points", out out_points); out_points = out_points ?? new Point[0]; return ok; }
     }
 
@@ -64,7 +58,6 @@ namespace HPS
     {
         public TSelf SetPoints(Point[] in_points) { Put("Points", (Point[])in_points.Clone()); return (TSelf)this; }
         public bool ShowPoints(out Point[] out_points) { var ok = Show("Points", out out_points); out_points = (Point[])out_points?.Clone() ?? new Point[0]; return ok; }
-        public TSelf SetPriority(int in_priority) { Put("Priority", in_priority); return (TSelf)this; }
         public ulong GetPointCount() => (ulong)(Get<Point[]>("Points")?.Length ?? 0);
         public TSelf EditPointsByReplacement(ulong in_offset, Point[] in_points) { Put("Points", Tessellation.Replace(Get<Point[]>("Points"), in_offset, in_points)); return (TSelf)this; }
         public TSelf EditPointsByInsertion(ulong in_offset, Point[] in_points) { var l = (Get<Point[]>("Points") ?? new Point[0]).ToList(); l.InsertRange(Math.Min((int)in_offset, l.Count), in_points); Put("Points", l.ToArray()); return (TSelf)this; }
@@ -154,16 +147,10 @@ namespace HPS
 
     public partial class NURBSSurfaceKit : Kit
     {
-        public NURBSSurfaceKit SetPoints(Point[] in_points) { Put("Points", (Point[])in_points.Clone()); return this; }
-        public bool ShowPoints(out Point[] out_points) { var ok = Show("Points", out out_points); out_points = out_points ?? new Point[0]; return ok; }
     }
 
     public partial class SphereKit : Kit
     {
-        public SphereKit SetCenter(Point in_center) { Put("Center", in_center); return this; }
-        public SphereKit SetRadius(float in_radius) { Put("Radius", in_radius); return this; }
-        public bool ShowCenter(out Point out_center) => Show("Center", out out_center);
-        public bool ShowRadius(out float out_radius) => Show("Radius", out out_radius);
     }
 
     public partial class CylinderKit : Kit
@@ -172,8 +159,6 @@ namespace HPS
         public CylinderKit SetRadii(float[] in_radii) { Put("Radii", (float[])in_radii.Clone()); return this; }
         public CylinderKit SetCaps(Cylinder.Capping in_caps) { Put("Caps", in_caps); return this; }
         public bool ShowPoints(out Point[] out_points) { var ok = Show("Points", out out_points); out_points = out_points ?? new Point[0]; return ok; }
-        public bool ShowRadii(out float[] out_radii) { var ok = Show("Radii", out out_radii); out_radii = out_radii ?? new float[0]; return ok; }
-        public bool ShowCaps(out Cylinder.Capping out_caps) => Show("Caps", out out_caps);
     }
 
     public static partial class Grid { public enum Type { Quadrilateral, Radial } }
@@ -193,8 +178,6 @@ namespace HPS
     {
         public CuttingSectionKit SetPlanes(Plane[] in_planes) { Put("Planes", (Plane[])in_planes.Clone()); return this; }
         public bool ShowPlanes(out Plane[] out_planes) { var ok = Show("Planes", out out_planes); out_planes = out_planes ?? new Plane[0]; return ok; }
-        public CuttingSectionKit SetVisualization(CuttingSection.Mode in_mode, RGBAColor in_color, float in_scale) { Put("Mode", in_mode); Put("Color", in_color); Put("Scale", in_scale); return this; }
-        public ulong GetPlaneCount() => (ulong)(Get<Plane[]>("Planes")?.Length ?? 0);
     }
 
     public static partial class CuttingSection
@@ -212,19 +195,11 @@ namespace HPS
     public partial class DistantLightKit : Kit
     {
         public DistantLightKit SetDirection(Vector in_vector) { Put("Direction", in_vector); return this; }
-        public DistantLightKit SetColor(RGBAColor in_rgba_color) { Put("Color", in_rgba_color); return this; }
         public DistantLightKit SetCameraRelative(bool in_state) { Put("CameraRelative", in_state); return this; }
-        public bool ShowDirection(out Vector out_vector) => Show("Direction", out out_vector);
-        public bool ShowColor(out RGBAColor out_rgba_color) => Show("Color", out out_rgba_color);
-        public bool ShowCameraRelative(out bool out_state) => Show("CameraRelative", out out_state);
     }
 
     public partial class SpotlightKit : Kit
     {
-        public SpotlightKit SetPosition(Point in_position) { Put("Position", in_position); return this; }
-        public SpotlightKit SetTarget(Point in_target) { Put("Target", in_target); return this; }
-        public SpotlightKit SetColor(RGBAColor in_rgba_color) { Put("Color", in_rgba_color); return this; }
-        public SpotlightKit SetCameraRelative(bool in_state) { Put("CameraRelative", in_state); return this; }
     }
 
     public partial class TextKit : Kit
@@ -233,9 +208,7 @@ namespace HPS
         public TextKit SetPosition(Point in_position) { Put("Position", in_position); return this; }
         public TextKit SetFont(string in_name) { Put("Font", in_name); return this; }
         public TextKit SetColor(RGBAColor in_rgba_color) { Put("Color", in_rgba_color); return this; }
-        public TextKit SetColor(RGBColor in_rgb_color) { Put("Color", new RGBAColor(in_rgb_color)); return this; }
         public TextKit SetAlignment(Text.Alignment in_alignment) { Put("Alignment", in_alignment); return this; }
-        public TextKit SetAlignment(Text.Alignment in_alignment, Text.ReferenceFrame in_reference_frame, Text.Justification in_justification) { Put("Alignment", in_alignment); Put("ReferenceFrame", in_reference_frame); Put("Justification", in_justification); return this; }
         public TextKit SetSize(float in_size, Text.SizeUnits in_units) { Put("Size", in_size); Put("SizeUnits", in_units); return this; }
         public TextKit SetBold(bool in_state) { Put("Bold", in_state); return this; }
         public TextKit SetItalic(bool in_state) { Put("Italic", in_state); return this; }
@@ -247,20 +220,14 @@ namespace HPS
         public TextKit SetRotation(float in_rotation) { Put("Rotation", in_rotation); return this; }
         public TextKit SetLineSpacing(float in_multiplier) { Put("LineSpacing", in_multiplier); return this; }
         public TextKit SetExtraSpace(bool in_state, float in_size, Text.SizeUnits in_units) { Put("ExtraSpace", in_state); Put("ExtraSpaceSize", in_size); Put("ExtraSpaceUnits", in_units); return this; }
-        public TextKit SetTransform(Text.Transform in_transform) { Put("Transform", in_transform); return this; }
         public TextKit SetRegion(Point[] in_region, Text.RegionAlignment in_region_alignment, Text.RegionFitting in_region_fitting, bool in_region_proportional, bool in_region_text_extents, bool in_region_adjust_direction)
         { Put("Region", (Point[])in_region.Clone()); Put("RegionAlignment", in_region_alignment); Put("RegionFitting", in_region_fitting); Put("RegionProportional", in_region_proportional); Put("RegionTextExtents", in_region_text_extents); Put("RegionAdjustDirection", in_region_adjust_direction); return this; }
-        public TextKit SetBackground(bool in_state, string in_name) { Put("Background", in_state); Put("BackgroundName", in_name); return this; }
-        public TextKit SetPriority(int in_priority) { Put("Priority", in_priority); return this; }
         public bool ShowText(out string out_string) { var ok = Show("Text", out out_string); out_string = out_string ?? string.Empty; return ok; }
         public bool ShowPosition(out Point out_position) => Show("Position", out out_position);
         public bool ShowFont(out string out_name) => Show("Font", out out_name);
-        public bool ShowColor(out RGBAColor out_rgba_color) => Show("Color", out out_rgba_color);
-        public bool ShowAlignment(out Text.Alignment out_alignment) => Show("Alignment", out out_alignment);
         public bool ShowSize(out float out_size, out Text.SizeUnits out_units) { Show("SizeUnits", out out_units); return Show("Size", out out_size); }
         public bool ShowBold(out bool out_state) => Show("Bold", out out_state);
         public bool ShowItalic(out bool out_state) => Show("Italic", out out_state);
-        public bool ShowRotation(out float out_rotation) => Show("Rotation", out out_rotation);
         public bool ShowUnderline(out bool out_state) => Show("Underline", out out_state);
         public bool ShowStrikethrough(out bool out_state) => Show("Strikethrough", out out_state);
         public bool ShowOverline(out bool out_state) => Show("Overline", out out_state);
@@ -296,7 +263,6 @@ namespace HPS
     {
         public ShellKey() { }
         public ShellKey(Key in_that) : base(in_that) { }
-        public void Set(ShellKit in_kit) { Live.Data = in_kit.Copy(); }
         public void Show(out ShellKit out_kit) { out_kit = (ShellKit)Kit<ShellKit>().Copy(); }
         public ShellKey SetPoints(Point[] in_points) => Change<ShellKey, ShellKit>(k => k.SetPoints(in_points));
         public ShellKey SetFacelist(int[] in_facelist) => Change<ShellKey, ShellKit>(k => k.SetFacelist(in_facelist));
@@ -304,8 +270,6 @@ namespace HPS
         public bool ShowPoints(out Point[] out_points) => Kit<ShellKit>().ShowPoints(out out_points);
         public bool ShowFacelist(out int[] out_facelist) => Kit<ShellKit>().ShowFacelist(out out_facelist);
         public ulong GetPointCount() => Kit<ShellKit>().GetPointCount();
-        public ShellKey EditPointsByReplacement(ulong in_offset, Point[] in_points) => Change<ShellKey, ShellKit>(k => k.EditPointsByReplacement(in_offset, in_points));
-        public ShellKey EditPointsByInsertion(ulong in_offset, Point[] in_points) { var k = Kit<ShellKit>(); var l = (k.Get<Point[]>("Points") ?? new Point[0]).ToList(); l.InsertRange(Math.Min((int)in_offset, l.Count), in_points); k.Put("Points", l.ToArray()); return this; }
         public ShellKey EditPointsByDeletion(ulong in_offset, ulong in_count) { var k = Kit<ShellKit>(); var l = (k.Get<Point[]>("Points") ?? new Point[0]).ToList(); int at = Math.Min((int)in_offset, l.Count); l.RemoveRange(at, Math.Min((int)in_count, l.Count - at)); k.Put("Points", l.ToArray()); return this; }
         /// <summary>Per vertex: whether a parameter was set, and the parameters (width per vertex as set).</summary>
         public bool ShowVertexParameters(out bool[] out_validities, out float[] out_params)
@@ -347,9 +311,7 @@ namespace HPS
     {
         public PolygonKey() { }
         public PolygonKey(Key in_that) : base(in_that) { }
-        public void Set(PolygonKit in_kit) { Live.Data = in_kit.Copy(); }
         public void Show(out PolygonKit out_kit) { out_kit = (PolygonKit)Kit<PolygonKit>().Copy(); }
-        public PolygonKey SetPoints(Point[] in_points) => Change<PolygonKey, PolygonKit>(k => k.SetPoints(in_points));
         public PolygonKey EditPointsByReplacement(ulong in_offset, Point[] in_points) => Change<PolygonKey, PolygonKit>(k => k.EditPointsByReplacement(in_offset, in_points));
         public bool ShowPoints(out Point[] out_points) => Kit<PolygonKit>().ShowPoints(out out_points);
     }
@@ -376,12 +338,7 @@ namespace HPS
     {
         public TextKey() { }
         public TextKey(Key in_that) : base(in_that) { }
-        public void Set(TextKit in_kit) { Live.Data = in_kit.Copy(); }
         public void Show(out TextKit out_kit) { out_kit = (TextKit)Kit<TextKit>().Copy(); }
-        public TextKey SetText(string in_string) => Change<TextKey, TextKit>(k => k.SetText(in_string));
-        public TextKey SetPosition(Point in_position) => Change<TextKey, TextKit>(k => k.SetPosition(in_position));
-        public TextKey SetColor(RGBAColor in_color) => Change<TextKey, TextKit>(k => k.SetColor(in_color));
-        public TextKey SetSize(float in_size, Text.SizeUnits in_units) => Change<TextKey, TextKit>(k => k.SetSize(in_size, in_units));
         public bool ShowText(out string out_string) => Kit<TextKit>().ShowText(out out_string);
         public TextKey EditTextByInsertion(ulong in_row, ulong in_column, ulong in_count, string in_text) => Change<TextKey, TextKit>(k => k.EditText(in_row, in_column, in_count, in_text));
         public TextKey EditTextByDeletion(ulong in_row, ulong in_column, ulong in_count) => Change<TextKey, TextKit>(k => k.EditText(in_row, in_column, in_count, null));
@@ -393,17 +350,13 @@ namespace HPS
     {
         public CircleKey() { }
         public CircleKey(Key in_that) : base(in_that) { }
-        public void Set(CircleKit in_kit) { Live.Data = in_kit.Copy(); }
         public void Show(out CircleKit out_kit) { out_kit = (CircleKit)Kit<CircleKit>().Copy(); }
-        public bool ShowCenter(out Point out_center) => Kit<CircleKit>().ShowCenter(out out_center);
-        public bool ShowRadius(out float out_radius) => Kit<CircleKit>().ShowRadius(out out_radius);
     }
 
     public partial class CircularArcKey : GeometryKey
     {
         public CircularArcKey() { }
         public CircularArcKey(Key in_that) : base(in_that) { }
-        public void Set(CircularArcKit in_kit) { Live.Data = in_kit.Copy(); }
         public void Show(out CircularArcKit out_kit) { out_kit = (CircularArcKit)Kit<CircularArcKit>().Copy(); }
     }
 
@@ -456,7 +409,6 @@ namespace HPS
         public CylinderKey() { }
         public CylinderKey(Key in_that) : base(in_that) { }
         public void Show(out CylinderKit out_kit) { out_kit = (CylinderKit)Kit<CylinderKit>().Copy(); }
-        public bool ShowPoints(out Point[] out_points) => Kit<CylinderKit>().ShowPoints(out out_points);
     }
 
     public partial class GridKey : GeometryKey
@@ -472,7 +424,6 @@ namespace HPS
     {
         public CuttingSectionKey() { }
         public CuttingSectionKey(Key in_that) : base(in_that) { }
-        public void Set(CuttingSectionKit in_kit) { Live.Data = in_kit.Copy(); }
         public void Show(out CuttingSectionKit out_kit) { out_kit = (CuttingSectionKit)Kit<CuttingSectionKit>().Copy(); }
         public CuttingSectionKey SetPlanes(Plane[] in_planes) => Change<CuttingSectionKey, CuttingSectionKit>(k => k.SetPlanes(in_planes));
         public bool ShowPlanes(out Plane[] out_planes) => Kit<CuttingSectionKit>().ShowPlanes(out out_planes);
@@ -483,7 +434,6 @@ namespace HPS
         public DistantLightKey() { }
         public DistantLightKey(Key in_that) : base(in_that) { }
         public void Show(out DistantLightKit out_kit) { out_kit = (DistantLightKit)Kit<DistantLightKit>().Copy(); }
-        public DistantLightKey SetDirection(Vector in_vector) => Change<DistantLightKey, DistantLightKit>(k => k.SetDirection(in_vector));
     }
 
     public partial class SpotlightKey : GeometryKey

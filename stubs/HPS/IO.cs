@@ -13,7 +13,6 @@ namespace HPS
     {
         public IOException(string in_info, IOResult in_result) : base(in_info) { result = in_result; }
         public readonly IOResult result;
-        public IOResult GetResult() => result;
     }
 
     /// <summary>Progress of a file operation; here every operation has already ended with its result.</summary>
@@ -64,7 +63,6 @@ namespace HPS
         public partial class ImportOptionsKit : Kit
         {
             public ImportOptionsKit() { }
-            public ImportOptionsKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
             public static ImportOptionsKit GetDefault() => new ImportOptionsKit();
             public ImportOptionsKit SetBRepMode(BRepMode in_mode) { Put("BRepMode", in_mode); return this; }
             public ImportOptionsKit SetSolids(bool in_state) { Put("Solids", in_state); return this; }
@@ -74,7 +72,6 @@ namespace HPS
             public ImportOptionsKit SetAttributes(bool in_state) { Put("Attributes", in_state); return this; }
             public ImportOptionsKit SetHiddenObjects(bool in_state) { Put("HiddenObjects", in_state); return this; }
             public ImportOptionsKit SetConstructionAndReferences(bool in_state) { Put("ConstructionAndReferences", in_state); return this; }
-            public ImportOptionsKit SetViews(bool in_state) { Put("Views", in_state); return this; }
             public ImportOptionsKit SetTessellationLevel(Tessellation.Level in_level) { Put("TessellationLevel", Tessellation.Type.Standard); Put("TessellationLevel1", in_level); return this; }
             public ImportOptionsKit SetTessellationAccuracy(Tessellation.Accuracy in_type) { Put("TessellationAccuracy", in_type); return this; }
             public ImportOptionsKit SetActiveFilter(bool in_state) { Put("ActiveFilter", in_state); return this; }
@@ -177,7 +174,6 @@ namespace HPS
         {
             private IntPtr entity;
             public CADModel() { }
-            public CADModel(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
             /// <summary>The CAD model of a model-file component (the component's Exchange model file).</summary>
             public CADModel(HPS.Component in_that) { item = in_that?.item; entity = Entity.Of(in_that); }
             public CADModel(HPS.CADModel in_that) { item = in_that?.item; entity = (in_that as CADModel)?.entity ?? IntPtr.Zero; }
@@ -204,14 +200,12 @@ namespace HPS
         /// <summary>An Exchange view (capture) of a model.</summary>
         public partial class Capture : Component
         {
-            public Capture() { }
             public Capture(HPS.Component in_that) : base(in_that) { }
         }
 
         /// <summary>An Exchange filter (a named show/hide rule) of a model.</summary>
         public partial class Filter : Component
         {
-            public Filter() { }
             public Filter(HPS.Component in_that) : base(in_that) { }
         }
 
@@ -287,7 +281,6 @@ namespace HPS
         public partial class ImportOptionsKit : Kit
         {
             public ImportOptionsKit SetSegment(SegmentKey in_segment) { Put("Segment", new SegmentKey(in_segment)); return this; }
-            public ImportOptionsKit SetPortfolio(PortfolioKey in_portfolio) { Put("Portfolio", new PortfolioKey(in_portfolio)); return this; }
         }
 
         public partial class ExportOptionsKit : Kit
@@ -315,8 +308,6 @@ namespace HPS
 
         public static partial class File
         {
-            public static void ExportPDF(DocumentKey in_document, string in_file_name, ExportOptionsKit in_options) => throw NoFiles.WriteRefused("PDF", in_file_name);
-            public static void ExportPDF(Exchange.CADModel in_cad_model, string in_file_name, ExportOptionsKit in_options) => throw NoFiles.WriteRefused("PDF", in_file_name);
             public static void ExportHTML(Exchange.CADModel in_cad_model, string in_file_name, string in_template_file, bool in_compress_strings) => throw NoFiles.WriteRefused("HTML", in_file_name);
         }
     }

@@ -12,19 +12,14 @@ namespace HPS
         private const int L = 1, R = 2, M = 4, XB1 = 8, XB2 = 16;
         internal int bits;
         public MouseButtons() : base(IntPtr.Zero, false) { }
-        public MouseButtons(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         private MouseButtons(int b) : this() { bits = b; }
         public static MouseButtons ButtonLeft() => new MouseButtons(L);
         public static MouseButtons ButtonRight() => new MouseButtons(R);
         public static MouseButtons ButtonMiddle() => new MouseButtons(M);
-        public static MouseButtons ButtonX1() => new MouseButtons(XB1);
-        public static MouseButtons ButtonX2() => new MouseButtons(XB2);
         public bool None() => bits == 0;
         public bool Left() => (bits & L) != 0;
         public bool Right() => (bits & R) != 0;
         public bool Middle() => (bits & M) != 0;
-        public bool X1Button() => (bits & XB1) != 0;
-        public bool X2Button() => (bits & XB2) != 0;
         public MouseButtons Left(bool s) { bits = s ? bits | L : bits & ~L; return this; }
         public MouseButtons Right(bool s) { bits = s ? bits | R : bits & ~R; return this; }
         public MouseButtons Middle(bool s) { bits = s ? bits | M : bits & ~M; return this; }
@@ -44,25 +39,16 @@ namespace HPS
         private const int S = 1, C = 2, A = 4, Cmd = 8, Caps = 16, Num = 32, Sys = 64;
         internal int bits;
         public ModifierKeys() : base(IntPtr.Zero, false) { }
-        public ModifierKeys(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         private ModifierKeys(int b) : this() { bits = b; }
         public static ModifierKeys KeyShift() => new ModifierKeys(S);
-        public static ModifierKeys KeyControl() => new ModifierKeys(C);
-        public static ModifierKeys KeyAlt() => new ModifierKeys(A);
-        public static ModifierKeys KeyMeta() => new ModifierKeys(Cmd);
-        public bool None() => bits == 0;
         public bool Shift() => (bits & S) != 0;
         public bool Control() => (bits & C) != 0;
         public bool Alt() => (bits & A) != 0;
-        public bool Meta() => (bits & Cmd) != 0;
         public bool CapsLock() => (bits & Caps) != 0;
-        public bool NumLock() => (bits & Num) != 0;
         public ModifierKeys Shift(bool s) { bits = s ? bits | S : bits & ~S; return this; }
         public ModifierKeys Control(bool s) { bits = s ? bits | C : bits & ~C; return this; }
         public ModifierKeys Alt(bool s) { bits = s ? bits | A : bits & ~A; return this; }
-        public ModifierKeys Meta(bool s) { bits = s ? bits | Cmd : bits & ~Cmd; return this; }
         public ModifierKeys CapsLock(bool s) { bits = s ? bits | Caps : bits & ~Caps; return this; }
-        public ModifierKeys NumLock(bool s) { bits = s ? bits | Num : bits & ~Num; return this; }
         public bool Equals(ModifierKeys b) => b is object && b.bits == bits;
         public override bool Equals(object o) => o is ModifierKeys b && b.bits == bits;
         public override int GetHashCode() => bits;
@@ -89,12 +75,8 @@ namespace HPS
         public ModifierKeys ModifierKeyState = new ModifierKeys();
         public InputEvent() : base(IntPtr.Zero, false) { }
         public InputEvent(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
-        public ModifierKeys GetModifierKeys() => ModifierKeyState;
         public ulong TimeStamp = (ulong)Environment.TickCount;
         public ulong GetTimeStamp() => TimeStamp;
-        public bool Shift() => ModifierKeyState.Shift();
-        public bool Control() => ModifierKeyState.Control();
-        public bool Alt() => ModifierKeyState.Alt();
     }
 
     public partial class MouseEvent : InputEvent
@@ -106,7 +88,6 @@ namespace HPS
         public float WheelDelta;
         public ulong ClickCount;
         public MouseEvent() { }
-        public MouseEvent(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public MouseEvent(Action in_action, WindowPoint in_location, MouseButtons in_button, ModifierKeys in_modifier, ulong in_click_count)
         { CurrentAction = in_action; Location = in_location; CurrentButton = in_button ?? new MouseButtons(); ModifierKeyState = in_modifier ?? new ModifierKeys(); ClickCount = in_click_count; }
         public MouseEvent(Action in_action, WindowPoint in_location, MouseButtons in_button, ModifierKeys in_modifier) : this(in_action, in_location, in_button, in_modifier, 1) { }
@@ -122,11 +103,8 @@ namespace HPS
         public Action CurrentAction;
         public KeyboardCode[] KeyboardCodes = new KeyboardCode[0];
         public KeyboardEvent() { }
-        public KeyboardEvent(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public KeyboardEvent(Action in_action, KeyboardCode[] in_keyboardcodes, ModifierKeys in_modifiers)
         { CurrentAction = in_action; KeyboardCodes = in_keyboardcodes ?? new KeyboardCode[0]; ModifierKeyState = in_modifiers ?? new ModifierKeys(); }
-        public KeyboardEvent(Action in_action, KeyboardCode[] in_keyboardcodes) : this(in_action, in_keyboardcodes, new ModifierKeys()) { }
-        public KeyboardEvent(Action in_action, ModifierKeys in_modifiers) : this(in_action, new KeyboardCode[0], in_modifiers) { }
         public override Event Clone() => (KeyboardEvent)MemberwiseClone();
     }
 
@@ -145,9 +123,7 @@ namespace HPS
         public Action CurrentAction;
         public Touch[] Touches = new Touch[0];
         public TouchEvent() { }
-        public TouchEvent(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public TouchEvent(Action in_action, Touch[] in_touches, ModifierKeys in_modifier) { CurrentAction = in_action; Touches = in_touches ?? new Touch[0]; ModifierKeyState = in_modifier ?? new ModifierKeys(); }
-        public TouchEvent(Action in_action, Touch[] in_touches) : this(in_action, in_touches, new ModifierKeys()) { }
         public override Event Clone() => (TouchEvent)MemberwiseClone();
     }
 
@@ -167,9 +143,7 @@ namespace HPS
         public InputState(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public ModifierKeys GetModifierKeys() => modifiers;
         public void SetModifierKeys(ModifierKeys in_modifiers) { modifiers = in_modifiers ?? new ModifierKeys(); }
-        public WindowKey GetEventSource() => source;
         public void SetEventSource(WindowKey in_which) { source = in_which; }
-        public ulong GetTimeStamp() => timeStamp;
     }
 
     public partial class MouseState : InputState
@@ -184,9 +158,7 @@ namespace HPS
         public MouseButtons GetButtons() => buttons;
         public void SetButtons(MouseButtons in_buttons) { buttons = in_buttons ?? new MouseButtons(); }
         public WindowPoint GetLocation() => location;
-        public void SetLocation(WindowPoint in_location) { location = in_location; }
         public bool HasAll(MouseButtons in_mouse_trigger, ModifierKeys in_modifier_trigger) => buttons.Contains(in_mouse_trigger) && (in_modifier_trigger == null || (modifiers.bits & in_modifier_trigger.bits) == in_modifier_trigger.bits);
-        public void Set(MouseEvent in_event, MouseButtons in_buttons, WindowPoint in_location, ModifierKeys in_modifiers) { SetActiveEvent(in_event); SetButtons(in_buttons); location = in_location; SetModifierKeys(in_modifiers); }
         public void Set(MouseState in_that) { active = in_that.active; buttons = in_that.buttons; location = in_that.location; modifiers = in_that.modifiers; source = in_that.source; timeStamp = in_that.timeStamp; }
         internal override void CopyFrom(Object other) { if (other is MouseState m) Set(m); }
     }
@@ -215,9 +187,5 @@ namespace HPS
         private TouchEvent active = new TouchEvent();
         public TouchState() { }
         public TouchState(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
-        public TouchEvent GetActiveEvent() => active;
-        public void SetActiveEvent(TouchEvent in_event) { active = in_event ?? new TouchEvent(); modifiers = active.ModifierKeyState; timeStamp = active.TimeStamp; }
-        public Touch[] GetTouches() => active.Touches;
-        public ulong GetTouchCount() => (ulong)active.Touches.Length;
     }
 }

@@ -38,28 +38,24 @@ namespace HPS
     public partial class IntegerMetadata : Metadata
     {
         public IntegerMetadata(Metadata in_that) : base(in_that) { }
-        public IntegerMetadata(string in_name, int in_value) : base(in_name, in_value) { }
         public int GetValue() => Convert.ToInt32(value);
     }
 
     public partial class UnsignedIntegerMetadata : Metadata
     {
         public UnsignedIntegerMetadata(Metadata in_that) : base(in_that) { }
-        public UnsignedIntegerMetadata(string in_name, uint in_value) : base(in_name, in_value) { }
         public uint GetValue() => Convert.ToUInt32(value);
     }
 
     public partial class DoubleMetadata : Metadata
     {
         public DoubleMetadata(Metadata in_that) : base(in_that) { }
-        public DoubleMetadata(string in_name, double in_value) : base(in_name, in_value) { }
         public double GetValue() => Convert.ToDouble(value);
     }
 
     public partial class TimeMetadata : Metadata
     {
         public TimeMetadata(Metadata in_that) : base(in_that) { }
-        public TimeMetadata(string in_name, DateTime in_value) : base(in_name, in_value) { }
         public DateTime GetValue() => value is DateTime t ? t : default;
     }
 
@@ -80,13 +76,11 @@ namespace HPS
 
     public partial class WarningEvent : MessageEvent
     {
-        public WarningEvent(string in_message, ulong in_code) : base(in_message, in_code) { }
         public WarningEvent(Event in_event) : base(in_event) { }
     }
 
     public partial class ErrorEvent : MessageEvent
     {
-        public ErrorEvent(string in_message, ulong in_code) : base(in_message, in_code) { }
         public ErrorEvent(Event in_event) : base(in_event) { }
     }
 
@@ -94,7 +88,6 @@ namespace HPS
     public partial class ImportStatusEvent : Event
     {
         public string import_status_message;
-        public ImportStatusEvent(string in_message) { import_status_message = in_message; }
         public ImportStatusEvent(Event in_event) { import_status_message = (in_event as ImportStatusEvent)?.import_status_message ?? string.Empty; }
     }
 }

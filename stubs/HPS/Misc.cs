@@ -15,21 +15,18 @@ namespace HPS
     public partial class CameraKit : Kit
     {
         public CameraKit() { }
-        public CameraKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public static CameraKit GetDefault() => new CameraKit().SetPosition(new Point(0, 0, -5)).SetTarget(new Point(0, 0, 0)).SetUpVector(Vector.YAxis()).SetField(2, 2).SetProjection(Camera.Projection.Perspective);
         public CameraKit SetPosition(Point in_position) { Put("Position", in_position); return this; }
         public CameraKit SetTarget(Point in_target) { Put("Target", in_target); return this; }
         public CameraKit SetUpVector(Vector in_up) { Put("UpVector", in_up); return this; }
         public CameraKit SetField(float in_width, float in_height) { Put("FieldWidth", in_width); Put("FieldHeight", in_height); return this; }
         public CameraKit SetProjection(Camera.Projection in_type) { Put("Projection", in_type); return this; }
-        public CameraKit SetNearLimit(float in_limit) { Put("NearLimit", in_limit); return this; }
         public CameraKit UnsetNearLimit() { Remove("NearLimit"); return this; }
         public bool ShowPosition(out Point out_position) => Show("Position", out out_position);
         public bool ShowTarget(out Point out_target) => Show("Target", out out_target);
         public bool ShowUpVector(out Vector out_up) => Show("UpVector", out out_up);
         public bool ShowField(out float out_width, out float out_height) { Show("FieldWidth", out out_width); return Show("FieldHeight", out out_height); }
         public bool ShowWidth(out float out_width) => Show("FieldWidth", out out_width);
-        public bool ShowHeight(out float out_height) => Show("FieldHeight", out out_height);
         public bool ShowProjection(out Camera.Projection out_type) => Show("Projection", out out_type);
         public bool ShowNearLimit(out float out_near_limit) => Show("NearLimit", out out_near_limit);
         public CameraKit Dolly(float in_x_dir, float in_up, float in_forward)
@@ -56,20 +53,11 @@ namespace HPS
     public partial class CameraControl : Control<CameraControl, CameraKit>
     {
         internal CameraControl(SegmentKey s) : base(s, "Camera") { }
-        public CameraControl SetPosition(Point in_position) => Set("Position", in_position);
-        public CameraControl SetTarget(Point in_target) => Set("Target", in_target);
-        public CameraControl SetUpVector(Vector in_up) => Set("UpVector", in_up);
         public CameraControl SetField(float in_width, float in_height) { Set("FieldWidth", in_width); return Set("FieldHeight", in_height); }
         public CameraControl SetProjection(Camera.Projection in_type) => Set("Projection", in_type);
         public CameraControl SetNearLimit(float in_limit) => Set("NearLimit", in_limit);
         public bool ShowWidth(out float out_width) => Get("FieldWidth", out out_width);
-        public bool ShowHeight(out float out_height) => Get("FieldHeight", out out_height);
-        public bool ShowPosition(out Point out_position) => Get("Position", out out_position);
-        public bool ShowTarget(out Point out_target) => Get("Target", out out_target);
-        public bool ShowUpVector(out Vector out_up) => Get("UpVector", out out_up);
         public bool ShowField(out float out_width, out float out_height) { Get("FieldWidth", out out_width); return Get("FieldHeight", out out_height); }
-        public bool ShowProjection(out Camera.Projection out_type) => Get("Projection", out out_type);
-        public CameraControl Zoom(float in_zoom) { var k = (CameraKit)K.Copy(); k.Zoom(in_zoom); return Set(k); }
         public CameraControl Dolly(float in_x_dir, float in_up, float in_forward) { var k = (CameraKit)K.Copy(); k.Dolly(in_x_dir, in_up, in_forward); return Set(k); }
     }
 
@@ -100,11 +88,8 @@ namespace HPS
         public SelectabilityControl SetLines(Selectability.Value in_val) => Set("Lines", in_val);
         public SelectabilityControl SetEdges(Selectability.Value in_val) => Set("Edges", in_val);
         public SelectabilityControl SetMarkers(Selectability.Value in_val) => Set("Markers", in_val);
-        public SelectabilityControl SetText(Selectability.Value in_val) => Set("Text", in_val);
         public SelectabilityControl SetVertices(Selectability.Value in_val) => Set("Vertices", in_val);
-        public SelectabilityControl SetWindows(Selectability.Value in_val) => Set("Windows", in_val);
         public SelectabilityControl SetEverything(Selectability.Value in_val) { foreach (var n in SelectabilityKit.All) Set(n, in_val); return this; }
-        public bool ShowFaces(out Selectability.Value out_val) => Get("Faces", out out_val);
         public bool ShowLines(out Selectability.Value out_val) => Get("Lines", out out_val);
     }
 
@@ -115,15 +100,11 @@ namespace HPS
         private List<object> L => seg.Live.Attrs.TryGetValue(attr, out var v) ? (List<object>)v : (List<object>)(seg.Live.Attrs[attr] = new List<object>());
         public StyleKey PushSegment(SegmentKey in_style_source) { L.Add(in_style_source); return new StyleKey(new Node(HPS.Type.StyleKey, string.Empty, seg.Live) { Target = in_style_source.Live }); }
         public StyleControl PushNamed(string in_style_name) { L.Add(in_style_name); return this; }
-        public StyleKey SetSegment(SegmentKey in_style_source) { UnsetEverything(); return PushSegment(in_style_source); }
         public StyleControl SetNamed(string in_style_name) { UnsetEverything(); return PushNamed(in_style_name); }
         public bool Pop() { if (L.Count == 0) return false; L.RemoveAt(L.Count - 1); return true; }
         public bool Flush(SegmentKey in_style_source) { int n = L.RemoveAll(o => o is SegmentKey k && k == in_style_source); foreach (var c in seg.Live.Children.Where(c => c.Kind == HPS.Type.StyleKey && c.Target == in_style_source.node).ToList()) c.Delete(); return n > 0; }
         public bool Flush(string in_style_name) => L.RemoveAll(o => o is string n && n == in_style_name) > 0;
-        public StyleControl UnsetAllSegment() { L.RemoveAll(o => o is SegmentKey); return this; }
-        public StyleControl UnsetAllNamed() { L.RemoveAll(o => o is string); return this; }
         public StyleControl UnsetEverything() { L.Clear(); foreach (var c in seg.Live.Children.Where(c => c.Kind == HPS.Type.StyleKey).ToList()) c.Delete(); return this; }
-        public ulong GetCount() => (ulong)L.Count;
         public bool ShowAllSegment(out SegmentKey[] out_segments) { out_segments = L.OfType<SegmentKey>().ToArray(); return out_segments.Length > 0; }
         public bool ShowAllNamed(out string[] out_names) { out_names = L.OfType<string>().ToArray(); return out_names.Length > 0; }
     }
@@ -133,11 +114,6 @@ namespace HPS
         internal PortfolioControl(SegmentKey s) : base(s, "Portfolio") { }
         private List<PortfolioKey> L => seg.Live.Attrs.TryGetValue(attr, out var v) ? (List<PortfolioKey>)v : (List<PortfolioKey>)(seg.Live.Attrs[attr] = new List<PortfolioKey>());
         public PortfolioControl Push(PortfolioKey in_portfolio) { L.Add(in_portfolio); return this; }
-        public PortfolioControl Set(PortfolioKey in_portfolio) { L.Clear(); return Push(in_portfolio); }
-        public bool Pop() { if (L.Count == 0) return false; L.RemoveAt(L.Count - 1); return true; }
-        public PortfolioControl UnsetEverything() { L.Clear(); return this; }
-        public ulong GetCount() => (ulong)L.Count;
-        public bool Show(out PortfolioKey[] out_portfolios) { out_portfolios = L.ToArray(); return out_portfolios.Length > 0; }
         public bool ShowTop(out PortfolioKey out_portfolio) { out_portfolio = L.LastOrDefault() ?? new PortfolioKey(); return L.Count > 0; }
     }
 
@@ -146,13 +122,10 @@ namespace HPS
         internal ConditionControl(SegmentKey s) : base(s, "Condition") { }
         private HashSet<string> L => seg.Live.Attrs.TryGetValue(attr, out var v) ? (HashSet<string>)v : (HashSet<string>)(seg.Live.Attrs[attr] = new HashSet<string>(StringComparer.OrdinalIgnoreCase));
         public ConditionControl SetCondition(string in_condition) { L.Clear(); L.Add(in_condition); return this; }
-        public ConditionControl SetConditions(string[] in_conditions) { L.Clear(); foreach (var c in in_conditions) L.Add(c); return this; }
         public ConditionControl AddCondition(string in_condition) { L.Add(in_condition); return this; }
         public ConditionControl UnsetCondition(string in_condition) { L.Remove(in_condition); return this; }
-        public ConditionControl UnsetEverything() { L.Clear(); return this; }
         public bool ShowCondition(string in_condition) => L.Contains(in_condition);
         public bool ShowConditions(out string[] out_conditions) { out_conditions = L.ToArray(); return out_conditions.Length > 0; }
-        public ulong GetCount() => (ulong)L.Count;
     }
 
     public static partial class AttributeLock
@@ -184,10 +157,6 @@ namespace HPS
     {
         internal AttributeLockControl(SegmentKey s) : base(s, "AttributeLock") { }
         public AttributeLockControl SetLock(AttributeLock.Type in_type) => Set("Lock." + in_type, true);
-        public AttributeLockControl SetLock(AttributeLock.Type in_type, bool in_state) => Set("Lock." + in_type, in_state);
-        public AttributeLockControl UnsetLock(AttributeLock.Type in_type) => Unset("Lock." + in_type);
-        public AttributeLockControl SetSubsegmentLockOverride(AttributeLock.Type in_type, bool in_state) => Set("Override." + in_type, in_state);
-        public bool ShowLock(AttributeLock.Type in_type, out bool out_state) => Get("Lock." + in_type, out out_state);
     }
 
     public partial class MarkerAttributeControl : Control<MarkerAttributeControl, MarkerAttributeKit>
@@ -196,16 +165,12 @@ namespace HPS
         public MarkerAttributeControl SetSymbol(string in_glyph_name) => Set("Symbol", in_glyph_name);
         public MarkerAttributeControl SetSize(float in_size, Marker.SizeUnits in_units) { Set("Size", in_size); return Set("SizeUnits", in_units); }
         public MarkerAttributeControl SetSize(float in_size) => SetSize(in_size, Marker.SizeUnits.ScaleFactor);
-        public bool ShowSymbol(out string out_glyph_name) => Get("Symbol", out out_glyph_name);
-        public bool ShowSize(out float out_size, out Marker.SizeUnits out_units) { Get("SizeUnits", out out_units); return Get("Size", out out_size); }
     }
 
     public partial class EdgeAttributeControl : Control<EdgeAttributeControl, EdgeAttributeKit>
     {
         internal EdgeAttributeControl(SegmentKey s) : base(s, "EdgeAttribute") { }
         public EdgeAttributeControl SetWeight(float in_weight) { Set("Weight", in_weight); return Set("WeightUnits", Edge.SizeUnits.ScaleFactor); }
-        public EdgeAttributeControl SetWeight(float in_weight, Edge.SizeUnits in_units) { Set("Weight", in_weight); return Set("WeightUnits", in_units); }
-        public bool ShowWeight(out float out_weight, out Edge.SizeUnits out_units) { Get("WeightUnits", out out_units); return Get("Weight", out out_weight); }
     }
 
     public partial class CullingControl : Control<CullingControl, CullingKit>
@@ -214,7 +179,6 @@ namespace HPS
         public CullingControl SetBackFace(bool in_state) => Set("BackFace", in_state);
         public CullingControl SetExtent(bool in_state, uint in_pixels) { Set("Extent", in_state); return Set("ExtentPixels", in_pixels); }
         public CullingControl SetDeferralExtent(bool in_state, uint in_pixels) { Set("DeferralExtent", in_state); return Set("DeferralExtentPixels", in_pixels); }
-        public bool ShowBackFace(out bool out_state) => Get("BackFace", out out_state);
     }
 
     public partial class TransformMaskControl : Control<TransformMaskControl, TransformMaskKit>
@@ -243,7 +207,6 @@ namespace HPS
         public SubwindowControl SetSubwindow(Rectangle in_window_position, Subwindow.Type in_type) { Set("Type", in_type); return Set("Subwindow", in_window_position); }
         public SubwindowControl SetBackground(Subwindow.Background in_bg_type) => Set("Background", in_bg_type);
         public bool ShowSubwindow(out Rectangle out_subwindow_position, out Subwindow.Type out_subwindow_type) { Get("Type", out out_subwindow_type); return Get("Subwindow", out out_subwindow_position); }
-        public bool ShowBackground(out Subwindow.Background out_bg_type) => Get("Background", out out_bg_type);
     }
 
     public partial class HiddenLineAttributeControl : Control<HiddenLineAttributeControl, HiddenLineAttributeKit>
@@ -343,7 +306,6 @@ namespace HPS
         internal readonly List<Key> keys;
         public SearchResults() : this(new List<Key>()) { }
         internal SearchResults(List<Key> found) : base(IntPtr.Zero, false) { keys = found; }
-        public ulong GetCount() => (ulong)keys.Count;
         public SearchResultsIterator GetIterator() => new SearchResultsIterator(keys);
         public override Type ObjectType() => HPS.Type.SearchResults;
     }
@@ -356,7 +318,6 @@ namespace HPS
         public bool IsValid() => at < keys.Count;
         public void Next() { at++; }
         public Key GetItem() => keys[at];
-        public void Reset() { at = 0; }
     }
 
     public static partial class Selection
@@ -371,12 +332,10 @@ namespace HPS
     {
         public SelectionOptionsKit() { }
         public SelectionOptionsKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
-        public static SelectionOptionsKit GetDefault() => new SelectionOptionsKit();
         public SelectionOptionsKit SetLevel(Selection.Level in_level) { Put("Level", in_level); return this; }
         public SelectionOptionsKit SetProximity(float in_proximity) { Put("Proximity", in_proximity); return this; }
         public SelectionOptionsKit SetSorting(Selection.Sorting in_sorting) { Put("Sorting", in_sorting); return this; }
         public SelectionOptionsKit SetAlgorithm(Selection.Algorithm in_algorithm) { Put("Algorithm", in_algorithm); return this; }
-        public SelectionOptionsKit SetGranularity(Selection.Granularity in_granularity) { Put("Granularity", in_granularity); return this; }
         public SelectionOptionsKit SetInternalLimit(ulong in_limit) { Put("InternalLimit", in_limit); return this; }
         public SelectionOptionsKit SetRelatedLimit(ulong in_limit) { Put("RelatedLimit", in_limit); return this; }
         public SelectionOptionsKit SetScope(SegmentKey in_start_segment) { Put("Scope", new SegmentKey(in_start_segment)); return this; }
@@ -388,21 +347,15 @@ namespace HPS
     public partial class HighlightOptionsKit : Kit
     {
         public HighlightOptionsKit() { }
-        public HighlightOptionsKit(string in_style_name) { SetStyleName(in_style_name); }
         public HighlightOptionsKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public HighlightOptionsKit SetStyleName(string in_style_name) { Put("StyleName", in_style_name); return this; }
-        public HighlightOptionsKit SetSecondaryStyleName(string in_style_name) { Put("SecondaryStyleName", in_style_name); return this; }
         public HighlightOptionsKit SetOverlay(Drawing.Overlay in_overlay) { Put("Overlay", in_overlay); return this; }
-        public HighlightOptionsKit SetNotification(bool in_state) { Put("Notification", in_state); return this; }
-        public bool ShowStyleName(out string out_style_name) => Show("StyleName", out out_style_name);
-        public bool ShowOverlay(out Drawing.Overlay out_overlay) => Show("Overlay", out out_overlay);
     }
 
     public partial class SelectionItem : Object
     {
         internal Key key;
         public SelectionItem() : base(IntPtr.Zero, false) { }
-        internal SelectionItem(Key k) : this() { key = k; }
         public bool ShowSelectedItem(out Key out_selection) { out_selection = key ?? new Key(); return key != null; }
         public bool ShowPath(out KeyPath out_path) { out_path = new KeyPath(key == null ? new Key[0] : new[] { key }); return key != null; }
         public override Type ObjectType() => HPS.Type.SelectionItem;
@@ -416,7 +369,6 @@ namespace HPS
         public KeyPath(KeyPath in_that) : this(in_that.keys.ToArray()) { }
         public KeyPath PushBack(Key in_key) { keys.Add(in_key); return this; }
         public KeyPath PushBack(KeyPath in_path) { keys.AddRange(in_path.keys); return this; }
-        public KeyPath PushFront(Key in_key) { keys.Insert(0, in_key); return this; }
 
         /// <summary>
         /// The modelling matrices met from the first key (the leaf) up to the last (the root), combined in
@@ -457,10 +409,7 @@ namespace HPS
             for (int i = 0; i < out_points.Length; i++) out_points[i] = matrix.Transform(out_points[i]);
             return true;
         }
-        public ulong Size() => (ulong)keys.Count;
         public KeyPath Append(Key in_key) { keys.Add(in_key); return this; }
-        public bool ShowKeys(out Key[] out_keys) { out_keys = keys.ToArray(); return out_keys.Length > 0; }
-        public Key At(ulong in_index) => keys[(int)in_index];
 
         /// <summary>The box of the leaf's geometry in the root's space (the net modelling matrix applied).</summary>
         public bool ShowNetBounding(out BoundingKit out_kit)
@@ -489,8 +438,6 @@ namespace HPS
 
         /// <summary>The stand-in has no font engine: it measures no text and says so.</summary>
         public bool ComputeTextExtent(string in_text, out float out_x, out float out_y) { out_x = 0; out_y = 0; return false; }
-        public Key Front() => keys.FirstOrDefault() ?? new Key();
-        public Key Back() => keys.LastOrDefault() ?? new Key();
     }
 
     /// <summary>What a selection found. Nothing is drawn here, so a selection by the stand-in finds nothing.</summary>
@@ -500,7 +447,6 @@ namespace HPS
         public SelectionResults() : base(IntPtr.Zero, false) { }
         public SelectionResults(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         internal override void CopyFrom(Object other) { if (other is SelectionResults r) { items.Clear(); items.AddRange(r.items); } }
-        public ulong GetCount() => (ulong)items.Count;
         public SelectionResultsIterator GetIterator() => new SelectionResultsIterator(items);
         public override bool Empty() => items.Count == 0;
         public override Type ObjectType() => HPS.Type.SelectionResults;
@@ -514,21 +460,15 @@ namespace HPS
         public bool IsValid() => at < items.Count;
         public void Next() { at++; }
         public SelectionItem GetItem() => items[at];
-        public void Reset() { at = 0; }
     }
 
     public partial class MaterialKit : Kit
     {
         public MaterialKit() { }
-        public MaterialKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public MaterialKit SetDiffuse(RGBAColor in_color) { Put("Diffuse", in_color); return this; }
         public MaterialKit SetDiffuseColor(RGBAColor in_color) { Put("Diffuse", in_color); return this; }
-        public MaterialKit SetSpecular(RGBAColor in_color) { Put("Specular", in_color); return this; }
         public MaterialKit SetEmission(RGBAColor in_color) { Put("Emission", in_color); return this; }
-        public MaterialKit SetGloss(float in_gloss) { Put("Gloss", in_gloss); return this; }
-        public MaterialKit SetDiffuseTexture(string in_texture_name) { Put("DiffuseTexture", in_texture_name); return this; }
         public bool ShowDiffuseColor(out RGBAColor out_color) => Show("Diffuse", out out_color);
-        public bool ShowDiffuse(out RGBAColor out_color) => Show("Diffuse", out out_color);
     }
 
     /// <summary>Hands an array of material kits across the renderer boundary.</summary>
@@ -561,13 +501,9 @@ namespace HPS
         private bool active;
         public ConstructRectangleOperator(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public ConstructRectangleOperator() { }
-        public ConstructRectangleOperator(MouseButtons in_mouse_trigger) : base(in_mouse_trigger) { }
-        public ConstructRectangleOperator(MouseButtons in_mouse_trigger, ModifierKeys in_modifier_trigger) : base(in_mouse_trigger, in_modifier_trigger) { }
         public override string GetName() => "HPS_ConstructRectangleOperator";
         public override bool OnMouseDown(MouseState in_state) { if (!IsMouseTriggered(in_state)) return false; start = end = in_state.GetLocation(); active = true; return true; }
         public override bool OnMouseMove(MouseState in_state) { if (!active) return false; end = in_state.GetLocation(); return true; }
         public override bool OnMouseUp(MouseState in_state) { if (!active) return false; end = in_state.GetLocation(); active = false; return true; }
-        public bool IsRectangleValid() => !active && start != end;
-        public Rectangle GetWindowRectangle() => new Rectangle(Math.Min(start.x, end.x), Math.Max(start.x, end.x), Math.Min(start.y, end.y), Math.Max(start.y, end.y));
     }
 }

@@ -307,7 +307,6 @@ namespace HPS
     /// <summary>A saved view of a CAD model; activating it shows the model in a new view.</summary>
     public partial class Capture : Component
     {
-        public Capture() { }
         public Capture(Component in_that) : base(in_that) { }
 
         public View Activate() => Factory.CreateView(Exchange.Entity.GetName(entity, out var name) ? name : string.Empty);

@@ -49,7 +49,6 @@ namespace HPS
     public partial class FocusLostEvent : Event
     {
         public FocusLostEvent() { }
-        public FocusLostEvent(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public override Event Clone() => new FocusLostEvent();
     }
 

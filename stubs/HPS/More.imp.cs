@@ -21,7 +21,6 @@ namespace HPS
             inset = in_that.inset; mirror = in_that.mirror; size = in_that.size; units = in_that.units;
         }
         public GlyphLinePatternElement SetMirror(bool in_state) { mirror = in_state; return this; }
-        public bool ShowMirror(out bool out_state) { out_state = mirror; return true; }
     }
 
     public partial class LinePatternParallelKit
@@ -32,7 +31,6 @@ namespace HPS
     public partial class TextureOptionsKit
     {
         public TextureOptionsKit SetModulation(bool in_state) { Put("Modulation", in_state); return this; }
-        public bool ShowModulation(out bool out_state) => Show("Modulation", out out_state);
     }
 
     public partial class SelectabilityKit
@@ -54,14 +52,12 @@ namespace HPS
     {
         public SelectionOptionsKit(SelectionOptionsKit in_that) { CopyFrom(in_that); }
         public SelectionOptionsKit SetSelectability(SelectabilityKit in_selectability) { Put("Selectability", new SelectabilityKit(in_selectability)); return this; }
-        public bool ShowSelectability(out SelectabilityKit out_selectability) => Show("Selectability", out out_selectability);
     }
 
     public partial class MaterialMappingControl
     {
         /// <summary>The texture of the faces in the channel; an empty name clears the channel.</summary>
         public MaterialMappingControl SetFaceTexture(string in_texture_name, Material.Texture.Channel in_channel) => Set("FaceTexture" + in_channel, in_texture_name);
-        public bool ShowFaceTexture(Material.Texture.Channel in_channel, out string out_texture_name) => Get("FaceTexture" + in_channel, out out_texture_name);
     }
 
     public partial class StyleControl
@@ -212,7 +208,6 @@ namespace HPS
             public HPS.Component.ComponentType GetComponentType() => Entity.GetComponentType(GetExchangeEntity());
 
             /// <summary>Draws the PMI of the model in front of the other geometry in the canvas layer (kept on the model's segment).</summary>
-            public void SetAllPMIInFront(bool in_enable, Canvas in_canvas, int in_layer) => GetModel().GetSegmentKey().SetAttr("PMIInFront", in_enable);
         }
 
         public partial class Component
@@ -224,7 +219,6 @@ namespace HPS
     {
         internal TessellationOptionsKit tessellation;
 
-        public bool ShowTessellation(out TessellationOptionsKit out_options) { out_options = tessellation; return tessellation != null; }
     }
 }
 

@@ -464,7 +464,6 @@ namespace HPS
 
     public partial class SegmentKey
     {
-        public CylinderKey InsertCylinder(Point[] in_points, float[] in_radii, Cylinder.Capping in_caps = Cylinder.Capping.Both) => InsertCylinder(new CylinderKit().SetPoints(in_points).SetRadii(in_radii).SetCaps(in_caps));
     }
 
     public partial struct WindowPoint
@@ -583,7 +582,6 @@ namespace HPS
 
         public void SetRoot(SceneTreeItem in_root) { root = in_root; }
 
-        public SceneTreeItem GetRoot() => root;
 
         public virtual void Flush() { root = null; }
 
@@ -630,8 +628,6 @@ namespace HPS
         public string GetTitle() => title.Length > 0 ? title : key?.node?.Name ?? string.Empty;
         public Key GetKey() => key ?? new Key();
         public SceneTree.ItemType GetItemType() => type;
-        public SceneTree GetTree() => tree;
-        public bool IsExpanded() => expanded;
         public bool IsHighlighted() => highlighted;
         public void Highlight() { highlighted = true; }
         public void Unhighlight() { highlighted = false; }
@@ -643,8 +639,6 @@ namespace HPS
 
         public virtual void OnExpand() { }
         public virtual void OnCollapse() { }
-        public virtual void OnHighlight() { }
-        public virtual void OnUnhighlight() { }
 
         public void Expand()
         {

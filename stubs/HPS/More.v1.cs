@@ -12,6 +12,5 @@ namespace HPS
     {
         private bool resourceMonitor;
         public DebuggingControl SetResourceMonitor(bool in_display) { resourceMonitor = in_display; return this; }
-        public bool ShowResourceMonitor(out bool out_display) { out_display = resourceMonitor; return true; }
     }
 }

@@ -16,13 +16,11 @@ namespace HPS
     public partial class ImageImportOptionsKit : Kit
     {
         public ImageImportOptionsKit SetFormat(Image.Format in_format) { Put("Format", in_format); return this; }
-        public ImageImportOptionsKit SetSize(uint in_width, uint in_height) { Put("Width", in_width); Put("Height", in_height); return this; }
     }
 
     public partial class ImageKit : Kit
     {
         public ImageKit() { }
-        public ImageKit(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public ImageKit SetData(byte[] in_bytes) { Put("Data", (byte[])in_bytes.Clone()); return this; }
         public ImageKit SetSize(uint in_width, uint in_height) { Put("Width", in_width); Put("Height", in_height); return this; }
         public ImageKit SetCompressionQuality(float in_quality) { Put("CompressionQuality", in_quality); return this; }
@@ -63,8 +61,6 @@ namespace HPS
         /// <summary>Callers that name the filters with their own enums hand them in as they are.</summary>
         public TextureOptionsKit SetInterpolationFilter(Enum in_filter) { Put("InterpolationFilter", in_filter); return this; }
         public TextureOptionsKit SetDecimationFilter(Enum in_filter) { Put("DecimationFilter", in_filter); return this; }
-        public bool ShowTiling(out Material.Texture.Tiling out_tiling) => Show("Tiling", out out_tiling);
-        public bool ShowParameterizationSource(out Material.Texture.Parameterization out_source) => Show("ParameterizationSource", out out_source);
     }
 
     public partial struct GlyphPoint
@@ -90,7 +86,6 @@ namespace HPS
         public LineGlyphElement(GlyphPoint[] in_points) { SetPoints(in_points); }
         public LineGlyphElement SetPoints(GlyphPoint[] in_points) { values["Points"] = (GlyphPoint[])in_points.Clone(); return this; }
         public LineGlyphElement SetExplicitColor(RGBAColor in_color) { values["ExplicitColor"] = in_color; return this; }
-        public bool ShowPoints(out GlyphPoint[] out_points) { out_points = values.TryGetValue("Points", out var p) ? (GlyphPoint[])((GlyphPoint[])p).Clone() : new GlyphPoint[0]; return values.ContainsKey("Points"); }
         /// <summary>Callers name the fill with their own enum; it is kept as given.</summary>
         public LineGlyphElement SetFill(Enum in_fill) { values["Fill"] = in_fill; return this; }
     }
@@ -102,9 +97,6 @@ namespace HPS
         public GlyphKit SetRadius(sbyte in_radius) { Put("Radius", in_radius); return this; }
         public GlyphKit SetOffset(GlyphPoint in_point) { Put("Offset", in_point); return this; }
         public GlyphKit SetElements(GlyphElement[] in_def) { Put("Elements", (GlyphElement[])in_def.Clone()); return this; }
-        public bool ShowRadius(out sbyte out_radius) => Show("Radius", out out_radius);
-        public bool ShowOffset(out GlyphPoint out_point) => Show("Offset", out out_point);
-        public bool ShowElements(out GlyphElement[] out_def) { var ok = Show("Elements", out out_def); out_def = out_def ?? new GlyphElement[0]; return ok; }
     }
 
     public partial class LinePatternElement : Object
@@ -118,7 +110,6 @@ namespace HPS
 
     public partial class SolidLinePatternElement : LinePatternElement
     {
-        public SolidLinePatternElement SetColor(RGBAColor in_color) { Color = in_color; return this; }
         internal RGBAColor? Color;
     }
 
@@ -133,7 +124,6 @@ namespace HPS
         public GlyphLinePatternElement SetSource(string in_source) { source = in_source; return this; }
         public GlyphLinePatternElement SetWeight(float in_weight, LinePattern.SizeUnits in_units) { weight = in_weight; weightUnits = in_units; return this; }
         public GlyphLinePatternElement SetInsetBehavior(LinePattern.InsetBehavior in_behavior) { inset = in_behavior; return this; }
-        public bool ShowSource(out string out_source) { out_source = source; return source != null; }
     }
 
     public partial class LinePatternParallelKit : Kit
@@ -142,7 +132,6 @@ namespace HPS
         public LinePatternParallelKit SetStartCap(LinePatternElement in_start) { Put("StartCap", in_start); return this; }
         public LinePatternParallelKit SetEndCap(LinePatternElement in_end) { Put("EndCap", in_end); return this; }
         public bool ShowBody(out LinePatternElement[] out_body) { var ok = Show("Body", out out_body); out_body = out_body ?? new LinePatternElement[0]; return ok; }
-        public bool ShowStartCap(out LinePatternElement out_start) => Show("StartCap", out out_start);
     }
 
     public partial class LinePatternKit : Kit
@@ -173,7 +162,6 @@ namespace HPS
         }
         public LinePatternKit SetParallels(LinePatternParallelKit[] in_parallels) { Put("Parallels", in_parallels.Select(p => (LinePatternParallelKit)p.Copy()).ToArray()); return this; }
         public LinePatternKit SetParallel(LinePatternParallelKit in_parallel) => SetParallels(new[] { in_parallel });
-        public LinePatternKit SetJustification(LinePattern.Justification in_type) { Put("Justification", in_type); return this; }
         public bool ShowParallels(out LinePatternParallelKit[] out_parallels) { var ok = Show("Parallels", out out_parallels); out_parallels = out_parallels ?? new LinePatternParallelKit[0]; return ok; }
     }
 
@@ -190,8 +178,6 @@ namespace HPS
         public Definition() : base(IntPtr.Zero, false) { }
         internal Definition(Node n) : this() { node = n; }
         public string Name() => node?.Name ?? string.Empty;
-        public PortfolioKey Owner() => node?.Parent == null ? new PortfolioKey() : new PortfolioKey(node.Parent);
-        public void Undefine() { node?.Delete(); }
         public override bool Empty() => node == null || node.Deleted;
     }
 
@@ -212,7 +198,6 @@ namespace HPS
 
         public ImageDefinition DefineImage(string in_name, ImageKit in_source) => new ImageDefinition(Define(HPS.Type.ImageDefinition, in_name, in_source));
         public TextureDefinition DefineTexture(string in_name, ImageDefinition in_source, TextureOptionsKit in_options) => new TextureDefinition(Define(HPS.Type.TextureDefinition, in_name, in_options, in_source.node));
-        public TextureDefinition DefineTexture(string in_name, ImageDefinition in_source) => DefineTexture(in_name, in_source, new TextureOptionsKit());
         public GlyphDefinition DefineGlyph(string in_name, GlyphKit in_source) => new GlyphDefinition(Define(HPS.Type.GlyphDefinition, in_name, in_source));
         public LinePatternDefinition DefineLinePattern(string in_name, LinePatternKit in_source) => new LinePatternDefinition(Define(HPS.Type.LinePatternDefinition, in_name, in_source));
         public NamedStyleDefinition DefineNamedStyle(string in_name, SegmentKey in_style_source) => new NamedStyleDefinition(Define(HPS.Type.NamedStyleDefinition, in_name, null, in_style_source.Live));
@@ -225,6 +210,5 @@ namespace HPS
         public bool ShowAllImageDefinitions(out ImageDefinition[] out_definitions) { out_definitions = All(HPS.Type.ImageDefinition, n => new ImageDefinition(n)); return out_definitions.Length > 0; }
         public bool ShowAllTextureDefinitions(out TextureDefinition[] out_definitions) { out_definitions = All(HPS.Type.TextureDefinition, n => new TextureDefinition(n)); return out_definitions.Length > 0; }
         public bool ShowAllLinePatternDefinitions(out LinePatternDefinition[] out_definitions) { out_definitions = All(HPS.Type.LinePatternDefinition, n => new LinePatternDefinition(n)); return out_definitions.Length > 0; }
-        public PortfolioControl GetPortfolioControl() => new PortfolioControl(new SegmentKey(Live));
     }
 }

@@ -87,10 +87,7 @@ namespace HPS
         }
 
         public Key SetUserData(IntPtr in_index, byte[] in_data) { Live.UserData[in_index.ToInt64()] = (byte[])in_data.Clone(); return this; }
-        public Key SetUserData(long in_index, byte[] in_data) => SetUserData(new IntPtr(in_index), in_data);
         public Key UnsetUserData(IntPtr in_index) { Live.UserData.Remove(in_index.ToInt64()); return this; }
-        public Key UnsetAllUserData() { Live.UserData.Clear(); return this; }
-        public ulong ShowUserDataCount() => (ulong)(node?.UserData.Count ?? 0);
         public bool ShowUserData(IntPtr in_index, out byte[] out_data)
         {
             out_data = null;
@@ -98,7 +95,6 @@ namespace HPS
             out_data = (byte[])d.Clone();
             return true;
         }
-        public bool ShowUserData(long in_index, out byte[] out_data) => ShowUserData(new IntPtr(in_index), out out_data);
         public bool ShowUserData(out IntPtr[] out_indices, out byte[][] out_data)
         {
             var all = node?.UserData.ToList() ?? new List<KeyValuePair<long, byte[]>>();
@@ -122,21 +118,16 @@ namespace HPS
         internal IncludeKey(Node n) : base(n) { }
         public SegmentKey GetTarget() => node?.Target == null ? new SegmentKey() : new SegmentKey(node.Target);
         public IncludeKey SetConditionalExpression(ConditionalExpression in_condition) { Live.Attrs["Condition"] = in_condition; return this; }
-        public IncludeKey UnsetCondition() { Live.Attrs.Remove("Condition"); return this; }
-        public bool ShowConditionalExpression(out ConditionalExpression out_condition) { out_condition = node?.Attrs.TryGetValue("Condition", out var c) == true ? (ConditionalExpression)c : null; return out_condition != null; }
     }
 
     public partial class ReferenceKey : Key
     {
-        public ReferenceKey() { }
         public ReferenceKey(Key in_that) : base(in_that) { }
         internal ReferenceKey(Node n) : base(n) { }
-        public Key GetTarget() => node?.Target == null ? new Key() : new Key(node.Target);
     }
 
     public partial class StyleKey : Key
     {
-        public StyleKey() { }
         public StyleKey(Key in_that) : base(in_that) { }
         internal StyleKey(Node n) : base(n) { }
         public SegmentKey ShowSource() => node?.Target == null ? new SegmentKey() : new SegmentKey(node.Target);
@@ -152,7 +143,6 @@ namespace HPS
         public string Condition { get; }
         public override Type ObjectType() => type;
         public bool ShowCondition(out string out_condition) { out_condition = Condition; return operands == null; }
-        public bool ShowCondition(string in_condition) => operands == null && Condition == in_condition;
         public bool ShowOperands(out ConditionalExpression[] out_operands) { out_operands = operands == null ? null : (ConditionalExpression[])operands.Clone(); return operands != null; }
         public static ConditionalExpression NOT(ConditionalExpression in_operand) => new ConditionalExpression(HPS.Type.ConditionalExpressionNot, in_operand);
         public static ConditionalExpression AND(ConditionalExpression in_a, ConditionalExpression in_b) => new ConditionalExpression(HPS.Type.ConditionalExpressionAnd, in_a, in_b);
@@ -176,7 +166,6 @@ namespace HPS
 
         public string Name() => node?.Name ?? string.Empty;
         public SegmentKey SetName(string in_name) { Live.Name = in_name ?? string.Empty; return this; }
-        public SegmentKey Name(string in_name) => SetName(in_name);
 
         /// <summary>An unnamed subsegment is new each time; a named one is found or created.</summary>
         public SegmentKey Subsegment() => new SegmentKey(new Node(HPS.Type.SegmentKey, string.Empty, Live));
@@ -189,8 +178,6 @@ namespace HPS
             return in_create_if_not_present ? new SegmentKey(new Node(HPS.Type.SegmentKey, in_segment_name, Live)) : new SegmentKey();
         }
         public SegmentKey Down(string in_segment_name) => Subsegment(in_segment_name, false);
-        public SegmentKey Down(string in_segment_name, bool in_create_if_not_present) => Subsegment(in_segment_name, in_create_if_not_present);
-        public new SegmentKey Up() => Owner();
 
         public ulong ShowSubsegments() => (ulong)(node?.Segments.Count() ?? 0);
         public ulong ShowSubsegments(out SegmentKey[] out_children)
@@ -203,7 +190,6 @@ namespace HPS
             out_includes = node?.Children.Where(c => c.Kind == HPS.Type.IncludeKey).Select(c => new IncludeKey(c)).ToArray() ?? new IncludeKey[0];
             return (ulong)out_includes.Length;
         }
-        public ulong ShowIncludes() => ShowIncludes(out IncludeKey[] _);
         public ulong ShowIncludes(out SegmentKey[] out_segments)
         {
             out_segments = node?.Children.Where(c => c.Kind == HPS.Type.IncludeKey && c.Target != null).Select(c => new SegmentKey(c.Target)).ToArray() ?? new SegmentKey[0];
@@ -222,20 +208,16 @@ namespace HPS
             out_segments = inc.Select(i => i.Owner()).ToArray();
             return (ulong)out_segments.Length;
         }
-        public ulong ShowReferrers() => ShowReferrers(out IncludeKey[] _);
 
         internal static IEnumerable<Node> All(Node n) => new[] { n }.Concat(n.Children.SelectMany(All));
 
         public IncludeKey IncludeSegment(SegmentKey in_seg) => new IncludeKey(new Node(HPS.Type.IncludeKey, string.Empty, Live) { Target = in_seg.Live });
         public IncludeKey IncludeSegment(SegmentKey in_seg, ConditionalExpression in_condition) => IncludeSegment(in_seg).SetConditionalExpression(in_condition);
         public ReferenceKey ReferenceGeometry(Key in_key) => new ReferenceKey(new Node(HPS.Type.ReferenceKey, string.Empty, Live) { Target = in_key.Live });
-        public ReferenceKey ReferenceGeometry(SegmentKey in_key) => ReferenceGeometry((Key)in_key);
 
         /// <summary>Removes the contents of this segment (geometry and subsegments, or only what the types name).</summary>
         public SegmentKey Flush() => Flush(Search.Type.Everything, Search.Space.SegmentOnly);
-        public SegmentKey Flush(Search.Type in_type) => Flush(in_type, Search.Space.SegmentOnly);
         public SegmentKey Flush(Search.Type in_type, Search.Space in_space) => Flush(new[] { in_type }, in_space);
-        public SegmentKey Flush(Search.Type[] in_types) => Flush(in_types, Search.Space.SegmentOnly);
         public SegmentKey Flush(Search.Type[] in_types, Search.Space in_space)
         {
             foreach (var c in Live.Children.ToList())
@@ -278,14 +260,10 @@ namespace HPS
 
         public ShellKey InsertShell(ShellKit in_kit) => Insert<ShellKey>(HPS.Type.ShellKey, in_kit);
         public ShellKey InsertShell(Point[] in_points, int[] in_facelist) => InsertShell(new ShellKit().SetPoints(in_points).SetFacelist(in_facelist));
-        public ShellKey InsertShell(ulong in_point_count, Point[] in_points, ulong in_facelist_count, int[] in_facelist) => InsertShell(in_points, in_facelist);
-        public MeshKey InsertMesh(MeshKit in_kit) => Insert<MeshKey>(HPS.Type.MeshKey, in_kit);
         public LineKey InsertLine(LineKit in_kit) => Insert<LineKey>(HPS.Type.LineKey, in_kit);
         public LineKey InsertLine(Point[] in_points) => InsertLine(new LineKit().SetPoints(in_points));
-        public LineKey InsertLine(ulong in_count, Point[] in_points) => InsertLine(in_points);
         public LineKey InsertLine(Point in_pt1, Point in_pt2) => InsertLine(new[] { in_pt1, in_pt2 });
         public InfiniteLineKey InsertInfiniteLine(InfiniteLineKit in_kit) => Insert<InfiniteLineKey>(HPS.Type.InfiniteLineKey, in_kit);
-        public InfiniteLineKey InsertInfiniteLine(Point in_first, Point in_second, InfiniteLine.Type in_type) => InsertInfiniteLine(new InfiniteLineKit().SetFirst(in_first).SetSecond(in_second).SetType(in_type));
         public PolygonKey InsertPolygon(PolygonKit in_kit) => Insert<PolygonKey>(HPS.Type.PolygonKey, in_kit);
         public PolygonKey InsertPolygon(Point[] in_points) => InsertPolygon(new PolygonKit().SetPoints(in_points));
         public TextKey InsertText(TextKit in_kit) => Insert<TextKey>(HPS.Type.TextKey, in_kit);
@@ -296,21 +274,14 @@ namespace HPS
         public CircleKey InsertCircle(Point in_center, float in_radius, Vector in_normal) => InsertCircle(new CircleKit().SetCenter(in_center).SetRadius(in_radius).SetNormal(in_normal));
         public CircularArcKey InsertCircularArc(CircularArcKit in_kit) => Insert<CircularArcKey>(HPS.Type.CircularArcKey, in_kit);
         public CircularArcKey InsertCircularArc(Point in_start, Point in_middle, Point in_end) => InsertCircularArc(new CircularArcKit().SetStart(in_start).SetMiddle(in_middle).SetEnd(in_end));
-        public CircularWedgeKey InsertCircularWedge(CircularWedgeKit in_kit) => Insert<CircularWedgeKey>(HPS.Type.CircularWedgeKey, in_kit);
         public EllipseKey InsertEllipse(EllipseKit in_kit) => Insert<EllipseKey>(HPS.Type.EllipseKey, in_kit);
         public EllipticalArcKey InsertEllipticalArc(EllipticalArcKit in_kit) => Insert<EllipticalArcKey>(HPS.Type.EllipticalArcKey, in_kit);
         public NURBSCurveKey InsertNURBSCurve(NURBSCurveKit in_kit) => Insert<NURBSCurveKey>(HPS.Type.NURBSCurveKey, in_kit);
-        public NURBSSurfaceKey InsertNURBSSurface(NURBSSurfaceKit in_kit) => Insert<NURBSSurfaceKey>(HPS.Type.NURBSSurfaceKey, in_kit);
-        public SphereKey InsertSphere(SphereKit in_kit) => Insert<SphereKey>(HPS.Type.SphereKey, in_kit);
         public CylinderKey InsertCylinder(CylinderKit in_kit) => Insert<CylinderKey>(HPS.Type.CylinderKey, in_kit);
         public CylinderKey InsertCylinder(Point in_point1, Point in_point2, float in_radius, Cylinder.Capping in_caps) => InsertCylinder(new CylinderKit().SetPoints(new[] { in_point1, in_point2 }).SetRadii(new[] { in_radius, in_radius }).SetCaps(in_caps));
-        public CylinderKey InsertCylinder(Point in_point1, Point in_point2, float in_radius) => InsertCylinder(in_point1, in_point2, in_radius, Cylinder.Capping.Both);
         public GridKey InsertGrid(GridKit in_kit) => Insert<GridKey>(HPS.Type.GridKey, in_kit);
         public CuttingSectionKey InsertCuttingSection(CuttingSectionKit in_kit) => Insert<CuttingSectionKey>(HPS.Type.CuttingSectionKey, in_kit);
-        public CuttingSectionKey InsertCuttingSection(Plane in_plane) => InsertCuttingSection(new CuttingSectionKit().SetPlanes(new[] { in_plane }));
         public DistantLightKey InsertDistantLight(DistantLightKit in_kit) => Insert<DistantLightKey>(HPS.Type.DistantLightKey, in_kit);
-        public DistantLightKey InsertDistantLight(Vector in_direction) => InsertDistantLight(new DistantLightKit().SetDirection(in_direction));
-        public SpotlightKey InsertSpotlight(SpotlightKit in_kit) => Insert<SpotlightKey>(HPS.Type.SpotlightKey, in_kit);
 
         /// <summary>Turns a curve (circle, arc, ellipse, NURBS curve, line) into a polyline in this segment.</summary>
         public LineKey InsertLineFromGeometry(Key in_geometry) => InsertLine(Tessellation.Points(in_geometry.Live));
@@ -331,19 +302,12 @@ namespace HPS
         public SegmentKey UnsetModellingMatrix() => UnsetAttr("ModellingMatrix");
         public SegmentKey SetCamera(CameraKit in_kit) => SetAttr("Camera", in_kit);
         public bool ShowCamera(out CameraKit out_kit) => ShowAttr("Camera", out out_kit);
-        public SegmentKey UnsetCamera() => UnsetAttr("Camera");
-        public SegmentKey SetVisibility(VisibilityKit in_kit) => SetAttr("Visibility", Merge<VisibilityKit>("Visibility", in_kit));
         public bool ShowVisibility(out VisibilityKit out_kit) => ShowAttr("Visibility", out out_kit);
-        public SegmentKey UnsetVisibility() => UnsetAttr("Visibility");
-        public SegmentKey SetMaterialMapping(MaterialMappingKit in_kit) => SetAttr("MaterialMapping", Merge<MaterialMappingKit>("MaterialMapping", in_kit));
         public bool ShowMaterialMapping(out MaterialMappingKit out_kit) => ShowAttr("MaterialMapping", out out_kit);
-        public SegmentKey UnsetMaterialMapping() => UnsetAttr("MaterialMapping");
         public SegmentKey SetSelectability(SelectabilityKit in_kit) => SetAttr("Selectability", Merge<SelectabilityKit>("Selectability", in_kit));
         public bool ShowSelectability(out SelectabilityKit out_kit) => ShowAttr("Selectability", out out_kit);
 
         public SegmentKey SetTextAttribute(TextAttributeKit in_kit) => SetAttr("TextAttribute", Merge<TextAttributeKit>("TextAttribute", in_kit));
-        public SegmentKey SetLineAttribute(LineAttributeKit in_kit) => SetAttr("LineAttribute", Merge<LineAttributeKit>("LineAttribute", in_kit));
-        public SegmentKey SetDrawingAttribute(DrawingAttributeKit in_kit) => SetAttr("DrawingAttribute", Merge<DrawingAttributeKit>("DrawingAttribute", in_kit));
         public SegmentKey SetSubwindow(SubwindowKit in_kit) => SetAttr("Subwindow", Merge<SubwindowKit>("Subwindow", in_kit));
         public SegmentKey UnsetSubwindow() => UnsetAttr("Subwindow");
         public SegmentKey SetVisualEffects(VisualEffectsKit in_kit) => SetAttr("VisualEffects", Merge<VisualEffectsKit>("VisualEffects", in_kit));
@@ -402,8 +366,6 @@ namespace HPS
         public GeometryKey(Key in_that) : base(in_that) { }
         internal TKit Kit<TKit>() where TKit : Kit, new() => Live.Data as TKit ?? (TKit)(Live.Data = new TKit());
         internal TKey Change<TKey, TKit>(Action<TKit> edit) where TKey : Key where TKit : Kit, new() { edit(Kit<TKit>()); return (TKey)(Key)this; }
-        public GeometryKey SetPriority(int in_priority) { Live.Attrs["Priority"] = in_priority; return this; }
-        public bool ShowPriority(out int out_priority) { out_priority = node != null && node.Attrs.TryGetValue("Priority", out var p) ? (int)p : 0; return node != null && node.Attrs.ContainsKey("Priority"); }
         public ulong ShowReferrers(out SegmentKey[] out_segments)
         {
             var me = node;

@@ -36,14 +36,12 @@ namespace HPS
         public static Vector operator -(Point a, Point b) => new Vector(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Point operator *(Point p, float s) => new Point(p.x * s, p.y * s, p.z * s);
         public static Point operator /(Point p, float s) => new Point(p.x / s, p.y / s, p.z / s);
-        public static Point operator +(Point a, Point b) => new Point(a.x + b.x, a.y + b.y, a.z + b.z);
         public static bool operator ==(Point a, Point b) => a.x == b.x && a.y == b.y && a.z == b.z;
         public static bool operator !=(Point a, Point b) => !(a == b);
         public override bool Equals(object o) => o is Point p && p == this;
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 1) ^ (z.GetHashCode() << 2);
         public Point Midpoint(Point p) => new Point((x + p.x) / 2, (y + p.y) / 2, (z + p.z) / 2);
         public static Point Midpoint(Point a, Point b) => a.Midpoint(b);
-        public float Distance(Point p) => (p - this).Length();
         public static Point Origin() => new Point(0, 0, 0);
         public static Point Zero() => Origin();
         public override string ToString() => $"({x}, {y}, {z})";
@@ -61,7 +59,6 @@ namespace HPS
         public WindowPoint(float x, float y) : this(x, y, 0) { }
         public static implicit operator Point(WindowPoint p) => new Point(p.x, p.y, p.z);
         public static explicit operator WindowPoint(Point p) => new WindowPoint(p.x, p.y, p.z);
-        public static Vector operator -(WindowPoint a, WindowPoint b) => new Vector(a.x - b.x, a.y - b.y, a.z - b.z);
         public static bool operator ==(WindowPoint a, WindowPoint b) => a.x == b.x && a.y == b.y && a.z == b.z;
         public static bool operator !=(WindowPoint a, WindowPoint b) => !(a == b);
         public override bool Equals(object o) => o is WindowPoint p && p == this;
@@ -72,13 +69,11 @@ namespace HPS
     {
         public float x, y, z;
         public Vector(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector(float x, float y) : this(x, y, 0) { }
         public Vector(Point p) : this(p.x, p.y, p.z) { }
         public static Vector XAxis() => new Vector(1, 0, 0);
         public static Vector YAxis() => new Vector(0, 1, 0);
         public static Vector ZAxis() => new Vector(0, 0, 1);
         public static Vector Zero() => new Vector(0, 0, 0);
-        public static Vector Unit() => new Vector(1, 1, 1);
         public float Length() => (float)Math.Sqrt(x * x + y * y + z * z);
         public float LengthSquared() => x * x + y * y + z * z;
         public float Magnitude() => Length();
@@ -90,7 +85,6 @@ namespace HPS
         public Vector Normalize(bool check) => Normalize();
         public Vector Cross(Vector v) => new Vector(y * v.z - z * v.y, z * v.x - x * v.z, x * v.y - y * v.x);
         public float Dot(Vector v) => x * v.x + y * v.y + z * v.z;
-        public Vector Scale(float s) => new Vector(x * s, y * s, z * s);
         public static Vector operator +(Vector a, Vector b) => new Vector(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector operator -(Vector a, Vector b) => new Vector(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector operator -(Vector a) => new Vector(-a.x, -a.y, -a.z);
@@ -111,23 +105,16 @@ namespace HPS
         public Plane(Vector normal, Point point) : this(normal.x, normal.y, normal.z, -(normal.x * point.x + normal.y * point.y + normal.z * point.z)) { }
         public Plane(Point point, Vector normal) : this(normal, point) { }
         public static Plane Zero() => new Plane(0, 0, 0, 0);
-        public Plane(Vector normal, float d) : this(normal.x, normal.y, normal.z, d) { }
-        public float Equation(Point p) => a * p.x + b * p.y + c * p.z + d;
-        public Vector GetNormal() => new Vector(a, b, c);
     }
 
     public partial struct RGBColor
     {
         public float red, green, blue;
         public RGBColor(float red, float green, float blue) { this.red = red; this.green = green; this.blue = blue; }
-        public RGBColor(float gray) : this(gray, gray, gray) { }
-        public static RGBColor operator *(RGBColor c, float s) => new RGBColor(c.red * s, c.green * s, c.blue * s);
         public static bool operator ==(RGBColor a, RGBColor b) => a.red == b.red && a.green == b.green && a.blue == b.blue;
         public static bool operator !=(RGBColor a, RGBColor b) => !(a == b);
         public override bool Equals(object o) => o is RGBColor c && c == this;
         public override int GetHashCode() => red.GetHashCode() ^ (green.GetHashCode() << 1) ^ (blue.GetHashCode() << 2);
-        public float Gray() => 0.3125f * red + 0.5f * green + 0.1875f * blue;
-        public bool IsGray() => red == green && green == blue;
     }
 
     /// <summary>A colour as four bytes.</summary>
@@ -152,18 +139,14 @@ namespace HPS
         public static bool operator !=(RGBAColor a, RGBAColor b) => !(a == b);
         public override bool Equals(object o) => o is RGBAColor c && c == this;
         public override int GetHashCode() => red.GetHashCode() ^ (green.GetHashCode() << 1) ^ (blue.GetHashCode() << 2) ^ (alpha.GetHashCode() << 3);
-        public static RGBAColor Nothing() => new RGBAColor(-1, -1, -1, -1);
         public static RGBAColor Black() => new RGBAColor(0, 0, 0, 1);
         public static RGBAColor White() => new RGBAColor(1, 1, 1, 1);
-        public float Opacity() => alpha;
     }
 
     public partial struct Rectangle
     {
         public float left, right, bottom, top;
         public Rectangle(float left, float right, float bottom, float top) { this.left = left; this.right = right; this.bottom = bottom; this.top = top; }
-        public float Width() => right - left;
-        public float Height() => top - bottom;
         public static Rectangle FullWindow() => new Rectangle(-1, 1, -1, 1);
     }
 
@@ -171,8 +154,6 @@ namespace HPS
     {
         public int left, right, bottom, top;
         public IntRectangle(int left, int right, int bottom, int top) { this.left = left; this.right = right; this.bottom = bottom; this.top = top; }
-        public int Width() => right - left;
-        public int Height() => top - bottom;
     }
 
     public partial struct SimpleSphere

@@ -78,7 +78,6 @@ namespace ICSharpCode.AvalonEdit.Document
 
         public int DelimiterLength { get; }
 
-        public int TotalLength => Length + DelimiterLength;
     }
 
     /// <summary>How an offset at the place of an insertion moves.</summary>

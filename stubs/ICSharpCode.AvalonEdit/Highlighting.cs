@@ -11,15 +11,12 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 {
     public interface IHighlightingDefinition
     {
-        string Name { get; }
 
         /// <summary>The colour defined under the name, or null.</summary>
-        HighlightingColor GetNamedColor(string name);
     }
 
     public interface IHighlightingDefinitionReferenceResolver
     {
-        IHighlightingDefinition GetDefinition(string name);
     }
 
     /// <summary>A named colour of a definition.</summary>

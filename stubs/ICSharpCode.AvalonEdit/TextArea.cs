@@ -382,7 +382,6 @@ namespace ICSharpCode.AvalonEdit.Editing
 
         public int Column => position.Column;
 
-        public int VisualColumn => position.VisualColumn;
 
         public int Offset
         {

@@ -9,14 +9,12 @@ namespace AvalonDock.Layout
     {
         ILayoutContainer Parent { get; }
 
-        LayoutRoot Root { get; }
     }
 
     public interface ILayoutContainer : ILayoutElement
     {
         IEnumerable<ILayoutElement> Children { get; }
 
-        int ChildrenCount { get; }
 
         void RemoveChild(ILayoutElement element);
     }

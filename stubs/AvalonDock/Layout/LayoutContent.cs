@@ -42,7 +42,6 @@ namespace AvalonDock.Layout
             }
         }
 
-        public bool IsActive { get; set; }
 
         public bool CanClose { get; set; } = true;
 

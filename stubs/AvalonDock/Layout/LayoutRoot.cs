@@ -64,7 +64,6 @@ namespace AvalonDock.Layout
             }
         }
 
-        public int ChildrenCount => Children.Count();
 
         public void RemoveChild(ILayoutElement element)
         {
@@ -107,7 +106,6 @@ namespace AvalonDock.Layout
     {
         public abstract IEnumerable<ILayoutElement> Children { get; }
 
-        public int ChildrenCount => Children.Count();
 
         public abstract void RemoveChild(ILayoutElement element);
 

@@ -18,15 +18,12 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
 
         public PropertyDescriptor PropertyDescriptor { get; }
 
-        public string PropertyName => PropertyDescriptor.Name;
 
         public string DisplayName => PropertyDescriptor.DisplayName;
 
         public string Category => PropertyDescriptor.Category;
 
-        public string Description => PropertyDescriptor.Description;
 
-        public bool IsReadOnly => PropertyDescriptor.IsReadOnly;
 
         public object Value
         {

@@ -13,7 +13,6 @@ namespace HPS
         {
             [ThreadStatic] private static Exception pending;
             public static bool Pending => pending != null;
-            public static void Set(Exception e) { pending = e; }
             public static Exception Get()
             {
                 var e = pending;
