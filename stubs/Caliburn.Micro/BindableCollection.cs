@@ -12,7 +12,6 @@ namespace Caliburn.Micro
     public interface IObservableCollection<T> : IList<T>, INotifyPropertyChangedEx, INotifyCollectionChanged
     {
         void AddRange(IEnumerable<T> items);
-
     }
 
     public class BindableCollection<T> : ObservableCollection<T>, IObservableCollection<T>

@@ -173,11 +173,6 @@ namespace Caliburn.Micro
             eventAggregator.Publish(message, action => action());
         }
 
-        public static void PublishOnBackgroundThread(this IEventAggregator eventAggregator, object message)
-        {
-            eventAggregator.Publish(message, action => Task.Factory.StartNew(action));
-        }
-
         /// <summary>Delivers on the UI thread and waits for the handlers (inline without a UI).</summary>
         public static void PublishOnUIThread(this IEventAggregator eventAggregator, object message)
         {

@@ -90,7 +90,7 @@ public static class TextureHelper
             return false;
         }
 
-        handle = ExchangeHelper.Add(new ExchangeHelper.Entity("Picture", texture, (size, position)));
+        handle = ExchangeHelper.NewHandle();
         return true;
     }
 }

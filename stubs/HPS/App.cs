@@ -131,7 +131,6 @@ namespace HPS
         public OffScreenWindowOptionsKit SetAntiAliasCapable(bool in_state, uint in_samples) { Put("AntiAlias", in_state); Put("Samples", in_samples); return this; }
     }
 
-
     public partial class SelectionControl : Control
     {
         internal SelectionControl(WindowKey w) : base(w, "Selection") { }

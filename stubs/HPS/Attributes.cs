@@ -13,7 +13,6 @@ namespace HPS
         public enum Overlay { None, Default, WithZValues, InPlace }
     }
 
-
     public static partial class LinePattern
     {
         public enum SizeUnits { ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels, ScaleFactor, WorldDistance, LinePattern }

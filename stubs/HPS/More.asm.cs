@@ -14,7 +14,6 @@ namespace HPS
 
     public partial class StyleControl
     {
-
         /// <summary>Replaces the styles with the given segment and named styles.</summary>
         public StyleControl Set(Style.Type[] in_types, SegmentKey[] in_segment_sources, string[] in_style_names, ConditionalExpression[] in_conditions)
         {

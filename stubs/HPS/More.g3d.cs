@@ -31,7 +31,6 @@ namespace HPS
     }
     public partial class Component
     {
-
         /// <summary>Every component below this one (at any depth) of the given type, parents before children.</summary>
         public Component[] GetAllSubcomponents(ComponentType in_type)
         {

@@ -195,7 +195,6 @@ namespace HPS
 {
     public partial class CADModel
     {
-
         internal static IEnumerable<Component> Descendants(Component component) =>
             new[] { component }.Concat(component.GetSubcomponents().SelectMany(Descendants));
     }
@@ -204,10 +203,7 @@ namespace HPS
     {
         public partial class CADModel
         {
-
             public HPS.Component.ComponentType GetComponentType() => Entity.GetComponentType(GetExchangeEntity());
-
-            /// <summary>Draws the PMI of the model in front of the other geometry in the canvas layer (kept on the model's segment).</summary>
         }
 
         public partial class Component
@@ -218,7 +214,6 @@ namespace HPS
     public partial class Component
     {
         internal TessellationOptionsKit tessellation;
-
     }
 }
 

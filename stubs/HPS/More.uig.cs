@@ -432,7 +432,6 @@ namespace HPS
         public bool ShowUpdateOptions(out UpdateOptionsKit kit) => ShowAttr("UpdateOptions", out kit);
     }
 
-
     public partial class TextKit
     {
         public bool ShowColor(out Material.Type out_type, out RGBAColor out_color, out float out_value) { out_value = 0; var ok = Show("Color", out out_color); out_type = ok ? Material.Type.RGBAColor : Material.Type.None; return ok; }
@@ -581,7 +580,6 @@ namespace HPS
         internal Canvas Canvas { get; }
 
         public void SetRoot(SceneTreeItem in_root) { root = in_root; }
-
 
         public virtual void Flush() { root = null; }
 

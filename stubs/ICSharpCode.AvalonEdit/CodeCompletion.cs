@@ -48,7 +48,6 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
 
         public ObservableCollection<ICompletionData> CompletionData { get; } = new ObservableCollection<ICompletionData>();
 
-
         public ICompletionData SelectedItem
         {
             get { return listBox.SelectedItem as ICompletionData; }

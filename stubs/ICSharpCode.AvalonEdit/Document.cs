@@ -77,7 +77,6 @@ namespace ICSharpCode.AvalonEdit.Document
         public int EndOffset => Offset + Length;
 
         public int DelimiterLength { get; }
-
     }
 
     /// <summary>How an offset at the place of an insertion moves.</summary>

@@ -382,7 +382,6 @@ namespace ICSharpCode.AvalonEdit.Editing
 
         public int Column => position.Column;
 
-
         public int Offset
         {
             get { return textArea.Document == null ? 0 : textArea.Document.GetOffset(position.Location); }

@@ -1,6 +1,6 @@
 // Stand-in for System.Windows.Interactivity (not served by any registry), written from the callers
-// in this repository: a behavior is attached to one element (its AssociatedObject) and hears when it
-// is attached and when it is being detached.
+// in this repository: a behavior serves one element (its AssociatedObject) and has the hooks for being
+// attached and detached; nothing in the build attaches one.
 using System;
 using System.Windows;
 using System.Windows.Media.Animation;
@@ -9,47 +9,13 @@ namespace System.Windows.Interactivity
 {
     public abstract class Behavior : Animatable
     {
-        private readonly Type associatedType;
         private DependencyObject associatedObject;
 
-        internal Behavior(Type associatedType)
+        internal Behavior()
         {
-            this.associatedType = associatedType;
         }
 
         protected DependencyObject AssociatedObjectCore => associatedObject;
-
-        /// <summary>Attaches to the element; a behavior serves one element at a time.</summary>
-        public void Attach(DependencyObject dependencyObject)
-        {
-            if (dependencyObject == associatedObject)
-            {
-                return;
-            }
-
-            if (associatedObject != null)
-            {
-                throw new InvalidOperationException("The behavior is already attached to another element.");
-            }
-
-            if (dependencyObject != null && !associatedType.IsInstanceOfType(dependencyObject))
-            {
-                throw new InvalidOperationException("The behavior cannot be attached to a " + dependencyObject.GetType() + ".");
-            }
-
-            WritePreamble();
-            associatedObject = dependencyObject;
-            WritePostscript();
-            OnAttached();
-        }
-
-        public void Detach()
-        {
-            OnDetaching();
-            WritePreamble();
-            associatedObject = null;
-            WritePostscript();
-        }
 
         protected virtual void OnAttached()
         {
@@ -68,11 +34,6 @@ namespace System.Windows.Interactivity
     /// <summary>A behavior for elements of type T.</summary>
     public abstract class Behavior<T> : Behavior where T : DependencyObject
     {
-        protected Behavior()
-            : base(typeof(T))
-        {
-        }
-
         protected T AssociatedObject => (T)AssociatedObjectCore;
     }
 }

@@ -8,13 +8,11 @@ namespace AvalonDock.Layout
     public interface ILayoutElement
     {
         ILayoutContainer Parent { get; }
-
     }
 
     public interface ILayoutContainer : ILayoutElement
     {
         IEnumerable<ILayoutElement> Children { get; }
-
 
         void RemoveChild(ILayoutElement element);
     }

@@ -42,7 +42,6 @@ namespace AvalonDock.Layout
             }
         }
 
-
         public bool CanClose { get; set; } = true;
 
         public bool CanFloat { get; set; } = true;

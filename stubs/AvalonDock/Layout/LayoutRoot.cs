@@ -64,7 +64,6 @@ namespace AvalonDock.Layout
             }
         }
 
-
         public void RemoveChild(ILayoutElement element)
         {
             if (element == RootPanel) RootPanel = null;
@@ -105,7 +104,6 @@ namespace AvalonDock.Layout
     public abstract class LayoutFloatingWindow : LayoutElement, ILayoutContainer
     {
         public abstract IEnumerable<ILayoutElement> Children { get; }
-
 
         public abstract void RemoveChild(ILayoutElement element);
 

@@ -18,12 +18,9 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
 
         public PropertyDescriptor PropertyDescriptor { get; }
 
-
         public string DisplayName => PropertyDescriptor.DisplayName;
 
         public string Category => PropertyDescriptor.Category;
-
-
 
         public object Value
         {
