@@ -67,12 +67,6 @@ namespace AvalonDock
 
         protected override IEnumerator LogicalChildren => _contentHosts.Keys.ToList().GetEnumerator();
 
-        /// <summary>Rebuilds the shown elements from the current layout.</summary>
-        public void UpdateLayoutView()
-        {
-            OnLayoutChanged();
-        }
-
         private bool _rebuildPending;
 
         private void OnLayoutReplaced(LayoutRoot oldLayout, LayoutRoot newLayout)

@@ -14,8 +14,6 @@ namespace Caliburn.Micro
 
     public class ActivationEventArgs : EventArgs
     {
-        /// <summary>True when this activation also initialized the screen.</summary>
-        public bool WasInitialized { get; set; }
     }
 
     public class DeactivationEventArgs : EventArgs
@@ -26,8 +24,6 @@ namespace Caliburn.Micro
 
     public interface IActivate
     {
-        bool IsActive { get; }
-
         void Activate();
 
         event EventHandler<ActivationEventArgs> Activated;
@@ -128,16 +124,15 @@ namespace Caliburn.Micro
                 return;
             }
 
-            bool initialized = false;
             if (!IsInitialized)
             {
-                IsInitialized = initialized = true;
+                IsInitialized = true;
                 OnInitialize();
             }
 
             IsActive = true;
             OnActivate();
-            Activated(this, new ActivationEventArgs { WasInitialized = initialized });
+            Activated(this, new ActivationEventArgs());
         }
 
         protected virtual void OnInitialize()

@@ -7,25 +7,17 @@ using System.Linq;
 
 namespace HPS
 {
-    /// <summary>The renderer's world. The key is the renderer's own; the stand-in keeps it and checks nothing.</summary>
+    /// <summary>The renderer's world. The key is the renderer's own; the stand-in checks nothing.</summary>
     public partial class World : Object
     {
-        private readonly Dictionary<string, string> dirs = new Dictionary<string, string>();
-        public World(string in_license) : base(IntPtr.Zero, false) { License = in_license; }
-        internal string License { get; }
+        public World(string in_license) : base(IntPtr.Zero, false) { }
         public override void Dispose() { }
     }
 
     public static partial class Window
     {
         public enum UpdateType { Default, Complete, Refresh, Exhaustive, CompileOnly, Synchronous, Scene }
-        public enum FrameSize { Single, Double }
-        public enum FrameOptions { Inset, Overlay }
-        public enum Mobility { Locked, Floating, FixedRatio, Free }
         public enum Driver { Default3D, OpenGL, OpenGL2, DirectX11, Vulkan }
-        public enum UpdateStatus { InProgress, Completed, TimedOut, Interrupted, Failed }
-        public enum ImageFormat { Default, Png, Jpeg, Bmp, Tiff, Rgb, Rgba }
-        public enum Antialias { Off, Multiple }
     }
 
     /// <summary>What an update hands back; the stand-in finishes every update at once.</summary>
@@ -183,11 +175,6 @@ namespace HPS
     public partial class WindowOptionsControl : Control
     {
         internal WindowOptionsControl(WindowKey w) : base(w, "WindowOptions") { }
-    }
-
-    public partial class UpdateOptionsControl : Control
-    {
-        internal UpdateOptionsControl(WindowKey w) : base(w, "UpdateOptions") { }
     }
 
     /// <summary>Sprocket base: a named item over one segment of the database.</summary>
@@ -421,12 +408,6 @@ namespace HPS
         public SegmentKey GetSegmentKey() => Live.Segment;
         public SegmentKey GetLibraryKey() => Live.Segment.Subsegment("library");
         public Model SetOrientation(Vector in_front_vector, Vector in_up_vector) { Live.Segment.SetAttr("Orientation.Front", in_front_vector); Live.Segment.SetAttr("Orientation.Up", in_up_vector); return this; }
-        public bool ShowOrientation(out Vector out_front_vector, out Vector out_up_vector)
-        {
-            out_front_vector = Live.Segment.Attr<Vector>("Orientation.Front");
-            out_up_vector = Live.Segment.Attr<Vector>("Orientation.Up");
-            return Live.Segment.node.Attrs.ContainsKey("Orientation.Front");
-        }
     }
 
     public static partial class Factory
@@ -498,12 +479,7 @@ namespace HPS
             op.AttachedView = null;
             if (v != null) op.OnViewDetached(v);
         }
-        public OperatorControl Set(Operator in_operator, Operator.Priority in_priority) { UnsetEverything(in_priority); return Push(in_operator, in_priority); }
-        public OperatorControl UnsetTop(Operator.Priority in_priority) { Pop(in_priority); return this; }
         public OperatorControl UnsetEverything(Operator.Priority in_priority) { while (Pop(in_priority)) { } return this; }
-        public bool ShowTop(Operator.Priority in_priority, out Operator out_operator) { out_operator = S(in_priority).FirstOrDefault(); return out_operator != null; }
-        public bool Show(Operator.Priority in_priority, out Operator[] out_operators) { out_operators = S(in_priority).ToArray(); return out_operators.Length > 0; }
-        public OperatorControl Push(Operator[] in_operators, Operator.Priority in_priority) { foreach (var o in in_operators.Reverse()) Push(o, in_priority); return this; }
     }
 
     public partial class AxisTriadControl : Object

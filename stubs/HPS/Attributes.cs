@@ -18,7 +18,6 @@ namespace HPS
         public enum SizeUnits { ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels, ScaleFactor, WorldDistance, LinePattern }
         public enum Cap { Butt, Square, Round, Mitre }
         public enum Join { Mitre, Round, Bevel }
-        public enum Justification { Center, Stretch }
         public enum InsetBehavior { Overlap, Trim, ScaleBody }
         public enum Modifier { GlyphName, Enumerated }
         public enum Default { Solid, DashDot, Dashed, Dotted, Dash2Dot, Dash3Dot, LongDash, LongDashShortDash, LongDash2ShortDash, FineDot, Solid1PixelWeight }
@@ -289,7 +288,6 @@ namespace HPS
         public bool ShowElement(ulong in_index, out float out_value) { out_value = m[in_index]; return true; }
         public float Determinant() => Det4(m);
         public MatrixKit Multiply(MatrixKit in_right) => new MatrixKit(Mul(m, in_right.m));
-        public MatrixKit Multiply(float in_scalar) => new MatrixKit(m.Select(v => v * in_scalar).ToArray());
         public MatrixKit MultiplyAndAssign(MatrixKit in_right) { m = Mul(m, in_right.m); return this; }
         public MatrixKit MultiplyAndAssign(float in_scalar) { m = m.Select(v => v * in_scalar).ToArray(); return this; }
         public static MatrixKit operator *(MatrixKit a, MatrixKit b) => a.Multiply(b);
@@ -352,14 +350,6 @@ namespace HPS
             var inv = new float[16];
             bool ok = Invert(m, inv);
             out_matrix = ok ? new MatrixKit(inv) : new MatrixKit();
-            return ok;
-        }
-        public bool ShowAdjoint(out MatrixKit out_matrix)
-        {
-            var inv = new float[16];
-            bool ok = Invert(m, inv);
-            float d = Det4(m);
-            out_matrix = new MatrixKit(inv.Select(v => v * d).ToArray());
             return ok;
         }
 

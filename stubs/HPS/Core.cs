@@ -41,8 +41,7 @@ namespace HPS
     [AttributeUsage(AttributeTargets.Method)]
     public partial class MonoPInvokeCallbackAttribute : Attribute
     {
-        public MonoPInvokeCallbackAttribute(System.Type type) { Type = type; }
-        public System.Type Type { get; }
+        public MonoPInvokeCallbackAttribute(System.Type type) { }
     }
 
     /// <summary>A string handed back from the renderer through a handle.</summary>

@@ -65,17 +65,9 @@ namespace HPS
 
             /// <summary>
             /// The data a reader stored for the entity (e.g. an annotation's values), null when it
-            /// stored none; the stand-in reads no file, so only callers store data.
+            /// stored none; the stand-in reads no file, so it stores none.
             /// </summary>
-            public static object GetData(IntPtr in_entity) => Get(in_entity)?.data;
-
-            public static bool SetData(IntPtr in_entity, object in_data)
-            {
-                var component = Get(in_entity);
-                if (component == null) return false;
-                component.data = in_data;
-                return true;
-            }
+            public static object GetData(IntPtr in_entity) => null;
 
             /// <summary>Makes a new entity of the type, named, under the owner when one is given.</summary>
             public static IntPtr Create(HPS.Component.ComponentType in_type, string in_name, IntPtr in_owner)

@@ -8,8 +8,8 @@ namespace HPS
 {
     public static partial class Line { public enum SizeUnits { ScaleFactor, ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels } }
     public static partial class InfiniteLine { public enum Type { Line, Ray } }
-    public static partial class Cylinder { public enum Capping { None, First, Last, Both } public enum Component { Faces, Edges } }
-    public static partial class Marker { public enum SizeUnits { ScaleFactor, ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels } public enum DrawingPreference { Fastest, Nicest } }
+    public static partial class Cylinder { public enum Capping { None, First, Last, Both } }
+    public static partial class Marker { public enum SizeUnits { ScaleFactor, ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels } }
 
     public static partial class Text
     {
@@ -20,10 +20,8 @@ namespace HPS
         public enum Transform { Transformable, NonTransformable, CharacterPositionOnly, CharacterPositionAdjusted }
         public enum Renderer { Default, Driver, Truetype }
         public enum Preference { Default, Vector, Raster, Exterior }
-        public enum Path { None, Path }
         public enum RegionAlignment { RegionTop, RegionCenter, RegionBottom }
         public enum RegionFitting { Left, Right, Center, Distributed, Spacing, Width, Auto }
-        public enum Background { None, Rectangle, Oval, Ellipse, Round, Diamond, Hexagon, Octagon, Triangle, Circle }
         public enum MarginUnits { ObjectSpace, SubscreenRelative, WindowRelative, WorldSpace, Points, Pixels, Percent }
         public enum Rotation { None, Rotate, FollowPath }
         public enum GreekingMode { Nothing, Lines, Box }
@@ -39,11 +37,8 @@ namespace HPS
         public bool ShowFacelist(out int[] out_facelist) => ShowArray("Facelist", out out_facelist);
         public ShellKit SetVertexParametersByList(ulong[] in_vertices, float[] in_params, ulong in_param_width)
         { Put("VertexParameterVertices", (ulong[])in_vertices.Clone()); Put("VertexParameters", (float[])in_params.Clone()); Put("VertexParameterWidth", in_param_width); return this; }
-        public ShellKit SetVertexParametersByRange(ulong in_start, float[] in_params, ulong in_param_width)
-        { Put("VertexParameters", (float[])in_params.Clone()); Put("VertexParameterWidth", in_param_width); return this; }
         public ShellKit SetVertexRGBColorsByRange(ulong in_start, RGBColor[] in_colors) { Put("VertexColors", (RGBColor[])in_colors.Clone()); return this; }
         public ulong GetPointCount() => (ulong)(Get<Point[]>("Points")?.Length ?? 0);
-        public ShellKit EditPointsByReplacement(ulong in_offset, Point[] in_points) { Put("Points", Tessellation.Replace(Get<Point[]>("Points"), in_offset, in_points)); return this; }
         public ulong GetFaceCount() => (ulong)Tessellation.Faces(Get<int[]>("Facelist")).Count;
         internal bool ShowArray<T>(string key, out T[] value) { var ok = Show(key, out value); value = (T[])value?.Clone() ?? new T[0]; return ok; }
     }
@@ -69,9 +64,6 @@ namespace HPS
 
     public partial class InfiniteLineKit : Kit
     {
-        public InfiniteLineKit SetFirst(Point in_first) { Put("First", in_first); return this; }
-        public InfiniteLineKit SetSecond(Point in_second) { Put("Second", in_second); return this; }
-        public InfiniteLineKit SetType(InfiniteLine.Type in_type) { Put("Type", in_type); return this; }
         public bool ShowFirst(out Point out_first) => Show("First", out out_first);
         public bool ShowSecond(out Point out_second) => Show("Second", out out_second);
         public bool ShowType(out InfiniteLine.Type out_type) => Show("Type", out out_type);
@@ -158,7 +150,6 @@ namespace HPS
         public CylinderKit SetPoints(Point[] in_points) { Put("Points", (Point[])in_points.Clone()); return this; }
         public CylinderKit SetRadii(float[] in_radii) { Put("Radii", (float[])in_radii.Clone()); return this; }
         public CylinderKit SetCaps(Cylinder.Capping in_caps) { Put("Caps", in_caps); return this; }
-        public bool ShowPoints(out Point[] out_points) { var ok = Show("Points", out out_points); out_points = out_points ?? new Point[0]; return ok; }
     }
 
     public static partial class Grid { public enum Type { Quadrilateral, Radial } }
@@ -183,11 +174,9 @@ namespace HPS
     public static partial class CuttingSection
     {
         public enum Mode { None, Round, Square, Plane }
-        public enum ColoringMode { None, Color }
         public enum CappingLevel { Segment, SegmentTree, Off }
         public enum GatheringLevel { Segment, SegmentTree }
         public enum CuttingLevel { Global, Local }
-        public enum CappingUsage { Visibility, Always }
         public enum ToleranceUnits { ObjectSpace, WorldSpace, Percent }
         public enum MaterialPreference { Explicit, Implicit }
     }
@@ -287,7 +276,6 @@ namespace HPS
 
     public partial class MeshKey : GeometryKey
     {
-        public MeshKey() { }
         public MeshKey(Key in_that) : base(in_that) { }
         public void Show(out MeshKit out_kit) { out_kit = (MeshKit)Kit<MeshKit>().Copy(); }
         public bool ShowPoints(out Point[] out_points) => Kit<MeshKit>().ShowPoints(out out_points);
@@ -362,7 +350,6 @@ namespace HPS
 
     public partial class CircularWedgeKey : GeometryKey
     {
-        public CircularWedgeKey() { }
         public CircularWedgeKey(Key in_that) : base(in_that) { }
         public void Show(out CircularWedgeKit out_kit) { out_kit = (CircularWedgeKit)Kit<CircularWedgeKit>().Copy(); }
     }
@@ -393,13 +380,11 @@ namespace HPS
 
     public partial class NURBSSurfaceKey : GeometryKey
     {
-        public NURBSSurfaceKey() { }
         public NURBSSurfaceKey(Key in_that) : base(in_that) { }
     }
 
     public partial class SphereKey : GeometryKey
     {
-        public SphereKey() { }
         public SphereKey(Key in_that) : base(in_that) { }
         public void Show(out SphereKit out_kit) { out_kit = (SphereKit)Kit<SphereKit>().Copy(); }
     }
@@ -438,7 +423,6 @@ namespace HPS
 
     public partial class SpotlightKey : GeometryKey
     {
-        public SpotlightKey() { }
         public SpotlightKey(Key in_that) : base(in_that) { }
     }
 

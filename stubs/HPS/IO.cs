@@ -37,7 +37,6 @@ namespace HPS
     {
         public enum BRepMode { TessellationOnly, BRepOnly, BRepAndTessellation }
         public enum Units { Unknown, Point, Inch, Millimeter, Centimeter, Pica, Foot, Yard, Meter, Kilometer, Mile }
-        public enum Result { SUCCESS, ALREADY, FAILURE }
         public static partial class Tessellation
         {
             public enum Type { Standard, Custom }
@@ -45,7 +44,6 @@ namespace HPS
             public enum Accuracy { Standard, Accurate, GridAccurate }
             public static partial class Chord { public enum Limit { None, Height, Ratio } }
         }
-        public static partial class PMIPoints { public enum PMIData { PMI, DisplayAssociations } }
         public enum ImportMode { Complete, Incremental }
         public static partial class JT { public enum TessellationLevel { Low, Medium, High } }
         public static partial class ProE
@@ -243,7 +241,6 @@ namespace HPS
         /// <summary>The Exchange entity handle the component stands for (see Exchange.Entity).</summary>
         internal IntPtr entity;
         /// <summary>The data stored for the entity (see Exchange.Entity.GetData).</summary>
-        internal object data;
         public enum ComponentType
         {
             None, ExchangeModelFile, ExchangeProductOccurrence, ExchangePartDefinition, ExchangeView, ExchangeRepresentationItemMask, ExchangeRIBRepModel,
@@ -256,7 +253,7 @@ namespace HPS
         internal ComponentType type;
         public Component() { }
         public Component(Component in_that) { CopyFrom(in_that); }
-        internal override void CopyFrom(Object other) { if (other is Component c) { base.CopyFrom(c); type = c.type; entity = c.entity; data = c.data; metadata = c.metadata; children.Clear(); children.AddRange(c.children); keys.Clear(); keys.AddRange(c.keys); } }
+        internal override void CopyFrom(Object other) { if (other is Component c) { base.CopyFrom(c); type = c.type; entity = c.entity; metadata = c.metadata; children.Clear(); children.AddRange(c.children); keys.Clear(); keys.AddRange(c.keys); } }
         public ComponentType GetComponentType() => type;
         public Component[] GetSubcomponents() => children.ToArray();
         public Key[] GetKeys() => keys.ToArray();
@@ -304,7 +301,6 @@ namespace HPS
     public static partial class Publish
     {
         public partial class ExportOptionsKit : Kit { }
-        public partial class DocumentKey : Key { }
 
         public static partial class File
         {

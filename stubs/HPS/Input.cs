@@ -74,7 +74,6 @@ namespace HPS
     {
         public ModifierKeys ModifierKeyState = new ModifierKeys();
         public InputEvent() : base(IntPtr.Zero, false) { }
-        public InputEvent(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public ulong TimeStamp = (ulong)Environment.TickCount;
         public ulong GetTimeStamp() => TimeStamp;
     }
@@ -110,20 +109,13 @@ namespace HPS
 
     public partial class Touch
     {
-        public ulong ID;
-        public WindowPoint Location;
-        public ulong TapCount;
-        public Touch() { }
-        public Touch(ulong in_id, WindowPoint in_location, ulong in_tap_count) { ID = in_id; Location = in_location; TapCount = in_tap_count; }
     }
 
     public partial class TouchEvent : InputEvent
     {
         public enum Action { None, TouchDown, TouchUp, Move }
-        public Action CurrentAction;
         public Touch[] Touches = new Touch[0];
         public TouchEvent() { }
-        public TouchEvent(Action in_action, Touch[] in_touches, ModifierKeys in_modifier) { CurrentAction = in_action; Touches = in_touches ?? new Touch[0]; ModifierKeyState = in_modifier ?? new ModifierKeys(); }
         public override Event Clone() => (TouchEvent)MemberwiseClone();
     }
 
@@ -142,7 +134,6 @@ namespace HPS
         public InputState() : base(IntPtr.Zero, false) { }
         public InputState(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public ModifierKeys GetModifierKeys() => modifiers;
-        public void SetModifierKeys(ModifierKeys in_modifiers) { modifiers = in_modifiers ?? new ModifierKeys(); }
         public void SetEventSource(WindowKey in_which) { source = in_which; }
     }
 

@@ -9,7 +9,6 @@ namespace HPS
     public static partial class Camera
     {
         public enum Projection { Default, Perspective = 2, Orthographic = 3, Stretched, OrthographicWhenParallel }
-        public enum OrbitFallback { Target, ModellingOrigin }
     }
 
     public partial class CameraKit : Kit
@@ -35,11 +34,6 @@ namespace HPS
             Frame(out var fwd, out var right, out var up);
             var d = right * in_x_dir + up * in_up + fwd * in_forward;
             return SetPosition(p + d).SetTarget(t + d);
-        }
-        public CameraKit Zoom(float in_zoom)
-        {
-            if (in_zoom == 0) return this;
-            return SetField(Get<float>("FieldWidth") / in_zoom, Get<float>("FieldHeight") / in_zoom);
         }
         private void Frame(out Vector fwd, out Vector right, out Vector up)
         {

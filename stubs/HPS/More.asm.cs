@@ -286,7 +286,7 @@ namespace HPS
         /// <summary>A copy of the component put under the new owner.</summary>
         public Component CopyTo(Component in_new_owner)
         {
-            var copy = new Component { type = type, data = data, metadata = new Dictionary<string, Metadata>(metadata) };
+            var copy = new Component { type = type, metadata = new Dictionary<string, Metadata>(metadata) };
             copy.children.AddRange(children);
             copy.keys.AddRange(keys);
             copy.owners.Add(in_new_owner);

@@ -575,9 +575,8 @@ namespace HPS
 
         private SceneTreeItem root;
 
-        public SceneTree(Canvas in_canvas) { Canvas = in_canvas; }
+        public SceneTree(Canvas in_canvas) { }
 
-        internal Canvas Canvas { get; }
 
         public void SetRoot(SceneTreeItem in_root) { root = in_root; }
 

@@ -167,7 +167,7 @@ namespace HPS
 
     public partial class NamedStyleDefinition : Definition { internal NamedStyleDefinition(Node n) : base(n) { } public NamedStyleDefinition() { } public SegmentKey GetSource() => node?.Target == null ? new SegmentKey() : new SegmentKey(node.Target); }
     public partial class ImageDefinition : Definition { internal ImageDefinition(Node n) : base(n) { } public ImageDefinition() { } public void Show(out ImageKit out_kit) { out_kit = (ImageKit)(node?.Data as ImageKit ?? new ImageKit()).Copy(); } }
-    public partial class TextureDefinition : Definition { internal TextureDefinition(Node n) : base(n) { } public TextureDefinition() { } public ImageDefinition GetSource() => node?.Target == null ? new ImageDefinition() : new ImageDefinition(node.Target); }
+    public partial class TextureDefinition : Definition { internal TextureDefinition(Node n) : base(n) { } public TextureDefinition() { } }
     public partial class GlyphDefinition : Definition { internal GlyphDefinition(Node n) : base(n) { } public GlyphDefinition() { } public void Show(out GlyphKit out_kit) { out_kit = (GlyphKit)(node?.Data as GlyphKit ?? new GlyphKit()).Copy(); } }
     public partial class LinePatternDefinition : Definition { internal LinePatternDefinition(Node n) : base(n) { } public LinePatternDefinition() { } public void Show(out LinePatternKit out_kit) { out_kit = (LinePatternKit)(node?.Data as LinePatternKit ?? new LinePatternKit()).Copy(); } }
 

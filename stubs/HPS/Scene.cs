@@ -190,23 +190,12 @@ namespace HPS
             out_includes = node?.Children.Where(c => c.Kind == HPS.Type.IncludeKey).Select(c => new IncludeKey(c)).ToArray() ?? new IncludeKey[0];
             return (ulong)out_includes.Length;
         }
-        public ulong ShowIncludes(out SegmentKey[] out_segments)
-        {
-            out_segments = node?.Children.Where(c => c.Kind == HPS.Type.IncludeKey && c.Target != null).Select(c => new SegmentKey(c.Target)).ToArray() ?? new SegmentKey[0];
-            return (ulong)out_segments.Length;
-        }
         public ulong ShowReferrers(out IncludeKey[] out_referrers)
         {
             var me = node;
             var roots = Database.Roots.ToList();
             out_referrers = roots.SelectMany(All).Where(n => n.Kind == HPS.Type.IncludeKey && n.Target == me).Select(n => new IncludeKey(n)).ToArray();
             return (ulong)out_referrers.Length;
-        }
-        public ulong ShowReferrers(out SegmentKey[] out_segments)
-        {
-            ShowReferrers(out IncludeKey[] inc);
-            out_segments = inc.Select(i => i.Owner()).ToArray();
-            return (ulong)out_segments.Length;
         }
 
         internal static IEnumerable<Node> All(Node n) => new[] { n }.Concat(n.Children.SelectMany(All));
@@ -263,7 +252,6 @@ namespace HPS
         public LineKey InsertLine(LineKit in_kit) => Insert<LineKey>(HPS.Type.LineKey, in_kit);
         public LineKey InsertLine(Point[] in_points) => InsertLine(new LineKit().SetPoints(in_points));
         public LineKey InsertLine(Point in_pt1, Point in_pt2) => InsertLine(new[] { in_pt1, in_pt2 });
-        public InfiniteLineKey InsertInfiniteLine(InfiniteLineKit in_kit) => Insert<InfiniteLineKey>(HPS.Type.InfiniteLineKey, in_kit);
         public PolygonKey InsertPolygon(PolygonKit in_kit) => Insert<PolygonKey>(HPS.Type.PolygonKey, in_kit);
         public PolygonKey InsertPolygon(Point[] in_points) => InsertPolygon(new PolygonKit().SetPoints(in_points));
         public TextKey InsertText(TextKit in_kit) => Insert<TextKey>(HPS.Type.TextKey, in_kit);
@@ -278,7 +266,6 @@ namespace HPS
         public EllipticalArcKey InsertEllipticalArc(EllipticalArcKit in_kit) => Insert<EllipticalArcKey>(HPS.Type.EllipticalArcKey, in_kit);
         public NURBSCurveKey InsertNURBSCurve(NURBSCurveKit in_kit) => Insert<NURBSCurveKey>(HPS.Type.NURBSCurveKey, in_kit);
         public CylinderKey InsertCylinder(CylinderKit in_kit) => Insert<CylinderKey>(HPS.Type.CylinderKey, in_kit);
-        public CylinderKey InsertCylinder(Point in_point1, Point in_point2, float in_radius, Cylinder.Capping in_caps) => InsertCylinder(new CylinderKit().SetPoints(new[] { in_point1, in_point2 }).SetRadii(new[] { in_radius, in_radius }).SetCaps(in_caps));
         public GridKey InsertGrid(GridKit in_kit) => Insert<GridKey>(HPS.Type.GridKey, in_kit);
         public CuttingSectionKey InsertCuttingSection(CuttingSectionKit in_kit) => Insert<CuttingSectionKey>(HPS.Type.CuttingSectionKey, in_kit);
         public DistantLightKey InsertDistantLight(DistantLightKit in_kit) => Insert<DistantLightKey>(HPS.Type.DistantLightKey, in_kit);
@@ -366,27 +353,5 @@ namespace HPS
         public GeometryKey(Key in_that) : base(in_that) { }
         internal TKit Kit<TKit>() where TKit : Kit, new() => Live.Data as TKit ?? (TKit)(Live.Data = new TKit());
         internal TKey Change<TKey, TKit>(Action<TKit> edit) where TKey : Key where TKit : Kit, new() { edit(Kit<TKit>()); return (TKey)(Key)this; }
-        public ulong ShowReferrers(out SegmentKey[] out_segments)
-        {
-            var me = node;
-            out_segments = Database.Roots.SelectMany(SegmentKey.All).Where(n => n.Kind == HPS.Type.ReferenceKey && n.Target == me).Select(n => new SegmentKey(n.Parent)).ToArray();
-            return (ulong)out_segments.Length;
-        }
-        public ulong ShowReferrers(out ReferenceKey[] out_references)
-        {
-            var me = node;
-            out_references = Database.Roots.SelectMany(SegmentKey.All).Where(n => n.Kind == HPS.Type.ReferenceKey && n.Target == me).Select(n => new ReferenceKey(n)).ToArray();
-            return (ulong)out_references.Length;
-        }
-        public bool ShowBounding(out BoundingKit out_kit)
-        {
-            var pts = Tessellation.Points(Live);
-            out_kit = new BoundingKit();
-            if (pts.Length == 0) return false;
-            var c = SimpleCuboid.Invalid();
-            foreach (var p in pts) c = c.Merge(p);
-            out_kit.SetVolume(c);
-            return true;
-        }
     }
 }

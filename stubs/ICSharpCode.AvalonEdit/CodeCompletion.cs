@@ -15,15 +15,7 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
     /// <summary>One entry of a completion list.</summary>
     public interface ICompletionData
     {
-        ImageSource Image { get; }
-
-        string Text { get; }
-
         object Content { get; }
-
-        object Description { get; }
-
-        double Priority { get; }
 
         /// <summary>Puts the entry into the text in place of the completion segment.</summary>
         void Complete(TextArea textArea, ISegment completionSegment, EventArgs insertionRequestEventArgs);

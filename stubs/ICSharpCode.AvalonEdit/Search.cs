@@ -1,11 +1,9 @@
 // Stand-in for ICSharpCode.AvalonEdit (not served by any registry), written from the callers in
-// this repository: the callers only import this namespace, so it holds just the search panel
-// control type, without search behaviour.
-using System.Windows.Controls;
-
+// this repository: the callers only import this namespace without naming a type from it, so the
+// namespace exists and holds nothing else.
 namespace ICSharpCode.AvalonEdit.Search
 {
-    public class SearchPanel : Control
+    internal static class NamespaceMarker
     {
     }
 }

@@ -12,25 +12,14 @@ namespace ICSharpCode.AvalonEdit.Editing
     public class SelectionSegment : ISegment
     {
         public SelectionSegment(int startOffset, int endOffset)
-            : this(startOffset, -1, endOffset, -1)
-        {
-        }
-
-        public SelectionSegment(int startOffset, int startVisualColumn, int endOffset, int endVisualColumn)
         {
             StartOffset = Math.Min(startOffset, endOffset);
             EndOffset = Math.Max(startOffset, endOffset);
-            StartVisualColumn = startOffset <= endOffset ? startVisualColumn : endVisualColumn;
-            EndVisualColumn = startOffset <= endOffset ? endVisualColumn : startVisualColumn;
         }
 
         public int StartOffset { get; }
 
         public int EndOffset { get; }
-
-        public int StartVisualColumn { get; }
-
-        public int EndVisualColumn { get; }
 
         int ISegment.Offset => StartOffset;
 
@@ -204,7 +193,7 @@ namespace ICSharpCode.AvalonEdit.Editing
 
         public override IEnumerable<SelectionSegment> Segments
         {
-            get { yield return new SelectionSegment(startOffset, start.VisualColumn, endOffset, end.VisualColumn); }
+            get { yield return new SelectionSegment(startOffset, endOffset); }
         }
 
         public override ISegment SurroundingSegment => new SelectionSegment(startOffset, endOffset);

@@ -18,13 +18,7 @@ namespace SharpShell.Attributes
     {
         public COMServerAssociationAttribute(AssociationType associationType, params string[] associations)
         {
-            AssociationType = associationType;
-            Associations = associations;
         }
-
-        public AssociationType AssociationType { get; }
-
-        public string[] Associations { get; }
     }
 
     /// <summary>The name under which the server is shown.</summary>
@@ -33,10 +27,7 @@ namespace SharpShell.Attributes
     {
         public DisplayNameAttribute(string displayName)
         {
-            DisplayName = displayName;
         }
-
-        public string DisplayName { get; }
     }
 
     /// <summary>Options of a preview handler server.</summary>

@@ -14,6 +14,8 @@ namespace AvalonDock.Layout
     {
         IEnumerable<ILayoutElement> Children { get; }
 
+        int ChildrenCount { get; }
+
         void RemoveChild(ILayoutElement element);
     }
 

@@ -13,11 +13,6 @@ namespace AvalonDock.Layout
         {
         }
 
-        public LayoutPanel(ILayoutPanelElement firstChild)
-        {
-            Children.Add(firstChild);
-        }
-
         public Orientation Orientation { get; set; }
     }
 
@@ -25,11 +20,6 @@ namespace AvalonDock.Layout
     {
         public LayoutAnchorablePaneGroup()
         {
-        }
-
-        public LayoutAnchorablePaneGroup(LayoutAnchorablePane firstChild)
-        {
-            Children.Add(firstChild);
         }
 
         public Orientation Orientation { get; set; }
@@ -104,11 +94,6 @@ namespace AvalonDock.Layout
 
         public LayoutDocumentPane()
         {
-        }
-
-        public LayoutDocumentPane(LayoutContent firstChild)
-        {
-            Children.Add(firstChild);
         }
 
         public bool ShowHeader { get; set; } = true;

@@ -64,6 +64,8 @@ namespace AvalonDock.Layout
             }
         }
 
+        public int ChildrenCount => Children.Count();
+
         public void RemoveChild(ILayoutElement element)
         {
             if (element == RootPanel) RootPanel = null;
@@ -104,6 +106,8 @@ namespace AvalonDock.Layout
     public abstract class LayoutFloatingWindow : LayoutElement, ILayoutContainer
     {
         public abstract IEnumerable<ILayoutElement> Children { get; }
+
+        public int ChildrenCount => Children.Count();
 
         public abstract void RemoveChild(ILayoutElement element);
 

@@ -10,7 +10,6 @@ namespace ControlzEx.Theming
     {
         public Theme(string baseColorScheme, string colorScheme, Color accent)
         {
-            BaseColorScheme = baseColorScheme;
             ColorScheme = colorScheme;
             Name = baseColorScheme + "." + colorScheme;
             ShowcaseBrush = new SolidColorBrush(accent);
@@ -22,8 +21,6 @@ namespace ControlzEx.Theming
         }
 
         public string Name { get; }
-
-        public string BaseColorScheme { get; }
 
         public string ColorScheme { get; }
 

@@ -50,12 +50,6 @@ namespace ControlzEx.Theming
                 .LastOrDefault(t => t != null);
         }
 
-        public Theme ChangeTheme(Application application, string themeName)
-        {
-            var theme = GetTheme(themeName);
-            return theme == null ? null : ChangeTheme(application, theme);
-        }
-
         public Theme ChangeTheme(Application application, Theme newTheme)
         {
             if (application == null)
