@@ -479,7 +479,6 @@ namespace HPS
             op.AttachedView = null;
             if (v != null) op.OnViewDetached(v);
         }
-        public OperatorControl UnsetEverything(Operator.Priority in_priority) { while (Pop(in_priority)) { } return this; }
     }
 
     public partial class AxisTriadControl : Object

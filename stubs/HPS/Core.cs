@@ -139,8 +139,6 @@ namespace HPS
 
         public Operator(MouseButtons in_mouse_trigger) : this() { mouseTrigger = in_mouse_trigger; }
 
-        public Operator(MouseButtons in_mouse_trigger, ModifierKeys in_modifier_trigger) : this(in_mouse_trigger) { modifierTrigger = in_modifier_trigger; }
-
         public static void StoreCachedObject(Operator op)
         {
             lock (cache) cache[op.cptr.Handle] = new WeakReference(op);

@@ -306,7 +306,6 @@ namespace HPS
 
     public partial class InfiniteLineKey : GeometryKey
     {
-        public InfiniteLineKey() { }
         public InfiniteLineKey(Key in_that) : base(in_that) { }
         public void Show(out InfiniteLineKit out_kit) { out_kit = (InfiniteLineKit)Kit<InfiniteLineKit>().Copy(); }
         public bool ShowFirst(out Point out_first) => Kit<InfiniteLineKit>().ShowFirst(out out_first);

@@ -113,7 +113,6 @@ namespace HPS
 
     public partial class TouchEvent : InputEvent
     {
-        public enum Action { None, TouchDown, TouchUp, Move }
         public Touch[] Touches = new Touch[0];
         public TouchEvent() { }
         public override Event Clone() => (TouchEvent)MemberwiseClone();

@@ -190,13 +190,6 @@ namespace HPS
             out_includes = node?.Children.Where(c => c.Kind == HPS.Type.IncludeKey).Select(c => new IncludeKey(c)).ToArray() ?? new IncludeKey[0];
             return (ulong)out_includes.Length;
         }
-        public ulong ShowReferrers(out IncludeKey[] out_referrers)
-        {
-            var me = node;
-            var roots = Database.Roots.ToList();
-            out_referrers = roots.SelectMany(All).Where(n => n.Kind == HPS.Type.IncludeKey && n.Target == me).Select(n => new IncludeKey(n)).ToArray();
-            return (ulong)out_referrers.Length;
-        }
 
         internal static IEnumerable<Node> All(Node n) => new[] { n }.Concat(n.Children.SelectMany(All));
 

@@ -141,13 +141,6 @@ namespace ICSharpCode.AvalonEdit.Document
             RebuildLines();
         }
 
-        public TextDocument(string initialText)
-            : this()
-        {
-            text.Append(initialText ?? string.Empty);
-            RebuildLines();
-        }
-
         public event PropertyChangedEventHandler PropertyChanged;
 
         public event EventHandler<DocumentChangeEventArgs> Changing;
@@ -233,12 +226,6 @@ namespace ICSharpCode.AvalonEdit.Document
             return GetText(segment.Offset, segment.Length);
         }
 
-        public char GetCharAt(int offset)
-        {
-            CheckRange(offset, 1);
-            return text[offset];
-        }
-
         public void Insert(int offset, string insertedText)
         {
             Replace(offset, 0, insertedText);
@@ -247,11 +234,6 @@ namespace ICSharpCode.AvalonEdit.Document
         public void Remove(int offset, int length)
         {
             Replace(offset, length, string.Empty);
-        }
-
-        public void Remove(ISegment segment)
-        {
-            Replace(segment.Offset, segment.Length, string.Empty);
         }
 
         public void Replace(ISegment segment, string newText)

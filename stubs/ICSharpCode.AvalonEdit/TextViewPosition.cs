@@ -14,16 +14,6 @@ namespace ICSharpCode.AvalonEdit
             VisualColumn = visualColumn;
         }
 
-        public TextViewPosition(int line, int column)
-            : this(line, column, -1)
-        {
-        }
-
-        public TextViewPosition(TextLocation location, int visualColumn)
-            : this(location.Line, location.Column, visualColumn)
-        {
-        }
-
         public TextViewPosition(TextLocation location)
             : this(location.Line, location.Column, -1)
         {
