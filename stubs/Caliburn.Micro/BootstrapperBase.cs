@@ -53,8 +53,6 @@ namespace Caliburn.Micro
             Configure();
 
             IoC.GetInstance = GetInstance;
-            IoC.GetAllInstances = GetAllInstances;
-            IoC.BuildUp = BuildUp;
         }
 
         protected virtual void PrepareApplication()

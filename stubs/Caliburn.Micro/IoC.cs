@@ -11,15 +11,10 @@ namespace Caliburn.Micro
     {
         public static Func<Type, string, object> GetInstance = (service, key) => throw new InvalidOperationException("IoC is not initialized.");
 
-        public static Func<Type, IEnumerable<object>> GetAllInstances = service => throw new InvalidOperationException("IoC is not initialized.");
-
-        public static Action<object> BuildUp = instance => throw new InvalidOperationException("IoC is not initialized.");
-
         public static T Get<T>(string key = null)
         {
             return (T)GetInstance(typeof(T), key);
         }
-
     }
 
     /// <summary>The assemblies searched for views and composed into the container.</summary>

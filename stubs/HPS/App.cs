@@ -58,14 +58,11 @@ namespace HPS
 
     public static partial class Database
     {
-        private static readonly List<Node> roots = new List<Node>();
         private static readonly EventDispatcher dispatcher = new EventDispatcher();
-        internal static IEnumerable<Node> Roots { get { lock (roots) { roots.RemoveAll(r => r.Deleted); return roots.ToList(); } } }
 
         public static SegmentKey CreateRootSegment()
         {
             var n = new Node(HPS.Type.SegmentKey, string.Empty, null);
-            lock (roots) roots.Add(n);
             return new SegmentKey(n);
         }
 
@@ -80,7 +77,6 @@ namespace HPS
         {
             var n = new Node(kind, string.Empty, null);
             n.Attrs["WindowOptions"] = options?.Copy();
-            lock (roots) roots.Add(n);
             return Key.Wrap<T>(n);
         }
     }
@@ -205,7 +201,6 @@ namespace HPS
         public readonly OperatorStack Operators = new OperatorStack();
         public WindowKey Window;
         public PortfolioKey Portfolio;
-        public float FrameRate;
         public readonly MouseState Mouse = new MouseState();
         public readonly KeyboardState Keyboard = new KeyboardState();
         public View InputView;
@@ -303,7 +298,7 @@ namespace HPS
             return false;
         }
 
-        public void SetFrameRate(float in_frame_rate) { Live.FrameRate = in_frame_rate; }
+        public void SetFrameRate(float in_frame_rate) { }
         public void Update() { }
         public void Update(Window.UpdateType in_type) { }
         public UpdateNotifier UpdateWithNotifier() => new UpdateNotifier();
@@ -458,7 +453,6 @@ namespace HPS
             in_operator.OnViewAttached(view);
             return this;
         }
-        public bool Pop(Operator.Priority in_priority) => Pop(in_priority, out Operator _);
         public bool Pop(Operator.Priority in_priority, out Operator out_operator)
         {
             var s = S(in_priority);

@@ -11,8 +11,7 @@ namespace HPS
 
     public partial class IOException : Exception
     {
-        public IOException(string in_info, IOResult in_result) : base(in_info) { result = in_result; }
-        public readonly IOResult result;
+        public IOException(string in_info, IOResult in_result) : base(in_info) { }
     }
 
     /// <summary>Progress of a file operation; here every operation has already ended with its result.</summary>

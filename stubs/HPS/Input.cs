@@ -36,7 +36,7 @@ namespace HPS
 
     public partial class ModifierKeys : Object
     {
-        private const int S = 1, C = 2, A = 4, Cmd = 8, Caps = 16, Num = 32, Sys = 64;
+        private const int S = 1, C = 2, A = 4, Caps = 16;
         internal int bits;
         public ModifierKeys() : base(IntPtr.Zero, false) { }
         private ModifierKeys(int b) : this() { bits = b; }
@@ -113,7 +113,6 @@ namespace HPS
 
     public partial class TouchEvent : InputEvent
     {
-        public Touch[] Touches = new Touch[0];
         public TouchEvent() { }
         public override Event Clone() => (TouchEvent)MemberwiseClone();
     }
@@ -174,7 +173,6 @@ namespace HPS
 
     public partial class TouchState : InputState
     {
-        private TouchEvent active = new TouchEvent();
         public TouchState() { }
         public TouchState(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
     }

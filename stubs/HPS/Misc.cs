@@ -491,13 +491,12 @@ namespace HPS
     /// <summary>Base of the rectangle operators: tracks the rectangle dragged with the mouse.</summary>
     public partial class ConstructRectangleOperator : Operator
     {
-        private WindowPoint start, end;
         private bool active;
         public ConstructRectangleOperator(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
         public ConstructRectangleOperator() { }
         public override string GetName() => "HPS_ConstructRectangleOperator";
-        public override bool OnMouseDown(MouseState in_state) { if (!IsMouseTriggered(in_state)) return false; start = end = in_state.GetLocation(); active = true; return true; }
-        public override bool OnMouseMove(MouseState in_state) { if (!active) return false; end = in_state.GetLocation(); return true; }
-        public override bool OnMouseUp(MouseState in_state) { if (!active) return false; end = in_state.GetLocation(); active = false; return true; }
+        public override bool OnMouseDown(MouseState in_state) { if (!IsMouseTriggered(in_state)) return false; active = true; return true; }
+        public override bool OnMouseMove(MouseState in_state) => active;
+        public override bool OnMouseUp(MouseState in_state) { if (!active) return false; active = false; return true; }
     }
 }

@@ -48,19 +48,15 @@ namespace HPS
 
     public partial class CxlModelFile
     {
-        internal KeyPath path;
-
         public CxlDocument OpenDocumentAsCxl(CxlDatabase in_database, CxlSession in_session, out CxlMetadata out_metadata)
         {
             out_metadata = new CxlMetadata();
-            return new CxlDocument { path = path };
+            return new CxlDocument();
         }
     }
 
     public partial class CxlDocument
     {
-        internal KeyPath path;
-
         public void WriteDocumentAsCxf(string in_file_name, ExportOptions in_options, out string out_error)
         {
             in_options.Show("Format", out ExportFormat format);
@@ -74,7 +70,7 @@ namespace HPS
         public CxlModelFile CreateModelFile(KeyPath in_path, DifferenceMode in_mode, out string out_error)
         {
             out_error = null;
-            return new CxlModelFile { path = new KeyPath(in_path).PushBack(this) };
+            return new CxlModelFile();
         }
     }
 }

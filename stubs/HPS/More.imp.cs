@@ -213,7 +213,6 @@ namespace HPS
 
     public partial class Component
     {
-        internal TessellationOptionsKit tessellation;
     }
 }
 

@@ -508,8 +508,7 @@ namespace HPS
     /// <summary>Raised after a view's camera was changed directly (not through an operator).</summary>
     public partial class CameraChangedEvent : Event
     {
-        public CameraChangedEvent(View in_view) { view = in_view; }
-        public View view;
+        public CameraChangedEvent(View in_view) { }
     }
 
     public partial class Event
@@ -573,16 +572,13 @@ namespace HPS
             CUBE_MAP_DEFINITION, LEGACY_SHADER_DEFINITION, IMAGE_DEFINITION
         }
 
-        private SceneTreeItem root;
-
         public SceneTree(Canvas in_canvas) { }
 
+        public void SetRoot(SceneTreeItem in_root) { }
 
-        public void SetRoot(SceneTreeItem in_root) { root = in_root; }
+        public virtual void Flush() { }
 
-        public virtual void Flush() { root = null; }
-
-        public void Dispose() { root = null; }
+        public void Dispose() { }
     }
 
     public partial class SceneTreeItem : IDisposable
@@ -607,7 +603,7 @@ namespace HPS
         private readonly Key key;
         private readonly SceneTree.ItemType type;
         private readonly string title;
-        private bool expanded, highlighted;
+        private bool highlighted;
 
         public SceneTreeItem(SceneTree in_tree, Model in_model) : this(in_tree, in_model.GetSegmentKey(), SceneTree.ItemType.SEGMENT_KEY, in_model.GetName()) { }
         public SceneTreeItem(SceneTree in_tree, View in_view) : this(in_tree, in_view.GetSegmentKey(), SceneTree.ItemType.SEGMENT_KEY, in_view.GetName()) { }
@@ -644,13 +640,11 @@ namespace HPS
                 var childType = geometryTypes.TryGetValue(child.Kind, out var t) ? t : SceneTree.ItemType.SEGMENT_KEY;
                 AddChild(new Key(child), childType, child.Name.Length > 0 ? child.Name : child.Kind.ToString());
             }
-            expanded = true;
             OnExpand();
         }
 
         public void Collapse()
         {
-            expanded = false;
             OnCollapse();
         }
 

@@ -10,7 +10,6 @@ namespace HPS
 
     public partial class DebuggingControl
     {
-        private bool resourceMonitor;
-        public DebuggingControl SetResourceMonitor(bool in_display) { resourceMonitor = in_display; return this; }
+        public DebuggingControl SetResourceMonitor(bool in_display) => this;
     }
 }

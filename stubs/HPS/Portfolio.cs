@@ -108,10 +108,7 @@ namespace HPS
         public bool ShowSize(out float out_size, out LinePattern.SizeUnits out_units) { out_size = size; out_units = units; return true; }
     }
 
-    public partial class SolidLinePatternElement : LinePatternElement
-    {
-        internal RGBAColor? Color;
-    }
+    public partial class SolidLinePatternElement : LinePatternElement { }
 
     public partial class BlankLinePatternElement : LinePatternElement { }
 
