@@ -453,15 +453,6 @@ namespace HPS
             in_operator.OnViewAttached(view);
             return this;
         }
-        public bool Pop(Operator.Priority in_priority, out Operator out_operator)
-        {
-            var s = S(in_priority);
-            out_operator = s.FirstOrDefault();
-            if (out_operator == null) return false;
-            s.RemoveAt(0);
-            Detach(out_operator);
-            return true;
-        }
         internal bool Pop(Operator op)
         {
             foreach (var s in view.Live.Operators.Stacks.Values) if (s.Remove(op)) { Detach(op); return true; }

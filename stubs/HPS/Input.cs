@@ -107,10 +107,6 @@ namespace HPS
         public override Event Clone() => (KeyboardEvent)MemberwiseClone();
     }
 
-    public partial class Touch
-    {
-    }
-
     public partial class TouchEvent : InputEvent
     {
         public TouchEvent() { }

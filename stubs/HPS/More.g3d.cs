@@ -5,15 +5,6 @@ using System.Linq;
 
 namespace HPS
 {
-    /// <summary>The key path from a model's segment up through its view, layout and canvas to the window.</summary>
-    public partial class SprocketPath
-    {
-        private readonly Canvas _canvas;
-        private readonly Layout _layout;
-        private readonly View _view;
-        private readonly Model _model;
-    }
-
     public static partial class CuttingSection
     {
     }

@@ -461,10 +461,6 @@ namespace HPS
         public static RGBColor Invalid() => new RGBColor(-1, -1, -1);
     }
 
-    public partial class SegmentKey
-    {
-    }
-
     public partial struct WindowPoint
     {
     }
