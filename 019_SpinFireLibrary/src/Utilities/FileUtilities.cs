@@ -189,17 +189,12 @@ namespace SpinFire.Library.Utilities
             return false;
         }
 
-        private const uint SHOP_FILEPATH = 0x2;
-
-        [DllImport("shell32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
-        private static extern bool SHObjectProperties(IntPtr hwnd, uint shopObjectType, string pszObjectName, string pszPropertyPage);
-
         /// <summary>
         /// Opens the Windows properties sheet of a file or folder (shell32's SHObjectProperties).
         /// </summary>
         public static bool ShowProperties(string path)
         {
-            return SHObjectProperties(IntPtr.Zero, SHOP_FILEPATH, path, null);
+            return NativeMethods.SHObjectProperties(IntPtr.Zero, NativeMethods.SHOP_FILEPATH, path, null);
         }
 
         public static string SanitizeFilePath(string filePath)
