@@ -502,7 +502,7 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
         if (saved && saveType != SaveFileMessage.SaveType.SaveACopy && setSavedStatus)
         {
             FilePath = filePath;
-            _hasBeenSaved = setSavedStatus || _hasBeenSaved;
+            _hasBeenSaved = true;
             _savedActionCount = ActionCount;
             Execute.OnUIThread(() => (ActiveItem as CADFileViewModel)?.UpdateFilePath(filePath));
             PipeChannelUtilities.ExecuteSafe(SlaveToMasterCustomServiceClient, c => c.SavedFile(filePath, null, PartKey, ResourceVersionKey, VersionNumber, ProjectName,
