@@ -127,8 +127,8 @@ namespace SpinFire.Workspace.ViewModels
         }
 
         /// <summary>
-        /// Opens this view model's pipe for the viewer, starts the viewer process and connects to
-        /// the viewer's pipe. The document is loaded once the viewer asks for its channel.
+        /// Opens this view model's pipe for the viewer and starts the viewer process. The channel
+        /// to the viewer's pipe is made, and the document loaded, once the viewer asks for it.
         /// </summary>
         public void StartViewer()
         {
@@ -139,8 +139,6 @@ namespace SpinFire.Workspace.ViewModels
             _process = Process.Start(new ProcessStartInfo(viewerPath, GetViewerArguments()) { UseShellExecute = false });
             _process.EnableRaisingEvents = true;
             _process.Exited += (sender, e) => _events.PublishOnUIThread(new ProcessExitedMessage());
-
-            _currentChannel = new ServiceClientWrapper<IMasterToSlaveCommunication>(Communication.MasterToSlaveHostAddress, SceneId).GetPipeChannel();
         }
 
         protected override void OnActivate()
@@ -282,10 +280,13 @@ namespace SpinFire.Workspace.ViewModels
         public Task UpdateThumbnail(string filePath, byte[] imageData, string centroResourceVersionKey)
             => _events.PublishOnUIThreadAsync(new ThumbnailUpdatedMessage(filePath, imageData, centroResourceVersionKey, ResourceVersionNumber, ResourceProjectName));
 
+        /// <summary>
+        /// The file opens in a tab of this workspace; the result waits for its viewer's report.
+        /// </summary>
         public async Task<OpenFileResult> OpenFile(string filePath)
         {
-            await _events.PublishOnUIThreadAsync(new OpenFileMessage(filePath));
-            return new OpenFileResult(OpenFileStatus.Opening);
+            var viewer = await ((WorkspaceViewModel)Parent).HandleAsync(new OpenFileMessage(filePath), true);
+            return new OpenFileResult(await viewer.OpenFileResultAsync, viewer.SceneId);
         }
 
         public async Task OpenFilesOnDrop(string[] files, PerformanceMode? preset, List<OptionModelData> optionsData)
@@ -360,10 +361,12 @@ namespace SpinFire.Workspace.ViewModels
         public Task ExecuteKeyboardShortcut(Key key, bool isRepeat) => _events.PublishOnUIThreadAsync(new KeyboardMessage(key, isRepeat));
 
         /// <summary>
-        /// The viewer is up and listens on its pipe: the document is loaded into it.
+        /// The viewer is up and listens on its pipe: the channel to it is made (calls before this
+        /// find none and do nothing) and the document is loaded into it.
         /// </summary>
         public async Task<bool> CreateChannel(int processMainWindowHandle)
         {
+            _currentChannel = new ServiceClientWrapper<IMasterToSlaveCommunication>(Communication.MasterToSlaveHostAddress, SceneId).GetPipeChannel();
             MainWindowHandle = new IntPtr(processMainWindowHandle);
             NotifyOfPropertyChange(nameof(MainWindowHandle));
             await PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.SubscribeOnParentProcessExited(Process.GetCurrentProcess().Id));
