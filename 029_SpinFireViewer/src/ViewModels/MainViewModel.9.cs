@@ -575,9 +575,29 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
             VisualizationUtilities.Visualization2DOptions, VisualizationUtilities.Visualization3DOptions, ImportUtilities.GetImportModels(), _cancellationTokenSource.Token));
     }
 
-    /// <summary>Adds each file's documents to the open file as new tabs.</summary>
+    /// <summary>
+    /// Adds each file's documents to the open file as new tabs (without files, the file is asked
+    /// for first); Empty3D and Empty2D add an empty document of that kind instead.
+    /// </summary>
     public Task AddDocuments(string[] filePaths, AddDocumentsMessage.AddDocumentType addDocumentType) => Task.Run(() =>
     {
+        if (addDocumentType != AddDocumentsMessage.AddDocumentType.FromFiles)
+        {
+            Execute.OnUIThread(() =>
+            {
+                var graphicsModel = CreateEmptyGraphicsModel(addDocumentType == AddDocumentsMessage.AddDocumentType.Empty3D);
+                Handle(new AddGraphicsModelsAsNewDocumentsMessage(new Dictionary<string, GraphicsModel> { { graphicsModel.DocumentName, graphicsModel } }));
+            });
+            return;
+        }
+
+        if (filePaths == null)
+        {
+            string pickedFilePath = null;
+            Execute.OnUIThread(() => pickedFilePath = OpenFileCommandMethod());
+            filePaths = string.IsNullOrEmpty(pickedFilePath) ? new string[0] : new[] { pickedFilePath };
+        }
+
         foreach (var filePath in filePaths)
         {
             if (!ImportUtilities.GetLicensedImportModel(filePath, out var importModel, out var errorMessage)
@@ -591,6 +611,19 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
             Execute.OnUIThread(() => Handle(new AddGraphicsModelsAsNewDocumentsMessage(graphicsModelsByName)));
         }
     });
+
+    /// <summary>An empty 3D document, or a 2D document of no drawings, for the open file.</summary>
+    private GraphicsModel CreateEmptyGraphicsModel(bool is3D)
+    {
+        var name = Application.Current.TryFindResource("NewDocument").ToString();
+        if (is3D)
+            return new Graphics3DModel(_eventAggregator, name, null, VisualizationUtilities.Visualization3DOptions, null, false, false) { FilePath = FilePath };
+
+        var model = HPS.Factory.CreateModel();
+        var view = HPS.Factory.CreateView(name);
+        view.AttachModel(model);
+        return new Graphics2DModel(model, view, true, FilePath, name, VisualizationUtilities.Visualization2DOptions);
+    }
 
     public Task OnBusyStatusChanged(bool isBusy)
     {
