@@ -458,7 +458,27 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
         Execute.OnUIThread(() => Application.Current.Shutdown());
     }
 
-    public Task RefreshSettings(string settingsSectionName) => Execute.OnUIThreadAsync(RefreshSettingsCommand);
+    /// <summary>
+    /// The main program changed the named settings section: it is read again and what reads it here
+    /// hears of it (its importer's options too); the common settings, which the lookup leaves out,
+    /// are read again with the language.
+    /// </summary>
+    public Task RefreshSettings(string settingsSectionName) => Execute.OnUIThreadAsync(() =>
+    {
+        var settings = SettingsExtensions.GetApplicationSettingsByName(settingsSectionName);
+        if (settings == null)
+        {
+            RefreshSettingsCommand();
+            settings = SpinFire.Common.Properties.Settings.Default;
+        }
+        else
+        {
+            settings.Reload();
+            ImportUtilities.RefreshSettings(settings);
+        }
+
+        _eventAggregator.PublishOnUIThread(new RefreshSettingsMessage(this, settings));
+    });
 
     public Task UpdateLanguage() => Execute.OnUIThreadAsync(RefreshSettingsCommand);
 
