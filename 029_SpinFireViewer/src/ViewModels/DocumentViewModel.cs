@@ -13,11 +13,14 @@ using SpinFire.Common.Models.TemplatesEditor;
 using SpinFire.Common.Utilities;
 using SpinFire.Controls.ExtendedAvalonDock;
 using SpinFire.Controls.Utilities;
+using SpinFire.Graphics;
 using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models.Export;
 using SpinFire.Scripting.Interfaces;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Managers;
+using SpinFire.UI.Graphics.Utilities;
 using SpinFire.Viewer.Messages;
 using SpinFire.Viewer.ViewModels.Markups;
 using SpinFire.Viewer.ViewModels.OnlyGraphicsToolBar;
@@ -382,12 +385,18 @@ namespace SpinFire.Viewer.ViewModels
 
         /// <summary>
         /// The main program's copy screenshot puts the view of the document shown on the clipboard,
-        /// as a script's copy does.
+        /// as a script's copy does; its new snapshot of a 3D document shown adds a 2D document of
+        /// the view to the file, as a section's drawing is added.
         /// </summary>
         public void Handle(SnapshotMessage message)
         {
             if (IsActive && message.Type == SnapshotMessage.SnapshotType.CopyToClipboard)
                 _ = ScriptManager?.CopyScreenshotToClipboard();
+            else if (IsActive && message.Type == SnapshotMessage.SnapshotType.NewSnapshot && _interactiveCanvas.GraphicsModel is Graphics3DModel graphics3DModel)
+                _events.PublishOnUIThread(new AddGraphicsModelsAsNewDocumentsMessage(new Dictionary<string, GraphicsModel>
+                {
+                    { DocumentName, Graphics2DModel.FromSnapshot(Application.Current.TryFindResource("Snapshot").ToString(), graphics3DModel.FilePath, graphics3DModel, VisualizationUtilities.Visualization2DOptions) }
+                }));
         }
 
         protected override void OnViewLoaded(object view)
