@@ -14,7 +14,7 @@ namespace SpinFire.Viewer.ViewModels
     /// <summary>
     /// A 2D drawing tab: the drawing canvas with its tool bar and its drawings/markups browser.
     /// </summary>
-    public sealed class Document2DViewModel : DocumentViewModel
+    public sealed class Document2DViewModel : DocumentViewModel, IHandle<BackgroundColorMessage>
     {
         private readonly Interactive2DCanvas _interactive2DCanvas;
         private readonly Document2DBrowserViewModel _document2DBrowserViewModel;
@@ -38,6 +38,9 @@ namespace SpinFire.Viewer.ViewModels
         {
             get { return _document2DBrowserViewModel; }
         }
+
+        /// <summary>The script console pane: runs the scripts of this document's script context.</summary>
+        public Scripting.ViewModels.PythonNETConsoleContainerViewModel PythonNETConsoleContainerViewModel { get; }
 
         public override void InitializeGraphics()
         {
@@ -73,6 +76,13 @@ namespace SpinFire.Viewer.ViewModels
             _document2DBrowserViewModel.Browser2DMarkupsViewModel.SelectionModel.UnselectAll();
         }
 
+        /// <summary>The tool bar's Background colours the drawing of the document shown.</summary>
+        public void Handle(BackgroundColorMessage message)
+        {
+            if (IsActive)
+                _interactive2DCanvas.Graphics2DModel.SetBackgroundColor(message.BackgroundColor);
+        }
+
         public override void Dispose()
         {
             base.Dispose();
@@ -80,6 +90,7 @@ namespace SpinFire.Viewer.ViewModels
             ToolBarPanel2DViewModel.Dispose();
             _document2DBrowserViewModel.Dispose();
             MeasurementPopupViewModel.Dispose();
+            PythonNETConsoleContainerViewModel.Dispose();
             _interactive2DCanvas.Dispose();
         }
 
@@ -100,6 +111,7 @@ namespace SpinFire.Viewer.ViewModels
             MeasurementInformationPanelContainer = new MeasurementInformationPanelContainerViewModel(_windowManager, _events, DocumentBrowserViewModel);
             ShortcutToolBarPanelContainerViewModel = new ShortcutToolBarInformationPanelContainerViewModel(_windowManager, _events, ToolBarPanel2DViewModel, ShortcutToolBarType.ShortcutToolBar2D);
             OnlyGraphicsToolBarInformationPanelContainerViewModel = new OnlyGraphicsToolBarInformationPanelContainerViewModel(_windowManager, _events, ToolBarPanel2DViewModel);
+            PythonNETConsoleContainerViewModel = new Scripting.ViewModels.PythonNETConsoleContainerViewModel(_events, _windowManager, _scriptContextManager);
         }
     }
 }

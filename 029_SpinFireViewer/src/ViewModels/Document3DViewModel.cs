@@ -420,6 +420,10 @@ namespace SpinFire.Viewer.ViewModels
 		
 		public void Handle(BackgroundColorMessage message)
 		{
+			// Every document of the file hears the tool bar's choice; the one shown takes it.
+			if (!IsActive)
+				return;
+
 			Interactive3DCanvas.Graphics3DModel.SetBackgroundColor(message.BackgroundColor);
 		}
 
