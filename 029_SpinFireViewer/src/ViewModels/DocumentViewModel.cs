@@ -35,6 +35,7 @@ namespace SpinFire.Viewer.ViewModels
         IHandle<ToolbarContextMenuMessage>,
         IHandle<ClearSelectionModelsMessage>,
         IHandle<UpdateLanguageMessage>,
+        IHandle<ToolBarPanelMessage>,
         IHandle<PrintMessage>,
         IHandle<SnapshotMessage>,
         IHandle<SpinFire.Common.Messages.Export.ExportImageMessage>
@@ -52,6 +53,7 @@ namespace SpinFire.Viewer.ViewModels
         private bool _isUndoRedoDisabled;
         private ApplicationProperties.ScreenMode _screenMode = ApplicationProperties.CurrentScreenMode;
         private LayoutAnchorable _consoleAnchorable;
+        private LayoutAnchorable _browserAnchorable;
         private PrintOptionsViewModel _printOptionsViewModel;
 
         /// <summary>
@@ -310,6 +312,29 @@ namespace SpinFire.Viewer.ViewModels
         }
 
         /// <summary>
+        /// The tool bar's Explorer shows or hides the browser of the document shown, which its
+        /// graphics model keeps (saved with the file); Only Graphics is the main program's to switch.
+        /// </summary>
+        public void Handle(ToolBarPanelMessage message)
+        {
+            if (!IsActive)
+                return;
+
+            if (message.Type == ToolBarPanelMessage.MessageType.OnlyGraphics)
+            {
+                PipeChannelUtilities.ExecuteSafeAsync(_pipeChannel, p => p.ToggleOnlyGraphics(!ShowOnlyGraphics));
+            }
+            else if (_browserAnchorable != null)
+            {
+                if (_browserAnchorable.IsHidden)
+                    _browserAnchorable.Show();
+                else
+                    _browserAnchorable.Hide();
+                ToolBarPanelViewModel.IsExplorerVisible = !_browserAnchorable.IsHidden;
+            }
+        }
+
+        /// <summary>
         /// Exports the view as an image: the file is asked for, the image options are shown in the
         /// export window, then a vectorized image is written as EMF and any other as the window's
         /// picture at the chosen size. A failure is reported.
@@ -417,6 +442,8 @@ namespace SpinFire.Viewer.ViewModels
                     MainToolBarPanelManager.SizeChanged += OnLayoutAnchorableSizeChanged;
                 }
                 _consoleAnchorable = element.FindName("PythonConsoleAnchorable") as LayoutAnchorable;
+                _browserAnchorable = element.FindName("BrowserAnchorable") as LayoutAnchorable;
+                ToolBarPanelViewModel.IsExplorerVisible = _browserAnchorable?.IsHidden == false;
                 UpdateDocumentToolBars();
             }
 
