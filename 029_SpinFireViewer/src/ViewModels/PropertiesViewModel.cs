@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
 using SpinFire.Common.Models.TemplatesEditor;
+using SpinFire.Common.ViewModels;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Export;
@@ -35,6 +36,9 @@ namespace SpinFire.Viewer.ViewModels
 
         /// <summary>The items shown one below the other, or null when only one is.</summary>
         public List<AssemblyPropertiesItemViewModel> SeveralItems => AssemblyPropertiesItemViewModels.Count > 1 ? AssemblyPropertiesItemViewModels : null;
+
+        /// <summary>The Centro information of the document's resource (its saved id file); null for a local file.</summary>
+        public CentroResourceInfoViewModel CentroResourceInfoViewModel { get; }
 
         public ObservableCollection<ExternalMetadataItemViewModel> ExternalMetadataItemViewModels { get; } = new ObservableCollection<ExternalMetadataItemViewModel>();
 
@@ -94,6 +98,13 @@ namespace SpinFire.Viewer.ViewModels
             _scrollViewer = (view as FrameworkElement)?.FindName("ScrollViewer") as ScrollViewer;
         }
 
+        protected override void OnDeactivate(bool close)
+        {
+            base.OnDeactivate(close);
+            if (close)
+                CentroResourceInfoViewModel?.Dispose();
+        }
+
         public PropertiesViewModel(IEnumerable<AssemblyItemModel> assemblyItemModels, Document3DViewModel document3DViewModel)
         {
             _document3DViewModel = document3DViewModel;
@@ -101,6 +112,14 @@ namespace SpinFire.Viewer.ViewModels
             foreach (var item in AssemblyPropertiesItemViewModels)
             {
                 item.MouseWheel += (sender, e) => _scrollViewer?.RaiseEvent(e);
+            }
+
+            // The keys the viewer was given for a file opened from Centro, as the browsers' share link reads them.
+            if (document3DViewModel.InteractiveCanvas.MainViewModel is MainViewModel { HasResourceKey: true } mainViewModel)
+            {
+                CentroResourceInfoViewModel = new CentroResourceInfoViewModel(mainViewModel.PartKey, mainViewModel.ResourceVersionKey, document3DViewModel.FilePath);
+                if (CentroResourceInfoViewModel.IsAvailable)
+                    _ = CentroResourceInfoViewModel.GetCentroProperties();
             }
         }
     }
