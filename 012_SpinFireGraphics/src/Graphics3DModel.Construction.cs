@@ -94,6 +94,7 @@ namespace SpinFire.Graphics
     using Caliburn.Micro;
     using SpinFire.Common.EventArguments;
     using SpinFire.Common.Utilities;
+    using SpinFire.Graphics.Messages;
     using SpinFire.Graphics.Models.Assembly;
     using SpinFire.Graphics.Models.Markups;
     using SpinFire.Graphics.Models.Packing3D;
@@ -343,7 +344,8 @@ namespace SpinFire.Graphics
             {
                 foreach (GraphicsView graphicsView in GraphicsViews.Where(view => view != null))
                     placeholderMarkup.RemoveFromView(graphicsView);
-                placeholderMarkup.DeleteGraphicsModels();
+                MarkupsModel.PlaceholderGroupModel.DeleteMarkupModel(placeholderMarkup);
+                Events.PublishOnUIThread(new MarkupCreatedMessage(placeholderMarkup, SelectedGraphics3DView, false, true) { IsUndoing = true });
                 if (task.Status == TaskStatus.RanToCompletion && task.Result != null)
                     CreateMarkup(task.Result, true);
                 _runningTasks?.Remove(task);

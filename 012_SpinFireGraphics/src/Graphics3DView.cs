@@ -538,12 +538,15 @@ namespace SpinFire.Graphics
 
         #region Markups and look
 
-        /// <summary>Draws the markup in this view; false when it is drawn here already.</summary>
+        /// <summary>
+        /// Links the markup to this view's user view and leaves the drawing to the caller; false when
+        /// the view has no user view (the caller then draws it in every view showing all markups).
+        /// </summary>
         public bool AddMarkup(MarkupModel markupModel)
         {
-            if (markupModel.MarkupGraphicsModels.Any(m => m.GraphicsView == this))
+            if (UserViewItemModel == null)
                 return false;
-            markupModel.AddMarkupToView(this);
+            markupModel.AddUserView(UserViewItemModel, applyState: false);
             return true;
         }
 
