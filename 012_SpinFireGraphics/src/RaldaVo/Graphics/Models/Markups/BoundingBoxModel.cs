@@ -13,6 +13,7 @@ using SpinFire.Drawing;
 using SpinFire.Graphics.Caches;
 using SpinFire.Graphics.Collections.Generic;
 using SpinFire.Graphics.Interfaces;
+using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models.Assembly;
 using SpinFire.Graphics.Models.Markups.Graphics;
 using SpinFire.Graphics.Utilities;
@@ -387,7 +388,9 @@ public partial class BoundingBoxModel : LengthDimensionModel
     }
 
     /// <summary>
-    /// Measures the visible geometry under the given items and links the markup to it.
+    /// Measures the visible geometry under the given items and links the markup to it, then draws it
+    /// as Graphics3DModel.CreateMarkup does (in the view, or in every view when the view takes no
+    /// markups of its own) and announces it, which lists it and makes it an undo step.
     /// </summary>
     public void CreateBoundingBox(Graphics3DView view, IEnumerable<AssemblyItemModel> items)
     {
@@ -397,6 +400,11 @@ public partial class BoundingBoxModel : LengthDimensionModel
         ObservableCache.Transaction(() => GetAllBoundingBoxItems(selection).Apply(descendants.Add));
         UpdateAssemblyPaths(graphicsModel);
         descendants.Apply(item => item.AssociateWithMarkupModel(this));
+        if (view == null || !view.AddMarkup(this))
+            graphicsModel.DrawInAllViews(this);
+        else
+            AddMarkupToView(view);
+        graphicsModel.Events.PublishOnUIThread(new MarkupCreatedMessage(this, view, false, true));
     }
 
     /// <summary>
