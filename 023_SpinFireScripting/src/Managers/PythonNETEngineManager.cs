@@ -12,6 +12,7 @@ namespace SpinFire.Scripting.Managers
     using Controls.PythonNETConsole;
     using Controls.Utilities;
     using Interfaces;
+    using Providers;
     using Microsoft.Scripting.Actions;
     using Python.Runtime;
 
@@ -1306,12 +1307,13 @@ clr.setPreload(True)
                             finally
                             {
                                 // Only temporary scopes (scopeName null) are torn down: their
-                                // script manager is disposed first, then the scope. Named scopes
-                                // keep their state between calls.
+                                // script manager is disposed first and the shared spinfirecontext
+                                // module is given back its default manager, then the scope goes.
+                                // Named scopes keep their state between calls.
                                 if (scopeIsNew && pyScope is not null)
                                 {
-                                    dynamic spinfirecontext = pyScope.Import(SpinFireContextVariableName, SpinFireContextVariableName);
-                                    (GetScriptManager(spinfirecontext) as ExternalViewerScriptContextManager)?.Dispose();
+                                    PyObject spinfirecontext = pyScope.Import(SpinFireContextVariableName, SpinFireContextVariableName);
+                                    UpdateScriptManager(spinfirecontext, spinfirecontext.GetAttr(ScriptVariablesProvider.DefaultScriptManagerName).As<IScriptContextManager>());
                                     pyScope.Dispose();
                                 }
                             }
