@@ -7,6 +7,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -261,6 +262,8 @@ namespace Caliburn.Micro
                     binding.Mode = BindingMode.OneWay;
                 }
 
+                // As in the library, a view model that reports its errors is asked for this property's.
+                binding.ValidatesOnDataErrors = typeof(IDataErrorInfo).IsAssignableFrom(property.ReflectedType);
                 element.SetBinding(target, binding);
 
                 if (element is ItemsControl itemsControl)

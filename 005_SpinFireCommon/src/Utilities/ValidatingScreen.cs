@@ -26,6 +26,7 @@ namespace SpinFire.Common.Utilities
             get
             {
                 var error = ValidateProperty(columnName);
+                _errorsByProperty.TryGetValue(columnName, out var previous);
                 if (string.IsNullOrEmpty(error))
                 {
                     _errorsByProperty.Remove(columnName);
@@ -33,6 +34,13 @@ namespace SpinFire.Common.Utilities
                 else
                 {
                     _errorsByProperty[columnName] = error;
+                }
+
+                // A binding asks after the setter has run, so the dialogs' NoValidationErrors,
+                // raised from their setters, is raised again once the property's error changes.
+                if (previous != error)
+                {
+                    NotifyOfPropertyChange("NoValidationErrors");
                 }
 
                 return error ?? string.Empty;
