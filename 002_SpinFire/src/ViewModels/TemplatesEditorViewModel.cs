@@ -673,6 +673,38 @@ namespace SpinFire.ViewModels
                 layoutdocumentControl.RaiseEvent(args);
         }
 
+        /// <summary>
+        /// Pressing a toolbox element and moving drags its prototype.
+        /// </summary>
+        public void OnToolBoxMouseMove(MouseEventArgs args)
+        {
+            var item = args.OriginalSource as FrameworkElement;
+            if (args.LeftButton == MouseButtonState.Pressed && item?.DataContext is BaseElementViewModel prototype)
+            {
+                DragDrop.DoDragDrop(item, new DataObject(typeof(BaseElementViewModel), prototype), DragDropEffects.Copy);
+            }
+        }
+
+        /// <summary>
+        /// A toolbox element dropped on the page: a copy of its prototype goes into the section
+        /// under the pointer, at the point where it was dropped.
+        /// </summary>
+        public void OnDrop(DragEventArgs args)
+        {
+            var prototype = args.Data.GetData(typeof(BaseElementViewModel)) as BaseElementViewModel;
+            var section = _canvasPage.FindVisualChildren<Canvas>().FirstOrDefault(c => (c.DataContext is SectionViewModel || c.DataContext is MainSectionViewModel) && new Rect(c.RenderSize).Contains(args.GetPosition(c)));
+            if (prototype == null || section == null)
+            {
+                return;
+            }
+
+            var model = prototype.Model.Clone();
+            model.X = args.GetPosition(section).X;
+            model.Y = args.GetPosition(section).Y;
+            (section.DataContext as SectionViewModel)?.AddElement(section, model);
+            (section.DataContext as MainSectionViewModel)?.AddElement(section, model);
+        }
+
         public void MouseWheel(MouseWheelEventArgs args)
         {
             if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl))

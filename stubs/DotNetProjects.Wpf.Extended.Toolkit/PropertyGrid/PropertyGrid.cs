@@ -1,6 +1,7 @@
 // Stand-in for Xceed.Wpf.Toolkit.PropertyGrid.PropertyGrid, written from the callers in this
-// repository (SelectedObject, Properties, Update): it lists the browsable properties of the
-// selected object as PropertyItems, ordered by CategoryOrder and PropertyOrder attributes.
+// repository (SelectedObject, Properties, Update, EditorDefinitions): it lists the browsable
+// properties of the selected object as PropertyItems, ordered by CategoryOrder and PropertyOrder
+// attributes, each with the editor a definition names it for.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -32,6 +33,9 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
             set => SetValue(SelectedObjectProperty, value);
         }
 
+        /// <summary>The editors for the properties they name.</summary>
+        public Collection<EditorTemplateDefinition> EditorDefinitions { get; } = new Collection<EditorTemplateDefinition>();
+
         /// <summary>The rows for the selected object.</summary>
         public ObservableCollection<PropertyItem> Properties { get; } = new ObservableCollection<PropertyItem>();
 
@@ -52,7 +56,10 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
                 .ThenBy(p => (p.Attributes[typeof(PropertyOrderAttribute)] as PropertyOrderAttribute)?.Order ?? int.MaxValue)
                 .ThenBy(p => p.DisplayName);
             foreach (var descriptor in descriptors)
-                Properties.Add(new PropertyItem(instance, descriptor));
+            {
+                var definition = EditorDefinitions.FirstOrDefault(d => d.TargetProperties?.Contains(descriptor.Name) ?? false);
+                Properties.Add(new PropertyItem(instance, descriptor) { Editor = definition?.EditingTemplate?.LoadContent() as FrameworkElement });
+            }
         }
     }
 }

@@ -51,6 +51,22 @@ namespace SpinFire.ViewModels.TemplatesEditor
             AddElements(_events, _sectionModel, section, Elements);
         }
 
+        /// <summary>
+        /// Puts a new element on the section's canvas and in its model.
+        /// </summary>
+        public void AddElement(Canvas section, BaseElementModel model)
+        {
+            AddElement(_events, _sectionModel, section, Elements, model);
+        }
+
+        internal static void AddElement(IEventAggregator events, BaseSectionModel sectionModel, Canvas section, List<BaseElementViewModel> elements, BaseElementModel model)
+        {
+            (sectionModel.Children = sectionModel.Children ?? new List<object>()).Add(model);
+            var element = BaseElementViewModel.Create(events, model);
+            element.AddTo(section, sectionModel);
+            elements.Add(element);
+        }
+
         internal static void AddElements(IEventAggregator events, BaseSectionModel sectionModel, Canvas section, List<BaseElementViewModel> elements)
         {
             elements.Clear();
@@ -91,6 +107,11 @@ namespace SpinFire.ViewModels.TemplatesEditor
         public void ParseModel(Canvas section)
         {
             SectionViewModel.AddElements(_events, _mainSectionModel, section, Elements);
+        }
+
+        public void AddElement(Canvas section, BaseElementModel model)
+        {
+            SectionViewModel.AddElement(_events, _mainSectionModel, section, Elements, model);
         }
     }
 }

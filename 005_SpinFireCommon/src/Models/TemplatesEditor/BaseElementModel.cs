@@ -31,5 +31,14 @@ namespace SpinFire.Common.Models.TemplatesEditor
             get { return _angle; }
             set { _angle = value; }
         }
+
+        /// <summary>
+        /// A copy of the element; the editor replaces a font or picture rather than changing it, so
+        /// the copy shares them.
+        /// </summary>
+        public BaseElementModel Clone()
+        {
+            return (BaseElementModel)MemberwiseClone();
+        }
     }
 }
