@@ -15,6 +15,7 @@ using SpinFire.Graphics.Utilities;
 using SpinFire.ViewModels.QuickAccessToolBar;
 using SpinFire.Workspace.Messages;
 using SpinFire.Workspace.ViewModels;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -101,6 +102,8 @@ namespace SpinFire.ViewModels
                 ApplicationProperties.CurrentScreenMode = value;
                 NotifyOfPropertyChange(() => ScreenMode);
                 MainToolBarPanelViewModel?.UpdateScreenMode(value);
+                foreach (var viewer in WorkspaceViewModel?.Items.OfType<ViewerViewModel>() ?? Enumerable.Empty<ViewerViewModel>())
+                    _ = viewer.UpdateScreenMode(value);
             }
         }
 

@@ -22,7 +22,7 @@ namespace SpinFire.Viewer.Models
     /// tool bar): every call goes to the document's script runtime; opening a file asks the main
     /// program, closing closes this viewer.
     /// </summary>
-    public class DocumentScriptContextManager : BaseScriptContextManager, IScriptContextManager
+    public class DocumentScriptContextManager : BaseScriptContextManager, IScriptContextManager, IScriptWindowManager
     {
         private readonly ISlaveToMasterCommunication _pipeChannel;
         private readonly DocumentViewModel _documentViewModel;
@@ -39,12 +39,19 @@ namespace SpinFire.Viewer.Models
 
         public bool Is3D => _documentViewModel is Document3DViewModel;
 
-        /// <summary>The file opens in a viewer of its own, which this context does not drive.</summary>
+        /// <summary>
+        /// The file opens in a viewer of its own; the script goes on in that viewer's context, which
+        /// reaches it by its id, as in the main program. A file that did not open gets no context.
+        /// </summary>
         public async Task<OpenFileScriptResult> OpenFile(string filePath)
         {
             var result = await _pipeChannel.OpenFile(filePath);
-            return new OpenFileScriptResult(result.OpenFileStatus, null, result.ViewerId);
+            return new OpenFileScriptResult(result.OpenFileStatus, result.OpenFileStatus == OpenFileStatus.Opened ? new ExternalViewerScriptContextManager(this, result.ViewerId) : null, result.ViewerId);
         }
+
+        public Task<OpenFileScriptResult> OpenFileScript(string filePath) => OpenFile(filePath);
+
+        public Task Close() => Task.Run(_mainViewModel.Close);
 
         public async Task<CloseFileResult> CloseFile()
         {

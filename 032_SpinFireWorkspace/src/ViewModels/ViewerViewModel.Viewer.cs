@@ -214,6 +214,8 @@ namespace SpinFire.Workspace.ViewModels
 
         public Task UpdateLanguage() => PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.UpdateLanguage());
 
+        public Task UpdateScreenMode(ApplicationProperties.ScreenMode mode) => PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.UpdateScreenMode(mode));
+
         /// <summary>
         /// Tells the viewer process to end, then closes both pipes. This runs off the calling
         /// thread: a close that the viewer's own report asks for (failed open, saved and closed)
@@ -398,15 +400,10 @@ namespace SpinFire.Workspace.ViewModels
         public Task ViewerActivated() => _events.PublishOnUIThreadAsync(new ViewerActivatedMessage());
 
         /// <summary>
-        /// Only graphics shown means every secondary panel hidden.
+        /// The viewer's only-graphics toggle switches the main program's screen mode, which the main
+        /// program hands back to its viewers (UpdateScreenMode).
         /// </summary>
-        public async Task ToggleOnlyGraphics(bool isVisible)
-        {
-            foreach (PanelType panelType in Enum.GetValues(typeof(PanelType)))
-            {
-                await _events.PublishOnUIThreadAsync(new SetPanelVisibilityMessage(panelType, !isVisible));
-            }
-        }
+        public Task ToggleOnlyGraphics(bool isVisible) => _events.PublishOnUIThreadAsync(new UI.Graphics.Messages.ToggleOnlyGraphicsToolBarMessage(isVisible));
 
         public Task ShowPanel(PanelType panelType) => _events.PublishOnUIThreadAsync(new SetPanelVisibilityMessage(panelType, true));
 
