@@ -20,9 +20,9 @@ namespace SpinFire.Common.ViewModels
         }
         public void UpdateTranslationsByType()
         {
-            // The resource key is the enum name plus the postfix. A missing resource makes
-            // ToString throw on null.
-            TranslationsByType = Enum.GetValues(typeof(TEnum)).Cast<TEnum>().ToDictionary(a => a, (a) =>
+            // The resource key is the enum name plus the postfix; a value with several names is
+            // listed once. A missing resource makes ToString throw on null.
+            TranslationsByType = Enum.GetValues(typeof(TEnum)).Cast<TEnum>().Distinct().ToDictionary(a => a, (a) =>
                 Application.Current.TryFindResource(a.ToString() + this._translationsKeyPostfix).ToString());
         }
 
