@@ -41,6 +41,7 @@ namespace SpinFire.Viewer.ViewModels
         IHandle<ToolBarPanelMessage>,
         IHandle<PrintMessage>,
         IHandle<SnapshotMessage>,
+        IHandle<SetPanelVisibilityMessage>,
         IHandle<SpinFire.Common.Messages.Export.ExportImageMessage>
     {
         protected readonly ISlaveToMasterCommunication _pipeChannel;
@@ -424,6 +425,21 @@ namespace SpinFire.Viewer.ViewModels
                 }));
         }
 
+        /// <summary>
+        /// The main program's Errors and Warnings, Output and Console (which it keeps for its viewers)
+        /// show or hide the panes ErrorsAndWarningsAnchorable, OutputAnchorable and
+        /// PythonConsoleAnchorable; a 2D document has only the console.
+        /// </summary>
+        public void Handle(SetPanelVisibilityMessage message)
+        {
+            var name = message.Type == UpdatePanelVisibilityMessage.PanelType.Console ? "PythonConsoleAnchorable" : message.Type + "Anchorable";
+            var anchorable = (GetView() as FrameworkElement)?.FindName(name) as LayoutAnchorable;
+            if (message.IsVisible)
+                anchorable?.Show();
+            else
+                anchorable?.Hide();
+        }
+
         protected override void OnViewLoaded(object view)
         {
             base.OnViewLoaded(view);
@@ -454,6 +470,8 @@ namespace SpinFire.Viewer.ViewModels
                 _browserAnchorable = element.FindName("BrowserAnchorable") as LayoutAnchorable;
                 ToolBarPanelViewModel.IsExplorerVisible = _browserAnchorable?.IsHidden == false;
                 UpdateDocumentToolBars();
+                // The main program answers with its Errors and Warnings, Output and Console (SetPanelVisibilityMessage).
+                PipeChannelUtilities.ExecuteSafeAsync(_pipeChannel, p => p.RequestPanelsVisibility());
             }
 
             ViewLoaded?.Invoke(this, EventArgs.Empty);
