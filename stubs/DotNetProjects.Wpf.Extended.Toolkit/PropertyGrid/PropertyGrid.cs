@@ -1,7 +1,8 @@
 // Stand-in for Xceed.Wpf.Toolkit.PropertyGrid.PropertyGrid, written from the callers in this
 // repository (SelectedObject, Properties, Update, EditorDefinitions): it lists the browsable
 // properties of the selected object as PropertyItems, ordered by CategoryOrder and PropertyOrder
-// attributes, each with the editor a definition names it for.
+// attributes, each with the editor a definition names it for, else the row's default editor of
+// the value.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -58,7 +59,9 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
             foreach (var descriptor in descriptors)
             {
                 var definition = EditorDefinitions.FirstOrDefault(d => d.TargetProperties?.Contains(descriptor.Name) ?? false);
-                Properties.Add(new PropertyItem(instance, descriptor) { Editor = definition?.EditingTemplate?.LoadContent() as FrameworkElement });
+                var item = new PropertyItem(instance, descriptor);
+                item.Editor = definition?.EditingTemplate?.LoadContent() as FrameworkElement ?? item.CreateDefaultEditor();
+                Properties.Add(item);
             }
         }
     }
