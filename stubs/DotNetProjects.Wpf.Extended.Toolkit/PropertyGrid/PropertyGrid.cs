@@ -1,8 +1,9 @@
 // Stand-in for Xceed.Wpf.Toolkit.PropertyGrid.PropertyGrid, written from the callers in this
 // repository (SelectedObject, Properties, Update, EditorDefinitions): it lists the browsable
 // properties of the selected object as PropertyItems, ordered by CategoryOrder and PropertyOrder
-// attributes, each with the editor a definition names it for, else the row's default editor of
-// the value.
+// attributes, each with the editor a definition names it (or its type) for, else the row's
+// default editor of the value.
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -58,7 +59,8 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
                 .ThenBy(p => p.DisplayName);
             foreach (var descriptor in descriptors)
             {
-                var definition = EditorDefinitions.FirstOrDefault(d => d.TargetProperties?.Contains(descriptor.Name) ?? false);
+                var definition = EditorDefinitions.FirstOrDefault(d => d.TargetProperties?.Contains(descriptor.Name) ?? false)
+                    ?? EditorDefinitions.FirstOrDefault(d => d.TargetProperties?.OfType<Type>().Any(t => t.IsAssignableFrom(descriptor.PropertyType)) ?? false);
                 var item = new PropertyItem(instance, descriptor);
                 item.Editor = definition?.EditingTemplate?.LoadContent() as FrameworkElement ?? item.CreateDefaultEditor();
                 Properties.Add(item);
