@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using SpinFire.IO.Options.Visualization;
+using SpinFire.Library.Models;
+using Xunit;
+
+namespace SpinFire.Tests.Common
+{
+    // A combo box of an enum's values (SavingComboBoxPropertyViewModel) labels each value with the
+    // English string keyed by its name plus a postfix; a missing one stops the dialog: the Centro
+    // connection dialog's catalog views, the standard views dialog's projections.
+    public class EnumLabelTests
+    {
+        [Theory]
+        [InlineData(typeof(CatalogViewType), "CatalogView")]
+        [InlineData(typeof(CameraProjection), "Mode")]
+        public void EveryValueHasItsEnglishLabel(Type enumType, string postfix)
+        {
+            var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(folder.FullName, "005_SpinFireCommon")))
+            {
+                folder = folder.Parent;
+            }
+
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            var keys = XDocument.Load(Path.Combine(folder.FullName, "005_SpinFireCommon/src/Resources/Languages/en-US.xaml"))
+                .Root.Elements().Select(e => (string)e.Attribute(x + "Key")).ToList();
+
+            Assert.All(Enum.GetNames(enumType), name => Assert.Contains(name + postfix, keys));
+        }
+    }
+}
