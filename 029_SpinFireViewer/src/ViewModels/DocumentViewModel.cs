@@ -42,6 +42,7 @@ namespace SpinFire.Viewer.ViewModels
         IHandle<PrintMessage>,
         IHandle<SnapshotMessage>,
         IHandle<SetPanelVisibilityMessage>,
+        IHandle<ResetViewerLayoutMessage>,
         IHandle<SpinFire.Common.Messages.Export.ExportImageMessage>
     {
         protected readonly ISlaveToMasterCommunication _pipeChannel;
@@ -59,6 +60,8 @@ namespace SpinFire.Viewer.ViewModels
         private LayoutAnchorable _consoleAnchorable;
         private LayoutAnchorable _browserAnchorable;
         private PrintOptionsViewModel _printOptionsViewModel;
+        private string _defaultLayoutSettings;
+        private LayoutContentInitialInfo _toolBarInitialInfo;
 
         /// <summary>
         /// Raised once the view has loaded (GroupDockingManager is known from then on).
@@ -433,11 +436,56 @@ namespace SpinFire.Viewer.ViewModels
         public void Handle(SetPanelVisibilityMessage message)
         {
             var name = message.Type == UpdatePanelVisibilityMessage.PanelType.Console ? "PythonConsoleAnchorable" : message.Type + "Anchorable";
-            var anchorable = (GetView() as FrameworkElement)?.FindName(name) as LayoutAnchorable;
+            var anchorable = FindAnchorable(name);
             if (message.IsVisible)
                 anchorable?.Show();
             else
                 anchorable?.Hide();
+        }
+
+        /// <summary>
+        /// View > Reset Layout: the saved default layout file is deleted and the layout as the view
+        /// designs it is loaded again.
+        /// </summary>
+        public void Handle(ResetViewerLayoutMessage message)
+        {
+            if (GroupDockingManager == null)
+                return;
+
+            ZlpIOHelper.DeleteFile(DefaultLayoutFilePath);
+            DockingManagerUtilities.LoadLayoutSettings(GroupDockingManager, _defaultLayoutSettings, false, out _, true);
+            OnLayoutLoaded();
+        }
+
+        /// <summary>
+        /// A loaded layout holds new panes (the view's named ones are left detached), so the panes
+        /// the document uses are found in it by ContentId.
+        /// </summary>
+        private LayoutAnchorable FindAnchorable(string contentId)
+        {
+            return GroupDockingManager?.Layout.Descendents().OfType<LayoutAnchorable>().FirstOrDefault(x => x.ContentId == contentId);
+        }
+
+        private void OnLayoutLoaded()
+        {
+            if (MainToolBarPanelManager != null)
+            {
+                MainToolBarPanelManager.SizeChanged -= OnLayoutAnchorableSizeChanged;
+                MainToolBarPanelManager.Dispose();
+                MainToolBarPanelManager = null;
+            }
+            var toolBarAnchorable = FindAnchorable("ToolBarPanelAnchorable");
+            if (toolBarAnchorable != null)
+            {
+                MainToolBarPanelManager = new LayoutAnchorableManager(GroupDockingManager, toolBarAnchorable, _toolBarInitialInfo);
+                MainToolBarPanelManager.SizeChanged += OnLayoutAnchorableSizeChanged;
+            }
+            _consoleAnchorable = FindAnchorable("PythonConsoleAnchorable");
+            _browserAnchorable = FindAnchorable("BrowserAnchorable");
+            ToolBarPanelViewModel.IsExplorerVisible = _browserAnchorable?.IsHidden == false;
+            UpdateDocumentToolBars();
+            // The main program answers with its Errors and Warnings, Output and Console (SetPanelVisibilityMessage).
+            PipeChannelUtilities.ExecuteSafeAsync(_pipeChannel, p => p.RequestPanelsVisibility());
         }
 
         protected override void OnViewLoaded(object view)
@@ -455,23 +503,15 @@ namespace SpinFire.Viewer.ViewModels
             GroupDockingManager = element?.FindName("DockingManager") as PaneGroupDockingManager;
             if (GroupDockingManager != null)
             {
+                // The layout as the view designs it, kept before a saved layout is applied: what a reset loads.
+                _defaultLayoutSettings = DockingManagerUtilities.GetLayoutSettings(GroupDockingManager);
+                var toolBarAnchorable = FindAnchorable("ToolBarPanelAnchorable");
+                _toolBarInitialInfo = toolBarAnchorable == null ? null : new LayoutContentInitialInfo(toolBarAnchorable);
                 if (ZlpIOHelper.FileExists(DefaultLayoutFilePath))
                 {
                     DockingManagerUtilities.LoadLayoutSettings(GroupDockingManager, ZlpIOHelper.ReadAllText(DefaultLayoutFilePath), false, out _, true);
                 }
-
-                var toolBarAnchorable = element.FindName("ToolBarPanelAnchorable") as LayoutAnchorable;
-                if (toolBarAnchorable != null)
-                {
-                    MainToolBarPanelManager = new LayoutAnchorableManager(GroupDockingManager, toolBarAnchorable, new LayoutContentInitialInfo(toolBarAnchorable));
-                    MainToolBarPanelManager.SizeChanged += OnLayoutAnchorableSizeChanged;
-                }
-                _consoleAnchorable = element.FindName("PythonConsoleAnchorable") as LayoutAnchorable;
-                _browserAnchorable = element.FindName("BrowserAnchorable") as LayoutAnchorable;
-                ToolBarPanelViewModel.IsExplorerVisible = _browserAnchorable?.IsHidden == false;
-                UpdateDocumentToolBars();
-                // The main program answers with its Errors and Warnings, Output and Console (SetPanelVisibilityMessage).
-                PipeChannelUtilities.ExecuteSafeAsync(_pipeChannel, p => p.RequestPanelsVisibility());
+                OnLayoutLoaded();
             }
 
             ViewLoaded?.Invoke(this, EventArgs.Empty);
