@@ -1,8 +1,9 @@
 // Stand-in for AvalonDock.DockingManager, written from the callers in this repository (Layout as
 // the XAML content, FloatingWindows, Theme). It does no docking: it shows the contents of the
-// layout's visible panes side by side along each panel's orientation. As in the real library, the
-// layout's content elements are the manager's logical children (the panes only host them), so that
-// named elements in them are found through the logical tree.
+// layout's visible panes side by side along each panel's orientation, an anchorable pane holding
+// more than one anchorable as a tab for each. As in the real library, the layout's content
+// elements are the manager's logical children (the panes only host them), so that named elements
+// in them are found through the logical tree.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -141,6 +142,20 @@ namespace AvalonDock
                     }
                     return panel;
                 }
+                case LayoutAnchorablePane anchorablePane when anchorablePane.ChildrenCount > 1:
+                {
+                    var tabs = new TabControl { TabStripPlacement = Dock.Bottom };
+                    foreach (var child in anchorablePane.Children)
+                        tabs.Items.Add(new TabItem { Header = child.Title, Content = Build(child) });
+                    tabs.SelectedIndex = anchorablePane.SelectedContentIndex;
+                    // Selections inside the contents bubble up here too; only the tabs' own count.
+                    tabs.SelectionChanged += (s, e) =>
+                    {
+                        if (e.OriginalSource == tabs)
+                            anchorablePane.SelectedContentIndex = tabs.SelectedIndex;
+                    };
+                    return tabs;
+                }
                 case ILayoutContainer pane:
                 {
                     var selected = (pane as LayoutAnchorablePane)?.SelectedContent ?? (pane as LayoutDocumentPane)?.SelectedContent;
@@ -157,6 +172,8 @@ namespace AvalonDock
             var host = _contentHosts[element];
             if (host.Parent is Panel oldParent)
                 oldParent.Children.Remove(host);
+            else if (host.Parent is ContentControl oldTab)
+                oldTab.Content = null;
             return host;
         }
 

@@ -537,10 +537,19 @@ namespace SpinFire.ViewModels
                     this.IsConsoleVisible = message.IsVisible;
                     break;
             }
+
+            // Answered here, once the flag is set, since the handler below also receives this
+            // derived message in an order nothing guarantees.
+            this.Handle(new UpdatePanelVisibilityMessage());
         }
 
         public void Handle(UpdatePanelVisibilityMessage message)
         {
+            if (message is SetPanelVisibilityMessage)
+            {
+                return;
+            }
+
             // Persist these settings so the viewer can initialize to the updated visibility
             Dictionary<UpdatePanelVisibilityMessage.PanelType, bool> PanelVisibility = new Dictionary<UpdatePanelVisibilityMessage.PanelType, bool>
             {

@@ -345,6 +345,10 @@ namespace SpinFire.Scripting.ViewModels {
             if (message.Sender is not IScriptContextManager manager || manager != _scriptContextManager)
                 return;
 
+            // A script shows its console, as the home panel's BeforeRunScript shows its own; a
+            // document's panes start hidden, and activation comes only from keyboard focus.
+            _windowManager.SetConsoleVisibility(true);
+
             // Add message to the queue
             _scriptExecutionQueue.Enqueue(message);
 

@@ -112,7 +112,7 @@ namespace AvalonDock.Layout
             root.Hidden.Add(this);
         }
 
-        /// <summary>Puts a hidden anchorable back into the container it came from.</summary>
+        /// <summary>Puts a hidden anchorable back into the container it came from, selected there.</summary>
         public void Show()
         {
             var root = Root;
@@ -120,7 +120,10 @@ namespace AvalonDock.Layout
                 return;
             root.Hidden.Remove(this);
             if (PreviousContainer is LayoutAnchorablePane pane)
+            {
                 pane.Children.Insert(Math.Max(0, Math.Min(PreviousContainerIndex, pane.Children.Count)), this);
+                pane.SelectedContentIndex = pane.Children.IndexOf(this);
+            }
             else if (PreviousContainer is LayoutAnchorGroup group)
                 group.Children.Insert(Math.Max(0, Math.Min(PreviousContainerIndex, group.Children.Count)), this);
         }
