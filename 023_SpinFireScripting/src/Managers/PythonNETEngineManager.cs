@@ -653,6 +653,12 @@ namespace SpinFire.Scripting.Managers
                         this.PrepareScope(scope, spinfireContextVariablesByName);
                     }
                 }
+                else if (addSpinFireVariables)
+                {
+                    // An existing scope may be used by another document's console: it (and the
+                    // shared spinfirecontext module) takes the caller's context again.
+                    AddSpinFireVariables(scope, spinfireContextVariablesByName);
+                }
             }
 
             // Make sure CLR module is imported.
