@@ -233,9 +233,16 @@ namespace SpinFire.Workspace.ViewModels
             _openFileCompletion.TrySetResult(OpenFileStatus.Cancelled);
             var channel = _currentChannel;
             var serviceHost = _serviceHost;
+            var process = _process;
             _currentChannel = null;
             Task.Run(() =>
             {
+                // A viewer that has not reported in yet has no channel to be told to close on.
+                if (channel == null && process?.HasExited == false)
+                {
+                    process.Kill();
+                }
+
                 PipeChannelUtilities.ExecuteSafe(channel, viewer => viewer.Close());
                 ServiceClientWrapper<IMasterToSlaveCommunication>.DisposePipeChannel(channel);
                 if (serviceHost != null && serviceHost.State == CommunicationState.Opened)
