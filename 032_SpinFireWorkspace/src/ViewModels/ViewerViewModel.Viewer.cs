@@ -418,7 +418,16 @@ namespace SpinFire.Workspace.ViewModels
 
         public Task RequestPanelsVisibility() => _events.PublishOnUIThreadAsync(new UpdatePanelVisibilityMessage());
 
-        public Task RequestRefreshSettings(string settingsSectionName) => PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.RefreshSettings(settingsSectionName));
+        /// <summary>
+        /// A setting changed in this viewer is reloaded here and published, so the workspace
+        /// refreshes every open viewer and the settings pages see the change.
+        /// </summary>
+        public Task RequestRefreshSettings(string settingsSectionName)
+        {
+            var settings = SettingsExtensions.GetApplicationSettingsByName(settingsSectionName);
+            settings?.Reload();
+            return _events.PublishOnUIThreadAsync(new RefreshSettingsMessage(this, settings));
+        }
 
         public Task EnableDocumentImport(bool isEnabled)
         {
