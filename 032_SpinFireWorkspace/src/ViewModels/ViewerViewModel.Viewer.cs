@@ -233,9 +233,16 @@ namespace SpinFire.Workspace.ViewModels
             _openFileCompletion.TrySetResult(OpenFileStatus.Cancelled);
             var channel = _currentChannel;
             var serviceHost = _serviceHost;
+            var process = _process;
             _currentChannel = null;
             Task.Run(() =>
             {
+                // A viewer that has not reported in yet has no channel to be told to close on.
+                if (channel == null && process?.HasExited == false)
+                {
+                    process.Kill();
+                }
+
                 PipeChannelUtilities.ExecuteSafe(channel, viewer => viewer.Close());
                 ServiceClientWrapper<IMasterToSlaveCommunication>.DisposePipeChannel(channel);
                 if (serviceHost != null && serviceHost.State == CommunicationState.Opened)
@@ -411,7 +418,16 @@ namespace SpinFire.Workspace.ViewModels
 
         public Task RequestPanelsVisibility() => _events.PublishOnUIThreadAsync(new UpdatePanelVisibilityMessage());
 
-        public Task RequestRefreshSettings(string settingsSectionName) => PipeChannelUtilities.ExecuteSafe(_currentChannel, channel => channel.RefreshSettings(settingsSectionName));
+        /// <summary>
+        /// A setting changed in this viewer is reloaded here and published, so the workspace
+        /// refreshes every open viewer and the settings pages see the change.
+        /// </summary>
+        public Task RequestRefreshSettings(string settingsSectionName)
+        {
+            var settings = SettingsExtensions.GetApplicationSettingsByName(settingsSectionName);
+            settings?.Reload();
+            return _events.PublishOnUIThreadAsync(new RefreshSettingsMessage(this, settings));
+        }
 
         public Task EnableDocumentImport(bool isEnabled)
         {
