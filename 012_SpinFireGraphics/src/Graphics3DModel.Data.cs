@@ -296,7 +296,7 @@ namespace SpinFire.Graphics
         /// <summary>
         /// Adds an axis length markup between the given points.
         /// </summary>
-        private void AddAxisLength(BoundingBoxModel parentBoundingBoxModel, HPS.Point coordinates1,
+        internal void AddAxisLength(BoundingBoxModel parentBoundingBoxModel, HPS.Point coordinates1,
             HPS.Point coordinates2, HPS.Point textPosition, DistanceType type)
         {
             var midPoint = Math3DUtilities.TransformedMidpoint(coordinates1, coordinates2, textPosition);

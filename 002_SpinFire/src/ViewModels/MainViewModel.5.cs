@@ -168,6 +168,9 @@ namespace SpinFire.ViewModels
                 Execute.OnUIThread(() => this.WindowTitle.Append(Application.Current.TryFindResource("Evaluation"))); //evaluation mode reader
             }
 
+            // The licence just read gives its type at once, so the licence gates hold before a file opens.
+            SetLicenseStatus();
+
             // Subscribing before the child view models are created lets messages they publish
             // while being built reach this class's handlers.
             this._eventAggregator = events;

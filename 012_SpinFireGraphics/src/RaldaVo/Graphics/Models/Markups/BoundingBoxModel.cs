@@ -431,10 +431,20 @@ public partial class BoundingBoxModel : LengthDimensionModel
             }
         }).ContinueWith(task => Execute.OnUIThread(() =>
         {
+            // Only a new box measured for the first time lacks both a box and axis lengths.
+            bool isNewBox = markupData.BoundingBox == null && childMarkups.Count == 0;
             markupData.BoundingBox = task.Status == TaskStatus.RanToCompletion ? task.Result : null;
             IsCalculating = false;
             isCalculatingSubject.OnNext(false);
             childMarkups.ForEach(axisLength => axisLength.OnIsCalculatingChanged());
+            if (isNewBox && BoundingBox != null)
+            {
+                // As the .ACT3D reader builds them; each text sits off the box, away from the third corner.
+                var corners = BoundingBox.ToHpsPoints();
+                graphicsModel.AddAxisLength(this, corners[0], corners[4], corners[3], DistanceType.AlongX);
+                graphicsModel.AddAxisLength(this, corners[4], corners[6], corners[1], DistanceType.AlongY);
+                graphicsModel.AddAxisLength(this, corners[0], corners[1], corners[6], DistanceType.AlongZ);
+            }
             RecalculateAxesCoordinates();
             DrawBoundingBoxesForAllMarkupModels();
             UpdateName();
