@@ -4,13 +4,15 @@ using System.Linq;
 using System.Xml.Linq;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.Library.Models;
+using SpinFire.Viewer.Interfaces;
 using Xunit;
 
 namespace SpinFire.Tests.Common
 {
     // A combo box of an enum's values (SavingComboBoxPropertyViewModel) labels each value with the
     // English string keyed by its name plus a postfix; a missing one stops the dialog: the Centro
-    // connection dialog's catalog views, the standard views dialog's projections.
+    // connection dialog's catalog views, the standard views dialog's projections. The part
+    // properties charts window labels its chart types by their bare names the same way.
     public class EnumLabelTests
     {
         [Theory]
@@ -30,5 +32,9 @@ namespace SpinFire.Tests.Common
 
             Assert.All(Enum.GetNames(enumType), name => Assert.Contains(name + postfix, keys));
         }
+
+        // Not a row above: under Mono the theory's discovery drops a row typed from the viewer.
+        [Fact]
+        public void EveryChartTypeHasItsEnglishLabel() => EveryValueHasItsEnglishLabel(typeof(ChartType), "");
     }
 }
