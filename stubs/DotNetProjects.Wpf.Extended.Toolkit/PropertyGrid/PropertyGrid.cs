@@ -1,8 +1,8 @@
 // Stand-in for Xceed.Wpf.Toolkit.PropertyGrid.PropertyGrid, written from the callers in this
-// repository (SelectedObject, Properties, Update, EditorDefinitions): it lists the browsable
-// properties of the selected object as PropertyItems, ordered by CategoryOrder and PropertyOrder
-// attributes, each with the editor a definition names it (or its type) for, else the row's
-// default editor of the value.
+// repository (SelectedObject, Properties, Update, EditorDefinitions, PropertyContainerStyle): it
+// lists the browsable properties of the selected object as PropertyItems in the container style,
+// ordered by CategoryOrder and PropertyOrder attributes, each with the editor a definition names
+// it (or its type) for, else the row's default editor of the value.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -20,6 +20,10 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
             DependencyProperty.Register(nameof(SelectedObject), typeof(object), typeof(PropertyGrid),
                 new PropertyMetadata(null, (d, e) => ((PropertyGrid)d).Update()));
 
+        public static readonly DependencyProperty PropertyContainerStyleProperty =
+            DependencyProperty.Register(nameof(PropertyContainerStyle), typeof(Style), typeof(PropertyGrid),
+                new PropertyMetadata(null, (d, e) => ((PropertyGrid)d).Update()));
+
         static PropertyGrid()
         {
             var list = new FrameworkElementFactory(typeof(ItemsControl), "PART_PropertyItemsControl");
@@ -33,6 +37,13 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
         {
             get => GetValue(SelectedObjectProperty);
             set => SetValue(SelectedObjectProperty, value);
+        }
+
+        /// <summary>The style of every row (PropertyItem).</summary>
+        public Style PropertyContainerStyle
+        {
+            get => (Style)GetValue(PropertyContainerStyleProperty);
+            set => SetValue(PropertyContainerStyleProperty, value);
         }
 
         /// <summary>The editors for the properties they name.</summary>
@@ -62,6 +73,8 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
                 var definition = EditorDefinitions.FirstOrDefault(d => d.TargetProperties?.Contains(descriptor.Name) ?? false)
                     ?? EditorDefinitions.FirstOrDefault(d => d.TargetProperties?.OfType<Type>().Any(t => t.IsAssignableFrom(descriptor.PropertyType)) ?? false);
                 var item = new PropertyItem(instance, descriptor);
+                if (PropertyContainerStyle != null)
+                    item.Style = PropertyContainerStyle;
                 item.Editor = definition?.EditingTemplate?.LoadContent() as FrameworkElement ?? item.CreateDefaultEditor();
                 Properties.Add(item);
             }
