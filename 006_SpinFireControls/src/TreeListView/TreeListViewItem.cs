@@ -185,7 +185,7 @@ namespace SpinFire.Controls.TreeListView
                 return;
             if (drop.Equals(drag) || drop.Equals(focused.Parent) || IsAncestor(drop, drag))
                 return;
-            if (treeListView.ConfirmDrop && !drag.GetConfirmation(drop))
+            if (treeListView.ConfirmDrop && !drop.GetConfirmation(drag))
                 return;
 
             treeListView.FireDoDropRoutedEvent(drag, drop);
@@ -203,7 +203,7 @@ namespace SpinFire.Controls.TreeListView
                 return;
             if (!(focused is IDragDroppable drag) || !drag.CanBeDragged)
                 return;
-            if (treeListView.ConfirmDrop && !drag.GetConfirmation(target))
+            if (treeListView.ConfirmDrop && !(target is IDragDroppable drop && drop.GetConfirmation(drag)))
                 return;
 
             treeListView.BetweenShiftingItems = true;
