@@ -467,6 +467,7 @@ namespace SpinFire.ViewModels
             {
                 UpdateCanvasPage(child);
             }
+            _events.PublishOnUIThreadAsync(new TemplatesEditorUpdateDisplayNameMessage());
         }
 
         public void Handle(TemplatesEditorUpdatePropertyObjectMessage message)

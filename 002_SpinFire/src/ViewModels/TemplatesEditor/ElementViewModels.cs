@@ -8,6 +8,7 @@ using SpinFire.Common.Models;
 using SpinFire.Common.Models.TemplatesEditor;
 using SpinFire.Common.Utilities;
 using SpinFire.Controls.TemplateItem;
+using SpinFire.Messages;
 
 namespace SpinFire.ViewModels.TemplatesEditor
 {
@@ -66,7 +67,7 @@ namespace SpinFire.ViewModels.TemplatesEditor
         }
 
         /// <summary>
-        /// Draws the element again from its model.
+        /// Draws the element again from its model, and has the editor's title show a change.
         /// </summary>
         public void Update()
         {
@@ -84,6 +85,7 @@ namespace SpinFire.ViewModels.TemplatesEditor
             Canvas.SetLeft(_item, Model.X);
             Canvas.SetTop(_item, Model.Y);
             _section.Children.Add(_item);
+            _events?.PublishOnUIThreadAsync(new TemplatesEditorUpdateDisplayNameMessage());
         }
 
         /// <summary>
