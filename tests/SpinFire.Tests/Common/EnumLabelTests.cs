@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using SpinFire.IO.Data.Markups.Linear;
 using SpinFire.IO.Options.Visualization;
 using SpinFire.Library.Models;
 using SpinFire.Viewer.Interfaces;
@@ -12,12 +13,14 @@ namespace SpinFire.Tests.Common
     // A combo box of an enum's values (SavingComboBoxPropertyViewModel) labels each value with the
     // English string keyed by its name plus a postfix; a missing one stops the dialog: the Centro
     // connection dialog's catalog views, the standard views dialog's projections. The part
-    // properties charts window labels its chart types by their bare names the same way.
+    // properties charts window labels its chart types by their bare names the same way, and the
+    // measurement panel titles a physical properties markup by its property's bare name.
     public class EnumLabelTests
     {
         [Theory]
         [InlineData(typeof(CatalogViewType), "CatalogView")]
         [InlineData(typeof(CameraProjection), "Mode")]
+        [InlineData(typeof(PhysicalProperty), "")]
         public void EveryValueHasItsEnglishLabel(Type enumType, string postfix)
         {
             var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
