@@ -90,6 +90,7 @@ namespace SpinFire.Viewer.ViewModels
             ToolBarPanel2DViewModel.Dispose();
             _document2DBrowserViewModel.Dispose();
             MeasurementPopupViewModel.Dispose();
+            CommentPopupViewModel.Dispose();
             PythonNETConsoleContainerViewModel.Dispose();
             _interactive2DCanvas.Dispose();
         }

@@ -828,6 +828,7 @@ namespace SpinFire.Viewer.ViewModels
 			ToolBarPanel3DViewModel.Dispose();
 			Document3DBrowserViewModel.Dispose();
 			MeasurementPopupViewModel.Dispose();
+			CommentPopupViewModel.Dispose();
 			CommentsViewModel.Dispose();
 			PythonNETConsoleContainerViewModel.Dispose();
 			_interactive3DCanvas.Dispose();

@@ -87,6 +87,8 @@ namespace SpinFire.Viewer.ViewModels
 
         public MeasurementPopupViewModel MeasurementPopupViewModel { get; }
 
+        public CommentPopupViewModel CommentPopupViewModel { get; }
+
         public List<Color> UserColorsList { get; protected set; }
 
         public string FilePath { get; set; }
@@ -540,6 +542,7 @@ namespace SpinFire.Viewer.ViewModels
             _scriptContextManager = new Models.DocumentScriptContextManager(pipeChannel, this, mainViewModel);
             FilePath = filePath;
             MeasurementPopupViewModel = new MeasurementPopupViewModel(commonEvents);
+            CommentPopupViewModel = new CommentPopupViewModel(commonEvents);
 
             _changeState = interactiveCanvas.GraphicsModel.State;
             interactiveCanvas.GraphicsModel.StateChanged += OnGraphicsModelChanged;
