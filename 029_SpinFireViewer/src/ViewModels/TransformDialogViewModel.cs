@@ -808,6 +808,9 @@ namespace SpinFire.Viewer.ViewModels
             _transformModel.IsTransformDialogActive = true;
             this._aggregateTransaction = new AggregateGraphicsTransaction(this._interactiveCanvas.GraphicsModel,
                 TransactionType.ChangeTransform);
+            // Subscribed only while open, so handle drags (TransformItemsMessage) reach the
+            // dialog's aggregate.
+            _events.Subscribe(this);
             base.OnActivate();
         }
 
@@ -816,6 +819,7 @@ namespace SpinFire.Viewer.ViewModels
             // The aggregate is set to null after it is handed over, so later CanUndo and CanRedo
             // checks read false.
             base.OnDeactivate(close);
+            _events.Unsubscribe(this);
 
             if (this._aggregateTransaction != null && this._aggregateTransaction.Close())
             {
