@@ -232,7 +232,7 @@ namespace SpinFire.Common.ViewModels
             NotifyOfPropertyChange(() => IsCancel);
         }
 
-        public void OnCurrentCellChanged(DataGridCellEditEndingEventArgs e)
+        public void OnCurrentCellChanged(EventArgs e)
         {
             ForceValidation();
         }
