@@ -18,6 +18,7 @@ namespace SpinFire.Common.ViewModels
         IHandle<ProcessingMessageMessage>,
         IHandle<ProcessingValueMessage>,
         IHandle<ProcessingFinishedMessage>,
+        IHandle<CancelButtonEnabledMessage>,
         IDisposable
     {
         // Private fields
@@ -373,6 +374,15 @@ namespace SpinFire.Common.ViewModels
 
             // Turn off the notification shown flag
             canShow = false;
+        }
+
+        /// <summary>
+        /// Cancel button enabled event
+        /// </summary>
+        /// <param name="message">Contains message info</param>
+        public void Handle(CancelButtonEnabledMessage message)
+        {
+            IsCancelButtonEnabled = message.IsEnabled;
         }
 
         #endregion // Private methods
