@@ -76,15 +76,15 @@ namespace SpinFire.ViewModels.TemplatesEditor
                 return;
             }
 
-            if (_item != null)
+            if (_item == null)
             {
-                _section.Children.Remove(_item);
+                _item = new TemplateItem { DataContext = this };
+                _section.Children.Add(_item);
             }
 
-            _item = new TemplateItem { DataContext = this, Content = CreateContent() };
+            _item.Content = CreateContent();
             Canvas.SetLeft(_item, Model.X);
             Canvas.SetTop(_item, Model.Y);
-            _section.Children.Add(_item);
             _events?.PublishOnUIThreadAsync(new TemplatesEditorUpdateDisplayNameMessage());
         }
 
@@ -96,6 +96,7 @@ namespace SpinFire.ViewModels.TemplatesEditor
             _section?.Children.Remove(_item);
             _sectionModel?.Children?.Remove(Model);
             _item = null;
+            _events?.PublishOnUIThreadAsync(new TemplatesEditorUpdateDisplayNameMessage());
         }
 
         /// <summary>
