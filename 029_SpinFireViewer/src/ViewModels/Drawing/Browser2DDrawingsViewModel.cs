@@ -10,6 +10,7 @@ using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models.Analysis;
 using SpinFire.Graphics.Models.Drawing;
 using SpinFire.UI.Graphics.Canvases;
+using SpinFire.UI.Graphics.Messages;
 using SpinFire.Viewer.Messages;
 using SpinFire.Viewer.ViewModels.Analysis;
 using MessageBox = SpinFire.Controls.MessageBox.MessageBox;
@@ -21,7 +22,8 @@ namespace SpinFire.Viewer.ViewModels.Drawing
     /// objects), its selection, and the requests its items publish.
     /// </summary>
     public class Browser2DDrawingsViewModel : BrowserSearchViewModel<DrawingItemViewModel>, IBrowser2DDrawingViewModel,
-        IHandle<DrawingItemSelectedMessage>, IHandle<ShowOnlyMessage<DrawingItemViewModel>>, IHandle<TransformDialogMessage>
+        IHandle<DrawingItemSelectedMessage>, IHandle<ShowOnlyMessage<DrawingItemViewModel>>, IHandle<TransformDialogMessage>,
+        IHandle<AddDrawingMessage>, IHandle<DrawingItemMultiSelectMessage>
     {
         private readonly IWindowManager _windowManager;
         private readonly Document2DBrowserViewModel _document2DBrowserViewModel;
@@ -199,6 +201,26 @@ namespace SpinFire.Viewer.ViewModels.Drawing
         public void Handle(TransformDialogMessage message)
         {
             _windowManager.ShowWindow(new Transform2DDialogViewModel(Events, _interactive2DCanvas, this));
+        }
+
+        /// <summary>
+        /// A drawing imported into the document is listed below its drawing root.
+        /// </summary>
+        public void Handle(AddDrawingMessage message)
+        {
+            var root = Children.FirstOrDefault(a => a.DrawingItemModel == message.DrawingItemModel.Parent);
+            root?.AddChild((SheetItemViewModel)CreateItem(message.DrawingItemModel, root));
+        }
+
+        /// <summary>
+        /// A window selection in this document's drawing selects the picked items in the tree.
+        /// </summary>
+        public void Handle(DrawingItemMultiSelectMessage message)
+        {
+            if (message.DrawingItems[0].Graphics2DModel == Graphics2DModel)
+            {
+                SelectDrawingItemModels(message.DrawingItems.ToArray(), !message.AddToCurrentSelection);
+            }
         }
 
         /// <summary>
