@@ -528,6 +528,11 @@ namespace SpinFire.Viewer.ViewModels
             TryClose(true);
         }
 
+        public void Cancel()
+        {
+            TryClose(false);
+        }
+
         /// <summary>
         /// A view row also selects its document, and a document row clears the view. Group rows and
         /// null clear both.
