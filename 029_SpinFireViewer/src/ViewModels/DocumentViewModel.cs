@@ -10,6 +10,7 @@ using SpinFire.Common.EventArguments;
 using SpinFire.Common.Interfaces;
 using SpinFire.Common.Messages;
 using SpinFire.Common.Models.TemplatesEditor;
+using SpinFire.Common.Transactions;
 using SpinFire.Common.Utilities;
 using SpinFire.Controls.ExtendedAvalonDock;
 using SpinFire.Controls.Utilities;
@@ -17,6 +18,12 @@ using SpinFire.Graphics;
 using SpinFire.Graphics.Interfaces;
 using SpinFire.Graphics.Messages;
 using SpinFire.Graphics.Models.Export;
+using SpinFire.Graphics.Models.Markups;
+using SpinFire.IO.Data.Interfaces;
+using SpinFire.IO.Data.Markups;
+using SpinFire.IO.Data.Markups.Notes;
+using SpinFire.IO.Data.Markups.Shapes;
+using SpinFire.IO.Data.Utilities;
 using SpinFire.Scripting.Interfaces;
 using SpinFire.UI.Graphics.Canvases;
 using SpinFire.UI.Graphics.Managers;
@@ -43,7 +50,9 @@ namespace SpinFire.Viewer.ViewModels
         IHandle<SnapshotMessage>,
         IHandle<SetPanelVisibilityMessage>,
         IHandle<ResetViewerLayoutMessage>,
-        IHandle<SpinFire.Common.Messages.Export.ExportImageMessage>
+        IHandle<SpinFire.Common.Messages.Export.ExportImageMessage>,
+        IHandle<CopyMarkupsMessage>,
+        IHandle<PasteMarkupsMessage>
     {
         protected readonly ISlaveToMasterCommunication _pipeChannel;
         protected readonly ICustomMainWindowManager _windowManager;
@@ -426,6 +435,59 @@ namespace SpinFire.Viewer.ViewModels
                 {
                     { DocumentName, Graphics2DModel.FromSnapshot(Application.Current.TryFindResource("Snapshot").ToString(), graphics3DModel.FilePath, graphics3DModel, VisualizationUtilities.Visualization2DOptions) }
                 }));
+        }
+
+        /// <summary>
+        /// A markup's Copy, or the markups browser's copy of its selection, puts the markups in the
+        /// copy buffer all the documents share; every document's tool bar and markup groups are told
+        /// their Paste may have changed.
+        /// </summary>
+        public void Handle(CopyMarkupsMessage message)
+        {
+            GraphicsModel.CopiedMarkupModels.Clear();
+            GraphicsModel.CopiedMarkupModels.AddRange(message.MarkupModels);
+            ToolBarPanelViewModel.NotifyOfPropertyChange(nameof(ToolBarPanel3DViewModel.IsPasteEnabled));
+            var browserMarkupsViewModel = DocumentBrowserViewModel is Document3DBrowserViewModel document3DBrowserViewModel
+                ? (BrowserMarkupsViewModel)document3DBrowserViewModel.Browser3DMarkupsViewModel
+                : ((Document2DBrowserViewModel)DocumentBrowserViewModel).Browser2DMarkupsViewModel;
+            foreach (var markupGroupItemViewModel in browserMarkupsViewModel.MarkupGroupItemViewModels)
+                markupGroupItemViewModel.NotifyOfPropertyChange(nameof(markupGroupItemViewModel.IsPasteEnabled));
+        }
+
+        /// <summary>
+        /// Paste adds to the document shown, as one undo step, a new markup for each copied one: its
+        /// data copied as the file keeps it (written and read back), the markup made from it as the
+        /// .ACT3D reader makes markups, drawn, and announced so the browser lists it and the step
+        /// records it.
+        /// </summary>
+        public void Handle(PasteMarkupsMessage message)
+        {
+            if (!IsActive)
+                return;
+
+            var graphicsModel = _interactiveCanvas.GraphicsModel;
+            graphicsModel.TransactionManager.BeginAggregateTransaction(TransactionType.PasteMarkups);
+            foreach (var copiedMarkupModel in GraphicsModel.CopiedMarkupModels)
+            {
+                var markupData = copiedMarkupModel is NoteModel ? CopyMarkupData<NotesData, NoteData>(copiedMarkupModel)
+                    : copiedMarkupModel is StampModel ? CopyMarkupData<StampsData, StampData>(copiedMarkupModel)
+                    : copiedMarkupModel is ShapeModel ? CopyMarkupData<ShapesData, ShapeData>(copiedMarkupModel)
+                    : CopyMarkupData<DimensionsData, DimensionData>(copiedMarkupModel);
+                var markupModel = (MarkupModel)Activator.CreateInstance(copiedMarkupModel.GetType(), graphicsModel, markupData);
+                markupModel.Initialize();
+                graphicsModel.DrawMarkup(markupModel);
+                graphicsModel.Events.PublishOnUIThread(new MarkupCreatedMessage(markupModel, null, false));
+            }
+            graphicsModel.TransactionManager.EndAggregateTransaction();
+            graphicsModel.UpdateCanvas();
+        }
+
+        private static MarkupData CopyMarkupData<TMarkupsData, TMarkupData>(MarkupModel markupModel)
+            where TMarkupsData : class, IMarkupsData<TMarkupData>, new()
+            where TMarkupData : MarkupData
+        {
+            return SerializationUtilities.DeserializeFromXML<TMarkupsData>(SerializationUtilities.SerializeToXML(
+                PellenixExportModel.InitializeMarkupsData<TMarkupsData, TMarkupData>(new List<MarkupModel> { markupModel }, null, true))).Items[0];
         }
 
         /// <summary>
