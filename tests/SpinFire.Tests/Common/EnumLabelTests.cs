@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -23,17 +24,29 @@ namespace SpinFire.Tests.Common
         [InlineData(typeof(PhysicalProperty), "")]
         public void EveryValueHasItsEnglishLabel(Type enumType, string postfix)
         {
+            var keys = EnglishKeys();
+
+            Assert.All(Enum.GetNames(enumType), name => Assert.Contains(name + postfix, keys));
+        }
+
+        // The repository's root folder, above the test's output folder.
+        internal static string RepositoryFolder()
+        {
             var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!Directory.Exists(Path.Combine(folder.FullName, "005_SpinFireCommon")))
             {
                 folder = folder.Parent;
             }
 
-            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
-            var keys = XDocument.Load(Path.Combine(folder.FullName, "005_SpinFireCommon/src/Resources/Languages/en-US.xaml"))
-                .Root.Elements().Select(e => (string)e.Attribute(x + "Key")).ToList();
+            return folder.FullName;
+        }
 
-            Assert.All(Enum.GetNames(enumType), name => Assert.Contains(name + postfix, keys));
+        // The keys of en-US, the dictionary every language falls back to.
+        internal static List<string> EnglishKeys()
+        {
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            return XDocument.Load(Path.Combine(RepositoryFolder(), "005_SpinFireCommon/src/Resources/Languages/en-US.xaml"))
+                .Root.Elements().Select(e => (string)e.Attribute(x + "Key")).ToList();
         }
 
         // Not a row above: under Mono the theory's discovery drops a row typed from the viewer.

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml.Linq;
 using Xunit;
 
 namespace SpinFire.Tests.Common
@@ -15,16 +14,8 @@ namespace SpinFire.Tests.Common
         [Fact]
         public void EnglishHoldsEveryLookedUpKey()
         {
-            var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(folder.FullName, "005_SpinFireCommon")))
-            {
-                folder = folder.Parent;
-            }
-
-            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
-            var keys = XDocument.Load(Path.Combine(folder.FullName, "005_SpinFireCommon/src/Resources/Languages/en-US.xaml"))
-                .Root.Elements().Select(e => (string)e.Attribute(x + "Key")).ToList();
-            var lookedUp = File.ReadAllLines(Path.Combine(folder.FullName, "tests/SpinFire.Tests/Common/missing-keys.txt"))
+            var keys = EnumLabelTests.EnglishKeys();
+            var lookedUp = File.ReadAllLines(Path.Combine(EnumLabelTests.RepositoryFolder(), "tests/SpinFire.Tests/Common/missing-keys.txt"))
                 .Where(line => !line.StartsWith("#"))
                 .SelectMany(line => line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
 
