@@ -441,7 +441,7 @@ namespace SpinFire.Viewer.ViewModels
 
         /// <summary>
         /// A markup's Copy, or the markups browser's copy of its selection, puts the markups in the
-        /// copy buffer all the documents share; every document's tool bar and markup groups are told
+        /// copy buffer all the documents share; every document's tool bar, markup groups and markups are told
         /// their Paste may have changed.
         /// </summary>
         public void Handle(CopyMarkupsMessage message)
@@ -453,7 +453,10 @@ namespace SpinFire.Viewer.ViewModels
                 ? (BrowserMarkupsViewModel)document3DBrowserViewModel.Browser3DMarkupsViewModel
                 : ((Document2DBrowserViewModel)DocumentBrowserViewModel).Browser2DMarkupsViewModel;
             foreach (var markupGroupItemViewModel in browserMarkupsViewModel.MarkupGroupItemViewModels)
+            {
                 markupGroupItemViewModel.NotifyOfPropertyChange(nameof(markupGroupItemViewModel.IsPasteEnabled));
+                markupGroupItemViewModel.MarkupItemViewModels.Apply(a => a.NotifyOfPropertyChange(nameof(a.IsPasteEnabled)));
+            }
         }
 
         /// <summary>
