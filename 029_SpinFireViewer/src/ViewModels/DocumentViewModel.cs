@@ -463,7 +463,8 @@ namespace SpinFire.Viewer.ViewModels
         /// Paste adds to the document shown, as one undo step, a new markup for each copied one: its
         /// data copied as the file keeps it (written and read back), the markup made from it as the
         /// .ACT3D reader makes markups, drawn, and announced so the browser lists it and the step
-        /// records it.
+        /// records it. A copied markup made for the other kind of document (no constructor takes
+        /// this document's graphics model) is skipped.
         /// </summary>
         public void Handle(PasteMarkupsMessage message)
         {
@@ -478,7 +479,10 @@ namespace SpinFire.Viewer.ViewModels
                     : copiedMarkupModel is StampModel ? CopyMarkupData<StampsData, StampData>(copiedMarkupModel)
                     : copiedMarkupModel is ShapeModel ? CopyMarkupData<ShapesData, ShapeData>(copiedMarkupModel)
                     : CopyMarkupData<DimensionsData, DimensionData>(copiedMarkupModel);
-                var markupModel = (MarkupModel)Activator.CreateInstance(copiedMarkupModel.GetType(), graphicsModel, markupData);
+                var constructor = copiedMarkupModel.GetType().GetConstructor(new[] { graphicsModel.GetType(), markupData.GetType() });
+                if (constructor == null)
+                    continue;
+                var markupModel = (MarkupModel)constructor.Invoke(new object[] { graphicsModel, markupData });
                 markupModel.Initialize();
                 graphicsModel.DrawMarkup(markupModel);
                 graphicsModel.Events.PublishOnUIThread(new MarkupCreatedMessage(markupModel, null, false));
