@@ -504,6 +504,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
 
 		public CoordinateSystemViewModel(IEventAggregator events, Interactive3DCanvas interactive3DCanvas, CoordinateSystemsGroupItemViewModel coordinateSystemsGroupItemViewModel, CoordinateSystemItemViewModel coordinateSystemItemViewModel = null) : base(events, interactive3DCanvas)
 		{
+			_events.Subscribe(this);
 			_coordinateSystemsGroupItemViewModel = coordinateSystemsGroupItemViewModel;
 
 			if (coordinateSystemItemViewModel != null)
