@@ -38,7 +38,7 @@ namespace SpinFire.Common.ViewModels
         /// <summary>
         /// True once the dialog was closed without Ok.
         /// </summary>
-        public bool IsCancel { get; private set; }
+        public bool IsCancel { get; private set; } = true;
 
         internal void NotifyContainersChanged()
         {
