@@ -175,9 +175,11 @@ namespace SpinFire.Common.ViewModels.StandardViews.Layouts
 		/// </summary>
 		private void PopulateLayout()
 		{
-			// Only the column definitions are cleared; rows and children are added to what is
-			// already there.
+			// The cached view is loaded again each time its layout is chosen, so the columns, rows,
+			// views and splitters built before are cleared first.
 			_layoutGrid.ColumnDefinitions.Clear();
+			_layoutGrid.RowDefinitions.Clear();
+			_layoutGrid.Children.Clear();
 
 			var columns = _layoutModel.LayoutData.Columns;
 			int columnsCount = 0;
