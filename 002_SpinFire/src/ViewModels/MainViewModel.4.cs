@@ -78,7 +78,9 @@ namespace SpinFire.ViewModels
 		IHandle<ScriptRemovedMessage>,
 		IHandle<ClearScriptsMessage>,
 		IHandle<LoadWithPresetMessage>,
-		IHandle<ReloadSettingsAfterLoadMessage>
+		IHandle<ReloadSettingsAfterLoadMessage>,
+		IHandle<SaveToCloudMessage>,
+		IHandle<ShareLinkMessage>
 	{
         public void ReturnLicense()
         {
@@ -773,12 +775,30 @@ namespace SpinFire.ViewModels
                 _eventAggregator.PublishOnUIThread(new ProcessingMessageMessage(response.Message));
 
                 _messageBoxManager.Show(response.Message, caption, MessageBoxButton.OK, response.Success ? MessageBoxImage.Information : MessageBoxImage.Error);
-
-                if (response.Success)
-                {
-                    _eventAggregator.PublishOnCurrentThread(new SaveToCloudMessage(true));
-                }
             }
+        }
+
+        /// <summary>
+        /// A Save to Centro that made its share link (Settings' "Auto generate links on save to
+        /// Centro") shows the link of the active document it saved.
+        /// </summary>
+        public void Handle(SaveToCloudMessage message)
+        {
+            if (message.ShareLink && this.WorkspaceViewModel.ActiveItem is ViewerViewModel viewerViewModel)
+                Handle(new ShareLinkMessage(viewerViewModel.FilePath, viewerViewModel.ResourceVersionKey));
+        }
+
+        /// <summary>
+        /// A viewer saved to Centro with its link, or a recent file's Share link: the share link
+        /// dialog shows the file's Centro link for the library's tenant, as the library's Share
+        /// link does.
+        /// </summary>
+        public void Handle(ShareLinkMessage message)
+        {
+            _windowManager.ShowDialog(new ShareLinkViewModel(message.FilePath, ResourceLinkUtilities.GetFileShareLink(message.ResourceKey, LibraryViewModel.TenantId))
+            {
+                WindowStartupLocation = WindowStartupLocation.CenterScreen
+            });
         }
 
         public void DeleteRecentFile(string filePath)
