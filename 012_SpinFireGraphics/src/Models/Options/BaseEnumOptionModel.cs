@@ -130,7 +130,8 @@ namespace SpinFire.Graphics.Models.Options
 		private Dictionary<object, string> InitEnumItemByObject()
 		{
 			var dictionary = new Dictionary<object, string>();
-			foreach (object value in Enum.GetValues(OptionType))
+			// A value with several names is listed once.
+			foreach (object value in Enum.GetValues(OptionType).Cast<object>().Distinct())
 			{
 				// Display name lookup order: localized resource from the key pattern, then the
 				// field display attribute, then the member name.
