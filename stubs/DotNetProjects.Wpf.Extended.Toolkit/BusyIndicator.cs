@@ -25,6 +25,7 @@ namespace Xceed.Wpf.Toolkit
             busy.SetBinding(UIElement.VisibilityProperty, new System.Windows.Data.Binding(nameof(IsBusy))
                 { RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent, Converter = new BooleanToVisibilityConverter() });
             grid.AppendChild(busy);
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(BusyIndicator), new FrameworkPropertyMetadata(typeof(BusyIndicator)));
             TemplateProperty.OverrideMetadata(typeof(BusyIndicator),
                 new FrameworkPropertyMetadata(new ControlTemplate(typeof(BusyIndicator)) { VisualTree = grid }));
         }

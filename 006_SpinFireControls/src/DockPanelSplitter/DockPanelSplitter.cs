@@ -16,6 +16,7 @@ namespace SpinFire.Controls.DockPanelSplitter
         {
             var border = new FrameworkElementFactory(typeof(Border));
             border.SetValue(Border.BackgroundProperty, new TemplateBindingExtension(BackgroundProperty));
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(DockPanelSplitter), new FrameworkPropertyMetadata(typeof(DockPanelSplitter)));
             TemplateProperty.OverrideMetadata(typeof(DockPanelSplitter),
                 new FrameworkPropertyMetadata(new ControlTemplate(typeof(DockPanelSplitter)) { VisualTree = border }));
             BackgroundProperty.OverrideMetadata(typeof(DockPanelSplitter), new FrameworkPropertyMetadata(System.Windows.Media.Brushes.Transparent));

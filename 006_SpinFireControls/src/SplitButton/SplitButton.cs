@@ -45,6 +45,7 @@ namespace SpinFire.Controls.SplitButton
             border.SetValue(Border.BorderBrushProperty, new TemplateBindingExtension(BorderBrushProperty));
             border.SetValue(Border.BorderThicknessProperty, new TemplateBindingExtension(BorderThicknessProperty));
             border.AppendChild(panel);
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(SplitButton), new FrameworkPropertyMetadata(typeof(SplitButton)));
             TemplateProperty.OverrideMetadata(typeof(SplitButton),
                 new FrameworkPropertyMetadata(new ControlTemplate(typeof(SplitButton)) { VisualTree = border }));
             // The arrow's and the items' clicks end where they are: only the main part's click is this button's.
