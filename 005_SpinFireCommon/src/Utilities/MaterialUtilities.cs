@@ -100,7 +100,7 @@ namespace SpinFire.Common.Utilities
 
         /// <summary>
         /// A blank name means the user file, and the path used is returned. True when the file
-        /// gave at least one material.
+        /// gave at least one material; a missing file gives the built-in ones.
         /// </summary>
         public static bool Load(ref string fileName, out List<MaterialViewModel> materials, out ErrorData errorData)
         {
@@ -125,6 +125,10 @@ namespace SpinFire.Common.Utilities
                             return new MaterialViewModel(key, name, double.Parse(element.Attribute("Density")?.Value ?? "0", CultureInfo.InvariantCulture));
                         }));
                     }
+                }
+                else
+                {
+                    materials.AddRange(GetDefaultMaterials());
                 }
             }
             catch (Exception ex)
