@@ -50,6 +50,7 @@ namespace SpinFire.Graphics
             IncludeKeys = new HPS.IncludeKey[MaxNumberOfGraphicsViews];
             ViewConditionalExpressions = new HPS.ConditionalExpression[MaxNumberOfGraphicsViews];
             Scene = new SceneItemModel(this);
+            SectionProfileModels = new List<Models.Sectioning.SectionProfileModel>();
         }
 
         /// <summary>
@@ -72,6 +73,12 @@ namespace SpinFire.Graphics
             IsPellenixLegacyFile = isPellenixLegacyFile;
 
             InitializeDataFromLocalSettings();
+            Views3DModel = new Models.Views.Views3DModel();
+            AnnotationSceneItemModel = new Models.Annotations.SceneItemModel();
+            SectionCutModel = new Models.Sectioning.SectionCutModel(this);
+            _graphicsLayoutsModel = new Layouts.GraphicsLayoutsModel(this, _layoutType);
+            CrossCursorSegmentKey = RotationCursorSegmentKey.Subsegment("cross");
+            DiagonalCursorSegmentKey = RotationCursorSegmentKey.Subsegment("diagonal");
             events?.Subscribe(this);
         }
 

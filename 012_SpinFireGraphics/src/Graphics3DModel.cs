@@ -151,7 +151,7 @@ namespace SpinFire.Graphics
         private HPS.HighlightOptionsKit _hiddenHighlightOptions;
         private bool _isPreselectionEnabled;
         private HPS.SegmentKey _overlaySegmentKey;
-        private HPS.LineKey[] _axisLineKeys;
+        private HPS.LineKey[] _axisLineKeys = Array.Empty<HPS.LineKey>();
         private HPS.Point _lastPickPoint;
         private bool _hasLastPickPoint;
         private HPS.IncludeKey _overlayIncludeKey;
@@ -251,7 +251,7 @@ namespace SpinFire.Graphics
 
         public static string FeatureTranslation { get; private set; }
 
-        public bool IsViewSelectionAllowed { get; set; }
+        public bool IsViewSelectionAllowed { get; set; } = true;
 
         public Caliburn.Micro.BindableCollection<SpinFire.Common.ViewModels.Packing3DContainerViewModel> Containers { get; internal set; }
 
