@@ -84,6 +84,9 @@ namespace SpinFire.Graphics
             Overlay = new OverlayModel(SegmentKey);
             WindowSpaceOverlay = new WindowSpaceOverlayModel(SegmentKey);
             UpdateKeyPath();
+            GridModel = new Models.Widgets.Grids.Grid3DModel(graphics3DModel, HPSView);
+            RulersModel = new Models.Widgets.Rulers.Rulers3DModel(this);
+            ScaleBarModel = new Models.Widgets.ScaleBars.ScaleBarModel(this);
 
             _geometryData = new GeometryData();
             CameraDirectionMode = CameraDirection.Default;
