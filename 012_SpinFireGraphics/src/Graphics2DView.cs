@@ -31,6 +31,7 @@ namespace SpinFire.Graphics
             Graphics2DModel = graphics2DModel;
             HPSView = graphics2DModel.HPSView;
             SegmentKey = HPSView.GetSegmentKey();
+            SegmentKey.ShowVisibility(out _configuredVisibility);
             MarkupsSegmentKey = SegmentKey.Subsegment("markups");
             HighlightingMarkupKey = MarkupsSegmentKey.Subsegment("highlighting");
             Overlay = new OverlayModel(SegmentKey);

@@ -77,6 +77,7 @@ namespace SpinFire.Graphics
             SegmentKey = HPSView.GetSegmentKey();
             // Segments of this view only show under the view's own condition.
             SegmentKey.GetConditionControl().AddCondition(viewName);
+            SegmentKey.ShowVisibility(out _configuredVisibility);
             MarkupsSegmentKey = SegmentKey.Subsegment("markups");
             HighlightingMarkupKey = MarkupsSegmentKey.Subsegment("highlighting");
             SectionSegmentKey = SegmentKey.Subsegment("section");
