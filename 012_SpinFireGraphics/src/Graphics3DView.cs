@@ -77,6 +77,7 @@ namespace SpinFire.Graphics
             SegmentKey = HPSView.GetSegmentKey();
             // Segments of this view only show under the view's own condition.
             SegmentKey.GetConditionControl().AddCondition(viewName);
+            SegmentKey.ShowVisibility(out _configuredVisibility);
             MarkupsSegmentKey = SegmentKey.Subsegment("markups");
             HighlightingMarkupKey = MarkupsSegmentKey.Subsegment("highlighting");
             SectionSegmentKey = SegmentKey.Subsegment("section");
@@ -84,6 +85,9 @@ namespace SpinFire.Graphics
             Overlay = new OverlayModel(SegmentKey);
             WindowSpaceOverlay = new WindowSpaceOverlayModel(SegmentKey);
             UpdateKeyPath();
+            GridModel = new Models.Widgets.Grids.Grid3DModel(graphics3DModel, HPSView);
+            RulersModel = new Models.Widgets.Rulers.Rulers3DModel(this);
+            ScaleBarModel = new Models.Widgets.ScaleBars.ScaleBarModel(this);
 
             _geometryData = new GeometryData();
             CameraDirectionMode = CameraDirection.Default;
