@@ -155,7 +155,7 @@ namespace HPS
 
         public SprocketPath(Canvas in_canvas, Layout in_layout, View in_view, Model in_model) : base(IntPtr.Zero, false)
         {
-            keys = new Key[] { in_model?.GetSegmentKey(), in_view?.GetSegmentKey(), in_layout?.GetSegmentKey(), in_canvas?.GetWindowKey() }
+            keys = new Key[] { in_model?.GetSegmentKey(), in_view?.GetSegmentKey(), in_layout == null || in_layout.Empty() ? null : in_layout.GetSegmentKey(), in_canvas?.GetWindowKey() }
                 .Where(k => k != null && !k.Empty()).ToArray();
         }
 
