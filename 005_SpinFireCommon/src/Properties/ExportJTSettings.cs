@@ -35,5 +35,15 @@ namespace SpinFire.Common.Properties {
         [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.DefaultSettingValueAttribute("")]
         public string LockedOptionNames { get => (string)this["LockedOptionNames"]; set => this["LockedOptionNames"] = value; }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.DefaultSettingValueAttribute("GeometryAndTessellation")]
+        public string Content { get => (string)this["Content"]; set => this["Content"] = value; }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.DefaultSettingValueAttribute("JT81")]
+        public string JTVersion { get => (string)this["JTVersion"]; set => this["JTVersion"] = value; }
     }
 }

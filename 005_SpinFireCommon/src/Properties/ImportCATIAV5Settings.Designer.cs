@@ -621,5 +621,89 @@ namespace SpinFire.Common.Properties {
                 this["DefaultUnits"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the folder of the CATIA V5 cache.")]
+        public string CachePath {
+            get {
+                return ((string)(this["CachePath"]));
+            }
+            set {
+                this["CachePath"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to hide PMI on load.")]
+        public bool HidePMIOnLoad {
+            get {
+                return ((bool)(this["HidePMIOnLoad"]));
+            }
+            set {
+                this["HidePMIOnLoad"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import detail sheets.")]
+        public bool DetailSheets {
+            get {
+                return ((bool)(this["DetailSheets"]));
+            }
+            set {
+                this["DetailSheets"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import in parallel.")]
+        public bool ParallelImportEnable {
+            get {
+                return ((bool)(this["ParallelImportEnable"]));
+            }
+            set {
+                this["ParallelImportEnable"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("True")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether the number of CPUs for a parallel import is chosen automatically.")]
+        public bool ParallelImportAutoCPUs {
+            get {
+                return ((bool)(this["ParallelImportAutoCPUs"]));
+            }
+            set {
+                this["ParallelImportAutoCPUs"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("50")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the percentage of CPUs a parallel import uses.")]
+        public int ParallelImportCPUPercentage {
+            get {
+                return ((int)(this["ParallelImportCPUPercentage"]));
+            }
+            set {
+                this["ParallelImportCPUPercentage"] = value;
+            }
+        }
     }
 }

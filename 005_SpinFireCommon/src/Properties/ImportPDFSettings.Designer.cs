@@ -504,5 +504,33 @@ namespace SpinFire.Common.Properties {
                 this["Annotations"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Both")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the type of documents to import.")]
+        public string DocumentTypes {
+            get {
+                return ((string)(this["DocumentTypes"]));
+            }
+            set {
+                this["DocumentTypes"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to hide PMI on load.")]
+        public bool HidePMIOnLoad {
+            get {
+                return ((bool)(this["HidePMIOnLoad"]));
+            }
+            set {
+                this["HidePMIOnLoad"] = value;
+            }
+        }
     }
 }

@@ -607,5 +607,19 @@ namespace SpinFire.Common.Properties {
                 this["GenerateMissingEdges"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to hide PMI on load.")]
+        public bool HidePMIOnLoad {
+            get {
+                return ((bool)(this["HidePMIOnLoad"]));
+            }
+            set {
+                this["HidePMIOnLoad"] = value;
+            }
+        }
     }
 }

@@ -460,5 +460,33 @@ namespace SpinFire.Common.Properties {
                 this["FrontRenderedPMI"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("DoNotImport")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to import construction and references, such as planes and axes from the CAD file.")]
+        public string ConstructionAndReferences {
+            get {
+                return ((string)(this["ConstructionAndReferences"]));
+            }
+            set {
+                this["ConstructionAndReferences"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to hide PMI on load.")]
+        public bool HidePMIOnLoad {
+            get {
+                return ((bool)(this["HidePMIOnLoad"]));
+            }
+            set {
+                this["HidePMIOnLoad"] = value;
+            }
+        }
     }
 }

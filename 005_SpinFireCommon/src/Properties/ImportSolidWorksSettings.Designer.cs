@@ -621,5 +621,33 @@ namespace SpinFire.Common.Properties {
                 this["ShadedViews"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Default")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the configuration type.")]
+        public string Configuration {
+            get {
+                return ((string)(this["Configuration"]));
+            }
+            set {
+                this["Configuration"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to hide PMI on load.")]
+        public bool HidePMIOnLoad {
+            get {
+                return ((bool)(this["HidePMIOnLoad"]));
+            }
+            set {
+                this["HidePMIOnLoad"] = value;
+            }
+        }
     }
 }

@@ -589,5 +589,33 @@ namespace SpinFire.Common.Properties {
                 this["PreventThumbnailCreation"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Default")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets the performance mode.")]
+        public string PerformanceMode {
+            get {
+                return ((string)(this["PerformanceMode"]));
+            }
+            set {
+                this["PerformanceMode"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to enable backface culling.")]
+        public bool BackfaceCulling {
+            get {
+                return ((bool)(this["BackfaceCulling"]));
+            }
+            set {
+                this["BackfaceCulling"] = value;
+            }
+        }
     }
 }

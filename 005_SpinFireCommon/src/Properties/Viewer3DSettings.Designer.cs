@@ -1709,5 +1709,47 @@ namespace SpinFire.Common.Properties {
                 this["LegacyPointSelectionEnabled"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether the tessellation should be compressed.")]
+        public bool TessellationCompression {
+            get {
+                return ((bool)(this["TessellationCompression"]));
+            }
+            set {
+                this["TessellationCompression"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to include B-rep.")]
+        public bool IncludeBRep {
+            get {
+                return ((bool)(this["IncludeBRep"]));
+            }
+            set {
+                this["IncludeBRep"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Configuration.SettingsDescriptionAttribute("Gets or sets a value indicating whether to save 3D preview.")]
+        public bool SavePreview3D {
+            get {
+                return ((bool)(this["SavePreview3D"]));
+            }
+            set {
+                this["SavePreview3D"] = value;
+            }
+        }
     }
 }

@@ -1,0 +1,40 @@
+using System.Linq;
+using Xunit;
+
+namespace SpinFire.Tests.Common
+{
+    // An import or export option model reads its value from its settings class under the name of
+    // the IO options property it fills (ImportExportModel.UpdateOptions and GetSettings join them
+    // by that name); a name the settings class lacks reads as null, and the enum and typed options
+    // then throw where the model is built (both programs' start, every export, the Convert).
+    public class OptionSettingsTests
+    {
+        // Options built not stored (the hardcopy's and image's size is the view's), and the 3MF
+        // tessellation, which no option model reads.
+        static readonly string[] NeverStored =
+        {
+            "ExportHardcopySettings.KeepAspectRatio", "ExportHardcopySettings.SizeType", "ExportHardcopySettings.Units",
+            "ExportImageSettings.Width", "ExportImageSettings.Height", "ExportImageSettings.KeepAspectRatio",
+            "ImportThreeMFSettings.TessellationChordLimitType", "ImportThreeMFSettings.TessellationLevel",
+            "ImportThreeMFSettings.TessellationChordHeightLimit", "ImportThreeMFSettings.TessellationAngleTolerance",
+            "ImportThreeMFSettings.AccurateTessellation", "ImportThreeMFSettings.TessellationChordHeightRatio",
+        };
+
+        [Fact]
+        public void EachImportAndExportOptionHasItsSetting()
+        {
+            var common = typeof(SpinFire.Common.Properties.ImportPDFSettings).Assembly;
+            var missing =
+                from options in typeof(SpinFire.IO.Options.Import.PDFOptions).Assembly.GetTypes()
+                where options.Name.EndsWith("Options")
+                let direction = options.Namespace.Substring(options.Namespace.LastIndexOf('.') + 1)
+                let settings = common.GetType($"SpinFire.Common.Properties.{direction}{options.Name.Replace("Options", "Settings")}", false, true)
+                where settings != null
+                from property in options.GetProperties()
+                where settings.GetProperty(property.Name) == null
+                select $"{settings.Name}.{property.Name}";
+
+            Assert.Empty(missing.Except(NeverStored));
+        }
+    }
+}
