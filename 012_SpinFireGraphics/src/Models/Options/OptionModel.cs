@@ -384,7 +384,7 @@ public class OptionModel
 
    #region  UAC
 
-   public bool IsLocked
+   public virtual bool IsLocked
    {
       get
       {

@@ -25,13 +25,35 @@ namespace SpinFire.UI.Graphics.Models.Options
             }
         }
 
+        /// <summary>
+        /// Likewise locked if any one of its parts is; the composite name itself is never stored.
+        /// </summary>
+        public override bool IsLocked
+        {
+            get { return _font.IsLocked || _color.IsLocked || _backgroundColor.IsLocked; }
+            set { _font.IsLocked = _color.IsLocked = _backgroundColor.IsLocked = value; }
+        }
+
         public override object Value
         {
             get
             {
-                // Built fresh on every read from the three child options. There is no setter, so
-                // changes go through the children.
+                // Built fresh on every read from the three child options.
                 return new TextFontAndColor((FontModel)_font.Value, _color.Value, _backgroundColor.Value);
+            }
+            set
+            {
+                // Stored, the value goes to the three child options, whose names are the settings.
+                if (!IsStored)
+                {
+                    base.Value = value;
+                    return;
+                }
+
+                var textFontAndColor = (TextFontAndColor)value;
+                _font.Value = textFontAndColor.Font;
+                _color.Value = textFontAndColor.Color;
+                _backgroundColor.Value = textFontAndColor.BackgroundColor;
             }
         }
 
