@@ -140,10 +140,5 @@ namespace SpinFire.Common.Properties {
         [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.DefaultSettingValueAttribute("")]
         public string LockedOptionNames { get => (string)this["LockedOptionNames"]; set => this["LockedOptionNames"] = value; }
-
-        [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
-        public string Permissions { get => (string)this["Permissions"]; set => this["Permissions"] = value; }
     }
 }

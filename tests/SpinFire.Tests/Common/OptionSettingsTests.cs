@@ -9,12 +9,13 @@ namespace SpinFire.Tests.Common
     // then throw where the model is built (both programs' start, every export, the Convert).
     public class OptionSettingsTests
     {
-        // Options built not stored (the hardcopy's and image's size is the view's), and the 3MF
+        // Options built not stored (the hardcopy's and image's size is the view's, the 3D PDF's
+        // permissions start empty for each export), and the 3MF
         // tessellation, which no option model reads.
         static readonly string[] NeverStored =
         {
             "ExportHardcopySettings.KeepAspectRatio", "ExportHardcopySettings.SizeType", "ExportHardcopySettings.Units",
-            "ExportImageSettings.Width", "ExportImageSettings.Height", "ExportImageSettings.KeepAspectRatio",
+            "ExportPDF3DSettings.Permissions", "ExportImageSettings.Width", "ExportImageSettings.Height", "ExportImageSettings.KeepAspectRatio",
             "ImportThreeMFSettings.TessellationChordLimitType", "ImportThreeMFSettings.TessellationLevel",
             "ImportThreeMFSettings.TessellationChordHeightLimit", "ImportThreeMFSettings.TessellationAngleTolerance",
             "ImportThreeMFSettings.AccurateTessellation", "ImportThreeMFSettings.TessellationChordHeightRatio",

@@ -11,8 +11,8 @@ namespace SpinFire.UI.Graphics.Models.Options
 {
     /// <summary>
     /// Checkbox list whose value is a semicolon-separated string of enum member names of
-    /// TOptionValueType, stored under the option name as ImportExportModel.GetSettings stores a
-    /// collection option.
+    /// TOptionValueType. The base is always built with isStored false, so IsStored only changes if
+    /// the base allows it.
     /// </summary>
     public class CheckboxListOptionModel<TOptionValueType> : BaseEnumOptionModel, IEnumCheckboxListOptionModel
     {
@@ -136,7 +136,9 @@ namespace SpinFire.UI.Graphics.Models.Options
         public CheckboxListOptionModel(IImportExportModel importExportModel, string optionName) :
             base(importExportModel,
                 optionName,
-                typeof(TOptionValueType))
+                typeof(TOptionValueType),
+                isStored: false,
+                defaultNotStoredOptionValue: string.Empty)
         {
         }
     }
