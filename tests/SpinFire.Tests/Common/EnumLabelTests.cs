@@ -42,11 +42,14 @@ namespace SpinFire.Tests.Common
         }
 
         // The keys of en-US, the dictionary every language falls back to.
-        internal static List<string> EnglishKeys()
+        internal static List<string> EnglishKeys() => EnglishTexts().Keys.ToList();
+
+        // en-US's texts by key.
+        internal static Dictionary<string, string> EnglishTexts()
         {
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
             return XDocument.Load(Path.Combine(RepositoryFolder(), "005_SpinFireCommon/src/Resources/Languages/en-US.xaml"))
-                .Root.Elements().Select(e => (string)e.Attribute(x + "Key")).ToList();
+                .Root.Elements().ToDictionary(e => (string)e.Attribute(x + "Key"), e => e.Value);
         }
 
         // Not a row above: under Mono the theory's discovery drops a row typed from the viewer.
