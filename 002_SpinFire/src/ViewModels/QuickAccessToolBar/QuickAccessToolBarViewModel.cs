@@ -23,7 +23,7 @@ namespace SpinFire.ViewModels.QuickAccessToolBar
 {
     public class QuickAccessToolBarViewModel : PropertyChangedBase, IHandle<LicenseStatusChangedMessage>,
         IHandle<SelectedDocumentMessage>, IHandle<OpenedFileMessage>, IHandle<ClosedActiveDocumentMessage>,
-        IHandle<ActivatedDocumentMessage>, IHandle<QuickAccessToolBarPanelMessage>
+        IHandle<ActivatedDocumentMessage>, IHandle<QuickAccessToolBarPanelMessage>, IHandle<UpdateLanguageMessage>
     {
         private readonly IEventAggregator _events;
         private readonly IWindowManager _windowManager;
@@ -629,6 +629,14 @@ namespace SpinFire.ViewModels.QuickAccessToolBar
 
             SetupSettings();
             ApplySettings();
+        }
+
+        /// <summary>
+        /// The items hold language keys; a reset makes the toolbar look their texts up again.
+        /// </summary>
+        public void Handle(UpdateLanguageMessage message)
+        {
+            VisibleItems.Refresh();
         }
 
         /// <summary>
