@@ -24,6 +24,7 @@ namespace SpinFire.Graphics
             CreateViewRepresentation = createViewRepresentation;
             Visualization2DOptions = visualization2DOptions;
             DefaultDocumentSize = documentSize;
+            ReloadStamps();
 
             SegmentKey modelSegmentKey = model.GetSegmentKey();
             DrawingRoot = new DrawingRootItemModel(this, documentName, modelSegmentKey);
