@@ -149,10 +149,10 @@ namespace SpinFire.UI.Graphics.Operators.Camera
             newCamera.ShowTarget(out var newCameraTarget);
             newCamera.ShowField(out var width, out var height);
             // The position is only shifted for orthographic Drawing views; otherwise only the
-            // target moves.
+            // target moves. A Graphics2DView has no projection mode and counts as orthographic.
             newCamera.SetTarget(newCameraTarget - vectorToMove);
             if (_graphicsModel.Type == DocumentType.Document2D &&
-                ((Graphics3DView)_graphicsView).CameraProjectionMode == CameraProjection.Orthographic)
+                (!(_graphicsView is Graphics3DView graphics3DView) || graphics3DView.CameraProjectionMode == CameraProjection.Orthographic))
                 newCamera.SetPosition(newCameraPosition - vectorToMove);
 
             var aspectRatio = _graphicsView.Width / _graphicsView.Height;
@@ -286,9 +286,8 @@ namespace SpinFire.UI.Graphics.Operators.Camera
             SubwindowKit subwindowKit = new SubwindowKit().SetSubwindow(_subwindowBounds, Subwindow.Type.Standard).SetBackground(Subwindow.Background.Transparent);
             _magnifyingGlassSegmentKey.SetSubwindow(subwindowKit).IncludeSegment(_graphicsModel.ModelSegmentKey);
             _magnifyingGlassSegmentKey.IncludeSegment(_graphicsView.HighlightingMarkupKey);
-            if (_graphicsModel.Type == DocumentType.Document2D)
+            if (_graphicsModel.Type == DocumentType.Document2D && _graphicsView is Graphics3DView view)
             {
-                var view = (Graphics3DView) _graphicsView;
                 _magnifyingGlassSegmentKey.IncludeSegment(view.SectionSegmentKey);
                 _magnifyingGlassSegmentKey.IncludeSegment(view.SectionCutGeometrySegmentKey);
             }
