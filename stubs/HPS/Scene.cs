@@ -90,7 +90,7 @@ namespace HPS
         public Key UnsetUserData(IntPtr in_index) { Live.UserData.Remove(in_index.ToInt64()); return this; }
         public bool ShowUserData(IntPtr in_index, out byte[] out_data)
         {
-            out_data = null;
+            out_data = new byte[0];
             if (node == null || !node.UserData.TryGetValue(in_index.ToInt64(), out var d)) return false;
             out_data = (byte[])d.Clone();
             return true;
