@@ -410,7 +410,8 @@ namespace SpinFire.Library.ViewModels
         /// </summary>
         public void RefreshSettings()
         {
-            this.RefreshImportSettings();
+            if (this.HasImportOptions)
+                this.RefreshImportSettings();
             this.RefreshExportSettings();
         }
 
