@@ -45,5 +45,10 @@ namespace SpinFire.Common.Properties {
         [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
         [global::System.Configuration.DefaultSettingValueAttribute("JT81")]
         public string JTVersion { get => (string)this["JTVersion"]; set => this["JTVersion"] = value; }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::SpinFire.Common.Utilities.CommonSettingsProvider))]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string SaveDirectory { get => (string)this["SaveDirectory"]; set => this["SaveDirectory"] = value; }
     }
 }

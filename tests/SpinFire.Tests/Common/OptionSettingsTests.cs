@@ -37,5 +37,20 @@ namespace SpinFire.Tests.Common
 
             Assert.Empty(missing.Except(NeverStored));
         }
+
+        // Every batch conversion (AllConvertSettingsViewModel) writes a stored SaveDirectory option
+        // into the settings of each export model that ConversionsViewModel.CreateConvertViewModel builds.
+        [Fact]
+        public void EachConversionExportSettingsHoldsSaveDirectory()
+        {
+            var common = typeof(SpinFire.Common.Properties.ImportPDFSettings).Assembly;
+            var missing =
+                from format in "Pellenix AutoCAD PDF3D 3MF ACIS FBX GlTF HSF HTML IGES JT Parasolid PRC STEP STL U3D VRML OBJ".Split(' ')
+                let settings = common.GetType($"SpinFire.Common.Properties.Export{format}Settings", true)
+                where settings.GetProperty("SaveDirectory") == null
+                select settings.Name;
+
+            Assert.Empty(missing);
+        }
     }
 }
