@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -18,6 +20,19 @@ namespace SpinFire.Views
     public MainToolBarPanelView()
     {
       InitializeComponent();
+    }
+
+    /// <summary>
+    /// The entries selected in a list are what UndoSelectedActions and RedoSelectedActions count.
+    /// </summary>
+    private void UndoListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+      ((UndoRedoViewModel)UndoListBox.DataContext).UndoSelectedItems = new ObservableCollection<object>(UndoListBox.SelectedItems.Cast<object>());
+    }
+
+    private void RedoListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+      ((UndoRedoViewModel)RedoListBox.DataContext).RedoSelectedItems = new ObservableCollection<object>(RedoListBox.SelectedItems.Cast<object>());
     }
   }
 }
