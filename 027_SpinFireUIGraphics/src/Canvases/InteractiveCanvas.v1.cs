@@ -8,7 +8,8 @@ namespace SpinFire.UI.Graphics.Canvases
     {
         /// <summary>
         /// Keeps the options page's values: each option is written to the first of the settings that
-        /// holds a setting of its name, the settings are saved and the canvas is redrawn with them.
+        /// holds a setting of its name (an enum by its name, as the settings pages store it), the
+        /// settings are saved and the canvas is redrawn with them.
         /// </summary>
         protected void ApplySettings(OptionsModel optionsModel, params ApplicationSettingsBase[] settings)
         {
@@ -16,7 +17,7 @@ namespace SpinFire.UI.Graphics.Canvases
             {
                 var owner = settings.FirstOrDefault(a => a.Properties[option.OptionName] != null);
                 if (owner != null)
-                    owner[option.OptionName] = option.Value;
+                    owner[option.OptionName] = option.Value is System.Enum ? option.Value.ToString() : option.Value;
             }
 
             foreach (var owner in settings)
