@@ -44,6 +44,12 @@ namespace SpinFire.Graphics
             _hiddenKeys = new ConcurrentHashSet<HPS.Key>();
             _loadedSubassemblies = new List<SubassemblyItemModel>();
             _assemblyItemChildrenEventBuffer = new EventBuffer<ChildEventArgs<AssemblyItemModel>>();
+            _cachedModelCompareModels = new Dictionary<string, Models.Analysis.ModelCompareModel>();
+            _cachedDraftAngleAnalysisGraphicsModels = new Dictionary<string, Models.Analysis.DraftAngleAnalysisGraphicsModel>();
+            _cachedWallThicknessAnalysisGraphicsModels = new Dictionary<string, Models.Analysis.WallThicknessAnalysisGraphicsModel>();
+            _cachedCurvatureAnalysisGraphicsModels = new Dictionary<string, Models.Analysis.CurvatureAnalysisGraphicsModel>();
+            _packing3DByPackingResultHashId = new Dictionary<string, Models.Packing3D.PackingPartSelectionBoxModel.PackingAreaList[]>();
+            _externalMetadataAssemblyData = new Dictionary<string, ExternalMetadataAssemblyData>();
 
             CADModelItemModels = new List<CADModelItemModel>();
             Graphics3DViews = new Graphics3DView[MaxNumberOfGraphicsViews];
@@ -68,7 +74,7 @@ namespace SpinFire.Graphics
             _visualization3DOptions = visualization3DOptions;
             _defaultVisualizationOptions = visualization3DOptions;
             _defaultRenderMode = visualization3DOptions?.RenderMode ?? RenderMode.SmoothShaded;
-            _externalMetadataAssemblyData = externalMetadataAssemblyDataByID;
+            _externalMetadataAssemblyData = externalMetadataAssemblyDataByID ?? _externalMetadataAssemblyData;
             CreateViewRepresentation = createViewRepresentation;
             IsPellenixLegacyFile = isPellenixLegacyFile;
 

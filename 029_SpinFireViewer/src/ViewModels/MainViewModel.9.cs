@@ -54,6 +54,8 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
     private bool _isBusy;
     private bool _canNotifyOfChanges;
     private bool _isSaving;
+    /// <summary>The locks the saves keep on the written .ACT3D files, so a later save of the same path finds its own lock.</summary>
+    private readonly ExportConfigurationModel _exportConfigurationModel = new ExportConfigurationModel();
     private bool _hasBeenSaved;
     private int _savedActionCount;
     /// <summary>Changes that are no undo step (markups deleted or added back, subassemblies loaded or removed).</summary>
@@ -516,7 +518,7 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
         }
 
         filePath ??= FilePath;
-        var saveTask = Task.Run(() => SaveFile(filePath, true));
+        var saveTask = Task.Run(() => SaveFile(filePath, true, saveType == SaveFileMessage.SaveType.SaveACopy || !setSavedStatus));
         var saved = await saveTask;
         // A save without the saved status (the master's copy for Centro) leaves the document as it was.
         if (saved && saveType != SaveFileMessage.SaveType.SaveACopy && setSavedStatus)
@@ -531,7 +533,10 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
     }
 
     /// <summary>Writes all documents of the file to the path as one .ACT3D file.</summary>
-    public Task<bool> SaveFile(string saveFilePath, bool replaceExistingFile = false)
+    public Task<bool> SaveFile(string saveFilePath, bool replaceExistingFile = false) => SaveFile(saveFilePath, replaceExistingFile, false);
+
+    /// <summary>The same; a copy keeps the lock of the document's file and none on itself.</summary>
+    private Task<bool> SaveFile(string saveFilePath, bool replaceExistingFile, bool isCopy)
     {
         if (string.IsNullOrEmpty(saveFilePath) || (!replaceExistingFile && ZetaLongPaths.ZlpIOHelper.FileExists(saveFilePath)))
             return Task.FromResult(false);
@@ -541,8 +546,9 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
         {
             var models = GraphicsModelsByName;
             var activeModel = ActiveDocumentViewModel?.InteractiveCanvas.GraphicsModel;
+            _exportConfigurationModel.KeepSourceFilesLock = isCopy;
             var saved = new PellenixExportModel(saveFilePath, new PellenixOptions(), IsShattered)
-                .ExportFile(saveFilePath, models, activeModel, out _, out var errorMessage);
+                .ExportFile(saveFilePath, models, activeModel, out _, out var errorMessage, false, _exportConfigurationModel);
             if (!saved)
                 _ = UpdateLogList(new EventHandlerModel(EventHandlerModel.EventType.Error, DateTime.Now.ToString(), null, errorMessage));
             return Task.FromResult(saved);
@@ -558,7 +564,7 @@ public partial class MainViewModel : IHandle<IncreaseChangeCounterMessage>, IHan
     {
         // A folder of its own: the main program deletes the folder holding the copy once it is sent.
         var filePath = ZetaLongPaths.ZlpPathHelper.Combine(DirectoryUtilities.CreateTempDirectory("Email", true), ZetaLongPaths.ZlpPathHelper.GetFileNameWithoutExtension(FilePath) + ".ACT3D");
-        return await Task.Run(() => SaveFile(filePath, true)) ? filePath : null;
+        return await Task.Run(() => SaveFile(filePath, true, true)) ? filePath : null;
     }
 
     public Task SetSavedStatus()
