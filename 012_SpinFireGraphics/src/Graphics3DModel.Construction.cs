@@ -50,6 +50,8 @@ namespace SpinFire.Graphics
             _cachedCurvatureAnalysisGraphicsModels = new Dictionary<string, Models.Analysis.CurvatureAnalysisGraphicsModel>();
             _packing3DByPackingResultHashId = new Dictionary<string, Models.Packing3D.PackingPartSelectionBoxModel.PackingAreaList[]>();
             _externalMetadataAssemblyData = new Dictionary<string, ExternalMetadataAssemblyData>();
+            _segmentStyleKey = HPS.Database.CreateRootSegment();
+            FeatureTreeGroupModel = new Models.Features.FeatureTreeGroupModel();
 
             CADModelItemModels = new List<CADModelItemModel>();
             Graphics3DViews = new Graphics3DView[MaxNumberOfGraphicsViews];

@@ -95,6 +95,10 @@ namespace SpinFire.Graphics.Models.Views.Filters
             {
                 LayerFilterItemModel = new LayerFilterItemModel(this, cadFilterModel.CADLayerFilterItemModel);
             }
+            if (cadFilterModel.CADEntityFilterItemModel != null)
+            {
+                EntityFilterItemModel = new EntityFilterItemModel(this, cadFilterModel.CADEntityFilterItemModel);
+            }
         }
 
         public FilterModel(FiltersModel filtersModel, string name)
