@@ -204,7 +204,9 @@ namespace SpinFire.Converter
                                        graphicsModel,
                                        _events,
                                        out duration,
-                                       out error))
+                                       out error,
+                                       // The converter keeps no lock on what it writes.
+                                       exportConfigurationsModel: new ExportConfigurationModel { KeepSourceFilesLock = true }))
                 {
                     _converterToMasterCommunication.NotifyOfErrorOccurred(error);
                     FinishConversion();
