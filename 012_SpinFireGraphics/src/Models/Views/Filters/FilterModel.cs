@@ -79,6 +79,8 @@ namespace SpinFire.Graphics.Models.Views.Filters
                     FiltersModel.Update();
                 }
             }
+
+            EntityFilterItemModel?.UpdateLayersIsChecked();
         }
 
         private string _name;
