@@ -469,8 +469,10 @@ namespace SpinFire.Graphics
             if (viewItemModel.ViewData != null)
                 CameraDirectionMode = viewItemModel.ViewData.CameraDirection;
 
-            if (!skipGeometry && viewItemModel.GeometryData != null)
-                ChangeGeometryData(viewItemModel.GeometryData.Clone());
+            // A user view keeps its item states in its own data; the other kinds of view in GeometryData.
+            GeometryData geometryData = (viewItemModel as UserViewItemModel)?.ViewData?.Geometry ?? viewItemModel.GeometryData;
+            if (!skipGeometry && geometryData != null)
+                ChangeGeometryData(geometryData.Clone());
 
             UpdateScaleBarAndRulers();
             if (!skipUpdate)

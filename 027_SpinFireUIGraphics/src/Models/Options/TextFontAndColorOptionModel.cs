@@ -43,19 +43,17 @@ namespace SpinFire.UI.Graphics.Models.Options
             }
             set
             {
-                // Stored, the value goes to the three child options, whose names are the settings.
-                if (!IsStored)
-                {
-                    base.Value = value;
-                    return;
-                }
-
+                // Stored or not, the value goes to the three child options, whose names are the settings
+                // and from which the getter rebuilds it.
                 var textFontAndColor = (TextFontAndColor)value;
                 _font.Value = textFontAndColor.Font;
                 _color.Value = textFontAndColor.Color;
                 _backgroundColor.Value = textFontAndColor.BackgroundColor;
             }
         }
+
+        /// <summary>The three child options, which the settings hold under their own names.</summary>
+        internal OptionModel[] Parts => new OptionModel[] { _font, _color, _backgroundColor };
 
         public bool IsFontEnabled
         {

@@ -158,7 +158,7 @@ namespace SpinFire.UI.Graphics.Models.Options
          // Label font, text colour and background are one grouped option with its own setting keys
          // for each part; the default font is rebuilt from the saved font setting.
          m_LabelsTextFontAndColor = new TextFontAndColorOptionModel(ImportExportModel, $"LabelFontsAndColors", "LabelsTextFont",
-             "LabelsTextColor", "LabelsTextBackground", isStored: false, defaultNotStoredOptionValue:
+             "LabelsTextColor", "LabelsBackgroundColor", isStored: false, defaultNotStoredOptionValue:
              new TextFontAndColor(new SpinFire.Common.Models.FontModel(FontUtilities.CreateFontData(
                 Viewer2DSettings.Default.LabelsTextFont)), Viewer2DSettings.Default.LabelsTextColor, Viewer2DSettings.Default.LabelsBackgroundColor));
 

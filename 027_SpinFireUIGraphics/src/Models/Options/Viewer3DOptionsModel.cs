@@ -302,7 +302,7 @@ namespace SpinFire.UI.Graphics.Models.Options
             // One composite option covers three stored names: font, text colour and background;
             // the font is rebuilt from the stored font setting string.
             _labelsTextFontAndColor = new TextFontAndColorOptionModel(ImportExportModel, "LabelFontsAndColors",
-                "LabelsTextFont", "LabelsTextColor", "LabelsTextBackground", isStored: false,
+                "LabelsTextFont", "LabelsTextColor", "LabelsBackgroundColor", isStored: false,
                 defaultNotStoredOptionValue: new TextFontAndColor(
                     new SpinFire.Common.Models.FontModel(
                         FontUtilities.CreateFontData(Viewer3DSettings.Default.LabelsTextFont)),
