@@ -314,7 +314,7 @@ public class OptionModel
       return ImportExportModel?.OptionsModel == null || ImportExportModel.OptionsModel.IsOptionValid(OptionName, out errorData);
    }
 
-   public void ResetNotStoredOptionValue()
+   public virtual void ResetNotStoredOptionValue()
    {
       _notStoredOptionValue = _defaultNotStoredOptionValue;
    }

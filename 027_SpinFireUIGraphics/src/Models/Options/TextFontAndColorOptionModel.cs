@@ -55,6 +55,14 @@ namespace SpinFire.UI.Graphics.Models.Options
         /// <summary>The three child options, which the settings hold under their own names.</summary>
         internal OptionModel[] Parts => new OptionModel[] { _font, _color, _backgroundColor };
 
+        /// <summary>Not stored, the value lives in the three child options, so they are reset too.</summary>
+        public override void ResetNotStoredOptionValue()
+        {
+            base.ResetNotStoredOptionValue();
+            foreach (var part in Parts)
+                part.ResetNotStoredOptionValue();
+        }
+
         public bool IsFontEnabled
         {
             get
