@@ -215,7 +215,6 @@ public class AnnotationInsertedEvent : Event {
     ret = (AnnotationInsertedEvent)cobject.Clone();
     IntPtr ret_ptr = HPS.Event.getCPtr(ret, true).Handle;
     Event.StoreCachedObject(ret);
-    Event.RemoveCachedObject(cPtr);
     return ret_ptr;
   }
 
