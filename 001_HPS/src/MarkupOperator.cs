@@ -265,7 +265,6 @@ public class MarkupOperator : Operator {
       MarkupInsertedEvent ret = (MarkupInsertedEvent)obj.Clone();
       IntPtr retptr = MarkupInsertedEvent.getCPtr(ret, true).Handle;
       StoreCachedObject(ret);
-      RemoveCachedObject(cPtr);
       return retptr;
     }
 
