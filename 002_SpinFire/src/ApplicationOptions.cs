@@ -114,8 +114,10 @@ namespace SpinFire
                     {
                         var procHandle = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
 
-                        // Activate the main instance
-                        SpinFire.Controls.PInvoke.Win32.ShowWindow(procHandle, 5);
+                        // Activate the main instance; only a minimized window is restored, so a
+                        // maximized one stays maximized
+                        var isMinimized = Application.Current.MainWindow?.WindowState == WindowState.Minimized;
+                        SpinFire.Controls.PInvoke.Win32.ShowWindow(procHandle, isMinimized ? 9 : 5);
                         SpinFire.Controls.PInvoke.Win32.SetForegroundWindow(procHandle);
                     }));
                 }
