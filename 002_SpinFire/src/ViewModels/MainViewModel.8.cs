@@ -65,6 +65,10 @@ namespace SpinFire.ViewModels
 				if (!result.GetValueOrDefault())
 				{
 					dialogService.Show(Application.Current.TryFindResource("FileNameNotSelected").ToString(), Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Hand);
+					if (!checkedOut)
+					{
+						await connector.CancelCheckOutAsync(resourceId, new List<ResourceItemViewModel> { part });
+					}
 					return new OperationResult<bool>(false, default(ErrorData));
 				}
 				fileName = inputViewModel.FileName;
@@ -72,6 +76,10 @@ namespace SpinFire.ViewModels
 				if (await connector.FindResourceAsync(resourceId, (ResourceItemViewModel r) => r.Name.Equals(fileName, StringComparison.OrdinalIgnoreCase)) != null)
 				{
 					dialogService.Show(Application.Current.TryFindResource("CannotSaveToCloudResourceWithFileNameExists").ToString(), Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Hand);
+					if (!checkedOut)
+					{
+						await connector.CancelCheckOutAsync(resourceId, new List<ResourceItemViewModel> { part });
+					}
 					return new OperationResult<bool>(false, default(ErrorData));
 				}
 				part.Name = fileName;
@@ -122,7 +130,7 @@ namespace SpinFire.ViewModels
 				await connector.GetPartResourcesAsync(resourceId, new CancellationTokenSource(), true, directoryPathNameFromFilePath);
 				// Picks the entry with the highest VersionNumber among the reloaded resources
 				// sharing this ResourceKey. Its key and number are used from here on.
-				ResourceItemViewModel newVersionPart = connector.FindResources(resourceId, part.ResourceKey).OrderByDescending((ResourceItemViewModel p) => p.VersionNumber).FirstOrDefault();
+				ResourceItemViewModel newVersionPart = connector.FindResources(resourceId, part.ResourceKey).OrderByDescending((ResourceItemViewModel p) => p.VersionNumber?.Length ?? 0).ThenByDescending((ResourceItemViewModel p) => p.VersionNumber, StringComparer.Ordinal).FirstOrDefault();
 				string resourceVersionKey = newVersionPart.ResourceVersionKey;
 				string versionNumber = newVersionPart.VersionNumber;
 				viewer.UpdateResourceVersionKey(resourceVersionKey, SpinFire.Library.ViewModels.LibraryViewModel.TenantId);
