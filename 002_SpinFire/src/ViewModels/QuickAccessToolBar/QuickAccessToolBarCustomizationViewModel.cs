@@ -419,9 +419,11 @@ namespace SpinFire.ViewModels.QuickAccessToolBar
         public void ResetDefaults()
         {
             UpdateAllLists(defaultSettings, true);
-            // The reset state becomes the baseline, so HasPendingChanges is false right after a
-            // reset; only Apply writes it to settings.
-            pendingChangesHash = GetHashCodeByQuickAccessToolBarItems();
+            // The saved baseline is kept, so a reset counts as a pending change until Apply
+            // writes it to settings.
+            NotifyOfPropertyChange(() => HasPendingChanges);
+            NotifyOfPropertyChange(() => IsCancel);
+            NotifyOfPropertyChange(() => NoValidationErrors);
             NotifyOfPropertyChange(() => SettingsDifferFromDefaults);
         }
 
