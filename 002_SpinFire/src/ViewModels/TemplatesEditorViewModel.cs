@@ -586,6 +586,7 @@ namespace SpinFire.ViewModels
                 _pageViewModel = new PageViewModel(_events, Common.Utilities.TemplatesEditorUtilities.LoadPageModel(_pathToSave));
                 Initialize(_pageViewModel);
                 _isSettingDisplayName = false;
+                SetDisplayName();
             }
         }
 
@@ -731,8 +732,11 @@ namespace SpinFire.ViewModels
             {
                 returnValue = _pageViewModel.Save(_pathToSave);
                 // Resets the baseline for HasPendingChanges to the page as it is now.
-                _hashOfDocument = _pageViewModel.GetHashCode();
-                SetDisplayName(true);
+                if (returnValue == true)
+                {
+                    _hashOfDocument = _pageViewModel.GetHashCode();
+                    SetDisplayName(true);
+                }
             }
             else
             {
@@ -754,8 +758,11 @@ namespace SpinFire.ViewModels
             {
                 PathToSave = pathToFile;
                 returnValue = _pageViewModel.Save(_pathToSave);
-                _hashOfDocument = _pageViewModel.GetHashCode();
-                SetDisplayName(true);
+                if (returnValue == true)
+                {
+                    _hashOfDocument = _pageViewModel.GetHashCode();
+                    SetDisplayName(true);
+                }
             }
 
             return returnValue;
