@@ -336,11 +336,18 @@ namespace SpinFire.ViewModels
 					ResourceDictionaryUtilities.Save(differences, "TranslationDictionary", path);
 				}
 
-				// Export completes the pending change: listeners reload the language and the flag
-				// is cleared. The user override file is not written here.
-				ApplicationProperties.UpdateLanguage();
-				_events.PublishOnUIThread(new UpdateLanguageMessage());
-				NeedUpdateLanguage = false;
+				// Export completes the pending change: the user overrides are saved, listeners
+				// reload the language and the flag is cleared.
+				if (NeedUpdateLanguage)
+				{
+					Apply();
+				}
+				else
+				{
+					ApplicationProperties.UpdateLanguage();
+					_events.PublishOnUIThread(new UpdateLanguageMessage());
+					NeedUpdateLanguage = false;
+				}
 				return true;
 			}
 
