@@ -113,7 +113,12 @@ namespace SpinFire.Centro.Managers {
 
                 // The content is rebuilt on every attempt so that each request gets a fresh body.
                 var postContent = new FormUrlEncodedContent(parameters);
-                result = await CentroHttpClient.PostAsync(uri, postContent, cts.Token).ConfigureAwait(false);
+                try {
+                    result = await CentroHttpClient.PostAsync(uri, postContent, cts.Token).ConfigureAwait(false);
+                }
+                catch (Exception exception) {
+                    return new IO.Centro.Results.OperationResult<bool>(false, exception);
+                }
                 if (result.IsSuccessStatusCode) {
                     return new IO.Centro.Results.OperationResult<bool>(true);
                 }
@@ -148,14 +153,15 @@ namespace SpinFire.Centro.Managers {
                 };
                 settings.Converters.Add(new IO.Centro.Converters.UnixDateTimeConverter());
                 var jsonString = JsonConvert.SerializeObject(objectToPost, settings);
-                // The body is serialized once, and the same content object is sent on every
+                // The body is serialized once, and a fresh content object is built for every
                 // attempt.
-                HttpContent _httpContent = new StringContent(jsonString, System.Text.Encoding.UTF8, "application/json");
+                HttpContent _httpContent = null;
                 // Counts this request in the shared connection counter. The finally block always
                 // balances it, on success, failure or exception.
                 Interlocked.Increment(ref _connectionCount);
 
                 do {
+                    _httpContent = new StringContent(jsonString, System.Text.Encoding.UTF8, "application/json");
                     result = await CentroHttpClient.PostAsync(uri, _httpContent, cts.Token).ConfigureAwait(false);
                     if (result.IsSuccessStatusCode) {
                         jsonResponseStream = await result.Content.ReadAsStreamAsync();
