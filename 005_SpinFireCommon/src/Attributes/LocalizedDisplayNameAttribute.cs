@@ -22,7 +22,8 @@ namespace SpinFire.Common.Attributes
             // culture's resources.
             get
             {
-                return ((Application)Application.Current).TryFindResource(this.resourceKey).ToString();
+                var resource = ((Application)Application.Current).TryFindResource(this.resourceKey);
+                return resource != null ? resource.ToString() : this.resourceKey;
             }
         }
 
