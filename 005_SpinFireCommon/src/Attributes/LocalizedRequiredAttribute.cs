@@ -16,7 +16,11 @@ namespace SpinFire.Common.Attributes
         {
             // The required-field message is localized once, at construction, from the current
             // application's resources.
-            ErrorMessage = ((Application)Application.Current).TryFindResource(resourceTag).ToString();
+            var message = ((Application)Application.Current)?.TryFindResource(resourceTag);
+            if (message != null)
+            {
+                ErrorMessage = message.ToString();
+            }
         }
     }
 }
