@@ -18,7 +18,10 @@ namespace SpinFire.Common.Comparers
         
         public int GetHashCode(MaterialViewModel material)
         {
-            return material.GetHashCode();
+            unchecked
+            {
+                return ((material.Name?.GetHashCode() ?? 0) * 397) ^ (material.DensityString?.GetHashCode() ?? 0);
+            }
         }
     }
 }
