@@ -41,9 +41,12 @@ namespace SpinFire.Common.Comparers
         /// <returns>An integer that represents the hash code</returns>
         public int GetHashCode(StampViewModel stamp)
         {
-            // Uses the stamp's own hash code, not Font, StampColor or Name, so a null stamp throws
-            // here.
-            return stamp.GetHashCode();
+            // Combines the hash codes of StampColor and Name, so a null stamp throws here. Font is
+            // left out: FontModel hashes per instance, so equal fonts can hash differently.
+            unchecked
+            {
+                return (stamp.StampColor.GetHashCode() * 397) ^ stamp.Name.GetHashCode();
+            }
         }
     }
 }
