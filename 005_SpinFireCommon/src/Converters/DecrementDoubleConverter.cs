@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Windows;
 using System.Windows.Data;
 namespace SpinFire.Common.Converters
 {
@@ -10,12 +11,12 @@ namespace SpinFire.Common.Converters
     {
         /// <summary>
         /// Subtracts every later value from the first: 100, 20, 5 gives 75. A null first value
-        /// yields 0, and any later entry that is not a boxed double throws.
+        /// or any unset value yields 0, and any other later entry that is not a boxed double throws.
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             double result = 0;
-            if (values[0] != null)
+            if (values[0] != null && Array.IndexOf(values, DependencyProperty.UnsetValue) < 0)
             {
                 result = (double)values[0];
                 for (int i = 1; i < values.Length; i++)
