@@ -15,7 +15,7 @@ namespace SpinFire.Common.Converters
             double val = System.Convert.ToDouble(value);
             double param = System.Convert.ToDouble(parameter);
             //Multiply the two values
-            if (Math.Abs(param) > double.MinValue)
+            if (Math.Abs(param) > double.Epsilon)
             {
                 return val * param;
             }
