@@ -113,7 +113,10 @@ namespace SpinFire.Common.MinimizableWindow
 
         private void OnMinimizingCalled(object sender, EventArgs args)
         {
-            Minimize();
+            if (!IsMinimized)
+            {
+                Minimize();
+            }
         }
 
         private void OnRestoringCalled(object sender, EventArgs args)
@@ -160,6 +163,8 @@ namespace SpinFire.Common.MinimizableWindow
                         window.WindowState = WindowState.Normal;
                         break;
                 }
+
+                args.Handled = true;
             }
             else
             {
