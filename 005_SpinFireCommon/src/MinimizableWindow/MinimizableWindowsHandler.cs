@@ -74,6 +74,14 @@ namespace SpinFire.Common.MinimizableWindow
             // height is unchanged.
             restoredOffsetY -= window.Height;
             windows.Remove(window);
+            // Collapsed windows stacked above the removed one move down to close the gap.
+            foreach (var other in windows.Keys)
+            {
+                if (other.IsMinimized && other.Y < window.Y)
+                {
+                    other.Y += window.Height;
+                }
+            }
             window.LocationChanged -= OnWindowLocationChanged;
         }
 
