@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Threading.Tasks;
 
 namespace SpinFire.Common.Utilities
@@ -119,15 +120,26 @@ namespace SpinFire.Common.Utilities
                 if (actionDelay > 0)
                     Thread.Sleep(actionDelay);
                
+                Exception actionException = null;
                 Thread actionThread = new Thread(() =>
                 {
-                    if (callOnUIThread)
-                        Execute.OnUIThreadAsync(action);
-                    else
-                        action();
+                    try
+                    {
+                        if (callOnUIThread)
+                            Execute.OnUIThreadAsync(action).GetAwaiter().GetResult();
+                        else
+                            action();
+                    }
+                    catch (Exception ex)
+                    {
+                        actionException = ex;
+                    }
                 });
                 actionThread.Start();
                 actionThread.Join();
+
+                if (actionException != null)
+                    ExceptionDispatchInfo.Capture(actionException).Throw();
 
             }, headerMessage, isIndeterminate, cancellationTokenSource, disableTopDialog);
         }
@@ -162,6 +174,7 @@ namespace SpinFire.Common.Utilities
                     Thread.Sleep(actionDelay);
 
                 var manualResetEvent = new ManualResetEvent(false);
+                Exception actionException = null;
 
                 // An async lambda on a Thread returns at its first await, so the thread ends
                 // early; completion is tracked only through the event set in finally.
@@ -173,6 +186,10 @@ namespace SpinFire.Common.Utilities
                             await ExecuteOnUIThread(async () => await action(manualResetEvent));
                         else
                             await action(manualResetEvent);
+                    }
+                    catch (Exception ex)
+                    {
+                        actionException = ex;
                     }
                     finally
                     {
@@ -187,6 +204,9 @@ namespace SpinFire.Common.Utilities
                 manualResetEvent.WaitOne();
 
                 finishProcessingCore(events);
+
+                if (actionException != null)
+                    ExceptionDispatchInfo.Capture(actionException).Throw();
             });
         }
 
