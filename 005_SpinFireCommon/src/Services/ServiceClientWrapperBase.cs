@@ -123,8 +123,9 @@ namespace SpinFire.Common.Services
                     this.channelFactory = new ChannelFactory<TPipeChannel>(CreateNetNamedPipeBinding(), endpoint);
                 }
 
-                // A faulted proxy cannot be reused, so a new one is created from the same factory.
-                if (this.channel == null || ((IClientChannel)this.channel).State == CommunicationState.Faulted)
+                // A faulted or closed proxy cannot be reused, so a new one is created from the same factory.
+                if (this.channel == null || ((IClientChannel)this.channel).State == CommunicationState.Faulted
+                    || ((IClientChannel)this.channel).State == CommunicationState.Closed)
                 {
                     this.channel = this.channelFactory.CreateChannel();
                 }
