@@ -194,7 +194,9 @@ namespace SpinFire.Common.Transactions
                 // counter as if the existing item had changed in place.
                 RegisterChangesUtilities.State oldState = original.State;
                 value.RestoreRemoved(original);
+                original.StateChanged -= OnStateChanged;
                 _items[key] = value;
+                value.StateChanged += OnStateChanged;
                 OnStateChanged(value, new StateChangedEventArgs(oldState, value.State));
 			}
 		}
@@ -273,13 +275,19 @@ namespace SpinFire.Common.Transactions
 				
 			// Live items are replaced by clones of the snapshot, so later edits never alter the
 			// saved state and a second revert gives the same result.
+			foreach (KeyValuePair<TKey, TValue> value in _items)
+			{
+				value.Value.StateChanged -= OnStateChanged;
+			}
 			_items.Clear();
 			_removedItems.Clear();
 			if (_oldState != null)
 			{
 				foreach (KeyValuePair<TKey, TValue> value in _oldState)
 				{
-					_items.Add(value.Key, (TValue)value.Value.Clone());
+					TValue restored = (TValue)value.Value.Clone();
+					restored.StateChanged += OnStateChanged;
+					_items.Add(value.Key, restored);
 				}
 			}
 			_levelsWithUnsavedState = 0;
