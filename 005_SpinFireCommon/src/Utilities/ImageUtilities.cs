@@ -40,9 +40,9 @@ namespace SpinFire.Common.Utilities
                 {
                     var yDiff = target.Height - height;
                     var sd = width > target.Width ? (int)target.Width : width;
-                    // The copied block is sd by sd, square, using the clamped width for both
-                    // sides, and is centred vertically when the target is taller than the source.
-                    var rect1 = new Int32Rect(0, (int)((yDiff >= 0 ? yDiff : 0) / 2), sd, sd);
+                    // The copied block uses the clamped width and clamped height, and is centred
+                    // vertically when the target is taller than the source.
+                    var rect1 = new Int32Rect(0, (int)((yDiff >= 0 ? yDiff : 0) / 2), sd, height > target.Height ? (int)target.Height : height);
                     try
                     {
                         target.WritePixels(rect1, bits, stride, 0);
@@ -56,7 +56,7 @@ namespace SpinFire.Common.Utilities
             {
                 var yDiff = target.Height - height;
                 var sd = width > target.Width ? (int)target.Width : width;
-                var rect = new Int32Rect(0, (int)((yDiff >= 0 ? yDiff : 0) / 2), sd, sd);
+                var rect = new Int32Rect(0, (int)((yDiff >= 0 ? yDiff : 0) / 2), sd, height > target.Height ? (int)target.Height : height);
                 try
                 {
                     target.WritePixels(rect, bits, stride, 0);
@@ -194,9 +194,12 @@ namespace SpinFire.Common.Utilities
                 // The source is encoded as JPEG, so alpha is dropped and the result is lossy.
                 enc.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(bitmapSource, null, null, null));
                 enc.Save(outStream);
-                // The stream is disposed when the using block ends while the Bitmap still reads
-                // from it.
-                return new Bitmap(outStream);
+                // The decoded image is copied so the returned Bitmap does not depend on the
+                // stream disposed when the using block ends.
+                using (var decoded = new Bitmap(outStream))
+                {
+                    return new Bitmap(decoded);
+                }
             }
         }
 
@@ -210,7 +213,10 @@ namespace SpinFire.Common.Utilities
                 enc.Frames.Add(BitmapFrame.Create(bitmapImage as BitmapSource));
                 enc.Save(outStream);
 
-                return new Bitmap(outStream);
+                using (var decoded = new Bitmap(outStream))
+                {
+                    return new Bitmap(decoded);
+                }
             }
         }
 
