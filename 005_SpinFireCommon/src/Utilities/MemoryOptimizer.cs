@@ -34,10 +34,6 @@ namespace SpinFire.Common.Utilities
                 {
                     TelemetryManager.TrackException(exception);
                 }
-                finally
-                {
-                    Kernel32.HeapFree(hToken);
-                }
             }
         }
 
