@@ -148,6 +148,7 @@ namespace SpinFire.Common.Utilities
             {
                 try
                 {
+                    tempContainerViewModels.Clear();
                     LoadContainersFromText(txtFile.FullName, tempContainerViewModels, parentDialog);
                     if (tempContainerViewModels.Any())
                     {
@@ -269,8 +270,8 @@ namespace SpinFire.Common.Utilities
         /// <summary>
         /// In each row, the first non-blank string cell is the name and the next five cells are
         /// length, width, height, tare and max net weight. Only one container is read per row. A
-        /// missing value cell throws a NullReferenceException, and a text cell throws from NPOI.
-        /// Either aborts the whole sheet load.
+        /// name whose value cells are missing is passed over, and a text cell throws from NPOI,
+        /// which aborts the whole sheet load.
         /// </summary>
         private static void LoadContainersFromSheet(ISheet sheet, IList<Packing3DContainerViewModel> returnList, Packing3DContainersDialogViewModel parentDialog)
         {
@@ -307,6 +308,11 @@ namespace SpinFire.Common.Utilities
                         name = cell.StringCellValue.Trim()
                     };
                     if (string.IsNullOrWhiteSpace(functionalLabel.name))
+                    {
+                        continue;
+                    }
+
+                    if (row.GetCell(cellIndex + 1) == null || row.GetCell(cellIndex + 2) == null || row.GetCell(cellIndex + 3) == null || row.GetCell(cellIndex + 4) == null || row.GetCell(cellIndex + 5) == null)
                     {
                         continue;
                     }
@@ -391,7 +397,7 @@ namespace SpinFire.Common.Utilities
                     var array = text.Split(';');
                     if (array.Length == 6)
                     {
-                        var viewModel = new Packing3DContainerViewModel(new Packing3DContainerData(array[0], Convert.ToDouble(array[1]), Convert.ToDouble(array[2]), Convert.ToDouble(array[3]), Convert.ToDouble(array[4]), Convert.ToDouble(array[5])), parentDialog);
+                        var viewModel = new Packing3DContainerViewModel(new Packing3DContainerData(array[0], Convert.ToDouble(array[1], CultureInfo.InvariantCulture), Convert.ToDouble(array[2], CultureInfo.InvariantCulture), Convert.ToDouble(array[3], CultureInfo.InvariantCulture), Convert.ToDouble(array[4], CultureInfo.InvariantCulture), Convert.ToDouble(array[5], CultureInfo.InvariantCulture)), parentDialog);
                         returnList.Add(viewModel);
                     }
                 }
