@@ -135,7 +135,11 @@ namespace SpinFire.Common.Utilities
             }
 
             var data1 = GetSplittedData(data);
-            // A large list that is not List<string> sends nothing and still returns true.
+            // A large list that is not List<string> cannot be split and is sent in one call.
+            if (data1 == null)
+            {
+                return taskFunc(pipeChannel, data).Result;
+            }
             if (data1 != null)
             {
                 foreach (var part in data1)
