@@ -35,7 +35,7 @@ namespace SpinFire.Common.Utilities
                     { PaperKind.A4Small, PageMediaSizeName.ISOA4 },
                     { PaperKind.A5, PageMediaSizeName.ISOA5 },
                     { PaperKind.B4, PageMediaSizeName.ISOB4 },
-                    { PaperKind.B5, PageMediaSizeName.ISOB5Extra },
+                    { PaperKind.B5, PageMediaSizeName.JISB5 },
                     { PaperKind.Folio, PageMediaSizeName.OtherMetricFolio },
                     { PaperKind.Quarto, PageMediaSizeName.NorthAmericaQuarto },
                     { PaperKind.Standard10x14, PageMediaSizeName.NorthAmerica10x14 },
@@ -295,9 +295,9 @@ namespace SpinFire.Common.Utilities
             width = frameworkElement.Width - frameworkElement.Margin.Left - frameworkElement.Margin.Right;
             // Width is clamped at zero because a negative Width throws in WPF.
             frameworkElement.Width = width > 0 ? width : 0;
-            // Height is not clamped, so margins larger than the height give a negative value and
-            // WPF throws on assignment.
-            frameworkElement.Height = frameworkElement.Height - frameworkElement.Margin.Top - frameworkElement.Margin.Bottom;
+            // Height is clamped at zero for the same reason; an unset Height stays NaN.
+            double height = frameworkElement.Height - frameworkElement.Margin.Top - frameworkElement.Margin.Bottom;
+            frameworkElement.Height = height < 0 ? 0 : height;
         }
 
         /// <summary>
