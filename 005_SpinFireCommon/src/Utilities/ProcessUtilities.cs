@@ -106,8 +106,6 @@ namespace SpinFire.Common.Utilities
                     Kernel32.ShowWindow(wnd, 0);
                 }
 
-                CloseHandleSafely(dwProcessId);
-
                 // Returning true keeps the enumeration going over all children.
                 return true;
             }, IntPtr.Zero);
