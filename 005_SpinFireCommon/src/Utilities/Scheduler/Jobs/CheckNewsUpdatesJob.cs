@@ -22,14 +22,13 @@ namespace SpinFire.Common.Utilities.Scheduler.Jobs
             DateTime savedNewsUpdatedDate = Settings.Default.PreviousNewsUpdatedDate;
 
             // MinValue means the date could not be read (no response, bad status, no tag, or a
-            // parse error). That case is handled the same as a newer date, so it also publishes
-            // NewsUpdatedMessage.
-            if (updatedDate > savedNewsUpdatedDate || updatedDate == DateTime.MinValue)
+            // parse error). That case is never newer than the saved date, so it neither publishes
+            // NewsUpdatedMessage nor changes the saved date.
+            if (updatedDate > savedNewsUpdatedDate && updatedDate != DateTime.MinValue)
             {
                 Settings.Default.HighlightUnreadNews = false;
-                // Storing the current time instead of MinValue means the next readable page date
-                // is compared against when this check ran.
-                Settings.Default.PreviousNewsUpdatedDate = updatedDate == DateTime.MinValue ? DateTime.Now : updatedDate;
+                // The page date is stored, so the next readable page date is compared against it.
+                Settings.Default.PreviousNewsUpdatedDate = updatedDate;
                 Settings.Default.PreviousNewsCheckedDate = DateTime.Now;
                 Settings.Default.Save();
 
