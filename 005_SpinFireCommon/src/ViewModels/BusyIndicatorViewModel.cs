@@ -284,6 +284,7 @@ namespace SpinFire.Common.ViewModels
             if (isNotificationEnabled)
             {
                 // Initializing and configuring the timer
+                showTimer?.Dispose();
                 showTimer = new Timer
                 {
                     Interval = showTimeInterval * 1000
@@ -330,6 +331,7 @@ namespace SpinFire.Common.ViewModels
             ProcessingMessage = string.Empty;
             ProcessingValue = 0.0;
             cancelAction = null;
+            showTimer?.Stop();
 
             // If notifications turned off and message is not a notification
             if (!canShow && !message.ShowAsNotification)
