@@ -38,10 +38,10 @@ namespace SpinFire.Common.ViewModels
         readonly DataDocContainerModel<ResourceFileInfoModel> storedResourceFileInfoModel;
         readonly List<PropertyItem> filteredProperties;
         /// <summary>
-        /// Static, so all instances share one manager. Every constructor call replaces it with a
-        /// new one, and Dispose releases its HTTP client.
+        /// Each instance owns the manager created by its constructor, and Dispose releases its
+        /// HTTP client.
         /// </summary>
-        static SpinFire.Centro.Managers.CentroManager centroManager;
+        SpinFire.Centro.Managers.CentroManager centroManager;
 
         bool disposed;
         CancellationTokenSource manualCancellationTokenSource;
