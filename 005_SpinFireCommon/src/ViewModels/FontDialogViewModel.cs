@@ -623,13 +623,17 @@ namespace SpinFire.Common.ViewModels
                     FontColors.Find(a => a.Value == Colors.Black);
 
             // The last family whose source matches the font name exactly wins; with no match the
-            // family stays null and the lines below throw.
+            // first system family is used.
             foreach (FontFamily family in FontFamilies)
             {
                 if (family.Source.Equals(font.Name))
                 {
                     selectedFontFamily = family;
                 }
+            }
+            if (selectedFontFamily == null)
+            {
+                selectedFontFamily = FontFamilies.Cast<FontFamily>().First();
             }
             selectedFontSize = font.Size;
             isStrikethrough = font.IsStrikethrough;
