@@ -91,7 +91,9 @@ namespace SpinFire.Common.ViewModels
 
         private void OnSavingPropertyValidated(object a, SavingPropertyValidatedEventArgs eventArgs)
         {
-            if (this._isChanging || !(a is ISavingPropertyViewModel propertyViewModel))
+            // Not ignored during a bulk discard: a reverted value's validation must reach the
+            // invalid set, which no bulk operation enumerates.
+            if (!(a is ISavingPropertyViewModel propertyViewModel))
             {
                 return;
             }
@@ -121,12 +123,16 @@ namespace SpinFire.Common.ViewModels
 
         public void RemoveProperty(ISavingPropertyViewModel savingPropertyViewModel)
         {
-            // Removal leaves the property in the changed and invalid sets, so stale entries still
-            // count toward the flags.
+            // Removal also drops the property from the changed and invalid sets, so it no longer
+            // counts toward the flags.
             if (_properties.Remove(savingPropertyViewModel))
             {
                 savingPropertyViewModel.SavingPropertyStateChangedEvent -= OnSavingPropertyStateChanged;
                 savingPropertyViewModel.SavingPropertyValidatedEvent -= OnSavingPropertyValidated;
+                _changedProperties.Remove(savingPropertyViewModel);
+                _invalidProperties.Remove(savingPropertyViewModel);
+                UpdateIsAnyPropertyChanged();
+                UpdateIsAnyPropertyInvalid();
             }
         }
 
@@ -159,8 +165,8 @@ namespace SpinFire.Common.ViewModels
         }
         
         /// <summary>
-        /// Unhooks every property but leaves the changed and invalid sets as they are, so the flags
-        /// recomputed below may stay true.
+        /// Unhooks every property and empties the changed and invalid sets, so the flags
+        /// recomputed below become false.
         /// </summary>
         public void ClearProperties()
         {
@@ -171,6 +177,8 @@ namespace SpinFire.Common.ViewModels
                 property.SavingPropertyValidatedEvent -= OnSavingPropertyValidated;
             }
             _properties.Clear();
+            _changedProperties.Clear();
+            _invalidProperties.Clear();
             this._isChanging = false;
             UpdateIsAnyPropertyChanged();
             UpdateIsAnyPropertyInvalid();
