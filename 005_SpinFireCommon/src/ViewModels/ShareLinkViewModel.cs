@@ -102,7 +102,7 @@ namespace SpinFire.Common.ViewModels
 
                     _ShareLinkBrowser.Source = new Uri(formattedTeamsUrl);
                 }
-                catch (WebView2RuntimeNotFoundException)
+                catch (Exception)
                 {
                     _ShareLinkBrowser = null;
                     IsBrowserVisible = false;
