@@ -358,8 +358,9 @@ namespace SpinFire.Common.ViewModels.ShortcutToolBar
             }
 
             var prev = model.ShortcutToolBarButtons;
+            var existing = ShortcutToolBarModel.ShortcutToolBarButtons;
             var dialogResult = MessageBoxResult.None;
-            if (prev.Any(button => prev.Any(original => original.Equals(button, StringComparison.CurrentCultureIgnoreCase))))
+            if (prev.Any(button => existing.Any(original => original.Equals(button, StringComparison.CurrentCultureIgnoreCase))))
             {
                 dialogResult = MessageBox.Show(
                 Application.Current.TryFindResource("ImportShortcutToolBarOverwriteExisting").ToString(),
@@ -371,7 +372,7 @@ namespace SpinFire.Common.ViewModels.ShortcutToolBar
             switch (dialogResult)
             {
                 case MessageBoxResult.Yes:
-                    foreach (var m in prev)
+                    foreach (var m in existing)
                     {
                         if (!prev.Any(original => original.Equals(m, StringComparison.CurrentCultureIgnoreCase)))
                         {
@@ -381,9 +382,9 @@ namespace SpinFire.Common.ViewModels.ShortcutToolBar
 
                     break;
                 case MessageBoxResult.No:
-                    for (int i = 0; i < prev.Count; i++)  
+                    for (int i = 0; i < existing.Count; i++)  
                     {
-                        var current = prev[i];
+                        var current = existing[i];
                         bool found = false;
                         for (int j = 0; j < prev.Count; j++)
                         {
@@ -404,14 +405,14 @@ namespace SpinFire.Common.ViewModels.ShortcutToolBar
                     return;
                 case MessageBoxResult.None:
                     prev.AddRange(ShortcutToolBarUtilities.GetDefaultShortcutToolBarViews(ShortcutToolBarModel.Type).ShortcutToolBarButtons);
-                    return;
+                    break;
             }
 
             // The existing list is cleared and refilled in place rather than replaced, so the
             // model object itself stays the same.
             ShortcutToolBarModel.ShortcutToolBarButtons.Clear();
             ShortcutToolBarModel.ShortcutToolBarButtons.AddRange(prev);
-            InitializeFromModel(ShortcutToolBarModel);
+            InitializeFromModel(ShortcutToolBarModel, true);
             // The comparison with defaults is raised here because the import replaces the whole
             // button list.
             NotifyOfPropertyChange(() => SettingsDifferFromDefaults);  // This one is not relevant before import
