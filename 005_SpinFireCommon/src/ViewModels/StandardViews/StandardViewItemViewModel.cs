@@ -705,7 +705,6 @@ namespace SpinFire.Common.ViewModels.StandardViews
             }
 
             this.UpdateCameraDirection();
-            this.SetName();
         }
 
         public StandardViewItemViewModel(StandardViewItemModel standardViewItemModel, StandardViewsViewModel standardViewsViewModel)
