@@ -25,6 +25,7 @@ namespace SpinFire.Common.ViewModels
                     _Error = value;
                     OnErrorChanged();
                     NotifyOfPropertyChange(() => Error);
+                    NotifyOfPropertyChange(() => ErrorContent);
                 }
             }
         }
