@@ -15,7 +15,7 @@ public class GridViewWithColumnCollectionBindingBehavior : Behavior<GridView> {
 
   // --- Fields ------------------------------------------------------------
 
-  private static readonly HashSet<GridViewColumn> columns = new HashSet<GridViewColumn>();
+  private readonly HashSet<GridViewColumn> columns = new HashSet<GridViewColumn>();
 
   // --- Methods -----------------------------------------------------------
 
@@ -23,7 +23,7 @@ public class GridViewWithColumnCollectionBindingBehavior : Behavior<GridView> {
     // Removals and resets carry no new items, so they are ignored.
     if (e.NewItems == null) return;
     foreach (GridViewColumn newColumn in e.NewItems.Cast<GridViewColumn>().ToList()){
-      // The set is static, so each column is handled once across all instances and is never
+      // The set belongs to this instance, so each column is handled once per behavior and is never
       // removed from it.
       if (newColumn != null && !columns.Contains(newColumn)){
         columns.Add(newColumn);
