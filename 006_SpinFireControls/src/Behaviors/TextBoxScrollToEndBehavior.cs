@@ -12,6 +12,11 @@ public class TextBoxScrollToEndBehavior : Behavior<TextBox> {
     base.OnAttached();
   }
 
+  protected override void OnDetaching() {
+    AssociatedObject.TextChanged -= AssociatedObjectOnTextChanged;
+    base.OnDetaching();
+  }
+
   private void AssociatedObjectOnTextChanged(object sender, TextChangedEventArgs e) {
     // This runs on every change, deletions included, so any edit jumps to the end.
     AssociatedObject.ScrollToEnd();
