@@ -15,6 +15,13 @@ namespace SpinFire.Controls.Behaviors
             base.OnAttached();
         }
 
+        protected override void OnDetaching()
+        {
+            this.AssociatedObject.TextChanged -= this.AssociatedObject_TextChanged;
+
+            base.OnDetaching();
+        }
+
         private void AssociatedObject_TextChanged(object sender, TextChangedEventArgs e)
         {
             this.AssociatedObject.ScrollToHome();
