@@ -172,7 +172,7 @@ namespace SpinFire.Controls.DialogManager
                 // because there is a possibility that the window can be
                 // open in a designer mode.
                 MessageBox.MessageBox.Show(ex.Message,
-                    Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK,
+                    Application.Current.TryFindResource("Error")?.ToString() ?? string.Empty, MessageBoxButton.OK,
                     MessageBoxImage.Error, ex.ToString(), false);
             }
 
