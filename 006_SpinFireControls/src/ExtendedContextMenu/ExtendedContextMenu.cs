@@ -81,7 +81,7 @@ namespace SpinFire.Controls.ExtendedContextMenu
                 if (menuItem.IsSubmenuOpen)
                 {
                     result.Clear();
-                    GetOpenMenuItems(menuItem.Items.OfType<MenuItem>(), result);
+                    GetOpenMenuItems(menuItem.Items.Cast<object>().Select(item => item as MenuItem ?? menuItem.ItemContainerGenerator.ContainerFromItem(item) as MenuItem).Where(item => item != null), result);
                     return;
                 }
 
@@ -106,7 +106,7 @@ namespace SpinFire.Controls.ExtendedContextMenu
             if (itemPositionBottom > maxHeight)
             {
                 var result = itemPositionBottom - maxHeight;
-                scrollViewer.ScrollToVerticalOffset(result);
+                scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset + result);
                 verticalOffset = scrollViewer.ViewportHeight - menuItemToSearchSource.ActualHeight;
                 // Once the list has scrolled, the pointer goes one item lower to allow for the
                 // scrolled content.
@@ -177,7 +177,7 @@ namespace SpinFire.Controls.ExtendedContextMenu
                     menuItemToSearchSource.IsSubmenuOpen = true;
 
                     var styleMenuItems = new List<MenuItem>();
-                    GetOpenMenuItems(menuItemToSearchSource.Items.OfType<MenuItem>(), styleMenuItems);
+                    GetOpenMenuItems(menuItemToSearchSource.Items.Cast<object>().Select(item => item as MenuItem ?? menuItemToSearchSource.ItemContainerGenerator.ContainerFromItem(item) as MenuItem).Where(item => item != null), styleMenuItems);
                     var firstStyleMenuItem = styleMenuItems.FirstOrDefault();
                     if (firstStyleMenuItem != null)
                     {
@@ -190,13 +190,30 @@ namespace SpinFire.Controls.ExtendedContextMenu
                     // Click are raised.
                     this.IsOpen = false;
                     menuItemToSearchSource.RaiseEvent(new MouseButtonEventArgs(Mouse.PrimaryDevice, 0, MouseButton.Left) { RoutedEvent = Mouse.PreviewMouseUpEvent });
-                    menuItemToSearchSource.RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent));
 
                     if (menuItemToSearchSource.IsCheckable)
                     {
                         // Toggled by hand because raising Click directly does not change the check
                         // state.
                         menuItemToSearchSource.IsChecked = !menuItemToSearchSource.IsChecked;
+                    }
+
+                    menuItemToSearchSource.RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent));
+
+                    // Raising Click directly does not run the bound command either.
+                    var command = menuItemToSearchSource.Command;
+                    var commandParameter = menuItemToSearchSource.CommandParameter;
+                    if (command is RoutedCommand routedCommand)
+                    {
+                        var commandTarget = menuItemToSearchSource.CommandTarget ?? menuItemToSearchSource;
+                        if (routedCommand.CanExecute(commandParameter, commandTarget))
+                        {
+                            routedCommand.Execute(commandParameter, commandTarget);
+                        }
+                    }
+                    else if (command != null && command.CanExecute(commandParameter))
+                    {
+                        command.Execute(commandParameter);
                     }
                 }
             }
