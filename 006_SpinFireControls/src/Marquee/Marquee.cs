@@ -72,6 +72,7 @@ public class Marquee : ContentControl {
 
     private void Marquee_Loaded(object sender, RoutedEventArgs e) {
         _isLoaded = true;
+        Animate();
     }
 
     private void Marquee_SizeChanged(object sender, SizeChangedEventArgs e) {
