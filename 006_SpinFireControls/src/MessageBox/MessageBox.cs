@@ -234,11 +234,14 @@ namespace SpinFire.Controls.MessageBox
         /// <returns>A <see cref="MessageBoxResult"/>.</returns>
         public static System.Windows.MessageBoxResult Show(MessageBox messageBox, bool useActiveWindowAsOwner = false)
         {
-            // Without an owner and without the active-window option, the box is not shown and None
-            // is returned. A null message box also ends here, but only when useActiveWindowAsOwner
-            // is false.
+            // Without a WPF or native owner and without the active-window option, the box is not
+            // shown and None is returned. A null message box also ends here, but only when
+            // useActiveWindowAsOwner is false.
             if (!useActiveWindowAsOwner)
-                if (messageBox?._messageBoxWindow?.Owner == null) return System.Windows.MessageBoxResult.None;
+                if (messageBox?._messageBoxWindow?.Owner == null
+                    && (messageBox?._messageBoxWindow == null
+                        || new WindowInteropHelper(messageBox._messageBoxWindow).Owner == IntPtr.Zero))
+                    return System.Windows.MessageBoxResult.None;
             Dialog dialog = new WindowDialog(messageBox._messageBoxWindow);
             bool? dialogResult = DialogManager.DialogManager.ShowDialog(dialog, useActiveWindowAsOwner);
 
@@ -351,8 +354,7 @@ namespace SpinFire.Controls.MessageBox
             MessageBoxButton messageBoxButton, MessageBoxImage messageBoxImage, string detailsMessage = null)
         {
             // Created with no WPF owner; the native handle is assigned as owner through
-            // WindowInteropHelper. Show then still finds a null WPF Owner and returns None,
-            // because useActiveWindowAsOwner is false.
+            // WindowInteropHelper. Show accepts that native owner in place of a WPF Owner.
             var messageBox = new MessageBox(null, messageText, captionText, messageBoxButton, messageBoxImage, detailsMessage, false);
             new WindowInteropHelper(messageBox._messageBoxWindow).Owner = owner;
             return Show(messageBox, false);
