@@ -34,9 +34,9 @@ namespace SpinFire.Controls.PropertyGrid
         public override string Name => string.Format("#{0}", index);
 
         /// <summary>
-        /// Taken from the runtime value, so a null value gives a null type.
+        /// Taken from the runtime value; a null value gives object.
         /// </summary>
-        public override Type PropertyType => attributeCollection[index].Value?.GetType();
+        public override Type PropertyType => attributeCollection[index].Value?.GetType() ?? typeof(object);
 
         public override bool CanResetValue(object component)
         {
