@@ -97,7 +97,8 @@ namespace SpinFire.Controls.PythonNETCompletionWindow
                         
                         // Cancellation can arrive between queuing and running. In that case the
                         // window is built but never shown.
-                        if (_autocompletionCancellationTokenSource.Token.IsCancellationRequested)
+                        CancellationTokenSource currentTokenSource = _autocompletionCancellationTokenSource;
+                        if (currentTokenSource == null || currentTokenSource.Token.IsCancellationRequested)
                         {
                             return;
                         }
