@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -82,6 +83,9 @@ namespace SpinFire.Controls.TreeListView
         /// </summary>
         private static bool _isSortingNow;
 
+        private static readonly ConditionalWeakTable<INotifyCollectionChanged, NotifyCollectionChangedEventHandler> _collectionHandlers =
+            new ConditionalWeakTable<INotifyCollectionChanged, NotifyCollectionChangedEventHandler>();
+
         public static bool IsSortingNow
         {
             get { return _isSortingNow; }
@@ -138,13 +142,20 @@ namespace SpinFire.Controls.TreeListView
                 {
                     if (enable)
                     {
-                        coll.CollectionChanged += (sender, args) => ItemCollectionChanged(sender, args, treeListView);
+                        NotifyCollectionChangedEventHandler handler = (sender, args) => ItemCollectionChanged(sender, args, treeListView);
+                        _collectionHandlers.Remove(coll);
+                        _collectionHandlers.Add(coll, handler);
+                        coll.CollectionChanged += handler;
                     }
                     else
                     {
-                        // This lambda is a new delegate instance, so the removal does not match
-                        // the handler added above and leaves it subscribed.
-                        coll.CollectionChanged -= (sender, args) => ItemCollectionChanged(sender, args, treeListView);
+                        // The stored delegate is removed so the handler added above is unsubscribed.
+                        NotifyCollectionChangedEventHandler handler;
+                        if (_collectionHandlers.TryGetValue(coll, out handler))
+                        {
+                            coll.CollectionChanged -= handler;
+                            _collectionHandlers.Remove(coll);
+                        }
                     }
                 }
 
@@ -468,7 +479,7 @@ namespace SpinFire.Controls.TreeListView
             // changes it causes.
             IsSortingNow = true;
 
-            ListSortDirection sortDirection = GetColumnDefaultSortDirection(newColumn);
+            ListSortDirection sortDirection = flipDirection ? GetColumnDefaultSortDirection(newColumn) : GetSortDirection(newColumn) ?? GetColumnDefaultSortDirection(newColumn);
             SortDescriptionCollection itemsSort = treeListView.SortDescriptions;
 
             // Get PropertyPath from Binding
@@ -595,7 +606,7 @@ namespace SpinFire.Controls.TreeListView
 #pragma warning disable CS8603 // Possible null reference return.
             // An explicit SortExpression wins; otherwise the DisplayMemberBinding path is used,
             // and a column with neither returns null and is not sorted.
-            return GetSortExpression(newColumn) ?? (newColumn.DisplayMemberBinding as Binding)?.Path.Path;
+            return GetSortExpression(newColumn) ?? (newColumn.DisplayMemberBinding as Binding)?.Path?.Path;
 #pragma warning restore CS8603 // Possible null reference return.
         }
 
