@@ -205,7 +205,7 @@ namespace SpinFire.Controls.ScrollableTabControl
 
         private void TabLeftButtonTop_Click(object sender, RoutedEventArgs e)
         {
-            if (this._tabScrollViewerTop != null)
+            if (this._tabScrollViewerTop != null && this._tabHeaderPanel != null)
             {
                 // The probe point is the viewport's left edge minus the margin, floored at 0, so
                 // the tab cut off on the left is scrolled into view.
@@ -318,7 +318,7 @@ namespace SpinFire.Controls.ScrollableTabControl
                 // of 300 give offset 200, before any margin is added.
                 double offsetToScroll = leftTabItemTotalWidth + item.ActualWidth - this._tabScrollViewerTop.ViewportWidth;
                 // Except [left tab items] we found nothing selected tab item, we should remain Margin.Left and Margin.Right.
-                double margin = !leftTabItems.Any(it => it.IsSelected) && item.IsSelected == false
+                double margin = !leftTabItems.Any(it => it.IsSelected) && item.IsSelected == false && this._tabHeaderPanel != null
                     ? this._tabHeaderPanel.Margin.Left + this._tabHeaderPanel.Margin.Right // Using the Left and Right because it has something, one's value is zero
                     : 0;
 
@@ -330,7 +330,7 @@ namespace SpinFire.Controls.ScrollableTabControl
                 // Scroll to use Margin to new TabItem significant.
                 double offsetToScroll = leftTabItemTotalWidth;
                 // Except [left tab items] we found selected one tab item, we should remain Margin.Left and Margin.Right.
-                double margin = leftTabItems.Any(it => it.IsSelected)
+                double margin = leftTabItems.Any(it => it.IsSelected) && this._tabHeaderPanel != null
                     ? this._tabHeaderPanel.Margin.Left + this._tabHeaderPanel.Margin.Right // Using the Left and Right because it has something, one's value is zero
                     : 0;
 
@@ -348,6 +348,7 @@ namespace SpinFire.Controls.ScrollableTabControl
             Canvas canvasdown = this.Template.FindName("Canvasdown", this) as Canvas;
             if (canvasdown != null)
             {
+                canvasdown.MouseMove -= this.Canvasdown_MouseMove;
                 canvasdown.MouseMove += this.Canvasdown_MouseMove;
             }
         }
