@@ -115,7 +115,7 @@ namespace SpinFire.Controls.ScrollableTabControl
             var sourceItem = oldContainer.ItemContainerGenerator.ItemFromContainer(sourceTabItem);
             oldContainer.UpdateLayout();
             // 目标Container中的元素
-            var targetItem = oldContainer.ItemContainerGenerator.ItemFromContainer(targetTabItem);
+            var targetItem = targetContainer.ItemContainerGenerator.ItemFromContainer(targetTabItem);
 
             // 上述两个对象原本所在的索引
             int oldSelectindex = oldContainer.Items.IndexOf(sourceItem);
@@ -153,6 +153,7 @@ namespace SpinFire.Controls.ScrollableTabControl
                 }
 
                 // The cast expects the moved item's container to be generated already.
+                targetContainer.UpdateLayout();
                 TObject sourceObj =
                     (TObject)targetContainer.ItemContainerGenerator.ContainerFromItem(sourceItem);
                 // 焦点到拖起来的对象去
