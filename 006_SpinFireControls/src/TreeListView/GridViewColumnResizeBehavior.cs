@@ -85,7 +85,7 @@ namespace SpinFire.Controls.TreeListView
                     return 1;
                 }
                 // Any non-static text without a trailing star, such as "abc", counts as one share.
-                if (!Width.EndsWith("*", StringComparison.OrdinalIgnoreCase))
+                if (Width == null || !Width.EndsWith("*", StringComparison.OrdinalIgnoreCase))
                 {
                     return 1;
                 }
