@@ -83,9 +83,10 @@ namespace SpinFire.Controls.TreeListView
         private void HandleChildChanged(object sender, ChildEventArgs<TTreeItem> e)
         {
             NullableTreeFlag<TTreeItem> childrenFlag = getNullableTreeFlag(e.TreeItem);
-            // Links the child to this flag, so its later Value changes update these counters.
-            childrenFlag.parentTreeFlag = this;
-            if (childrenFlag.value.HasValue)
+            // Links the child to this flag, so its later Value changes update these counters;
+            // a removed child is unlinked.
+            childrenFlag.parentTreeFlag = e.ActionType == ChildActionType.Removed ? null : this;
+            if (childrenFlag.value.HasValue && !e.TreeItem.ExcludeFromTreeUtilitiesProcessing)
             {
                 // Action types other than Added and Removed leave the counters unchanged.
                 int setValue = 0;
