@@ -30,7 +30,7 @@ namespace SpinFire.Controls.TreeListView
 
         public static readonly DependencyProperty AllowsColumnReorderProperty =
             DependencyProperty.Register( "AllowsColumnReorder", typeof(bool), typeof(TreeListView),
-                new UIPropertyMetadata(null));
+                new UIPropertyMetadata(false));
 
         public static readonly DependencyProperty IsSingleSelectedProperty =
             DependencyProperty.Register( "IsSingleSelected", typeof(bool), typeof(TreeListView));
@@ -494,8 +494,8 @@ namespace SpinFire.Controls.TreeListView
         {
             if ( CanMultiSelect )
             {
-                if ( e.OriginalSource.GetType() != typeof ( Image ) ||
-                    e.OriginalSource.GetType() != typeof ( TextBlock ) ||
+                if ( e.OriginalSource.GetType() != typeof ( Image ) &&
+                    e.OriginalSource.GetType() != typeof ( TextBlock ) &&
                     e.OriginalSource.GetType() != typeof ( CheckBox ) )
                 {
                     SelectionBorder.Width = 0;
