@@ -555,6 +555,8 @@ internal partial class HpsSceneBuilder : IDrawingSurface
                 {
                     m_CurrentSegment = m_Geometry.Subsegment(key);
                     ApplyColor(type, ColorConversions.ToRgbaColor(color));
+                    m_CurrentSegment.SetModellingMatrix(matrixKit);
+                    return;
                 }
                 // An existing Shell3D segment's matrix is read back so the loop can decide whether
                 // to try the next index.
