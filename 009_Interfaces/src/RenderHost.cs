@@ -37,7 +37,7 @@ internal class RenderHost : IPathBuilder
     /// </summary>
     public TextAlignment Role { get; }
 
-    public Boolean HasSubsegments => Segment.ShowSubsegments() == 0;
+    public Boolean HasSubsegments => Segment.ShowSubsegments() != 0;
 
     #endregion Properties 
 
