@@ -15,7 +15,7 @@ internal static class UnitConstants
     public const float MillimetersPerInch = 25.4f;
     public const float CentimetersPerInch = 2.54f;
     public const float PointsPerInch = 72f;
-    public const float PointsPerCentimeter = 2.8346457f;
+    public const float PointsPerCentimeter = 28.346457f;
     /// <summary>
     /// 25.4 / 72; e.g. a 10 pt line is about 3.53 mm.
     /// </summary>
