@@ -288,14 +288,26 @@ internal partial class BoundingBox2 : IPointProvider<Point3D>, IFormattable, IMe
 	}
 
 	/// <summary>
-	/// Only two corners are mapped. The per-axis min and max reorder them when the transform flips
+	/// All eight corners are mapped. The per-axis min and max reorder them when the transform flips
 	/// an axis.
 	/// </summary>
 	public BoundingBox2 TransformBounds(in Matrix4x4D transform) {
-		Point3D first = transform.Transform(in this.minCorner);
-		Point3D second = transform.Transform(in this.maxCorner);
-		Point3D min = new Point3D(Math.Min(first.X, second.X), Math.Min(first.Y, second.Y), Math.Min(first.Z, second.Z));
-		Point3D max = new Point3D(Math.Max(first.X, second.X), Math.Max(first.Y, second.Y), Math.Max(first.Z, second.Z));
+		Point3D[] corners = this.GetCorners();
+		Point3D first = transform.Transform(in corners[0]);
+		double minX = first.X, minY = first.Y, minZ = first.Z;
+		double maxX = first.X, maxY = first.Y, maxZ = first.Z;
+		for (int i = 1; i != corners.Length; i++) {
+			Point3D second = transform.Transform(in corners[i]);
+			minX = Math.Min(minX, second.X);
+			minY = Math.Min(minY, second.Y);
+			minZ = Math.Min(minZ, second.Z);
+			maxX = Math.Max(maxX, second.X);
+			maxY = Math.Max(maxY, second.Y);
+			maxZ = Math.Max(maxZ, second.Z);
+		}
+
+		Point3D min = new Point3D(minX, minY, minZ);
+		Point3D max = new Point3D(maxX, maxY, maxZ);
 		return new BoundingBox2(in min, in max);
 	}
 
