@@ -214,7 +214,7 @@ internal class CircularArcSet {
                                                  // This joins the last and first arcs when they meet
                                                  // across the wrap point. Here newPoints.Count must
                                                  // not be zero.
-                                                 if (connections.Count > 1 && (lastElement.End + 1) % newPoints.Count == result[0].Start) {
+                                                 if (result.Count > 1 && (lastElement.End + 1) % newPoints.Count == result[0].Start) {
                                                      result[0]         = new Arc(lastElement.Start, result[0].End, group.Key);
                                                      result.RemoveAt(result.Count - 1);
                                                  }
