@@ -167,10 +167,11 @@ internal class Graph
       if ( func1( a, b ) )
         return ( List<int> ) null;
       action( a, b );
-      List<int> ints = new List<int>();
+      List<int> ints = new List<int>() { b };
       // Walks backwards from a first and then reverses, so the list runs in order through a and b
       // before growing forwards from b.
       action1( b, a, ints );
+      ints.RemoveAt( 0 );
       ints.Reverse();
       ints.Add( a );
       ints.Add( b );
