@@ -152,7 +152,7 @@ internal partial class Polygon2D : ReadOnlyArray<Point2D>, IPointProvider<Point2
 
         // The corner test is picked by Orientation. Each delegate is created once and cached in a
         // static field.
-        Func<Point2D, Point2D, Point2D, bool> func = Orientation != Side.Left
+        Func<Point2D, Point2D, Point2D, bool> func = Orientation == Side.Left
             ? Polygon2D.PredicateCache.counterClockwiseTest ?? (Polygon2D.PredicateCache.counterClockwiseTest = new Func<Point2D, Point2D, Point2D, bool>(Polygon2D.PredicateCache.Instance.IsCounterClockwise))
             : Polygon2D.PredicateCache.clockwiseTest ?? (Polygon2D.PredicateCache.clockwiseTest = new Func<Point2D, Point2D, Point2D, bool>(Polygon2D.PredicateCache.Instance.IsClockwise));
         var result = new List<int>();
