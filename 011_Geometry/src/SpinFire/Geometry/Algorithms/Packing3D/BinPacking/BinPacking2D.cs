@@ -64,10 +64,10 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
                         zGap = Math.Min(zGap, distZ);
                     }
                     var referencePart = referenceParts[c.IndexOfReferencePart];
-                    // The gaps are absolute coordinates here, so the candidate minimum and the
-                    // part size are subtracted to get the free room left.
-                    return Math.Abs((yGap - minMaxC.Min.Y - referencePart.Height) *
-                                    (zGap - minMaxC.Min.Z - referencePart.Depth));
+                    // The gaps are already measured from the candidate minimum, so only the
+                    // part size is subtracted to get the free room left.
+                    return Math.Abs((yGap - referencePart.Height) *
+                                    (zGap - referencePart.Depth));
                 case AxisAlignedRectangle.Direction.Y:
                 default:
                     minMaxC = c.GetTransformedBounds(referenceParts);
@@ -88,8 +88,8 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
                         zGap = Math.Min(zGap, distZ);
                     }
                     referencePart = referenceParts[c.IndexOfReferencePart];
-                    return Math.Abs((xGap - minMaxC.Min.X - referencePart.Width) *
-                                    (zGap - minMaxC.Min.Z - referencePart.Depth));
+                    return Math.Abs((xGap - referencePart.Width) *
+                                    (zGap - referencePart.Depth));
                 case AxisAlignedRectangle.Direction.Z:
                     minMaxC = c.GetTransformedBounds(referenceParts);
                     xGap = Math.Max(currentOpenSpace.FirstCorner.X, currentOpenSpace.SecondCorner.X) - minMaxC.Min.X;
@@ -110,8 +110,8 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
                         yGap0 = Math.Min(yGap0, distY);
                     }
                     referencePart = referenceParts[c.IndexOfReferencePart];
-                    return Math.Abs((xGap - minMaxC.Min.X - referencePart.Width) *
-                                    (yGap0 - minMaxC.Min.Y - referencePart.Height));
+                    return Math.Abs((xGap - referencePart.Width) *
+                                    (yGap0 - referencePart.Height));
             }
         }
 
