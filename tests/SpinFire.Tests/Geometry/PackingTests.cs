@@ -34,11 +34,11 @@ namespace SpinFire.Tests.Geometry
 
             Assert.Equal(PackingResult.Code.Successful, code);
             AssertInsideAndApart(packed, parts, new Point3D(4, 2, 2));
-            // Pairs of (2-long, 1-long) fill x 0..3 four times; the next 2-long part fits nowhere,
-            // so packing stops and the slab x 3..4 stays empty.
-            Assert.Equal(4, packed.Count(c => c.IndexOfReferencePart == 1));
-            Assert.Equal(4, packed.Count(c => c.IndexOfReferencePart == 0));
-            Assert.Equal(3.0, packed.Max(c => c.GetTransformedBounds(parts).Max.X), 9);
+            // Pairs of (2-long, 1-long) go to the snuggest spots five times, filling 15 of the 16
+            // unit cells; the next 2-long part fits nowhere, so packing stops.
+            Assert.Equal(5, packed.Count(c => c.IndexOfReferencePart == 1));
+            Assert.Equal(5, packed.Count(c => c.IndexOfReferencePart == 0));
+            Assert.Equal(4.0, packed.Max(c => c.GetTransformedBounds(parts).Max.X), 9);
         }
 
         [Fact]

@@ -59,7 +59,7 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
                 zGap = Math.Min(zGap, DistanceToPlane(ref nr3, ref d.MinCorner));
             }
             var referencePart = referenceParts[c.IndexOfReferencePart];
-            return Math.Abs((xGap - d.MinCorner.X - referencePart.Width) * (yGap - d.MinCorner.Y - referencePart.Height) * (zGap - d.MinCorner.Z - referencePart.Depth));
+            return Math.Abs((xGap - referencePart.Width) * (yGap - referencePart.Height) * (zGap - referencePart.Depth));
         }
 
         /// <summary>
