@@ -61,8 +61,8 @@ internal static partial class TrianglePairFinder
             {
                 // Snaps to the nearest multiple of step, with ties rounded up. For example, with
                 // step 5 an angle of 92.5 gives 95.
-                int keyX = (int)(Math.Round(angleX / step, MidpointRounding.AwayFromZero) * step);
-                int keyY = (int)(Math.Round(angleY / step, MidpointRounding.AwayFromZero) * step);
+                int keyX = (int)(Math.Min(Math.Round(angleX / step, MidpointRounding.AwayFromZero), Math.Floor(180d / step)) * step);
+                int keyY = (int)(Math.Min(Math.Round(angleY / step, MidpointRounding.AwayFromZero), Math.Floor(180d / step)) * step);
                 bins[keyX][keyY].Add(facet);
             }
         }
@@ -137,8 +137,9 @@ internal static partial class TrianglePairFinder
 
     public static Point3D[] FindClosestPair(List<Facet2> first, List<Facet2> second, bool fullRange, double angleStep, double tolerance, CancellationToken cancellationToken, out Facet firstFacet, out Facet secondFacet)
     {
-        // A zero step would never move the bin loops forward, so it becomes 1 degree.
-        double step = object.Equals(angleStep, 0d) ? 1d : angleStep;
+        // A step below 1 would never move the bin loops forward, so it becomes 1 degree; other
+        // steps are kept to whole degrees to match the bin keys.
+        double step = angleStep >= 0d && angleStep < 1d ? 1d : Math.Floor(angleStep);
         double bestDistance = double.MaxValue;
         Point3D bestFirst = Point3D.Origin;
         Point3D bestSecond = Point3D.Origin;
