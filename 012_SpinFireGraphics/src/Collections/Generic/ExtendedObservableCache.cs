@@ -46,13 +46,13 @@ namespace SpinFire.Graphics.Collections.Generic
 				ObservableCache<bool> condition,
 				Action<T> observer)
 		{
-			// Null until Subscribe returns, which makes the guard below skip the immediate
-			// callback raised during subscription.
+			// Set once the result is disposed, which makes the guard below ignore later callbacks.
+			bool disposed = false;
 			Subscription conditionSubscription = null;
 			Subscription observableSubscription = null;
 			conditionSubscription = condition.Subscribe(whileCondition => 
 			{
-				if (conditionSubscription == null)
+				if (disposed)
 				{
 					return;
 				}
@@ -76,6 +76,7 @@ namespace SpinFire.Graphics.Collections.Generic
 					conditionSubscription,
 					new Subscription(() =>
 					{
+						disposed = true;
 						observableSubscription?.Unsubscribe();
 						observableSubscription = null;
 						conditionSubscription?.Unsubscribe();
