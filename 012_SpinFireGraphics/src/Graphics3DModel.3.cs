@@ -1282,7 +1282,7 @@ namespace SpinFire.Graphics
         {
           foreach (var view in Graphics3DViews)
           {
-            view.AddCaptureConditions(
+            view?.AddCaptureConditions(
               subassemblyRootItem
             );
           }
@@ -1295,7 +1295,7 @@ namespace SpinFire.Graphics
         if (zoomFit)
         {
           foreach (var view in Graphics3DViews.Where(
-                       view => view.HPSView != null
+                       view => view?.HPSView != null
                      ))
           {
             // The near limit is set before ZoomFit, so the fit uses the 0.1 near limit.
