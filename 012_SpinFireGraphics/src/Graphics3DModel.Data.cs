@@ -276,9 +276,9 @@ namespace SpinFire.Graphics
                     false);
             }
 
-            // The finished message is always published with default error data, so a failed export
+            // The finished message carries the error data from the writer, so a failed export
             // still ends the processing state.
-            Events.PublishOnUIThreadAsync(new ProcessingFinishedMessage(null, default(ErrorData), false, false));
+            Events.PublishOnUIThreadAsync(new ProcessingFinishedMessage(null, errorData, false, false));
         }
 
         private void OnGraphics3DViewportStateChanged(object sender, StateChangedEventArgs e)
@@ -744,9 +744,9 @@ namespace SpinFire.Graphics
             // Always add the sets to the data structure so we can keep track of them for different purposes.
             if (IsPellenixLegacyFile)
             {
-                // Unlike the solid and shell maps, Add throws if the same set Guid is registered
-                // twice.
-                SetItemModelsByGuid.Add(new Guid(assemblyItemModel.Id), (SetItemModel)assemblyItemModel);
+                // As with the solid and shell maps, the indexer overwrites an existing entry, so a
+                // reused set does not fail on a duplicate Guid.
+                SetItemModelsByGuid[new Guid(assemblyItemModel.Id)] = (SetItemModel)assemblyItemModel;
             }
         }
 
