@@ -714,6 +714,8 @@ namespace SpinFire.Graphics
         {
             switch (cameraProjection)
             {
+                case Camera.Projection.Perspective:
+                    return CameraProjection.Perspective;
                 case Camera.Projection.Orthographic:
                     return CameraProjection.Othogonal;
                 case Camera.Projection.Stretched:
