@@ -1045,10 +1045,10 @@ namespace SpinFire.Graphics.Managers
 
             LineKit.SetParallels(new LinePatternParallelKit[] { LineBodyAndCaps, BodyOverride });
 
-            // A null appendix adds nothing to the name. For example, an arrow head at the end
-            // only, a dashed line and width 2 gives "CapsLine" + "SimpleArrowHead" + "Dashed" +
-            // "2".
-            Name = LinePatternDefinition.Caps.ToString() + LinePatternSuffix + StartAppendix + EndAppendix + LineStyle + Width;
+            // A null appendix adds nothing after its "Start" or "End" marker. For example, an
+            // arrow head at the end only, a dashed line and width 2 gives "CapsLine" + "Start" +
+            // "End" + "SimpleArrowHead" + "Dashed" + "2".
+            Name = LinePatternDefinition.Caps.ToString() + LinePatternSuffix + "Start" + StartAppendix + "End" + EndAppendix + LineStyle + Width;
             portfolioKey.DefineLinePattern(Name, LineKit);
 
             return true;
