@@ -145,7 +145,9 @@ namespace SpinFire.Graphics.Models.Analysis
                 segmentKey.GetColorInterpolationControl()
                     .SetVertexColor(true)
                     .SetFaceColor(true)
-                    .SetEdgeColor(true);
+                    .SetEdgeColor(true)
+                    .SetFaceIndex(true)
+                    .SetVertexIndex(true);
 
                 ShellKey shellKey = new ShellKey(kvp.Value.CopyTo(segmentKey));
 
@@ -266,7 +268,14 @@ namespace SpinFire.Graphics.Models.Analysis
             if (!_shellKeysBySurfaceItemModel.ContainsKey(surfaceItemModel))
             {
                 _shellKeysBySurfaceItemModel.Add(surfaceItemModel, shellKey);
-                _CADModelItemModels.Add(surfaceItemModel.CADModelItemModel);
+                bool isNewPart = _CADModelItemModels.Add(surfaceItemModel.CADModelItemModel);
+
+                if (_viewsCounter > 0)
+                {
+                    _graphics3DModel.KeysWithoutComponents.Add(shellKey);
+                    if (isNewPart)
+                        surfaceItemModel.CADModelItemModel.CurvatureAnalysisCounter++;
+                }
             }
         }
 
