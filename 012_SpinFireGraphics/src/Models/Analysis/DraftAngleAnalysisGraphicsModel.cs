@@ -254,7 +254,15 @@ namespace SpinFire.Graphics.Models.Analysis
             if (!_shellKeysBySurfaceItemModel.ContainsKey(surfaceItemModel))
             {
                 _shellKeysBySurfaceItemModel.Add(surfaceItemModel, shellKey);
-                _CADModelItemModels.Add(surfaceItemModel.CADModelItemModel);
+                bool isNewPart = _CADModelItemModels.Add(surfaceItemModel.CADModelItemModel);
+
+                if (_viewsCounter > 0)
+                {
+                    if (isNewPart)
+                        surfaceItemModel.CADModelItemModel.DraftAngleAnalysisCounter++;
+
+                    _graphics3DModel.KeysWithoutComponents.Add(shellKey);
+                }
             }
         }
 
