@@ -188,7 +188,7 @@ public sealed class RuleBasedColoringModel
     /// <summary>
     /// RuleValue is expected as "x,y,z". A component that fails to parse becomes 0, and each
     /// coordinate must lie within 1e-6 absolutely. Only EqualTo and NotEqualTo are supported; every
-    /// other operator gives false.
+    /// other operator gives false, as does a value with fewer than three components.
     /// </summary>
     private static bool EvaluateCentroidRule(RuleBasedColoringRuleModel ruleModel, in Point3D value)
     {
@@ -197,6 +197,11 @@ public sealed class RuleBasedColoringModel
             double.TryParse(x, out var value);
             return value;
         }).ToArray();
+        if (ruleModelComponentCoordinate.Length < 3)
+        {
+            return false;
+        }
+
         switch (ruleModel.CompareFunction)
         {
             case CompareFunctionType.Equal:
@@ -423,7 +428,7 @@ public sealed class RuleBasedColoringModel
             }
 
             // A property name other than "Volume" always selects area.
-            var physicalValue = ruleModel.PropertyName == "Volume" ? volume : area;
+            var physicalValue = ruleModel.OtherPropertyName == "Volume" ? volume : area;
             if (ruleModel.IsPercentage)
             {
                 if (!double.TryParse(ruleModel.RuleValue, out var toleranceValue))
@@ -639,9 +644,8 @@ public sealed class RuleBasedColoringModel
         while (pendingRules.Any())
         {
             var currentRule = pendingRules.Pop();
-            // Only a null Children list counts as a leaf here. A child whose Children list is
-            // empty but not null pushes nothing and so adds no leaf.
-            if (currentRule.Children == null)
+            // A null or empty Children list counts as a leaf here.
+            if (currentRule.Children == null || currentRule.Children.Count == 0)
             {
                 leafRules.Add(currentRule);
             }
@@ -656,6 +660,44 @@ public sealed class RuleBasedColoringModel
 
         return leafRules;
     }
+
+    /// <summary>
+    /// Evaluates a rule and folds the results of its child subtrees into it in list order.
+    /// </summary>
+    private static bool? EvaluateRuleTree(RuleBasedColoringRuleModel ruleModel, List<AttributesModel> attributes, double volume, double area, in Point3D centroid)
+    {
+        var value = EvaluateRule(ruleModel, attributes, volume, area, in centroid);
+        if (ruleModel.Children == null || !value.HasValue)
+        {
+            return value;
+        }
+
+        foreach (var childRule in ruleModel.Children)
+        {
+            var childValue = EvaluateRuleTree(childRule, attributes, volume, area, in centroid);
+            if (!childValue.HasValue)
+            {
+                return null;
+            }
+
+            if (childRule.Relationship == Relationship.And)
+            {
+                value = childValue.Value ? value : false;
+            }
+            else
+            {
+                value = childValue.Value ? true : value;
+            }
+        }
+
+        return value;
+    }
+
+    /// <summary>
+    /// Returns every rule of the given trees, parents before their children.
+    /// </summary>
+    private static IEnumerable<RuleBasedColoringRuleModel> GetAllRules(IEnumerable<RuleBasedColoringRuleModel> ruleModels) =>
+        ruleModels.SelectMany(x => new[] { x }.Concat(GetAllRules(x.Children ?? Enumerable.Empty<RuleBasedColoringRuleModel>())));
 
     /// <param name="ruleModels">
     /// Rules as they appear in the view i.e. it is the rule model list.
@@ -673,7 +715,7 @@ public sealed class RuleBasedColoringModel
     private static bool? EvaluateListOfRules(List<RuleBasedColoringRuleModel> ruleModels, List<AttributesModel> attributes, double volume, double area, in Point3D centroid, ref bool? previousValue)
     {
         // Rules are grouped by parent, so each group is one parent and its leaf children. A lone
-        // rule with no parent is a whole tree on its own and is evaluated directly.
+        // rule with no parent is the root, and its whole tree is evaluated directly.
         var groups = ruleModels.GroupBy(x => x.Parent).ToList();
         foreach (var group in groups)
         {
@@ -681,7 +723,7 @@ public sealed class RuleBasedColoringModel
             var values = group.ToList();
             if (key == null && values.Count == 1)
             {
-                previousValue = EvaluateRule(values.First(), attributes, volume, area, in centroid);
+                previousValue = EvaluateRuleTree(values.First(), attributes, volume, area, in centroid);
                 return previousValue;
             }
 
@@ -722,11 +764,11 @@ public sealed class RuleBasedColoringModel
             }
         }
 
-        // The parents of this level become the next level up. Recursion stops once only one parent
-        // or none remains, and the running result is passed on through the ref parameter.
+        // The parents of this level become the next level up. Recursion stops once the root is
+        // reached or none remains, and the running result is passed on through the ref parameter.
         var ruleModelChildren = groups.Select(x => x.Key).ToList();
 
-        if (ruleModelChildren.Count <= 0 || ruleModelChildren.Count == 1)
+        if (ruleModelChildren.Count <= 0)
             return previousValue;
         EvaluateListOfRules(ruleModelChildren, attributes, volume, area, in centroid, ref previousValue);
 
@@ -962,7 +1004,7 @@ public sealed class RuleBasedColoringModel
 
         if (HasAnyCADRule)
         {
-            AddColumnsInDataTables(Rules.Select(x => new KeyValuePair<string, Type>(x.PropertyName.NormalizeForDataGrid(), GetCADType(x.CADValueMetadataType))));
+            AddColumnsInDataTables(GetAllRules(Rules).Select(x => new KeyValuePair<string, Type>(x.PropertyName.NormalizeForDataGrid(), GetCADType(x.CADValueMetadataType))));
         }
 
         if (selectedPartItemModels is null)
