@@ -681,7 +681,7 @@ namespace SpinFire.Graphics.Models.Analysis
 			{
 				return ProportionalColor(UpperMarkerRGBColor, UpperMarker, UpperMiddleMarkerRGBColor, UpperMiddleMarker, value);
 			}
-			return ProportionalColor(LowerMiddleMarkerRGBColor, LowerMiddleMarker, UpperMiddleMarkerRGBColor, UpperMiddleMarker, value);
+			return ProportionalColor(MiddleMarkerRGBColor, MiddleMarker, UpperMiddleMarkerRGBColor, UpperMiddleMarker, value);
 		}
 
 		internal TrianglesSet GetTrianglesSet(int index)
