@@ -106,7 +106,8 @@ namespace SpinFire.Graphics.Models.Annotations
 
             // An emptied parent is removed only when it is a direct child of the scene, so the
             // planes node and deeper branches stay even when empty.
-            if (parentAnnotationItemModel.Children.Count > 0 || !Children.Contains(parentAnnotationItemModel)) return;
+            if (parentAnnotationItemModel.Children.Count > 0 || !Children.Contains(parentAnnotationItemModel)
+                || parentAnnotationItemModel == _planesItemModel) return;
 
             AnnotationItemViewModel?.RemoveChildItem(parentAnnotationItemModel);
             Children.Remove(parentAnnotationItemModel);
