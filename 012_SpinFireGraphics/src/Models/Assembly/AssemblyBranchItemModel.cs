@@ -1214,7 +1214,7 @@ namespace SpinFire.Graphics.Models.Assembly
 			{
 				// A child with its own render mode at this view is recorded and not descended
 				// into; otherwise its children are searched.
-				if (SegmentStateModelExists() && child.GetOrCreateSegmentStateModel(out var segmentState) && segmentState.SegmentStateStyleExistsAtView(viewIndex))
+				if (child.SegmentStateModelExists() && child.GetOrCreateSegmentStateModel(out var segmentState) && segmentState.SegmentStateStyleExistsAtView(viewIndex))
 				{
 					var renderMode = segmentState.GetOrCreateSegmentStateStyle(viewIndex).RenderMode;
 					if (renderMode != null)
@@ -1658,8 +1658,12 @@ namespace SpinFire.Graphics.Models.Assembly
 		public void CopyAndTransform(MatrixKit[] matrixKits, bool isPreviewTransform = false)
 		{
 			var copiedAssemblyItems = CopyItem(matrixKits.Length);
-			// CopyItem returns null when the item cannot be copied, which this loop does not guard
-			// against.
+			// CopyItem returns null when the item cannot be copied, in which case nothing is
+			// transformed.
+			if (copiedAssemblyItems == null)
+			{
+				return;
+			}
 			for (var i = default(int); i < copiedAssemblyItems.Length; i++)
 			{
 				copiedAssemblyItems[i].ApplyTransform(matrixKits[i], isPreviewTransform);
