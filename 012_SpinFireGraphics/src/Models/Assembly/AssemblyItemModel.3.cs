@@ -461,11 +461,10 @@ namespace SpinFire.Graphics.Models.Assembly
           }
         }
 
-        // A zero volume on any component ends the whole loop at once, not just this item.
-        // Components after it are never measured, and the output lists hold only the ones before
-        // it.
+        // A component with zero volume is skipped and left out of the output lists. Components
+        // after it are still measured.
         if (Math3DUtilities.Equal(currentSettings.Volume, 0, 1e-9f)) {
-          return;
+          continue;
         }
 
         PhysicalPropertiesCalculationData mpd;
