@@ -489,8 +489,8 @@ namespace SpinFire.Graphics.Models.Assembly
 			RootItemModel = parent;
 			ExcludeFromTreeUtilitiesProcessing = true;
 			m_captureColumn = viewItemModel.m_captureColumn;
-			// The expression object is shared with the source view, not copied.
-			m_captureConditionalExpression = viewItemModel.m_captureConditionalExpression;
+			// The expression object is copied from the source view, so each view owns its own.
+			m_captureConditionalExpression = viewItemModel.m_captureConditionalExpression != null ? new HPS.ConditionalExpression(viewItemModel.m_captureConditionalExpression) : null;
 			if (m_captureConditionalExpression != null)
 			{
 				CaptureConditionalExpression = cadModelItemModel.ChangeConditionValuesOnUnique(m_captureConditionalExpression);
