@@ -34,6 +34,11 @@ namespace SpinFire.Graphics.Models.AxisAlignedBoundingBoxTree
 		{
 			// Only leaf nodes get here, and those hold exactly one cuboid, so Peek sees that
 			// node's only surface.
+			if (m_surfaceCuboids.Count == 0)
+			{
+				return;
+			}
+
 			var surfaceCuboid = m_surfaceCuboids.Peek();
 			if (surfaceCuboid == null)
 			{
