@@ -20,8 +20,7 @@ namespace SpinFire.Graphics.Models.Export
 
         public override bool OnlyVisible
         {
-            // Throws if the options passed to the constructor were null, because only the base
-            // settings fall back to defaults.
+            // Options fall back to defaults if null was passed to the constructor.
             get { return Options.OnlyVisible; }
             set { Options.OnlyVisible = value; }
         }
@@ -69,9 +68,8 @@ namespace SpinFire.Graphics.Models.Export
         public ACISExportModel(string filePath, ACISOptions acisOptions)
             : base("ACIS", new ImportExportOptionsModel("ACIS", GetSettings<ACISOptions>(acisOptions ?? new ACISOptions())))
         {
-            // The raw argument is stored here, not the default created for the base when null is
-            // passed.
-            Options = acisOptions;
+            // A default is stored here when null is passed, as for the base.
+            Options = acisOptions ?? new ACISOptions();
             _saveFileName = filePath;
 
             DisplayName = ACISName;
