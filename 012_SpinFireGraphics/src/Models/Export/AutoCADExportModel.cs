@@ -684,8 +684,7 @@ namespace SpinFire.Graphics.Models.Export
         }
 
         // Computes the bounding range of the shell points in X and Y, which serves as the texture
-        // extent. Because of the else-if, a point that lowers the minimum is not tested against
-        // the maximum. The first point therefore only ever sets the minimums.
+        // extent. Each point is tested against both the minimum and the maximum.
         float textureOffsetU = float.MaxValue;
         float textureRangeU = float.MinValue;
         float textureOffsetV = float.MaxValue;
@@ -699,7 +698,7 @@ namespace SpinFire.Graphics.Models.Export
           {
             textureOffsetU = u;
           }
-          else if (u > textureRangeU)
+          if (u > textureRangeU)
           {
             textureRangeU = u;
           }
@@ -708,7 +707,7 @@ namespace SpinFire.Graphics.Models.Export
           {
             textureOffsetV = v;
           }
-          else if (v > textureRangeV)
+          if (v > textureRangeV)
           {
             textureRangeV = v;
           }
@@ -1062,13 +1061,17 @@ namespace SpinFire.Graphics.Models.Export
 
         if (layerNames != null)
         {
-          layerNames.Add(AutoCADExportNames.MainModelName());
-          layerNames.AddRange(data.Layers);
+          layerNames.Add(AutoCADExportNames.MainModelName().ToUpper());
+          layerNames.AddRange(data.Layers.Select(n => n.ToUpper()));
         }
 
-        // The scene is appended to a shared scene file instead of written directly. The result of
-        // the append is not checked, so this always reports success once extraction works.
-        AutoCADExportSystem.AppendSceneData(AutoCADExportNames.SceneFilePath(), data, scale, out ErrorData error);
+        // The scene is appended to a shared scene file instead of written directly. A failed
+        // append is reported as an error.
+        if (!AutoCADExportSystem.AppendSceneData(AutoCADExportNames.SceneFilePath(), data, scale, out ErrorData error))
+        {
+          errorMessage = error.Message.Length == 0 ? System.Windows.Application.Current.TryFindResource("ExportFailed").ToString() : error.Message;
+          return false;
+        }
         return true;
       }
 
@@ -1290,18 +1293,17 @@ namespace SpinFire.Graphics.Models.Export
 
       string hpsStyling = string.Empty;
 
-      if (text.ShowUnderline(out bool underline))
+      if (text.ShowUnderline(out bool underline) && underline)
       {
         // Clipped text takes the %%u/%%k/%%o DXF control codes and unclipped text takes the
-        // \L/\K/\O escapes. Only whether ShowUnderline, ShowStrikethrough or ShowOverline returns
-        // true is checked, not the flag it yields.
+        // \L/\K/\O escapes. A code is added only when the attribute is set and its flag is on.
         hpsStyling += (clipped ? UnderlineStylingDXF : UnderlineStylingHPS);
       }
-      if (text.ShowStrikethrough(out bool strikethrough))
+      if (text.ShowStrikethrough(out bool strikethrough) && strikethrough)
       {
         hpsStyling += (clipped ? StrikethroughStylingDXF : StrikethroughStylingHPS);
       }
-      if (text.ShowOverline(out bool overline))
+      if (text.ShowOverline(out bool overline) && overline)
       {
         hpsStyling += (clipped ? OverlineStylingDXF : OverlineStylingHPS);
       }
@@ -1342,6 +1344,7 @@ namespace SpinFire.Graphics.Models.Export
     internal static bool ExtractData(bool onlyVisible, Graphics3DModel graphicsModel, ref LayeredFileExporter.ExportData data)
     {
       int layerIndex = -1;
+      s_loadSurfacesOnExport = true;
       var scene = graphicsModel.Scene;
 
       // Pick which of assembly and layers to export
@@ -1446,7 +1449,7 @@ namespace SpinFire.Graphics.Models.Export
         }
       }
 
-      // Surfaces only need to be loaded once.
+      // Surfaces only need to be loaded once per extraction.
       if (graphicsModel.IsSurfacesOnDemandEnabled)
       {
         s_loadSurfacesOnExport = false;
@@ -1630,7 +1633,7 @@ namespace SpinFire.Graphics.Models.Export
           "AutoCAD",
           GetSettings(autoCADOptions ?? new AutoCADOptions())))
     {
-      Options = autoCADOptions;
+      Options = autoCADOptions ?? new AutoCADOptions();
       m_savePath = filePath;
       DisplayName = AutoCADName;
       ExportModelType = ExportModelType.AutoCAD;
