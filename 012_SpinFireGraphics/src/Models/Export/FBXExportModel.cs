@@ -85,7 +85,7 @@ namespace SpinFire.Graphics.Models.Export
             :base("FBX", new ImportExportOptionsModel(
                 "Vrml", GetSettings(fbxOptions ?? new FBXOptions())))
         {
-            Options = fbxOptions;
+            Options = fbxOptions ?? new FBXOptions();
             _filePath = filePath;
             DisplayName = FBXName;
             ExportModelType = ExportModelType.FBX;
