@@ -238,8 +238,7 @@ public class HardcopyExportModel : ExportModel
     }
 
     /// <summary>
-    /// Null options are replaced by defaults only for the settings; Options itself is set from the
-    /// value passed in.
+    /// Null options are replaced by defaults for the settings and for Options.
     /// </summary>
     public HardcopyExportModel(string saveFilePath, GraphicsModel graphicsModel, HardcopyOptions? hardcopyOptions)
         : base("Hardcopy", new ImportExportOptionsModel("Hardcopy", GetSettings(hardcopyOptions ?? new HardcopyOptions())))
@@ -252,7 +251,7 @@ public class HardcopyExportModel : ExportModel
 
         ExportModelType = ExportModelType.Hardcopy;
         CanOptionsBeUnlocked = false;
-        Options = hardcopyOptions;
+        Options = hardcopyOptions ?? new HardcopyOptions();
     }
 
     #endregion
