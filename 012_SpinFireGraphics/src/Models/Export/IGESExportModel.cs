@@ -92,7 +92,7 @@ public class IGESExportModel : ExchangeExportModel
     public IGESExportModel(string filePath, IGESOptions igesOptions)
         : base("IGES", new ImportExportOptionsModel("IGES", GetSettings(igesOptions ?? new IGESOptions())))
     {
-        Options = igesOptions;
+        Options = igesOptions ?? new IGESOptions();
         _saveFilePath = filePath;
 
         DisplayName = IGESName;
