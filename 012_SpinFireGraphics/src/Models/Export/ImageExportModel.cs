@@ -234,7 +234,7 @@ public class ImageExportModel : ExportModel
     public ImageExportModel(string saveFilePath, GraphicsModel graphicsModel, ImageOptions? imageOptions)
         : base("Image", new ImportExportOptionsModel("Image", GetSettings(imageOptions ?? new ImageOptions())))
     {
-        Options = imageOptions;
+        Options = imageOptions ?? new ImageOptions();
         _saveFilePath = saveFilePath;
         _graphicsModel = graphicsModel;
 
