@@ -88,7 +88,7 @@ public class JTExportModel : ExchangeExportModel
     public JTExportModel(string filePath, JTOptions jtOptions)
         : base("JT", new ImportExportOptionsModel("JT", GetSettings(jtOptions ?? new JTOptions())))
     {
-        Options = jtOptions;
+        Options = jtOptions ?? new JTOptions();
         _saveFilePath = filePath;
 
         DisplayName = JTName;
