@@ -66,7 +66,7 @@ public partial class PRCExportModel : ExchangeExportModel
     public PRCExportModel(string filePath, PRCOptions prcOptions)
         : base("PRC", new ImportExportOptionsModel("PRC", ImportExportModel.GetSettings<PRCOptions>(prcOptions ?? new PRCOptions())))
     {
-        Options = prcOptions;
+        Options = prcOptions ?? new PRCOptions();
         _saveFilePath = filePath;
         DisplayName = PRCName;
         ExportModelType = ExportModelType.PRC;
@@ -106,10 +106,9 @@ public partial class PRCExportModel : ExchangeExportModel
             {
                 if (countFilePath > 0)
                 {
-                    // The suffix is built from the counter before the increment, so it matches the
-                    // name that was just accepted. Example: with "a" and "a (1)" already taken,
-                    // the result is "a (2)".
-                    vbaOpenMode = vbaOpenMode + countFileString;
+                    // The returned name is the one just added to the set, so they match.
+                    // Example: with "a" and "a (1)" already taken, the result is "a (2)".
+                    vbaOpenMode = iteratorVbaOpenMode;
                 }
                 break;
             }
