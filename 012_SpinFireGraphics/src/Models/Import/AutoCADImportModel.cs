@@ -142,11 +142,13 @@ public partial class AutoCADImportModel : ImportModel, IImportDocumentTypes, IIm
             // Both messages fill the same resource with the chosen document type and the render
             // model type.
             errorMessage = string.Format(Application.Current.TryFindResource("NoAutoCADDocumentsToDisplayForCurrentSettings").ToString(), $"\"{Application.Current.TryFindResource("Only3D")?.ToString()}\"", $"\"{GetRenderModelTypeStringObject()?.ToString()}\"");
+            AutoCADDatabase.CloseDatabase(autoCADDatabase);
             return false;
         }
         else if (Options.DocumentTypes == DocumentTypes.Only2D && autoCADDatabase.hasLayout3D)
         {
             errorMessage = string.Format(Application.Current.TryFindResource("NoAutoCADDocumentsToDisplayForCurrentSettings").ToString(), $"\"{Application.Current.TryFindResource("Only2D")?.ToString()}\"", $"\"{GetRenderModelTypeStringObject()?.ToString()}\"");
+            AutoCADDatabase.CloseDatabase(autoCADDatabase);
             return false;
         }
 
