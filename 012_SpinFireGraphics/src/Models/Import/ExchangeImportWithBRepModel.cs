@@ -32,10 +32,9 @@ namespace SpinFire.Graphics.Models.Import
 						// Relative entries are resolved against the imported file's folder.
 						if (!ZlpPathHelper.IsAbsolutePath(searchDirectory))
 						{
-							// The resolved path is passed through
-							// GetDirectoryPathNameFromFilePath, which treats it as a file path.
-							// For "sub" under C:\parts this yields C:\parts, not C:\parts\sub.
-							absoluteSearchDirectories.Add(ZlpPathHelper.GetDirectoryPathNameFromFilePath(ZlpPathHelper.GetAbsolutePath(searchDirectory, filePathDirectory)));
+							// The resolved path is used as the folder itself.
+							// For "sub" under C:\parts this yields C:\parts\sub.
+							absoluteSearchDirectories.Add(ZlpPathHelper.GetAbsolutePath(searchDirectory, filePathDirectory));
 						}
 						else
 						{
