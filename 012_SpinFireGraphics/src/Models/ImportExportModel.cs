@@ -264,10 +264,19 @@ namespace SpinFire.Graphics.Models
                     }
                     else if (optionValue.GetType() != propertyInfo.PropertyType)
                     {
-                        // Uses the stored value's TypeConverter. ConvertTo throws
+                        // Uses the property type's TypeConverter when it can read the stored value,
+                        // otherwise the stored value's TypeConverter. ConvertTo throws
                         // NotSupportedException when it cannot produce the property type.
-                        var converter = TypeDescriptor.GetConverter(optionValue.GetType());
-                        propertyInfo.SetValue(options, converter.ConvertTo(optionValue, propertyInfo.PropertyType));
+                        var targetConverter = TypeDescriptor.GetConverter(propertyInfo.PropertyType);
+                        if (targetConverter.CanConvertFrom(optionValue.GetType()))
+                        {
+                            propertyInfo.SetValue(options, targetConverter.ConvertFrom(optionValue));
+                        }
+                        else
+                        {
+                            var converter = TypeDescriptor.GetConverter(optionValue.GetType());
+                            propertyInfo.SetValue(options, converter.ConvertTo(optionValue, propertyInfo.PropertyType));
+                        }
                     }
                     else
                     {
