@@ -26,7 +26,9 @@ namespace SpinFire.Graphics.Models
             // On the finalizer path the HPS keys are left untouched.
             if (disposing)
             {
-                // Dispose of resources held by this instance.
+                // Remove the inserted lights, then dispose of resources held by this instance.
+                _distantLight1Key.Delete();
+                _distantLight2Key.Delete();
                 _distantLight1Key.Dispose();
                 _distantLight2Key.Dispose();
             }
