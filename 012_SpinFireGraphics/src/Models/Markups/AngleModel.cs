@@ -122,9 +122,10 @@ namespace SpinFire.Graphics.Models.Markups
 
             angleGraphicModel.Draw( MarkupGroupModel.GraphicsModel, angleStartPoint, angleCenterPoint, angleEndPoint, AllowFlipAngleLine && FlipAxis );
 
-            // The graphic is added again even when it was found in the list, so the list can hold
-            // it more than once.
-            markupGraphicsModel.Items.Add( angleGraphicModel );
+            // The graphic is added only when it is not already in the list, so the list holds
+            // it once.
+            if( !markupGraphicsModel.Items.Contains( angleGraphicModel ) )
+                markupGraphicsModel.Items.Add( angleGraphicModel );
 
             LeaderLineModel oldLeaderModel = markupGraphicsModel.Items.OfType<LeaderLineModel> ().FirstOrDefault();
 
