@@ -1041,6 +1041,7 @@ namespace SpinFire.Graphics.Models.Markups
 
             UpdateAxis(edgeDirection);
             _pickedPoint = Point.Midpoint(edgePoints[0], edgePoints[1]);
+            _transformationOrRotationChanged = false;
         }
         #endregion
     }
