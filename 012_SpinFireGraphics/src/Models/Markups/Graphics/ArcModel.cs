@@ -102,6 +102,9 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             ShowArc = _showArc;
             SetDepthRange();
 
+            _arcSliceSegment.Flush(Search.Type.Geometry, Search.Space.SegmentOnly);
+            _arcLineSegment.Flush(Search.Type.Geometry, Search.Space.SegmentOnly);
+
             if (insertAsLine)
             {
                 // The arc is inserted into a temporary subsegment only to be turned into line
@@ -176,14 +179,14 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
 
         public override void Dispose()
         {
-            _arcSliceSegment.Flush();
-            _arcSliceSegment.Delete();
+            _arcSliceSegment?.Flush();
+            _arcSliceSegment?.Delete();
 
-            _arcLineSegment.Flush();
-            _arcLineSegment.Delete();
+            _arcLineSegment?.Flush();
+            _arcLineSegment?.Delete();
 
-            _arcCenterPointSegment.Flush();
-            _arcCenterPointSegment.Delete();
+            _arcCenterPointSegment?.Flush();
+            _arcCenterPointSegment?.Delete();
 
             if (ArcCenterMarker != null)
                 ArcCenterMarker.Dispose();
