@@ -26,12 +26,14 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
 
         public void InsertImage(ImageKit imageKit, string guid, Point[] shellBounds)
         {
+            _segment?.Delete();
             _segment = MarkupItemSegment.Subsegment();
             ImageUtilities.InsertImageToSegmentKey(imageKit, _segment, guid, _graphicsModel.StyleManager.PortfolioKey, shellBounds);
         }
 
         public void InsertImage(string guid, Point[] shellBounds)
         {
+            _segment?.Delete();
             _segment = MarkupItemSegment.Subsegment();
             ImageUtilities.InsertImageToSegmentKey(_segment, guid, shellBounds);
         }
@@ -42,6 +44,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
         /// </summary>
         public ImageKit InsertImage(string filePath, string guid, string zipPath, Point[] shellBounds)
         {
+            _segment?.Delete();
             _segment = MarkupItemSegment.Subsegment();
             using (var archive = ZipFile.Open(filePath, ZipArchiveMode.Read))
             {
