@@ -250,8 +250,11 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             if (_circleWithCircleMarker != null)
             {
                 // The circle is a child of the segment being moved, so this opposite translation
-                // cancels the move and keeps the circle on the world anchor.
-                _circleWithCircleMarker.CircleSegment.GetModellingMatrixControl().Translate(-deltaX, -deltaY, -deltaZ);
+                // matches the anchor offset change and keeps the circle on the anchor.
+                if (LockOnlyAnchorToVector)
+                    _circleWithCircleMarker.CircleSegment.GetModellingMatrixControl().Translate(-savedMoveVect.x, -savedMoveVect.y, -savedMoveVect.z);
+                else
+                    _circleWithCircleMarker.CircleSegment.GetModellingMatrixControl().Translate(-deltaX, -deltaY, -deltaZ);
             }
             
             MarkupItemSegment.GetModellingMatrixControl().Translate(deltaX, deltaY, deltaZ);
