@@ -89,7 +89,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
         }
 
         /// <summary>
-        /// The clip is built from _width and _height, which start at zero until SetSize is called.
+        /// The clip is built from _width and _height, which are set by the constructor and by SetSize.
         /// </summary>
         public void DrawText(GraphicsView graphicsView)
         {
@@ -117,6 +117,8 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             _scaledTextSegment.GetTextAttributeControl().SetTransform(HPS.Text.Transform.Transformable);
             _scaledTextSegment.GetTransformMaskControl().SetModellingMatrixScale(true);
 
+            _width = width;
+            _height = height;
             _textRichTextGraphicModel = RichTextGraphicModel.CreateRichTextGraphicModel(graphicsView.GraphicsModel, text, true, textFont, true, width, height);
             _textRichTextGraphicModel.HorizontalAlignment = RichTextGraphicModel.TextHorizontalAlignment.Center;
             _textRichTextGraphicModel.VerticalAlignment = textVecticalAlignment;
