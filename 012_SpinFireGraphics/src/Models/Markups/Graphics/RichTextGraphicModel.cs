@@ -277,7 +277,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
                             wasLastCharSeparator = false;
                         }
 
-                        CalculateTextSize(textBlock.Text[i].ToString(), out var charWidth, out var charHeight);
+                        textBlock.CalculateTextSize(textBlock.Text[i].ToString(), out var charWidth, out var charHeight);
                         if (charHeight > height)
                         {
                             break;
@@ -502,7 +502,10 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
 
         protected override void OnTextSizeChanged()
         {
-            Resize();
+            if (GraphicsView != null)
+            {
+                Resize();
+            }
         }
 
         protected override void OnTextChanged()
