@@ -38,9 +38,9 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             if (_pattern != null)
             {
                 _pattern = null;
-                // Only clears the pattern when one was set; this would throw if called before Draw
+                // Only clears the pattern when one was set; nothing is cleared if Draw has not yet
                 // created the segment.
-                _lineSegmentKey.GetLineAttributeControl().UnsetPattern();
+                _lineSegmentKey?.GetLineAttributeControl().UnsetPattern();
             }
         }
 
@@ -69,7 +69,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             if (_weight != null)
             {
                 _weight = null;
-                _lineSegmentKey.GetLineAttributeControl().UnsetWeight();
+                _lineSegmentKey?.GetLineAttributeControl().UnsetWeight();
             }
         }
 
@@ -94,7 +94,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             if (_color != null)
             {
                 _color = null;
-                _lineSegmentKey.GetMaterialMappingControl().UnsetLineColor();
+                _lineSegmentKey?.GetMaterialMappingControl().UnsetLineColor();
             }
         }
 
