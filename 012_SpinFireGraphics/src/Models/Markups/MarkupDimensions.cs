@@ -239,10 +239,10 @@ namespace SpinFire.Graphics.Models.Markups
             var weightDimensionData = markupData as WeightDimensionData;
             // Material defaults are reapplied only for weight data on a 3D model. Other
             // combinations go straight to the base initialisation.
-            if (weightDimensionData is not null && graphicsModel is Graphics3DModel)
+            if (weightDimensionData is not null && graphicsModel is Graphics3DModel graphics3DModel)
             {
-                weightDimensionData.Initialize(weightDimensionData.MaterialName,
-                    weightDimensionData.MaterialDensity);
+                weightDimensionData.Initialize(graphics3DModel.SelectedMaterial.Name,
+                    graphics3DModel.SelectedMaterial.Density);
             }
 
             base.InitializeDefaultMarkupData(markupData, graphicsModel);
