@@ -374,9 +374,9 @@ namespace SpinFire.Graphics.Models.Markups
                                 value = this.GetFormattedValueWithoutUnits(tubeSectionData.BendRadius);
                                 break;
                             case "BendAngleDegrees":
-                                // The angle goes through the length formatter like every other
-                                // column.
-                                value = this.GetFormattedValueWithoutUnits(tubeSectionData.BendAngle);
+                                // The angle is in degrees, not a length, so it skips the length
+                                // conversion but keeps the decimal places.
+                                value = tubeSectionData.BendAngle.ToString("F" + this.DecimalPlaces);
                                 break;
                             case "BendCenterX":
                                 value = this.GetFormattedValueWithoutUnits(tubeSectionData.CenterControlPoint.X);
