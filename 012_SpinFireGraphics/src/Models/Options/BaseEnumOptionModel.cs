@@ -198,10 +198,10 @@ namespace SpinFire.Graphics.Models.Options
 
 		protected override void ConvertValues(OptionModelData optionModel, ref object value, ref object newValue, ref object initialValue)
 		{
-			// Stored strings are parsed as enum names; an empty or blank string becomes null.
-			value = !string.IsNullOrWhiteSpace(optionModel.Value) ? Enum.Parse(_optionType, optionModel.Value) : null;
-			newValue = !string.IsNullOrWhiteSpace(optionModel.NewValue) ? GetKeyValuePair(Enum.Parse(_optionType, optionModel.NewValue)) : null;
-			initialValue = !string.IsNullOrWhiteSpace(optionModel.InitialValue) ? Enum.Parse(_optionType, optionModel.InitialValue) : null;
+			// Stored strings are parsed as enum names, or converted for other option types; an empty or blank string becomes null.
+			value = !string.IsNullOrWhiteSpace(optionModel.Value) ? ParseStoredValue(optionModel.Value) : null;
+			newValue = !string.IsNullOrWhiteSpace(optionModel.NewValue) ? GetKeyValuePair(ParseStoredValue(optionModel.NewValue)) : null;
+			initialValue = !string.IsNullOrWhiteSpace(optionModel.InitialValue) ? ParseStoredValue(optionModel.InitialValue) : null;
 		}
 
 		/// <summary> Gets display name of current item </summary>
@@ -227,8 +227,8 @@ namespace SpinFire.Graphics.Models.Options
 			switch(OptionType.IsEnum)
 			{
 				case false:
-					// Non-enum options convert the raw NewValue straight to the option type.
-					_notStoredOptionValue = Convert.ChangeType(NewValue, OptionType);
+					// Non-enum options convert the selected key, or the raw NewValue, to the option type.
+					_notStoredOptionValue = Convert.ChangeType(NewValue is KeyValuePair<object, string> pair ? pair.Key : NewValue, OptionType);
 					break;
 				// The selected key is used only when it names a defined enum member; otherwise the
 				// base handling applies.
@@ -328,6 +328,10 @@ namespace SpinFire.Graphics.Models.Options
 		#region Converters
 
 		private object ParseValueToOptionItemObject(uint i) => Convert.ChangeType(i, _optionType);
+
+		private object ParseStoredValue(string stored) => _optionType.IsEnum
+			? Enum.Parse(_optionType, stored)
+			: Convert.ChangeType(stored, _optionType, CultureInfo.InvariantCulture);
 
 		private string KeyValuePairToString(KeyValuePair<object, string> pair) => GetItemTitle(pair.Key);
 
