@@ -53,7 +53,7 @@ public class SizeFOptionModel : NumericOptionModel {
         // Using decimal for base type to match WPFInput->NumericUpDown to increase editing precision
         : base(
                importExportModel, optionName, allowSpin, formatString, (decimal) minimum, (decimal) maximum, (decimal) increment, mouseWheelActiveOnFocus, selectAllOnGotFocus, showButtonSpinner, textAlignment, 
-               isStored, defaultNotStoredOptionValue, typeof(Double),
+               isStored, defaultNotStoredOptionValue, typeof(SizeF),
                groupNumber, orderNumberInsideGroup, null, null) { }
 
     #endregion
