@@ -115,6 +115,7 @@ public partial class PackingPartSelectionBoxModel {
 
             // Half the span moves the row so it is centred on zero along X.
             double offset = totalWidth * 0.5;
+            double position = -(scales[0] * Gap);
             
             for (int index = 0; index < selectedOrientations.Length; index++) {
                 ConvexHull3D hull = _graphics3DModel.UniqueOrientationsEachPart[key][selectedOrientations[index]].Hull;
@@ -122,10 +123,10 @@ public partial class PackingPartSelectionBoxModel {
                 ConvexHull3D newHull =
                     new ConvexHull3D(hull.Points, hull.FacePlaneIndices);
 
-                // The position uses this orientation's own scale times its index, not a running
-                // sum, so slots only line up when the scales are equal.
+                // The position is a running sum of the gap-scaled slots, matching totalWidth.
+                position += scales[index] * Gap;
                 Vector3D origin = new Vector3D(
-                    index * (scales[index] * Gap) - offset,
+                    position - offset,
                     0,
                     0);
 
