@@ -173,8 +173,8 @@ namespace SpinFire.Graphics.Models
                 false, 
                 _isUseCurvatureOptionModel.NewValue, 
                 _isGridAlignedOptionModel.NewValue ? _maxStitchLengthOptionModel.NewValue : 0);
-            // This check uses the committed Value while the lines around it use NewValue.
-            if (_tessellationLevelOptionModel.Value == SpinFire.IO.Options.TessellationLevel.Custom)
+            // This check uses NewValue, like the lines around it.
+            if (_tessellationLevelOptionModel.NewValue == SpinFire.IO.Options.TessellationLevel.Custom)
                 _kit.SetLevel(
                     _chordLimitTypeOptionModel.NewValue,
                     _chordLimitTypeOptionModel.NewValue == SpinFire.IO.Options.TessellationChordLimit.Height ? _chordHeightLimitOptionModel.NewValue : _chordHeightOptionModel.NewValue,
