@@ -890,7 +890,7 @@ namespace SpinFire.Graphics.Models.Sectioning
         }
 
         /// <summary>
-        /// Uses the part's own colour unless it is fully transparent and part colouring is off, in
+        /// Uses the part's own colour unless it is fully transparent or part colouring is off, in
         /// which case the shared profile face colour is used.
         /// </summary>
         private Color _getProfileFacesColor(AssemblyItemModel assemblyItem)
@@ -899,7 +899,7 @@ namespace SpinFire.Graphics.Models.Sectioning
                 assemblyItem.UpdateSectionProfileColor();
             var color = assemblyItem.SectionProfileColor.Value;
 
-            return (color.A == 0 && !_usePartColorForProfileFacesColor)? _graphics3DModel.ProfileFaceColor : color;
+            return (color.A == 0 || !_usePartColorForProfileFacesColor)? _graphics3DModel.ProfileFaceColor : color;
         }
 
         /// <summary>
@@ -2235,7 +2235,7 @@ namespace SpinFire.Graphics.Models.Sectioning
                     xAxis     = xAxis.Cross(lineVector);
                     var yAxis = xAxis.Normalize();
 
-                    _transform(_createAxesMatrix(yAxis, lineVector, pickedPoint1));
+                    _transform(_createAxesMatrix(lineVector, yAxis, pickedPoint1));
                     break;
             }
         }
