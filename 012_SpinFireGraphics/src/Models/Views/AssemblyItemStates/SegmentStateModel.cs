@@ -49,7 +49,7 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
         {
             // The stack is cleared and rebuilt in view index order, so pushes always end up
             // ordered by index, not by when they were made.
-            _styleControlGeometryState.UnsetEverything();
+            _styleControlGeometryState?.UnsetEverything();
             for (int i = 0; i < _styleSegments.Length; i++)
             {
                 if (_styleSegments[i] != null)
@@ -57,7 +57,7 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
                     // Creates and pushes the view's segment state style if it does not exist yet,
                     // so its conditional expression is available for the push.
                     var style = GetOrCreateSegmentStateStyle(i);
-                    _styleControlGeometryState.PushSegment(style.CommonSegmentKey, style.CommonConditionalExpression);
+                    _styleControlGeometryState?.PushSegment(style.CommonSegmentKey, style.CommonConditionalExpression);
                 }
             }
         }
@@ -433,6 +433,11 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
                     {
                         // StyleSegmentKey may have changed in ReloadKey, so each stored attributes
                         // segment is included again under the current one.
+                        if (style.Value.IncludeStyleKey != null && style.Value.IncludeStyleKey.Type() != HPS.Type.None)
+                        {
+                            style.Value.IncludeStyleKey.Delete();
+                        }
+                        style.Value.IncludeStyleKey?.Dispose();
                         TrySetStyle(i, style.Value.Style, style.Value.Style.Owner());
                     }
                 }
