@@ -445,8 +445,15 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
 
         public void SetCutEdgeColor(Color color, Layer layer = Layer.Default)
         {
+            var cutEdgeColorValue = ColorUtilities.RGBAColorFromColor(color);
+
+            void setCutEdgeColor(SegmentKey segment)
+            {
+                segment.GetMaterialMappingControl().SetCutEdgeColor(cutEdgeColorValue);
+            }
+
             var newStyle = new StyleKey(layer, StyleType.CutEdgeColor);
-            SetStyle(newStyle, StyleManager.CutEdgeColorSegment, SegmentStyleManager.LineCondition);
+            BeginSetStyle(newStyle, null, setCutEdgeColor, SegmentStyleManager.LineCondition);
         }
 
         public void UnsetCutEdgeColor(Layer layer = Layer.Default)
