@@ -138,6 +138,7 @@ namespace SpinFire.Graphics.Models.Views
             // this call.
             CancelCurrentSetup();
             CancellationToken setupToken;
+            CancellationTokenSource setupSource;
             lock (_lock)
             {
                 if (IsViewModelsStartupStylesInitialized)
@@ -148,6 +149,7 @@ namespace SpinFire.Graphics.Models.Views
                 // Linking to the caller's token means the setup stops when either that token is
                 // cancelled or CancelCurrentSetup cancels this source.
                 _setupStyleStatesCancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+                setupSource = _setupStyleStatesCancellationTokenSource;
                 // The token is copied out under the lock because the finally block disposes and
                 // clears the field while the setup may still be running.
                 setupToken = _setupStyleStatesCancellationTokenSource.Token;
@@ -199,8 +201,11 @@ namespace SpinFire.Graphics.Models.Views
                 // CancelCurrentSetup then sees null and returns.
                 lock (_lock)
                 {
-                    _setupStyleStatesCancellationTokenSource?.Dispose();
-                    _setupStyleStatesCancellationTokenSource = null;
+                    setupSource.Dispose();
+                    if (ReferenceEquals(_setupStyleStatesCancellationTokenSource, setupSource))
+                    {
+                        _setupStyleStatesCancellationTokenSource = null;
+                    }
                 }
             }
         }
