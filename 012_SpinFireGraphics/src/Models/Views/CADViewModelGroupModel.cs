@@ -33,7 +33,7 @@ namespace SpinFire.Graphics.Models.Views
         /// </summary>
         private CADViewPartGroupModel CreateCADViewPartGroupModel(RootItemModel partGroupRootItemModel)
         {
-            if (partGroupRootItemModel.CADViewPartGroupModel == null)
+            if (partGroupRootItemModel.CADViewPartGroupModel == null || !CADViewPartGroupModels.Contains(partGroupRootItemModel.CADViewPartGroupModel))
             {
                 partGroupRootItemModel.CADViewPartGroupModel = new CADViewPartGroupModel(partGroupRootItemModel);
                 CADViewPartGroupModels.Add(partGroupRootItemModel.CADViewPartGroupModel);
