@@ -35,7 +35,9 @@ namespace SpinFire.Graphics.Models.Views.Serialization
         /// <param name="analysisUserViewData">The AnalysisUserView to create a copy of.</param>
         public AnalysisUserViewData(AnalysisUserViewData analysisUserViewData)
             : base(analysisUserViewData.Name, analysisUserViewData.CameraDirection, analysisUserViewData.Geometry, analysisUserViewData.Camera?.ToCameraKit(), analysisUserViewData.Created, analysisUserViewData.UserName, analysisUserViewData.IsStartup)
-        {}
+        {
+            ColorBar = analysisUserViewData.ColorBar;
+        }
 
         /// <summary>
         /// Create a new AnalysisUserViewData from the HPS version of the Analysis Settings.
