@@ -76,7 +76,7 @@ namespace SpinFire.Graphics.Models.Views.Serialization
                         SurfaceItemModel replacementSurfaceItemModel = assemblyItemState.Key as SurfaceItemModel;
                         // A shell is registered with the analysis per surface item, so it can only
                         // be detached when the key is a SurfaceItemModel.
-                        if (replacementSurfaceItemModel != null)
+                        if (replacementSurfaceItemModel != null && WallThicknessAnalysisGraphicsModel != null)
                         {
                             // Detach the shell before it is disposed, so the analysis does not
                             // keep a key to a released object.
