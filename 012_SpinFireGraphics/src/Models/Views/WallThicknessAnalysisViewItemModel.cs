@@ -7,6 +7,7 @@ namespace SpinFire.Graphics.Models.Views
     public class WallThicknessAnalysisViewItemModel : ColorBarAnalysisViewItemModel
     {
         private bool _disposed;
+        private WallThicknessAnalysisGeometryData _countedData;
         public WallThicknessAnalysisUserViewData ViewData { get; set; }
 
         /// <summary>
@@ -22,9 +23,11 @@ namespace SpinFire.Graphics.Models.Views
 
             if (disposing)
             {
-                var data = (WallThicknessAnalysisGeometryData)ViewData.Geometry;
-                data.WallThicknessAnalysisGraphicsModel.UsingsCounter--;
-                data.Dispose();
+                if (_countedData != null)
+                {
+                    _countedData.WallThicknessAnalysisGraphicsModel.UsingsCounter--;
+                }
+                (ViewData?.Geometry as WallThicknessAnalysisGeometryData)?.Dispose();
             }
 
             _disposed = true;
@@ -49,6 +52,7 @@ namespace SpinFire.Graphics.Models.Views
             if(ViewData.Geometry is WallThicknessAnalysisGeometryData data)
             {
                 data.WallThicknessAnalysisGraphicsModel.UsingsCounter++;
+                _countedData = data;
             }
         }
     }
