@@ -98,6 +98,9 @@ namespace SpinFire.Graphics.Models.Widgets.Grids
 			gridKit.SetSecondCount(0);
 			gridKit.SetOrigin(new Point(0, 0, 0));
 			gridKit.SetType(Grid.Type.Quadrilateral);
+			InnerGridKey?.Delete();
+			CentralGridKey?.Delete();
+			OuterGridKey?.Delete();
 			
 			gridKit.SetFirstPoint(InnerGridPlanePoint1);
 			gridKit.SetSecondPoint(InnerGridPlanePoint2);
