@@ -235,7 +235,10 @@ namespace SpinFire.Graphics.Models.Analysis
             }
             else
             {
-                _cadModelShellKeysByCADModelAssemblyItemModels.Add(surfaceItemModel.CADModelItemModel);
+                if (_cadModelShellKeysByCADModelAssemblyItemModels.Add(surfaceItemModel.CADModelItemModel) && _usingsCounter > 0)
+                {
+                    surfaceItemModel.CADModelItemModel.WallThicknessAnalysisCounter++;
+                }
             }
             _surfaceShellKeysBySurfaceAssemblyItemModels[surfaceItemModel] = shellKey;
             _graphics3DModel.KeysWithoutComponents.Add(shellKey);
