@@ -20,10 +20,10 @@ namespace SpinFire.Graphics.Models.Drawing
         /// make the item and all child items visible; otherwise, specify <see langword="false"/> to hide them.</param>
         public override void SetIsVisible(bool value)
         {
-            // IsVisible is read here but never set, so the root's own state is left unchanged and
-            // only the children are updated.
+            // The root records its own state, then the children are updated.
             if (IsVisible == value)
                 return;
+            IsVisible = value;
             // Each child applies its own override, so a branch child passes the change further
             // down.
             foreach (var child in Children)
