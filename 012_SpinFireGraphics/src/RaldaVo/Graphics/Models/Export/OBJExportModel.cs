@@ -79,7 +79,7 @@ namespace SpinFire.Graphics.Models.Export
         public OBJExportModel(string filePath, OBJOptions objOptions)
             : base("OBJ", new ImportExportOptionsModel("Vrml", GetSettings(objOptions ?? new OBJOptions())))
         {
-            Options = objOptions;
+            Options = objOptions ?? new OBJOptions();
 
             _saveFilePath = filePath;
 
