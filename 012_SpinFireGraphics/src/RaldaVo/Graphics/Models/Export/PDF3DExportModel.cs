@@ -46,7 +46,7 @@ namespace SpinFire.Graphics.Models.Export
         /// </summary>
         public static readonly Dictionary<PDF3DPageFormat, Size> SizeByPageFormat = new Dictionary<PDF3DPageFormat, Size>()
         {
-            { PDF3DPageFormat.Letter, new Size(792, 1124) },
+            { PDF3DPageFormat.Letter, new Size(612, 792) },
             { PDF3DPageFormat.Legal, new Size(842, 1190) },
             { PDF3DPageFormat.A4, new Size(595, 842) },
             { PDF3DPageFormat.A5, new Size(420, 595) },
