@@ -37,8 +37,7 @@ namespace SpinFire.Graphics.Models.Export
         /// export format's configuration.</remarks>
         public override bool OnlyVisible
         {
-            // Reads and writes straight through to Options, so a null Options passed to the
-            // constructor makes this throw.
+            // Reads and writes straight through to Options.
             get { return Options.OnlyVisible; }
             set { Options.OnlyVisible = value; }
         }
@@ -131,7 +130,7 @@ namespace SpinFire.Graphics.Models.Export
         {
             // Assigned after the base constructor, so nothing called from the base constructor can
             // see these options.
-            Options = stepOptions;
+            Options = stepOptions ?? new STEPOptions();
             _SaveFilePath = filePath;
             this.DisplayName = STEPName;
             ExportModelType = Common.Interfaces.ExportModelType.STEP;
