@@ -35,7 +35,7 @@ namespace SpinFire.Graphics.Models.Export
         /// export format's configuration.</remarks>
         public override bool OnlyVisible
         {
-            // Delegates to Options, so this throws when the model was built with null options.
+            // Delegates to Options.
             get { return Options.OnlyVisible; }
             set { Options.OnlyVisible = value; }
         }
@@ -117,7 +117,7 @@ namespace SpinFire.Graphics.Models.Export
             base("U3D", new ImportExportOptionsModel("U3D",
                 GetSettings(u3dOptions ?? new U3DOptions())))
         {
-            Options = u3dOptions;
+            Options = u3dOptions ?? new U3DOptions();
             _SaveFilePath = filePath;
             this.DisplayName = "Universal 3D (U3D)";
             ExportModelType = Common.Interfaces.ExportModelType.U3D;
