@@ -36,7 +36,7 @@ namespace SpinFire.Graphics.Models.Export
         /// export format's configuration.</remarks>
         public override bool OnlyVisible
         {
-            // Depends on Options being non-null, which the constructor does not guarantee.
+            // Depends on Options being non-null, which the constructor guarantees.
             get { return Options.OnlyVisible; }
             set { Options.OnlyVisible = value; }
         }
@@ -112,7 +112,7 @@ namespace SpinFire.Graphics.Models.Export
             base("Vrml", new ImportExportOptionsModel("Vrml",
                 GetSettings(vrmlOptions ?? new VRMLOptions())))
         {
-            Options = vrmlOptions;
+            Options = vrmlOptions ?? new VRMLOptions();
             _SaveFilePath = filePath;
             this.DisplayName = "VRML";
             ExportModelType = Common.Interfaces.ExportModelType.VRML;
