@@ -128,13 +128,18 @@ public partial class BoundingBoxModel : LengthDimensionModel
         // The following iteration also recomputes the bounding box and cache observable if necessary.
         ObservableCache.Transaction(() =>
         {
-            // Holds one entry per stored path: the moved replacement where there is one, otherwise
-            // the item as it resolves now.
+            // Holds one entry per stored path that still resolves: the moved replacement where there
+            // is one, otherwise the item as it resolves now.
             var previousList = new List<AssemblyItemModel>();
 
             for (int i = 0; i < descendantAssemblyPaths.Count; i++)
             {
                 var item = graphicsModel.GetAssemblyItemModel((string[]) descendantAssemblyPaths[i]);
+                if (item == null)
+                {
+                    continue;
+                }
+
                 if (!itemMoveEvent.TryFindNewItem(item, out var newItem))
                 {
                     previousList.Add(item);
