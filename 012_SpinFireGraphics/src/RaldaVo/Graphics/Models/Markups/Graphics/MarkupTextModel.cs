@@ -366,7 +366,9 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
         public HPS.Point GetBottomRightCorner()
         {
             MatrixKit matrix;
-            GetTextKeyPath().ComputeTransform(Coordinate.Space.Object, Coordinate.Space.Pixels, out matrix);
+            KeyPath path = new KeyPath();
+            path.PushBack(commentIndicatorSegment).PushBack(MarkupItemSegment).PushBack(parentMarkupGraphicsModel.KeyPath);
+            path.ComputeTransform(Coordinate.Space.Object, Coordinate.Space.Pixels, out matrix);
             HPS.Point point = new HPS.Point(commentIndicatorTip.x, commentIndicatorTip.y, commentIndicatorTip.z);
             point = matrix.Transform(point);
             return point;
