@@ -116,10 +116,10 @@ namespace SpinFire.Graphics.Models.Options
                 return;
             }
 
-            // Built from the committed Value, not NewValue, even though a NewValue change triggers
-            // it. For example, {true, true} gives one distinct value, so the aggregate is true;
+            // Built from the pending NewValue, so a NewValue change is reflected at once.
+            // For example, {true, true} gives one distinct value, so the aggregate is true;
             // {true, false} gives two, so it is null.
-            List<bool> uniqueValues = sourceOptions.Select(a => a.Value).Distinct().ToList();
+            List<bool> uniqueValues = sourceOptions.Select(a => a.NewValue).Distinct().ToList();
             if (uniqueValues.Count == 1)
             {
                 AggregateValue = uniqueValues.First();
