@@ -585,6 +585,10 @@ namespace SpinFire.Graphics.Models
 			LoadEffectsSettings();
 			// The shadow colour is set once here; reset does not touch it.
 			VisualEffectsKit.SetSimpleShadowColor(new HPS.RGBAColor(0, 0, 0, 0.5f));
+			if (mSimpleShadowEnabled || mReflectionEnabled)
+			{
+				PrepareCuttingPlane();
+			}
 			UpdateAll();
 		}
 	}
