@@ -121,7 +121,7 @@ namespace SpinFire.Graphics.Transactions
 
                 _newRelativeCoordinateSystem = value;
                 _relativeCoordinateSystemDirty = true;
-                _nameDirty = true;
+                _viewsDirty = true;
                 _anyDirty = true;
             }
         }
