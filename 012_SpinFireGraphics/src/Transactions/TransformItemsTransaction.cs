@@ -103,8 +103,15 @@ namespace SpinFire.Graphics.Transactions
 
             if (!m_copyTransaction)
             {
-                m_transforms.Apply(a => a.Invert());
-                ApplyTransform(false);
+                // Invert returns the inverse and leaves the kit unchanged, so the inverses are
+                // applied here, last matrix first.
+                foreach (var thisItem in m_items)
+                {
+                    for (var i = m_transforms.Length - 1; i >= 0; i--)
+                    {
+                        thisItem.ApplyTransform(m_transforms[i].Invert(), false);
+                    }
+                }
                 return this;
             }
 
