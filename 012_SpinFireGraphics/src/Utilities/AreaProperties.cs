@@ -269,9 +269,8 @@ namespace SpinFire.Graphics.Utilities
                     return TotalLength(paths.Select(a => a.Concat(a.Take(1))));
                 }
                 // Outline edges that a line key also draws would otherwise be counted twice.
-                // Subtracting the closed outline lengths of the raw face rings corrects for this,
-                // assuming line keys trace those rings.
-                lineSegLength = TotalLength(listOfClosedListOfPoint) + TotalLength(listOfLineKeyPointLists) - TotalClosedLength(listOfArrowheadPointList);
+                // Only the lines kept as extra perimeter below are added to the merged outline length.
+                lineSegLength = TotalLength(listOfClosedListOfPoint);
 
                 centroid = new Point(totalCentroidWeighted / (3 * (float)totalArea));
 
@@ -280,6 +279,7 @@ namespace SpinFire.Graphics.Utilities
                 // face-outline vertex. Lines made wholly of outline vertices are treated as
                 // duplicates of the Clipper boundary.
                 var closedListOfLinePoints = listOfLineKeyPointLists.Where(a => a.Any(b => !hashOfArrowheadPoints.Contains(b)));
+                lineSegLength += TotalLength(closedListOfLinePoints);
                 listOfLineKeyPointLists = listOfClosedListOfPoint.Concat(closedListOfLinePoints).ToList();
             }
             else
