@@ -406,8 +406,8 @@ namespace SpinFire.Graphics.Utilities
 
                     if (points != null && points.Length != 0)
                     {
-                        // The matrix comes from the root item passed in, not from each descendant.
-                        var transformedPoints = assemblyItem.GetNetModellingMatrixKit(viewIndex).Transform(points);
+                        // The matrix comes from each descendant, so its own modelling transform applies.
+                        var transformedPoints = allAssemblyItem.GetNetModellingMatrixKit(viewIndex).Transform(points);
                         for (var index = 0; index < transformedPoints.Length; index++)
                         {
                             var p = transformedPoints[index];
@@ -489,8 +489,9 @@ namespace SpinFire.Graphics.Utilities
                 matrixKit.Transform(
                     GetEightPointAxisAlignedBoundingBox(bbox)
                 ),
-                out bbox
+                out Point[] corners
             );
+            bbox = new Point[2] { corners[0], corners[7] };
         }
 
         /// <summary>
