@@ -33,6 +33,7 @@ namespace SpinFire.Graphics.Utilities
                 return null;
             }
 
+            backgroundColor = System.Drawing.Color.FromArgb(backgroundColor.ToArgb());
             var bitmapWidth = bitmap1.Width;
             var bitmapHeight = bitmap1.Height;
             Bitmap combinedBitmap = new Bitmap(bitmapWidth, bitmapHeight, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
@@ -379,14 +380,15 @@ namespace SpinFire.Graphics.Utilities
         public static BitmapImage GetScaledBitmapImageFromByteArray(byte[] imageData, System.Drawing.Size newSize)
         {
             System.Drawing.Image image;
+            System.Drawing.Bitmap bitmap;
             using (System.IO.MemoryStream ms = new System.IO.MemoryStream(imageData))
             {
                 image = System.Drawing.Image.FromStream(ms);
-            }
 
-            // The image is copied into a new Bitmap after its stream is disposed, because GDI+
-            // images read from a stream can need that stream later.
-            var bitmap = new System.Drawing.Bitmap(image);
+                // The image is copied into a new Bitmap before its stream is disposed, because GDI+
+                // images read from a stream can need that stream later.
+                bitmap = new System.Drawing.Bitmap(image);
+            }
             var resizedImage = ResizeBitmap(bitmap, newSize);
             using (var memoryStream = new System.IO.MemoryStream())
             {
