@@ -1047,6 +1047,10 @@ namespace SpinFire.Graphics.Utilities
                             currentPath.RemoveAt(k);
                         }
                     }
+                    else
+                    {
+                        return result;
+                    }
                 }
                 else if (EqualPoints(end, edgePoints[edgePoints.Length - 1]))
                 {
@@ -1064,6 +1068,10 @@ namespace SpinFire.Graphics.Utilities
                         {
                             currentPath.RemoveAt(k);
                         }
+                    }
+                    else
+                    {
+                        return result;
                     }
                 }
             }
@@ -1951,7 +1959,7 @@ namespace SpinFire.Graphics.Utilities
         /// <summary>
         /// Follows the chain only through vertices that have exactly two feature edges, so a branch
         /// or an end point stops it. It stops at an edge already taken, and where the turn from the
-        /// previous segment leaves an angle of 120 degrees or more, meaning a corner.
+        /// previous segment leaves an angle of less than 120 degrees, meaning a corner.
         /// </summary>
         private static List<int> EdgeDfsWithinAngle(Point[] vertices, int startVertex, int currentVertex,
                                               Dictionary<int, HashSet<int>> edgeMap, Dictionary<int, HashSet<int>> doneEdges)
@@ -1990,7 +1998,7 @@ namespace SpinFire.Graphics.Utilities
             var startToStop = (vertices[startVertex] - vertices[currentVertex]).Normalize(false);
             var lineAngle = startToStop.Dot((vertices[nextVertex] - vertices[currentVertex]).Normalize(false));
             var angleBetweenLines = SpinFire.LinearAlgebra.Utilities.AngleUtilities.ProtectedAcos(lineAngle);
-            if (angleBetweenLines < MaxAngleLimit)
+            if (angleBetweenLines >= MaxAngleLimit)
             {
                 if (!alreadyDone)
                 {
