@@ -940,7 +940,7 @@ namespace SpinFire.Graphics.Utilities
             Point maxPointHPS = PointConversions.ToHpsPoint(ref maxPoint3D);
 
             // We should abort if the Min/Max Points are at Origin (0,0,0)
-            if (minPointHPS.Equals(Point.Zero()) || maxPointHPS.Equals(Point.Zero()))
+            if (minPointHPS.Equals(Point.Zero()) && maxPointHPS.Equals(Point.Zero()))
             {
                 childData = new List<AxisLengthData>();
                 return null;
