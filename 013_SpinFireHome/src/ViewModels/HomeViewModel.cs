@@ -589,11 +589,13 @@ namespace SpinFire.Home.ViewModels
                                         // With HistoryCount 0 nothing loads.
                                         if (filePath != null && ZlpIOHelper.FileExists(filePath) && items.Count < _historyCountAtLastReset)
                                         {
-                                            // An entry whose ElapsedTime attribute is missing or
-                                            // is not a whole number of ticks is dropped here.
-                                            // Unlike the branch below, its thumbnail is left in
-                                            // place.
-                                            if (long.TryParse(xmlTextReader.GetAttribute(ElapsedTimeAttribute), out var elapsedTicks))
+                                            // A missing ElapsedTime attribute reads as zero. An
+                                            // entry whose ElapsedTime is not a whole number of
+                                            // ticks is dropped here. Unlike the branch below, its
+                                            // thumbnail is left in place.
+                                            var elapsedText = xmlTextReader.GetAttribute(ElapsedTimeAttribute);
+                                            long elapsedTicks = 0;
+                                            if (elapsedText == null || long.TryParse(elapsedText, out elapsedTicks))
                                             {
                                                 items.Add(new RecentFileViewModel(_events, action, filePath, TimeSpan.FromTicks(elapsedTicks), IsConnected, partKey, resourceVersionKey, versionNumber, projectName, thumbnailPath));
                                             }
@@ -883,15 +885,16 @@ namespace SpinFire.Home.ViewModels
                         }
                         else
                         {
-                            // A default elapsed time keeps the stored value. Only the action, part
-                            // key and resource version key are overwritten on an existing entry;
+                            // A default elapsed time keeps the stored value, and a null part key
+                            // keeps the stored key. Only the action, part key and resource
+                            // version key are overwritten on an existing entry;
                             // its version number and project name stay as they were.
                             if (elapsedTime != default)
                             {
                                 returnItem.ElapsedTime = elapsedTime;
                             }
 
-                            returnItem.CentroPartKey = centroPartKey;
+                            returnItem.CentroPartKey = centroPartKey ?? returnItem.CentroPartKey;
                             returnItem.CentroResourceVersionKey = centroResourceVersionKey;
                             returnItem.Action = recentFileAction;
                         }
