@@ -24,7 +24,7 @@ internal static class BitmapDecoder
             int pixelStep = state.hq == 0 ? 1 : 0;
             BitArray bits = new BitArray(state.hp);
             int index = 0;
-            while (index < bits.Count) {
+            while (index + state.ha + state.hb + state.hc <= bits.Count) {
                 byte red = BitmapDecoder.ReadBits(state.ha, bits, ref index);
                 state.ho.Add(red);
                 byte green = BitmapDecoder.ReadBits(state.hb, bits, ref index);
@@ -83,7 +83,7 @@ internal static class BitmapDecoder
 
             BitArray bits = new BitArray(state.hp);
             int index = 0;
-            while (index < bits.Count) {
+            while (index + state.ha + state.hb + state.hc <= bits.Count) {
                 byte red = BitmapDecoder.ReadBits(state.ha, bits, ref index);
                 state.ho.Add(red);
                 byte green = BitmapDecoder.ReadBits(state.hb, bits, ref index);
