@@ -9,7 +9,7 @@ internal static class EllipticArcInt
     /// <summary>Execute WG.</summary>
     public static void ApplyEllipticArcInt(PlotStreamReader reader, FrameState plotter)
     {
-        if (!reader.ReadInteger(out int x) ||
+        if (!reader.ReadDecimal(out float x) ||
             !reader.ReadDecimal(out float y) ||
             !reader.ReadDecimal(out float x2))
         {
