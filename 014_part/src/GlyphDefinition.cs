@@ -41,8 +41,11 @@ internal static class GlyphDefinition
             temp.Add((byte)value2);
         }
 
-        // The code bytes are decoded as UTF-8 and the result is used as the glyph's key.
-        string label = Encoding.UTF8.GetString(temp.ToArray());
+        // A single code byte maps directly to one character, double-byte codes are decoded as UTF-8,
+        // and the result is used as the glyph's key.
+        string label = plotter._labelMode == FrameState.FrameType.Double
+            ? Encoding.UTF8.GetString(temp.ToArray())
+            : ((char)value).ToString();
 
         //See if label exists.
         int labelPos = -1;
