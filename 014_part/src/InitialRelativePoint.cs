@@ -20,27 +20,28 @@ internal static class InitialRelativePoint
             return;
         }
 
+        Point2F oldP1 = plotter._p1;
         plotter._p1 = new Point2F(plotter._pictureWidth / 100f * x, plotter._pictureHeight / 100f * y);
 
         if (!reader.ReadDecimal(out float x2) ||
             !reader.ReadDecimal(out float y2))
         {
-            // With only P1 given, P2 is the old P2 shifted by the new P1, not by a percentage.
-            plotter._p2 = new Point2F(plotter._p2.X + plotter._p1.X, plotter._p2.Y + plotter._p1.Y);
+            // With only P1 given, P2 is the old P2 shifted by the change in P1, not by a percentage.
+            plotter._p2 = new Point2F(plotter._p2.X + (plotter._p1.X - oldP1.X), plotter._p2.Y + (plotter._p1.Y - oldP1.Y));
             plotter._charSize = plotter.Cord(plotter._charSize.X, plotter._charSize.Y);
             return;
         }
 
         plotter._p2 = new Point2F(plotter._pictureWidth / 100f * x2, plotter._pictureHeight / 100f * y2);
 
-        // The raw percentage is compared with the scaled P2. When they are equal, P2 is moved by
+        // The scaled P1 is compared with the scaled P2. When they are equal, P2 is moved by
         // 0.025 so the two do not share an axis value.
-        if (EqualityUtilities.AreEqual(x, plotter._p2.X))
+        if (EqualityUtilities.AreEqual(plotter._p1.X, plotter._p2.X))
         {
             plotter._p2 = new Point2F(plotter._p2.X + 0.025f, plotter._p2.Y);
         }
 
-        if (EqualityUtilities.AreEqual(y, plotter._p2.Y))
+        if (EqualityUtilities.AreEqual(plotter._p1.Y, plotter._p2.Y))
         {
             plotter._p2 = new Point2F(plotter._p2.X, plotter._p2.Y + 0.025f);
         }
