@@ -48,9 +48,9 @@ internal static class PaletteBuilder
             r = Math.Min(context.rgushMax256Scaler[0], r);
             g = Math.Min(context.rgushMax256Scaler[1], g);
             b = Math.Min(context.rgushMax256Scaler[2], b);
-            float sr = (context.rgushBackgroundGreyScaleHSL[0] + context.rgushMax256Scaler[0]) / 255f * r;
-            float sg = (context.rgushBackgroundGreyScaleHSL[1] + context.rgushMax256Scaler[1]) / 255f * g;
-            float sb = (context.rgushBackgroundGreyScaleHSL[2] + context.rgushMax256Scaler[2]) / 255f * b;
+            float sr = Math.Max(0f, Math.Min(255f, 255f * (r - context.rgushBackgroundGreyScaleHSL[0]) / (context.rgushMax256Scaler[0] - context.rgushBackgroundGreyScaleHSL[0])));
+            float sg = Math.Max(0f, Math.Min(255f, 255f * (g - context.rgushBackgroundGreyScaleHSL[1]) / (context.rgushMax256Scaler[1] - context.rgushBackgroundGreyScaleHSL[1])));
+            float sb = Math.Max(0f, Math.Min(255f, 255f * (b - context.rgushBackgroundGreyScaleHSL[2]) / (context.rgushMax256Scaler[2] - context.rgushBackgroundGreyScaleHSL[2])));
             if (pen >= 0 && pen < context.rgPenDefinitions.Length)
             {
                 context.rgPenDefinitions[pen].penColor = System.Drawing.Color.FromArgb((byte)sr, (byte)sg, (byte)sb);
