@@ -11,12 +11,6 @@ internal static class PenDownCommand
         long end = reader.Length;
         while (reader.Position < end) {
             if (!reader.ReadDecimal(out float x) || !reader.ReadDecimal(out float y)) {
-                if (state.gn) {
-                    state.go[state.go.Count - 1].AddRange(points);
-                    break;
-                }
-
-                state.s(points.ToArray());
                 break;
             }
 
@@ -27,6 +21,12 @@ internal static class PenDownCommand
                 state.bs = points[cur];
                 points.Add(new Point2F(state.bs.X + x, state.bs.Y + y));
             }
+        }
+
+        if (state.gn) {
+            state.go[state.go.Count - 1].AddRange(points);
+        } else {
+            state.s(points.ToArray());
         }
 
         state.bs = points[points.Count - 1];
