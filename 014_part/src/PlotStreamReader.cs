@@ -250,6 +250,11 @@ internal partial class PlotStreamReader
         {
             if (!this.ReadInteger(out int value))
             {
+                if (this.Position >= this.Length)
+                {
+                    break;
+                }
+
                 if (this.ReadByte() == (int)'C')
                 {
                     ImageInterleaver.b(this.br);
