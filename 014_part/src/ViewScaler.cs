@@ -35,7 +35,7 @@ internal static class ViewScaler
                 // x2−x1=100 gives 10. Equal user limits divide by zero.
                 plotter._userScale = new Point2F(((plotter._p2.X - plotter._p1.X) / (x2 - x1)),
                     ((plotter._p2.Y - plotter._p1.Y) / (y2 - y1)));
-                plotter._userScaleOffset = new Point2F(0, 0);
+                plotter._userScaleOffset = new Point2F(-x1 * plotter._userScale.X, -y1 * plotter._userScale.Y);
                 break;
             case 1: //Isotropic
                 float width = ((plotter._p2.X - plotter._p1.X) / (x2 - x1));
