@@ -8,7 +8,7 @@ internal static class WidthUnits
     {
         if (!reader.ReadInteger(out int type))
         {
-            plotter._penWidthAbsolute = PlotterPenWidthType.Relative;
+            plotter._penWidthAbsolute = (PlotterPenWidthType)0;
             return;
         }
 
