@@ -284,7 +284,7 @@ namespace SpinFire.IO.Managers
             HttpResponseMessage response = null;
             // The loop waits while more than MaxConnections (10) requests are in flight; the
             // counter was already incremented above, so this caller counts toward the limit. Each
-            // pass re-authenticates and then waits 300 ms before checking again.
+            // pass re-authenticates and then waits 300 ms, outside the count, before checking again.
             for (; _connectionCount > MaxConnections; )
             {
                 // ThrowIfCancellationRequested always throws here because cancellation has already
@@ -312,7 +312,9 @@ namespace SpinFire.IO.Managers
                 {
                     return new OperationResult<HttpContent>(null, errorHandler(""));
                 }
+                Interlocked.Decrement(ref _connectionCount);
                 await Task.Delay(_authenticationRetryDelay);
+                Interlocked.Increment(ref _connectionCount);
             }
 
             requestUri = requestUri.Append(parameterValuesByKey);
