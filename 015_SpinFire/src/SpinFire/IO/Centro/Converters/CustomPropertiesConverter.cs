@@ -79,15 +79,19 @@ namespace SpinFire.IO.Centro.Converters
 
             if (dataDocument != null)
             {
-                // Entries under an attributed property name that are present in the dictionary are
-                // written under that same name, overwriting the copied entry.
+                // Non-null values of attributed properties are written under their property name,
+                // overwriting any copied entry.
                 var dictionaryProperties = typeof(DictionaryDataDocModel).GetProperties();
                 foreach (var dictionaryProperty in dictionaryProperties)
                 {
                     var dictionaryPropertyAttribute = dictionaryProperty.GetCustomAttribute(typeof(JsonPropertyAttribute)) as JsonPropertyAttribute;
-                    if (dictionaryPropertyAttribute != null && dataDocument.TryGetValue(dictionaryPropertyAttribute.PropertyName, out var propertyValue))
+                    if (dictionaryPropertyAttribute != null)
                     {
-                        serializedDictionary[dictionaryPropertyAttribute.PropertyName] = propertyValue;
+                        var propertyValue = dictionaryProperty.GetValue(dataDocument);
+                        if (propertyValue != null)
+                        {
+                            serializedDictionary[dictionaryPropertyAttribute.PropertyName] = propertyValue;
+                        }
                     }
                 }
             }
