@@ -16,8 +16,8 @@ namespace SpinFire.IO.Centro.Converters
         }
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            // Needs an integer JSON token, since a boxed double cannot be unboxed to long.
-            var timestamp = (long)reader.Value;
+            // Accepts both integer and fractional JSON numbers.
+            var timestamp = Convert.ToDouble(reader.Value, CultureInfo.InvariantCulture);
             return UnixEpoch.AddMilliseconds(timestamp);
         }
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
