@@ -765,7 +765,7 @@ public class MeasurementOperator : Operator {
     /// <summary>
     /// The clone's native pointer is handed back to native code. getCPtr with true is assumed to
     /// release managed ownership of that pointer. The clone is cached so later callbacks on it can
-    /// find its wrapper, and the entry for cPtr is then removed from the cache.
+    /// find its wrapper; the entry for cPtr stays, as the source event lives on.
     /// </summary>
     [MonoPInvokeCallback(typeof(MeasurementEventDelegate_1))]
     private static IntPtr Director1(IntPtr cPtr) {
@@ -773,7 +773,6 @@ public class MeasurementOperator : Operator {
       MeasurementEvent tmp_retval = (MeasurementEvent)obj.Clone();
       IntPtr ptr = Event.getCPtr(tmp_retval, true).Handle;
       StoreCachedObject(tmp_retval);
-      RemoveCachedObject(cPtr);
       return ptr;
     }
     [MonoPInvokeCallback(typeof(MeasurementEventDelegate_2))]
