@@ -438,7 +438,7 @@ public class HandlesOperator : Operator {
 		}
     /// <summary>
     /// Clone callback. The managed clone is registered in the cache under its own native pointer,
-    /// and the entry for the source pointer is removed. The new pointer is taken with getCPtr(rt,
+    /// and the entry for the source pointer stays. The new pointer is taken with getCPtr(rt,
     /// true) before the cache is updated, so native code receives the clone's handle.
     /// </summary>
     [MonoPInvokeCallbackAttribute(typeof(GeometryTransformedEventDelegate_1))]
@@ -448,7 +448,6 @@ public class HandlesOperator : Operator {
 			rt = (GeometryTransformedEvent)This.Clone();
 			var retCptr = Event.getCPtr(rt, true).Handle;
 			Event.StoreCachedObject(rt);
-			Event.RemoveCachedObject(cPtr);
 			return retCptr;
 		}
     [MonoPInvokeCallbackAttribute(typeof(GeometryTransformedEventDelegate_2))]
