@@ -20,8 +20,12 @@ namespace SpinFire.Common.Attributes
         public LocalizedUniqueNameAttribute(string resourceTag)
         {
             // The message is resolved once, when the attribute is constructed, so the resource key
-            // must exist in the current application's resources by then.
-            this.ErrorMessage = ((Application)Application.Current).TryFindResource(resourceTag).ToString();
+            // must exist in the current application's resources by then to be used.
+            var message = ((Application)Application.Current)?.TryFindResource(resourceTag);
+            if (message != null)
+            {
+                this.ErrorMessage = message.ToString();
+            }
         }
 
         /// <summary>
