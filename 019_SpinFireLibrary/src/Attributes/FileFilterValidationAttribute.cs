@@ -71,12 +71,16 @@ namespace SpinFire.Library.Attributes
         }
 
         /// <summary>
-        /// The error text comes from an application resource, so the attribute has to be created
-        /// while Application.Current exists and the tag resolves.
+        /// The error text comes from an application resource, so it is used only when the attribute
+        /// is created while Application.Current exists and the tag resolves.
         /// </summary>
         public FileFilterValidationAttribute(string resourceTag) 
         {
-            this.ErrorMessage = Application.Current.TryFindResource(resourceTag).ToString();
+            var message = Application.Current?.TryFindResource(resourceTag);
+            if (message != null)
+            {
+                this.ErrorMessage = message.ToString();
+            }
         }
     }
 }
