@@ -19,7 +19,11 @@ namespace SpinFire.Library.Attributes
 
         public FileNameValidationAttribute(string resourceTag)
         {
-            ErrorMessage = Application.Current.TryFindResource(resourceTag).ToString();
+            var message = Application.Current?.TryFindResource(resourceTag);
+            if (message != null)
+            {
+                ErrorMessage = message.ToString();
+            }
         }
 
         /// <summary>
