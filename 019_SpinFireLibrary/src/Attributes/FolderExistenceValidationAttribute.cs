@@ -23,11 +23,15 @@ namespace SpinFire.Library.Attributes
 
         /// <summary>
         /// resourceTag names the application resource used as the error message; a missing resource
-        /// throws on ToString.
+        /// leaves the default message.
         /// </summary>
         public FolderExistenceValidationAttribute(string resourceTag)
         {
-            ErrorMessage = Application.Current.TryFindResource(resourceTag).ToString();
+            var message = Application.Current?.TryFindResource(resourceTag);
+            if (message != null)
+            {
+                ErrorMessage = message.ToString();
+            }
         }
 
         /// <summary>
