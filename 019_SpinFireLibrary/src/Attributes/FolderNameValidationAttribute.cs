@@ -41,7 +41,11 @@ namespace SpinFire.Library.Attributes
 
         public FolderNameValidationAttribute(string resourceTag) 
         {
-            this.ErrorMessage = Application.Current.TryFindResource(resourceTag).ToString();
+            var message = Application.Current?.TryFindResource(resourceTag);
+            if (message != null)
+            {
+                this.ErrorMessage = message.ToString();
+            }
         }
     }
 }
