@@ -77,5 +77,11 @@ public class AngleInputTextValidationAttribute : ValidationAttribute, IValidatio
     /// dictionaries.
     /// </summary>
     public AngleInputTextValidationAttribute(string errorMessageResourceKey)
-        => ErrorMessage = Application.Current.TryFindResource(errorMessageResourceKey).ToString();
+    {
+        var message = Application.Current?.TryFindResource(errorMessageResourceKey);
+        if (message != null)
+        {
+            ErrorMessage = message.ToString();
+        }
+    }
 }
