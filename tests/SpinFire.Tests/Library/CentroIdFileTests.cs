@@ -78,6 +78,17 @@ namespace SpinFire.Tests.Library
             Assert.False(File.Exists(idFilePath));
         }
 
+        [Fact]
+        public async Task ACheckOutThatCannotReachTheServerGivesAFailedResult()
+        {
+            var manager = new CentroManager($"http://127.0.0.1:{Loopback.FreePort()}/", "user", new SecureString());
+
+            var result = await manager.CheckOutPartAsync("p1", "d1", new System.Threading.CancellationTokenSource());
+
+            Assert.False(result.IsSuccess);
+            Assert.False(result.ErrorData.IsEmpty);
+        }
+
         public void Dispose()
         {
             _listener.Close();
