@@ -1,5 +1,8 @@
 using System.Linq;
+using SpinFire.Common.Transactions;
 using SpinFire.Common.Utilities;
+using SpinFire.Graphics.Models.Views.AssemblyItemStates;
+using SpinFire.IO.Options.Visualization;
 using Xunit;
 
 namespace SpinFire.Tests.Common
@@ -20,6 +23,20 @@ namespace SpinFire.Tests.Common
             Assert.Equal(new[] { 3, 2 }, limited.ToArray());
             Assert.Equal(3, limited.Pop());
             Assert.Equal(new[] { 3, 2, 1 }, unlimited.ToList());
+        }
+
+        [Fact]
+        public void AnEditAfterRevertingAViewsItemStatesCountsAsAnUnsavedChange()
+        {
+            var part = new object();
+            var states = new RegisterChangesDictionary<object, AssemblyItemState>();
+            states.Add(part, new AssemblyItemState { RenderMode = RenderMode.Wireframe });
+            states.CommitChanges();
+
+            states.RevertChanges();
+            states[part].RenderMode = RenderMode.Shaded;
+
+            Assert.Equal(RegisterChangesUtilities.State.Changed, states.State);
         }
     }
 }
