@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using SpinFire.Common.Utilities;
+using SpinFire.Common.ViewModels;
 using Xunit;
 
 namespace SpinFire.Tests.Common
@@ -30,6 +31,24 @@ namespace SpinFire.Tests.Common
             Assert.Equal(string.Empty, ((IDataErrorInfo)dialog)["FolderName"]);
 
             Assert.Equal(new[] { false, true }, raised);
+        }
+
+        // A standard view's name that was emptied and then discarded is valid again, so the
+        // dialog's save is no longer blocked.
+        [Fact]
+        public void DiscardingAnInvalidEditLeavesNoPropertyInvalid()
+        {
+            var properties = new SavingPropertiesViewModel();
+            var name = new SavingPropertyViewModel<string>(properties, "Top");
+            name.SavingPropertyValidatingEvent += (s, e) => { if (string.IsNullOrEmpty(e.Value)) e.Error = "MissingStandardViewNameValidation"; };
+
+            name.Value = string.Empty;
+            Assert.True(properties.IsAnyPropertyInvalid);
+
+            properties.DiscardChanges();
+
+            Assert.Equal("Top", name.Value);
+            Assert.False(properties.IsAnyPropertyInvalid);
         }
     }
 }
