@@ -112,7 +112,6 @@ public class SpinFireProImportModel : ImportModel
                         // each pass.
                         var mainWindowHandle = p.MainWindowHandle;
                         ProcessUtilities.HideChildWindows(mainWindowHandle, (uint)p.Id);
-                        ProcessUtilities.CloseHandleSafely(mainWindowHandle);
                     }
                     while (!p.HasExited);
 
