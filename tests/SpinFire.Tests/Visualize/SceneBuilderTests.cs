@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Threading.Tasks;
 using HPS;
 using SpinFire.LinearAlgebra.Primitives;
 using SpinFire.Visualize.ExtendedHPS;
@@ -49,6 +50,23 @@ namespace SpinFire.Tests.Visualize
             builder.EmitGeometry(ShapeKind.Point, moved, Color.Blue);
             Assert.Equal(2UL, layer.Segment.ShowSubsegments(out SegmentKey[] segments));
             Assert.True(segments[1].ShowModellingMatrix(out MatrixKit matrix));
+            Assert.Equal(new HPS.Point(6, 7, 3), matrix.Transform(new HPS.Point(1, 2, 3)));
+        }
+
+        [Fact]
+        public void Shell3DUnderAMoveGetsOneSegmentWithThatMatrix()
+        {
+            var view = new ModelView("Sheet1");
+            var layer = new LayerNode(view, "Layer0");
+            var builder = new HpsSceneBuilder(layer, new StyleOptions());
+            var moved = new Matrix3x3F(1, 0, 0, 0, 1, 0, 5, 5, 1);
+
+            // Run apart, so a builder that never settles on a segment fails instead of hanging.
+            Assert.True(Task.Run(() => builder.EmitGeometry(ShapeKind.Polygon, moved, Color.Blue)).Wait(10000));
+
+            Assert.Equal(1UL, layer.Segment.ShowSubsegments(out SegmentKey[] parents));
+            Assert.Equal(1UL, parents[0].ShowSubsegments(out SegmentKey[] shells));
+            Assert.True(shells[0].ShowModellingMatrix(out MatrixKit matrix));
             Assert.Equal(new HPS.Point(6, 7, 3), matrix.Transform(new HPS.Point(1, 2, 3)));
         }
 
