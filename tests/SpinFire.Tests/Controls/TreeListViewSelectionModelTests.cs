@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using SpinFire.Controls.TreeListView;
@@ -12,6 +13,33 @@ namespace SpinFire.Tests.Controls
             public bool IsSelected { get; set; }
             public bool CanBeSelected => true;
             public ISelectable Parent => null;
+        }
+
+        class Branch : ITreeBranchItem<Branch>
+        {
+            public NullableTreeFlag<Branch> Flag;
+            public event EventHandler<ChildEventArgs<Branch>> ChildrenChanged;
+            public IEnumerable<Branch> Children => Enumerable.Empty<Branch>();
+            public ITreeBranchItem<Branch> Parent => null;
+            public bool ExcludeFromTreeUtilitiesProcessing => false;
+            public int ProcessingItemsCounter => 0;
+            public Branch() => Flag = new NullableTreeFlag<Branch>(this, b => b.Flag);
+            public void Raise(Branch child, ChildActionType action) => ChildrenChanged?.Invoke(this, new ChildEventArgs<Branch>(child, action));
+        }
+
+        [Fact]
+        public void ARemovedChildNoLongerChangesItsFormerParentsCounters()
+        {
+            Branch parent = new Branch(), child = new Branch();
+            child.Flag.Value = true;
+            parent.Raise(child, ChildActionType.Added);
+            Assert.Equal(1, parent.Flag.TrueChildrenCounter);
+
+            parent.Raise(child, ChildActionType.Removed);
+            child.Flag.Value = false;
+
+            Assert.Equal(0, parent.Flag.TrueChildrenCounter);
+            Assert.Equal(0, parent.Flag.FalseChildrenCounter);
         }
 
         [Fact]
