@@ -19,5 +19,13 @@ namespace SpinFire.Tests.Controls
             Assert.Equal(2.5.ToString(), properties[0].GetValue(collection));
             Assert.Null(properties[1].GetValue(collection));
         }
+
+        [Fact]
+        public void AnEntryWithoutAValueStillGetsAConverter()
+        {
+            var collection = new PropertyAttributeCollection(new Dictionary<string, object> { { "Owner", null } });
+
+            Assert.NotNull(TypeDescriptor.GetProperties(collection)[0].Converter);
+        }
     }
 }
