@@ -87,7 +87,7 @@ namespace SpinFire.Graphics.Models.Export
             :base("GlTF", new ImportExportOptionsModel(
                 "GlTF", GetSettings(glTFOptions ?? new GlTFOptions())))
         {
-            Options = glTFOptions;
+            Options = glTFOptions ?? new GlTFOptions();
             _filePath = filePath;
             DisplayName = GlTFName;
             ExportModelType = ExportModelType.GlTF;
