@@ -92,7 +92,7 @@ public class HSFExportModel : ExportModel
     public HSFExportModel(string filePath, HSFOptions hsfOptions)
         : base("HSF", new ImportExportOptionsModel("HSF", GetSettings(hsfOptions ?? new HSFOptions())))
     {
-        Options = hsfOptions;
+        Options = hsfOptions ?? new HSFOptions();
         _saveFilePath = filePath;
 
         DisplayName = HSFName;
