@@ -116,7 +116,7 @@ namespace SpinFire.Graphics.Models.Export
             : base("HTML", new ImportExportOptionsModel(
                 "HTML", GetSettings(htmlOptions ?? new HTMLOptions())))
         {
-            Options = htmlOptions;
+            Options = htmlOptions ?? new HTMLOptions();
             _filePath = filePath;
             DisplayName = HTMLName;
             ExportModelType = ExportModelType.HTML;
