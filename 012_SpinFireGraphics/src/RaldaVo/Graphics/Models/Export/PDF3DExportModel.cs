@@ -256,7 +256,7 @@ namespace SpinFire.Graphics.Models.Export
         public PDF3DExportModel(string saveFilePath, PDF3DOptions pdf3DOptions) : base("PDF3D",
             new ImportExportOptionsModel("PDF3D", ImportExportModel.GetSettings(pdf3DOptions ?? new PDF3DOptions())))
         {
-            Options = pdf3DOptions;
+            Options = pdf3DOptions ?? new PDF3DOptions();
             _saveFilePath = saveFilePath;
 
             DisplayName = "3D PDF";
