@@ -92,7 +92,7 @@ namespace SpinFire.Graphics.Models.Export
         public ParasolidExportModel(string filePath, ParasolidOptions parasolidOptions) : base("Parasolid",
             new ImportExportOptionsModel("Parasolid", ImportExportModel.GetSettings(parasolidOptions ?? new ParasolidOptions())))
         {
-            Options = parasolidOptions;
+            Options = parasolidOptions ?? new ParasolidOptions();
             _saveFilePath = filePath;
 
             DisplayName = ParasolidName;
