@@ -36,7 +36,7 @@ namespace SpinFire.Graphics.Models.Export
         /// export format's configuration.</remarks>
         public override bool OnlyVisible
         {
-            // Passes through to Options, so a null Options makes this throw.
+            // Passes through to Options.
             get { return Options.OnlyVisible; }
             set { Options.OnlyVisible = value; }
         }
@@ -124,7 +124,7 @@ namespace SpinFire.Graphics.Models.Export
             base("STL", new ImportExportOptionsModel("STL",
                 GetSettings(stlOptions ?? new STLOptions())))
         {
-            Options = stlOptions;
+            Options = stlOptions ?? new STLOptions();
             _SaveFilePath = filePath;
             this.DisplayName = "Stereo Lithography (STL)";
             ExportModelType = Common.Interfaces.ExportModelType.STL;
