@@ -120,7 +120,7 @@ namespace SpinFire.Graphics.Models.Export
         public ThreeMFExportModel(string saveFilePath, ThreeMFOptions threeMFOptions)
             : base("3MF", new ImportExportOptionsModel("3MF", GetSettings(threeMFOptions ?? new ThreeMFOptions())))
         {
-            Options = threeMFOptions;
+            Options = threeMFOptions ?? new ThreeMFOptions();
 
             _saveFilePath = saveFilePath;
 
