@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using HPS;
 using SpinFire.Graphics.Utilities;
 using Xunit;
@@ -41,6 +42,18 @@ namespace SpinFire.Tests.Graphics
             Assert.False(VolumeUtilities.TryRayCasting(CubeCorners, withoutTop, ref volume, ref center));
             Assert.Equal(5, volume);
             Assert.Equal(9, center.x);
+        }
+
+        [Fact]
+        public void APolygonSearchEndsAtTheFirstLoopThatCloses()
+        {
+            // From A-B two loops close back to A: through C and through D.
+            Point a = new Point(0, 0, 0), b = new Point(1, 0, 0), c = new Point(1, 1, 0), d = new Point(1, -1, 0);
+            var path = new List<Point> { a, b };
+            var edges = new List<Point[]> { new[] { b, c }, new[] { a, c }, new[] { b, d }, new[] { a, d } };
+
+            Assert.Equal(1, Math3DUtilities.PolygonSearch(a, b, path, edges, new List<int>()));
+            Assert.Equal(new[] { a, b, c, a }, path);
         }
     }
 }
