@@ -1,6 +1,7 @@
 using System.Linq;
 using SpinFire.Controls.TreeListView;
 using SpinFire.Graphics.Models.Assembly;
+using SpinFire.Graphics.Models.Drawing;
 using Xunit;
 
 namespace SpinFire.Tests.Graphics
@@ -31,6 +32,19 @@ namespace SpinFire.Tests.Graphics
             tree.AddTopAncestor(null);
 
             Assert.Equal(new[] { otherBranch, branch }, tree.TopAncestors.ToArray());
+        }
+
+        [Fact]
+        public void AHiddenDrawingShowsItsSheetsAgain()
+        {
+            var root = new DrawingRootItemModel(null, "Drawing", null);
+            var sheet = new DrawingBranchItemModel(DrawingItemModel.DrawingItemType.Sheet, null, "Sheet", null, root);
+            root.Children.Add(sheet);
+
+            root.SetIsVisible(false);
+            root.SetIsVisible(true);
+
+            Assert.True(sheet.IsVisible);
         }
     }
 }
