@@ -1,4 +1,5 @@
 using System.Linq;
+using SpinFire.Graphics.Models.Options;
 using Xunit;
 
 namespace SpinFire.Tests.Common
@@ -51,6 +52,21 @@ namespace SpinFire.Tests.Common
                 select settings.Name;
 
             Assert.Empty(missing);
+        }
+
+        // One checkbox stands for the same option of several importers: a pending change of one
+        // of them makes it mixed.
+        [Fact]
+        public void AnAggregateOptionFollowsAPendingChangeOfOneSource()
+        {
+            var first = new BoolOptionModel(null, "HidePMIOnLoad", false, true);
+            var second = new BoolOptionModel(null, "HidePMIOnLoad", false, true);
+            var aggregate = new AggregateBoolOptionModel(first);
+            aggregate.AddSourceOption(second);
+
+            second.NewValue = false;
+
+            Assert.Null(aggregate.AggregateValue);
         }
     }
 }
