@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using HPS;
+using SpinFire.Graphics.Models.Assembly;
+using SpinFire.Graphics.Models.AxisAlignedBoundingBoxTree;
 using SpinFire.Graphics.Utilities;
 using Xunit;
 
@@ -54,6 +56,19 @@ namespace SpinFire.Tests.Graphics
 
             Assert.Equal(1, Math3DUtilities.PolygonSearch(a, b, path, edges, new List<int>()));
             Assert.Equal(new[] { a, b, c, a }, path);
+        }
+
+        [Fact]
+        public void ARayThroughABoxTreeBuiltWithoutSurfacesFindsNothing()
+        {
+            var tree = new AxisAlignedBoundingBoxItemModel<SurfaceItemModel>(new Queue<SurfaceCuboid<SurfaceItemModel>>());
+            double? closestDistance = null;
+            SurfaceItemModel closestSurface = null;
+
+            tree.FindIntersection(null, null, new Point(0, 0, -1), new Vector(0, 0, 1), ref closestDistance, ref closestSurface);
+
+            Assert.Null(closestDistance);
+            Assert.Null(closestSurface);
         }
     }
 }
