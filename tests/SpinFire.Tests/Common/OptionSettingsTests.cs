@@ -68,5 +68,19 @@ namespace SpinFire.Tests.Common
 
             Assert.Null(aggregate.AggregateValue);
         }
+
+        // A numeric choice option (the viewer's depth peeling layers) reads back the values an
+        // import preset saved as text, and applying the picked item sets the option to its number.
+        [Fact]
+        public void ANumericChoiceOptionReadsSavedValuesAndAppliesThePickedItem()
+        {
+            var option = new SpinFire.Graphics.Models.Options.EnumOptionModel<uint>(null, "DepthPeelingLayers", new System.Collections.Generic.List<uint> { 2, 4, 8 }, isStored: false);
+
+            option.CopyValues(new SpinFire.Common.Models.OptionModelData("4", "8", "2", "DepthPeelingLayers"));
+            Assert.Equal(4u, option.Value);
+
+            option.UpdateValue();
+            Assert.Equal(8u, option.Value);
+        }
     }
 }
