@@ -89,6 +89,19 @@ namespace SpinFire.Tests.Library
             Assert.False(result.ErrorData.IsEmpty);
         }
 
+        [Fact]
+        public void DataDocTimeWithSubMillisecondTicksReadsBack()
+        {
+            var doc = new DataDocContainerModel<ResourceFileInfoModel>("bracket.step", "model/step", new ResourceFileInfoModel { Key = "v2" })
+            {
+                TimeFrom = new DateTime(2024, 5, 1, 12, 0, 0, DateTimeKind.Utc).AddTicks(5000),
+            };
+
+            var read = JsonConvert.DeserializeObject<DataDocContainerModel<ResourceFileInfoModel>>(JsonConvert.SerializeObject(doc));
+
+            Assert.True(Math.Abs((read.TimeFrom - doc.TimeFrom).TotalMilliseconds) < 1);
+        }
+
         public void Dispose()
         {
             _listener.Close();
