@@ -102,6 +102,17 @@ namespace SpinFire.Tests.Library
             Assert.True(Math.Abs((read.TimeFrom - doc.TimeFrom).TotalMilliseconds) < 1);
         }
 
+        [Fact]
+        public void CustomPropertiesKeepTheirKeyWhenWrittenAgain()
+        {
+            var properties = JsonConvert.DeserializeObject<CustomPropertiesModel>("{\"_key\":\"p1\",\"Material\":\"Steel\"}");
+
+            var json = JsonConvert.SerializeObject(properties);
+
+            Assert.Contains("\"_key\":\"p1\"", json);
+            Assert.Contains("\"Material\":\"Steel\"", json);
+        }
+
         public void Dispose()
         {
             _listener.Close();
