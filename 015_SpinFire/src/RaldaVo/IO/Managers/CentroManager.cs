@@ -423,7 +423,14 @@ namespace SpinFire.IO.Managers
             HttpResponseMessage response = null;
             for (; ; )
             {
-                response = await CentroHttpClient.DeleteAsync(postUri, cancellationTokenSource.Token).ConfigureAwait(false);
+                try
+                {
+                    response = await CentroHttpClient.DeleteAsync(postUri, cancellationTokenSource.Token).ConfigureAwait(false);
+                }
+                catch (Exception ex)
+                {
+                    return new OperationResult<bool>(false, (ErrorData)ex);
+                }
                 if (response.IsSuccessStatusCode)
                 {
                     return new OperationResult<bool>(true, new ErrorData());
