@@ -65,6 +65,22 @@ namespace SpinFire.Tests.Geometry
         }
 
         [Fact]
+        public void BinPack2DPutsEachPartWhereItLeavesTheLeastFreeRoom()
+        {
+            var parts = new List<MathematicalReferencePart> { Part(1, 1, 1), Part(2, 1, 1) };
+            var floor = new AxisAlignedRectangle(Point3D.Origin, new Point3D(4, 0, 2));
+
+            var code = parts.BinPack2D(floor, null, 1.0, CancellationToken.None, out var packed);
+
+            Assert.Equal(PackingResult.Code.Successful, code);
+            AssertInsideAndApart(packed, parts, new Point3D(4, 1, 2));
+            // The first 1-long part fills the row beside the first 2-long one, so three 2-long and
+            // two 1-long parts cover the whole 4 x 2 floor.
+            Assert.Equal(3, packed.Count(c => c.IndexOfReferencePart == 1));
+            Assert.Equal(2, packed.Count(c => c.IndexOfReferencePart == 0));
+        }
+
+        [Fact]
         public void ReferencePartsAreSortedByMarginVolumeWithTiesInInputOrder()
         {
             var parts = new[]
