@@ -41,5 +41,24 @@ namespace SpinFire.Tests.Geometry
             var arc = new[] { new Point3D(1, 0, 0), new Point3D(-1, 0, 0), new Point3D(0, -1, 0) };
             Assert.Equal(1.5 * Math.PI, CurveSimplifier.ComputeVolume(arc), 1);
         }
+
+        [Fact]
+        public void TriangulatingACounterClockwiseNotchedPolygonStaysInside()
+        {
+            // A square with a notch cut down to (2, 1) from its top edge: area 10, wound counterclockwise.
+            var points = new[] { new Point2D(0, 0), new Point2D(4, 0), new Point2D(4, 4), new Point2D(2, 1), new Point2D(0, 4) };
+            Assert.True(Polygon2D.TryCreate(points, out Polygon2D polygon));
+
+            var groups = polygon.Triangulate();
+
+            Assert.Equal(12, groups.Length);
+            var areas = Enumerable.Range(0, 3).Select(t =>
+            {
+                Point2D a = points[groups[4 * t + 1]], b = points[groups[4 * t + 2]], c = points[groups[4 * t + 3]];
+                return 0.5 * ((b.X - a.X) * (c.Y - a.Y) - (c.X - a.X) * (b.Y - a.Y));
+            }).ToList();
+            Assert.All(areas, area => Assert.True(area > 0));
+            Assert.Equal(10.0, areas.Sum(), 12);
+        }
     }
 }
