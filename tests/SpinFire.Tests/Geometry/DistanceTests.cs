@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Threading;
 using SpinFire.LinearAlgebra.Primitives;
 using Xunit;
 
@@ -36,6 +38,18 @@ namespace SpinFire.Tests.Geometry
             Assert.Equal(new Point3D(0.5, 0, 0), nearest);
             Assert.Equal(5.0, new Point3D(-3, -4, 0).Distance(a, b, c, out nearest), 12);
             Assert.Equal(a, nearest);
+        }
+
+        [Fact]
+        public void ClosestFacingTrianglesAreFoundWithAnAngleStepThatDoesNotDivide180()
+        {
+            // Facing each other one apart: the first looks down X (180 degrees from it), the second up X.
+            var first = new List<Facet2> { new Facet2(new Point3D(1, 0, 0), new Point3D(1, 0, 1), new Point3D(1, 1, 0)) };
+            var second = new List<Facet2> { new Facet2(new Point3D(0, 0, 0), new Point3D(0, 1, 0), new Point3D(0, 0, 1)) };
+
+            var pair = TrianglePairFinder.FindClosestPair(first, second, true, 7, 1e-9, CancellationToken.None, out _, out _);
+
+            Assert.Equal(1.0, (pair[0] - pair[1]).Length(), 12);
         }
     }
 }
