@@ -22,8 +22,7 @@ namespace SpinFire.Common.Attributes
             // culture's resources.
             get
             {
-                var resource = ((Application)Application.Current).TryFindResource(this.resourceKey);
-                return resource != null ? resource.ToString() : this.resourceKey;
+                return ((Application)Application.Current).TryFindResource(this.resourceKey)?.ToString() ?? this.resourceKey;
             }
         }
 
