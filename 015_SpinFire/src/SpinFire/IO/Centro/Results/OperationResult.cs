@@ -14,13 +14,13 @@ namespace SpinFire.IO.Centro.Results
         /// <summary>
         /// Data about failure due to an exception being thrown.
         /// </summary>
-        [XmlAttribute("ErrorData")]
+        [XmlElement("ErrorData")]
         public ErrorData ErrorData { get; set; }
 
         /// <summary>
         /// The return value of the operation.
         /// </summary>
-        [XmlAttribute("ReturnValue")]
+        [XmlElement("ReturnValue")]
         public T ReturnValue { get; set; }
 
         /// <summary>
