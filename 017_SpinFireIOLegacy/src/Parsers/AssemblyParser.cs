@@ -41,12 +41,15 @@ namespace SpinFire.IO.Legacy.Parsers
             {
                 // Recursing first builds the grandchildren, so they exist before being linked to
                 // their parent.
-                ReadAssemblyNode(archive, assemblyNode, namespaces, out List<nint> grandChildren, out part, out error);
+                ReadAssemblyNode(archive, assemblyNode, namespaces, out List<nint> grandChildren, out nint childPart, out error);
                 // Keeps the 36 characters after the first one, the length of a hyphenated GUID; a
                 // value shorter than 37 characters throws.
                 string guid = assemblyNode.Attribute("GUID").Value.Substring(0x01, 0x24);
 
-                NodeFactory.c(assemblyNode.XPathSelectElement("sf:Name", namespaces).Value, ref childNode, ref error);
+                if (childPart != 0x00)
+                    NodeFactory.b(assemblyNode.XPathSelectElement("sf:Name", namespaces).Value, childPart, ref childNode, ref error);
+                else
+                    NodeFactory.c(assemblyNode.XPathSelectElement("sf:Name", namespaces).Value, ref childNode, ref error);
                 ChildLinker.ba(childNode, grandChildren.ToArray(), ref error);
                 AttributeWriter.c(childNode, "__PRC_EXTERNAL_ATTRIBUTE_Pellenix_GUID", guid, false, ref error);
                 children.Add(childNode);
