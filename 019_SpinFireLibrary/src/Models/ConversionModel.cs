@@ -111,7 +111,8 @@ namespace SpinFire.Library.Models
 
             // Reuses the finished converter's channel and id; if its ServiceStarted never arrived,
             // the channel looked up here is still null.
-            Task.Run(() => { conversionQueue.Dequeue().Convert((IMasterToConverterCommunication)pipeChannels[processId], processId); });
+            var next = conversionQueue.Dequeue();
+            Task.Run(() => { next.Convert((IMasterToConverterCommunication)pipeChannels[processId], processId); });
         }
 
         /// <summary>
@@ -155,6 +156,8 @@ namespace SpinFire.Library.Models
             using (new ChangeErrorMode(3u))
             {
                 process.Start();
+                process.BeginOutputReadLine();
+                process.BeginErrorReadLine();
                 process.PriorityClass = ProcessPriorityClass.Normal;
             }
 
@@ -178,17 +181,19 @@ namespace SpinFire.Library.Models
                 return;
             }
 
-            // Decrements only when the id is still tracked, so an exit that follows a
-            // ConversionFinishedMessage for the same id is not counted twice.
-            if (pipeChannels.ContainsKey(process.Id))
+            Execute.OnUIThread(() =>
             {
-                concurrentConversions--;
-                pipeChannels.Remove(process.Id);
-            }
+                // Decrements only when the id is still tracked, so an exit that follows a
+                // ConversionFinishedMessage for the same id is not counted twice.
+                if (pipeChannels.ContainsKey(process.Id))
+                {
+                    concurrentConversions--;
+                    pipeChannels.Remove(process.Id);
 
-            // This runs even when the id was untracked; with an empty queue,
-            // HandleConversionCompleted then does nothing.
-            HandleConversionCompleted(process.Id);
+                    // Only a tracked id goes on to start the next queued item.
+                    HandleConversionCompleted(process.Id);
+                }
+            });
         }
 
         private void HandleConversionCompleted(int processId)
@@ -278,12 +283,15 @@ namespace SpinFire.Library.Models
         {
             // Ignores finished messages for processes this model no longer tracks, such as ones
             // already cleaned up when they exited.
-            if (!pipeChannels.Contains(message.ProcessId))
+            Execute.OnUIThread(() =>
             {
-                return;
-            }
+                if (!pipeChannels.Contains(message.ProcessId))
+                {
+                    return;
+                }
 
-            HandleConversionCompleted(message.ProcessId);
+                HandleConversionCompleted(message.ProcessId);
+            });
         }
 
         /// <summary>
