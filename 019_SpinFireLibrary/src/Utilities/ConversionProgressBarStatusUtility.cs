@@ -30,9 +30,9 @@ namespace SpinFire.Library.Utilities
                 // Fills the bar so the error colour shows across its whole width, whatever
                 // progress was made.
                 progressBar.Value = progressBar.Maximum;
-                // Resources.Add throws if "ProgressBrush" is already there, so a second Failed or
-                // Aborted change on the same bar raises an exception.
-                progressBar.Resources.Add("ProgressBrush", brush);
+                // The indexer sets or replaces "ProgressBrush", so a second Failed or Aborted
+                // change on the same bar just updates it.
+                progressBar.Resources["ProgressBrush"] = brush;
             }
         }
 
