@@ -399,6 +399,7 @@ namespace SpinFire.Library.ViewModels.Centro
                 {
                     var assembly = result.ReturnValue;
                     Name = assembly.Name;
+                    LocalPath = ZlpPathHelper.Combine(Path, FileUtilities.SanitizeFilePath(Name));
 
                     Children = await GetChildrenAsync();
                 }
