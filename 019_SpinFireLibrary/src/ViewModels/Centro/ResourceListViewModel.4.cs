@@ -180,8 +180,8 @@ namespace SpinFire.Library.ViewModels.Centro
             // Returns before the remote call if the refresh has already been cancelled.
             cancellationTokenSource.Token.ThrowIfCancellationRequested();
             OperationResult<List<DataDocAnchorModel>> result = await _centroService.GetResourceAnchorsAsync(fileKeys, cancellationTokenSource);
-            // An empty anchor list means nothing was removed remotely, so the list is left
-            // untouched.
+            // An empty anchor list is not taken as every resource having been removed remotely,
+            // so the list is left untouched.
             if (result.IsSuccess && result.ReturnValue.Count > 0)
             {
                 var resourceMap = result.IsSuccess ?
@@ -192,13 +192,13 @@ namespace SpinFire.Library.ViewModels.Centro
                 ErrorData errorData = default;
 
                 // Walks backwards so RemoveAt(i) does not shift entries that are still to be
-                // visited. Every listed item whose key came back in the anchor result is dropped
+                // visited. Every listed item whose key did not come back in the anchor result is dropped
                 // from the list and from _legacyDataDictionary; only downloaded ones are kept
                 // aside for the local-copy prompt.
                 for (int i = AllItems.Count - 1; i >= 0; i--)
                 {
                     ResourceItemViewModel item = AllItems[i];
-                    if (resourceMap.ContainsKey(item.ResourceKey))
+                    if (!resourceMap.ContainsKey(item.ResourceKey))
                     {
                         if (item.IsDownloaded)
                         {
