@@ -43,10 +43,10 @@ namespace SpinFire.Library.ViewModels
         public List<OptionViewModel> ImportOptions => this._importOptions;
         public bool HasImportOptions => this.ImportOptions != null && this.ImportOptions.Count > 0;
         /// <summary>
-        /// Throws if ImportOptions is null, which happens when the constructor got a null
-        /// ImportModel.
+        /// Treats a null ImportOptions, which happens when the constructor got a null
+        /// ImportModel, as having no import errors.
         /// </summary>
-        public bool NoValidationErrors => this.ImportOptions.All(i => string.IsNullOrWhiteSpace(i.Error)) &&
+        public bool NoValidationErrors => (this.ImportOptions == null || this.ImportOptions.All(i => string.IsNullOrWhiteSpace(i.Error))) &&
                                           this.ExportViewModels.All(e => e.NoValidationErrors) &&
                                          !this.HasErrorsByGroup();
 
@@ -284,7 +284,7 @@ namespace SpinFire.Library.ViewModels
         {
             foreach (var exportViewModel in this.ExportViewModels)
                 exportViewModel.ApplySettings();
-            foreach (var importOption in this._importOptions)
+            foreach (var importOption in this._importOptions ?? Enumerable.Empty<OptionViewModel>())
                 importOption.ApplyValue();
 
             this.NotifyOfPropertyChange(() => this.SettingsExportDifferFromDefaults);
@@ -293,7 +293,7 @@ namespace SpinFire.Library.ViewModels
 
             // Refresh messages go out only for settings that have an ApplicationSettingsBase,
             // after values are applied so receivers read the new values.
-            if (this.ImportModel.Settings.GetApplicationSettingsBase() != null)
+            if (this.ImportModel?.Settings?.GetApplicationSettingsBase() != null)
                 this._events.PublishOnUIThread(new RefreshSettingsMessage(this, this.ImportModel.Settings.GetApplicationSettingsBase()));
 
             foreach (var exportViewModel in this.ExportViewModels)
