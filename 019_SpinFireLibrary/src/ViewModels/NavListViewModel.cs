@@ -531,17 +531,26 @@ namespace SpinFire.Library.ViewModels
             }
             catch (OperationCanceledException)
             {
-                this.m_FileList.Clear();
+                if (source == this.m_GetFilesCancellationTokenSource)
+                {
+                    this.m_FileList.Clear();
+                }
             }
             catch (Exception ex)
             {
-                this.m_FileList.Clear();
+                if (source == this.m_GetFilesCancellationTokenSource)
+                {
+                    this.m_FileList.Clear();
+                }
                 SpinFire.Controls.MessageBox.MessageBox.Show($"{Application.Current.TryFindResource("PathInaccessible")}.{Environment.NewLine}{ex.Message}", Application.Current.TryFindResource("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Hand, ex.ToString(), false);
             }
 
             // Clearing IsBusy cancels this run's token source after it has finished. The views are
             // then rebound because m_FileList may be a new collection.
-            this.IsBusy = false;
+            if (source == this.m_GetFilesCancellationTokenSource)
+            {
+                this.IsBusy = false;
+            }
             await Execute.OnUIThreadAsync(this.RefreshList);
         }
 
@@ -555,7 +564,7 @@ namespace SpinFire.Library.ViewModels
             for (int i = 0; i < groups.Length; i++)
             {
                 Task<FileItemViewModel> group = await groups[i];
-                FileItemViewModel fileItemViewModel = await group;
+                FileItemViewModel fileItemViewModel = group.IsCanceled || group.IsFaulted ? null : await group;
                 if (fileItemViewModel == null || group.IsCanceled || group.IsFaulted)
                 {
                     continue;
@@ -594,6 +603,7 @@ namespace SpinFire.Library.ViewModels
         private void RefreshFilteredList()
         {
             m_FilteredFileList.Clear();
+            var wasBusy = IsBusy;
             IsBusy = true;
             for (int i = 0; i < m_FileList.Count; i++)
             {
@@ -633,7 +643,7 @@ namespace SpinFire.Library.ViewModels
                 m_FileListView.ItemsSource = m_FilteredFileList;
             }
 
-            IsBusy = false;
+            IsBusy = wasBusy;
         }
          
         private FileItemViewModel CreateFileItemViewModel(ZlpFileInfo fileInfo, int operationId)
