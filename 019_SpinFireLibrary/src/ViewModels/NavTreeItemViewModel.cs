@@ -558,7 +558,7 @@ namespace SpinFire.Library.ViewModels
                     // bad file does not stop the whole drop.
                     try
                     {
-                        var moveFile = true;
+                        var moveFile = !string.Equals(newPath, fileItemViewModel.Path, StringComparison.OrdinalIgnoreCase);
 
                         if (ZlpIOHelper.DirectoryExists(newPath))
                         {
@@ -717,6 +717,11 @@ namespace SpinFire.Library.ViewModels
 
                 try
                 {
+                    if ((destItem.Path.TrimEnd('\\') + "\\").StartsWith(oldPath.TrimEnd('\\') + "\\", StringComparison.OrdinalIgnoreCase))
+                    {
+                        throw new InvalidOperationException(destItem.Path);
+                    }
+
                     var newPath = ZlpPathHelper.Combine(destItem.Path, ZlpPathHelper.GetFileNameFromFilePath(oldPath));
 
                     IOUtilities.CopyFolder(oldPath, newPath);
