@@ -47,6 +47,7 @@ public class NavTreeViewModel : PropertyChangedBase, ISelectionModel, ISearchabl
     private bool _isBusy;
     private string _searchText;
     private CancellationTokenSource _cancellationTokenSource;
+    private readonly object _routedItemsLock = new object();
     private bool _isSelectedItemChangedPublished;
     private readonly TreeListViewSelectionModel<NavTreeItemViewModel> _selectionModel;
 
@@ -351,9 +352,10 @@ public class NavTreeViewModel : PropertyChangedBase, ISelectionModel, ISearchabl
     private Task[] DoSearch()
     {
         _routedItems.Clear();
-        var lockObj = new object();
+        var lockObj = _routedItemsLock;
 
         _cancellationTokenSource = new CancellationTokenSource();
+        var token = _cancellationTokenSource.Token;
 
         return _itemRoot.Select(item =>
         {
@@ -363,7 +365,7 @@ public class NavTreeViewModel : PropertyChangedBase, ISelectionModel, ISearchabl
                 {
                     // Cancellation is only checked before a root's walk begins; a cancelled root
                     // contributes an empty list, so Task.WhenAll still completes normally.
-                    _cancellationTokenSource.Token.ThrowIfCancellationRequested();
+                    token.ThrowIfCancellationRequested();
                     return FindAll(_searchText, item).ToList();
                 }
                 catch (OperationCanceledException)
@@ -379,6 +381,11 @@ public class NavTreeViewModel : PropertyChangedBase, ISelectionModel, ISearchabl
                 {
                     foreach (var folder in t.Result)
                     {
+                        if (token.IsCancellationRequested)
+                        {
+                            break;
+                        }
+
                         if (!_routedItems.Contains(folder))
                         {
                             _routedItems.Add(folder);
@@ -558,12 +565,19 @@ public class NavTreeViewModel : PropertyChangedBase, ISelectionModel, ISearchabl
         }
 
         // Wait for ALL efforts to finish searching
+        var tasks = DoSearch();
+        var cts = _cancellationTokenSource;
         try
         {
-            await Task.WhenAll(DoSearch());
+            await Task.WhenAll(tasks);
         }
         catch (OperationCanceledException)
         {}
+
+        if (cts != _cancellationTokenSource)
+        {
+            return;
+        }
 
         StopSearch();
     }
