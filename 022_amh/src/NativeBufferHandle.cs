@@ -15,13 +15,17 @@ unsafe internal class NativeBufferHandle : NativeBase, IDisposable {
 
 	[HandleProcessCorruptedStateExceptions]
 	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool arg) {
-		// Both branches release the same buffer; neither clears the pointer.
+		// Both branches release the same buffer; the pointer is cleared afterwards.
+		if (this.buffer == null) {
+			return;
+		}
 		if (arg) {
 			Module1.ny((void*)this.buffer);
 			GC.KeepAlive(this);
 		} else {
 			this.ReleaseBuffer();
 		}
+		this.buffer = null;
 	}
 
 	public void Dispose() {
