@@ -89,7 +89,7 @@ namespace SpinFire.Scripting.Managers
         /// Each match runs from the start of a line up to the end of a """ block. Splitting on it
         /// therefore also drops any text before the opening quotes on that line.
         /// </summary>
-        private static readonly Regex TripleQuoteRegex = new(".*?\\\"{{3}}[\\s\\S]+?\\\"{{3}}", RegexOptions.Compiled);
+        private static readonly Regex TripleQuoteRegex = new(".*?\\\"{3}[\\s\\S]+?\\\"{3}", RegexOptions.Compiled);
 
         private static readonly Regex SingleImportRegex = new("^import\\s+?(.+)", RegexOptions.Multiline | RegexOptions.Compiled);
 
