@@ -126,7 +126,7 @@ namespace SpinFire.Scripting.ViewModels
             this.ScriptEditorLineNumbers = new ScriptEditorLineNumbersViewModel(this.scriptEditor);
             this.NotifyOfPropertyChange(() => ScriptEditorLineNumbers);
 
-            // The constructor only stores the definition, and UpdateTheme ignores it while the
+            // The constructor only stores the definition, and UpdateTheme only stores it while the
             // editor is null, so it is applied here.
             UpdateTheme(this.highlightingDefinition);
 
@@ -322,14 +322,15 @@ namespace SpinFire.Scripting.ViewModels
 
         public void UpdateTheme(IHighlightingDefinition editorSyntaxHighlighting)
         {
+            // The definition is stored first so that a change made before the view loads is
+            // applied in OnViewLoaded.
+            this.highlightingDefinition = editorSyntaxHighlighting;
             if (this.scriptEditor == null)
             {
                 return;
             }
 
-            // The definition is also stored so that a change made before the view loads is applied
-            // in OnViewLoaded.
-            this.scriptEditor.SyntaxHighlighting = this.highlightingDefinition = editorSyntaxHighlighting;
+            this.scriptEditor.SyntaxHighlighting = editorSyntaxHighlighting;
         }
 
         public void UpdateTitle()
