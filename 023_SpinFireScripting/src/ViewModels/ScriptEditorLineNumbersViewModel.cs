@@ -116,7 +116,10 @@ namespace SpinFire.Scripting.ViewModels
                 this.textEditor.Document.PropertyChanged -= OnTextEditorDocumentPropertyChanged;
                 this.textEditorScrollViewer.ScrollChanged -= OnTextEditorScrollChanged;
 
-                this.ScrollViewer.PreviewGotKeyboardFocus -= OnScrollViewerPreviewGotKeyboardFocus;
+                if (this.ScrollViewer != null)
+                {
+                    this.ScrollViewer.PreviewGotKeyboardFocus -= OnScrollViewerPreviewGotKeyboardFocus;
+                }
             }
 
             this.isDisposed = true;
