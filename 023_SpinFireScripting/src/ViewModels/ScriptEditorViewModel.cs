@@ -179,7 +179,7 @@ namespace SpinFire.Scripting.ViewModels
                     case MessageBoxResult.Yes:
                         // After Yes, the tab closes only inside the save callback. If no file is
                         // picked in Save As, the callback never runs and the tab stays open.
-                        Save(() => DeactivateItem(screenItem, true));
+                        Save(scriptItem, () => DeactivateItem(screenItem, true));
                         return true;
                     case MessageBoxResult.No:
                         DeactivateItem(screenItem, true);
@@ -226,11 +226,10 @@ namespace SpinFire.Scripting.ViewModels
         /// </summary>
         public override void CanClose(Action<bool> callback)
         {
-            base.CanClose(callback);
-
             // if there are no changes just close
             if (!Items.OfType<ScriptEditorItemViewModel>().Any(a => a.HasChanges))
             {
+                base.CanClose(callback);
                 return;
             }
 
@@ -243,6 +242,10 @@ namespace SpinFire.Scripting.ViewModels
             if (unsavedScriptsViewModel.ScriptsToDisplay.Count != 0)
             {
                 callback(false);
+            }
+            else
+            {
+                base.CanClose(callback);
             }
 
         }
