@@ -197,9 +197,19 @@ public static class GraphicsUtilities
     /// </summary>
     /// <param name="scriptManager">The script manager instance.</param>
     /// <param name="index">The index.</param>
-    /// <param name="baseIndex">The base coordinate system index.</param>
+    /// <param name="baseIndex">The base coordinate system name. Leave empty or null if the base coordinate system is the global (ModelWorldOrigin) coordinate system.</param>
     /// <returns>The coordinate system data results.</returns>
-    public static CoordinateSystemData GetCoordinateSystem(this IScriptContextManager? scriptManager, int index, string baseIndex) => GetCoordinateSystem(scriptManager, index, -1);
+    public static CoordinateSystemData GetCoordinateSystem(this IScriptContextManager? scriptManager, int index, string baseIndex)
+    {
+        if (scriptManager == null)
+        {
+            return new(null, ScriptingUtilities.NoScriptManagerMessage);
+        }
+
+        // The named base is found first, and its index is the base of the lookup by index.
+        var baseCoordinateSystem = scriptManager.GetCoordinateSystem(baseIndex, null, out var message);
+        return baseCoordinateSystem == null ? new(null, message) : GetCoordinateSystem(scriptManager, index, baseCoordinateSystem.Index);
+    }
 
     /// <summary>
     /// Gets the coordinate system based on the name.
