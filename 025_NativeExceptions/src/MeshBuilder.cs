@@ -82,10 +82,6 @@ internal partial class MeshBuilder : SpinBase {
         int currentGroup = 0;
         bool takeColor = true;
         for (int i = 0; i < input.PointCount; i++) {
-            if (takeColor) {
-                colors[group] = input.Colors[i];
-                takeColor = false;
-            }
             if (input.Groups[i] == currentGroup) {
                 sizes[group]++;
             }
@@ -101,6 +97,10 @@ internal partial class MeshBuilder : SpinBase {
                 if (group >= groupCount) {
                     break;
                 }
+            }
+            if (takeColor) {
+                colors[group] = input.Colors[i];
+                takeColor = false;
             }
         }
         // The last run takes the colour of the final triangle, not of its first.
@@ -185,7 +185,7 @@ internal partial class MeshBuilder : SpinBase {
         float sumZ = 0f;
         for (int i = 0; i < count; i++) {
             int index = i + offset;
-            if (groupId == groupIds[index] && SamePoint(reference, points[index])) {
+            if (groupId == groupIds[i] && SamePoint(reference, points[index])) {
                 sumX += normals[index].X;
                 sumY += normals[index].Y;
                 sumZ += normals[index].Z;
