@@ -114,6 +114,10 @@ internal partial class TiffDrawingConverter : HpsSceneBuilder
 			{
 				widthInTiles++;
 			}
+			else
+			{
+				remainderWidth = MaxTileSize;
+			}
 		}
 		else
 		{
@@ -128,6 +132,10 @@ internal partial class TiffDrawingConverter : HpsSceneBuilder
 			if (remainderHeight > 0)
 			{
 				heightInTiles++;
+			}
+			else
+			{
+				remainderHeight = MaxTileSize;
 			}
 		}
 		else
