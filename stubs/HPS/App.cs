@@ -51,7 +51,8 @@ namespace HPS
         public enum HandleResult { Handled, NotHandled, kHandled = Handled, kNotHandled = NotHandled, kUnhandled = NotHandled }
         public EventHandler() : base(IntPtr.Zero, false) { }
         public virtual HandleResult Handle(Event in_event) => HandleResult.NotHandled;
-        public void Shutdown() { }
+        /// <summary>Takes the handler off every dispatcher (they share the database's handlers).</summary>
+        public void Shutdown() => Database.GetEventDispatcher().UnSubscribe(this, IntPtr.Zero);
         /// <summary>Has the dispatcher hand this handler the events of the given type.</summary>
         public void Subscribe(EventDispatcher in_dispatcher, IntPtr in_type) => in_dispatcher.Subscribe(this, in_type);
     }

@@ -254,6 +254,9 @@ namespace SpinFire.UI.Graphics.Managers
 			// On the finalizer path no managed objects are touched, only the flag is set.
 			if (disposing)
 			{
+				// Stop receiving IME composition events before the operators are released.
+				_imeCompositionEventHandler.Dispose();
+
 				// Every operator is detached from the view before any are disposed.
 				foreach (var @operator in _operatorList)
 					@operator.DetachView();
