@@ -473,7 +473,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
 
             // Blockers not in the current list become index -1 in the blocked set.
             Dictionary<int, int?> surfaceIndexToPreviousVertexCCW = newState.TopologyTable.ComputeTravelCCW(
-                newState.SeedSurfaces.Select((AssemblyItemModel surfaceModel) => newState.Surfaces.IndexOf(surfaceModel)),
+                newState.SeedSurfaces.Select((AssemblyItemModel surfaceModel) => newState.Surfaces.IndexOf(surfaceModel)).Where((int faceIndex) => faceIndex != -1),
                 out Dictionary<int, double?> surfaceIndexToSize,
                 newState.BlockingSurfaces.Select((AssemblyItemModel surfaceModel) => newState.Surfaces.IndexOf(surfaceModel)).ToHashSet(),
                 null
