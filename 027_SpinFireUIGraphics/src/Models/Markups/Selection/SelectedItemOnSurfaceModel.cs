@@ -424,6 +424,8 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                         
                         _highlightedItemSegmentKey.SetModellingMatrix(MatrixKit.GetDefault().Translate(SelectionPoint.Value.x,
                             SelectionPoint.Value.y, SelectionPoint.Value.z));
+                        Highlight(false);
+                        return;
                     }
                 }
             }
