@@ -48,6 +48,8 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
             m_IsSelectAsNeighborEdge = isSelectAsNeighborEdge;
             if (m_IsSelectAsNeighborEdge)
                 m_VisitedPoints = new List<Point>();
+            // The base constructor built the first item before these fields were set, so it is rebuilt here.
+            Reset();
         }
 
         #endregion Constructors
