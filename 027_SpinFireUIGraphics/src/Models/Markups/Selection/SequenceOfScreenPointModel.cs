@@ -55,6 +55,8 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
 
         private bool isDisposed;
 
+        private bool verticesVisibleAtSetup;
+
         private SegmentKey highlightingSegmentKey;
 
         private HighlightedVertexMarkerLineModel highlightedVertexMarkerLineModel;
@@ -118,7 +120,9 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
             // stay paired for this session.
             var legacyPointSelectionEnabled = Viewer3DSettings.Default.LegacyPointSelectionEnabled;
 
-            if (Viewer3DSettings.Default.VerticesVisible)
+            verticesVisibleAtSetup = Viewer3DSettings.Default.VerticesVisible;
+
+            if (verticesVisibleAtSetup)
             {
                 var highlightedVerticesSegmentStyleControl = InteractiveCanvas.GraphicsModel.ModelSegmentKey.GetStyleControl();
 
@@ -163,9 +167,9 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         public override void RestoreGraphicsViewSettings(TInteractiveView interactiveView)
         {
             // Undoes SetupGraphicsViewSettings in reverse order: visibility, arc centres, then
-            // selectability. The VerticesVisible check must match the one made at setup, or the
-            // pushes and pops fall out of step.
-            if (Viewer3DSettings.Default.VerticesVisible)
+            // selectability. The VerticesVisible value read at setup is reused, so the pushes and
+            // pops stay in step.
+            if (verticesVisibleAtSetup)
             {
                 interactiveView.GraphicsView.PopVisibility();
                 InteractiveCanvas.GraphicsModel.ModelSegmentKey.GetStyleControl().Flush(InteractiveCanvas.GraphicsModel.HighlightedVerticesKey);
@@ -189,6 +193,8 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         /// </summary>
         private void SetScreenPoint(TInteractiveView interactiveView, MouseStateData mouseStateData, bool isHighlight)
         {
+            var isSnapped = false;
+
             if (isSnappingEnabled)
             {
                 // Holding Control skips snapping and uses the raw window point.
@@ -196,6 +202,8 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                     OperatorUtilities.SelectPoint(interactiveView.GraphicsView, InteractiveCanvas.GraphicsModel, mouseStateData.WindowPoint, out var point, out var pointSelectionData, out var pointKey))
                 {
                     ScreenPointModel.SetPoint(new WorldPoint(point), interactiveView);
+
+                    isSnapped = true;
 
                     // Falls back to the window point if the snapped world point was not resolved,
                     // so the marker translation always has coordinates.
@@ -221,10 +229,12 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                 }
             }
 
-            // Always runs, even after a snap, and is the last SetPoint call. Snapping therefore
-            // only moves the marker graphics, while the stored point comes from the window
+            // Runs only when no snap was made, so the stored point comes from the window
             // position.
-            ScreenPointModel.SetPoint(new WindowPoint(mouseStateData.WindowPoint), interactiveView);
+            if (!isSnapped)
+            {
+                ScreenPointModel.SetPoint(new WindowPoint(mouseStateData.WindowPoint), interactiveView);
+            }
         }
 
         public override bool Highlight(TInteractiveView interactiveView, MouseStateData mouseStateData)
