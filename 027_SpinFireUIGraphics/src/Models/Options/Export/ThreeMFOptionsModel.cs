@@ -183,6 +183,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Export
             options.Add(this._accurateTessellationOptionModel);
             options.Add(this._tessellationUseCurvatureOptionModel);
             options.Add(this._tessellationGridAlignedOptionModel);
+            options.Add(_tessellationMaximumStitchLengthOptionModel);
             options.Add(_tessellationLevelOptionModel);
             options.Add(this._tessellationAngleToleranceOptionModel);
             options.Add(_tessellationChordLimitTypeOptionModel);
