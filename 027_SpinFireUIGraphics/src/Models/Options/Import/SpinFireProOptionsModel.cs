@@ -46,9 +46,11 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                             "");
           return false;
         }
-        // new Version throws if ProductVersion is missing or has no dotted numbers, so such a file
-        // raises an exception rather than a validation error.
-        if (new Version(FileVersionInfo.GetVersionInfo(path).ProductVersion).CompareTo(new Version(sf10MinimumVersion)) < 0)
+        // A ProductVersion that is missing or has no dotted numbers is reported as a validation
+        // error, the same as a version that is too old.
+        Version productVersion;
+        if (!Version.TryParse(FileVersionInfo.GetVersionInfo(path).ProductVersion, out productVersion) ||
+            productVersion.CompareTo(new Version(sf10MinimumVersion)) < 0)
         {
           errorData = new ErrorData(Application.Current.TryFindResource((object) "SpinFire10VersionOlderThanNeeded").ToString(),
                             "");
