@@ -361,9 +361,9 @@ namespace SpinFire.UI.Graphics.Models.PartPropertiesCharts
             {
                 type = PartAttributesByName[name].DataType;
             }
-            // The cast throws when the value is not a string, for example Quantity or a Real
-            // attribute, which come back as numbers.
-            return (string)GetPropertyValue(name, type);
+            // A value that is not a string, for example Quantity or a Real attribute, comes back
+            // as a number and is converted to text.
+            return GetPropertyValue(name, type)?.ToString();
         }
 
         public async Task RemovePhysicalPropertiesAsync()
