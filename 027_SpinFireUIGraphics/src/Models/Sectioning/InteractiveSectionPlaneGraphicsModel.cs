@@ -206,7 +206,7 @@ namespace SpinFire.UI.Graphics.Models.Sectioning
             m_Grips = null;
         }
 
-        public void ReverseGrips() => m_Grips.Reverse();
+        public void ReverseGrips() => Array.Reverse(m_Grips);
 
         /// <summary>
         /// index is a position in the array built by Initialize, so it follows the fixed grip
