@@ -193,10 +193,15 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Grips {
 		/// Destroys all geometry and markups, for safety
 		/// </summary>
 		public void Dispose() {
-			// Only the two markers are deleted. The root segments created in the constructor are
-			// left in the database.
+			// The two markers are deleted, along with the root segments and the grip subsegment
+			// created in the constructor.
 			this.m_MarkerKey.Delete();
 			this.m_BackgroundMarkerKey.Delete();
+			this.m_WidgetGraphicsSegment.Delete();
+			this.m_IndicatorGraphicsSegment.Delete();
+			this.m_ScalingSegment.Delete();
+			this.m_MovableSegment.Delete();
+			this.m_SegmentKey.Delete();
 		}
 		/// <summary>
 		/// The constructor
