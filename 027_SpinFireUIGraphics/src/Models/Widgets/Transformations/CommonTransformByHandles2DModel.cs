@@ -73,7 +73,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Transformations
 
 		protected virtual void RemoveTarget()
 		{
-			ActiveTransformByHandles2DModel.RemoveTarget();
+			ActiveTransformByHandles2DModel?.RemoveTarget();
 			_target = null;
 			ActiveTransformByHandles2DModel = null;
 		}
