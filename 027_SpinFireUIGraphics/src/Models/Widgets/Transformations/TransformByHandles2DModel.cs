@@ -29,6 +29,11 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Transformations
 
             if (resultTarget != null)
             {
+                if (_target != null)
+                {
+                    RemoveTarget();
+                }
+
                 _target = resultTarget;
                 return base.AddTarget(target);
             }
