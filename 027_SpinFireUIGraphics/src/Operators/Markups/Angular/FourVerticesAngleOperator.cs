@@ -133,8 +133,9 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Angular
             
             // Once the second vertex is taken, a line joins the first two picks so the first side
             // of the angle stays visible while the last two are picked.
-            if (previousSelectedItem == _secondSelectedVertexModel)
+            if (previousSelectedItem == _secondSelectedVertexModel && SelectedItem != _secondSelectedVertexModel)
             {
+                DisposeLine();
                 _lineModel = new LineModel(graphicsViewMarkupOperator.InteractiveView.Graphics2DView.SegmentKey, true);
                 _lineModel.DrawLine(_firstSelectedVertexModel.Point, _secondSelectedVertexModel.Point);
             }
