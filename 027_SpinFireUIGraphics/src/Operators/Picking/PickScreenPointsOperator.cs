@@ -76,7 +76,7 @@ namespace SpinFire.UI.Graphics.Operators.Picking
             {
                 if (Target.OnPickScreenPoints(_selectedPolylineModel.SelectedWorldPoints.ToArray(),InteractiveCanvas.Graphics3DModel.SelectedGraphics3DView))
                 {
-                    OperatorEventHandler.OnPick();
+                    OperatorEventHandler?.OnPick();
                 }  
             }
 
