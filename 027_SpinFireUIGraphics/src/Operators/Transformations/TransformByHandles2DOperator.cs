@@ -41,6 +41,9 @@ namespace SpinFire.UI.Graphics.Operators.Transformations
             if (base.OnMouseDown(in_state))
                 return true;
 
+            if (in_state.GetButtons().Right())
+                return false;
+
             if (OperatorUtilities.SelectDrawingItem(_interactiveCanvas.Graphics2DModel, _interactiveView.Graphics2DView, (Point)in_state.GetLocation(),
                 out _drawingItem))
             {
