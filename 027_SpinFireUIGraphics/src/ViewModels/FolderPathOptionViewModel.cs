@@ -68,7 +68,7 @@ namespace SpinFire.UI.Graphics.ViewModels
                     foreach (string folderUrl in folders)
                     {
                         // If Value is not empty and dialog provides one of ours we discard it.
-                        if (winValueIsEmpty || !(valueString?.Contains(folderUrl) ?? false))
+                        if (winValueIsEmpty || !(valueString?.Split(';').Contains(folderUrl) ?? false))
                         {
                             fileUrlBuilder += folderUrl + ';';
                         }
