@@ -131,6 +131,8 @@ namespace SpinFire.UI.Graphics.ViewModels
 					errorData = new ErrorData( string.Format( Application.Current.TryFindResource( "FailedToSaveFile" ).ToString(), fileName ), "" );
 					MessageBox.Show( errorData );
 				}
+				_toolBar = shortcutToolBarViewModel.ShortcutToolBarModel;
+				NotifyOfPropertyChange( () => ToolBar );
 			}
 			else
 			{
