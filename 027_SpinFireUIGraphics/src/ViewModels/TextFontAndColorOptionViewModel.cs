@@ -34,7 +34,7 @@ namespace SpinFire.UI.Graphics.ViewModels
         {
             // A list passed to the constructor takes precedence; otherwise it falls back to the
             // import/export model, which is null when neither is given.
-            get { return _userColorsList ?? _importExportModel.UserColorsList; }
+            get { return _userColorsList ?? (_importExportModel != null ? _importExportModel.UserColorsList : null); }
         }
 
         public override object Value
