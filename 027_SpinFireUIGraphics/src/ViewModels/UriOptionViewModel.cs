@@ -47,9 +47,9 @@ namespace SpinFire.UI.Graphics.ViewModels
                 case SharedUriUtilities.UriValidationResult.IsNotValid:
                     Error = Application.Current.TryFindResource("URLHasWrongFormat").ToString();
                     break;
-                // Any other result counts as valid and clears nothing, leaving the Error property
-                // as it was.
+                // Any other result counts as valid and clears the Error property.
                 default:
+                    Error = null;
                     return null;
             }
 
