@@ -295,8 +295,10 @@ namespace SpinFire.Viewer.Models
                     if (parent is SpinFire.Graphics.Models.Assembly.PartItemModel)
                         parent = (parent as AssemblyItemModel)?.Parent;
                     var parentView = cadView.Parent;
-                    // The key is the computed parent; if that comes out null, the dictionary
-                    // lookup throws.
+                    // The key is the computed parent; a view whose parent comes out null adds no
+                    // link.
+                    if (parent == null)
+                        continue;
                     if (!assemblyToViewMap.TryGetValue(parent, out var viewList))
                     {
                         viewList = new List<CADViewPartGroupModel> { parentView };
