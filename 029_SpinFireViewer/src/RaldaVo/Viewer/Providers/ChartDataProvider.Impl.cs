@@ -190,7 +190,12 @@ namespace SpinFire.Viewer.Providers
             }
 
             if (selectionFound)
+            {
                 SetDataRowIndicesIfSelected(primarySelectionValue);
+                _selectedRowIndices = _selectedRowIndices
+                    .Where(row => _partsDataTable.Rows[row][_secondaryCategorySeriesName] as string == secondarySeriesValue)
+                    .ToList();
+            }
 
             OnSelectionUpdated();
         }
@@ -548,9 +553,9 @@ namespace SpinFire.Viewer.Providers
             foreach (var category in chartCategorySeries.Values)
             {
                 categories.Add(category);
-                primaryValues.Add(GetChartValueFor(primaryValueSeriesName, chartCategorySeries.Title, category));
-                secondaryValues.Add(GetChartValueFor(secondaryValueSeriesName, chartCategorySeries.Title, category));
-                tertiaryValues.Add(GetChartValueFor(tertiaryValueSeriesName, chartCategorySeries.Title, category));
+                primaryValues.Add(GetChartValueFor(primaryValueSeriesName, GetOriginalCategoryName(chartCategorySeries.Title), category));
+                secondaryValues.Add(GetChartValueFor(secondaryValueSeriesName, GetOriginalCategoryName(chartCategorySeries.Title), category));
+                tertiaryValues.Add(GetChartValueFor(tertiaryValueSeriesName, GetOriginalCategoryName(chartCategorySeries.Title), category));
             }
 
             var completeValueSeries = new CompleteChartValueSeriesSet
@@ -578,8 +583,8 @@ namespace SpinFire.Viewer.Providers
         {
             var breakdownValues = new List<List<double>>();
 
-            var primaryCategoryName = primaryCategorySeries.Title;
-            var secondaryCategoryName = secondaryCategorySeries.Title;
+            var primaryCategoryName = GetOriginalCategoryName(primaryCategorySeries.Title);
+            var secondaryCategoryName = GetOriginalCategoryName(secondaryCategorySeries.Title);
 
             var primaryCategoryValues = new List<string>();
 
@@ -691,7 +696,7 @@ namespace SpinFire.Viewer.Providers
             for (var i = 0; i < categoryList.Count && i < MaximumCategorySeriesElements; i += 1)
             {
                 var category = categoryList[i];
-                var value = GetChartValueFor(valueSeriesName, chartCategorySeries.Title, category);
+                var value = GetChartValueFor(valueSeriesName, GetOriginalCategoryName(chartCategorySeries.Title), category);
                 categories.Add(category);
 
                 values.Add(value);
@@ -699,7 +704,7 @@ namespace SpinFire.Viewer.Providers
 
             if (otherCategoryValues.Any())
             {
-                var sum = otherCategoryValues.Sum(a => GetChartValueFor(valueSeriesName, chartCategorySeries.Title, a));
+                var sum = otherCategoryValues.Sum(a => GetChartValueFor(valueSeriesName, GetOriginalCategoryName(chartCategorySeries.Title), a));
                 categories.Add(otherCategoryValue);
                 values.Add(sum);
             }
