@@ -246,7 +246,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
         {
             // GetView returns null when no view is attached yet, and in that case the visibility
             // change is skipped.
-            Window window = (Window)GetView(null);
+            Window window = GetView(null) as Window;
             if (window != null)
             {
                 DialogManager.ChangeOpenedWindowVisibility(window, isOpenedWindowVisible, visibilityLockObject);
@@ -289,7 +289,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
         {
             // _wnd is only set once the view has loaded, so this guard keeps location events that
             // fire before loading or after deactivation from touching a null or stale window.
-            if (IsViewLoaded)
+            if (IsViewLoaded && _wnd != null)
             {
                 WindowTop = _wnd.Top;
                 WindowLeft = _wnd.Left;
