@@ -258,8 +258,9 @@ namespace SpinFire.Viewer.ViewModels
             finally
             {
                 // Runs on every path out of the try, including the early returns, and applies the
-                // newly chosen view's stored state.
-                transactionViewModel?.TransactionViewItemModel.SetTransactionState(GraphicsModel);
+                // newly chosen view's stored state unless the selection change was cancelled.
+                if (!e.IsHandled)
+                    transactionViewModel?.TransactionViewItemModel.SetTransactionState(GraphicsModel);
             }
         }
 
