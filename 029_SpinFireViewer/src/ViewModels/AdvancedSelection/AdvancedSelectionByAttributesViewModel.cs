@@ -186,8 +186,11 @@ namespace SpinFire.Viewer.ViewModels.AdvancedSelection
 		public AdvancedSelectionByAttributesViewModel(IEventAggregator events, Browser3DAssemblyViewModel browser3DAssemblyViewModel, AdvancedSelectionViewModel advancedSelectionViewModel) : base(events, browser3DAssemblyViewModel, advancedSelectionViewModel)
 		{
 			PopulateAttributes();
-			// Throws when the tree yields no attributes, because the list is then empty.
-			ActiveAttribute = Attributes[0];
+			// When the tree yields no attributes, the value list starts empty.
+			if (Attributes.Count > 0)
+				ActiveAttribute = Attributes[0];
+			else
+				ActiveAttributes = new List<AdvancedSelectionAttributeListItemModel>();
 		}
 	}
 }
