@@ -373,7 +373,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
 
       // The GUID is captured before the list is rebuilt because the rebuild creates new entries
       // with translated names; if no frame has that GUID the selection becomes null.
-      var reference = SelectedReferenceFrame.GUID;
+      var reference = SelectedReferenceFrame?.GUID;
 
       PopulateReferenceFrames();
       NotifyOfPropertyChange(() => ReferenceFrames);
@@ -395,8 +395,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
       PopulateReferenceFrames();
       PopulateDirectionTypes();
 
-      // Selects the active frame; if none is active the selection is null, and Handle would then
-      // throw when reading its GUID.
+      // Selects the active frame; if none is active the selection is null.
       SelectedReferenceFrame = ReferenceFrames.FirstOrDefault(_ => _.Key.IsActive).Key;
     }
     #endregion
