@@ -92,7 +92,7 @@ namespace SpinFire.Viewer.ViewModels.Analysis
 
     protected override void OnActivate()
     {
-      _drawingCompareViewModel.IncreaseResultDisplayActiveCount();
+      // Compare has already counted this window among the open result windows.
       _drawingCompareViewModel.EnableCreateDrawing();
       base.OnActivate();
 
@@ -116,9 +116,11 @@ namespace SpinFire.Viewer.ViewModels.Analysis
         }
       }
 
-      // The count is reset rather than decremented, so after any close the next activation starts
-      // counting from zero.
+      // The count is decremented, so only the last open result window performs the cleanup above.
+      var remainingCount = _drawingCompareViewModel.GetResultDisplayActiveCount() - 1;
       _drawingCompareViewModel.ResetResultDisplayActiveCount();
+      for (var i = 0; i < remainingCount; i++)
+        _drawingCompareViewModel.IncreaseResultDisplayActiveCount();
 
       // Position is cached so the next results window opens where this one was.
       var currentWindow = (Window)GetView();
@@ -186,8 +188,8 @@ namespace SpinFire.Viewer.ViewModels.Analysis
       _drawingDifference = drawingDifference;
 
       SetupDrawingCompareModel();
-      // The count is reset on construction, so OnActivate starts counting from zero.
-      _drawingCompareViewModel.ResetResultDisplayActiveCount();
+      // The count is not reset here: Compare counted this window, and other result windows
+      // may still be open.
     }
   }
 }
