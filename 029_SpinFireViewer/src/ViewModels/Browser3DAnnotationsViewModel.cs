@@ -203,7 +203,7 @@ namespace SpinFire.Viewer.ViewModels
                 {
                     // Items whose parent is a section plane are never matched for selection here,
                     // in the multi-select handler or in HandleListItems.
-                    if ((ch.AnnotationItemModel == message.AnnotationItem) && !(ch.Parent.AnnotationItemModel is PlaneItemModel))
+                    if ((ch.AnnotationItemModel == message.AnnotationItem) && !(ch.Parent?.AnnotationItemModel is PlaneItemModel))
                     {
                         // Without Ctrl the item is always selected. With Ctrl it toggles: it is
                         // set only if it was not already selected, so a second Ctrl-click
@@ -304,7 +304,7 @@ namespace SpinFire.Viewer.ViewModels
             {
                 foreach (var ch in Children)
                 {
-                    if ((ch.AnnotationItemModel == item) && !(ch.Parent.AnnotationItemModel is PlaneItemModel))
+                    if ((ch.AnnotationItemModel == item) && !(ch.Parent?.AnnotationItemModel is PlaneItemModel))
                     {
                         var shouldSet = !message.ReverseSelection || !ch.IsSelected;
 
@@ -455,7 +455,7 @@ namespace SpinFire.Viewer.ViewModels
                 do
                 {
                     current = parent;
-                    parent = item.Parent;
+                    parent = current.Parent;
                     if (current.IsChecked.HasValue && items.Contains(current))
                     {
                         superParent = current;
@@ -490,7 +490,7 @@ namespace SpinFire.Viewer.ViewModels
                     // scrolling and the context menu happen.
                     if (!keepCurrentSelection)
                     {
-                        SelectionModel.SetIsSelected(itemChild, !itemChild.IsSelected);
+                        SelectionModel.SetIsSelected(itemChild, !shouldReverse || !itemChild.IsSelected);
                     }
 
                     if (TreeView != null)
