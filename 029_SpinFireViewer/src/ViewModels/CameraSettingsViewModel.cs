@@ -319,7 +319,7 @@ namespace SpinFire.Viewer.ViewModels
             IsCameraMovesEnabled = true;
             // This starting snapshot is read-only and taken once, here. It is what both reset
             // methods return to.
-            _startingCameraView = GetCurrentView_Impl();
+            _startingCameraView = _graphicsView != null ? GetCurrentView_Impl() : default(CameraSettingsStruct);
         }
 
         /// <summary>
