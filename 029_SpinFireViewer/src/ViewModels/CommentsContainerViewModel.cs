@@ -36,6 +36,7 @@ namespace SpinFire.Viewer.ViewModels
     private DateTime _inactiveTimoutStarted;
     private int _webviewInitialized;
     private bool _disposed;
+    private DispatcherTimer? _inactivityTimer;
 
     public string? ErrorMessage
     {
@@ -245,7 +246,8 @@ namespace SpinFire.Viewer.ViewModels
         _coreWebView!.WebResourceResponseReceived += OnCoreWebView2WebResourceResponseReceived;
         // This constructor overload starts the timer at once. It checks for inactivity once a
         // minute on the current dispatcher.
-        new DispatcherTimer(TimeSpan.FromMinutes(1), DispatcherPriority.Background, OnTimerTick, Dispatcher.CurrentDispatcher);
+        _inactivityTimer?.Stop();
+        _inactivityTimer = new DispatcherTimer(TimeSpan.FromMinutes(1), DispatcherPriority.Background, OnTimerTick, Dispatcher.CurrentDispatcher);
       }
       catch (WebView2RuntimeNotFoundException)
       {
@@ -315,6 +317,7 @@ namespace SpinFire.Viewer.ViewModels
           _coreWebView.WebResourceResponseReceived -= OnCoreWebView2WebResourceResponseReceived;
         }
 
+        _inactivityTimer?.Stop();
         _centroManager?.Dispose();
       }
 
