@@ -285,14 +285,19 @@ namespace SpinFire.Viewer.ViewModels
             // file is written.
             Application.Current.MainWindow.IsEnabled = false;
 
-            var filename = FileFolderPicker.SaveFile(Application.Current.TryFindResource("ErrorsAndWarnings").ToString(),
-                filter: FileFiltersUtilities.TextFilter);
+            try
+            {
+                var filename = FileFolderPicker.SaveFile(Application.Current.TryFindResource("ErrorsAndWarnings").ToString(),
+                    filter: FileFiltersUtilities.TextFilter);
 
-            // An empty or null name means the dialog was cancelled, so nothing is written.
-            if (!String.IsNullOrEmpty(filename))
-                ZetaLongPaths.ZlpIOHelper.WriteAllText(filename, GetContent());
-
-            Application.Current.MainWindow.IsEnabled = true;
+                // An empty or null name means the dialog was cancelled, so nothing is written.
+                if (!String.IsNullOrEmpty(filename))
+                    ZetaLongPaths.ZlpIOHelper.WriteAllText(filename, GetContent());
+            }
+            finally
+            {
+                Application.Current.MainWindow.IsEnabled = true;
+            }
         }
 
         public void Handle(LogMessage message)
