@@ -662,7 +662,11 @@ namespace SpinFire.Viewer.ViewModels
       // The initial transform is recomputed against the newly picked and activated system.
       CalculateInitialTransform();
 
-      ExplodePercentage = _explodePercentage;
+      var percentage = _explodePercentage;
+
+      _explodePercentage = 0;
+
+      ExplodePercentage = percentage;
     }
 
     #endregion Protected Methods
