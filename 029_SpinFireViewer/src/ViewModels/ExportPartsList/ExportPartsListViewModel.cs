@@ -691,9 +691,9 @@ namespace SpinFire.Viewer.ViewModels.ExportPartsList
                     table.Columns.Add(columnDisplay);
                 }
 
-                // Rows use listItems in its stored order, so a sort applied only by the ListView
-                // is not reflected here.
-                foreach (AssemblyItemPartsListViewModel part in listItems)
+                // Rows use the ListView's order, so a sort applied only by the ListView is
+                // reflected here.
+                foreach (AssemblyItemPartsListViewModel part in partsList.Items.Cast<AssemblyItemPartsListViewModel>())
                 {
                     PrintItemViewModel row = new PrintItemViewModel();
                     row.Level = part.Level;
@@ -791,7 +791,7 @@ namespace SpinFire.Viewer.ViewModels.ExportPartsList
                         columns.Insert(columns.Count, column);
                         ColumnByName.Add(designation, column);
                     }
-                    else
+                    else if (!columnVisible[designation])
                     {
                         columns.Insert(columns.Count, ColumnByName[designation]);
                         columnVisible[designation] = true;
