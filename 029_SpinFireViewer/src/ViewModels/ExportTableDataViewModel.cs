@@ -288,7 +288,7 @@ namespace SpinFire.Viewer.ViewModels
             }
 
             // Add the export source as a tag (so we can tell what we are printing when the print helper uses us)
-            printTable.Tag = mExportModel.ExportDataSource;
+            printTable.Tag = mExportModel?.ExportDataSource;
 
             // If saveDataTable is null, this returns an empty grid with no columns, still tagged
             // with the data source. A cancel at any check returns null instead.
