@@ -301,15 +301,18 @@ namespace SpinFire.Viewer.ViewModels
       public override void RestoreImagePropertyValues(BoolTreePropertiesCache<BrowserMarkupsTreeViewItemViewModel> cachedMarkupItems,
                                                       BoolTreePropertiesCache<AnnotationItemViewModel> cachedAnnotationItems)
       {
+         // Annotations go through their model's IsChecked and are restored even without a 3D
+         // model, since SetImagePropertyValues changes them in any case; this re-enables the
+         // annotations browser as it was.
+         cachedAnnotationItems.RestoreValues((x, value) => x.AnnotationItemModel.IsChecked = value);
+
          if(_graphics3DModel != null) //this allows the 3D print preview to show even when the model is not 3D.
          {
             _graphics3DModel.DisplayAxisTriad = _originalImageSettings.ShowAxisTriad;
             _graphics3DModel.DisplayNavigationCube = _originalImageSettings.ShowNavigationCube;
 
-            // Markup items are restored through IsChecked, but annotations go through their
-            // model's IsChecked.
+            // Markup items are restored through IsChecked.
             cachedMarkupItems.RestoreValues((x, value) => x.IsChecked = value);
-            cachedAnnotationItems.RestoreValues((x, value) => x.AnnotationItemModel.IsChecked = value);
 
             // Runs after the markups are restored, so the canvas redraws with the original check
             // states.
