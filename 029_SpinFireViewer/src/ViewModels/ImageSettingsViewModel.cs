@@ -310,10 +310,11 @@ namespace SpinFire.Viewer.ViewModels
 
 		private void LoadImageSettings()
 		{
-			Common.Properties.PrintSettings defaultPrintSettings = Common.Properties.PrintSettings.Default;
-			// Reset returns the shared print settings to their defaults before they are read, so
-			// the defaults never reflect saved user choices.
-			defaultPrintSettings.Reset();
+			Common.Properties.PrintSettings defaultPrintSettings = new Common.Properties.PrintSettings();
+			// A separate instance is filled in memory with each setting's default value before it
+			// is read, so the defaults never reflect saved user choices and the store is untouched.
+			foreach (SettingsProperty property in defaultPrintSettings.Properties)
+				defaultPrintSettings[property.Name] = new SettingsPropertyValue(property).PropertyValue;
 			_defaultImageSettings = new ImageSettings(defaultPrintSettings);
 		}
 
