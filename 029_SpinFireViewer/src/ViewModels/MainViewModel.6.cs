@@ -224,7 +224,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive,
                 var isRecent = !_useTemporaryFilePath && saveType != SaveFileMessage.SaveType.Export && saveType != SaveFileMessage.SaveType.Extended;
                 if (isRecent)
                     _documentPath = target.FilePath;
-                PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, c =>
+                await PipeChannelUtilities.ExecuteSafe(_slaveToMasterCommunication, c =>
                     c.SaveFile(target.FilePath, target.Succeeded, data, isRecent, getTopLeft, extended));
 
                 if (saveType == SaveFileMessage.SaveType.SaveAndClose)
@@ -294,9 +294,15 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive,
         _isSaving = true;
         var target = new ExportTarget { FilePath = filePath };
 
-        var success = Export(ref target, out var data, false, true);
-
-        _isSaving = false;
+        bool success;
+        try
+        {
+            success = Export(ref target, out var data, false, true);
+        }
+        finally
+        {
+            _isSaving = false;
+        }
         // A finished message with no content is always published so any progress display started
         // by the export is closed.
         _eventAggregator.PublishOnUIThread(new ProcessingFinishedMessage(null, default, false, false));
