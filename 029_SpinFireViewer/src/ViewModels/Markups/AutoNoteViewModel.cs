@@ -173,6 +173,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
         {
             base.OnActivate();
             // Paired with the removal in OnDeactivate, which happens only when the window closes.
+            _interactive3DCanvas.Graphics3DModel.UpdateInvisibleStateForAssemblyItem -= Graphics3DModel_UpdateInvisibleStateForAssemblyItem;
             _interactive3DCanvas.Graphics3DModel.UpdateInvisibleStateForAssemblyItem += Graphics3DModel_UpdateInvisibleStateForAssemblyItem;
         }
 
