@@ -22,9 +22,9 @@ namespace SpinFire.Viewer.ViewModels.Markups
     {
       get
       {
-        // The prefix is Hide when the shell is not visible and Show when it is, the opposite of
-        // the other headers.
-        return string.Format(Application.Current.TryFindResource("HideShowItemString").ToString(), (!IsShellVisible ? BrowserMarkupsTreeViewItemViewModel.HidePrefix : BrowserMarkupsTreeViewItemViewModel.ShowPrefix), Application.Current.TryFindResource("Volume"));
+        // The prefix is Hide when the shell is visible and Show when it is not, like the other
+        // headers.
+        return string.Format(Application.Current.TryFindResource("HideShowItemString").ToString(), (IsShellVisible ? BrowserMarkupsTreeViewItemViewModel.HidePrefix : BrowserMarkupsTreeViewItemViewModel.ShowPrefix), Application.Current.TryFindResource("Volume"));
       }
     }
 
