@@ -785,7 +785,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
             }
             else
             {
-                var markupItemViewModel = FindMarkup(message.MarkupModel);
+                var markupItemViewModel = message.MarkupModel != null ? FindMarkup(message.MarkupModel) : null;
                 var placeholderItemViewModel = PlaceholderGroupItemViewModel.MarkupItemViewModels.Contains(markupItemViewModel);
 
                 if (markupItemViewModel != null)
