@@ -83,9 +83,8 @@ namespace SpinFire.Viewer.ViewModels.Markups
             // Root items have no parent and are never collected.
             if (parent is null) return false;
 
-            // Recurses over the item's siblings, since it walks parent.Children rather than the
-            // item's own children.
-            foreach (var child in parent.Children)
+            // Recurses over the item's own children.
+            foreach (var child in (item as DrawingBranchItemModel)?.Children ?? new List<DrawingItemModel>())
             {
                 isDescendantSelectable |= GetList(child, ref drawingItemList);
             }
