@@ -74,8 +74,8 @@ namespace SpinFire.Viewer.ViewModels.Markups
                 var selectedType = (HyperlinkSelectionType)Enum.Parse(typeof(HyperlinkSelectionType), value);
                 // SelectHyperlink has already stored any type other than Selected, even when the
                 // picker is cancelled. On success, this line overrides the type that the Hyperlink
-                // setter inferred with the chosen one.
-                if (SelectHyperlink(selectedType) || string.IsNullOrWhiteSpace(_hyperlink))
+                // setter inferred with the chosen one, unless Selected was chosen.
+                if ((SelectHyperlink(selectedType) && selectedType != HyperlinkSelectionType.Selected) || string.IsNullOrWhiteSpace(_hyperlink))
                 {
                     _hyperlinkSelectionType = selectedType;
                 }
