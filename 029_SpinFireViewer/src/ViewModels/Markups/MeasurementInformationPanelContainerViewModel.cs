@@ -38,6 +38,7 @@ public class MeasurementInformationPanelContainerViewModel : InformationPanelCon
         // Tracking results set the key directly and force the title, then resize the panel to fit
         // the new text.
         _lastMeasurementDisplayNameResourceKey = measurementDisplayNameResourceKey;
+        _lastDisplayNamePostfixResourceKey = _measurementInformationPanelViewModel.OperatorManager?.DisplayNamePostfixResourceKey;
         UpdateDisplayName(forceUpdate: true);
         FitToContent(doNotRequestFalling: true);
     }
