@@ -36,9 +36,13 @@ namespace SpinFire.Viewer.ViewModels.Markups
 
 		public override void Delete(bool showConfirmation, bool updateCanvas = true)
 		{
-			// Deletion goes through the event aggregator so the notes group handles it and can ask
-			// for confirmation.
-			_events.PublishOnUIThread(new DeleteMarkupMessage<NoteModel>(NoteModel, showConfirmation, updateCanvas));
+			// Deletion goes through the event aggregator so the owning group handles it and can ask
+			// for confirmation. Placeholder entries use the general markup message their group
+			// handles.
+			if (this is PlaceholderItemViewModel)
+				_events.PublishOnUIThread(new DeleteMarkupMessage<MarkupModel>(MarkupModel, showConfirmation, updateCanvas));
+			else
+				_events.PublishOnUIThread(new DeleteMarkupMessage<NoteModel>(NoteModel, showConfirmation, updateCanvas));
 		}
 
 		#endregion
