@@ -176,12 +176,17 @@ namespace SpinFire.Viewer.ViewModels
 
             Application.Current.MainWindow.IsEnabled = false;
 
-            var filename = FileFolderPicker.SaveFile(filter: FileFiltersUtilities.TextFilter);
+            try
+            {
+                var filename = FileFolderPicker.SaveFile(filter: FileFiltersUtilities.TextFilter);
 
-            if (!String.IsNullOrEmpty(filename))
-                ZetaLongPaths.ZlpIOHelper.WriteAllText(filename, GetContent());
-
-            Application.Current.MainWindow.IsEnabled = true;
+                if (!String.IsNullOrEmpty(filename))
+                    ZetaLongPaths.ZlpIOHelper.WriteAllText(filename, GetContent());
+            }
+            finally
+            {
+                Application.Current.MainWindow.IsEnabled = true;
+            }
         }
 
         public void Handle(LogMessage message)
