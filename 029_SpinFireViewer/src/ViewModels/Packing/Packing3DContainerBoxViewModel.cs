@@ -143,8 +143,13 @@ namespace SpinFire.Viewer.ViewModels.Packing
 
         private void InitializeDimensionPadding()
         {
-            // Needs a selected container. Padding is cleared before the new maxima are applied.
+            // Padding is cleared before the new maxima are applied. Without a selected container
+            // only the padding is cleared.
             DimensionPadding.Clear();
+            if (SelectedContainer == null)
+            {
+                return;
+            }
             // The limit is a tenth of the inner size. For example, an inner width of 2350 allows
             // at most 235 on each of left and right.
             DimensionPadding.LeftRightControl.MaximumValue = SelectedContainer.InnerWidth / 10.0;
