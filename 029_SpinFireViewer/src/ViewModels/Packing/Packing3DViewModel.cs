@@ -203,9 +203,9 @@ namespace SpinFire.Viewer.ViewModels.Packing
         /// </summary>
         public bool PackEnabled
         {
-            // Pack is reported as enabled only when the packing model allows it as well;
-            // Packing3DModel must not be null when this is read.
-            get => _packEnabled && Packing3DModel.IsPackingEnabled;
+            // Pack is reported as enabled only when the packing model, once created, allows it as
+            // well; before any packing run only the backing field decides.
+            get => _packEnabled && (Packing3DModel?.IsPackingEnabled ?? true);
             set
             {
                 _packEnabled = value;
