@@ -314,13 +314,14 @@ namespace SpinFire.Viewer.ViewModels.Packing
             if (PairedSelectionGroup != null)
             {
                 // Items from the paired group are wrapped with no margin, material or orientation
-                // copied from the window, and are appended to SelectedItems on each call, so
-                // repeated calls can add duplicates.
+                // copied from the window, and are appended to SelectedItems only when not already
+                // present.
                 packingItemList.AddRange(PairedSelectionGroup.SelectedItems.Select(a => new PackingPartViewModel(_events, _interactive3DCanvas.Graphics3DModel, _packing3DViewModel, a, _packing3DViewModel.Material.UseWeights, null)).ToList());
 
                 foreach (PackingPartViewModel packingPartViewModel in packingItemList)
                 {
-                    SelectedItems.Add(packingPartViewModel.AssemblyItemModel);
+                    if (!SelectedItems.Contains(packingPartViewModel.AssemblyItemModel))
+                        SelectedItems.Add(packingPartViewModel.AssemblyItemModel);
                 }
             }
 
