@@ -325,7 +325,7 @@ namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
                         string valueTranslated = obj as string;
                         DataColumn dataColumn = new DataColumn {ColumnName = key, Caption = valueTranslated};
                         dataTable.Columns.Add(dataColumn);
-                        columnsMapping.Add(key, i);
+                        columnsMapping.Add(key, this.gridView.Columns.IndexOf(column));
                     }
                 }
                 foreach (DataRowView dataRowView in this.gridView.ItemContainerGenerator.Items)
@@ -532,6 +532,8 @@ namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
         private void SeedEmptyChartViewModels()
         {
             this.CreateChartViewModels();
+            if (this.cancellationTokenSource.IsCancellationRequested) { return; }
+
             this.InitializeChartTypeNamesTranslations();
 
             this.chartTypesToChartViewModelDictionary = new Dictionary<ChartType, BaseChartViewModel>
@@ -937,15 +939,20 @@ namespace SpinFire.Viewer.ViewModels.PartPropertiesCharts
             //This handles the raw selection of grid
             if (this.gridView != null)
             {
-                // The selected row indices index both PartsDataTable.Rows and the grid's items, so
-                // this relies on the grid items being in the same order as the table rows. The
-                // indices are copied before SelectedItemsList is cleared.
+                // The selected row indices index PartsDataTable.Rows, so each table row is looked
+                // up among the grid's items, whatever their order. The indices are copied before
+                // SelectedItemsList is cleared.
                 List<int> tempSelectedRowsIndices = this.chartDataProvider.SelectedRowIndices.ToList();
                 SelectedItemsList.Clear();
                 List<DataRowView> tempItemList = this.gridView.ItemContainerGenerator.Items.Cast<DataRowView>().ToList();
                 foreach (int index in tempSelectedRowsIndices)
                 {
-                    this.SelectedItemsList.Add(tempItemList[index]);
+                    DataRow selectedRow = this.PartsDataTable.Rows[index];
+                    DataRowView selectedItem = tempItemList.FirstOrDefault(v => v.Row == selectedRow);
+                    if (selectedItem != null)
+                    {
+                        this.SelectedItemsList.Add(selectedItem);
+                    }
                 }
 
                 DataGridSelectedItemsUtilities.UpdateGridRowHighlights(this.gridView, this.SelectedItemsList);
