@@ -91,13 +91,17 @@ public class ScatterChartViewModel : CartesianChartViewModel
 			var value = Provider.SelectedCompleteValueSeries.TertiaryValues[i];
 
 			// Update values of interest
-            minimumPrimaryValue = Math.Min(minimumPrimaryValue, primaryValue);
-            // NaN or infinite values still go into these bounds even though such points are
-            // skipped below, so one bad value can throw off the axis range.
-            minimumSecondaryValue = Math.Min(minimumSecondaryValue, secondaryValue);
+            // NaN or infinite values are kept out of these bounds, as such points are
+            // skipped below.
+            if (!double.IsNaN(primaryValue) && !double.IsInfinity(primaryValue) &&
+                !double.IsNaN(secondaryValue) && !double.IsInfinity(secondaryValue))
+            {
+                minimumPrimaryValue = Math.Min(minimumPrimaryValue, primaryValue);
+                minimumSecondaryValue = Math.Min(minimumSecondaryValue, secondaryValue);
 
-            maximumPrimaryValue = Math.Max(maximumPrimaryValue, primaryValue);
-            maximumSecondaryValue = Math.Max(maximumSecondaryValue, secondaryValue);
+                maximumPrimaryValue = Math.Max(maximumPrimaryValue, primaryValue);
+                maximumSecondaryValue = Math.Max(maximumSecondaryValue, secondaryValue);
+            }
 			
 			// Look at this category
 			var category = Provider.SelectedCompleteValueSeries.Categories[i];
