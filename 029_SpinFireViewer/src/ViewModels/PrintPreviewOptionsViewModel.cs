@@ -390,10 +390,14 @@ namespace SpinFire.Viewer.ViewModels
                                                                  out storedPrinterProperties);
 
             if (!string.IsNullOrWhiteSpace(storedPrinterProperties?.PrinterName))
-                SelectedPrinter = InstalledPrinters.Find(p => StoredPrinterProperties.GetPrinterName(p) == storedPrinterProperties?.PrinterName);
+            {
+                var storedPrinter = InstalledPrinters.Find(p => StoredPrinterProperties.GetPrinterName(p) == storedPrinterProperties?.PrinterName);
+                if (storedPrinter != null)
+                    SelectedPrinter = storedPrinter;
+            }
 
-            // The setter ignores null, so this covers both an unknown stored printer and one that
-            // was not restored at all.
+            // A printer that is not found is not assigned, so this covers both an unknown stored
+            // printer and one that was not restored at all.
             if (SelectedPrinter == null) // Default printer was not found
                 // Select the first printer
                 SelectedPrinter = InstalledPrinters.FirstOrDefault();
@@ -494,12 +498,14 @@ namespace SpinFire.Viewer.ViewModels
             // and paper.
             _selectedMargins.Margins = GetPageSetupDialog().MinMargins;
             _selectedPrinter.Margins = _selectedMargins.Margins;
+            if (storedPrinterProperties != null)
+                storedPrinterProperties.Margins = GetPaperSizeName(_selectedPrinter.Margins);
             NotifyOfPropertyChange(() => SelectedMargins);
         }
 
         /// <summary>
         /// The settings count as default when the default printer is selected, the orientation
-        /// matches the stored record, the paper is A4 or else the printer's default, and the custom
+        /// is portrait, the paper is A4 or else the printer's default, and the custom
         /// margins are selected. This throws if the current printer has no stored record.
         /// </summary>
         public bool CheckIfSettingsAreDefault()
@@ -520,7 +526,7 @@ namespace SpinFire.Viewer.ViewModels
             }
 
             return SelectedPrinter?.IsDefault == true
-                   && Orientation == newOrientation
+                   && Orientation == PageOrientation.Portrait
                    && newPaperSizeIsDefault
                    && SelectedMargins == PullCustomPrintMargins();
         }
