@@ -48,9 +48,9 @@ namespace SpinFire.Viewer.ViewModels {
 		public static float BloomStrengthDefault => (float)Settings.Default.BloomStrength;
 
 		/// <summary>
-		/// The stored resolution is converted to slider units by Log2Resolution.
+		/// The stored resolution is converted to slider units as its power of two.
 		/// </summary>
-		public static uint SimpleShadowResolutionDefault => Log2Resolution(Settings.Default.SimpleShadowResolution);
+		public static uint SimpleShadowResolutionDefault => (uint)Math.Log(Settings.Default.SimpleShadowResolution, 2);
 
 		#endregion
 
