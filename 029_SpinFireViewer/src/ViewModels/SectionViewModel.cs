@@ -542,7 +542,8 @@ namespace SpinFire.Viewer.ViewModels
         /// <param name="flipDirection"></param>
         private void RotateSelectedSectionPlane(double flipDirection, PlaneAxis planePlaneAxis)
         {
-            _sectionCutModel.RotateAroundAxis(_selectedPlane, flipDirection, planePlaneAxis);
+            // The angle is kept in radians, while the section cut model rotates by degrees.
+            _sectionCutModel.RotateAroundAxis(_selectedPlane, flipDirection * 180 / Math.PI, planePlaneAxis);
             _graphics3DModel.RefreshUpdateCanvas();
         }
 
@@ -668,8 +669,8 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         public void IncrementRotateX()
         {
-            // _rotationAngle is in radians. It starts at 5 in the constructor and becomes a real
-            // radian value once valid text is entered or the rotation text is converted.
+            // _rotationAngle is in radians. It starts at 5 degrees in the constructor and changes
+            // once valid text is entered.
             RotateSelectedSectionPlane(_rotationAngle, PlaneAxis.X);
             PickOrientationViewModel.RefreshSettings();
         }
@@ -803,6 +804,7 @@ namespace SpinFire.Viewer.ViewModels
         protected override void OnActivate()
         {
             base.OnActivate();
+            _events.Subscribe(this);
             //check to see if the culture has change
             if (!_languageKey.Equals(Settings.Default.LanguageKey))
             {
@@ -827,8 +829,8 @@ namespace SpinFire.Viewer.ViewModels
         protected override void OnDeactivate(bool close)
         {
             StorePreviousWindowLocation();
-            // The view model subscribes only in its constructor. After it is deactivated it no
-            // longer receives messages, even if it is shown again.
+            // The view model subscribes again each time it is activated, so it receives messages
+            // whenever it is shown again.
             _events.Unsubscribe(this);
             // Other listeners are told the final state of the section when the dialog closes.
             _graphics3DModel.Events.PublishOnUIThread(new SectionStatusMessage(_sectionCutModel.IsEnabled));
@@ -1007,8 +1009,8 @@ namespace SpinFire.Viewer.ViewModels
             _document3DBrowserViewModel = document3DBrowserViewModel;
             _sectionCutModel = interactive3DCanvas.Graphics3DModel.SectionCutModel;
             _selectedPlane = AxisAlignedPlane.YZ;
-            // This stays 5 until the rotation text is first converted. It is treated as radians.
-            _rotationAngle = 5;
+            // The default increment is 5 degrees, stored in radians.
+            _rotationAngle = 5 * Math.PI / 180;
             _languageKey = Settings.Default.LanguageKey;
             _graphics3DModel = interactive3DCanvas.Graphics3DModel;
             PickPositionViewModel = new PickPositionViewModel(interactive3DCanvas, this, _sectionCutModel, CoordinateUtilities.PickTargetObject.Position, CoordinateUtilities.PickTargetObject.Endpoint);
