@@ -267,9 +267,14 @@ namespace SpinFire.Viewer.ViewModels
         protected override List<ITransformable> GetSelectedItemsAndTransformByHandlesModel()
         {
             var transformableObjects = GetSelectedItems();
-            // The handles model is transformed with the items so the handles follow them. The list
-            // is a new one from ConvertAll, so adding to it leaves the selection unchanged.
-            transformableObjects.Add(_interactive3DCanvas.TransformByHandlesModel);
+            // The handles model, when there is one, is transformed with the items so the handles
+            // follow them. The list is a new one from ConvertAll, so adding to it leaves the
+            // selection unchanged.
+            if (_interactive3DCanvas.TransformByHandlesModel != null)
+            {
+                transformableObjects.Add(_interactive3DCanvas.TransformByHandlesModel);
+            }
+
             return transformableObjects;
         }
 
@@ -292,7 +297,7 @@ namespace SpinFire.Viewer.ViewModels
                     // _handlesAndPick is used only once and is cleared here.
                     _handlesAndPick = false;
                 }
-                else
+                else if (RelativeTo != null)
                 {
                     _interactive3DCanvas.TransformByHandlesModel =
                         new TransformByHandles3DModel(
