@@ -101,8 +101,12 @@ namespace SpinFire.Viewer.ViewModels.ViewFilters
         /// <param name="message">The update language message.</param>
         public void Handle(UpdateLanguageMessage message)
         {
-            // Throws if the dialog never had a view with filters, because FilterViewModels is then
-            // still null.
+            // Nothing to translate if the dialog never had a view with filters.
+            if (FilterViewModels == null)
+            {
+                return;
+            }
+
             foreach (var item in FilterViewModels)
             {
                 item.UpdateTranslations();
@@ -147,7 +151,7 @@ namespace SpinFire.Viewer.ViewModels.ViewFilters
         public void ChangeViewItemModel(ViewItemModel viewItemModel)
         {
             // do not rebuild the dialog when it was already built
-            if (_viewItemModel == viewItemModel || viewItemModel.FiltersModel == null)
+            if (_viewItemModel == viewItemModel)
             {
                 return;
             }
@@ -155,7 +159,9 @@ namespace SpinFire.Viewer.ViewModels.ViewFilters
             _viewItemModel = viewItemModel;
             // Builds new view models over the new view's filter models; the old ones are dropped,
             // not reused.
-            FilterViewModels = new BindableCollection<FilterViewModel>(_viewItemModel.FiltersModel.FilterModels.Select(filterModel => new FilterViewModel(filterModel)));
+            FilterViewModels = _viewItemModel.FiltersModel == null
+                ? new BindableCollection<FilterViewModel>()
+                : new BindableCollection<FilterViewModel>(_viewItemModel.FiltersModel.FilterModels.Select(filterModel => new FilterViewModel(filterModel)));
             NotifyOfPropertyChange(() => FilterViewModels);
         }
 
