@@ -48,13 +48,13 @@ namespace SpinFire.WindowsShellExtensions.ThumbnailHandler
 
                     if (thumbnailEntry != null)
                     {
-                        var thumbnailStream = thumbnailEntry.Open();
-
-                        var thumbnail = new Bitmap(thumbnailStream);
-
-                        // Scales to a square of the requested width, so non-square thumbnails are
-                        // stretched rather than letterboxed.
-                        return new Bitmap(thumbnail, thumbnailSize, thumbnailSize);
+                        using (var thumbnailStream = thumbnailEntry.Open())
+                        using (var thumbnail = new Bitmap(thumbnailStream))
+                        {
+                            // Scales to a square of the requested width, so non-square thumbnails are
+                            // stretched rather than letterboxed.
+                            return new Bitmap(thumbnail, thumbnailSize, thumbnailSize);
+                        }
                     }
                 }
             }
