@@ -41,5 +41,33 @@ namespace SpinFire.Tests.IO
             Assert.False(beyondLastPage);
             Assert.Equal("Invalid TIFF drawing index.", beyondMessage);
         }
+
+        // An RGB page exactly two 2048-pixel tiles wide (two pixels high): its last tile is a full one.
+        [Fact]
+        public void ATiffPageTwoTilesWideIsReadIntoTwoTiles()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".tif");
+            using (Tiff tiff = Tiff.Open(path, "w"))
+            {
+                tiff.SetField(TiffTag.IMAGEWIDTH, 4096);
+                tiff.SetField(TiffTag.IMAGELENGTH, 2);
+                tiff.SetField(TiffTag.SAMPLESPERPIXEL, 3);
+                tiff.SetField(TiffTag.BITSPERSAMPLE, 8);
+                tiff.SetField(TiffTag.PHOTOMETRIC, Photometric.RGB);
+                tiff.SetField(TiffTag.PLANARCONFIG, PlanarConfig.CONTIG);
+                tiff.SetField(TiffTag.ROWSPERSTRIP, 2);
+                var row = new byte[4096 * 3];
+                tiff.WriteScanline(row, 0);
+                tiff.WriteScanline(row, 1);
+            }
+
+            bool read = ExchangeUtilities.ReadTIFF2DOutputEx(null, 0, path, null, out var output, out var message);
+            File.Delete(path);
+
+            Assert.True(read, message);
+            output.Model.GetSegmentKey().GetPortfolioControl().ShowTop(out var portfolio);
+            Assert.True(portfolio.ShowAllTextureDefinitions(out var textures));
+            Assert.Equal(2, textures.Length);
+        }
     }
 }
