@@ -24,6 +24,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         #region Private Members
 
         private bool m_IsDisposed;
+        private bool m_VerticesVisibleAtSetup;
 
         private LineKey m_LineKey;
         private SegmentKey m_LineSegmentKey;
@@ -123,10 +124,11 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
             base.SetupGraphicsViewSettings(interactiveView);
 
             bool useLegacyPointSelection = Viewer3DSettings.Default.LegacyPointSelectionEnabled;
-            if (Viewer3DSettings.Default.VerticesVisible)
+            m_VerticesVisibleAtSetup = Viewer3DSettings.Default.VerticesVisible;
+            if (m_VerticesVisibleAtSetup)
             {
-                // Vertices are shown only when the setting is on; RestoreGraphicsViewSettings must
-                // undo this under the same setting.
+                // Vertices are shown only when the setting is on; RestoreGraphicsViewSettings
+                // undoes this under the value read here.
                 InteractiveCanvas.GraphicsModel.ModelSegmentKey.GetStyleControl().PushSegment(InteractiveCanvas.GraphicsModel.StyleManager.VerticesStyleSegmentKey);
                 PushSelectablePointVisibility(interactiveView, useLegacyPointSelection);
             }
@@ -180,7 +182,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
 
         public override void RestoreGraphicsViewSettings(TInteractiveView interactiveView)
         {
-            if (Viewer3DSettings.Default.VerticesVisible)
+            if (m_VerticesVisibleAtSetup)
             {
                 // Must mirror the pushes made in setup.
                 interactiveView.GraphicsView.PopVisibility();
