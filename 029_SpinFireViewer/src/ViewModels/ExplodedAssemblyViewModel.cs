@@ -615,7 +615,8 @@ namespace SpinFire.Viewer.ViewModels
       base.OnActivate();
 
       // Paired with the unsubscribe in OnDeactivate, which only happens on close, so a plain
-      // deactivation keeps the handler attached.
+      // deactivation keeps the handler attached; removing it first keeps it attached once.
+      _interactive3DCanvas.Graphics3DModel.UpdateInvisibleStateForAssemblyItem -= UpdateInvisibleState;
       _interactive3DCanvas.Graphics3DModel.UpdateInvisibleStateForAssemblyItem += UpdateInvisibleState;
     }
 
