@@ -352,6 +352,8 @@ public class Script3DRuntimeManager : ScriptRuntimeManager
 
     private CoordinateSystemModel FindCoordinateSystem(int index, out string message)
     {
+        // The script API names the global system -1 as well.
+        index = index == -1 ? 0 : index;
         var systems = CoordinateSystemModels;
         message = index < 0 || index >= systems.Count ? string.Format(Resource("CoordinateSystemWithIndexNotFound"), index) : EmptyMessage;
         return message.Length == 0 ? systems[index] : null;
