@@ -256,16 +256,6 @@ namespace SpinFire.Viewer.ViewModels {
 			}
 		}
 
-		/// <summary>
-		/// Maps a resolution to (log2 − 6) × 25. For example, 64 gives 0, 256 gives 50 and 1024
-		/// gives 100.
-		/// </summary>
-		private static uint Log2Resolution(double value) {
-			var resolution = Math.Log(value, 2);
-			resolution = (resolution - 6) * 25;
-			return (uint)resolution;
-		}
-
 		public RenderingEffectsDialogViewModel(
 			Interactive3DCanvas interactive3DCanvas,
 			Graphics3DView graphics3DView) {
