@@ -678,24 +678,24 @@ namespace SpinFire.Graphics.Models.Analysis
         {
           // When a query reports no local setting the value stays null. Restore then unsets it
           // instead of forcing a value, so the inherited visibility comes back.
-          if (segmentKey.GetVisibilityControl().ShowLines(out var flag1))
+          if (segmentKey.GetVisibilityControl().ShowLines(out var linesVisible))
           {
-            hasLines = flag1;
+            hasLines = linesVisible;
           }
 
-          if (segmentKey.GetVisibilityControl().ShowFaces(out var flag2))
+          if (segmentKey.GetVisibilityControl().ShowFaces(out var facesVisible))
           {
-            hasFaces = flag2;
+            hasFaces = facesVisible;
           }
 
-          if (segmentKey.GetVisibilityControl().ShowText(out var flag3))
+          if (segmentKey.GetVisibilityControl().ShowText(out var textVisible))
           {
-            hasText = flag3;
+            hasText = textVisible;
           }
 
-          if (segmentKey.GetVisibilityControl().ShowHardEdges(out var flag4))
+          if (segmentKey.GetVisibilityControl().ShowHardEdges(out var hardEdgesVisible))
           {
-            hasEdges = flag4;
+            hasEdges = hardEdgesVisible;
           }
 
           // Store and unset visibility for the screen shot comparison
