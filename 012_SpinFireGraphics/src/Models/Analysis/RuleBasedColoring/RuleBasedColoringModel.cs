@@ -729,22 +729,22 @@ public sealed class RuleBasedColoringModel
 
             // The parent is evaluated first and seeds the result. Its children are then folded
             // into that seed in list order.
-            var value = EvaluateRule(key, attributes, volume, area, in centroid);
+            var parentValue = EvaluateRule(key, attributes, volume, area, in centroid);
             // A parent that cannot be evaluated, or has no children, decides the group by itself.
-            if (key!.Children == null || !value.HasValue || key.Children.Count == 0)
+            if (key!.Children == null || !parentValue.HasValue || key.Children.Count == 0)
             {
-                previousValue = value;
+                previousValue = parentValue;
                 return previousValue;
             }
 
-            previousValue = value;
+            previousValue = parentValue;
 
             foreach (var ruleModel in values)
             {
-                var value2 = EvaluateRule(ruleModel, attributes, volume, area, in centroid);
+                var childValue = EvaluateRule(ruleModel, attributes, volume, area, in centroid);
                 // One child that cannot be evaluated makes the whole tree unknown, whatever the
                 // other children give.
-                if (!value2.HasValue)
+                if (!childValue.HasValue)
                 {
                     previousValue = null;
                     return previousValue;
@@ -755,11 +755,11 @@ public sealed class RuleBasedColoringModel
                 // order matters.
                 if (ruleModel.Relationship == Relationship.And)
                 {
-                    previousValue = value2.Value ? previousValue : false;
+                    previousValue = childValue.Value ? previousValue : false;
                 }
                 else
                 {
-                    previousValue = value2.Value ? true : previousValue;
+                    previousValue = childValue.Value ? true : previousValue;
                 }
             }
         }
