@@ -52,13 +52,13 @@ namespace SpinFire.Graphics.Models.Devices
 
     private void SetupProfile()
     {
-      string path = ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "3Dconnexion\\3DxWare\\Cfg", string.Format("{0}.xml", (object) "RaldaVo Insight"));
-      int Result = int.MaxValue;
-      NativeMethodsClient.GetProfileIntProperty(this.deviceHandle, ButtonType.ShowUITrigger, ref Result);
+      string path = ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "3Dconnexion\\3DxWare\\Cfg", string.Format("{0}.xml", "RaldaVo Insight"));
+      int showUITrigger = int.MaxValue;
+      NativeMethodsClient.GetProfileIntProperty(this.deviceHandle, ButtonType.ShowUITrigger, ref showUITrigger);
       // The profile is rebuilt unless the config file already exists and the show-UI button reads
-      // back as 0. Result starts at int.MaxValue, so a read that leaves it untouched counts as
+      // back as 0. showUITrigger starts at int.MaxValue, so a read that leaves it untouched counts as
       // unset and forces a rebuild.
-      if (ZlpIOHelper.FileExists(path) && Result == 0)
+      if (ZlpIOHelper.FileExists(path) && showUITrigger == 0)
         return;
       // All property writes sit between BeginProfileRebuild and EndProfileRebuild. Every button
       // OnButtonPress reacts to is listed here, so keep the two lists in step.
@@ -210,41 +210,41 @@ namespace SpinFire.Graphics.Models.Devices
     {
       if (this.deviceHandle == IntPtr.Zero)
         return false;
-      NativeMessage Msg = new NativeMessage();
-      NativeMethodsClient.FillInMessage(ref Msg, message.Msg, message.WParam, message.LParam);
-      IntPtr num = Marshal.AllocHGlobal(Marshal.SizeOf(typeof (MessageParams)));
-      DriverStatus Result = NativeMethodsClient.OnInput(this.deviceHandle, 1, ref Msg, num);
-      bool flag = false;
+      NativeMessage nativeMessage = new NativeMessage();
+      NativeMethodsClient.FillInMessage(ref nativeMessage, message.Msg, message.WParam, message.LParam);
+      IntPtr messageBuffer = Marshal.AllocHGlobal(Marshal.SizeOf(typeof (MessageParams)));
+      DriverStatus status = NativeMethodsClient.OnInput(this.deviceHandle, 1, ref nativeMessage, messageBuffer);
+      bool handled = false;
       // Only UnhandledEvent dispatches and returns true, even for message types neither handler
       // knows. Every other status returns false, so the caller processes the message as usual.
-      switch (Result)
+      switch (status)
       {
         case DriverStatus.UnhandledEvent:
           // Only the shared MessageParams header is read first to learn the type. The same buffer
           // is then read again as the matching concrete structure.
-          switch (MarshalHelper.PtrToStructure<MessageParams>(num).MessageType)
+          switch (MarshalHelper.PtrToStructure<MessageParams>(messageBuffer).MessageType)
           {
             case MessageType.RotateParams:
-              RotateParams3DConnexion e1 = MarshalHelper.PtrToStructure<RotateParams3DConnexion>(num);
-              this.OnRotate(e1);
+              RotateParams3DConnexion rotateParams = MarshalHelper.PtrToStructure<RotateParams3DConnexion>(messageBuffer);
+              this.OnRotate(rotateParams);
               break;
             case MessageType.ButtonPress:
-              ButtonParams3DConnexion e2 = MarshalHelper.PtrToStructure<ButtonParams3DConnexion>(num);
-              this.OnButtonPress(e2);
+              ButtonParams3DConnexion buttonParams = MarshalHelper.PtrToStructure<ButtonParams3DConnexion>(messageBuffer);
+              this.OnButtonPress(buttonParams);
               break;
           }
-          flag = true;
+          handled = true;
           break;
       }
       // The buffer is freed on every status path before returning, so no call leaks it.
-      Marshal.FreeHGlobal(num);
-      return flag;
+      Marshal.FreeHGlobal(messageBuffer);
+      return handled;
     }
 
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     public Hardware3DConnexionDriver(int clientWindow, GraphicsModel model)
