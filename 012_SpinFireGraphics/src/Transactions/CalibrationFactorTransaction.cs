@@ -26,15 +26,15 @@ namespace SpinFire.Graphics.Transactions
                 case TransactionType.ChangeCalibrationFactor:
                     // The cast matches the constructor that was used, because that constructor
                     // also fixed the transaction type.
-                    var value = (double)m_new;
+                    var calibrationFactor = (double)m_new;
                     m_new = _graphicsModel.CalibrationFactor;
-                    _graphicsModel.CalibrationFactor = value;
+                    _graphicsModel.CalibrationFactor = calibrationFactor;
                     break;
 
                 case TransactionType.LengthUnits:
-                    var value1 = (LengthUnit)m_new;
+                    var lengthUnit = (LengthUnit)m_new;
                     m_new = _graphicsModel.LengthUnit;
-                    _graphicsModel.LengthUnit = value1;
+                    _graphicsModel.LengthUnit = lengthUnit;
                     break;
             }
 
