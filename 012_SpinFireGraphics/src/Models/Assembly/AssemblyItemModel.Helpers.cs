@@ -369,7 +369,7 @@ namespace SpinFire.Graphics.Models.Assembly
 
         #endregion
 
-        #region Fields kept by the pieces
+        #region Fields
 
         private HashSet<PMIItemModel> _connectedPMIItemModels;
         private Annotations.AnnotationItemModel _annotationItemModel;

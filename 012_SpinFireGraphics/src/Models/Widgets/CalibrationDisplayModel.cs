@@ -266,7 +266,7 @@ namespace SpinFire.Graphics.Models.Widgets
         /// and converts to local coordinates.
         /// </summary>
         /// <remarks>
-        /// This is important for aligning the top left widget view 3D correctly. (TFS #23038)
+        /// This is important for aligning the top left widget view 3D correctly.
         /// </remarks>
         protected void SetupPlacementPointFromLocationAndMargins(
             float halfWidth,
