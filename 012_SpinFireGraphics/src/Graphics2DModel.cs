@@ -429,8 +429,7 @@ namespace SpinFire.Graphics
             // geometry uses. For example, 1 in the active unit becomes its equal in the default
             // unit before the lines are compared.
             tolerance = ConvertLengthFromActiveToDefaultUnit(tolerance);
-            DrawingCompareModel model = DrawingCompareModel.DrawingCompare(firstDrawingList.ToArray(), secondDrawingList.ToArray(), tolerance , this, Events);
-            return model;
+            return DrawingCompareModel.DrawingCompare(firstDrawingList.ToArray(), secondDrawingList.ToArray(), tolerance , this, Events);
         }
         
         /// <summary>

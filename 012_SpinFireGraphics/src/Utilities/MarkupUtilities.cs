@@ -299,8 +299,7 @@ namespace SpinFire.Graphics.Utilities
 
         public static string GetPrecisionString(int decimalPlaces)
         {
-            var precisionString = "F" + decimalPlaces;
-            return precisionString;
+            return "F" + decimalPlaces;
         }
 
         public static string FormatDirection(Vector direction, int decimalPlaces)

@@ -1883,8 +1883,7 @@ namespace SpinFire.Graphics.Utilities
 
             // Distance along rayDirection, in units of its length. It can be negative when the
             // triangle lies behind the origin, and callers depend on that sign.
-            var result = e2.Dot(q) * invDet;
-            return result;
+            return e2.Dot(q) * invDet;
         }
 
         /// <summary>

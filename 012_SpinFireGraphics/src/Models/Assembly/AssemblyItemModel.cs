@@ -279,8 +279,7 @@ namespace SpinFire.Graphics.Models.Assembly {
 			get {
 				// An item with no parent has no siblings, so an empty sequence is returned.
 				if (Parent == null) {
-					IEnumerable<AssemblyItemModel> emptyList = new List<AssemblyItemModel>();
-					return emptyList;
+					return new List<AssemblyItemModel>();
 				}
 				// The siblings are filtered lazily, so each enumeration reflects the current
 				// children of the parent.

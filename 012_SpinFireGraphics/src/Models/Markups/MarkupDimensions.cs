@@ -700,8 +700,7 @@ namespace SpinFire.Graphics.Models.Markups
                 brepData[index] = new BRepData(vertices.ToPoint3Ds(), faceList);
             }
 
-            var finalBRep = new BRepData(brepData);
-            return finalBRep;
+            return new BRepData(brepData);
         }
 
         /// <summary>

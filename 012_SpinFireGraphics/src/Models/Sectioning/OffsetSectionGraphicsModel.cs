@@ -262,8 +262,7 @@ namespace SpinFire.Graphics.Models.Sectioning
       int i = GripIndex(selectedGrip);
       // Grip i belongs to segment i to i+1, so a grip on the last point would index past the list.
       // The result is not normalized.
-      var dirL = (OffsetPoints[i] - OffsetPoints[i + 1]).Cross(OffsetViewVector);
-      return dirL;
+      return (OffsetPoints[i] - OffsetPoints[i + 1]).Cross(OffsetViewVector);
     }
 
     /// <summary> Gets the <See cref="SpinFire.Graphics.Utilities.SectionPlanes.DragMode"> drag mode </See> for the section plane. </summary>

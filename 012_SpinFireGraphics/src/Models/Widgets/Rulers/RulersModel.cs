@@ -134,8 +134,7 @@ namespace SpinFire.Graphics.Models.Widgets.Rulers
 
 			// Undoes the whole-number scaling applied to the range so the step is back in model
 			// units.
-			float result = exactRatio / normalizationFactor;
-			return result;
+			return exactRatio / normalizationFactor;
 		}
 
 		/// <summary>
