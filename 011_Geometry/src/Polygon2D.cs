@@ -14,18 +14,18 @@ internal partial class Polygon2D : ReadOnlyArray<Point2D>, IPointProvider<Point2
     {
         get
         {
-            double num = 0.0;
+            double edgeSum = 0.0;
             for (int index = 1; index < this.items.Length; ++index)
             {
                 Point2D previous = this.items[index - 1];
                 Point2D current = this.items[index];
-                num += (previous.X - current.X) * (previous.Y + current.Y);
+                edgeSum += (previous.X - current.X) * (previous.Y + current.Y);
             }
 
             Point2D last = this.items[this.items.Length - 1];
             Point2D first = this.items[0];
-            double num1 = num + (last.X - first.X) * (last.Y + first.Y);
-            return !(num1 < 0.0) ? Side.Left : Side.Right;
+            double closedSum = edgeSum + (last.X - first.X) * (last.Y + first.Y);
+            return !(closedSum < 0.0) ? Side.Left : Side.Right;
         }
     }
 
@@ -74,7 +74,7 @@ internal partial class Polygon2D : ReadOnlyArray<Point2D>, IPointProvider<Point2
         int count = points.Count;
         if (count <= 2)
             return 0.0;
-        double num = 0.0;
+        double crossSum = 0.0;
         int index;
         Vector2D previous;
         Vector2D current;
@@ -84,15 +84,14 @@ internal partial class Polygon2D : ReadOnlyArray<Point2D>, IPointProvider<Point2
             previous = new Vector2D(ref point);
             point = points[index];
             current = new Vector2D(ref point);
-            num += previous.Cross(ref current);
+            crossSum += previous.Cross(ref current);
         }
 
-        double num1 = num;
         Point2D lastPoint = points[count - 1];
         Vector2D last = new Vector2D(ref lastPoint);
         Point2D firstPoint = points[0];
         Vector2D first = new Vector2D(ref firstPoint);
-        var doubledArea = num1 + last.Cross(ref first);
+        var doubledArea = crossSum + last.Cross(ref first);
         return Math.Abs(0.5 * doubledArea);
     }
 
@@ -152,59 +151,59 @@ internal partial class Polygon2D : ReadOnlyArray<Point2D>, IPointProvider<Point2
 
         // The corner test is picked by Orientation. Each delegate is created once and cached in a
         // static field.
-        Func<Point2D, Point2D, Point2D, bool> func = Orientation == Side.Left
+        Func<Point2D, Point2D, Point2D, bool> cornerTest = Orientation == Side.Left
             ? Polygon2D.PredicateCache.counterClockwiseTest ?? (Polygon2D.PredicateCache.counterClockwiseTest = new Func<Point2D, Point2D, Point2D, bool>(Polygon2D.PredicateCache.Instance.IsCounterClockwise))
             : Polygon2D.PredicateCache.clockwiseTest ?? (Polygon2D.PredicateCache.clockwiseTest = new Func<Point2D, Point2D, Point2D, bool>(Polygon2D.PredicateCache.Instance.IsClockwise));
         var result = new List<int>();
-        List<int> list = System.Linq.Enumerable.ToList<int>(System.Linq.Enumerable.Range(0, this.items.Length));
+        List<int> remaining = System.Linq.Enumerable.ToList<int>(System.Linq.Enumerable.Range(0, this.items.Length));
         // count is decremented only when a corner is rejected and is never reset. This caps the
         // total number of rejections at n, so the loop always ends.
-        int count = list.Count;
+        int count = remaining.Count;
         state.startIndex = 0;
-        while (count > 0 && list.Count > 3)
+        while (count > 0 && remaining.Count > 3)
         {
             var candidate = new Polygon2D.EarCandidate();
             candidate.state = state;
             // The neighbours wrap around the remaining list.
-            candidate.prevIndex = (candidate.state.startIndex - 1 + list.Count) % list.Count;
-            candidate.nextIndex = (candidate.state.startIndex + 1) % list.Count;
-            int num1 = list[candidate.prevIndex];
-            int num2 = list[candidate.state.startIndex];
-            int num3 = list[candidate.nextIndex];
-            candidate.prevPoint = this.items[num1];
-            candidate.currPoint = this.items[num2];
-            candidate.nextPoint = this.items[num3];
+            candidate.prevIndex = (candidate.state.startIndex - 1 + remaining.Count) % remaining.Count;
+            candidate.nextIndex = (candidate.state.startIndex + 1) % remaining.Count;
+            int prevVertex = remaining[candidate.prevIndex];
+            int vertex = remaining[candidate.state.startIndex];
+            int nextVertex = remaining[candidate.nextIndex];
+            candidate.prevPoint = this.items[prevVertex];
+            candidate.currPoint = this.items[vertex];
+            candidate.nextPoint = this.items[nextVertex];
             // A corner is clipped only if it passes the test and none of the other remaining
-            // vertices satisfies the four-point TriangleTest.b check against the triangle.
-            if (func(candidate.prevPoint, candidate.currPoint, candidate.nextPoint) && System.Linq.Enumerable.All<int>(
-                    System.Linq.Enumerable.Where<int>(list, new Func<int, int, bool>(candidate.IsOtherVertex)),
+            // vertices satisfies the four-point TriangleTest.Contains check against the triangle.
+            if (cornerTest(candidate.prevPoint, candidate.currPoint, candidate.nextPoint) && System.Linq.Enumerable.All<int>(
+                    System.Linq.Enumerable.Where<int>(remaining, new Func<int, int, bool>(candidate.IsOtherVertex)),
                     new Func<int, bool>(candidate.HasNoPointInTriangle)))
             {
                 result.Add(3);
-                result.Add(num1);
-                result.Add(num2);
-                result.Add(num3);
-                list.RemoveAt(candidate.state.startIndex);
+                result.Add(prevVertex);
+                result.Add(vertex);
+                result.Add(nextVertex);
+                remaining.RemoveAt(candidate.state.startIndex);
                 // This steps back one position so that the previous vertex, whose corner has just
                 // changed, is tested next. For example, with 5 entries and start 2, after removal
                 // there are 4 entries and start becomes 1.
-                candidate.state.startIndex = (candidate.state.startIndex + list.Count - 1) % list.Count;
+                candidate.state.startIndex = (candidate.state.startIndex + remaining.Count - 1) % remaining.Count;
             }
             else
             {
-                candidate.state.startIndex = (candidate.state.startIndex + 1) % list.Count;
+                candidate.state.startIndex = (candidate.state.startIndex + 1) % remaining.Count;
                 --count;
             }
         }
 
-        // Whatever remains is fanned from list[0]. This is a single triangle when three entries
+        // Whatever remains is fanned from remaining[0]. This is a single triangle when three entries
         // are left, and more when the rejection budget ran out.
-        for (var index1 = 2; index1 < list.Count; ++index1)
+        for (var index = 2; index < remaining.Count; ++index)
         {
             result.Add(3);
-            result.Add(list[0]);
-            result.Add(list[index1 - 1]);
-            result.Add(list[index1]);
+            result.Add(remaining[0]);
+            result.Add(remaining[index - 1]);
+            result.Add(remaining[index]);
         }
 
         return result.ToArray();

@@ -13,7 +13,7 @@ internal class Polygon3D : ReadOnlyArray<Point3D>, IPointProvider<Point3D>, IFor
     }
 
     /// <summary>
-    /// Only non-empty input that passes Convexity.b at tolerance 1e-05 is accepted.
+    /// Only non-empty input that passes Convexity.IsConvex at tolerance 1e-05 is accepted.
     /// </summary>
     public static bool TryCreate(IEnumerable<Point3D> points, out Polygon3D polygon)
     {
@@ -48,25 +48,25 @@ internal class Polygon3D : ReadOnlyArray<Point3D>, IPointProvider<Point3D>, IFor
     /// </summary>
     public static Vector3D ComputeNormal(IList<Point3D> points)
     {
-        double num1 = 0.0;
-        double num2 = 0.0;
-        double num3 = 0.0;
+        double sumX = 0.0;
+        double sumY = 0.0;
+        double sumZ = 0.0;
         for (int index = 1; index < points.Count; ++index)
         {
-            Point3D point3D1 = points[index - 1];
-            Point3D point3D2 = points[index];
-            num1 += (point3D1.Y - point3D2.Y) * (point3D1.Z + point3D2.Z);
-            num2 += (point3D1.Z - point3D2.Z) * (point3D1.X + point3D2.X);
-            num3 += (point3D1.X - point3D2.X) * (point3D1.Y + point3D2.Y);
+            Point3D previous = points[index - 1];
+            Point3D current = points[index];
+            sumX += (previous.Y - current.Y) * (previous.Z + current.Z);
+            sumY += (previous.Z - current.Z) * (previous.X + current.X);
+            sumZ += (previous.X - current.X) * (previous.Y + current.Y);
         }
 
         Point3D last = points[points.Count - 1];
         Point3D first = points[0];
-        double x = num1 + (last.Y - first.Y) * (last.Z + first.Z);
-        double y = num2 + (last.Z - first.Z) * (last.X + first.X);
-        double z = num3 + (last.X - first.X) * (last.Y + first.Y);
+        double x = sumX + (last.Y - first.Y) * (last.Z + first.Z);
+        double y = sumY + (last.Z - first.Z) * (last.X + first.X);
+        double z = sumZ + (last.X - first.X) * (last.Y + first.Y);
         // The sum is exactly zero for collinear or coincident points, so the normal then comes
-        // from the plane returned by Convexity.c.
+        // from the plane returned by Convexity.FitHalfspace.
         if (x == 0.0 && y == 0.0 && z == 0.0)
         {
             Convexity.FitHalfspace(points, out var plane, 1e-05);
@@ -102,7 +102,7 @@ internal class Polygon3D : ReadOnlyArray<Point3D>, IPointProvider<Point3D>, IFor
                 Point3D second = points[1];
                 return Point3D.Midpoint(ref first, ref second);
             // Three or more points are projected onto the fitted plane, the center is found in 2D,
-            // and the result is lifted back with m.
+            // and the result is lifted back with LiftPoint.
             default:
                 PriorityQueue plane = ComputePlane(points);
                 Point2D point2D = Polygon2D.ComputeCentroid(System.Linq.Enumerable.ToArray<Point2D>(plane.ProjectPoints(points)));
@@ -111,7 +111,7 @@ internal class Polygon3D : ReadOnlyArray<Point3D>, IPointProvider<Point3D>, IFor
     }
 
     /// <summary>
-    /// ComputeNormal returns a normalized vector except in the Convexity.c fallback. With a unit
+    /// ComputeNormal returns a normalized vector except in the Convexity.FitHalfspace fallback. With a unit
     /// normal, the basis is orthonormal and the projection keeps areas.
     /// </summary>
     public Polygon2D ProjectToPolygon2D(out PriorityQueue plane)
