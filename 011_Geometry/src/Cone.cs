@@ -138,7 +138,7 @@ internal partial class Cone : IPointProvider<Point3D>, IFormattable, IArea, IMea
     {
         // HalfAngle is in degrees, so the factor is π/180. Example: height 2 and half-angle 45
         // give radius 2.
-        return this.Height * Math.Tan(HalfAngle * 0.017453292519943295);
+        return this.Height * Math.Tan(HalfAngle * SpinFire.LinearAlgebra.Utilities.AngleUtilities.DegreesToRadians);
     }
 
     public double Area()

@@ -14,8 +14,8 @@ internal static partial class TrianglePairFinder
         double angle;
         SpinFire.LinearAlgebra.Primitives.Vector3D u = first.Normal;
         SpinFire.LinearAlgebra.Primitives.Vector3D v = second.Normal;
-        // 57.29577951308232 is 180/π, so the angle is in degrees.
-        angle = u.AngleWith(ref v) * 57.29577951308232;
+        // The angle is in degrees.
+        angle = u.AngleWith(ref v) * SpinFire.LinearAlgebra.Utilities.AngleUtilities.RadiansToDegrees;
         if (angle > 180d + angleTolerance || angle < 180d - angleTolerance)
         {
             return false;
@@ -54,8 +54,8 @@ internal static partial class TrianglePairFinder
         foreach (Facet2 facet in facets)
         {
             SpinFire.LinearAlgebra.Primitives.Vector3D normal = facet.Normal;
-            double angleX = xAxis.AngleWith(ref normal) * 57.29577951308232;
-            double angleY = yAxis.AngleWith(ref normal) * 57.29577951308232;
+            double angleX = xAxis.AngleWith(ref normal) * SpinFire.LinearAlgebra.Utilities.AngleUtilities.RadiansToDegrees;
+            double angleY = yAxis.AngleWith(ref normal) * SpinFire.LinearAlgebra.Utilities.AngleUtilities.RadiansToDegrees;
             // A zero-length normal gives NaN angles, and such facets are left out of every bin.
             if (!double.IsNaN(angleX) && !double.IsNaN(angleY))
             {
