@@ -7,7 +7,7 @@ internal static partial class TrianglePairFinder
 {
     /// <summary>
     /// Two facets count as opposed only when their normals point within angleTolerance degrees of
-    /// exactly opposite ways, they pass the Metric.a test, and they share no vertex.
+    /// exactly opposite ways, Metric.FacesAway is false for them, and they share no vertex.
     /// </summary>
     private static bool AreOpposed(Facet2 first, Facet2 second, double angleTolerance)
     {
