@@ -118,40 +118,39 @@ internal class Cylinder : IPointProvider<Point3D>, IFormattable, IArea, IMeasura
     private static double EvaluateDirection(int count, Vector<double> mean, Matrix<double> scatter, Matrix<double> cross, Matrix<double> fourth, Vector<double> direction, out Vector<double> center, out double offset)
     {
         // Projects onto the plane normal to direction. This assumes direction is a unit vector.
-        Matrix<double> matrix = Matrix<double>.Build.DenseIdentity(3, 3) - direction.OuterProduct(direction);
-        Matrix<double> matrix2 = Matrix<double>.Build.Dense(3, 3);
-        // Builds the cross-product matrix, so matrix2 * v equals direction × v.
-        matrix2[0, 0] = 0.0;
-        matrix2[0, 1] = -direction[2];
-        matrix2[0, 2] = direction[1];
-        matrix2[1, 0] = direction[2];
-        matrix2[1, 1] = 0.0;
-        matrix2[1, 2] = -direction[0];
-        matrix2[2, 0] = -direction[1];
-        matrix2[2, 1] = direction[0];
-        matrix2[2, 2] = 0.0;
-        Matrix<double> matrix3 = matrix * scatter * matrix;
-        Matrix<double> matrix4 = -(matrix2 * matrix3 * matrix2);
-        double trace = (matrix4 * matrix3).Trace();
+        Matrix<double> projection = Matrix<double>.Build.DenseIdentity(3, 3) - direction.OuterProduct(direction);
+        Matrix<double> skew = Matrix<double>.Build.Dense(3, 3);
+        // Builds the cross-product matrix, so skew * v equals direction × v.
+        skew[0, 0] = 0.0;
+        skew[0, 1] = -direction[2];
+        skew[0, 2] = direction[1];
+        skew[1, 0] = direction[2];
+        skew[1, 1] = 0.0;
+        skew[1, 2] = -direction[0];
+        skew[2, 0] = -direction[1];
+        skew[2, 1] = direction[0];
+        skew[2, 2] = 0.0;
+        Matrix<double> projectedScatter = projection * scatter * projection;
+        Matrix<double> skewedScatter = -(skew * projectedScatter * skew);
+        double trace = (skewedScatter * projectedScatter).Trace();
         // A zero trace makes this division give infinities or NaN, which then reach center, offset
         // and the returned value.
-        Matrix<double> matrix5 = matrix4 / trace;
+        Matrix<double> scaledSkewedScatter = skewedScatter / trace;
         // Holds the projector's upper triangle, in the same term order as ComputeMoments.
-        Vector<double> vector = new DenseVector(new double[]
+        Vector<double> projectorTerms = new DenseVector(new double[]
         {
-            matrix[0, 0],
-            matrix[0, 1],
-            matrix[0, 2],
-            matrix[1, 1],
-            matrix[1, 2],
-            matrix[2, 2]
+            projection[0, 0],
+            projection[0, 1],
+            projection[0, 2],
+            projection[1, 1],
+            projection[1, 2],
+            projection[2, 2]
         });
-        Vector<double> vBar = cross * vector;
-        Vector<double> value = matrix5 * vBar;
-        center = value;
+        Vector<double> vBar = cross * projectorTerms;
+        center = scaledSkewedScatter * vBar;
         // The mean of pᵀPp plus |center|² gives the squared radius for this direction.
-        offset = vector.DotProduct(mean) + center.DotProduct(center);
-        return Math.Abs(((vector.DotProduct(fourth * vector) - 4.0 * vBar.DotProduct(value) + 4.0 * value.DotProduct(scatter * value)) / count));
+        offset = projectorTerms.DotProduct(mean) + center.DotProduct(center);
+        return Math.Abs(((projectorTerms.DotProduct(fourth * projectorTerms) - 4.0 * vBar.DotProduct(center) + 4.0 * center.DotProduct(scatter * center)) / count));
     }
 
     private static double MeasureExtent(Vector<double>[] points, Vector<double> direction)
