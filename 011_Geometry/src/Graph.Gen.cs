@@ -94,14 +94,13 @@ internal class Graph
     return previous;
   }
 
-  public Graph Subgraph( HashSet<int> a )
+  public Graph Subgraph( HashSet<int> vertices )
   {
-    Dictionary<int, HashSet<int>> dictionary1 = new Dictionary<int, HashSet<int>>();
-    foreach ( int key in a )
-      dictionary1[key] = new HashSet<int>( this.Neighbors( key ).Where<int>( new Func<int, bool>( a.Contains ) ) );
+    Dictionary<int, HashSet<int>> subgraphAdjacency = new Dictionary<int, HashSet<int>>();
+    foreach ( int key in vertices )
+      subgraphAdjacency[key] = new HashSet<int>( this.Neighbors( key ).Where<int>( new Func<int, bool>( vertices.Contains ) ) );
 
-    Dictionary<int, HashSet<int>> dictionary2 = dictionary1;
-    return new Graph( dictionary2 );
+    return new Graph( subgraphAdjacency );
   }
 
   public IEnumerable<HashSet<int>> ConnectedComponents( HashSet<int> exclude = null )
@@ -133,57 +132,57 @@ internal class Graph
   {
     // Each vertex gets a list of edges already walked, so a chain or cycle is traced from only one
     // of its edges.
-    Dictionary<int, List<int>> dictionary = this.adjacency.ToDictionary<KeyValuePair<int, HashSet<int>>, int, List<int>>( p => p.Key, p => new List<int>() );
-    Action<int, int> action = ( Action<int, int> ) ( ( a, b ) =>
+    Dictionary<int, List<int>> walked = this.adjacency.ToDictionary<KeyValuePair<int, HashSet<int>>, int, List<int>>( p => p.Key, p => new List<int>() );
+    Action<int, int> markWalked = ( a, b ) =>
     {
-      dictionary[a].Add( b );
-      dictionary[b].Add( a );
-    } );
-    Func<int, int, bool> func1 = ( Func<int, int, bool> ) ( ( a, b ) => dictionary[a].Contains( b ) );
-    Action<int, int, List<int>> action1 = null;
+      walked[a].Add( b );
+      walked[b].Add( a );
+    };
+    Func<int, int, bool> isWalked = ( a, b ) => walked[a].Contains( b );
+    Action<int, int, List<int>> extendChain = null;
     // Extends chain c from b, having come from a, while b has exactly one neighbour other than a.
     // It stops at a branch or a dead end, or when b is the chain's first element, which closes a
     // cycle.
-    action1 = ( Action<int, int, List<int>> ) ( ( a, b, c ) =>
+    extendChain = ( a, b, c ) =>
     {
       int previous = a;
       if ( c.Count == 0 || b != c[0] )
       {
         // Take(2) is enough to tell exactly one onward neighbour from zero or several.
-        int[] array = this.Neighbors( b ).Where( x => x != previous ).Take( 2 ).ToArray();
-        if ( array.Length == 1 )
+        int[] onward = this.Neighbors( b ).Where( x => x != previous ).Take( 2 ).ToArray();
+        if ( onward.Length == 1 )
         {
-          int num = array[0];
-          c.Add( num );
-          action( b, num );
-          action1( b, num, c );
+          int next = onward[0];
+          c.Add( next );
+          markWalked( b, next );
+          extendChain( b, next, c );
         }
       }
-    } );
-    Func<int, int, List<int>> func2 = ( Func<int, int, List<int>> ) ( ( a, b ) =>
+    };
+    Func<int, int, List<int>> traceChain = ( a, b ) =>
     {
       // Null means this edge was already covered by an earlier chain, so each chain is reported
       // once.
-      if ( func1( a, b ) )
-        return ( List<int> ) null;
-      action( a, b );
-      List<int> ints = new List<int>() { b };
+      if ( isWalked( a, b ) )
+        return null;
+      markWalked( a, b );
+      List<int> chain = new List<int>() { b };
       // Walks backwards from a first and then reverses, so the list runs in order through a and b
       // before growing forwards from b.
-      action1( b, a, ints );
-      ints.RemoveAt( 0 );
-      ints.Reverse();
-      ints.Add( a );
-      ints.Add( b );
-      action1( a, b, ints );
-      return ints;
-    } );
+      extendChain( b, a, chain );
+      chain.RemoveAt( 0 );
+      chain.Reverse();
+      chain.Add( a );
+      chain.Add( b );
+      extendChain( a, b, chain );
+      return chain;
+    };
     List<List<int>> listOfCycles = new List<List<int>>();
-    foreach ( int key1 in this.adjacency.Keys )
+    foreach ( int vertex in this.adjacency.Keys )
     {
-      foreach ( int key2 in this.Neighbors( key1 ) )
+      foreach ( int neighbor in this.Neighbors( vertex ) )
       {
-        List<int> cycle = func2( key1, key2 );
+        List<int> cycle = traceChain( vertex, neighbor );
         if ( cycle != null )
           listOfCycles.Add( cycle );
       }
@@ -192,68 +191,68 @@ internal class Graph
     return listOfCycles;
   }
 
-  public HashSet<int> ReachableFrom( int a, HashSet<int> b = null ) => this.ReachableFromAll( ( new int[1] { a } ).AsEnumerable<int>(), b );
+  public HashSet<int> ReachableFrom( int start, HashSet<int> exclude = null ) => this.ReachableFromAll( ( new int[1] { start } ).AsEnumerable<int>(), exclude );
 
-  public HashSet<int> ReachableFromAll( IEnumerable<int> a, HashSet<int> b = null )
+  public HashSet<int> ReachableFromAll( IEnumerable<int> starts, HashSet<int> exclude = null )
   {
-    HashSet<int> c = new HashSet<int>();
-    foreach ( int a1 in a )
-      this.CollectReachable( a1, b, ref c );
-    return c;
+    HashSet<int> reached = new HashSet<int>();
+    foreach ( int start in starts )
+      this.CollectReachable( start, exclude, ref reached );
+    return reached;
   }
 
   /// <summary>
   /// An unknown vertex yields a fresh empty set, so adding to it never changes the graph.
   /// </summary>
-  public HashSet<int> Neighbors( int a ) => this.adjacency.TryGetValue( a, out HashSet<int> neighbors ) ? neighbors : new HashSet<int>();
+  public HashSet<int> Neighbors( int vertex ) => this.adjacency.TryGetValue( vertex, out HashSet<int> neighbors ) ? neighbors : new HashSet<int>();
 
-  public void AddVertex( int a )
+  public void AddVertex( int vertex )
   {
-    if ( this.adjacency.ContainsKey( a ) )
+    if ( this.adjacency.ContainsKey( vertex ) )
       return;
-    this.adjacency.Add( a, new HashSet<int>() );
+    this.adjacency.Add( vertex, new HashSet<int>() );
   }
 
-  public void RemoveVertex( int a )
+  public void RemoveVertex( int vertex )
   {
-    // Only vertices listed as neighbours of a lose their back-arcs, so one-way arcs pointing into
-    // a are left in place. This throws if a is absent.
-    foreach ( int index in this.adjacency[a] )
-      this.adjacency[index].Remove( a );
-    this.adjacency.Remove( a );
+    // Only vertices listed as neighbours of vertex lose their back-arcs, so one-way arcs pointing
+    // into vertex are left in place. This throws if vertex is absent.
+    foreach ( int neighbor in this.adjacency[vertex] )
+      this.adjacency[neighbor].Remove( vertex );
+    this.adjacency.Remove( vertex );
   }
 
-  public void RemoveEdge( int a, int b )
+  public void RemoveEdge( int first, int second )
   {
-    HashSet<int> intSet;
-    if ( this.adjacency.TryGetValue( a, out intSet ) )
-      intSet.Remove( b );
-    if ( !this.adjacency.TryGetValue( b, out intSet ) )
+    HashSet<int> neighbors;
+    if ( this.adjacency.TryGetValue( first, out neighbors ) )
+      neighbors.Remove( second );
+    if ( !this.adjacency.TryGetValue( second, out neighbors ) )
       return;
-    intSet.Remove( a );
+    neighbors.Remove( first );
   }
 
-  public void AddEdge( int a, int b )
+  public void AddEdge( int first, int second )
   {
-    this.AddArc( a, b );
-    this.AddArc( b, a );
+    this.AddArc( first, second );
+    this.AddArc( second, first );
   }
 
   /// <summary>
-  /// Adds only the arc from a to b. If b has no entry, it is not made a vertex.
+  /// Adds only the arc from source to target. If target has no entry, it is not made a vertex.
   /// </summary>
-  public void AddArc( int a, int b )
+  public void AddArc( int source, int target )
   {
-    HashSet<int> intSet;
-    if ( this.adjacency.TryGetValue( a, out intSet ) )
-      intSet.Add( b );
+    HashSet<int> neighbors;
+    if ( this.adjacency.TryGetValue( source, out neighbors ) )
+      neighbors.Add( target );
     else
-      this.adjacency.Add( a, new HashSet<int>(){ b } );
+      this.adjacency.Add( source, new HashSet<int>(){ target } );
   }
 
-  public Graph( Dictionary<int, HashSet<int>> a )
+  public Graph( Dictionary<int, HashSet<int>> adjacency )
   {
-    this.adjacency = a;
+    this.adjacency = adjacency;
   }
 
   public Graph( )
