@@ -13,7 +13,7 @@ internal static class Convexity
     /// The least-squares plane through the points: through their centroid, with the unit normal
     /// along the direction of least spread. True when every point lies within the tolerance of it.
     /// </summary>
-    public static bool FitHalfspace(IList<Point3D> points, out PriorityQueue plane, double tolerance)
+    public static bool FitHalfspace(IList<Point3D> points, out PlaneEquation plane, double tolerance)
     {
         double cx = points.Average(p => p.X), cy = points.Average(p => p.Y), cz = points.Average(p => p.Z);
         var covariance = Matrix<double>.Build.Dense(3, 3);
@@ -27,7 +27,7 @@ internal static class Convexity
 
         // Eigenvalues of a symmetric matrix come in ascending order: the first vector is the normal.
         var normal = covariance.Evd(Symmetricity.Symmetric).EigenVectors.Column(0);
-        plane = new PriorityQueue(new Vector3D(normal[0], normal[1], normal[2]), new Point3D(cx, cy, cz));
+        plane = new PlaneEquation(new Vector3D(normal[0], normal[1], normal[2]), new Point3D(cx, cy, cz));
         var fitted = plane;
         return points.All(p => fitted.DistanceTo(p) <= tolerance);
     }

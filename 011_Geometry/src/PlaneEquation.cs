@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using SpinFire.LinearAlgebra.Primitives;
 
-internal partial class PriorityQueue : IFormattable, INormalProvider<Vector3D>
+internal partial class PlaneEquation : IFormattable, INormalProvider<Vector3D>
 {
     /// <summary>
     /// Epsilon, EpsilonSquared and Tolerance are not read by any member shown here.
@@ -20,49 +20,49 @@ internal partial class PriorityQueue : IFormattable, INormalProvider<Vector3D>
     /// These properties return a new instance on each call, so a caller that changes the public
     /// fields of the result does not affect other callers. ZeroPlane fails IsValid.
     /// </summary>
-    public static PriorityQueue ZeroPlane
+    public static PlaneEquation ZeroPlane
     {
-        get { return new PriorityQueue(0.0, 0.0, 0.0, 0.0); }
+        get { return new PlaneEquation(0.0, 0.0, 0.0, 0.0); }
     }
 
-    public static PriorityQueue PlaneX
+    public static PlaneEquation PlaneX
     {
-        get { return new PriorityQueue(1.0, 0.0, 0.0, 0.0); }
+        get { return new PlaneEquation(1.0, 0.0, 0.0, 0.0); }
     }
 
-    public static PriorityQueue PlaneY
+    public static PlaneEquation PlaneY
     {
-        get { return new PriorityQueue(0.0, 1.0, 0.0, 0.0); }
+        get { return new PlaneEquation(0.0, 1.0, 0.0, 0.0); }
     }
 
-    public static PriorityQueue PlaneZ
+    public static PlaneEquation PlaneZ
     {
-        get { return new PriorityQueue(0.0, 0.0, 1.0, 0.0); }
+        get { return new PlaneEquation(0.0, 0.0, 1.0, 0.0); }
     }
 
     /// <summary>
     /// The normal is stored as given and is not normalized. For example, normal (0,0,1) and point
     /// (0,0,5) give offset -5, the plane z = 5.
     /// </summary>
-    public static PriorityQueue FromNormalAndPoint(in Vector3D normal, in Point3D point)
+    public static PlaneEquation FromNormalAndPoint(in Vector3D normal, in Point3D point)
     {
-        return new PriorityQueue(normal.X, normal.Y, normal.Z, -(normal.X * point.X + normal.Y * point.Y + normal.Z * point.Z));
+        return new PlaneEquation(normal.X, normal.Y, normal.Z, -(normal.X * point.X + normal.Y * point.Y + normal.Z * point.Z));
     }
 
-    public static PriorityQueue Create(double normalX, double normalY, double normalZ, double offset)
+    public static PlaneEquation Create(double normalX, double normalY, double normalZ, double offset)
     {
-        return new PriorityQueue(normalX, normalY, normalZ, offset);
+        return new PlaneEquation(normalX, normalY, normalZ, offset);
     }
 
-    public static PriorityQueue FromNormalThroughPoint(in Vector3D normal, in Point3D point)
+    public static PlaneEquation FromNormalThroughPoint(in Vector3D normal, in Point3D point)
     {
-        return new PriorityQueue(normal.X, normal.Y, normal.Z, -(normal.X * point.X + normal.Y * point.Y + normal.Z * point.Z));
+        return new PlaneEquation(normal.X, normal.Y, normal.Z, -(normal.X * point.X + normal.Y * point.Y + normal.Z * point.Z));
     }
 
     /// <summary>
     /// This writes into the object that plane refers to, so it must not be null.
     /// </summary>
-    public static void SetFromNormalAndPoint(in Vector3D normal, in Point3D point, ref PriorityQueue plane)
+    public static void SetFromNormalAndPoint(in Vector3D normal, in Point3D point, ref PlaneEquation plane)
     {
         plane.NormalX = normal.X;
         plane.NormalY = normal.Y;
@@ -83,9 +83,9 @@ internal partial class PriorityQueue : IFormattable, INormalProvider<Vector3D>
         return !double.IsInfinity(this.NormalZ) && !double.IsInfinity(this.Offset);
     }
 
-    public PriorityQueue Negated()
+    public PlaneEquation Negated()
     {
-        return new PriorityQueue(-this.NormalX, -this.NormalY, -this.NormalZ, -this.Offset);
+        return new PlaneEquation(-this.NormalX, -this.NormalY, -this.NormalZ, -this.Offset);
     }
 
     public Vector3D ComputeNormal()
@@ -202,7 +202,7 @@ internal partial class PriorityQueue : IFormattable, INormalProvider<Vector3D>
         return stringBuilder.ToString();
     }
 
-    private PriorityQueue(double normalX, double normalY, double normalZ, double offset)
+    private PlaneEquation(double normalX, double normalY, double normalZ, double offset)
     {
         this.NormalX = normalX;
         this.NormalY = normalY;
@@ -210,7 +210,7 @@ internal partial class PriorityQueue : IFormattable, INormalProvider<Vector3D>
         this.Offset = offset;
     }
 
-    public PriorityQueue(PriorityQueue other)
+    public PlaneEquation(PlaneEquation other)
     {
         this.NormalX = other.NormalX;
         this.NormalY = other.NormalY;
@@ -223,7 +223,7 @@ internal partial class PriorityQueue : IFormattable, INormalProvider<Vector3D>
     /// example, normal (0,0,2) and point (0,0,5) give normal (0,0,1) and offset -5. A zero normal
     /// gives 1/0 = Infinity and 0*Infinity = NaN, so IsValid returns false.
     /// </summary>
-    public PriorityQueue(in Vector3D normal, in Point3D point)
+    public PlaneEquation(in Vector3D normal, in Point3D point)
     {
         double num = 1.0 / normal.Length();
         this.NormalX = normal.X * num;

@@ -52,12 +52,12 @@ internal partial class Polygon2D : ReadOnlyArray<Point2D>, IPointProvider<Point2
     /// <summary>
     /// On failure, plane is ZeroPlane, which fails IsValid.
     /// </summary>
-    public static bool TryFromPlanarPoints(IEnumerable<Point3D> points, out Polygon2D polygon, out PriorityQueue plane)
+    public static bool TryFromPlanarPoints(IEnumerable<Point3D> points, out Polygon2D polygon, out PlaneEquation plane)
     {
         Polygon3D polygon3D;
         if (!Polygon3D.TryCreate(points, out polygon3D))
         {
-            plane = PriorityQueue.ZeroPlane;
+            plane = PlaneEquation.ZeroPlane;
             polygon = null;
             return false;
         }

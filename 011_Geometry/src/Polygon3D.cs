@@ -81,12 +81,12 @@ internal class Polygon3D : ReadOnlyArray<Point3D>, IPointProvider<Point3D>, IFor
     /// normal. For example, points at z = 1 and z = 3 with normal (0,0,1) give offset -2, the plane
     /// z = 2.
     /// </summary>
-    public static PriorityQueue ComputePlane(IList<Point3D> points)
+    public static PlaneEquation ComputePlane(IList<Point3D> points)
     {
         var projector = new Polygon3D.NormalProjector();
         projector.normal = Polygon3D.ComputeNormal(points);
         double sum = System.Linq.Enumerable.Sum<Point3D>(points, new Func<Point3D, double>(projector.DotWithNormal));
-        return PriorityQueue.Create(projector.normal.X, projector.normal.Y, projector.normal.Z, -sum / points.Count);
+        return PlaneEquation.Create(projector.normal.X, projector.normal.Y, projector.normal.Z, -sum / points.Count);
     }
 
     public static Point3D ComputeCentroid(IList<Point3D> points)
@@ -104,7 +104,7 @@ internal class Polygon3D : ReadOnlyArray<Point3D>, IPointProvider<Point3D>, IFor
             // Three or more points are projected onto the fitted plane, the center is found in 2D,
             // and the result is lifted back with LiftPoint.
             default:
-                PriorityQueue plane = ComputePlane(points);
+                PlaneEquation plane = ComputePlane(points);
                 Point2D point2D = Polygon2D.ComputeCentroid(System.Linq.Enumerable.ToArray<Point2D>(plane.ProjectPoints(points)));
                 return plane.LiftPoint(in point2D);
         }
@@ -114,7 +114,7 @@ internal class Polygon3D : ReadOnlyArray<Point3D>, IPointProvider<Point3D>, IFor
     /// ComputeNormal returns a normalized vector except in the Convexity.FitHalfspace fallback. With a unit
     /// normal, the basis is orthonormal and the projection keeps areas.
     /// </summary>
-    public Polygon2D ProjectToPolygon2D(out PriorityQueue plane)
+    public Polygon2D ProjectToPolygon2D(out PlaneEquation plane)
     {
         plane = ComputePlane(items);
         return Polygon2D.FromEnumerable(plane.ProjectPoints(items));
@@ -144,7 +144,7 @@ internal class Polygon3D : ReadOnlyArray<Point3D>, IPointProvider<Point3D>, IFor
     /// </summary>
     public int[] Triangulate()
     {
-        return ProjectToPolygon2D(out PriorityQueue _).Triangulate();
+        return ProjectToPolygon2D(out PlaneEquation _).Triangulate();
     }
 
     public override string ToString()

@@ -9,10 +9,10 @@ internal partial class PolyhedralCell : CircularArcSet
 
     private readonly double tolerance;
     private readonly Point3D[] vertices;
-    private readonly PriorityQueue[] halfspaces;
+    private readonly PlaneEquation[] halfspaces;
 
     public Point3D[] Vertices => vertices;
-    public PriorityQueue[] Halfspaces => halfspaces;
+    public PlaneEquation[] Halfspaces => halfspaces;
 
     public static bool TryBuild<T>(List<Point3D> points, List<List<T>> List_face, out PolyhedralCell mesh)
     {
@@ -82,7 +82,7 @@ internal partial class PolyhedralCell : CircularArcSet
 
             var planes = regions.Select(region =>
             {
-                Convexity.FitHalfspace(region.SelectMany(_ => _).Select(getPointAtIndex).ToArray(), out PriorityQueue halfspace, 1e-05);
+                Convexity.FitHalfspace(region.SelectMany(_ => _).Select(getPointAtIndex).ToArray(), out PlaneEquation halfspace, 1e-05);
                 return halfspace;
             }).ToArray();
 
@@ -143,7 +143,7 @@ internal partial class PolyhedralCell : CircularArcSet
 
             foreach (var seed in seeds)
             {
-                PriorityQueue[] polyhedrons = CreateChildPolyhedrons(Vertices, Halfspaces, seed, tolerance);
+                PlaneEquation[] polyhedrons = CreateChildPolyhedrons(Vertices, Halfspaces, seed, tolerance);
                 var normalizedPolyhedrons = polyhedrons.Select(x => x.Normalize()).ToArray();
 
                 // Each seed is scored with both the raw and the normalized halfspaces, and only a
@@ -163,7 +163,7 @@ internal partial class PolyhedralCell : CircularArcSet
         }
     }
 
-    private PolyhedralCell(IList<Point3D> points, IEnumerable<PriorityQueue> planes, double tolerance, List<List<int>> faces) : base(Enumerable.Range(0, points.Count).ToList(), faces)
+    private PolyhedralCell(IList<Point3D> points, IEnumerable<PlaneEquation> planes, double tolerance, List<List<int>> faces) : base(Enumerable.Range(0, points.Count).ToList(), faces)
     {
         this.vertices = points.ToArray();
         this.halfspaces = planes.ToArray();

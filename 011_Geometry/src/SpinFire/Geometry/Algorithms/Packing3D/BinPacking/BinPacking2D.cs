@@ -56,9 +56,9 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
                         if (b.Max.Y <= minMaxC.Min.Y || b.Max.Z <= minMaxC.Min.Z)
                             continue;
 
-                        var distY = PriorityQueue.FromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitY, b.Min)
+                        var distY = PlaneEquation.FromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitY, b.Min)
                             .DistanceTo(minMaxC.Min);
-                        var distZ = PriorityQueue.FromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitZ, b.Min)
+                        var distZ = PlaneEquation.FromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitZ, b.Min)
                             .DistanceTo(minMaxC.Min);
                         yGap = Math.Min(yGap, distY);
                         zGap = Math.Min(zGap, distZ);
@@ -80,9 +80,9 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
                         if (b.Max.X <= minMaxC.Min.X || b.Max.Z <= minMaxC.Min.Z)
                             continue;
 
-                        var distX = PriorityQueue.FromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitX, b.Min)
+                        var distX = PlaneEquation.FromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitX, b.Min)
                             .DistanceTo(minMaxC.Min);
-                        var distZ = PriorityQueue.FromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitZ, b.Min)
+                        var distZ = PlaneEquation.FromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitZ, b.Min)
                             .DistanceTo(minMaxC.Min);
                         xGap = Math.Min(xGap, distX);
                         zGap = Math.Min(zGap, distZ);
@@ -101,10 +101,10 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
                         if (b.Max.X <= minMaxC.Min.X || b.Max.Y <= minMaxC.Min.Y)
                             continue;
 
-                        var distX = PriorityQueue.FromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitX, b.Min)
+                        var distX = PlaneEquation.FromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitX, b.Min)
                             .DistanceTo(minMaxC.Min);
                         
-                        var distY = PriorityQueue.FromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitY, b.Min)
+                        var distY = PlaneEquation.FromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitY, b.Min)
                             .DistanceTo(minMaxC.Min);
                         xGap = Math.Min(xGap, distX);
                         yGap0 = Math.Min(yGap0, distY);

@@ -37,9 +37,9 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
             var zGap = currentContainerMax.Z - d.MinCorner.Z;
             var b = BoundingBox.EmptyBounds;
             // Three planes are reused by ref across the loop to avoid allocations per neighbor.
-            var nr = PriorityQueue.ZeroPlane;
-            var nr2 = PriorityQueue.ZeroPlane;
-            var nr3 = PriorityQueue.ZeroPlane;
+            var nr = PlaneEquation.ZeroPlane;
+            var nr2 = PlaneEquation.ZeroPlane;
+            var nr3 = PlaneEquation.ZeroPlane;
 
             foreach (var pc in packedConfigurations)
             {
@@ -50,9 +50,9 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
                 if (b.MaxCorner.X <= d.MinCorner.X || b.MaxCorner.Y <= d.MinCorner.Y || b.MaxCorner.Z <= d.MinCorner.Z)
                     continue;
 
-                PriorityQueue.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitX, b.MinCorner, ref nr);
-                PriorityQueue.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitY, b.MinCorner, ref nr2);
-                PriorityQueue.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitZ, b.MinCorner, ref nr3);
+                PlaneEquation.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitX, b.MinCorner, ref nr);
+                PlaneEquation.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitY, b.MinCorner, ref nr2);
+                PlaneEquation.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitZ, b.MinCorner, ref nr3);
 
                 xGap = Math.Min(xGap, DistanceToPlane(ref nr, ref d.MinCorner));
                 yGap = Math.Min(yGap, DistanceToPlane(ref nr2, ref d.MinCorner));
@@ -221,7 +221,7 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
         /// Plane equation distance; it matches the true distance only when (A, B, C) is unit
         /// length, as with the unit axis directions used here.
         /// </summary>
-        internal static double DistanceToPlane(ref PriorityQueue r, ref Point3D p)
+        internal static double DistanceToPlane(ref PlaneEquation r, ref Point3D p)
         {
             return Math.Abs(r.NormalX * p.X + r.NormalY * p.Y + r.NormalZ * p.Z + r.Offset);
         }
