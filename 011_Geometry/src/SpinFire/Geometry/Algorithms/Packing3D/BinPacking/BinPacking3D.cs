@@ -37,9 +37,9 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
             var zGap = currentContainerMax.Z - d.MinCorner.Z;
             var b = BoundingBox.EmptyBounds;
             // Three planes are reused by ref across the loop to avoid allocations per neighbor.
-            var nr = PlaneEquation.ZeroPlane;
-            var nr2 = PlaneEquation.ZeroPlane;
-            var nr3 = PlaneEquation.ZeroPlane;
+            var xPlane = PlaneEquation.ZeroPlane;
+            var yPlane = PlaneEquation.ZeroPlane;
+            var zPlane = PlaneEquation.ZeroPlane;
 
             foreach (var pc in packedConfigurations)
             {
@@ -50,13 +50,13 @@ namespace SpinFire.Geometry.Algorithms.Packing3D.BinPacking
                 if (b.MaxCorner.X <= d.MinCorner.X || b.MaxCorner.Y <= d.MinCorner.Y || b.MaxCorner.Z <= d.MinCorner.Z)
                     continue;
 
-                PlaneEquation.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitX, b.MinCorner, ref nr);
-                PlaneEquation.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitY, b.MinCorner, ref nr2);
-                PlaneEquation.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitZ, b.MinCorner, ref nr3);
+                PlaneEquation.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitX, b.MinCorner, ref xPlane);
+                PlaneEquation.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitY, b.MinCorner, ref yPlane);
+                PlaneEquation.SetFromNormalAndPoint(-SpinFire.LinearAlgebra.Primitives.Vector3D.UnitZ, b.MinCorner, ref zPlane);
 
-                xGap = Math.Min(xGap, DistanceToPlane(ref nr, ref d.MinCorner));
-                yGap = Math.Min(yGap, DistanceToPlane(ref nr2, ref d.MinCorner));
-                zGap = Math.Min(zGap, DistanceToPlane(ref nr3, ref d.MinCorner));
+                xGap = Math.Min(xGap, DistanceToPlane(ref xPlane, ref d.MinCorner));
+                yGap = Math.Min(yGap, DistanceToPlane(ref yPlane, ref d.MinCorner));
+                zGap = Math.Min(zGap, DistanceToPlane(ref zPlane, ref d.MinCorner));
             }
             var referencePart = referenceParts[c.IndexOfReferencePart];
             return Math.Abs((xGap - referencePart.Width) * (yGap - referencePart.Height) * (zGap - referencePart.Depth));
