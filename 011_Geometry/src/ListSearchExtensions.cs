@@ -14,19 +14,19 @@ internal static partial class ListSearchExtensions
 	{
 		while (true)
 		{
-			int num = BinarySearchElement(@this, left, right, comparer);
-			if (num == item)
+			int found = BinarySearchElement(@this, left, right, comparer);
+			if (found == item)
 			{
-				return num;
+				return found;
 			}
 			// The window shrinks to the side of the returned index that holds the target index.
-			if (item < num)
+			if (item < found)
 			{
-				right = num - 1;
+				right = found - 1;
 			}
 			else
 			{
-				left = num + 1;
+				left = found + 1;
 			}
 		}
 	}

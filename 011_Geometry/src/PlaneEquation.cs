@@ -100,10 +100,10 @@ internal partial class PlaneEquation : IFormattable, INormalProvider<Vector3D>
     /// </summary>
     public void GetBasis(out Vector3D first, out Vector3D second)
     {
-        Vector3D vector3D = new Vector3D(NormalX, NormalY, NormalZ);
+        Vector3D normal = new Vector3D(NormalX, NormalY, NormalZ);
         Vector3D axis = Math.Abs(NormalX) > Math.Abs(NormalY) ? Vector3D.UnitY : Vector3D.UnitX;
-        first = vector3D.Cross(ref axis).Normalize();
-        second = vector3D.Cross(ref first);
+        first = normal.Cross(ref axis).Normalize();
+        second = normal.Cross(ref first);
     }
 
     /// <summary>
@@ -120,8 +120,8 @@ internal partial class PlaneEquation : IFormattable, INormalProvider<Vector3D>
             while (enumerator.MoveNext())
             {
                 Point3D point = enumerator.Current;
-                Vector3D vector3D = new Vector3D(in point);
-                yield return new Point2D(first.Dot(ref vector3D), second.Dot(ref vector3D));
+                Vector3D position = new Vector3D(in point);
+                yield return new Point2D(first.Dot(ref position), second.Dot(ref position));
             }
         }
     }
@@ -131,8 +131,8 @@ internal partial class PlaneEquation : IFormattable, INormalProvider<Vector3D>
         Vector3D first;
         Vector3D second;
         GetBasis(out first, out second);
-        Vector3D vector3D = new Vector3D(in point);
-        return new Point2D(first.Dot(ref vector3D), second.Dot(ref vector3D));
+        Vector3D position = new Vector3D(in point);
+        return new Point2D(first.Dot(ref position), second.Dot(ref position));
     }
 
     /// <summary>
@@ -196,8 +196,8 @@ internal partial class PlaneEquation : IFormattable, INormalProvider<Vector3D>
     {
         var stringBuilder = new System.Text.StringBuilder();
         var numberGroupSeparator = NumberFormatInfo.GetInstance(formatProvider).NumberGroupSeparator;
-        Vector3D vector3D = new Vector3D(NormalX, NormalY, NormalZ);
-        stringBuilder.Append('[').Append(vector3D.ToString(format, formatProvider)).Append(numberGroupSeparator).Append(' ')
+        Vector3D normal = new Vector3D(NormalX, NormalY, NormalZ);
+        stringBuilder.Append('[').Append(normal.ToString(format, formatProvider)).Append(numberGroupSeparator).Append(' ')
             .Append(Offset.ToString(format, formatProvider)).Append(']');
         return stringBuilder.ToString();
     }
@@ -225,10 +225,10 @@ internal partial class PlaneEquation : IFormattable, INormalProvider<Vector3D>
     /// </summary>
     public PlaneEquation(in Vector3D normal, in Point3D point)
     {
-        double num = 1.0 / normal.Length();
-        this.NormalX = normal.X * num;
-        this.NormalY = normal.Y * num;
-        this.NormalZ = normal.Z * num;
+        double inverseLength = 1.0 / normal.Length();
+        this.NormalX = normal.X * inverseLength;
+        this.NormalY = normal.Y * inverseLength;
+        this.NormalZ = normal.Z * inverseLength;
         this.Offset = -(this.NormalX * point.X + this.NormalY * point.Y + this.NormalZ * point.Z);
     }
 }
