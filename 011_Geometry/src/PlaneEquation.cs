@@ -135,10 +135,6 @@ internal partial class PlaneEquation : IFormattable, INormalProvider<Vector3D>
         return new Point2D(first.Dot(ref position), second.Dot(ref position));
     }
 
-    /// <summary>
-    /// This uses the same GetBasis as ProjectPoints. The plane must not change between projecting
-    /// and lifting, or the points will not map back. Enumeration is deferred.
-    /// </summary>
     /// <summary>The plane point with the given in-plane coordinates (the inverse of ProjectPoints for a unit normal).</summary>
     public Point3D LiftPoint(in Point2D point)
     {
@@ -146,6 +142,10 @@ internal partial class PlaneEquation : IFormattable, INormalProvider<Vector3D>
         return (Point3D)(-Offset * ComputeNormal()) + point.X * first + point.Y * second;
     }
 
+    /// <summary>
+    /// This uses the same GetBasis as ProjectPoints. The plane must not change between projecting
+    /// and lifting, or the points will not map back. Enumeration is deferred.
+    /// </summary>
     public IEnumerable<Point3D> LiftPoints(IEnumerable<Point2D> points)
     {
         Vector3D first;
