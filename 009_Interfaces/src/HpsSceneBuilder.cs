@@ -610,9 +610,9 @@ internal partial class HpsSceneBuilder : IDrawingSurface
     {
         PatternName = GetPatternName(convenientLinePattern);
         if (m_CreatedMarkedMarkers.Contains(PatternName)) return;
-        LayerNode selectedViz2 = GetVisualizationService(Builder);
-        if (selectedViz2 != null)
-            selectedViz2.Owner.DefineDefaultLinePattern(convenientLinePattern);
+        LayerNode visualizationService = GetVisualizationService(Builder);
+        if (visualizationService != null)
+            visualizationService.Owner.DefineDefaultLinePattern(convenientLinePattern);
 
         m_CreatedMarkedMarkers.Add(PatternName);
     }
