@@ -5,19 +5,19 @@ public static class StoragePaths
 {
     internal const string ComponentName = "TorvoVex";
 
-    private static readonly string s_rodataLocalPath;
+    private static readonly string s_localPath;
 
-    private static readonly string s_rodataSharedPath;
+    private static readonly string s_sharedPath;
 
-    private static readonly string s_rodataTempPath;
+    private static readonly string s_tempPath;
 
-    private static readonly string s_rodataAppDataScope;
+    private static readonly string s_productFolder;
 
     public static string ProductFolder
     {
         #region Methods
 
-        get { return s_rodataAppDataScope; }
+        get { return s_productFolder; }
 
         #endregion
     }
@@ -26,7 +26,7 @@ public static class StoragePaths
     {
         #region Methods
 
-        get { return Create(s_rodataLocalPath); }
+        get { return Create(s_localPath); }
 
         #endregion
     }
@@ -35,7 +35,7 @@ public static class StoragePaths
     {
         #region Methods
 
-        get { return Create(s_rodataSharedPath); }
+        get { return Create(s_sharedPath); }
 
         #endregion
     }
@@ -45,20 +45,20 @@ public static class StoragePaths
     static StoragePaths()
     {
         // AppData\Local
-        s_rodataAppDataScope = @"SpinFire\SpinFire Insight";
-        string tmpAlphaLocalAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-        s_rodataLocalPath = Path.Combine(tmpAlphaLocalAppDataPath, ProductFolder);
-        CopyLocalAppdataPath(tmpAlphaLocalAppDataPath, s_rodataLocalPath);
+        s_productFolder = @"SpinFire\SpinFire Insight";
+        string localAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        s_localPath = Path.Combine(localAppDataPath, ProductFolder);
+        CopyLocalAppdataPath(localAppDataPath, s_localPath);
 
         // C:\ProgramData
-        string tmpAlphaSharedAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-        s_rodataSharedPath = Path.Combine(tmpAlphaSharedAppDataPath, ProductFolder);
-        CopyLocalAppdataPath(tmpAlphaSharedAppDataPath, s_rodataSharedPath, "license.al");
+        string sharedAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+        s_sharedPath = Path.Combine(sharedAppDataPath, ProductFolder);
+        CopyLocalAppdataPath(sharedAppDataPath, s_sharedPath, "license.al");
 
         // C:\Users\User\AppData\Local\Temp
-        string tmpAlphaTempPath = Path.GetTempPath();
-        s_rodataTempPath = Path.Combine(tmpAlphaTempPath, ProductFolder);
-        CopyLocalAppdataPath(tmpAlphaTempPath, s_rodataTempPath);
+        string tempPath = Path.GetTempPath();
+        s_tempPath = Path.Combine(tempPath, ProductFolder);
+        CopyLocalAppdataPath(tempPath, s_tempPath);
     }
 
     #endregion
@@ -78,14 +78,14 @@ public static class StoragePaths
         return path;
     }
 
-    public static string GetTempFolder(string protoSubScope, bool protoWithRandomSuffix = true)
+    public static string GetTempFolder(string subFolder, bool withRandomSuffix = true)
     {
-        if (!protoWithRandomSuffix)
+        if (!withRandomSuffix)
         {
-            return Path.Combine(s_rodataTempPath, protoSubScope);
+            return Path.Combine(s_tempPath, subFolder);
         }
 
-        return Path.Combine(s_rodataTempPath, protoSubScope, Guid.NewGuid().ToString());
+        return Path.Combine(s_tempPath, subFolder, Guid.NewGuid().ToString());
     }
 
     private static void CopyAllTo(string sourcePath, string destinationPath)
@@ -93,9 +93,9 @@ public static class StoragePaths
         // Create all directories
         foreach (string dirPath in Directory.GetDirectories(sourcePath))
         {
-            string alphaTempPath = System.IO.Path.Combine(destinationPath, System.IO.Path.GetFileName(dirPath));
-            Directory.CreateDirectory(alphaTempPath);
-            CopyAllTo(dirPath, alphaTempPath);
+            string destinationDirectory = System.IO.Path.Combine(destinationPath, System.IO.Path.GetFileName(dirPath));
+            Directory.CreateDirectory(destinationDirectory);
+            CopyAllTo(dirPath, destinationDirectory);
         }
 
         // Copy all files
@@ -110,19 +110,19 @@ public static class StoragePaths
         try
         {
             // Check existence of old local appdata or required file to copy from.
-            var trgAlphaOldLocalAppDataPath = @"Pellenix\SpinFire11";
+            var oldAppDataFolder = @"Pellenix\SpinFire11";
 
             if (Directory.Exists(destinationPath) &&
                 (string.IsNullOrEmpty(srcFileName) || File.Exists(destinationPath + "\\" + srcFileName)))
                 return;
 
-            var trgAlphaLocalAppDataPath = System.IO.Path.Combine(rootAppDataPath, trgAlphaOldLocalAppDataPath);
-            if (!Directory.Exists(trgAlphaLocalAppDataPath))
+            var oldAppDataPath = System.IO.Path.Combine(rootAppDataPath, oldAppDataFolder);
+            if (!Directory.Exists(oldAppDataPath))
                 return;
 
             Directory.CreateDirectory(destinationPath);
 
-            CopyAllTo(trgAlphaLocalAppDataPath, destinationPath);
+            CopyAllTo(oldAppDataPath, destinationPath);
         }
         catch
         {
