@@ -31,11 +31,11 @@ namespace SpinFire.Core.Linq
                 value = byFn(result);
                 while (enumerator.MoveNext())
                 {
-                    TKey tmpAlphaValue = byFn(enumerator.Current);
-                    if (value.CompareTo(tmpAlphaValue) > 0)
+                    TKey candidateValue = byFn(enumerator.Current);
+                    if (value.CompareTo(candidateValue) > 0)
                     {
                         result = enumerator.Current;
-                        value = tmpAlphaValue;
+                        value = candidateValue;
                     }
                 }
                 return result;
@@ -70,13 +70,13 @@ namespace SpinFire.Core.Linq
                 value = byFn(result);
                 while (enumerator.MoveNext())
                 {
-                    TKey? tmpAlphaValue = byFn(enumerator.Current);
-                    if (tmpAlphaValue != null)
+                    TKey? candidateValue = byFn(enumerator.Current);
+                    if (candidateValue != null)
                     {
-                        if (value == null || value.Value.CompareTo(tmpAlphaValue.Value) > 0)
+                        if (value == null || value.Value.CompareTo(candidateValue.Value) > 0)
                         {
                             result = enumerator.Current;
-                            value = tmpAlphaValue;
+                            value = candidateValue;
                         }
                     }
                 }
@@ -144,11 +144,11 @@ namespace SpinFire.Core.Linq
                 value = byFn(result);
                 while (enumerator.MoveNext())
                 {
-                    TKey tmpAlphaValue = byFn(enumerator.Current);
-                    if (value.CompareTo(tmpAlphaValue) < 0)
+                    TKey candidateValue = byFn(enumerator.Current);
+                    if (value.CompareTo(candidateValue) < 0)
                     {
                         result = enumerator.Current;
-                        value = tmpAlphaValue;
+                        value = candidateValue;
                     }
                 }
                 return result;
@@ -183,13 +183,13 @@ namespace SpinFire.Core.Linq
                 value = byFn(result);
                 while (enumerator.MoveNext())
                 {
-                    TKey? tmpAlphaValue = byFn(enumerator.Current);
-                    if (tmpAlphaValue != null)
+                    TKey? candidateValue = byFn(enumerator.Current);
+                    if (candidateValue != null)
                     {
-                        if (value == null || value.Value.CompareTo(tmpAlphaValue.Value) < 0)
+                        if (value == null || value.Value.CompareTo(candidateValue.Value) < 0)
                         {
                             result = enumerator.Current;
-                            value = tmpAlphaValue;
+                            value = candidateValue;
                         }
                     }
                 }
