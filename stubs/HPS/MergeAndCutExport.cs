@@ -1,4 +1,4 @@
-// HPS stand-in: members the Graphics3DModel pieces (.4) call. The merged model of aggregated
+// HPS stand-in: members Graphics3DModel calls. The merged model of aggregated
 // components is an Exchange model-file entity holding them; the section-cut DXF export takes the
 // cut geometry under a key path as a model file, opens it as a document and writes it in an export
 // format: like the other writers of this stand-in it writes no file and refuses.

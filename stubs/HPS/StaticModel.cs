@@ -1,4 +1,4 @@
-// Stand-in for HOOPS Visualize (HPS): members added for the Graphics part's static-model query.
+// Stand-in for HOOPS Visualize (HPS): the member the Graphics part's static-model query calls.
 namespace HPS
 {
     public partial class PerformanceControl
