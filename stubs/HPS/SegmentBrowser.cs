@@ -245,12 +245,12 @@ namespace HPS
 
     public partial class DrawingAttributeKit
     {
-        public bool ShowPolygonHandedness(out HPS.Drawing.Handedness h0) => Show("PolygonHandedness", out h0);
-        public bool ShowWorldHandedness(out HPS.Drawing.Handedness h1) => Show("WorldHandedness", out h1);
-        public bool ShowFaceDisplacement(out bool s0, out int b0) { var ok = Show("FaceDisplacement", out s0); Show("FaceDisplacement2", out b0); return ok; }
-        public bool ShowGeneralDisplacement(out bool s1, out int b1) { var ok = Show("GeneralDisplacement", out s1); Show("GeneralDisplacement2", out b1); return ok; }
-        public bool ShowVertexDisplacement(out bool s2, out int b2) { var ok = Show("VertexDisplacement", out s2); Show("VertexDisplacement2", out b2); return ok; }
-        public bool ShowDeferral(out int d) => Show("Deferral", out d);
+        public bool ShowPolygonHandedness(out HPS.Drawing.Handedness out_handedness) => Show("PolygonHandedness", out out_handedness);
+        public bool ShowWorldHandedness(out HPS.Drawing.Handedness out_handedness) => Show("WorldHandedness", out out_handedness);
+        public bool ShowFaceDisplacement(out bool out_state, out int out_buckets) { var ok = Show("FaceDisplacement", out out_state); Show("FaceDisplacement2", out out_buckets); return ok; }
+        public bool ShowGeneralDisplacement(out bool out_state, out int out_buckets) { var ok = Show("GeneralDisplacement", out out_state); Show("GeneralDisplacement2", out out_buckets); return ok; }
+        public bool ShowVertexDisplacement(out bool out_state, out int out_buckets) { var ok = Show("VertexDisplacement", out out_state); Show("VertexDisplacement2", out out_buckets); return ok; }
+        public bool ShowDeferral(out int out_deferral) => Show("Deferral", out out_deferral);
         public bool ShowClipRegion(out HPS.Point[][] loops, out HPS.Drawing.ClipSpace space, out HPS.Drawing.ClipOperation operation) { var ok = Show("ClipRegion", out loops); Show("ClipRegion2", out space); Show("ClipRegion3", out operation); return ok; }
     }
 
