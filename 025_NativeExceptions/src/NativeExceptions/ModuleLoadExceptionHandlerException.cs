@@ -48,44 +48,44 @@ namespace NativeExceptions {
     /// Null parts become empty text, so String.Format always gets four non-null arguments.
     /// </summary>
     public override String ToString() {
-      String text;
+      String innerText;
 
       if (this.InnerException != null)
-        text = this.InnerException.ToString();
+        innerText = this.InnerException.ToString();
       else
-        text = String.Empty;
+        innerText = String.Empty;
 
-      String text2;
+      String nestedText;
       if (m_nestedException != null)
-        text2 = m_nestedException.ToString();
+        nestedText = m_nestedException.ToString();
       else
-        text2 = String.Empty;
+        nestedText = String.Empty;
 
       Object[] parameters = new Object[4];
 
       Type thisType = this.GetType();
       parameters[0] = ((thisType));
 
-      String stringForNull;
+      String messageOrEmpty;
       if (this.Message != null)
-        stringForNull = (this.Message);
+        messageOrEmpty = (this.Message);
       else
-        stringForNull = String.Empty;
-      parameters[1] = ((stringForNull));
+        messageOrEmpty = String.Empty;
+      parameters[1] = ((messageOrEmpty));
 
-      String text5;
-      if (text != null)
-        text5 = (text);
+      String innerTextOrEmpty;
+      if (innerText != null)
+        innerTextOrEmpty = (innerText);
       else
-        text5 = String.Empty;
-      parameters[2] = (text5);
+        innerTextOrEmpty = String.Empty;
+      parameters[2] = (innerTextOrEmpty);
 
-      String text6;
-      if (text2 != null)
-        text6 = (text2);
+      String nestedTextOrEmpty;
+      if (nestedText != null)
+        nestedTextOrEmpty = (nestedText);
       else
-        text6 = String.Empty;
-      parameters[3] = (text6);
+        nestedTextOrEmpty = String.Empty;
+      parameters[3] = (nestedTextOrEmpty);
 
       string retVal = String.Format(ModuleLoadExceptionHandlerException.s_ExceptionFormatString, parameters);
 
@@ -103,12 +103,12 @@ namespace NativeExceptions {
       // The base call stores the standard exception fields before the nested exception is added.
       base.GetObjectData(info, context);
 
-      String nestedExceptionSKey = "NestedException";
+      String nestedExceptionKey = "NestedException";
 
       System.Exception nestedException = NestedException;
       Type exceptionType = typeof(System.Exception);
 
-      info.AddValue(nestedExceptionSKey, nestedException, exceptionType);
+      info.AddValue(nestedExceptionKey, nestedException, exceptionType);
 
       GC.KeepAlive(this);
     }
