@@ -11,11 +11,11 @@ internal class DisposableList : IDisposable {
     private void DisposeItems() {
         foreach (object item in disposables) {
 
-            IDisposable item2 = item as System.IDisposable;
+            IDisposable disposable = item as System.IDisposable;
 
             // An exception here stops the loop, so later items stay undisposed.
-            if (item2 != null)
-                item2.Dispose();
+            if (disposable != null)
+                disposable.Dispose();
         }
         GC.KeepAlive(this);
     }

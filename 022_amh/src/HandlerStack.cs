@@ -16,18 +16,18 @@ internal class HandlerStack : Stack {
 
 	[SecuritySafeCritical]
 	internal void RegisterHandler(EventHandler delegateToCall) {
-		bool flag = false;
+		bool lockTaken = false;
 		// Constrained regions and PrepareDelegate compile the code ahead of time so exit-time
 		// handling needs no JIT.
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try {
 			RuntimeHelpers.PrepareConstrainedRegions();
 			// The ref flag shows whether the lock was taken, so finally releases it only then.
-			Monitor.Enter(HandlerStack.lockObject, ref flag);
+			Monitor.Enter(HandlerStack.lockObject, ref lockTaken);
 			RuntimeHelpers.PrepareDelegate(delegateToCall);
 			this.Push(delegateToCall);
 		} finally {
-			if (flag) {
+			if (lockTaken) {
 				Monitor.Exit(HandlerStack.lockObject);
 			}
 		}
@@ -41,27 +41,27 @@ internal class HandlerStack : Stack {
 
 	[SecuritySafeCritical]
 	private HandlerStack() {
-		EventHandler value = new EventHandler(this.OnProcessExiting);
+		EventHandler handler = new EventHandler(this.OnProcessExiting);
 		// Subscribed to both events, so OnProcessExiting can run twice if both fire.
-		global::System.AppDomain.CurrentDomain.DomainUnload += value;
-		global::System.AppDomain.CurrentDomain.ProcessExit += value;
+		global::System.AppDomain.CurrentDomain.DomainUnload += handler;
+		global::System.AppDomain.CurrentDomain.ProcessExit += handler;
 	}
 
 	[PrePrepareMethod]
 	[SecurityCritical]
 	private void OnProcessExiting(object sender, EventArgs eargs) {
-		bool flag = false;
+		bool lockTaken = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try {
 			RuntimeHelpers.PrepareConstrainedRegions();
-			Monitor.Enter(HandlerStack.lockObject, ref flag);
+			Monitor.Enter(HandlerStack.lockObject, ref lockTaken);
 			// Stack enumeration goes newest first, so handlers run in reverse order of
 			// registration; a throwing handler stops the rest.
 			foreach (object obj in this) {
 				((EventHandler)obj)(sender, eargs);
 			}
 		} finally {
-			if (flag) {
+			if (lockTaken) {
 				Monitor.Exit(HandlerStack.lockObject);
 			}
 		}

@@ -13,12 +13,12 @@ namespace amh {
 
 		protected ModuleLoadExceptionHandlerException(SerializationInfo info, StreamingContext context)
 			: base(info, context) {
-			System.Exception tempValue2;
+			System.Exception nested;
 			Type type = typeof(System.Exception);
 			String name = "NestedException";
 			// Must use the same key and type as GetObjectData, or deserialization throws.
-			tempValue2 = (System.Exception)info.GetValue(name, type);
-			this.NestedException = tempValue2;
+			nested = (System.Exception)info.GetValue(name, type);
+			this.NestedException = nested;
 			GC.KeepAlive(this);
 		}
 
@@ -37,27 +37,27 @@ namespace amh {
 		}
 
 		public override string ToString() {
-			object[] tempValue;
+			object[] arguments;
 
 			// Null inner or nested exceptions become empty strings so the format never shows null.
 			String innerExceptionStr = this.InnerException != null ? this.InnerException.ToString() : String.Empty;
 			String nestedExceptionStr = this.NestedException != null ? this.NestedException.ToString() : String.Empty;
 
-			tempValue = new object[4];
-			String tempValue2;
-			String tempValue3;
-			String tempValue4;
-			Type tempValue5 = this.GetType();
-			tempValue[0] = tempValue5;
-			tempValue4 = this.Message != null ? this.Message : String.Empty;
-			tempValue[1] = tempValue4;
-			tempValue3 = innerExceptionStr != null ? innerExceptionStr : String.Empty;
-			tempValue[2] = tempValue3;
-			tempValue2 = nestedExceptionStr != null ? nestedExceptionStr : String.Empty;
-			tempValue[3] = tempValue2;
+			arguments = new object[4];
+			String nestedOrEmpty;
+			String innerOrEmpty;
+			String messageOrEmpty;
+			Type type = this.GetType();
+			arguments[0] = type;
+			messageOrEmpty = this.Message != null ? this.Message : String.Empty;
+			arguments[1] = messageOrEmpty;
+			innerOrEmpty = innerExceptionStr != null ? innerExceptionStr : String.Empty;
+			arguments[2] = innerOrEmpty;
+			nestedOrEmpty = nestedExceptionStr != null ? nestedExceptionStr : String.Empty;
+			arguments[3] = nestedOrEmpty;
 			// The result holds only the formatted block; the base exception text and stack trace
 			// are left out.
-			String result = String.Format(ModuleLoadExceptionHandlerException.ERR_MSG_SUFFIX, tempValue);
+			String result = String.Format(ModuleLoadExceptionHandlerException.ERR_MSG_SUFFIX, arguments);
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -67,11 +67,11 @@ namespace amh {
 			// The base call writes the standard fields first; NestedException is added under its
 			// own key.
 			base.GetObjectData(info, context);
-			System.Exception tempValue2;
+			System.Exception nested;
 			Type type = typeof(System.Exception);
-			tempValue2 = this.NestedException;
+			nested = this.NestedException;
 			String name = "NestedException";
-			info.AddValue(name, (object)tempValue2, type);
+			info.AddValue(name, (object)nested, type);
 			GC.KeepAlive(this);
 		}
 	}
