@@ -20,8 +20,8 @@ internal class DisposableList : IDisposable {
         GC.KeepAlive(this);
     }
 
-    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool arg) {
-        if (arg) {
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+        if (disposing) {
             this.DisposeItems();
         }
     }

@@ -14,12 +14,12 @@ unsafe internal class NativeBufferHandle : NativeBase, IDisposable {
 	}
 
 	[HandleProcessCorruptedStateExceptions]
-	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool arg) {
+	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
 		// Both branches release the same buffer; the pointer is cleared afterwards.
 		if (this.buffer == null) {
 			return;
 		}
-		if (arg) {
+		if (disposing) {
 			Module1.ny((void*)this.buffer);
 			GC.KeepAlive(this);
 		} else {

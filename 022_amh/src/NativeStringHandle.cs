@@ -3,15 +3,15 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// Owns an unmanaged UTF-16 copy of a string and hands its address to the caller through arg.
+/// Owns an unmanaged UTF-16 copy of a string and hands its address to the caller through nativeString.
 /// </summary>
 unsafe internal class NativeStringHandle : NativeBase, IDisposable {
 	private IntPtr m_ptr;
 
-	public NativeStringHandle(char** arg, string arg1) {
-		IntPtr tempPtr = Marshal.StringToHGlobalUni(arg1);
+	public NativeStringHandle(char** nativeString, string value) {
+		IntPtr tempPtr = Marshal.StringToHGlobalUni(value);
 		this.m_ptr = tempPtr;
-		*arg = (char*)this.m_ptr.ToPointer();
+		*nativeString = (char*)this.m_ptr.ToPointer();
 		GC.KeepAlive(this);
 	}
 
@@ -25,8 +25,8 @@ unsafe internal class NativeStringHandle : NativeBase, IDisposable {
 	}
 
 	[HandleProcessCorruptedStateExceptions]
-	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool arg) {
-		if (arg) {
+	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+		if (disposing) {
 			this.FreeString();
 		} else {
 			this.FreeString();
