@@ -892,9 +892,7 @@ clr.setPreload(True)
                     }
 
                     // Result is passed as a callback to the calling method, not through the actual execution result.
-                    var result2 = default(object);
-
-                    return result2;
+                    return null;
                 }
             }
             finally
