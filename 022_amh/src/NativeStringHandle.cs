@@ -9,8 +9,7 @@ unsafe internal class NativeStringHandle : NativeBase, IDisposable {
 	private IntPtr m_ptr;
 
 	public NativeStringHandle(char** nativeString, string value) {
-		IntPtr tempPtr = Marshal.StringToHGlobalUni(value);
-		this.m_ptr = tempPtr;
+		this.m_ptr = Marshal.StringToHGlobalUni(value);
 		*nativeString = (char*)this.m_ptr.ToPointer();
 		GC.KeepAlive(this);
 	}

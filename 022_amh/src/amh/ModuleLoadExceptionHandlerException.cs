@@ -71,7 +71,7 @@ namespace amh {
 			Type type = typeof(System.Exception);
 			nested = this.NestedException;
 			String name = "NestedException";
-			info.AddValue(name, (object)nested, type);
+			info.AddValue(name, nested, type);
 			GC.KeepAlive(this);
 		}
 	}
