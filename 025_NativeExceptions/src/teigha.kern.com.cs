@@ -37,7 +37,7 @@ internal partial class NativeAllocation : System.IDisposable
     {
         this.Dispose(true);
         // No finalizer work is needed once the handle has been released explicitly.
-        System.GC.SuppressFinalize((object)this);
+        System.GC.SuppressFinalize(this);
     }
 
     public unsafe RawHandle* GetHandle()
@@ -258,7 +258,7 @@ internal partial class NativeHandleHolder : System.IDisposable
     public void Dispose()
     {
         this.Dispose(true);
-        System.GC.SuppressFinalize((object)this);
+        System.GC.SuppressFinalize(this);
     }
 
     public unsafe NativeContext* GetNativeHandle()
