@@ -1219,9 +1219,7 @@ clr.setPreload(True)
         /// <returns>SpinFire scriptManager.</returns>
         public static IScriptContextManager GetScriptManager(PyObject sfContext)
         {
-            var scriptManagerPyObject = sfContext.GetAttr("ScriptManager").AsManagedObject(typeof(IScriptContextManager)) as IScriptContextManager;
-
-            return scriptManagerPyObject;
+            return sfContext.GetAttr("ScriptManager").AsManagedObject(typeof(IScriptContextManager)) as IScriptContextManager;
         }
 
         /// <summary>
