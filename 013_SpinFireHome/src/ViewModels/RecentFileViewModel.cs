@@ -110,27 +110,27 @@ namespace SpinFire.Home.ViewModels
         /// </summary>
         private static string GetSizeString(long size)
         {
-            var text = Application.Current.TryFindResource("Bytes").ToString();
-            float num = size;
+            var unit = Application.Current.TryFindResource("Bytes").ToString();
+            float scaledSize = size;
             if (size >= 1024)
             {
                 if (size < 1024 * 1024)
                 {
-                    text = Application.Current.TryFindResource("KiloBytes").ToString();
-                    num = (float)size / 1024f;
+                    unit = Application.Current.TryFindResource("KiloBytes").ToString();
+                    scaledSize = (float)size / 1024f;
                 }
                 else if (size < 1024 * 1024 * 1024)
                 {
-                    text = Application.Current.TryFindResource("MegaBytes").ToString();
-                    num = (float)size / (float)(1024 * 1024);
+                    unit = Application.Current.TryFindResource("MegaBytes").ToString();
+                    scaledSize = (float)size / (float)(1024 * 1024);
                 }
                 else
                 {
-                    text = Application.Current.TryFindResource("GigaBytes").ToString();
-                    num = (float)size / (float)(1024 * 1024 * 1024);
+                    unit = Application.Current.TryFindResource("GigaBytes").ToString();
+                    scaledSize = (float)size / (float)(1024 * 1024 * 1024);
                 }
             }
-            return string.Format("{0:0.#} {1}", num, text);
+            return string.Format("{0:0.#} {1}", scaledSize, unit);
         }
 
         /// <summary>
