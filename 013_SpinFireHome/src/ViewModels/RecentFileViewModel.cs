@@ -297,8 +297,7 @@ namespace SpinFire.Home.ViewModels
             {
                 // A true value is dropped for entries without a version key, so sharing is only
                 // possible for cloud files.
-                var flag = value && !string.IsNullOrEmpty(CentroResourceVersionKey);
-                _isSharedLinkEnabled = flag;
+                _isSharedLinkEnabled = value && !string.IsNullOrEmpty(CentroResourceVersionKey);
                 NotifyOfPropertyChange(() => IsSharedLinkEnabled);
             }
         }
