@@ -47,16 +47,16 @@ namespace SpinFire.Scripting.Models
             {
                 // The field is cleared before the channel is disposed so no later call reaches a
                 // closed channel through it.
-                var tmp = _masterToSlaveCommunication;
+                var communication = _masterToSlaveCommunication;
 
                 _masterToSlaveCommunication = null;
 
                 if (disposing)
                 {
-                    PipeChannelUtilities.ExecuteSafe(tmp, x => x.OnClosing());
+                    PipeChannelUtilities.ExecuteSafe(communication, x => x.OnClosing());
                 }
 
-                ServiceClientWrapperBase<IMasterToSlaveScriptCommunication>.DisposePipeChannel(tmp);
+                ServiceClientWrapperBase<IMasterToSlaveScriptCommunication>.DisposePipeChannel(communication);
             }
 
             if (_host != null)
