@@ -26,7 +26,7 @@ public class MarkupManager:
   {
     // Messages raised while undoing or redoing are replays of an existing transaction, so pushing
     // again would duplicate history; placeholder markups are never recorded.
-    if(!((UndoRedoBaseMessage)message).IsUndoing && !((UndoRedoBaseMessage)message).IsRedoing &&
+    if(!message.IsUndoing && !message.IsRedoing &&
        message.MarkupModel is not PlaceholderModel
     )
     {

@@ -136,7 +136,7 @@ namespace SpinFire.Viewer.Providers
                 {
                     var value = part.GetPropertyValue(_primaryCategorySeriesName, null) as string;
                     if (!IsMatchingPrimaryCategorySelection(primarySeriesValue, value)) continue;
-                    _selectedItemModels.Add((AssemblyItemModel)part.AssemblyBranchItem);
+                    _selectedItemModels.Add(part.AssemblyBranchItem);
                     if (selectionFound) continue;
 
                     primarySelectionValue = value;
@@ -183,7 +183,7 @@ namespace SpinFire.Viewer.Providers
 
                 if (primaryValue == null || primaryValue != primarySeriesValue || secondaryValue == null
                     || secondaryValue != secondarySeriesValue) continue;
-                _selectedItemModels.Add((AssemblyItemModel)part.AssemblyBranchItem);
+                _selectedItemModels.Add(part.AssemblyBranchItem);
                 if (selectionFound) continue;
                 primarySelectionValue = primaryValue;
                 selectionFound = true;
@@ -226,7 +226,7 @@ namespace SpinFire.Viewer.Providers
             if (cancellationToken.IsCancellationRequested) return;
             // Without includeHidden, only models whose IsVisible is true are used. Every model
             // must be an AssemblyItemModel, or the cast throws.
-            _assemblyBranchItemModels = includeHidden ? assemblyBranchItemModels : assemblyBranchItemModels.Where(a => ((AssemblyItemModel)a).IsVisible == true).ToList();
+            _assemblyBranchItemModels = includeHidden ? assemblyBranchItemModels : assemblyBranchItemModels.Where(a => a.IsVisible == true).ToList();
 
             if (cancellationToken.IsCancellationRequested) return;
 
@@ -270,7 +270,7 @@ namespace SpinFire.Viewer.Providers
                 .Select(a => a.AssemblyBranchItem)
                 .FirstOrDefault();
 
-            return (AssemblyItemModel)assemblyBranchItem;
+            return assemblyBranchItem;
         }
 
         /// <summary>
@@ -429,7 +429,7 @@ namespace SpinFire.Viewer.Providers
         private void RemoveSelectionModel(IChartDisplayPart removedDisplayPart)
         {
             var columnKey = "Name";
-            _selectedItemModels.Remove((AssemblyItemModel)removedDisplayPart.AssemblyBranchItem);
+            _selectedItemModels.Remove(removedDisplayPart.AssemblyBranchItem);
             var name = removedDisplayPart.GetPropertyValue(columnKey, null) as string;
 
             for (var row = 0; row < _partsDataTable.Rows.Count; ++row)

@@ -36,7 +36,7 @@ namespace SpinFire.Viewer.Transactions
                     markupModel.Type == MarkupModel.MarkupType.Label ||
                     markupModel.Type == MarkupModel.MarkupType.Sketch)
                 {
-                    ((MarkupData)((Transformable2DModel)(object)markupModel).Transformable2DData).IsLoaded = true;
+                    ((Transformable2DModel)markupModel).Transformable2DData.IsLoaded = true;
                 }
             }
 
@@ -77,7 +77,7 @@ namespace SpinFire.Viewer.Transactions
             _deleteMarkupMessage.IsRedoing = true;
             // Same validity rule as undo, so a markup that became invalid is never deleted a
             // second time.
-            if (_deleteMarkupMessage.MarkupModel == null || ((MarkupModel)_deleteMarkupMessage.MarkupModel).IsValid) 
+            if (_deleteMarkupMessage.MarkupModel == null || _deleteMarkupMessage.MarkupModel.IsValid) 
             {
                 _graphicsModel.Events.PublishOnUIThread(_deleteMarkupMessage);
             }

@@ -750,7 +750,7 @@ namespace SpinFire.Viewer.ViewModels
 				}
 				else
 				{
-					GraphicsView graphics3DView = (GraphicsView) Interactive3DCanvas.SelectedInteractive3DView.Graphics3DView;
+					GraphicsView graphics3DView = Interactive3DCanvas.SelectedInteractive3DView.Graphics3DView;
 						
 					double scale1 = graphics3DView.ModelToViewScaleFactor;
 

@@ -211,7 +211,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
 
             // Get Size
             var size = ActiveDocumentViewModel?.InteractiveCanvas.GraphicsModel is { } graphicsModel
-                ? new System.Drawing.Size(((System.Windows.Forms.Control)graphicsModel.ViewControl).Width, ((System.Windows.Forms.Control)graphicsModel.ViewControl).Height)
+                ? new System.Drawing.Size(graphicsModel.ViewControl.Width, graphicsModel.ViewControl.Height)
                 : new System.Drawing.Size(DefaultFrameSize, DefaultFrameSize);
 
             // Update Frame Rate

@@ -34,7 +34,7 @@ namespace SpinFire.Viewer.ViewModels {
 
 		public static uint SimpleShadowBlurringDefault => Settings.Default.SimpleShadowBlurring;
 		public static double ReflectionOpacityDefault => Settings.Default.SimpleReflectionOpacity;
-		public static float ReflectionBlurringDefault => (float)Settings.Default.SimpleReflectionBlurring;
+		public static float ReflectionBlurringDefault => Settings.Default.SimpleReflectionBlurring;
 
 		public static float AttenuationNearDistanceDefault => (float)Settings.Default.SimpleReflectionAttenuationNearDistance;
 		public static float AttenuationFarDistanceDefault => (float)Settings.Default.SimpleReflectionAttenuationFarDistance;
@@ -44,7 +44,7 @@ namespace SpinFire.Viewer.ViewModels {
 		/// </summary>
 		public static float PlaneOffsetDefault => 0.05f;
 
-		public static float BloomBlurDefault => (float)Settings.Default.BloomBlur;
+		public static float BloomBlurDefault => Settings.Default.BloomBlur;
 		public static float BloomStrengthDefault => (float)Settings.Default.BloomStrength;
 
 		/// <summary>

@@ -158,7 +158,7 @@ namespace SpinFire.Viewer.ViewModels
             get => _displayGrid;
             set
             {
-                ((GraphicsModel)_interactive3DCanvas.Graphics3DModel).ToggleGrid();
+                _interactive3DCanvas.Graphics3DModel.ToggleGrid();
                 _displayGrid = value;
                 NotifyOfPropertyChange(() => DisplayGrid);
             }
@@ -186,20 +186,20 @@ namespace SpinFire.Viewer.ViewModels
 
         public bool DisplayScaleBar
         {
-            get => ((GraphicsModel)_interactive3DCanvas.Graphics3DModel).DisplayScaleBar;
+            get => _interactive3DCanvas.Graphics3DModel.DisplayScaleBar;
             set
             {
-                ((GraphicsModel)_interactive3DCanvas.Graphics3DModel).DisplayScaleBar = value;
+                _interactive3DCanvas.Graphics3DModel.DisplayScaleBar = value;
                 NotifyOfPropertyChange(() => DisplayScaleBar);
             }
         }
 
         public bool DisplayRulers
         {
-            get => ((GraphicsModel)_interactive3DCanvas.Graphics3DModel).DisplayRulers;
+            get => _interactive3DCanvas.Graphics3DModel.DisplayRulers;
             set
             {
-                ((GraphicsModel)_interactive3DCanvas.Graphics3DModel).DisplayRulers = value;
+                _interactive3DCanvas.Graphics3DModel.DisplayRulers = value;
                 NotifyOfPropertyChange(() => DisplayRulers);
             }
         }
@@ -514,7 +514,7 @@ namespace SpinFire.Viewer.ViewModels
             _isCameraProjectionChecked = _cameraProjection == CameraProjection.Orthogonal;
 
             _document3DBrowserViewModel = document3DBrowserViewModel;
-            _displayGrid = ((GraphicsModel)_interactive3DCanvas.Graphics3DModel).DisplayGrid;
+            _displayGrid = _interactive3DCanvas.Graphics3DModel.DisplayGrid;
             _viewer3DOptionsModel = new Viewer3DOptionsModel(visualization3DOptions);
 
             _userColorsList = ColorUtilities.GetSelectedColorPalette(Viewer3DSettings.Default.SelectedColorPalette, ColorUtilities.ColorPaletteType.CADColors).Colors;
@@ -732,7 +732,7 @@ namespace SpinFire.Viewer.ViewModels
         }
 
         public void ZoomFit() =>
-                ((GraphicsModel)_interactive3DCanvas.Graphics3DModel).ZoomFit();
+                _interactive3DCanvas.Graphics3DModel.ZoomFit();
 
         public void ToggleMagnifyingGlass() => _interactive3DCanvas.SelectedInteractive3DView.ToggleMagnifyingGlass();
 

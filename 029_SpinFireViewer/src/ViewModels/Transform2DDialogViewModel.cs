@@ -45,7 +45,7 @@ namespace SpinFire.Viewer.ViewModels
                     // notification change, and the canvas is not touched.
                     if (_interactive2DCanvas.Interactive2DView.TransformByHandlesModel != null)
                     {
-                        ((TransformByHandlesModel<Interactive2DCanvas, Interactive2DView>)_interactive2DCanvas.Interactive2DView.TransformByHandlesModel).Visible =
+                        _interactive2DCanvas.Interactive2DView.TransformByHandlesModel.Visible =
                             _transformByHandlesEnabled;
                         if (_transformByHandlesEnabled)
                         {

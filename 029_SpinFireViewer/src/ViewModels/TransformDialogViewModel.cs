@@ -83,8 +83,8 @@ namespace SpinFire.Viewer.ViewModels
                 // Whether handles can be used depends on the tab, so it is recomputed before the
                 // tab change is announced.
                 this.TransformByHandlesEnabled = this.ShouldTransformByHandlesBeEnabled;
-                this.NotifyOfPropertyChange<int>((System.Linq.Expressions.Expression<Func<int>>)(() => this.SelectedTabIndex));
-                this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.IsCopyQuantityVisible));
+                this.NotifyOfPropertyChange<int>(() => this.SelectedTabIndex);
+                this.NotifyOfPropertyChange<bool>(() => this.IsCopyQuantityVisible);
                 this.CheckForPendingChanges();
             }
         }
@@ -129,7 +129,7 @@ namespace SpinFire.Viewer.ViewModels
                     return;
                 }
                 this._fromCoordinateSystem = value;
-                this.NotifyOfPropertyChange<RelativeCoordinateSystemViewModel>((System.Linq.Expressions.Expression<Func<RelativeCoordinateSystemViewModel>>)(() => this.FromCoordinateSystem));
+                this.NotifyOfPropertyChange<RelativeCoordinateSystemViewModel>(() => this.FromCoordinateSystem);
                 this.CheckForPendingChanges();
             }
         }
@@ -147,7 +147,7 @@ namespace SpinFire.Viewer.ViewModels
                     return;
                 }
                 this._toCoordinateSystem = value;
-                this.NotifyOfPropertyChange<RelativeCoordinateSystemViewModel>((System.Linq.Expressions.Expression<Func<RelativeCoordinateSystemViewModel>>)(() => this.ToCoordinateSystem));
+                this.NotifyOfPropertyChange<RelativeCoordinateSystemViewModel>(() => this.ToCoordinateSystem);
                 this.CheckForPendingChanges();
             }
         }
@@ -186,8 +186,8 @@ namespace SpinFire.Viewer.ViewModels
                 }
 
                 this._rotationAngleInputText = value;
-                NotifyOfPropertyChange<string>((System.Linq.Expressions.Expression<Func<string>>)(() => this.RotationAngleInputText));
-                this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.NoValidationErrors));
+                NotifyOfPropertyChange<string>(() => this.RotationAngleInputText);
+                this.NotifyOfPropertyChange<bool>(() => this.NoValidationErrors);
                 // Invalid text is stored and reported, but it is not converted. RotationAngle
                 // keeps the last valid value.
                 if (!this.NoValidationErrors)
@@ -212,7 +212,7 @@ namespace SpinFire.Viewer.ViewModels
                     return;
                 }
                 this._quantity = value;
-                this.NotifyOfPropertyChange<int>((System.Linq.Expressions.Expression<Func<int>>)(() => this.Quantity));
+                this.NotifyOfPropertyChange<int>(() => this.Quantity);
             }
         }
 
@@ -229,7 +229,7 @@ namespace SpinFire.Viewer.ViewModels
                     return;
                 }
                 this._selectedAxisRotation = value;
-                this.NotifyOfPropertyChange<Axis>((System.Linq.Expressions.Expression<Func<Axis>>)(() => this.SelectedAxisRotation));
+                this.NotifyOfPropertyChange<Axis>(() => this.SelectedAxisRotation);
             }
         }
 
@@ -246,7 +246,7 @@ namespace SpinFire.Viewer.ViewModels
                     return;
                 }
                 this._selectedMirrorPlane = value;
-                this.NotifyOfPropertyChange<SpinFire.Graphics.Models.PlaneModel.AxisAlignedPlane>((System.Linq.Expressions.Expression<Func<SpinFire.Graphics.Models.PlaneModel.AxisAlignedPlane>>)(() => this.SelectedMirrorPlane));
+                this.NotifyOfPropertyChange<SpinFire.Graphics.Models.PlaneModel.AxisAlignedPlane>(() => this.SelectedMirrorPlane);
             }
         }
 
@@ -296,7 +296,7 @@ namespace SpinFire.Viewer.ViewModels
                 if (this._isCopyChecked != value)
                 {
                     this._isCopyChecked = value;
-                    this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.IsCopyChecked));
+                    this.NotifyOfPropertyChange<bool>(() => this.IsCopyChecked);
                 }
             }
         }
@@ -320,11 +320,11 @@ namespace SpinFire.Viewer.ViewModels
                 // There is no equality check here, so each assignment re-announces every property
                 // that depends on the GUI state.
                 this._isGUIEnabled = value;
-                NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.IsGUIEnabled));
-                NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.IsAllowedToMakeChanges));
-                NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanPreview));
-                NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanUndo));
-                NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanRedo));
+                NotifyOfPropertyChange<bool>(() => this.IsGUIEnabled);
+                NotifyOfPropertyChange<bool>(() => this.IsAllowedToMakeChanges);
+                NotifyOfPropertyChange<bool>(() => this.CanPreview);
+                NotifyOfPropertyChange<bool>(() => this.CanUndo);
+                NotifyOfPropertyChange<bool>(() => this.CanRedo);
             }
         }
 
@@ -372,7 +372,7 @@ namespace SpinFire.Viewer.ViewModels
                 if (this._uniformScalingEnabled != value)
                 {
                     this._uniformScalingEnabled = value;
-                    this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.UniformScalingEnabled));
+                    this.NotifyOfPropertyChange<bool>(() => this.UniformScalingEnabled);
                     this.CheckForPendingChanges();
                 }
             }
@@ -391,7 +391,7 @@ namespace SpinFire.Viewer.ViewModels
                     return;
                 }
                 this._xScale = value;
-                NotifyOfPropertyChange<float>((System.Linq.Expressions.Expression<Func<float>>)(() => this.XScale));
+                NotifyOfPropertyChange<float>(() => this.XScale);
                 this.CheckForPendingChanges();
             }
         }
@@ -409,7 +409,7 @@ namespace SpinFire.Viewer.ViewModels
                     return;
                 }
                 this._yScale = value;
-                NotifyOfPropertyChange<float>((System.Linq.Expressions.Expression<Func<float>>)(() => this.YScale));
+                NotifyOfPropertyChange<float>(() => this.YScale);
                 this.CheckForPendingChanges();
             }
         }
@@ -427,7 +427,7 @@ namespace SpinFire.Viewer.ViewModels
                     return;
                 }
                 this._zScale = value;
-                NotifyOfPropertyChange<float>((System.Linq.Expressions.Expression<Func<float>>)(() => this.ZScale));
+                NotifyOfPropertyChange<float>(() => this.ZScale);
                 this.CheckForPendingChanges();
             }
         }
@@ -445,7 +445,7 @@ namespace SpinFire.Viewer.ViewModels
                     return;
                 }
                 this._uniformScale = value;
-                NotifyOfPropertyChange<float>((System.Linq.Expressions.Expression<Func<float>>)(() => this.UniformScaleValue));
+                NotifyOfPropertyChange<float>(() => this.UniformScaleValue);
                 this.CheckForPendingChanges();
             }
         }
@@ -463,7 +463,7 @@ namespace SpinFire.Viewer.ViewModels
                     return;
                 }
                 this._moveX = value;
-                NotifyOfPropertyChange<float>((System.Linq.Expressions.Expression<Func<float>>)(() => this.MoveX));
+                NotifyOfPropertyChange<float>(() => this.MoveX);
                 this.CheckForPendingChanges();
             }
         }
@@ -481,7 +481,7 @@ namespace SpinFire.Viewer.ViewModels
                     return;
                 }
                 this._moveY = value;
-                NotifyOfPropertyChange<float>((System.Linq.Expressions.Expression<Func<float>>)(() => this.MoveY));
+                NotifyOfPropertyChange<float>(() => this.MoveY);
                 this.CheckForPendingChanges();
             }
         }
@@ -499,7 +499,7 @@ namespace SpinFire.Viewer.ViewModels
                     return;
                 }
                 this._moveZ = value;
-                NotifyOfPropertyChange<float>((System.Linq.Expressions.Expression<Func<float>>)(() => this.MoveZ));
+                NotifyOfPropertyChange<float>(() => this.MoveZ);
                 this.CheckForPendingChanges();
             }
         }
@@ -556,10 +556,10 @@ namespace SpinFire.Viewer.ViewModels
             this._aggregateTransaction = new AggregateGraphicsTransaction(this._interactiveCanvas.GraphicsModel,
                 TransactionType.ChangeTransform);
 
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanUndo));
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanRedo));
-            this.NotifyOfPropertyChange<string>((System.Linq.Expressions.Expression<Func<string>>)(() => this.ActionsString));
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.IsCopyEnabled));
+            this.NotifyOfPropertyChange<bool>(() => this.CanUndo);
+            this.NotifyOfPropertyChange<bool>(() => this.CanRedo);
+            this.NotifyOfPropertyChange<string>(() => this.ActionsString);
+            this.NotifyOfPropertyChange<bool>(() => this.IsCopyEnabled);
 
             // The old handles are cancelled before new ones are set up, so the handles match the
             // new context.
@@ -624,10 +624,10 @@ namespace SpinFire.Viewer.ViewModels
             // The abstract overload returns the transaction it applied. Pushing that transaction
             // is what lets Undo and Redo revert it.
             this._aggregateTransaction.Push(this.ApplyTransform(false));
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanPreview));
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanUndo));
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanRedo));
-            this.NotifyOfPropertyChange<string>((System.Linq.Expressions.Expression<Func<string>>)(() => this.ActionsString));
+            this.NotifyOfPropertyChange<bool>(() => this.CanPreview);
+            this.NotifyOfPropertyChange<bool>(() => this.CanUndo);
+            this.NotifyOfPropertyChange<bool>(() => this.CanRedo);
+            this.NotifyOfPropertyChange<string>(() => this.ActionsString);
             this.CheckForPendingChanges();
         }
 
@@ -644,8 +644,8 @@ namespace SpinFire.Viewer.ViewModels
 
         private void DefaultAngularUnitChange()
         {
-            this.NotifyOfPropertyChange<string>((System.Linq.Expressions.Expression<Func<string>>)(() => this.AngularUnitAbbreviation));
-            this.NotifyOfPropertyChange<SpinFire.IO.Data.Markups.Angular.AngularUnit>((System.Linq.Expressions.Expression<Func<SpinFire.IO.Data.Markups.Angular.AngularUnit>>)(() => this.AngularUnit));
+            this.NotifyOfPropertyChange<string>(() => this.AngularUnitAbbreviation);
+            this.NotifyOfPropertyChange<SpinFire.IO.Data.Markups.Angular.AngularUnit>(() => this.AngularUnit);
             this.UpdateRotationInputText();
         }
 
@@ -701,10 +701,10 @@ namespace SpinFire.Viewer.ViewModels
             var transaction = new TransformItemsTransaction(message.Items, message.TransformModel, IsCopyChecked);
 
             this._aggregateTransaction.Push(transaction);
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanPreview));
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanUndo));
-            this.NotifyOfPropertyChange<string>((System.Linq.Expressions.Expression<Func<string>>)(() => this.ActionsString));
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanRedo));
+            this.NotifyOfPropertyChange<bool>(() => this.CanPreview);
+            this.NotifyOfPropertyChange<bool>(() => this.CanUndo);
+            this.NotifyOfPropertyChange<string>(() => this.ActionsString);
+            this.NotifyOfPropertyChange<bool>(() => this.CanRedo);
             this.CheckForPendingChanges();
         }
 
@@ -759,7 +759,7 @@ namespace SpinFire.Viewer.ViewModels
                 SpinFire.IO.Data.Markups.Angular.AngularUnit.Radians,
                 _rotationAngle,
                 this.AngularUnit, out this._rotationAngleInputText);
-            this.NotifyOfPropertyChange<string>((System.Linq.Expressions.Expression<Func<string>>)(() => this.RotationAngleInputText));
+            this.NotifyOfPropertyChange<string>(() => this.RotationAngleInputText);
         }
 
         private async void ApplyPreviewTransform()
@@ -775,20 +775,20 @@ namespace SpinFire.Viewer.ViewModels
         {
             this._aggregateTransaction.Undo();
             UpdateCurrentView();
-            this.NotifyOfPropertyChange<string>((System.Linq.Expressions.Expression<Func<string>>)(() => this.ActionsString));
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanPreview));
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanUndo));
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanRedo));
+            this.NotifyOfPropertyChange<string>(() => this.ActionsString);
+            this.NotifyOfPropertyChange<bool>(() => this.CanPreview);
+            this.NotifyOfPropertyChange<bool>(() => this.CanUndo);
+            this.NotifyOfPropertyChange<bool>(() => this.CanRedo);
         }
 
         public void Redo()
         {
             this._aggregateTransaction.Redo();
             UpdateCurrentView();
-            this.NotifyOfPropertyChange<string>((System.Linq.Expressions.Expression<Func<string>>)(() => this.ActionsString));
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanPreview));
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanUndo));
-            this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>)(() => this.CanRedo));
+            this.NotifyOfPropertyChange<string>(() => this.ActionsString);
+            this.NotifyOfPropertyChange<bool>(() => this.CanPreview);
+            this.NotifyOfPropertyChange<bool>(() => this.CanUndo);
+            this.NotifyOfPropertyChange<bool>(() => this.CanRedo);
         }
 
         protected void RefreshSettings()
@@ -852,19 +852,19 @@ namespace SpinFire.Viewer.ViewModels
             {
                 case TransformDialogViewModel.ScalingParameter.Uniform:
                     this._uniformScale = 1.0f;
-                    this.NotifyOfPropertyChange<float>((System.Linq.Expressions.Expression<Func<float>>)(() => this.UniformScaleValue));
+                    this.NotifyOfPropertyChange<float>(() => this.UniformScaleValue);
                     break;
                 case TransformDialogViewModel.ScalingParameter.X:
                     this._xScale = 1.0f;
-                    this.NotifyOfPropertyChange<float>((System.Linq.Expressions.Expression<Func<float>>)(() => this.XScale));
+                    this.NotifyOfPropertyChange<float>(() => this.XScale);
                     break;
                 case TransformDialogViewModel.ScalingParameter.Y:
                     this._yScale = 1.0f;
-                    this.NotifyOfPropertyChange<float>((System.Linq.Expressions.Expression<Func<float>>)(() => this.YScale));
+                    this.NotifyOfPropertyChange<float>(() => this.YScale);
                     break;
                 case TransformDialogViewModel.ScalingParameter.Z:
                     this._zScale = 1.0f;
-                    this.NotifyOfPropertyChange<float>((System.Linq.Expressions.Expression<Func<float>>)(() => this.ZScale));
+                    this.NotifyOfPropertyChange<float>(() => this.ZScale);
                     break;
             }
             this.HasPendingChanges = false;

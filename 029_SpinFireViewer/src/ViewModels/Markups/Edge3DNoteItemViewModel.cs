@@ -16,7 +16,7 @@ public class Edge3DNoteItemViewModel :
     IWindowManager windowManager,
     Edge3DNoteModel edge3DNoteModel,
     MarkupGroupItemViewModel markupGroupItemViewModel)
-    : base(events, windowManager, (NoteModel) edge3DNoteModel, markupGroupItemViewModel)
+    : base(events, windowManager, edge3DNoteModel, markupGroupItemViewModel)
   {
   }
 }

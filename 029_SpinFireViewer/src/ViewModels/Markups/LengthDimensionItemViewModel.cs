@@ -18,7 +18,7 @@ public class LengthDimensionItemViewModel : DimensionItemViewModel, IHandle<Leng
     get
     {
       // Prefix is Hide when IsChecked is true or null, Show only when false.
-      return string.Format(Application.Current.TryFindResource((object)"HideShowItemString").ToString(), (object)(IsChecked != false ? BrowserMarkupsTreeViewItemViewModel.HidePrefix : BrowserMarkupsTreeViewItemViewModel.ShowPrefix), Application.Current.TryFindResource((object)"Distance"));
+      return string.Format(Application.Current.TryFindResource("HideShowItemString").ToString(), IsChecked != false ? BrowserMarkupsTreeViewItemViewModel.HidePrefix : BrowserMarkupsTreeViewItemViewModel.ShowPrefix, Application.Current.TryFindResource("Distance"));
     }
   }
 
@@ -36,8 +36,8 @@ public class LengthDimensionItemViewModel : DimensionItemViewModel, IHandle<Leng
       ItemPropertyTransaction transaction = new ItemPropertyTransaction(this.LengthDimensionModel, value);
       transaction.Apply();
       // Pushed after Apply, so the stack only ever holds a step already in effect.
-      this.GraphicsModel.Push((Common.Transactions.Transaction) transaction);
-      ((MarkupModel) this.LengthDimensionModel).UpdateViews();
+      this.GraphicsModel.Push(transaction);
+      this.LengthDimensionModel.UpdateViews();
     }
   }
 
@@ -56,8 +56,8 @@ public class LengthDimensionItemViewModel : DimensionItemViewModel, IHandle<Leng
 
   private void OnLengthUnitChanged(object sender, EventArgs eventArgs)
   {
-    this.NotifyOfPropertyChange<LengthUnit>((System.Linq.Expressions.Expression<Func<LengthUnit>>) (() => this.LengthUnit));
-    this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>) (() => this.UnitsAsEnvironment));
+    this.NotifyOfPropertyChange<LengthUnit>(() => this.LengthUnit);
+    this.NotifyOfPropertyChange<bool>(() => this.UnitsAsEnvironment);
     this.NotifyOfNameChange();
   }
 
@@ -75,7 +75,7 @@ public class LengthDimensionItemViewModel : DimensionItemViewModel, IHandle<Leng
   {
     // A viewer-wide unit change can alter whether this dimension matches it, so the flag is
     // re-read.
-    this.NotifyOfPropertyChange<bool>((System.Linq.Expressions.Expression<Func<bool>>) (() => this.UnitsAsEnvironment));
+    this.NotifyOfPropertyChange<bool>(() => this.UnitsAsEnvironment);
   }
 
   protected LengthDimensionItemViewModel(
@@ -83,7 +83,7 @@ public class LengthDimensionItemViewModel : DimensionItemViewModel, IHandle<Leng
     IWindowManager windowManager,
     LengthDimensionModel lengthDimensionModel,
     MarkupGroupItemViewModel markupGroupItemViewModel)
-    : base(events, windowManager, (DimensionModel) lengthDimensionModel, markupGroupItemViewModel)
+    : base(events, windowManager, lengthDimensionModel, markupGroupItemViewModel)
   {
     // Subscribed here and removed only in Dispose when disposing; an item never disposed stays
     // reachable from its model.

@@ -203,7 +203,7 @@ namespace SpinFire.Viewer.ViewModels.Markups
                 // whenever the markup is visible, and null is then treated as visible.
                 if (MarkupModel.Visible != value)
                 {
-                    SetIsChecked((bool)(value != false));
+                    SetIsChecked(value != false);
                     // Uses a soft update. The group only recounts if its markups have changed,
                     // even though this markup's visibility has just changed.
                     MarkupGroupItemViewModel.UpdateIsChecked();
