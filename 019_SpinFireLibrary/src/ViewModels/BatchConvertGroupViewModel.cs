@@ -250,7 +250,7 @@ namespace SpinFire.Library.ViewModels
             bool has2DDocuments = false;
             // On failure the method returns before setting the document flags, leaving them null
             // and leaving the export formats as they were.
-            if (!importModel.GetConfigurations(filePath, (Visualization2DOptions)null, (Visualization3DOptions)null, out var configurationsModel, out var logTest))
+            if (!importModel.GetConfigurations(filePath, null, null, out var configurationsModel, out var logTest))
                 return;
 
             foreach (var configurationModel in configurationsModel.Configurations)

@@ -72,7 +72,7 @@ namespace SpinFire.Library.ViewModels
 
 			// AlphanumericComparer orders names by number value, so "Folder2" sorts before
 			// "Folder10".
-			this.Children = NavTreeViewModel.GetSortedCollection(children.OrderBy(a => ((ITreeSort)a).GetSortingValue("Name"), AlphanumericComparer.Default), "Name");
+			this.Children = NavTreeViewModel.GetSortedCollection(children.OrderBy(a => a.GetSortingValue("Name"), AlphanumericComparer.Default), "Name");
 		}
 
 		public override void ContextMenuOpening(ContextMenuEventArgs e)

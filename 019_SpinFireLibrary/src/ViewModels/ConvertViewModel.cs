@@ -152,7 +152,7 @@ namespace SpinFire.Library.ViewModels
                 foreach (var optionViewModel in optionViewModels)
                 {
                     if (optionViewModel is EnumOptionViewModel)
-                        importOptions.Add(optionViewModel.OptionModel.OptionName, ((KeyValuePair<object, string>)(object)optionViewModel.Value).Key.ToString());
+                        importOptions.Add(optionViewModel.OptionModel.OptionName, ((KeyValuePair<object, string>)optionViewModel.Value).Key.ToString());
                     else if (optionViewModel.Type == typeof(double))
                         importOptions.Add(optionViewModel.OptionModel.OptionName, Convert.ToDouble(optionViewModel.Value));
                     else if (optionViewModel.Type == typeof(bool))

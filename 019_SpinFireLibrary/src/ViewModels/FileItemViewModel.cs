@@ -88,7 +88,7 @@ public class FileItemViewModel : NavTreeItemViewModel, IFileDraggable
     /// </summary>
     public void UpdateTranslations()
     {
-        this.NotifyOfPropertyChange((Expression<Func<DateTime?>>)(() => Modified));
+        this.NotifyOfPropertyChange(() => Modified);
     }
 
     public FileItemViewModel(string path, IEventAggregator events, int? operationId = null) : base(events, ConnectionType.Folder)

@@ -87,7 +87,7 @@ public class FolderItemViewModel : NavTreeItemViewModel, IDragDroppable, IFileDr
         }
 
         // The alphanumeric comparer sorts names like "Part2" before "Part10".
-        Children = NavTreeViewModel.GetSortedCollection(children.OrderBy(a => ((ITreeSort)a).GetSortingValue("Name"), AlphanumericComparer.Default), "Name");
+        Children = NavTreeViewModel.GetSortedCollection(children.OrderBy(a => a.GetSortingValue("Name"), AlphanumericComparer.Default), "Name");
     }
 
     public override void ContextMenuOpening(ContextMenuEventArgs e)

@@ -26,7 +26,7 @@ public class ImporterViewModel : PropertyChangedBase
         set
         {
             name = value;
-            this.NotifyOfPropertyChange((Expression<Func<string>>)(() => Name));
+            this.NotifyOfPropertyChange(() => Name);
         }
     }
 
@@ -39,7 +39,7 @@ public class ImporterViewModel : PropertyChangedBase
         set
         {
             description = value;
-            this.NotifyOfPropertyChange((Expression<Func<string>>)(() => Description));
+            this.NotifyOfPropertyChange(() => Description);
         }
     }
 
@@ -52,7 +52,7 @@ public class ImporterViewModel : PropertyChangedBase
         set
         {
             version = value;
-            this.NotifyOfPropertyChange((Expression<Func<string>>)(() => Version));
+            this.NotifyOfPropertyChange(() => Version);
         }
     }
 
@@ -65,7 +65,7 @@ public class ImporterViewModel : PropertyChangedBase
         set
         {
             expression = value;
-            this.NotifyOfPropertyChange((Expression<Func<Regex>>)(() => Expression));
+            this.NotifyOfPropertyChange(() => Expression);
         }
     }
 
@@ -78,7 +78,7 @@ public class ImporterViewModel : PropertyChangedBase
         set
         {
             extensions = value;
-            this.NotifyOfPropertyChange((Expression<Func<string>>)(() => Extensions));
+            this.NotifyOfPropertyChange(() => Extensions);
         }
     }
 
@@ -98,7 +98,7 @@ public class ImporterViewModel : PropertyChangedBase
             if (isSelected != value)
             {
                 isSelected = value;
-                this.NotifyOfPropertyChange((Expression<Func<bool>>)(() => IsSelected));
+                this.NotifyOfPropertyChange(() => IsSelected);
             }
         }
     }

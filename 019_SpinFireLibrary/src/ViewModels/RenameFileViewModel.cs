@@ -32,10 +32,10 @@ public sealed class RenameFileViewModel : ValidatingScreen<RenameFileViewModel>
         set
         {
             this.newName = value;
-            this.NotifyOfPropertyChange((Expression<Func<string>>)(() => this.NewName));
+            this.NotifyOfPropertyChange(() => this.NewName);
             // NoValidationErrors depends on NewName, so it has to be re-raised whenever the name
             // changes.
-            this.NotifyOfPropertyChange((Expression<Func<bool>>)(() => this.NoValidationErrors));
+            this.NotifyOfPropertyChange(() => this.NoValidationErrors);
         }
     }
 
@@ -49,7 +49,7 @@ public sealed class RenameFileViewModel : ValidatingScreen<RenameFileViewModel>
         set
         {
             this.originalPath = value;
-            this.NotifyOfPropertyChange((Expression<Func<string>>)(() => this.OriginalName));
+            this.NotifyOfPropertyChange(() => this.OriginalName);
         }
     }
 
