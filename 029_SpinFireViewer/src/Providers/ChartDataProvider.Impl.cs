@@ -558,7 +558,7 @@ namespace SpinFire.Viewer.Providers
                 tertiaryValues.Add(GetChartValueFor(tertiaryValueSeriesName, GetOriginalCategoryName(chartCategorySeries.Title), category));
             }
 
-            var completeValueSeries = new CompleteChartValueSeriesSet
+            return new CompleteChartValueSeriesSet
             {
                 PrimaryValuesTitle = primaryValueSeriesName,
                 SecondaryValuesTitle = secondaryValueSeriesName,
@@ -569,8 +569,6 @@ namespace SpinFire.Viewer.Providers
                 TertiaryValues = tertiaryValues,
                 Categories = categories
             };
-
-            return completeValueSeries;
         }
 
         /// <summary>
@@ -616,7 +614,7 @@ namespace SpinFire.Viewer.Providers
                 breakdownValues.Add(breakdownValuesList);
             }
 
-            var combinedValueSeries = new ChartValuesBreakdownSeries()
+            return new ChartValuesBreakdownSeries()
             {
                 PrimaryCategory = primaryCategorySeries.Title,
                 SecondaryCategory = secondaryCategorySeries.Title,
@@ -625,8 +623,6 @@ namespace SpinFire.Viewer.Providers
                 Title = valueSeriesName,
                 Values = breakdownValues
             };
-
-            return combinedValueSeries;
         }
 
         /// <summary>
@@ -709,7 +705,7 @@ namespace SpinFire.Viewer.Providers
                 values.Add(sum);
             }
 
-            var definableValueSeries = new ChartValueSeries
+            return new ChartValueSeries
             {
                 Title = valueSeriesName,
                 Category = chartCategorySeries.Title,
@@ -717,7 +713,6 @@ namespace SpinFire.Viewer.Providers
                 Categories = categories,
                 OtherCategoryValues = otherCategoryValues
             };
-            return definableValueSeries;
         }
 
         /// <summary>
@@ -798,7 +793,7 @@ namespace SpinFire.Viewer.Providers
                 }
             }
 
-            var computedValueSeries = new ChartValueSeries
+            return new ChartValueSeries
             {
                 Title = valueSeriesName,
                 Category = chartCategorySeries.Title,
@@ -806,8 +801,6 @@ namespace SpinFire.Viewer.Providers
                 Categories = categories,
                 OtherCategoryValues = otherCategoryValues
             };
-
-            return computedValueSeries;
         }
 
         #endregion
@@ -827,12 +820,11 @@ namespace SpinFire.Viewer.Providers
                 CreateChartCategorySeriesAndUpdateListOfValues(_categoryToColumnNameMapping[sourceCategoryName], categoryValues);
             }
 
-            var result = new ChartCategorySeries
+            return new ChartCategorySeries
             {
                 Title = sourceCategoryName,
                 Values = categoryValues
             };
-            return result;
         }
 
         private void CreateChartCategorySeriesAndUpdateListOfValues(string columnName, List<string> listOfValuesToUpdate)

@@ -58,14 +58,12 @@ namespace SpinFire.Viewer.ViewModels
         /// </summary>
         private async Task<List<TransactionType>> GetUndoTransactionTypesAsync()
         {
-            var result = await Task.Run(() => GetUndoTransactionTypes());
-            return result;
+            return await Task.Run(() => GetUndoTransactionTypes());
         }
 
         private async Task<List<TransactionType>> GetRedoTransactionTypesAsync()
         {
-            var result = await Task.Run(() => GetRedoTransactionTypes());
-            return result;
+            return await Task.Run(() => GetRedoTransactionTypes());
         }
 
         /// <summary>

@@ -568,8 +568,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
                         saveFilePath = PathExtensions.AssignUniqueName(saveFilePath);
 
                         await ExportFile(AvailableOutputWritersCatalog.SpinFireDisplay2020.DisplayName, saveFilePath);
-                        var isSuccessfullySaved = await AttachFile(saveFilePath);
-                        return isSuccessfullySaved;
+                        return await AttachFile(saveFilePath);
                     }
                 }
 
@@ -582,8 +581,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
                         await _eventAggregator.PublishOnUIThreadAsync(new SaveStartedMessage(true));
                         saveFilePath = PathExtensions.AssignUniqueName(saveFilePath);
                         await ExportFile(AvailableOutputWritersCatalog.SpinFireDisplay2020.DisplayName, saveFilePath);
-                        var isSuccessfullySaved = await AttachFile(saveFilePath);
-                        return isSuccessfullySaved;
+                        return await AttachFile(saveFilePath);
                     }
                 }
                 finally

@@ -894,8 +894,7 @@ namespace SpinFire.Viewer.ViewModels.Assembly
 
         public bool GetConfirmation(object target)
         {
-            var result = true;
-            return result;
+            return true;
         }
 
         public bool AncestorInList(List<AssemblyItemViewModel> assemblyItemViewModels)
