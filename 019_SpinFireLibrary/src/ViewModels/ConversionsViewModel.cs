@@ -145,7 +145,7 @@ namespace SpinFire.Library.ViewModels
         {
             // One export model is built per supported output format for every file. The dialog
             // then lets the user pick from the full set.
-            var viewModel = new ConvertViewModel(windowManager, events, filePath, importModel, new List<ExportModel>
+            return new ConvertViewModel(windowManager, events, filePath, importModel, new List<ExportModel>
             {
                 new PellenixExportModel(filePath),
                 new AutoCADExportModel(filePath),
@@ -170,8 +170,6 @@ namespace SpinFire.Library.ViewModels
                 DisplayName = string.Format(Application.Current.TryFindResource("ConvertTitle").ToString(),
                     ZlpPathHelper.GetFileNameFromFilePath(filePath))
             };
-
-            return viewModel;
         }
 
         private void ConvertFileCommand(string filePath)
