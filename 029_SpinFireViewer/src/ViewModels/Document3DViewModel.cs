@@ -682,9 +682,9 @@ namespace SpinFire.Viewer.ViewModels
 						{
 							TelemetryManager.TrackException(ex);
 						}
-						catch (ConfigurationErrorsException ex2)
+						catch (ConfigurationErrorsException telemetryException)
 						{
-							LogUtilities.LogError("Configuration error while refreshing settings: " + ex2.Message);
+							LogUtilities.LogError("Configuration error while refreshing settings: " + telemetryException.Message);
 						}
 					}
 				}
