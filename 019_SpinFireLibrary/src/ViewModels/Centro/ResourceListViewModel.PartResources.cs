@@ -79,7 +79,7 @@ namespace SpinFire.Library.ViewModels.Centro
 
             if (!operationResult.IsSuccess)
             {
-                // The error dialog is skipped under IsElraLorTest; the call still reports
+                // The error dialog is skipped under IsAct3DTest; the call still reports
                 // failure.
                 if (!ApplicationProperties.IsAct3DTest)
                     LibraryViewModel.ShowCentroError(new (CentroOperationError.GetVersionHistory, operationResult.ErrorData));
