@@ -277,7 +277,7 @@ namespace SpinFire.Common.Utilities
         {
             // The column where a name was first found. Later rows start scanning from this column,
             // so names left of it are never seen.
-            var f = 0;
+            var nameCellIndex = 0;
             var rows = sheet.GetRowEnumerator();
 
             while (rows.MoveNext())
@@ -290,7 +290,7 @@ namespace SpinFire.Common.Utilities
                     continue;
                 }
 
-                for (var cellIndex = f; cellIndex < lastCellNum; cellIndex++)
+                for (var cellIndex = nameCellIndex; cellIndex < lastCellNum; cellIndex++)
                 {
                     var functionalLabel = new
                     {
@@ -318,17 +318,17 @@ namespace SpinFire.Common.Utilities
                     }
 
                     // Only ever moves right.
-                    if (f < cellIndex)
+                    if (nameCellIndex < cellIndex)
                     {
-                        f = cellIndex;
+                        nameCellIndex = cellIndex;
                     }
 
-                    var cell2 = row.GetCell(cellIndex + 1);
-                    var cell3 = row.GetCell(cellIndex + 2);
-                    var cell4 = row.GetCell(cellIndex + 3);
-                    var cell7 = row.GetCell(cellIndex + 4);
-                    var cell9 = row.GetCell(cellIndex + 5);
-                    var model = new Packing3DContainerViewModel(new Packing3DContainerData(functionalLabel.name, cell2.NumericCellValue, cell3.NumericCellValue, cell4.NumericCellValue, cell7.NumericCellValue, cell9.NumericCellValue), parentDialog);
+                    var innerLengthCell = row.GetCell(cellIndex + 1);
+                    var innerWidthCell = row.GetCell(cellIndex + 2);
+                    var innerHeightCell = row.GetCell(cellIndex + 3);
+                    var tareWeightCell = row.GetCell(cellIndex + 4);
+                    var maxNetWeightCell = row.GetCell(cellIndex + 5);
+                    var model = new Packing3DContainerViewModel(new Packing3DContainerData(functionalLabel.name, innerLengthCell.NumericCellValue, innerWidthCell.NumericCellValue, innerHeightCell.NumericCellValue, tareWeightCell.NumericCellValue, maxNetWeightCell.NumericCellValue), parentDialog);
                     // The model is built before the duplicate check. A name already loaded,
                     // ignoring case, skips the row and keeps the first entry.
                     if (returnList.Any(t => t.Name.Equals(functionalLabel.name, StringComparison.OrdinalIgnoreCase)))
@@ -359,27 +359,27 @@ namespace SpinFire.Common.Utilities
             // skipped. A missing Name attribute gives a null name.
             foreach (var unit in xDocument.Root.Elements("Packing3DContainer"))
             {
-                if (!double.TryParse(unit.Attribute("InnerLength")?.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out var result4))
+                if (!double.TryParse(unit.Attribute("InnerLength")?.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out var innerLength))
                 {
                     continue;
                 }
-                if (!double.TryParse(unit.Attribute("InnerWidth")?.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out var result5))
+                if (!double.TryParse(unit.Attribute("InnerWidth")?.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out var innerWidth))
                 {
                     continue;
                 }
-                if (!double.TryParse(unit.Attribute("InnerHeight")?.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out var result6))
+                if (!double.TryParse(unit.Attribute("InnerHeight")?.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out var innerHeight))
                 {
                     continue;
                 }
-                if (!double.TryParse(unit.Attribute("TareWeight")?.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out var result7))
+                if (!double.TryParse(unit.Attribute("TareWeight")?.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out var tareWeight))
                 {
                     continue;
                 }
-                if (!double.TryParse(unit.Attribute("MaxNetWeight")?.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out var result8))
+                if (!double.TryParse(unit.Attribute("MaxNetWeight")?.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out var maxNetWeight))
                 {
                     continue;
                 }
-                var viewModel = new Packing3DContainerViewModel(new Packing3DContainerData(unit.Attribute("Name")?.Value, result4, result5, result6, result7, result8), parentDialog);
+                var viewModel = new Packing3DContainerViewModel(new Packing3DContainerData(unit.Attribute("Name")?.Value, innerLength, innerWidth, innerHeight, tareWeight, maxNetWeight), parentDialog);
                 returnList.Add(viewModel);
             }
         }
@@ -389,15 +389,15 @@ namespace SpinFire.Common.Utilities
             Stream fileStream = new FileStream(fileHandle, FileAccess.Read);
             using StreamReader streamReader = new StreamReader(fileStream);
             fileStream = null;
-            string text;
-            while ((text = streamReader.ReadLine()) != null)
+            string line;
+            while ((line = streamReader.ReadLine()) != null)
             {
-                if (!string.IsNullOrEmpty(text) && !string.IsNullOrWhiteSpace(text))
+                if (!string.IsNullOrEmpty(line) && !string.IsNullOrWhiteSpace(line))
                 {
-                    var array = text.Split(';');
-                    if (array.Length == 6)
+                    var fields = line.Split(';');
+                    if (fields.Length == 6)
                     {
-                        var viewModel = new Packing3DContainerViewModel(new Packing3DContainerData(array[0], Convert.ToDouble(array[1], CultureInfo.InvariantCulture), Convert.ToDouble(array[2], CultureInfo.InvariantCulture), Convert.ToDouble(array[3], CultureInfo.InvariantCulture), Convert.ToDouble(array[4], CultureInfo.InvariantCulture), Convert.ToDouble(array[5], CultureInfo.InvariantCulture)), parentDialog);
+                        var viewModel = new Packing3DContainerViewModel(new Packing3DContainerData(fields[0], Convert.ToDouble(fields[1], CultureInfo.InvariantCulture), Convert.ToDouble(fields[2], CultureInfo.InvariantCulture), Convert.ToDouble(fields[3], CultureInfo.InvariantCulture), Convert.ToDouble(fields[4], CultureInfo.InvariantCulture), Convert.ToDouble(fields[5], CultureInfo.InvariantCulture)), parentDialog);
                         returnList.Add(viewModel);
                     }
                 }
