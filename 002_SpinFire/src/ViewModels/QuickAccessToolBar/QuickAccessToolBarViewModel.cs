@@ -51,31 +51,31 @@ namespace SpinFire.ViewModels.QuickAccessToolBar
         {
             add
             {
-                PropertyChangedEventHandler propertyChangedEventHandler2;
-                PropertyChangedEventHandler value2 = staticPropertyChanged;
-                PropertyChangedEventHandler a;
+                PropertyChangedEventHandler updated;
+                PropertyChangedEventHandler current = staticPropertyChanged;
+                PropertyChangedEventHandler expected;
 
                 do
                 {
-                    a = value2;
-                    propertyChangedEventHandler2 = (PropertyChangedEventHandler)Delegate.Combine(a, value);
-                    value2 = System.Threading.Interlocked.CompareExchange(ref staticPropertyChanged, propertyChangedEventHandler2, a);
+                    expected = current;
+                    updated = (PropertyChangedEventHandler)Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref staticPropertyChanged, updated, expected);
                 }
-                while ((object)value2 != a);
+                while ((object)current != expected);
             }
             remove
             {
-                PropertyChangedEventHandler propertyChangedEventHandler2;
-                PropertyChangedEventHandler value2 = staticPropertyChanged;
-                PropertyChangedEventHandler a;
+                PropertyChangedEventHandler updated;
+                PropertyChangedEventHandler current = staticPropertyChanged;
+                PropertyChangedEventHandler expected;
 
                 do
                 {
-                    a = value2;
-                    propertyChangedEventHandler2 = (PropertyChangedEventHandler)Delegate.Remove(a, value);
-                    value2 = System.Threading.Interlocked.CompareExchange(ref staticPropertyChanged, propertyChangedEventHandler2, a);
+                    expected = current;
+                    updated = (PropertyChangedEventHandler)Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref staticPropertyChanged, updated, expected);
                 }
-                while ((object)value2 != a);
+                while ((object)current != expected);
             }
         }
 
