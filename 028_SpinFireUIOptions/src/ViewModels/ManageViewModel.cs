@@ -121,25 +121,25 @@ namespace SpinFire.UI.Options.ViewModels {
             // concurrent subscribers are never lost.
             add {
                 PropertyChangedEventHandler handler = staticPropertyChanged;
-                PropertyChangedEventHandler newHandler;
+                PropertyChangedEventHandler snapshot;
 
                 do {
-                    newHandler = handler;
-                    PropertyChangedEventHandler desired = (PropertyChangedEventHandler)Delegate.Combine(newHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref staticPropertyChanged, desired, newHandler);
-                } while ((object)handler != (object)newHandler);
+                    snapshot = handler;
+                    PropertyChangedEventHandler desired = (PropertyChangedEventHandler)Delegate.Combine(snapshot, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref staticPropertyChanged, desired, snapshot);
+                } while ((object)handler != (object)snapshot);
             }
             // Lock-free unsubscribe, using the same compare-and-retry loop as add so removals
             // can't overwrite a concurrent change.
             remove {
                 PropertyChangedEventHandler handler = staticPropertyChanged;
-                PropertyChangedEventHandler newHandler;
+                PropertyChangedEventHandler snapshot;
 
                 do {
-                    newHandler = handler;
-                    PropertyChangedEventHandler desired = (PropertyChangedEventHandler)Delegate.Remove(newHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref staticPropertyChanged, desired, newHandler);
-                } while ((object)handler != (object)newHandler);
+                    snapshot = handler;
+                    PropertyChangedEventHandler desired = (PropertyChangedEventHandler)Delegate.Remove(snapshot, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref staticPropertyChanged, desired, snapshot);
+                } while ((object)handler != (object)snapshot);
             }
         }
         #endregion Static Events
