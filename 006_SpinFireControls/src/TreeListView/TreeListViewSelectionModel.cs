@@ -163,10 +163,10 @@ namespace SpinFire.Controls.TreeListView
     private void AddSelectedItemUpdateFocus(
       IEnumerable<TTreeItemViewModelType> items)
     {
-      var flag = false;
-      foreach (var obj in items)
-        flag |= this.AddSelectedItem(obj);
-      if (!flag)
+      var added = false;
+      foreach (var item in items)
+        added |= this.AddSelectedItem(item);
+      if (!added)
         return;
       this.LastFocusedItem = this.selectedItems.LastOrDefault<TTreeItemViewModelType>();
     }
@@ -183,8 +183,8 @@ namespace SpinFire.Controls.TreeListView
 
     private void RemoveSelectedItem(IList<TTreeItemViewModelType> items)
     {
-      foreach (var obj in (IEnumerable<TTreeItemViewModelType>) items)
-        this.selectedItems.Remove(obj);
+      foreach (var item in items)
+        this.selectedItems.Remove(item);
       // Items are removed before the focus check, so a new focus is never one of the removed
       // items.
       if (!items.Contains<TTreeItemViewModelType>(LastFocusedItem))
@@ -208,11 +208,11 @@ namespace SpinFire.Controls.TreeListView
 
     private void ChangeSelection(IList<TTreeItemViewModelType> items, bool isSelected)
     {
-      foreach (var obj in (IEnumerable<TTreeItemViewModelType>) items)
-        obj.IsSelected = isSelected;
+      foreach (var item in items)
+        item.IsSelected = isSelected;
       if (isSelected)
       {
-        this.AddSelectedItemUpdateFocus((IEnumerable<TTreeItemViewModelType>) items);
+        this.AddSelectedItemUpdateFocus(items);
       }
       else
       {
@@ -224,13 +224,13 @@ namespace SpinFire.Controls.TreeListView
       this.SelectItem((TTreeItemViewModelType) item, isRightMouseClick);
 
     void ITreeListViewSelectionModel.SelectItems(List<ISelectable> items) =>
-      this.SelectItems(((IEnumerable<ISelectable>) items).Cast<TTreeItemViewModelType>().ToList<TTreeItemViewModelType>());
+      this.SelectItems(items.Cast<TTreeItemViewModelType>().ToList<TTreeItemViewModelType>());
 
     void ITreeListViewSelectionModel.SetIsSelected(ISelectable item, bool isSelected) =>
       this.SetIsSelected((TTreeItemViewModelType) item, isSelected);
 
     void ITreeListViewSelectionModel.SetIsSelected(List<ISelectable> items, bool isSelected) =>
-      this.SetIsSelected(((IEnumerable<ISelectable>) items).Cast < TTreeItemViewModelType > ().ToList<TTreeItemViewModelType>(), isSelected);
+      this.SetIsSelected(items.Cast < TTreeItemViewModelType > ().ToList<TTreeItemViewModelType>(), isSelected);
 
     /// <summary>
     /// Raises no events and leaves LastFocusedItem unchanged. The public callers raise their own
@@ -276,7 +276,7 @@ namespace SpinFire.Controls.TreeListView
       if (!notifyOfSelectionChange)
         return;
       this.RaiseSelectionChangedEvent(value ? NotifyCollectionChangedAction.Add : NotifyCollectionChangedAction.Remove, 
-                                            (IEnumerable<TTreeItemViewModelType>) items);
+                                            items);
     }
 
     /// <summary>
@@ -291,7 +291,7 @@ namespace SpinFire.Controls.TreeListView
         return false;
       // The copy is taken before UnselectAll clears the list, so SelectionChanged can report what
       // was deselected.
-      List<TTreeItemViewModelType> unselectedItems = new List<TTreeItemViewModelType>((IEnumerable<TTreeItemViewModelType>) this.selectedItems);
+      List<TTreeItemViewModelType> unselectedItems = new List<TTreeItemViewModelType>(this.selectedItems);
       this.UnselectAll();
       this.SelectionReset?.Invoke(this, System.EventArgs.Empty);
       this.ChangeSelection(item, true);
@@ -305,10 +305,10 @@ namespace SpinFire.Controls.TreeListView
     /// </summary>
     public void SelectItems(IList<TTreeItemViewModelType> items)
     {
-      List<TTreeItemViewModelType> unselectedItems = new List<TTreeItemViewModelType>((IEnumerable<TTreeItemViewModelType>) this.selectedItems);
+      List<TTreeItemViewModelType> unselectedItems = new List<TTreeItemViewModelType>(this.selectedItems);
       this.UnselectAll();
       this.ChangeSelection(items, true);
-      this.RaiseSelectionChangedEvent(unselectedItems, (IEnumerable<TTreeItemViewModelType>) items);
+      this.RaiseSelectionChangedEvent(unselectedItems, items);
     }
 
     /// <summary>
@@ -335,9 +335,9 @@ namespace SpinFire.Controls.TreeListView
 
     public void ClearSelection()
     {
-      List<TTreeItemViewModelType> unselectedItems = new List<TTreeItemViewModelType>((IEnumerable<TTreeItemViewModelType>) this.selectedItems);
+      List<TTreeItemViewModelType> unselectedItems = new List<TTreeItemViewModelType>(this.selectedItems);
       this.UnselectAll();
-      this.RaiseSelectionChangedEvent(NotifyCollectionChangedAction.Remove, (IEnumerable<TTreeItemViewModelType>) unselectedItems);
+      this.RaiseSelectionChangedEvent(NotifyCollectionChangedAction.Remove, unselectedItems);
     }
 
     public TreeListViewSelectionModel()
