@@ -103,16 +103,16 @@ namespace SpinFire.Common.Utilities
             }
 
             var dirPath = ZlpPathHelper.GetDirectoryPathNameFromFilePath(saveFilePath);
-            var _dirExisted = true;
+            var dirExisted = true;
             // The directory is created only when asked, and its creation is remembered so it can
             // be removed again if nothing was saved.
             if (checkDirectoryPath && !ZlpIOHelper.DirectoryExists(dirPath))
             {
-                _dirExisted = false;
+                dirExisted = false;
                 ZlpIOHelper.CreateDirectory(dirPath);
             }
 
-            var flag = true;
+            var saved = true;
 
             try
             {
@@ -155,7 +155,7 @@ namespace SpinFire.Common.Utilities
                 {
                     // An unknown extension writes nothing and reports false, which lets the
                     // finally block remove a directory created here.
-                    flag = false;
+                    saved = false;
                 }
 
                 // copy file to long path if it's not supported
@@ -166,7 +166,7 @@ namespace SpinFire.Common.Utilities
 
                 // The finally block still runs after this return and removes the temporary
                 // directory whether or not the save succeeded.
-                return flag;
+                return saved;
             }
             finally
             {
@@ -175,7 +175,7 @@ namespace SpinFire.Common.Utilities
 
                 // A directory is removed only if this call created it and no format matched; a
                 // save that throws leaves it in place.
-                if (!flag && checkDirectoryPath && !_dirExisted)
+                if (!saved && checkDirectoryPath && !dirExisted)
                 {
                     //Delete Directory
                     DirectoryUtilities.Delete(dirPath);
