@@ -27,8 +27,8 @@ namespace SpinFire.Common.Converters
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            bool flag;
-            if (!bool.TryParse(value?.ToString(), out flag))
+            bool boolValue;
+            if (!bool.TryParse(value?.ToString(), out boolValue))
             {
                 return FalseState;
             }
@@ -37,10 +37,10 @@ namespace SpinFire.Common.Converters
             if (parameter != null &&
                 bool.TryParse(parameter.ToString(), out bool inverse))
             {
-                flag = inverse ? !flag : flag;
+                boolValue = inverse ? !boolValue : boolValue;
             }
 
-            return flag ? TrueState : FalseState;
+            return boolValue ? TrueState : FalseState;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => value;
