@@ -449,11 +449,11 @@ namespace SpinFire.Common.Utilities
          {
             try
             {
-               var temp = ConfigurationExtensions.OpenConfiguration(configurationPath);
-               WriteSettings(temp, settingsGroupSectionName, settingsGroupName, settings);
+               var configuration = ConfigurationExtensions.OpenConfiguration(configurationPath);
+               WriteSettings(configuration, settingsGroupSectionName, settingsGroupName, settings);
                // TrySave is used so a failed write does not escape. The mutex is still released in
                // finally.
-               temp.TrySave();
+               configuration.TrySave();
             }
             finally
             {
