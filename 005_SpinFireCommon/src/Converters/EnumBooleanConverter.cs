@@ -31,8 +31,7 @@ namespace SpinFire.Common.Converters
             if (!value.Equals(true))
                 return Binding.DoNothing;
 
-            object result = Enum.Parse(targetType, parameterString);
-            return result;
+            return Enum.Parse(targetType, parameterString);
         }
     }
 }

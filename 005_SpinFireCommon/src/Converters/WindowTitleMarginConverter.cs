@@ -29,8 +29,7 @@ namespace SpinFire.Common.Converters
             // the margin is 400 - 2*108 = 184.
             double margin = width - (2 * Math.Max(leftWidth, rightWidth));
             // Never negative.
-            double margPositive = Math.Max(0, margin);
-            return margPositive;
+            return Math.Max(0, margin);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)

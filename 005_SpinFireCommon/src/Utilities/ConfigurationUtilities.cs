@@ -59,8 +59,7 @@ namespace SpinFire.Common.Utilities
             var configuration = OpenConfigurationInner(fileName);
             RenameImportSections(configuration);
             var lastWriteTime = FileUtilities.GetLastWriteTime(fileName);
-            var configurationInfo = new ConfigurationInfo(configuration, lastWriteTime);
-            return configurationInfo;
+            return new ConfigurationInfo(configuration, lastWriteTime);
         }
         /// <summary>
         /// System.Configuration cannot open a file on a long path, so such a file is worked on

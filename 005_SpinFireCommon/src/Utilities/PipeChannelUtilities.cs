@@ -55,8 +55,7 @@ namespace SpinFire.Common.Utilities
             {
                 var binaryFormatter = new BinaryFormatter();
                 binaryFormatter.Serialize(memoryStream, data);
-                var length = (Int64)memoryStream.Length;
-                return length;
+                return memoryStream.Length;
             }
         }
 
@@ -207,8 +206,7 @@ namespace SpinFire.Common.Utilities
                 var boolTask = task as Task<Boolean>;
                 if (boolTask != null)
                 {
-                    var boolResult = await boolTask;
-                    return boolResult;
+                    return await boolTask;
                 }
                 await task;
                 return true;
@@ -239,8 +237,7 @@ namespace SpinFire.Common.Utilities
 
             try
             {
-                var result = await taskFunc(pipeChannel);
-                return result;
+                return await taskFunc(pipeChannel);
             }
             catch (FaultException<ServiceFault> fe)
             {
@@ -269,8 +266,7 @@ namespace SpinFire.Common.Utilities
 
             try
             {
-                var result = func(pipeChannel);
-                return result;
+                return func(pipeChannel);
             }
             catch (FaultException<ServiceFault> fe)
             {
