@@ -188,8 +188,7 @@ namespace SpinFire.Controls.Utilities
             this ExtendedWindowsFormsHost.ExtendedWindowsFormsHost sprocketsControl,
             System.Windows.Input.MouseEventArgs e)
         {
-            var position = e.GetPosition(sprocketsControl);
-            return position;
+            return e.GetPosition(sprocketsControl);
         }
 
         public static Point GetMousePosition(
