@@ -1,9 +1,0 @@
-using System.Linq;
-using SpinFire.Common.ViewModels;
-
-namespace SpinFire.Common.Utilities
-{
-    public partial class ColorUtilities
-    {
-    }
-}
