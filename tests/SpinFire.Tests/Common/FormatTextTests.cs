@@ -10,7 +10,7 @@ namespace SpinFire.Tests.Common
     public class FormatTextTests
     {
         [Theory]
-        [InlineData("CADFormatFiles", 1)]            // 002 MainViewModel.cs, 012 Graphics3DModel.3.cs, 019 BatchConvertGroupViewModel.cs
+        [InlineData("CADFormatFiles", 1)]            // 002 MainViewModel.cs, 012 Graphics3DModel.AssemblyTree.cs, 019 BatchConvertGroupViewModel.cs
         [InlineData("CADFormatAssemblyFiles", 1)]    // 002 MainViewModel.cs
         [InlineData("ConfirmUploadResource", 2)]     // 019 CentroItemViewModel.cs
         [InlineData("ConfirmUpdateResources", 2)]    // 019 DropResourcesViewModel.cs
@@ -18,7 +18,7 @@ namespace SpinFire.Tests.Common
         [InlineData("OpenFileFailed", 1)]            // 024 ApplicationUtilities.cs
         [InlineData("ExportingDocument", 1)]         // 029 ExportTableDataViewModel.cs, 012 Graphics3DModel.Data.cs
         [InlineData("SavingDocumentModel", 1)]       // 032 UnsavedFilesListViewModel.cs, 012 PellenixExportModel.cs
-        [InlineData("Resetting", 1)]                 // 002 MainViewModel.2.cs, 028 ImportersViewModel.cs
+        [InlineData("Resetting", 1)]                 // 002 MainViewModel.Settings.cs, 028 ImportersViewModel.cs
         [InlineData("Copyright", 1)]                 // 002 AboutViewModel.cs
         [InlineData("LicenseUsageRecordFormat", 3)]  // 005 FloatingLicenseUserItemViewModel.cs
         [InlineData("LicenseLingerRecordFormat", 1)] // 005 FloatingLicenseUserItemViewModel.cs
