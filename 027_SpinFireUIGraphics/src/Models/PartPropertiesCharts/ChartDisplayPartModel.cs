@@ -273,8 +273,8 @@ namespace SpinFire.UI.Graphics.Models.PartPropertiesCharts
                 }
             }
             
-            MetadataType type2 = PartAttributesByName[name].AttributesModel.Type;
-            switch (type2)
+            MetadataType attributeType = PartAttributesByName[name].AttributesModel.Type;
+            switch (attributeType)
             {
                 case MetadataType.Double:
                     return double.TryParse(PartAttributesByName[name].AttributesModel.Value, out double resultDouble) ? resultDouble : 0.0;
@@ -285,9 +285,7 @@ namespace SpinFire.UI.Graphics.Models.PartPropertiesCharts
                 case MetadataType.Integer:
                     return int.TryParse(PartAttributesByName[name].AttributesModel.Value, out int result) ? result : 0;
                 case MetadataType.UnsignedInteger:
-                    // A parsed uint goes through int and back to uint, and the bits come out
-                    // unchanged.
-                    return (uint)(uint.TryParse(PartAttributesByName[name].AttributesModel.Value, out uint result2) ? ((int)result2) : 0);
+                    return uint.TryParse(PartAttributesByName[name].AttributesModel.Value, out uint resultUnsigned) ? resultUnsigned : 0u;
                 default:
                     return PartAttributesByName[name].AttributesModel.Value;
             }
