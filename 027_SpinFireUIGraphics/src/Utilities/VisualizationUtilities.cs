@@ -14,7 +14,7 @@ namespace SpinFire.UI.Graphics.Utilities
         {
             get
             {
-                var visualization2DOptions = new Visualization2DOptions()
+                return new Visualization2DOptions()
                 {
                     AntiAliasing = Viewer2DSettings.Default.AntiAliasing,
                     AntiAliasingLevel = Viewer2DSettings.Default.AntiAliasingLevel,
@@ -25,8 +25,6 @@ namespace SpinFire.UI.Graphics.Utilities
                     GraphicsDriver = (GraphicsDriver)Enum.Parse(typeof(GraphicsDriver), Viewer2DSettings.Default.GraphicsDriver),
                     ScaleBarLocation = (WidgetLocation)Enum.Parse(typeof(WidgetLocation), Viewer2DSettings.Default.ScaleBarLocation)
                 };
-
-                return visualization2DOptions;
             }
         }
 
@@ -38,7 +36,7 @@ namespace SpinFire.UI.Graphics.Utilities
         {
             get
             {
-                var visualization3DOptions = new Visualization3DOptions()
+                return new Visualization3DOptions()
                 {
                     AnimationEnabled = Viewer3DSettings.Default.AnimationEnabled,
                     AngleProjection = (AngleProjection)Enum.Parse(typeof(AngleProjection), Viewer3DSettings.Default.AngleProjection),
@@ -58,8 +56,6 @@ namespace SpinFire.UI.Graphics.Utilities
                     RenderMode = (RenderMode)Enum.Parse(typeof(RenderMode), Viewer3DSettings.Default.RenderMode),
                     ScaleBarLocation = (WidgetLocation)Enum.Parse(typeof(WidgetLocation), Viewer3DSettings.Default.ScaleBarLocation)
                 };
-
-                return visualization3DOptions;
             }
         }
     }

@@ -57,15 +57,13 @@ namespace SpinFire.UI.Graphics.Models.Export
 
       // A non-null graphics model wins for every field; otherwise each value comes from the
       // matching option model.
-      PellenixOptions options = new PellenixOptions
+      return new PellenixOptions
       {
         TessellationCompression = graphics3DModel != null ? graphics3DModel.TessellationCompression : optionsModel.CompressTessellation.Value,
         BRepCompression = graphics3DModel != null ? graphics3DModel.BRepCompression : optionsModel.CompressBRepOptionModel.Value,
         IncludeBRep = graphics3DModel != null ? graphics3DModel.IncludeBRep : optionsModel.IncludeBRep.Value,
         SavePreview3D = graphics3DModel != null ? graphics3DModel.SavePreview3D : optionsModel.SavePreview3D.Value
       };
-
-      return options;
     }
 
 

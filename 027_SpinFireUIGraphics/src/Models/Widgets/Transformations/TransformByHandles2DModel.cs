@@ -175,8 +175,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets.Transformations
 
             Point point = interactive2DView.Graphics2DView.ConvertWindowPointToCoordinateSpace(new WindowPoint(mouseStateData.WindowPoint), Coordinate.Space.World);
 
-            bool result = _activeGrip.OnMouseMove(point, ref unused);
-            return result;
+            return _activeGrip.OnMouseMove(point, ref unused);
         }
 
         public override void DoneDragging()
