@@ -598,8 +598,7 @@ namespace SpinFire.IO.Managers
 
             // Blocks on the async call. ConfigureAwait(false) lets the continuation avoid the
             // caller's synchronization context.
-            var item = GetResourceVersion(new Uri(urlName.Replace("/file", string.Empty), UriKind.Relative), new CancellationTokenSource()).ConfigureAwait(false).GetAwaiter().GetResult();
-            return item;
+            return GetResourceVersion(new Uri(urlName.Replace("/file", string.Empty), UriKind.Relative), new CancellationTokenSource()).ConfigureAwait(false).GetAwaiter().GetResult();
         }
 
         public OperationResult<CatalogPartModel> GetPartItemByResourceVersionKey(string resourceVersionKey)
