@@ -202,29 +202,29 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
         // Starts from the base class options so the shared settings stay in the same list as the
         // ones added here.
         System.Collections.Generic.List<OptionModel> options = base.GetOptions();
-        options.Add((OptionModel) this.lineThickness);
-        options.Add((OptionModel) this.blackAndWhite);
-        options.Add((OptionModel) this.importAttributes);
-        options.Add((OptionModel) this.checkForMissingParts);
-        options.Add((OptionModel) this.importHiddenObjects);
-        options.Add((OptionModel) this.importWireframes);
-        options.Add((OptionModel) this.searchDirectories);
-        options.Add((OptionModel) this.recursiveDirectorySearch);
-        options.Add((OptionModel) this.constructionEntitiesMode);
-        options.Add((OptionModel) this.datum);
-        options.Add((OptionModel) this.dimensionTolerance);
-        options.Add((OptionModel) this.explodedViews);
-        options.Add((OptionModel) this.familyTableSource);
-        options.Add((OptionModel) this.homeView);
-        options.Add((OptionModel) this.missingBoolean);
-        options.Add((OptionModel) this.missingFlexibleComponent);
-        options.Add((OptionModel) this.sessionColor);
-        options.Add((OptionModel) this.skeletons);
-        options.Add((OptionModel) this.subpartPMI);
-        options.Add((OptionModel) this.randomColors);
-        options.Add((OptionModel) this.importHiddenEntities);
-        options.Add((OptionModel) this.importConstructionEntities);
-        options.Add((OptionModel) this.importFeatureTrees);
+        options.Add(this.lineThickness);
+        options.Add(this.blackAndWhite);
+        options.Add(this.importAttributes);
+        options.Add(this.checkForMissingParts);
+        options.Add(this.importHiddenObjects);
+        options.Add(this.importWireframes);
+        options.Add(this.searchDirectories);
+        options.Add(this.recursiveDirectorySearch);
+        options.Add(this.constructionEntitiesMode);
+        options.Add(this.datum);
+        options.Add(this.dimensionTolerance);
+        options.Add(this.explodedViews);
+        options.Add(this.familyTableSource);
+        options.Add(this.homeView);
+        options.Add(this.missingBoolean);
+        options.Add(this.missingFlexibleComponent);
+        options.Add(this.sessionColor);
+        options.Add(this.skeletons);
+        options.Add(this.subpartPMI);
+        options.Add(this.randomColors);
+        options.Add(this.importHiddenEntities);
+        options.Add(this.importConstructionEntities);
+        options.Add(this.importFeatureTrees);
         // Display order comes from SortOptions, not from the order of the Add calls above.
         this.OptionModels = SpinFire.Graphics.Models.ImportExportOptionsModel.SortOptions(options);
       }
@@ -240,173 +240,173 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
       if (this.AreOptionsInitialized)
         return;
       // The four drawing options share DrawingsGroupName so they are grouped together.
-      this.lineThickness = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.lineThickness = new BoolOptionModel(this.ImportExportModel, 
                                     LineThicknessOptionName, 
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     DrawingsGroupName, 
-                                    (string) null);
-      this.blackAndWhite = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null);
+      this.blackAndWhite = new BoolOptionModel(this.ImportExportModel, 
                                     BlackAndWhiteOptionName,
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     DrawingsGroupName,
-                                    (string) null);
-      this.importHiddenEntities = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null);
+      this.importHiddenEntities = new BoolOptionModel(this.ImportExportModel, 
                                     HiddenEntitiesOptionName,
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     DrawingsGroupName,
-                                    (string) null);
-      this.importConstructionEntities = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null);
+      this.importConstructionEntities = new BoolOptionModel(this.ImportExportModel, 
                                     ConstructionEntitiesOptionName,
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     DrawingsGroupName,
-                                    (string) null);
+                                    null);
       // Options named with a literal string use the same setting key in every format that uses
       // that string.
-      this.importAttributes = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.importAttributes = new BoolOptionModel(this.ImportExportModel, 
                                     "Attributes", 
                                     true, 
-                                    (object) null,
+                                    null,
                                     0,
                                     0, 
                                     FilterGroupName,
-                                    (string)null);
-      this.checkForMissingParts = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null);
+      this.checkForMissingParts = new BoolOptionModel(this.ImportExportModel, 
                                     CheckForMissingPartsOptionName,
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     AssembliesGroupName,
-                                    (string) null);
+                                    null);
       // Unlike most options here, this one takes both a group and a subgroup, placing it under
       // General and Misc.
-      this.importFeatureTrees = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.importFeatureTrees = new BoolOptionModel(this.ImportExportModel, 
                                     FeatureTreesOptionName,
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     GeneralGroupName, 
                                     MiscGroupName);
-      this.importHiddenObjects = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.importHiddenObjects = new BoolOptionModel(this.ImportExportModel, 
                                     "HiddenObjects", 
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     FilterGroupName,
-                                    (string) null);
-      this.importWireframes = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null);
+      this.importWireframes = new BoolOptionModel(this.ImportExportModel, 
                                     "Wireframes",
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     FilterGroupName,
-                                    (string)null);
+                                    null);
       // The 1 here and the 2 in recursiveDirectorySearch probably order these two within the
       // Assemblies group; the search folders come first.
-      this.searchDirectories = new FolderPathOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.searchDirectories = new FolderPathOptionModel(this.ImportExportModel, 
                                     SearchDirectoriesOptionName, 
                                     true, 
                                     AssembliesGroupName, 
                                     1, 
                                     true,
                                     false);
-      this.recursiveDirectorySearch = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.recursiveDirectorySearch = new BoolOptionModel(this.ImportExportModel, 
                                     RecursiveDirectorySearchOptionName,
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     2, 
                                     AssembliesGroupName,
-                                    (string)null);
+                                    null);
       // The three format-specific enum options need the concrete import model type, so the cast
       // fails if ImportExportModel is any other model.
       this.constructionEntitiesMode = new ProEngineerCreoConstructionEntitiesOptionModel((SpinFire.Graphics.Models.Import.ProEngineerCreoImportModel) this.ImportExportModel, null);
       // Options with no group name are not placed in any named group.
-      this.datum = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.datum = new BoolOptionModel(this.ImportExportModel, 
                                     "Datum", 
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
-                                    (string) null,
-                                    (string) null);
-      this.dimensionTolerance = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null,
+                                    null);
+      this.dimensionTolerance = new BoolOptionModel(this.ImportExportModel, 
                                     "DimensionTolerance",
                                     true, 
-                                    (object) null,
+                                    null,
                                     0,
                                     0,
-                                    (string) null,
-                                    (string) null);
-      this.explodedViews = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null,
+                                    null);
+      this.explodedViews = new BoolOptionModel(this.ImportExportModel, 
                                     "ExplodedViews",
                                     true, 
-                                    (object) null,
+                                    null,
                                     0,
                                     0,
-                                    (string) null,
-                                    (string) null);
+                                    null,
+                                    null);
       this.familyTableSource = new ProEngineerCreoFamilyTableSourceOptionModel((SpinFire.Graphics.Models.Import.ProEngineerCreoImportModel) this.ImportExportModel, null);
-      this.homeView = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.homeView = new BoolOptionModel(this.ImportExportModel, 
                                     "HomeView", 
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0,
                                     0, 
-                                    (string)null, 
-                                    (string)null);
-      this.missingBoolean = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel,
+                                    null, 
+                                    null);
+      this.missingBoolean = new BoolOptionModel(this.ImportExportModel,
                                     "MissingBoolean",
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0,
                                     0,
-                                    (string) null,
-                                    (string) null);
-      this.missingFlexibleComponent = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null,
+                                    null);
+      this.missingFlexibleComponent = new BoolOptionModel(this.ImportExportModel, 
                                     "MissingFlexibleComponent",
                                     true, 
-                                    (object) null,
+                                    null,
                                     0,
                                     0,
-                                    (string) null,
-                                    (string) null);
+                                    null,
+                                    null);
       this.sessionColor = new ProEngineerCreoSessionColorOptionModel((SpinFire.Graphics.Models.Import.ProEngineerCreoImportModel) this.ImportExportModel, null);
-      this.skeletons = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel,
+      this.skeletons = new BoolOptionModel(this.ImportExportModel,
                                     "Skeletons", 
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
-                                    (string) null,
-                                    (string) null);
-      this.subpartPMI = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null,
+                                    null);
+      this.subpartPMI = new BoolOptionModel(this.ImportExportModel, 
                                     "SubpartPMI", 
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
-                                    (string)null,
-                                    (string) null);
-      this.randomColors = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null,
+                                    null);
+      this.randomColors = new BoolOptionModel(this.ImportExportModel, 
                                     RandomColorsOptionName,
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     GeneralGroupName, 

@@ -15,13 +15,13 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
     public ProEngineerCreoSessionColorOptionModel(
       SpinFire.Graphics.Models.Import.ProEngineerCreoImportModel proEngineerCreoImportModel,
       string                                            groupName = null)
-      : base((SpinFire.Graphics.Interfaces.IImportExportModel) proEngineerCreoImportModel,
+      : base(proEngineerCreoImportModel,
              "SessionColor",
              false, 
              0, 
              0, 
              groupName,
-             (string) null)
+             null)
     {
     }
   }

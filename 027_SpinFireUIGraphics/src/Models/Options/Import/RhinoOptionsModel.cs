@@ -32,8 +32,8 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
       if (this.OptionModels == null)
       {
         System.Collections.Generic.List<OptionModel> options = base.GetOptions();
-        options.Add((OptionModel) this.importWireframes);
-        options.Add((OptionModel) this.importRenderedModeColors);
+        options.Add(this.importWireframes);
+        options.Add(this.importRenderedModeColors);
         this.OptionModels = SpinFire.Graphics.Models.ImportExportOptionsModel.SortOptions(options);
       }
       return this.OptionModels;
@@ -47,24 +47,24 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
       if (this.AreOptionsInitialized)
         return;
       this.importWireframes = new BoolOptionModel(
-                               (SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                               this.ImportExportModel, 
                                "Wireframes",
                                true, 
-                               (object) null, 
+                               null, 
                                0, 
                                0, 
                                FilterGroupName,
-                               (string)null);
+                               null);
       // No group name, so this option is not placed in any named group.
       this.importRenderedModeColors = new BoolOptionModel(
-                               (SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel,
+                               this.ImportExportModel,
                                "RenderedModeColors", 
                                true, 
-                               (object) null, 
+                               null, 
                                0, 
                                0, 
-                               (string) null,
-                               (string) null);
+                               null,
+                               null);
       base.InitializeOptions();
     }
 

@@ -10,13 +10,13 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
     SpinFire.Graphics.Models.Options.EnumOptionModel<STEPField>
   {
     public STEPFieldOptionModel(SpinFire.Graphics.Models.Import.STEPImportModel stepImportModel, string groupName = null)
-      : base((SpinFire.Graphics.Interfaces.IImportExportModel) stepImportModel, 
+      : base(stepImportModel, 
              "Field", 
              false, 
              0, 
              0, 
              groupName,
-             (string) null)
+             null)
     {
     }
   }

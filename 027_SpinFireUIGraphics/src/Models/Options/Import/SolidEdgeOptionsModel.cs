@@ -91,16 +91,16 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
       if (this.OptionModels == null)
       {
         System.Collections.Generic.List<OptionModel> options = base.GetOptions();
-        options.Add((OptionModel) this.lineThickness);
-        options.Add((OptionModel) this.blackAndWhite);
-        options.Add((OptionModel) this.importAttributes);
-        options.Add((OptionModel) this.importConstructionAndReferences);
-        options.Add((OptionModel) this.importHiddenObjects);
-        options.Add((OptionModel) this.importWireframes);
-        options.Add((OptionModel) this.searchDirectories);
-        options.Add((OptionModel) this.recursiveDirectorySearch);
-        options.Add((OptionModel) this.importHiddenEntities);
-        options.Add((OptionModel) this.importConstructionEntities);
+        options.Add(this.lineThickness);
+        options.Add(this.blackAndWhite);
+        options.Add(this.importAttributes);
+        options.Add(this.importConstructionAndReferences);
+        options.Add(this.importHiddenObjects);
+        options.Add(this.importWireframes);
+        options.Add(this.searchDirectories);
+        options.Add(this.recursiveDirectorySearch);
+        options.Add(this.importHiddenEntities);
+        options.Add(this.importConstructionEntities);
         // Display order comes from SortOptions, not from the order of the Add calls.
         this.OptionModels = SpinFire.Graphics.Models.ImportExportOptionsModel.SortOptions(options);
       }
@@ -114,85 +114,85 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
     {
       if (this.AreOptionsInitialized)
         return;
-      this.lineThickness = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.lineThickness = new BoolOptionModel(this.ImportExportModel, 
                                     LineThicknessOptionName, 
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     DrawingsGroupName,
-                                    (string) null);
-      this.blackAndWhite = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null);
+      this.blackAndWhite = new BoolOptionModel(this.ImportExportModel, 
                                     BlackAndWhiteOptionName,
                                     true,
-                                    (object) null,
+                                    null,
                                     0, 
                                     0, 
                                     DrawingsGroupName,
-                                    (string) null);
-      this.importHiddenEntities = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null);
+      this.importHiddenEntities = new BoolOptionModel(this.ImportExportModel, 
                                     HiddenEntitiesOptionName, 
                                     true,
-                                    (object) null,
+                                    null,
                                     0, 
                                     0, 
                                     DrawingsGroupName,
-                                    (string) null);
-      this.importConstructionEntities = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel,
+                                    null);
+      this.importConstructionEntities = new BoolOptionModel(this.ImportExportModel,
                                     ConstructionEntitiesOptionName,
                                     true,
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0,
                                     DrawingsGroupName,
-                                    (string) null);
-      this.importAttributes = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null);
+      this.importAttributes = new BoolOptionModel(this.ImportExportModel, 
                                     "Attributes",
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0,
                                     0, 
                                     FilterGroupName,
-                                    (string)null);
+                                    null);
       // An enum option for construction and reference geometry placed in the filter group, unlike
       // the Boolean flags around it.
       this.importConstructionAndReferences = new ConstructionAndReferencesOptionModel((SpinFire.Graphics.Models.Import.ExchangeImportModel) this.ImportExportModel, 
                                     FilterGroupName,
                                     null);
-      this.importHiddenObjects = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel,
+      this.importHiddenObjects = new BoolOptionModel(this.ImportExportModel,
                                     "HiddenObjects",
                                     true, 
-                                    (object) null,
+                                    null,
                                     0, 
                                     0,
                                     FilterGroupName, 
-                                    (string)null);
-      this.importWireframes = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null);
+      this.importWireframes = new BoolOptionModel(this.ImportExportModel, 
                                     "Wireframes", 
                                     true,
-                                    (object) null,
+                                    null,
                                     0, 
                                     0,
                                     FilterGroupName, 
-                                    (string)null);
+                                    null);
       // The 1 and 2 order values keep the folder list ahead of the recursive-search flag within
       // the Assemblies group.
       this.searchDirectories = new FolderPathOptionModel(
-                               (SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                               this.ImportExportModel, 
                                SearchDirectoriesOptionName, 
                                true, 
                                AssembliesGroupName, 
                                1,
                                true,
                                false);
-      this.recursiveDirectorySearch = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel,
+      this.recursiveDirectorySearch = new BoolOptionModel(this.ImportExportModel,
                                     RecursiveDirectorySearchOptionName,
                                     true, 
-                                    (object) null,
+                                    null,
                                     0, 
                                     2, 
                                     AssembliesGroupName,
-                                    (string) null);
+                                    null);
       // Runs last so the base step sees the fields above already created.
       base.InitializeOptions();
     }

@@ -109,18 +109,18 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
       if (this.OptionModels == null)
       {
         System.Collections.Generic.List<OptionModel> options = base.GetOptions();
-        options.Add((OptionModel) this.lineThickness);
-        options.Add((OptionModel) this.blackAndWhite);
-        options.Add((OptionModel) this.shadedViews);
-        options.Add((OptionModel) this.configuration);
-        options.Add((OptionModel) this.checkForMissingParts);
-        options.Add((OptionModel) this.importAttributes);
-        options.Add((OptionModel) this.importHiddenObjects);
-        options.Add((OptionModel) this.searchDirectories);
-        options.Add((OptionModel) this.recursiveDirectorySearch);
-        options.Add((OptionModel) this.importHiddenEntities);
-        options.Add((OptionModel) this.importConstructionEntities);
-        options.Add((OptionModel) this.importFeatureTrees);
+        options.Add(this.lineThickness);
+        options.Add(this.blackAndWhite);
+        options.Add(this.shadedViews);
+        options.Add(this.configuration);
+        options.Add(this.checkForMissingParts);
+        options.Add(this.importAttributes);
+        options.Add(this.importHiddenObjects);
+        options.Add(this.searchDirectories);
+        options.Add(this.recursiveDirectorySearch);
+        options.Add(this.importHiddenEntities);
+        options.Add(this.importConstructionEntities);
+        options.Add(this.importFeatureTrees);
         // Display order comes from SortOptions, not from the order of the Add calls.
         this.OptionModels = SpinFire.Graphics.Models.ImportExportOptionsModel.SortOptions(options);
       }
@@ -134,86 +134,86 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
     {
       if (this.AreOptionsInitialized)
         return;
-      this.lineThickness = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.lineThickness = new BoolOptionModel(this.ImportExportModel, 
                                     LineThicknessOptionName,
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     DrawingsGroupName,
-                                    (string) null);
-      this.blackAndWhite = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null);
+      this.blackAndWhite = new BoolOptionModel(this.ImportExportModel, 
                                     BlackAndWhiteOptionName,
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     DrawingsGroupName,
-                                    (string) null);
+                                    null);
       // Only this format adds a shaded-views drawing option.
-      this.shadedViews = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.shadedViews = new BoolOptionModel(this.ImportExportModel, 
                                     ShadedViewsOptionName, 
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0,
                                     DrawingsGroupName, 
-                                    (string) null);
-      this.importHiddenEntities = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null);
+      this.importHiddenEntities = new BoolOptionModel(this.ImportExportModel, 
                                     HiddenEntitiesOptionName, 
                                     true,
-                                    (object) null,
+                                    null,
                                     0, 
                                     0, 
                                     DrawingsGroupName,
-                                    (string) null);
-      this.importConstructionEntities = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null);
+      this.importConstructionEntities = new BoolOptionModel(this.ImportExportModel, 
                                     ConstructionEntitiesOptionName, 
                                     true,
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     DrawingsGroupName,
-                                    (string) null);
-      this.importFeatureTrees = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                                    null);
+      this.importFeatureTrees = new BoolOptionModel(this.ImportExportModel, 
                                     FeatureTreesOptionName, 
                                     true,
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     GeneralGroupName, 
                                     MiscGroupName);
-      this.importAttributes = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.importAttributes = new BoolOptionModel(this.ImportExportModel, 
                                     "Attributes", 
                                     true, 
-                                    (object) null,
+                                    null,
                                     0,
                                     0, 
                                     FilterGroupName,
-                                    (string)null);
+                                    null);
       // Placed under General and Misc like the feature-tree flag.
       this.configuration = new ConfigurationOptionModel((SpinFire.Graphics.Models.Import.ExchangeImportModel) this.ImportExportModel, 
                                     GeneralGroupName, 
                                     MiscGroupName);
-      this.checkForMissingParts = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.checkForMissingParts = new BoolOptionModel(this.ImportExportModel, 
                                     CheckForMissingPartsOptionName, 
                                     true, 
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     0, 
                                     AssembliesGroupName, 
-                                    (string) null);
+                                    null);
       this.importHiddenObjects = new BoolOptionModel(
-                               (SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel,
+                               this.ImportExportModel,
                                "HiddenObjects", 
                                true, 
-                               (object) null, 
+                               null, 
                                0, 
                                0, 
                                FilterGroupName, 
-                               (string) null);
+                               null);
       this.searchDirectories = new FolderPathOptionModel(
-                               (SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+                               this.ImportExportModel, 
                                SearchDirectoriesOptionName, 
                                true, 
                                AssembliesGroupName, 
@@ -222,14 +222,14 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
                                false);
       // Order 2 puts this after the search-folder option, which has order 1, in the Assemblies
       // group.
-      this.recursiveDirectorySearch = new BoolOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      this.recursiveDirectorySearch = new BoolOptionModel(this.ImportExportModel, 
                                     RecursiveDirectorySearchOptionName, 
                                     true,
-                                    (object) null, 
+                                    null, 
                                     0, 
                                     2, 
                                     AssembliesGroupName,
-                                    (string) null);
+                                    null);
       base.InitializeOptions();
     }
 

@@ -42,7 +42,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
         if (!ZlpIOHelper.FileExists(path))
         {
           // TryFindResource returns null when the key is missing, so ToString would then throw.
-          errorData = new ErrorData(Application.Current.TryFindResource((object) "FileNotFound").ToString(),
+          errorData = new ErrorData(Application.Current.TryFindResource("FileNotFound").ToString(),
                             "");
           return false;
         }
@@ -52,7 +52,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
         if (!Version.TryParse(FileVersionInfo.GetVersionInfo(path).ProductVersion, out productVersion) ||
             productVersion.CompareTo(new Version(sf10MinimumVersion)) < 0)
         {
-          errorData = new ErrorData(Application.Current.TryFindResource((object) "SpinFire10VersionOlderThanNeeded").ToString(),
+          errorData = new ErrorData(Application.Current.TryFindResource("SpinFire10VersionOlderThanNeeded").ToString(),
                             "");
           return false;
         }
@@ -78,7 +78,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
       if (this.OptionModels == null)
       {
         List<SpinFire.Graphics.Models.Options.OptionModel> options = base.GetOptions();
-        options.Add((SpinFire.Graphics.Models.Options.OptionModel) SpinFire10ExecutablePath);
+        options.Add(SpinFire10ExecutablePath);
         this.OptionModels = SpinFire.Graphics.Models.ImportExportOptionsModel.SortOptions(options);
       }
       return this.OptionModels;
@@ -89,7 +89,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
       if (this.AreOptionsInitialized)
         return;
       // The file filter only lets the dialog pick a file named SpinFire.exe.
-      SpinFire10ExecutablePath = new OpenFilePathOptionModel((SpinFire.Graphics.Interfaces.IImportExportModel) this.ImportExportModel, 
+      SpinFire10ExecutablePath = new OpenFilePathOptionModel(this.ImportExportModel, 
                                     "SpinFire10ExecutablePath",
                                     "SpinFire 10 Application (SpinFire.exe)|SpinFire.exe",
                                     1, 
