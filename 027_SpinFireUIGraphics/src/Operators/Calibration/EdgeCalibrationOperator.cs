@@ -36,7 +36,7 @@ namespace SpinFire.UI.Graphics.Operators.Calibration
             // Captured before base.OnMouseUp, which may advance SelectedItem to the next pick, so
             // the check below sees the item that was active when the mouse went down.
             var selectedItemModel = SelectedItem;
-            var flag = base.OnMouseUp(graphicsViewMarkupOperator, mouseState);
+            var handled = base.OnMouseUp(graphicsViewMarkupOperator, mouseState);
             if (selectedItemModel == _selectedEdgeModel)
             {
                 Point[] points;
@@ -48,7 +48,7 @@ namespace SpinFire.UI.Graphics.Operators.Calibration
                         points[points.Length - 1].ToPoint3D());
             }
 
-            return flag;
+            return handled;
         }
 
         protected void ShowPreview(bool update)

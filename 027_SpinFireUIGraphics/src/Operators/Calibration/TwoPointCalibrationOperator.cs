@@ -24,13 +24,13 @@ namespace SpinFire.UI.Graphics.Operators.Calibration
         public override bool OnMouseUp(GraphicsViewMarkupOperator<TInteractiveCanvas, TInteractiveView> graphicsViewMarkupOperator, MouseState mouseState)
         {
             var selectedItemModel = SelectedItem;
-            var flag = base.OnMouseUp(graphicsViewMarkupOperator, mouseState);
+            var handled = base.OnMouseUp(graphicsViewMarkupOperator, mouseState);
             // The second vertex is taken as unset while it equals the origin, so a real pick
             // exactly at the origin is not passed on.
             if (selectedItemModel == _secondPoint && _secondPoint.Point != Point.Origin())
                 CalibrateDrawingModel.UpdatePoints(_firstPoint.Point.ToPoint3D(), _secondPoint.Point.ToPoint3D());
 
-            return flag;
+            return handled;
         }
 
         /// <summary>

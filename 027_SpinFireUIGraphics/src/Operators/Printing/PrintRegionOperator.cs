@@ -52,7 +52,7 @@ namespace SpinFire.UI.Graphics.Operators.Printing
         }
         public override bool OnMouseUp(MouseState in_state)
         {
-            var img = base.OnMouseUp(in_state);
+            var handled = base.OnMouseUp(in_state);
 
             // A zero-size box, as from a plain click, opens no dialog and keeps the view as is.
             if (!Math3DUtilities.Equal(ZoomBox[0], ZoomBox[1]))
@@ -88,7 +88,7 @@ namespace SpinFire.UI.Graphics.Operators.Printing
             // Region mode is always left after release, whether or not a region was chosen.
             _interactiveCanvas.CancelZoomPrintRegion();
 
-            return img;
+            return handled;
         }
 
         public override bool OnKeyDown(KeyboardState in_state)
