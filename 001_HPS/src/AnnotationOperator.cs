@@ -110,7 +110,7 @@ public class AnnotationInsertedEvent : Event {
   /// DirectorConnect is never called in that case.
   /// </summary>
   public AnnotationInsertedEvent(HPS.Event in_event) : this(IntPtr.Zero, false) {
-    if ((object)in_event == null) return;
+    if (in_event == null) return;
     IntPtr ret = HPS_pinvoke_hps_sprk_ops.HPS_AnnotationOperator_AnnotationInsertedEvent_AnnotationInsertedEvent_2(HPS.Event.getCPtr(in_event, false));
     rebind(ret, true);
     DirectorConnect();
@@ -122,7 +122,7 @@ public class AnnotationInsertedEvent : Event {
   /// ownership.
   /// </summary>
   public AnnotationInsertedEvent(HPS.AnnotationOperator.AnnotationInsertedEvent in_that) : this(IntPtr.Zero, false) {
-    if ((object)in_that == null) return;
+    if (in_that == null) return;
     IntPtr ret = HPS_pinvoke_hps_sprk_ops.HPS_AnnotationOperator_AnnotationInsertedEvent_AnnotationInsertedEvent_3(HPS.Event.getCPtr(in_that, false));
     rebind(ret, true);
     DirectorConnect();

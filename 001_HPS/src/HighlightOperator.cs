@@ -119,7 +119,7 @@ public class HighlightOperator : SelectOperator {
   public HighlightOperator(HighlightOperator in_that) : this(IntPtr.Zero, false) {
     // The casts to Operator make this a reference comparison, even if == is overloaded for the
     // derived type.
-    if ((Operator)in_that == (Operator)null)
+    if (in_that == null)
       return;
 
     // getCPtr with false borrows the source's pointer; the source keeps ownership.

@@ -142,7 +142,7 @@ public class MarkupOperator : Operator {
     // This constructor should only be used by the HOOPS Visualize framework
     public MarkupInsertedEvent(Event in_event) : this(IntPtr.Zero, false) {
       // A null source leaves this wrapper with a zero handle and no native object or callbacks.
-      if ((object)in_event == null) return;
+      if (in_event == null) return;
 
       IntPtr retptr = HPS_pinvoke_hps_sprk_ops.HPS_MarkupOperator_MarkupInsertedEvent_MarkupInsertedEvent_2(Event.getCPtr(in_event, false));
       rebind(retptr, true);
@@ -152,7 +152,7 @@ public class MarkupOperator : Operator {
     }
 
     public MarkupInsertedEvent(MarkupInsertedEvent in_that) : this(IntPtr.Zero, false) {
-      if ((object)in_that == null) return;
+      if (in_that == null) return;
 
       IntPtr retptr = HPS_pinvoke_hps_sprk_ops.HPS_MarkupOperator_MarkupInsertedEvent_MarkupInsertedEvent_3(Event.getCPtr(in_that, false));
       rebind(retptr, true);

@@ -683,7 +683,7 @@ public class MeasurementOperator : Operator {
     public MeasurementEvent(Event in_event) : this(IntPtr.Zero, false) {
       // The cast to object forces a reference comparison, so an overloaded == on Event cannot be
       // called with a null operand. A null source leaves an empty wrapper.
-      if ((object)in_event == null)
+      if (in_event == null)
         return;
       IntPtr tmp_sptr = HPS_pinvoke_hps_sprk_ops.HPS_MeasurementOperator_MeasurementEvent_MeasurementEvent_2(HPS.Event.getCPtr(in_event));
       base.rebind(tmp_sptr, true);
@@ -693,7 +693,7 @@ public class MeasurementOperator : Operator {
     }
 
     public MeasurementEvent(MeasurementEvent in_that) : this(IntPtr.Zero, false) {
-      if ((object)in_that == null)
+      if (in_that == null)
         return;
       IntPtr tmp_sptr = HPS_pinvoke_hps_sprk_ops.HPS_MeasurementOperator_MeasurementEvent_MeasurementEvent_3(HPS.Event.getCPtr(in_that));
       base.rebind(tmp_sptr, true);

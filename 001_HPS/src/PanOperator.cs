@@ -506,7 +506,7 @@ namespace HPS {
     /// Identifies the native PanOperator class, the one that has no managed override hooks.
     /// </summary>
     protected internal override System.IntPtr GetNonDirectorClassID() {
-      return (System.IntPtr)HPS_pinvoke_hps_sprk_ops.HPS_PanOperator_nondirector_classid();
+      return HPS_pinvoke_hps_sprk_ops.HPS_PanOperator_nondirector_classid();
     }
   }
 }

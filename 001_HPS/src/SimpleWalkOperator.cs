@@ -200,7 +200,7 @@ public class SimpleWalkOperator : WalkOperator {
     bool ret_temp_return;
     // Native code returns a value that the wrapper reads as a bool. The same exact-type check
     // selects the virtual or the Explicit native entry point.
-    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnKeyDown(cptr, KeyboardState.getCPtr(in_state, false)); else ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnKeyDown(cptr, KeyboardState.getCPtr(in_state, false));
+    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnKeyDown(cptr, KeyboardState.getCPtr(in_state, false)); else ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnKeyDown(cptr, KeyboardState.getCPtr(in_state, false));
     
   // Native errors are turned into managed exceptions only after the call returns. The result is
   // discarded when this throws.
@@ -210,7 +210,7 @@ public class SimpleWalkOperator : WalkOperator {
   }
   public override bool OnKeyUp(KeyboardState in_state) {
     bool ret_temp_return;
-    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnKeyUp(cptr, KeyboardState.getCPtr(in_state, false)); else ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnKeyUp(cptr, KeyboardState.getCPtr(in_state, false));
+    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnKeyUp(cptr, KeyboardState.getCPtr(in_state, false)); else ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnKeyUp(cptr, KeyboardState.getCPtr(in_state, false));
     
   if(HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending)
     throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
@@ -218,7 +218,7 @@ public class SimpleWalkOperator : WalkOperator {
   }
   public override bool OnMouseWheel(MouseState in_state) {
     bool ret_temp_return;
-    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnMouseWheel(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnMouseWheel(cptr, MouseState.getCPtr(in_state, false));
+    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnMouseWheel(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnMouseWheel(cptr, MouseState.getCPtr(in_state, false));
     
   if(HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending)
     throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
@@ -226,7 +226,7 @@ public class SimpleWalkOperator : WalkOperator {
   }
   public override bool OnMouseDown(MouseState in_state) {
     bool ret_temp_return;
-    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnMouseDown(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnMouseDown(cptr, MouseState.getCPtr(in_state, false));
+    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnMouseDown(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnMouseDown(cptr, MouseState.getCPtr(in_state, false));
     
   if(HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending)
     throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
@@ -234,7 +234,7 @@ public class SimpleWalkOperator : WalkOperator {
   }
   public override bool OnMouseMove(MouseState in_state) {
     bool ret_temp_return;
-    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnMouseMove(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnMouseMove(cptr, MouseState.getCPtr(in_state, false));
+    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnMouseMove(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnMouseMove(cptr, MouseState.getCPtr(in_state, false));
     
   if(HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending)
     throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
@@ -242,7 +242,7 @@ public class SimpleWalkOperator : WalkOperator {
   }
   public override bool OnMouseUp(MouseState in_state) {
     bool ret_temp_return;
-    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnMouseUp(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnMouseUp(cptr, MouseState.getCPtr(in_state, false));
+    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnMouseUp(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnMouseUp(cptr, MouseState.getCPtr(in_state, false));
     
   if(HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending)
     throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
@@ -250,7 +250,7 @@ public class SimpleWalkOperator : WalkOperator {
   }
   public override bool OnMouseEnter(MouseState in_state) {
     bool ret_temp_return;
-    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnMouseEnter(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnMouseEnter(cptr, MouseState.getCPtr(in_state, false));
+    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnMouseEnter(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnMouseEnter(cptr, MouseState.getCPtr(in_state, false));
     
   if(HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending)
     throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
@@ -258,7 +258,7 @@ public class SimpleWalkOperator : WalkOperator {
   }
   public override bool OnMouseLeave(MouseState in_state) {
     bool ret_temp_return;
-    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnMouseLeave(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnMouseLeave(cptr, MouseState.getCPtr(in_state, false));
+    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnMouseLeave(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnMouseLeave(cptr, MouseState.getCPtr(in_state, false));
     
   if(HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending)
     throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
@@ -266,7 +266,7 @@ public class SimpleWalkOperator : WalkOperator {
   }
   public override bool OnTouchDown(TouchState in_state) {
     bool ret_temp_return;
-    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnTouchDown(cptr, TouchState.getCPtr(in_state, false)); else ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnTouchDown(cptr, TouchState.getCPtr(in_state, false));
+    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnTouchDown(cptr, TouchState.getCPtr(in_state, false)); else ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnTouchDown(cptr, TouchState.getCPtr(in_state, false));
     
   if(HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending)
     throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
@@ -274,7 +274,7 @@ public class SimpleWalkOperator : WalkOperator {
   }
   public override bool OnTouchMove(TouchState in_state) {
     bool ret_temp_return;
-    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnTouchMove(cptr, TouchState.getCPtr(in_state, false)); else ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnTouchMove(cptr, TouchState.getCPtr(in_state, false));
+    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnTouchMove(cptr, TouchState.getCPtr(in_state, false)); else ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnTouchMove(cptr, TouchState.getCPtr(in_state, false));
     
   if(HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending)
     throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
@@ -282,7 +282,7 @@ public class SimpleWalkOperator : WalkOperator {
   }
   public override bool OnTouchUp(TouchState in_state) {
     bool ret_temp_return;
-    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnTouchUp(cptr, TouchState.getCPtr(in_state, false)); else ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnTouchUp(cptr, TouchState.getCPtr(in_state, false));
+    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnTouchUp(cptr, TouchState.getCPtr(in_state, false)); else ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnTouchUp(cptr, TouchState.getCPtr(in_state, false));
     
   if(HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending)
     throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
@@ -290,7 +290,7 @@ public class SimpleWalkOperator : WalkOperator {
   }
   public override bool OnTimerTick(TimerTickEvent in_event) {
     bool ret_temp_return;
-    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnTimerTick(cptr, TimerTickEvent.getCPtr(in_event, false)); else ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnTimerTick(cptr, TimerTickEvent.getCPtr(in_event, false));
+    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_OnTimerTick(cptr, TimerTickEvent.getCPtr(in_event, false)); else ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitOnTimerTick(cptr, TimerTickEvent.getCPtr(in_event, false));
     
   if(HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending)
     throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
@@ -319,7 +319,7 @@ public class SimpleWalkOperator : WalkOperator {
   }
   public bool GetEnableMiddleMouseButtonDolly() {
     bool ret_temp_return;
-    ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_GetEnableMiddleMouseButtonDolly(cptr);
+    ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_GetEnableMiddleMouseButtonDolly(cptr);
     
   if(HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending)
     throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();
@@ -330,7 +330,7 @@ public class SimpleWalkOperator : WalkOperator {
     bool ret_temp_return;
     // Same dispatch rule as the event handlers, so an override can call the base test without
     // looping back into itself.
-    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_IsMouseTriggered(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = (bool)HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitIsMouseTriggered(cptr, MouseState.getCPtr(in_state, false));
+    if(GetType() == typeof(SimpleWalkOperator)) ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_IsMouseTriggered(cptr, MouseState.getCPtr(in_state, false)); else ret_temp_return = HPS_pinvoke_hps_sprk_ops.HPS_SimpleWalkOperator_ExplicitIsMouseTriggered(cptr, MouseState.getCPtr(in_state, false));
     
   if(HPS_pinvoke_hps_sprk_ops.HPSPendingException.Pending)
     throw HPS_pinvoke_hps_sprk_ops.HPSPendingException.Get();

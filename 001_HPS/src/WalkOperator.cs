@@ -202,7 +202,7 @@ public class WalkOperator : FlyOperator {
     }
     // The native call fills the struct through out. The cast is a no-op on a value already of type
     // Plane.
-    return (Plane)ret;
+    return ret;
   }
 
   /// <summary>

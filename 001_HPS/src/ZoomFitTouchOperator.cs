@@ -115,7 +115,7 @@ public class ZoomFitTouchOperator : Operator
     // The true flag hands the native string buffer to InternalString, so disposing it frees the
     // buffer after the text is copied out.
     InternalString internalRet = new InternalString(tmp, true);
-    ret = ((object)internalRet).ToString();
+    ret = internalRet.ToString();
     internalRet.Dispose();
     // Checked only after the string is copied and its buffer released, so a pending exception does
     // not leak the buffer.

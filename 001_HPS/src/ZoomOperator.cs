@@ -133,7 +133,7 @@ public class ZoomOperator : Operator
 		/// </summary>
 		public ZoomOperator(ZoomOperator in_that) : this(IntPtr.Zero, false)
 		{
-			if ((Operator) in_that == (Operator) null) return;
+			if (in_that == null) return;
 			
 			// The source handle is borrowed for the call only. in_that keeps ownership of its own
 			// native object.
