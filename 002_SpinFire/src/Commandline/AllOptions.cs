@@ -46,7 +46,7 @@ namespace SpinFire.Commandline
             LoadWithLowPreset ? OpenFileMessage.PerformanceMode.Low :
             LoadWithBalancedPreset ? OpenFileMessage.PerformanceMode.Balanced :
             LoadWithHighPreset ? OpenFileMessage.PerformanceMode.High :
-            LoadWithHighestPreset ? OpenFileMessage.PerformanceMode.Highest : (OpenFileMessage.PerformanceMode?)null;
+            LoadWithHighestPreset ? OpenFileMessage.PerformanceMode.Highest : null;
 
         /// <summary>
         /// Parses the arguments (without the program path). No arguments, or arguments that do not

@@ -631,7 +631,7 @@ namespace SpinFire.ViewModels
             this.homeScriptConsoleViewModel.Deactivated += this.OnHomeScriptDialogDeactivated;
             _windowManager.ShowWindow(this.homeScriptConsoleViewModel);
 
-            var window = (MinimizableWindow)((ViewAware)this.homeScriptConsoleViewModel).GetView();
+            var window = (MinimizableWindow)homeScriptConsoleViewModel.GetView();
             // The new console window is moved 250 units down from where the window manager placed
             // it.
             window.Top += 250;
@@ -699,7 +699,7 @@ namespace SpinFire.ViewModels
 
                 // Show the script console, follow the scripting button
                 this.homeScriptConsoleViewModel.IsConsoleOpen = !this.homeScriptConsoleViewModel.IsConsoleOpen;
-                var window = (MinimizableWindow)((ViewAware)this.homeScriptConsoleViewModel).GetView();
+                var window = (MinimizableWindow)homeScriptConsoleViewModel.GetView();
 
                 // If the window isn't shown but we want to show it, or
                 // if the window is shown but we don't want to show it, then toggle the visibility

@@ -342,7 +342,7 @@ namespace SpinFire.ViewModels
                 return false;
             }
 
-            var resourceVersion = ((IO.Managers.CentroManager)centroManager).GetResourceVersion(resourceVersionKey, cancelToken).Result;
+            var resourceVersion = centroManager.GetResourceVersion(resourceVersionKey, cancelToken).Result;
             return resourceVersion.IsSuccess && ResourceLinkUtilities.IsFileShareLinkSupported(resourceVersion.ReturnValue);
         }
 

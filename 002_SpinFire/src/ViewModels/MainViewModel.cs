@@ -288,7 +288,7 @@ namespace SpinFire.ViewModels
                 // .Result blocks the calling thread until the request completes. A null or empty
                 // key returns false without making a request.
                 OperationResult<ResourceFileInfoModel> l_resourceVersion =
-                    ((SpinFire.IO.Managers.CentroManager)a_centroManager).GetResourceVersion(a_resourceVersionKey, a_cancelToken).Result;
+                    a_centroManager.GetResourceVersion(a_resourceVersionKey, a_cancelToken).Result;
 
                 // A successful result without a file name still counts as unavailable.
                 if (l_resourceVersion.IsSuccess && !string.IsNullOrEmpty(l_resourceVersion.ReturnValue?.Filename))

@@ -324,7 +324,7 @@ namespace SpinFire.ViewModels
 		public bool Export()
 		{
 			string path = FileFolderPicker.SaveFile(SelectedLanguage.Key,
-				(string)null, ".xml", FileFiltersUtilities.XmlFilter);
+				null, ".xml", FileFiltersUtilities.XmlFilter);
 
 			if (!string.IsNullOrEmpty(path))
 			{
@@ -487,7 +487,7 @@ namespace SpinFire.ViewModels
 				{
 					if (item.DataContext == _popup.DataContext)
 					{
-						_popup.PlacementTarget = (UIElement)VisualTreeHelperEx.FindDescendantByName(item, "TextBlockTranslation");
+						_popup.PlacementTarget = VisualTreeHelperEx.FindDescendantByName(item, "TextBlockTranslation");
 					}
 				}
 

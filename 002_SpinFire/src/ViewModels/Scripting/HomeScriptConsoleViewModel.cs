@@ -50,7 +50,7 @@ namespace SpinFire.ViewModels.Scripting
         {
             base.OnViewLoaded(view);
             // The view must be a HomeScriptConsoleView that is also a Window, or the cast throws.
-            _wrapper = new MinimizableWindowWrapper((Window)((HomeScriptConsoleView)view), _windowManager.MinimizableWindowsHandler, _events);
+            _wrapper = new MinimizableWindowWrapper((HomeScriptConsoleView)view, _windowManager.MinimizableWindowsHandler, _events);
         }
 
         protected virtual void Dispose(bool disposing)

@@ -129,9 +129,9 @@ namespace SpinFire.ViewModels.TemplatesEditor
                 int hash = 31;
                 // Example: 31 * 33 = 1023, plus the model hash, then each enum is mixed in the
                 // same way.
-                hash = hash * (int)33 + PageModel.GetHashCode();
-                hash = hash * (int)33 + (int)PageType;
-                hash = hash * (int)33 + (int)PageOrientation;
+                hash = hash * 33 + PageModel.GetHashCode();
+                hash = hash * 33 + (int)PageType;
+                hash = hash * 33 + (int)PageOrientation;
                 return hash;
             }
         }
