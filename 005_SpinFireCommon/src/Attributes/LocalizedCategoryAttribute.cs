@@ -17,7 +17,7 @@ namespace SpinFire.Common.Attributes
         {
             // The category text is looked up by resource key in the running application's
             // resources, so a key absent from them yields no string here.
-            return ((Application)Application.Current).TryFindResource(value)?.ToString();
+            return Application.Current.TryFindResource(value)?.ToString();
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace SpinFire.Common.Attributes
             // language switch instead of being fixed at construction.
             get
             {
-                return ((Application)Application.Current).TryFindResource(this.resourceKey)?.ToString() ?? this.resourceKey;
+                return Application.Current.TryFindResource(this.resourceKey)?.ToString() ?? this.resourceKey;
             }
         }
 

@@ -22,7 +22,7 @@ namespace SpinFire.Common.Attributes
             // culture's resources.
             get
             {
-                return ((Application)Application.Current).TryFindResource(this.resourceKey)?.ToString() ?? this.resourceKey;
+                return Application.Current.TryFindResource(this.resourceKey)?.ToString() ?? this.resourceKey;
             }
         }
 

@@ -16,7 +16,7 @@ namespace SpinFire.Common.Attributes
         {
             // The required-field message is localized once, at construction, from the current
             // application's resources.
-            var message = ((Application)Application.Current)?.TryFindResource(resourceTag);
+            var message = Application.Current?.TryFindResource(resourceTag);
             if (message != null)
             {
                 ErrorMessage = message.ToString();

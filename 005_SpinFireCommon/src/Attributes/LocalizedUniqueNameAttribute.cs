@@ -21,7 +21,7 @@ namespace SpinFire.Common.Attributes
         {
             // The message is resolved once, when the attribute is constructed, so the resource key
             // must exist in the current application's resources by then to be used.
-            var message = ((Application)Application.Current)?.TryFindResource(resourceTag);
+            var message = Application.Current?.TryFindResource(resourceTag);
             if (message != null)
             {
                 this.ErrorMessage = message.ToString();

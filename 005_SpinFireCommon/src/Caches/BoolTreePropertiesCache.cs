@@ -21,7 +21,7 @@ namespace SpinFire.Common.Caches
 
                 if ((item.Children != null && item.Children.Count == 0) || item.Children == null)
                 {
-                    _items.Add((TObject)item, isVisible);
+                    _items.Add(item, isVisible);
                 }
 
                 if (item.Children != null && item.Children.Count > 0)

@@ -216,7 +216,7 @@ namespace SpinFire.Common.Utilities
             throw new ConfigurationErrorsException("Settings save failed. No section.");
          }
 
-         var subSection = (ClientSettingsSection)section;
+         var subSection = section;
          var settingElementCollection = subSection.Settings;
 
          foreach (DictionaryEntry dictionaryEntry in dictionary)

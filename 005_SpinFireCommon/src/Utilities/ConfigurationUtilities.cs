@@ -354,7 +354,7 @@ namespace SpinFire.Common.Utilities
         {
             var property = ((System.Type)settingsContext["SettingsClassType"]).GetProperty(propertyName);
             var attribute = System.Attribute.GetCustomAttribute(property, typeof(DefaultSettingValueAttribute)) as DefaultSettingValueAttribute;
-            return attribute == null ? (string)null : attribute.Value;
+            return attribute == null ? null : attribute.Value;
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace SpinFire.Common.Utilities
         {
             try
             {
-                return ZlpIOHelper.FileExists(path) ? new ZlpFileInfo(path).LastWriteTime : (DateTime?)null;
+                return ZlpIOHelper.FileExists(path) ? new ZlpFileInfo(path).LastWriteTime : null;
             }
             catch (Exception)
             {

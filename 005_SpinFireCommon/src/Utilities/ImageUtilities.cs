@@ -210,7 +210,7 @@ namespace SpinFire.Common.Utilities
                 var enc = new PngBitmapEncoder();
                 // PNG keeps alpha and is lossless, unlike the JPEG route in
                 // GetBitmapFromBitmapSource.
-                enc.Frames.Add(BitmapFrame.Create(bitmapImage as BitmapSource));
+                enc.Frames.Add(BitmapFrame.Create(bitmapImage));
                 enc.Save(outStream);
 
                 using (var decoded = new Bitmap(outStream))
@@ -278,8 +278,8 @@ namespace SpinFire.Common.Utilities
 
                 if (keepAspect)
                 {
-                    float widthRatio = (float)newSize.Width / (float)bitmap.Width;
-                    float heightRatio = (float)newSize.Height / (float)bitmap.Height;
+                    float widthRatio = newSize.Width / (float)bitmap.Width;
+                    float heightRatio = newSize.Height / (float)bitmap.Height;
                     // The smaller ratio makes the whole image fit, e.g. 200x100 into 100x100 gives
                     // 0.5, so it is drawn at 100x50 with posY 25.
                     float scaleRatio = heightRatio < widthRatio ? heightRatio : widthRatio;
@@ -302,8 +302,8 @@ namespace SpinFire.Common.Utilities
         {
             int sourceWidth = imgToResize.Width;
             int sourceHeight = imgToResize.Height;
-            float widthRatio = (float)size.Width / (float)sourceWidth;
-            float heightRatio = (float)size.Height / (float)sourceHeight;
+            float widthRatio = size.Width / (float)sourceWidth;
+            float heightRatio = size.Height / (float)sourceHeight;
             float scaleRatio = heightRatio < widthRatio ? heightRatio : widthRatio;
             // Spacing shrinks each side by four times its value, e.g. spacing 5 takes 20 pixels
             // off the width and off the height.
