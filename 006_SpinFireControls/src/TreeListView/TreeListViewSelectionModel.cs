@@ -35,7 +35,7 @@ namespace SpinFire.Controls.TreeListView
     [CanBeNull]
     ISelectable ITreeListViewSelectionModel.LastFocusedItem
     {
-      get => (ISelectable) LastFocusedItem ;
+      get => LastFocusedItem;
       set => LastFocusedItem = (TTreeItemViewModelType) value;
     }
 
