@@ -16,10 +16,10 @@ internal class TargetWrapper : RenderHost
         Parent.Subviews.Add(this);
 
         // Subview numbering is stable because subviews cannot be destroyed. Once we add support for destroying subviews going forward, we need a more robust mechanism.
-        var subviewCount = ((RenderHost)layer).Segment.ShowSubsegments();
+        var subviewCount = layer.Segment.ShowSubsegments();
         // The count is read before the subsegment is created, so with two existing subsegments the
         // new one is named "Subview-2".
-        Segment = ((RenderHost)layer).Segment.Subsegment("Subview-" + subviewCount);
+        Segment = layer.Segment.Subsegment("Subview-" + subviewCount);
     }
     #endregion Constructors 
 }
