@@ -156,7 +156,7 @@ internal class CircularArcSet {
     private IEnumerable<int[]> GetPolygons()
     {
         if (Points.Count == 0) {
-            return ((IEnumerable<int[]>) new int[][] {_voronoiNearest.ToArray()});
+            return new int[][] { _voronoiNearest.ToArray() };
         }
 
         return ValidArcs.Select(WithoutPoints).SelectMany(e => e.GetDistinctSequences(MaxIterations));

@@ -77,7 +77,7 @@ internal class Cylinder : IPointProvider<Point3D>, IFormattable, IArea, IMeasura
             mean[4] += 2.0 * array[j][4];
             mean[5] += array[j][5];
         }
-        double inverseCount = 1.0 / (double)count;
+        double inverseCount = 1.0 / count;
         mean *= inverseCount;
         scatter = Matrix<double>.Build.Dense(3, 3);
         cross = Matrix<double>.Build.Dense(3, 6);

@@ -23,7 +23,7 @@ internal static partial class FieldSolver
 			new FailureStopCriterion<double>()
 		};
 		var iterator = new Iterator<double>(iteratorCriterias);
-		var solution = (K as MathNet.Numerics.LinearAlgebra.Matrix<double>).SolveIterative(systemRhs, solver, iterator);
+		var solution = K.SolveIterative(systemRhs, solver, iterator);
 		// A solution of 12 entries gives 4 vectors; a count not divisible by 3 drops its trailing
 		// entries.
 		var result = new Vector3D[solution.Count / 3];

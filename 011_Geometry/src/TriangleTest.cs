@@ -53,9 +53,9 @@ internal class TriangleTest : Triangle<Point2D>, IPointProvider<Point2D>, IForma
 		// "[p1, p2, p3]". Each Point2D must implement IFormattable or the cast throws.
 		var numberSeparator = NumberFormatInfo.GetInstance(formatProvider).NumberGroupSeparator;
         builder.Append('[')
-            .Append(((IFormattable)base.First).ToString(format, formatProvider)).Append(numberSeparator).Append(' ')
-            .Append(((IFormattable)base.Second).ToString(format, formatProvider)).Append(numberSeparator).Append(' ')
-            .Append(((IFormattable)this.Third).ToString(format, formatProvider)).Append(']');
+            .Append(First.ToString(format, formatProvider)).Append(numberSeparator).Append(' ')
+            .Append(Second.ToString(format, formatProvider)).Append(numberSeparator).Append(' ')
+            .Append(Third.ToString(format, formatProvider)).Append(']');
 
         return builder.ToString();
 	}
