@@ -385,7 +385,7 @@ namespace SpinFire.Graphics
 
         public override void ZoomFit(bool updateView = true)
         {
-            ((GraphicsView)Graphics2DView).ZoomFit(updateView);
+            Graphics2DView.ZoomFit(updateView);
         }
 
         public override void SetBackgroundColor(Color color)
@@ -399,7 +399,7 @@ namespace SpinFire.Graphics
         public void UpdateKeyPath()
         {
             _graphics2DView.UpdateKeyPath();
-            ((GraphicsView)_graphics2DView).ZoomFit(true);
+            _graphics2DView.ZoomFit(true);
         }
 
         public void InitializeGraphicsView()

@@ -1098,7 +1098,7 @@ namespace SpinFire.Graphics
             // component type and the counter.
             string name = copy ? defaultCADModelName : AssemblyItemModel.CreateAssemblyItemName(cadModel, cadModel.GetComponentType().ToString(), defaultCADModelName, counter);
             ModelSegmentKey.IncludeSegment(cadModel.GetModel().GetSegmentKey());
-            var cadModelItemModel = new CADModelItemModel(this, name, cadModel, (AssemblyBranchItemModel)Scene);
+            var cadModelItemModel = new CADModelItemModel(this, name, cadModel, Scene);
             SetCADModelParameters(cadModelItemModel, modellingMatrix, fixScale);
 
             Scene.Children.Add(cadModelItemModel);

@@ -201,7 +201,7 @@ namespace SpinFire.Graphics
             where T : AssemblyItemModel
         {
             assemblyItemModel = parentAssemblyBranchItemModel.Children.OfType<T>()
-                .FirstOrDefault(child => child.Component != null && child.Component.Equals((HPS.Sprocket)component));
+                .FirstOrDefault(child => child.Component != null && child.Component.Equals(component));
             return assemblyItemModel != null;
         }
 

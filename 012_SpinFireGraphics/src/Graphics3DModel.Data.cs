@@ -135,9 +135,9 @@ namespace SpinFire.Graphics
 
             _displayAxisTriad = _defaultVisualizationOptions.DisplayAxisTriad;
             _displayNavigationCube = _defaultVisualizationOptions.DisplayNavigationCube;
-            _displayRulers = ((VisualizationOptions)_defaultVisualizationOptions).DisplayRulers;
-            _displayScaleBar = ((VisualizationOptions)_defaultVisualizationOptions).DisplayScaleBar;
-            _scaleBarLocation = ((VisualizationOptions)_defaultVisualizationOptions).ScaleBarLocation;
+            _displayRulers = _defaultVisualizationOptions.DisplayRulers;
+            _displayScaleBar = _defaultVisualizationOptions.DisplayScaleBar;
+            _scaleBarLocation = _defaultVisualizationOptions.ScaleBarLocation;
             AutoZoomFitEnabled = Viewer3DSettings.Default.AutoZoomFitEnabled;
             DoubleClickZoomFitEnabled = Viewer3DSettings.Default.DoubleClickZoomFitEnabled;
             BackfaceCulling = Viewer3DSettings.Default.BackfaceCulling;
@@ -238,7 +238,7 @@ namespace SpinFire.Graphics
             var sectionCutGeometrySegmentKey = PrepareSegmentForSectionCutGeometry(LengthUnit.Millimeters);
 
             // Copy the section cut to the soft clone.
-            ((HPS.Key) SelectedGraphics3DView.SectionCutGeometrySegmentKey).CopyTo(sectionCutGeometrySegmentKey);
+            SelectedGraphics3DView.SectionCutGeometrySegmentKey.CopyTo(sectionCutGeometrySegmentKey);
 
             // Finish the transaction to make sure that any geometry is created if not.
             SubscriptionManager.EndHoopsSoftClonedTransaction();

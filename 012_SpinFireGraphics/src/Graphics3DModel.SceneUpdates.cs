@@ -380,10 +380,10 @@ namespace SpinFire.Graphics
             var centeredViewCoordinates = viewCoordinates != null ? viewCoordinates.Value : _mouseViewPoint;
             const float zDepth = -1.0f;
             // -------Draw Cursor Cross----------
-            PixelPoint HLeft = new PixelPoint((float)centeredViewCoordinates.x - 12f, (float)centeredViewCoordinates.y, zDepth);
-            PixelPoint HRight = new PixelPoint((float)centeredViewCoordinates.x + 12f, (float)centeredViewCoordinates.y, zDepth);
-            PixelPoint VTop = new PixelPoint((float)centeredViewCoordinates.x, (float)centeredViewCoordinates.y - 12f, zDepth);
-            PixelPoint VBottom = new PixelPoint((float)centeredViewCoordinates.x, (float)centeredViewCoordinates.y + 12f, zDepth);
+            PixelPoint HLeft = new PixelPoint(centeredViewCoordinates.x - 12f, centeredViewCoordinates.y, zDepth);
+            PixelPoint HRight = new PixelPoint(centeredViewCoordinates.x + 12f, centeredViewCoordinates.y, zDepth);
+            PixelPoint VTop = new PixelPoint(centeredViewCoordinates.x, centeredViewCoordinates.y - 12f, zDepth);
+            PixelPoint VBottom = new PixelPoint(centeredViewCoordinates.x, centeredViewCoordinates.y + 12f, zDepth);
 
             var pHLeft = SelectedGraphics3DView.GetWorldPointFromPixelPoint(HLeft);
             var pHRight = SelectedGraphics3DView.GetWorldPointFromPixelPoint(HRight);
@@ -407,10 +407,10 @@ namespace SpinFire.Graphics
             // -------Draw Cursor Rotating Corners----------
             const float zDepthCorners = -0.99f;
 
-            PixelPoint CornerTopLeft = new PixelPoint((float)centeredViewCoordinates.x - 12f, (float)centeredViewCoordinates.y - 12f, zDepthCorners);
-            PixelPoint CornerBottomRight = new PixelPoint((float)centeredViewCoordinates.x + 12f, (float)centeredViewCoordinates.y + 12f, zDepthCorners);
-            PixelPoint CornerBottomLeft = new PixelPoint((float)centeredViewCoordinates.x - 12f, (float)centeredViewCoordinates.y + 12f, zDepthCorners);
-            PixelPoint CornerTopRight = new PixelPoint((float)centeredViewCoordinates.x + 12f, (float)centeredViewCoordinates.y - 12f, zDepthCorners);
+            PixelPoint CornerTopLeft = new PixelPoint(centeredViewCoordinates.x - 12f, centeredViewCoordinates.y - 12f, zDepthCorners);
+            PixelPoint CornerBottomRight = new PixelPoint(centeredViewCoordinates.x + 12f, centeredViewCoordinates.y + 12f, zDepthCorners);
+            PixelPoint CornerBottomLeft = new PixelPoint(centeredViewCoordinates.x - 12f, centeredViewCoordinates.y + 12f, zDepthCorners);
+            PixelPoint CornerTopRight = new PixelPoint(centeredViewCoordinates.x + 12f, centeredViewCoordinates.y - 12f, zDepthCorners);
 
             var pCTLeft = SelectedGraphics3DView.GetWorldPointFromPixelPoint(CornerTopLeft);
             var pCBRight = SelectedGraphics3DView.GetWorldPointFromPixelPoint(CornerBottomRight);

@@ -112,7 +112,7 @@ namespace SpinFire.Graphics
             out Graphics3DModel graphics3DModel, out bool? result, bool isIncrementalLoad)
         {
             graphics3DModel = null;
-            result = subassemblyItemModel?.Parent == null ? false : (bool?)true;
+            result = subassemblyItemModel?.Parent == null ? false : true;
             if (result == true && subassemblyItemModel.Children.Count == 0)
             {
                 var target = subassemblyItemModel.Parent;
@@ -141,7 +141,7 @@ namespace SpinFire.Graphics
             var loadedSubassemblies = assemblyBranchItemModel.Children.OfType<SubassemblyItemModel>().ToList();
             if (loadedSubassemblies.Count == 0)
             {
-                return hasErrors ? false : (bool?)null;
+                return hasErrors ? false : null;
             }
             loadedSubassemblies.ForEach(subassemblyItemModel => FinishSubassemblyLoad(subassemblyItemModel, true, AutoZoomFitEnabled));
             if (doAnyPartsNotExist || areModelSegmentKeysMissing)

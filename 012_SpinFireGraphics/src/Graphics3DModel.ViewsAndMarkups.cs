@@ -142,7 +142,7 @@ namespace SpinFire.Graphics
 
         public void SetCutEdgeColor(bool isEnabled)
         {
-            SetCutEdgeColorForAssemblyItem(Scene, isEnabled ? ProfileEdgeColor : (Color?)null);
+            SetCutEdgeColorForAssemblyItem(Scene, isEnabled ? ProfileEdgeColor : null);
         }
 
         public void SetSectionCutMaterialForAssemblyItem(AssemblyItemModel assemblyItemModel, bool sectionCutMaterial, int viewIndex, bool hideCutMaterial = true, bool applyState = true, bool applyStyle = true)

@@ -285,7 +285,7 @@ namespace SpinFire.Graphics
 
                     // The width is the length of the box diagonal, not the extent along one axis:
                     // for corners (0,0,0) and (3,4,0) it is 5.
-                    _worldWidth = (float)(visibleMinMax[0] - visibleMinMax[1]).Length();
+                    _worldWidth = (visibleMinMax[0] - visibleMinMax[1]).Length();
                 }
                 return _worldWidth;
             }

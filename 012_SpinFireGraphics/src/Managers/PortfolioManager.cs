@@ -628,7 +628,7 @@ namespace SpinFire.Graphics.Managers
             renderingSegmentKey = Database.CreateRootSegment();
             renderingSegmentKey.GetMaterialMappingControl().UnsetFaceMaterial();
             renderingSegmentKey.GetVisibilityControl().SetFaces(false).SetLines(true).SetEdges(false).SetPerimeterEdges(true).SetInteriorSilhouetteEdges(true);
-            renderingSegmentKey.GetLineAttributeControl().SetWeight((float)Viewer3DSettings.Default.PolylineThickness, Line.SizeUnits.Pixels);
+            renderingSegmentKey.GetLineAttributeControl().SetWeight(Viewer3DSettings.Default.PolylineThickness, Line.SizeUnits.Pixels);
             renderingSegmentKey.GetSelectabilityControl().SetGeometry(Selectability.Value.On);
             renderingSegmentKey.GetColorInterpolationControl().SetEdgeColor(false);
 
@@ -840,7 +840,7 @@ namespace SpinFire.Graphics.Managers
             // Enum.Parse throws if the stored point glyph setting does not name a
             // PointGlyphOptionModel.Glyph value.
             PointGlyphOptionModel.Glyph PointGlyph = (PointGlyphOptionModel.Glyph)Enum.Parse(typeof(PointGlyphOptionModel.Glyph), Viewer3DSettings.Default.PointGlyph);
-            PointsetStyle.GetMarkerAttributeControl().SetSymbol(GlyphUtilities.GetPointGlyphName(PointGlyph)).SetSize((float)Viewer3DSettings.Default.PointSize, Marker.SizeUnits.Pixels);
+            PointsetStyle.GetMarkerAttributeControl().SetSymbol(GlyphUtilities.GetPointGlyphName(PointGlyph)).SetSize(Viewer3DSettings.Default.PointSize, Marker.SizeUnits.Pixels);
             PointsetStyle.GetMaterialMappingControl().SetVertexColor(ColorUtilities.RGBAColorFromColor(Viewer3DSettings.Default.PointColor));
             PointsetStyle.GetVisibilityControl().SetVertices(true);
             portfolioKey.DefineNamedStyle(GetStyleName(Style.Pointset), PointsetStyle);

@@ -127,7 +127,7 @@ namespace SpinFire.Graphics.Models
             var model3DBoundingBoxCenter = Point.Midpoint(objectBoundingBox[0], objectBoundingBox[1]);
             // Offsets read this diagonal, so every item should be measured before GetOffsets is
             // used.
-            _explodedModelSize = (float)(_explodedModelBoundingBox[1] - _explodedModelBoundingBox[0]).Length();
+            _explodedModelSize = (_explodedModelBoundingBox[1] - _explodedModelBoundingBox[0]).Length();
             var initialEv = HPS.Vector.Zero();
             switch (SelectedExplodeType)
             {

@@ -391,7 +391,7 @@ namespace SpinFire.Graphics.Utilities
                 {
                     Point[] points = null;
                     Key item = iterator.GetItem();
-                    switch (((HPS.Object)item).Type())
+                    switch (item.Type())
                     {
                         case Type.LineKey:
                             new LineKey(item).ShowPoints(out points);

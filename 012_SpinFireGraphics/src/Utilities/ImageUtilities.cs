@@ -79,8 +79,8 @@ namespace SpinFire.Graphics.Utilities
                         // Bytes are stored in B,G,R,X order, so indexes +2, +1 and +0 are red,
                         // green and blue. Alpha is forced to 255 so the pixel compares equal to an
                         // opaque background colour.
-                        Color firstPixel = Color.FromArgb(255, (int)firstBitmapBytes[index + 2], (int)firstBitmapBytes[index + 1], (int)firstBitmapBytes[index]);
-                        Color secondPixel = Color.FromArgb(255, (int)secondBitmapBytes[index + 2], (int)secondBitmapBytes[index + 1], (int)secondBitmapBytes[index]);
+                        Color firstPixel = Color.FromArgb(255, firstBitmapBytes[index + 2], firstBitmapBytes[index + 1], firstBitmapBytes[index]);
+                        Color secondPixel = Color.FromArgb(255, secondBitmapBytes[index + 2], secondBitmapBytes[index + 1], secondBitmapBytes[index]);
 
                         // Background shows only where both images have background. A pixel drawn
                         // in just one image is copied from that image.
@@ -316,9 +316,9 @@ namespace SpinFire.Graphics.Utilities
                     bounds = new HPS.Point[]
                     {
                         new HPS.Point(0f, 0f, 0f),
-                        new HPS.Point((float)x, 0f, 0f),
-                        new HPS.Point((float)x, (float)y, 0f),
-                        new HPS.Point(0f, (float)y, 0f)
+                        new HPS.Point(x, 0f, 0f),
+                        new HPS.Point(x, y, 0f),
+                        new HPS.Point(0f, y, 0f)
                     };
                 }
             }

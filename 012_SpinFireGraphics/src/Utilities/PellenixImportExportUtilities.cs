@@ -536,7 +536,7 @@ namespace SpinFire.Graphics.Utilities
                 return null;
             }
 
-            Populate3DMarkupData(element, namespaceManager, (MarkupData)dimensionData);
+            Populate3DMarkupData(element, namespaceManager, dimensionData);
             Transfer3DDimensionData(element, namespaceManager, dimensionData, graphics3DModel);
             
             dimensionData.LengthUnit = Parse3DLengthUnit(element.Attribute("UNITS").Value);
@@ -620,7 +620,7 @@ namespace SpinFire.Graphics.Utilities
                 return null;
             }
 
-            Populate3DMarkupData(element, namespaceManager, (MarkupData)centerCoordinatesData);
+            Populate3DMarkupData(element, namespaceManager, centerCoordinatesData);
             Transfer3DDimensionData(element, namespaceManager, centerCoordinatesData, graphics3DModel);
 
             //don't understand why there seems to be two positions (different for text in the markup panel vs. there on the shape),

@@ -39,7 +39,7 @@ namespace SpinFire.Graphics.Models.Analysis
             }
 
             var size = _maximum - _minimum;
-            Func<T, double> axis = size.X >= size.Y && size.X >= size.Z ? i => i.Center.X : size.Y >= size.Z ? (Func<T, double>)(i => i.Center.Y) : i => i.Center.Z;
+            Func<T, double> axis = size.X >= size.Y && size.X >= size.Z ? i => i.Center.X : size.Y >= size.Z ? (i => i.Center.Y) : i => i.Center.Z;
             var sorted = items.OrderBy(axis).ToList();
             var half = sorted.Count / 2;
             _children = new[]

@@ -80,7 +80,7 @@ namespace SpinFire.Graphics.Models.Analysis
                 return null;
 
             var t = edge2.Dot(q) * inverse;
-            return t > 0 ? t : (double?)null;
+            return t > 0 ? t : null;
         }
     }
 

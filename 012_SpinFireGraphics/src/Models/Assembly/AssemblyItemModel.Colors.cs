@@ -458,8 +458,8 @@ namespace SpinFire.Graphics.Models.Assembly
         {
             // The cached colours are the fallback when no material mapping is found; colours not
             // asked for stay null.
-            backColor = getBackColor ? _itemBackColor : (Color?)null;
-            frontColor = getFrontColor ? _itemFrontColor : (Color?)null;
+            backColor = getBackColor ? _itemBackColor : null;
+            frontColor = getFrontColor ? _itemFrontColor : null;
 
             if (!GetMaterialMapping(out MaterialMappingKit materialMappingKit))
             {

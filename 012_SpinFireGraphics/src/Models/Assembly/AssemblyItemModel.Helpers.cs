@@ -832,8 +832,8 @@ namespace SpinFire.Graphics.Models.Assembly
                     for (int j = 2; j < Math.Abs(faceList[i]); j++)
                     {
                         Point a = points[faceList[i + 1]], b = points[faceList[i + j]], c = points[faceList[i + j + 1]];
-                        double tetrahedron = ((double)a.x * ((double)b.y * c.z - (double)b.z * c.y) - (double)a.y * ((double)b.x * c.z - (double)b.z * c.x) +
-                                              (double)a.z * ((double)b.x * c.y - (double)b.y * c.x)) / 6;
+                        double tetrahedron = (a.x * ((double)b.y * c.z - (double)b.z * c.y) - a.y * ((double)b.x * c.z - (double)b.z * c.x) +
+                                              a.z * ((double)b.x * c.y - (double)b.y * c.x)) / 6;
                         volume += tetrahedron;
                         x += tetrahedron * (a.x + b.x + c.x) / 4;
                         y += tetrahedron * (a.y + b.y + c.y) / 4;

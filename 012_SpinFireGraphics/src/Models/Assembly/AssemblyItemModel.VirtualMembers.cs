@@ -152,7 +152,7 @@ namespace SpinFire.Graphics.Models.Assembly
 
             keyPath.Append(graphics3DView.GraphicsModelIncludeKey);
             keyPath.Append(graphics3DView.GraphicsModelContainerSegmentKey);
-            if (graphics3DView.KeyPath != (KeyPath)null)
+            if (graphics3DView.KeyPath != null)
                 keyPath.Append(graphics3DView.KeyPath);
 
             return keyPath;
@@ -188,7 +188,7 @@ namespace SpinFire.Graphics.Models.Assembly
             var physicalProperties = GetPhysicalPropertiesAndCalculatedPhysicalPropertiesData();
             return physicalProperties.HasValue
                 ? new CachedPhysicalPropertiesCalculationResult { value = physicalProperties.Value.AssemblyItemModel }
-                : (CachedPhysicalPropertiesCalculationResult?)null;
+                : null;
         }
     }
 }

@@ -571,7 +571,7 @@ namespace SpinFire.Graphics.Models.Assembly
           continue;
         }
 
-        var metadataType = ((HPS.Object)metadata).Type();
+        var metadataType = metadata.Type();
 
         // Metadata of any type not listed here is silently skipped.
         switch (metadataType) {

@@ -266,7 +266,7 @@ namespace SpinFire.Graphics.Models.Assembly
             // root share the cached array.
             if (_defaultViewConditions == null)
             {
-                HpsViewModel defaultView = HpsViewFactory.Create(((HPS.CADModel)CADModel).ActivateDefaultCapture());
+                HpsViewModel defaultView = HpsViewFactory.Create(CADModel.ActivateDefaultCapture());
                 _defaultViewConditions = GetViewConditions(defaultView);
                 defaultView.Dispose();
             }
@@ -330,7 +330,7 @@ namespace SpinFire.Graphics.Models.Assembly
         /// Null while no draft angle analysis is running; false once any is, so tessellation is not
         /// compressed during analysis.
         /// </summary>
-        public bool? CompressTessellation => DraftAngleAnalysisCounter == 0 ? (bool?)null : false;
+        public bool? CompressTessellation => DraftAngleAnalysisCounter == 0 ? null : false;
 
         public void SetupStartupStyleStates(bool setupViewItemModels = true)
         {

@@ -62,7 +62,7 @@ namespace SpinFire.Graphics.Models.Assembly
             {
                 // When the key is null, None is returned and the lookup is tried again on the next
                 // call.
-                if (this._keyType == HPS.Type.None && Key != (Key)null)
+                if (this._keyType == HPS.Type.None && Key != null)
                     this._keyType = Key.Type();
                 
                 return this._keyType;
@@ -104,7 +104,7 @@ namespace SpinFire.Graphics.Models.Assembly
             {
                 // Highlighting the stored selection item is preferred. The key path is used only
                 // when there is no selection item.
-                if (_selectedSurfaceItem != (SelectionItem)null)
+                if (_selectedSurfaceItem != null)
                     _windowKey.GetHighlightControl().Highlight(_selectedSurfaceItem, _sHighlightOption);
                 else
                     _windowKey.GetHighlightControl().Highlight(GetSelfKeyPath(), _sHighlightOption);
@@ -116,7 +116,7 @@ namespace SpinFire.Graphics.Models.Assembly
         {
             if (IsHighlighted)
             {
-                if (_selectedSurfaceItem != (SelectionItem)null)
+                if (_selectedSurfaceItem != null)
                     _windowKey.GetHighlightControl().Unhighlight(_selectedSurfaceItem);
                 else
                     _windowKey.GetHighlightControl().Unhighlight(GetSelfKeyPath());
@@ -169,7 +169,7 @@ namespace SpinFire.Graphics.Models.Assembly
             keyPath.Append(graphics3DView.GraphicsModelIncludeKey);
             keyPath.Append(graphics3DView.GraphicsModelContainerSegmentKey);
             keyPath.Append(graphics3DView.GraphicsModelIncludeKey);
-            if (graphics3DView.KeyPath != (KeyPath)null)
+            if (graphics3DView.KeyPath != null)
                 keyPath.Append(graphics3DView.KeyPath);
 
             return keyPath;
@@ -193,7 +193,7 @@ namespace SpinFire.Graphics.Models.Assembly
         public void Dispose()
         {
             this.Unhighlight();
-            if (this._selectedSurfaceItem != (SelectionItem)null)
+            if (this._selectedSurfaceItem != null)
                 this._selectedSurfaceItem.Dispose();
         }
 
@@ -224,7 +224,7 @@ namespace SpinFire.Graphics.Models.Assembly
         {
             ShellKey = surfaceShellKey;
             // The selection item is copied so that the caller keeps ownership of its own instance.
-            if (selectedSurfaceItem != (SelectionItem)null)
+            if (selectedSurfaceItem != null)
                 _selectedSurfaceItem = new SelectionItem(selectedSurfaceItem);
             this._windowKey = windowKey;
             if (parent != null)

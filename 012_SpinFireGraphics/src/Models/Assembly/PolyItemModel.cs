@@ -58,7 +58,7 @@ namespace SpinFire.Graphics.Models.Assembly
             }
             // Pushed on every call. Repeated reloads therefore stack another no-vertex-color
             // style.
-            giomStyleControl.PushSegment(((GraphicsModel) Graphics3DModel).StyleManager.NoVertexColorStyle, SegmentStyleManager.RenderingCondition);
+            giomStyleControl.PushSegment(Graphics3DModel.StyleManager.NoVertexColorStyle, SegmentStyleManager.RenderingCondition);
         }
 
         protected override void OnComponentReloaded()

@@ -119,8 +119,8 @@ namespace SpinFire.Graphics.Models.Assembly
                 base.GetColors(out backColor, out frontColor, getBackColor, getFrontColor);
             else
             {
-                frontColor = getFrontColor ? subassemblyItemModel.FrontColor : (Color?)null;
-                backColor = getBackColor ? subassemblyItemModel.BackColor : (Color?)null;
+                frontColor = getFrontColor ? subassemblyItemModel.FrontColor : null;
+                backColor = getBackColor ? subassemblyItemModel.BackColor : null;
             }
         }
 

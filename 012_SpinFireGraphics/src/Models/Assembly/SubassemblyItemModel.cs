@@ -38,8 +38,8 @@ namespace SpinFire.Graphics.Models.Assembly
 
         protected override void GetColors(out Color? backColor, out Color? frontColor, bool getBackColor, bool getFrontColor)
         {
-            backColor = getBackColor ? _itemBackColor : (Color?)null;
-            frontColor = getFrontColor ? _itemFrontColor : (Color?)null;
+            backColor = getBackColor ? _itemBackColor : null;
+            frontColor = getFrontColor ? _itemFrontColor : null;
 
             // Colours come from the first direct part child; with no such child the item's own
             // colours are kept.

@@ -364,7 +364,7 @@ namespace SpinFire.Graphics.Models.Assembly
 			HPS.SearchResults borders;
 			// Only the first border geometry found is handled, because the loop breaks after one
 			// pass.
-			SegmentKey.Find((HPS.Search.Type)268435510, (HPS.Search.Space)0, out borders);
+			SegmentKey.Find((HPS.Search.Type)268435510, 0, out borders);
 			HPS.SearchResultsIterator borderReferenceIterator = borders.GetIterator();
 			while (borderReferenceIterator.IsValid())
 			{
@@ -440,7 +440,7 @@ namespace SpinFire.Graphics.Models.Assembly
 			m_captureColumn = SegmentKey.Name();
 			CaptureName = cadModelItemModel.GetUniqueCaptureConditionValue(m_captureColumn);
 			HPS.SearchResults borders;
-			SegmentKey.Find((HPS.Search.Type)268435510, (HPS.Search.Space)0, out borders);
+			SegmentKey.Find((HPS.Search.Type)268435510, 0, out borders);
 			HPS.SearchResultsIterator borderReferenceIterator = borders.GetIterator();
 			while (borderReferenceIterator.IsValid())
 			{

@@ -79,7 +79,7 @@ public partial class AutoCADImportModel : ImportModel, IImportDocumentTypes, IIm
         ReadAutoCADDatabase(events, filePath, layout, out var errorDataAutoCADDatabase, out var autoCADDatabase, out errorMessage, cancellationToken);
         // Cast to Component so the null test applies to the component; nothing is added when there
         // is no database or the import was cancelled.
-        if ((Component)autoCADDatabase == null || cancellationToken.IsCancellationRequested)
+        if (autoCADDatabase == null || cancellationToken.IsCancellationRequested)
             return;
 
         // Import attaches the database to the existing scene; any other action builds a separate

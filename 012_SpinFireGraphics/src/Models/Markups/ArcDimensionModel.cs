@@ -207,7 +207,7 @@ namespace SpinFire.Graphics.Models.Markups
             // the raw center.
             var anchorPoint = MarkupGroupModel.GraphicsModel.Type == GraphicsModel.GraphicsModelType.PMI
                             ? RelativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(_arcDimensionData.Center.ToHpsPoint())
-                            : (Point)_arcDimensionData.Center.ToHpsPoint();
+                            : _arcDimensionData.Center.ToHpsPoint();
 
             // Center, radius and length are all multiplied by the same geometry scale. For
             // example, a center x of 10 with scale 2 shows as 20.
@@ -327,7 +327,7 @@ namespace SpinFire.Graphics.Models.Markups
                 var a1 = pt2 - pt1;
                 var a3 = pt3 - pt2;
                 var a4 = a1.Cross(a3);
-                var normal = (Vector)a4.Normalize(false);
+                var normal = a4.Normalize(false);
 
                 var circleModel = new CircleModel(markupGraphicsModel.MarkupSegment);
                 // A full ellipse is drawn as a circle of RadiusX.

@@ -91,7 +91,7 @@ namespace SpinFire.Graphics.Models.Markups
             // Unlike the arc dimension, this uses the relative coordinate system whenever one
             // exists, whatever the model type.
             var anchorPoint = RelativeCoordinateSystem is null 
-                ? (Point)_boundaryCenterByEdgesData.CenterPoint.ToHpsPoint()
+                ? _boundaryCenterByEdgesData.CenterPoint.ToHpsPoint()
                 : RelativeCoordinateSystem.TransformPointFromGlobalToRelativeCoordinateSystem(_boundaryCenterByEdgesData.CenterPoint.ToHpsPoint());
 
             // The coordinates are scaled after the transform, so the shown numbers are in scaled

@@ -159,7 +159,7 @@ namespace SpinFire.Graphics.Models.Packing3D
             {
                 var item = _graphics3DModel.GetAssemblyItemModel(path.AssemblyPath);
                 var part = new SelectedPart(item, 0, ComputeAccurateVolumeFromAssemblyItem(item), 0, 0, 0, 0);
-                return CreateReferencePart(part, orientations.TryGetValue(index, out var matrix) ? matrix : (Matrix4x4D?)null);
+                return CreateReferencePart(part, orientations.TryGetValue(index, out var matrix) ? matrix : null);
             }).ToArray();
         }
 

@@ -73,7 +73,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
 
             // Moving point 0 also moves the duplicated closing point so the outline stays closed.
             if(index == 0)
-                base.ReplacePoint((ulong)_lineKey.GetPointCount() - 1, point);
+                base.ReplacePoint(_lineKey.GetPointCount() - 1, point);
 
             // The polygon has no duplicate closing point, so the index maps one to one.
             _polygonKey.EditPointsByReplacement(index, new HPS.Point[] { point }); 

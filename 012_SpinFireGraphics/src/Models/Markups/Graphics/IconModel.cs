@@ -42,8 +42,8 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             //define points for the shell
             Point[] points =
             {
-                new Point(0f, 0f, 0f), new Point(0.0f, (float) Height, 0f),
-                new Point((float) Width, (float) Height, 0f), new Point((float) Width, 0f, 0f)
+                new Point(0f, 0f, 0f), new Point(0.0f,  Height, 0f),
+                new Point( Width,  Height, 0f), new Point( Width, 0f, 0f)
             };
 
             //set up shell kit

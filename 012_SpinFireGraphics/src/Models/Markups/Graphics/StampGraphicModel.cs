@@ -72,7 +72,7 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
             _stampSegment = MarkupItemSegment.Subsegment();
             // The text is placed in the window only long enough to turn it into a shell, then
             // deleted, so only the shell stays.
-            HPS.TextKey tempTextKey = ((HPS.SegmentKey)graphicsView.WindowKey).InsertText(textKit);
+            HPS.TextKey tempTextKey = graphicsView.WindowKey.InsertText(textKit);
             HPS.ShellKey shellKey = _stampSegment.InsertShellFromGeometry(tempTextKey);
             tempTextKey.Delete();
             shellKey.ShowPoints(out HPS.Point[] pointsBoundingBox);

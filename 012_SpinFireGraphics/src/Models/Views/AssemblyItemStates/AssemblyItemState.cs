@@ -117,7 +117,7 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
         {
             // Scales 0..1 to 0..255 with truncation, e.g. 0.5 gives 127 and 1.0 gives 255; values
             // outside 0..1 overflow the unchecked byte cast.
-            get { return (byte?) (_assemblyItemState.TryGetValue(AssemblyItemStateType.Alpha, out var alpha) ? (byte)((float)alpha * 255) : (byte?)null); }
+            get { return _assemblyItemState.TryGetValue(AssemblyItemStateType.Alpha, out var alpha) ? (byte)((float)alpha * 255) : null; }
             // A null value leaves Alpha untouched, so this setter cannot clear the alpha override;
             // set Alpha to null for that.
             set { if (value != null) Alpha = value / 255f; }

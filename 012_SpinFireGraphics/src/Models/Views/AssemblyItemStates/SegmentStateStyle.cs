@@ -168,7 +168,7 @@ namespace SpinFire.Graphics.Models.Views.AssemblyItemStates
             segmentStateTable = segmentStateModel;
             RenderMode = null;
 
-            StyleManager = ((GraphicsModel)assemblyItemModel.Graphics3DModel).StyleManager;
+            StyleManager = assemblyItemModel.Graphics3DModel.StyleManager;
 
             CommonSegmentKey = assemblyItemModel.Graphics3DModel.SegmentStyleKey.Subsegment();
             commonStyleControl = CommonSegmentKey.GetStyleControl();

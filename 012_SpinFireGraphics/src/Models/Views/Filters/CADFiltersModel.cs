@@ -71,7 +71,7 @@ namespace SpinFire.Graphics.Models.Views.Filters
         {
             // Assumes the CAD model held by the root item is an HPS.CADModel; any other type
             // throws here.
-            var cadFilters = ((HPS.CADModel)CADAssemblyItemModel.CADModelItemModel.CADModel).GetAllFilters();
+            var cadFilters = CADAssemblyItemModel.CADModelItemModel.CADModel.GetAllFilters();
             var filterModels = new CADFilterModel[cadFilters.Length];
             for (int i = 0; i < cadFilters.Length; i++)
             {

@@ -31,7 +31,7 @@ namespace SpinFire.Graphics.Models.Views.Serialization
                 _curvatureAnalysisGraphicsModel = value;
                 // The base class shows, hides and clones replacement shells through this interface
                 // reference, so it must be kept in step with the typed field on every assignment.
-                IAnalysisGraphicsModel = (IAnalysisGraphicsModel)value;
+                IAnalysisGraphicsModel = value;
             }
         }
 

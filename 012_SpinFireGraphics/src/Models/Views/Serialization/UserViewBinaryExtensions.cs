@@ -43,9 +43,9 @@ namespace SpinFire.Graphics.Models.Views.Serialization
                 writer.Write(new[] { color.Value.A, color.Value.R, color.Value.G, color.Value.B });
         }
 
-        public static int? ReadNullableInt32(this BinaryReader reader) => reader.ReadBoolean() ? reader.ReadInt32() : (int?)null;
+        public static int? ReadNullableInt32(this BinaryReader reader) => reader.ReadBoolean() ? reader.ReadInt32() : null;
 
-        public static byte? ReadSFByte(this BinaryReader reader) => reader.ReadBoolean() ? reader.ReadByte() : (byte?)null;
+        public static byte? ReadSFByte(this BinaryReader reader) => reader.ReadBoolean() ? reader.ReadByte() : null;
 
         public static float[] ReadArrayDouble(this BinaryReader reader, int count)
         {

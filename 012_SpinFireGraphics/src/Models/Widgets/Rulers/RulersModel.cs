@@ -111,7 +111,7 @@ namespace SpinFire.Graphics.Models.Widgets.Rulers
 			long first = exactRatio;
 			if (exactRatio > 2 && pixelsPerDivision > minScaleTextSize && (firstDivision - lastDivision) / exactRatio < 5)
 			{
-				exactRatio = (long)first / 2;
+				exactRatio = first / 2;
 				lastDivision = (long)(selectedWindowDistanceAcross / exactRatio) * exactRatio;
 				firstDivision = (long)(selectedWindowWidth / exactRatio) * exactRatio;
 
@@ -119,7 +119,7 @@ namespace SpinFire.Graphics.Models.Widgets.Rulers
 				minScaleTextSize = exactRatio < 99999999 ? MinScaleTextSize : MinScientificTextSize;
 				if (exactRatio > 2 && pixelsPerDivision > minScaleTextSize && (firstDivision - lastDivision) / exactRatio < 5)
 				{
-					exactRatio = (long)first / 4;
+					exactRatio = first / 4;
 					lastDivision = (long)(selectedWindowDistanceAcross / exactRatio) * exactRatio;
 					firstDivision = (long)(selectedWindowWidth / exactRatio) * exactRatio;
 
@@ -127,7 +127,7 @@ namespace SpinFire.Graphics.Models.Widgets.Rulers
 					minScaleTextSize = exactRatio < 99999999 ? MinScaleTextSize : MinScientificTextSize;
 					if (exactRatio > 3 && pixelsPerDivision > minScaleTextSize && (firstDivision - lastDivision) / exactRatio < 5)
 					{
-						exactRatio = (long)first / 10;
+						exactRatio = first / 10;
 					}
 				}
 			}
@@ -175,8 +175,8 @@ namespace SpinFire.Graphics.Models.Widgets.Rulers
 		protected void UpdateRangesForScreenshot(ref float startX, ref float startY, ref float endX, ref float endY)
 		{
 			GraphicsModel graphicsModel = GraphicsView.GraphicsModel;
-			var heightRatio = (double)graphicsModel.DisplayViewSize.Height / (double)graphicsModel.ScreenshotHeight;
-			var widthRatio = (double)graphicsModel.DisplayViewSize.Width / (double)graphicsModel.ScreenshotWidth;
+			var heightRatio = graphicsModel.DisplayViewSize.Height / (double)graphicsModel.ScreenshotHeight;
+			var widthRatio = graphicsModel.DisplayViewSize.Width / (double)graphicsModel.ScreenshotWidth;
 			var ratio = heightRatio / widthRatio;
 			GraphicsView.SegmentKey.GetCameraControl().ShowWidth(out float cameraWidth);
 			// When the scaled width still exceeds the camera width only the X range is scaled
