@@ -117,17 +117,17 @@ namespace SpinFire.Home.ViewModels
                 if (size < 1024 * 1024)
                 {
                     unit = Application.Current.TryFindResource("KiloBytes").ToString();
-                    scaledSize = (float)size / 1024f;
+                    scaledSize = size / 1024f;
                 }
                 else if (size < 1024 * 1024 * 1024)
                 {
                     unit = Application.Current.TryFindResource("MegaBytes").ToString();
-                    scaledSize = (float)size / (float)(1024 * 1024);
+                    scaledSize = size / (float)(1024 * 1024);
                 }
                 else
                 {
                     unit = Application.Current.TryFindResource("GigaBytes").ToString();
-                    scaledSize = (float)size / (float)(1024 * 1024 * 1024);
+                    scaledSize = size / (float)(1024 * 1024 * 1024);
                 }
             }
             return string.Format("{0:0.#} {1}", scaledSize, unit);
