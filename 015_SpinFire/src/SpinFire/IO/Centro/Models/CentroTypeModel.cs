@@ -90,7 +90,7 @@ namespace SpinFire.IO.Centro.Models
                         HashCodeUtilities.CombineValue<Boolean>(
                             HashCodeUtilities.CombineValue<Boolean>(
                                 HashCodeUtilities.CombineValue<Boolean>(
-                                    HashCodeUtilities.CombineObject(HashCodeUtilities.CombineObject(31, (Object)Extension), (Object)MimeType),
+                                    HashCodeUtilities.CombineObject(HashCodeUtilities.CombineObject(31, Extension), MimeType),
                                     SupportsShatteredAssembly),
                                 IsHoopsSupported),
                             IsSpinFireSupported),
