@@ -149,7 +149,7 @@ namespace SpinFire.IO.Data.Markups
             get => CreationTime?.ToUniversalTime().ToString(System.Globalization.CultureInfo.InvariantCulture);
             // Reading converts back to local time. A string that is not a valid date throws, and
             // null clears the value.
-            set => CreationTime = value == null ? (DateTime?)null : DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture).ToLocalTime();
+            set => CreationTime = value == null ? null : DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture).ToLocalTime();
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace SpinFire.IO.Data.Markups
             get => LastModified?.ToUniversalTime().ToString(System.Globalization.CultureInfo.InvariantCulture);
             // This uses the same UTC round trip as CreationTimeAsUTCString; DateTime.Parse throws
             // on a string it cannot parse.
-            set => LastModified = value == null ? (DateTime?)null : DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture).ToLocalTime();
+            set => LastModified = value == null ? null : DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture).ToLocalTime();
         }
 
         /// <summary>
