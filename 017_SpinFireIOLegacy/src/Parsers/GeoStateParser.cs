@@ -149,7 +149,7 @@ namespace SpinFire.IO.Legacy.Parsers
             uint styleCount = reader.ReadUInt32();
             int index = 0;
             byte[] pending = null;
-            while ((long)index < (long)styleCount)
+            while (index < styleCount)
             {
                 int count = 1;
                 byte[] data = pending ?? reader.ReadBytes(6);
@@ -183,7 +183,7 @@ namespace SpinFire.IO.Legacy.Parsers
                 float lineWidth = reader.ReadSingle();
                 uint flags = reader.ReadUInt32();
                 short level = reader.ReadInt16();
-                if ((long)(index + count) < (long)styleCount)
+                if (index + count < styleCount)
                 {
                     byte[] bytes = reader.ReadBytes(6);
                     if (Encoding.Unicode.GetString(bytes) == "ENV")
