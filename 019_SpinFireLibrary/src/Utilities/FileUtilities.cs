@@ -87,7 +87,7 @@ namespace SpinFire.Library.Utilities
                     long fileSize = fd.nFileSizeLow;
                     // Joins the two 32-bit halves as high * 2^32 + low, adding 2^32 back when the
                     // low part comes out negative; for example high 1 and low 16 give 4294967312.
-                    return fileSize < 0 && (long)(ulong)fd.nFileSizeHigh > 0 ? fileSize + 4294967296L + (long)fd.nFileSizeHigh * 4294967296L : ((long)(ulong)fd.nFileSizeHigh > 0 ? fileSize + (long)fd.nFileSizeHigh * 4294967296L : (fileSize < 0 ? fileSize + 4294967296L : fileSize));
+                    return fileSize < 0 && (long)(ulong)fd.nFileSizeHigh > 0 ? fileSize + 4294967296L + fd.nFileSizeHigh * 4294967296L : ((long)(ulong)fd.nFileSizeHigh > 0 ? fileSize + fd.nFileSizeHigh * 4294967296L : (fileSize < 0 ? fileSize + 4294967296L : fileSize));
                 }
             }
             finally
