@@ -84,7 +84,7 @@ namespace SpinFire.Scripting.ViewModels
 
                 return anyScriptUnchecked switch
                 {
-                    true when anyScriptChecked => (bool?) null,
+                    true when anyScriptChecked => null,
                     _ => !anyScriptUnchecked
                 };
             }
