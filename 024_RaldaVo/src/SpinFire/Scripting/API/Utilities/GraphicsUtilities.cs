@@ -218,7 +218,7 @@ public static class GraphicsUtilities
     /// <param name="name">The name.</param>
     /// <param name="baseName">The base coordinate system name. Leave empty or null if the base coordinate system is the global (ModelWorldOrigin) coordinate system.</param>
     /// <returns>The coordinate system data results.</returns>
-    public static CoordinateSystemData GetCoordinateSystem(this IScriptContextManager? scriptManager, string name, int baseName) => GetCoordinateSystem(scriptManager, name, (string?)null);
+    public static CoordinateSystemData GetCoordinateSystem(this IScriptContextManager? scriptManager, string name, int baseName) => GetCoordinateSystem(scriptManager, name, null);
 
     /// <summary>
     /// Gets the coordinate system based on the index.
