@@ -120,13 +120,13 @@ namespace SpinFire.UI.Graphics.Utilities
             switch (rotationParams.Axis)
             {
                 case AxisType.X:
-                    coordinateSystem.RotateX((float)rotationParams.Angle);
+                    coordinateSystem.RotateX(rotationParams.Angle);
                     break;
                 case AxisType.Y:
-                    coordinateSystem.RotateY((float)rotationParams.Angle);
+                    coordinateSystem.RotateY(rotationParams.Angle);
                     break;
                 case AxisType.Z:
-                    coordinateSystem.RotateZ((float)rotationParams.Angle);
+                    coordinateSystem.RotateZ(rotationParams.Angle);
                     break;
             }
         }

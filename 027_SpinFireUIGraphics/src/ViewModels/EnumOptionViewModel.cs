@@ -80,7 +80,7 @@ namespace SpinFire.UI.Graphics.ViewModels
             for (int i = 0; i < EnumViewModels.Count; i++)
             {
                 EnumViewModels[i].KeyValuePair =
-                    ((Dictionary<object, string>) ((BaseEnumOptionModel) OptionModel).EnumItemByObject).ElementAt(i);
+                    ((BaseEnumOptionModel)OptionModel).EnumItemByObject.ElementAt(i);
             }
 
             // Value is reassigned so it carries the translated text rather than the old language's
@@ -113,7 +113,7 @@ namespace SpinFire.UI.Graphics.ViewModels
             optionModel.EnumOptionViewModel = this;
 
             _enumViewModels = new List<EnumViewModel>();
-            foreach (KeyValuePair<object, string> keyValuePair in (Dictionary<object, string>) optionModel
+            foreach (KeyValuePair<object, string> keyValuePair in optionModel
                 .EnumItemByObject)
             {
                 EnumViewModels.Add(new EnumViewModel(keyValuePair));

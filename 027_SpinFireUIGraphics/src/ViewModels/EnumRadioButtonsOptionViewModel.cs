@@ -69,7 +69,7 @@ namespace SpinFire.UI.Graphics.ViewModels
             for (int i = 0; i < EnumRadioButtonViewModels.Count; i++)
             {
                 EnumRadioButtonViewModels[i].KeyValuePair =
-                    ((Dictionary<object, string>) ((BaseEnumOptionModel) OptionModel).EnumItemByObject).ElementAt(i);
+                    ((BaseEnumOptionModel)OptionModel).EnumItemByObject.ElementAt(i);
                 // IsChecked compares keys only, so it still finds the selected entry after the
                 // text changes; reselecting stores the translated pair.
                 if (EnumRadioButtonViewModels[i].IsChecked)
@@ -87,7 +87,7 @@ namespace SpinFire.UI.Graphics.ViewModels
             IOptionPanelViewModel optionPanelViewModel) : base(optionModel, events, optionPanelViewModel)
         {
             _enumRadioButtonViewModels = new List<EnumRadioButtonViewModel>();
-            foreach (KeyValuePair<object, string> keyValuePair in (Dictionary<object, string>) optionModel
+            foreach (KeyValuePair<object, string> keyValuePair in optionModel
                 .EnumItemByObject)
             {
                 EnumRadioButtonViewModels.Add(new EnumRadioButtonViewModel(this, keyValuePair));

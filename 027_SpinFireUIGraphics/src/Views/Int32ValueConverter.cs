@@ -17,7 +17,7 @@ namespace SpinFire.UI.Graphics.Views
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return int.TryParse(value as string, NumberStyles.Integer, culture, out int result) ? (object)result : Binding.DoNothing;
+            return int.TryParse(value as string, NumberStyles.Integer, culture, out int result) ? result : Binding.DoNothing;
         }
     }
 }

@@ -49,7 +49,7 @@ namespace SpinFire.UI.Graphics.Models.Export
     {
       // If the settings are not of the Pellenix settings type, plain default options are returned
       // and both the model and the given graphics model are ignored.
-      if (!(((OptionsModel)optionsModel).Settings.GetApplicationSettingsBase() is ExportPellenixSettings))
+      if (!(optionsModel.Settings.GetApplicationSettingsBase() is ExportPellenixSettings))
       {
 
         return new PellenixOptions();

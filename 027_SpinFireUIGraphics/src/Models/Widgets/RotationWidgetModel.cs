@@ -71,7 +71,7 @@ namespace SpinFire.UI.Graphics.Models.Widgets
 			_begin = _originalWToH = _HToW = startPoint;
 			_origin = originPoint;
 
-			_radius = (float) (_origin - _begin).Length();
+			_radius = (_origin - _begin).Length();
 
 			// The arc is drawn at half the start radius. The Y axis matches that length only when
 			// worldAxis is a unit vector perpendicular to it.

@@ -486,7 +486,7 @@ namespace SpinFire.UI.Graphics.Operators.Camera
 
         #region XamlCode
 
-        private System.Drawing.Point GetLocation() => ((System.Windows.Forms.Control)_graphicsModel.ViewControl).
+        private System.Drawing.Point GetLocation() => _graphicsModel.ViewControl.
             PointToClient(System.Windows.Forms.Control.MousePosition);
         #endregion
     }

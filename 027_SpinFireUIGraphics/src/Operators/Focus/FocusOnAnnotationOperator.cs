@@ -118,7 +118,7 @@ namespace SpinFire.UI.Graphics.Operators.Focus
                     continue;
                 }
 
-                Component comp = ((GraphicsModel) this._interactive3DCanvas.Graphics3DModel).GetComponentFromKey(selected_item);
+                Component comp = _interactive3DCanvas.Graphics3DModel.GetComponentFromKey(selected_item);
                 AnnotationItemModel annotation = this._interactive3DCanvas.Graphics3DModel.AnnotationSceneItemModel.GetAnnotationByComponent(comp);
 
                 // The first selected item that maps to an annotation wins; later items are never
@@ -128,7 +128,7 @@ namespace SpinFire.UI.Graphics.Operators.Focus
                     // If referenced model type is CAD graphics view, activate the model
                     if (annotation.AssemblyItemModel != null && annotation.AssemblyItemModel.Type == AssemblyItemModel.AssemblyItemType.View)
                     {
-                        ((GraphicsModel) this._interactive3DCanvas.Graphics3DModel).Events.PublishOnUIThread(new CADViewMessage(annotation.AssemblyItemModel as ViewItemModel));
+                        _interactive3DCanvas.Graphics3DModel.Events.PublishOnUIThread(new CADViewMessage(annotation.AssemblyItemModel as ViewItemModel));
                     }
                     else
                     {

@@ -74,7 +74,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
                 return false;
             
             //if mouse hasn't been hovering for 300ms, return
-            if (((Event)in_event).GetTimeStamp() - _hoverStartTime < HOVER_TIME)
+            if (in_event.GetTimeStamp() - _hoverStartTime < HOVER_TIME)
                 return false;
 
             //reset hover timer
@@ -107,7 +107,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
                         var pointScreen = new System.Drawing.Point((int)popupPopint.x, (int)popupPopint.y);
                         // The conversion to screen coordinates goes through the view control, so
                         // it runs on the UI thread. The timer callback may not be on that thread.
-                        var point = TaskUtilities.ExecuteOnUIThread(() => ((System.Windows.Forms.Control)_interactiveCanvas.GraphicsModel.ViewControl).PointToScreen(pointScreen));
+                        var point = TaskUtilities.ExecuteOnUIThread(() => _interactiveCanvas.GraphicsModel.ViewControl.PointToScreen(pointScreen));
                     
                         _interactiveCanvas.GraphicsModel.UpdateCommentPopup(true, _currentHoverMarkup.Comments, point.X, point.Y);
                         

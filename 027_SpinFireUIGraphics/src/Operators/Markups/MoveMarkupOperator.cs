@@ -150,7 +150,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups
                     m_translationBeforeMove = translationBeforeMove.ToHpsVector();
                     // The drag origin is stored in the markup's own space so move deltas can be
                     // applied directly with Translate.
-                    InteractiveView.GraphicsView.KeyPath.ConvertCoordinate(Coordinate.Space.InnerWindow, (Point)selectedPoint, m_markup.MarkupSpace, out m_previousPoint);
+                    InteractiveView.GraphicsView.KeyPath.ConvertCoordinate(Coordinate.Space.InnerWindow, selectedPoint, m_markup.MarkupSpace, out m_previousPoint);
                 }
             }
             // Reset on every press; it becomes true only after a real move, which decides whether

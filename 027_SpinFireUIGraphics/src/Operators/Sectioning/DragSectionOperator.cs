@@ -172,7 +172,7 @@ namespace SpinFire.UI.Graphics.Operators.Sectioning
 			base.OnMouseDown(in_state);
 
 			bool leftMouseDown = in_state.GetButtons().Left();
-			_lastWindowPoint = (WindowPoint)in_state.GetLocation();
+			_lastWindowPoint = in_state.GetLocation();
 
 			// Identify the selected section plane
 			SelectedSectionPlane = OperatorUtilities.SelectSectionPlane(Canvas.Graphics3DModel, View.Graphics3DView, (Point)_lastWindowPoint, out markerKey);

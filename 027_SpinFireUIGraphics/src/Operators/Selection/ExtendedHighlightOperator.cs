@@ -327,7 +327,7 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 				int hashCode = 31;
 				// The type is boxed so Combine hashes it as an object, matching Equals, which
 				// compares both the type and the item.
-				hashCode = HashCodeUtilities.CombineObject(hashCode, (object)_selectedItemType);
+				hashCode = HashCodeUtilities.CombineObject(hashCode, _selectedItemType);
 				return HashCodeUtilities.CombineObject(hashCode, _item);
 			}
 

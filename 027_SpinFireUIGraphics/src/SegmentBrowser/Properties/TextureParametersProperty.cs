@@ -20,7 +20,7 @@ namespace SpinFire.UI.Graphics.SegmentBrowser.Properties
         public UInt64? ParamWidth
         {
             // A width of 0 is shown as an empty value instead of the number 0.
-            get => paramWidthValue != 0 ? paramWidthValue : (UInt64?)null;
+            get => paramWidthValue != 0 ? paramWidthValue : null;
         }
 
         public override string ToString()

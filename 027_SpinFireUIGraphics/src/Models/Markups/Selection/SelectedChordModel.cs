@@ -16,7 +16,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
         where TInteractiveView : InteractiveView
     {
         /// <summary>The picked point in world space, or null when no arc is picked.</summary>
-        public Point3D? WorldCoordinatesPointOnArc => CircularArcProperties.HasValue ? SelectionPoint.ToPoint3D() : (Point3D?)null;
+        public Point3D? WorldCoordinatesPointOnArc => CircularArcProperties.HasValue ? SelectionPoint.ToPoint3D() : null;
 
         /// <summary>The picked point moved onto the fitted circle, or null when no arc is picked.</summary>
         public Point3D? PointOnArc
@@ -28,7 +28,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                 var arc = CircularArcProperties.Value;
                 Vector3D fromCenter = SelectionPoint.ToPoint3D() - arc.Center;
                 double length = fromCenter.Length();
-                return length > 0 ? arc.Center + fromCenter * (arc.Radius / length) : (Point3D?)null;
+                return length > 0 ? arc.Center + fromCenter * (arc.Radius / length) : null;
             }
         }
 

@@ -61,7 +61,7 @@ namespace SpinFire.UI.Graphics.Models.Markups.Selection
                         tempBranch.AssemblyBranchItemViewModel.ForceGetChildren();
                     }
 
-                    ((AssemblyItemModel)tempBranch).HasUnloadedSurfaces = false;
+                    tempBranch.HasUnloadedSurfaces = false;
                     // The flag is cleared before notifying, so listeners already see the surfaces
                     // as loaded.
                     tempBranch.AssemblyBranchItemViewModel?.NotifyOfUnloadedSurfacesStatusChanged();

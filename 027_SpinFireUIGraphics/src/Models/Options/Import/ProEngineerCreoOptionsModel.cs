@@ -418,7 +418,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
 
     public ProEngineerCreoOptionsModel(Models.Import.ProEngineerCreoImportModel proEngineerCreoImportModel, 
                                        SpinFire.Common.Interfaces.ISettingsWrapper settings)
-      : base((SpinFire.Graphics.Models.Import.ExchangeImportWithBRepAndPMIModel) proEngineerCreoImportModel, "ProEngineerCreo", settings)
+      : base(proEngineerCreoImportModel, "ProEngineerCreo", settings)
     {
       // The pattern is matched against file names to pick out drawing files; see
       // DrawingExtensionRegexPattern for examples.

@@ -9,7 +9,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
   {
     public RevitOptionsModel(Models.Import.RevitImportModel revitImportModel,
                              SpinFire.Common.Interfaces.ISettingsWrapper settings)
-      : base((SpinFire.Graphics.Models.Import.ExchangeImportModel) revitImportModel, "Revit", settings)
+      : base(revitImportModel, "Revit", settings)
     {
     }
   }

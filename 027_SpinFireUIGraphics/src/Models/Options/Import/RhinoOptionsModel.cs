@@ -69,7 +69,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
     }
 
     public RhinoOptionsModel(Models.Import.RhinoImportModel rhinoImportModel, SpinFire.Common.Interfaces.ISettingsWrapper settings)
-      : base((SpinFire.Graphics.Models.Import.ExchangeImportWithBRepModel) rhinoImportModel, 
+      : base(rhinoImportModel, 
              "Rhino", 
              settings)
     {

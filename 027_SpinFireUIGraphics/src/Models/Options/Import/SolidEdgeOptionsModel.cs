@@ -199,7 +199,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
 
     public SolidEdgeOptionsModel(Models.Import.SolidEdgeImportModel solidEdgeImportModel, 
                                  SpinFire.Common.Interfaces.ISettingsWrapper settings)
-      : base((SpinFire.Graphics.Models.Import.ExchangeImportWithBRepModel) solidEdgeImportModel, 
+      : base(solidEdgeImportModel, 
              "SolidEdge", 
              settings)
     {

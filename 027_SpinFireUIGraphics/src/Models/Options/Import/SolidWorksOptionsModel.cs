@@ -235,7 +235,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
 
     public SolidWorksOptionsModel(Models.Import.SolidWorksImportModel solidWorksImportModel, 
                                   SpinFire.Common.Interfaces.ISettingsWrapper settings)
-      : base((SpinFire.Graphics.Models.Import.ExchangeImportWithBRepAndPMIModel) solidWorksImportModel, 
+      : base(solidWorksImportModel, 
              "SolidWorks", 
              settings)
     {

@@ -99,7 +99,7 @@ namespace SpinFire.UI.Graphics.Models.Options.Import
     }
 
     public SpinFireProOptionsModel(SpinFireProImportModel spinFireProImportModel, ISettingsWrapper settings)
-      : base((SpinFire.Graphics.Models.Import.ImportModel)spinFireProImportModel,
+      : base(spinFireProImportModel,
              "SpinFirePro", 
              settings)
     {

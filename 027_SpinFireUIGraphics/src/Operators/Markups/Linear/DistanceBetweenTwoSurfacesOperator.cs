@@ -29,7 +29,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
                 if (_normalOnSurfaceModel1.SelectedSurfaceItemModel == null
                     || _normalOnSurfaceModel2.SelectedSurfaceItemModel == null)
                 {
-                    ((GraphicsModel)InteractiveCanvas.Graphics3DModel).UpdateCanvas();
+                    InteractiveCanvas.Graphics3DModel.UpdateCanvas();
                 }
             }
         }

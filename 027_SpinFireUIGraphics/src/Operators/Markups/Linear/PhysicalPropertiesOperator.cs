@@ -115,7 +115,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Linear
 
 		public void RecalculatePhysicalData()
         {
-            if (((ISelectionModel)InteractiveCanvas.Browser3DAssemblyViewModel).SelectionModel.LastFocusedItem is IAssemblyItemViewModel
+            if (InteractiveCanvas.Browser3DAssemblyViewModel.SelectionModel.LastFocusedItem is IAssemblyItemViewModel
                 assemblyItemViewModel)
             {
 				// Calculation stays blocked until OnFinish sets it back to true after the new

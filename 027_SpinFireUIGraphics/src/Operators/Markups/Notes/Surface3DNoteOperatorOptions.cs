@@ -28,7 +28,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
             get
             {
                 var bindableCollection = new BindableCollection<CoordinateSystemModel>();
-                bindableCollection.AddRange(((MarkupGroupModel)_surface3DNoteOperator.InteractiveCanvas.Graphics3DModel.MarkupsModel.CoordinateSystemsModel).MarkupModels
+                bindableCollection.AddRange(_surface3DNoteOperator.InteractiveCanvas.Graphics3DModel.MarkupsModel.CoordinateSystemsModel.MarkupModels
                                                                                       .Select(x => (CoordinateSystemModel)x));
                 return bindableCollection;
             }
@@ -56,7 +56,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes
         {
             _surface3DNoteOperator = surface3DNoteOperator;
             // Defaults to the first coordinate system; this assumes at least one exists.
-            RelativeTo = (CoordinateSystemModel)((MarkupGroupModel)_surface3DNoteOperator.InteractiveCanvas.Graphics3DModel.MarkupsModel.CoordinateSystemsModel)
+            RelativeTo = (CoordinateSystemModel)_surface3DNoteOperator.InteractiveCanvas.Graphics3DModel.MarkupsModel.CoordinateSystemsModel
                        .MarkupModels[0];
         }
     }

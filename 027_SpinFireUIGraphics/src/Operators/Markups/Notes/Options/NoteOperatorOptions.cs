@@ -37,7 +37,7 @@ namespace SpinFire.UI.Graphics.Operators.Markups.Notes.Options
                 // A fresh collection is built on every read, so the list reflects coordinate
                 // systems as they are now.
                 var bindableCollection = new BindableCollection<CoordinateSystemModel>();
-                bindableCollection.AddRange(((MarkupGroupModel)_noteOperator.InteractiveCanvas.GraphicsModel.MarkupsModel.CoordinateSystemsModel).MarkupModels
+                bindableCollection.AddRange(_noteOperator.InteractiveCanvas.GraphicsModel.MarkupsModel.CoordinateSystemsModel.MarkupModels
                                                                             .Select(x => (CoordinateSystemModel)x));
                 return bindableCollection;
             }
