@@ -19,7 +19,7 @@ namespace SpinFire.UI.Options.Converters
             {
                 // The cast throws if EnumItemByObject is not a Dictionary<object, string>; any
                 // other value yields null.
-                return (Dictionary<object, string>)enumOptionModel.EnumItemByObject;
+                return enumOptionModel.EnumItemByObject;
             }
             return null;
         }

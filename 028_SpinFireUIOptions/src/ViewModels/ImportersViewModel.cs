@@ -894,7 +894,7 @@ namespace SpinFire.UI.Options.ViewModels
 		{
 			_isInternalUpdate = true;
 
-			ImporterPerformancePresetOptionModel.PerformanceMode mode = (ImporterPerformancePresetOptionModel.PerformanceMode)((KeyValuePair<object, string>)PerformancePreset.SelectedEnumViewModel.KeyValuePair).Key;
+			ImporterPerformancePresetOptionModel.PerformanceMode mode = (ImporterPerformancePresetOptionModel.PerformanceMode)PerformancePreset.SelectedEnumViewModel.KeyValuePair.Key;
 
 			TelemetryManager.LockTelemetry = true;
 

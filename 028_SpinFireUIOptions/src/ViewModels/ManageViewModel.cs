@@ -127,7 +127,7 @@ namespace SpinFire.UI.Options.ViewModels {
                     snapshot = handler;
                     PropertyChangedEventHandler desired = (PropertyChangedEventHandler)Delegate.Combine(snapshot, value);
                     handler = System.Threading.Interlocked.CompareExchange(ref staticPropertyChanged, desired, snapshot);
-                } while ((object)handler != (object)snapshot);
+                } while (handler != (object)snapshot);
             }
             // Lock-free unsubscribe, using the same compare-and-retry loop as add so removals
             // can't overwrite a concurrent change.
@@ -139,7 +139,7 @@ namespace SpinFire.UI.Options.ViewModels {
                     snapshot = handler;
                     PropertyChangedEventHandler desired = (PropertyChangedEventHandler)Delegate.Remove(snapshot, value);
                     handler = System.Threading.Interlocked.CompareExchange(ref staticPropertyChanged, desired, snapshot);
-                } while ((object)handler != (object)snapshot);
+                } while (handler != (object)snapshot);
             }
         }
         #endregion Static Events
