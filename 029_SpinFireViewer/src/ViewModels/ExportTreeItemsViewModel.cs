@@ -101,7 +101,7 @@ namespace SpinFire.Viewer.ViewModels
         public ExportTreeItemsViewModel(IEventAggregator events, GraphicsModel graphicsModel, DocumentBrowserViewModel documentBrowserViewModel,
             string displayNameKey, MarkupGroupItemViewModel markupGroupItemViewModel)
             : this(graphicsModel, documentBrowserViewModel, displayNameKey,
-                   markupGroupItemViewModel is DimensionsGroupItemViewModel ? new MarkupDimensionsExportModel() : (ExportDataTableBaseModel)new NotesExportModel())
+                   markupGroupItemViewModel is DimensionsGroupItemViewModel ? new MarkupDimensionsExportModel() : new NotesExportModel())
         {
             _markupGroupItemViewModel = markupGroupItemViewModel;
         }

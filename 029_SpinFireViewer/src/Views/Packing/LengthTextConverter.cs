@@ -19,7 +19,7 @@ namespace SpinFire.Viewer.Views.Packing
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return Length.TryParse(value as string, culture, out Length length) ? (object)length : DependencyProperty.UnsetValue;
+            return Length.TryParse(value as string, culture, out Length length) ? length : DependencyProperty.UnsetValue;
         }
     }
 }
