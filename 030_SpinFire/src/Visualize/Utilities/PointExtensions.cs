@@ -23,8 +23,8 @@ namespace SpinFire.Visualize.Utilities
         public static Point2D ToPoint2D(this HPS.Point point)
         {
             // The z component is discarded, so any nonzero z is lost. Float to double is exact.
-            return new Point2D(x: (double)(point.x),
-                               y: (double)(point.y));
+            return new Point2D(x: point.x,
+                               y: point.y);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -49,9 +49,9 @@ namespace SpinFire.Visualize.Utilities
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static Point3D ToPoint3D(this HPS.Point point)
         {
-            return new Point3D(x: (double)(point.x),
-                               y: (double)(point.y),
-                               z: (double)(point.z));
+            return new Point3D(x: point.x,
+                               y: point.y,
+                               z: point.z);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

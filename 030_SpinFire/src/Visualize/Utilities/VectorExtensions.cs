@@ -28,7 +28,7 @@ namespace SpinFire.Visualize.Utilities
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static HPS.Vector ToHpsVector2F(this in Vector2F vector)
         {
-            return new HPS.Vector((float)vector.X, (float)vector.Y, 0.0f);
+            return new HPS.Vector(vector.X, vector.Y, 0.0f);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -53,7 +53,7 @@ namespace SpinFire.Visualize.Utilities
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static HPS.Vector ToHpsVector3F(this in Vector3F vector)
         {
-            return new HPS.Vector((float)vector.X, (float)vector.Y, (float)vector.Z);
+            return new HPS.Vector(vector.X, vector.Y, vector.Z);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
