@@ -48,7 +48,7 @@ namespace SpinFire.Workspace.ViewModels
         {
             // Tri-state for the header box: null when some are checked and some not, otherwise
             // true only if none is unchecked. An empty list gives true.
-            get { return ViewerViewModels.Any(r => !r.IsCheckedForSave) && ViewerViewModels.Any(r => r.IsCheckedForSave) ? null : (bool?)!ViewerViewModels.Any(r => !r.IsCheckedForSave); }
+            get { return ViewerViewModels.Any(r => !r.IsCheckedForSave) && ViewerViewModels.Any(r => r.IsCheckedForSave) ? null : !ViewerViewModels.Any(r => !r.IsCheckedForSave); }
             // Setting null (the mixed state) unchecks every viewer, since only true counts as
             // checked.
             set { ViewerViewModels.Apply(r => r.IsCheckedForSave = value == true); }

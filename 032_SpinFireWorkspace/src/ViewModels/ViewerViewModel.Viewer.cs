@@ -343,10 +343,10 @@ namespace SpinFire.Workspace.ViewModels
             }
         }
 
-        public Task EnableWindow(bool enable) => _events.PublishOnUIThreadAsync(enable ? (object)new ProcessingStartedMessage(null, true) : new ProcessingFinishedMessage());
+        public Task EnableWindow(bool enable) => _events.PublishOnUIThreadAsync(enable ? new ProcessingStartedMessage(null, true) : new ProcessingFinishedMessage());
 
         public Task ProcessingStarted(string headerMessage, bool isIndeterminate, bool canBeCanceled, bool isImportProcessing)
-            => _events.PublishOnUIThreadAsync(new ProcessingStartedMessage(headerMessage, isIndeterminate, canBeCanceled ? () => PipeChannelUtilities.ExecuteSafeAsync(_currentChannel, channel => channel.CancelProcessing()) : (Action)null));
+            => _events.PublishOnUIThreadAsync(new ProcessingStartedMessage(headerMessage, isIndeterminate, canBeCanceled ? () => PipeChannelUtilities.ExecuteSafeAsync(_currentChannel, channel => channel.CancelProcessing()) : null));
 
         public Task ProcessingFinished(bool isToFinishInViewer = false, string information = null, bool showAsNotification = false, bool showNotificationOnce = false)
             => _events.PublishOnUIThreadAsync(new ProcessingFinishedMessage(information, default, showAsNotification, showNotificationOnce));
