@@ -40,7 +40,7 @@ namespace AvalonDock.Layout
             if (e.NewItems != null)
                 foreach (var added in e.NewItems.OfType<LayoutElement>())
                 {
-                    (added.Parent as ILayoutContainer)?.RemoveChild(added);
+                    added.Parent?.RemoveChild(added);
                     added.Parent = this;
                 }
             RaisePropertyChanged(nameof(ChildrenCount));

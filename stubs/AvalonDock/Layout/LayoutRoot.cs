@@ -79,7 +79,7 @@ namespace AvalonDock.Layout
                 old.Parent = null;
             if (value != null)
             {
-                (value.Parent as ILayoutContainer)?.RemoveChild(value);
+                value.Parent?.RemoveChild(value);
                 value.Parent = this;
             }
             RaiseUpdated();
@@ -96,7 +96,7 @@ namespace AvalonDock.Layout
                 foreach (var added in e.NewItems.OfType<LayoutElement>())
                 {
                     if (added.Parent != this)
-                        (added.Parent as ILayoutContainer)?.RemoveChild(added);
+                        added.Parent?.RemoveChild(added);
                     added.Parent = this;
                 }
             RaiseUpdated();
