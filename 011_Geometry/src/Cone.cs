@@ -146,14 +146,14 @@ internal partial class Cone : IPointProvider<Point3D>, IFormattable, IArea, IMea
         double radius = this.GetRadius();
         // This is the lateral surface plus the base disc, πr(r + slant). Example: radius 3 and
         // height 4 give slant 5 and area 24π.
-        return 3.141592653589793 * radius * (radius + Math.Sqrt(this.Height * this.Height + radius * radius));
+        return Math.PI * radius * (radius + Math.Sqrt(this.Height * this.Height + radius * radius));
     }
 
     public double Measure()
     {
         double radius = this.GetRadius();
         // This is one third of the matching cylinder. Example: radius 3 and height 4 give 12π.
-        return 3.141592653589793 * radius * radius * (this.Height / 3.0);
+        return Math.PI * radius * radius * (this.Height / 3.0);
     }
 
     public override string ToString()

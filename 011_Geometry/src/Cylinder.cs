@@ -1,5 +1,6 @@
 using MathNet.Numerics.LinearAlgebra.Double;
 using SpinFire.LinearAlgebra.Primitives;
+using SpinFire.LinearAlgebra.Utilities;
 using System;
 using System.Globalization;
 using System.Text;
@@ -175,9 +176,9 @@ internal class Cylinder : IPointProvider<Point3D>, IFormattable, IArea, IMeasura
     /// <summary>
     /// The side 2πrh plus both end caps 2πr². Example: radius 1 and height 2 give 6π.
     /// </summary>
-    public double Area() => 6.283185307179586 * Radius * this.Height + 6.283185307179586 * Radius * Radius;
+    public double Area() => AngleUtilities.Tau * Radius * this.Height + AngleUtilities.Tau * Radius * Radius;
 
-    public double Measure() => 3.141592653589793 * Radius * Radius * this.Height;
+    public double Measure() => Math.PI * Radius * Radius * this.Height;
 
     public override string ToString()
     {
