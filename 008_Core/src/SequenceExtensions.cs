@@ -155,15 +155,17 @@ internal static class SequenceExtensions {
 
     public static IEnumerable<List<T>> SplitRuns<T>(this IEnumerable<T> _this, Predicate<T> pred) {
         int flips;
+        bool lastMatches = false;
+        Predicate<T> test = item => lastMatches = pred(item);
         var iter = _this.GetEnumerator();
-        var current = __ReadRun(iter, pred, out flips);
+        var current = __ReadRun(iter, test, out flips);
 
         if (current == null) {
             yield break;
         }
 
         bool isFlipped = flips == 0;
-        var next = __ReadRun(iter, pred, out flips);
+        var next = __ReadRun(iter, test, out flips);
 
         if (next == null) {
             yield return current;
@@ -172,10 +174,10 @@ internal static class SequenceExtensions {
 
         while (true) {
             var temp = next;
-            next = __ReadRun(iter, pred, out flips);
+            next = __ReadRun(iter, test, out flips);
 
             if (next == null) {
-                if (isFlipped && flips == 0) {
+                if (isFlipped && lastMatches) {
                     temp.AddRange(current);
                     yield return temp;
                     yield break;
