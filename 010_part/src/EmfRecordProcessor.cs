@@ -32,9 +32,8 @@ internal class EmfRecordProcessor {
     bool hasRasterOps;
 
     unsafe public bool ProcessRecord(EmfPlusRecordType recordType, int flags, int dataSize, IntPtr data, PlayRecordCallback callback) {
-        IsSupported = true;
-
         if (recordType == EmfPlusRecordType.EmfHeader) {
+            IsSupported = true;
             recordBytes = new List<byte>();
             recordCount = 0;
         }
