@@ -24,7 +24,7 @@ internal static class RelativeCurve
 
         // Both points are offsets from the pen position, e.g. pen (10,10) with x=5,y=0 gives
         // (15,10). The pen position itself is left unchanged.
-        plotter.DrawRectangle(
+        plotter.r(
             new Point2F(plotter._penPoint.X + x, plotter._penPoint.Y + y),
             new Point2F(plotter._penPoint.X + x2, plotter._penPoint.Y + y2),
             tolerance);
