@@ -721,9 +721,9 @@ namespace SpinFire.Graphics
                 case LengthUnit.Feet: return convertedValue.As(VolumeUnit.CubicFoot);
                 case LengthUnit.Inches: return convertedValue.As(VolumeUnit.CubicInch);
                 case LengthUnit.Yards: return convertedValue.As(VolumeUnit.CubicYard);
-                case LengthUnit.Mils: return convertedValue.As(VolumeUnit.CubicInch) / 0.0000000000000016387064;
-                case LengthUnit.Miles: return convertedValue.As(VolumeUnit.CubicInch) / 0.000000000000000000000000001;
-                case LengthUnit.MicroInches: return convertedValue.As(VolumeUnit.CubicInch) / 0.000000000000000000016387064;
+                case LengthUnit.Mils: return convertedValue.As(VolumeUnit.CubicInch) / 0.000000001;
+                case LengthUnit.Miles: return convertedValue.As(VolumeUnit.CubicInch) / 254358061056000.0;
+                case LengthUnit.MicroInches: return convertedValue.As(VolumeUnit.CubicInch) / 0.000000000000000001;
                 // A length unit that is not listed throws.
                 default: throw new NotImplementedException($"fromUnit: {lengthUnit}");
             }            
