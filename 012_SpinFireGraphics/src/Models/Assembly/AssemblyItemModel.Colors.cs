@@ -340,12 +340,12 @@ namespace SpinFire.Graphics.Models.Assembly
 
         private Color? GetChildColor(SetItemModel setItemModel, bool backColor = false)
         {
-            if (setItemModel.Children.Count == 0)
+            if (setItemModel == null || setItemModel.Children.Count == 0)
             {
                 return null;
             }
 
-            // A set only gets a colour when it holds at least one polyline and at most one other
+            // A set only gets a colour when it holds at least one polyline and exactly one other
             // child.
             int polylineCount = setItemModel.Children.Count(c => c.IsPolyline());
 
@@ -356,7 +356,7 @@ namespace SpinFire.Graphics.Models.Assembly
 
             int otherCount = setItemModel.Children.Count(c => !c.IsPolyline());
 
-            if (otherCount > 1)
+            if (otherCount != 1)
             {
                 return null;
             }
@@ -373,8 +373,8 @@ namespace SpinFire.Graphics.Models.Assembly
                 GetChildColor(setChild, backColor);
             }
 
-            // That child is non-null here, because the polyline count check above leaves room for
-            // exactly one other child.
+            // That child is non-null here, because the count check above leaves exactly one other
+            // child.
             var assemblyItemModel = setItemModel.Children.FirstOrDefault(c => !c.IsPolyline());
 
             if (!assemblyItemModel.GetMaterialMapping(out var materialMappingKit))
