@@ -585,6 +585,9 @@ namespace SpinFire.Graphics.Models.Export
         {
             errorMessage = string.Empty;
             DateTime startingTime = DateTime.Now;
+            // Without a configuration model no one can take over a new lock, so it is released
+            // after writing, as for a copy.
+            exportConfigurationsModel ??= new ExportConfigurationModel { KeepSourceFilesLock = true };
 
             bool lockACT3DFile = false;
             bool tempLockACT3DFile = false;
