@@ -605,7 +605,7 @@ namespace SpinFire.Graphics.Models.Export
                 // Only the first entry of LockedFiles is checked. It counts as the lock for this
                 // save only when its key equals saveFilePath exactly.
                 var keyValuePair = exportConfigurationsModel.LockedFiles.FirstOrDefault();
-                lockedFile = keyValuePair.Value;
+                lockedFile = keyValuePair.Key == saveFilePath ? keyValuePair.Value : null;
                 lockACT3DFile = lockedFile != null && keyValuePair.Key == saveFilePath;
 
                 if (lockACT3DFile)
