@@ -848,6 +848,7 @@ namespace SpinFire.Graphics.Models.Export
                         if (exportConfigurationsModel.KeepSourceFilesLock || !ApplicationSettings.Default.LockACT3DFilesEnabled)
                         {
                             ModelFileManager.SetLockedFile(saveFilePath, null);
+                            exportConfigurationsModel.LockedFiles?.Remove(saveFilePath);
                             lockedFile.Close();
                         }
                     }
