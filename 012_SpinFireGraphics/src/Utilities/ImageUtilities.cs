@@ -291,8 +291,16 @@ namespace SpinFire.Graphics.Utilities
         {
             var textureKey = $"{imageName}Texture".ToLower();
             // Nothing is defined here, so a texture with this name must already exist. With bounds
-            // null and no image kit, no shell points are computed.
-            DrawTextureToSegment(segmentKey.Subsegment(), textureKey, null, bounds);
+            // null, the image kit that sizes the shell is read back from the segment's top
+            // portfolio, where the overload with an image kit defines it by default.
+            ImageKit imageKit = null;
+            if (bounds == null)
+            {
+                segmentKey.GetPortfolioControl().ShowTop(out PortfolioKey portfolioKey);
+                portfolioKey.ShowImageDefinition(imageName, out ImageDefinition imageDefinition);
+                imageDefinition.Show(out imageKit);
+            }
+            DrawTextureToSegment(segmentKey.Subsegment(), textureKey, imageKit, bounds);
         }
 
         /// <summary>
