@@ -150,11 +150,8 @@ namespace SpinFire.UI.Graphics.Models.Assembly
                 case TreeItemType.Point:
                     return AssemblyItemModel.AssemblyItemType.Pointset;
 
-                // Set returns Point here, while GetAssemblyItemTypes maps Set to
-                // RenderManifest_Set; callers that use one method in place of the other get
-                // different results for Set.
                 case TreeItemType.Set:
-                    return AssemblyItemModel.AssemblyItemType.Pointset;
+                    return AssemblyItemModel.AssemblyItemType.Set;
 
                 case TreeItemType.Polyline:
                     return AssemblyItemModel.AssemblyItemType.Polyline;
@@ -284,9 +281,10 @@ namespace SpinFire.UI.Graphics.Models.Assembly
                 case AssemblyItemModel.AssemblyItemType.PolyBRepOpenShell:
                     return TreeItemType.OpenShell;
 
-                // Point maps back to Set, not Point, so a Point tree node converted to an assembly
-                // kind and back becomes Set.
                 case AssemblyItemModel.AssemblyItemType.Pointset:
+                    return TreeItemType.Point;
+
+                case AssemblyItemModel.AssemblyItemType.Set:
                     return TreeItemType.Set;
 
                 case AssemblyItemModel.AssemblyItemType.Polyline:
