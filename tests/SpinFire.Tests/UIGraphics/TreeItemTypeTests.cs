@@ -11,5 +11,11 @@ namespace SpinFire.Tests.UIGraphics
         {
             Assert.Equal(TreeItemModel.TreeItemType.Point, TreeItemModel.GetTreeItemType(AssemblyItemModel.AssemblyItemType.Pointset));
         }
+
+        [Fact]
+        public void SelectingSolidsByTypeTakesBRepSolids()
+        {
+            Assert.Contains(AssemblyItemModel.AssemblyItemType.BRepSolid, TreeItemModel.GetAssemblyItemTypes(TreeItemModel.TreeItemType.Solid));
+        }
     }
 }

@@ -189,10 +189,10 @@ namespace SpinFire.UI.Graphics.Models.Assembly
                     return new[] { AssemblyItemModel.AssemblyItemType.Part };
 
                 case TreeItemType.Surface:
-                    return new[] { AssemblyItemModel.AssemblyItemType.Surface, AssemblyItemModel.AssemblyItemType.TessellatedSurface };
+                    return new[] { AssemblyItemModel.AssemblyItemType.BRepSurface, AssemblyItemModel.AssemblyItemType.TessellatedSurface };
 
                 case TreeItemType.Solid:
-                    return new[] { AssemblyItemModel.AssemblyItemType.Solid, AssemblyItemModel.AssemblyItemType.PolyBRepSolid };
+                    return new[] { AssemblyItemModel.AssemblyItemType.BRepSolid, AssemblyItemModel.AssemblyItemType.PolyBRepSolid };
 
                 case TreeItemType.OpenShell:
                     return new[] { AssemblyItemModel.AssemblyItemType.BRepOpenShell, AssemblyItemModel.AssemblyItemType.PolyBRepOpenShell };
