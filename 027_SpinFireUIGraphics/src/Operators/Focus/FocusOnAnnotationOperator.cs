@@ -61,10 +61,9 @@ namespace SpinFire.UI.Graphics.Operators.Focus
         /// <param name="in_attached_view">View being attached.</param>
         public override void OnViewAttached(View in_attached_view)
         {
-            base.OnViewAttached(in_attached_view);
-
             // The prompt key is chosen on the UI thread before the panel is requested, so a
-            // FocusType set after construction still reaches the panel text.
+            // FocusType set after construction still reaches the panel text; the base attach runs
+            // after it, so its own request finds the panel already shown with this key.
             Execute.OnUIThread(() =>
             {
                 switch (this.FocusType)
@@ -84,6 +83,8 @@ namespace SpinFire.UI.Graphics.Operators.Focus
                     _events.PublishOnUIThread(new ShowMeasurementInformationPanelMessage(this, _informationMessageResourceKey));
                 }
             });
+
+            base.OnViewAttached(in_attached_view);
         }
 
         /// <summary>
