@@ -52,7 +52,8 @@ namespace SpinFire.Graphics.Models.Views.Filters
 
         /// <summary>
         /// Returns early when the value is unchanged, so notifications fire only on real changes.
-        /// The tree refresh runs only when there is a layer part and updateTree is set.
+        /// The tree refresh runs only when there is a layer or entity part and updateTree is set,
+        /// after both parts have recomputed their shared states.
         /// </summary>
         private void SetIsChecked(bool value, bool updateTree)
         {
@@ -74,13 +75,14 @@ namespace SpinFire.Graphics.Models.Views.Filters
             if (LayerFilterItemModel != null)
             {
                 LayerFilterItemModel.UpdateLayersIsChecked();
-                if (updateTree)
-                {
-                    FiltersModel.Update();
-                }
             }
 
             EntityFilterItemModel?.UpdateLayersIsChecked();
+
+            if (updateTree && (LayerFilterItemModel != null || EntityFilterItemModel != null))
+            {
+                FiltersModel.Update();
+            }
         }
 
         private string _name;
