@@ -89,15 +89,15 @@ namespace SpinFire.Scripting.Models
             // early.
             _manualSelectEvent.Reset();
 
-            PipeChannelUtilities.ExecuteSafe(_masterToSlaveCommunication, x => x.SelectVertex(message));
-
-            // The reply handler is attached after the request is sent; a reply arriving before
-            // this assignment would go to the previous handler.
+            // The reply handler is attached before the request is sent, so a quick reply cannot
+            // go to the previous handler.
             _receivedSelectPointAction = x =>
                 {
                     receivedData = x;
                     _manualSelectEvent.Set();
                 };
+
+            PipeChannelUtilities.ExecuteSafe(_masterToSlaveCommunication, x => x.SelectVertex(message));
 
             // Blocks with no timeout until ReceiveSelectedPointResult fires; receivedData stays
             // null if the reply model is null.
@@ -112,13 +112,13 @@ namespace SpinFire.Scripting.Models
 
             _manualSelectEvent.Reset();
 
-            PipeChannelUtilities.ExecuteSafe(_masterToSlaveCommunication, x => x.SelectEdge(message));
-
             _receivedSelectEdgeAction = x =>
             {
                 receivedData = x;
                 _manualSelectEvent.Set();
             };
+
+            PipeChannelUtilities.ExecuteSafe(_masterToSlaveCommunication, x => x.SelectEdge(message));
 
             _manualSelectEvent.WaitOne();
 
@@ -131,13 +131,13 @@ namespace SpinFire.Scripting.Models
 
             _manualSelectEvent.Reset();
 
-            PipeChannelUtilities.ExecuteSafe(_masterToSlaveCommunication, x => x.SelectSurface(message));
-
             _receivedSelectSurfaceAction = x =>
             {
                 receivedData = x;
                 _manualSelectEvent.Set();
             };
+
+            PipeChannelUtilities.ExecuteSafe(_masterToSlaveCommunication, x => x.SelectSurface(message));
 
             _manualSelectEvent.WaitOne();
 
