@@ -352,10 +352,11 @@ namespace SpinFire.Scripting.ViewModels {
             // Add message to the queue
             _scriptExecutionQueue.Enqueue(message);
 
-            // Execute the script now or later
+            // Execute the script now or later; while the console is still starting, the queue is
+            // run by ConsoleInitialized
             if (!_isInitialized)
                 InitializeConsole();
-            else
+            else if (_engineManager != null)
                 ExecuteScriptsInQueue();
 
             // Tracked for every accepted request, including ones that are only queued or later
