@@ -532,10 +532,16 @@ namespace SpinFire.Library.ViewModels.Centro
                 NoMatchesFound = false;
             }
 
-            // Both views must have been registered through Loaded before a non-empty search is
-            // typed.
-            _fileListView.ItemsSource = _searchResultList;
-            _listBox.ItemsSource = _searchResultList;
+            // A view not yet registered through Loaded is skipped, as in the SearchText setter.
+            if (_fileListView != null)
+            {
+                _fileListView.ItemsSource = _searchResultList;
+            }
+
+            if (_listBox != null)
+            {
+                _listBox.ItemsSource = _searchResultList;
+            }
 
             UpdateWaitingCursor(false);
         }
