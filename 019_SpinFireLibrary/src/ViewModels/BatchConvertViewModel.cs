@@ -276,9 +276,10 @@ namespace SpinFire.Library.ViewModels
             // Shared by ref across files so a choice made during one conversion can carry over to
             // the next.
             var convertSelection = false;
+            var convertResult = System.Windows.MessageBoxResult.None;
             foreach (var convertViewModel in ConvertViewModels)
             {
-                convertFilesSuccess &= convertViewModel.ConvertFile(false, ref convertSelection);
+                convertFilesSuccess &= convertViewModel.ConvertFile(false, ref convertSelection, ref convertResult);
             }
 
             if (convertFilesSuccess)

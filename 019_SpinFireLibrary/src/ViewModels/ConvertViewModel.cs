@@ -311,16 +311,16 @@ namespace SpinFire.Library.ViewModels
         public bool ConvertFile(bool closeWindow)
         {
 	        bool doThisForAll = false;
-			return this.ConvertFile(closeWindow, ref doThisForAll);
+	        MessageBoxResult result = MessageBoxResult.None;
+			return this.ConvertFile(closeWindow, ref doThisForAll, ref result);
         }
 
 		/// <summary>
-		/// doThisForAll is passed by ref so a batch caller can carry the user's "do this for all"
-		/// answer from one file to the next.
+		/// doThisForAll and result are passed by ref so a batch caller can carry the user's "do
+		/// this for all" answer from one file to the next.
 		/// </summary>
-		public bool ConvertFile(bool closeWindow, ref bool doThisForAll)
+		public bool ConvertFile(bool closeWindow, ref bool doThisForAll, ref MessageBoxResult result)
 	    {
-		    MessageBoxResult result = MessageBoxResult.None;
 		    var canceledExportViewModels = new List<ConversionExportViewModel>();
 		    var convertExportViewModels = new List<ConversionExportViewModel>();
 		    foreach (var exportViewModel in this.ExportViewModels.Where(e => e.IsChecked))
@@ -332,8 +332,7 @@ namespace SpinFire.Library.ViewModels
 			        if (!doThisForAll)
 			        {
 				        // With doThisForAll set the dialog is skipped and the previous answer in
-				        // result is reused; on the first skipped prompt result is still None,
-				        // which takes the overwrite branch.
+				        // result, possibly given for an earlier file, is reused.
 				        result = SpinFire.Controls.MessageBox.MessageBox.Show(string.Format(Application.Current.TryFindResource("FileExistsMessage").ToString(),
 					        exportViewModel.SaveFilePath, Environment.NewLine), Application.Current.TryFindResource("FileExistsDialog").ToString(), MessageBoxButton.YesNo, MessageBoxImage.Question, out doThisForAll, null);
 			        }
