@@ -118,9 +118,10 @@ namespace SpinFire.Library.ViewModels
             _importPanelTitle = Application.Current.TryFindResource("AllSettings").ToString();
 
             // Grouping by the runtime type of the export model yields one key per export format.
-            // The first view model of each group is used to build the folder option.
+            // The first view model of each group is used to build the folder option, whose
+            // visibility follows the whole group.
             _exportOptionViewModels = conversionExportViewModels.GroupBy(a => a.ExportModel.GetType()).ToDictionary(a => a.Key, a => a.ToArray());
-            _exportOptions = _exportOptionViewModels.Values.Select(a => a[0]).Select(a => new BatchConvertFolderPathOptionViewModel(new FolderPathOptionModel(a.ExportModel, "SaveDirectory", false), a, events, windowManager, this)).ToArray();
+            _exportOptions = _exportOptionViewModels.Values.Select(a => new BatchConvertFolderPathOptionViewModel(new FolderPathOptionModel(a[0].ExportModel, "SaveDirectory", false), a, events, windowManager, this)).ToArray();
 
             foreach (ConversionExportViewModel model in conversionExportViewModels)
             {

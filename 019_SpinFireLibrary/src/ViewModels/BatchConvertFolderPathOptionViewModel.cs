@@ -1,3 +1,4 @@
+using System.Linq;
 using Caliburn.Micro;
 using SpinFire.UI.Graphics.Interfaces;
 using SpinFire.UI.Graphics.Models.Options;
@@ -8,29 +9,29 @@ namespace SpinFire.Library.ViewModels
 {
     public class BatchConvertFolderPathOptionViewModel : FolderPathOptionViewModel
     {
-        private readonly ConversionExportViewModel _conversionExportViewModel;
+        private readonly ConversionExportViewModel[] _conversionExportViewModels;
 
-        public ConversionExportViewModel ConversionExportViewModel => _conversionExportViewModel;
+        public ConversionExportViewModel ConversionExportViewModel => _conversionExportViewModels[0];
 
         public override string DisplayName => $"{OptionModel.ImportExportModel.ImportDisplayName} {OptionModel.DisplayName}";
 
         /// <summary>
-        /// Shows the folder option only while its export is checked. The panel's pending-change and
-        /// error state is then recomputed.
+        /// Shows the folder option only while any export of its type is checked. The panel's
+        /// pending-change and error state is then recomputed.
         /// </summary>
         public void SetIsVisible()
         {
-            IsVisible = ConversionExportViewModel.IsChecked;
+            IsVisible = _conversionExportViewModels.Any(a => a.IsChecked);
 
             _optionPanelViewModel.CheckForPendingChanges();
         }
 
-        public BatchConvertFolderPathOptionViewModel(FolderPathOptionModel folderPathOptionModel, ConversionExportViewModel conversionExportViewModel, IEventAggregator events, IWindowManager windowManager, IOptionPanelViewModel optionPanelViewModel) : base(folderPathOptionModel, events, windowManager, optionPanelViewModel)
+        public BatchConvertFolderPathOptionViewModel(FolderPathOptionModel folderPathOptionModel, ConversionExportViewModel[] conversionExportViewModels, IEventAggregator events, IWindowManager windowManager, IOptionPanelViewModel optionPanelViewModel) : base(folderPathOptionModel, events, windowManager, optionPanelViewModel)
         {
-            _conversionExportViewModel = conversionExportViewModel;
-            // Visibility starts from the export's current checked state. Later updates come only
+            _conversionExportViewModels = conversionExportViewModels;
+            // Visibility starts from the exports' current checked state. Later updates come only
             // through SetIsVisible.
-            IsVisible = ConversionExportViewModel.IsChecked;
+            IsVisible = _conversionExportViewModels.Any(a => a.IsChecked);
         }
     }
 }
