@@ -76,9 +76,8 @@ namespace SpinFire.Controls.TreeListView
         {
             if (source is not TreeListView listView)
             {
-                // Returning null for anything but a TreeListView is not a valid value for either
-                // property type.
-                return null;
+                // Anything but a TreeListView keeps the value as it is and gets no Loaded hook.
+                return value;
             }
 
             listView.Loaded -= HandleLoaded;
