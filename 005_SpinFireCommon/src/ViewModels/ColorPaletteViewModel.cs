@@ -361,13 +361,14 @@ namespace SpinFire.Common.ViewModels
             this.skipValidation = skipValidation;
             Brushes = new BindableCollection<SolidColorBrush>();
             PaletteName = paletteName;
-            Validate();
 
             // Only the first MaxColorCount colours are kept. The rest are dropped.
             foreach (var c in colors.Take(MaxColorCount))
             {
                 Brushes.Add(new SolidColorBrush(c));
             }
+
+            Validate();
         }
     }
 }
