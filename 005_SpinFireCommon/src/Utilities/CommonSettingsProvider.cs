@@ -267,6 +267,7 @@ namespace SpinFire.Common.Utilities
             try
             {
                configuration.Save();
+               ConfigurationExtensions.CopyToLongPath(configuration);
             }
             catch (ConfigurationErrorsException confError)
             {

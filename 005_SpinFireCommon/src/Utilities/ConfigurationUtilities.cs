@@ -63,9 +63,9 @@ namespace SpinFire.Common.Utilities
         }
         /// <summary>
         /// System.Configuration cannot open a file on a long path, so such a file is worked on
-        /// through a copy in a user temp folder. A long path that does not exist yet is first
-        /// created there from the running executable's configuration and then copied to the long
-        /// path.
+        /// through a copy in a user temp folder, which CopyToLongPath writes back after a save. A
+        /// long path that does not exist yet is first created there from the running executable's
+        /// configuration and then copied to the long path.
         /// </summary>
         private static Configuration OpenConfigurationInner(string fileName)
         {
@@ -99,7 +99,7 @@ namespace SpinFire.Common.Utilities
                         ZlpIOHelper.CopyFile(fileName, tempFilePath, false);
                     }
                     // From here on, the returned configuration is mapped to the temp copy, and a
-                    // Save writes to that copy rather than to the long path.
+                    // Save writes to that copy; CopyToLongPath then copies it to the long path.
                     configFileMap = new ExeConfigurationFileMap { ExeConfigFilename = tempFilePath };
                 }
                 else
@@ -108,11 +108,13 @@ namespace SpinFire.Common.Utilities
                 }
                 return ConfigurationManager.OpenMappedExeConfiguration(configFileMap, ConfigurationUserLevel.None);
             }
-            finally
+            catch
             {
-                // Runs on success and on failure. For a short path tempPath is null, so Delete
+                // Only a failed open removes the temp folder: an opened configuration keeps
+                // reading and saving its copy there. For a short path tempPath is null, so Delete
                 // receives null.
                 DirectoryUtilities.Delete(tempPath);
+                throw;
             }
         }
 
@@ -318,6 +320,7 @@ namespace SpinFire.Common.Utilities
                 setting.Value.ValueXml = XmlUtilities.EncodeString(settingValue, true);
                 // Minimal mode writes only the changed properties.
                 configuration.Save(ConfigurationSaveMode.Minimal);
+                CopyToLongPath(configuration);
             }
         }
 
@@ -366,6 +369,18 @@ namespace SpinFire.Common.Utilities
             foreach (var fileName in _configurationInfoDictionary.Where(a => a.Value.Configuration == configuration).Select(a => a.Key).ToList())
             {
                 _configurationInfoDictionary.Remove(fileName);
+            }
+        }
+
+        /// <summary>
+        /// After a save, copies the temp copy of a configuration opened from a long path back to
+        /// that path. A configuration opened from a short path has no copy and is left alone.
+        /// </summary>
+        internal static void CopyToLongPath(Configuration configuration)
+        {
+            foreach (var fileName in _configurationInfoDictionary.Where(a => a.Value.Configuration == configuration && ZlpIOHelper.IsPathLong(a.Key)).Select(a => a.Key).ToList())
+            {
+                ZlpIOHelper.CopyFile(configuration.FilePath, fileName, true);
             }
         }
 

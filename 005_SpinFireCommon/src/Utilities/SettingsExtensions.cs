@@ -425,6 +425,7 @@ public static partial class SettingsExtensions
             }
 
             configuration.Save();
+            ConfigurationExtensions.CopyToLongPath(configuration);
         }
         catch (ConfigurationErrorsException ex)
         {

@@ -34,6 +34,19 @@ namespace SpinFire.Tests.Common
         }
 
         [Fact]
+        public void ASettingSavedToALongPathReachesThatFile()
+        {
+            var folder = Path.Combine(_folder, new string('d', 200));
+            Directory.CreateDirectory(folder);
+            var path = Path.Combine(folder, "Long.config");
+            var configuration = path.OpenConfiguration();
+            ConfigurationExtensions.WriteSetting(configuration, "userSettings", "SpinFire.Common.Properties.Settings", "FirstName", "Ann");
+            configuration.SetValue("userSettings/", "SpinFire.Common.Properties.Settings", "LastName", "Lee");
+
+            Assert.Equal("Lee", path.OpenConfiguration().GetValue("userSettings/", "SpinFire.Common.Properties.Settings", "LastName"));
+        }
+
+        [Fact]
         public void AnOldImportSettingOpenShellsIsReadAsSurfaces()
         {
             var path = Path.Combine(_folder, "Old.config");
