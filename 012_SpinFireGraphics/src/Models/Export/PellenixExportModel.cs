@@ -606,7 +606,7 @@ namespace SpinFire.Graphics.Models.Export
                 // save only when its key equals saveFilePath exactly.
                 var keyValuePair = exportConfigurationsModel.LockedFiles.FirstOrDefault();
                 lockedFile = keyValuePair.Key == saveFilePath ? keyValuePair.Value : null;
-                lockACT3DFile = lockedFile != null && keyValuePair.Key == saveFilePath;
+                lockACT3DFile = lockedFile != null;
 
                 if (lockACT3DFile)
                 {
