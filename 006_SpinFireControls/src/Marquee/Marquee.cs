@@ -88,16 +88,17 @@ public class Marquee : ContentControl {
 
         if (_content != null && _isLoaded) {
             _storyboard.Stop();
-            // The initial pause is folded into the travel time, not a delay: with InitialPause 2
-            // and Duration 8 the content moves over 10 seconds.
+            // The initial pause delays the start of each pass: with InitialPause 2 and Duration 8
+            // the content waits 2 seconds at its own position, then moves over 8 seconds.
             double duration = InitialPause + Duration;
+            _contentAnimation.BeginTime = TimeSpan.FromSeconds(InitialPause);
             // Zero means unset, so the content starts just below the bottom edge; an explicit From
             // of 0 cannot be requested.
             _contentAnimation.From = From != 0 ? From : ActualHeight;
             // Zero likewise falls back to the content's negative height, so it scrolls fully out
             // past the top.
             _contentAnimation.To = To != 0 ? To : -_content.ActualHeight;
-            _contentAnimation.Duration = new Duration(TimeSpan.FromSeconds(duration));
+            _contentAnimation.Duration = new Duration(TimeSpan.FromSeconds(Duration));
             // The storyboard runs longer than its animation, so the content holds at To for
             // FinalPause seconds before each repeat.
             _storyboard.Duration = new Duration(TimeSpan.FromSeconds(duration + FinalPause));
