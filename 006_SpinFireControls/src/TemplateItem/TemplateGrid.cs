@@ -25,6 +25,17 @@ namespace SpinFire.Controls.TemplateItem
         public static readonly DependencyProperty HasSelectedProperty =
             DependencyProperty.Register("HasSelected", typeof(bool), typeof(TemplateGrid));
 
+        /// <summary>
+        /// Copies the current selection into the registered properties, which bindings read; an
+        /// item calls it when its selection changes or it leaves the grid while selected.
+        /// </summary>
+        internal void UpdateSelectedProperties()
+        {
+            var selectedItems = this.SelectedItems.ToList();
+            SetValue(SelectedItemsProperty, selectedItems);
+            SetValue(HasSelectedProperty, selectedItems.Count > 0);
+        }
+
         protected override void OnMouseDown(MouseButtonEventArgs e)
         {
             base.OnMouseDown(e);

@@ -23,6 +23,15 @@ namespace SpinFire.Controls.TemplateItem
         void OnIsSelectedChanged(bool isSelected)
         {
             (DataContext as ISelect)?.SetIsSelected(isSelected);
+            DragDropFramework.Utilities.FindParentControlIncludingMe<TemplateGrid>(this)?.UpdateSelectedProperties();
+        }
+
+        protected override void OnVisualParentChanged(DependencyObject oldParent)
+        {
+            base.OnVisualParentChanged(oldParent);
+            // A selected item taken off the grid (a deleted element) leaves its selection.
+            if (IsSelected)
+                DragDropFramework.Utilities.FindParentControlIncludingMe<TemplateGrid>(oldParent)?.UpdateSelectedProperties();
         }
 
         protected override void OnPreviewMouseDown(MouseButtonEventArgs e)
