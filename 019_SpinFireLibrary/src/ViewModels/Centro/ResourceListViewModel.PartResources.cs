@@ -49,13 +49,13 @@ namespace SpinFire.Library.ViewModels.Centro
         }
 
         /// <summary>
-        /// Same as the name lookup, but loads without clearing the shown list and uses Data as the
-        /// local folder.
+        /// Same as the name lookup, but finds the resource by a predicate and uses Data as the local
+        /// folder.
         /// </summary>
         public async Task<ResourceItemViewModel> GetResourceItem(string part, Func<ResourceItemViewModel, bool> predicate)
         {
             if (!this._cachedFileLists.TryGetValue(part, out var resources))
-                await this.GetPartResourcesAsync(part, new CancellationTokenSource(), false, null);
+                await this.GetPartResourcesAsync(part, new CancellationTokenSource(), true, null);
 
             return (this._cachedFileLists.TryGetValue(part, out resources) ? resources
                 .FirstOrDefault(predicate) : default(ResourceItemViewModel));
