@@ -74,6 +74,11 @@ namespace SpinFire.Scripting.ViewModels {
         /// </summary>
         private bool _isInitialized;
 
+        /// <summary>
+        /// Stores whether a script started by <see cref="ExecuteScript"/> has not finished yet.
+        /// </summary>
+        private bool _isScriptRunning;
+
         #endregion
 
         #region Controls
@@ -184,14 +189,16 @@ namespace SpinFire.Scripting.ViewModels {
         /// </summary>
         /// <param name="pythonCode">Python code to execute.</param>
         /// <param name="fileName">Filename of the associated code file.</param>
-        private void ExecuteScript(string pythonCode, string fileName = null) {
-            // Exit if a script is already being executed
-            if (_engineManager.IsExecuting || _consoleHost.Console.IsExecuting)
-                return;
+        /// <returns>False when a script or console line is still running, so this one was not started.</returns>
+        private bool ExecuteScript(string pythonCode, string fileName = null) {
+            // Exit if a script is already being executed; the flag is set before the thread starts,
+            // so a second call made at once sees it.
+            if (_isScriptRunning || _engineManager.IsExecuting || _consoleHost.Console.IsExecuting)
+                return false;
 
-            // A script arriving while another runs is dropped, not re-queued, because it has
-            // already left the queue. The thread ends at the first await, and the rest resumes on
-            // thread-pool threads.
+            _isScriptRunning = true;
+
+            // The thread ends at the first await, and the rest resumes on thread-pool threads.
             Thread trd = new Thread(async () => {
 
                 // Published from a worker thread, so subscribers receive Started off the UI
@@ -215,12 +222,18 @@ namespace SpinFire.Scripting.ViewModels {
 
                 _events.PublishOnCurrentThread(new PythonNETScriptStatusMessage(PythonNETScriptStatusMessage.PythonNETScriptStatus.Finished));
 
+                // The next queued script starts on the UI thread, which owns the queue.
+                Execute.OnUIThread(() => {
+                    _isScriptRunning = false;
+                    ExecuteScriptsInQueue();
+                });
             }) {
                 // A background thread does not keep the process alive on shutdown.
                 IsBackground = true
             };
 
             trd.Start();
+            return true;
         }
 
 
@@ -228,11 +241,13 @@ namespace SpinFire.Scripting.ViewModels {
         /// Executes stored scripts from the execution queue (execution queue is used for scripts which are sent before the embedded PythonNET console is initialized).
         /// </summary>
         private void ExecuteScriptsInQueue() {
-            // Each ExecuteScript call only starts a thread and returns, so the loop does not wait
-            // between scripts.
+            // A script leaves the queue only once it has started; while one runs, the rest stay
+            // queued and the finished script runs the queue again.
             while (_scriptExecutionQueue.Count > 0) {
-                RunPythonNETScriptMessage message = _scriptExecutionQueue.Dequeue();
-                ExecuteScript(message.ScriptBody, message.ScriptName);
+                RunPythonNETScriptMessage message = _scriptExecutionQueue.Peek();
+                if (!ExecuteScript(message.ScriptBody, message.ScriptName))
+                    return;
+                _scriptExecutionQueue.Dequeue();
             }
         }
 
@@ -360,7 +375,7 @@ namespace SpinFire.Scripting.ViewModels {
                 ExecuteScriptsInQueue();
 
             // Tracked for every accepted request, including ones that are only queued or later
-            // dropped.
+            // cleared by a stop.
             TelemetryManager.TrackEvent(TelemetryManager.Scripting, string.Empty);
         }
 
@@ -373,7 +388,8 @@ namespace SpinFire.Scripting.ViewModels {
             if (!_isInitialized)
                 return;
 
-            // Terminate script execution
+            // Terminate script execution; scripts still queued are not started afterwards
+            _scriptExecutionQueue.Clear();
             _consoleHost.Console?.InterruptReadingInput();
             // Null when initialization started but ConsoleInitialized hasn't fired yet.
             _engineManager?.Terminate();
