@@ -760,7 +760,7 @@ namespace SpinFire.Common.Utilities
 						// image with no entry throws.
 						using(Stream stream = archive.GetEntry(image.Id + JPEGImageExtension).Open())
 						{
-							JpegBitmapDecoder decoder = new JpegBitmapDecoder(stream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
+							JpegBitmapDecoder decoder = new JpegBitmapDecoder(stream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
 							image.ImageSource = decoder.Frames[0];
 						}
 					}
