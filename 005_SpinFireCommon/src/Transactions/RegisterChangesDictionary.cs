@@ -321,9 +321,12 @@ namespace SpinFire.Common.Transactions
 		/// </summary>
 		public void Clear()
 		{
-			// Only the live items are emptied. The snapshot, removed items and unsaved counter
-			// stay as they are.
-			_items.Clear();
+			// Each item is removed as Remove does, so it is unsubscribed and counted as a removal
+			// (or its pending addition uncounted). The snapshot stays as it is.
+			foreach (TKey key in new List<TKey>(_items.Keys))
+			{
+				Remove(key);
+			}
 		}
 
 		/// <summary>

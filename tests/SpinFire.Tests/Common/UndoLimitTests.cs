@@ -42,6 +42,25 @@ namespace SpinFire.Tests.Common
             Assert.Equal(RegisterChangesUtilities.State.Changed, states.State);
         }
 
+        [Fact]
+        public void ClearingAViewsItemStatesCountsLikeRemovingEachAndIgnoresLaterEditsOfThem()
+        {
+            var saved = new AssemblyItemState { RenderMode = RenderMode.Wireframe };
+            var committed = new RegisterChangesDictionary<object, AssemblyItemState>();
+            committed.Add(new object(), saved);
+            committed.CommitChanges();
+            var added = new RegisterChangesDictionary<object, AssemblyItemState>();
+            added.Add(new object(), new AssemblyItemState { RenderMode = RenderMode.Wireframe });
+
+            committed.Clear();
+            added.Clear();
+            saved.RenderMode = RenderMode.Shaded;
+            saved.RenderMode = RenderMode.Wireframe;
+
+            Assert.Equal(RegisterChangesUtilities.State.Changed, committed.State);
+            Assert.Equal(RegisterChangesUtilities.State.Unchanged, added.State);
+        }
+
         // Appends each matrix to its placement, as a drawing item does.
         private sealed class Placed : ITransformable
         {
