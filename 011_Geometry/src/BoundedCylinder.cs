@@ -47,11 +47,17 @@ internal sealed partial class BoundedCylinder : Facet, IVectorSource<Vector3D>, 
     {
         // The three corners are read through the TriangleVertices view of this shape.
         Triangle<Point3D> vertices = this;
-        // Per-axis minimum over the three corners, e.g. X values 2, -1 and 5 give -1.
-        Point3D min = new Point3D(Min(Min(vertices.First.X, vertices.Second.X), vertices.Third.X), Min(Min(vertices.First.Y, vertices.Second.Y), vertices.Third.Y), Min(Min(vertices.First.Z, vertices.Second.Z), vertices.Third.Z));
-        // Per-axis maximum over the same corners, e.g. 2, -1 and 5 give 5, so the box spans [-1,
-        // 5] on X.
-        Point3D max = new Point3D(Max(Max(vertices.First.X, vertices.Second.X), vertices.Third.X), Max(Max(vertices.First.Y, vertices.Second.Y), vertices.Third.Y), Max(Max(vertices.First.Z, vertices.Second.Z), vertices.Third.Z));
+        // The cylinder runs along the axis through the center between the lowest and highest
+        // projection of the three corners, e.g. projections 2, -1 and 5 give [-1, 5].
+        Vector3D unit = this.axis.Normalize();
+        double low = Min(Min(unit.Dot(vertices.First - this.center), unit.Dot(vertices.Second - this.center)), unit.Dot(vertices.Third - this.center));
+        double high = Max(Max(unit.Dot(vertices.First - this.center), unit.Dot(vertices.Second - this.center)), unit.Dot(vertices.Third - this.center));
+        Point3D bottom = this.center + unit * low, top = this.center + unit * high;
+        // An end disc of the radius reaches radius * sqrt(1 - a²) from its center along a world
+        // axis whose component in the unit axis is a, so the box grows by that around both ends.
+        Vector3D reach = new Vector3D(this.radius * Sqrt(Max(0.0, 1.0 - unit.X * unit.X)), this.radius * Sqrt(Max(0.0, 1.0 - unit.Y * unit.Y)), this.radius * Sqrt(Max(0.0, 1.0 - unit.Z * unit.Z)));
+        Point3D min = new Point3D(Min(bottom.X, top.X) - reach.X, Min(bottom.Y, top.Y) - reach.Y, Min(bottom.Z, top.Z) - reach.Z);
+        Point3D max = new Point3D(Max(bottom.X, top.X) + reach.X, Max(bottom.Y, top.Y) + reach.Y, Max(bottom.Z, top.Z) + reach.Z);
         // Recomputed on every call rather than cached, because Radius can be changed after
         // construction.
         return new BoundingBox(in min, in max);
