@@ -148,6 +148,10 @@ public class SmartEdgeDimensionOperator<TInteractiveCanvas, TInteractiveView> : 
             {
                 SelectedItems[1] = null;
 
+                // The default measurement needs no second pick, so one left from an earlier menu
+                // choice is disposed as on the right-click path.
+                DisposeSecondSelectedItem();
+
                 // Doing a left-click on the same selected spot as right-click, use default smart dimension.
                 m_measurement = hasRadius ? SmartEdgeMeasurement.ArcDiameter : SmartEdgeMeasurement.EdgeLength;
             }
