@@ -224,9 +224,9 @@ namespace SpinFire.UI.Graphics.Operators.Selection
 							return new SelectedItem(parent, SelectedItem.SelectedItemType.AssemblyItem, message1) { IsSelected = parent?.AssemblyItemViewModel?.IsSelected ?? false };
 						}
 
-						// In body mode a solid hit is narrowed to the face under the cursor via
+						// In face mode a solid hit is narrowed to the face under the cursor via
 						// its branch. With no branch the item itself is kept.
-						if (selectionMode == SelectionModeOptionModel.SelectionMode.Part && assemblyItem.IsSolid())
+						if (selectionMode == SelectionModeOptionModel.SelectionMode.Surface && assemblyItem.IsSolid())
 						{
 							var assemblyItemBranch = assemblyItem.AssemblyBranchItemModel;
 							assemblyItem = assemblyItemBranch != null ? OperatorUtilities.GetAssociatedFace(assemblyItemBranch, key) : assemblyItem;
