@@ -231,12 +231,15 @@ namespace SpinFire.Graphics.Models.AxisAlignedBoundingBoxTree
 		}
 
 		/// <summary>
-		/// Clears the shared queues and drops the children, so this tree answers no further queries
-		/// until it is rebuilt.
+		/// Disposes and clears the shared queues and drops the children, so this tree answers no
+		/// further queries until it is rebuilt.
 		/// </summary>
 		public void Reset()
 		{
-			m_surfaceCuboids?.Clear();
+			while (m_surfaceCuboids?.Count > 0)
+			{
+				m_surfaceCuboids.Dequeue().Dispose();
+			}
 			if (m_aabbItemModels != null)
 			{
 				foreach (var aabbItemModel in m_aabbItemModels)
