@@ -423,9 +423,9 @@ namespace SpinFire.Graphics.Models.Assembly
             var partItemModelNonPolylineCount = partItemModel.Children.Count(c => !c.IsPolyline());
             var setItemModelCount = partItemModel.Children.Count(c => c.IsSet());
 
-            // Otherwise the part must hold exactly one set among its children; the colour comes
-            // from that set.
-            if (setItemModelCount == 1 && setItemModelCount + partItemModelNonPolylineCount == partItemModel.Children.Count)
+            // Otherwise the part must hold exactly one set and, besides it, only polylines; the
+            // colour comes from that set.
+            if (setItemModelCount == 1 && partItemModelNonPolylineCount == setItemModelCount)
             {
                 var setChild = (SetItemModel)partItemModel.Children.
                     FirstOrDefault(c => c.IsSet());
