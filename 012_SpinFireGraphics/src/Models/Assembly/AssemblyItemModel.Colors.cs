@@ -401,13 +401,14 @@ namespace SpinFire.Graphics.Models.Assembly
 
             var partItemModel = (PartItemModel)rootItemModel.Children[0];
 
-            // A part made only of polylines takes its colour from the first one. Line types use
-            // the line colour; other polyline-like types use the diffuse colour.
+            // A part made only of polylines takes its colour from the first one; a part with no
+            // children gets none. Line types use the line colour; other polyline-like types use
+            // the diffuse colour.
             if (partItemModel.Children.Count(c => c.IsPolyline()) == partItemModel.Children.Count)
             {
                 AssemblyItemModel polyline = partItemModel.Children.FirstOrDefault(c => c.IsPolyline());
 
-                if (!polyline.GetMaterialMapping(out MaterialMappingKit materialMappingKit))
+                if (polyline == null || !polyline.GetMaterialMapping(out MaterialMappingKit materialMappingKit))
                 {
                     return null;
                 }
