@@ -51,13 +51,13 @@ namespace SpinFire.Graphics.Models.Markups
         #endregion
 
         /// <summary>
-        /// The displayed coordinates are in global space even when a relative system exists, then
+        /// The global vertex is shown in the relative coordinate system when one exists, then
         /// multiplied by the geometry scale. For example, vertex (1,2,3) at scale 2 shows as
-        /// (2,4,6).
+        /// (2,4,6) in global coordinates.
         /// </summary>
         protected override void UpdateName()
         {
-            var point = this.RelativeCoordinateSystem?.GetGlobalPoint(this.Vertex) ?? this.Vertex;
+            var point = this.RelativeCoordinateSystem?.TransformPointFromGlobalToRelativeCoordinateSystem(this.Vertex) ?? this.Vertex;
             point *= (float)this.MarkupData.MarkupGeometryScale;
             this.Name = MarkupUtilities.FormatPointCoordinates(this.MarkupGroupModel.GraphicsModel, this.LengthUnit,
                 this.DisplayUnits, point.x, point.y, point.z, this.DecimalPlaces);
