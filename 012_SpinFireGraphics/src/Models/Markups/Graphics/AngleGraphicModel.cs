@@ -166,8 +166,11 @@ namespace SpinFire.Graphics.Models.Markups.Graphics
                 OffsetEndPoint1 = middlePoint + rhsVector.Normalize() * offset;
                 OffsetEndPoint2 = middlePoint + lhsVector.Normalize() * offset;
                 // If the legs point in opposite directions their sum is zero and cannot be
-                // normalized.
-                OffsetMiddlePoint = middlePoint + (rhsVector + lhsVector).Normalize() * offset * signFlip;
+                // normalized, so the arc's middle point is put square to the legs instead.
+                var bisector = rhsVector.Normalize() + lhsVector.Normalize();
+                if (bisector.Length() < 1e-5f)
+                    bisector = rhsVector.Cross(Math.Abs(rhsVector.x) < 0.9f ? HPS.Vector.XAxis() : HPS.Vector.YAxis());
+                OffsetMiddlePoint = middlePoint + bisector.Normalize() * offset * signFlip;
 
                 _angleLineModel.DrawLine(OffsetEndPoint1, OffsetMiddlePoint, OffsetEndPoint2);
             }
