@@ -80,9 +80,11 @@ namespace SpinFire.Viewer.ViewModels.Packing
         /// </summary>
         /// <param name="packingOrientationType">packing orientation</param>
         /// <param name="packingOrientationControlViewModel">The packingOrientationControlViewModel</param>
-        public PackingOrientation(PackingOrientationType packingOrientationType, PackingOrientationControlViewModel packingOrientationControlViewModel)
+        /// <param name="selected">Whether the item starts selected; the caller puts it in SelectedOrientations itself.</param>
+        public PackingOrientation(PackingOrientationType packingOrientationType, PackingOrientationControlViewModel packingOrientationControlViewModel, bool selected = false)
         {
             this.controlViewModel = packingOrientationControlViewModel;
+            this.selected = selected;
             this.packingOrientationType = packingOrientationType;
             // Looked up by the enum name. Interpolation turns a missing resource into an empty
             // string rather than null.

@@ -150,8 +150,8 @@ namespace SpinFire.Viewer.ViewModels.Packing
             foreach (PackingOrientationType itemType in Enum.GetValues(typeof(PackingOrientationType)))
             {
                 // Enum.GetValues returns values sorted by their underlying value, which fixes the
-                // display order.
-                OrientationItems.Add(new PackingOrientation(itemType, this));
+                // display order. The first item starts selected, as the list below holds it.
+                OrientationItems.Add(new PackingOrientation(itemType, this, OrientationItems.Count == 0));
             }
 
             // Set the selected orientations to the first orientation item
