@@ -43,9 +43,15 @@ namespace SpinFire.Viewer.ViewModels.Analysis.RuleBasedColoring
 		{
 			get
 			{
-				// A comparison against another property is complete without a typed value. In
-				// every other state the rule counts as complete only once RuleValue is non-empty.
-				if (base.HasErrorsByGroup() || savingProperties.IsAnyPropertyInvalid || CompareArgument != SpinFire.IO.Data.Analysis.RuleBasedColoring.CompareArgument.OtherProperty || OtherPropertyName == null || !CompareFunction.HasValue)
+				// Validation errors on the screen or a saving property always make the rule
+				// incomplete. A comparison against another property is complete without a typed
+				// value. In every other state the rule counts as complete only once RuleValue is
+				// non-empty.
+				if (base.HasErrorsByGroup() || savingProperties.IsAnyPropertyInvalid)
+				{
+					return false;
+				}
+				if (CompareArgument != SpinFire.IO.Data.Analysis.RuleBasedColoring.CompareArgument.OtherProperty || OtherPropertyName == null || !CompareFunction.HasValue)
 				{
 					return !string.IsNullOrEmpty(rule.RuleValue);
 				}
