@@ -457,14 +457,15 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
                     projectPath = AppProperties.CurrentFilePath;
                 }
 
+                var promptShown = false;
                 try
                 {
                     // This flag keeps a second close prompt from opening while one is already
-                    // shown. The finally block below re-enables the windows even if the dialog
-                    // throws.
+                    // shown. The finally block below clears it again once this prompt and the
+                    // close are done, and re-enables the windows, even if the dialog throws.
                     if (AppProperties.DisplayingSaveDialog == false)
                     {
-                        AppProperties.DisplayingSaveDialog = true;
+                        AppProperties.DisplayingSaveDialog = promptShown = true;
                         DisableOpenedWindowsByDialog(true);
 
                         var args = new DialogMessage(null, null, App.MainWindow!.IsEnabled);
@@ -500,6 +501,11 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
                 }
                 finally
                 {
+                    if (promptShown)
+                    {
+                        AppProperties.DisplayingSaveDialog = false;
+                    }
+
                     DisableOpenedWindowsByDialog(false);
                 }
 
