@@ -1065,9 +1065,9 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
 
             foreach (Window window in Application.Current.Windows)
             {
-                // While the dialog is shown, every window is disabled. Afterwards, only the window
-                // that was active before the dialog is re-enabled and focused.
-                window.IsEnabled = !isDisabled && window == previouslyActivatedWindow;
+                // While the dialog is shown, every window is disabled. Afterwards, every window is
+                // re-enabled and the window that was active before the dialog is focused.
+                window.IsEnabled = !isDisabled;
             }
 
             if (!isDisabled && previouslyActivatedWindow != null)
