@@ -355,6 +355,10 @@ namespace SpinFire.UI.Graphics.Operators.Markups
                 else
                 {
                     SelectedItems[1] = null;
+
+                    // The draft angle needs no target, so one left from an earlier menu choice is
+                    // disposed as on the right-click path.
+                    RemoveSelectionModelFromSelectedItemsWhereContext();
                     _smartSurfaceMeasurement = SmartSurfaceMeasurement.SurfaceDraftAngle;
                 }
             }
