@@ -50,8 +50,9 @@ internal sealed partial class BoundedCylinder : Facet, IVectorSource<Vector3D>, 
         // The cylinder runs along the axis through the center between the lowest and highest
         // projection of the three corners, e.g. projections 2, -1 and 5 give [-1, 5].
         Vector3D unit = this.axis.Normalize();
-        double low = Min(Min(unit.Dot(vertices.First - this.center), unit.Dot(vertices.Second - this.center)), unit.Dot(vertices.Third - this.center));
-        double high = Max(Max(unit.Dot(vertices.First - this.center), unit.Dot(vertices.Second - this.center)), unit.Dot(vertices.Third - this.center));
+        double first = unit.Dot(vertices.First - this.center), second = unit.Dot(vertices.Second - this.center), third = unit.Dot(vertices.Third - this.center);
+        double low = Min(Min(first, second), third);
+        double high = Max(Max(first, second), third);
         Point3D bottom = this.center + unit * low, top = this.center + unit * high;
         // An end disc of the radius reaches radius * sqrt(1 - a²) from its center along a world
         // axis whose component in the unit axis is a, so the box grows by that around both ends.
