@@ -723,8 +723,15 @@ namespace SpinFire.UI.Options.ViewModels
 						StoredImporterViewModels.Apply(importer => importer.ReloadSettings());
 
 						// Defaults correspond to the Standard preset. The selector is moved there
-						// directly rather than recomputed from the importers.
-						UpdateEnumViewModel(PerformancePreset, ImporterPerformancePresetOptionModel.PerformanceMode.Balanced);
+						// directly rather than recomputed from the importers, on the UI thread and
+						// under the internal-update guard, so the slider doesn't take it as a user move.
+						Execute.OnUIThread(() =>
+						{
+							bool wasInternalUpdate = _isInternalUpdate;
+							_isInternalUpdate = true;
+							UpdateEnumViewModel(PerformancePreset, ImporterPerformancePresetOptionModel.PerformanceMode.Balanced);
+							_isInternalUpdate = wasInternalUpdate;
+						});
 
 						NotifyOfPropertyChange(() => SettingsDifferFromDefaults);
 
