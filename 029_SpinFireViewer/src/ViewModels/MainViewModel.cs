@@ -714,49 +714,54 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
 
         var result = true;
 
-        if (graphicsModel.Type == DocumentType.Graphics2D)
+        try
         {
-            var graphics2DModel = graphicsModel as Graphics2DModel;
-
-            var progress = new ProgressNotifierModel(_eventAggregator, 0, 1d / filePaths.Length);
-
-            foreach (var filePath in filePaths)
+            if (graphicsModel.Type == DocumentType.Graphics2D)
             {
-                var prValue = graphics2DModel.ImportFile(filePath, _eventAggregator,
-                    new ProgressNotifierModel(_eventAggregator, progress.CurrentProgress,
-                        progress.ProgressStep),
-                    VisualizationUtilities.Visualization2DOptions, VisualizationUtilities.Visualization3DOptions,
-                    ImportUtilities.GetImportModels(), cancellationSource.Token);
+                var graphics2DModel = graphicsModel as Graphics2DModel;
 
-                // The overall result is true only if every file imports successfully.
-                result &= prValue;
+                var progress = new ProgressNotifierModel(_eventAggregator, 0, 1d / filePaths.Length);
 
-                // The loop stops early only when a file fails and a cancel has been requested. A
-                // failure without a cancel moves on to the next file.
-                if (!prValue && cancellationSource.IsCancellationRequested)
+                foreach (var filePath in filePaths)
                 {
-                    break;
-                }
+                    var prValue = graphics2DModel.ImportFile(filePath, _eventAggregator,
+                        new ProgressNotifierModel(_eventAggregator, progress.CurrentProgress,
+                            progress.ProgressStep),
+                        VisualizationUtilities.Visualization2DOptions, VisualizationUtilities.Visualization3DOptions,
+                        ImportUtilities.GetImportModels(), cancellationSource.Token);
 
-                progress.StepCompleted(1);
+                    // The overall result is true only if every file imports successfully.
+                    result &= prValue;
+
+                    // The loop stops early only when a file fails and a cancel has been requested. A
+                    // failure without a cancel moves on to the next file.
+                    if (!prValue && cancellationSource.IsCancellationRequested)
+                    {
+                        break;
+                    }
+
+                    progress.StepCompleted(1);
+                }
+            }
+            else if (graphicsModel.Type == DocumentType.Graphics3D)
+            {
+                result = Import3DFilesToNewDocument(filePaths, (Graphics3DModel)graphicsModel, cancellationSource.Token);
+            }
+
+            if (cancellationSource.IsCancellationRequested)
+            {
+                _mainWindowManager.Show(
+                    $"{Application.Current.TryFindResource("ImportCancelled")}",
+                    Application.Current.TryFindResource("ImportModel").ToString(), MessageBoxButton.OK,
+                    MessageBoxImage.Information);
             }
         }
-        else if (graphicsModel.Type == DocumentType.Graphics3D)
+        finally
         {
-            result = Import3DFilesToNewDocument(filePaths, (Graphics3DModel)graphicsModel, cancellationSource.Token);
+            // The finished message and the IsImporting reset also run when an import throws.
+            _eventAggregator.PublishOnUIThread(new ProcessingFinishedMessage());
+            IsImporting = false;
         }
-
-        if (cancellationSource.IsCancellationRequested)
-        {
-            _mainWindowManager.Show(
-                $"{Application.Current.TryFindResource("ImportCancelled")}",
-                Application.Current.TryFindResource("ImportModel").ToString(), MessageBoxButton.OK,
-                MessageBoxImage.Information);
-        }
-
-        // The finished message and the IsImporting reset are skipped if an import throws.
-        _eventAggregator.PublishOnUIThread(new ProcessingFinishedMessage());
-        IsImporting = false;
 
         return result;
     }
