@@ -826,7 +826,7 @@ public partial class MainViewModel : Conductor<IScreen>.Collection.OneActive, IM
                 default:
                     throw new ArgumentOutOfRangeException(nameof(addDocumentType), addDocumentType, null);
             }
-        });
+        }).Unwrap();
     }
 
     /// <summary>
