@@ -11,8 +11,8 @@ using SpinFire.UI.Graphics.Utilities;
 namespace SpinFire.Viewer.ViewModels.Markups
 {
     /// <summary>
-    /// Selection box limited to piping line endpoints, used for measurement picks in a drawing item
-    /// selection window.
+    /// Selection box limited to the items its validity delegate accepts (piping line endpoints
+    /// without one), used for picks in a drawing item selection window.
     /// </summary>
     public class DrawingSelectionBoxViewModel : SelectionBox2DViewModel
     {
@@ -90,9 +90,9 @@ namespace SpinFire.Viewer.ViewModels.Markups
         protected override bool IsDrawingItemValid(DrawingItemModel drawingItemModel)
         {
             if (drawingItemModel == null) return false;
-            // Only piping line endpoints are selectable here; the delegate passed to the
-            // constructor is not consulted by this check.
-            return drawingItemModel.Type == DrawingItemModel.DrawingItemType.PipingLineEndpoint;
+            // The delegate passed to the constructor decides; without one, only piping line
+            // endpoints are selectable.
+            return _isDrawingItemValid?.Invoke(drawingItemModel) ?? drawingItemModel.Type == DrawingItemModel.DrawingItemType.PipingLineEndpoint;
         }
 
         public DrawingSelectionBoxViewModel(
