@@ -1156,7 +1156,7 @@ namespace SpinFire.Graphics
 						.OpenDocumentAsCxl(graphics3DModel.Database, graphics3DModel.DatakitSession, out CxlMetadata _)
 						.WriteDocumentAsCxf(filePath, exportOptions, out string _);
 				}
-				catch (HPS.IOException exc)
+				catch (Exception exc)
 				{
 					errorMessage = exc.Message;
 				}
