@@ -103,6 +103,30 @@ namespace SpinFire.Tests.Library
         }
 
         [Fact]
+        public void DataDocLocalTimeIsWrittenAsTheSameInstant()
+        {
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var doc = new DataDocContainerModel<ResourceFileInfoModel>("bracket.step", "model/step", new ResourceFileInfoModel { Key = "v2" })
+                {
+                    TimeFrom = new DateTime(2024, 5, 1, 12, 0, 0, DateTimeKind.Local),
+                };
+
+                var read = JsonConvert.DeserializeObject<DataDocContainerModel<ResourceFileInfoModel>>(JsonConvert.SerializeObject(doc));
+
+                Assert.Equal(doc.TimeFrom.ToUniversalTime(), read.TimeFrom);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        [Fact]
         public void CustomPropertiesKeepTheirKeyWhenWrittenAgain()
         {
             var properties = JsonConvert.DeserializeObject<CustomPropertiesModel>("{\"_key\":\"p1\",\"Material\":\"Steel\"}");

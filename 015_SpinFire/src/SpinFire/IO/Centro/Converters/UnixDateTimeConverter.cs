@@ -22,9 +22,11 @@ namespace SpinFire.IO.Centro.Converters
         }
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            // The DateTime Kind is not converted before subtracting. Fractional milliseconds can
-            // appear, for example 1500.5. InvariantCulture keeps the decimal point as '.'.
-            writer.WriteRawValue(((DateTime)value - UnixEpoch).TotalMilliseconds.ToString(CultureInfo.InvariantCulture));
+            // A local time is converted to UTC before subtracting; other kinds are taken as UTC.
+            // Fractional milliseconds can appear, for example 1500.5. InvariantCulture keeps the
+            // decimal point as '.'.
+            var dateTime = (DateTime)value;
+            writer.WriteRawValue(((dateTime.Kind == DateTimeKind.Local ? dateTime.ToUniversalTime() : dateTime) - UnixEpoch).TotalMilliseconds.ToString(CultureInfo.InvariantCulture));
         }
     }
 }
