@@ -61,6 +61,6 @@ internal sealed partial class BoundedCylinder : Facet, IVectorSource<Vector3D>, 
         Point3D max = new Point3D(Max(bottom.X, top.X) + reach.X, Max(bottom.Y, top.Y) + reach.Y, Max(bottom.Z, top.Z) + reach.Z);
         // Recomputed on every call rather than cached, because Radius can be changed after
         // construction.
-        return new BoundingBox(in min, in max);
+        return new BoundingBox(min, max);
     }
 }
