@@ -920,6 +920,14 @@ namespace SpinFire.Graphics.Models.Export
             }
             finally
             {
+                // A lock this call took and did not hand on in LockedFiles (a cancelled or failed
+                // save) is released, as the success path releases one nobody takes over.
+                if (tempLockACT3DFile && exportConfigurationsModel.LockedFiles?.ContainsValue(lockedFile) != true)
+                {
+                    ModelFileManager.SetLockedFile(saveFilePath, null);
+                    lockedFile.Dispose();
+                }
+
                 // Both temp folders are removed on success, failure and cancellation alike.
                 // droppedTempDir is null unless the long-path or locked branch ran.
                 DirectoryUtilities.Delete(exportTempDirPath);
