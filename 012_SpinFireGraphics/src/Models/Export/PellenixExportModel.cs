@@ -741,6 +741,11 @@ namespace SpinFire.Graphics.Models.Export
                                     SaveShatteredAssemblyModels(saveFilePath, graphics3DModel, documentTempDirPath, subassemblyAct3DLockedFiles, cancellationToken);
                                 else
                                     SaveSimpleAssemblyModels(graphics3DModel, documentTempDirPath, cancellationToken);
+
+                                // With the caller's target lock, the part locks taken or released above
+                                // are handed back in its LockedFiles, after the target entry.
+                                if (m_SaveShatteredAssembly && lockACT3DFile && !tempLockACT3DFile)
+                                    exportConfigurationsModel.LockedFiles = exportConfigurationsModel.LockedFiles.Where(a => a.Key == saveFilePath).Concat(subassemblyAct3DLockedFiles).ToDictionary(a => a.Key, a => a.Value);
                             }
                             else if (createSubassembliesDataForUnloadedSubassemblies)
                             {
