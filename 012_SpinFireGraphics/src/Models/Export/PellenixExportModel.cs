@@ -63,9 +63,8 @@ namespace SpinFire.Graphics.Models.Export
         #region Constants
 
         /// <summary>
-        /// The PRC options kit is built once per process from the Options of the first export that
-        /// needs it. Later instances reuse its attribute, BRep compression and BRep removal
-        /// settings. Only tessellation compression is reset on each call.
+        /// The PRC options kit is built once per process and shared by every instance. Its BRep
+        /// compression, BRep removal and tessellation compression are reset on each call.
         /// </summary>
         private static HPS.Exchange.ExportPRCOptionsKit m_exportPRCDefaultOptionsKit;
 
@@ -537,12 +536,12 @@ namespace SpinFire.Graphics.Models.Export
             {
                 m_exportPRCDefaultOptionsKit = HPS.Exchange.ExportPRCOptionsKit.GetDefault();
                 m_exportPRCDefaultOptionsKit.SetAttributeRemoval(false);
-                m_exportPRCDefaultOptionsKit.SetBRepCompression(Options.BRepCompression);
-                m_exportPRCDefaultOptionsKit.SetBRepRemoval(!Options.IncludeBRep);
             }
 
-            // Set on every call because the kit is shared. A per-model value overrides Options;
+            // Set on every call because the kit is shared. A per-model tessellation value overrides Options;
             // null falls back to the options.
+            m_exportPRCDefaultOptionsKit.SetBRepCompression(Options.BRepCompression);
+            m_exportPRCDefaultOptionsKit.SetBRepRemoval(!Options.IncludeBRep);
             m_exportPRCDefaultOptionsKit.SetTessellationCompression(useTessellationCompression ?? Options.TessellationCompression);
 
             // The export notifier is waited on with the token. A cancelled wait returns here, and
