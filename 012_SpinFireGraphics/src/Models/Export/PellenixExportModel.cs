@@ -925,11 +925,17 @@ namespace SpinFire.Graphics.Models.Export
             finally
             {
                 // A lock this call took and did not hand on in LockedFiles (a cancelled or failed
-                // save) is released, as the success path releases one nobody takes over.
+                // save) is released, as the success path releases one nobody takes over. The part
+                // locks it took for a shattered save go with it.
                 if (tempLockACT3DFile && exportConfigurationsModel.LockedFiles?.ContainsValue(lockedFile) != true)
                 {
                     ModelFileManager.SetLockedFile(saveFilePath, null);
                     lockedFile.Dispose();
+                    foreach (var partLock in subassemblyAct3DLockedFiles.Where(a => a.Value != null))
+                    {
+                        ModelFileManager.SetLockedFile(partLock.Key, null);
+                        partLock.Value.Dispose();
+                    }
                 }
 
                 // Both temp folders are removed on success, failure and cancellation alike.
